@@ -1,0 +1,3 @@
+namespace JSON.GTA.Logistics.HY_express
+{
+}

@@ -1,0 +1,2 @@
+namespace JSON.GTA.Logistics.HY_express.Service {
+}

@@ -1,0 +1,236 @@
+using GTA.AliTranslate.Models;
+using GTA.AliTranslate.Models.Enums;
+using GTA.AliTranslate.SdkModel;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Web.Script.Serialization;
+
+namespace GTA.Alitranslate.SDK
+{
+    /// <summary>
+    /// Raw HTTP transport for the service; each method opens one synchronous request and reads the
+    /// whole body as text before parsing.
+    /// </summary>
+    public class AliTranslateApi
+    {
+        /// <summary>
+        /// Posts the credentials as JSON to url plus "/api/Token/Login" and returns the "Token"
+        /// field; a body without that field throws a NullReferenceException.
+        /// </summary>
+        public string LoginGetToken(string username, string password, string url)
+        {
+            LoginRequest request = new LoginRequest() { UserName = username, Password = password };
+            string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(request);
+            // Unlike the translate calls, this path starts with a slash, so url should carry no
+            // trailing slash.
+            string strURL = url+ "/api/Token/Login";
+            System.Net.HttpWebRequest request2;
+            request2 = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
+            request2.Method = "POST";
+            request2.ContentType = "application/json;charset=UTF-8";
+            string paraUrlCoded = JsonString;
+            byte[] payload;
+            payload = System.Text.Encoding.UTF8.GetBytes(paraUrlCoded);
+            // ContentLength is the UTF-8 byte count, not the character count; for "é" the string
+            // length is 1 but two bytes are sent.
+            request2.ContentLength = payload.Length;
+            Stream writer = request2.GetRequestStream();
+            writer.Write(payload, 0, payload.Length);
+            writer.Close();
+            System.Net.HttpWebResponse response;
+            // GetResponse throws WebException on a 4xx or 5xx status, so only success bodies reach
+            // the parser below.
+            response = (System.Net.HttpWebResponse)request2.GetResponse();
+            System.IO.Stream s;
+            s = response.GetResponseStream();
+            string StrDate = "";
+            string strValue = "";
+            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+            // Reading line by line appends "\r\n" after every line, so the text always ends with a
+            // line break; the JSON parsers used here ignore that trailing whitespace.
+            while ((StrDate = Reader.ReadLine()) != null)
+            {
+                strValue += StrDate + "\r\n";
+            }
+            var result = Newtonsoft.Json.Linq.JObject.Parse(strValue);
+            var Token = result["Token"].ToString();
+            return Token;
+        }
+
+        /// <summary>
+        /// Posts any object as JSON to the full url given, with the token in the "auth" header and
+        /// the version in the "version" header, and returns the raw body unparsed.
+        /// </summary>
+        public string Translate<T>(T data, string url,string token,string version)
+        {
+            T request = data;
+            string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(request);
+             System.Net.HttpWebRequest request2;
+            request2 = (System.Net.HttpWebRequest)WebRequest.Create(url);
+
+            request2.Method = "POST";
+            request2.ContentType = "application/json;charset=UTF-8";
+            // Headers.Add throws if token or version is null, so callers must pass non-null
+            // strings.
+            request2.Headers.Add("auth",token);
+            request2.Headers.Add("version", version);
+            string paraUrlCoded = JsonString;
+            byte[] payload;
+            payload = System.Text.Encoding.UTF8.GetBytes(paraUrlCoded);
+            request2.ContentLength = payload.Length;
+            Stream writer = request2.GetRequestStream();
+            writer.Write(payload, 0, payload.Length);
+            writer.Close();
+            System.Net.HttpWebResponse response;
+            response = (System.Net.HttpWebResponse)request2.GetResponse();
+            System.IO.Stream s;
+            s = response.GetResponseStream();
+            string StrDate = "";
+            string strValue = "";
+            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+            while ((StrDate = Reader.ReadLine()) != null)
+            {
+                strValue += StrDate + "\r\n";
+            }
+            return strValue;
+        }
+        /// <summary>
+        /// 充值余额
+        /// </summary>
+        /// <param name="data">充值参数</param>
+        /// <returns></returns>
+        public bool Recharge(RechargeRecordModel data, string url, string token)
+        {
+            string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(data);
+            string strURL = url + "/api/Recharge";
+            System.Net.HttpWebRequest request;
+            request = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
+            request.Method = "POST";
+            request.ContentType = "application/json;charset=UTF-8";
+            request.Headers.Add("auth", token);
+            string paraUrlCoded = JsonString;
+            byte[] payload;
+            payload = System.Text.Encoding.UTF8.GetBytes(paraUrlCoded);
+            request.ContentLength = payload.Length;
+            Stream writer = request.GetRequestStream();
+            writer.Write(payload, 0, payload.Length);
+            writer.Close();
+            System.Net.HttpWebResponse response;
+            response = (System.Net.HttpWebResponse)request.GetResponse();
+            System.IO.Stream s;
+            s = response.GetResponseStream();
+            string StrDate = "";
+            string strValue = "";
+            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+            while ((StrDate = Reader.ReadLine()) != null)
+            {
+                strValue += StrDate + "\r\n";
+            }
+            return Convert.ToBoolean(strValue);
+        }
+        /// <summary>
+        /// 获取余额
+        /// </summary>
+        /// <returns></returns>
+        public UserDepositModel ReadData(string url, string token)
+        {
+            string strURL = url + "/api/Recharge/SelectDeposit";
+            System.Net.HttpWebRequest request;
+            request = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
+            request.Method = "Get";
+            request.ContentType = "application/json;charset=UTF-8";
+            request.Headers.Add("auth", token);
+            System.Net.HttpWebResponse response;
+            response = (System.Net.HttpWebResponse)request.GetResponse();
+            System.IO.Stream s;
+            s = response.GetResponseStream();
+            string StrDate = "";
+            string strValue = "";
+            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+            while ((StrDate = Reader.ReadLine()) != null)
+            {
+                strValue += StrDate + "\r\n";
+            }
+            // JavaScriptSerializer rather than Newtonsoft is used here; its errors propagate
+            // instead of yielding null.
+            JavaScriptSerializer obj = new JavaScriptSerializer();
+            UserDepositModel rm = obj.Deserialize<UserDepositModel>(strValue);
+            return rm;
+        }
+        /// <summary>
+        /// 获取总金额
+        /// </summary>
+        /// <param name="url"></param>
+        /// <param name="token"></param>
+        /// <returns></returns>
+        public List<SummaryModel> SelectAllDetails(string url, string token)
+        {
+            string strURL = url + "/api/Recharge/SelectAllDetails";
+            System.Net.HttpWebRequest request;
+            request = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
+            request.Method = "Get";
+            request.ContentType = "application/json;charset=UTF-8";
+            request.Headers.Add("auth", token);
+            System.Net.HttpWebResponse response;
+            response = (System.Net.HttpWebResponse)request.GetResponse();
+            System.IO.Stream s;
+            s = response.GetResponseStream();
+            string StrDate = "";
+            string strValue = "";
+            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+            while ((StrDate = Reader.ReadLine()) != null)
+            {
+                strValue += StrDate + "\r\n";
+            }
+            JavaScriptSerializer obj = new JavaScriptSerializer();
+            var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            return rm;
+        }
+        /// <summary>
+        /// 根据当前月获取金额明细
+        /// </summary>
+        /// <param name="url"></param>
+        /// <param name="token"></param>
+        /// <returns></returns>
+        public List<SummaryModel> SelectEveryDayDetails(string url,string token, TranslateEnum translateEnum, DateTime time)
+        {
+            string strURL = url + "/api/Recharge/SelectEveryDayDetails?translateEnum=" + translateEnum + "&&time=" + time;
+            System.Net.HttpWebRequest request;
+            request = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
+            request.Method = "Get";
+            request.ContentType = "application/json;charset=UTF-8";
+            request.Headers.Add("auth", token);
+            System.Net.HttpWebResponse response;
+            response = (System.Net.HttpWebResponse)request.GetResponse();
+            System.IO.Stream s;
+            s = response.GetResponseStream();
+            string StrDate = "";
+            string strValue = "";
+            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+            while ((StrDate = Reader.ReadLine()) != null)
+            {
+                strValue += StrDate + "\r\n";
+            }
+            JavaScriptSerializer obj = new JavaScriptSerializer();
+            var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            return rm;
+        }
+    }
+
+    public class LoginRequest
+    {
+        /// <summary>
+        /// 登陆账户
+        /// </summary>
+        public string UserName { get; set; }
+        /// <summary>
+        /// 登陆密码
+        /// </summary>
+        public string Password { get; set; }
+    }
+}

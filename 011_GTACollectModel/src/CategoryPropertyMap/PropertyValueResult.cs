@@ -1,0 +1,7 @@
+namespace GTA.Collect.Model.CategoryPropertyMap
+{
+    public class PropertyValueResult : PropertyValueMapSaveModel
+    {
+        public int? PropertyId { get; set; }
+    }
+}

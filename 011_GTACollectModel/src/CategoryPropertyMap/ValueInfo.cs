@@ -1,0 +1,9 @@
+namespace GTA.Collect.Model.CategoryPropertyMap
+{
+    public class ValueInfo
+    {
+        public int? PropertyId { get; set; }
+        public string Value { get; set; }
+        public long? ValueId { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace GTA.Collect.Model.Enum
+{
+    /// <summary>
+    /// Count is an ordinary member, not the number of members.
+    /// </summary>
+    public enum MapType
+    {
+        None,
+        User,
+        Count
+    }
+}

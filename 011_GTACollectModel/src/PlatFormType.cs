@@ -1,0 +1,87 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace GTA.Collect.Model
+{
+    /// <summary>
+    /// Numeric values are persisted, so existing numbers must not change. Add new platforms at the
+    /// end.
+    /// </summary>
+    public enum PlatFormType
+    {
+        [Display(Name = "无")]
+        Unknown = 0,
+
+        [Display(Name = "速卖通")]
+        Ali = 1,
+
+        [Display(Name = "淘宝")]
+        TaoBao = 2,
+
+        [Display(Name = "1688")]
+        CNAlibaba = 3,
+
+        [Display(Name = "敦煌")]
+        DHGate = 4,
+
+        [Display(Name = "Ebay")]
+        Ebay = 5,
+
+        [Display(Name = "Shopee")]
+        Shopee = 6,
+
+        [Display(Name = "亚马逊")]
+        Amazon = 7,
+
+        [Display(Name = "Mecshopping")]
+        Mecshopping = 8,
+
+        [Display(Name = "Mesaudacosmetics")]
+        Mesaudacosmetics = 9,
+
+        [Display(Name = "Jumia")]
+        Jumia = 10,
+
+        [Display(Name = "天猫")]
+        Tmall = 11,
+
+        [Display(Name = "Alibaba")]
+        Alibaba = 12,
+
+        [Display(Name = "拼多多")]
+        Yangkeduo = 13,
+
+        [Display(Name = "WISH")]
+        Wish = 14,
+
+        [Display(Name = "天猫淘宝跨境")]
+        TaobaoGlobal = 15,
+
+        [Display(Name = "搜款网")]
+        Vvic = 16,
+
+        [Display(Name = "Lazada")]
+        Lazada = 17,
+
+        [Display(Name = "Allegro")]
+        Allegro = 18,
+        [Display(Name = "Joom")]
+        Joom = 19,
+
+        [Display(Name = "淘特")]
+        TaoTe = 20,
+
+        [Display(Name = "vova")]
+        VoVa = 21,
+        [Display(Name = "Miravia")]
+        Mriavia = 22,
+        [Display(Name = "Douyi")]
+        DouYi = 23,
+        [Display(Name = "temu")]
+        temu = 24,
+        /// <summary>
+        /// A separate member from Ali, even though both refer to the same marketplace.
+        /// </summary>
+        [Display(Name = "全托管")]
+        AliChoice = 25
+    }
+}

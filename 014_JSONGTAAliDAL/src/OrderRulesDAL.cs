@@ -1,0 +1,90 @@
+using JSON.GTA.Ali.Entity;
+using JSON.GTA.API.Contract;
+using JSON.GTA.BasicLibrary.DBHelper;
+using JSON.GTA.Entity;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Linq;
+
+namespace JSON.GTA.Ali.DAL
+{
+    /// <summary>
+    /// Rules are stored in the settings database, not the oaid database, and these methods do not
+    /// take OrderOaidInfoDAL's lock.
+    /// </summary>
+    public class OrderRulesDAL : IOrderRulesDAL
+    {
+        /// <summary>
+        /// 删除
+        /// </summary>
+        public bool DeleteOrdertRuless(int id)
+        {
+            try
+            {
+                using (SQLiteConnection connection = new SQLiteConnection(DatabaseInfo.SettingDB.ConnectionString))
+                {
+                    connection.Open();
+                    using (SQLiteCommand command = new SQLiteCommand("Delete from OrderRules where OrderRulesID=@OrderRulesID", connection))
+                    {
+                        command.Parameters.Add(new SQLiteParameter("@OrderRulesID", DbType.Int32){Value = id});
+                        // Returns false when no rule has that id.
+                        return command.ExecuteNonQuery() > 0;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.SettingDB.FilePath);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// 新增
+        /// </summary>
+        public bool InsertOrdertRuless(AliOrderRules aliOrderRules)
+        {
+            try
+            {
+                // An edit is done as delete then insert, in separate connections with no
+                // transaction. If the insert fails, the old rule is already gone. Ids of 0 or less
+                // count as new rules.
+                if (aliOrderRules.ID > 0)
+                    DeleteOrdertRuless(aliOrderRules.ID);
+
+                using (SQLiteConnection connection = new SQLiteConnection(DatabaseInfo.SettingDB.ConnectionString))
+                {
+                    connection.Open();
+                    // OrderRulesID is not in the column list, so the rule is saved under an id the
+                    // database assigns, and the id passed in is not kept.
+                    using (SQLiteCommand command = new SQLiteCommand("insert into OrderRules (Name,State,Priority,ConditionsID,Products,Tags,Notes) values(@Name,@State,@Priority,@ConditionsID,@Products,@Tags,@Notes);", connection))
+                    {
+                        SQLiteParameter[] cmdParams =
+                        {
+                            new SQLiteParameter("@Name", DbType.String){Value = aliOrderRules.Name.Trim()},
+                            new SQLiteParameter("@State", DbType.Int32){Value = aliOrderRules.State},
+                            new SQLiteParameter("@Priority", DbType.Int32){Value = aliOrderRules.Priority},
+                            new SQLiteParameter("@ConditionsID", DbType.String){Value = aliOrderRules.OrderFilter.Id.ToString()},
+                            new SQLiteParameter("@Products", DbType.String){Value = JsonConvert.SerializeObject(aliOrderRules.Products)},
+                            new SQLiteParameter("@Tags", DbType.String){Value = JsonConvert.SerializeObject(aliOrderRules.Tags)},
+                            new SQLiteParameter("@Notes", DbType.String){Value = aliOrderRules.Notes},
+                            new SQLiteParameter("@CreateTime", DbType.String){Value = DateTime.Now},
+                        };
+                        command.Parameters.AddRange(cmdParams);
+                        return command.ExecuteNonQuery() > 0;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Errors are reported against the file path, not the connection string, and then
+                // rethrown with their original stack.
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.SettingDB.FilePath);
+                throw;
+            }
+        }
+    }
+}

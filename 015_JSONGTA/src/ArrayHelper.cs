@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace JSON.GTA
+{
+    public static class ArrayHelper
+    {
+        /// <summary>
+        /// Always returns a new array, and a null or empty source yields a one-element array.
+        /// </summary>
+        public static T[] Add<T>(T[] source, T item)
+        {
+            if (source == null || source.Length == 0)
+            {
+                return new T[] { item };
+            }
+
+            else
+            {
+                T[] neww = new T[source.Length + 1];
+
+                source.CopyTo(neww, 0);
+
+                neww[source.Length] = item;
+
+                return neww;
+            }
+        }
+
+        /// <summary>
+        /// Removes only the first equal item. A null or empty source is returned as is.
+        /// </summary>
+        public static T[] Remove<T>(T[] source, T item)
+        {
+            if (source != null && source.Length > 0)
+            {
+                var items = new List<T>(source);
+                items.Remove(item);
+                return items.ToArray();
+            }
+
+            return source;
+        }
+    }
+}

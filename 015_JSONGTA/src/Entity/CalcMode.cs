@@ -1,0 +1,36 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace JSON.GTA.Entity
+{
+    /// <summary>
+    /// 计算模式, Add, Subtract, Multiple, Divide, Replace
+    /// </summary>
+    public enum CalcMode
+    {
+        /// <summary>
+        /// 加法 '+'
+        /// </summary>
+        [Display(Name = "加")]
+        Add,
+        /// <summary>
+        /// 减 '-'
+        /// </summary>
+        [Display(Name = "减")]
+        Subtract,
+        /// <summary>
+        /// 乘法 '*'
+        /// </summary>
+        [Display(Name = "乘")]
+        Multiply,
+        /// <summary>
+        /// 除 '/'
+        /// </summary>
+        [Display(Name = "除")]
+        Divide,
+        /// <summary>
+        /// 不执行运算，直接赋值
+        /// </summary>
+        [Display(Name = "替换")]
+        Replace
+    }
+}

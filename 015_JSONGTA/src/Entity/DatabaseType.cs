@@ -1,0 +1,41 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace JSON.GTA.Entity
+{
+    /// <summary>
+    /// 数据表类型
+    /// </summary>
+    public enum DatabaseType : byte
+    {
+        /// <summary>
+        /// 发布产品临时存储数据表
+        /// </summary>
+        [Display(Name = "产品")]
+        Product,
+        /// <summary>
+        /// 单据订单數據表
+        /// </summary>
+        [Display(Name = "订单")]
+        Order,
+        /// <summary>
+        /// 短消息数据表
+        /// </summary>
+        [Display(Name = "留言")]
+        Message,
+        /// <summary>
+        /// 运行记录，查询订单状态
+        /// </summary>
+        [Display(Name = "日志")]
+        Log,
+        /// <summary>
+        /// 图片银行
+        /// </summary>
+        [Display(Name = "图片")]
+        Img,
+        /// <summary>
+        /// 货品地址库存
+        /// </summary>
+        [Display(Name = "货品")]
+        WarehouseProduct
+    }
+}

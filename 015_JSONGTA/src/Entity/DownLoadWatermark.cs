@@ -1,0 +1,66 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace JSON.GTA.Entity
+{
+    /// <summary>
+    /// 下载水印
+    /// </summary>
+    public enum DownLoadWatermark
+    {
+        /// <summary>
+        /// 所有图片
+        /// </summary>
+        [Display(Name = "所有图片")]
+        All,
+        /// <summary>
+        /// 主图
+        /// </summary>
+        [Display(Name = "主图")]
+        pImg = 1,
+        /// <summary>
+        /// sku图片
+        /// </summary>
+        [Display(Name = "SKU图")]
+        sImg,
+        /// <summary>
+        /// 详情描述图片
+        /// </summary>
+        [Display(Name = "详情图")]
+        dImg,
+        /// <summary>
+        /// 首图
+        /// </summary>
+        [Display(Name = "首图")]
+        FirstPImg,
+        /// <summary>
+        /// 尺码表
+        /// </summary>
+        [Display(Name = "尺寸图")]
+        sizeImg,
+        /// <summary>
+        /// 规格图
+        /// </summary>
+        [Display(Name = "规格图")]
+        sImg1,
+        /// <summary>
+        /// 简描图
+        /// </summary>
+        [Display(Name = "简要描述图")]
+        bdImg,
+        /// <summary>
+        /// 营销图
+        /// </summary>
+        [Display(Name = "营销图")]
+        MImg,
+        /// <summary>
+        /// 色卡
+        /// </summary>
+        [Display(Name = "色卡")]
+        ColourAtla,
+        /// <summary>
+        /// 本地图册图片
+        /// </summary>
+        [Display(Name = "本地图片")]
+        LocalImg = 100
+    }
+}

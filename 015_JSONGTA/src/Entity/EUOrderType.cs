@@ -1,0 +1,35 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace JSON.GTA.Entity
+{
+    /// <summary>
+    /// Values start at 1, so a zero byte matches none of these members.
+    /// </summary>
+    public enum EUOrderType : byte
+    { 
+
+        /// <summary>
+        /// 非欧盟
+        /// </summary>
+        [Display(Name = "非欧盟")]
+        None = 1,
+
+        /// <summary>
+        /// 发货地代缴增值税
+        /// </summary>
+        [Display(Name = "跨境已税")]
+        I_TAXED = 2,
+
+        /// <summary>
+        /// 在目的地代缴增值税
+        /// </summary>
+        [Display(Name = "海外仓已税")]
+        U_TAXED = 3,
+
+        /// <summary>
+        /// 未代收增值税
+        /// </summary>
+        [Display(Name = "未税")]
+        NO_TAXED = 4
+    }
+}

@@ -1,0 +1,35 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace JSON.GTA.Entity
+{
+    /// <summary>
+    /// 图片上传类型选择
+    /// </summary>
+    public enum SelectImageType
+    {
+        /// <summary>
+        /// 本地图片上传
+        /// </summary>
+        [Display(Name = "本地上传")]
+        Local = 0,
+        /// <summary>
+        /// 网上图片上传
+        /// </summary>
+        [Display(Name = "网络上传")]
+        Online,
+        /// <summary>
+        /// 网上空间图片
+        /// </summary>
+        OnlineBank,
+        /// <summary>
+        /// 图片银行
+        /// </summary>
+        [Display(Name = "图片银行")]
+        OnlineBankNoPoroductImage,
+        /// <summary>
+        /// 从列表引入
+        /// </summary>
+        [Display(Name = "引用产品图片")]
+        ProductImage,
+    }
+}

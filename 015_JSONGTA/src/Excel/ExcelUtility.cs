@@ -1,0 +1,171 @@
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+using System;
+using System.IO;
+using System.Xml;
+
+namespace JSON.GTA.Excel
+{
+    public static class ExcelUtility
+    {
+        /// <summary>
+        /// The case-insensitive extension picks the format: .xlsx gives XSSF (OOXML), .xls gives
+        /// HSSF (BIFF). Anything else, including null, throws.
+        /// </summary>
+        public static IWorkbook CreateWorkbook(string extension)
+        {
+            IWorkbook workbook;
+            switch (extension?.ToLower())
+            {
+                case ".xlsx":
+                    workbook = new XSSFWorkbook();
+                    break;
+                case ".xls":
+                    workbook = new HSSFWorkbook();
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException("extension");
+            }
+
+            return workbook;
+        }
+
+        /// <summary>
+        /// 设置表格列为存在过的模板
+        /// </summary>
+        /// <param name="sheets"></param>
+        public static void SetTemplate(ExportSheet[] sheets, string filePath)
+        {
+            if (File.Exists(filePath))
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+                // With no resolver, external entities and DTDs referenced by the file are not
+                // fetched.
+                xmlDoc.XmlResolver = null;
+                xmlDoc.Load(filePath);
+                // Files with "Sheet" elements use the older layout, which reorders columns.
+                // Otherwise the "NewSheet" layout is read, which rebuilds the selected list.
+                var Modulelist = xmlDoc.GetElementsByTagName("Sheet");
+                if (Modulelist.Count > 0)
+                {
+                    foreach (XmlNode node in Modulelist)
+                    {
+                        var nodeattribute = node.Attributes;
+                        int i = 0;
+                        // Attributes are read by position, not name. Attribute 1 is the sheet
+                        // name, and attribute 2 is the row height applied to every column of that
+                        // sheet.
+                        var str = nodeattribute[1].Value;
+                        switch (str)
+                        {
+                            case "OrderPackage": i = 1; break;
+                            case "OrderProduct": i = 2; break;
+                            default: break;
+                        }
+                        var childnodelist = node.ChildNodes;
+                        for (int j = 0; j < childnodelist.Count; j++)
+                        {
+                            var childattributes = childnodelist[j].Attributes;
+                            // Any bad entry is skipped on its own. This covers a title with no
+                            // matching column (re is null), a non-numeric width, or an unknown
+                            // alignment name, and the remaining columns still apply.
+                            try
+                            {
+                                if (childattributes != null)
+                                {
+                                    // Columns are matched by title, attribute 1. Positions 2 to 7
+                                    // are tooltip, format, width, horizontal alignment, vertical
+                                    // alignment and wrap flag.
+                                    var re = sheets[i].Columns.FirstOrDefaultForThread(s => s.Title == childattributes[1].Value);
+
+                                    re.Title = childattributes[1].Value;
+                                    re.Tooltip = childattributes[2].Value;
+                                    re.Format = childattributes[3].Value;
+                                    re.Width = int.Parse(childattributes[4].Value);
+                                    re.Height = int.Parse(nodeattribute[2].Value);
+                                    re.Alignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), childattributes[5].Value);
+                                    re.VerticalAlignment = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), childattributes[6].Value);
+                                    re.WrapText = bool.Parse(childattributes[7].Value);
+                                    re.IsSelected = true;
+                                    // The column moves to position j of the saved order. If it
+                                    // currently sits after j, the target becomes j+1.
+                                    var k = sheets[i].Columns.IndexOf(re);
+                                    var m = j;
+                                    if (k > m)
+                                    {
+                                        m = m + 1;
+                                    }
+
+                                    sheets[i].Columns.Move(k, m);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    Modulelist = xmlDoc.GetElementsByTagName("NewSheet");
+                    foreach (XmlNode node in Modulelist)
+                    {
+                        var nodeattribute = node.Attributes;
+                        int i = 0;
+
+                        var str = nodeattribute[1].Value.ToString();
+                        switch (str)
+                        {
+                            case "OrderPackage": i = 1; break;
+                            case "OrderProduct": i = 2; break;
+                            default: break;
+                        }
+
+                        // Every column is deselected first, so only titles listed in the file end
+                        // up selected.
+                        foreach (var item in sheets[i].Columns)
+                        {
+                            item.IsSelected = false;
+                        }
+
+                        var childnodelist = node.ChildNodes;
+                        // Titles in the file with no matching column are ignored, so they will not
+                        // be exported.
+                        foreach (var item in childnodelist)
+                        {
+                            // 这不做判断，那些不存在的导不出来
+                            var childattributes = ((XmlNode)item).Attributes;
+                            foreach (var re in sheets[i].Columns)
+                            {
+                                if (re.Title == childattributes[1].Value)
+                                {
+                                    re.Title = childattributes[1].Value;
+                                    re.Tooltip = childattributes[2].Value;
+                                    re.Format = childattributes[3].Value;
+                                    re.Width = int.Parse(childattributes[4].Value);
+                                    re.Height = int.Parse(nodeattribute[2].Value);
+                                    re.Alignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), childattributes[5].Value);
+                                    re.VerticalAlignment = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), childattributes[6].Value);
+                                    re.WrapText = bool.Parse(childattributes[7].Value);
+                                    re.IsSelected = true;
+                                    // A new collection is created when the check on
+                                    // ExcelManageDatas fails; otherwise entries are appended to
+                                    // the existing one.
+                                    if (!sheets[i].ExcelManageDatas.IsEmptyAndGreaterThanZero())
+                                    {
+                                        sheets[i].ExcelManageDatas = new System.Collections.ObjectModel.ObservableCollection<ExcelManageData>();
+                                    }
+
+                                    sheets[i].ExcelManageDatas.Add(new ExcelManageData() { Sheet = re });
+                                }
+                            }
+                        }
+                        ////排序
+                        sheets[i].SortDatas();
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+using Newtonsoft.Json;
+
+namespace JSON.GTA.Utilities
+{
+    /// <summary>
+    /// 对象序列化类型
+    /// </summary>
+    public enum SerializeType
+    {
+        /// <summary>
+        /// Chooses the serializer format; the values are implicit, 0 to 2.
+        /// </summary>
+        Xml, Binary, Json
+    }
+}

@@ -1,0 +1,70 @@
+using JSON.GTA.BatchEditBase;
+
+namespace JSON.GTA.Lazada.BatchEdit.Model
+{
+    /// <summary>
+    /// Text field model. IsMultiline chooses which static processor list it uses.
+    /// </summary>
+    public abstract class TextModelBase : SimpleModelBase<string>
+    {
+        #region Fields
+
+        /// <summary>
+        /// 多行文本时的处理器
+        /// </summary>
+        public static readonly IProcessor[] ProcessorsForMultiline = new IProcessor[]
+        {
+            new FrontAddTextProcessor(true),
+            new BehindAddTextProcessor(true),
+            new FrontRemoveTextProcessor(true),
+            new BehindRemoveTextProcessor(true),
+            new FindAndReplaceTextProcessor(true),
+            new ReplaceAllTextProcessor(true),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.TextArea),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.WordBeginning),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.FirstWordOnly),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EachWord),
+        };
+
+        /// <summary>
+        /// 单行文本时的处理器
+        /// </summary>
+        public static readonly IProcessor[] ProcessorsForSingle = new IProcessor[]
+        {
+            new FrontAddTextProcessor(true),
+            new BehindAddTextProcessor(true),
+            new FrontRemoveTextProcessor(true),
+            new BehindRemoveTextProcessor(true),
+            new FindAndReplaceTextProcessor(true),
+            new ReplaceAllTextProcessor(true),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.TextArea),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.WordBeginning),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.FirstWordOnly),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EachWord),
+        };
+
+        #endregion
+
+        public abstract override string Title { get; }
+        protected abstract override string GetValue(JSON.GTA.Lazada.Entity.LazadaProduct product);
+        protected abstract override void SetValue(ref JSON.GTA.Lazada.Entity.LazadaProduct product, string value);
+
+        public virtual bool IsMultiline { get { return false; } }
+
+        /// <summary>
+        /// A new array is not created on each call; the shared static arrays are returned, so
+        /// callers must not change their elements.
+        /// </summary>
+        protected override IProcessor[] GenProcessors()
+        {
+            if (this.IsMultiline)
+            {
+                return ProcessorsForMultiline;
+            }
+            else
+            {
+                return ProcessorsForSingle;
+            }
+        }
+    }
+}

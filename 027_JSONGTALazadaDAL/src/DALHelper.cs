@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Data.SqlClient;
+using System.Threading;
+
+namespace JSON.GTA.Lazada.DAL
+{
+    public class DALHelper
+    {
+        public static object obj = new object();
+        public static Dictionary<string, AutoResetEvent> DBLock = new Dictionary<string, AutoResetEvent>();
+
+        /// <summary>
+        /// Returns one event per shop name, created signalled so the first WaitOne passes without
+        /// blocking; the same name always gets the same event.
+        /// </summary>
+        public static AutoResetEvent GetCurrentDBLock(string shopName)
+        {
+            // The dictionary is not thread safe, so the check and add must happen under the shared
+            // lock.
+            lock(obj)
+            {
+                if (!DBLock.ContainsKey(shopName))
+                {
+                    DBLock.Add(shopName,new AutoResetEvent(true));
+                }
+                return DBLock[shopName];
+            }
+        }
+
+        /// <summary>
+        /// Parameters are replaced only when param is non-null; passing null keeps whatever the
+        /// command already holds.
+        /// </summary>
+        public static DataSet GetDataSet(string sql, SQLiteCommand command, SQLiteParameter[] param, CommandType type)
+        {
+            command.CommandText = sql;
+            command.CommandType = type;
+            if (param != null)
+            {
+                command.Parameters.Clear();
+                command.Parameters.AddRange(param);
+            }
+            DataSet ds = new DataSet();
+            SQLiteDataAdapter adapter = new SQLiteDataAdapter();
+            adapter.SelectCommand = command;
+            adapter.Fill(ds);
+            return ds;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+namespace JSON.GTA.Lazada.Entity
+{
+    /// <summary>
+    /// Tells apart general product attributes from attributes that define a SKU.
+    /// </summary>
+    public enum AttributeTypeEnum
+    {
+        [Display(Name = "系统属性")]
+        normal = 0,
+        [Display(Name = "Sku属性")]
+        sku = 1,
+    }
+
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace JSON.GTA.Logistics.ELTENIA
+{
+    class Common
+    {
+        public static string[] GetAccount(LogisticsCompany company = default(LogisticsCompany))
+        {
+            try
+            {
+                if (company == default(LogisticsCompany))
+                {
+                    return LogisticsClientHelper.Read(MainWindow.Company);
+                }
+                return LogisticsClientHelper.Read(company);
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        public void SetAccount(string token)
+        {
+            if (String.IsNullOrWhiteSpace(token))
+                throw new ArgumentNullException("token");
+
+            LogisticsClientHelper.Save(MainWindow.Company, new[] { token });
+        }
+        public static bool CheckAccount(LogisticsCompany company = default(LogisticsCompany))
+        {
+            string[] parameters = null;
+            if (company != default(LogisticsCompany))
+            {
+                parameters = GetAccount(company);
+            }
+            else
+            {
+                parameters = GetAccount();
+            }
+            if (parameters != null && parameters.Length >= 1)
+                return true;
+            else
+                return false;
+        }
+
+        public static string Md5(string strText)
+        {
+            var md5 = new MD5CryptoServiceProvider();
+            var result = md5.ComputeHash(Encoding.UTF8.GetBytes(strText));
+            var strResult = new StringBuilder();
+            for (var i = 0; i < result.Length; i++)
+            {
+                strResult.Append(result[i].ToString("x2"));
+            }
+            return strResult.ToString();
+        }
+
+        public static string GetSubUri(LogisticsCompany Company)
+        {
+            if (Company == LogisticsCompany.ELTENIA)
+            {
+                if (LogisticsHelper.IsSandBox())
+                {
+                    return "http://127.0.0.1:8089/";
+                }
+                else
+                {
+                    return "http://203.0.113.10:8089/";
+                }
+            }
+            return string.Empty;
+        }
+    }
+}

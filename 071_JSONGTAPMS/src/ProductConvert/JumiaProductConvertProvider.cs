@@ -1,0 +1,229 @@
+using JSON.GTA.API.Contract;
+using JSON.GTA.Jumia.Entity;
+using JSON.GTA.PMS.IConvert;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace JSON.GTA.PMS.ProductConvert
+{
+	/// <summary>
+	/// Maps products both ways between the catalogue model and the marketplace listing; only
+	/// products whose source shop type is JUMIA_COM convert back.
+	/// </summary>
+	public class JumiaProductConvertProvider : BaseProductConvertProvider
+	{
+		public override IPlatformProduct ConvertFromPMS(PMSProduct pdmProduct)
+		{
+			JumiaProduct icon = new JumiaProduct()
+			{
+				ShopId = pdmProduct.ShopId,
+				Subject = pdmProduct.Subject,
+				Description = pdmProduct.Detail
+			};
+			List<JumiaProImage> jumiaProImages = new List<JumiaProImage>();
+			if (pdmProduct.Images != null && ((IEnumerable<string>)pdmProduct.Images).Any<string>())
+			{
+				string[] images = pdmProduct.Images;
+				for (int i = 0; i < images.Length; i++)
+				{
+					string str = images[i];
+					jumiaProImages.Add(new JumiaProImage(str));
+				}
+			}
+			icon.Images = jumiaProImages?.ToArray();
+			icon.Model = pdmProduct.Model;
+			icon.Brand = pdmProduct.Brand;
+			List<JumiaAttribute> jumiaAttributes = new List<JumiaAttribute>();
+			if (pdmProduct.CagegoryProperty != null && ((IEnumerable<PMSProperty>)pdmProduct.CagegoryProperty).Any<PMSProperty>())
+			{
+				PMSProperty[] cagegoryProperty = pdmProduct.CagegoryProperty;
+				for (int i = 0; i < cagegoryProperty.Length; i++)
+				{
+					PMSProperty property = cagegoryProperty[i];
+					jumiaAttributes.Add(new JumiaAttribute()
+					{
+						Name = property.PropertyName,
+						AttrValue = property.PropertyValueName
+					});
+				}
+			}
+			icon.ProductAttrs = jumiaAttributes?.ToArray();
+			List<JumiaProductVariant> jumiaProductVariants = new List<JumiaProductVariant>();
+			if (pdmProduct.PriceSkuList != null && ((IEnumerable<PMSSkuPriceProperty>)pdmProduct.PriceSkuList).Any<PMSSkuPriceProperty>())
+			{
+				PMSSkuPriceProperty[] priceSkuList = pdmProduct.PriceSkuList;
+				for (int i = 0; i < priceSkuList.Length; i++)
+				{
+					PMSSkuPriceProperty price = priceSkuList[i];
+					if (price.SkuPropertyList != null && ((IEnumerable<PMSProperty>)price.SkuPropertyList).Any<PMSProperty>())
+					{
+						List<string> strs = new List<string>();
+						PMSProperty[] skuPropertyList = price.SkuPropertyList;
+						for (int j = 0; j < skuPropertyList.Length; j++)
+						{
+							PMSProperty property1 = skuPropertyList[j];
+							strs.Add(property1.PropertyValueName);
+						}
+						// This writes the joined value back onto the source SKU entry, so the
+						// caller's PMS product is changed too. Values join with "-", so "Red" and
+						// "XL" give "Red-XL". With no SKU properties, the entry's existing
+						// Variation is used as it stands.
+						price.Variation = string.Join("-", strs);
+					}
+					jumiaProductVariants.Add(new JumiaProductVariant()
+					{
+						Variation = price.Variation,
+						SellerSku = price.StoreCode,
+						ISBNId = price.SkuBarcode,
+						Price = price.Price,
+						Quantity = price.Stock.GetValueOrDefault(),
+						SalePrice = price.CostPrice,
+						SaleStartDate = price.SaleStartDate,
+						SaleEndDate = price.SaleEndDate
+					});
+				}
+			}
+			icon.ProductVariant = new ReadOnlyCollection<JumiaProductVariant>(jumiaProductVariants);
+			// Category id, primary category and short description are copied only for products
+			// imported from this marketplace, because other platforms' category ids mean nothing
+			// here.
+			if (pdmProduct.ImportSoure == ShopType.JUMIA_COM)
+			{
+				try
+				{
+					// An id that is not a number is ignored, so CategoryId keeps whatever value
+					// the new JumiaProduct already had.
+					icon.CategoryId = long.Parse(pdmProduct.CategoryId);
+				}
+				catch (Exception)
+				{
+				}
+				icon.PrimaryCategory = pdmProduct.CategoryNameEn;
+				icon.ShortDescription = pdmProduct.Expand1;
+			}
+			return icon;
+		}
+
+		public override PMSProduct ConvertToPMS(IPlatformProduct fromProduct)
+		{
+			// This check lets the cast to JumiaProduct below succeed for any product that passes
+			// it.
+			if (fromProduct.FromShopType != ShopType.JUMIA_COM)
+			{
+				throw new ConvertFailException(string.Format("产品的平台{0}不属于此提供器", fromProduct.FromShopType.ToString()));
+			}
+			PMSProduct pMSProduct = new PMSProduct(fromProduct.ProductIdentity, fromProduct.Subject);
+			JumiaProduct jumiaProduct = (JumiaProduct)fromProduct;
+			pMSProduct.ImportSoure = ShopType.JUMIA_COM;
+			pMSProduct.LocalId = jumiaProduct.ProLocalId;
+			string productId = jumiaProduct.ProductId;
+			pMSProduct.OnlineProductId = productId?.ToString();
+			pMSProduct.ShopId = jumiaProduct.ShopId;
+			pMSProduct.CategoryId = jumiaProduct.CategoryId.ToString();
+			pMSProduct.Brand = jumiaProduct.Brand;
+			string primaryCategory = jumiaProduct.PrimaryCategory;
+			// Only an English category name is available, so both the English and Chinese name
+			// fields get it.
+			string str = primaryCategory;
+			pMSProduct.CategoryNameEn = primaryCategory;
+			pMSProduct.CategoryNameCn = str;
+			pMSProduct.Detail = jumiaProduct.Description;
+			PMSProduct pMSProduct1 = pMSProduct;
+			JumiaProImage[] images = jumiaProduct.Images;
+			string[] array;
+			if (images == null)
+			{
+				array = null;
+			}
+			else
+			{
+				IEnumerable<string> strs = ((IEnumerable<JumiaProImage>)images).Select<JumiaProImage, string>((JumiaProImage t) => t.ImageUri);
+				array = (strs != null ? strs.ToArray<string>() : null);
+			}
+			pMSProduct1.Images = array;
+			PMSProduct pMSProduct2 = pMSProduct;
+			double? nullable;
+			// Min throws on an empty sequence, so a product with no variants gets a price of 0
+			// instead. Otherwise it takes the lowest variant price: variants at 12.5 and 9.9 give
+			// 9.9.
+			if (jumiaProduct.ProductVariant == null || !((IEnumerable<JumiaProductVariant>)jumiaProduct.ProductVariant).Any<JumiaProductVariant>())
+			{
+				nullable = new double?(0);
+			}
+			else
+			{
+				ReadOnlyCollection<JumiaProductVariant> productVariant = jumiaProduct.ProductVariant;
+				nullable = (productVariant != null ? new double?(((IEnumerable<JumiaProductVariant>)productVariant).Min<JumiaProductVariant>((JumiaProductVariant t) => t.Price)) : null);
+			}
+			pMSProduct2.Price = nullable;
+			pMSProduct.Model = jumiaProduct.Model;
+			pMSProduct.ProductIdentity = jumiaProduct.ProductIdentity;
+			PMSProduct pMSProduct3 = pMSProduct;
+			ReadOnlyCollection<JumiaProductVariant> productVariants = jumiaProduct.ProductVariant;
+			// Seller SKUs join with ";", so "A1" and "B2" give "A1;B2". A null SKU leaves an empty
+			// segment.
+			IEnumerable<string> strs1 = (productVariants != null ? ((IEnumerable<JumiaProductVariant>)productVariants).Select<JumiaProductVariant, string>((JumiaProductVariant t) => t.SellerSku) : null);
+			pMSProduct3.Sku = string.Join(";", strs1);
+			PMSProduct pMSProduct4 = pMSProduct;
+			ReadOnlyCollection<JumiaProductVariant> productVariants1 = jumiaProduct.ProductVariant;
+			// Stock is the total over all variants, so quantities 3 and 4 give 7.
+			int? nullable1 = (productVariants1 != null ? new int?(((IEnumerable<JumiaProductVariant>)productVariants1).Sum<JumiaProductVariant>((JumiaProductVariant t) => t.Quantity)) : null);
+			pMSProduct4.Stock = nullable1;
+			pMSProduct.Subject = jumiaProduct.Subject;
+			pMSProduct.OnlineProductId = jumiaProduct.ProductId;
+			pMSProduct.MutualCount = jumiaProduct.MutualCount;
+			pMSProduct.IsImport = jumiaProduct.IsImport;
+			List<PMSProperty> array1 = new List<PMSProperty>();
+			if (jumiaProduct.ProductAttrs != null && ((IEnumerable<JumiaAttribute>)jumiaProduct.ProductAttrs).Any<JumiaAttribute>())
+			{
+				JumiaAttribute[] productAttrs = jumiaProduct.ProductAttrs;
+				for (int i = 0; i < productAttrs.Length; i++)
+				{
+					JumiaAttribute attribute = productAttrs[i];
+					array1.Add(new PMSProperty()
+					{
+						PropertyName = attribute.Name,
+						PropertyValueName = attribute.AttrValue
+					});
+				}
+				// CagegoryProperty is set only when attributes exist, so otherwise it keeps the
+				// value the constructor gave it.
+				pMSProduct.CagegoryProperty = array1?.ToArray();
+			}
+			List<PMSSkuPriceProperty> propertyValueName = new List<PMSSkuPriceProperty>();
+			if (jumiaProduct.ProductVariant != null && ((IEnumerable<JumiaProductVariant>)jumiaProduct.ProductVariant).Any<JumiaProductVariant>())
+			{
+				ReadOnlyCollection<JumiaProductVariant> productVariant1 = jumiaProduct.ProductVariant;
+				for (int i = 0; i < productVariant1.Count; i++)
+				{
+					JumiaProductVariant product = productVariant1[i];
+					// Variants with a blank Variation are left out of PriceSkuList. They still
+					// count towards the lowest price, the joined SKU list and the total stock
+					// above.
+					if (!string.IsNullOrWhiteSpace(product.Variation))
+					{
+						propertyValueName.Add(new PMSSkuPriceProperty()
+						{
+							Price = product.Price,
+							CostPrice = product.SalePrice,
+							SkuBarcode = product.ISBNId,
+							Stock = new int?(product.Quantity),
+							SkuPropertyList = new PMSProperty[] { new PMSProperty() { PropertyName = "规格", PropertyValueName = product.Variation } },
+							StoreCode = product.SellerSku,
+							Variation = product.Variation,
+							SaleStartDate = product.SaleStartDate,
+							SaleEndDate = product.SaleEndDate
+						});
+					}
+				}
+				// PriceSkuList is set only when variants exist. It may be empty if every variant
+				// was skipped.
+				pMSProduct.PriceSkuList = propertyValueName?.ToArray();
+			}
+			pMSProduct.Expand1 = jumiaProduct.ShortDescription;
+			return pMSProduct;
+		}
+	}
+}

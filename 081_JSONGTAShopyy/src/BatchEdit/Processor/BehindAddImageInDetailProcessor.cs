@@ -1,0 +1,30 @@
+using System;
+using JSON.GTA.BatchEditBase;
+using JSON.GTA.CaptureData;
+using JSON.GTA.Commands;
+using JSON.GTA.Controls;
+using JSON.GTA.Entity;
+using JSON.GTA.PMS;
+
+#if WPF
+namespace JSON.GTA.Shopyy.BatchEdit.Processor
+#else
+namespace GTA.Collect.BatchEdit.Processor
+#endif
+{
+    class BehindAddImageInDetailProcessor : AddImageInDetailProcessor
+    {
+        public BehindAddImageInDetailProcessor(OnlineShop currentShop, Func<string> selectOnlineImage)
+            : base(currentShop, selectOnlineImage)
+        {
+        }
+        public override string Title
+        {
+            get { return "后面添加图片"; }
+        }
+        protected override string _process(string value, string argument)
+        {
+            return value + argument;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using System;
+
+namespace MS.Shopee.Sdk2.Enum
+{
+    /// <summary>
+    /// None is first, so an unset field holds None.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum ShopeeProductTypeEnum
+    {
+       None,
+       NEW, 
+       USED 
+    }
+}

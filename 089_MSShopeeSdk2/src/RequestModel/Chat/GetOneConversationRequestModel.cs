@@ -1,0 +1,7 @@
+namespace MS.Shopee.Sdk2.RequestModel.Chat
+{
+    public class GetOneConversationRequestModel
+    {
+        public long conversation_id { get; set; }
+    }
+}

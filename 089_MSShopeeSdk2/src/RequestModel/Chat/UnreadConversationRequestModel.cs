@@ -1,0 +1,7 @@
+namespace MS.Shopee.Sdk2.RequestModel.Chat
+{
+    public class UnreadConversationRequestModel
+    {
+        public long conversation_id { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using MS.Shopee.Sdk2.RequestModel.Item;
+
+namespace MS.Shopee.Sdk2.ResponseModel.Chat
+{
+    /// <summary>
+    /// URLs of the uploaded chat image and its thumbnail.
+    /// </summary>
+    public class UploadImageResponseModel
+    {
+        public string url { get; set; }
+        public string thumbnail { get; set; }
+
+    }
+}

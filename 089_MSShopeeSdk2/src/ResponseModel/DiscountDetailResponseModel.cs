@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+namespace MS.Shopee.Sdk2.ResponseModel
+{
+    /// <summary>
+    /// Discount detail. The times are integer timestamps, and more signals further pages.
+    /// </summary>
+    public class DiscountDetailResponseModel
+    {
+        public string status { get; set; }
+        public string discount_name { get; set; }
+        public List<Itemlist> item_list { get; set; }
+        public int start_time { get; set; }
+        public int discount_id { get; set; }
+        public int end_time { get; set; }
+        public bool more { get; set; }
+    }
+    /// <summary>
+    /// One discounted item. item_original_price is an int, while promotion prices are doubles.
+    /// </summary>
+    public class Itemlist
+    {
+        public double item_promotion_price { get; set; }
+        public string item_name { get; set; }
+        public List<string> model_list { get; set; }
+        public int item_id { get; set; }
+        public int purchase_limit { get; set; }
+        public int item_original_price { get; set; }
+        public int normal_stock { get; set; }
+        public double item_inflated_price_of_original_price { get; set; }
+        public double item_inflated_price_of_promotion_price { get; set; }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Configuration;
+
+namespace MS.Shopee.Sdk2
+{
+    /// <summary>
+    /// Holds shop, merchant and token state in static fields shared by every instance in the
+    /// process.
+    /// </summary>
+    public class ShopeeToolBase
+    {
+        public static long _shopId { get; set; }
+
+        /// <summary>
+        /// 主商家id
+        /// </summary>
+        public static long _merchantId { get; set; }
+
+        public static string _accessToken { get; set; }
+        public static string _apiUrl = "https://openplatform.shopee.cn";
+        public static int _partnerId = 0;
+        public static string _key = "YOUR_LIVE_PARTNER_KEY";
+
+        public static string _redirectUrl = !string.IsNullOrWhiteSpace(ConfigurationManager.AppSettings["ShopeeUrl"]) ? System.Configuration.ConfigurationManager.AppSettings["ShopeeUrl"] : "http://api.shopsite.example/ShopeeCallbackAuthor.aspx";
+        public static string _serviceUrl = "http://img.shopsite.example/Image/Index?id={0}";
+
+        /// <summary>
+        /// 基础构造
+        /// </summary>
+        /// <param name="shopId"></param>
+        /// <param name="accessToken"></param>
+        /// <param name="isChat">聊天用</param>
+        public ShopeeToolBase(long shopId, string accessToken = "", long merchant_id = 0, bool isChat= false)
+        {
+            _shopId = shopId;
+            _accessToken = accessToken;
+            _merchantId = merchant_id;
+            // Chat use switches the shared partner id and key for the whole process; they are not
+            // restored afterwards.
+            if (isChat)
+            {
+                _partnerId = 0;
+                _key = "YOUR_CHAT_PARTNER_KEY";
+            }
+            _redirectUrl = "https://www.baidu.com";
+        }
+    }
+}

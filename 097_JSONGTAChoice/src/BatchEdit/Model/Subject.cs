@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using JSON.GTA.BatchEditBase;
+using JSON.GTA.Choice.BatchEdit.Processor;
+using JSON.GTA.Choice.Entity;
+using JSON.GTA.Ali.Entity;
+
+namespace JSON.GTA.Choice.BatchEdit.Model
+{
+    /// <summary>
+    /// Title edit. The value pairs the product's subject list with the locale picked in LocaleType,
+    /// so processors know which language to change.
+    /// </summary>
+    class Subject : SimpleModelBase<KeyValuePair<List<ChoiceProductSubject>, Locale>>
+    {
+        public override string Category { get; set; } = "基本信息";
+
+        public Subject()
+        {
+            this.LocaleTypes = new List<Locale>();
+        }
+
+        public override string Title => "标题";
+        public override bool IsMultilingual => true;
+        protected override KeyValuePair<List<ChoiceProductSubject>, Locale> GetValue(ChoiceProductInfo product)
+        {
+            // This passes the product's own list, not a copy.
+            return new KeyValuePair<List<ChoiceProductSubject>, Locale>(product.SubjectList, LocaleType);
+        }
+
+        public Locale LocaleType { get; set; }
+
+        public List<Locale> LocaleTypes { get; set; }
+
+        private IProcessor[] processors;
+        /// <summary>
+        /// The processors are built once and reused, so the same instances and index order last for
+        /// the life of the model.
+        /// </summary>
+        protected override IProcessor[] GenProcessors()
+        {
+            if (processors == null)
+            {
+                processors = new IProcessor[]
+                {
+                        new FrontAddTextMultilingual(true),    new FrontRemoveTextMultilingual(true),
+
+                        new FrontAddTextMultilingual(false),    new FrontRemoveTextMultilingual(false),
+
+
+                        new FindAndReplaceTextMultilingual(),
+                        new ReplaceAllTextMultilingual(),
+
+                        new KeepNumberMultilingual(KeepNumberMultilingual.ReserveWay.Before),//保数字   前几个，后几个
+                        new KeepNumberMultilingual(KeepNumberMultilingual.ReserveWay.Later),
+                        new RemoveInvalidCharactersMultilingual(),
+
+                        new FirstLetterToUpperMultilingual(FirstLetterToUpperMultilingual.SubjectHandle.FirstToUpper),   //首字母大写
+                        new FirstLetterToUpperMultilingual(FirstLetterToUpperMultilingual.SubjectHandle.FirstLetterToUpper),//首字母转换大写
+                        new FirstLetterToUpperMultilingual(FirstLetterToUpperMultilingual.SubjectHandle.ToUpper),//所有字母转换大写
+                        new FirstLetterToUpperMultilingual(FirstLetterToUpperMultilingual.SubjectHandle.ToLower),//所有字母转换小写
+                };
+            }
+            return processors;
+        }
+
+        protected override void SetValue(ref ChoiceProductInfo product, KeyValuePair<List<ChoiceProductSubject>, Locale> value)
+        {
+            // Only the list is written back. The locale in the pair is ignored here.
+            product.SubjectList = value.Key;
+        }
+
+    }
+
+}

@@ -1,0 +1,54 @@
+using GTA.Entity;
+using JSON.GTA.Utilities;
+using JSON.GTA.Choice.Entity;
+using JSON.GTA.Choice.APIBLL;
+using JSON.GTA.Choice.BLL;
+using System.Windows;
+using JSON.GTA.ControlLibrary;
+
+namespace JSON.GTA.Choice.Views
+{
+    public partial class BatchSelectPickupType : BaseWindow
+    {
+        ChoicePickupOrder ChoicePickupOrder;
+
+        public PickupData SelectPickupType { get; set; }
+
+        /// <summary>
+        /// 确定
+        /// </summary>
+        private void Determine_Click(object sender, RoutedEventArgs e)
+        {
+            // With no order attached, the dialog closes as accepted, and the caller reads
+            // SelectPickupType itself.
+            if (this.ChoicePickupOrder != null)
+            {
+                this.IsShowProgressBar = true;
+                this.ProgressMessage = "正在提交修改....";
+                ThreadProxy.Execute(ReceiptRecordBLL.CreateInstance().AscpPoUpdateSelfdelivery, this.ChoicePickupOrder.OwnerShop
+                    , this.ChoicePickupOrder, this.SelectPickupType, estimategoodsvolume.Text.ToDouble(),
+                     (obj) =>
+                     {
+                         this.IsShowProgressBar = false;
+                         if (obj.HasError)
+                         {
+                             MessageBoxHelper.ShowMessage(obj.Error.Message);
+                         }
+                         else
+                         {
+                             this.ChoicePickupOrder.EstimatedVolume = estimategoodsvolume.Text.ToDouble(0d);
+                             this.DialogResult = true;
+                         }
+                     }, null);
+            }
+            else
+            {
+                this.DialogResult = true;
+            }
+        }
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace JSON.GTA.Choice.Entity.Enum
+{
+    /// <summary>
+    /// 货品绑定状态
+    /// </summary>
+    public enum ChoiceBindStatus : byte
+    {
+        /// <summary>
+        /// Stored as a byte starting at 1, so zero is not a defined status.
+        /// </summary>
+        [Display(Name = "未绑定")]
+        UnBind = 1,
+
+        [Display(Name = "已绑定")]
+        Binded = 2,
+
+        [Display(Name = "解绑待审核")]
+        Audit = 3,
+
+        [Display(Name = "审核拒绝")]
+        AuditReject= 4
+    }
+}

@@ -1,0 +1,91 @@
+using JSON.Libraries.Socket.Core.Common;
+using JSON.Libraries.Socket.Core.Message;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+
+namespace JSON.Libraries.Socket.Core
+{
+    public class SocketServerInfo : SocketBase
+    {
+        private ServerCacheConfig _serverCacheConfig;
+
+        public static List<OnlineClientInfo> OnlineClients { get; private set; }
+
+        private Action<EndPoint, SocketMessageInfo> ReceiveMessageEvent;
+
+        public SocketServerInfo(System.Net.Sockets.Socket socket, ServerCacheConfig serverCacheConfig, Action<EndPoint, SocketMessageInfo> receiveHandle) : base(socket)
+        {
+            OnlineClients = new List<OnlineClientInfo>();
+            ReceiveMessageEvent = receiveHandle;
+            IsServer = true;
+            _serverCacheConfig = serverCacheConfig;
+            new System.Threading.Thread(new System.Threading.ThreadStart(CleanClient)) { IsBackground = true }.Start();
+
+            if (receiveHandle != null)
+            {
+                new System.Threading.Thread(new System.Threading.ThreadStart(ReviceMsg)) { IsBackground = true }.Start();
+            }
+        }
+
+        private void CleanClient()
+        {
+            while (IsRunning)
+            {
+                System.Threading.Thread.Sleep(1000 * 60 * _serverCacheConfig.CleanInterval);
+
+                OnlineClients = OnlineClients.Where(x => x.LastMessageTime.AddMinutes(_serverCacheConfig.CacheTime) >= DateTime.Now).ToList();
+            }
+        }
+
+        private void CacheOnlineClient(EndPoint endPoint, SocketMessageInfo clientMsg)
+        {
+            if (clientMsg.MessageType == MessageType.HealthCheck)
+            {
+                var onlineClient = OnlineClients.FirstOrDefault(x => x.UserId == clientMsg.ClientIndentity.UserId && x.ComputerIdentity == clientMsg.ClientIndentity.ComputerIdentity);
+                if (onlineClient != null)
+                {
+                    onlineClient.LastMessageTime = DateTime.Now;
+                    onlineClient.EndPoint = endPoint;
+                }
+                else
+                {
+                    OnlineClients.Add(new OnlineClientInfo(endPoint, clientMsg.ClientIndentity.ComputerIdentity, clientMsg.ClientIndentity.Version, clientMsg.ClientIndentity.UserId, clientMsg.ClientIndentity.UserName));
+                }
+            }
+        }
+
+        private void ReviceMsg()
+        {
+            while (IsRunning)
+            {
+                EndPoint clientPoint = new IPEndPoint(IPAddress.Any, 0);
+
+                byte[] buffer = new byte[1024];
+
+                try
+                {
+                    int length = SocketInfo.ReceiveFrom(buffer, ref clientPoint);
+
+                    var message = Encoding.UTF8.GetString(buffer, 0, length);
+
+                    SocketMessageInfo msgInfo = JsonConvert.DeserializeObject<SocketMessageInfo>(message);
+
+                    var sign = msgInfo.ClientIndentity.GetSign(msgInfo.Content);
+                    if (sign == msgInfo.Sign)
+                    {
+                        ReceiveMessageEvent?.Invoke(clientPoint, msgInfo);
+                        CacheOnlineClient(clientPoint, msgInfo);
+                    }
+                }
+                catch (SocketException)
+                {
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,89 @@
+namespace Ms.AliFangYi.Sdk
+{
+    /// <summary>
+    /// 标题改写结果服务
+    /// </summary>
+    public class TitlerewriteResultResponse : ErrorBase
+    {
+        /// <summary>
+        /// Null when the call failed; the per-item details carry the idx sent at submit time.
+        /// </summary>
+        public Alibaba_Seaking_Titlerewrite_Result_Response alibaba_seaking_titlerewrite_result_response { get; set; }
+
+        /// <summary>
+        /// alibaba_seaking_titlerewrite_result_response
+        /// </summary>
+        public class Alibaba_Seaking_Titlerewrite_Result_Response
+        {
+            /// <summary>
+            /// result
+            /// </summary>
+            public TitlerewriteResult result { get; set; }
+
+            /// <summary>
+            /// request_id
+            /// </summary>
+            public string request_id { get; set; }
+
+
+        }
+
+        /// <summary>
+        /// result
+        /// </summary>
+        public class TitlerewriteResult
+        {
+            /// <summary>
+            /// 处理完成的商品数量
+            /// </summary>
+            public int finished_count { get; set; }
+            /// <summary>
+            /// 标题改写任务的状态
+            /// </summary>
+            public string status { get; set; }
+            /// <summary>
+            /// task_result_detail_list
+            /// </summary>
+            public Task_Result_Detail_List task_result_detail_list { get; set; }
+
+            /// <summary>
+            /// 任务改写的总量
+            /// </summary>
+            public int total { get; set; }
+        }
+
+        /// <summary>
+        /// task_result_detail_list
+        /// </summary>
+        public class Task_Result_Detail_List
+        {
+            /// <summary>
+            /// task_result_detail_dto
+            /// </summary>
+            public Task_Result_Detail_Dto[] task_result_detail_dto { get; set; }
+        }
+
+        /// <summary>
+        /// task_result_detail_dto
+        /// </summary>
+        public class Task_Result_Detail_Dto
+        {
+
+            /// <summary>
+            /// 商品的批量改写顺序
+            /// </summary>
+            public int idx { get; set; }
+
+           
+            /// <summary>
+            /// 任务的处理状态
+            /// </summary>
+            public string status { get; set; }
+
+            /// <summary>
+            /// 处理结果
+            /// </summary>
+            public string result { get; set; }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace MS.Arise.SDK.Dtos.Request
+{
+    public class AriseQueryPhotoBankImageByPathsRequest
+    {
+        /// <summary>
+        /// paths
+        /// </summary>
+        public string[] paths
+        {
+            get;
+            set;
+        }
+    }
+}

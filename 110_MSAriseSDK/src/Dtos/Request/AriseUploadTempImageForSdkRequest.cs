@@ -1,0 +1,24 @@
+namespace MS.Arise.SDK.Dtos.Request
+{
+    /// <summary>
+    /// 上传临时图片请求参数
+    /// </summary>
+    public class AriseUploadTempImageForSdkRequest
+    {
+        /// <summary>
+        /// 文件二进制数据。大小小于5M，仅支持PNG格式图片。
+        /// </summary>
+        public byte[] FileData
+        {
+            get; set;
+        }
+        /// <summary>
+        /// 文件名
+        /// </summary>
+        public string FileName
+        {
+            get;
+            set;
+        }
+    }
+}

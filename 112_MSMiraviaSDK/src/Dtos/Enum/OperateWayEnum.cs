@@ -1,0 +1,27 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using System;
+using System.ComponentModel;
+
+namespace MS.Miravia.SDK.Dtos.Enum
+{
+    /// <summary>
+    /// Serialized by name. When sent as a top-level parameter, ApiUtils uses ToString, which also
+    /// gives the name.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum OperateWayEnum
+    {
+        /// <summary>
+        /// 自寄
+        /// </summary>
+        [Description("自寄")]
+        SELF_MAILING = 0,
+
+        /// <summary>
+        /// 上门揽收
+        /// </summary>
+        [Description("上门揽收")]
+        EXPRESS_COLLECTION = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace MS.Miravia.SDK.Dtos.Request
+{
+    /// <summary>
+    /// Carries no parameters.
+    /// </summary>
+    public class MiraviaGetPhotoBankInfoRequest
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace MS.Miravia.SDK.Dtos.Request
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class MiraviaRequestBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace MS.Miravia.SDK.Dtos.Response.Order
+{
+    /// <summary>
+    /// The detail arrives at result.data.
+    /// </summary>
+    public class MiraviaOrderQueryDetailResult: MiraviaOrderResultBase<MS.Miravia.SDK.Model.Order.MiraviaOrderDetail>
+    {
+    }
+}
