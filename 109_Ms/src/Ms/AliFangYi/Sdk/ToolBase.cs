@@ -1,6 +1,7 @@
 using Ms.AliFangYi.Sdk.Config;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -21,7 +22,7 @@ namespace Ms.AliFangYi.Sdk
         internal const string SIGN_METHOD_MD5 = "md5";
         private static readonly string _appKey = "YOUR_APP_KEY";
         private static readonly string _appSecret = "YOUR_APP_SECRET";
-        private static readonly string _appUrl = "https://eco.taobao.com/router/rest";
+        private static readonly string _appUrl = ConfigurationManager.AppSettings["AliFangYiApiUrl"] ?? "https://eco.taobao.com/router/rest";
         public static string _redirectUrl = "/userCenter/agreement.html";
         public static readonly string _erpType = "szjson";
 
