@@ -10,9 +10,15 @@ namespace Garnevex.Logistics.Sdk.Model
         /// <summary>
         /// 是否启用英文地址
         /// </summary>
-        public ConfigAddress(string displayName, string identity, bool isEnAddress = false, ConfigTypeEnum configType = ConfigTypeEnum.物流, bool isDisplay = true, bool isRequired = true, string tips = "") : base(displayName, identity, configType, isDisplay, isRequired, tips)
+        public ConfigAddress(string displayName, string identity, bool isEnAddress = false, ConfigTypeEnum configType = ConfigTypeEnum.物流, bool isDisplay = true, bool isRequired = true, string tips = "", bool fixedAddress = false) : base(displayName, identity, configType, isDisplay, isRequired, tips)
         {
+            FixedAddress = fixedAddress;
         }
+
+        /// <summary>
+        /// 是否固定地址
+        /// </summary>
+        public bool FixedAddress { get; }
 
         /// <summary>
         /// 显示类型

@@ -9,13 +9,13 @@ namespace Garnevex.Logistics.Sdk.Common.Common
     /// <summary>
     /// 数据转换
     /// </summary>
-    public class DataConvert
+    public static class DataConvert
     {
         /// <summary>
         /// 是否有有效字符。null，空，空白，返回false，其它返回true
         /// </summary>
         /// <param name="source">字符</param>
-        public static bool IsVaildString(string source)
+        public static bool IsVaildString(this string source)
         {
             return !string.IsNullOrWhiteSpace(source);
         }
@@ -37,7 +37,7 @@ namespace Garnevex.Logistics.Sdk.Common.Common
         /// <param name="source">字符串</param>
         /// <param name="encoding">编码格式</param>
         /// <returns></returns>
-        public static string StringToMD5(string source, Encoding encoding)
+        public static string StringToMD5(this string source, Encoding encoding)
         {
             var bytes = encoding.GetBytes(source);
             var md5 = new MD5CryptoServiceProvider();
@@ -84,7 +84,7 @@ namespace Garnevex.Logistics.Sdk.Common.Common
         /// <param name="g">g</param>
         /// <param name="decimals">小数位数</param>
         /// <returns></returns>
-        public static decimal ConvertToKG(decimal g, int decimals = 2)
+        public static decimal ConvertToKG(this decimal g, int decimals = 2)
         {
             // Grams divided by 1000 then rounded, e.g. 1234 g gives 1.23 with the default two
             // places.
