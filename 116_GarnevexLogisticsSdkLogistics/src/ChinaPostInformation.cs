@@ -12,7 +12,6 @@ using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common.Common.HTTP;
-using Garnevex.Logistics.Sdk.Common.Common.Log;
 using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Properties;
 

@@ -6,16 +6,14 @@ using System.Text;
 using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Garnevex.Logistics.Sdk.Common.Common.DataContract.Transform;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common.Common.HTTP;
-using Garnevex.Logistics.Sdk.Common.Common.HTTP.Request;
 using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
-using ConfigInfo = Garnevex.Logistics.Sdk.Common.Common.ConfigInfo;
-using OrderInfo = Garnevex.Logistics.Sdk.Common.Common.OrderInfo;
+using ConfigInfo = Garnevex.Logistics.Sdk.ConfigInfo;
+using OrderInfo = Garnevex.Logistics.Sdk.OrderInfo;
 
 namespace Garnevex.Logistics.Sdk.Logistics
 {

@@ -6,11 +6,10 @@ using System.Web;
 using System.Web.Security;
 using Newtonsoft.Json;
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Common.Common.DataContract;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
-using ConfigInfo = Garnevex.Logistics.Sdk.Common.Common.ConfigInfo;
-using OrderInfo = Garnevex.Logistics.Sdk.Common.Common.OrderInfo;
+using ConfigInfo = Garnevex.Logistics.Sdk.ConfigInfo;
+using OrderInfo = Garnevex.Logistics.Sdk.OrderInfo;
 
 namespace Garnevex.Logistics.Sdk.Logistics
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using System.ServiceModel;
-using Garnevex.Logistics.Sdk.SFHLExpressServer;
 using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Common;
 using System.Linq;

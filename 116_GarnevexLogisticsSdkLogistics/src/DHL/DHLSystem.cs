@@ -5,12 +5,10 @@ using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
 using System.Web;
-using Garnevex.Logistics.Sdk.Common.Extensions;
 using System.Collections.Generic;
 using Garnevex.Logistics.Sdk.Logistics.DBang;
 using System;
 using System.Linq;
-using Garnevex.Logistics.Sdk.Common.Utility;
 
 namespace Garnevex.Logistics.Sdk.Logistics.DHL
 {

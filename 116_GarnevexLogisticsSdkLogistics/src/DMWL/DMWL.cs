@@ -9,8 +9,6 @@ using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Exceptions;
-using Garnevex.Logistics.Sdk.Logistics.EMPS;
-using Garnevex.Logistics.Sdk.Logistics.eVIOO;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
 

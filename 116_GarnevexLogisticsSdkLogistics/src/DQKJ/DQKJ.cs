@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Garnevex.Logistics.Sdk.Common;
+using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common.Common.HTTP;
 using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Model;

@@ -48,7 +48,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.EKT
 
                     // The log records the JSON content, not the SOAP envelope, so the appToken
                     // stays out of the log.
-                    Common.Common.CompanyInfoHelper.LogAsyncObjData(data, content, result);
+                    CompanyInfoHelper.LogAsyncObjData(data, content, result);
 
                     if (!string.IsNullOrWhiteSpace(result))
                     {
@@ -143,7 +143,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.EKT
                     CompanyInfo.Service.SubmitUri,
                     requestHeader, postData));
 
-                Common.Common.CompanyInfoHelper.LogAsyncObjData(data, content, result);
+                CompanyInfoHelper.LogAsyncObjData(data, content, result);
 
                 if (!string.IsNullOrWhiteSpace(result))
                 {

@@ -10,7 +10,6 @@ using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
-using Garnevex.Logistics.Sdk.WebServices;
 
 namespace Garnevex.Logistics.Sdk.Logistics.EcExpress
 {

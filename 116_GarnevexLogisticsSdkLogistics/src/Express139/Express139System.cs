@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Garnevex.Logistics.Sdk.BuildClient;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common.Common.HTTP;
-using Garnevex.Logistics.Sdk.Logistics.Deliveryman.Modal;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Garnevex.Logistics.Sdk.Modal;
 using Garnevex.Logistics.Sdk.Properties;
 using Garnevex.Logistics.Sdk.Enums;
 

@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
+using HTTP = Garnevex.Logistics.Sdk.Common.Common.HTTP;
 using Garnevex.Logistics.Sdk.Common.Model.ResponseData;
 using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Model;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk.Common.Common;
-using static Garnevex.Logistics.Sdk.Common.CompanyInfoHelper;
+using static Garnevex.Logistics.Sdk.CompanyInfoHelper;
 using Garnevex.Logistics.Sdk.Model;
 using System.Web;
 using Garnevex.Logistics.Sdk.Common;

@@ -9,7 +9,6 @@ using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common.Common.HTTP;
-using Garnevex.Logistics.Sdk.Common.Common.HTTP.RequestLogisticsInfo;
 using Garnevex.Logistics.Sdk.Exceptions;
 
 using Garnevex.Logistics.Sdk.Model;
@@ -350,7 +349,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
 
         }
 
-        public static string GetForecastData(string channelCode, Model.OrderInfo orderInfo, List<ConfigInfo> configValues, string token)
+        public static string GetForecastData(string channelCode, OrderInfo orderInfo, List<ConfigInfo> configValues, string token)
         {
             var auth = new { Token = token, OrderList = new ArrayList() };
             var orderitem = new

@@ -6,8 +6,6 @@ using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
 using System.Collections.Generic;
 using System.Linq;
-using Garnevex.Logistics.Sdk.Api;
-using Garnevex.Logistics.Sdk.ApiEntities;
 
 namespace Garnevex.Logistics.Sdk.Logistics.NueMen
 {

@@ -4,7 +4,6 @@ using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Properties;
 using System.Collections.Generic;
 using System.Linq;
-using Garnevex.Logistics.Sdk.Module;
 using Garnevex.Logistics.Sdk.Model;
 
 namespace Garnevex.Logistics.Sdk.Logistics.Qufahuo

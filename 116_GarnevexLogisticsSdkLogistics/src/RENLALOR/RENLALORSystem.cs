@@ -6,6 +6,7 @@ using System.Web;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using Garnevex.Logistics.Sdk.Common.Common;
+using HTTP = Garnevex.Logistics.Sdk.Common.Common.HTTP;
 using Garnevex.Logistics.Sdk.Model;
 namespace Garnevex.Logistics.Sdk.Logistics.RENLALOR
 {

@@ -1,6 +1,4 @@
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Entity;
-using Garnevex.Logistics.Sdk.Log;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Exceptions;
 using System.Linq;

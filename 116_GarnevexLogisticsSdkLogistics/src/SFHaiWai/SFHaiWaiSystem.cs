@@ -6,11 +6,8 @@ using System.Security;
 using Garnevex.Logistics.Sdk.Properties;
 using System.Xml;
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Common.Settings;
 using System.Web;
 using Garnevex.Logistics.Sdk.Common.Common.HTTP;
-using Garnevex.Logistics.Sdk.Common.Common.Logistics;
-using Garnevex.Logistics.Sdk.Log;
 namespace Garnevex.Logistics.Sdk.Logistics.SFHaiWai
 {
     /// <summary>

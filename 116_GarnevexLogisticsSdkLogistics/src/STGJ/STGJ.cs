@@ -5,7 +5,6 @@ using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Enums;
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Common.Tools;
 using Garnevex.Logistics.Sdk.Properties;
 using Garnevex.Logistics.Sdk.Exceptions;
 

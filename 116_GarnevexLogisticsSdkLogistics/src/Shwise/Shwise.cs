@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Logistics.Shwise.Response;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
 using System.Net;

@@ -1,4 +1,3 @@
-using NP;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk.Common.Common;

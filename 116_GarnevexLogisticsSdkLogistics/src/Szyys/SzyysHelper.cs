@@ -11,10 +11,8 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Common.Tools;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Enums;
-using Garnevex.Logistics.Sdk.Model.OmsOrder;
 using Garnevex.Logistics.Sdk.Properties;
 
 namespace Garnevex.Logistics.Sdk.Logistics.Szyys

@@ -29,7 +29,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.TLWL
         public TLWL(Properties.ILogisticsAuthInfo logisticsAuthInfo)
             : base(logisticsAuthInfo)
         {
-            _companyInfo = Common.CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
+            _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
 
             // The static CompanyInfo is overwritten by each new instance, and the last constructed
             // instance decides the endpoints for all callers.
@@ -112,7 +112,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.TLWL
                         string result = Encoding.UTF8.GetString(client.UploadData(CompanyInfo.Service.SubmitUri, Encoding.UTF8.GetBytes(parameter)));
 
                         //发送信息记录到日志信息
-                        Common.CompanyInfoHelper.LogAsyncObjData(data, parameter, result);
+                        CompanyInfoHelper.LogAsyncObjData(data, parameter, result);
                         var submitResult = JObject.Parse(result);
 
                         // Only the first entry in data is examined, and it decides success or
@@ -282,7 +282,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.TLWL
 
                     string result = Encoding.UTF8.GetString(client.UploadData(CompanyInfo.Service.QueryUri, Encoding.UTF8.GetBytes(parameter)));
                     //发送信息记录到日志信息
-                    Common.CompanyInfoHelper.LogAsyncObjData(data, parameter, result);
+                    CompanyInfoHelper.LogAsyncObjData(data, parameter, result);
 
                     var submitResult = JObject.Parse(result);
 
@@ -330,7 +330,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.TLWL
                     client.Headers["Content-Type"] = "application/json";
                     string result = Encoding.UTF8.GetString(client.UploadData(CompanyInfo.Service.PrintUri, Encoding.UTF8.GetBytes(parameter)));
                     //发送信息记录到日志信息
-                    Common.CompanyInfoHelper.LogAsyncObjData(data, parameter, result);
+                    CompanyInfoHelper.LogAsyncObjData(data, parameter, result);
                     var submitResult = JObject.Parse(result);
                     // data must hold the label file as base64. Any missing field or bad encoding
                     // falls into the generic failure below.

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Common.Common.HTTP.Logistics;
 using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Logistics.TikTok.Request;
 

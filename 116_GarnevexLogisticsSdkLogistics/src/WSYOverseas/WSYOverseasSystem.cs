@@ -8,7 +8,6 @@ using System.Text;
 using System.Xml;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common.Common.HTTP;
-using Garnevex.Logistics.Sdk.Logistics.WSYOverseas.Models;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
 

@@ -547,7 +547,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.WinitMinPacket
             var data = HttpWebClient(url, new RequestHeadData()
             {
                 ContentType = "application/json"
-            }, postJsonData: postBody);
+            }, body: postBody);
 
             // The response is always decoded as UTF-8, whatever charset the server declares.
             return Encoding.UTF8.GetString(data);

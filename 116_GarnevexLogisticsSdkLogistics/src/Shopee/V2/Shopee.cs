@@ -1,6 +1,5 @@
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Common.Tool;
 using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Logistics.Shopee.V2;
 using Garnevex.Logistics.Sdk.Logistics.Shopee.V2.Model;

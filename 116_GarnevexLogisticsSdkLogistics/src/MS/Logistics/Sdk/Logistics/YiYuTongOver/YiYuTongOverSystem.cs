@@ -9,12 +9,9 @@ using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common.Common.HTTP;
-using Garnevex.Logistics.Sdk.Common.Common.Models;
 using Garnevex.Logistics.Sdk.Enums;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
-using Garnevex.Logistics.Sdk.Request;
-using Garnevex.Logistics.Sdk.Response;
 
 namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
 {
