@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using Garnevex.Logistics.Sdk;
+using Garnevex.Logistics.Sdk.Enums;
+using Garnevex.Logistics.Sdk.Exceptions;
+using Xunit;
+
+namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
+{
+    public class LogisticsServiceTests
+    {
+        private const string Host = "http://127.0.0.1:18116/";
+
+        private static LogisticsService CreateService()
+        {
+            var dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin", "Config");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "RENLALOR.json"),
+                "{\"Code\":\"RENLALOR\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "order/create\",\"QueryUri\":\"" + Host + "order/query\"}}");
+            return new LogisticsService(new LogisticsAuthInfo
+            {
+                LogisticsCompany = LogisticsCompanyEnum.RENLALOR,
+                AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CustomerId", ConfigValue = "C1" }, new ConfigInfo { Identity = "Token", ConfigValue = "T1" } }
+            });
+        }
+
+        private static IResponseSubResultPair Submit(string answer)
+        {
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add(Host);
+                listener.Start();
+                var seen = Task.Run(() =>
+                {
+                    var ctx = listener.GetContext();
+                    var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                    var text = ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + " " + body;
+                    var bytes = Encoding.UTF8.GetBytes(answer);
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                    return text;
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.RENLALOR,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P100", CountryCode = "US", Contact = "Ann", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 2, DeclareValue = 3m, DeclareWeight = 100m } } }
+                };
+                var result = CreateService().SubMit(data);
+                return new IResponseSubResultPair { Result = result, Request = seen.Result };
+            }
+        }
+
+        private class IResponseSubResultPair
+        {
+            public Garnevex.Logistics.Sdk.Common.Common.IResponseSubResult Result;
+            public string Request;
+        }
+
+        [Fact]
+        public void SubmitSendsOrderAndReadsTrackingNumber()
+        {
+            var pair = Submit("{\"errorCode\":true,\"data\":[{\"TrackingNumber\":\"TN1\",\"FreightNumber\":\"F1\"}]}");
+
+            Assert.StartsWith("POST /order/create?customerId=C1&token=T1 ", pair.Request);
+            Assert.Contains("P100", pair.Request);
+            Assert.Contains("CH1", pair.Request);
+            Assert.True(pair.Result.IsSuccess);
+            Assert.Equal("TN1", pair.Result.TrackingNo);
+            Assert.Equal("F1", pair.Result.RefreshNo);
+        }
+
+        [Fact]
+        public void SubmitReportsCarrierError()
+        {
+            var pair = Submit("{\"errorCode\":false,\"errorMsg\":\"bad address\",\"data\":[]}");
+
+            Assert.False(pair.Result.IsSuccess);
+            Assert.Equal("ServiceError:bad address", pair.Result.ErrorMessages);
+        }
+
+        [Fact]
+        public void CompanyWithoutProviderIsRejected()
+        {
+            Assert.Throws<LogisticsNotFoundException>(() => new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = LogisticsCompanyEnum.None }));
+        }
+    }
+}
