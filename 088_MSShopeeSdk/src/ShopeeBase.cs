@@ -1,4 +1,3 @@
-using MS.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

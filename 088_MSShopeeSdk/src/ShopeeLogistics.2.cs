@@ -6,9 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using MS.Shopee.Sdk.Request.Logistics;
+using MS.Shopee.Sdk.ERP;
 using MS.Shopee.Sdk.Response.Logistics;
-using MS.Shopee.Sdk.Response.GetLogisticsResponse;
+using MS.Shopee.Sdk.Repose.Logistics;
 
 
 namespace MS.Shopee.Sdk

@@ -1,4 +1,3 @@
-using MS.Shopee.Sdk.Common;
 using MS.Shopee.Sdk.Repose.Add;
 using MS.Shopee.Sdk.Repose.Delete;
 using MS.Shopee.Sdk.Repose.Edit;
@@ -104,7 +103,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now)
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now)
             };
             // Every request carries partner_id, shopid and a Unix timestamp of the current time.
             return GetShopInfoMapping.ShopInfoMapping(Http.DownloadPost(_apiUrl + "/shop/get", JsonConvert.SerializeObject(info)));
@@ -122,7 +121,7 @@ namespace MS.Shopee.Sdk
                 item_id = productId,
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now)
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now)
             };
             return GetProductDetailInfoMapping.DetailMapping(Http.DownloadPost(_apiUrl + "/item/get", JsonConvert.SerializeObject(info)));
         }
@@ -136,14 +135,14 @@ namespace MS.Shopee.Sdk
         {
             // The request body is built by hand as JSON text. The Page value is sent unchanged as
             // pagination_offset, so the caller supplies the offset and not a page number.
-            var str = @"{""pagination_offset"":" + info.Page + @",""pagination_entries_per_page"":" + info.PageSize + @",""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.Common.GetDateTimeStampUnix(DateTime.Now);
+            var str = @"{""pagination_offset"":" + info.Page + @",""pagination_entries_per_page"":" + info.PageSize + @",""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.GetDateTimeStampUnix(DateTime.Now);
             // The update-time filter is sent only when both ends are set. Setting just one of them
             // sends no time filter at all.
             if (info.UpdateTimeStart.HasValue && info.UpdateTimeEnd.HasValue)
             {
                 str += @",";
-                str += @"""update_time_from"":" + Common.Common.GetDateTimeStampUnix(info.UpdateTimeStart);
-                str += @",""update_time_to"":" + Common.Common.GetDateTimeStampUnix(info.UpdateTimeEnd);
+                str += @"""update_time_from"":" + Common.GetDateTimeStampUnix(info.UpdateTimeStart);
+                str += @",""update_time_to"":" + Common.GetDateTimeStampUnix(info.UpdateTimeEnd);
             }
             str += @"}";
             return GetProductListInfoMapping.ListMapping(Http.DownloadPost(_apiUrl + "/items/get", str));
@@ -156,7 +155,7 @@ namespace MS.Shopee.Sdk
         /// <returns></returns>
         public ReleaseProdocutResponse ReleaseProduct(ReleaseProdocutRequest info)
         {
-            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.Common.GetDateTimeStampUnix(DateTime.Now);
+            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.GetDateTimeStampUnix(DateTime.Now);
             // Title and Detail pass through the JSON serializer, so they are sent quoted and
             // escaped. The numeric fields are appended as bare numbers.
             str += @",""category_id"":" + info.CategoryId + @",""name"":" + JsonConvert.SerializeObject(info.Title) + @",""description"":" + JsonConvert.SerializeObject(info.Detail) + @",""price"":" + info.Price + @",""stock"":" + info.Stock;
@@ -241,7 +240,7 @@ namespace MS.Shopee.Sdk
         public EditProdocutResponse EditProduct(EditProdocutRequest info)
         {
             // The item_id value identifies which existing product the update applies to.
-            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.Common.GetDateTimeStampUnix(DateTime.Now) + @",""item_id"":" + info.ProductId;
+            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.GetDateTimeStampUnix(DateTime.Now) + @",""item_id"":" + info.ProductId;
             str += @",""category_id"":" + info.CategoryId + @",""name"":" + JsonConvert.SerializeObject(info.Title) + @",""description"":" + JsonConvert.SerializeObject(info.Detail);
             if (!String.IsNullOrWhiteSpace(info.Sku))
             {
@@ -318,7 +317,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = productId,
             };
             return DeleteProductMapping.DeleteMapping(Http.DownloadPost(_apiUrl + "/item/delete", JsonConvert.SerializeObject(info)));
@@ -331,7 +330,7 @@ namespace MS.Shopee.Sdk
         /// <returns></returns>
         public AddVariationsResponse AddVariations(AddVariationsRequest info)
         {
-            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.Common.GetDateTimeStampUnix(DateTime.Now);
+            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.GetDateTimeStampUnix(DateTime.Now);
             str += @",""item_id"":" + info.ProdouctId;
             if (info.Variations != null && info.Variations.Any())
             {
@@ -350,7 +349,7 @@ namespace MS.Shopee.Sdk
         /// <returns></returns>
         public GetVariationsResponse GetVariations(long productId)
         {
-            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.Common.GetDateTimeStampUnix(DateTime.Now);
+            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.GetDateTimeStampUnix(DateTime.Now);
             str += @",""item_id"":" + productId + @"}";
             return GetVariationsMapping.TwoVariationsMapping(Http.DownloadPost(_apiUrl + "/item/tier_var/get", str));
         }
@@ -369,7 +368,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = productId,
                 variation_id = variationId
             };
@@ -390,7 +389,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = productId,
                 images = imageUrls
             };
@@ -412,7 +411,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = productId,
                 images = imageUrls,
                 positions = positions
@@ -432,7 +431,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = productId,
                 images = imageUrls
             };
@@ -450,7 +449,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 category_id = info.CategoryId,
                 language = info.Language,
             };
@@ -467,7 +466,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now)
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now)
             };
             return GetCategoriesMapping.CategoriesMapping(Http.DownloadPost(_apiUrl + "/item/categories/get", JsonConvert.SerializeObject(info)));
         }
@@ -487,7 +486,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = _shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = productId,
                 image_url = imageUrl,
                 position = position
@@ -507,7 +506,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = productId,
                 price = price
             };
@@ -525,7 +524,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = _shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 items = new ArrayList()
             };
 
@@ -555,7 +554,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = productId,
                 stock = stock
             };
@@ -573,7 +572,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = _shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 items = new ArrayList()
             };
             // A null list throws here. An empty list sends an empty items array.
@@ -600,7 +599,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = info.ProductId,
                 variation_id = info.VariationId,
                 price = info.Price
@@ -622,7 +621,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = _shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 variations = new ArrayList()
             };
             // Each entry becomes {item_id, variation_id, price}. A null list throws here.
@@ -650,7 +649,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = _shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = info.ProductId,
                 variation_id = info.VariationId,
                 stock = info.Stock
@@ -672,7 +671,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = _shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 variations = new ArrayList()
             };
             // Each entry becomes {variation_id, stock, item_id}. The serializer keeps that
@@ -701,7 +700,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 images = new ArrayList()
             };
             // A null list throws here. The URLs are copied in order into the images array.
@@ -722,7 +721,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now)
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now)
             };
             return GetLogisticsMapping.LogisticsMapping(Http.DownloadPost(_apiUrl + "/logistics/channel/get", JsonConvert.SerializeObject(info)));
         }
@@ -734,7 +733,7 @@ namespace MS.Shopee.Sdk
         /// <returns></returns>
         public TierVariationResponse AddTierVariation(AddTierVariationRequest tierVariations)
         {
-            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.Common.GetDateTimeStampUnix(DateTime.Now);
+            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.GetDateTimeStampUnix(DateTime.Now);
             str += @",""item_id"":" + tierVariations.ProductId;
             if (tierVariations.Variation != null && tierVariations.Variation.Any())
             {
@@ -753,7 +752,7 @@ namespace MS.Shopee.Sdk
         /// <returns></returns>
         public TierVariationResponse InitTierVariation(InitTierVariationRequest initTierVariation)
         {
-            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.Common.GetDateTimeStampUnix(DateTime.Now);
+            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.GetDateTimeStampUnix(DateTime.Now);
             str += @",""item_id"":" + initTierVariation.ProductId;
             if (initTierVariation.TierVariations != null && initTierVariation.TierVariations.Any())
             {
@@ -782,7 +781,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 item_id = updateTierVariationIndex.ProductId,
                 variation = new ArrayList()
             };
@@ -811,7 +810,7 @@ namespace MS.Shopee.Sdk
         /// <returns></returns>
         public TierVariationResponse UpdateTierVariationList(UpdateTierVariationListRequest updateTierVariationList)
         {
-            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.Common.GetDateTimeStampUnix(DateTime.Now);
+            var str = @"{""partner_id"":" + _partnerId + @",""shopid"":" + _shopId + @",""timestamp"":" + Common.GetDateTimeStampUnix(DateTime.Now);
             str += @",""item_id"":" + updateTierVariationList.ProductId;
             if (updateTierVariationList.TierVariation != null && updateTierVariationList.TierVariation.Any())
             {
@@ -834,7 +833,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = _shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 items = new ArrayList()
             };
             // When infos is null or empty, the request is still sent, with an empty items array.
@@ -866,7 +865,7 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 country = countryCode.CountryCode,
                 seeds = 1,
                 language = "zh-Hans"
@@ -885,7 +884,7 @@ namespace MS.Shopee.Sdk
             var localImageUrl = string.Format(_serviceUrl, key);
             // Success means only that the response had at least one byte. The content of the
             // response is not checked.
-            return Common.Http.DownloadImgGet(localImageUrl).Length >= 1;
+            return Http.DownloadImgGet(localImageUrl).Length >= 1;
         }
 
         /// <summary>
@@ -901,14 +900,14 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 discount_status = discountstatus,
                 pagination_offset = paginationoffset,
                 pagination_entries_per_page = paginationentriesperpage
             };
             // The response is deserialized straight into the response type, not passed through a
             // mapping class as the other calls are.
-            return JsonConvert.DeserializeObject<GetDiscountsListResponse>(Common.Http.DownloadPost(_apiUrl + "/discounts/get", JsonConvert.SerializeObject(info)));
+            return JsonConvert.DeserializeObject<GetDiscountsListResponse>(Http.DownloadPost(_apiUrl + "/discounts/get", JsonConvert.SerializeObject(info)));
         }
 
         /// <summary>
@@ -924,14 +923,14 @@ namespace MS.Shopee.Sdk
             {
                 partner_id = _partnerId,
                 shopid = this._shopId,
-                timestamp = Common.Common.GetDateTimeStampUnix(DateTime.Now),
+                timestamp = Common.GetDateTimeStampUnix(DateTime.Now),
                 discount_id = discountid,
                 pagination_offset = paginationoffset,
                 pagination_entries_per_page = paginationentriesperpage
             };
             // The response is deserialized directly into the response type. The discount id is
             // sent as a number.
-            return JsonConvert.DeserializeObject<GetDiscountDetailResponse>(Common.Http.DownloadPost(_apiUrl + "/discount/detail", JsonConvert.SerializeObject(info)));
+            return JsonConvert.DeserializeObject<GetDiscountDetailResponse>(Http.DownloadPost(_apiUrl + "/discount/detail", JsonConvert.SerializeObject(info)));
         }
     }
 }

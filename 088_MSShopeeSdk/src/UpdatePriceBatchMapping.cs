@@ -61,7 +61,7 @@ namespace MS.Shopee.Sdk
                     failuresInfos.Add(new FailuresInfo { ErrorDescription = item.Value<string>("error_description"), ProductId = item.Value<long>("item_id") });
                 }
             }
-            response.BatchResultInfo = new MS.Shopee.Sdk.Model.BatchResult { Modifications=modifications,FailuresInfos=failuresInfos };
+            response.BatchResultInfo = new BatchResult { Modifications=modifications,FailuresInfos=failuresInfos };
             response.Success = true;
             return response;
         }

@@ -63,7 +63,7 @@ namespace MS.Shopee.Sdk
                     failuresInfos.Add(new Failure { ErrorDescription = item.Value<string>("error_description"), ProductId = item.Value<long>("item_id"), VariationId = item.Value<long>("variation_id") });
                 }
             }
-            response.BatchVariationResultInfo = new MS.Shopee.Sdk.Model.BatchVariationResultInfo { Modifications = modifications, Failures = failuresInfos };
+            response.BatchVariationResultInfo = new BatchVariationResultInfo { Modifications = modifications, Failures = failuresInfos };
             response.Success = true;
             return response;
         }

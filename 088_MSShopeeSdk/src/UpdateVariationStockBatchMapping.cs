@@ -57,7 +57,7 @@ namespace MS.Shopee.Sdk
                 }
             }
             // The result is always filled on success, so callers can iterate without null checks.
-            response.BatchVariationResultInfo = new MS.Shopee.Sdk.Model.BatchVariationResultInfo { Modifications = modifications, Failures = failuresInfos };
+            response.BatchVariationResultInfo = new BatchVariationResultInfo { Modifications = modifications, Failures = failuresInfos };
             response.Success = true;
             return response;
         }

@@ -37,6 +37,12 @@ namespace MS.Shopee.Sdk.V2
                 PartnerId = 0;
                 Key = "YOUR_TEST_PARTNER_KEY";
             }
+            // AppSettings ShopeeHost, when set, points the v2 calls at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["ShopeeHost"];
+            if (!string.IsNullOrWhiteSpace(host))
+            {
+                Host = host;
+            }
         }
 
         public static ShopeeConfig Instance { private set; get; }

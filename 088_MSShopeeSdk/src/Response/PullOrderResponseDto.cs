@@ -3,10 +3,9 @@ using MS.Shopee.Sdk.Response;
 namespace MS.Shopee.Sdk.Response
 {
     /// <summary>
-    /// One page of pulled orders; keep pulling while more is true. This class does not derive from
-    /// BaseResponseDto, so it declares msg and error itself.
+    /// One page of pulled orders; keep pulling while more is true.
     /// </summary>
-    public class PullOrderResponse
+    public class PullOrderResponseDto : BaseResponseDto
     {
         /// <summary>
         /// order lists
@@ -17,18 +16,6 @@ namespace MS.Shopee.Sdk.Response
         /// </summary>
         public bool more { set; get; }
 
-        #region  error
-        /// <summary>
-        /// error category
-        /// </summary>
-        public string msg { get; set; }
-
-        /// <summary>
-        /// error detail
-        /// </summary>
-        public string error { get; set; }
-
-        #endregion
         public class Order
         {
             /// <summary>
