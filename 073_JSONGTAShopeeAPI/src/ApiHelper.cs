@@ -19,6 +19,11 @@ using System.Drawing;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Shopee.Entity;
 using MS.Shopee.Sdk2.API;
+using ShopeeDiscount = MS.Shopee.Sdk2.ERP.ShopeeDiscount;
+using ShopeeGlobalProduct = MS.Shopee.Sdk2.ERP.ShopeeGlobalProduct;
+using ShopeeMediaSpace = MS.Shopee.Sdk2.ERP.ShopeeMediaSpace;
+using ShopeeMerchant = MS.Shopee.Sdk2.ERP.ShopeeMerchant;
+using ShopeeProduct = MS.Shopee.Sdk2.ERP.ShopeeProduct;
 
 namespace JSON.GTA.Shopee.API
 {

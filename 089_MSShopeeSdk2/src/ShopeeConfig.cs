@@ -175,7 +175,7 @@ namespace MS.Shopee.Sdk2
             string text = "/api/v2/shop/auth_partner";
             string text2 = "{Host}{path}?partner_id={PartnerId}&redirect={RedirectUri}&timestamp={timestamp}&sign={sign}";
             long num = Common.GetDateTimeStampUnix(DateTime.Now);
-            string sign = Common.GetSign(string.Format("{0}{1}{2}", _this.PartnerId, text, num), _this.Key);
+            string sign = UrlBuilder.GetSign(string.Format("{0}{1}{2}", _this.PartnerId, text, num), _this.Key);
             return text2.Replace("{Host}", _this.Host).Replace("{path}", text).Replace("{PartnerId}", _this.PartnerId.ToString())
                 .Replace("{RedirectUri}", HttpUtility.UrlEncode(_this.RedirectUri))
                 .Replace("{timestamp}", num.ToString())

@@ -1,4 +1,3 @@
-using MS.Shopee.Sdk2.Common;
 using MS.Shopee.Sdk2.RequestModel.FirstMileTracking;
 using MS.Shopee.Sdk2.ResponseModel;
 using MS.Shopee.Sdk2.ResponseModel.FirstMileTracking;
@@ -122,7 +121,7 @@ namespace MS.Shopee.Sdk2.API
 
             // A non-PDF body is parsed as the normal JSON envelope. Unlike Get and Post, this path
             // does not call SetResponse, so its message is not translated.
-            return Common.Common.ToObject<BaseResponseModel<GetWaybillResponse>>(buffer);
+            return Common.ToObject<BaseResponseModel<GetWaybillResponse>>(buffer);
         }
         /// <summary>
         /// 获取一段物流单号详情

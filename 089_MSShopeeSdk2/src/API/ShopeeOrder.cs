@@ -1,5 +1,3 @@
-using MS.Core;
-using MS.Core.Exception;
 using MS.Shopee.Sdk2.RequestModel;
 using MS.Shopee.Sdk2.RequestModel.Order;
 using MS.Shopee.Sdk2.ResponseModel;

@@ -114,7 +114,7 @@ namespace MS.Shopee.Sdk2.API
 
             string body = Newtonsoft.Json.JsonConvert.SerializeObject(obj);
 
-            var json = Http.Post(url, body, true);
+            var json = Clients.Http.Post(url, body, true);
 
             var response = Newtonsoft.Json.JsonConvert.DeserializeObject<TResponse>(json);
 

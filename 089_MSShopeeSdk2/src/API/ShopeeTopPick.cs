@@ -1,4 +1,3 @@
-using MS.Shopee.Sdk2.Common;
 using MS.Shopee.Sdk2.RequestModel.Discount;
 using MS.Shopee.Sdk2.ResponseModel;
 using MS.Shopee.Sdk2.ResponseModel.Discount;

@@ -1,13 +1,11 @@
 using MS.Shopee.Sdk2.Enum;
 using MS.Shopee.Sdk2.RequestModel;
-using MS.Shopee.Sdk2.RequestModel.AfterSales;
 using MS.Shopee.Sdk2.RequestModel.Chat;
 using MS.Shopee.Sdk2.RequestModel.Discount;
 using MS.Shopee.Sdk2.RequestModel.GlobalProduct;
 using MS.Shopee.Sdk2.RequestModel.Logistics;
 using MS.Shopee.Sdk2.RequestModel.Product;
 using MS.Shopee.Sdk2.ResponseModel;
-using MS.Shopee.Sdk2.ResponseModel.AfterSales;
 using MS.Shopee.Sdk2.ResponseModel.Chat;
 using MS.Shopee.Sdk2.ResponseModel.Discount;
 using MS.Shopee.Sdk2.ResponseModel.GlobalProduct;

@@ -1,6 +1,5 @@
 namespace MS.Shopee.Sdk2.RequestModel
 {
-    using MS.Shopee.Sdk2.RequestModel.Item;
     using MS.Shopee.Sdk2.ResponseModel;
     using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 namespace MS.Shopee.Sdk2.RequestModel
 {
-    using MS.Shopee.Sdk2.RequestModel.Item;
     using System.Collections.Generic;
 
     /// <summary>

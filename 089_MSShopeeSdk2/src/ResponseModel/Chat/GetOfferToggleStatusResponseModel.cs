@@ -2,7 +2,6 @@ namespace MS.Shopee.Sdk2.ResponseModel.Chat
 {
     using MS.Shopee.Sdk2.Enum;
     using MS.Shopee.Sdk2.RequestModel.Chat;
-    using MS.Shopee.Sdk2.RequestModel.Chat.ChatMessage;
 
     /// <summary>
     /// A shop's make-offer status.

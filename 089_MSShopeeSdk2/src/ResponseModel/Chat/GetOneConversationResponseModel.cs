@@ -1,7 +1,6 @@
 using MS.Shopee.Sdk2.Converter;
 using MS.Shopee.Sdk2.Enum;
 using MS.Shopee.Sdk2.RequestModel.Chat;
-using MS.Shopee.Sdk2.RequestModel.Chat.ChatMessage;
 using Newtonsoft.Json;
 
 

@@ -1,4 +1,3 @@
-using MS.Shopee.Sdk2.RequestModel.Item;
 
 namespace MS.Shopee.Sdk2.ResponseModel.Chat
 {
