@@ -40,7 +40,6 @@ namespace Enterprise.Tests.MSShopeeSdk2
         {
             public string Method, Path, Body, ContentType;
             public NameValueCollection Query;
-            public byte[] Raw;
         }
 
         /// <summary>
@@ -63,7 +62,6 @@ namespace Enterprise.Tests.MSShopeeSdk2
                         Path = ctx.Request.Url.AbsolutePath,
                         Query = ctx.Request.QueryString,
                         ContentType = ctx.Request.ContentType,
-                        Raw = memory.ToArray(),
                         Body = Encoding.UTF8.GetString(memory.ToArray())
                     };
                     ctx.Response.OutputStream.Write(reply, 0, reply.Length);
