@@ -20,7 +20,7 @@ namespace Ms.Lazada.API.DataMoat
             try
             {
                 // Uses the shared global endpoint rather than a country host.
-                var url = "https://api.lazada.com/rest";
+                var url = Sdk.Common.ApiUrlHelper.GetUrl("https://api.lazada.com/rest");
 
                 var appKey = "YOUR_APP_KEY";
                 var appSecret = "YOUR_APP_SECRET";
@@ -75,7 +75,7 @@ namespace Ms.Lazada.API.DataMoat
         {
             try
             {
-                var url = "https://api.lazada.com/rest";
+                var url = Sdk.Common.ApiUrlHelper.GetUrl("https://api.lazada.com/rest");
                 var appKey = "YOUR_APP_KEY";
                 var appSecret = "YOUR_APP_SECRET";
                 //创建请求结果对象。

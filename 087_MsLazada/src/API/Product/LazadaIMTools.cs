@@ -67,7 +67,7 @@ namespace Ms.Lazada.API.Product
                 // The sign value is added only after it is computed, so the signature never covers
                 // itself.
                 sysParams.Add("sign", publicParams.sign);
-                string resultJson = connection.Get("https://auth.lazada.com/rest" + apiName, sysParams);
+                string resultJson = connection.Get(ApiUrlHelper.GetUrl("https://auth.lazada.com/rest") + apiName, sysParams);
                 return JsonConvert.DeserializeObject<ShopModel>(resultJson);
             }
             catch (Exception ex)
@@ -96,7 +96,7 @@ namespace Ms.Lazada.API.Product
                 sysParams.Add("app_key", _appkey);
                 publicParams.sign = Common.SignTopRequest(sysParams, null, _appSecret, sysParams["sign_method"]?.ToString(), apiName);
                 sysParams.Add("sign", publicParams.sign);
-                string resultJson = connection.Get("https://auth.lazada.com/rest" + apiName, sysParams);
+                string resultJson = connection.Get(ApiUrlHelper.GetUrl("https://auth.lazada.com/rest") + apiName, sysParams);
                 return JsonConvert.DeserializeObject<ShopModel>(resultJson);
             }
             catch (Exception ex)

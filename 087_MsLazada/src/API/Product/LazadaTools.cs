@@ -1040,7 +1040,7 @@ namespace Ms.Lazada.API.Product
             dic.Add("payload", requestBuilder.ToString());
             dic.Add("sign", Common.SignTopRequest(dic, null, _appSecret, dic["sign_method"]?.ToString(), url));
             // Posted to a fixed endpoint, not to _apiUrl.
-            var result = connection.Post(string.Format("https://api.lazada.com.my/rest{0}", url), dic);
+            var result = connection.Post(Sdk.Common.ApiUrlHelper.GetUrl("https://api.lazada.com.my/rest") + url, dic);
             return JsonConvert.DeserializeObject<CreateGlobalProductResponse>(result);
         }
 

@@ -1,5 +1,3 @@
-using Ms.Lazada.Sdk.Model.Request.Product;
-using Ms.Lazada.Sdk.Model.Response.Product;
 using Newtonsoft.Json;
 
 using System.Linq;

@@ -68,7 +68,7 @@ namespace Ms.Lazada.API.Product
 
                 par.Add("sign", param.sign);
                 //通过方法加载json
-                var result= JsonConvert.DeserializeObject<ShopModel>(connection.Get("https://auth.lazada.com/rest" + url, par));
+                var result= JsonConvert.DeserializeObject<ShopModel>(connection.Get(ApiUrlHelper.GetUrl("https://auth.lazada.com/rest") + url, par));
                 return result;
             }
             catch (Exception ex)
@@ -101,7 +101,7 @@ namespace Ms.Lazada.API.Product
                 // sign is added after computing it so it is not part of its own input.
                 par.Add("sign", param.sign);
                 //通过方法加载json
-                var result = JsonConvert.DeserializeObject<ShopModel>(connection.Get("https://auth.lazada.com/rest" + url, par));
+                var result = JsonConvert.DeserializeObject<ShopModel>(connection.Get(ApiUrlHelper.GetUrl("https://auth.lazada.com/rest") + url, par));
                 return result;
             }
             catch (Exception ex)

@@ -19,3 +19,32 @@ namespace Ms.Lazada.Model.Response
         public string eTag { set; get; }
     }
 }
+namespace Ms.Lazada.Model.Response
+{
+    /// <summary>
+    /// Answer to one uploaded block; e_tag goes into the parts list of the commit.
+    /// </summary>
+    public class UploadVideoBlock : ErrorBase
+    {
+        public string e_tag { set; get; }
+        public bool success { set; get; }
+    }
+    /// <summary>
+    /// Answer to the commit of all blocks; video_id names the new video.
+    /// </summary>
+    public class CompleteCreateVideoResponse : ErrorBase
+    {
+        public string video_id { set; get; }
+        public bool success { set; get; }
+    }
+    /// <summary>
+    /// A video looked up by id: its state, address and cover.
+    /// </summary>
+    public class UploadVideoResponse : ErrorBase
+    {
+        public string video_url { set; get; }
+        public string cover_url { set; get; }
+        public string state { set; get; }
+        public bool success { set; get; }
+    }
+}

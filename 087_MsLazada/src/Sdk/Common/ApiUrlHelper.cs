@@ -1,5 +1,6 @@
 using Ms.Lazada.Sdk.Config;
 using System;
+using System.Configuration;
 
 namespace Ms.Lazada.Sdk.Common
 {
@@ -16,20 +17,30 @@ namespace Ms.Lazada.Sdk.Common
             switch (code)
             {
                 case CountryEnum.SG:
-                    return "https://api.lazada.sg/rest";
+                    return GetUrl("https://api.lazada.sg/rest");
                 case CountryEnum.ID:
-                    return "https://api.lazada.co.id/rest";
+                    return GetUrl("https://api.lazada.co.id/rest");
                 case CountryEnum.VN:
-                    return "https://api.lazada.vn/rest";
+                    return GetUrl("https://api.lazada.vn/rest");
                 case CountryEnum.PH:
-                    return "https://api.lazada.com.ph/rest";
+                    return GetUrl("https://api.lazada.com.ph/rest");
                 case CountryEnum.TH:
-                    return "https://api.lazada.co.th/rest";
+                    return GetUrl("https://api.lazada.co.th/rest");
                 case CountryEnum.MY:
-                    return "https://api.lazada.com.my/rest";
+                    return GetUrl("https://api.lazada.com.my/rest");
                 default:
                     throw new Exception($"lazada暂不支持该站点{code}");
             }
+        }
+
+        /// <summary>
+        /// The setting Lazada:Host (e.g. http://127.0.0.1:18087), when given, takes the place of
+        /// the scheme and host of a Lazada address; the path stays.
+        /// </summary>
+        public static string GetUrl(string url)
+        {
+            var host = ConfigurationManager.AppSettings["Lazada:Host"];
+            return string.IsNullOrWhiteSpace(host) ? url : host.TrimEnd('/') + new Uri(url).AbsolutePath;
         }
     }
 }

@@ -4,6 +4,7 @@ namespace Ms.Lazada.Sdk.API.Shop
     using Ms.Lazada.Sdk.Model;
     using Ms.Lazada.Sdk.Model.Request;
     using Ms.Lazada.Sdk.Model.Response;
+    using SellerInfo = Ms.Lazada.Sdk.Model.Response.SellerInfo;
 
     /// <summary>
     /// LazadaSeller

@@ -1,3 +1,4 @@
+// Stand-in for the Lazop (Lazada Open Platform) gateway SDK: this piece came with the Lazada part.
 namespace Lazop.Api
 {
     /// <summary>

@@ -1,3 +1,4 @@
+// Stand-in for the fastJSON library: this piece came with the Lazada part.
 using System.Collections.Generic;
 
 namespace FastJSON {
