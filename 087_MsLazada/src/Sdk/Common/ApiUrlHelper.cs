@@ -34,13 +34,18 @@ namespace Ms.Lazada.Sdk.Common
         }
 
         /// <summary>
-        /// The setting Lazada:Host (e.g. http://127.0.0.1:18087), when given, takes the place of
-        /// the scheme and host of a Lazada address; the path stays.
+        /// The setting Lazada:Host (e.g. http://127.0.0.1:18087), read once like the other
+        /// Lazada settings.
+        /// </summary>
+        private static readonly string Host = ConfigurationManager.AppSettings["Lazada:Host"];
+
+        /// <summary>
+        /// When Lazada:Host is given, it takes the place of the scheme and host of a Lazada
+        /// address; the path stays.
         /// </summary>
         public static string GetUrl(string url)
         {
-            var host = ConfigurationManager.AppSettings["Lazada:Host"];
-            return string.IsNullOrWhiteSpace(host) ? url : host.TrimEnd('/') + new Uri(url).AbsolutePath;
+            return string.IsNullOrWhiteSpace(Host) ? url : Host.TrimEnd('/') + new Uri(url).AbsolutePath;
         }
     }
 }
