@@ -17,7 +17,7 @@ namespace MS.Shopee.Sdk2
         public static long _merchantId { get; set; }
 
         public static string _accessToken { get; set; }
-        public static string _apiUrl = !string.IsNullOrWhiteSpace(ConfigurationManager.AppSettings["ShopeeApiUrl"]) ? ConfigurationManager.AppSettings["ShopeeApiUrl"] : "https://openplatform.shopee.cn";
+        public static string _apiUrl = !string.IsNullOrWhiteSpace(ConfigurationManager.AppSettings["ShopeeOpenPlatformUrl"]) ? ConfigurationManager.AppSettings["ShopeeOpenPlatformUrl"] : "https://openplatform.shopee.cn";
         public static int _partnerId = 0;
         public static string _key = "YOUR_LIVE_PARTNER_KEY";
 

@@ -19,7 +19,7 @@ using Xunit;
 namespace Enterprise.Tests.MSShopeeSdk2
 {
     /// <summary>
-    /// Both client families against a listener on 127.0.0.1:18089 (app.config points ShopeeApiUrl
+    /// Both client families against a listener on 127.0.0.1:18089 (app.config points ShopeeOpenPlatformUrl
     /// and Shopee:Host there, with Shopee:Environment=Config).
     /// </summary>
     public class ShopeeSdk2Tests
