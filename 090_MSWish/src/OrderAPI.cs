@@ -1,3 +1,4 @@
+using Langs = MS.Wish.WishLangs;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Specialized;

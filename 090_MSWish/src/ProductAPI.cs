@@ -1,4 +1,5 @@
-using MS.WishProductModel;
+using static MS.Wish.WishProductModel;
+using Langs = MS.Wish.WishLangs;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

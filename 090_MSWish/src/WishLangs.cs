@@ -108,5 +108,13 @@ namespace MS.Wish {
 		/// Sku不能为空
 		/// </summary>
 		public static string VariantsSkuNotNull { get; set; } = "请输入产品属性SKU编码！\t";
+		/// <summary>
+		/// 店铺授权失效
+		/// </summary>
+		public static string WishRefreshAuthorization { get; set; } = "店铺授权已失效，请重新授权！";
+		/// <summary>
+		/// 店铺帐号不能为空
+		/// </summary>
+		public static string ClientAccountNotNull { get; set; } = "店铺帐号未授权！";
 	}
 }

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Web;
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// A one-port HTTP server on 127.0.0.1 for SDK tests: records every request and answers it
+    /// with what the test's function returns (status, body).
+    /// </summary>
+    public sealed class LocalServer : IDisposable
+    {
+        public sealed class Request
+        {
+            public string Method, Path, Body, ContentType;
+            public NameValueCollection Query, Headers;
+            public NameValueCollection Form => HttpUtility.ParseQueryString(Body);
+        }
+
+        /// <summary>
+        /// Under Mono the first System.Web call (HttpUtility) swaps ConfigurationManager over to
+        /// the web configuration, after which appSettings read as empty. Make that swap happen
+        /// now and put the client configuration back, once for the test process.
+        /// </summary>
+        static LocalServer()
+        {
+            HttpUtility.UrlEncode(" ");
+            var field = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+            if (field?.GetValue(null)?.GetType().Name == "HttpConfigurationSystem")
+            {
+                var client = typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem");
+                field.SetValue(null, Activator.CreateInstance(client, true));
+            }
+        }
+
+        private readonly HttpListener _listener = new HttpListener();
+        public readonly List<Request> Requests = new List<Request>();
+
+        public LocalServer(int port, Func<Request, (int status, string body)> answer)
+        {
+            _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            _listener.Start();
+            new Thread(() =>
+            {
+                while (_listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = _listener.GetContext(); } catch (Exception) { return; }
+                    var req = context.Request;
+                    var recorded = new Request
+                    {
+                        Method = req.HttpMethod,
+                        Path = req.Url.AbsolutePath,
+                        Query = HttpUtility.ParseQueryString(req.Url.Query),
+                        Headers = req.Headers,
+                        ContentType = req.ContentType,
+                        Body = new StreamReader(req.InputStream).ReadToEnd()
+                    };
+                    lock (Requests) Requests.Add(recorded);
+                    var (status, body) = answer(recorded);
+                    var bytes = System.Text.Encoding.UTF8.GetBytes(body);
+                    context.Response.StatusCode = status;
+                    context.Response.KeepAlive = false;
+                    context.Response.ContentType = "application/json; charset=utf-8";
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            _listener.Close();
+        }
+    }
+}
