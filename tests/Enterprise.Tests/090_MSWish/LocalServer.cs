@@ -18,7 +18,7 @@ namespace Enterprise.Tests
     {
         public sealed class Request
         {
-            public string Method, Path, Body, ContentType;
+            public string Method, Path, Body;
             public NameValueCollection Query, Headers;
             public NameValueCollection Form => HttpUtility.ParseQueryString(Body);
         }
@@ -26,9 +26,15 @@ namespace Enterprise.Tests
         /// <summary>
         /// Under Mono the first System.Web call (HttpUtility) swaps ConfigurationManager over to
         /// the web configuration, after which appSettings read as empty. Make that swap happen
-        /// now and put the client configuration back, once for the test process.
+        /// now and put the client configuration back, once for the test process. Tests that read
+        /// settings without starting a server call this first.
         /// </summary>
         static LocalServer()
+        {
+            UseClientConfig();
+        }
+
+        public static void UseClientConfig()
         {
             HttpUtility.UrlEncode(" ");
             var field = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
@@ -42,7 +48,7 @@ namespace Enterprise.Tests
         private readonly HttpListener _listener = new HttpListener();
         public readonly List<Request> Requests = new List<Request>();
 
-        public LocalServer(int port, Func<Request, (int status, string body)> answer)
+        public LocalServer(int port, Func<Request, (int status, string body)> answer, System.Text.Encoding encoding = null)
         {
             _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             _listener.Start();
@@ -59,15 +65,14 @@ namespace Enterprise.Tests
                         Path = req.Url.AbsolutePath,
                         Query = HttpUtility.ParseQueryString(req.Url.Query),
                         Headers = req.Headers,
-                        ContentType = req.ContentType,
                         Body = new StreamReader(req.InputStream).ReadToEnd()
                     };
                     lock (Requests) Requests.Add(recorded);
                     var (status, body) = answer(recorded);
-                    var bytes = System.Text.Encoding.UTF8.GetBytes(body);
+                    var bytes = (encoding ?? System.Text.Encoding.UTF8).GetBytes(body);
                     context.Response.StatusCode = status;
                     context.Response.KeepAlive = false;
-                    context.Response.ContentType = "application/json; charset=utf-8";
+                    context.Response.ContentType = "text/html; charset=" + (encoding ?? System.Text.Encoding.UTF8).WebName;
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     context.Response.Close();
                 }
