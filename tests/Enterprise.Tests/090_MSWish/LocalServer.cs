@@ -18,7 +18,7 @@ namespace Enterprise.Tests
     {
         public sealed class Request
         {
-            public string Method, Path, Body;
+            public string Method, Path, RawUrl, Body;
             public NameValueCollection Query, Headers;
             public NameValueCollection Form => HttpUtility.ParseQueryString(Body);
         }
@@ -63,6 +63,7 @@ namespace Enterprise.Tests
                     {
                         Method = req.HttpMethod,
                         Path = req.Url.AbsolutePath,
+                        RawUrl = req.RawUrl,
                         Query = HttpUtility.ParseQueryString(req.Url.Query),
                         Headers = req.Headers,
                         Body = new StreamReader(req.InputStream).ReadToEnd()

@@ -4,6 +4,7 @@ using MS.Jumia.Sdk.Request;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using System.Web;
@@ -43,6 +44,8 @@ namespace MS.Cdiscount.Sdk
             {
                 _jumiaHost = string.Format("https://sellercenter-api.jumia.com.{0}", countryCode);
             }
+            // appSettings Jumia:Host, when set, replaces the country host.
+            _jumiaHost = ConfigurationManager.AppSettings["Jumia:Host"] ?? _jumiaHost;
 
             GetFilters();
         }
