@@ -1,55 +1,76 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
-using System.Text;
-using System.Threading.Tasks;
+using System.Threading;
 using System.Web;
 
 namespace Enterprise.Tests
 {
-    /// <summary>A one-request HTTP server on 127.0.0.1 that records the request and sends a fixed answer.</summary>
+    /// <summary>
+    /// A one-port HTTP server on 127.0.0.1 for SDK tests: records every request and answers it
+    /// with what the test's function returns (status, body).
+    /// </summary>
     public sealed class LocalServer : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
-        private readonly Task task;
-
-        public string Method { get; private set; }
-        public string Path { get; private set; }
-        public string Body { get; private set; }
-        public NameValueCollection Headers { get; private set; }
-        public NameValueCollection Form => HttpUtility.ParseQueryString(Body ?? "");
-
-        public LocalServer(int port, string answer, int status = 200)
+        public sealed class Request
         {
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            task = Task.Run(() =>
-            {
-                var context = listener.GetContext();
-                Method = context.Request.HttpMethod;
-                Path = context.Request.Url.PathAndQuery;
-                Headers = context.Request.Headers;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                    Body = reader.ReadToEnd();
-                var bytes = Encoding.UTF8.GetBytes(answer);
-                context.Response.StatusCode = status;
-                context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
-            });
+            public string Method, Path, RawUrl, Body;
+            public NameValueCollection Query, Headers;
+            public NameValueCollection Form => HttpUtility.ParseQueryString(Body);
         }
 
-        /// <summary>Waits for the request to have been recorded.</summary>
-        public LocalServer Received()
+        private readonly HttpListener _listener = new HttpListener();
+        public readonly List<Request> Requests = new List<Request>();
+
+        public LocalServer(int port, Func<Request, (int status, string body)> answer, System.Text.Encoding encoding = null)
         {
-            task.Wait(TimeSpan.FromSeconds(10));
-            return this;
+            _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            _listener.Start();
+            new Thread(() =>
+            {
+                while (_listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = _listener.GetContext(); } catch (Exception) { return; }
+                    var req = context.Request;
+                    var recorded = new Request
+                    {
+                        Method = req.HttpMethod,
+                        Path = req.Url.AbsolutePath,
+                        RawUrl = req.RawUrl,
+                        Query = HttpUtility.ParseQueryString(req.Url.Query),
+                        Headers = req.Headers,
+                        Body = new StreamReader(req.InputStream).ReadToEnd()
+                    };
+                    lock (Requests) Requests.Add(recorded);
+                    var (status, body) = answer(recorded);
+                    var bytes = (encoding ?? System.Text.Encoding.UTF8).GetBytes(body);
+                    context.Response.StatusCode = status;
+                    context.Response.KeepAlive = false;
+                    context.Response.ContentType = "text/html; charset=" + (encoding ?? System.Text.Encoding.UTF8).WebName;
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public LocalServer(int port, string answer) : this(port, request => (200, answer))
+        {
+        }
+
+        /// <summary>Waits for the first request and returns it.</summary>
+        public Request Received()
+        {
+            for (int i = 0; i < 200 && Requests.Count == 0; i++)
+                Thread.Sleep(50);
+            lock (Requests) return Requests[0];
         }
 
         public void Dispose()
         {
-            listener.Close();
+            _listener.Close();
         }
     }
 }

@@ -15,9 +15,9 @@ namespace Enterprise.Tests.IM
                 var shops = new ShopClient("http://127.0.0.1:18019", "tok", "me").GetShopList(new QueryShopInfo());
 
                 Assert.Equal("Main", shops[0].ShopName);
-                server.Received();
-                Assert.Equal("/Shop/GetShopList", server.Path);
-                Assert.Equal("tok", server.Headers["GtaToken"]);
+                var request = server.Received();
+                Assert.Equal("/Shop/GetShopList", request.Path);
+                Assert.Equal("tok", request.Headers["GtaToken"]);
             }
         }
 

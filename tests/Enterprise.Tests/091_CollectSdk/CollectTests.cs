@@ -53,7 +53,6 @@ namespace Enterprise.Tests.Collect
         [Fact]
         public void AlibabaApiUrl_SignsPathAndSortedParametersWithHmacSha1()
         {
-            LocalServer.UseClientConfig();
             var api = new AlibabaApiUrl("alibaba.product.get", "param2", "1", "com.alibaba.product");
 
             var url = api.UrlStringSign("tok", new Dictionary<string, string> { { "productId", "42" } });

@@ -16,10 +16,10 @@ namespace Enterprise.Tests.AliFangYi
                 var response = new AliTranslate().Translate(new TranslateRequest { identifier = 42, source_lang = "en", target_lang = "fr", source_text = "hello", source_format = "text" });
 
                 Assert.Equal("bonjour", response.alibaba_seaking_translate_response.result);
-                server.Received();
-                Assert.Equal("POST", server.Method);
-                Assert.Equal("/router/rest", server.Path);
-                var form = server.Form;
+                var request = server.Received();
+                Assert.Equal("POST", request.Method);
+                Assert.Equal("/router/rest", request.Path);
+                var form = request.Form;
                 Assert.Equal("alibaba.seaking.translate", form["method"]);
                 Assert.Equal("hello", form["source_text"]);
                 Assert.Null(form["field_type"]);

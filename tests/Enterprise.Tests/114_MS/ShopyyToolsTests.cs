@@ -15,9 +15,9 @@ namespace Enterprise.Tests.Shopyy
                 var response = tools.GoodsList(new ShopyyGoodsListRequest());
 
                 Assert.Equal("Cup", response.data[0].base_name);
-                server.Received();
-                Assert.Equal("/api-commonErp-goodsList.html", server.Path);
-                Assert.Equal("common", server.Form["token"]);
+                var request = server.Received();
+                Assert.Equal("/api-commonErp-goodsList.html", request.Path);
+                Assert.Equal("common", request.Form["token"]);
             }
         }
 
@@ -28,7 +28,7 @@ namespace Enterprise.Tests.Shopyy
             {
                 Assert.False(new ShopyyTools("127.0.0.1:18114", "core", "common").GetTime());
                 Assert.Equal("core", server.Received().Form["token"]);
-                Assert.Equal("/api-erp-getTime.html", server.Path);
+                Assert.Equal("/api-erp-getTime.html", server.Received().Path);
             }
         }
     }
