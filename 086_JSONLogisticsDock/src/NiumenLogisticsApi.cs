@@ -57,6 +57,9 @@ namespace JSON.LogisticsDock
         /// <returns></returns>
         protected override string CreateSubmitData(LogisticsOrderLDO order)
         {
+            if (_isEUB)
+                return CreateSubmitDataEUB(order);
+
             var niumenOrder = order as NiumenLogisticsOrderLDO;
             if (niumenOrder == null)
                 throw new Exception("订单为空");
