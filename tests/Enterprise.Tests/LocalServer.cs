@@ -20,23 +20,31 @@ namespace Enterprise.Tests
         public NameValueCollection Headers { get; private set; }
         public NameValueCollection Form => HttpUtility.ParseQueryString(Body ?? "");
 
-        public LocalServer(int port, string answer, int status = 200)
+        public LocalServer(int port, string answer, int status = 200) : this(port, status, answer)
+        {
+        }
+
+        /// <summary>Answers one request per answer, in turn; the properties hold the last request.</summary>
+        public LocalServer(int port, int status, params string[] answers)
         {
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             task = Task.Run(() =>
             {
-                var context = listener.GetContext();
-                Method = context.Request.HttpMethod;
-                Path = context.Request.Url.PathAndQuery;
-                Headers = context.Request.Headers;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                    Body = reader.ReadToEnd();
-                var bytes = Encoding.UTF8.GetBytes(answer);
-                context.Response.StatusCode = status;
-                context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                foreach (var answer in answers)
+                {
+                    var context = listener.GetContext();
+                    Method = context.Request.HttpMethod;
+                    Path = context.Request.Url.PathAndQuery;
+                    Headers = context.Request.Headers;
+                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                        Body = reader.ReadToEnd();
+                    var bytes = Encoding.UTF8.GetBytes(answer);
+                    context.Response.StatusCode = status;
+                    context.Response.ContentType = "application/json";
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
             });
         }
 

@@ -11,11 +11,11 @@ namespace JSON.LogisticsDock
     }
 
     /// <summary>
-    /// 物流渠道
+    /// 名称和代码
     /// </summary>
-    public class LogisticsChannelLDO
+    public abstract class NameValueLDO
     {
-        public LogisticsChannelLDO(string name, string value)
+        protected NameValueLDO(string name, string value)
         {
             Name = name;
             Value = value;
@@ -28,6 +28,16 @@ namespace JSON.LogisticsDock
         public override string ToString()
         {
             return Name;
+        }
+    }
+
+    /// <summary>
+    /// 物流渠道
+    /// </summary>
+    public class LogisticsChannelLDO : NameValueLDO
+    {
+        public LogisticsChannelLDO(string name, string value) : base(name, value)
+        {
         }
     }
 
@@ -79,16 +89,10 @@ namespace JSON.GTA.LogisticsDock.Model
     /// <summary>
     /// 标签格式
     /// </summary>
-    public class LabelTypeLDO
+    public class LabelTypeLDO : JSON.LogisticsDock.NameValueLDO
     {
-        public LabelTypeLDO(string name, string value)
+        public LabelTypeLDO(string name, string value) : base(name, value)
         {
-            Name = name;
-            Value = value;
         }
-
-        public string Name { get; private set; }
-
-        public string Value { get; private set; }
     }
 }

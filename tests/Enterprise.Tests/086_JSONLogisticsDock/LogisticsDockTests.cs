@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using JSON.LogisticsDock;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Enterprise.Tests.JSONLogisticsDock
+{
+    public class LogisticsDockTests
+    {
+        private const int Port = 18086;
+        private const string Time = "{\"ReturnValue\":1700000000123}";
+        private static readonly LogisticsAccountLDO Account = new LogisticsAccountLDO { Id = "C1", SecretKey = "K1" };
+
+        private static LogisticsApi Api => LogisticsApi.CreateLogisticsService(LogisticsCompanyLDO.SyveDor, false);
+
+        private static string Sign()
+        {
+            using (var md5 = MD5.Create())
+                return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes("C11700000000123K1")).Select(b => b.ToString("x2")));
+        }
+
+        private static NiumenLogisticsOrderLDO Order() => new NiumenLogisticsOrderLDO
+        {
+            Number = "SO1",
+            Contact = "Ann",
+            Street1 = "1 Main St",
+            CountryEn = "Russia",
+            LogisticsWay = new LogisticsChannelLDO("俄罗斯专线", "RU01"),
+            CPayDir = NiumenCPayDir.发件人月结,
+            ProductList = new ObservableCollection<OrderProductLDO>
+            {
+                new OrderProductLDO { TradeNameCn = "杯子", Distribution = "SKU1", Quantity = 2, DeclareValue = 3m, DeclareWeight = 0.2m },
+                new OrderProductLDO { TradeNameCn = "碗", Quantity = 1, DeclareValue = 4m, DeclareWeight = 0.3m }
+            }
+        };
+
+        [Fact]
+        public void SubmitOrder_SignsWithServerTimeAndReadsTheNumber()
+        {
+            using (var s = new LocalServer(Port, 200, Time, "{\"ReturnValue\":1,\"OK\":1,\"ErrList\":[{\"cNo\":\"LP001\"}]}"))
+            {
+                var result = Api.SubmitOrder(Account, Order());
+                var body = JObject.Parse(s.Received().Body);
+                Assert.Equal("POST /cgi-bin/EmsData.dll?DoApp", s.Method + " " + s.Path);
+                Assert.Equal("application/json", s.Headers["Content-Type"]);
+                Assert.Equal("PreInputSet", (string)body["aCmd"]);
+                Assert.Equal("C1", (string)body["iCID"]);
+                Assert.Equal(1700000000123L, (long)body["aTimeStamp"]);
+                Assert.Equal(Sign(), (string)body["aMD5"]);
+                Assert.Equal("RU01", (string)body["RecList"]["oName"]);
+                Assert.Equal(0.5m, (decimal)body["RecList"]["fWeight"]);
+                Assert.Equal("EIO", (string)body["RecList"]["cPayDir"]);
+                Assert.Equal(new[] { "杯子 SKU1", "碗 " }, body["RecList"]["GoodsList"].Select(g => (string)g["cName"]));
+                Assert.Equal("LP001", result.TrackNo);
+            }
+        }
+
+        [Fact]
+        public void SubmitOrder_ReportsTheServiceError()
+        {
+            using (var s = new LocalServer(Port, 200, Time, "{\"ReturnValue\":-731,\"cMess\":\"sign\"}"))
+            {
+                var e = Assert.Throws<Exception>(() => Api.SubmitOrder(Account, Order()));
+                Assert.Equal("MD5 错误，不匹配sign", e.Message);
+            }
+        }
+
+        [Fact]
+        public void GetChannels_ListsNameAndCode()
+        {
+            using (var s = new LocalServer(Port, 200, Time, "{\"ReturnValue\":2,\"List\":[{\"cName\":\"俄罗斯专线\",\"oName\":\"RU01\"}]}"))
+            {
+                var channel = Api.GetChannels(Account).Single();
+                var body = JObject.Parse(s.Received().Body);
+                Assert.Equal("EmsKindList", (string)body["cCmd"]);
+                Assert.Equal(Sign(), (string)body["aMD5"]);
+                Assert.Equal("俄罗斯专线|RU01", channel.Name + "|" + channel.Value);
+            }
+        }
+
+        [Fact]
+        public void QueryLogisticsInfo_ReturnsTheTrackingNumber()
+        {
+            using (var s = new LocalServer(Port, 200, Time, "{\"ReturnValue\":1,\"cNo\":\"LP001\"}"))
+            {
+                var result = Api.QueryLogisticsInfo(Account, "SO1");
+                var body = JObject.Parse(s.Received().Body);
+                Assert.Equal("QueryTrackNo", (string)body["cCmd"]);
+                Assert.Equal("SO1", (string)body["cNo"]);
+                Assert.Equal(Sign(), (string)body["aMD5"]);
+                Assert.Equal("LP001", result.TrackNo);
+            }
+        }
+
+        [Fact]
+        public void Labels_ListFormatsAndReturnTheLabelLink()
+        {
+            using (var s = new LocalServer(Port, "{\"ReturnValue\":1,\"RecList\":[{\"cName\":\"10x10\",\"iID\":\"7\"}]}"))
+            {
+                var type = Api.GetLabelType(Account).Single();
+                Assert.StartsWith("GET /cgi-bin/GInfo.dll?ajxEmsQueryPDFLabel&r=", s.Received().Method + " " + s.Path);
+                Assert.Equal("10x10|7", type.Name + "|" + type.Value);
+            }
+            using (var s = new LocalServer(Port, 200, Time, "{\"ReturnValue\":1,\"cMess\":\"http://127.0.0.1/l.pdf\"}"))
+            {
+                var label = Api.PrintLabelByte(Account, new PrintParameterLDO { Label = "10x10" }, new List<string> { "LP001" }, LogisticsCompanyLDO.SyveDor);
+                var body = JObject.Parse(s.Received().Body);
+                Assert.Equal("POST /cgi-bin/GInfo.dll?DoApi", s.Method + " " + s.Path);
+                Assert.Equal("sGetLabel", (string)body["cCmd"]);
+                Assert.Equal("0", (string)body["aPrintVersion"]);
+                Assert.Equal("LP001", (string)body["aNo"].Single());
+                Assert.Equal("http://127.0.0.1/l.pdf", Encoding.UTF8.GetString(label));
+            }
+        }
+
+        [Fact]
+        public void VerifyAccount_SendsTheKeyAndAcceptsAPositiveAnswer()
+        {
+            using (var s = new LocalServer(Port, 200, Time, Time, "{\"ReturnValue\":1}"))
+            {
+                Assert.True(Api.VerifyAccount(Account));
+                var body = JObject.Parse(s.Received().Body);
+                Assert.Equal("C1|K1", (string)body["iCID"] + "|" + (string)body["SKey"]);
+            }
+        }
+    }
+}
