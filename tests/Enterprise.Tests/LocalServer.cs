@@ -60,12 +60,19 @@ namespace Enterprise.Tests
         {
         }
 
-        /// <summary>Waits for the first request and returns it.</summary>
-        public Request Received()
+        /// <summary>Answers the requests in turn with the given answers, the last one repeated.</summary>
+        public static LocalServer InTurn(int port, params string[] answers)
         {
-            for (int i = 0; i < 200 && Requests.Count == 0; i++)
+            int next = 0;
+            return new LocalServer(port, request => (200, answers[Math.Min(next++, answers.Length - 1)]));
+        }
+
+        /// <summary>Waits for the count-th request (the first by default) and returns it.</summary>
+        public Request Received(int count = 1)
+        {
+            for (int i = 0; i < 200 && Requests.Count < count; i++)
                 Thread.Sleep(50);
-            lock (Requests) return Requests[0];
+            lock (Requests) return Requests[count - 1];
         }
 
         public void Dispose()
