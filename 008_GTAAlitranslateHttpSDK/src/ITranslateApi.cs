@@ -1,4 +1,4 @@
-using GTA.AliTranslate.Http.SdkModel;
+using Ms.AliFangYi.Sdk;
 
 namespace GTA.Alitranslate.Http.SDK
 {

@@ -1,4 +1,4 @@
-using GTA.AliTranslate.Http.SdkModel;
+using Ms.AliFangYi.Sdk;
 using Newtonsoft.Json.Linq;
 
 namespace GTA.Alitranslate.Http.SDK

@@ -2,7 +2,7 @@ using JSON.GTA.Aliexpress.Model;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BasicLibrary.MelroDex.Entity;
 using JSON.GTA.Entity;
-using GTA.AliTranslate.Http.SdkModel;
+using Ms.AliFangYi.Sdk;
 using GTA.Alitranslate.Http.SDK;
 using System;
 using System.Collections.Generic;
