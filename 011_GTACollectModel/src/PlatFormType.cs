@@ -82,6 +82,23 @@ namespace GTA.Collect.Model
         /// A separate member from Ali, even though both refer to the same marketplace.
         /// </summary>
         [Display(Name = "全托管")]
-        AliChoice = 25
+        AliChoice = 25,
+        // The sources the host's shop types map to (AppContext.ShopTypeToPlatFormType).
+        ali1688APP = 26,
+        WishMerchantWeb = 27,
+        AliExpressWeb = 28,
+        ebayWeb = 29,
+        JoomWeb = 30,
+        NORSALIO = 31,
+        AmazonCN_Web = 32,
+        Vova = 33,
+        AliEnWeb = 34,
+        LocalToYun = 35,
+        LocalShop = 36,
+        Group = 37,
+        localWish = 38,
+        JSON = 39,
+        XiaPu = 40,
+        MicroCosmetics = 41
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
@@ -11,9 +10,7 @@ using JSON.GTA.API.Contract;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 using System.Linq;
-using Ms.AliFangYi.Sdk.Request;
 using System.ComponentModel;
-using Ms.AliFangYi.Sdk.Response;
 using Ms.AliFangYi.Sdk;
 using JSON.GTA.BasicLibrary;
 using GTA.AliTranslate.Models;
@@ -192,10 +189,10 @@ namespace JSON.GTA
         /// <summary>
         /// 产品信息API的Token
         /// </summary>
-        public static Distributor ProductToken { get; private set; }
-        public static void SetProductToken(Distributor entity)
+        public static Entity.Distributor ProductToken { get; private set; }
+        public static void SetProductToken(Entity.Distributor entity)
         {
-            if (ProductToken == null) ProductToken = new Distributor();
+            if (ProductToken == null) ProductToken = new Entity.Distributor();
             if (ProductToken.Refresh_token != entity.Refresh_token)
             {
                 ProductToken.DRPUserName = entity.DRPUserName;

@@ -1,8 +1,6 @@
 using System;
 using JSON.GTA.Entity;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Collect.Entity;
-using JSON.GTA.Collect.Business;
 
 namespace JSON.GTA
 {

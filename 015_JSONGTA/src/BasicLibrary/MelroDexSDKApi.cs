@@ -6,6 +6,7 @@ using JSON.GTA.BasicLibrary.MelroDex.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.MelroDex;
 using JSON.GTA.QiMenOss;
+using TranslateRequest = GTA.AliTranslate.SdkModel.TranslateRequest;
 using JSON.GTA.Utilities;
 using Ms.AliFangYi.Sdk;
 using Newtonsoft.Json;
@@ -302,14 +303,14 @@ namespace JSON.GTA.BasicLibrary
                 var data = response.Data;
                 var diagnosisTitle = new DiagnosisTitle
                 {
-                    TotalScore = data.TotalScore.ToInt32(),
+                    TotalScore = data.TotalScore.ToInt32(0),
                     AllUppercaseWords = data.AllUppercaseWords,
-                    ContainCoreClasses = data.ContainCoreClasses.ToBoolean(),
+                    ContainCoreClasses = data.ContainCoreClasses.ToBoolean(false),
                     DisableWordList = data.DisableWords,
                     DuplicateWordList = data.DuplicateWords,
                     LanguageQualityScore = data.LanguageQualityScore,
                     NoFirstUppercaseWordList = data.NoFirstUppercaseList,
-                    OverLength_limit = data.OverLengthLimit.ToBoolean(),
+                    OverLength_limit = data.OverLengthLimit.ToBoolean(false),
                     SpellErrorWordList = data.WordSpelledCorrectError
                 };
                 return diagnosisTitle;

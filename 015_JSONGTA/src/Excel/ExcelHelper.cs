@@ -6,7 +6,6 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using System.Drawing;
-using JSON.GTA.Utility;
 
 namespace JSON.GTA.Excel
 {

@@ -1,4 +1,3 @@
-using GTA.Collect.Model.Models.CommonModels;
 using System;
 
 namespace JSON.GTA.Excel

@@ -1,4 +1,3 @@
-using JSON.GTA.Excel.Util;
 using System;
 
 namespace JSON.GTA.Excel

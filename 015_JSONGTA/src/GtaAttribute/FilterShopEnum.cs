@@ -9,6 +9,6 @@ namespace JSON.GTA.GtaAttribute
         /// <summary>
         /// A new member must take the next free bit, 16, so that combined values stay distinct.
         /// </summary>
-        Ali=1, Wish=2, DhGate=4, Ebay=8, 
+        Ali=1, Wish=2, DhGate=4, Ebay=8, All=Ali|Wish|DhGate|Ebay,
     }
 }

@@ -1,5 +1,3 @@
-using JSON.GTA.BusinessLogic.Models;
-using JSON.GTA.CrossOver.Model.ProbeResultUploader;
 using JSON.GTA.Entity;
 using System;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using JSON.GTA.Aliexpress.Model;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BasicLibrary.MelroDex.Entity;
 using JSON.GTA.Entity;

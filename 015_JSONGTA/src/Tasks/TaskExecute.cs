@@ -1,8 +1,5 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.AliApi;
 using JSON.GTA.Utilities;
-using JSON.GTA.CollectService;
-using JSON.GTA.SqlData;
 
 namespace JSON.GTA.Tasks
 {

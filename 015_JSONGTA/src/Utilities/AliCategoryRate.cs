@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using JSON.GTA.API.Sdk;
 using System.Xml;
 using System.IO;
 namespace JSON.GTA.Utilities

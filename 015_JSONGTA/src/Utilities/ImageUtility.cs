@@ -1,4 +1,3 @@
-using Imazen.WebP;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Caching;
 using JSON.GTA.Entity;

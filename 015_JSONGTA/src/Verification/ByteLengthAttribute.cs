@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.Data.SqlClient;
 using JSON.GTA.Entity;
-using JSON.GTA.Model;
 using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Verification

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using JSON.GTA.Entity.Order;
 using Newtonsoft.Json;
 
 namespace JSON.GTA.Entity.CaiNiao

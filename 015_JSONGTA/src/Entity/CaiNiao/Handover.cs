@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using JSON.GTA.API.Warehouse;
 using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Entity.CaiNiao

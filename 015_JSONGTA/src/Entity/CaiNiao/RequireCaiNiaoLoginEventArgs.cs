@@ -1,5 +1,4 @@
 using System;
-using JSON.GTA.API.Contract.ThirdPart;
 
 namespace JSON.GTA.Entity.CaiNiao
 {

@@ -1,5 +1,4 @@
 using JSON.GTA.API.Contract.Entity.Filter;
-using JSON.GTA.API.Contract.Logging;
 using JSON.GTA.Utilities;
 using System.Runtime.Serialization.Json;
 

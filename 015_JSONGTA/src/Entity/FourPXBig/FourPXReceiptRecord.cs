@@ -1,4 +1,3 @@
-using JSON.GTA.Entity.Collect;
 using JSON.GTA.Utilities;
 using System;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using GTA.Collect.SdkModel;
 using System.Windows;
 
 namespace JSON.GTA.Entity.ProSize

@@ -1,4 +1,3 @@
-using GTA.Collect.SdkModel;
 using System.Collections.Generic;
 using System.Windows;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using JSON.GTA.Utilities;
 using JSON.GTA.Verification;
-using JSON.GTA.Verification.Base;
 using Newtonsoft.Json;
 
 namespace JSON.GTA.Entity.Warehouse

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Runtime.Serialization;
 
 using JSON.GTA.Utilities;
-using JSON.GTA.Utilities.Exception;
 using System.Linq;
 
 namespace JSON.GTA.Entity.Warehouse

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JSON.GTA.Utilities;
-using GTA.Collect.SdkModel;
 
 namespace JSON.GTA.Entity.Warehouse
 {

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using JSON.GTA.API.Warehouse;
-using JSON.GTA.Entity.Order;
 
 namespace JSON.GTA.Entity.Warehouse
 {

@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 
-using JSON.GTA.Utilities.Exception;
 
 namespace JSON.GTA.Entity.Warehouse
 {
@@ -45,7 +44,7 @@ namespace JSON.GTA.Entity.Warehouse
         public static ValidationResult ValidationWarehouseOrderPickupType(string value, ValidationContext context)
         {
             WarehouseOrder order = (WarehouseOrder)context.ObjectInstance;
-            if (order.PickupType == EnumWarehouseOrderPickupType.Wait)
+            if (order.PickupType == PickupType.None)
             {
                 return new ValidationResult("发货方式不能为空");
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using JSON.GTA.API.Contract.Entity.Filter;
-using JSON.GTA.Push;
 using JSON.GTA.Utilities;
 using JSON.GTA.Verification;
 using System.Collections.ObjectModel;
@@ -109,7 +108,7 @@ namespace JSON.GTA.Entity.Warehouse
             BuyerSelectLogistics = buyerSelectLogistics;
             PacketCode = packetCode;
             // Offered choices for undeliverable parcels, in display order.
-            UndeliverableDecisionEnum = new List<UndeliverableDecision>() { UndeliverableDecision.Destruction, UndeliverableDecision.Return };
+            UndeliverableDecisionEnum = new List<UndeliverableDecision>() { UndeliverableDecision.Destruction, UndeliverableDecision.Sendback };
             // Runs last because the return-value rule compares against Insurance, which has to be
             // converted first.
             GetDefaultItem();

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using JSON.GTA.API.Warehouse;
-using JSON.GTA.Entity.Order;
 using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Entity.Warehouse

@@ -1,4 +1,3 @@
-using GTA.Collect.SdkModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,12 @@
+using System;
+
+namespace JSON.GTA.ComponentModel
+{
+    /// <summary>
+    /// Marks a string property of an ITranslate entity as text that translation may replace.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class TranslateAbleAttribute : Attribute
+    {
+    }
+}

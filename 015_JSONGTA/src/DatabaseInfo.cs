@@ -1,0 +1,42 @@
+using System.IO;
+
+namespace JSON.GTA
+{
+    /// <summary>
+    /// The program's own SQLite databases, kept in the Data folder beside the exe.
+    /// </summary>
+    public class DatabaseInfo
+    {
+        public DatabaseInfo(string fileName)
+        {
+            FilePath = Path.Combine(AppUtility.DataPath, fileName);
+        }
+
+        public string FilePath { get; private set; }
+
+        public string ConnectionString
+        {
+            get { return GenConnectionString(FilePath, string.Empty); }
+        }
+
+        /// <summary>
+        /// The account's local user data.
+        /// </summary>
+        public static readonly DatabaseInfo UserDB = new DatabaseInfo("User.db");
+
+        /// <summary>
+        /// The queue of feature-use records (table GtaFunctionRecord) waiting for upload.
+        /// </summary>
+        public static readonly DatabaseInfo FunctionRecordDB = new DatabaseInfo("FunctionRecord.db");
+
+        public static string GenConnectionString(string path, string password, bool failIfMissing = false)
+        {
+            var text = "Data Source=" + path + ";";
+            if (!string.IsNullOrEmpty(password))
+                text += "Password=" + password + ";";
+            if (failIfMissing)
+                text += "FailIfMissing=True;";
+            return text;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace JSON.GTA.Entity
+{
+    public class CategoryMapClass
+    {
+    }
+}

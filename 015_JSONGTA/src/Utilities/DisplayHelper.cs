@@ -1,0 +1,32 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.Reflection;
+
+namespace JSON.GTA
+{
+    public static class DisplayHelper
+    {
+        /// <summary>
+        /// The [Display(Name)] of an enum value, or its name when it has none.
+        /// </summary>
+        public static string GetDisplayName(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            var display = field?.GetCustomAttribute<DisplayAttribute>();
+            return display?.GetName() ?? value.ToString();
+        }
+
+        /// <summary>
+        /// An enum value's display name, a type's [Display(Name)], or the value's text.
+        /// </summary>
+        public static string GetDisplayName(object value)
+        {
+            if (value is Enum)
+                return GetDisplayName((Enum)value);
+            var type = value as Type;
+            if (type != null)
+                return type.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? type.Name;
+            return value?.ToString();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Drawing;
+using Imazen.WebP;
+
+namespace JSON.GTA.Utilities
+{
+    public static class Watermarker
+    {
+        /// <summary>
+        /// Decodes WebP data (which GDI+ cannot read) into a bitmap.
+        /// </summary>
+        public static Image WebpConvrtJpg(byte[] data)
+        {
+            return new SimpleDecoder().DecodeFromBytes(data, data.Length);
+        }
+    }
+}

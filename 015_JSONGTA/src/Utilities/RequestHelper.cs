@@ -1,0 +1,18 @@
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace JSON.GTA.Utilities
+{
+    public static class RequestHelper
+    {
+        /// <summary>
+        /// The whole body of the response as UTF-8 text.
+        /// </summary>
+        public static string GetResponseString(this WebResponse response)
+        {
+            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                return reader.ReadToEnd();
+        }
+    }
+}

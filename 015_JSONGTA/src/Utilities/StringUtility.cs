@@ -1,0 +1,54 @@
+using System;
+using System.Text;
+
+namespace JSON.GTA.Utilities
+{
+    public static class StringUtility
+    {
+        private static readonly Random random = new Random();
+
+        /// <summary>
+        /// Letters and digits, as long as asked.
+        /// </summary>
+        public static string BuildRandomString(int length)
+        {
+            const string chars = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
+            var sb = new StringBuilder(length);
+            lock (random)
+            {
+                for (int i = 0; i < length; i++)
+                    sb.Append(chars[random.Next(chars.Length)]);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Gives an address its scheme: "//host/a.jpg" becomes "http://host/a.jpg", a local path
+        /// becomes a file URI, and a full URI stays as it is.
+        /// </summary>
+        public static string CompletionUri(string uri)
+        {
+            if (string.IsNullOrWhiteSpace(uri))
+                return uri;
+            uri = uri.Trim();
+            if (uri.StartsWith("//"))
+                return "http:" + uri;
+            if (System.IO.Path.IsPathRooted(uri) && !uri.Contains("://"))
+                return new Uri(uri).AbsoluteUri;
+            return uri;
+        }
+
+        /// <summary>
+        /// Byte length counting one per ASCII character and two per other character (such as Chinese).
+        /// </summary>
+        public static int CountByteNumber(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return 0;
+            int count = 0;
+            foreach (var c in value)
+                count += c > 127 ? 2 : 1;
+            return count;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Threading;
+
+namespace JSON.GTA.Utilities
+{
+    /// <summary>
+    /// Runs a job on a pool thread and hands its result (or the exception it threw) to the
+    /// callback on the main thread's context (AppContext.asyncOperation).
+    /// </summary>
+    public static class ThreadProxy
+    {
+        public static void Execute(Func<object> func, Action<ThreadProxyCallbackResult> callback)
+        {
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                var result = new ThreadProxyCallbackResult();
+                try
+                {
+                    result.Result = func();
+                }
+                catch (Exception ex)
+                {
+                    result.Error = ex;
+                }
+                if (callback != null)
+                    AppContext.asyncOperation.Post(o => callback(result), null);
+            });
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace JSON.GTA.API.Contract
+{
+    /// <summary>
+    /// Which AliExpress API generation the account is served by.
+    /// </summary>
+    public enum ApiVersion
+    {
+        TOP_Api,
+        QiMen
+    }
+}

@@ -1,0 +1,6 @@
+namespace JSON.GTA.API.Contract
+{
+    public class MemberMark
+    {
+    }
+}
