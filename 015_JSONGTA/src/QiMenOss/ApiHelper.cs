@@ -15,20 +15,25 @@ namespace JSON.GTA.QiMenOss
         /// <summary>
         /// Root of the local buckets; the program creates the OssPath folder beside the exe.
         /// </summary>
+        /// <summary>
+        /// The endpoint used when a caller names none.
+        /// </summary>
+        public const string DefaultEndpoint = "http://oss-cn-zhangjiakou.aliyuncs.com/";
+
         public static string RootPath = AppUtility.UploadOssLoadPath;
 
-        private static string GetPath(OssBucketName bucket, string fileName, string endpoint)
+        private static string GetPath(OssBucketName bucket, string fileName, string endpoint = DefaultEndpoint)
         {
             var host = new Uri(endpoint).Host;
             return Path.Combine(RootPath, host, bucket.GetDisplayName(), fileName.Replace('/', Path.DirectorySeparatorChar));
         }
 
-        public static bool GetOssImgeExist(OssBucketName bucket, string fileName, string endpoint)
+        public static bool GetOssImgeExist(OssBucketName bucket, string fileName, string endpoint = DefaultEndpoint)
         {
             return File.Exists(GetPath(bucket, fileName, endpoint));
         }
 
-        public static bool UploadFileByGtaProduct(byte[] data, string fileName, OssBucketName bucket, string endpoint)
+        public static bool UploadFileByGtaProduct(byte[] data, string fileName, OssBucketName bucket, string endpoint = DefaultEndpoint)
         {
             if (data == null || data.Length == 0)
                 return false;

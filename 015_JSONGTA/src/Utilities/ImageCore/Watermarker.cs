@@ -3,7 +3,7 @@ using Imazen.WebP;
 
 namespace JSON.GTA.Utilities
 {
-    public static class Watermarker
+    public class Watermarker
     {
         /// <summary>
         /// Decodes WebP data (which GDI+ cannot read) into a bitmap.
