@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+[assembly: InternalsVisibleTo("Enterprise.Tests")]
