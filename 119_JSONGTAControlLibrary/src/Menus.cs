@@ -1,0 +1,30 @@
+using System.Collections.ObjectModel;
+using System.Windows.Controls;
+using System.Windows.Markup;
+
+namespace JSON.GTA.ControlLibrary
+{
+    /// <summary>One tool of a <see cref="ToolButtonList"/>: a menu item that raises Click, or opens
+    /// the tools (or ItemsSource entries) it holds.</summary>
+    public class ToolButton : MenuItem
+    {
+    }
+
+    /// <summary>A tool bar of <see cref="ToolButton"/>s.</summary>
+    [ContentProperty("Tools")]
+    public class ToolButtonList : Menu
+    {
+        public ToolButtonList()
+        {
+            Tools = new ObservableCollection<ToolButton>();
+            ItemsSource = Tools;
+        }
+
+        public ObservableCollection<ToolButton> Tools { get; private set; }
+    }
+
+    /// <summary>A menu item of the program's context menus.</summary>
+    public class CustomMenuItem : MenuItem
+    {
+    }
+}
