@@ -17,10 +17,15 @@ namespace JSON.GTA.ControlLibrary
         public ToolButtonList()
         {
             Tools = new ObservableCollection<ToolButton>();
-            ItemsSource = Tools;
         }
 
-        public ObservableCollection<ToolButton> Tools { get; private set; }
+        ObservableCollection<ToolButton> tools;
+
+        public ObservableCollection<ToolButton> Tools
+        {
+            get { return tools; }
+            set { ItemsSource = tools = value; }
+        }
     }
 
     /// <summary>A menu item of the program's context menus.</summary>

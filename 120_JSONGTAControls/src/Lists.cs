@@ -12,6 +12,23 @@ namespace JSON.GTA.Controls
     /// <summary>A grid column that can filter its list by values (<see cref="FilterItems"/>).</summary>
     public class MultiFonctionGridViewColumn : GridViewColumn
     {
+        public static readonly DependencyProperty MinWidthProperty =
+            DependencyProperty.Register("MinWidth", typeof(double), typeof(MultiFonctionGridViewColumn),
+                new PropertyMetadata(0.0, (d, e) => d.CoerceValue(WidthProperty)));
+
+        static MultiFonctionGridViewColumn()
+        {
+            WidthProperty.OverrideMetadata(typeof(MultiFonctionGridViewColumn), new FrameworkPropertyMetadata(double.NaN, null,
+                (d, value) => (double)value < ((MultiFonctionGridViewColumn)d).MinWidth ? ((MultiFonctionGridViewColumn)d).MinWidth : value));
+        }
+
+        /// <summary>The column is not made narrower than this.</summary>
+        public double MinWidth
+        {
+            get { return (double)GetValue(MinWidthProperty); }
+            set { SetValue(MinWidthProperty, value); }
+        }
+
         public IList<FilterItem> FilterItems { get; set; }
 
         internal string Path
