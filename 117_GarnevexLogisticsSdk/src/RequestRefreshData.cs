@@ -1,13 +1,11 @@
 using Garnevex.Logistics.Sdk.Common.Common;
-using Garnevex.Logistics.Sdk.Enums;
 using Garnevex.Logistics.Sdk.Properties;
 using System.Collections.Generic;
-
 
 namespace Garnevex.Logistics.Sdk
 {
     /// <summary>
-    /// 请求刷新数据
+    /// 请求刷新单号数据
     /// </summary>
     public class RequestRefreshData : RequestInfoBase, IRequestRefreshData
     {
@@ -15,10 +13,12 @@ namespace Garnevex.Logistics.Sdk
         /// 订单信息
         /// </summary>
         public OrderInfo OrderInfo { get; set; }
+
         /// <summary>
-        /// 物流刷新单号
+        /// 修改单号
         /// </summary>
         public string RefreshNo { get; set; }
+
         /// <summary>
         /// 渠道特殊配置
         /// </summary>

@@ -1855,5 +1855,216 @@ namespace Garnevex.Logistics.Sdk.Enums
         /// </summary>
         [Description("Miravia-线上发货")]
         Miravia=360,
+
+        /// <summary>
+        /// AirToAbroad（钮门系统 NueMen）
+        /// </summary>
+        [Description("AirToAbroad")]
+        AirToAbroad = 361,
+        /// <summary>
+        /// ChinaPostECS（钮门系统 NueMen）
+        /// </summary>
+        [Description("ChinaPostECS")]
+        ChinaPostECS = 362,
+        /// <summary>
+        /// ChinaPostRZ（钮门系统 NueMen）
+        /// </summary>
+        [Description("ChinaPostRZ")]
+        ChinaPostRZ = 363,
+        /// <summary>
+        /// 小度相对云仓（钮门系统 NueMen）
+        /// </summary>
+        [Description("小度相对云仓")]
+        小度相对云仓 = 364,
+        /// <summary>
+        /// E邮通（钮门系统 NueMen）
+        /// </summary>
+        [Description("E邮通")]
+        E邮通 = 365,
+        /// <summary>
+        /// 振华（钮门系统 NueMen）
+        /// </summary>
+        [Description("振华")]
+        振华 = 366,
+        /// <summary>
+        /// 义乌联捷（钮门系统 NueMen）
+        /// </summary>
+        [Description("义乌联捷")]
+        义乌联捷 = 367,
+        /// <summary>
+        /// 中活（钮门系统 NueMen）
+        /// </summary>
+        [Description("中活")]
+        中活 = 368,
+        /// <summary>
+        /// DSWL（钮门系统 NueMen）
+        /// </summary>
+        [Description("DSWL")]
+        DSWL = 369,
+        /// <summary>
+        /// 华丰阳光（钮门系统 NueMen）
+        /// </summary>
+        [Description("华丰阳光")]
+        华丰阳光 = 370,
+        /// <summary>
+        /// 飞畅（钮门系统 NueMen）
+        /// </summary>
+        [Description("飞畅")]
+        飞畅 = 371,
+        /// <summary>
+        /// 鼎晟（钮门系统 NueMen）
+        /// </summary>
+        [Description("鼎晟")]
+        鼎晟 = 372,
+        /// <summary>
+        /// 水王星标保底E邮保（钮门系统 NueMen）
+        /// </summary>
+        [Description("水王星标保底E邮保")]
+        水王星标保底E邮保 = 373,
+        /// <summary>
+        /// IML完税资料（钮门系统 NueMen）
+        /// </summary>
+        [Description("IML完税资料")]
+        IML完税资料 = 374,
+        /// <summary>
+        /// 宏润专怡达小包（钮门系统 NueMen）
+        /// </summary>
+        [Description("宏润专怡达小包")]
+        宏润专怡达小包 = 375,
+        /// <summary>
+        /// 易盛通（钮门系统 NueMen）
+        /// </summary>
+        [Description("易盛通")]
+        易盛通 = 376,
+        /// <summary>
+        /// 沃享（钮门系统 NueMen）
+        /// </summary>
+        [Description("沃享")]
+        沃享 = 377,
+        /// <summary>
+        /// 专营E邮包（钮门系统 NueMen）
+        /// </summary>
+        [Description("专营E邮包")]
+        专营E邮包 = 378,
+        /// <summary>
+        /// 金索（钮门系统 NueMen）
+        /// </summary>
+        [Description("金索")]
+        金索 = 379,
+        /// <summary>
+        /// 优美（钮门系统 NueMen）
+        /// </summary>
+        [Description("优美")]
+        优美 = 380,
+        /// <summary>
+        /// COSEX新泰新俄宝挂号（钮门系统 NueMen）
+        /// </summary>
+        [Description("COSEX新泰新俄宝挂号")]
+        COSEX新泰新俄宝挂号 = 381,
+        /// <summary>
+        /// CDEK轻小件（钮门系统 NueMen）
+        /// </summary>
+        [Description("CDEK轻小件")]
+        CDEK轻小件 = 382,
+        /// <summary>
+        /// 中邮爱沙尼亚专线挂号（钮门系统 NueMen）
+        /// </summary>
+        [Description("中邮爱沙尼亚专线挂号")]
+        中邮爱沙尼亚专线挂号 = 383,
+        /// <summary>
+        /// E邮宝顺丰专线（钮门系统 NueMen）
+        /// </summary>
+        [Description("E邮宝顺丰专线")]
+        E邮宝顺丰专线 = 384,
+        /// <summary>
+        /// 芬兰航修专线（钮门系统 NueMen）
+        /// </summary>
+        [Description("芬兰航修专线")]
+        芬兰航修专线 = 385,
+        /// <summary>
+        /// 义乌联捷亚马逊轻小件（钮门系统 NueMen）
+        /// </summary>
+        [Description("义乌联捷亚马逊轻小件")]
+        义乌联捷亚马逊轻小件 = 386,
+        /// <summary>
+        /// 俄优达（钮门系统 NueMen）
+        /// </summary>
+        [Description("俄优达")]
+        俄优达 = 387,
+        /// <summary>
+        /// 金风沙（钮门系统 NueMen）
+        /// </summary>
+        [Description("金风沙")]
+        金风沙 = 388,
+        /// <summary>
+        /// 易客达商业专递（钮门系统 NueMen）
+        /// </summary>
+        [Description("易客达商业专递")]
+        易客达商业专递 = 389,
+        /// <summary>
+        /// SuDiJFK（速递管家系统 SuDi）
+        /// </summary>
+        [Description("SuDiJFK")]
+        SuDiJFK = 390,
+        /// <summary>
+        /// SuDiABDXLFOV（速递管家系统 SuDi）
+        /// </summary>
+        [Description("SuDiABDXLFOV")]
+        SuDiABDXLFOV = 391,
+        /// <summary>
+        /// SuDiPoste（速递管家系统 SuDi）
+        /// </summary>
+        [Description("SuDiPoste")]
+        SuDiPoste = 392,
+        /// <summary>
+        /// CDEK_DE（俄罗斯快递CDEK系统 CDEKSystem）
+        /// </summary>
+        [Description("CDEK_DE")]
+        CDEK_DE = 393,
+        /// <summary>
+        /// CDEK_PL（俄罗斯快递CDEK系统 CDEKSystem）
+        /// </summary>
+        [Description("CDEK_PL")]
+        CDEK_PL = 394,
+        /// <summary>
+        /// CDEK_UZ（俄罗斯快递CDEK系统 CDEKSystem）
+        /// </summary>
+        [Description("CDEK_UZ")]
+        CDEK_UZ = 395,
+        /// <summary>
+        /// YiXiaoYuNiao（易宇通海外仓系统 YiYuTongOver）
+        /// </summary>
+        [Description("YiXiaoYuNiao")]
+        YiXiaoYuNiao = 396,
+        /// <summary>
+        /// YiXiaoYuNiao_SZ（易宇通海外仓系统 YiYuTongOver）
+        /// </summary>
+        [Description("YiXiaoYuNiao_SZ")]
+        YiXiaoYuNiao_SZ = 397,
+        /// <summary>
+        /// YiXiao_CZ（易宇通海外仓系统 YiYuTongOver）
+        /// </summary>
+        [Description("YiXiao_CZ")]
+        YiXiao_CZ = 398,
+        /// <summary>
+        /// YiYiSheng（易宇通海外仓系统 YiYuTongOver）
+        /// </summary>
+        [Description("YiYiSheng")]
+        YiYiSheng = 399,
+        /// <summary>
+        /// YiYiSheng_CSW（易宇通海外仓系统 YiYuTongOver）
+        /// </summary>
+        [Description("YiYiSheng_CSW")]
+        YiYiSheng_CSW = 400,
+        /// <summary>
+        /// YiYiSheng_SZ（易宇通海外仓系统 YiYuTongOver）
+        /// </summary>
+        [Description("YiYiSheng_SZ")]
+        YiYiSheng_SZ = 401,
+        /// <summary>
+        /// DDY（艾姆勒海外仓储系统 Imlb2c）
+        /// </summary>
+        [Description("DDY")]
+        DDY = 402,
     }
 }

@@ -15,12 +15,19 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
     {
         private const string Host = "http://127.0.0.1:18116/";
 
-        private static LogisticsService CreateService()
+        // The carrier list is loaded once per process, so every carrier file is written before the first service.
+        static LogisticsServiceTests()
         {
             var dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin", "Config");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "RENLALOR.json"),
                 "{\"Code\":\"RENLALOR\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "order/create\",\"QueryUri\":\"" + Host + "order/query\"}}");
+            File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
+                "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
+        }
+
+        private static LogisticsService CreateService()
+        {
             return new LogisticsService(new LogisticsAuthInfo
             {
                 LogisticsCompany = LogisticsCompanyEnum.RENLALOR,
@@ -82,6 +89,35 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
 
             Assert.False(pair.Result.IsSuccess);
             Assert.Equal("ServiceError:bad address", pair.Result.ErrorMessages);
+        }
+
+        [Fact]
+        public void CarrierOnSuDiSystemRefreshesTrackingNumber()
+        {
+            var answers = new Queue<string>(new[] { "{\"data\":{\"shipping_method_no\":\"TN9\",\"refrence_no\":\"R9\"}}", "" });
+            using (var server = new LocalServer(18116, r => (200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><ServiceEntranceResponse><ServiceEntranceResult>"
+                + answers.Dequeue() + "</ServiceEntranceResult></ServiceEntranceResponse></s:Body></s:Envelope>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.SuDiJFK,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A1" }, new ConfigInfo { Identity = "AccountPwd", ConfigValue = "K1" } }
+                });
+                var request = new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.SuDiJFK, RefreshNo = "P7" };
+
+                var found = service.RefreshLogisticsNo(request);
+                var sent = server.Received();
+                Assert.Equal("/sudi/query", sent.Path);
+                Assert.Contains("<appToken>A1</appToken>", sent.Body);
+                Assert.Contains("P7", sent.Body);
+                Assert.True(found.IsSuccess);
+                Assert.Equal("TN9", found.TrackingNo);
+                Assert.Equal("R9", found.RefreshNo);
+
+                var empty = service.RefreshLogisticsNo(request);
+                Assert.False(empty.IsSuccess);
+                Assert.Equal("货代返回空数据", empty.ErrorMessages);
+            }
         }
 
         [Fact]

@@ -30,12 +30,15 @@ namespace Garnevex.Logistics.Sdk
             var company = logisticsAuthInfo.LogisticsCompany;
             string name;
             if (!ProviderNames.TryGetValue(company, out name)) name = company.ToString();
-            var type = typeof(LogisticsService).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract
-                && typeof(LogisticsProviderBase).IsAssignableFrom(t) && !t.IsDefined(typeof(ObsoleteAttribute), false));
+            // 挂在第三方系统上的物流公司没有自己的提供者，由其配置中的所属系统承接
+            var type = FindProvider(name) ?? FindProvider(CompanyInfoHelper.GetCompanyInfo(company)?.System);
             if (type == null)
                 throw new LogisticsNotFoundException(company.ToString(), $"未找到物流公司{company}的实现");
             _provider = (LogisticsProviderBase)Activator.CreateInstance(type, logisticsAuthInfo);
         }
+
+        private static Type FindProvider(string name) => typeof(LogisticsService).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract
+            && typeof(LogisticsProviderBase).IsAssignableFrom(t) && !t.IsDefined(typeof(ObsoleteAttribute), false));
 
         public IResponseSubResult SubMit(IRequestSubData requestSubLogisticsData) => _provider.SubMit(requestSubLogisticsData);
 
