@@ -24,6 +24,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 "{\"Code\":\"RENLALOR\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "order/create\",\"QueryUri\":\"" + Host + "order/query\"}}");
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
+            File.WriteAllText(Path.Combine(dir, "GYYT.json"),
+                "{\"Code\":\"GYYT\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "gyyt/order\"}}");
         }
 
         private static LogisticsService CreateService()
@@ -117,6 +119,44 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 var empty = service.RefreshLogisticsNo(request);
                 Assert.False(empty.IsSuccess);
                 Assert.Equal("货代返回空数据", empty.ErrorMessages);
+            }
+        }
+
+        [Fact]
+        public void GyytSubmitSendsOrderListAndReadsBillId()
+        {
+            var answers = new Queue<string>(new[]
+            {
+                "{\"status\":1,\"errormsg\":\"\",\"orderlist\":[{\"status\":1,\"errormsg\":\"\",\"billid\":\"B1\"}]}",
+                "{\"status\":1,\"errormsg\":\"\",\"orderlist\":[{\"status\":0,\"errormsg\":\"no channel\"}]}"
+            });
+            using (var server = new LocalServer(18116, r => (200, answers.Dequeue())))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.GYYT,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CostomerCode", ConfigValue = "C7" }, new ConfigInfo { Identity = "AccountToken", ConfigValue = "V7" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "CH7",
+                    CompanyCode = LogisticsCompanyEnum.GYYT,
+                    OrderInfo = new OrderInfo { PackageNumber = "P7", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S7", Quantity = 1 } } }
+                };
+
+                var result = service.SubMit(data);
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
+                Assert.Equal("/gyyt/order", server.Requests[0].Path);
+                Assert.Equal("createOrder", (string)sent["method"]);
+                Assert.Equal("C7", (string)sent["customerCode"]);
+                Assert.Equal("P7", (string)sent["orderlist"][0]["orderno"]);
+                Assert.Equal("CH7", (string)sent["orderlist"][0]["channelcode"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("B1", result.TrackingNo);
+
+                var refused = service.SubMit(data);
+                Assert.False(refused.IsSuccess);
+                Assert.Equal("no channel", refused.ErrorMessages);
             }
         }
 
