@@ -26,6 +26,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
             File.WriteAllText(Path.Combine(dir, "GYYT.json"),
                 "{\"Code\":\"GYYT\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "gyyt/order\"}}");
+            File.WriteAllText(Path.Combine(dir, "WSYOverseas.json"),
+                "{\"Code\":\"WSYOverseas\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "wsy/api\"}}");
         }
 
         private static LogisticsService CreateService()
@@ -157,6 +159,46 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 var refused = service.SubMit(data);
                 Assert.False(refused.IsSuccess);
                 Assert.Equal("no channel", refused.ErrorMessages);
+            }
+        }
+
+        [Fact]
+        public void WsyOverseasSubmitSendsWarehouseOrder()
+        {
+            var answers = new Queue<string>(new[]
+            {
+                "{\"ask\":\"Success\",\"tracking_no\":\"W1\"}",
+                "{\"ask\":\"Failure\",\"Error\":{\"errCode\":\"50\",\"errMessage\":\"no%20stock\"}}"
+            });
+            using (var server = new LocalServer(18116, r => (200, "<response><![CDATA[" + answers.Dequeue() + "]]></response>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.WSYOverseas,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "appKey", ConfigValue = "K5" }, new ConfigInfo { Identity = "AccountToken", ConfigValue = "T5" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "WH1&EXP",
+                    CompanyCode = LogisticsCompanyEnum.WSYOverseas,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P5", CountryCode = "DE", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S5", Quantity = 3 } } }
+                };
+
+                var result = service.SubMit(data);
+                var body = server.Received().Body;
+                Assert.Equal("/wsy/api", server.Requests[0].Path);
+                Assert.Contains("createOrder", body);
+                Assert.Contains("\"warehouse_code\":\"WH1\"", body);
+                Assert.Contains("\"shipping_method\":\"EXP\"", body);
+                Assert.Contains("{\"product_sku\":\"S5\",\"quantity\":3}", body);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("W1", result.TrackingNo);
+
+                var refused = service.SubMit(data);
+                Assert.False(refused.IsSuccess);
+                Assert.Equal("50", refused.ErrorCode);
+                Assert.Equal("no stock", refused.ErrorMessages);
             }
         }
 
