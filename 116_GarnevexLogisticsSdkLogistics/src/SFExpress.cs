@@ -29,7 +29,7 @@ namespace Garnevex.Logistics.Sdk.Logistics
         public string ErrMessage { get; private set; }
     }
 
-    public class SfHelper
+    public static class SfHelper
     {
         /// <summary>
         /// Maps two-letter country codes to three-letter codes for the countries listed; any other
@@ -123,7 +123,7 @@ namespace Garnevex.Logistics.Sdk.Logistics
         /// HTML-decodes first, so escaped markup becomes real XML, then removes processing
         /// instructions such as the XML declaration.
         /// </summary>
-        public static string FormatString(string result)
+        public static string FormatString(this string result)
         {
             result = HttpUtility.HtmlDecode(result);
             result = Regex.Replace(result, @"<\?(.*)\?>", string.Empty);

@@ -683,7 +683,7 @@ namespace Garnevex.Logistics.Sdk.Logistics
                     }
                 }
             };
-            var endpointAddress = new EndpointAddress("http://ibse.sf-express.com/CBTA/ws/sfexpressService?wsdl");
+            var endpointAddress = new EndpointAddress(AppSettingsCache.Get("SFHLExpressUrl") ?? "http://ibse.sf-express.com/CBTA/ws/sfexpressService?wsdl");
             return new SfexpressServiceClient(binding, endpointAddress);
         }
     }
