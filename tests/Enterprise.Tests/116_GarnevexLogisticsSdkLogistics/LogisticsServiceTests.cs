@@ -15,12 +15,23 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
     {
         private const string Host = "http://127.0.0.1:18116/";
 
-        private static LogisticsService CreateService()
+        // The carrier list is loaded once per process, so every carrier file is written before the first service.
+        static LogisticsServiceTests()
         {
             var dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin", "Config");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "RENLALOR.json"),
                 "{\"Code\":\"RENLALOR\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "order/create\",\"QueryUri\":\"" + Host + "order/query\"}}");
+            File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
+                "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
+            File.WriteAllText(Path.Combine(dir, "GYYT.json"),
+                "{\"Code\":\"GYYT\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "gyyt/order\"}}");
+            File.WriteAllText(Path.Combine(dir, "WSYOverseas.json"),
+                "{\"Code\":\"WSYOverseas\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "wsy/api\"}}");
+        }
+
+        private static LogisticsService CreateService()
+        {
             return new LogisticsService(new LogisticsAuthInfo
             {
                 LogisticsCompany = LogisticsCompanyEnum.RENLALOR,
@@ -82,6 +93,113 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
 
             Assert.False(pair.Result.IsSuccess);
             Assert.Equal("ServiceError:bad address", pair.Result.ErrorMessages);
+        }
+
+        [Fact]
+        public void CarrierOnSuDiSystemRefreshesTrackingNumber()
+        {
+            var answers = new Queue<string>(new[] { "{\"data\":{\"shipping_method_no\":\"TN9\",\"refrence_no\":\"R9\"}}", "" });
+            using (var server = new LocalServer(18116, r => (200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><ServiceEntranceResponse><ServiceEntranceResult>"
+                + answers.Dequeue() + "</ServiceEntranceResult></ServiceEntranceResponse></s:Body></s:Envelope>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.SuDiJFK,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A1" }, new ConfigInfo { Identity = "AccountPwd", ConfigValue = "K1" } }
+                });
+                var request = new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.SuDiJFK, RefreshNo = "P7" };
+
+                var found = service.RefreshLogisticsNo(request);
+                var sent = server.Received();
+                Assert.Equal("/sudi/query", sent.Path);
+                Assert.Contains("<appToken>A1</appToken>", sent.Body);
+                Assert.Contains("P7", sent.Body);
+                Assert.True(found.IsSuccess);
+                Assert.Equal("TN9", found.TrackingNo);
+                Assert.Equal("R9", found.RefreshNo);
+
+                var empty = service.RefreshLogisticsNo(request);
+                Assert.False(empty.IsSuccess);
+                Assert.Equal("货代返回空数据", empty.ErrorMessages);
+            }
+        }
+
+        [Fact]
+        public void GyytSubmitSendsOrderListAndReadsBillId()
+        {
+            var answers = new Queue<string>(new[]
+            {
+                "{\"status\":1,\"errormsg\":\"\",\"orderlist\":[{\"status\":1,\"errormsg\":\"\",\"billid\":\"B1\"}]}",
+                "{\"status\":1,\"errormsg\":\"\",\"orderlist\":[{\"status\":0,\"errormsg\":\"no channel\"}]}"
+            });
+            using (var server = new LocalServer(18116, r => (200, answers.Dequeue())))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.GYYT,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CostomerCode", ConfigValue = "C7" }, new ConfigInfo { Identity = "AccountToken", ConfigValue = "V7" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "CH7",
+                    CompanyCode = LogisticsCompanyEnum.GYYT,
+                    OrderInfo = new OrderInfo { PackageNumber = "P7", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S7", Quantity = 1 } } }
+                };
+
+                var result = service.SubMit(data);
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
+                Assert.Equal("/gyyt/order", server.Requests[0].Path);
+                Assert.Equal("createOrder", (string)sent["method"]);
+                Assert.Equal("C7", (string)sent["customerCode"]);
+                Assert.Equal("P7", (string)sent["orderlist"][0]["orderno"]);
+                Assert.Equal("CH7", (string)sent["orderlist"][0]["channelcode"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("B1", result.TrackingNo);
+
+                var refused = service.SubMit(data);
+                Assert.False(refused.IsSuccess);
+                Assert.Equal("no channel", refused.ErrorMessages);
+            }
+        }
+
+        [Fact]
+        public void WsyOverseasSubmitSendsWarehouseOrder()
+        {
+            var answers = new Queue<string>(new[]
+            {
+                "{\"ask\":\"Success\",\"tracking_no\":\"W1\"}",
+                "{\"ask\":\"Failure\",\"Error\":{\"errCode\":\"50\",\"errMessage\":\"no%20stock\"}}"
+            });
+            using (var server = new LocalServer(18116, r => (200, "<response><![CDATA[" + answers.Dequeue() + "]]></response>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.WSYOverseas,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "appKey", ConfigValue = "K5" }, new ConfigInfo { Identity = "AccountToken", ConfigValue = "T5" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "WH1&EXP",
+                    CompanyCode = LogisticsCompanyEnum.WSYOverseas,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P5", CountryCode = "DE", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S5", Quantity = 3 } } }
+                };
+
+                var result = service.SubMit(data);
+                var body = server.Received().Body;
+                Assert.Equal("/wsy/api", server.Requests[0].Path);
+                Assert.Contains("createOrder", body);
+                Assert.Contains("\"warehouse_code\":\"WH1\"", body);
+                Assert.Contains("\"shipping_method\":\"EXP\"", body);
+                Assert.Contains("{\"product_sku\":\"S5\",\"quantity\":3}", body);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("W1", result.TrackingNo);
+
+                var refused = service.SubMit(data);
+                Assert.False(refused.IsSuccess);
+                Assert.Equal("50", refused.ErrorCode);
+                Assert.Equal("no stock", refused.ErrorMessages);
+            }
         }
 
         [Fact]
