@@ -2,6 +2,7 @@ using Iop.Api;
 using Iop.Api.Util;
 using MS.Arise.SDK.Dtos.Response;
 using System;
+using System.Configuration;
 
 namespace MS.Arise.SDK.Api
 {
@@ -14,7 +15,7 @@ namespace MS.Arise.SDK.Api
         private IopClient _client;
         private IopRequest _iopRequest;
         private string _accessToken;
-        private static string url = "https://api-sg.aliexpress.com";
+        private static string url = ConfigurationManager.AppSettings["Arise:Host"] ?? "https://api-sg.aliexpress.com";
         private static string appkey = "YOUR_APP_KEY";
         private static string appSecret = "YOUR_APP_SECRET";
 
