@@ -3,6 +3,7 @@ using Iop.Api.Util;
 using MS.Miravia.SDK.Dtos.Attributes;
 using Newtonsoft.Json;
 using System;
+using System.Configuration;
 using System.Linq;
 using System.Reflection;
 
@@ -23,7 +24,7 @@ namespace MS.Miravia.SDK.Api
         /// <summary>
         /// Gateway address and app credentials shared by every instance.
         /// </summary>
-        private static string url = "https://api-sg.aliexpress.com";
+        private static string url = ConfigurationManager.AppSettings["Miravia:Host"] ?? "https://api-sg.aliexpress.com";
         private static string appkey = "YOUR_APP_KEY";
         private static string appSecret = "YOUR_APP_SECRET";
 

@@ -1,7 +1,6 @@
 using MS.Miravia.SDK.Api;
 using MS.Miravia.SDK.Dtos;
 using MS.Miravia.SDK.Dtos.Request;
-using MS.Miravia.SDK.Dtos.Request.MiraviaSPIApi;
 using MS.Miravia.SDK.Dtos.Response;
 using MS.Miravia.SDK.Interface;
 namespace MS.Miravia.SDK.Impl

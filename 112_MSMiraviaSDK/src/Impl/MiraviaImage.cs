@@ -2,7 +2,6 @@ using MS.Miravia.SDK.Api;
 using MS.Miravia.SDK.Dtos;
 using MS.Miravia.SDK.Dtos.Response;
 using MS.Miravia.SDK.Interface;
-using MS.Miravia.SDK.Util;
 using MS.Miravia.SDK.Dtos.Request;
 using FastJSON;
 

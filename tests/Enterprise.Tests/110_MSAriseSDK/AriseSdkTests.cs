@@ -14,17 +14,6 @@ namespace Enterprise.Tests.Arise
         private const int Port = 18110;
         private static readonly AriseAccountInfo Account = new AriseAccountInfo { AccessToken = "tok-1" };
 
-        private static void AssertSigned(IopCall call, string apiName)
-        {
-            Assert.Equal("/sync", call.Path);
-            Assert.Equal(apiName, call.Parameters["method"]);
-            Assert.Equal("tok-1", call.Parameters["session"]);
-            Assert.Equal("YOUR_APP_KEY", call.Parameters["app_key"]);
-            Assert.Equal("sha256", call.Parameters["sign_method"]);
-            Assert.Equal("true", call.Parameters["simplify"]);
-            Assert.Equal(call.ExpectedSign(), call.Parameters["sign"]);
-        }
-
         [Fact]
         public void Category_Query_SendsSignedGetAndReadsTheChildren()
         {
@@ -33,8 +22,7 @@ namespace Enterprise.Tests.Arise
                 var result = new AriseCategory(Account).Query(new AriseCategoryRequest { channel_seller_id = 9, channel = "AE_GLOBAL", locale = "en_US", category_id = 0 });
 
                 var call = Assert.Single(gateway.Calls);
-                Assert.Equal("GET", call.Method);
-                AssertSigned(call, "arise.category.tree.list");
+                call.AssertSigned("GET", "arise.category.tree.list", "tok-1");
                 Assert.Equal("9", call.Parameters["channel_seller_id"]);
                 Assert.Equal("AE_GLOBAL", call.Parameters["channel"]);
                 Assert.Equal("en_US", call.Parameters["locale"]);
@@ -54,8 +42,7 @@ namespace Enterprise.Tests.Arise
                 var result = new AriseProductUpdate(Account).SetOnline(new AriseSetStatusRequest { channel_seller_id = 9, channel = "AE_GLOBAL", product_ids = new long[] { 1, 2 } }, AriseSetStatusEnum.Offline);
 
                 var call = Assert.Single(gateway.Calls);
-                Assert.Equal("POST", call.Method);
-                AssertSigned(call, "arise.product.offline");
+                call.AssertSigned("POST", "arise.product.offline", "tok-1");
                 Assert.Equal("[1,2]", call.Parameters["product_ids"]);
                 Assert.Equal(new long[] { 1 }, result.Body.success_product_id_list);
                 Assert.Equal("E1", result.Body.error_detail_list[0].error_code);
@@ -70,8 +57,7 @@ namespace Enterprise.Tests.Arise
                 var result = new AriseImage(Account).UploadImage(new AriseUploadImageRequest { FileName = "a.jpg", FileData = Encoding.ASCII.GetBytes("JPEGDATA"), GroupId = "g1" });
 
                 var call = Assert.Single(gateway.Calls);
-                Assert.Equal("POST", call.Method);
-                AssertSigned(call, "aliexpress.photobank.redefining.uploadimage");
+                call.AssertSigned("POST", "aliexpress.photobank.redefining.uploadimage", "tok-1");
                 Assert.Equal("a.jpg", call.Parameters["file_name"]);
                 Assert.Equal("g1", call.Parameters["group_id"]);
                 Assert.Contains("name=\"image_bytes\"; filename=\"a.jpg\"", call.Body);
@@ -89,8 +75,7 @@ namespace Enterprise.Tests.Arise
                 var result = new AriseSeller(Account).Query();
 
                 var call = Assert.Single(gateway.Calls);
-                Assert.Equal("GET", call.Method);
-                AssertSigned(call, "global.seller.relation.query");
+                call.AssertSigned("GET", "global.seller.relation.query", "tok-1");
                 Assert.Equal("USD", result.Body.global_currency);
                 Assert.Equal(55, result.Body.seller_relation_list[0].channel_seller_id);
             }
@@ -104,7 +89,7 @@ namespace Enterprise.Tests.Arise
                 var result = new AriseGlobalCategory(Account).QueryForecast(new GlobalHscodeForecastQueryRequest { title = "shoe", channel = "AE_GLOBAL", category_id = 7 });
 
                 var call = Assert.Single(gateway.Calls);
-                AssertSigned(call, "global.hscode.forecast.query");
+                call.AssertSigned("POST", "global.hscode.forecast.query", "tok-1");
                 Assert.Contains("\"title\":\"shoe\"", call.Parameters["request_param"]);
                 Assert.Contains("\"category_id\":7", call.Parameters["request_param"]);
                 Assert.Equal("0640", result.Body.hs_code_response_list[0].leaf_hs_code_list[0].hs_code);

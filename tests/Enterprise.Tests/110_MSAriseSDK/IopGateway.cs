@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
+using Xunit;
 
 namespace Enterprise.Tests.Iop
 {
@@ -65,6 +66,19 @@ namespace Enterprise.Tests.Iop
         public string Path;
         public NameValueCollection Parameters;
         public string Body;
+
+        /// <summary>A method-style call of the SDK's app key, with the token, the simplified reply and a valid signature.</summary>
+        public void AssertSigned(string method, string apiName, string token)
+        {
+            Assert.Equal(method, Method);
+            Assert.Equal("/sync", Path);
+            Assert.Equal(apiName, Parameters["method"]);
+            Assert.Equal(token, Parameters["session"]);
+            Assert.Equal("YOUR_APP_KEY", Parameters["app_key"]);
+            Assert.Equal("sha256", Parameters["sign_method"]);
+            Assert.Equal("true", Parameters["simplify"]);
+            Assert.Equal(ExpectedSign(), Parameters["sign"]);
+        }
 
         /// <summary>HMAC-SHA256 of the app secret over every signed key and value, keys in ordinal order.</summary>
         public string ExpectedSign(string appSecret = "YOUR_APP_SECRET")
