@@ -33,41 +33,30 @@ namespace Iop.Api
         /// <summary>"INFO" writes each call and its reply to the trace listeners.</summary>
         public void SetLogLevel(string logLevel) { _logLevel = logLevel; }
 
-        /// <summary>A name that starts with "/" is a path-style call, any other a method-style call.</summary>
+        /// <summary>Every call the SDK parts make is method-style, so that is the way served.</summary>
         public IopResponse Execute(IopRequest request, string accessToken)
         {
-            return Execute(request, accessToken, request.ApiName.StartsWith("/") ? GopProtocolEnum.GOP : GopProtocolEnum.TOP);
+            return Execute(request, accessToken, GopProtocolEnum.TOP);
         }
 
         public IopResponse Execute(IopRequest request, string accessToken, GopProtocolEnum protocol)
         {
             var system = new Dictionary<string, string>
             {
+                ["method"] = request.ApiName,
                 ["app_key"] = _appKey,
                 ["sign_method"] = _signMethod,
                 ["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString()
             };
-            string url, signPrefix = "";
-            if (protocol == GopProtocolEnum.TOP)
-            {
-                url = _serverUrl + "/sync";
-                system["method"] = request.ApiName;
-                if (!string.IsNullOrEmpty(accessToken)) system["session"] = accessToken;
-            }
-            else
-            {
-                url = _serverUrl + request.ApiName;
-                signPrefix = request.ApiName;
-                if (!string.IsNullOrEmpty(accessToken)) system["access_token"] = accessToken;
-            }
+            if (!string.IsNullOrEmpty(accessToken)) system["session"] = accessToken;
             if (request.Simplify != null) system["simplify"] = request.Simplify;
 
             // Files are sent but not signed; null values are neither.
             var api = request.ApiParameters.Where(p => p.Value != null).ToDictionary(p => p.Key, p => p.Value);
-            system["sign"] = Sign(signPrefix, system.Concat(api.Where(p => !system.ContainsKey(p.Key))));
+            system["sign"] = Sign(system.Concat(api.Where(p => !system.ContainsKey(p.Key))));
 
             bool isGet = string.Equals(request.HttpMethod, "GET", StringComparison.OrdinalIgnoreCase);
-            var web = (HttpWebRequest)WebRequest.Create(url + "?" + Query(isGet ? system.Concat(api) : system));
+            var web = (HttpWebRequest)WebRequest.Create(_serverUrl + "/sync?" + Query(isGet ? system.Concat(api) : system));
             web.Method = isGet ? "GET" : "POST";
             foreach (var header in request.HeaderParameters) web.Headers[header.Key] = header.Value;
             if (!isGet) WriteBody(web, api, request.FileParameters);
@@ -77,11 +66,11 @@ namespace Iop.Api
             return Parse(body);
         }
 
-        /// <summary>HMAC-SHA256 with the app secret over the prefix and every key and value, keys in ordinal order; upper-case hex.</summary>
-        private string Sign(string prefix, IEnumerable<KeyValuePair<string, string>> parameters)
+        /// <summary>HMAC-SHA256 with the app secret over every key and value, keys in ordinal order; upper-case hex.</summary>
+        private string Sign(IEnumerable<KeyValuePair<string, string>> parameters)
         {
             if (_signMethod != "sha256") throw new NotSupportedException("sign method " + _signMethod);
-            var text = new StringBuilder(prefix);
+            var text = new StringBuilder();
             foreach (var p in parameters.OrderBy(p => p.Key, StringComparer.Ordinal)) text.Append(p.Key).Append(p.Value);
             using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(_appSecret)))
                 return string.Concat(hmac.ComputeHash(Encoding.UTF8.GetBytes(text.ToString())).Select(b => b.ToString("X2")));
