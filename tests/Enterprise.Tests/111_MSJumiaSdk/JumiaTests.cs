@@ -3,9 +3,12 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using MS.Cdiscount.Sdk.Enum;
+using MS.Jumia.Api;
 using MS.Jumia.Sdk;
 using MS.Jumia.Sdk.Api;
 using MS.Jumia.Sdk.Request;
+using System.Collections.Generic;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Enterprise.Tests.Jumia
@@ -35,8 +38,7 @@ namespace Enterprise.Tests.Jumia
                 var req = server.Requests.Single();
                 Assert.Equal("GET", req.Method);
                 Assert.Equal(("GetShipmentProviders", "JSON", "seller@x.example", "1.0"), (req.Query["Action"], req.Query["Format"], req.Query["UserID"], req.Query["Version"]));
-                var query = req.RawUrl.Substring(req.RawUrl.IndexOf('?') + 1);
-                var signed = query.Substring(0, query.IndexOf("&Signature="));
+                var signed = SignedPart(req);
                 Assert.StartsWith("Action=GetShipmentProviders&Format=JSON&Timestamp=", signed);
                 Assert.Equal(Hmac("key1", signed), req.Query["Signature"]);
                 Assert.True(res.Success);
@@ -71,6 +73,57 @@ namespace Enterprise.Tests.Jumia
 
                 Assert.False(res.Success);
                 Assert.Equal(("9", "E009: Access Denied"), (res.ErrorCode, res.ErrorMsg));
+            }
+        }
+
+        private static string SignedPart(LocalServer.Request req)
+        {
+            var query = req.RawUrl.Substring(req.RawUrl.IndexOf('?') + 1);
+            return query.Substring(0, query.IndexOf("&Signature="));
+        }
+
+        [Fact]
+        public void ProductCreate_PostsTheXmlPayloadThenReadsTheFeedStatus()
+        {
+            using (var server = LocalServer.InTurn(Port,
+                "{\"SuccessResponse\":{\"Head\":{\"RequestId\":\"feed-1\",\"RequestAction\":\"ProductCreate\"}}}",
+                "{\"SuccessResponse\":{\"Body\":{\"FeedDetail\":{\"Feed\":\"feed-1\",\"Status\":\"Queued\",\"FeedErrors\":{\"Error\":{\"Message\":\"Bad price\"}}}}}}"))
+            {
+                var res = new ProductApi("u", "key1", CountryCodeEnum.ng).ProductCreate(new ProductCreateRequest
+                {
+                    Request = new ProductCreateRequest.Requests
+                    {
+                        Product = new[] { new ProductCreateRequest.Product { SellerSku = "S1", Price = 12.5, ProductData = new Dictionary<string, string> { ["Color"] = "Red" } } }
+                    }
+                });
+
+                var create = server.Received(1);
+                Assert.Equal(("POST", "/", "ProductCreate"), (create.Method, create.Path, create.Query["Action"]));
+                Assert.Equal(Hmac("key1", SignedPart(create)), create.Query["Signature"]);
+                var product = XDocument.Parse(create.Body).Root.Element("Product");
+                Assert.Equal(("S1", "12.5", "Red"), (product.Element("SellerSku").Value, product.Element("Price").Value, product.Element("ProductData").Element("Color").Value));
+                Assert.Null(product.Element("Quantity"));
+
+                var status = server.Received(2);
+                Assert.Equal(("GET", "FeedStatus", "feed-1"), (status.Method, status.Query["Action"], status.Query["FeedID"]));
+                Assert.Equal(("feed-1", "Queued"), (res.SuccessResponse.Body.FeedDetail.Feed, res.SuccessResponse.Body.FeedDetail.Status));
+                Assert.Equal("Bad price", (string)res.SuccessResponse.Body.FeedDetail.FeedErrors["Error"]["Message"]);
+            }
+        }
+
+        [Fact]
+        public void GetCategoryAttributes_SendsThePrimaryCategoryAndReadsTheAttributes()
+        {
+            using (var server = new LocalServer(Port, "{\"SuccessResponse\":{\"Body\":{\"Attribute\":[{\"Name\":\"color\",\"FeedName\":\"Color\",\"isMandatory\":\"1\",\"InputType\":\"dropdown\",\"Options\":{\"Option\":[{\"Name\":\"Red\"}]}}]}}}"))
+            {
+                var res = new ProductApi("u", "key1", CountryCodeEnum.eg).GetCategoryAttributes(new GetCategoryAttributesRequest { PrimaryCategory = 1234 });
+
+                var req = server.Requests.Single();
+                Assert.Equal(("GET", "GetCategoryAttributes", "1234"), (req.Method, req.Query["Action"], req.Query["PrimaryCategory"]));
+                Assert.Equal(Hmac("key1", SignedPart(req)), req.Query["Signature"]);
+                var attribute = res.SuccessResponse.Body.Attribute.Single();
+                Assert.Equal(("Color", "1", "dropdown"), (attribute.FeedName, attribute.isMandatory, attribute.InputType));
+                Assert.Contains("Red", attribute.Options.ToString());
             }
         }
     }
