@@ -21,6 +21,12 @@ namespace MS.Miravia.SDK.Dtos.Enum
         /// PDF
         /// </summary>
         [Description("PDF")]
-        PDF = 1
+        PDF = 1,
+
+        /// <summary>
+        /// URL (as the logistics SDK, part 116, names it)
+        /// </summary>
+        [Description("URL")]
+        URL = 2
     }
 }

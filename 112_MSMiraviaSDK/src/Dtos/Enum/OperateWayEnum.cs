@@ -22,6 +22,18 @@ namespace MS.Miravia.SDK.Dtos.Enum
         /// 上门揽收
         /// </summary>
         [Description("上门揽收")]
-        EXPRESS_COLLECTION = 1
+        EXPRESS_COLLECTION = 1,
+
+        /// <summary>
+        /// 揽收 (as the logistics SDK, part 116, names it)
+        /// </summary>
+        [Description("揽收")]
+        PICKUP = 2,
+
+        /// <summary>
+        /// 已有快递 (as the logistics SDK, part 116, names it)
+        /// </summary>
+        [Description("已有快递")]
+        HASHEXPRESS = 3
     }
 }
