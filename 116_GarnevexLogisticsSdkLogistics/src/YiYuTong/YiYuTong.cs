@@ -4,13 +4,14 @@ using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Exceptions;
 using Garnevex.Logistics.Sdk.Model;
 using Garnevex.Logistics.Sdk.Properties;
+using MS.Logistics.Sdk.Logistics.YiYuTongOver;
 
 namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
 {
     /// <summary>
     /// Each public method checks its input, throws RequestParamException with a code and message
     /// when it is missing or empty, and hands the request with the stored auth info to
-    /// YiYuTongSystem.
+    /// YiYuTongOverSystem.
     /// </summary>
     internal class YiYuTong : LogisticsProviderBase
     {
@@ -19,10 +20,10 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
         public YiYuTong(ILogisticsAuthInfo logisticsAuthInfo) : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            // YiYuTongSystem.CompanyInfo is a static value, so each new instance overwrites it for
+            // YiYuTongOverSystem.CompanyInfo is a static value, so each new instance overwrites it for
             // every other instance as well; it is set here so the static helpers below can read
             // this carrier's company info.
-            YiYuTongSystem.CompanyInfo = _companyInfo;
+            YiYuTongOverSystem.CompanyInfo = _companyInfo;
         }
 
         #region 提交订单接口（下单接口）
@@ -45,7 +46,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
                 throw new RequestParamException("SubOrderData_NULL", "提交订单数据不能为空!");
             }
 
-            return YiYuTongSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            return YiYuTongOverSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
         }
         #endregion
 
@@ -68,7 +69,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
                 throw new RequestParamException("RefreshNo_NULL", "刷新单号不能为空!");
             }
 
-            return YiYuTongSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            return YiYuTongOverSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
         }
         #endregion
 
@@ -91,7 +92,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
                 throw new RequestParamException("PrintNo_Null", "打印单号不能为空!");
             }
 
-            return YiYuTongSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            return YiYuTongOverSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
         }
         #endregion
 
@@ -115,7 +116,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
                 throw new RequestParamException("TrackingNoa_NullOrEmpty", "运单号不能为空!");
             }
 
-            return YiYuTongSystem.LogisticsForecast(LogisticsAuthInfo, requestSubLogisticsData);
+            return YiYuTongOverSystem.LogisticsForecast(LogisticsAuthInfo, requestSubLogisticsData);
         }
         #endregion
 
@@ -126,7 +127,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
         public override System.Collections.Generic.List<JsonChannel> GetLogisticsChannels()
         {
             // No input to check, so this goes straight to the carrier service.
-            return YiYuTongSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            return YiYuTongOverSystem.GetLogisticsChannels(LogisticsAuthInfo);
         }
     }
 }

@@ -14,6 +14,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
     public class LogisticsServiceTests
     {
         private const string Host = "http://127.0.0.1:18116/";
+        private const string SecondHost = "http://127.0.0.1:18616/";
 
         // The carrier list is loaded once per process, so every carrier file is written before the first service.
         static LogisticsServiceTests()
@@ -28,6 +29,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 "{\"Code\":\"GYYT\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "gyyt/order\"}}");
             File.WriteAllText(Path.Combine(dir, "WSYOverseas.json"),
                 "{\"Code\":\"WSYOverseas\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "wsy/api\"}}");
+            File.WriteAllText(Path.Combine(dir, "YiYuTong.json"),
+                "{\"Code\":\"YiYuTong\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "yyt/\"}}");
         }
 
         private static LogisticsService CreateService()
@@ -199,6 +202,45 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.False(refused.IsSuccess);
                 Assert.Equal("50", refused.ErrorCode);
                 Assert.Equal("no stock", refused.ErrorMessages);
+            }
+        }
+
+        [Fact]
+        public void YiYuTongForecastSendsOrderWithItsTrackingNumber()
+        {
+            var answers = new Queue<string>(new[]
+            {
+                "{\"statusCode\":\"success\",\"returnDatas\":[{\"statusCode\":\"success\",\"corpBillid\":\"Y1\",\"trackNumber\":\"LX1\"}]}",
+                "{\"statusCode\":\"error\",\"message\":\"bad check\",\"returnDatas\":[{\"message\":\"no channel\"}]}"
+            });
+            using (var server = new LocalServer(18616, r => (200, answers.Dequeue())))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.YiYuTong,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CustomerCode", ConfigValue = "C3" }, new ConfigInfo { Identity = "CheckCode", ConfigValue = "K3" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "CH3",
+                    CompanyCode = LogisticsCompanyEnum.YiYuTong,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P3", TrackingNo = "LX1", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S3", Quantity = 1 } } }
+                };
+
+                var result = service.LogisticsForecast(data);
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
+                Assert.Equal("/yyt/createOrder", server.Requests[0].Path);
+                Assert.Equal("C3", (string)sent["verify"]["customerCode"]);
+                Assert.Equal("LX1", (string)sent["OrderDatas"][0]["trackNumber"]);
+                Assert.Equal("CH3", (string)sent["OrderDatas"][0]["channelCode"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("LX1", result.TrackingNo);
+                Assert.Equal("Y1", result.RefreshNo);
+
+                var refused = service.LogisticsForecast(data);
+                Assert.False(refused.IsSuccess);
+                Assert.Equal("bad check;no channel;", refused.ErrorMessages);
             }
         }
 

@@ -100,6 +100,11 @@ namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
                 ErrorMessages = Message
             }; 
         }
+
+        /// <summary>
+        /// 物流轨迹预报：下单报文已带上订单的运单号(trackNumber)，预报即以此单号再走下单接口
+        /// </summary>
+        public static IResponseSubResult LogisticsForecast(ILogisticsAuthInfo AuthInfo, IRequestSubData data) => GetSubmitData(AuthInfo, data);
         
         private static string CreateData(ILogisticsAuthInfo AuthInfo, string channelCode, OrderInfo orderInfo, List<ConfigInfo> configValues)
         {
