@@ -31,6 +31,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 "{\"Code\":\"WSYOverseas\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "wsy/api\"}}");
             File.WriteAllText(Path.Combine(dir, "YiYuTong.json"),
                 "{\"Code\":\"YiYuTong\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "yyt/\"}}");
+            File.WriteAllText(Path.Combine(dir, "Etg56.json"),
+                "{\"Code\":\"Etg56\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "etg56/ParcelOprWebService\"}}");
         }
 
         private static LogisticsService CreateService()
@@ -241,6 +243,49 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 var refused = service.LogisticsForecast(data);
                 Assert.False(refused.IsSuccess);
                 Assert.Equal("bad check;no channel;", refused.ErrorMessages);
+            }
+        }
+
+        private static string ParcelAnswer(string operation, string returns) => "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><ns2:"
+            + operation + "Response xmlns:ns2=\"http://service.parcel.webservice/\">" + returns + "</ns2:" + operation + "Response></soap:Body></soap:Envelope>";
+
+        [Fact]
+        public void Etg56SubmitAddsParcelThenReadsTrackingNumber()
+        {
+            using (var server = LocalServer.InTurn(18616,
+                ParcelAnswer("addParcelService", "<return><success>true</success><errorCode>0</errorCode></return>"),
+                ParcelAnswer("forecastByRefNoService", "<return><success>true</success><errorCode>0</errorCode><trackingNo>EE1</trackingNo><refNo>R6</refNo></return>"),
+                ParcelAnswer("addParcelService", "<return><success>false</success><errorCode>5</errorCode><errorMsg>P6</errorMsg></return>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.Etg56,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CustomerId", ConfigValue = "U6" }, new ConfigInfo { Identity = "Password", ConfigValue = "W6" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "CH6",
+                    CompanyCode = LogisticsCompanyEnum.Etg56,
+                    OrderInfo = new OrderInfo { PackageNumber = "P6", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S6", TradeNameEn = "Cup", Quantity = 2, DeclareWeight = 250m } } }
+                };
+
+                var result = service.SubMit(data);
+                var add = server.Received(1).Body;
+                var forecast = server.Received(2).Body;
+                Assert.Equal("/etg56/ParcelOprWebService", server.Requests[0].Path);
+                Assert.Contains("<arg0>U6</arg0><arg1>W6</arg1><arg2>", add);
+                Assert.Contains("<apmethod>CH6</apmethod>", add);
+                Assert.Contains("<apItemTitle>S6(Cup)*2</apItemTitle>", add);
+                Assert.Contains("<apweights>0.25</apweights>", add);
+                Assert.Contains("forecastByRefNoService", forecast);
+                Assert.Contains("<arg2>P6</arg2>", forecast);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("EE1", result.TrackingNo);
+                Assert.Equal("R6", result.PrintNo);
+
+                var refused = service.SubMit(data);
+                Assert.False(refused.IsSuccess);
+                Assert.Equal("客户参考号重复:P6", refused.ErrorMessages);
             }
         }
 
