@@ -97,7 +97,9 @@ namespace Garnevex.Logistics.Sdk.Logistics
                 var fault = doc.GetElementsByTagName("faultstring").Cast<XmlNode>().FirstOrDefault();
                 if (fault != null)
                     throw new Exception(fault.InnerText);
-                return doc.GetElementsByTagName("return").Cast<XmlElement>().Select(FromXml<T>).ToArray();
+                // 没有返回元素时为 null（与服务代理一致），调用方据此判断账号错误或请求异常
+                var returns = doc.GetElementsByTagName("return").Cast<XmlElement>().Select(FromXml<T>).ToArray();
+                return returns.Length == 0 ? null : returns;
             }
 
             private static string ToXml(object value)

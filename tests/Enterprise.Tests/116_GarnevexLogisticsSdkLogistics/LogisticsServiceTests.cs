@@ -33,6 +33,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 "{\"Code\":\"YiYuTong\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "yyt/\"}}");
             File.WriteAllText(Path.Combine(dir, "Etg56.json"),
                 "{\"Code\":\"Etg56\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "etg56/ParcelOprWebService\"}}");
+            File.WriteAllText(Path.Combine(dir, "Bdt.json"),
+                "{\"Code\":\"Bdt\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "bdt/ParcelOprWebService\"}}");
         }
 
         private static LogisticsService CreateService()
@@ -286,6 +288,29 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 var refused = service.SubMit(data);
                 Assert.False(refused.IsSuccess);
                 Assert.Equal("客户参考号重复:P6", refused.ErrorMessages);
+            }
+        }
+
+        [Fact]
+        public void BdtListsShipTypesAndRefusesUnknownAccount()
+        {
+            using (var server = LocalServer.InTurn(18616,
+                ParcelAnswer("queryShipType", "<return><shipCode>E1</shipCode><shipName>Express</shipName></return><return><shipCode>P1</shipCode><shipName>Post</shipName></return>"),
+                ParcelAnswer("queryShipType", "")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.Bdt,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CustomerId", ConfigValue = "U8" }, new ConfigInfo { Identity = "Password", ConfigValue = "W8" } }
+                });
+
+                var channels = service.GetLogisticsChannels();
+                Assert.Equal("/bdt/ParcelOprWebService", server.Received().Path);
+                Assert.Contains("queryShipType", server.Requests[0].Body);
+                Assert.Contains("<arg0>U8</arg0><arg1>W8</arg1>", server.Requests[0].Body);
+                Assert.Equal(new[] { "E1:Express", "P1:Post" }, channels.ConvertAll(c => c.Code + ":" + c.Title));
+
+                Assert.Equal("用户名或者密码错误！", Assert.Throws<Exception>(() => service.GetLogisticsChannels()).Message);
             }
         }
 
