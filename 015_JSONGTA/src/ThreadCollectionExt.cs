@@ -21,5 +21,20 @@ namespace JSON.GTA
             AppContext.asyncOperation.SynchronizationContext.Send(o => result = items.FirstOrDefault(predicate), null);
             return result;
         }
+
+        /// <summary>
+        /// Replaces the item found equal (by compare, else Equals), or adds it at the end.
+        /// </summary>
+        public static void InsertOrReplaceForThread<T>(this ObservableCollection<T> items, T item, Func<T, T, bool> compare = null)
+        {
+            AppContext.asyncOperation.SynchronizationContext.Send(o =>
+            {
+                var index = compare == null ? items.IndexOf(item) : items.ToList().FindIndex(x => compare(x, item));
+                if (index < 0)
+                    items.Add(item);
+                else
+                    items[index] = item;
+            }, null);
+        }
     }
 }
