@@ -31,12 +31,12 @@ namespace MS.Shopify.Sdk
 
         public static string StoreDomainUrl
         {
-            get { return "https://" + StoreDomain; }
+            get { return ShopifySuper.GetAppSetting("ShopifyHost", "https://" + StoreDomain); }
         }
 
         public const string Version = "/admin/api/2019-04/";
 
-        public static string SaveShopInfoUrl = ConfigurationManager.AppSettings["IsDebug"] == "true"?"http://203.0.113.85:8008": "https://erp2-member.shop-portal.example";
+        public static string SaveShopInfoUrl = ShopifySuper.GetAppSetting("ShopifyMemberUrl", ConfigurationManager.AppSettings["IsDebug"] == "true"?"http://203.0.113.85:8008": "https://erp2-member.shop-portal.example");
         public static string ApiVersion = "2023-04";
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace MS.Shopify.Sdk
             this._storeDomain = storeDomain;
             this._accessToken = accessToken;
 
-            this._storeHost = "https://" + _storeDomain;
+            this._storeHost = GetAppSetting("ShopifyHost", "https://" + _storeDomain);
             // The API version comes from the ApiVersion app setting, falling back to 2022-07 when
             // blank.
             this._version = "/admin/api/" + GetAppSetting("ApiVersion", "2022-07") + "/";

@@ -41,7 +41,7 @@ namespace MS.Shopify.Sdk
             // Opens the consent page in the default browser of the machine running this code, so
             // this only suits a desktop host; the returned nonce must be kept and compared with
             // the state parameter on the callback.
-            Process.Start("https://" + StoreDomain + "/admin/oauth/authorize?client_id=" + ApiToken + "&scope=" + scopes + "&redirect_uri=" + RedirectUri + "&state=" + nonce + "&grant_options[]=per-user");
+            Process.Start(StoreDomainUrl + "/admin/oauth/authorize?client_id=" + ApiToken + "&scope=" + scopes + "&redirect_uri=" + RedirectUri + "&state=" + nonce + "&grant_options[]=per-user");
             return nonce;
         }
         /// <summary>
@@ -50,7 +50,7 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         public string GetShopInfo(string token)
         {
-            string text = NetworkRequest.Get("https://" + StoreDomain + "/admin/api/2021-07/shop.json", token);
+            string text = NetworkRequest.Get(StoreDomainUrl + "/admin/api/2021-07/shop.json", token);
             return text;
         }
         #endregion
@@ -67,7 +67,7 @@ namespace MS.Shopify.Sdk
             string nonce = Guid.NewGuid().ToString().Replace("-", "").Trim();
             // Unlike ShopAuthorize, nothing is launched here; the caller gets the URL and nonce
             // and must redirect the user itself and later check the returned state against Nonce.
-            string url = "https://" + StoreDomain + "/admin/oauth/authorize?client_id=" + ApiToken + "&scope=" + scopes + "&redirect_uri=" + RedirectUri + "&state=" + nonce + "&grant_options[]=value";
+            string url = StoreDomainUrl + "/admin/oauth/authorize?client_id=" + ApiToken + "&scope=" + scopes + "&redirect_uri=" + RedirectUri + "&state=" + nonce + "&grant_options[]=value";
             ShopAuthorizeErpRequest request = new ShopAuthorizeErpRequest() { Nonce = nonce, Url = url };
             return request;
         }
@@ -131,7 +131,7 @@ namespace MS.Shopify.Sdk
         {
             // The exchange returns a JSON object; a non-empty error field means the code was
             // rejected, and the shop info is returned unchanged for the caller to inspect.
-            ShopInfo responses = JsonConvert.DeserializeObject<ShopInfo>(Http.DownloadPost("https://" + StoreDomain + "/admin/oauth/access_token.json?client_id=" + ApiToken + "&client_secret=" + ApiKey + "&code=" + authorizationCode, null));
+            ShopInfo responses = JsonConvert.DeserializeObject<ShopInfo>(Http.DownloadPost(StoreDomainUrl + "/admin/oauth/access_token.json?client_id=" + ApiToken + "&client_secret=" + ApiKey + "&code=" + authorizationCode, null));
             if (!string.IsNullOrWhiteSpace(responses.error))
             {
                 return responses;
@@ -166,7 +166,7 @@ namespace MS.Shopify.Sdk
         /// <param name="authorizationCode"></param>
         public ShopInfo GetAccessTokenErp(string authorizationCode)
         {
-            ShopInfo responses = JsonConvert.DeserializeObject<ShopInfo>(Http.DownloadPost("https://" + StoreDomain + "/admin/oauth/access_token.json?client_id=" + ApiToken + "&client_secret=" + ApiKey + "&code=" + authorizationCode, null));
+            ShopInfo responses = JsonConvert.DeserializeObject<ShopInfo>(Http.DownloadPost(StoreDomainUrl + "/admin/oauth/access_token.json?client_id=" + ApiToken + "&client_secret=" + ApiKey + "&code=" + authorizationCode, null));
             // Here success is judged by the presence of access_token rather than the error field,
             // and nothing is written to the cache.
             if (string.IsNullOrWhiteSpace(responses.access_token))
@@ -194,7 +194,7 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         public ProductsListResponse GetProductInfoList(ProductsListRequest data)
         {
-            string url = "https://" + StoreDomain + "/admin/api/" + ApiVersion + "/products.json";
+            string url = StoreDomainUrl + "/admin/api/" + ApiVersion + "/products.json";
             // A null request is rejected below; an empty request still lists products, with the
             // stray "?" left on the URL.
             if (data!=null)
@@ -283,7 +283,7 @@ namespace MS.Shopify.Sdk
         public SingleProductResponse GetSingleProduct(long productId)
         {
 
-            SingleProductResponse responses = JsonConvert.DeserializeObject<SingleProductResponse>(Http.DownloadGet(string.Format("https://{0}/admin/api/{1}/products/{2}.json", StoreDomain, ApiVersion, productId)));
+            SingleProductResponse responses = JsonConvert.DeserializeObject<SingleProductResponse>(Http.DownloadGet(string.Format("{0}/admin/api/{1}/products/{2}.json", StoreDomainUrl, ApiVersion, productId)));
             return responses;
         }
 
@@ -296,7 +296,7 @@ namespace MS.Shopify.Sdk
         {
             var postContent = JsonConvert.SerializeObject(data);
 
-            var responses = JsonConvert.DeserializeObject<CreateProductResponse>(Http.DownloadPost("https://" + StoreDomain + "/admin/api/"+ApiVersion+"/products.json", postContent));
+            var responses = JsonConvert.DeserializeObject<CreateProductResponse>(Http.DownloadPost(StoreDomainUrl + "/admin/api/"+ApiVersion+"/products.json", postContent));
             return responses;
         }
 
@@ -314,7 +314,7 @@ namespace MS.Shopify.Sdk
 
             // The product id in the body also selects the URL; a product with id 0 still sends a
             // PUT to products/0.json.
-            var responses = JsonConvert.DeserializeObject<EditProductResponse>(Http.DownloadPut(string.Format("https://{0}/admin/api/{1}/products/{2}.json", StoreDomain, ApiVersion, data.product.id), JsonConvert.SerializeObject(data)));
+            var responses = JsonConvert.DeserializeObject<EditProductResponse>(Http.DownloadPut(string.Format("{0}/admin/api/{1}/products/{2}.json", StoreDomainUrl, ApiVersion, data.product.id), JsonConvert.SerializeObject(data)));
             return responses;
         }
 
@@ -326,7 +326,7 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         public ProductAndVariantImagetResponse ProductAndVariantImage(ProductAndVariantImageRequest data, long productId)
         {
-            string RequestUrl = string.Format("https://{0}/admin/api/{1}/products/{2}/images.json", StoreDomain, ApiVersion, productId);
+            string RequestUrl = string.Format("{0}/admin/api/{1}/products/{2}/images.json", StoreDomainUrl, ApiVersion, productId);
             var postContent = JsonConvert.SerializeObject(data);
             return JsonConvert.DeserializeObject<ProductAndVariantImagetResponse>(Http.DownloadPost(RequestUrl, postContent));
         }
@@ -341,7 +341,7 @@ namespace MS.Shopify.Sdk
         {
             // When data or its image is null the id is formatted as an empty string, giving a URL
             // ending in "/images/.json".
-            string RequestUrl = string.Format("https://{0}/admin/api/{1}/products/{2}/images/{3}.json", StoreDomain, ApiVersion, productId, data?.image?.id);
+            string RequestUrl = string.Format("{0}/admin/api/{1}/products/{2}/images/{3}.json", StoreDomainUrl, ApiVersion, productId, data?.image?.id);
             var postContent = JsonConvert.SerializeObject(data);
             return JsonConvert.DeserializeObject<UpdateProductAndVariantImageResponse>(Http.DownloadPut(RequestUrl, postContent));
         }
@@ -352,7 +352,7 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         public CreateProductVariantResponse CreateProductVariant(CreateProductVariantRequest data, long productId)
         {
-            string RequestUrl = string.Format("https://{0}/admin/api/{1}/products/{2}/variants.json", StoreDomain, ApiVersion, productId);
+            string RequestUrl = string.Format("{0}/admin/api/{1}/products/{2}/variants.json", StoreDomainUrl, ApiVersion, productId);
             var postContent = JsonConvert.SerializeObject(data);
             // The request model cannot use namespace as a property name, so it serializes as
             // namespace2 and is renamed in the JSON text; every occurrence of "namespace2" in the
@@ -367,7 +367,7 @@ namespace MS.Shopify.Sdk
         public UpdateProductVariantResponse UpdateProductVariant(UpdateProductVariantRequest data)
         {
             // A null variant gives an empty id in the URL, as with images.
-            string RequestUrl = string.Format("https://{0}/admin/api/{1}/variants/{2}.json", StoreDomain, ApiVersion, data?.variant?.id);
+            string RequestUrl = string.Format("{0}/admin/api/{1}/variants/{2}.json", StoreDomainUrl, ApiVersion, data?.variant?.id);
             var postContent = JsonConvert.SerializeObject(data);
             return JsonConvert.DeserializeObject<UpdateProductVariantResponse>(Http.DownloadPut(RequestUrl, postContent));
         }
@@ -378,7 +378,7 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         public bool DeleteProductVariant(long productId, long variantId)
         {
-            string RequestUrl = string.Format("https://{0}/admin/api/{1}/products/{2}/variants/{3}.json", StoreDomain, ApiVersion, productId, variantId);
+            string RequestUrl = string.Format("{0}/admin/api/{1}/products/{2}/variants/{3}.json", StoreDomainUrl, ApiVersion, productId, variantId);
             string text = Http.DownloadDelete(RequestUrl, null);
             // Only an empty JSON object counts as a deleted variant; any other body, including an
             // error object, returns false.
@@ -398,7 +398,7 @@ namespace MS.Shopify.Sdk
         {
             try
             {
-                string url = "https://" + StoreDomain + "/admin/api/" + ApiVersion + "/collects.json";
+                string url = StoreDomainUrl + "/admin/api/" + ApiVersion + "/collects.json";
                 if (data!=null)
                 {
                     // The same "?&" cleanup as for products applies; since_id and fields are
@@ -475,7 +475,7 @@ namespace MS.Shopify.Sdk
         {
             try
             {
-                string url = "https://" + StoreDomain + "/admin/api/" + ApiVersion + "/custom_collections.json";
+                string url = StoreDomainUrl + "/admin/api/" + ApiVersion + "/custom_collections.json";
                 if (data!=null)
                 {
                     url += "?";
@@ -543,7 +543,7 @@ namespace MS.Shopify.Sdk
         {
             try
             {
-                GetSingleCollectsListResponse responses = JsonConvert.DeserializeObject<GetSingleCollectsListResponse>(Http.DownloadGet(string.Format("https://{0}/admin/api/{1}/custom_collections/{2}.json", StoreDomain, ApiVersion, collectId)));
+                GetSingleCollectsListResponse responses = JsonConvert.DeserializeObject<GetSingleCollectsListResponse>(Http.DownloadGet(string.Format("{0}/admin/api/{1}/custom_collections/{2}.json", StoreDomainUrl, ApiVersion, collectId)));
                 return responses;
             }
             catch (Exception e)
@@ -564,7 +564,7 @@ namespace MS.Shopify.Sdk
             {
                 var postContent = JsonConvert.SerializeObject(data);
 
-                var responses = JsonConvert.DeserializeObject<AddCollectsProductResponse>(Http.DownloadPost("https://" + StoreDomain + "/admin/api/" + ApiVersion + "/collects.json", postContent));
+                var responses = JsonConvert.DeserializeObject<AddCollectsProductResponse>(Http.DownloadPost(StoreDomainUrl + "/admin/api/" + ApiVersion + "/collects.json", postContent));
                 return responses;
             }
             catch (Exception e)
@@ -586,7 +586,7 @@ namespace MS.Shopify.Sdk
         {
             // Only id and published are sent, so a PUT on the product changes visibility and
             // leaves other fields untouched.
-            string reurl = string.Format("https://{0}/admin/api/{1}/products/{2}.json", StoreDomain, ApiVersion, productId);
+            string reurl = string.Format("{0}/admin/api/{1}/products/{2}.json", StoreDomainUrl, ApiVersion, productId);
             //自定义的json格式
             var body = new
             {

@@ -16,7 +16,7 @@ namespace MS.Shopify.Sdk.GraphQL
             // ApiVersion comes from app settings; when missing or blank it falls back to
             // "2022-07", which is then part of every request URL.
             var apiVersion = GetAppSetting("ApiVersion", "2022-07");
-            _storeApiUrl = "https://" + _storeDomain + "/admin/api/" + apiVersion + "/graphql.json";
+            _storeApiUrl = GetAppSetting("ShopifyHost", "https://" + _storeDomain) + "/admin/api/" + apiVersion + "/graphql.json";
         }
 
         public static string GetAppSetting(string key, string defValue)

@@ -82,4 +82,10 @@ namespace MS.Shopify.Sdk.Response.FulfillmentOrder
         [JsonProperty("fulfillment_orders")]
         public RetrievesFulfillmentOrder[] FulfillmentOrders { get; set; }
     }
+
+    public class RetrievesFulfillmentOrderResponse : BeseResponse
+    {
+        [JsonProperty("fulfillment_order")]
+        public RetrievesFulfillmentOrder FulfillmentOrder { get; set; }
+    }
 }

@@ -1,0 +1,133 @@
+using System.Linq;
+using Enterprise.Tests.Sdk;
+using MS.Shopify.Sdk;
+using MS.Shopify.Sdk.Request;
+using MS.Shopify.Sdk.Request.Fulfillment;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Enterprise.Tests.ShopifySdk
+{
+    // ShopifyHost and ShopifyMemberUrl in app.config point the SDK at this listener.
+    [Collection("ShopifySdk")]
+    public class ShopifySdkTests
+    {
+        private const int Port = 18113;
+
+        [Fact]
+        public void AccessToken_exchanges_the_code_and_reads_the_shop_id_and_a_refused_code_stops_there()
+        {
+            using (var server = new LocalServer(Port, r =>
+                r.Path.EndsWith("access_token.json")
+                    ? LocalServer.Json(r.Query.Contains("code=BAD") ? "{\"error\":\"invalid_request\"}" : "{\"access_token\":\"tok-1\",\"scope\":\"read_orders\"}")
+                    : LocalServer.Json("{\"shop\":{\"id\":778899}}")))
+            {
+                var tools = new ShopifyTools("demo.myshopify.example");
+                var info = tools.GetAccessTokenErp("C0DE");
+
+                var token = server.Requests[0];
+                Assert.Equal("POST", token.Method);
+                Assert.Equal("/admin/oauth/access_token.json", token.Path);
+                Assert.Equal("client_id=" + ShopifyBase.ApiToken + "&client_secret=" + ShopifyBase.ApiKey + "&code=C0DE", token.Query);
+                var shop = server.Requests[1];
+                Assert.Equal("/admin/api/2021-07/shop.json", shop.Path);
+                Assert.Equal("tok-1", shop.Headers["X-Shopify-Access-Token"]);
+                Assert.Equal("tok-1", info.access_token);
+                Assert.Equal(778899, info.associated_user.id);
+
+                var refused = tools.GetAccessToken("BAD");
+                Assert.Equal("invalid_request", refused.error);
+                Assert.Equal(3, server.Requests.Length); // no token is stored with the member service
+            }
+        }
+
+        [Fact]
+        public void Products_of_a_shop_id_take_domain_and_token_from_the_member_service_and_follow_the_link_header()
+        {
+            using (var server = new LocalServer(Port, r =>
+            {
+                if (r.Path == "/Api/Member/SearchAuthrzeInfo")
+                    return LocalServer.Json("{\"Status\":true,\"Data\":{\"AccessToken\":\"{\\\"DomainUrl\\\":\\\"mug.example\\\",\\\"Token\\\":\\\"tok-2\\\"}\"}}");
+                var reply = LocalServer.Json("{\"products\":[{\"id\":5,\"title\":\"Mug\",\"variants\":[{\"id\":51,\"price\":\"19.90\",\"weight\":0.4}]}]}");
+                reply.Headers["Link"] = "<http://127.0.0.1:18113/next.json?page_info=p2>; rel=\"next\"";
+                return reply;
+            }))
+            {
+                var tools = new ShopifyTools(424242L);
+                var list = tools.GetProductInfoList(new ProductsListRequest { limit = 2, title = "Mug" });
+
+                var member = server.Requests[0];
+                Assert.Equal("POST", member.Method);
+                Assert.Equal(424242, (long)JObject.Parse(member.Body)["enterpriseId"]);
+                Assert.Equal("Shopify", (string)JObject.Parse(member.Body)["platformType"]);
+                Assert.Equal("mug.example", ShopifyBase.StoreDomain);
+                var get = server.Requests[1];
+                Assert.Equal("GET", get.Method);
+                Assert.Equal("/admin/api/" + ShopifyBase.ApiVersion + "/products.json", get.Path);
+                Assert.Equal("limit=2&title=Mug", get.Query);
+                Assert.Equal("tok-2", get.Headers["X-Shopify-Access-Token"]);
+                Assert.True(list.IsSuccess);
+                Assert.Equal(19.9, list.products[0].variants[0].price);
+                Assert.True(list.IsNext);
+                Assert.Equal("http://127.0.0.1:18113/next.json?page_info=p2", list.ProductUrl);
+            }
+        }
+
+        [Fact]
+        public void Orders_are_listed_with_the_next_page_and_each_line_gets_its_variant_image()
+        {
+            using (var server = new LocalServer(Port, r =>
+            {
+                if (r.Path.EndsWith("/images.json"))
+                    return LocalServer.Json("{\"images\":[{\"product_id\":7,\"src\":\"a.jpg\",\"variant_ids\":[]},{\"product_id\":7,\"src\":\"b.jpg\",\"variant_ids\":[72]}]}");
+                var reply = LocalServer.Json("{\"orders\":[{\"id\":1001,\"line_items\":[{\"id\":1,\"product_id\":7,\"variant_id\":72},{\"id\":2,\"product_id\":7,\"variant_id\":71}]}]}");
+                reply.Headers["Link"] = "<http://127.0.0.1:18113/orders-2.json>; rel=\"next\"";
+                return reply;
+            }))
+            {
+                var res = new ShopifyOrderNew("shop.example", "tok-3").GetOrderList(new PullOrderRequestModel { limit = 50, status = "any" });
+
+                var list = server.Requests[0];
+                Assert.Equal("/admin/api/2022-07/orders.json", list.Path);
+                Assert.Equal("limit=50&status=any", list.Query);
+                Assert.Equal("tok-3", list.Headers["X-Shopify-Access-Token"]);
+                Assert.Equal("/admin/api/2022-07/products/7/images.json", server.Requests[1].Path);
+                Assert.True(res.IsNext);
+                Assert.Equal("http://127.0.0.1:18113/orders-2.json", res.OrderUrl);
+                Assert.Equal(new[] { "b.jpg", "a.jpg" }, res.orders[0].line_items.Select(l => l.productImageurl));
+            }
+        }
+
+        [Fact]
+        public void Fulfillment_posts_the_tracking_number_and_an_errors_answer_is_not_success()
+        {
+            using (var server = new LocalServer(Port, r =>
+                JObject.Parse(r.Body)["fulfillment"]["tracking_info"]["number"].ToString() == "LX1"
+                    ? LocalServer.Json("{\"fulfillment\":{\"id\":90,\"status\":\"success\"}}")
+                    : LocalServer.Json("{\"errors\":[\"Fulfillment order is closed\"]}", 422)))
+            {
+                var api = new ShopifyFulfillment("shop.example", "tok-4");
+                var request = new CreateFulfillmentsRequest
+                {
+                    TrackingInfo = new TrackingInfo { Company = "Post", Number = "LX1" },
+                    LineItemsByFulfillmentOrder = new[] { new LineItemsByFulfillmentOrder { FulfillmentOrderId = 31 } },
+                };
+                var ok = api.CreateFulfillments(request);
+
+                var post = server.Requests[0];
+                Assert.Equal("POST", post.Method);
+                Assert.Equal("/admin/api/2022-07/fulfillments.json", post.Path);
+                var body = JObject.Parse(post.Body)["fulfillment"];
+                Assert.True((bool)body["notify_customer"]);
+                Assert.Equal(31, (long)body["line_items_by_fulfillment_order"][0]["fulfillment_order_id"]);
+                Assert.True(ok.IsSuccess);
+                Assert.Equal(90, ok.fulfillment.id);
+
+                request.TrackingInfo.Number = "LX2";
+                var failed = api.CreateFulfillments(request);
+                Assert.False(failed.IsSuccess);
+                Assert.Contains("closed", failed.Errors.ToString());
+            }
+        }
+    }
+}
