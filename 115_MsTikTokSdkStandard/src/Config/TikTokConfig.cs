@@ -35,7 +35,7 @@ namespace Ms.TikTok.Sdk.Standard.Config
                 // can differ.
                 switch (Type)
                 {
-                    // "Config" reads everything from app settings and has no Host or AuthHost.
+                    // "Config" reads everything from app settings, the hosts from TikTok:Host and TikTok:AuthHost.
                     case "Config":
                         return _TikTokConfigs.GetOrAdd(type, (k) =>
                         {
@@ -78,6 +78,8 @@ namespace Ms.TikTok.Sdk.Standard.Config
             if (string.IsNullOrWhiteSpace(AppKey)) throw new ArgumentNullException(nameof(AppKey));
             if (string.IsNullOrWhiteSpace(AppSecret)) throw new ArgumentNullException(nameof(AppSecret));
             if (string.IsNullOrWhiteSpace(RedirectUrl)) throw new ArgumentNullException(nameof(RedirectUrl));
+            Host = ConfigurationManager.AppSettings["TikTok:Host"];
+            AuthHost = ConfigurationManager.AppSettings["TikTok:AuthHost"];
         }
         /// <summary>
         /// Missing settings fall back to built-in values instead of throwing.
@@ -100,6 +102,9 @@ namespace Ms.TikTok.Sdk.Standard.Config
                 Host = "https://open-api-sandbox.tiktokglobalshop.com";
                 AuthHost = "https://auth-sandbox.tiktok-shops.com";
             }
+            // TikTok:Host and TikTok:AuthHost, when set, point the calls at another server.
+            Host = ConfigurationManager.AppSettings["TikTok:Host"] ?? Host;
+            AuthHost = ConfigurationManager.AppSettings["TikTok:AuthHost"] ?? AuthHost;
         }
     }
 }

@@ -9,7 +9,7 @@ using Xunit;
 namespace Enterprise.Tests.ShopifySdk
 {
     // ShopifyHost and ShopifyMemberUrl in app.config point the SDK at this listener.
-    [Collection("ShopifySdk")]
+    [Collection("LocalServer")]
     public class ShopifySdkTests
     {
         private const int Port = 18113;
