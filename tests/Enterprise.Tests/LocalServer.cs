@@ -19,12 +19,29 @@ namespace Enterprise.Tests
             public string Method, Path, RawUrl, Body;
             public NameValueCollection Query, Headers;
             public NameValueCollection Form => HttpUtility.ParseQueryString(Body);
+            public string QueryString => RawUrl.Contains("?") ? RawUrl.Substring(RawUrl.IndexOf('?') + 1) : "";
         }
+
+        /// <summary>An answer with its status, body and any headers.</summary>
+        public sealed class Reply
+        {
+            public int Status = 200;
+            public string Body = "{}";
+            public string ContentType;
+            public Dictionary<string, string> Headers = new Dictionary<string, string>();
+        }
+
+        public static Reply Json(string body, int status = 200) => new Reply { Body = body, Status = status, ContentType = "application/json" };
 
         private readonly HttpListener _listener = new HttpListener();
         public readonly List<Request> Requests = new List<Request>();
 
         public LocalServer(int port, Func<Request, (int status, string body)> answer, System.Text.Encoding encoding = null)
+            : this(port, request => { var (status, body) = answer(request); return new Reply { Status = status, Body = body }; }, encoding)
+        {
+        }
+
+        public LocalServer(int port, Func<Request, Reply> answer, System.Text.Encoding encoding = null)
         {
             _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             _listener.Start();
@@ -45,11 +62,13 @@ namespace Enterprise.Tests
                         Body = new StreamReader(req.InputStream).ReadToEnd()
                     };
                     lock (Requests) Requests.Add(recorded);
-                    var (status, body) = answer(recorded);
-                    var bytes = (encoding ?? System.Text.Encoding.UTF8).GetBytes(body);
-                    context.Response.StatusCode = status;
+                    Reply reply;
+                    try { reply = answer(recorded); } catch (Exception e) { reply = new Reply { Status = 500, Body = e.Message }; }
+                    var bytes = (encoding ?? System.Text.Encoding.UTF8).GetBytes(reply.Body);
+                    foreach (var header in reply.Headers) context.Response.Headers[header.Key] = header.Value;
+                    context.Response.StatusCode = reply.Status;
                     context.Response.KeepAlive = false;
-                    context.Response.ContentType = "text/html; charset=" + (encoding ?? System.Text.Encoding.UTF8).WebName;
+                    context.Response.ContentType = (reply.ContentType ?? "text/html") + "; charset=" + (encoding ?? System.Text.Encoding.UTF8).WebName;
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     context.Response.Close();
                 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using Enterprise.Tests.Sdk;
 using MS.Shopify.Sdk;
 using MS.Shopify.Sdk.Request;
 using MS.Shopify.Sdk.Request.Fulfillment;
@@ -19,7 +18,7 @@ namespace Enterprise.Tests.ShopifySdk
         {
             using (var server = new LocalServer(Port, r =>
                 r.Path.EndsWith("access_token.json")
-                    ? LocalServer.Json(r.Query.Contains("code=BAD") ? "{\"error\":\"invalid_request\"}" : "{\"access_token\":\"tok-1\",\"scope\":\"read_orders\"}")
+                    ? LocalServer.Json(r.QueryString.Contains("code=BAD") ? "{\"error\":\"invalid_request\"}" : "{\"access_token\":\"tok-1\",\"scope\":\"read_orders\"}")
                     : LocalServer.Json("{\"shop\":{\"id\":778899}}")))
             {
                 var tools = new ShopifyTools("demo.myshopify.example");
@@ -28,7 +27,7 @@ namespace Enterprise.Tests.ShopifySdk
                 var token = server.Requests[0];
                 Assert.Equal("POST", token.Method);
                 Assert.Equal("/admin/oauth/access_token.json", token.Path);
-                Assert.Equal("client_id=" + ShopifyBase.ApiToken + "&client_secret=" + ShopifyBase.ApiKey + "&code=C0DE", token.Query);
+                Assert.Equal("client_id=" + ShopifyBase.ApiToken + "&client_secret=" + ShopifyBase.ApiKey + "&code=C0DE", token.QueryString);
                 var shop = server.Requests[1];
                 Assert.Equal("/admin/api/2021-07/shop.json", shop.Path);
                 Assert.Equal("tok-1", shop.Headers["X-Shopify-Access-Token"]);
@@ -37,7 +36,7 @@ namespace Enterprise.Tests.ShopifySdk
 
                 var refused = tools.GetAccessToken("BAD");
                 Assert.Equal("invalid_request", refused.error);
-                Assert.Equal(3, server.Requests.Length); // no token is stored with the member service
+                Assert.Equal(3, server.Requests.Count); // no token is stored with the member service
             }
         }
 
@@ -64,7 +63,7 @@ namespace Enterprise.Tests.ShopifySdk
                 var get = server.Requests[1];
                 Assert.Equal("GET", get.Method);
                 Assert.Equal("/admin/api/" + ShopifyBase.ApiVersion + "/products.json", get.Path);
-                Assert.Equal("limit=2&title=Mug", get.Query);
+                Assert.Equal("limit=2&title=Mug", get.QueryString);
                 Assert.Equal("tok-2", get.Headers["X-Shopify-Access-Token"]);
                 Assert.True(list.IsSuccess);
                 Assert.Equal(19.9, list.products[0].variants[0].price);
@@ -89,7 +88,7 @@ namespace Enterprise.Tests.ShopifySdk
 
                 var list = server.Requests[0];
                 Assert.Equal("/admin/api/2022-07/orders.json", list.Path);
-                Assert.Equal("limit=50&status=any", list.Query);
+                Assert.Equal("limit=50&status=any", list.QueryString);
                 Assert.Equal("tok-3", list.Headers["X-Shopify-Access-Token"]);
                 Assert.Equal("/admin/api/2022-07/products/7/images.json", server.Requests[1].Path);
                 Assert.True(res.IsNext);

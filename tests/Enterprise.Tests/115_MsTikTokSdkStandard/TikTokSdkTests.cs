@@ -2,7 +2,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web;
-using Enterprise.Tests.Sdk;
 using Ms.TikTok.Sdk.API.Shop;
 using Ms.TikTok.Sdk.Standard;
 using Ms.TikTok.Sdk.Standard.Model.Enum;
@@ -23,9 +22,9 @@ namespace Enterprise.Tests.TikTokSdk
         private const string Secret = "YOUR_APP_SECRET";
 
         /// <summary>Checks the query's sign against secret + path + sorted pairs + secret.</summary>
-        private static void AssertSigned(SeenRequest r, string shopId, string token)
+        private static void AssertSigned(LocalServer.Request r, string shopId, string token)
         {
-            var q = HttpUtility.ParseQueryString(r.Query);
+            var q = HttpUtility.ParseQueryString(r.QueryString);
             Assert.Equal("YOUR_APP_KEY", q["app_key"]);
             Assert.Equal(shopId, q["shop_id"]);
             Assert.Equal(token, q["access_token"]);
@@ -84,7 +83,7 @@ namespace Enterprise.Tests.TikTokSdk
                 var brands = new CategoryAPI("shop-7", "at-2").GetBrands("600001");
                 var get = server.Requests[1];
                 Assert.Equal("/api/products/brands", get.Path);
-                Assert.Equal("600001", HttpUtility.ParseQueryString(get.Query)["category_id"]);
+                Assert.Equal("600001", HttpUtility.ParseQueryString(get.QueryString)["category_id"]);
                 AssertSigned(get, "shop-7", "at-2");
                 Assert.Equal(AuthStatusEnum.AUTHORIZED, brands.Data.BrandList[0].AuthorizedStatus);
             }
@@ -123,7 +122,7 @@ namespace Enterprise.Tests.TikTokSdk
                 var get = server.Requests[0];
                 Assert.Equal("GET", get.Method);
                 Assert.Equal("/api/logistics/shipping_document", get.Path);
-                var q = HttpUtility.ParseQueryString(get.Query);
+                var q = HttpUtility.ParseQueryString(get.QueryString);
                 Assert.Equal("o9", q["order_id"]);
                 Assert.Equal("SHIPPING_LABEL", q["document_type"]);
                 Assert.Equal("A6", q["document_size"]);
