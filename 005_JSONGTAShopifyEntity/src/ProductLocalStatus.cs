@@ -32,5 +32,23 @@ namespace JSON.GTA.Shopify.Entity
         /// </summary>
         [Display(Name = "发布失败")]
         PublishFail = 4,
+        /// <summary>
+        /// 本地新增，未发布或刚发布
+        /// </summary>
+        [Display(Name = "本地新增")]
+        AddLocal = 5,
+        // The BLL, API and UI name some states otherwise; these share the values above.
+        [Display(Name = "与网上一致")]
+        Normal = None,
+        [Display(Name = "与网上一致")]
+        Released = None,
+        [Display(Name = "草稿")]
+        DraftBox = Draft,
+        [Display(Name = "发布失败")]
+        PublicFail = PublishFail,
+        [Display(Name = "发布失败")]
+        ErrorLocal = PublishFail,
+        [Display(Name = "本地新增")]
+        New = AddLocal,
     }
 }

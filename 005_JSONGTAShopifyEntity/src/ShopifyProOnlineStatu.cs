@@ -16,5 +16,18 @@ namespace JSON.GTA.Shopify.Entity
 
         [Display(Name = "下架")]
         unpublished = 2,
+        // Other names the callers use for the same two states.
+        [Display(Name = "销售中")]
+        Listed = published,
+        [Display(Name = "销售中")]
+        Online = published,
+        [Display(Name = "销售中")]
+        Active = published,
+        [Display(Name = "下架")]
+        UnListed = unpublished,
+        [Display(Name = "下架")]
+        Unshelve = unpublished,
+        [Display(Name = "下架")]
+        Hidden = unpublished,
     }
 }

@@ -1,0 +1,31 @@
+using System;
+
+namespace JSON.GTA.Shopify.Entity
+{
+    /// <summary>
+    /// 商品或变体图片
+    /// </summary>
+    public class ShopifyImage
+    {
+        public ShopifyImage() { }
+
+        public ShopifyImage(string imageUrl)
+        {
+            ImageUrl = imageUrl;
+        }
+
+        public long ImageId { get; set; }
+        public string ImageUrl { get; set; }
+        public int Position { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
+        public DateTime? CreateTime { get; set; }
+        public DateTime? UpdateTime { get; set; }
+        public string Alt { get; set; }
+        public string AdminGraphqlApiId { get; set; }
+        /// <summary>
+        /// 线上图片所属的变体
+        /// </summary>
+        public long[] VariantIds { get; set; } = new long[0];
+    }
+}
