@@ -1,6 +1,4 @@
 using JSON.GTA.Shopify.Entity;
-using JSON.GTA.BasicLibrary.BasicDAL;
-using JSON.GTA.BasicLibrary.BasicHelp;
 using System.Data.SqlClient;
 using System.Data.SQLite;
 using System.Collections.Generic;

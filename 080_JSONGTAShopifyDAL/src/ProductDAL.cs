@@ -1,5 +1,6 @@
 namespace JSON.GTA.Shopify.DAL
 {
+    using JSON.GTA.Ali.DAL;
     using JSON.GTA.Entity;
     using JSON.GTA.Shopify.Entity;
     using Newtonsoft.Json;

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.Common;
+using System.Linq;
 using System.IO;
 using JSON.GTA.API.Contract;
 
@@ -30,6 +33,58 @@ namespace JSON.GTA.Entity
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
 
         /// <summary>
+        /// The shop's display alias.
+        /// </summary>
+        public string Nickname { get; set; }
+
+        public string AccessToken { get; set; }
+
+        public string Currency { get; set; }
+
+        /// <summary>
+        /// Whether the shop's token is in force; false makes the API layers ask for a login first.
+        /// </summary>
+        public bool Authrized { get; set; }
+
+        /// <summary>
+        /// The host's login for a shop whose authorisation is missing or refused.
+        /// </summary>
+        public static event EventHandler<RequireLoginEventArgs> RequireLogin;
+
+        /// <summary>
+        /// Asks the host to log the shop in again; false when nobody handles it or the login fails.
+        /// showWindow false asks for a login without a window.
+        /// </summary>
+        public bool RaiseLoginEvent(bool showWindow = true)
+        {
+            var e = new RequireLoginEventArgs(this) { ShowWindow = showWindow };
+            RequireLogin?.Invoke(this, e);
+            return e.Result;
+        }
+
+        /// <summary>
+        /// The shop's databases by kind, each a file &lt;kind&gt;.db in its folder; Product is ProductConnectionString.
+        /// </summary>
+        public IReadOnlyDictionary<DatabaseType, DbConnectionStringBuilder> Databases
+        {
+            get
+            {
+                return Enum.GetValues(typeof(DatabaseType)).Cast<DatabaseType>().Distinct().ToDictionary(t => t, t => new DbConnectionStringBuilder
+                {
+                    ConnectionString = t == DatabaseType.Product ? ProductConnectionString : "Data Source=" + Path.Combine(GetShopDBPath(true), t + ".db") + ";"
+                });
+            }
+        }
+
+        /// <summary>
+        /// Folder of the shop's local images: Images in its database folder.
+        /// </summary>
+        public string GetPlatformImagePath()
+        {
+            return Path.Combine(GetShopDBPath(true), "Images");
+        }
+
+        /// <summary>
         /// Folder of the shop's own databases: Data\Shop\&lt;ShopType&gt;\&lt;ShopId&gt;, relative to the program
         /// folder unless absolute is asked.
         /// </summary>
@@ -37,6 +92,14 @@ namespace JSON.GTA.Entity
         {
             var path = Path.Combine("Data", "Shop", ShopType.ToString(), ShopId.ToString());
             return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
+        }
+
+        /// <summary>
+        /// The shop's product database, Product.db in its folder.
+        /// </summary>
+        public string ProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Product.db") + ";"; }
         }
     }
 }

@@ -36,6 +36,11 @@ namespace JSON.GTA.Entity
         /// 货品地址库存
         /// </summary>
         [Display(Name = "货品")]
-        WarehouseProduct
+        WarehouseProduct,
+        /// <summary>
+        /// The product database under the name the Shopify data layer gives it.
+        /// </summary>
+        [Display(Name = "产品")]
+        SQLite = Product
     }
 }
