@@ -6,7 +6,6 @@ using System.Linq;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ComponentModel;
 using JSON.GTA.Entity;
-using JSON.GTA.Extension;
 using JSON.GTA.Verification;
 
 namespace JSON.GTA.Arise.Entity

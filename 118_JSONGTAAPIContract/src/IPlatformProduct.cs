@@ -2,5 +2,6 @@ namespace JSON.GTA.API.Contract
 {
     public interface IPlatformProduct
     {
+        ShopType FromShopType { get; }
     }
 }

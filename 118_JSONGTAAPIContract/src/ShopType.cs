@@ -74,6 +74,7 @@ namespace JSON.GTA.API.Contract
         Tencent,
         Vmall,
         Apple,
-        YoutubeUS
+        YoutubeUS,
+        AriseProuduct
     }
 }

@@ -58,5 +58,26 @@ namespace JSON.GTA.BasicLibrary
         /// </summary>
         [Display(Name = "中文繁体")]
         zh_TW,
+        /// <summary>
+        /// Languages by their own names, as the marketplace locale maps give them.
+        /// </summary>
+        English,
+        Deutsch,
+        Español,
+        Français,
+        日本語,
+        한국어,
+        Nederlands,
+        ภาษาไทย,
+        Türkçe,
+        polski,
+        Русский,
+        العربية,
+        bahasa,
+        Italiano,
+        עברית,
+        Português,
+        Tiếng_Việt,
+        未知,
     }
 }

@@ -77,6 +77,18 @@ namespace JSON.GTA.Entity
         /// 全部
         /// </summary>
         [Display(Name = "全部")]
-        All = 16
+        All = 16,
+
+        [Display(Name = "本地标题")]
+        LocalTitle = 32,
+
+        [Display(Name = "属性")]
+        PropertyIs = 64,
+
+        [Display(Name = "SPU描述")]
+        SpuDescription = 128,
+
+        [Display(Name = "其他平台图片")]
+        OtherPlatformImage = 256
     }
 }

@@ -31,5 +31,9 @@ namespace JSON.GTA.Entity
         /// </summary>
         [Display(Name = "引用产品图片")]
         ProductImage,
+        /// <summary>
+        /// 网络图片地址
+        /// </summary>
+        Client,
     }
 }

@@ -22,6 +22,7 @@ namespace JSON.GTA.Utilities
             // Not anchored, so any input containing an http or https link matches, including text
             // around it.
             _regexKinds[RegexKinds.IsURL] = @"http[s]{0,1}:\/\/([\w.]+\/?)\S*";
+            _regexKinds[RegexKinds.WebSite] = @"^http[s]?:\/\/[\w-]+(\.[\w-]+)+(\/\S*)?$";
             _regexKinds[RegexKinds.HasURL] = @"(http\:\/\/){0,1}([\w-]+\.)+[\w-]+(\/[\w\- \.\/\?\%\&\=\#]*)?";
             // \7 is a backreference to group 7, the opening quote; inserting or removing a
             // capturing group before it changes what it refers to.

@@ -76,6 +76,10 @@ namespace JSON.GTA.Utilities
         /// <summary>
         /// Check for a module.
         /// </summary>
-        IsModule
+        IsModule,
+        /// <summary>
+        /// Whole input must be a website address.
+        /// </summary>
+        WebSite
     }
 }
