@@ -238,6 +238,11 @@ namespace JSON.GTA
             return result;
         }
 
+        public static bool IsNullOrWhiteSpace(this String source)
+        {
+            return string.IsNullOrWhiteSpace(source);
+        }
+
         public static bool IsEmpty(this String source) {
            return string.IsNullOrWhiteSpace(source);
         }

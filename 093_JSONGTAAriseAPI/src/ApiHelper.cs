@@ -1,9 +1,8 @@
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
-using MS.Miravia.SDK.Api;
 using MS.Qm.SDK;
-using MS.Qm.Sdk;
+using MS.Miravia.SDK.Api;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System;
@@ -117,7 +116,7 @@ namespace JSON.GTA.Arise.API
         /// Shop ids whose interactive login already failed. After one failed attempt, a shop with
         /// no token fails at once without raising the login event again.
         /// </summary>
-        public static List<int> LoginVerifyOnlineShops = new List<int>();
+        public static List<long> LoginVerifyOnlineShops = new List<long>();
         /// <summary>
         /// Throws when the shop has no token and either its login failed earlier or
         /// RaiseLoginEvent(false) returns false. The static list is not synchronised.

@@ -261,9 +261,9 @@ namespace JSON.GTA.Arise.API
             SdkAriseLogin.LoginVerify(this.CurrentShop);
             // true puts the products on shelf, false takes them under shelf; all ids go in one
             // request.
-            MiraviaSetStatusEnum miravia = MiraviaSetStatusEnum.on_shelf;
+            MiraviaSetStatusEnum miravia = MiraviaSetStatusEnum.Online;
             if (!isOnline)
-                miravia = MiraviaSetStatusEnum.under_shelf;
+                miravia = MiraviaSetStatusEnum.Offline;
             MiraviaSetStatusRequest setStatusRequest = new MiraviaSetStatusRequest();
             setStatusRequest.product_ids = productIds;
             setStatusRequest.channel_seller_id = ConvertExt.ToInt64(CurrentShop.ShopIdentity, 0L);

@@ -64,7 +64,7 @@ namespace JSON.GTA.Arise.API
             {
                 AccessToken = CurrentShop.AccessToken
             });
-            FileType type = FileType.JPEG_FILE;
+            FileType type = FileType.JPG;
             var datas = ConverterImage(ImageUtility.DownloadImage(imageUrl), out type);
             // Naming by content hash means the same bytes always produce the same file name,
             // whatever url they came from.
@@ -88,10 +88,10 @@ namespace JSON.GTA.Arise.API
         private static byte[] ConverterImage(byte[] datas, out FileType fileType)
         {
             fileType = FileUtility.GetFileType(datas);
-            if (fileType != FileType.GIF_FILE&& fileType != FileType.JPEG_FILE)
+            if (fileType != FileType.GIF&& fileType != FileType.JPG)
             {
-                datas = ImageUtility.ConvertImageFormatTo(datas, FileType.JPEG_FILE, false);
-                fileType = FileType.JPEG_FILE;
+                datas = ImageUtility.ConvertImageFormatTo(datas, FileType.JPG, false);
+                fileType = FileType.JPG;
             }
             return datas;
         }

@@ -62,8 +62,8 @@ namespace JSON.GTA.Arise.API
             // mapping always sends two entries even when no URL was returned.
             var marketImageList = new List<AriseMarketImageInfo>
             {
-                new AriseMarketImageInfo { ImageType = MarketImageType.Square },
-                new AriseMarketImageInfo { ImageType = MarketImageType.Horizontal }
+                new AriseMarketImageInfo { ImageType = MarketImageType.square },
+                new AriseMarketImageInfo { ImageType = MarketImageType.rectangular }
             };
             if (ariseProduct.multimedia != null)
             {
@@ -487,7 +487,7 @@ namespace JSON.GTA.Arise.API
                 {
                     marketImageList.Add(new MiraviaMarketImageInfo
                     {
-                        image_type = (immImage.ImageType == MarketImageType.Square ? 2 : 1),
+                        image_type = (immImage.ImageType == MarketImageType.square ? 2 : 1),
                         url = immImage.Url
                     });
                 }
@@ -529,7 +529,7 @@ namespace JSON.GTA.Arise.API
                 product_property_list = productPropertys.ToArray(),
                 detail_source_list = details.ToArray(),
                 product_sku_list = skuInfos.ToArray(),
-                delivery_self = (ariseProduct.DeliverySelf == DeliverySelfType.YES ? 1 : 0),
+                delivery_self = (ariseProduct.DeliverySelf == DeliverySelfType.seller ? 1 : 0),
                 multimedia = new MiraviaMultimediaInfo
                 {
                     main_image_list = ariseProduct.Images.Select(i => i.ImageUri).ToArray(),
@@ -705,7 +705,7 @@ namespace JSON.GTA.Arise.API
                 {
                     marketImageList.Add(new MiraviaMarketImageInfo
                     {
-                        image_type = (immImage.ImageType == MarketImageType.Square ? 2 : 1),
+                        image_type = (immImage.ImageType == MarketImageType.square ? 2 : 1),
                         url = immImage.Url
                     });
                 }
@@ -755,7 +755,7 @@ namespace JSON.GTA.Arise.API
                 product_property_list = productPropertys.ToArray(),
                 detail_source_list = details.ToArray(),
                 product_sku_list = skuInfos.ToArray(),
-                delivery_self = (ariseProduct.DeliverySelf == DeliverySelfType.YES ? 1 : 0),
+                delivery_self = (ariseProduct.DeliverySelf == DeliverySelfType.seller ? 1 : 0),
                 multimedia = new MiraviaMultimediaInfo
                 {
                     main_image_list = ariseProduct.Images.Select(i => i.ImageUri).ToArray(),

@@ -5,7 +5,6 @@ using MS.Miravia.SDK.Api;
 using MS.Miravia.SDK.Dtos;
 using MS.Miravia.SDK.Impl;
 using MS.Miravia.SDK.Interface;
-using MS.Qm.Sdk;
 using MS.Qm.SDK;
 using System;
 using System.Collections.Generic;
@@ -111,7 +110,7 @@ namespace JSON.GTA.Arise.API
         /// This list is separate from the one in ApiHelper, so a failure recorded through one class
         /// is not seen by the other.
         /// </summary>
-        public static List<int> LoginVerifyOnlineShops = new List<int>();
+        public static List<long> LoginVerifyOnlineShops = new List<long>();
         public static void LoginVerify(OnlineShop CurrentShop)
         {
             // Fails fast for shops whose login already failed, so the login prompt is not raised

@@ -75,6 +75,7 @@ namespace JSON.GTA.API.Contract
         Vmall,
         Apple,
         YoutubeUS,
-        AriseProuduct
+        AriseProuduct,
+        Arise
     }
 }

@@ -10,6 +10,20 @@ namespace JSON.GTA.Entity
     /// </summary>
     public class OnlineShop
     {
+        public OnlineShop()
+        {
+        }
+
+        /// <summary>
+        /// A shop of the given platform known by its platform identity; shopId 0 is a shop not yet saved.
+        /// </summary>
+        public OnlineShop(long shopId, ShopType shopType, string shopIdentity)
+        {
+            ShopId = shopId;
+            ShopType = shopType;
+            ShopIdentity = shopIdentity;
+        }
+
         public long ShopId { get; set; }
 
         public long ParentShopId { get; set; }
@@ -28,6 +42,31 @@ namespace JSON.GTA.Entity
         public StoreType StoreType { get; set; }
 
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
+
+        /// <summary>
+        /// The shop's display alias.
+        /// </summary>
+        public string Nickname { get; set; }
+
+        public string AccessToken { get; set; }
+
+        public string Currency { get; set; }
+
+        /// <summary>
+        /// The host's login for a shop whose authorisation is missing or refused.
+        /// </summary>
+        public static event EventHandler<RequireLoginEventArgs> RequireLogin;
+
+        /// <summary>
+        /// Asks the host to log the shop in again; false when nobody handles it or the login fails.
+        /// showWindow false asks for a login without a window.
+        /// </summary>
+        public bool RaiseLoginEvent(bool showWindow = true)
+        {
+            var e = new RequireLoginEventArgs(this) { ShowWindow = showWindow };
+            RequireLogin?.Invoke(this, e);
+            return e.Result;
+        }
 
         /// <summary>
         /// Folder of the shop's own databases: Data\Shop\&lt;ShopType&gt;\&lt;ShopId&gt;, relative to the program
