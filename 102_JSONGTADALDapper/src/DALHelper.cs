@@ -18,7 +18,7 @@ namespace JSON.GTA.DAL.Dapper
         /// <summary>
         /// shopId对应对应数据库锁
         /// </summary>
-        public static Dictionary<int, AutoResetEvent> DBLock = new Dictionary<int, AutoResetEvent>();
+        public static Dictionary<long, AutoResetEvent> DBLock = new Dictionary<long, AutoResetEvent>();
 
         /// <summary>
         /// 连接字符串和数据库锁
@@ -28,7 +28,7 @@ namespace JSON.GTA.DAL.Dapper
         /// <summary>
         /// 通过shopId获取数据库锁
         /// </summary>
-        public static AutoResetEvent GetCurrentDBLock(int shopId)
+        public static AutoResetEvent GetCurrentDBLock(long shopId)
         {
             // Both this method and the other lookup can run on many threads at once, and
             // Dictionary is not thread-safe, so the check and the add must happen under one lock.

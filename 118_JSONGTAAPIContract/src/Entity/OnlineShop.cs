@@ -38,5 +38,13 @@ namespace JSON.GTA.Entity
             var path = Path.Combine("Data", "Shop", ShopType.ToString(), ShopId.ToString());
             return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
         }
+
+        /// <summary>
+        /// The shop's product database, Product.db in its folder.
+        /// </summary>
+        public string ProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Product.db") + ";"; }
+        }
     }
 }
