@@ -11,7 +11,6 @@ using System.ComponentModel.DataAnnotations;
 
 
 using System.ComponentModel;
-using JSON.GTA.Cores.Helper;
 
 namespace JSON.GTA.TikTok.Entity
 {

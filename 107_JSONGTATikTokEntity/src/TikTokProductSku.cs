@@ -8,6 +8,7 @@ namespace JSON.GTA.TikTok.Entity
     using JSON.GTA.Utilities;
     using System;
     using System.ComponentModel;
+    using AppContext = JSON.GTA.AppContext;
 
     #endregion
     /// <summary>

@@ -20,6 +20,12 @@ namespace JSON.GTA.API.Contract
         PH,
         VN,
         TW,
-        BR
+        BR,
+        America,
+        Brazil,
+        Indonesia,
+        Kenya,
+        Philippines,
+        Vietnam
     }
 }

@@ -36,6 +36,7 @@ namespace JSON.GTA.Utilities
             _regexKinds[RegexKinds.IsNotChinese] = @"^[\x00-\x7F]*$";
             _regexKinds[RegexKinds.IsEnLetter] = @"^[A-Za-z]+$";
             _regexKinds[RegexKinds.IsNumber] = @"^\d+$";
+            _regexKinds[RegexKinds.CheckAscii] = @"^[0-9]+$";
             _regexKinds[RegexKinds.IsInt] = @"^[\-\+]?\d+$";
             // A single digit matches only through the first \d+. The dot is optional, so "1.5" and
             // "15" match but "1." and ".5" do not.

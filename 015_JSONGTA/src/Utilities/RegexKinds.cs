@@ -26,6 +26,10 @@ namespace JSON.GTA.Utilities
         /// </summary>
         HasHTML,
         /// <summary>
+        /// Whole input must be Arabic digits (identifier codes).
+        /// </summary>
+        CheckAscii,
+        /// <summary>
         /// Input must contain attribute markup.
         /// </summary>
         HasAttrMarkup,

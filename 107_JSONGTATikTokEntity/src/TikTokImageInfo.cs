@@ -1,0 +1,44 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Net;
+
+namespace JSON.GTA.TikTok.Entity
+{
+    /// <summary>
+    /// An image of a product: its platform id once uploaded, its address (local file or URL) and size.
+    /// </summary>
+    public class TikTokImageInfo
+    {
+        public string Id { get; set; }
+
+        public string ImgUrl { get; set; }
+
+        public string ThumbUrl { get; set; }
+
+        public int Height { get; set; }
+
+        public int Width { get; set; }
+
+        /// <summary>
+        /// Reads Width and Height from the image at ImgUrl; an image that can't be read leaves them as they were.
+        /// </summary>
+        public void GetSize()
+        {
+            if (string.IsNullOrWhiteSpace(ImgUrl))
+                return;
+            try
+            {
+                using (var stream = File.Exists(ImgUrl) ? (Stream)File.OpenRead(ImgUrl) : new MemoryStream(new WebClient().DownloadData(ImgUrl)))
+                using (var image = Image.FromStream(stream, false, false))
+                {
+                    Width = image.Width;
+                    Height = image.Height;
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
