@@ -927,7 +927,7 @@ namespace JSON.GTA.TikTok.BLL
                 cloneproduct.OnlineId = null;
                 cloneproduct.OnlineStatus = null;
                 cloneproduct.ProductIdentity = null;
-                cloneproduct.LocalState = TikTokLocalState.Normal;
+                cloneproduct.LocalState = TikTokLocalState.None;
                 return this.SaveOrUpdateLocalProduct(cloneproduct);
             }
             catch (Exception e)
@@ -1065,7 +1065,7 @@ namespace JSON.GTA.TikTok.BLL
                     product.Onlinecreatetime = remoteProduct.Onlinecreatetime;
                     product.OnlineUpdateTime = remoteProduct.OnlineUpdateTime;
                 }
-                product.LocalState = TikTokLocalState.Normal;
+                product.LocalState = TikTokLocalState.None;
                 // The local image folder is removed only after a successful release. On failure
                 // the copies stay for the next try.
                 DeleteProductImgTemp(product);
@@ -1076,7 +1076,7 @@ namespace JSON.GTA.TikTok.BLL
                 // Validation errors also land here, because Validation throws instead of returning
                 // false.
                 product.ErrorMessage = e.Message;
-                product.LocalState = TikTokLocalState.Failed;
+                product.LocalState = TikTokLocalState.PublishFail;
                 return false;
             }
             finally
@@ -1406,11 +1406,11 @@ namespace JSON.GTA.TikTok.BLL
                         // Normal product becomes Edited, which marks it for republishing.
                         if (product.LocalState == TikTokLocalState.Draft)
                         {
-                            product.LocalState = TikTokLocalState.Normal;
+                            product.LocalState = TikTokLocalState.None;
                         }
-                        else if (product.LocalState == TikTokLocalState.Normal && !product.OnlineId.IsEmpty())
+                        else if (product.LocalState == TikTokLocalState.None && !product.OnlineId.IsEmpty())
                         {
-                            product.LocalState = TikTokLocalState.Edited;
+                            product.LocalState = TikTokLocalState.Changed;
                         }
                     }
                 }
@@ -1580,7 +1580,7 @@ namespace JSON.GTA.TikTok.BLL
                     WaitMessage = string.Format($"正在删除...{index + 1}/{all}");
                     // Moving to the recycle bin keeps the item in Datas with a new state. A real
                     // delete removes it.
-                    proSimply[index].LocalState = TikTokLocalState.InRecycle;
+                    proSimply[index].LocalState = TikTokLocalState.Delete;
                     Datas.InsertOrReplaceForThread(proSimply[index]);
                 }
                 return true;

@@ -55,7 +55,7 @@ namespace JSON.GTA.TikTok.BLL
                     break;
                 case SearchLocalType.Delete:
                     this.Tag = "回收站";
-                    this._localState = TikTokLocalState.Deleted;
+                    this._localState = TikTokLocalState.Delete;
                     break;
                 default:
                     this.Tag = string.Empty;
@@ -83,16 +83,16 @@ namespace JSON.GTA.TikTok.BLL
                         return (product.LocalState == TikTokLocalState.PublishFail
                             || product.LocalState == TikTokLocalState.Changed
                             || (!product.GetOnlineIdHasValue()
-                                && product.LocalState != TikTokLocalState.Deleted));
+                                && product.LocalState != TikTokLocalState.Delete));
                     case SearchLocalType.LocalAdd:
                         // Draft and PublishFail are excluded so that they are counted only under
                         // their own sibling nodes.
                         return !product.GetOnlineIdHasValue() &&
                             product.LocalState != TikTokLocalState.Draft &&
-                            product.LocalState != TikTokLocalState.Deleted &&
+                            product.LocalState != TikTokLocalState.Delete &&
                             product.LocalState != TikTokLocalState.PublishFail;
                     case SearchLocalType.Delete:
-                        return product.LocalState == TikTokLocalState.Deleted;
+                        return product.LocalState == TikTokLocalState.Delete;
                     default:
                         return false;
                 }

@@ -47,7 +47,7 @@ namespace JSON.GTA.TikTok.BLL
             }
             // With no status set, the node matches every product that has an online id and is not
             // locally deleted.
-            return product.GetOnlineIdHasValue() && product.LocalState != TikTokLocalState.Deleted;
+            return product.GetOnlineIdHasValue() && product.LocalState != TikTokLocalState.Delete;
         }
 
         public override bool CanRefreshDatas

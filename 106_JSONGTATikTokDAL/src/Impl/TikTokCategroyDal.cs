@@ -18,6 +18,7 @@ namespace JSON.GTA.TikTok.DAL.Impl
     {
         public TikTokCategroyDal(OnlineShop currentShop):base(currentShop)
         {
+            ExcuteSql(TikTokSchema.Sql);
 
         }
 

@@ -23,6 +23,7 @@ namespace JSON.GTA.TikTok.DAL.Impl
     {
         public TikTokProductDal(OnlineShop currentShop) : base(currentShop)
         {
+            ExcuteSql(TikTokSchema.Sql);
 
         }
 
@@ -198,7 +199,7 @@ namespace JSON.GTA.TikTok.DAL.Impl
             StringBuilder sb = new StringBuilder();
 
             sb.Append("update Product set LocalState=@LocalState where Id in @Id; ");
-            return this.ExcuteSql(sb.ToString(),new {Id=localId,LocalState=TikTokLocalState.LocalDeleted });
+            return this.ExcuteSql(sb.ToString(),new {Id=localId,LocalState=TikTokLocalState.Delete });
         }
 
         /// <summary>
