@@ -17,6 +17,8 @@ namespace JSON.GTA.Shopify.Entity
             Images = new ShopifyImage[0];
         }
 
+        public ShopType FromShopType => ShopType.Shopify;
+
         public int LocalId { get; set; }
         public long ShopId { get; set; }
         public long? ProductId { get; set; }
