@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JSON.GTA.API.JsonSingleVariationProduct;
 namespace JSON.GTA.Lazada.Entity
 {
     public abstract class ProductAttrName : ProductAttr

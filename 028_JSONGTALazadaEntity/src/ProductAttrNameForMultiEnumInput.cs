@@ -1,4 +1,3 @@
-using JSON.GTA.API.JsonSingleVariationProduct;
 using JSON.GTA.Entity;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using JSON.GTA.API.JsonSingleVariationProduct;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,3 @@
-using JSON.GTA.API.JsonSingleVariationProduct;
-using JSON.GTA.APIExt;
 using System.Collections;
 using System.Collections.Generic;
 

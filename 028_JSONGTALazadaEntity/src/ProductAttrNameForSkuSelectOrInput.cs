@@ -1,4 +1,3 @@
-using JSON.GTA.API.JsonSingleVariationProduct;
 using System.ComponentModel;
 
 namespace JSON.GTA.Lazada.Entity

@@ -8,5 +8,9 @@ namespace JSON.GTA.ComponentModel
     [AttributeUsage(AttributeTargets.Property)]
     public class TranslateAbleAttribute : Attribute
     {
+        /// <summary>
+        /// The text is HTML: only its text nodes are translated.
+        /// </summary>
+        public bool IsHtml { get; set; }
     }
 }

@@ -1,0 +1,28 @@
+namespace JSON.GTA.Lazada.Entity
+{
+    /// <summary>
+    /// 商品图片
+    /// </summary>
+    public class LazadaProImage
+    {
+        public LazadaProImage(string imageUri)
+        {
+            ImageUri = imageUri;
+        }
+
+        /// <summary>
+        /// 图片地址（线上地址或本地路径）
+        /// </summary>
+        public string ImageUri { get; set; }
+
+        /// <summary>
+        /// 上传到 Lazada 失败
+        /// </summary>
+        public bool IsUploadFailed { get; set; }
+
+        /// <summary>
+        /// 上传失败的原因
+        /// </summary>
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using JSON.GTA.Entity;
+
+namespace JSON.GTA.Lazada.Entity
+{
+    /// <summary>
+    /// 属性的一个可选值；IsCustom 为用户自己输入的值
+    /// </summary>
+    public class ProductAttrValue : NotifyPropertyBase
+    {
+        public ProductAttrValue(string value, bool isCustom)
+        {
+            Value = value;
+            IsCustom = isCustom;
+        }
+
+        public string Value { get; }
+
+        public bool IsCustom { get; }
+
+        public override string ToString()
+        {
+            return Value;
+        }
+    }
+}
