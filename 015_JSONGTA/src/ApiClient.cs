@@ -14,7 +14,7 @@ namespace JSON.GTA
     /// Client of the vendor's account server at WebUtility.GetApiUri(): each call posts its
     /// arguments as JSON to &lt;apiUri&gt;api/&lt;client&gt;/&lt;method&gt; and reads the JSON reply.
     /// </summary>
-    public static class ApiClient
+    public static partial class ApiClient
     {
         public static MemberClient GetMemberClient() { return new MemberClient(); }
 
@@ -79,7 +79,7 @@ namespace JSON.GTA
             }
         }
 
-        public class GTAErrorHelpClient
+        public partial class GTAErrorHelpClient
         {
             public List<ErrorHelp> GetPlatformErrorHelp(string methodName, string errorCode)
             {

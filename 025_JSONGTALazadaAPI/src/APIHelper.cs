@@ -9,7 +9,6 @@ using Ms.Lazada;
 using Ms.Lazada.API.Product;
 using Ms.Lazada.Model;
 using Ms.Lazada.Model.Response;
-using Ms.Lazada.QcResponse;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -246,7 +245,7 @@ namespace JSON.GTA.Lazada.API
         /// One publish block record per shop id, kept for the life of the process. This is why the
         /// messages tell users to restart the assistant once the cause is cleared.
         /// </summary>
-        public static Dictionary<int,LazadaPublishIntercept> keys = new Dictionary<int, LazadaPublishIntercept>();
+        public static Dictionary<long,LazadaPublishIntercept> keys = new Dictionary<long, LazadaPublishIntercept>();
         /// <summary>
         /// 处理错误信息
         /// </summary>

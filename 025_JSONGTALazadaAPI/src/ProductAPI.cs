@@ -375,7 +375,7 @@ namespace JSON.GTA.Lazada.API
             {
                 while (true)
                 {
-                    var response = APIHelper.GetLazadaApi(shop).GetBrandByPages();
+                    var response = APIHelper.GetLazadaApi(shop).GetBrandByPages(0, 200, "en_US");
                     APIHelper.LoggerInfo("GetBrandByPages", $"shop:{shop}",
                         JsonConvert.SerializeObject(response));
                     // Only the first non-empty page is read. The method returns after one
@@ -425,8 +425,8 @@ namespace JSON.GTA.Lazada.API
                     throw new Exception("店铺信息不能为空!");
                 var response = APIHelper.GetLazadaApi(shop).GetCategoryTree();
                 // The two brand responses are fetched but not used in building the tree.
-                var brandResponse = APIHelper.GetLazadaApi(shop).GetBrands();
-                var brandResponse1 = APIHelper.GetLazadaApi(shop).GetBrandByPages();
+                var brandResponse = APIHelper.GetLazadaApi(shop).GetBrands(0, 200);
+                var brandResponse1 = APIHelper.GetLazadaApi(shop).GetBrandByPages(0, 200, "en_US");
                 APIHelper.LoggerInfo("GetCategoryTree", $"shop:{shop}",
                     JsonConvert.SerializeObject(response));
                 if (response?.data != null && response.data.Any())
@@ -1726,7 +1726,7 @@ namespace JSON.GTA.Lazada.API
 
                         // The file size is passed as an Int32, which is enough because the check
                         // above keeps files under 100 MiB.
-                        var init = lAPI.InitCreateVideo(title: model.VideoUrl, fileSize: Convert.ToInt32(f.Length));
+                        var init = lAPI.InitCreateVideo(model.VideoUrl, Convert.ToInt32(f.Length));
                         if (init.success)
                         {
                             var upload_id = init.upload_id;

@@ -10,6 +10,8 @@ namespace JSON.GTA.Lazada.Entity
         normal = 0,
         [Display(Name = "Sku属性")]
         sku = 1,
+        [Display(Name = "变体属性")]
+        variation = 2,
     }
 
 }

@@ -27,5 +27,13 @@ namespace JSON.GTA.Lazada.Entity
         enumInput = 8,
         [Display(Name = "车型库")]
         carcascade = 9,
+        @enum = 10,
+        select = 11,
+        number = 12,
+        input = 13,
+        multiimage = 14,
+        multibox = 15,
+        image = 16,
+        color = 17,
     }
 }

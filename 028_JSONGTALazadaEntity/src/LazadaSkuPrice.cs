@@ -33,5 +33,15 @@ namespace JSON.GTA.Lazada.Entity
         public ReadOnlyCollection<LazadaAttribute> SkuAttributes { get; set; }
         public string SkuAttr { get; set; }
         public bool IsOnlinePro { get; set; }
+
+        /// <summary>
+        /// 各站点价格；非空即为多站点发布
+        /// </summary>
+        public LazadaVenturesSkuPrice[] VenturesSkuPrice { get; set; }
+
+        public bool IsMuiltSite
+        {
+            get { return VenturesSkuPrice != null; }
+        }
     }
 }

@@ -37,6 +37,11 @@ namespace JSON.GTA.Lazada.Entity
         /// </summary>
         public bool IsCustom { get; }
 
+        /// <summary>
+        /// 属性Id
+        /// </summary>
+        public long Id { get; set; }
+
         public AttributeTypeEnum AttributeType { get; set; }
 
         /// <summary>

@@ -32,6 +32,7 @@ namespace JSON.GTA.API.Contract
         WishLocal,
         WishMerchant,
         Lazada,
+        LazadaUS,
         Shopee,
         ShopYY,
         OpencartMM,

@@ -26,7 +26,7 @@ namespace JSON.GTA.Utilities
         /// Gives an address its scheme: "//host/a.jpg" becomes "http://host/a.jpg", a local path
         /// becomes a file URI, and a full URI stays as it is.
         /// </summary>
-        public static string CompletionUri(string uri)
+        public static string CompletionUri(this string uri)
         {
             if (string.IsNullOrWhiteSpace(uri))
                 return uri;

@@ -16,6 +16,9 @@ namespace JSON.GTA.Lazada.Entity.Marketing
         /// 部分商品
         /// </summary>
         [Display(Name = "部分商品")]
-        SPECIFIC_PRODUCTS
+        SPECIFIC_PRODUCTS,
+        All,
+        Individual,
+        ProductSkus
     }
 }

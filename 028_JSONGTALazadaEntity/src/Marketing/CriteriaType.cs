@@ -10,6 +10,8 @@ namespace JSON.GTA.Lazada.Entity.Marketing
         [Display(Name = "订单金额达到门槛")]
         AMOUNT,
         [Display(Name = "满件")]
-        QUANTITY
+        QUANTITY,
+        Amount,
+        Quantity
     }
 }

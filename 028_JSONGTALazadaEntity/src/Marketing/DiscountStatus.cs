@@ -14,6 +14,10 @@ namespace JSON.GTA.Lazada.Entity.Marketing
         [Display(Name = "已暂停")]
         SUSPEND,
         [Display(Name = "已过期")]
-        FINISH
+        FINISH,
+        All,
+        Active,
+        Inactive,
+        Expired
     }
 }

@@ -47,6 +47,13 @@ namespace JSON.GTA.Lazada.Entity.Marketing
         /// 减钱优惠 & 样品
         /// </summary>
         [Display(Name = "减钱优惠 & 样品")]
-        moneyWithSample
+        moneyWithSample,
+        Fixed_Price,
+        Discount_Off,
+        Free_Gift,
+        Free_Shipping,
+        Discount_Off_Sample,
+        Free_Sample,
+        Free_Shipping_Sample
     }
 }

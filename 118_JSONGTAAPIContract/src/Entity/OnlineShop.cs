@@ -38,5 +38,49 @@ namespace JSON.GTA.Entity
             var path = Path.Combine("Data", "Shop", ShopType.ToString(), ShopId.ToString());
             return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
         }
+
+        public string AccessToken { get; set; }
+
+        public string RefreshToken { get; set; }
+
+        /// <summary>
+        /// The host's login for a shop whose authorisation is missing or refused.
+        /// </summary>
+        public static event EventHandler<RequireLoginEventArgs> RequireLogin;
+
+        /// <summary>
+        /// Asks the host to log the shop in again; false when nobody handles it or the login fails.
+        /// showWindow false asks for a login without a window.
+        /// </summary>
+        public bool RaiseLoginEvent(bool showWindow = true)
+        {
+            var e = new RequireLoginEventArgs(this) { ShowWindow = showWindow };
+            RequireLogin?.Invoke(this, e);
+            return e.Result;
+        }
+
+        /// <summary>
+        /// The shop's product database, Product.db in its folder.
+        /// </summary>
+        public string ProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Product.db") + ";"; }
+        }
+
+        /// <summary>
+        /// Folder of the platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
+        /// </summary>
+        public string PlatformPath
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString()); }
+        }
+
+        /// <summary>
+        /// The database the platform's shops share (categories...), Common.db in PlatformPath.
+        /// </summary>
+        public string CommonDBConnStr
+        {
+            get { return "Data Source=" + Path.Combine(PlatformPath, "Common.db") + ";"; }
+        }
     }
 }

@@ -2,5 +2,18 @@ namespace JSON.GTA.Entity
 {
     public class RequireLoginEventArgs
     {
+        public RequireLoginEventArgs(OnlineShop shop)
+        {
+            Shop = shop;
+        }
+
+        public OnlineShop Shop { get; private set; }
+
+        public bool ShowWindow { get; set; }
+
+        /// <summary>
+        /// Set by the handler: whether the shop is logged in again.
+        /// </summary>
+        public bool Result { get; set; }
     }
 }
