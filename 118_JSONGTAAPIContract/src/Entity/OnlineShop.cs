@@ -78,12 +78,30 @@ namespace JSON.GTA.Entity
             return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
         }
 
+        public string RefreshToken { get; set; }
+
         /// <summary>
         /// The shop's product database, Product.db in its folder.
         /// </summary>
         public string ProductConnectionString
         {
             get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Product.db") + ";"; }
+        }
+
+        /// <summary>
+        /// Folder of the platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
+        /// </summary>
+        public string PlatformPath
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString()); }
+        }
+
+        /// <summary>
+        /// The database the platform's shops share (categories...), Common.db in PlatformPath.
+        /// </summary>
+        public string CommonDBConnStr
+        {
+            get { return "Data Source=" + Path.Combine(PlatformPath, "Common.db") + ";"; }
         }
     }
 }
