@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ComponentModel;
-using JSON.GTA.ProductFilter;
 
 
 namespace JSON.GTA.Shopee.Entity

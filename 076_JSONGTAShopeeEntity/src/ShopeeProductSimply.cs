@@ -1,5 +1,4 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.Json;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -2,5 +2,6 @@ namespace JSON.GTA.API.Contract
 {
     public class MemberMark
     {
+        public int SeqId { get; set; }
     }
 }

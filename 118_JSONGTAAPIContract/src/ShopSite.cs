@@ -20,6 +20,19 @@ namespace JSON.GTA.API.Contract
         PH,
         VN,
         TW,
-        BR
+        BR,
+        Singapore,
+
+        // Shopee sites; 208 is the Philippines, which the Shopee product checks compare by number.
+        ShopeeMY = 201,
+        ShopeeTH,
+        ShopeeTW,
+        ShopeeID,
+        ShopeeVN,
+        ShopeeBr,
+        ShopeeMX,
+        ShopeePH,
+        ShopeeCO,
+        ShopeeES
     }
 }

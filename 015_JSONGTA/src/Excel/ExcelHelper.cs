@@ -33,7 +33,10 @@ namespace JSON.GTA.Excel
         Product,
 
         [Display(Name = "区域调价")]
-        RegionalPricing
+        RegionalPricing,
+
+        [Display(Name = "规格")]
+        Attribute
     }
     /// <summary>
     /// 导出菜鸟信息追踪数据枚举
@@ -206,7 +209,10 @@ namespace JSON.GTA.Excel
         /// <summary>
         /// 图片
         /// </summary>
-        Image
+        Image,
+        Number = Int,
+        Decimal = Numeric,
+        Date = DataTime
     }
 
     /// <summary>

@@ -76,6 +76,8 @@ namespace JSON.GTA.Utilities
         /// <summary>
         /// Check for a module.
         /// </summary>
-        IsModule
+        IsModule,
+        IsNum = IsNumber,
+        IsFloatNum = IsFloat
     }
 }

@@ -21,6 +21,11 @@ namespace JSON.GTA.Entity
 
         public string ShopName { get; set; }
 
+        /// <summary>
+        /// The display alias the user gave the shop.
+        /// </summary>
+        public string Nickname { get; set; }
+
         public ShopType ShopType { get; set; }
 
         public ShopSite ShopSite { get; set; }

@@ -1,0 +1,16 @@
+namespace JSON.GTA.Shopee.Entity
+{
+    /// <summary>
+    /// 全球产品发布到某个站点店铺的结果
+    /// </summary>
+    public class CnscProductPublishedResult
+    {
+        public long ShopId { get; set; }
+
+        public string ShopRegion { get; set; }
+
+        public long ItemId { get; set; }
+
+        public string ItemStatus { get; set; }
+    }
+}
