@@ -26,6 +26,19 @@ namespace JSON.GTA.API.Contract
         Indonesia,
         Kenya,
         Philippines,
-        Vietnam
+        Vietnam,
+        Singapore,
+
+        // Shopee sites; 208 is the Philippines, which the Shopee product checks compare by number.
+        ShopeeMY = 201,
+        ShopeeTH,
+        ShopeeTW,
+        ShopeeID,
+        ShopeeVN,
+        ShopeeBr,
+        ShopeeMX,
+        ShopeePH,
+        ShopeeCO,
+        ShopeeES
     }
 }

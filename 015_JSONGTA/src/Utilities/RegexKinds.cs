@@ -84,6 +84,8 @@ namespace JSON.GTA.Utilities
         /// <summary>
         /// Whole input must be a website address.
         /// </summary>
-        WebSite
+        WebSite,
+        IsNum = IsNumber,
+        IsFloatNum = IsFloat
     }
 }

@@ -35,6 +35,11 @@ namespace JSON.GTA.Entity
 
         public string ShopName { get; set; }
 
+        /// <summary>
+        /// The display alias the user gave the shop.
+        /// </summary>
+        public string Nickname { get; set; }
+
         public ShopType ShopType { get; set; }
 
         public ShopSite ShopSite { get; set; }
@@ -42,11 +47,6 @@ namespace JSON.GTA.Entity
         public StoreType StoreType { get; set; }
 
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
-
-        /// <summary>
-        /// The shop's display alias.
-        /// </summary>
-        public string Nickname { get; set; }
 
         public string AccessToken { get; set; }
 
