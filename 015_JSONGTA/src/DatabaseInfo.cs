@@ -29,6 +29,16 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo FunctionRecordDB = new DatabaseInfo("FunctionRecord.db");
 
+        /// <summary>
+        /// Attribute mappings from captured products to Ali categories.
+        /// </summary>
+        public static readonly DatabaseInfo AliMappingDB = new DatabaseInfo("AliMapping.db");
+
+        /// <summary>
+        /// Attribute mappings from captured products to Arise categories (table AriseAttributeMapping).
+        /// </summary>
+        public static readonly DatabaseInfo AriseMappingDB = new DatabaseInfo("AriseMapping.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

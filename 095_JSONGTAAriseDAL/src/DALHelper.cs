@@ -10,9 +10,9 @@ namespace JSON.GTA.Arise.DAL
     public class DALHelper
     {
         public static object obj = new object();
-        public static Dictionary<int, AutoResetEvent> DBLock = new Dictionary<int, AutoResetEvent>();
+        public static Dictionary<long, AutoResetEvent> DBLock = new Dictionary<long, AutoResetEvent>();
 
-        public static AutoResetEvent GetCurrentDBLock(int shopId)
+        public static AutoResetEvent GetCurrentDBLock(long shopId)
         {
             // The check and the Add run under one lock, so two callers asking for the same new
             // shop id always get the same event.

@@ -10,7 +10,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Text;
-using JSON.GTA.Arise.Entity.Log;
 using Dapper;
 
 namespace JSON.GTA.Arise.DAL
@@ -224,7 +223,7 @@ namespace JSON.GTA.Arise.DAL
             StringBuilder sbf = new StringBuilder();
             sbf.Append("update AriseProduct set LocalState=@LocalState where ProLocalId in @ProLocalId; ");
 
-            return ExcuteSql(sbf.ToString(), new { ProLocalId = localId, LocalState = ProductLocalStatus.Deleted });
+            return ExcuteSql(sbf.ToString(), new { ProLocalId = localId, LocalState = ProductLocalStatus.Delete });
         }
 
 

@@ -1,7 +1,6 @@
 using Dapper;
 using JSON.GTA.Arise.DAL.Entity;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.DAL;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -51,8 +50,8 @@ namespace JSON.GTA.Arise.DAL.Mapper
             // even when storage has neither; a slot stays without a Url when no stored image has
             // its type.
             var marketIamges = new AriseMarketImageInfo[]{
-               new AriseMarketImageInfo{ImageType=MarketImageType.EnlargedImage},
-        new AriseMarketImageInfo{ImageType=MarketImageType.WhiteEdgeImage},
+               new AriseMarketImageInfo{ImageType=MarketImageType.rectangular},
+        new AriseMarketImageInfo{ImageType=MarketImageType.square},
             };
             // When storage holds several images of one type, only the first one's Url is kept.
             foreach (var item in marketIamges)
@@ -160,8 +159,8 @@ namespace JSON.GTA.Arise.DAL.Mapper
             var mimage = entity.MarketImageList.ToJsonData<AriseMarketImageInfo[]>();
 
             var newMarketIamges = new AriseMarketImageInfo[]{
-               new AriseMarketImageInfo{ImageType=MarketImageType.EnlargedImage},
-        new AriseMarketImageInfo{ImageType=MarketImageType.WhiteEdgeImage},
+               new AriseMarketImageInfo{ImageType=MarketImageType.rectangular},
+        new AriseMarketImageInfo{ImageType=MarketImageType.square},
             };
             foreach (var item in newMarketIamges)
             {

@@ -1,6 +1,5 @@
 using JSON.GTA.Arise.DAL.Entity;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.DAL;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Threading;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.Arise.Entity.Log;
 using JSON.GTA.Entity;
 using System.Data.SQLite;
 using Dapper;
@@ -69,7 +68,7 @@ namespace JSON.GTA.Arise.DAL.Sqlite
                 }
                 catch (Exception ex)
                 {
-                    StaticConfiguration.DatabaseShowMessage(ex.Message, CurrentShop.Databases[DatabaseType.SqliteDefault].ConnectionString);
+                    StaticConfiguration.DatabaseShowMessage(ex.Message, connection.ConnectionString);
                     throw;
                 }
                 finally
@@ -135,7 +134,7 @@ namespace JSON.GTA.Arise.DAL.Sqlite
                     catch (Exception ex)
                     {
                         tran.Rollback();
-                        StaticConfiguration.DatabaseShowMessage(ex.Message, CurrentShop.Databases[DatabaseType.SqliteDefault].ConnectionString);
+                        StaticConfiguration.DatabaseShowMessage(ex.Message, connection.ConnectionString);
                         throw;
                     }
                     finally

@@ -1,0 +1,14 @@
+namespace JSON.GTA.Entity
+{
+    /// <summary>
+    /// A video already uploaded for a shop's products.
+    /// </summary>
+    public class VideoInfo
+    {
+        public string VideoUploadId { get; set; }
+
+        public string VideoUrl { get; set; }
+
+        public string ThumbnailUrl { get; set; }
+    }
+}
