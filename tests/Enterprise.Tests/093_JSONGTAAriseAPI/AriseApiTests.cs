@@ -1,0 +1,44 @@
+using System;
+using Enterprise.Tests.Iop;
+using JSON.GTA.API.Contract;
+using JSON.GTA.Arise.API;
+using JSON.GTA.Arise.Entity;
+using JSON.GTA.Entity;
+using Xunit;
+
+namespace Enterprise.Tests.Arise
+{
+    /// <summary>The Arise API layer through the Miravia SDK against a local gateway (Miravia:Host, port 18112).</summary>
+    public class AriseApiTests
+    {
+        private const int Port = 18112;
+
+        [Fact]
+        public void GetProductInfo_MapsTheShopsProduct()
+        {
+            var shop = new OnlineShop(9301, ShopType.Arise, "31") { AccessToken = "tok-a" };
+            var reply = "{\"code\":\"0\",\"product\":{\"product_id\":77,\"subject_list\":[{\"locale\":\"es_ES\",\"value\":\"Juguete\"}]," +
+                        "\"multimedia\":{\"market_image_list\":[{\"image_type\":2,\"url\":\"http://img.test/sq.jpg\"}]}}}";
+            using (var gateway = new IopGateway(Port, reply))
+            {
+                var product = ProductAPI.EnsureInstance(shop).GetProductInfo(77);
+
+                var call = Assert.Single(gateway.Calls);
+                Assert.Equal("tok-a", call.Parameters["session"]);
+                Assert.Equal("Juguete", product.SubjectList[0].Subject);
+                Assert.Equal(LocaleType.es_ES, product.SubjectList[0].Locale);
+                Assert.Equal("http://img.test/sq.jpg", product.MarketImageList[0].Url);
+                Assert.Equal(MarketImageType.square, product.MarketImageList[0].ImageType);
+            }
+        }
+
+        [Fact]
+        public void LoginVerify_RefusesAShopWithoutTokenWhenNoLoginAnswers()
+        {
+            var shop = new OnlineShop(9302, ShopType.Arise, "32");
+            var ex = Assert.Throws<Exception>(() => SdkAriseLogin.LoginVerify(shop));
+            Assert.Contains("网店末登录", ex.Message);
+            Assert.Contains(9302L, SdkAriseLogin.LoginVerifyOnlineShops);
+        }
+    }
+}
