@@ -62,10 +62,11 @@ namespace JSON.GTA
 
         static AppUtility()
         {
-            // ExecPath must be assigned first, because every path below is built from it. The
+            // ExecPath must be assigned first, because every path below is built from it; a host
+            // without a managed entry assembly (a test runner) uses this library's folder. The
             // Brands and MessageCustomCategory folders also need SettingsPath assigned before
             // them.
-            ExecFile = Assembly.GetEntryAssembly().Location;
+            ExecFile = (Assembly.GetEntryAssembly() ?? typeof(AppUtility).Assembly).Location;
             ExecPath = Path.GetDirectoryName(ExecFile);
 
             MsOrderPath = Path.Combine(ExecPath, "MsOrderTemplate");
