@@ -9,6 +9,14 @@ namespace JSON.GTA.Utilities
     /// </summary>
     public static class ThreadProxy
     {
+        /// <summary>
+        /// Runs the job on a pool thread with no callback; its exceptions are dropped.
+        /// </summary>
+        public static void Execute(Action action)
+        {
+            Execute(() => { action(); return null; }, null);
+        }
+
         public static void Execute(Func<object> func, Action<ThreadProxyCallbackResult> callback)
         {
             ThreadPool.QueueUserWorkItem(state =>

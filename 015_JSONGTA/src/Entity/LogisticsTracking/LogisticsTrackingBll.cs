@@ -1,6 +1,5 @@
 using JSON.GTA.Entity.LogisticsTracking;
 using JSON.GTA.Utilities;
-using JSON.Trackers.Entity;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
