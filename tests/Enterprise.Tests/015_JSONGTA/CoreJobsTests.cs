@@ -86,12 +86,12 @@ namespace Enterprise.Tests.JSONGTA
         public void RateConversion_LoadsLiveRatesAndUsesTheRatioOfYuanRates()
         {
             WebUtility.OptimalRoute();
-            using (var server = new LocalServer("[{\"EnName\":\"USD\",\"CnName\":\"美元\",\"Rate\":700.0}]"))
+            using (var server = new LocalServer(18015, "[{\"EnName\":\"USD\",\"CnName\":\"美元\",\"Rate\":700.0}]"))
             {
                 var rates = RateHelper.Current;
 
-                server.Dispose();
-                Assert.Equal("/api/Inventory/GetExchangeRate", server.Path);
+                var request = server.Received();
+                Assert.Equal("/api/Inventory/GetExchangeRate", request.Path);
                 // Without saved rates the helper starts from its built-in table (GBP 878.91, USD 709.63).
                 Assert.Equal(123.85, rates.GetRateConverPrice(100, "GBP", "USD"));
                 Assert.Equal(100, rates.GetRateConverPrice(100, "XXX", "USD"));
@@ -104,17 +104,17 @@ namespace Enterprise.Tests.JSONGTA
         {
             // The translate client MelroDexSDKApi builds on, pointed at the tranlateUrl setting as HwApiHelper.loginApi reads it.
             var api = new GTA.Alitranslate.SDK.TranslateApi(System.Configuration.ConfigurationManager.AppSettings["tranlateUrl"], "tok", "5");
-            using (var server = new LocalServer("{\"Data\":{\"Translated\":\"hello\"}}"))
+            using (var server = new LocalServer(18015, "{\"Data\":{\"Translated\":\"hello\"}}"))
             {
                 var response = api.Translate(new GTA.AliTranslate.SdkModel.TranslateRequest { SourceText = "你好", SourceLanguage = "zh", TargetLanguage = "en" });
 
-                server.Dispose();
+                var request = server.Received();
                 Assert.Equal("hello", response.Data.Translated);
-                Assert.Equal("/api/NewTranslate/Translate", server.Path);
-                Assert.Equal("tok", server.Headers["auth"]);
-                Assert.Contains("\"SourceText\":\"你好\"", server.Body);
+                Assert.Equal("/api/NewTranslate/Translate", request.Path);
+                Assert.Equal("tok", request.Headers["auth"]);
+                Assert.Contains("\"SourceText\":\"你好\"", request.Body);
             }
-            using (var server = new LocalServer("{\"error_response\":{\"code\":401,\"msg\":\"no token\"}}"))
+            using (var server = new LocalServer(18015, "{\"error_response\":{\"code\":401,\"msg\":\"no token\"}}"))
             {
                 Assert.Equal("no token", api.Translate(new GTA.AliTranslate.SdkModel.TranslateRequest()).error_response.msg);
             }
@@ -123,18 +123,18 @@ namespace Enterprise.Tests.JSONGTA
         [Fact]
         public void CollectExists_SendsTokenAndReadsTheEnvelope()
         {
-            using (var server = new LocalServer("{\"IsSuccess\":true,\"Data\":true}"))
+            using (var server = new LocalServer(18015, "{\"IsSuccess\":true,\"Data\":true}"))
             {
-                var exists = new CollectClient(LocalServer.Prefix.TrimEnd('/'), "tok", "user").Exists(PlatFormType.Ali, "http://item/1");
+                var exists = new CollectClient("http://127.0.0.1:18015", "tok", "user").Exists(PlatFormType.Ali, "http://item/1");
 
-                server.Dispose();
+                var request = server.Received();
                 Assert.True(exists);
-                Assert.Equal("/Collect/Exists", server.Path);
-                Assert.Equal("tok", server.Headers["GtaToken"]);
+                Assert.Equal("/Collect/Exists", request.Path);
+                Assert.Equal("tok", request.Headers["GtaToken"]);
             }
-            using (var server = new LocalServer("{\"IsSuccess\":false,\"ErrorMessage\":\"denied\"}"))
+            using (var server = new LocalServer(18015, "{\"IsSuccess\":false,\"ErrorMessage\":\"denied\"}"))
             {
-                var error = Assert.Throws<Exception>(() => new CollectClient(LocalServer.Prefix.TrimEnd('/'), "tok", "user").Exists(PlatFormType.Ali, "x"));
+                var error = Assert.Throws<Exception>(() => new CollectClient("http://127.0.0.1:18015", "tok", "user").Exists(PlatFormType.Ali, "x"));
                 Assert.Equal("denied", error.Message);
             }
         }
