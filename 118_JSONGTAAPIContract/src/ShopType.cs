@@ -32,6 +32,7 @@ namespace JSON.GTA.API.Contract
         WishLocal,
         WishMerchant,
         Lazada,
+        LazadaUS,
         Shopee,
         ShopYY,
         OpencartMM,
@@ -74,6 +75,8 @@ namespace JSON.GTA.API.Contract
         Tencent,
         Vmall,
         Apple,
-        YoutubeUS
+        YoutubeUS,
+        AriseProuduct,
+        Arise
     }
 }

@@ -13,6 +13,20 @@ namespace JSON.GTA.Entity
     /// </summary>
     public class OnlineShop
     {
+        public OnlineShop()
+        {
+        }
+
+        /// <summary>
+        /// A shop of the given platform known by its platform identity; shopId 0 is a shop not yet saved.
+        /// </summary>
+        public OnlineShop(long shopId, ShopType shopType, string shopIdentity)
+        {
+            ShopId = shopId;
+            ShopType = shopType;
+            ShopIdentity = shopIdentity;
+        }
+
         public long ShopId { get; set; }
 
         public long ParentShopId { get; set; }
@@ -24,6 +38,11 @@ namespace JSON.GTA.Entity
 
         public string ShopName { get; set; }
 
+        /// <summary>
+        /// The display alias the user gave the shop.
+        /// </summary>
+        public string Nickname { get; set; }
+
         public ShopType ShopType { get; set; }
 
         public ShopSite ShopSite { get; set; }
@@ -31,11 +50,6 @@ namespace JSON.GTA.Entity
         public StoreType StoreType { get; set; }
 
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
-
-        /// <summary>
-        /// The shop's display alias.
-        /// </summary>
-        public string Nickname { get; set; }
 
         public string AccessToken { get; set; }
 
@@ -63,6 +77,42 @@ namespace JSON.GTA.Entity
         }
 
         /// <summary>
+        /// Folder of the shop's own databases: Data\Shop\&lt;ShopType&gt;\&lt;ShopId&gt;, relative to the program
+        /// folder unless absolute is asked.
+        /// </summary>
+        public string GetShopDBPath(bool absolute = false)
+        {
+            var path = Path.Combine("Data", "Shop", ShopType.ToString(), ShopId.ToString());
+            return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
+        }
+
+        public string RefreshToken { get; set; }
+
+        /// <summary>
+        /// The shop's product database, Product.db in its folder.
+        /// </summary>
+        public string ProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Product.db") + ";"; }
+        }
+
+        /// <summary>
+        /// Folder of the platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
+        /// </summary>
+        public string PlatformPath
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString()); }
+        }
+
+        /// <summary>
+        /// The database the platform's shops share (categories...), Common.db in PlatformPath.
+        /// </summary>
+        public string CommonDBConnStr
+        {
+            get { return "Data Source=" + Path.Combine(PlatformPath, "Common.db") + ";"; }
+        }
+
+        /// <summary>
         /// The shop's databases by kind, each a file &lt;kind&gt;.db in its folder; Product is ProductConnectionString.
         /// </summary>
         public IReadOnlyDictionary<DatabaseType, DbConnectionStringBuilder> Databases
@@ -82,24 +132,6 @@ namespace JSON.GTA.Entity
         public string GetPlatformImagePath()
         {
             return Path.Combine(GetShopDBPath(true), "Images");
-        }
-
-        /// <summary>
-        /// Folder of the shop's own databases: Data\Shop\&lt;ShopType&gt;\&lt;ShopId&gt;, relative to the program
-        /// folder unless absolute is asked.
-        /// </summary>
-        public string GetShopDBPath(bool absolute = false)
-        {
-            var path = Path.Combine("Data", "Shop", ShopType.ToString(), ShopId.ToString());
-            return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
-        }
-
-        /// <summary>
-        /// The shop's product database, Product.db in its folder.
-        /// </summary>
-        public string ProductConnectionString
-        {
-            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Product.db") + ";"; }
         }
     }
 }
