@@ -8,7 +8,7 @@ namespace JSON.GTA.Shopify.Entity
     public class ShopifyVariantInfo
     {
         public int VariantLocalId { get; set; }
-        public long? VariantId { get; set; }
+        public long VariantId { get; set; }
         /// <summary>
         /// 选项值组合，每行一个
         /// </summary>

@@ -1,4 +1,3 @@
-using JSON.GTA.BasicLibrary.Logs;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
 using JSON.GTA.Utilities;
