@@ -59,7 +59,7 @@ namespace JSON.GTA.Logistics.EbayCL
         {
             // The stored array is read by position: [0] and [1] are the Basic-auth pair, [2] is
             // the customer code, and [3] is the token that Oauth saved.
-            return LogisticsClientHelper.Read(JSON.GTA.API.Contract.LogisticsCompany.EbayCL);
+            return LogisticsClientHelper.Read(JSON.GTA.Logistics.LogisticsCompany.EbayCL);
         }
 
         public static bool ValidationLogin()
@@ -113,7 +113,7 @@ namespace JSON.GTA.Logistics.EbayCL
                 {
                     // On result code "200", the untrimmed arguments are stored together with the
                     // token, in the position order that GetCusPas expects.
-                    LogisticsClientHelper.Save(JSON.GTA.API.Contract.LogisticsCompany.EbayCL, new string[] { arg1, arg2, arg3, (string)oo["token"] });
+                    LogisticsClientHelper.Save(JSON.GTA.Logistics.LogisticsCompany.EbayCL, new string[] { arg1, arg2, arg3, (string)oo["token"] });
                 }
                 else
                 {

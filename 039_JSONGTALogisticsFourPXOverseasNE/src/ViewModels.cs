@@ -72,10 +72,10 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
 
         public ObservableCollection<FourPXOverseasNEWOrder> Orders { private set; get; }
 
-        private ReadOnlyCollection<JSON.GTA.API.Contract.LogisticsOrder2> Source;
+        private ReadOnlyCollection<JSON.GTA.Logistics.LogisticsOrder2> Source;
         private JSON.GTA.API.Contract.ShopType ShopType;
 
-        public ViewModels(CreateOrder createOrder, ReadOnlyCollection<JSON.GTA.API.Contract.LogisticsOrder2> datas, JSON.GTA.API.Contract.ShopType type)
+        public ViewModels(CreateOrder createOrder, ReadOnlyCollection<JSON.GTA.Logistics.LogisticsOrder2> datas, JSON.GTA.API.Contract.ShopType type)
         {
             this.createOrder = createOrder;
             this.Source = datas;
@@ -370,7 +370,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
 
                     // The result records both the channel name and the channel code, so the stored
                     // logistics can be matched back to the channel later.
-                    order.Source.NewLogistics = new JSON.GTA.API.Contract.LogisticsResult2(trackingno, order.Shipping_method.Name, null, null, consignmentno, null, null, null, order.Shipping_method.Code);
+                    order.Source.NewLogistics = new JSON.GTA.Logistics.LogisticsResult2(trackingno, order.Shipping_method.Name, null, null, consignmentno, null, null, null, order.Shipping_method.Code);
 
                     order.IsSubmitted = true;
                     return true;
@@ -488,7 +488,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         {
             // Conversion applies only for the two 4PX overseas companies; for any other company
             // the SKU is returned as is.
-            if (Helper.Company == JSON.GTA.API.Contract.LogisticsCompany.FourPXOverseasNEW || JSON.GTA.API.Contract.LogisticsCompany.FourPXOverseasShenZhen == Helper.Company)
+            if (Helper.Company == JSON.GTA.Logistics.LogisticsCompany.FourPXOverseasNEW || JSON.GTA.Logistics.LogisticsCompany.FourPXOverseasShenZhen == Helper.Company)
             {
                 if (list.FirstOrDefault(o => o.InitialValue == sku) != null)
                 {

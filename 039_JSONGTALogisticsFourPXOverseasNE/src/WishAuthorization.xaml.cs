@@ -76,7 +76,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             {
                 // The token pair is saved under the FourPXOverseasNEW company whatever
                 // Helper.Company currently is.
-                LogisticsClientHelper.Save(JSON.GTA.API.Contract.LogisticsCompany.FourPXOverseasNEW, values);
+                LogisticsClientHelper.Save(JSON.GTA.Logistics.LogisticsCompany.FourPXOverseasNEW, values);
                 MessageBoxHelper.ShowDialogMessage("授权成功！");
                 DialogResult = true;
             }

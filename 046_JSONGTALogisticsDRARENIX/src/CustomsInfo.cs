@@ -6,18 +6,6 @@ using System.Collections.ObjectModel;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.BasicLibrary;
 using Newtonsoft.Json;
-using JSON.GTA.BLL;
-using JSON.GTA.Logistics.Common;
-using JSON.GTA.API.Contract.Enum;
-using JSON.GTA.API.Contract.Request.CarrierRule;
-using JSON.GTA.API.Contract.Request.Logistics;
-using JSON.GTA.API.Contract.Response.CarrierRule;
-using JSON.GTA.API.Contract.Response.Logistics;
-using JSON.GTA.API.Contract.Model;
-using JSON.GTA.API.Contract.Common;
-using JSON.GTA.API.Contract.Exception;
-using JSON.GTA.API.Contract.Request.Customs;
-using JSON.GTA.API.Contract.Model.Customs;
 
 namespace JSON.GTA.Logistics.DRARENIX
 {

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using JSON.GTA.Entity;
+
+namespace JSON.GTA.Logistics
+{
+    /// <summary>
+    /// A host order handed to a carrier plug-in: the receiver, the products to declare, the way
+    /// it had and the result the carrier gives back.
+    /// </summary>
+    public class LogisticsOrder2
+    {
+        public string Number { get; set; }
+
+        public OnlineShop CurrentShop { get; set; }
+
+        public Receiver Receiver { get; set; }
+
+        public List<LogisticsProduct2> Products { get; set; }
+
+        /// <summary>The way and tracking number the order had before this submission.</summary>
+        public LogisticsResult2 OldLogistics { get; set; }
+
+        /// <summary>What the carrier answered; the host reads it after the dialog closes.</summary>
+        public LogisticsResult2 NewLogistics { get; set; }
+
+        public bool IsSubmited { get; set; }
+
+        public string Message { get; set; }
+
+        public string Remark { get; set; }
+    }
+}
