@@ -26,6 +26,10 @@ namespace JSON.GTA.Utilities
         /// </summary>
         HasHTML,
         /// <summary>
+        /// Whole input must be Arabic digits (identifier codes).
+        /// </summary>
+        CheckAscii,
+        /// <summary>
         /// Input must contain attribute markup.
         /// </summary>
         HasAttrMarkup,
@@ -76,6 +80,12 @@ namespace JSON.GTA.Utilities
         /// <summary>
         /// Check for a module.
         /// </summary>
-        IsModule
+        IsModule,
+        /// <summary>
+        /// Whole input must be a website address.
+        /// </summary>
+        WebSite,
+        IsNum = IsNumber,
+        IsFloatNum = IsFloat
     }
 }
