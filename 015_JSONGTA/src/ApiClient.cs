@@ -26,9 +26,6 @@ namespace JSON.GTA
 
         public static GTAErrorHelpClient GetGTAErrorHelpClient() { return new GTAErrorHelpClient(); }
 
-        /// <summary>The vendor account logged in (set by AppContext.SetAccount).</summary>
-        public static MemberInfo GetMemberInfo() { return AppContext.OnlineAccount; }
-
         /// <summary>
         /// Posts data and returns the reply read as T; an HTTP error status throws WebException.
         /// </summary>
