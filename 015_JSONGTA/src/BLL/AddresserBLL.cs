@@ -1,0 +1,30 @@
+using System.IO;
+using JSON.GTA.Entity;
+using JSON.GTA.Utilities;
+
+namespace JSON.GTA.BLL
+{
+    /// <summary>
+    /// The shops' sender addresses: one JSON file a shop, Data\Addresser\&lt;ShopId&gt;.json.
+    /// </summary>
+    public class AddresserBLL
+    {
+        private static AddresserBLL instance;
+
+        public static AddresserBLL EnsureInstance()
+        {
+            return instance ?? (instance = new AddresserBLL());
+        }
+
+        /// <summary>
+        /// The shop's sender address, or null when the shop has none saved.
+        /// </summary>
+        public Addresser GetShopDefaultAddress(OnlineShop shop)
+        {
+            if (shop == null)
+                return null;
+            var file = Path.Combine(AppUtility.DataPath, "Addresser", shop.ShopId + ".json");
+            return File.Exists(file) ? SerializeHelper.Deserialize<Addresser>(file, SerializeType.Json) : null;
+        }
+    }
+}
