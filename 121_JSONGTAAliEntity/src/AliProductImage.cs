@@ -1,0 +1,27 @@
+using System.Linq;
+
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// 商品的一张图片（主图、SKU 图）
+    /// </summary>
+    public class AliProductImage
+    {
+        public string ImageUri { get; set; }
+
+        /// <summary>
+        /// 上传到平台失败
+        /// </summary>
+        public bool IsUploadFail { get; set; }
+
+        public static AliProductImage Create(string imageUri)
+        {
+            return new AliProductImage { ImageUri = imageUri };
+        }
+
+        public static AliProductImage[] Create(string[] imageUris)
+        {
+            return imageUris.Select(Create).ToArray();
+        }
+    }
+}

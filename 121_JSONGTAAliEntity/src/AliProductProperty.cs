@@ -1,0 +1,33 @@
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// 商品的类目属性
+    /// </summary>
+    public class AliProductProperty
+    {
+        public AliProductProperty(long attrId, long? attrValueId, string attrValue)
+        {
+            AttrId = attrId;
+            AttrValueId = attrValueId;
+            AttrValue = attrValue;
+        }
+
+        public AliProductProperty(long attrId, string attrValue) : this(attrId, null, attrValue)
+        {
+        }
+
+        public long AttrId { get; private set; }
+
+        public long? AttrValueId { get; private set; }
+
+        public string AttrValue { get; private set; }
+
+        public string AttrName { get; set; }
+
+        public string AttrValueStart { get; set; }
+
+        public string AttrValueEnd { get; set; }
+
+        public string AttrValueUnit { get; set; }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// SKU 的一个销售属性值
+    /// </summary>
+    public class AliProductSkuProperty
+    {
+        [JsonConstructor]
+        public AliProductSkuProperty(long attrId, long attrValueId)
+        {
+            AttrId = attrId;
+            AttrValueId = attrValueId;
+        }
+
+        public long AttrId { get; private set; }
+
+        public long AttrValueId { get; private set; }
+
+        public string AttrValue { get; set; }
+
+        /// <summary>
+        /// 自定义的属性值名称
+        /// </summary>
+        public string CustomAttrValue { get; set; }
+
+        public AliProductImage CustomImage { get; set; }
+
+        public AliProductImage[] SkuImages { get; set; }
+
+        /// <summary>
+        /// 由 JSON（SkuPropertyList 序列化所得）还原属性列表；空文字得到空列表。
+        /// </summary>
+        public static IList<AliProductSkuProperty> ToSerializables(string skuProperties)
+        {
+            if (string.IsNullOrWhiteSpace(skuProperties))
+                return new List<AliProductSkuProperty>();
+            return JsonConvert.DeserializeObject<List<AliProductSkuProperty>>(skuProperties);
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// 一种语言的电脑端与手机端详情。本地库中存为
+    /// [{"Locale":"Default","WebDetail":模块列表JSON,"MobileDetail":模块列表JSON},...]。
+    /// </summary>
+    public class DeTailLocale
+    {
+        public Locale LocaleType { get; set; }
+
+        public List<ProductDetailNew> WebDetail { get; set; } = new List<ProductDetailNew>();
+
+        public List<ProductDetailNew> MobileDetail { get; set; } = new List<ProductDetailNew>();
+
+        public static ReadOnlyCollection<DeTailLocale> CreateInstance(string detailSourceList)
+        {
+            var result = new List<DeTailLocale>();
+            if (!string.IsNullOrWhiteSpace(detailSourceList))
+            {
+                foreach (var item in JArray.Parse(detailSourceList))
+                {
+                    result.Add(new DeTailLocale
+                    {
+                        LocaleType = ((string)item["Locale"]).ToEmun(Locale.Default),
+                        WebDetail = ProductDetailNew.CreateInstance((string)item["WebDetail"]),
+                        MobileDetail = ProductDetailNew.CreateInstance((string)item["MobileDetail"])
+                    });
+                }
+            }
+            return new ReadOnlyCollection<DeTailLocale>(result);
+        }
+
+        public static string ToConvertString(ReadOnlyCollection<DeTailLocale> details)
+        {
+            if (details == null)
+                return null;
+            return new JArray(details.Select(d => new JObject
+            {
+                ["Locale"] = d.LocaleType.ToString(),
+                ["WebDetail"] = ProductDetailNew.ToConvertString(d.WebDetail, false),
+                ["MobileDetail"] = ProductDetailNew.ToConvertString(d.MobileDetail, false)
+            })).ToString(Newtonsoft.Json.Formatting.None);
+        }
+
+        /// <summary>
+        /// 详情的可读文字：html 去掉标签，图文取其文字，图片取其地址。
+        /// </summary>
+        public static string DisplayDatasConvert(List<ProductDetailNew> details)
+        {
+            if (details == null)
+                return string.Empty;
+            return string.Join("\n", details.Select(d =>
+                d is ProductDetailNewForHtml html ? Regex.Replace(html.Contents ?? string.Empty, "<[^>]+>", string.Empty)
+                : d is ProductDetailNewFroTextImage text ? text.Text
+                : string.Join("\n", (((ProductDetailNewForImge)d).Images ?? new MobileDetailForImageItem[0]).Select(i => i.ImgUrl))));
+        }
+    }
+}

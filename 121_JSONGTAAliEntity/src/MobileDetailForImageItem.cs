@@ -1,0 +1,12 @@
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// 详情模块中的一张图片
+    /// </summary>
+    public class MobileDetailForImageItem
+    {
+        public string ImgUrl { get; set; }
+
+        public string TargetUrl { get; set; }
+    }
+}

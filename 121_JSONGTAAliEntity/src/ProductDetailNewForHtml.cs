@@ -1,0 +1,12 @@
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// 详情中的 html 模块
+    /// </summary>
+    public class ProductDetailNewForHtml : ProductDetailNew
+    {
+        public override string ModuleType => "html";
+
+        public string Contents { get; set; }
+    }
+}
