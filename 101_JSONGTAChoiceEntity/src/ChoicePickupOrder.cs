@@ -652,19 +652,19 @@ namespace JSON.GTA.Choice.Entity
                         // Zero fails as well as negatives. This check and the weight, volume,
                         // address and date checks below are skipped whenever PickupType is not its
                         // default value.
-                        if (EstimatedBoxNumber <= 0 && PickupData.PickupType == default(PickupNumberType))
+                        if (EstimatedBoxNumber <= 0 && PickupData.PickupType == default(ChoicePickupType))
                             return "预估箱数需大于0";
                         break;
                     case "EstimatedWeight":
-                        if (EstimatedWeight <= 0 && PickupData.PickupType == default(PickupNumberType))
+                        if (EstimatedWeight <= 0 && PickupData.PickupType == default(ChoicePickupType))
                             return "预估重量需大于0";
                         break;
                     case "EstimatedVolume":
-                        if (EstimatedVolume <= 0 && PickupData.PickupType == default(PickupNumberType))
+                        if (EstimatedVolume <= 0 && PickupData.PickupType == default(ChoicePickupType))
                             return "预估体积需大于0";
                         break;
                     case "Address":
-                        if (Address == null && PickupData.PickupType == default(PickupNumberType))
+                        if (Address == null && PickupData.PickupType == default(ChoicePickupType))
                             return "揽收地址不能为空";
                         break;
                     case "EstimatedPickupDate":
@@ -672,7 +672,7 @@ namespace JSON.GTA.Choice.Entity
                         // earlier can fail later without any edit. A missing date fails, and so
                         // does a date equal to now.
                         if ((!EstimatedPickupDate.HasValue || EstimatedPickupDate.Value <= DateTime.Now) &&
-                            PickupData.PickupType == default(PickupNumberType))
+                            PickupData.PickupType == default(ChoicePickupType))
                         {
                             return "揽收时间需要大于当前时间";
                         }

@@ -57,12 +57,12 @@ namespace JSON.GTA.Choice.Entity
         /// <summary>
         /// 侵权项
         /// </summary>
-        private TortField _tortFields = TortField.Etc;
+        private ChoiceTortField _tortFields = ChoiceTortField.Etc;
         /// <summary>
         /// This property and the other detection settings below raise no change notification,
         /// unlike the properties above, so bindings do not see updates made in code.
         /// </summary>
-        public TortField TortFields
+        public ChoiceTortField TortFields
         {
             get
             {
