@@ -39,6 +39,11 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo AriseMappingDB = new DatabaseInfo("AriseMapping.db");
 
+        /// <summary>
+        /// Choice purchase orders and pickup orders of all shops (tables OrderInfo, OrderProduct, PickupOrder...).
+        /// </summary>
+        public static readonly DatabaseInfo ChoiceOrderDB = new DatabaseInfo("ChoiceOrder.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

@@ -16,7 +16,7 @@ namespace JSON.GTA.Choice.Entity
     {
         public int ProLocalId { get; set; }
 
-        public int ShopId { get; set; }
+        public long ShopId { get; set; }
 
         public long? ProductId { get; set; }
 

@@ -77,6 +77,10 @@ namespace JSON.GTA.API.Contract
         Apple,
         YoutubeUS,
         AriseProuduct,
-        Arise
+        Arise,
+        /// <summary>
+        /// AliExpress Choice (JIT) shops
+        /// </summary>
+        Choice
     }
 }

@@ -30,7 +30,7 @@ namespace JSON.GTA.Choice.DAL.Entity
         /// <summary>
         /// Shop标识
         /// </summary>
-        public int ShopId { get; set; }
+        public long ShopId { get; set; }
 
         /// <summary>
         /// 供应商标识

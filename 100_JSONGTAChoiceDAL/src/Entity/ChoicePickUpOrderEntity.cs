@@ -30,7 +30,7 @@ namespace JSON.GTA.Choice.DAL.Entity
         public string PickupOrderNumber { get; set; }
 
         public int AccountId { get; set; }
-        public int ShopId { get; set; }
+        public long ShopId { get; set; }
 
         public Choice.Entity.PickupOrderType OrderType { get; set; }
 

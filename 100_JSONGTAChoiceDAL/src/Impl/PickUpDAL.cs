@@ -20,7 +20,7 @@ namespace JSON.GTA.Choice.DAL.Impl
         /// Builds a new instance on every read, bound to the ChoiceOrderDB connection string;
         /// nothing is cached or shared between calls.
         /// </summary>
-        public static PickUpDAL Current { get { return new PickUpDAL(JSON.GTA.Entity.DatabaseInfo.ChoiceOrderDB.ConnectionString); } }
+        public static PickUpDAL Current { get { return new PickUpDAL(DatabaseInfo.ChoiceOrderDB.ConnectionString); } }
 
         /// <summary>
         /// 删除提单

@@ -14,7 +14,7 @@ namespace JSON.GTA.Choice.DAL.Impl
 {
     public class ProductCategoryDAL : DapperDalBase, IProductCategoryDAL
     {
-        public ProductCategoryDAL(OnlineShop currentShop) : base(currentShop) { }
+        public ProductCategoryDAL(OnlineShop currentShop) : base(currentShop) { ExcuteSql(ChoiceSchema.ProductSql); }
 
         /// <summary>
         /// 检查是否存在类目

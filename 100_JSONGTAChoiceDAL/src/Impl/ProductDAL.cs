@@ -1,5 +1,6 @@
 using Dapper;
 using JSON.GTA.API.Contract;
+using JSON.GTA.Ali.Entity;
 using JSON.GTA.Choice.DAL.Entity;
 using JSON.GTA.Choice.DAL.Mapper;
 using JSON.GTA.Choice.Entity;
@@ -23,6 +24,7 @@ namespace JSON.GTA.Choice.DAL.Impl
         public ProductDAL(OnlineShop currentShop)
             : base(currentShop)
         {
+            ExcuteSql(ChoiceSchema.ProductSql);
         }
 
         /// <summary>
@@ -287,9 +289,9 @@ namespace JSON.GTA.Choice.DAL.Impl
         /// <param name="product"></param>
         public void SaveProductDiagnosis(ChoiceProductSimply product)
         {
-            // A null diagnosis is stored as an empty string. Otherwise the value is
-            // ProtoBuffer-serialized, even though the variable name says Json.
-            var diagnosisJson = product.Diagnosis == null ? "" : product.Diagnosis.Serialize(SerializeType.ProtoBuffer);
+            // A null diagnosis is stored as an empty string. Otherwise the value is stored as
+            // JSON, the form the product list reads back.
+            var diagnosisJson = product.Diagnosis == null ? "" : SerializeHelper.Serialize(product.Diagnosis, SerializeType.Json);
             var sql = "update product set Diagnosis = @Diagnosis where LocalId= @LocalId;";
             ExcuteSql(sql, new { Diagnosis = diagnosisJson, LocalId = product.ProLocalId });
         }

@@ -114,9 +114,10 @@ namespace JSON.GTA.Choice.DAL.Impl
         public ChoiceWarehouseProduct GetProduct(long scItemId)
         {
             string sql = " select * from WarehouseProduct where ScItemId = @ScItemId ";
-            // When there is no match, ToModel receives null. What comes back depends on that
-            // mapper.
-            return ChoiceWarehouseProductEntityMapper.ToModel(Query<ChoiceWarehouseProductEntity>(sql, new { ScItemId = scItemId }).FirstOrDefault());
+            // When there is no match, ToModel receives null and gives null. The item comes with
+            // its bindings.
+            var relations = Query<ChoiceRelationProductEntity>(" select * from RelationProduct where ScItemId = @ScItemId ", new { ScItemId = scItemId });
+            return ChoiceWarehouseProductEntityMapper.ToModel(Query<ChoiceWarehouseProductEntity>(sql, new { ScItemId = scItemId }).FirstOrDefault(), relations);
         }
 
         /// <summary>

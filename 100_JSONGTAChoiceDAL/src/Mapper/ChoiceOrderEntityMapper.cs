@@ -189,7 +189,7 @@ namespace JSON.GTA.Choice.DAL.Mapper
                      StoreCode = pickOrder.StoreCode,
                      CreateTime = pickOrder.CreateTime,
                      WhcOrderNoList = pickOrder.WhcOrderNoList == null ? null : pickOrder.WhcOrderNoList.Split(',').ToList(),
-                     OwnerShop = AppContext.AssociatedShops.FirstOrDefault(x => x.ShopId == pickOrder.ShopId),
+                     OwnerShop = JSON.GTA.AppContext.AssociatedShops.FirstOrDefault(x => x.ShopId == pickOrder.ShopId),
                      PickupData = pickOrder.PickupData == null ? new PickupData() : pickOrder.PickupData.ToJsonData<PickupData>()
                  };
             }
@@ -230,7 +230,7 @@ namespace JSON.GTA.Choice.DAL.Mapper
                     SupplierName = order.SupplierName,
                     TotalAmount = order.TotalAmount,
                     TotalSkuCount = order.TotalSkuCount,
-                    CurrentShop = AppContext.AssociatedShops.FirstOrDefault(x => x.ShopId == order.ShopId),
+                    CurrentShop = JSON.GTA.AppContext.AssociatedShops.FirstOrDefault(x => x.ShopId == order.ShopId),
                 };
                 // Marks are only resolved when a mark list is supplied; otherwise model.Marks
                 // keeps its default.

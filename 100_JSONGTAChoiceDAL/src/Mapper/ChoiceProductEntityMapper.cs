@@ -26,7 +26,7 @@ namespace JSON.GTA.Choice.DAL.Mapper
         /// <param name="propertyEntities">产品属性。</param>
         /// <param name="choiceProductSkus">产品SKU。</param>
         /// <param name="choiceProductCustoms">产品自定义属性。</param>
-        public static ChoiceProductInfo ToModel(this ChoiceProductEntity choiceProduct, int shopId, IEnumerable<ChoiceProductPropertyEntity> propertyEntities, IEnumerable<ChoiceProductSkuEntity> choiceProductSkus, IEnumerable<ChoiceProductCustomPropertyEntity> choiceProductCustoms, MemberMark[] marks = null)
+        public static ChoiceProductInfo ToModel(this ChoiceProductEntity choiceProduct, long shopId, IEnumerable<ChoiceProductPropertyEntity> propertyEntities, IEnumerable<ChoiceProductSkuEntity> choiceProductSkus, IEnumerable<ChoiceProductCustomPropertyEntity> choiceProductCustoms, MemberMark[] marks = null)
         {
             // The null check runs before any field is read, so a null product fails with the
             // parameter name rather than a NullReferenceException.
@@ -255,6 +255,10 @@ namespace JSON.GTA.Choice.DAL.Mapper
                 ErrorMessage = choiceProduct.ErrorMessage,
                 GmtCreate = choiceProduct.GmtCreate,
                 GmtModified = choiceProduct.GmtModified,
+                GrossWeight = choiceProduct.GrossWeight,
+                PackageLength = choiceProduct.PackageLength,
+                PackageWidth = choiceProduct.PackageWidth,
+                PackageHeight = choiceProduct.PackageHeight,
                 ImageURLs = choiceProduct.Images.IsEmptyAndGreaterThanZero() ? string.Join(";", choiceProduct.Images.Select(x => x.ImageUri)) : string.Empty,
                 Locale = choiceProduct.LocaleType,
                 LocalState = choiceProduct.LocalState,
@@ -294,9 +298,8 @@ namespace JSON.GTA.Choice.DAL.Mapper
         {
             if (OnlineState.HasValue)
             {
-                // A null column stays null instead of taking Waitting, the value passed to ToEmun.
-                // ToEntity turns the enum back into its int.
-                return OnlineState.Value.ToEmun(ChoiceOnlineState.Waitting);
+                // A null column stays null. ToEntity turns the enum back into its int.
+                return OnlineState.Value.ToEmun(default(ChoiceOnlineState));
             }
             return default(ChoiceOnlineState?);
         }
@@ -308,9 +311,8 @@ namespace JSON.GTA.Choice.DAL.Mapper
         {
             if (OnlineState.HasValue)
             {
-                // Follows the same pattern as Convert: ImagesUnsatisfying is the value passed to
-                // ToEmun, and null stays null.
-                return OnlineState.Value.ToEmun(ChoiceAuditFailureType.ImagesUnsatisfying);
+                // Follows the same pattern as Convert: null stays null.
+                return OnlineState.Value.ToEmun(default(ChoiceAuditFailureType));
             }
             return default(ChoiceAuditFailureType?);
         }
@@ -351,7 +353,7 @@ namespace JSON.GTA.Choice.DAL.Mapper
                         UpdateTime = x.UpdateDate,
                         SkuTotalStock= (long)x.IpmSkuStock,
                         SkuCodes=x.SkuCodes,
-                        Diagnosis = x.Diagnosis.IsEmpty() ? null :SerializeHelper.DeserializeString<AliDiagnosis>(x.Diagnosis, SerializeType.JSONToObject)
+                        Diagnosis = x.Diagnosis.IsEmpty() ? null :SerializeHelper.DeserializeString<AliDiagnosis>(x.Diagnosis, SerializeType.Json)
                     };
                     // Detail fields on the summary are set only when the column has non-whitespace
                     // text; otherwise they keep their defaults.

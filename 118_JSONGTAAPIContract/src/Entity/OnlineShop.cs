@@ -89,6 +89,22 @@ namespace JSON.GTA.Entity
         }
 
         /// <summary>
+        /// The shop's order records and operation logs, OrderRecord.db in its folder.
+        /// </summary>
+        public string OrderRecordConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "OrderRecord.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's warehouse items and their bindings, WarehouseProduct.db in its folder.
+        /// </summary>
+        public string WarehouseProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "WarehouseProduct.db") + ";"; }
+        }
+
+        /// <summary>
         /// Folder of the platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
         /// </summary>
         public string PlatformPath

@@ -1,4 +1,4 @@
-namespace JSON.GTA.Choice.Entity
+namespace JSON.GTA.Ali.Entity
 {
     /// <summary>
     /// 商品适配的一款车型
