@@ -60,5 +60,10 @@ namespace JSON.GTA.Tasks
         /// 完成
         /// </summary>
         Finish,
+        /// <summary>
+        /// Names some callers use for Running and Stop.
+        /// </summary>
+        Start = Running,
+        Aborted = Stop,
     }
 }
