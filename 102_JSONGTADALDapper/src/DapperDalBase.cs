@@ -43,7 +43,7 @@ namespace JSON.GTA.DAL.Dapper
 			// Every caller must release with Set in finally, or all later operations on this
 			// database block forever.
 			DBLock.WaitOne();
-			using (var connection = CreateSQLiteConnection())
+			using (var connection = new ParameterNameConnection(CreateSQLiteConnection()))
 			{
 				try
 				{
@@ -95,7 +95,7 @@ namespace JSON.GTA.DAL.Dapper
 		protected T ExcuteSqlWithTran<T>(Func<IDbConnection, IDbTransaction, T> func)
 		{
 			DBLock.WaitOne();
-			using (var connection = CreateSQLiteConnection())
+			using (var connection = new ParameterNameConnection(CreateSQLiteConnection()))
 			{
 				// If Open fails, the finally below is never reached, so the lock is released here
 				// before rethrowing.

@@ -27,7 +27,7 @@ namespace JSON.GTA.TikTok.API
             var result = ExcuteHelper.RetryExcute(x =>
               {
                   return _categoryApi.GetCategories();
-              }, null, "获取类目", CurrentShop);
+              }, (object)null, "获取类目", CurrentShop);
             // No null check on Data here, unlike the other methods; a response without data
             // throws.
             return CategoryMapper.ToModel(result.Data.CategoryList);

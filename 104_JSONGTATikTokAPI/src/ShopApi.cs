@@ -6,7 +6,6 @@ namespace JSON.GTA.TikTok.API
 	using JSON.GTA.TikTok.API.Common;
 	using Ms.TikTok.Sdk.Standard.Model.Response;
 	using Ms.TikTok.Sdk.Standard.Model.Response.Shop;
-	using Ms.TikTok.Sdk.Standard.Model.Request.Shop;
 
 	/// <summary>
 	/// 授权接口

@@ -58,22 +58,22 @@ namespace JSON.GTA.TikTok.API
 		}
 
 		/// <summary>
-		/// Maps the store's image kinds onto the marketplace's upload scenes; Spec goes to
+		/// Maps the store's image kinds onto the marketplace's upload scenes; Attribute goes to
 		/// SPU_IMAGE. An unlisted kind throws before anything is sent.
 		/// </summary>
 		private ImgSceneEnum GetImageScene(TikTokImageType imgType)
 		{
 			switch (imgType)
 			{
-				case TikTokImageType.Main:
+				case TikTokImageType.Prodcut:
 					return ImgSceneEnum.MAIN;
-				case TikTokImageType.Detail:
+				case TikTokImageType.Description:
 					return ImgSceneEnum.DETAIL;
-				case TikTokImageType.Spec:
+				case TikTokImageType.Attribute:
 					return ImgSceneEnum.SPU_IMAGE;
-				case TikTokImageType.SizeChart:
+				case TikTokImageType.SiztChart:
 					return ImgSceneEnum.SIZE_CHART;
-				case TikTokImageType.Certificaion:
+				case TikTokImageType.Certifications:
 					return ImgSceneEnum.CERTIFICATION;
 				default:
 					throw new Exception("图片类型异常");

@@ -48,7 +48,7 @@ namespace JSON.GTA.TikTok.API.Common
         /// <summary>
         /// 执行接口
         /// </summary>
-        public static BaseResponseModel<T> Excute<T, Param>(Func<Param, BaseResponseModel<T>> func, Param requestData, string title, OnlineShop shop)
+        public static BaseResponseModel<T> Excute<T, Param>(Func<Param, BaseResponseModel<T>> func, Param requestData, string title, OnlineShop shop = null)
         {
             SdkTikTokLogin.SetHttps();
             BaseResponseModel<T> rspModel;
@@ -84,7 +84,7 @@ namespace JSON.GTA.TikTok.API.Common
             throw new UnauthorizedException();
         }
 
-        public static BaseResponseModel<T> Excute<T>(Func<BaseResponseModel<T>> func, string title, OnlineShop shop)
+        public static BaseResponseModel<T> Excute<T>(Func<BaseResponseModel<T>> func, string title, OnlineShop shop = null)
         {
             SdkTikTokLogin.SetHttps();
             BaseResponseModel<T> rspModel;

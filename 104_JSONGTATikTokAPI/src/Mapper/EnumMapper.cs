@@ -13,19 +13,19 @@ namespace JSON.GTA.TikTok.API.Mapper;
 public static class EnumMapper
 {
     /// <summary>
-    /// Any value not listed falls back to NONE instead of throwing. A new SDK attribute type
-    /// therefore shows up as NONE until a case is added for it.
+    /// Any value not listed falls back to UNSPECIFIED instead of throwing. A new SDK attribute type
+    /// therefore shows up as UNSPECIFIED until a case is added for it.
     /// </summary>
     public static TikTokAttributeTypeEnum ToModel(this AttributeTypeEnum attributeType)
     {
         return attributeType switch
         {
-            AttributeTypeEnum.NONE => TikTokAttributeTypeEnum.NONE,
+            AttributeTypeEnum.NONE => TikTokAttributeTypeEnum.UNSPECIFIED,
             AttributeTypeEnum.STRING => TikTokAttributeTypeEnum.STRING,
             AttributeTypeEnum.INTEGER => TikTokAttributeTypeEnum.INTEGER,
             AttributeTypeEnum.FLOAT => TikTokAttributeTypeEnum.FLOAT,
             AttributeTypeEnum.BOOLEAN => TikTokAttributeTypeEnum.BOOLEAN,
-            _ => TikTokAttributeTypeEnum.NONE
+            _ => TikTokAttributeTypeEnum.UNSPECIFIED
         };
     }
 
@@ -37,9 +37,9 @@ public static class EnumMapper
     {
         return authorizedStatus switch
         {
-            AuthStatusEnum.AUTHORIZED => TikTokBrandAuthStatus.AUTHORIZED,
-            AuthStatusEnum.UNAUTHORIZED => TikTokBrandAuthStatus.UNAUTHORIZED,
-            _ => TikTokBrandAuthStatus.AUTHORIZED
+            AuthStatusEnum.AUTHORIZED => TikTokBrandAuthStatus.Authorized,
+            AuthStatusEnum.UNAUTHORIZED => TikTokBrandAuthStatus.Unauthorized,
+            _ => TikTokBrandAuthStatus.Authorized
         };
     }
 
@@ -65,21 +65,21 @@ public static class EnumMapper
     }
 
     /// <summary>
-    /// FREEZED on the SDK side becomes FROZEN here. The names differ, so this case cannot be
+    /// FREEZED on the SDK side becomes Freeze here. The names differ, so this case cannot be
     /// matched by name. Unlisted statuses give null rather than a default status.
     /// </summary>
     public static TikTokOnlineStatus? ToModel(this ProductStatusEnum status)
     {
         return status switch
         {
-            ProductStatusEnum.DRAFT => TikTokOnlineStatus.DRAFT,
-            ProductStatusEnum.PENDING => TikTokOnlineStatus.PENDING,
-            ProductStatusEnum.FAILED => TikTokOnlineStatus.FAILED,
-            ProductStatusEnum.ACTIVATE => TikTokOnlineStatus.ACTIVATE,
-            ProductStatusEnum.SELLER_DEACTIVATED => TikTokOnlineStatus.SELLER_DEACTIVATED,
-            ProductStatusEnum.PLATFORM_DEACTIVATED => TikTokOnlineStatus.PLATFORM_DEACTIVATED,
-            ProductStatusEnum.FREEZED => TikTokOnlineStatus.FROZEN,
-            ProductStatusEnum.DELETED => TikTokOnlineStatus.DELETED,
+            ProductStatusEnum.DRAFT => TikTokOnlineStatus.Draft,
+            ProductStatusEnum.PENDING => TikTokOnlineStatus.Pending,
+            ProductStatusEnum.FAILED => TikTokOnlineStatus.Failed,
+            ProductStatusEnum.ACTIVATE => TikTokOnlineStatus.Live,
+            ProductStatusEnum.SELLER_DEACTIVATED => TikTokOnlineStatus.SellerDeactivated,
+            ProductStatusEnum.PLATFORM_DEACTIVATED => TikTokOnlineStatus.PlatformDeactivated,
+            ProductStatusEnum.FREEZED => TikTokOnlineStatus.Freeze,
+            ProductStatusEnum.DELETED => TikTokOnlineStatus.Deleted,
             _ => null
         };
     }
@@ -95,21 +95,21 @@ public static class EnumMapper
         {
             WarrantyPeriodEnum.NO_WARRANTY => TikTokWarrantyPeriodEnum.NO_WARRANTY,
             WarrantyPeriodEnum.LESS_THAN_3_MONTHS => TikTokWarrantyPeriodEnum.LESS_THAN_3_MONTHS,
-            WarrantyPeriodEnum.ONE_MONTH => TikTokWarrantyPeriodEnum.ONE_MONTH,
-            WarrantyPeriodEnum.TWO_MONTHS => TikTokWarrantyPeriodEnum.TWO_MONTHS,
-            WarrantyPeriodEnum.THREE_MONTHS => TikTokWarrantyPeriodEnum.THREE_MONTHS,
-            WarrantyPeriodEnum.SIX_MONTHS => TikTokWarrantyPeriodEnum.SIX_MONTHS,
-            WarrantyPeriodEnum.NINE_MONTHS => TikTokWarrantyPeriodEnum.NINE_MONTHS,
-            WarrantyPeriodEnum.ONE_YEAR => TikTokWarrantyPeriodEnum.ONE_YEAR,
+            WarrantyPeriodEnum.ONE_MONTH => TikTokWarrantyPeriodEnum.FourWeeks,
+            WarrantyPeriodEnum.TWO_MONTHS => TikTokWarrantyPeriodEnum.TwoMonths,
+            WarrantyPeriodEnum.THREE_MONTHS => TikTokWarrantyPeriodEnum.ThreeMonths,
+            WarrantyPeriodEnum.SIX_MONTHS => TikTokWarrantyPeriodEnum.SixMonths,
+            WarrantyPeriodEnum.NINE_MONTHS => TikTokWarrantyPeriodEnum.NineMonths,
+            WarrantyPeriodEnum.ONE_YEAR => TikTokWarrantyPeriodEnum.TwelveMonths,
             WarrantyPeriodEnum.FIFTEEN_MONTHS => TikTokWarrantyPeriodEnum.FIFTEEN_MONTHS,
-            WarrantyPeriodEnum.EIGHTEEN_MONTHS => TikTokWarrantyPeriodEnum.EIGHTEEN_MONTHS,
+            WarrantyPeriodEnum.EIGHTEEN_MONTHS => TikTokWarrantyPeriodEnum.EighteenMonths,
             WarrantyPeriodEnum.ONE_AND_A_HALF_YEARS => TikTokWarrantyPeriodEnum.ONE_AND_A_HALF_YEARS,
-            WarrantyPeriodEnum.TWO_YEARS => TikTokWarrantyPeriodEnum.TWO_YEARS,
-            WarrantyPeriodEnum.THREE_YEARS => TikTokWarrantyPeriodEnum.THREE_YEARS,
-            WarrantyPeriodEnum.FOUR_YEARS => TikTokWarrantyPeriodEnum.FOUR_YEARS,
-            WarrantyPeriodEnum.FIVE_YEARS => TikTokWarrantyPeriodEnum.FIVE_YEARS,
-            WarrantyPeriodEnum.TEN_YEARS => TikTokWarrantyPeriodEnum.TEN_YEARS,
-            WarrantyPeriodEnum.LIFETIME => TikTokWarrantyPeriodEnum.LIFETIME,
+            WarrantyPeriodEnum.TWO_YEARS => TikTokWarrantyPeriodEnum.TwoYears,
+            WarrantyPeriodEnum.THREE_YEARS => TikTokWarrantyPeriodEnum.ThreeYears,
+            WarrantyPeriodEnum.FOUR_YEARS => TikTokWarrantyPeriodEnum.FourYears,
+            WarrantyPeriodEnum.FIVE_YEARS => TikTokWarrantyPeriodEnum.FiveYears,
+            WarrantyPeriodEnum.TEN_YEARS => TikTokWarrantyPeriodEnum.TenYears,
+            WarrantyPeriodEnum.LIFETIME => TikTokWarrantyPeriodEnum.LifetimeWarranty,
             WarrantyPeriodEnum.LESS_THAN_6_MONTHS => TikTokWarrantyPeriodEnum.LESS_THAN_6_MONTHS,
             WarrantyPeriodEnum.OVER_TEN_YEARS => TikTokWarrantyPeriodEnum.OVER_TEN_YEARS,
             WarrantyPeriodEnum.LESS_THAN_TWO_YEARS => TikTokWarrantyPeriodEnum.LESS_THAN_TWO_YEARS,
@@ -133,35 +133,35 @@ public static class EnumMapper
                     return WarrantyPeriodEnum.NO_WARRANTY;
                 case TikTokWarrantyPeriodEnum.LESS_THAN_3_MONTHS:
                     return WarrantyPeriodEnum.LESS_THAN_3_MONTHS;
-                case TikTokWarrantyPeriodEnum.ONE_MONTH:
+                case TikTokWarrantyPeriodEnum.FourWeeks:
                     return WarrantyPeriodEnum.ONE_MONTH;
-                case TikTokWarrantyPeriodEnum.TWO_MONTHS:
+                case TikTokWarrantyPeriodEnum.TwoMonths:
                     return WarrantyPeriodEnum.TWO_MONTHS;
-                case TikTokWarrantyPeriodEnum.THREE_MONTHS:
+                case TikTokWarrantyPeriodEnum.ThreeMonths:
                     return WarrantyPeriodEnum.THREE_MONTHS;
-                case TikTokWarrantyPeriodEnum.SIX_MONTHS:
+                case TikTokWarrantyPeriodEnum.SixMonths:
                     return WarrantyPeriodEnum.SIX_MONTHS;
-                case TikTokWarrantyPeriodEnum.NINE_MONTHS:
+                case TikTokWarrantyPeriodEnum.NineMonths:
                     return WarrantyPeriodEnum.NINE_MONTHS;
-                case TikTokWarrantyPeriodEnum.ONE_YEAR:
+                case TikTokWarrantyPeriodEnum.TwelveMonths:
                     return WarrantyPeriodEnum.ONE_YEAR;
                 case TikTokWarrantyPeriodEnum.FIFTEEN_MONTHS:
                     return WarrantyPeriodEnum.FIFTEEN_MONTHS;
-                case TikTokWarrantyPeriodEnum.EIGHTEEN_MONTHS:
+                case TikTokWarrantyPeriodEnum.EighteenMonths:
                     return WarrantyPeriodEnum.EIGHTEEN_MONTHS;
                 case TikTokWarrantyPeriodEnum.ONE_AND_A_HALF_YEARS:
                     return WarrantyPeriodEnum.ONE_AND_A_HALF_YEARS;
-                case TikTokWarrantyPeriodEnum.TWO_YEARS:
+                case TikTokWarrantyPeriodEnum.TwoYears:
                     return WarrantyPeriodEnum.TWO_YEARS;
-                case TikTokWarrantyPeriodEnum.THREE_YEARS:
+                case TikTokWarrantyPeriodEnum.ThreeYears:
                     return WarrantyPeriodEnum.THREE_YEARS;
-                case TikTokWarrantyPeriodEnum.FOUR_YEARS:
+                case TikTokWarrantyPeriodEnum.FourYears:
                     return WarrantyPeriodEnum.FOUR_YEARS;
-                case TikTokWarrantyPeriodEnum.FIVE_YEARS:
+                case TikTokWarrantyPeriodEnum.FiveYears:
                     return WarrantyPeriodEnum.FIVE_YEARS;
-                case TikTokWarrantyPeriodEnum.TEN_YEARS:
+                case TikTokWarrantyPeriodEnum.TenYears:
                     return WarrantyPeriodEnum.TEN_YEARS;
-                case TikTokWarrantyPeriodEnum.LIFETIME:
+                case TikTokWarrantyPeriodEnum.LifetimeWarranty:
                     return WarrantyPeriodEnum.LIFETIME;
                 case TikTokWarrantyPeriodEnum.LESS_THAN_6_MONTHS:
                     return WarrantyPeriodEnum.LESS_THAN_6_MONTHS;
@@ -200,7 +200,7 @@ public static class EnumMapper
     }
 
     /// <summary>
-    /// FROZEN goes back to the SDK spelling FREEZED. DELETED has no case here, so a DELETED status
+    /// Freeze goes back to the SDK spelling FREEZED. Deleted has no case here, so a DELETED status
     /// becomes null on the way back, even though ToModel produces it.
     /// </summary>
     public static ProductStatusEnum? ToRequest(this TikTokOnlineStatus? status)
@@ -209,19 +209,19 @@ public static class EnumMapper
         {
             switch (status)
             {
-                case TikTokOnlineStatus.DRAFT:
+                case TikTokOnlineStatus.Draft:
                     return ProductStatusEnum.DRAFT;
-                case TikTokOnlineStatus.PENDING:
+                case TikTokOnlineStatus.Pending:
                     return ProductStatusEnum.PENDING;
-                case TikTokOnlineStatus.FAILED:
+                case TikTokOnlineStatus.Failed:
                     return ProductStatusEnum.FAILED;
-                case TikTokOnlineStatus.ACTIVATE:
+                case TikTokOnlineStatus.Live:
                     return ProductStatusEnum.ACTIVATE;
-                case TikTokOnlineStatus.SELLER_DEACTIVATED:
+                case TikTokOnlineStatus.SellerDeactivated:
                     return ProductStatusEnum.SELLER_DEACTIVATED;
-                case TikTokOnlineStatus.PLATFORM_DEACTIVATED:
+                case TikTokOnlineStatus.PlatformDeactivated:
                     return ProductStatusEnum.PLATFORM_DEACTIVATED;
-                case TikTokOnlineStatus.FROZEN:
+                case TikTokOnlineStatus.Freeze:
                     return ProductStatusEnum.FREEZED;
                 // Every unlisted status, DELETED included, ends up here.
                 default:

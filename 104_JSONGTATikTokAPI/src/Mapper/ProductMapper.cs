@@ -382,7 +382,7 @@ public static class ProductMapper
             CategoryId = productInfo.Categoryid,
             DeliveryServiceIds = productInfo?.Deliveryservices?.Select(x => x.DeliveryServiceId).ToArray(),
             Description = productInfo.Description,
-            ExemptionOfIdentifierCode = productInfo.HasIdentityCode ? null : new ExemptionOfIdentifierCode
+            ExemptionOfIdentifierCode = productInfo.HasIdentityCode ? null : new Request.ExemptionOfIdentifierCode
             {
                 ExemptionReason = productInfo.Exemptionofidentifiercode
             },
@@ -419,7 +419,7 @@ public static class ProductMapper
             CategoryId = productInfo.Categoryid,
             DeliveryServiceIds = productInfo?.Deliveryservices?.Select(x => x.DeliveryServiceId).ToArray(),
             Description = productInfo.Description,
-            ExemptionOfIdentifierCode = productInfo.HasIdentityCode ? null : new ExemptionOfIdentifierCode
+            ExemptionOfIdentifierCode = productInfo.HasIdentityCode ? null : new Request.ExemptionOfIdentifierCode
             {
                 ExemptionReason = productInfo.Exemptionofidentifiercode
             },
@@ -466,7 +466,7 @@ public static class ProductMapper
             StockInfos = tikToks.StockInfo
                 .Select(x => new Request.StockInfo { AvailableStock = x.AvailableStock, WarehouseId = WarehouseId })
                 .ToArray(),
-            SalesAttributes = tikToks.SalesAttributes?.Select(x => new SalesAttribute
+            SalesAttributes = tikToks.SalesAttributes?.Select(x => new Request.SalesAttribute
             {
                 AttributeId = x.Id,
                 AttributeName = x.Name,

@@ -33,7 +33,27 @@ namespace JSON.GTA.TikTok.Entity.Enum
         /// 相对属性
         /// </summary>
         [Description("相对属性")]
-        RELATIVE_PROPERTY = 4
+        RELATIVE_PROPERTY = 4,
+        /// <summary>
+        /// 文本
+        /// </summary>
+        [Description("文本")]
+        STRING = 5,
+        /// <summary>
+        /// 整数
+        /// </summary>
+        [Description("整数")]
+        INTEGER = 6,
+        /// <summary>
+        /// 小数
+        /// </summary>
+        [Description("小数")]
+        FLOAT = 7,
+        /// <summary>
+        /// 是否
+        /// </summary>
+        [Description("是否")]
+        BOOLEAN = 8
     }
     /// <summary>
     /// 商品标识码类型
@@ -171,6 +191,46 @@ namespace JSON.GTA.TikTok.Entity.Enum
         /// </summary>
         [Description("终身保修")]
         LifetimeWarranty = 21,
+        /// <summary>
+        /// 无保修
+        /// </summary>
+        [Description("无保修")]
+        NO_WARRANTY = 22,
+        /// <summary>
+        /// 少于3个月
+        /// </summary>
+        [Description("少于3个月")]
+        LESS_THAN_3_MONTHS = 23,
+        /// <summary>
+        /// 少于6个月
+        /// </summary>
+        [Description("少于6个月")]
+        LESS_THAN_6_MONTHS = 24,
+        /// <summary>
+        /// 15个月
+        /// </summary>
+        [Description("15个月")]
+        FIFTEEN_MONTHS = 25,
+        /// <summary>
+        /// 1年半
+        /// </summary>
+        [Description("1年半")]
+        ONE_AND_A_HALF_YEARS = 26,
+        /// <summary>
+        /// 少于2年
+        /// </summary>
+        [Description("少于2年")]
+        LESS_THAN_TWO_YEARS = 27,
+        /// <summary>
+        /// 7年
+        /// </summary>
+        [Description("7年")]
+        SEVEN_YEARS = 28,
+        /// <summary>
+        /// 10年以上
+        /// </summary>
+        [Description("10年以上")]
+        OVER_TEN_YEARS = 29,
     }
     /// <summary>
     /// 豁免理由类型
