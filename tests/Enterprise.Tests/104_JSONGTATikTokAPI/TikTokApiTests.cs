@@ -103,5 +103,25 @@ namespace Enterprise.Tests.TikTokApi
                 Assert.Single(server.Requests);
             }
         }
+
+        [Fact]
+        public void Categories_and_a_categorys_brands_are_read_into_the_shops_category_types()
+        {
+            using (var server = new LocalServer(Port, r => r.Path == "/api/products/categories"
+                ? LocalServer.Json(@"{""code"":0,""data"":{""category_list"":[{""id"":""600"",""parent_id"":""0"",""local_display_name"":""Home"",""is_leaf"":false},{""id"":""601"",""parent_id"":""600"",""local_display_name"":""Mugs"",""is_leaf"":true}]}}")
+                : LocalServer.Json(@"{""code"":0,""data"":{""brand_list"":[{""id"":""b7"",""name"":""Acme"",""authorized_status"":2}]}}")))
+            {
+                var api = new CategoryApi(Shop());
+                var categories = api.GetCategories();
+                Assert.Equal(new[] { "Home", "Mugs" }, categories.Select(c => c.DisplayName));
+                Assert.True(categories[1].IsLeaf);
+                Assert.Equal("600", categories[1].ParentId);
+
+                var brand = api.GetBrands("601").Single();
+                Assert.Equal("601", server.Requests[1].Query["category_id"]);
+                Assert.Equal("Acme", brand.Name);
+                Assert.Equal(TikTokBrandAuthStatus.Authorized, brand.AuthStatus);
+            }
+        }
     }
 }
