@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.Common;
+using System.Linq;
 using System.IO;
 using JSON.GTA.API.Contract;
 
@@ -51,6 +54,11 @@ namespace JSON.GTA.Entity
         public string AccessToken { get; set; }
 
         public string Currency { get; set; }
+
+        /// <summary>
+        /// Whether the shop's token is in force; false makes the API layers ask for a login first.
+        /// </summary>
+        public bool Authrized { get; set; }
 
         /// <summary>
         /// The host's login for a shop whose authorisation is missing or refused.
@@ -107,6 +115,28 @@ namespace JSON.GTA.Entity
         public string CommonDBConnStr
         {
             get { return "Data Source=" + Path.Combine(PlatformPath, "Common.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's databases by kind, each a file &lt;kind&gt;.db in its folder; Product is ProductConnectionString.
+        /// </summary>
+        public IReadOnlyDictionary<DatabaseType, DbConnectionStringBuilder> Databases
+        {
+            get
+            {
+                return Enum.GetValues(typeof(DatabaseType)).Cast<DatabaseType>().Distinct().ToDictionary(t => t, t => new DbConnectionStringBuilder
+                {
+                    ConnectionString = t == DatabaseType.Product ? ProductConnectionString : "Data Source=" + Path.Combine(GetShopDBPath(true), t + ".db") + ";"
+                });
+            }
+        }
+
+        /// <summary>
+        /// Folder of the shop's local images: Images in its database folder.
+        /// </summary>
+        public string GetPlatformImagePath()
+        {
+            return Path.Combine(GetShopDBPath(true), "Images");
         }
     }
 }
