@@ -77,11 +77,6 @@ namespace JSON.GTA.Entity
         }
 
         /// <summary>
-        /// False once the platform has refused the shop's token.
-        /// </summary>
-        public bool Authrized { get; set; }
-
-        /// <summary>
         /// Folder of the shop's own databases: Data\Shop\&lt;ShopType&gt;\&lt;ShopId&gt;, relative to the program
         /// folder unless absolute is asked.
         /// </summary>
