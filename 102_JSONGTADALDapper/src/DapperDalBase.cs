@@ -27,6 +27,8 @@ namespace JSON.GTA.DAL.Dapper
         {
 			CurrentShop = currentShop;
 			DBLock = DALHelper.GetCurrentDBLock(currentShop.ShopId);
+			// The shop's database file is made on first use; its folder has to be there.
+			System.IO.Directory.CreateDirectory(currentShop.GetShopDBPath(true));
         }
         protected SQLiteConnection CreateSQLiteConnection()
         {

@@ -11,15 +11,10 @@ using Xunit;
 
 namespace Enterprise.Tests.TikTokDal
 {
-    // Each test works on its own shop, whose Product.db is made in a fresh folder and removed after.
+    // Each test works on its own shop, whose folder and Product.db the DAL makes; the folder is removed after.
     public class TikTokDalTests : IDisposable
     {
         private readonly OnlineShop _shop = new OnlineShop { ShopId = DateTime.Now.Ticks, ShopType = ShopType.Shopee };
-
-        public TikTokDalTests()
-        {
-            Directory.CreateDirectory(_shop.GetShopDBPath(true));
-        }
 
         public void Dispose()
         {
