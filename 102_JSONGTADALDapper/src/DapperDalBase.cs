@@ -27,6 +27,8 @@ namespace JSON.GTA.DAL.Dapper
         {
 			CurrentShop = currentShop;
 			DBLock = DALHelper.GetCurrentDBLock(currentShop.ShopId);
+			// The shop's database file is made on first use; its folder has to be there.
+			System.IO.Directory.CreateDirectory(currentShop.GetShopDBPath(true));
         }
         protected SQLiteConnection CreateSQLiteConnection()
         {
@@ -43,7 +45,7 @@ namespace JSON.GTA.DAL.Dapper
 			// Every caller must release with Set in finally, or all later operations on this
 			// database block forever.
 			DBLock.WaitOne();
-			using (var connection = CreateSQLiteConnection())
+			using (var connection = new ParameterNameConnection(CreateSQLiteConnection()))
 			{
 				try
 				{
@@ -95,7 +97,7 @@ namespace JSON.GTA.DAL.Dapper
 		protected T ExcuteSqlWithTran<T>(Func<IDbConnection, IDbTransaction, T> func)
 		{
 			DBLock.WaitOne();
-			using (var connection = CreateSQLiteConnection())
+			using (var connection = new ParameterNameConnection(CreateSQLiteConnection()))
 			{
 				// If Open fails, the finally below is never reached, so the lock is released here
 				// before rethrowing.
