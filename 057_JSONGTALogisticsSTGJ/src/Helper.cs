@@ -77,6 +77,12 @@ namespace JSON.GTA.Logistics.STGJ
 
         public static String GetSubUri()
         {
+            // appSettings "STGJ:Host" points the plug-in at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["STGJ:Host"];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host;
+            }
             // Sandbox and production use different base paths; InterfaceName is appended directly,
             // so it must not start with a slash.
             if (LogisticsHelper.IsSandBox())

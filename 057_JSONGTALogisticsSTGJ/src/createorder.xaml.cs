@@ -189,7 +189,7 @@ namespace JSON.GTA.Logistics.STGJ
 
             var value = 0.0;
 
-            if (InputDialog.ShowInputDialog(String.Format(Resources.DeclareWeightTitleFormat, Converter(type)), ref value))
+            if (InputDialog.ShowInputDialog(String.Format(Properties.Resources.DeclareWeightTitleFormat, Converter(type)), ref value))
             {
                 foreach (var order in _viewModels.Orders)
                 {
@@ -259,11 +259,11 @@ namespace JSON.GTA.Logistics.STGJ
         {
             switch (type)
             {
-                case "Add": return Resources.AddTitle;
-                case "Subtract": return Resources.SubtractTitle;
-                case "Multiply": return Resources.MultiplyTitle;
-                case "Divide": return Resources.DivideTitle;
-                case "Replace": return Resources.ReplaceTitle;
+                case "Add": return Properties.Resources.AddTitle;
+                case "Subtract": return Properties.Resources.SubtractTitle;
+                case "Multiply": return Properties.Resources.MultiplyTitle;
+                case "Divide": return Properties.Resources.DivideTitle;
+                case "Replace": return Properties.Resources.ReplaceTitle;
             }
             return null;
         }
@@ -313,7 +313,7 @@ namespace JSON.GTA.Logistics.STGJ
 
             var value = 0;
 
-            if (InputDialog.ShowInputDialog(String.Format(Resources.DeclarePiecesTitleFormat, Converter(type)), ref value))
+            if (InputDialog.ShowInputDialog(String.Format(Properties.Resources.DeclarePiecesTitleFormat, Converter(type)), ref value))
             {
                 foreach (var order in _viewModels.Orders)
                 {
@@ -427,7 +427,7 @@ namespace JSON.GTA.Logistics.STGJ
         {
             var value = 0.0;
 
-            if (InputDialog.ShowInputDialog(Resources.DeclareEnNameSetAsTitle, ref value))
+            if (InputDialog.ShowInputDialog(Properties.Resources.DeclareEnNameSetAsTitle, ref value))
             {
                 foreach (var order in _viewModels.Orders)
                 {
@@ -480,7 +480,7 @@ namespace JSON.GTA.Logistics.STGJ
             var error = _viewModels.address.Error;
 
             if (String.IsNullOrWhiteSpace(error)) return true;
-            else return MessageBoxHelper.ConfirmYesNo(String.Format(Resources.WarehouseOrderSenderInvalidIsConfig, error), this) && ConfigAddress();
+            else return MessageBoxHelper.ConfirmYesNo(String.Format(Properties.Resources.WarehouseOrderSenderInvalidIsConfig, error), this) && ConfigAddress();
         }
     }
 }

@@ -25,6 +25,25 @@ namespace JSON.GTA.ControlLibrary
                 Owner = owner;
         }
 
+        public static readonly DependencyProperty IsShowProgressBarProperty =
+            DependencyProperty.Register("IsShowProgressBar", typeof(bool), typeof(BaseWindow));
+
+        public static readonly DependencyProperty ProgressMessageProperty =
+            DependencyProperty.Register("ProgressMessage", typeof(string), typeof(BaseWindow));
+
+        /// <summary>Shows the busy indicator with <see cref="ProgressMessage"/> while a job runs.</summary>
+        public bool IsShowProgressBar
+        {
+            get { return (bool)GetValue(IsShowProgressBarProperty); }
+            set { SetValue(IsShowProgressBarProperty, value); }
+        }
+
+        public string ProgressMessage
+        {
+            get { return (string)GetValue(ProgressMessageProperty); }
+            set { SetValue(ProgressMessageProperty, value); }
+        }
+
         public string TitleHeader
         {
             get { return (string)GetValue(TitleHeaderProperty); }

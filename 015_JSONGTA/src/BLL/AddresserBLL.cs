@@ -23,8 +23,20 @@ namespace JSON.GTA.BLL
         {
             if (shop == null)
                 return null;
-            var file = Path.Combine(AppUtility.DataPath, "Addresser", shop.ShopId + ".json");
+            var file = GetFile(shop);
             return File.Exists(file) ? SerializeHelper.Deserialize<Addresser>(file, SerializeType.Json) : null;
+        }
+
+        public void SaveShopDefaultAddress(OnlineShop shop, Addresser addresser)
+        {
+            SerializeHelper.Serialize(addresser, GetFile(shop), SerializeType.Json);
+        }
+
+        private static string GetFile(OnlineShop shop)
+        {
+            var dir = Path.Combine(AppUtility.DataPath, "Addresser");
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, shop.ShopId + ".json");
         }
     }
 }

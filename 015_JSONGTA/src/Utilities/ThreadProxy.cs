@@ -17,11 +17,39 @@ namespace JSON.GTA.Utilities
             Execute(() => { action(); return null; }, null);
         }
 
+        public static void Execute<TResult>(Func<TResult> func, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => (object)func(), callback, tag);
+        }
+
+        public static void Execute<T, TResult>(Func<T, TResult> func, T arg, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => (object)func(arg), callback, tag);
+        }
+
+        public static void Execute<T1, T2, TResult>(Func<T1, T2, TResult> func, T1 arg1, T2 arg2, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => (object)func(arg1, arg2), callback, tag);
+        }
+
+        public static void Execute<T1, T2, T3, TResult>(Func<T1, T2, T3, TResult> func, T1 arg1, T2 arg2, T3 arg3, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => (object)func(arg1, arg2, arg3), callback, tag);
+        }
+
         public static void Execute(Func<object> func, Action<ThreadProxyCallbackResult> callback)
+        {
+            Execute(func, callback, null);
+        }
+
+        /// <summary>
+        /// The tag is handed back in the callback's result.
+        /// </summary>
+        private static void Execute(Func<object> func, Action<ThreadProxyCallbackResult> callback, object tag)
         {
             ThreadPool.QueueUserWorkItem(state =>
             {
-                var result = new ThreadProxyCallbackResult();
+                var result = new ThreadProxyCallbackResult { Tag = tag };
                 try
                 {
                     result.Result = func();

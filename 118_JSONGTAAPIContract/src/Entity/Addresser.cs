@@ -1,9 +1,12 @@
+using System.ComponentModel;
+using System.Linq;
+
 namespace JSON.GTA.Entity
 {
     /// <summary>
     /// A shop's sender address, handed to carriers as the shipper.
     /// </summary>
-    public class Addresser
+    public class Addresser : IDataErrorInfo
     {
         public string Name { get; set; }
 
@@ -19,7 +22,14 @@ namespace JSON.GTA.Entity
 
         public string Street { get; set; }
 
-        public string Address { get; set; }
+        /// <summary>
+        /// The street line, under the name some carriers read it by.
+        /// </summary>
+        public string Address
+        {
+            get { return Street; }
+            set { Street = value; }
+        }
 
         public string Zip { get; set; }
 
@@ -28,5 +38,26 @@ namespace JSON.GTA.Entity
         public string Mobile { get; set; }
 
         public string Email { get; set; }
+
+        /// <summary>
+        /// Names the fields a carrier needs that are still empty; empty when the address is complete.
+        /// </summary>
+        public string Error
+        {
+            get { return string.Join(",", Required.Select(n => this[n]).Where(e => e.Length > 0)); }
+        }
+
+        private static readonly string[] Required = { "Name", "Country", "City", "Street", "Zip", "Tel" };
+
+        public string this[string columnName]
+        {
+            get
+            {
+                if (!Required.Contains(columnName))
+                    return string.Empty;
+                var value = GetType().GetProperty(columnName).GetValue(this) as string;
+                return string.IsNullOrWhiteSpace(value) ? columnName + "不能为空" : string.Empty;
+            }
+        }
     }
 }

@@ -31,9 +31,9 @@ namespace JSON.GTA.Logistics
 
         public string HsCode { get; set; }
 
-        public double DeclareValue { get; set; }
+        public double? DeclareValue { get; set; }
 
-        public double DeclareWeight { get; set; }
+        public double? DeclareWeight { get; set; }
 
         public string Remark { get; set; }
     }
