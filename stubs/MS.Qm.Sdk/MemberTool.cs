@@ -9,14 +9,14 @@ namespace MS.Qm.SDK
         {
         }
 
-        public MemberResult<AliAuthrizeInfo> GetAliAuthrize(long memberId)
+        public AuthrizeInfo GetAliAuthrize(long memberId)
         {
-            return MemberResult<AliAuthrizeInfo>.Refused();
+            return new AuthrizeInfo { Message = MemberResult<AliAuthrizeInfo>.Unavailable };
         }
 
-        public MemberResult<AliAuthrizeInfo> QueryAliAuthrizeStatus(long memberId, string code)
+        public EnterpriseShopInfo QueryAliAuthrizeStatus(long memberId, string code)
         {
-            return MemberResult<AliAuthrizeInfo>.Refused();
+            return new EnterpriseShopInfo { Message = MemberResult<AliAuthrizeInfo>.Unavailable };
         }
     }
 
@@ -28,10 +28,15 @@ namespace MS.Qm.SDK
 
         public T Data { get; set; }
 
-        internal static MemberResult<T> Refused()
-        {
-            return new MemberResult<T> { Status = false, Message = "member service unavailable" };
-        }
+        internal const string Unavailable = "member service unavailable";
+    }
+
+    public class AuthrizeInfo : MemberResult<AliAuthrizeInfo>
+    {
+    }
+
+    public class EnterpriseShopInfo : MemberResult<AliAuthrizeInfo>
+    {
     }
 
     public class AliAuthrizeInfo
