@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// A name in several languages, keyed by language code ("zh", "en").
+    /// </summary>
+    public class AliNames2
+    {
+        public AliNames2(Dictionary<string, string> names)
+        {
+            Names = names;
+        }
+
+        public Dictionary<string, string> Names { get; }
+
+        public string this[string language] => Names != null && Names.TryGetValue(language, out var name) ? name : null;
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// A category attribute shown as ListBox, chosen from its values.
+    /// </summary>
+    public class AliProductAttribute2ForListBox : AliProductAttribute2
+    {
+        public AliProductAttribute2ForListBox(long id, AliNames2 names, AliProductAttributeShowTypes showType, string inputType, bool keyAttribute, bool required, bool visible, List<AliProductAttributeValue2> values, bool supportEnumInput)
+            : base(id, names, showType, inputType, keyAttribute, required, visible)
+        {
+            Values = values;
+            SupportEnumInput = supportEnumInput;
+        }
+
+        public List<AliProductAttributeValue2> Values { get; }
+
+        public bool SupportEnumInput { get; }
+    }
+}

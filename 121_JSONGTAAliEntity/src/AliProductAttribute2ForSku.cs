@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// A SKU attribute (color, size...), chosen from its values, with its custom name and picture switches.
+    /// </summary>
+    public class AliProductAttribute2ForSku : AliProductAttribute2
+    {
+        public AliProductAttribute2ForSku(long id, AliNames2 names, AliProductAttributeShowTypes showType, string inputType, bool keyAttribute, bool required, bool visible, List<AliProductAttributeValue2> values, int specialIdentify, bool customName, bool customPic, string skuStyleValue)
+            : base(id, names, showType, inputType, keyAttribute, required, visible)
+        {
+            Values = values;
+            SpecialIdentify = specialIdentify;
+            CustomName = customName;
+            CustomPic = customPic;
+            SkuStyleValue = skuStyleValue;
+        }
+
+        public List<AliProductAttributeValue2> Values { get; }
+
+        public int SpecialIdentify { get; }
+
+        public bool CustomName { get; }
+
+        public bool CustomPic { get; }
+
+        /// <summary>
+        /// color or size.
+        /// </summary>
+        public string SkuStyleValue { get; }
+    }
+}

@@ -1,0 +1,24 @@
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// A car model found in a page of tec ids.
+    /// </summary>
+    public class CarmodelFindbytecidsDataSourceList
+    {
+        public string Country { get; set; }
+
+        public string Make { get; set; }
+
+        public string Model { get; set; }
+
+        public string Year { get; set; }
+
+        public string Trim { get; set; }
+
+        public string Engine { get; set; }
+
+        public string Afid { get; set; }
+
+        public long CarType { get; set; }
+    }
+}
