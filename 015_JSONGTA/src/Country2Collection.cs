@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using JSON.GTA.Logistics;
 
-namespace JSON.GTA.Logistics
+namespace JSON.GTA
 {
     /// <summary>
     /// The countries a receiver or a product's origin may name, from the regions the system knows
