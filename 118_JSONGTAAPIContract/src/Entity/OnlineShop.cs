@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.Common;
+using System.Linq;
 using System.IO;
 using JSON.GTA.API.Contract;
 
@@ -53,6 +56,11 @@ namespace JSON.GTA.Entity
         public string Currency { get; set; }
 
         /// <summary>
+        /// Whether the shop's token is in force; false makes the API layers ask for a login first.
+        /// </summary>
+        public bool Authrized { get; set; }
+
+        /// <summary>
         /// The host's login for a shop whose authorisation is missing or refused.
         /// </summary>
         public static event EventHandler<RequireLoginEventArgs> RequireLogin;
@@ -89,6 +97,22 @@ namespace JSON.GTA.Entity
         }
 
         /// <summary>
+        /// The shop's order records and operation logs, OrderRecord.db in its folder.
+        /// </summary>
+        public string OrderRecordConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "OrderRecord.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's warehouse items and their bindings, WarehouseProduct.db in its folder.
+        /// </summary>
+        public string WarehouseProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "WarehouseProduct.db") + ";"; }
+        }
+
+        /// <summary>
         /// Folder of the platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
         /// </summary>
         public string PlatformPath
@@ -102,6 +126,28 @@ namespace JSON.GTA.Entity
         public string CommonDBConnStr
         {
             get { return "Data Source=" + Path.Combine(PlatformPath, "Common.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's databases by kind, each a file &lt;kind&gt;.db in its folder; Product is ProductConnectionString.
+        /// </summary>
+        public IReadOnlyDictionary<DatabaseType, DbConnectionStringBuilder> Databases
+        {
+            get
+            {
+                return Enum.GetValues(typeof(DatabaseType)).Cast<DatabaseType>().Distinct().ToDictionary(t => t, t => new DbConnectionStringBuilder
+                {
+                    ConnectionString = t == DatabaseType.Product ? ProductConnectionString : "Data Source=" + Path.Combine(GetShopDBPath(true), t + ".db") + ";"
+                });
+            }
+        }
+
+        /// <summary>
+        /// Folder of the shop's local images: Images in its database folder.
+        /// </summary>
+        public string GetPlatformImagePath()
+        {
+            return Path.Combine(GetShopDBPath(true), "Images");
         }
     }
 }
