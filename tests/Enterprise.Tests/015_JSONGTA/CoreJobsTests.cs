@@ -138,5 +138,47 @@ namespace Enterprise.Tests.JSONGTA
                 Assert.Equal("denied", error.Message);
             }
         }
+
+        private static void SignIn()
+        {
+            JSON.GTA.AppContext.SetAccount(new JSON.GTA.API.Contract.MemberInfo { Id = 7, Account = "seller", Password = "pw" }, null, new JSON.GTA.Entity.OnlineShop[0]);
+        }
+
+        [Fact]
+        public void WatermarkDefault_SignsTheRequestWithTheAccountAndReadsTheSetting()
+        {
+            SignIn();
+            using (var server = new LocalServer(18015, "{\"IsSuccess\":true,\"Data\":{\"AutoWatermark\":true,\"WatermarkTemplatesId\":12,\"WatermarkType\":\"marketing\",\"ShopId\":3,\"SKUWatermark\":true,\"MainFigureWatermark\":false,\"DescribeWatermark\":false,\"UpdateTime\":\"2024-05-01T08:00:00\"}}"))
+            {
+                var setting = new JSON.GTA.WatermarkTemplate.WatermarkTemplateApi().GetDefaultWatermarkSetting(3);
+
+                var request = server.Received();
+                Assert.Equal("GET", request.Method);
+                Assert.Equal("/api/WatermarkTemplate/GetDefaultSetting", request.Path);
+                Assert.Equal("3", request.Query["shopId"]);
+                Assert.Equal("7", request.Headers["memberId"]);
+                var expectedSign = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes("7seller" + request.Headers["clientId"] + "pw"))).Replace("-", "");
+                Assert.Equal(expectedSign, request.Headers["sign"]);
+                Assert.Equal(12, setting.WatermarkTemplateId);
+                Assert.Equal(JSON.GTA.WatermarkTemplate.WatermarkType.marketing, setting.WatermarkType);
+            }
+        }
+
+        [Fact]
+        public void WatermarkDelete_ThrowsTheServersMessageOrItsOwnWhenRefused()
+        {
+            SignIn();
+            var api = new JSON.GTA.WatermarkTemplate.WatermarkTemplateApi();
+            var templates = new[] { new JSON.GTA.WatermarkTemplate.WatermarlTemplat { Id = 5, WatermarkType = JSON.GTA.WatermarkTemplate.WatermarkType.common } };
+            using (var server = LocalServer.InTurn(18015, "{\"IsSuccess\":false,\"ErrorMessage\":\"未登录\"}", "{\"IsSuccess\":true,\"Data\":false,\"ErrorMessage\":null}"))
+            {
+                Assert.Equal("未登录", Assert.Throws<Exception>(() => api.DeleteWatermarkSettings(templates)).Message);
+                Assert.Equal("删除水印配置失败！", Assert.Throws<Exception>(() => api.DeleteWatermarkSettings(templates)).Message);
+
+                var request = server.Received();
+                Assert.Equal("/api/WatermarkTemplate/Delete1", request.Path);
+                Assert.Contains("\"Id\":5", request.Body);
+            }
+        }
     }
 }
