@@ -13,6 +13,9 @@ namespace JSON.GTA.Distributor
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 
+    // The using of System above would otherwise make AppContext the framework's System.AppContext.
+    using AppContext = global::JSON.GTA.AppContext;
+
     /// <summary>
     /// Client for the distribution platform's API. Every request is signed with an HMAC-SHA1 keyed
     /// by APIKey, and a 401 from an authenticated call triggers one token refresh and one retry.

@@ -180,5 +180,40 @@ namespace Enterprise.Tests.JSONGTA
                 Assert.Contains("\"Id\":5", request.Body);
             }
         }
+
+        [Fact]
+        public void DrpValidateProduct_SignsTheBodyAndReportsRefusalAndExpiredToken()
+        {
+            // The DRP client reads its server from the settings file DRPAPI.txt (API base, then page base).
+            var settings = Path.Combine(JSON.GTA.AppUtility.SettingsPath, "DRPAPI.txt");
+            File.WriteAllText(settings, "http://127.0.0.1:18015\r\nhttp://127.0.0.1:18015");
+            JSON.GTA.AppContext.SetProductToken(new JSON.GTA.Entity.Distributor { Access_token = "tok" });
+            try
+            {
+                using (var server = new LocalServer(18015, r => LocalServer.Json("{\"Success\":false,\"ErrorCode\":\"E1\",\"Message\":\"已下架\"}", r.Body.Contains("\"p2\"") ? 401 : 400)))
+                {
+                    var drp = new JSON.GTA.Distributor.FindProducts();
+                    var refused = Assert.Throws<JSON.GTA.Distributor.DRPException>(() => drp.ValidateProduct("p1"));
+
+                    var request = server.Received();
+                    Assert.Equal("/api/v1/Product/ValidateProduct/YOUR_CLIENT_ID", request.Path);
+                    Assert.Equal("已下架", refused.Message);
+                    Assert.Equal("E1", refused.MessageCode);
+                    var body = Newtonsoft.Json.Linq.JObject.Parse(request.Body);
+                    var signature = (string)body["_aop_signature"];
+                    body.Remove("_aop_signature");
+                    var hmac = new System.Security.Cryptography.HMACSHA1(System.Text.Encoding.UTF8.GetBytes("YOUR_API_KEY"));
+                    Assert.Equal(BitConverter.ToString(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(request.Path + body.ToString(Newtonsoft.Json.Formatting.None)))).Replace("-", ""), signature);
+                    // A 401 without a refresh token ends in the expired-authorization error, without a retry.
+                    Assert.Equal("401", Assert.Throws<JSON.GTA.Distributor.DRPException>(() => drp.ValidateProduct("p2")).MessageCode);
+                    Assert.Equal(2, server.Requests.Count);
+                }
+            }
+            finally
+            {
+                File.Delete(settings);
+                JSON.GTA.AppContext.ClerProductToken();
+            }
+        }
     }
 }
