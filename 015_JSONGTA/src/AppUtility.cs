@@ -65,7 +65,8 @@ namespace JSON.GTA
             // ExecPath must be assigned first, because every path below is built from it. The
             // Brands and MessageCustomCategory folders also need SettingsPath assigned before
             // them.
-            ExecFile = Assembly.GetEntryAssembly().Location;
+            // A host without an entry assembly (a test runner) gets the folder of this library.
+            ExecFile = (Assembly.GetEntryAssembly() ?? typeof(AppUtility).Assembly).Location;
             ExecPath = Path.GetDirectoryName(ExecFile);
 
             MsOrderPath = Path.Combine(ExecPath, "MsOrderTemplate");

@@ -29,6 +29,11 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo FunctionRecordDB = new DatabaseInfo("FunctionRecord.db");
 
+        /// <summary>
+        /// Shopee attribute-value mappings (table shopeeAttributeMapping).
+        /// </summary>
+        public static readonly DatabaseInfo ShopeeMappingDB = new DatabaseInfo("ShopeeMapping.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

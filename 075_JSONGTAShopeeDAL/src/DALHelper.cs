@@ -27,7 +27,7 @@ namespace JSON.GTA.Shopee.DAL
             }
         }
 
-        public static DataSet GetDataSet(string sql, SQLiteCommand command, SQLiteParameter[] param, CommandType type)
+        public static DataSet GetDataSet(string sql, SQLiteCommand command, SQLiteParameter[] param, CommandType type = CommandType.Text)
         {
             command.CommandText = sql;
             command.CommandType = type;

@@ -26,6 +26,7 @@ namespace JSON.GTA.Shopee.DAL
             this.CurrentShop = currentShop;
 
             DBLock = DALHelper.GetCurrentDBLock(currentShop.Nickname);
+            ShopeeSchema.Ensure(currentShop.Databases[DatabaseType.ShopListing].FilePath, ShopeeSchema.ProductSql);
         }
 
         #region IProductDAL 成员

@@ -36,6 +36,7 @@ namespace JSON.GTA.Shopee.DAL
             // Every instance for the same nickname gets the lock from DALHelper, so saves through
             // different instances are serialized on it.
             this.DBLock = DALHelper.GetCurrentDBLock(currentShop.Nickname);
+            ShopeeSchema.Ensure(DatabaseInfo.ShopeeMappingDB.FilePath, ShopeeSchema.MappingSql);
         }
 
         /// <summary>

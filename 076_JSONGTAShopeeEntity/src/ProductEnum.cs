@@ -112,7 +112,9 @@ namespace JSON.GTA.Shopee.Entity
          [System.ComponentModel.DataAnnotations.Display(Name = "文本")]
         text=1,
         [System.ComponentModel.DataAnnotations.Display(Name = "图片")]
-        image = 2
+        image = 2,
+        [System.ComponentModel.DataAnnotations.Display(Name = "文本")]
+        Text = text
     }
 
 
@@ -174,7 +176,9 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "普通")]
         normal=1,
         [System.ComponentModel.DataAnnotations.Display(Name = "扩展")]
-        extended=2
+        extended=2,
+        [System.ComponentModel.DataAnnotations.Display(Name = "扩展")]
+        Mixed = extended
     }
     /// <summary>
     /// 图片批量编辑操作类型

@@ -1,18 +1,15 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace JSON.GTA.API.Contract
 {
     /// <summary>
-    /// The marks set on one record (product, order...).
+    /// The marks set on one item.
     /// </summary>
-    public class MarkCollection : ObservableCollection<MemberMark>
+    public class MarkCollection : ReadOnlyCollection<MemberMark>
     {
-        public MarkCollection()
-        {
-        }
-
-        public MarkCollection(IEnumerable<MemberMark> marks) : base(marks ?? new MemberMark[0])
+        public MarkCollection(IEnumerable<MemberMark> marks) : base(marks == null ? new List<MemberMark>() : marks.ToList())
         {
         }
     }

@@ -36,6 +36,11 @@ namespace JSON.GTA.Entity
         /// 货品地址库存
         /// </summary>
         [Display(Name = "货品")]
-        WarehouseProduct
+        WarehouseProduct,
+        /// <summary>
+        /// 店铺的在线产品(与产品库同一个文件)
+        /// </summary>
+        [Display(Name = "店铺产品")]
+        ShopListing
     }
 }

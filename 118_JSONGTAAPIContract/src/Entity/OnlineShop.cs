@@ -43,5 +43,29 @@ namespace JSON.GTA.Entity
             var path = Path.Combine("Data", "Shop", ShopType.ToString(), ShopId.ToString());
             return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
         }
+
+        /// <summary>
+        /// The shop's product database, Product.db in its folder.
+        /// </summary>
+        public string ProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Product.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's databases by kind.
+        /// </summary>
+        public ShopDatabases Databases
+        {
+            get { return new ShopDatabases(this); }
+        }
+
+        /// <summary>
+        /// The database the shops of one platform share (category caches), Common.db in Data\Shop\&lt;ShopType&gt;.
+        /// </summary>
+        public string CommonDBConnStr
+        {
+            get { return "Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString(), "Common.db") + ";"; }
+        }
     }
 }
