@@ -30,6 +30,21 @@ namespace JSON.GTA
         public static readonly DatabaseInfo FunctionRecordDB = new DatabaseInfo("FunctionRecord.db");
 
         /// <summary>
+        /// Attribute mappings from captured products to Ali categories.
+        /// </summary>
+        public static readonly DatabaseInfo AliMappingDB = new DatabaseInfo("AliMapping.db");
+
+        /// <summary>
+        /// Attribute mappings from captured products to Arise categories (table AriseAttributeMapping).
+        /// </summary>
+        public static readonly DatabaseInfo AriseMappingDB = new DatabaseInfo("AriseMapping.db");
+
+        /// <summary>
+        /// Choice purchase orders and pickup orders of all shops (tables OrderInfo, OrderProduct, PickupOrder...).
+        /// </summary>
+        public static readonly DatabaseInfo ChoiceOrderDB = new DatabaseInfo("ChoiceOrder.db");
+
+        /// <summary>
         /// Shopee attribute-value mappings (table shopeeAttributeMapping).
         /// </summary>
         public static readonly DatabaseInfo ShopeeMappingDB = new DatabaseInfo("ShopeeMapping.db");

@@ -29,10 +29,10 @@ create table if not exists shopeeAttributeMapping(ProductCategoryId integer, Sou
         /// <summary>
         /// Makes the database's folder and the given tables when missing.
         /// </summary>
-        public static void Ensure(string filePath, string sql)
+        public static void Ensure(string connectionString, string sql)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
-            using (var connection = new SQLiteConnection("Data Source=" + filePath + ";"))
+            Directory.CreateDirectory(Path.GetDirectoryName(new SQLiteConnectionStringBuilder(connectionString).DataSource));
+            using (var connection = new SQLiteConnection(connectionString))
             using (var command = new SQLiteCommand(sql, connection))
             {
                 connection.Open();

@@ -21,6 +21,12 @@ namespace JSON.GTA.API.Contract
         VN,
         TW,
         BR,
+        America,
+        Brazil,
+        Indonesia,
+        Kenya,
+        Philippines,
+        Vietnam,
         Singapore,
 
         // Shopee sites; 208 is the Philippines, which the Shopee product checks compare by number.

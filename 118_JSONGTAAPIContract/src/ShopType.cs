@@ -32,6 +32,7 @@ namespace JSON.GTA.API.Contract
         WishLocal,
         WishMerchant,
         Lazada,
+        LazadaUS,
         Shopee,
         ShopYY,
         OpencartMM,
@@ -74,6 +75,12 @@ namespace JSON.GTA.API.Contract
         Tencent,
         Vmall,
         Apple,
-        YoutubeUS
+        YoutubeUS,
+        AriseProuduct,
+        Arise,
+        /// <summary>
+        /// AliExpress Choice (JIT) shops
+        /// </summary>
+        Choice
     }
 }

@@ -26,6 +26,10 @@ namespace JSON.GTA.Utilities
         /// </summary>
         HasHTML,
         /// <summary>
+        /// Whole input must be Arabic digits (identifier codes).
+        /// </summary>
+        CheckAscii,
+        /// <summary>
         /// Input must contain attribute markup.
         /// </summary>
         HasAttrMarkup,
@@ -77,6 +81,10 @@ namespace JSON.GTA.Utilities
         /// Check for a module.
         /// </summary>
         IsModule,
+        /// <summary>
+        /// Whole input must be a website address.
+        /// </summary>
+        WebSite,
         IsNum = IsNumber,
         IsFloatNum = IsFloat
     }

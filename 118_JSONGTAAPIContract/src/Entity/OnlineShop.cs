@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.Common;
+using System.Linq;
 using System.IO;
 using JSON.GTA.API.Contract;
 
@@ -10,6 +13,20 @@ namespace JSON.GTA.Entity
     /// </summary>
     public class OnlineShop
     {
+        public OnlineShop()
+        {
+        }
+
+        /// <summary>
+        /// A shop of the given platform known by its platform identity; shopId 0 is a shop not yet saved.
+        /// </summary>
+        public OnlineShop(long shopId, ShopType shopType, string shopIdentity)
+        {
+            ShopId = shopId;
+            ShopType = shopType;
+            ShopIdentity = shopIdentity;
+        }
+
         public long ShopId { get; set; }
 
         public long ParentShopId { get; set; }
@@ -34,6 +51,31 @@ namespace JSON.GTA.Entity
 
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
 
+        public string AccessToken { get; set; }
+
+        public string Currency { get; set; }
+
+        /// <summary>
+        /// Whether the shop's token is in force; false makes the API layers ask for a login first.
+        /// </summary>
+        public bool Authrized { get; set; }
+
+        /// <summary>
+        /// The host's login for a shop whose authorisation is missing or refused.
+        /// </summary>
+        public static event EventHandler<RequireLoginEventArgs> RequireLogin;
+
+        /// <summary>
+        /// Asks the host to log the shop in again; false when nobody handles it or the login fails.
+        /// showWindow false asks for a login without a window.
+        /// </summary>
+        public bool RaiseLoginEvent(bool showWindow = true)
+        {
+            var e = new RequireLoginEventArgs(this) { ShowWindow = showWindow };
+            RequireLogin?.Invoke(this, e);
+            return e.Result;
+        }
+
         /// <summary>
         /// Folder of the shop's own databases: Data\Shop\&lt;ShopType&gt;\&lt;ShopId&gt;, relative to the program
         /// folder unless absolute is asked.
@@ -44,6 +86,8 @@ namespace JSON.GTA.Entity
             return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
         }
 
+        public string RefreshToken { get; set; }
+
         /// <summary>
         /// The shop's product database, Product.db in its folder.
         /// </summary>
@@ -53,19 +97,57 @@ namespace JSON.GTA.Entity
         }
 
         /// <summary>
-        /// The shop's databases by kind.
+        /// The shop's order records and operation logs, OrderRecord.db in its folder.
         /// </summary>
-        public ShopDatabases Databases
+        public string OrderRecordConnectionString
         {
-            get { return new ShopDatabases(this); }
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "OrderRecord.db") + ";"; }
         }
 
         /// <summary>
-        /// The database the shops of one platform share (category caches), Common.db in Data\Shop\&lt;ShopType&gt;.
+        /// The shop's warehouse items and their bindings, WarehouseProduct.db in its folder.
+        /// </summary>
+        public string WarehouseProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "WarehouseProduct.db") + ";"; }
+        }
+
+        /// <summary>
+        /// Folder of the platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
+        /// </summary>
+        public string PlatformPath
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString()); }
+        }
+
+        /// <summary>
+        /// The database the platform's shops share (categories...), Common.db in PlatformPath.
         /// </summary>
         public string CommonDBConnStr
         {
-            get { return "Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString(), "Common.db") + ";"; }
+            get { return "Data Source=" + Path.Combine(PlatformPath, "Common.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's databases by kind, each a file &lt;kind&gt;.db in its folder; Product is ProductConnectionString.
+        /// </summary>
+        public IReadOnlyDictionary<DatabaseType, DbConnectionStringBuilder> Databases
+        {
+            get
+            {
+                return Enum.GetValues(typeof(DatabaseType)).Cast<DatabaseType>().Distinct().ToDictionary(t => t, t => new DbConnectionStringBuilder
+                {
+                    ConnectionString = t == DatabaseType.Product ? ProductConnectionString : "Data Source=" + Path.Combine(GetShopDBPath(true), t + ".db") + ";"
+                });
+            }
+        }
+
+        /// <summary>
+        /// Folder of the shop's local images: Images in its database folder.
+        /// </summary>
+        public string GetPlatformImagePath()
+        {
+            return Path.Combine(GetShopDBPath(true), "Images");
         }
     }
 }

@@ -38,9 +38,14 @@ namespace JSON.GTA.Entity
         [Display(Name = "货品")]
         WarehouseProduct,
         /// <summary>
-        /// 店铺的在线产品(与产品库同一个文件)
+        /// The product database under the name the Shopify data layer gives it.
         /// </summary>
-        [Display(Name = "店铺产品")]
-        ShopListing
+        [Display(Name = "产品")]
+        SQLite = Product,
+        /// <summary>
+        /// The product database under the name the Shopee data layer gives it.
+        /// </summary>
+        [Display(Name = "产品")]
+        ShopListing = Product
     }
 }
