@@ -1,15 +1,18 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 
 namespace JSON.GTA.API.Contract
 {
     /// <summary>
-    /// The marks set on one item.
+    /// The marks set on one record (product, order...).
     /// </summary>
-    public class MarkCollection : ReadOnlyCollection<MemberMark>
+    public class MarkCollection : ObservableCollection<MemberMark>
     {
-        public MarkCollection(IEnumerable<MemberMark> marks) : base(marks == null ? new List<MemberMark>() : marks.ToList())
+        public MarkCollection()
+        {
+        }
+
+        public MarkCollection(IEnumerable<MemberMark> marks) : base(marks ?? new MemberMark[0])
         {
         }
     }
