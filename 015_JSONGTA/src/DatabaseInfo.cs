@@ -44,6 +44,12 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo ChoiceOrderDB = new DatabaseInfo("ChoiceOrder.db");
 
+        /// <summary>
+        /// The shops' marketing modules and the products whose descriptions hold them
+        /// (tables MarketingModule, MarketingModuleProductRelation).
+        /// </summary>
+        public static readonly DatabaseInfo MarketingModuleDB = new DatabaseInfo("MarketingModule.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

@@ -42,7 +42,7 @@ namespace JSON.GTA.Arise.BLL
             {
                 // Also reached when aeImageUris is null, so a null bank list means every image is
                 // uploaded.
-                return productImageAPI.UploadImageForSdk(imageUri);
+                return productImageAPI.UploadImageForSdk(imageUri, 0);
             }
         }
 

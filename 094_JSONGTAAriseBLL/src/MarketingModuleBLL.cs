@@ -2,7 +2,6 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.Arise.API;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.BLL;
-using JSON.GTA.Core;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
 using System;

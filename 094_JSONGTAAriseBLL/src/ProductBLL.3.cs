@@ -1,7 +1,5 @@
 using HtmlAgilityPack;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Arise.API.Contract;
-using JSON.GTA.Arise.API.Contract.Fau;
 using JSON.GTA.Arise.DAL;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.BasicLibrary;
@@ -18,13 +16,9 @@ using System.Net;
 using System.IO;
 using System.Web;
 using System.Text.RegularExpressions;
-using JSON.GTA.Entity.Watermark;
 // 提取依赖
 using Cap = GTA.Collect.Model;
 //二次引用
-using JSON.GTA.CaptureData;
-using JSON.GTA.Arise.Entity.EntityExtensions;
-using JSON.GTA.Utilities.Snapshot;
 
 namespace JSON.GTA.Arise.BLL
 {

@@ -1,13 +1,8 @@
 using JSON.GTA.Arise.API;
 using JSON.GTA.Arise.DAL;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.Arise.Entity.ComponentModel;
-using JSON.GTA.ArisePlatform;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
-using JSON.GTA.CaptureData.AIMapping;
-using JSON.GTA.CaptureData.AIMapping.Model;
-using JSON.GTA.CaptureData.CollectingMetadata;
 using JSON.GTA.Entity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

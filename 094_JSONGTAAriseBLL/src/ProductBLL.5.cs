@@ -12,8 +12,6 @@ using HtmlAgilityPack;
 using JSON.GTA.Arise.Entity;
 using System.Web;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Arise.Entity.Entity.ProductTime;
-using JSON.GTA.Resource;
 using JSON.GTA.Tasks;
 
 namespace JSON.GTA.Arise.BLL

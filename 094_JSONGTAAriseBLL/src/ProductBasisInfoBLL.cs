@@ -97,7 +97,7 @@ namespace JSON.GTA.Arise.BLL
                         // the stored content, decides the ID.
                         if (!Guid.TryParse(Path.GetFileNameWithoutExtension(item), out guid)) continue;
                         // Files that fail to deserialize are skipped silently by the catch below.
-                        var config = Utilities.SerializeHelper.Deserialize<ProductTemplateData>(item);
+                        var config = Utilities.SerializeHelper.Deserialize<ProductTemplateData>(item, Utilities.SerializeType.Xml);
                         config.ID = guid;
                         list.Add(config);
                     }
@@ -122,10 +122,10 @@ namespace JSON.GTA.Arise.BLL
                 //GUID为空表示新加的
                 if (data.ID == Guid.Empty) data.ID = Guid.NewGuid();
                 var xmlSavefilePath = Path.Combine(fileSavePath, data.ID.ToString() + ".xml");
-                Utilities.SerializeHelper.Serialize(data, xmlSavefilePath);
+                Utilities.SerializeHelper.Serialize(data, xmlSavefilePath, Utilities.SerializeType.Xml);
                 // The in-place update is followed by a full reload from disk, so the collection
                 // always reflects the files.
-                ObservableCollectionExt.InsertOrReplaceForThread(BasisItems, data, (arg1, arg2) => { return arg1.ID == arg2.ID; });
+                ThreadCollectionExt.InsertOrReplaceForThread(BasisItems, data, (arg1, arg2) => { return arg1.ID == arg2.ID; });
                 BasisItems = new ObservableCollection<ProductTemplateData>(GetFilterDatas());
                 return true;
             }
@@ -148,7 +148,7 @@ namespace JSON.GTA.Arise.BLL
                 // still reports success.
                 File.Delete(Path.Combine(fileSavePath, id.ToString() + ".xml"));
                 //更新到集合中
-                ObservableCollectionExt.RemoveForThread(BasisItems, f => { return f.ID == id; });
+                ThreadCollectionExt.RemoveForThread(BasisItems, f => { return f.ID == id; });
                 BasisItems = new ObservableCollection<ProductTemplateData>(GetFilterDatas());
                 MessageBoxHelper.ShowMessage("删除成功");
             }

@@ -3,13 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using JSON.GTA.CaptureData;
 using GTA.Collect.Model;
 using JSON.GTA.BasicLibrary;
-using JSON.GTA.Arise.API.Category;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.Arise.DAL;
-using JSON.GTA.BLL.CaptureService;
 
 namespace JSON.GTA.Arise.BLL
 {

@@ -117,7 +117,15 @@ namespace JSON.GTA.Entity
         /// </summary>
         public string PlatformPath
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString()); }
+            get { return GetPlatformPath(ShopType); }
+        }
+
+        /// <summary>
+        /// Folder of a platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
+        /// </summary>
+        public static string GetPlatformPath(ShopType shopType)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", shopType.ToString());
         }
 
         /// <summary>
