@@ -50,6 +50,11 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo MarketingModuleDB = new DatabaseInfo("MarketingModule.db");
 
+        /// <summary>
+        /// Shopee attribute-value mappings (table shopeeAttributeMapping).
+        /// </summary>
+        public static readonly DatabaseInfo ShopeeMappingDB = new DatabaseInfo("ShopeeMapping.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

@@ -138,5 +138,82 @@ namespace Enterprise.Tests.JSONGTA
                 Assert.Equal("denied", error.Message);
             }
         }
+
+        private static void SignIn()
+        {
+            JSON.GTA.AppContext.SetAccount(new JSON.GTA.API.Contract.MemberInfo { Id = 7, Account = "seller", Password = "pw" }, null, new JSON.GTA.Entity.OnlineShop[0]);
+        }
+
+        [Fact]
+        public void WatermarkDefault_SignsTheRequestWithTheAccountAndReadsTheSetting()
+        {
+            SignIn();
+            using (var server = new LocalServer(18015, "{\"IsSuccess\":true,\"Data\":{\"AutoWatermark\":true,\"WatermarkTemplatesId\":12,\"WatermarkType\":\"marketing\",\"ShopId\":3,\"SKUWatermark\":true,\"MainFigureWatermark\":false,\"DescribeWatermark\":false,\"UpdateTime\":\"2024-05-01T08:00:00\"}}"))
+            {
+                var setting = new JSON.GTA.WatermarkTemplate.WatermarkTemplateApi().GetDefaultWatermarkSetting(3);
+
+                var request = server.Received();
+                Assert.Equal("GET", request.Method);
+                Assert.Equal("/api/WatermarkTemplate/GetDefaultSetting", request.Path);
+                Assert.Equal("3", request.Query["shopId"]);
+                Assert.Equal("7", request.Headers["memberId"]);
+                var expectedSign = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes("7seller" + request.Headers["clientId"] + "pw"))).Replace("-", "");
+                Assert.Equal(expectedSign, request.Headers["sign"]);
+                Assert.Equal(12, setting.WatermarkTemplateId);
+                Assert.Equal(JSON.GTA.WatermarkTemplate.WatermarkType.marketing, setting.WatermarkType);
+            }
+        }
+
+        [Fact]
+        public void WatermarkDelete_ThrowsTheServersMessageOrItsOwnWhenRefused()
+        {
+            SignIn();
+            var api = new JSON.GTA.WatermarkTemplate.WatermarkTemplateApi();
+            var templates = new[] { new JSON.GTA.WatermarkTemplate.WatermarlTemplat { Id = 5, WatermarkType = JSON.GTA.WatermarkTemplate.WatermarkType.common } };
+            using (var server = LocalServer.InTurn(18015, "{\"IsSuccess\":false,\"ErrorMessage\":\"未登录\"}", "{\"IsSuccess\":true,\"Data\":false,\"ErrorMessage\":null}"))
+            {
+                Assert.Equal("未登录", Assert.Throws<Exception>(() => api.DeleteWatermarkSettings(templates)).Message);
+                Assert.Equal("删除水印配置失败！", Assert.Throws<Exception>(() => api.DeleteWatermarkSettings(templates)).Message);
+
+                var request = server.Received();
+                Assert.Equal("/api/WatermarkTemplate/Delete1", request.Path);
+                Assert.Contains("\"Id\":5", request.Body);
+            }
+        }
+
+        [Fact]
+        public void DrpValidateProduct_SignsTheBodyAndReportsRefusalAndExpiredToken()
+        {
+            // The DRP client reads its server from the settings file DRPAPI.txt (API base, then page base).
+            var settings = Path.Combine(JSON.GTA.AppUtility.SettingsPath, "DRPAPI.txt");
+            File.WriteAllText(settings, "http://127.0.0.1:18015\r\nhttp://127.0.0.1:18015");
+            JSON.GTA.AppContext.SetProductToken(new JSON.GTA.Entity.Distributor { Access_token = "tok" });
+            try
+            {
+                using (var server = new LocalServer(18015, r => LocalServer.Json("{\"Success\":false,\"ErrorCode\":\"E1\",\"Message\":\"已下架\"}", r.Body.Contains("\"p2\"") ? 401 : 400)))
+                {
+                    var drp = new JSON.GTA.Distributor.FindProducts();
+                    var refused = Assert.Throws<JSON.GTA.Distributor.DRPException>(() => drp.ValidateProduct("p1"));
+
+                    var request = server.Received();
+                    Assert.Equal("/api/v1/Product/ValidateProduct/YOUR_CLIENT_ID", request.Path);
+                    Assert.Equal("已下架", refused.Message);
+                    Assert.Equal("E1", refused.MessageCode);
+                    var body = Newtonsoft.Json.Linq.JObject.Parse(request.Body);
+                    var signature = (string)body["_aop_signature"];
+                    body.Remove("_aop_signature");
+                    var hmac = new System.Security.Cryptography.HMACSHA1(System.Text.Encoding.UTF8.GetBytes("YOUR_API_KEY"));
+                    Assert.Equal(BitConverter.ToString(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(request.Path + body.ToString(Newtonsoft.Json.Formatting.None)))).Replace("-", ""), signature);
+                    // A 401 without a refresh token ends in the expired-authorization error, without a retry.
+                    Assert.Equal("401", Assert.Throws<JSON.GTA.Distributor.DRPException>(() => drp.ValidateProduct("p2")).MessageCode);
+                    Assert.Equal(2, server.Requests.Count);
+                }
+            }
+            finally
+            {
+                File.Delete(settings);
+                JSON.GTA.AppContext.ClerProductToken();
+            }
+        }
     }
 }
