@@ -1,3 +1,4 @@
+using JSON.GTA.Ali.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopyy.Entity;
 using Newtonsoft.Json;

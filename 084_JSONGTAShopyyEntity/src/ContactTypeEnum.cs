@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using JSON.GTA.API.Contract.EditProduct;
 
 namespace JSON.GTA.Shopyy.Entity
 {
@@ -17,5 +16,14 @@ namespace JSON.GTA.Shopyy.Entity
         /// </summary>
         [Display(Name = "双向关联")]
         Two=2,
+        [Display(Name = "单向关联")]
+        OneWay = One,
+        [Display(Name = "双向关联")]
+        TwoWay = Two,
+        /// <summary>
+        /// 多商品关联（从店铺商品中选择关联）
+        /// </summary>
+        [Display(Name = "多商品关联")]
+        MultiProduct = 3,
     }
 }

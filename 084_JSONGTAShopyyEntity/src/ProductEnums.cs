@@ -50,7 +50,19 @@ namespace JSON.GTA.Shopyy.Entity
         /// 启用
         /// </summary>
         [Display(Name="启用")]
-        Enable = 1
+        Enable = 1,
+        /// <summary>
+        /// 启用（接口与商品库的叫法）
+        /// </summary>
+        [Display(Name = "启用")]
+        Used = Enable,
+        [Display(Name = "启用")]
+        Usable = Enable,
+        /// <summary>
+        /// 禁用（接口的叫法）
+        /// </summary>
+        [Display(Name = "禁用")]
+        Unused = Disable
     }
 
     /// <summary>
@@ -72,7 +84,12 @@ namespace JSON.GTA.Shopyy.Entity
         /// DIY定制
         /// </summary>
         [Display(Name = "DIY定制")]
-        DIY = 2
+        DIY = 2,
+        /// <summary>
+        /// 单规格（不用规格，接口的叫法）
+        /// </summary>
+        [Display(Name = "单规格")]
+        Unused = Single
     }
 
     /// <summary>
@@ -88,6 +105,16 @@ namespace JSON.GTA.Shopyy.Entity
         /// 上架
         /// </summary>
         [Display(Name = "上架")]
-        Online = 1
+        Online = 1,
+        /// <summary>
+        /// 上架（批量修改的叫法）
+        /// </summary>
+        [Display(Name = "上架")]
+        OnListing = Online,
+        /// <summary>
+        /// 下架（批量修改的叫法）
+        /// </summary>
+        [Display(Name = "下架")]
+        UnListed = Offline
     }
 }

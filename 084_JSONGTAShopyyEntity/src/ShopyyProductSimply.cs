@@ -1,4 +1,3 @@
-using JSON.GTA.API.Contract.EditProduct;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;

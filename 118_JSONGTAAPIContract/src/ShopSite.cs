@@ -28,6 +28,8 @@ namespace JSON.GTA.API.Contract
         Philippines,
         Vietnam,
         Singapore,
+        // Chinese (zh-CN), the language of Chinese category names.
+        ZN_CN,
 
         // Shopee sites; 208 is the Philippines, which the Shopee product checks compare by number.
         ShopeeMY = 201,

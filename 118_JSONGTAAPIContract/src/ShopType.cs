@@ -35,6 +35,7 @@ namespace JSON.GTA.API.Contract
         LazadaUS,
         Shopee,
         ShopYY,
+        Shopyy = ShopYY,
         OpencartMM,
         Shopify,
         Jumia,

@@ -41,6 +41,11 @@ namespace JSON.GTA.Entity
         /// The product database under the name the Shopify data layer gives it.
         /// </summary>
         [Display(Name = "产品")]
-        SQLite = Product
+        SQLite = Product,
+        /// <summary>
+        /// The product database under the name the Ali and Shopyy data layers give it.
+        /// </summary>
+        [Display(Name = "产品")]
+        Products = Product
     }
 }
