@@ -43,6 +43,10 @@ namespace JSON.GTA.Entity
         [Display(Name = "产品")]
         SQLite = Product,
         /// <summary>
+        /// The product database under the name the Shopee data layer gives it.
+        /// </summary>
+        [Display(Name = "产品")]
+        ShopListing = Product,
         /// The product database under the name the Ali and Shopyy data layers give it.
         /// </summary>
         [Display(Name = "产品")]
