@@ -47,6 +47,7 @@ namespace JSON.GTA.Entity
         /// </summary>
         [Display(Name = "产品")]
         ShopListing = Product,
+        /// <summary>
         /// The product database under the name the Ali and Shopyy data layers give it.
         /// </summary>
         [Display(Name = "产品")]
