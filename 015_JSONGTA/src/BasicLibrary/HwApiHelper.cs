@@ -117,7 +117,7 @@ namespace JSON.GTA.BasicLibrary
                     return "wish";
                 case ShopType.Shopee:
                     return "shopee";
-                case ShopType.ShopYY:
+                case ShopType.Shopyy:
                     return "shopyy";
                 // OpencartMM shops are reported under the "shopify" code.
                 case ShopType.OpencartMM:
