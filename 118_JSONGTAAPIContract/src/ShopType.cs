@@ -34,7 +34,7 @@ namespace JSON.GTA.API.Contract
         Lazada,
         LazadaUS,
         Shopee,
-        ShopYY,
+        Shopyy,
         OpencartMM,
         Shopify,
         Jumia,

@@ -50,6 +50,12 @@ namespace JSON.GTA.ControlLibrary
             set { SetValue(TitleHeaderProperty, value); }
         }
 
+        /// <summary>True while the window is shown and not yet closed.</summary>
+        public bool IsOpen()
+        {
+            return PresentationSource.FromVisual(this) != null;
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
