@@ -85,7 +85,7 @@ namespace JSON.GTA.ERP.Common
         public static T ToEnum<T>(this string str) where T : struct
         {
             T name;
-            Enum.TryParse(str, out name);
+            System.Enum.TryParse(str, out name);
             return name;
         }
 
@@ -228,10 +228,10 @@ namespace JSON.GTA.ERP.Common
         }
 
 
-        public static string GetEnumName<T>(this T value) where T : Enum
+        public static string GetEnumName<T>(this T value) where T : System.Enum
         {
             // Returns null when value is not a defined member.
-            return Enum.GetName(typeof(T), value);
+            return System.Enum.GetName(typeof(T), value);
         }
 
     }

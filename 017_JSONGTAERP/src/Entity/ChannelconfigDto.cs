@@ -1,16 +1,8 @@
 using System.ComponentModel.DataAnnotations;
-using JSON.GTA.ErpCoreTransferModel.erpcoreservice;
-using Job.GTA.WMS.Entity.BasicData;
 using JSON.GTA.ERP.Interface.Model;
 using System.ComponentModel.DataAnnotations.Schema;
 using JSON.GTA.ERP.Enum;
-using JSON.GTA.WMS.Entity;
-using JSON.GTA.ERP.Model.Order;
-using JSON.GTA.ERP.Enum.Order;
-using JSON.GTA.ERP.Model.Delivery.Interface;
 using JSON.GTA.ERP.Model.Platform.ChannelConfigModel;
-using Job.Entity._Finance;
-using JSON.GTA.ERP.Model.ProductModel;
 using JSON.GTA.ERP.Enum.Order.LogisticsConfig;
 
 namespace JSON.GTA.ERP.Entity

@@ -1,5 +1,3 @@
-using Job.Entity;
-
 namespace JSON.GTA.ERP.Entity
 {
     /// <summary>

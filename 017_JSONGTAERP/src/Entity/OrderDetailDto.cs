@@ -1,8 +1,6 @@
 using JSON.GTA.ERP.Enum;
-using JSON.GTA.ERP.CustomAttributes;
 using System;
 using System.Collections.Generic;
-using JSON.GTA.Object;
 using JSON.GTA.ERP.Common;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json;
@@ -125,7 +123,7 @@ namespace JSON.GTA.ERP.Entity
         /// <summary>
         /// 产品特性
         /// </summary>
-        public Interface.ProductCharacterDto ChannelPro { get { return Interface.ProductCharacterDto.GetInstance(ProductCharacter); } }
+        public ProductCharacterDto ChannelPro { get { return ProductCharacterDto.GetInstance(ProductCharacter); } }
 
         /// <summary>
         /// 是否有报关信息

@@ -1,8 +1,6 @@
 using JSON.GTA.ERP.Enum;
-using JSON.GTA.ERP.CustomAttributes;
 using System;
 using System.Collections.Generic;
-using JSON.GTA.Object;
 using JSON.GTA.ERP.Common;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json;
@@ -523,7 +521,7 @@ namespace JSON.GTA.ERP.Entity
         /// <summary>
         /// 产品特性
         /// </summary>
-        public Interface.ProductCharacterDto ChannelPro { get { return Interface.ProductCharacterDto.GetInstance(ChannelLogisticsPro); } }
+        public ProductCharacterDto ChannelPro { get { return ProductCharacterDto.GetInstance(ChannelLogisticsPro); } }
 
         /// <summary>
         /// 获取产品类型
@@ -551,10 +549,10 @@ namespace JSON.GTA.ERP.Entity
             {
                 if (OnlineExpiriedTime.HasValue)
                 {
-                    // The deadline is compared against the current time after TimeParser
+                    // The deadline is compared against the current time after ConvertExt
                     // conversion. The cast below truncates toward zero, so 90.7 minutes left gives
                     // 90 and 0.5 minutes overdue gives 0.
-                    var ss = OnlineExpiriedTime.Value - TimeParser.CnTimeToUsTimeConverter(DateTime.Now);
+                    var ss = OnlineExpiriedTime.Value - ConvertExt.CnTimeToUsTimeConverter(DateTime.Now);
                     // Lazada and Shopee deadlines are compared against local DateTime.Now with no
                     // conversion.
                     if (PlatformType == JSON.GTA.ERP.Enum.PlatformType.Lazada || PlatformType == JSON.GTA.ERP.Enum.PlatformType.Shopee)

@@ -1,14 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using JSON.GTA.ErpServices.Entity._Back.LogisticsInterface;
 using JSON.GTA.ERP.Enum;
-using JSON.GTA.ERP.Enum.Order;
-using JSON.GTA.ERP.Enum.System;
-using JSON.GTA.ERP.Enum.Transport;
 using JSON.GTA.ERP.Interface.Model;
-using JSON.GTA.ERP.Enum.SellerRentWarehouse;
-using JSON.GTA.ERP.Enum.Order.LogisticsConfig;
 
 namespace JSON.GTA.ERP.Entity
 {

@@ -1,0 +1,9 @@
+namespace JSON.GTA.ERP.Entity
+{
+    /// <summary>
+    /// 分页查询条件
+    /// </summary>
+    public class BaseQueryModel : PageQueryModel
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace JSON.GTA.ERP.Enum
+{
+    /// <summary>
+    /// 店铺授权状态
+    /// </summary>
+    public enum AuthType
+    {
+        Authorized,
+        AuthorizationExpired
+    }
+}

@@ -1,0 +1,10 @@
+namespace JSON.GTA.ERP.Enum
+{
+    /// <summary>
+    /// 发货类型
+    /// </summary>
+    public enum DeliveryType
+    {
+        FakeDeclare
+    }
+}

@@ -1,0 +1,9 @@
+namespace JSON.GTA.ERP.Enum
+{
+    /// <summary>
+    /// 纠纷状态
+    /// </summary>
+    public enum IssuesStatus
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace JSON.GTA.ERP.Enum
+{
+    /// <summary>
+    /// 订单状态
+    /// </summary>
+    public enum OrderStatus
+    {
+    }
+}
