@@ -16,6 +16,7 @@ namespace Enterprise.Tests.ShopeeDAL
             var shop = new OnlineShop { ShopId = id, ShopType = ShopType.Shopee, Nickname = "dal-" + id };
             var dir = shop.GetShopDBPath(true);
             if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
+            System.IO.Directory.CreateDirectory(shop.PlatformPath);
             // The program's context hands work to the thread it was made on; here that is a plain one.
             System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             JSON.GTA.AppContext.CurrentShop = shop;
