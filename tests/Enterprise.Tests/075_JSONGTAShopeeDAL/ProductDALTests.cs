@@ -63,6 +63,8 @@ namespace Enterprise.Tests.ShopeeDAL
         public void CategoryCacheIsKeptPerCountryAndWalksUpToTheRoot()
         {
             var dal = DALFactory.EnsureInstance.CreatePorductCategory(NewShop(75002));
+            // As the program does: look for the country's cached categories before downloading them.
+            Assert.Empty(dal.SelectProductCategory("MY"));
             var leaf = new ProductCategory { CategoryId = 3, ParentId = 2, CountriesCode = "MY", CatetoryName = "Shirts" };
             var mid = new ProductCategory { CategoryId = 2, ParentId = 1, CountriesCode = "MY", CatetoryName = "Tops", HasChildren = true, ChildCategorys = new[] { leaf } };
             dal.SaveProductCategory(new[] { new ProductCategory { CategoryId = 1, CountriesCode = "MY", CatetoryName = "Clothes", HasChildren = true, ChildCategorys = new[] { mid } } });
