@@ -55,6 +55,21 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo ShopeeMappingDB = new DatabaseInfo("ShopeeMapping.db");
 
+        /// <summary>
+        /// The Wish shops of every account (table WishShop).
+        /// </summary>
+        public static readonly DatabaseInfo WSShopDB = new DatabaseInfo("WSShop.db");
+
+        /// <summary>
+        /// The customs declarations kept per SKU for Wish orders (table WishSDeclare).
+        /// </summary>
+        public static readonly DatabaseInfo WSDeclareDB = new DatabaseInfo("WSDeclare.db");
+
+        /// <summary>
+        /// The Wish product attributes, their values and templates.
+        /// </summary>
+        public static readonly DatabaseInfo WsAttributeDB = new DatabaseInfo("WsAttribute.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

@@ -49,7 +49,7 @@ namespace JSON.GTA.Wish.DAL
         /// Fills a DataSet from the given command. Existing parameters are kept when param is null
         /// and replaced otherwise, so reused commands may carry stale parameters.
         /// </summary>
-        public static DataSet GetDataSet(string sql, SQLiteCommand command, SQLiteParameter[] param, CommandType type)
+        public static DataSet GetDataSet(string sql, SQLiteCommand command, SQLiteParameter[] param = null, CommandType type = CommandType.Text)
         {
             command.CommandText = sql;
             command.CommandType = type;

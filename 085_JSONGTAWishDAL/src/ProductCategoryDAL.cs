@@ -1,7 +1,6 @@
 using Dapper;
 using JSON.GTA.DAL.Dapper;
 using JSON.GTA.Entity;
-using JSON.GTA.Extensions;
 using JSON.GTA.Wish.Entity;
 using System;
 using System.Data;
@@ -14,7 +13,9 @@ namespace JSON.GTA.Wish.DAL
     {
         public ProductCategoryDAL(OnlineShop currentShop)
             : base(currentShop)
-        { }
+        {
+            WishSchema.Ensure(currentShop.ProductConnectionString, WishSchema.ProductSql);
+        }
 
         /// <summary>
         /// True when ProductCategorys holds at least one row; LIMIT 1 keeps the check from reading

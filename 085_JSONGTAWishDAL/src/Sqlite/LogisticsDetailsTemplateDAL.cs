@@ -1,5 +1,4 @@
 using JSON.GTA.Entity;
-using JSON.GTA.Extensions;
 using JSON.GTA.Wish.Entity;
 using System;
 using System.Collections.Generic;
@@ -20,6 +19,7 @@ namespace JSON.GTA.Wish.DAL.Sqlite
         public LogisticsDetailsTemplateDAL(OnlineShop currentShop)
         {
             this.CurrentShop = currentShop;
+            WishSchema.Ensure(currentShop.ProductConnectionString, WishSchema.ProductSql);
         }
 
         /// <summary>

@@ -20,6 +20,9 @@ namespace JSON.GTA.Wish.DAL.Sqlite
         public ProductDAL(OnlineShop currentShop)
         {
             this.CurrentShop = currentShop;
+            WishSchema.Ensure(currentShop.ProductConnectionString, WishSchema.ProductSql);
+            WishSchema.Ensure(DatabaseInfo.WSDeclareDB.ConnectionString, WishSchema.DeclareSql);
+            WishSchema.Ensure(currentShop.Databases[DatabaseType.main].ConnectionString, WishSchema.MainSql);
         }
         public OnlineShop CurrentShop { get; private set; }
 

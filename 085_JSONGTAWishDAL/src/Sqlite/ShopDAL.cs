@@ -3,8 +3,6 @@
 using JSON.GTA.API.Contract;
 using JSON.GTA.DAL.Dapper;
 using JSON.GTA.Entity;
-using JSON.GTA.Log;
-using JSON.GTA.ToolLibrary;
 using JSON.GTA.Wish.DAL;
 using JSON.GTA.Wish.Entity;
 using System;
@@ -32,6 +30,7 @@ namespace JSON.GTA.Wish.DAL.Sqlite
 		public ShopDAL(OnlineShop currentShop)
 		{
 			CurrentShop = currentShop;
+			WishSchema.Ensure(DatabaseInfo.WSShopDB.ConnectionString, WishSchema.ShopSql);
 		}
 		public OnlineShop CurrentShop { get; private set; }
 

@@ -51,6 +51,16 @@ namespace JSON.GTA.Entity
         /// The product database under the name the Ali and Shopyy data layers give it.
         /// </summary>
         [Display(Name = "产品")]
-        Products = Product
+        Products = Product,
+        /// <summary>
+        /// The product database under the name the Wish data layer gives it.
+        /// </summary>
+        [Display(Name = "产品")]
+        product = Product,
+        /// <summary>
+        /// The Wish shop's main database (its orders, table WishOrderInfo...).
+        /// </summary>
+        [Display(Name = "订单")]
+        main = 6
     }
 }
