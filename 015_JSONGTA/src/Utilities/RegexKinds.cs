@@ -86,6 +86,7 @@ namespace JSON.GTA.Utilities
         /// </summary>
         WebSite,
         IsNum = IsNumber,
-        IsFloatNum = IsFloat
+        IsFloatNum = IsFloat,
+        Number = IsFloat
     }
 }

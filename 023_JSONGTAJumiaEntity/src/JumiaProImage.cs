@@ -1,0 +1,23 @@
+namespace JSON.GTA.Jumia.Entity
+{
+    /// <summary>
+    /// 商品图片
+    /// </summary>
+    public class JumiaProImage
+    {
+        public JumiaProImage(string imageUri)
+        {
+            ImageUri = imageUri;
+        }
+
+        /// <summary>
+        /// 图片地址（线上地址或本地路径）
+        /// </summary>
+        public string ImageUri { get; set; }
+
+        /// <summary>
+        /// 保存时加水印
+        /// </summary>
+        public bool IsWatermark { get; set; }
+    }
+}
