@@ -25,11 +25,13 @@ namespace JSON.GTA.Jumia.DAL
         }
 		public IProductDAL CreateProductDAL(OnlineShop currentShop)
 		{
+			DALHelper.EnsureSchema(currentShop.Databases[DatabaseType.MaterialCenter].ConnectionString, JumiaSchema.ProductSql);
 			return new ProductDAL(currentShop);
 		}
 
 		public IProductCategoryDAL CreateProductCategoryDAL(OnlineShop currentShop)
 		{
+			DALHelper.EnsureSchema(currentShop.CommonDBConnStr, JumiaSchema.CategorySql);
 			return new ProductCategoryDAL(currentShop);
 		}
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Data;
 using System.Data.SQLite;
 using System.Threading;
@@ -36,7 +37,7 @@ namespace JSON.GTA.Jumia.DAL
         /// <summary>
         /// 获取一个dataset
         /// </summary>
-        public static DataSet GetDataSet(string sql, SQLiteCommand command, SQLiteParameter[] param, CommandType type)
+        public static DataSet GetDataSet(string sql, SQLiteCommand command, SQLiteParameter[] param = null, CommandType type = CommandType.Text)
         {
             command.CommandText = sql;
             command.CommandType = type;
@@ -53,6 +54,33 @@ namespace JSON.GTA.Jumia.DAL
             SDA.SelectCommand = command; //为适配器添加查询的命令
             SDA.Fill(ds); //执行命令
             return ds;
+        }
+    
+        private static readonly HashSet<string> Prepared = new HashSet<string>();
+
+        /// <summary>
+        /// Creates the database's folder and the given tables once per database.
+        /// </summary>
+        public static void EnsureSchema(string connectionString, string script)
+        {
+            lock (Prepared)
+            {
+                if (!Prepared.Add(connectionString + script))
+                {
+                    return;
+                }
+                string folder = Path.GetDirectoryName(new SQLiteConnectionStringBuilder(connectionString).DataSource);
+                if (!string.IsNullOrEmpty(folder))
+                {
+                    Directory.CreateDirectory(folder);
+                }
+                using (SQLiteConnection connection = new SQLiteConnection(connectionString))
+                using (SQLiteCommand cmd = new SQLiteCommand(script, connection))
+                {
+                    connection.Open();
+                    cmd.ExecuteNonQuery();
+                }
+            }
         }
     }
 }

@@ -38,6 +38,11 @@ namespace JSON.GTA.Entity
         [Display(Name = "货品")]
         WarehouseProduct,
         /// <summary>
+        /// 素材中心（Jumia 商品）
+        /// </summary>
+        [Display(Name = "素材中心")]
+        MaterialCenter,
+        /// <summary>
         /// The product database under the name the Shopify data layer gives it.
         /// </summary>
         [Display(Name = "产品")]
