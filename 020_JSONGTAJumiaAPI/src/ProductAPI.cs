@@ -155,8 +155,8 @@ namespace JSON.GTA.Jumia.API {
                         bool isSku = Attribute.GroupName == "Variation";//GroupName="Variation"使用Variation做变量取值
                         // An InputType that fails to convert falls back to TextField. A value that
                         // matches no case below is dropped from the result.
-                        switch(Attribute.InputType.ToEmun(Entity.AttributeInputType.TextField)) {
-                            case Entity.AttributeInputType.Checkbox:
+                        switch(Attribute.InputType.ToEmun(Entity.AttributeInputType.textfield)) {
+                            case Entity.AttributeInputType.checkbox:
                                 list.Add(new Entity.ProductAttrNameForCheckbox(Attribute.Name, Attribute.Label, Attribute.isMandatory == "1") {
                                     Description = Attribute.Description,
                                     ExampleValue = Attribute.ExampleValue,
@@ -166,7 +166,7 @@ namespace JSON.GTA.Jumia.API {
                                     FeedName = Attribute.FeedName
                                 });
                                 break;
-                            case Entity.AttributeInputType.Dropdown:
+                            case Entity.AttributeInputType.dropdown:
                                 list.Add(new Entity.ProductAttrNameForDropdown(Attribute.Name, Attribute.Label, Attribute.isMandatory == "1") {
                                     Description = Attribute.Description,
                                     ExampleValue = Attribute.ExampleValue,
@@ -176,7 +176,7 @@ namespace JSON.GTA.Jumia.API {
                                     FeedName = Attribute.FeedName
                                 });
                                 break;
-                            case Entity.AttributeInputType.DATE:
+                            case Entity.AttributeInputType.datetime:
                                 list.Add(new Entity.ProductAttrNameForDatetime(Attribute.Name, Attribute.Label, Attribute.isMandatory == "1") {
                                     Description = Attribute.Description,
                                     ExampleValue = Attribute.ExampleValue,
@@ -186,7 +186,7 @@ namespace JSON.GTA.Jumia.API {
                                     FeedName = Attribute.FeedName
                                 });
                                 break;
-                            case Entity.AttributeInputType.Multiselect:
+                            case Entity.AttributeInputType.multiselect:
                                 list.Add(new Entity.ProductAttrNameForMultiselect(Attribute.Name, Attribute.Label, Attribute.isMandatory == "1") {
                                     Description = Attribute.Description,
                                     ExampleValue = Attribute.ExampleValue,
@@ -196,7 +196,7 @@ namespace JSON.GTA.Jumia.API {
                                     FeedName = Attribute.FeedName
                                 });
                                 break;
-                            case Entity.AttributeInputType.Numberfield:
+                            case Entity.AttributeInputType.numberfield:
                                 list.Add(new Entity.ProductAttrNameForNumberfield(Attribute.Name, Attribute.Label, Attribute.isMandatory == "1") {
                                     Description = Attribute.Description,
                                     ExampleValue = Attribute.ExampleValue,
@@ -206,7 +206,7 @@ namespace JSON.GTA.Jumia.API {
                                     FeedName = Attribute.FeedName
                                 });
                                 break;
-                            case Entity.AttributeInputType.Textarea:
+                            case Entity.AttributeInputType.textarea:
                                 list.Add(new Entity.ProductAttrNameForTextarea(Attribute.Name, Attribute.Label, Attribute.isMandatory == "1") {
                                     Description = Attribute.Description,
                                     ExampleValue = Attribute.ExampleValue,
@@ -216,7 +216,7 @@ namespace JSON.GTA.Jumia.API {
                                     FeedName = Attribute.FeedName
                                 });
                                 break;
-                            case Entity.AttributeInputType.Textfield:
+                            case Entity.AttributeInputType.textfield:
                                 list.Add(new Entity.ProductAttrNameForTextfield(Attribute.Name, Attribute.Label, Attribute.isMandatory == "1") {
                                     Description = Attribute.Description,
                                     ExampleValue = Attribute.ExampleValue,
@@ -335,7 +335,7 @@ namespace JSON.GTA.Jumia.API {
                         var jumiaProduct = new Entity.JumiaProduct() {
                             Description = item.Description,
                             Images = images?.ToArray(),
-                            OnlineStatus = item.Status.ToEmun(Entity.ProductOnlineStatus.draft),
+                            OnlineStatus = item.Status.ToEmun(Entity.ProductOnlineStatus.unknown),
                             ShortDescription = data != null ? data.FirstOrDefault(t => t.Key == "ShortDescription").Value:null,
                             Subject = item.Name,
                             PrimaryCategory = item.PrimaryCategory,

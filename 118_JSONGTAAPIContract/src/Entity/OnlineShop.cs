@@ -51,6 +51,11 @@ namespace JSON.GTA.Entity
 
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
 
+        /// <summary>
+        /// The seller account the shop logs in with (Jumia: the email of its API key).
+        /// </summary>
+        public string ShopAccount { get; set; }
+
         public string AccessToken { get; set; }
 
         public string Currency { get; set; }

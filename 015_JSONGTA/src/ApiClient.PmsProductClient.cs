@@ -1,0 +1,23 @@
+using JSON.GTA.API.Contract;
+
+namespace JSON.GTA
+{
+    public static partial class ApiClient
+    {
+        public static PmsProductClient GetPmsProductClient() { return new PmsProductClient(); }
+
+        /// <summary>
+        /// The vendor's product service (category names, category maps, product library).
+        /// </summary>
+        public partial class PmsProductClient
+        {
+            /// <summary>
+            /// The category with its Chinese name filled in.
+            /// </summary>
+            public ChineseCategory SelectChineseCategory(ChineseCategory category)
+            {
+                return Post<ChineseCategory>("PmsProduct", "SelectChineseCategory", category);
+            }
+        }
+    }
+}
