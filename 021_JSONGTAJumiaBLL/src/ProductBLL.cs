@@ -97,7 +97,7 @@ namespace JSON.GTA.Jumia.BLL
             // this handler does not run. The Datas setter subscribes to CollectionChanged and
             // counts the items on its own.
             this.LoadedProducts += new EventHandler(ProductBLL_LoadedProducts);
-            ThreadProxy.Execute(InitLoadProductList, DefaultCallBack, null);
+            ThreadProxy.Execute(() => { InitLoadProductList(); return null; }, DefaultCallBack);
             this.LoadedProducts -= ProductBLL_LoadedProducts;
         }
 
@@ -800,16 +800,16 @@ namespace JSON.GTA.Jumia.BLL
                     throw new Exception(product.Error);
                 }
 
-                // A draft (Standby) being saved becomes Undone and gets a new identity. An Undone
-                // product that already has a ProductId is promoted to Done.
-                if (product.LocalStatus == Entity.ProductLocalStatus.Standby)
+                // A draft being saved becomes Changed and gets a new identity. A Changed
+                // product that already has a ProductId is marked as matching the online one (None).
+                if (product.LocalStatus == Entity.ProductLocalStatus.Draft)
                 {
-                    product.LocalStatus = Jumia.Entity.ProductLocalStatus.Undone;
+                    product.LocalStatus = Jumia.Entity.ProductLocalStatus.Changed;
                     product.ProductIdentity = null;
                 }
-                else if (product.LocalStatus == Jumia.Entity.ProductLocalStatus.Undone && !string.IsNullOrEmpty(product.ProductId))
+                else if (product.LocalStatus == Jumia.Entity.ProductLocalStatus.Changed && !string.IsNullOrEmpty(product.ProductId))
                 {
-                    product.LocalStatus = Jumia.Entity.ProductLocalStatus.Done;
+                    product.LocalStatus = Jumia.Entity.ProductLocalStatus.None;
                 }
 
                 return SaveOrUpdateLocalProduct(product, isConver);
@@ -943,9 +943,9 @@ namespace JSON.GTA.Jumia.BLL
                 }
                 //产品sku,Status,ErrorMessage
                 string status = string.Empty;
-                _productAPI.CreateProduct(CurrentShop, info, ref status);
+                _productAPI.CreateProduct(CurrentShop, info, out status);
                 Thread.Sleep(3000); //为了让产品父子关系正确
-                _productAPI.EditProduct(CurrentShop, info, ref status);
+                _productAPI.EditProduct(CurrentShop, info, out status);
 
                 if (string.IsNullOrWhiteSpace(info.ProductId))
                 {
@@ -960,13 +960,13 @@ namespace JSON.GTA.Jumia.BLL
                 // they were and still saves.
                 if (!string.IsNullOrWhiteSpace(status) && status == "Queued" || status == "Processing")
                 {
-                    info.OnlineStatus = Entity.ProductOnlineStatus.Checking;
-                    info.LocalStatus = Entity.ProductLocalStatus.Undone;
+                    info.OnlineStatus = Entity.ProductOnlineStatus.pending;
+                    info.LocalStatus = Entity.ProductLocalStatus.Changed;
                     info.ErrorMessage = string.Empty;
                 }
                 else if (string.IsNullOrWhiteSpace(status))
                 {
-                    info.LocalStatus = Entity.ProductLocalStatus.Abort;
+                    info.LocalStatus = Entity.ProductLocalStatus.PublishFail;
                     throw new Exception("发布失败数据异常!");
                 }
 
@@ -976,7 +976,7 @@ namespace JSON.GTA.Jumia.BLL
             catch (Exception ex)
             {
                 info.ErrorMessage = ex.Message;
-                info.LocalStatus = Entity.ProductLocalStatus.Abort;
+                info.LocalStatus = Entity.ProductLocalStatus.PublishFail;
 
                 SaveOrUpdateLocalProduct(info);
             }
@@ -1036,7 +1036,7 @@ namespace JSON.GTA.Jumia.BLL
                 product.ProductId = null;
                 product.OnlineStatus = null;
                 product.ProductIdentity = null;
-                product.LocalStatus = Jumia.Entity.ProductLocalStatus.Undone;
+                product.LocalStatus = Jumia.Entity.ProductLocalStatus.Changed;
 
                 return SaveOrUpdateLocalProduct(product);
             }
@@ -1083,8 +1083,8 @@ namespace JSON.GTA.Jumia.BLL
             {
                 try
                 {
-                    info.LocalStatus = Jumia.Entity.ProductLocalStatus.Standby;
-                    info.OnlineStatus = Jumia.Entity.ProductOnlineStatus.Active;
+                    info.LocalStatus = Jumia.Entity.ProductLocalStatus.Draft;
+                    info.OnlineStatus = Jumia.Entity.ProductOnlineStatus.active;
                     info.ProductIdentity = null;
                     this.SaveOrUpdateLocalProduct(info);
                 }
@@ -1106,8 +1106,8 @@ namespace JSON.GTA.Jumia.BLL
             {
                 try
                 {
-                    info.LocalStatus = Jumia.Entity.ProductLocalStatus.Standby;
-                    info.OnlineStatus = Jumia.Entity.ProductOnlineStatus.Active;
+                    info.LocalStatus = Jumia.Entity.ProductLocalStatus.Draft;
+                    info.OnlineStatus = Jumia.Entity.ProductOnlineStatus.active;
                     info.ProductIdentity = null;
 
                     // The identity was just set to null, so a new GUID is always created here.
