@@ -45,6 +45,12 @@ namespace JSON.GTA
         public static readonly DatabaseInfo ChoiceOrderDB = new DatabaseInfo("ChoiceOrder.db");
 
         /// <summary>
+        /// The shops' marketing modules and the products whose descriptions hold them
+        /// (tables MarketingModule, MarketingModuleProductRelation).
+        /// </summary>
+        public static readonly DatabaseInfo MarketingModuleDB = new DatabaseInfo("MarketingModule.db");
+
+        /// <summary>
         /// Shopee attribute-value mappings (table shopeeAttributeMapping).
         /// </summary>
         public static readonly DatabaseInfo ShopeeMappingDB = new DatabaseInfo("ShopeeMapping.db");

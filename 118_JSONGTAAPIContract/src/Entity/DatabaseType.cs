@@ -51,6 +51,11 @@ namespace JSON.GTA.Entity
         /// The product database under the name the Shopee data layer gives it.
         /// </summary>
         [Display(Name = "产品")]
-        ShopListing = Product
+        ShopListing = Product,
+        /// <summary>
+        /// The product database under the name the Ali and Shopyy data layers give it.
+        /// </summary>
+        [Display(Name = "产品")]
+        Products = Product
     }
 }
