@@ -26,7 +26,8 @@ namespace Enterprise.Tests.JumiaBLL
         public void Dispose()
         {
             Directory.Delete(_shop.GetShopDBPath(true), true);
-            File.Delete(Path.Combine(_shop.PlatformPath, "Common.db"));
+            // The platform's Common database is shared: only this shop site's categories go.
+            DALFactory.EnsureInstance.CreateProductCategoryDAL(_shop).SaveProductCategory(null);
         }
 
         private static void WaitFor(Func<bool> done)

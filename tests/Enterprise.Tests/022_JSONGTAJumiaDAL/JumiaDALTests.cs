@@ -18,7 +18,8 @@ namespace Enterprise.Tests.JumiaDAL
         {
             if (Directory.Exists(_shop.GetShopDBPath(true)))
                 Directory.Delete(_shop.GetShopDBPath(true), true);
-            File.Delete(Path.Combine(_shop.PlatformPath, "Common.db"));
+            // The platform's Common database is shared: only this shop site's categories go.
+            DALFactory.EnsureInstance.CreateProductCategoryDAL(_shop).SaveProductCategory(null);
         }
 
         [Fact]
