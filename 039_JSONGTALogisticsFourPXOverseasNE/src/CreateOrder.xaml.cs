@@ -243,15 +243,15 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             switch (type)
             {
                 case "Add":
-                    return Resources.AddTitle;
+                    return Properties.Resources.AddTitle;
                 case "Subtract":
-                    return Resources.SubtractTitle;
+                    return Properties.Resources.SubtractTitle;
                 case "Multiply":
-                    return Resources.MultiplyTitle;
+                    return Properties.Resources.MultiplyTitle;
                 case "Divide":
-                    return Resources.DivideTitle;
+                    return Properties.Resources.DivideTitle;
                 case "Replace":
-                    return Resources.ReplaceTitle;
+                    return Properties.Resources.ReplaceTitle;
             }
             // Null here puts an empty operation name into the prompt text.
             return null;
@@ -309,7 +309,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         {
             var type = ((MenuItem)e.OriginalSource).Tag as string;
             int value = 0;
-            if (InputDialog.ShowInputDialog(string.Format(Resources.DeclarePiecesTitleFormat, Converter(type)), ref value))
+            if (InputDialog.ShowInputDialog(string.Format(Properties.Resources.DeclarePiecesTitleFormat, Converter(type)), ref value))
             {
                 foreach (FourPXOverseasNEWOrder item in _viewModels.Orders)
                 {
@@ -450,6 +450,8 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 AppKey = "YOUR_APP_KEY";
                 AppSecret = "YOUR_APP_SECRET";
             }
+            // appSettings "FourPXOverseas:Host" points the plug-in at another host.
+            LogisticsUrl = System.Configuration.ConfigurationManager.AppSettings["FourPXOverseas:Host"] ?? LogisticsUrl;
         }
         private static string CreatePostData(String method, string content = null)
         {
