@@ -75,6 +75,8 @@ namespace JSON.GTA.API.Contract
         Tencent,
         Vmall,
         Apple,
-        YoutubeUS
+        YoutubeUS,
+        AriseProuduct,
+        Arise
     }
 }

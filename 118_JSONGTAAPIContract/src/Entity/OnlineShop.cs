@@ -10,6 +10,20 @@ namespace JSON.GTA.Entity
     /// </summary>
     public class OnlineShop
     {
+        public OnlineShop()
+        {
+        }
+
+        /// <summary>
+        /// A shop of the given platform known by its platform identity; shopId 0 is a shop not yet saved.
+        /// </summary>
+        public OnlineShop(long shopId, ShopType shopType, string shopIdentity)
+        {
+            ShopId = shopId;
+            ShopType = shopType;
+            ShopIdentity = shopIdentity;
+        }
+
         public long ShopId { get; set; }
 
         public long ParentShopId { get; set; }
@@ -30,18 +44,13 @@ namespace JSON.GTA.Entity
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
 
         /// <summary>
-        /// Folder of the shop's own databases: Data\Shop\&lt;ShopType&gt;\&lt;ShopId&gt;, relative to the program
-        /// folder unless absolute is asked.
+        /// The shop's display alias.
         /// </summary>
-        public string GetShopDBPath(bool absolute = false)
-        {
-            var path = Path.Combine("Data", "Shop", ShopType.ToString(), ShopId.ToString());
-            return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
-        }
+        public string Nickname { get; set; }
 
         public string AccessToken { get; set; }
 
-        public string RefreshToken { get; set; }
+        public string Currency { get; set; }
 
         /// <summary>
         /// The host's login for a shop whose authorisation is missing or refused.
@@ -58,6 +67,18 @@ namespace JSON.GTA.Entity
             RequireLogin?.Invoke(this, e);
             return e.Result;
         }
+
+        /// <summary>
+        /// Folder of the shop's own databases: Data\Shop\&lt;ShopType&gt;\&lt;ShopId&gt;, relative to the program
+        /// folder unless absolute is asked.
+        /// </summary>
+        public string GetShopDBPath(bool absolute = false)
+        {
+            var path = Path.Combine("Data", "Shop", ShopType.ToString(), ShopId.ToString());
+            return absolute ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path) : path;
+        }
+
+        public string RefreshToken { get; set; }
 
         /// <summary>
         /// The shop's product database, Product.db in its folder.
