@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Data.SqlClient;
+using System.IO;
 using System.Threading;
 
 namespace JSON.GTA.Lazada.DAL
@@ -47,6 +48,36 @@ namespace JSON.GTA.Lazada.DAL
             adapter.SelectCommand = command;
             adapter.Fill(ds);
             return ds;
+        }
+    
+        private static readonly HashSet<string> Prepared = new HashSet<string>();
+
+        /// <summary>
+        /// Creates the database's folder and the Lazada tables (Schema.sql) once per database.
+        /// </summary>
+        public static void EnsureSchema(string connectionString)
+        {
+            lock (Prepared)
+            {
+                if (Prepared.Contains(connectionString))
+                {
+                    return;
+                }
+                string folder = Path.GetDirectoryName(new SQLiteConnectionStringBuilder(connectionString).DataSource);
+                if (!string.IsNullOrEmpty(folder))
+                {
+                    Directory.CreateDirectory(folder);
+                }
+                using (var reader = new StreamReader(typeof(DALHelper).Assembly.GetManifestResourceStream("Schema.sql")))
+                using (var con = new SQLiteConnection(connectionString))
+                using (var command = con.CreateCommand())
+                {
+                    con.Open();
+                    command.CommandText = reader.ReadToEnd();
+                    command.ExecuteNonQuery();
+                }
+                Prepared.Add(connectionString);
+            }
         }
     }
 }

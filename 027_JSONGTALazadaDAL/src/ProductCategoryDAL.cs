@@ -20,6 +20,7 @@ namespace JSON.GTA.Lazada.DAL
         internal ProductCategoryDAL(OnlineShop currentShop)
         {
             this.CurrentShop = currentShop;
+            DALHelper.EnsureSchema(currentShop.CommonDBConnStr);
         }
 
         /// <summary>
