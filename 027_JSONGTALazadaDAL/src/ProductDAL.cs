@@ -122,19 +122,20 @@ namespace JSON.GTA.Lazada.DAL
 
         private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
-            ContractResolver = new IgnoreMarksResolver(),
+            ContractResolver = new StoredPropertiesResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 
         /// <summary>
-        /// Marks live in their own column, so the product's JSON leaves them out.
+        /// The JSON keeps what can be set back: computed values are left out, and so are marks,
+        /// which live in their own column.
         /// </summary>
-        private class IgnoreMarksResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
+        private class StoredPropertiesResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
         {
             protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
             {
                 var property = base.CreateProperty(member, memberSerialization);
-                if (property.PropertyName == nameof(LazadaProduct.Marks) || property.PropertyName == nameof(LazadaProduct.CaptureMappingInfo))
+                if (!property.Writable || property.PropertyName == nameof(LazadaProduct.Marks) || property.PropertyName == nameof(LazadaProduct.CaptureMappingInfo))
                     property.Ignored = true;
                 return property;
             }
