@@ -26,6 +26,21 @@ namespace JSON.GTA.API.Contract
         Indonesia,
         Kenya,
         Philippines,
-        Vietnam
+        Vietnam,
+        Singapore,
+        // Chinese (zh-CN), the language of Chinese category names.
+        ZN_CN,
+
+        // Shopee sites; 208 is the Philippines, which the Shopee product checks compare by number.
+        ShopeeMY = 201,
+        ShopeeTH,
+        ShopeeTW,
+        ShopeeID,
+        ShopeeVN,
+        ShopeeBr,
+        ShopeeMX,
+        ShopeePH,
+        ShopeeCO,
+        ShopeeES
     }
 }

@@ -35,6 +35,7 @@ namespace JSON.GTA.API.Contract
         LazadaUS,
         Shopee,
         ShopYY,
+        Shopyy = ShopYY,
         OpencartMM,
         Shopify,
         Jumia,
@@ -77,6 +78,10 @@ namespace JSON.GTA.API.Contract
         Apple,
         YoutubeUS,
         AriseProuduct,
-        Arise
+        Arise,
+        /// <summary>
+        /// AliExpress Choice (JIT) shops
+        /// </summary>
+        Choice
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.Common;
+using System.Linq;
 using System.IO;
 using JSON.GTA.API.Contract;
 
@@ -35,6 +38,11 @@ namespace JSON.GTA.Entity
 
         public string ShopName { get; set; }
 
+        /// <summary>
+        /// The display alias the user gave the shop.
+        /// </summary>
+        public string Nickname { get; set; }
+
         public ShopType ShopType { get; set; }
 
         public ShopSite ShopSite { get; set; }
@@ -43,14 +51,14 @@ namespace JSON.GTA.Entity
 
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
 
-        /// <summary>
-        /// The shop's display alias.
-        /// </summary>
-        public string Nickname { get; set; }
-
         public string AccessToken { get; set; }
 
         public string Currency { get; set; }
+
+        /// <summary>
+        /// Whether the shop's token is in force; false makes the API layers ask for a login first.
+        /// </summary>
+        public bool Authrized { get; set; }
 
         /// <summary>
         /// The host's login for a shop whose authorisation is missing or refused.
@@ -89,11 +97,35 @@ namespace JSON.GTA.Entity
         }
 
         /// <summary>
+        /// The shop's order records and operation logs, OrderRecord.db in its folder.
+        /// </summary>
+        public string OrderRecordConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "OrderRecord.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's warehouse items and their bindings, WarehouseProduct.db in its folder.
+        /// </summary>
+        public string WarehouseProductConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "WarehouseProduct.db") + ";"; }
+        }
+
+        /// <summary>
         /// Folder of the platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
         /// </summary>
         public string PlatformPath
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString()); }
+            get { return GetPlatformPath(ShopType); }
+        }
+
+        /// <summary>
+        /// Folder of a platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
+        /// </summary>
+        public static string GetPlatformPath(ShopType shopType)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", shopType.ToString());
         }
 
         /// <summary>
@@ -102,6 +134,28 @@ namespace JSON.GTA.Entity
         public string CommonDBConnStr
         {
             get { return "Data Source=" + Path.Combine(PlatformPath, "Common.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's databases by kind, each a file &lt;kind&gt;.db in its folder; Product is ProductConnectionString.
+        /// </summary>
+        public IReadOnlyDictionary<DatabaseType, DbConnectionStringBuilder> Databases
+        {
+            get
+            {
+                return Enum.GetValues(typeof(DatabaseType)).Cast<DatabaseType>().Distinct().ToDictionary(t => t, t => new DbConnectionStringBuilder
+                {
+                    ConnectionString = t == DatabaseType.Product ? ProductConnectionString : "Data Source=" + Path.Combine(GetShopDBPath(true), t + ".db") + ";"
+                });
+            }
+        }
+
+        /// <summary>
+        /// Folder of the shop's local images: Images in its database folder.
+        /// </summary>
+        public string GetPlatformImagePath()
+        {
+            return Path.Combine(GetShopDBPath(true), "Images");
         }
     }
 }

@@ -36,6 +36,21 @@ namespace JSON.GTA.Entity
         /// 货品地址库存
         /// </summary>
         [Display(Name = "货品")]
-        WarehouseProduct
+        WarehouseProduct,
+        /// <summary>
+        /// The product database under the name the Shopify data layer gives it.
+        /// </summary>
+        [Display(Name = "产品")]
+        SQLite = Product,
+        /// <summary>
+        /// The product database under the name the Shopee data layer gives it.
+        /// </summary>
+        [Display(Name = "产品")]
+        ShopListing = Product,
+        /// <summary>
+        /// The product database under the name the Ali and Shopyy data layers give it.
+        /// </summary>
+        [Display(Name = "产品")]
+        Products = Product
     }
 }
