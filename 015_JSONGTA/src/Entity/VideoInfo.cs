@@ -5,6 +5,8 @@ namespace JSON.GTA.Entity
     /// </summary>
     public class VideoInfo
     {
+        public int VideoID { get; set; }
+
         public string VideoUploadId { get; set; }
 
         public string VideoUrl { get; set; }
