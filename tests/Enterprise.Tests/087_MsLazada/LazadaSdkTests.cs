@@ -254,6 +254,7 @@ namespace Enterprise.Tests.MsLazada
             public void Dispose()
             {
                 received.Wait(10000);
+                listener.Stop();
             }
         }
 
