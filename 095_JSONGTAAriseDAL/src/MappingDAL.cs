@@ -13,6 +13,11 @@ namespace JSON.GTA.Arise.DAL
     /// </summary>
     public class MappingDAL : IMappingDAL
     {
+        public MappingDAL()
+        {
+            AriseSchema.Ensure(DatabaseInfo.AriseMappingDB.ConnectionString, AriseSchema.MappingSql);
+        }
+
         /// <summary>
         /// 读取指定类目下与原始属性名称映射的目标属性Id
         /// </summary>

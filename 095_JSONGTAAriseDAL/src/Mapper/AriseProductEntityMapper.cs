@@ -243,7 +243,7 @@ namespace JSON.GTA.Arise.DAL.Mapper
                 Marks = JSON.GTA.API.Contract.ContractHelper.marksJion(product.Marks?.ToArray()),
                 Source = product.SourceList.ToJsonData(),
                 ProductStatus = product.ProductStatus,
-                SkuTotalStock = product.ProductSkuInfos.IsEmptyAndGreaterThanZero() ? product.ProductSkuInfos.Min(s => s.SkuStock) : 0,
+                SkuTotalStock = product.ProductSkuInfos.IsEmptyAndGreaterThanZero() ? product.ProductSkuInfos.Sum(s => s.SkuStock) : 0,
                 SkuCodes = product.ProductSkuInfos.IsEmptyAndGreaterThanZero() ? string.Join(";", product.ProductSkuInfos.Select(x => x.SkuCode)) : string.Empty,
                 Details = product.Details.ToJsonData(),
                 LocaleType = product.LocaleType,

@@ -28,6 +28,7 @@ namespace JSON.GTA.Arise.DAL.Sqlite
         {
             this.CurrentShop = currentShop;
             DBLock = DALHelper.GetCurrentDBLock(currentShop.ShopId);
+            AriseSchema.Ensure(currentShop.ProductConnectionString, AriseSchema.ProductSql);
         }
 
         public void SetConnectionString(string connectionString)
