@@ -267,7 +267,7 @@ namespace JSON.GTA.Arise.BLL
         {
             // A local status other than normal means the product was edited, drafted or removed
             // locally, so a download without cover must leave it alone.
-            return Datas.Contains(p => p.LocalStatu != ProductLocalStatus.normal && p.ProductId == productId);
+            return Datas.Contains(p => p.LocalStatu != ProductLocalStatus.None && p.ProductId == productId);
         }
 
         private List<long> FindProductIds(ProductOnlineStatus[] onlineStatus)
@@ -649,14 +649,14 @@ namespace JSON.GTA.Arise.BLL
                 // an invalid product is never saved here.
                 if (isVerifierError && Validation(product))
                 {
-                    if (product.LocalState == ProductLocalStatus.draft)
+                    if (product.LocalState == ProductLocalStatus.Draft)
                     {
-                        product.LocalState = ProductLocalStatus.normal;
+                        product.LocalState = ProductLocalStatus.None;
                     }
-                    else if (product.LocalState == ProductLocalStatus.normal)
+                    else if (product.LocalState == ProductLocalStatus.None)
                     {
                         if (product.ProductId.HasValue)
-                            product.LocalState = ProductLocalStatus.updated;
+                            product.LocalState = ProductLocalStatus.Changed;
                     }
                 }
                 // Without cover the marketplace id is dropped, so the product is saved as a local
@@ -801,7 +801,7 @@ namespace JSON.GTA.Arise.BLL
                 product.ProductId = null;
                 product.ProductStatus = null;
                 product.ProductIdentity = null;
-                product.LocalState = ProductLocalStatus.normal;
+                product.LocalState = ProductLocalStatus.None;
                 return SaveOrUpdateLocalProduct(product, true, false);
             }
             catch (Exception ex)
@@ -826,7 +826,7 @@ namespace JSON.GTA.Arise.BLL
             {
                 // Draft is set before saving, and validation is turned off, so an incomplete
                 // product can still be stored.
-                product.LocalState = ProductLocalStatus.draft;
+                product.LocalState = ProductLocalStatus.Draft;
                 return EnsureLocalLatest(product, true, false);
             }
             finally

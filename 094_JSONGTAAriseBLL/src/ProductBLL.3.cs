@@ -154,7 +154,7 @@ namespace JSON.GTA.Arise.BLL
                     if (!Directory.Exists(productPath))
                         Directory.CreateDirectory(productPath);
 
-                    if (downLoad.Contains(DownLoadWatermark.Product))
+                    if (downLoad.Contains(DownLoadWatermark.pImg))
                     {
                         var pImgPath = Path.Combine(productPath, "pImg");
                         if (!Directory.Exists(pImgPath))
@@ -168,13 +168,13 @@ namespace JSON.GTA.Arise.BLL
                             {
                                 if (string.IsNullOrWhiteSpace(img?.ImageUri))
                                     continue;
-                                SaveImage(DownLoadWatermark.Product, pImgPath, index, img.ImageUri);
+                                SaveImage(DownLoadWatermark.pImg, pImgPath, index, img.ImageUri);
                                 index++;
                             }
                         }
                     }
 
-                    if (downLoad.Contains(DownLoadWatermark.Sku))
+                    if (downLoad.Contains(DownLoadWatermark.sImg))
                     {
                         var sImgPath = Path.Combine(productPath, "sImg");
                         if (!Directory.Exists(sImgPath))
@@ -190,7 +190,7 @@ namespace JSON.GTA.Arise.BLL
                                     {
                                         if (string.IsNullOrWhiteSpace(skuImg?.ImageUri))
                                             continue;
-                                        SaveImage(DownLoadWatermark.Sku, sImgPath, index, skuImg.ImageUri);
+                                        SaveImage(DownLoadWatermark.sImg, sImgPath, index, skuImg.ImageUri);
                                         index++;
                                     }
                                 }
@@ -199,7 +199,7 @@ namespace JSON.GTA.Arise.BLL
                     }
 
                     //描述图片
-                    if (downLoad.Contains(DownLoadWatermark.Detail) && product.Details.IsEmptyAndGreaterThanZero())
+                    if (downLoad.Contains(DownLoadWatermark.dImg) && product.Details.IsEmptyAndGreaterThanZero())
                     {
                         foreach (var detail in product.Details)
                         {
@@ -226,7 +226,7 @@ namespace JSON.GTA.Arise.BLL
 
                                     // Description images are saved with the Sku prefix, so their
                                     // file names start the same way as variant images.
-                                    SaveImage(DownLoadWatermark.Sku, dImgPath, index, imgUrl);
+                                    SaveImage(DownLoadWatermark.sImg, dImgPath, index, imgUrl);
                                     index++;
                                 }
                                 // The parsed HTML is written back to the detail, but this export
@@ -236,7 +236,7 @@ namespace JSON.GTA.Arise.BLL
                         }
                     }
 
-                    if (downLoad.Contains(DownLoadWatermark.Market))
+                    if (downLoad.Contains(DownLoadWatermark.MImg))
                     {
                         var mImgPath = Path.Combine(productPath, "MImg");
                         if (!Directory.Exists(mImgPath))
@@ -248,14 +248,14 @@ namespace JSON.GTA.Arise.BLL
                             {
                                 if (string.IsNullOrWhiteSpace(img?.Url))
                                     continue;
-                                SaveImage(DownLoadWatermark.Market, mImgPath, index, img.Url);
+                                SaveImage(DownLoadWatermark.MImg, mImgPath, index, img.Url);
                                 index++;
                             }
                         }
                     }
 
 
-                    if (downLoad.Contains(DownLoadWatermark.First))
+                    if (downLoad.Contains(DownLoadWatermark.FirstPImg))
                     {
                         // Only the first non-blank main image is saved here. The break ends the
                         // loop after one copy.
@@ -269,7 +269,7 @@ namespace JSON.GTA.Arise.BLL
                             {
                                 if (string.IsNullOrWhiteSpace(img?.ImageUri))
                                     continue;
-                                SaveImage(DownLoadWatermark.Product, fistPImgPath, index, img.ImageUri);
+                                SaveImage(DownLoadWatermark.pImg, fistPImgPath, index, img.ImageUri);
                                 break;
                             }
                         }
@@ -321,7 +321,7 @@ namespace JSON.GTA.Arise.BLL
             if (product.Images.IsEmptyAndGreaterThanZero())
             {
                 // A null download filter means every image kind is processed.
-                if (downLoad == null || downLoad.Contains(DownLoadWatermark.Product))
+                if (downLoad == null || downLoad.Contains(DownLoadWatermark.pImg))
                 {
                     var productPathTemp = Path.Combine(productPath, "PImg");
                     if (!Directory.Exists(productPathTemp))
@@ -347,7 +347,7 @@ namespace JSON.GTA.Arise.BLL
             }
             if (product.ProductSkuInfos.IsEmptyAndGreaterThanZero())
             {
-                if (downLoad == null || downLoad.Contains(DownLoadWatermark.Sku))
+                if (downLoad == null || downLoad.Contains(DownLoadWatermark.sImg))
                 {
                     string skuPath = Path.Combine(productPath, "SImg");
                     if (!Directory.Exists(skuPath))
@@ -387,7 +387,7 @@ namespace JSON.GTA.Arise.BLL
                     var productDetail = detail.WebDetail;
                     if (string.IsNullOrWhiteSpace(detail.WebDetail))
                         continue;
-                    if (downLoad == null || downLoad.Contains(DownLoadWatermark.Detail))
+                    if (downLoad == null || downLoad.Contains(DownLoadWatermark.dImg))
                     {
                         string productDetailPath = Path.Combine(productPath, "DImg");
                         if (!Directory.Exists(productDetailPath))
@@ -429,7 +429,7 @@ namespace JSON.GTA.Arise.BLL
             }
             if (product.MarketImageList.IsEmptyAndGreaterThanZero())
             {
-                if (downLoad == null || downLoad.Contains(DownLoadWatermark.Market))
+                if (downLoad == null || downLoad.Contains(DownLoadWatermark.MImg))
                 {
                     var productPathTemp = Path.Combine(productPath, "MImg");
                     if (!Directory.Exists(productPathTemp))
@@ -592,8 +592,8 @@ namespace JSON.GTA.Arise.BLL
                 for (int i = 0; i < proSimply.Length; i++)
                 {
                     this.WaitMessage = string.Format("正在删除...{0}/{1}", i + 1, length);
-                    proSimply[i].LocalStatu = ProductLocalStatus.DELETED;
-                    // The item stays in the list with status DELETED, which is a soft delete, and
+                    proSimply[i].LocalStatu = ProductLocalStatus.Delete;
+                    // The item stays in the list with status Delete, which is a soft delete, and
                     // the counts are recomputed afterwards.
                     this.Datas.InsertOrReplaceForThread(proSimply[i]);
                 }

@@ -472,14 +472,14 @@ namespace JSON.GTA.Arise.BLL
         {
            // The main product text is translated from Chinese to English. Each detail's HTML is
            // then translated separately into a language taken from that detail's Locale.
-           new JSON.GTA.BLL.TranslatorBLL().Translate(product, LanguagesEnum.Chinese, LanguagesEnum.English, Isprofessional);
+           new JSON.GTA.BLL.TranslatorBLL().Translate(product, LanguagesEnum.zh, LanguagesEnum.English, Isprofessional);
           
             if (product.Details.IsEmptyAndGreaterThanZero())
             {
                 var list = product.Details.ToList();
                 foreach (var detail in list)
                 {
-                    LanguagesEnum desLang = LanguagesEnum.Auto;
+                    LanguagesEnum desLang = LanguagesEnum.auto;
                     // The target language comes from the detail's Locale, and Auto is passed as
                     // the starting value.
                     desLang = LocaleTransitionMethod.Convert(desLang, detail.Locale);
@@ -489,7 +489,7 @@ namespace JSON.GTA.Arise.BLL
                         string webdetail = detail.WebDetail;
                         // This translator is created with the shop and ProductId, unlike the one
                         // used for the main text.
-                        detail.WebDetail = new JSON.GTA.BLL.TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(webdetail, LanguagesEnum.Auto, desLang, Isprofessional);
+                        detail.WebDetail = new JSON.GTA.BLL.TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(webdetail, LanguagesEnum.auto, desLang, Isprofessional);
                     }
                 }
                 // The copy is assigned back to Details after the loop.
@@ -558,11 +558,11 @@ namespace JSON.GTA.Arise.BLL
             }
             catch (Exception e)
             {
-                // Any exception is stored on the product and saved locally as ErrorLocalStatu, and
+                // Any exception is stored on the product and saved locally as PublishFail, and
                 // false is returned instead of throwing. A publish that returns false, or a failed
                 // validation or upload, returns false without changing the stored state.
                 product.ErrorMessage = e.Message;
-                product.LocalState = ProductLocalStatus.ErrorLocalStatu;
+                product.LocalState = ProductLocalStatus.PublishFail;
                 this.SaveOrUpdateLocalProduct(product, true, false);
             }
 

@@ -373,7 +373,7 @@ namespace JSON.GTA.Arise.BLL
                     // Alibaba.
                     if (info.ImportSoure == ShopType.Aliexpress)
                     {
-                        capture.CaptureUrlType = PlatFormType.Aliexpress;
+                        capture.CaptureUrlType = PlatFormType.Ali;
                         capture.Productmorekeyword1 = info.Expand7;
                     }
                     else if (info.ImportSoure == ShopType.Alibaba)
@@ -484,9 +484,9 @@ namespace JSON.GTA.Arise.BLL
                 catch (ProhibitedException ex)
                 {
                     var info = string.Join(Environment.NewLine, ex.Details.Select(i => $"    “<B>{DisplayHelper.GetDisplayName(i.Kind)}</B>”中包含违禁词“<B>{i.PrimaryWord}</B>”,违禁词的类型：<B>{string.Join("、", i.Types.Select(t => $"“{DisplayHelper.GetDisplayName(t)}”"))}</B>"));
-                    // In AutoRemove mode the words are stripped and the error is cleared.
+                    // In Filtration mode the words are stripped and the error is cleared.
                     // Otherwise the formatted list is stored on the product for display.
-                    if (setting.SelectTortActionType == TortActionType.AutoRemove)
+                    if (setting.SelectTortActionType == TortActionType.Filtration)
                     {
                         ClearWord(product, ex);
                         product.ErrorMessage = string.Empty;
@@ -575,7 +575,7 @@ namespace JSON.GTA.Arise.BLL
                         string titleForceSpace = product.Subject.Trim();
                         product.Subject = StringUtility.Replace(" " + titleForceSpace + " ", " " + item.PrimaryWord + " ", " ", true, true)?.Trim();
                         continue;
-                    case ProhibitedKind.Property:
+                    case ProhibitedKind.ProductProperties:
                         if (product.ProductPropertys.IsEmptyAndGreaterThanZero())
                         {
                             var q = product.ProductPropertys.ToList();

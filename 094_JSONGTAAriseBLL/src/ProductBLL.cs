@@ -251,6 +251,8 @@ namespace JSON.GTA.Arise.BLL
 
 
 
+        private static readonly Dictionary<long, ProductBLL> _instance = new Dictionary<long, ProductBLL>();
+
         /// <summary>
         /// One instance per shop, keyed by ShopId. The lock makes concurrent callers for the same
         /// shop share one instance, so the catalogue load in the constructor runs once per shop.

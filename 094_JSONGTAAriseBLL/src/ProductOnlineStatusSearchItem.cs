@@ -20,9 +20,9 @@ namespace JSON.GTA.Arise.BLL
         public ProductOnlineStatusSearchItem()
             : this(null)
         {
-            ChildNodes.Add(new ProductOnlineStatusSearchItem(ProductOnlineStatus.Pending));
-            ChildNodes.Add(new ProductOnlineStatusSearchItem(ProductOnlineStatus.Online));
-            ChildNodes.Add(new ProductOnlineStatusSearchItem(ProductOnlineStatus.Offline));
+            ChildNodes.Add(new ProductOnlineStatusSearchItem(ProductOnlineStatus.auditing));
+            ChildNodes.Add(new ProductOnlineStatusSearchItem(ProductOnlineStatus.onSelling));
+            ChildNodes.Add(new ProductOnlineStatusSearchItem(ProductOnlineStatus.inactive));
             ChildNodes.Add(new ProductOnlineStatusSearchItem(ProductOnlineStatus.Unknown));
         }
         private ProductOnlineStatusSearchItem(ProductOnlineStatus? state)
@@ -44,7 +44,7 @@ namespace JSON.GTA.Arise.BLL
         {
             get
             {
-                return _state == null || _state != ProductOnlineStatus.Pending || _state != ProductOnlineStatus.Online || _state != ProductOnlineStatus.Offline || _state != ProductOnlineStatus.Unknown;
+                return _state == null || _state != ProductOnlineStatus.auditing || _state != ProductOnlineStatus.onSelling || _state != ProductOnlineStatus.inactive || _state != ProductOnlineStatus.Unknown;
             }
         }
 
