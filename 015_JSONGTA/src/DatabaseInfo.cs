@@ -70,6 +70,12 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo WsAttributeDB = new DatabaseInfo("WsAttribute.db");
 
+        /// <summary>
+        /// The chat centre's sessions, messages and buyers' orders (tables LazadaSession, LazadaMessage,
+        /// LazadaOrder, MaxRecodeId, OrderUpdateTimeRecode).
+        /// </summary>
+        public static readonly DatabaseInfo MessageDB = new DatabaseInfo("Message.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

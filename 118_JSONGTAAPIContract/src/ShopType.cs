@@ -81,6 +81,8 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// AliExpress Choice (JIT) shops
         /// </summary>
-        Choice
+        Choice,
+        momo,
+        AliToB
     }
 }

@@ -721,6 +721,24 @@ namespace JSON.GTA.Entity
         /// TikTok产品价格=>批量修改单价与库存
         /// </summary>
         [Display(Name = "TikTok产品价格=>批量修改单价与库存=>保存并关闭")]
-        TikTokSaveAndCloseSettings
+        TikTokSaveAndCloseSettings,
+
+        /// <summary>
+        /// 消息中心=>是否开启消息提示音
+        /// </summary>
+        [Display(Name = "消息中心=>消息提示音")]
+        IsOpenMsgTips,
+
+        /// <summary>
+        /// 消息中心=>翻译语言
+        /// </summary>
+        [Display(Name = "消息中心=>翻译语言")]
+        ImGlobalTranLang,
+
+        /// <summary>
+        /// 消息中心=>已显示首次提示
+        /// </summary>
+        [Display(Name = "消息中心=>首次提示")]
+        ImIsFirstDislay
     }
 }

@@ -360,7 +360,7 @@ namespace JSON.GTA.IM.API
             {
                 if (response.data != null)
                 {
-                    totalCount = response.data.count.ToInt64();
+                    totalCount = response.data.count.ToInt64(0);
                     // Order ids arrive as text and must all parse as long, or the whole call
                     // fails.
                     long[] orderIds =

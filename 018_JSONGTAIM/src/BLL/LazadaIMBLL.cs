@@ -6,6 +6,7 @@ using JSON.GTA.IM.API;
 using JSON.GTA.IM.DAL;
 using JSON.GTA.API.Contract;
 using JSON.GTA.IM.BLL;
+using JSON.GTA.BLL.Base;
 
 namespace JSON.GTA.IM.BLL
 {

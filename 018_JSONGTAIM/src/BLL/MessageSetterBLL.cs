@@ -1,6 +1,7 @@
 using System.Linq;
 using JSON.GTA.IM.Model;
 using JSON.GTA.BLL;
+using JSON.GTA.BLL.Base;
 using System.Collections.ObjectModel;
 using JSON.GTA.Entity;
 

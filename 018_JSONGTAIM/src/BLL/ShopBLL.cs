@@ -5,10 +5,10 @@ using JSON.GTA.IM.API;
 using JSON.GTA.IM.Model;
 using JSON.GTA.BasicLibrary;
 using System.Collections.ObjectModel;
-using JSON.GTA.BasicLibrary.Method;
 using JSON.GTA.BLL.Base;
 using System.Linq;
 using JSON.GTA.BLL;
+using ShopInfo = JSON.GTA.IM.Model.ShopInfo;
 
 namespace JSON.GTA.IM.BLL
 {
@@ -157,7 +157,7 @@ namespace JSON.GTA.IM.BLL
             // and start from an empty list rather than merging with stale entries.
             ShopInfos = new ObservableCollection<ImShopInfo>();
 
-            List<ShopInfo> shops = ApiClient.GetImShopClient().GetShopList(new QueryShopInfo { ShopType = ShopTypeEnum.BuyShop });
+            List<ShopInfo> shops = ApiClient.GetImShopClient().GetShopList(new QueryShopInfo { ShopType = ShopTypeEnum.IM });
             if (shops.IsEmptyAndGreaterThanZero() )
             {
                 foreach (var item in shops)
@@ -199,8 +199,8 @@ namespace JSON.GTA.IM.BLL
             // shows up under that group.
             switch (type)
             {
-                case PlatformType.Ali1688:
-                    return ShopType.Ali1688;
+                case PlatformType.Ali:
+                    return ShopType.ALI1688;
                 case PlatformType.Lazada:
                     return ShopType.Lazada;
                 case PlatformType.momo:
@@ -208,7 +208,7 @@ namespace JSON.GTA.IM.BLL
                 case PlatformType.Shopee:
                     return ShopType.Shopee;
                 default:
-                    return ShopType.Ali1688;
+                    return ShopType.ALI1688;
             }
         }
         /// <summary>
@@ -251,7 +251,7 @@ namespace JSON.GTA.IM.BLL
                 {
                     shopInfo.ShopName = $"{shopInfo.ShopSite}-{shopName}";
                     shopInfo.ShopIdentity = shopInfo.SellerId;
-                    shopInfo.ShopType = ShopTypeEnum.BuyShop;
+                    shopInfo.ShopType = ShopTypeEnum.IM;
                     shopInfo.MemberName = AppContext.OnlineAccount.Account;
                     ApiClient.GetImShopClient().AddShop(shopInfo);
                 }

@@ -19,6 +19,23 @@ namespace JSON.GTA.IM.DAL
     public class LazadaImDAL
     {
         /// <summary>
+        /// Creates the database's folder and its tables (MessageSchema.sql) once per run.
+        /// </summary>
+        static LazadaImDAL()
+        {
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(DatabaseInfo.MessageDB.FilePath));
+            using (var reader = new System.IO.StreamReader(typeof(LazadaImDAL).Assembly.GetManifestResourceStream("JSON.GTA.IM.DAL.MessageSchema.sql")))
+            using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.MessageDB.ConnectionString))
+            {
+                conn.Open();
+                using (SQLiteCommand command = new SQLiteCommand(reader.ReadToEnd(), conn))
+                {
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>
         /// Writes every session and its messages in one transaction, so any failure rolls back the
         /// whole batch. REPLACE makes a repeated save of the same key overwrite the row rather than
         /// fail.
@@ -224,7 +241,7 @@ namespace JSON.GTA.IM.DAL
             // default SessionRank.
             if (row["SessionRank"].ToString() != null && row["SessionRank"] != DBNull.Value)
             {
-                session.SessionRank = row["SessionRank"].ToEmun<JSON.GTA.IM.Model.MsgRank>(Model.MsgRank.none);
+                session.SessionRank = row["SessionRank"].ToEmun<JSON.GTA.IM.Model.MsgRank>(Model.MsgRank.White);
             }
 
             //加载会话的消息
@@ -279,7 +296,7 @@ namespace JSON.GTA.IM.DAL
             }
             if (row["FromAccountType"].ToString() != null)
             {
-                message.FromAccountType = row["FromAccountType"].ToEmun<JSON.GTA.IM.Model.AccountType>(Model.AccountType.BUYER);
+                message.FromAccountType = row["FromAccountType"].ToEmun<JSON.GTA.IM.Model.AccountType>(Model.AccountType.buyer);
             }
             if (row["ProcessMsg"].ToString() != null)
             {
@@ -301,11 +318,11 @@ namespace JSON.GTA.IM.DAL
             }
             if (row["ToAccountType"].ToString() != null)
             {
-                message.ToAccountType = row["ToAccountType"].ToEmun<JSON.GTA.IM.Model.AccountType>(Model.AccountType.BUYER);
+                message.ToAccountType = row["ToAccountType"].ToEmun<JSON.GTA.IM.Model.AccountType>(Model.AccountType.buyer);
             }
             if (row["msgType"].ToString() != null)
             {
-                message.Type = row["msgType"].ToEmun<JSON.GTA.IM.Model.MessageType>(Model.MessageType.CHAT_INFO);
+                message.Type = row["msgType"].ToEmun<JSON.GTA.IM.Model.MessageType>(Model.MessageType.userSend);
             }
             if (row["Content"].ToString() != null)
             {
@@ -427,7 +444,7 @@ namespace JSON.GTA.IM.DAL
             if (row["PlatformType"].ToString() != null)
             {
                 // A platform value that cannot be read falls back to ShopType.Taobao.
-                maxId.PlatformType = row["PlatformType"].ToEmun<API.Contract.ShopType>(API.Contract.ShopType.Taobao);
+                maxId.PlatformType = row["PlatformType"].ToEmun<JSON.GTA.API.Contract.ShopType>(JSON.GTA.API.Contract.ShopType.Taobao);
             }
             return maxId;
         }

@@ -85,7 +85,7 @@ namespace JSON.GTA.IM.View
         /// With no site chosen, every template is shown. Otherwise a template is shown only if its
         /// Site exactly equals the chosen site.
         /// </summary>
-        private void listView_Filter(object sender, FilterEventArgs e)
+        private void listView_Filter(object sender, JSON.GTA.Controls.FilterEventArgs e)
         {
             MessageTemp item = e.Item as MessageTemp;
             if (string.IsNullOrWhiteSpace(selectSite)) //如果未选择站点，直接跳出，

@@ -1,4 +1,3 @@
-using JSON.GTA.Api.Client.Clients;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;

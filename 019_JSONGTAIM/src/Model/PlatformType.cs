@@ -8,6 +8,7 @@ namespace JSON.GTA.IM.Model
         None = 0,
         Ali = 1,
         Lazada = 2,
-        Shopee = 3
+        Shopee = 3,
+        momo = 4
     }
 }

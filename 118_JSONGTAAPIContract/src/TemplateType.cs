@@ -1,0 +1,16 @@
+namespace JSON.GTA.API.Contract
+{
+    /// <summary>
+    /// The kind of a template kept on the account server.
+    /// </summary>
+    public enum TemplateType
+    {
+        AliNationalQuoteTemplate,
+        TikTokProductBasis,
+
+        /// <summary>
+        /// 消息中心收藏的消息
+        /// </summary>
+        Favorites
+    }
+}
