@@ -31,6 +31,11 @@ namespace JSON.GTA.Logistics.VelmeTor
             // Every address ends in "?", so callers append "action=..." directly. BuildPrintData
             // also cuts it back to the last "/" to get the site root. A company with no case here
             // throws, which stops label printing for it.
+            var host = GetHost(company);
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host + "WebCOrder?";
+            }
             switch (company)
             {
                 case LogisticsCompany.VelmeTor:
@@ -77,6 +82,14 @@ namespace JSON.GTA.Logistics.VelmeTor
         }
 
         /// <summary>
+        /// appSettings "VelmeTor:&lt;company&gt;" (a site root ending in "/") points a carrier at another host.
+        /// </summary>
+        private static string GetHost(LogisticsCompany company)
+        {
+            return System.Configuration.ConfigurationManager.AppSettings["VelmeTor:" + company];
+        }
+
+        /// <summary>
         /// 获取预估费用接口订单地址
         /// </summary>
         /// <param name="company"></param>
@@ -85,6 +98,11 @@ namespace JSON.GTA.Logistics.VelmeTor
         {
             // Unlike GetUrl, an unmatched company does not throw here. It falls back to the
             // ValtetixYundingBusiness price address.
+            var host = GetHost(company);
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host + "APIPrice?action=getPrice";
+            }
             switch (company)
             {
                 case LogisticsCompany.VelmeTor:

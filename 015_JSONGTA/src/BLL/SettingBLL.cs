@@ -60,6 +60,11 @@ namespace JSON.GTA.BLL
             return GetSetting("Tax" + shopId);
         }
 
+        public bool SaveTax(long shopId, string tax)
+        {
+            return SaveSetting("Tax" + shopId, tax);
+        }
+
         public LogisticsAccount[] GetAccounts(int company)
         {
             var list = new List<LogisticsAccount>();

@@ -17,6 +17,11 @@ namespace JSON.GTA.Utilities
             Execute(() => { action(); return null; }, null);
         }
 
+        public static void Execute(Action action, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => { action(); return null; }, callback, tag);
+        }
+
         public static void Execute<TResult>(Func<TResult> func, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => (object)func(), callback, tag);

@@ -28,5 +28,16 @@ namespace JSON.GTA.Logistics
         public string Message { get; set; }
 
         public string Remark { get; set; }
+
+        /// <summary>The weight to declare, in kilograms.</summary>
+        public double DeclareWeight { get; set; }
+
+        /// <summary>The buyer's tax id (CPF/CNPJ) the marketplace gave.</summary>
+        public string DutyCpf { get; set; }
+
+        /// <summary>The order's own IOSS number, declared when the VAT was collected at sale.</summary>
+        public string IossNum { get; set; }
+
+        public EUOrderType AlreadyTaxedType { get; set; }
     }
 }

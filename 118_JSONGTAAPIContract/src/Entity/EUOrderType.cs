@@ -30,6 +30,15 @@ namespace JSON.GTA.Entity
         /// 未代收增值税
         /// </summary>
         [Display(Name = "未税")]
-        NO_TAXED = 4
+        NO_TAXED = 4,
+
+        // Names some carrier plug-ins switch on for the same four kinds.
+        Ioss = I_TAXED,
+
+        DeDutyBcrossBorderCommodity = U_TAXED,
+
+        Others = NO_TAXED,
+
+        NoneEU = None
     }
 }
