@@ -210,8 +210,8 @@ namespace JSON.GTA.Logistics.HualeiSystem
             if (((MenuItem)e.OriginalSource).Tag.ToString() == "Replace")
             {
                 var value = string.Empty;
-                if (InputDialog.ShowInputDialog(Resources.DeclareEnNameSetAsTitle,
-                    out value))
+                if (InputDialog.ShowInputDialog(Properties.Resources.DeclareEnNameSetAsTitle,
+                    ref value))
                 {
                     foreach (var item in _viewModel.Orders)
                     {
@@ -247,7 +247,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
             {
                 var value = string.Empty;
                 if (InputDialog.ShowInputDialog("统一设置申报中文名称：",
-                    out value))
+                    ref value))
                 {
                     foreach (var item in _viewModel.Orders)
                     {
@@ -285,8 +285,8 @@ namespace JSON.GTA.Logistics.HualeiSystem
             var type = ((MenuItem)e.OriginalSource).Tag as string;
             var value = 0.0;
             if (InputDialog.ShowInputDialog(
-                                            string.Format(Resources.DeclarePriceTitleFormat, Converter(type)),
-                                            out value))
+                                            string.Format(Properties.Resources.DeclarePriceTitleFormat, Converter(type)),
+                                            ref value))
             {
                 foreach (var item in _viewModel.Orders)
                 {
@@ -334,15 +334,15 @@ namespace JSON.GTA.Logistics.HualeiSystem
             switch (type)
             {
                 case "Add":
-                    return Resources.AddTitle;
+                    return Properties.Resources.AddTitle;
                 case "Subtract":
-                    return Resources.SubtractTitle;
+                    return Properties.Resources.SubtractTitle;
                 case "Multiply":
-                    return Resources.MultiplyTitle;
+                    return Properties.Resources.MultiplyTitle;
                 case "Divide":
-                    return Resources.DivideTitle;
+                    return Properties.Resources.DivideTitle;
                 case "Replace":
-                    return Resources.ReplaceTitle;
+                    return Properties.Resources.ReplaceTitle;
                 default:
                     return null;
             }
@@ -353,7 +353,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
         private void WeightSetAs_Click(object sender, RoutedEventArgs e)
         {
             var value = 0.0;
-            if (InputDialog.ShowInputDialog(Resources.WeightSetAsTitle, out value))
+            if (InputDialog.ShowInputDialog(Properties.Resources.WeightSetAsTitle, ref value))
             {
                 foreach (var item in _viewModel.Orders)
                 {
@@ -370,7 +370,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
         private void Distribution_Click(object sender, RoutedEventArgs e)
         {
             string str = null;
-            if (InputDialog.ShowInputDialog("统一设置配货信息：", out str))
+            if (InputDialog.ShowInputDialog("统一设置配货信息：", ref str))
             {
                 foreach (var item in _viewModel.Orders)
                 {
@@ -389,8 +389,8 @@ namespace JSON.GTA.Logistics.HualeiSystem
             var type = ((MenuItem)e.OriginalSource).Tag as string;
             var value = 0;
             if (InputDialog.ShowInputDialog(
-                                            string.Format(Resources.DeclarePiecesTitleFormat, Converter(type)),
-                                            out value))
+                                            string.Format(Properties.Resources.DeclarePiecesTitleFormat, Converter(type)),
+                                            ref value))
             {
                 foreach (var item in _viewModel.Orders)
                 {
@@ -448,7 +448,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
             var value = 0.0;
             if (InputDialog.ShowInputDialog(
                                             "统一设置保险金额",
-                                            out value))
+                                            ref value))
             {
                 foreach (var item in _viewModel.Orders)
                 {

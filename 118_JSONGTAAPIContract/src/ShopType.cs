@@ -83,6 +83,7 @@ namespace JSON.GTA.API.Contract
         /// </summary>
         Choice,
         momo,
-        AliToB
+        AliToB,
+        DXW
     }
 }

@@ -17,6 +17,15 @@ namespace JSON.GTA
         }
 
         /// <summary>
+        /// The [Display(Description)] of an enum value, or an empty string when it has none.
+        /// </summary>
+        public static string GetDisplayDescription(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            return field?.GetCustomAttribute<DisplayAttribute>()?.GetDescription() ?? string.Empty;
+        }
+
+        /// <summary>
         /// An enum value's display name, a type's [Display(Name)], or the value's text.
         /// </summary>
         public static string GetDisplayName(object value)

@@ -85,6 +85,7 @@ namespace JSON.GTA.Utilities
         /// Whole input must be a website address.
         /// </summary>
         WebSite,
+        Url = IsURL,
         IsNum = IsNumber,
         IsFloatNum = IsFloat,
         Number = IsFloat

@@ -39,6 +39,14 @@ namespace JSON.GTA.Entity
 
         Others = NO_TAXED,
 
-        NoneEU = None
+        NoneEU = None,
+
+        IOSS = I_TAXED,
+
+        BOSS = U_TAXED,
+
+        NOIOSS = NO_TAXED,
+
+        OTHER = None
     }
 }

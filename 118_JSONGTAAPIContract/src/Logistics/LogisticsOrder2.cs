@@ -39,5 +39,20 @@ namespace JSON.GTA.Logistics
         public string IossNum { get; set; }
 
         public EUOrderType AlreadyTaxedType { get; set; }
+
+        /// <summary>The value to declare for the whole order.</summary>
+        public double DeclareValue { get; set; }
+
+        /// <summary>The number of pieces to declare.</summary>
+        public int Quantity { get; set; }
+
+        /// <summary>The English goods name to declare.</summary>
+        public string TradeName { get; set; }
+
+        /// <summary>The Chinese goods name to declare.</summary>
+        public string TradeNameCN { get; set; }
+
+        /// <summary>The carrier channel the order's logistics rule chose.</summary>
+        public JSON.GTA.LogisticsNew.Model.ThirdChannel ThirdChannel { get; set; }
     }
 }

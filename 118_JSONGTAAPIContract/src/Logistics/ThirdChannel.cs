@@ -1,6 +1,3 @@
-using Garnevex.Logistics.Sdk.Enums;
-using Garnevex.Logistics.Sdk.Models;
-
 namespace JSON.GTA.LogisticsNew.Model
 {
     /// <summary>
