@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Controls;
 using JSON.GTA.Utilities;
-using JSON.GTA.Logistics.SYBERIX.Models.Entities.StandG;
 using JSON.GTA.ControlLibrary;
 
 namespace JSON.GTA.Logistics.SYBERIX

@@ -1,4 +1,3 @@
-using JSON.GTA.Logistics.SYBERIX.Models.Entities.StandG;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -173,6 +172,12 @@ namespace JSON.GTA.Logistics.SYBERIX
         }
         public static string GetSubUri()
         {
+            // appSettings "SYBERIX:Host" points the plug-in at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["SYBERIX:Host"];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host;
+            }
             if (LogisticsHelper.IsSandBox())
             {
                 return @"http://sbx-zces.eminxing.com/";

@@ -5,8 +5,6 @@ using System.Net;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.LogisticsHelper;
-using JSON.GTA.Logistics.Print;
 
 namespace JSON.GTA.Logistics.SYBERIX
 {

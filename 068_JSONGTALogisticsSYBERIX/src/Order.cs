@@ -1,4 +1,3 @@
-using JSON.GTA.Logistics.SYBERIX.Models.Entities.StandG;
 using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Controls;

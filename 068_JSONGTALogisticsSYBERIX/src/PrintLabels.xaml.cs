@@ -11,7 +11,6 @@ using JSON.GTA.Utilities;
 using JSON.GTA.BLL;
 using Newtonsoft.Json;
 using System.Net;
-using JSON.GTA.Logistics.Print;
 using System.Text;
 using Newtonsoft.Json.Linq;
 namespace JSON.GTA.Logistics.SYBERIX

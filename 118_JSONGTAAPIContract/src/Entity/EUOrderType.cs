@@ -47,6 +47,14 @@ namespace JSON.GTA.Entity
 
         NOIOSS = NO_TAXED,
 
-        OTHER = None
+        OTHER = None,
+
+        ENoding = I_TAXED,
+
+        UnEu = U_TAXED,
+
+        Tax = NO_TAXED,
+
+        Normal = None
     }
 }
