@@ -2,7 +2,6 @@ namespace JSON.GTA.Logistics.EbayCL
 {
     using System;
     using JSON.GTA.Utilities;
-    using JSON.GTA.IO;
     using System.Net;
     using System.IO;
     using System.Text;
@@ -52,6 +51,14 @@ namespace JSON.GTA.Logistics.EbayCL
                 GetURL = "https://openapi.EbayCL.cn/";
                 Url = "https://api.edisebay.com/v1/api/";
                 Host = "api.edisebay.com";
+            }
+            // appSettings "EbayCL:Host" (a site root ending in "/") points the plug-in at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["EbayCL:Host"];
+            if (!string.IsNullOrEmpty(host))
+            {
+                GetURL = host;
+                Url = host + "v1/api/";
+                Host = new Uri(host).Authority;
             }
         }
 

@@ -5,7 +5,6 @@ using JSON.GTA.Utilities;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Logistics.EbayCL.Properties;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Data;
 
 namespace JSON.GTA.Logistics.EbayCL
 {

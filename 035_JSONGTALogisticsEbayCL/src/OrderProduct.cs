@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Utilities;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Data;
 using Newtonsoft.Json;
 using JSON.GTA.Logistics.EbayCL.Properties;
 namespace JSON.GTA.Logistics.EbayCL

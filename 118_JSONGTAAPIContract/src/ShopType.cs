@@ -84,6 +84,7 @@ namespace JSON.GTA.API.Contract
         Choice,
         momo,
         AliToB,
-        DXW
+        DXW,
+        ebay
     }
 }

@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using JSON.GTA.API.Contract.Entity;
@@ -31,11 +33,38 @@ namespace JSON.GTA.Logistics
             File.WriteAllLines(GetConfigPath(company), values);
         }
 
+        /// <summary>
+        /// The calling plug-in's own saved values: the lines of Logistics\Config\&lt;its assembly&gt;.config.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string[] Read()
+        {
+            var file = GetConfigPath(Assembly.GetCallingAssembly().GetName().Name);
+            return File.Exists(file) ? File.ReadAllLines(file) : null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Save(params string[] values)
+        {
+            File.WriteAllLines(GetConfigPath(Assembly.GetCallingAssembly().GetName().Name), values);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool Exists()
+        {
+            return File.Exists(GetConfigPath(Assembly.GetCallingAssembly().GetName().Name));
+        }
+
         private static string GetConfigPath(LogisticsCompany company)
+        {
+            return GetConfigPath(company.ToString());
+        }
+
+        private static string GetConfigPath(string name)
         {
             var dir = Path.Combine(AppUtility.ExecPath, "Logistics", "Config");
             Directory.CreateDirectory(dir);
-            return Path.Combine(dir, company + ".config");
+            return Path.Combine(dir, name + ".config");
         }
 
         public static LogisticsAccount[] GetAccounts(LogisticsCompany company)
@@ -115,7 +144,7 @@ namespace JSON.GTA.Logistics
         /// <summary>
         /// Joins PDF documents, in list order, into one file.
         /// </summary>
-        public static void JointBytes(List<byte[]> pdfs, string fileName)
+        public static void JointBytes(this List<byte[]> pdfs, string fileName)
         {
             using (var doc = new Document())
             using (var fs = new FileStream(fileName, FileMode.Create))

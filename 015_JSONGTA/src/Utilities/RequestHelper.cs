@@ -8,6 +8,14 @@ namespace JSON.GTA.Utilities
     public static class RequestHelper
     {
         /// <summary>
+        /// Lets HTTPS requests made after this call use TLS 1.2 and 1.1 as well as what is already allowed.
+        /// </summary>
+        public static void CreateSecurityProtocol()
+        {
+            ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12 | SecurityProtocolType.Tls11;
+        }
+
+        /// <summary>
         /// The whole body of the response as UTF-8 text.
         /// </summary>
         public static string GetResponseString(this WebResponse response)
