@@ -79,5 +79,9 @@ namespace JSON.GTA.BasicLibrary
         Português,
         Tiếng_Việt,
         未知,
+        [Display(Name = "马来文")]
+        ms,
+        [Display(Name = "菲律宾文")]
+        tl,
     }
 }

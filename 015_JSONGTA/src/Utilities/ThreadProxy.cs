@@ -10,11 +10,11 @@ namespace JSON.GTA.Utilities
     public static class ThreadProxy
     {
         /// <summary>
-        /// Runs the job on a pool thread with no callback; its exceptions are dropped.
+        /// Runs the job on a pool thread; without a callback its exceptions are dropped.
         /// </summary>
-        public static void Execute(Action action)
+        public static void Execute(Action action, Action<ThreadProxyCallbackResult> callback = null)
         {
-            Execute(() => { action(); return null; }, null);
+            Execute(() => { action(); return null; }, callback);
         }
 
         public static void Execute<TResult>(Func<TResult> func, Action<ThreadProxyCallbackResult> callback, object tag = null)
@@ -22,7 +22,7 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(), callback, tag);
         }
 
-        public static void Execute<T, TResult>(Func<T, TResult> func, T arg, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        public static void Execute<T, TResult>(Func<T, TResult> func, T arg, Action<ThreadProxyCallbackResult> callback = null, object tag = null)
         {
             Execute(() => (object)func(arg), callback, tag);
         }

@@ -303,7 +303,7 @@ namespace JSON.GTA.IM.BLL
         /// <param name="shop"></param>
         /// <param name="startTime"></param>
         /// <param name="endTime"></param>
-        public void GetOrderInfos(ImShopInfo shop, DateTime? startTime, DateTime? endTime)
+        public void GetOrderInfos(ImShopInfo shop, DateTime? startTime = null, DateTime? endTime = null)
         {
             // The stored sync time always replaces the startTime passed in.
             startTime = _lazadaimdal.GetShopUpdateTime(shop.ShopId);

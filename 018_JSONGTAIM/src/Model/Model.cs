@@ -85,7 +85,22 @@ namespace JSON.GTA.IM.Model
         /// 退款卡片
         /// </summary>
         [Display(Name = "退款卡片")]
-        Refund = 10011
+        Refund = 10011,
+
+        /// <summary>
+        /// 物流卡片 (the numbers of these four cards are not given by the code)
+        /// </summary>
+        [Display(Name = "物流卡片")]
+        ShipInfo = 10009,
+
+        [Display(Name = "商品问答卡片")]
+        ItemQA = 10012,
+
+        [Display(Name = "领券卡片")]
+        Coupon = 10013,
+
+        [Display(Name = "评价卡片")]
+        GoodsReview = 10014
     }
 
     /// <summary>

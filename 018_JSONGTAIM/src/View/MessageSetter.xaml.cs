@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -8,6 +9,7 @@ using JSON.GTA.Controls;
 using JSON.GTA.IM.BLL;
 using JSON.GTA.IM.Model;
 using JSON.GTA.Utilities;
+using MessageTemp = JSON.GTA.IM.Model.MessageTemp;
 
 namespace JSON.GTA.IM.View
 {
@@ -18,6 +20,14 @@ namespace JSON.GTA.IM.View
     {
         private MessageSetterBLL _setterBLL;
         private string selectSite;
+
+        public MessageSetter()
+        {
+            InitializeComponent();
+            DataContext = _setterBLL = MessageSetterBLL.MsgSetterBLL;
+            // The sites offered are those of the Lazada shops already added to the chat centre.
+            lazadaSite.ItemsSource = ShopBLL.CreateInstance().ShopInfos?.Where(s => s.ShopPlatform == ShopType.Lazada).Select(s => s.ShopSite).Distinct().ToList();
+        }
 
         /// <summary>
         /// A new template always belongs to the Lazada shop type, and a site must be chosen first.

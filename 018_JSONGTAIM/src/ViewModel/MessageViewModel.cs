@@ -92,7 +92,7 @@ namespace JSON.GTA.IM.ViewModel
         /// <summary>
         /// 选择的语言
         /// </summary>
-        LanguagesEnum _selectTranlang = LanguagesEnum.中文;
+        LanguagesEnum _selectTranlang = LanguagesEnum.zh;
 
         ObservableCollection<ImShopInfo> _filterShops;
 
@@ -115,7 +115,7 @@ namespace JSON.GTA.IM.ViewModel
             // exception.
             try
             {
-                SelectTranLang = SettingBLL.CreateInstance().GetSetting(SettingKeys.ImGlobalTranLang).ToEmun(LanguagesEnum.中文);
+                SelectTranLang = SettingBLL.CreateInstance().GetSetting(SettingKeys.ImGlobalTranLang).ToEmun(LanguagesEnum.zh);
             }
             catch { }
 
@@ -327,13 +327,13 @@ namespace JSON.GTA.IM.ViewModel
             {
                 return new LanguagesEnum[]
                 {
-                    LanguagesEnum.中文,
-                    LanguagesEnum.英文,
-                    LanguagesEnum.马来文,
-                    LanguagesEnum.菲律宾文,
-                    LanguagesEnum.泰文,
-                    LanguagesEnum.印尼语,
-                    LanguagesEnum.越南文
+                    LanguagesEnum.zh,
+                    LanguagesEnum.en,
+                    LanguagesEnum.ms,
+                    LanguagesEnum.tl,
+                    LanguagesEnum.th,
+                    LanguagesEnum.id,
+                    LanguagesEnum.vi
                 };
             }
         }
