@@ -22,5 +22,27 @@ namespace JSON.GTA
         public static string ApiUnknownExceptionMessage { get; } = "接口出现未知异常，请稍后重试！";
 
         public static string InvalidTrackingNumberMessage { get; } = "未获取到有效的跟踪号！";
+
+        public static string ToBeAnnouncedProductSearchItemTag { get; } = "待发布产品";
+
+        public static string LocalAddProductSearchItemTag { get; } = "本地新增";
+
+        public static string ModifiedProductSearchItemTag { get; } = "修改过";
+
+        public static string DraftProductSearchItemTag { get; } = "草稿箱";
+
+        public static string PublicFailProductSearchItemTag { get; } = "发布失败";
+
+        public static string OnlineProductSearchItemTag { get; } = "全部线上产品";
+
+        /// <summary>
+        /// {0} the shop, {1} the statuses synchronised.
+        /// </summary>
+        public static string SyncProductByState { get; } = "同步产品（{0}）：{1}";
+
+        /// <summary>
+        /// {0} the shop.
+        /// </summary>
+        public static string SyncAllProducts { get; } = "同步全部产品（{0}）";
     }
 }

@@ -107,7 +107,7 @@ namespace JSON.GTA.TikTok.API
             return productInfos;
         }
 
-        public TikTokProductInfo GetProductDetail(string productId,bool? needAuditVersion)
+        public TikTokProductInfo GetProductDetail(string productId,bool? needAuditVersion = null)
         {
             _productApi = SdkTikTokLogin.CreateTikTokProduct<ProductAPI>(CurrentShop);
             var request = new GetProductDetailRequest()

@@ -697,7 +697,7 @@ namespace JSON.GTA.TikTok.BLL
                     {
                         using (var waterMarker = new Watermarker(uri.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                         {
-                            waterMarker.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFileName, minPrice.ToDouble());
+                            waterMarker.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFileName, minPrice.ToDouble(0));
                         }
                         return newFileName;
                     }
@@ -722,7 +722,7 @@ namespace JSON.GTA.TikTok.BLL
                             {
                                 using (var waterMarker = new Watermarker(newFileName, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                                 {
-                                    waterMarker.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFileName, minPrice.ToDouble());
+                                    waterMarker.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFileName, minPrice.ToDouble(0));
                                 }
                             }
                         }
@@ -803,13 +803,13 @@ namespace JSON.GTA.TikTok.BLL
             var status = onlineStatus ??
                          new[]
                          {
-                             TikTokOnlineStatus.ALL,
-                             TikTokOnlineStatus.AuditFailed,
-                             TikTokOnlineStatus.Auditing,
-                             TikTokOnlineStatus.Banned,
-                             TikTokOnlineStatus.Frozen,
-                             TikTokOnlineStatus.WaitForUpload,
-                             TikTokOnlineStatus.Online
+                             TikTokOnlineStatus.SellerDeactivated,
+                             TikTokOnlineStatus.Failed,
+                             TikTokOnlineStatus.Pending,
+                             TikTokOnlineStatus.PlatformDeactivated,
+                             TikTokOnlineStatus.Freeze,
+                             TikTokOnlineStatus.Draft,
+                             TikTokOnlineStatus.Live
                          };
             // Datas belongs to the UI thread, so the list of known online ids is read through the
             // synchronization context. Ids left in this list after every page has been fetched are
@@ -1034,7 +1034,7 @@ namespace JSON.GTA.TikTok.BLL
                 this.UpLoadSkuImg(imgErrorCache, product.SkuInfo, taskState, errorList);
                 if (product.Sizechart != null && !string.IsNullOrWhiteSpace(product.Sizechart.ImgUrl) && string.IsNullOrWhiteSpace(product.Sizechart.Id))
                 {
-                    var sResult = this.UpLoadImg(imgErrorCache, TikTokImageType.SIZE_CHART, product.Sizechart.ImgUrl, taskState, errorList);
+                    var sResult = this.UpLoadImg(imgErrorCache, TikTokImageType.SiztChart, product.Sizechart.ImgUrl, taskState, errorList);
                     product.Sizechart.ImgUrl = sResult.ResultUrl;
                     product.Sizechart.Id = sResult.Id;
                 }
@@ -1148,7 +1148,7 @@ namespace JSON.GTA.TikTok.BLL
                     {
                         if (!string.IsNullOrWhiteSpace(image.ImgUrl) && string.IsNullOrWhiteSpace(image.Id))
                         {
-                            var result = this.UpLoadImg(imgCache, TikTokImageType.CERTIFICATION, image.ImgUrl, isCreate, errorList);
+                            var result = this.UpLoadImg(imgCache, TikTokImageType.Certifications, image.ImgUrl, isCreate, errorList);
                             image.ImgUrl = result.ResultUrl;
                             image.Id = result.Id;
                         }
@@ -1218,7 +1218,7 @@ namespace JSON.GTA.TikTok.BLL
                     string srcUrl = HttpUtility.HtmlDecode(node.GetAttributeValue("src", string.Empty));
                     if (!string.IsNullOrWhiteSpace(srcUrl))
                     {
-                        var result = this.UpLoadImg(imgCache, TikTokImageType.DESCRIPTION_IMAGE, srcUrl, isCreate, errorList);
+                        var result = this.UpLoadImg(imgCache, TikTokImageType.Description, srcUrl, isCreate, errorList);
                         if (result.IsSuccess)
                         {
                             node.SetAttributeValue("src", HttpUtility.HtmlEncode(result.ResultUrl));
@@ -1270,7 +1270,7 @@ namespace JSON.GTA.TikTok.BLL
                         // expected to carry a SkuImg object.
                         if (!string.IsNullOrWhiteSpace(saleAttribute.SkuImg.ImgUrl) && string.IsNullOrWhiteSpace(saleAttribute.SkuImg.Id))
                         {
-                            var result = this.UpLoadImg(imgCache, TikTokImageType.SKU_SPU_IMAGE, saleAttribute.SkuImg.ImgUrl, isCreate, errorList);
+                            var result = this.UpLoadImg(imgCache, TikTokImageType.Attribute, saleAttribute.SkuImg.ImgUrl, isCreate, errorList);
                             saleAttribute.SkuImg.ImgUrl = result.ResultUrl;
                             saleAttribute.SkuImg.Id = result.Id;
                         }
@@ -1292,7 +1292,7 @@ namespace JSON.GTA.TikTok.BLL
             {
                 if (!string.IsNullOrWhiteSpace(img.ImgUrl) && string.IsNullOrWhiteSpace(img.Id))
                 {
-                    var result = this.UpLoadImg(imgCache, TikTokImageType.MATERIAL, img.ImgUrl, isCreate, errorList);
+                    var result = this.UpLoadImg(imgCache, TikTokImageType.Prodcut, img.ImgUrl, isCreate, errorList);
                     img.ImgUrl = result.ResultUrl;
                     img.Id = result.Id;
                 }

@@ -10,8 +10,6 @@ using JSON.GTA.TikTok.Entity.Enum;
 using JSON.GTA.BLL;
 using JSON.GTA.BasicLibrary;
 using System.Security.Cryptography;
-using JSON.GTA.TikTok.API.Data;
-using JSON.GTA.TikTok.API.Data.Entity;
 
 namespace JSON.GTA.TikTok.BLL
 {
@@ -181,7 +179,7 @@ namespace JSON.GTA.TikTok.BLL
                 // through to the fallback below.
                 try
                 {
-                    string text = translatorBLL.Translate(sourceText, LanguagesEnum.Auto, LanguagesEnum.ChineseSit, true);
+                    string text = translatorBLL.Translate(sourceText, LanguagesEnum.auto, LanguagesEnum.zh, true);
                     if (!text.IsEmpty())
                     {
                         transContent = text.Split(new string[] { "；", ";" }, StringSplitOptions.None);

@@ -12,7 +12,7 @@ namespace JSON.GTA.TikTok.BLL
     public class ProductLocalStateSearchItem : ProductSearchItem
     {
         /// <summary>
-        /// Null is used only by Collect, which then matches nothing in SelfFilter; _default means
+        /// Null is used only by Collect, which then matches nothing in SelfFilter; None means
         /// the rule depends on ItemType instead of a single state.
         /// </summary>
         private TikTokLocalState? _localState;
@@ -24,7 +24,7 @@ namespace JSON.GTA.TikTok.BLL
             {
                 case SearchLocalType.ToBeAnnounced:
                     this.Tag = Lang.ToBeAnnouncedProductSearchItemTag;
-                    this._localState = TikTokLocalState._default;
+                    this._localState = TikTokLocalState.None;
                     // The four children narrow this node further, because Filter ANDs each child's
                     // own rule with its parent's.
                     this.ChildNodes.Add(new ProductLocalStateSearchItem(SearchLocalType.LocalAdd));
@@ -34,7 +34,7 @@ namespace JSON.GTA.TikTok.BLL
                     break;
                 case SearchLocalType.LocalAdd:
                     this.Tag = Lang.LocalAddProductSearchItemTag;
-                    this._localState = TikTokLocalState._default;
+                    this._localState = TikTokLocalState.None;
                     break;
                 case SearchLocalType.Changed:
                     this.Tag = Lang.ModifiedProductSearchItemTag;
@@ -59,7 +59,7 @@ namespace JSON.GTA.TikTok.BLL
                     break;
                 default:
                     this.Tag = string.Empty;
-                    this._localState = TikTokLocalState._default;
+                    this._localState = TikTokLocalState.None;
                     break;
             }
         }
@@ -73,7 +73,7 @@ namespace JSON.GTA.TikTok.BLL
 
         protected override bool SelfFilter(TikTokProductSimply product)
         {
-            if (_localState == TikTokLocalState._default)
+            if (_localState == TikTokLocalState.None)
             {
                 switch (ItemType)
                 {

@@ -4,7 +4,6 @@ using JSON.GTA.TikTok.Entity;
 using JSON.GTA.TikTok.Entity.Enum;
 using System;
 using System.Linq;
-using JSON.GTA.Threading;
 
 namespace JSON.GTA.TikTok.BLL
 {
@@ -23,13 +22,12 @@ namespace JSON.GTA.TikTok.BLL
             : this(null)
         {
             this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.Draft));
-            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.Listed));
-            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.ListedFailed));
-            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.RejectApproval));
-            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.SellerDeactivatedStatus));
-            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.Verifying));
-            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.WaitListed));
-            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.PlatformDeactivatedStatus));
+            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.Live));
+            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.Failed));
+            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.SellerDeactivated));
+            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.Pending));
+            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.PlatformDeactivated));
+            this.ChildNodes.Add(new ProductOnlineStatusSearchItem(TikTokOnlineStatus.Freeze));
         }
 
         private ProductOnlineStatusSearchItem(TikTokOnlineStatus? state)
@@ -67,7 +65,7 @@ namespace JSON.GTA.TikTok.BLL
                 var isUpdateLoc = UserInterfaceFactory.Message.ConfirmYesNoCancel(string.Format(Confirms.DownloadAssignStatusProduct, _state.HasValue ? _state.Value.GetDescription() : Keywords.All));
                 if (isUpdateLoc != null)
                 {
-                    FunctionRecord.Current.Record(GtaFunctions.ProductDownloadAssignStatusProducts);
+                    FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_DownloadALL);
                     // A null status array asks for products of every status; a child node asks for
                     // its own status only.
                     TikTokOnlineStatus[] states = null;

@@ -12,6 +12,11 @@ namespace JSON.GTA.TikTok.Entity
 
         public string Name { get; set; }
 
+        /// <summary>
+        /// The name shown to the user (the translated Name).
+        /// </summary>
+        public string DisplayName { get; set; }
+
         public bool IsCustomized { get; set; }
 
         public bool IsMandatory { get; set; }

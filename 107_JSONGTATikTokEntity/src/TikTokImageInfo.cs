@@ -21,10 +21,31 @@ namespace JSON.GTA.TikTok.Entity
         public int Width { get; set; }
 
         /// <summary>
+        /// Whether the watermark is drawn on the picture when it is saved.
+        /// </summary>
+        public bool IsWatermark { get; set; }
+
+        public bool IsUploadFailed { get; set; }
+
+        public bool HasError { get; set; }
+
+        public string ErrorMessage { get; set; }
+
+        /// <summary>
         /// Reads Width and Height from the image at ImgUrl; an image that can't be read leaves them as they were.
         /// </summary>
         public void GetSize()
         {
+            GetSize1();
+        }
+
+        /// <summary>
+        /// As GetSize, and an image that can't be read is marked with HasError and its ErrorMessage.
+        /// </summary>
+        public void GetSize1()
+        {
+            HasError = false;
+            ErrorMessage = null;
             if (string.IsNullOrWhiteSpace(ImgUrl))
                 return;
             try
@@ -36,8 +57,10 @@ namespace JSON.GTA.TikTok.Entity
                     Height = image.Height;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                HasError = true;
+                ErrorMessage = "图片无法读取：" + ex.Message;
             }
         }
     }

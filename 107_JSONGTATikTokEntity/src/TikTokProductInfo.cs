@@ -1,5 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.TikTok.Entity.Enum;
@@ -9,7 +11,7 @@ namespace JSON.GTA.TikTok.Entity
     /// <summary>
     /// A product of the shop in full: local record, online state, SKUs and variants.
     /// </summary>
-    public class TikTokProductInfo : NotifyPropertyBase
+    public class TikTokProductInfo : NotifyPropertyBase, IDataErrorInfo
     {
         /// <summary>
         /// Local id (Product.Id).
@@ -105,5 +107,33 @@ namespace JSON.GTA.TikTok.Entity
         public DateTime LocalUpdateTime { get; set; }
 
         public TikTokLocalState LocalState { get; set; }
+
+        /// <summary>
+        /// The lowest SKU price, 0 without SKUs.
+        /// </summary>
+        public decimal GetMinPrice()
+        {
+            return SkuInfo != null && SkuInfo.Any() ? SkuInfo.Min(s => s.OriginalPrice) : 0;
+        }
+
+        /// <summary>
+        /// A deep copy, through the product's JSON form.
+        /// </summary>
+        public TikTokProductInfo Clone()
+        {
+            return this.ToJsonData().ToJsonData<TikTokProductInfo>();
+        }
+
+        public string Error => this.GetError();
+
+        public string this[string columnName]
+        {
+            get
+            {
+                if (columnName == nameof(Subject) && string.IsNullOrWhiteSpace(Subject))
+                    return "请输入产品标题";
+                return null;
+            }
+        }
     }
 }

@@ -81,6 +81,7 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// AliExpress Choice (JIT) shops
         /// </summary>
-        Choice
+        Choice,
+        TikTok
     }
 }

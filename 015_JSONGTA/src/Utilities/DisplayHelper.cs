@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Reflection;
 
@@ -14,6 +15,15 @@ namespace JSON.GTA
             var field = value.GetType().GetField(value.ToString());
             var display = field?.GetCustomAttribute<DisplayAttribute>();
             return display?.GetName() ?? value.ToString();
+        }
+
+        /// <summary>
+        /// The [Description] of an enum value, or its name when it has none.
+        /// </summary>
+        public static string GetDescription(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
         }
 
         /// <summary>

@@ -14,5 +14,13 @@ namespace JSON.GTA.Utilities
             using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                 return reader.ReadToEnd();
         }
+
+        /// <summary>
+        /// Lets the process's web requests use TLS 1.0 to 1.2, whatever the framework's default.
+        /// </summary>
+        public static void CreateSecurityProtocol()
+        {
+            ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+        }
     }
 }

@@ -34,5 +34,13 @@ namespace JSON.GTA.Utilities
                     AppContext.asyncOperation.Post(o => callback(result), null);
             });
         }
+
+        /// <summary>
+        /// Runs a job that returns nothing; the callback gets its error, if any.
+        /// </summary>
+        public static void Execute(Action action, Action<ThreadProxyCallbackResult> callback, object tag)
+        {
+            Execute(() => { action(); return null; }, callback);
+        }
     }
 }

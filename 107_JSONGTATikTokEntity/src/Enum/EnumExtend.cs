@@ -272,7 +272,12 @@ namespace JSON.GTA.TikTok.Entity.Enum
         /// 已授权
         /// </summary>
         [Description("已授权")]
-        Authorized = 2
+        Authorized = 2,
+        /// <summary>
+        /// 自定义添加（如无品牌）
+        /// </summary>
+        [Description("自定义")]
+        CustomAdded = 3
     }
     /// <summary>
     /// 图片类型

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using JSON.GTA.API.Contract;
+
+namespace JSON.GTA
+{
+    public static partial class ApiClient
+    {
+        public static GtaTemplateInfoClient GetGtaTemplateInfoClient() { return new GtaTemplateInfoClient(); }
+
+        /// <summary>
+        /// The account's templates on the account server.
+        /// </summary>
+        public class GtaTemplateInfoClient
+        {
+            public List<GtaTemplateInfo> GetInfos(TemplateType type)
+            {
+                return Post<List<GtaTemplateInfo>>("GtaTemplateInfo", "GetInfos", new { MemberId = AppContext.AccountId, TemType = type });
+            }
+
+            public bool Save(GtaTemplateInfo info)
+            {
+                return Post<bool>("GtaTemplateInfo", "Save", new { MemberId = AppContext.AccountId, Info = info });
+            }
+
+            public bool Update(GtaTemplateInfo info)
+            {
+                return Post<bool>("GtaTemplateInfo", "Update", new { MemberId = AppContext.AccountId, Info = info });
+            }
+
+            public bool Delete(int id)
+            {
+                return Post<bool>("GtaTemplateInfo", "Delete", new { MemberId = AppContext.AccountId, Id = id });
+            }
+        }
+    }
+}

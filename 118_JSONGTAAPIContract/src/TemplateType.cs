@@ -1,0 +1,11 @@
+namespace JSON.GTA.API.Contract
+{
+    /// <summary>
+    /// The kind of a template kept on the account server.
+    /// </summary>
+    public enum TemplateType
+    {
+        AliNationalQuoteTemplate,
+        TikTokProductBasis
+    }
+}
