@@ -44,6 +44,38 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo ChoiceOrderDB = new DatabaseInfo("ChoiceOrder.db");
 
+        /// <summary>
+        /// The shops' marketing modules and the products whose descriptions hold them
+        /// (tables MarketingModule, MarketingModuleProductRelation).
+        /// </summary>
+        public static readonly DatabaseInfo MarketingModuleDB = new DatabaseInfo("MarketingModule.db");
+
+        /// <summary>
+        /// Shopee attribute-value mappings (table shopeeAttributeMapping).
+        /// </summary>
+        public static readonly DatabaseInfo ShopeeMappingDB = new DatabaseInfo("ShopeeMapping.db");
+
+        /// <summary>
+        /// The Wish shops of every account (table WishShop).
+        /// </summary>
+        public static readonly DatabaseInfo WSShopDB = new DatabaseInfo("WSShop.db");
+
+        /// <summary>
+        /// The customs declarations kept per SKU for Wish orders (table WishSDeclare).
+        /// </summary>
+        public static readonly DatabaseInfo WSDeclareDB = new DatabaseInfo("WSDeclare.db");
+
+        /// <summary>
+        /// The Wish product attributes, their values and templates.
+        /// </summary>
+        public static readonly DatabaseInfo WsAttributeDB = new DatabaseInfo("WsAttribute.db");
+
+        /// <summary>
+        /// The chat centre's sessions, messages and buyers' orders (tables LazadaSession, LazadaMessage,
+        /// LazadaOrder, MaxRecodeId, OrderUpdateTimeRecode).
+        /// </summary>
+        public static readonly DatabaseInfo MessageDB = new DatabaseInfo("Message.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

@@ -34,7 +34,7 @@ namespace JSON.GTA.API.Contract
         Lazada,
         LazadaUS,
         Shopee,
-        ShopYY,
+        Shopyy,
         OpencartMM,
         Shopify,
         Jumia,
@@ -82,6 +82,8 @@ namespace JSON.GTA.API.Contract
         /// AliExpress Choice (JIT) shops
         /// </summary>
         Choice,
+        momo,
+        AliToB,
         TikTok
     }
 }

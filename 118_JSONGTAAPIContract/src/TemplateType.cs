@@ -6,6 +6,11 @@ namespace JSON.GTA.API.Contract
     public enum TemplateType
     {
         AliNationalQuoteTemplate,
-        TikTokProductBasis
+        TikTokProductBasis,
+
+        /// <summary>
+        /// 消息中心收藏的消息
+        /// </summary>
+        Favorites
     }
 }

@@ -38,9 +38,34 @@ namespace JSON.GTA.Entity
         [Display(Name = "货品")]
         WarehouseProduct,
         /// <summary>
+        /// 素材中心（Jumia 商品）
+        /// </summary>
+        [Display(Name = "素材中心")]
+        MaterialCenter,
+        /// <summary>
         /// The product database under the name the Shopify data layer gives it.
         /// </summary>
         [Display(Name = "产品")]
-        SQLite = Product
+        SQLite = Product,
+        /// <summary>
+        /// The product database under the name the Shopee data layer gives it.
+        /// </summary>
+        [Display(Name = "产品")]
+        ShopListing = Product,
+        /// <summary>
+        /// The product database under the name the Ali and Shopyy data layers give it.
+        /// </summary>
+        [Display(Name = "产品")]
+        Products = Product,
+        /// <summary>
+        /// The product database under the name the Wish data layer gives it.
+        /// </summary>
+        [Display(Name = "产品")]
+        product = Product,
+        /// <summary>
+        /// The Wish shop's main database (its orders, table WishOrderInfo...).
+        /// </summary>
+        [Display(Name = "订单")]
+        main = 6
     }
 }

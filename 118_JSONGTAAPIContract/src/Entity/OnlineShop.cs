@@ -51,6 +51,11 @@ namespace JSON.GTA.Entity
 
         public ObservableCollection<OnlineShop> ChildShops { get; set; }
 
+        /// <summary>
+        /// The seller account the shop logs in with (Jumia: the email of its API key).
+        /// </summary>
+        public string ShopAccount { get; set; }
+
         public string AccessToken { get; set; }
 
         public string Currency { get; set; }
@@ -117,7 +122,15 @@ namespace JSON.GTA.Entity
         /// </summary>
         public string PlatformPath
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", ShopType.ToString()); }
+            get { return GetPlatformPath(ShopType); }
+        }
+
+        /// <summary>
+        /// Folder of a platform's data shared by its shops: Data\Shop\&lt;ShopType&gt; in the program folder.
+        /// </summary>
+        public static string GetPlatformPath(ShopType shopType)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", shopType.ToString());
         }
 
         /// <summary>
