@@ -20,5 +20,10 @@ namespace JSON.GTA
         public static string RemoveInputted { get; } = "确定移除已输入的内容吗？";
 
         public static string CloseWindow { get; } = "确定关闭窗口吗？";
+
+        /// <summary>
+        /// {0} the statuses to download; asks whether local copies are overwritten.
+        /// </summary>
+        public static string DownloadAssignStatusProduct { get; } = "确定下载“{0}”状态的产品吗？选择“是”覆盖本地已有产品，“否”只下载本地没有的产品。";
     }
 }

@@ -17,6 +17,14 @@ namespace JSON.GTA.Utilities
         }
 
         /// <summary>
+        /// Lets the process's web requests use TLS 1.0 to 1.2, whatever the framework's default.
+        /// </summary>
+        public static void CreateSecurityProtocol()
+        {
+            ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+        }
+
+        /// <summary>
         /// Posts the JSON in the stream and returns the reply's text. A refused reply that carries a
         /// body (the server's Message/ErrorCode) is returned like any other; a 401 raises
         /// UnauthorizedException, so the caller may refresh its token and try once more.
