@@ -10,16 +10,11 @@ namespace JSON.GTA.Utilities
     public static class ThreadProxy
     {
         /// <summary>
-        /// Runs the job on a pool thread with no callback; its exceptions are dropped.
+        /// Runs the job on a pool thread; without a callback its exceptions are dropped.
         /// </summary>
-        public static void Execute(Action action)
+        public static void Execute(Action action, Action<ThreadProxyCallbackResult> callback = null)
         {
-            Execute(() => { action(); return null; }, null);
-        }
-
-        public static void Execute(Action action, Action<ThreadProxyCallbackResult> callback, object tag = null)
-        {
-            Execute(() => { action(); return null; }, callback, tag);
+            Execute(() => { action(); return null; }, callback);
         }
 
         public static void Execute<TResult>(Func<TResult> func, Action<ThreadProxyCallbackResult> callback, object tag = null)
@@ -27,7 +22,7 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(), callback, tag);
         }
 
-        public static void Execute<T, TResult>(Func<T, TResult> func, T arg, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        public static void Execute<T, TResult>(Func<T, TResult> func, T arg, Action<ThreadProxyCallbackResult> callback = null, object tag = null)
         {
             Execute(() => (object)func(arg), callback, tag);
         }
@@ -71,6 +66,14 @@ namespace JSON.GTA.Utilities
                 if (callback != null)
                     AppContext.asyncOperation.Post(o => callback(result), null);
             });
+        }
+
+        /// <summary>
+        /// Runs a job that returns nothing; the callback gets its error, if any.
+        /// </summary>
+        public static void Execute(Action action, Action<ThreadProxyCallbackResult> callback, object tag)
+        {
+            Execute(() => { action(); return null; }, callback);
         }
     }
 }
