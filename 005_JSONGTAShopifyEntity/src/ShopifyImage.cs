@@ -27,5 +27,9 @@ namespace JSON.GTA.Shopify.Entity
         /// 线上图片所属的变体
         /// </summary>
         public long[] VariantIds { get; set; } = new long[0];
+        /// <summary>
+        /// 下载图片时是否加水印
+        /// </summary>
+        public bool IsWatermark { get; set; }
     }
 }

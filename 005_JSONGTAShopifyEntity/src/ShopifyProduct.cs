@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ComponentModel;
 
@@ -56,5 +57,13 @@ namespace JSON.GTA.Shopify.Entity
         public ReadOnlyCollection<ShopifyVariantOption> VariantOptions { get; set; }
         public ReadOnlyCollection<ShopifyVariantInfo> Variants { get; set; }
         public ShopifyImage[] Images { get; set; }
+        /// <summary>
+        /// 首图地址
+        /// </summary>
+        public string Image => Images?.FirstOrDefault()?.ImageUrl;
+        /// <summary>
+        /// 发布前的校验信息，无误时为空
+        /// </summary>
+        public string Error => string.IsNullOrWhiteSpace(Subject) ? "产品标题不能为空!" : string.Empty;
     }
 }

@@ -27,5 +27,29 @@ namespace JSON.GTA.Shopify.Entity
         /// 首图地址
         /// </summary>
         public string Image { get; set; }
+
+        public static ShopifyProductSimply ProductConverSimply(ShopifyProduct product)
+        {
+            return new ShopifyProductSimply
+            {
+                LocalId = product.LocalId,
+                ProductId = product.ProductId,
+                ProductIdentity = product.ProductIdentity,
+                Subject = product.Subject,
+                ProductType = product.ProductType,
+                LocalStatus = product.LocalStatus,
+                OnlineStatus = product.OnlineStatus,
+                MinPrice = product.MinPrice,
+                MaxPrice = product.MaxPrice,
+                Stock = product.Stock,
+                OnlineCreateTime = product.OnlineCreateTime,
+                OnlineUpdateTime = product.OnlineUpdateTime,
+                ReleaseTime = product.ReleaseTime,
+                UpdateTime = product.UpdateTime,
+                Vendor = product.Vendor,
+                ErrorMessage = product.ErrorMessage,
+                Image = product.Image
+            };
+        }
     }
 }

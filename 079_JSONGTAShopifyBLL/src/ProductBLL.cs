@@ -1,4 +1,3 @@
-using JSON.GTA.Basic;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
 using JSON.GTA.Excel;
@@ -19,7 +18,6 @@ using System.Linq;
 using System.Net;
 using JSON.GTA.ControlLibrary;
 using System.Web.Security;
-using JSON.GTA.BasicLibrary.Utilities;
 
 #pragma warning disable 1591
 
@@ -838,7 +836,7 @@ namespace JSON.GTA.Shopify.BLL
                 ShopifyProduct info = _productDAL.GetOneProductByLocalId(localId);
                 info.LocalId = 0;
                 info.ProductId = null;
-                info.OnlineStatus = null;
+                info.OnlineStatus = ShopifyProOnlineStatu.unknown;
                 info.ProductIdentity = null;
                 info.VariantIds = string.Empty;
                 info.LocalStatus = ProductLocalStatus.AddLocal;
@@ -1270,49 +1268,49 @@ namespace JSON.GTA.Shopify.BLL
         {
             switch ((ShopifyProductExcelColumn)arg.Id)
             {
-                case ShopifyProductExcelColumn.Img600600:
+                case ShopifyProductExcelColumn.Image:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Image; });
                 case ShopifyProductExcelColumn.ProductType:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.ProductType; });
-                case ShopifyProductExcelColumn.Subject:
+                case ShopifyProductExcelColumn.Title:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Subject; });
-                case ShopifyProductExcelColumn.Tag:
+                case ShopifyProductExcelColumn.Tags:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Tags; });
                 case ShopifyProductExcelColumn.Detail:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Detail; });
-                case ShopifyProductExcelColumn.ProductId:
+                case ShopifyProductExcelColumn.ProductID:
                     return new ExcelColumn<ShopifyProduct>(arg, o => o.ProductId);
-                case ShopifyProductExcelColumn.FactoryName:
+                case ShopifyProductExcelColumn.Vendor:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Vendor; });
-                case ShopifyProductExcelColumn.Images:
+                case ShopifyProductExcelColumn.ImageUrls:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return string.Join(",", o.Images.Select(i => i.ImageUrl)); });
-                case ShopifyProductExcelColumn.TaobaoSkuId:
+                case ShopifyProductExcelColumn.VariantLocalId:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, p => ((ShopifyVariantInfo)p).VariantLocalId);
-                case ShopifyProductExcelColumn.Amount:
+                case ShopifyProductExcelColumn.Price:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).Price; });
-                case ShopifyProductExcelColumn.Discount:
+                case ShopifyProductExcelColumn.ComparePrice:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).ComparePrice; });
-                case ShopifyProductExcelColumn.PriceProbability:
+                case ShopifyProductExcelColumn.InventoryPolicy:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).InventoryPolicy.GetDisplayName(); });
-                case ShopifyProductExcelColumn.OuterCode:
+                case ShopifyProductExcelColumn.Sku:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).Sku; });
-                case ShopifyProductExcelColumn.ManufacturerAddr:
+                case ShopifyProductExcelColumn.Barcode:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).Barcode; });
-                case ShopifyProductExcelColumn.CubicWeight:
+                case ShopifyProductExcelColumn.Weight:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).Weight; });
-                case ShopifyProductExcelColumn.IsShipping:
+                case ShopifyProductExcelColumn.RequiresShipping:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).RequiresShipping ? "是" : "否"; });
-                case ShopifyProductExcelColumn.SkuName:
+                case ShopifyProductExcelColumn.VariantName:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).VariantName; });
-                case ShopifyProductExcelColumn.Stock:
+                case ShopifyProductExcelColumn.InventoryQuantity:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).InventoryQuantity; });
-                case ShopifyProductExcelColumn.IsImg100X100:
+                case ShopifyProductExcelColumn.AttributesImage:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).Image?.ImageUrl; });
-                case ShopifyProductExcelColumn.Img:
+                case ShopifyProductExcelColumn.AttributesImageUrl:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.Variants; }, (p) => { return ((ShopifyVariantInfo)p).Image?.ImageUrl; });
-                case ShopifyProductExcelColumn.Version:
+                case ShopifyProductExcelColumn.Guid:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return this.CurrentShopTransform(); });
-                case ShopifyProductExcelColumn.LocalID:
+                case ShopifyProductExcelColumn.ID:
                     return new ExcelColumn<ShopifyProduct>(arg, (o) => { return o.LocalId; });
                 default:
                     throw new ArgumentOutOfRangeException("Id");
@@ -1346,13 +1344,13 @@ namespace JSON.GTA.Shopify.BLL
             }
         }
         /// <summary>
-        /// Ensures the base folder exists and returns its Data\Guid.txt path.
+        /// Ensures the base folder's Data folder exists and returns its Data\Guid.txt path.
         /// </summary>
         public static string GetConfigPath(string configPath)
         {
-            if (!Directory.Exists(configPath))
+            if (!Directory.Exists(Path.Combine(configPath, "Data")))
             {
-                Directory.CreateDirectory(configPath);
+                Directory.CreateDirectory(Path.Combine(configPath, "Data"));
             }
             return Path.Combine(configPath, "Data", "Guid.txt");
         }

@@ -58,7 +58,7 @@ namespace JSON.GTA.Shopify.BLL
                 // DownloadProduct as true or false, parsed from its string form.
                 if (r.HasValue)
                 {
-                    FunctionRecord.Current.Record(GtaFunctions.DownloadOnAndOffLineProduct);
+                    FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_DownloadProducts);
                     return ProductBLL.CreateInstance(CurrentShop).DownloadProduct(bool.Parse(r.ToString()));
                 }
             
