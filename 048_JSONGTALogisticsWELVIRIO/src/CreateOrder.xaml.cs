@@ -11,10 +11,8 @@ using JSON.GTA.ControlLibrary;
 using JSON.GTA.Logistics;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Utilities;
-using JSON.GTA.API.Contract.Interface;
 using System.IO;
 using JSON.GTA.API.Contract.Entity;
-using JSON.GTA.API.Contract.Constant;
 
 namespace JSON.GTA.Logistics.WELVIRIO
 {

@@ -80,6 +80,10 @@ namespace JSON.GTA.Logistics.WELVIRIO
         /// <returns></returns>
         public static string GetUri(string service)
         {
+            // appSettings "WELVIRIO:<company>" (a site root ending in "/") points a company at another host.
+            var root = System.Configuration.ConfigurationManager.AppSettings["WELVIRIO:" + Company];
+            if (!string.IsNullOrEmpty(root))
+                return string.Format(root + "API/Pub/User_{0}_V2.aspx", service);
             switch (Company)
             {
                 case LogisticsCompany.HWD: return string.Format("http://203.0.113.1:998/API/Pub/User_{0}_V2.aspx", service);

@@ -1,5 +1,4 @@
 using JSON.GTA.API.Contract.Entity;
-using JSON.GTA.API.Contract.Service;
 using JSON.GTA.ControlLibrary;
 using System;
 using System.Collections.ObjectModel;

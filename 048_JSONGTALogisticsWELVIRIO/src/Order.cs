@@ -1,4 +1,3 @@
-using JSON.GTA.API.Contract.Service;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;

@@ -2,6 +2,8 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
+using JSON.GTA.Utilities;
+using SenderAddress = JSON.GTA.Logistics.SYBERIX.ViewModels.SenderAddress;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.API.Contract.Service;
 using JSON.GTA.ControlLibrary;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
