@@ -99,6 +99,8 @@ namespace GTA.Collect.Model
         localWish = 38,
         JSON = 39,
         XiaPu = 40,
-        MicroCosmetics = 41
+        MicroCosmetics = 41,
+        [Display(Name = "独立站")]
+        ShopCommon = 42
     }
 }

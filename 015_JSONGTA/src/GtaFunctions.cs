@@ -4754,6 +4754,12 @@ namespace JSON.GTA
         [Description("删除产品")]
         Tiktok_Product_DeleteSelect = 121004,
         #endregion
+
+        /// <summary>
+        /// 刷新（下载指定状态的产品）
+        /// </summary>
+        [Description("刷新产品")]
+        Refresh = 131001,
     }
     #endregion
 }

@@ -371,7 +371,7 @@ namespace JSON.GTA.Arise.BLL
                     }
                     // The extra keyword comes from Expand7 for Aliexpress and from Expand1 for
                     // Alibaba.
-                    if (info.ImportSoure == ShopType.Aliexpress)
+                    if (info.ImportSoure == ShopType.ALiExpress)
                     {
                         capture.CaptureUrlType = PlatFormType.Ali;
                         capture.Productmorekeyword1 = info.Expand7;
@@ -706,7 +706,7 @@ namespace JSON.GTA.Arise.BLL
 
         public TortActionSetting GetTortActionSettings()
         {
-            string JsonString = JSON.GTA.BLL.SettingBLL.CreateInstance().GetSetting(JSON.GTA.Entity.SettingKeys.AE_TortActionSetting);
+            string JsonString = JSON.GTA.BLL.SettingBLL.CreateInstance().GetSetting(JSON.GTA.Entity.SettingKeys.AriseTortActionSetting);
             if (!string.IsNullOrWhiteSpace(JsonString))
             {
                 try
@@ -740,11 +740,11 @@ namespace JSON.GTA.Arise.BLL
         {
             List<string> list = new List<string>();
             // TortFields is a flag set. Each selected flag adds its source's values to the list.
-            if ((setting.TortFields & TortActionField.Property) > 0)
+            if ((setting.TortFields & TortField.PropertyIs) > 0)
             {
                 getPropertyList(propertyList, list);
             }
-            if ((setting.TortFields & TortActionField.Sku) > 0)
+            if ((setting.TortFields & TortField.SkuProperty) > 0)
             {
                 getSkuPropertyList(skuProperty, list);
             }

@@ -103,7 +103,19 @@ namespace JSON.GTA.Arise.Entity
         Delete = 3,
         /// <summary>发布失败</summary>
         [Display(Name = "发布失败")]
-        PublishFail = 4
+        PublishFail = 4,
+        /// <summary>线上已删除</summary>
+        [Display(Name = "线上已删除")]
+        removed = 5,
+        /// <summary>等待发布</summary>
+        [Display(Name = "等待发布")]
+        Waiting = 6,
+        /// <summary>关联已发布</summary>
+        [Display(Name = "关联已发布")]
+        RelationPublished = 7,
+        /// <summary>待发布</summary>
+        [Display(Name = "待发布")]
+        ToBeAnnounced = 8
     }
     /// <summary>
     /// 商品状态
@@ -122,6 +134,18 @@ namespace JSON.GTA.Arise.Entity
         /// <summary>平台下架商品</summary>
         [Display(Name = "平台下架商品")]
         suspend = 3,
+        /// <summary>其他状态</summary>
+        [Display(Name = "其他")]
+        Unknown = 4,
+        /// <summary>待售</summary>
+        [Display(Name = "待售")]
+        forSale = 5,
+        /// <summary>审核不通过</summary>
+        [Display(Name = "审核不通过")]
+        auditNotPassed = 6,
+        /// <summary>售罄</summary>
+        [Display(Name = "售罄")]
+        soldOut = 7,
     }
     /// <summary>
     /// 商品SKU状态

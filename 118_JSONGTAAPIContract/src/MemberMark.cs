@@ -1,3 +1,5 @@
+using System;
+
 namespace JSON.GTA.API.Contract
 {
     public class MemberMark
@@ -6,5 +8,23 @@ namespace JSON.GTA.API.Contract
         /// The mark's number in the account's list; items store the numbers of their marks.
         /// </summary>
         public int SeqId { get; set; }
+
+        /// <summary>
+        /// What the mark is for.
+        /// </summary>
+        public MarkType MType { get; set; }
+
+        /// <summary>
+        /// When the mark was put on an item.
+        /// </summary>
+        public DateTime? MarkDateTime { get; set; }
+
+        /// <summary>
+        /// A copy to put on items; withImage is for a mark's picture, which this mark does not carry.
+        /// </summary>
+        public MemberMark Clone(bool withImage)
+        {
+            return (MemberMark)MemberwiseClone();
+        }
     }
 }

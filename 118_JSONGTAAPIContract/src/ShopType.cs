@@ -86,6 +86,14 @@ namespace JSON.GTA.API.Contract
         AliToB,
         TikTok,
         DXW,
-        ebay
+        ebay,
+        /// <summary>
+        /// Products brought in from a seller's own (common) shop site
+        /// </summary>
+        ShopCommon,
+        /// <summary>
+        /// Alibaba.com (international) suppliers
+        /// </summary>
+        Alibaba
     }
 }

@@ -8,6 +8,7 @@ namespace GTA.Collect.Model.CollectBox
         None,
         DataCapture,
         MutualShop,
+        Api,
     }
     /// <summary>
     /// A product captured from a source listing, ready for publishing. Its size limits follow the

@@ -50,5 +50,32 @@ namespace JSON.GTA.Utilities
                 count += c > 127 ? 2 : 1;
             return count;
         }
+
+        /// <summary>
+        /// Replaces every oldValue in source, matching case or not; with repeat, it runs again
+        /// until no oldValue is left (e.g. " a b b c " with " b " gives " a c ").
+        /// </summary>
+        public static string Replace(string source, string oldValue, string newValue, bool ignoreCase, bool repeat = false)
+        {
+            if (string.IsNullOrEmpty(source) || string.IsNullOrEmpty(oldValue))
+                return source;
+            var comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+            string result = source;
+            int index;
+            while ((index = result.IndexOf(oldValue, comparison)) >= 0)
+            {
+                var builder = new StringBuilder();
+                int start = 0;
+                for (; index >= 0; index = result.IndexOf(oldValue, start, comparison))
+                {
+                    builder.Append(result, start, index - start).Append(newValue);
+                    start = index + oldValue.Length;
+                }
+                result = builder.Append(result, start, result.Length - start).ToString();
+                if (!repeat)
+                    break;
+            }
+            return result;
+        }
     }
 }

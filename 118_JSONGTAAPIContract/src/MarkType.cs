@@ -1,4 +1,4 @@
-namespace JSON.GTA.Entity
+namespace JSON.GTA.API.Contract
 {
     /// <summary>
     /// 关联标记功能
@@ -9,6 +9,11 @@ namespace JSON.GTA.Entity
         /// <summary>
         /// 订单
         /// </summary>
-        Order = 1
+        Order = 1,
+
+        /// <summary>
+        /// 产品标题辅助（重复标题）
+        /// </summary>
+        SubjectSupport = 2
     }
 }

@@ -1,0 +1,10 @@
+namespace JSON.GTA
+{
+    /// <summary>
+    /// Shared captions of dialog buttons.
+    /// </summary>
+    public static class LangForButton
+    {
+        public static string Cancel { get; } = "取消";
+    }
+}
