@@ -11,6 +11,11 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// 消息中心收藏的消息
         /// </summary>
-        Favorites
+        Favorites,
+
+        /// <summary>
+        /// 产品详情模板
+        /// </summary>
+        DetailsTemplate
     }
 }

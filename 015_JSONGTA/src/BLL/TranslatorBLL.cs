@@ -1,5 +1,9 @@
+using System.Collections;
+using System.Linq;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BasicLibrary.MelroDex.Entity;
+using JSON.GTA.ComponentModel;
+using JSON.GTA.Entity;
 
 namespace JSON.GTA.BLL
 {
@@ -8,16 +12,70 @@ namespace JSON.GTA.BLL
     /// </summary>
     public class TranslatorBLL
     {
+        private readonly OnlineShop _shop;
+        private readonly long? _productId;
+
+        public TranslatorBLL()
+        {
+        }
+
+        /// <summary>
+        /// Translations are made for this shop and product rather than the current shop.
+        /// </summary>
+        public TranslatorBLL(OnlineShop shop, long? productId = null)
+        {
+            _shop = shop;
+            _productId = productId;
+        }
+
         /// <summary>
         /// A professional translation uses the e-commerce title scene, otherwise the general one.
         /// </summary>
         public string Translate(string text, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
         {
-            var model = new TranslateModel { SourceText = text, SourceLang = sourceLang, TargetLang = targetLang, SourceFormat = SourceTypeEnum.text, FieldType = TaskTypeEnum.title };
+            return Translate(text, SourceTypeEnum.text, sourceLang, targetLang, isProfessional);
+        }
+
+        /// <summary>
+        /// Translates an HTML text, keeping its tags.
+        /// </summary>
+        public string TranslateForHtml(string html, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
+        {
+            return Translate(html, SourceTypeEnum.html, sourceLang, targetLang, isProfessional);
+        }
+
+        /// <summary>
+        /// Translates every non-empty [TranslateAble] string of the item in place, and goes on into
+        /// [TranslateAble] members that are translatable items or lists of them.
+        /// </summary>
+        public void Translate(ITranslate item, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
+        {
+            if (item == null)
+                return;
+            foreach (var property in item.GetType().GetProperties().Where(p => p.IsDefined(typeof(TranslateAbleAttribute), true)))
+            {
+                var value = property.GetValue(item);
+                if (value is string text)
+                {
+                    if (!string.IsNullOrWhiteSpace(text) && property.CanWrite)
+                        property.SetValue(item, Translate(text, sourceLang, targetLang, isProfessional));
+                }
+                else if (value is ITranslate child)
+                    Translate(child, sourceLang, targetLang, isProfessional);
+                else if (value is IEnumerable list)
+                    foreach (var element in list.OfType<ITranslate>())
+                        Translate(element, sourceLang, targetLang, isProfessional);
+            }
+        }
+
+        private string Translate(string text, SourceTypeEnum format, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
+        {
+            var model = new TranslateModel { SourceText = text, SourceLang = sourceLang, TargetLang = targetLang, SourceFormat = format, FieldType = format == SourceTypeEnum.html ? TaskTypeEnum.description : TaskTypeEnum.title };
             var api = MelroDexSDKApi.CreateInstance();
+            var shop = _shop ?? AppContext.CurrentShop;
             return isProfessional == true
-                ? api.Translate(model, AppContext.CurrentShop, null)
-                : api.TranslateGeneral(model, AppContext.CurrentShop, null);
+                ? api.Translate(model, shop, _productId)
+                : api.TranslateGeneral(model, shop, _productId);
         }
     }
 }

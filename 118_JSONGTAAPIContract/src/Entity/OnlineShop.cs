@@ -61,6 +61,11 @@ namespace JSON.GTA.Entity
         public string Currency { get; set; }
 
         /// <summary>
+        /// The shop's own settings, of the type its platform's controller creates.
+        /// </summary>
+        public IShopSetting Setting { get; set; }
+
+        /// <summary>
         /// Whether the shop's token is in force; false makes the API layers ask for a login first.
         /// </summary>
         public bool Authrized { get; set; }
