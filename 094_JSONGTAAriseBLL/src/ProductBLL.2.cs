@@ -191,6 +191,14 @@ namespace JSON.GTA.Arise.BLL
         #endregion
 
         /// <summary>
+        /// The local copy of a marketplace product, or null when there is none.
+        /// </summary>
+        public AriseProduct GetLocalProductByOnlineId(long productId)
+        {
+            return _productDAL.GetProductByOnlineIDForDAL(productId, MarkBLL.Instance.Items.ToArray());
+        }
+
+        /// <summary>
         /// 通过本地Id查询本地产品
         /// </summary>
         /// <param name="localId">本地Id</param>

@@ -3,6 +3,7 @@ using JSON.GTA.Arise.DAL;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
+using JSON.GTA.CaptureData.AIMapping;
 using JSON.GTA.Entity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

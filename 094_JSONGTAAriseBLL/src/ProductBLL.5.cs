@@ -736,6 +736,48 @@ namespace JSON.GTA.Arise.BLL
             FindAeProductProhibitedWords(product.CategoryId, product.Subject, GetProhibitedForProperty(product.ProductPropertys, product.ProductSkuInfos, setting), DeTailLocaleCharacterData(product.Details), setting);
         }
 
+        /// <summary>
+        /// 白名单：店铺允许的词，排查时跳过
+        /// </summary>
+        private string[] WhiteWords { get; set; }
+
+        /// <summary>
+        /// 获取白名单
+        /// </summary>
+        public string[] GetWhiteWords()
+        {
+            WhiteWords = ApiClient.GetProhibitedClient().GetWhiteWordsByShop(CurrentShop.ShopId)?.Select(s => s.Word).ToArray() ?? new string[0];
+            return WhiteWords;
+        }
+
+        /// <summary>
+        /// Throws ProhibitedException listing each of the platform's prohibited words, white-listed
+        /// ones aside, that stands as a whole word (any case) in the title, a property value or the
+        /// description; NoCheck checks nothing.
+        /// </summary>
+        private void FindAeProductProhibitedWords(long categoryId, string subject, string[] productProperties, string detail, TortActionSetting setting)
+        {
+            if (setting.SelectTortActionType == TortActionType.NoCheck)
+                return;
+            var whiteWords = WhiteWords ?? GetWhiteWords();
+            var words = ApiClient.GetProhibitedClient().GetProhibitedWords(CurrentShop.ShopType) ?? new List<ProhibitedWord>();
+            var infos = new List<ProhibitedInfo>();
+            foreach (var word in words.Where(w => !string.IsNullOrWhiteSpace(w.Word) && !whiteWords.Contains(w.Word, StringComparer.OrdinalIgnoreCase)))
+            {
+                var pattern = @"(?<!\w)" + Regex.Escape(word.Word.Trim()) + @"(?!\w)";
+                Func<string, bool> contains = text => !string.IsNullOrEmpty(text) && Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase);
+                var types = word.Types != null && word.Types.Length > 0 ? word.Types : new[] { ProhibitedType.FORBIDEN_TYPE };
+                if (contains(subject))
+                    infos.Add(new ProhibitedInfo(ProhibitedKind.Title, word.Word.Trim(), types));
+                if (productProperties != null && productProperties.Any(contains))
+                    infos.Add(new ProhibitedInfo(ProhibitedKind.ProductProperties, word.Word.Trim(), types));
+                if (contains(detail))
+                    infos.Add(new ProhibitedInfo(ProhibitedKind.Detail, word.Word.Trim(), types));
+            }
+            if (infos.Count > 0)
+                throw new ProhibitedException(infos.ToArray());
+        }
+
         private string[] GetProhibitedForProperty(ReadOnlyCollection<AriseProductProperty> propertyList, ReadOnlyCollection<AriseProductSkuInfo> skuProperty, TortActionSetting setting)
         {
             List<string> list = new List<string>();
