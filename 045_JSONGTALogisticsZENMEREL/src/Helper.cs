@@ -85,7 +85,9 @@ namespace JSON.GTA.Logistics.ZENMEREL
         /// </summary>
         public static string GetUri(string service)
         {
-            return $"http://api.shipping-partner.example:8256/{service}";
+            // appSettings "ZENMEREL:Host" (ending in "/") points the plug-in at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["ZENMEREL:Host"];
+            return $"{(string.IsNullOrEmpty(host) ? "http://api.shipping-partner.example:8256/" : host)}{service}";
         }
     }
 }

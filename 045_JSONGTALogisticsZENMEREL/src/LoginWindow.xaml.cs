@@ -4,11 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using JSON.GTA.API.Contract.Entity;
-using JSON.GTA.APP.Client.Collaborator;
-using JSON.GTA.APP.Client.Logistics;
-using JSON.GTA.APP.Utility;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Data.Utility;
 using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Logistics.ZENMEREL

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using JSON.GTA.API.Contract.Logistic;
 
 namespace JSON.GTA.Logistics.ZENMEREL
 {

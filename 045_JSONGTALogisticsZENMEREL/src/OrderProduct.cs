@@ -30,7 +30,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
         /// product must not be null. When the declared weight or value is zero or less, the field
         /// stays at 0.
         /// </summary>
-        public OrderProduct(Entity.LogisticsProduct2 product)
+        public OrderProduct(LogisticsProduct2 product)
         {
             this.ProductNameCn = product.TradeNameCn;
             this.ProductNameEn = product.TradeNameEn;

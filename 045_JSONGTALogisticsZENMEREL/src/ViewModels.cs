@@ -11,6 +11,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using JSON.GTA.API.Contract.Entity;
 using System.IO;
+using SenderAddress = JSON.GTA.Logistics.SYBERIX.ViewModels.SenderAddress;
 
 namespace JSON.GTA.Logistics.ZENMEREL
 {

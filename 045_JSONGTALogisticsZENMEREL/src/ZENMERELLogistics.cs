@@ -8,13 +8,9 @@ using System.Text;
 using System.Windows;
 using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
-using JSON.GTA.API.Contract.Logistic;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Data.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using JSON.GTA.APP.Client.Collaborator;
-using JSON.GTA.APP.Utility;
 using ShopType = JSON.GTA.API.Contract.ShopType;
 
 namespace JSON.GTA.Logistics.ZENMEREL
