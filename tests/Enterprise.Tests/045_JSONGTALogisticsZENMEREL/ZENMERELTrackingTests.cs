@@ -1,0 +1,32 @@
+using System;
+using JSON.GTA.API.Contract;
+using JSON.GTA.API.Contract.Entity;
+using JSON.GTA.Logistics;
+using JSON.GTA.Logistics.ZENMEREL;
+using Xunit;
+
+namespace Enterprise.Tests.ZENMEREL
+{
+    public class ZENMERELTrackingTests
+    {
+        [Fact]
+        public void QueryLogisticsInfo_SignsWithTheDefaultAccount_AndReportsRefusal()
+        {
+            foreach (var old in LogisticsClientHelper.GetAccounts(LogisticsCompany.ZENMEREL))
+                LogisticsClientHelper.DeleteAccount(old.SeqId);
+            LogisticsClientHelper.SaveLogistiAccountClient(new LogisticsAccount { LogistCompany = (int)LogisticsCompany.ZENMEREL, AccountId = "app-1", AccountPassword = "key-1", IsDefault = true });
+            var carrier = new ZENMERELLogistics(LogisticsCompany.ZENMEREL);
+            using (var server = new LocalServer(18045, "{\"success\":\"false\",\"errorMsg\":\"no such order\",\"data\":[]}"))
+            {
+                var error = Assert.Throws<Exception>(() => carrier.QueryLogisticsInfo(new LogisticsPackage { PackageCode = "R-5" }, ShopType.Lazada));
+
+                Assert.Equal("no such order", error.Message);
+                var request = server.Received();
+                Assert.Equal("/ZenmerelErpInterface/erp/getTrackNumber.do", request.Path);
+                Assert.Equal("app-1", request.Form["appId"]);
+                Assert.Equal("R-5", request.Form["reference_no"]);
+                Assert.Equal(Helper.UserMd5("app-1", "key-1", request.Form["timestamp"]), request.Form["appToken"]);
+            }
+        }
+    }
+}
