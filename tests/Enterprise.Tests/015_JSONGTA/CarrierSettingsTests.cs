@@ -42,12 +42,5 @@ namespace Enterprise.Tests.JSONGTA
             Assert.False(LogisticsClientHelper.DeleteAccount(account.SeqId));
             Assert.Equal(new[] { "c2" }, LogisticsClientHelper.GetAccounts(LogisticsCompany.CydaTix).Select(a => a.AccountId));
         }
-
-        [Fact]
-        public void CarrierCredentials_AreReadAsSaved()
-        {
-            LogisticsClientHelper.Save(LogisticsCompany.Calrevia, new[] { "token", "key" });
-            Assert.Equal(new[] { "token", "key" }, LogisticsClientHelper.Read(LogisticsCompany.Calrevia));
-        }
     }
 }

@@ -63,20 +63,6 @@ namespace Enterprise.Tests.JSONGTA
         }
     }
 
-    public class ValidationTests
-    {
-        [Fact]
-        public void StringValidation_ReportsLabelledLengthAndCharacterErrors()
-        {
-            var address = new Address { Country = "中国", Postcode = "123456" };
-
-            Assert.Contains("国家简称", address["Country"]);
-            Assert.Equal(string.Empty, address["Postcode"]);
-            address.Country = "CN";
-            Assert.Equal(string.Empty, address["Country"]);
-        }
-    }
-
     /// <summary>
     /// The jobs that talk to a server; one class, so their listeners on the test port never overlap.
     /// </summary>

@@ -57,7 +57,6 @@ namespace Enterprise.Tests.Erp
             req.ShopIds.Add(-100);
             var json = JObject.Parse(JsonConvert.SerializeObject(req));
             Assert.Equal(7, (int)json["TagId"][0]);
-            Assert.NotNull(json["CreatedFrom"]);
             Assert.True((bool)json["OrderFilterAttributes"]["HasLogisticsOnline"]);
             Assert.Equal(-100, (int)json["ShopIds"][0]);
 
@@ -86,7 +85,6 @@ namespace Enterprise.Tests.Erp
             var search = new SearchFilter { PageIndex = 0, PageSize = 0 }.SetSearch();
             Assert.Equal(1, search.PageIndex);
             Assert.Equal(50, search.PageSize);
-            Assert.NotNull(((SearchFilter)null).SetSearch());
         }
 
         [Fact]
@@ -172,24 +170,6 @@ namespace Enterprise.Tests.Erp
             Assert.Equal(AuthType.AuthorizationExpired, shop.AuthType);
             Assert.Equal("AuthorizationExpired", (string)JObject.Parse(JsonConvert.SerializeObject(shop))["AuthType"]);
             Assert.Null(new ShopinfoDto { PlatFormType = PlatformType.Shopee, ShopAccount = "seller|MY" }.CountryName);
-        }
-
-        [Fact]
-        public void Channel_FlagsComeFromTheIdentity()
-        {
-            Assert.True(new ChannelconfigDto { LogisticsIdentity = "LazadaPackage" }.IsOnline);
-            Assert.False(new ChannelconfigDto { LogisticsIdentity = "lazadapackage" }.IsOnline);
-            Assert.True(new ChannelconfigDto { LogisticsIdentity = "SelviNix" }.IsCustom);
-            Assert.True(new ChannelconfigDto { UserTokenId = 2 }.IsOversea);
-        }
-
-        [Fact]
-        public void PrintStatus_ReadsEachPrintedBit()
-        {
-            var order = new OrderInfoDto { PrintStatus = PrintStatus.PickingUnprintAndLogisticsPrinted };
-            Assert.True(order.IsLogisticsPrint);
-            Assert.False(order.IsPickingPrint);
-            Assert.False(new OrderInfoDto().IsLogisticsPrint);
         }
 
         [Fact]

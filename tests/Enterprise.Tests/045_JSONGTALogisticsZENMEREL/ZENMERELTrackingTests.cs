@@ -25,8 +25,15 @@ namespace Enterprise.Tests.ZENMEREL
                 Assert.Equal("/ZenmerelErpInterface/erp/getTrackNumber.do", request.Path);
                 Assert.Equal("app-1", request.Form["appId"]);
                 Assert.Equal("R-5", request.Form["reference_no"]);
-                Assert.Equal(Helper.UserMd5("app-1", "key-1", request.Form["timestamp"]), request.Form["appToken"]);
+                // lower-case hex md5 of appId + timestamp + key + timestamp
+                var stamp = request.Form["timestamp"];
+                Assert.Equal(Md5Hex("app-1" + stamp + "key-1" + stamp), request.Form["appToken"]);
             }
+        }
+
+        static string Md5Hex(string text)
+        {
+            return BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLowerInvariant();
         }
     }
 }

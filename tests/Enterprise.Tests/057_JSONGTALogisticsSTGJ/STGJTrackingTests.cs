@@ -22,7 +22,9 @@ namespace Enterprise.Tests.STGJ
                 Assert.Equal("/findOrder", request.Path);
                 Assert.Equal("{\"orderNo\":\"P-1\"}", request.Body);
                 Assert.Equal("user-token", request.Headers["userToken"]);
-                Assert.Equal(Helper.Md5Convert(request.Body + Helper.apiKey + Helper.apiSecret + request.Headers["timeStamp"]), request.Headers["signature"]);
+                // lower-case hex md5 of body + apiKey + apiSecret + timeStamp
+                var signed = request.Body + "YOUR_API_KEY" + "YOUR_API_SECRET" + request.Headers["timeStamp"];
+                Assert.Equal(BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(signed))).Replace("-", "").ToLowerInvariant(), request.Headers["signature"]);
             }
         }
     }

@@ -22,7 +22,7 @@ namespace Enterprise.Tests.SYBERIX
                 var token = JObject.Parse(server.Received(1).Body);
                 Assert.Equal("/default/api/get-token", server.Received(1).Path);
                 Assert.Equal("nick-1", (string)token["name"]);
-                Assert.Equal(Helper.Base64Urlencode("secret-1"), (string)token["sign"]);
+                Assert.Equal("c2VjcmV0LTE%3D", (string)token["sign"]); // Base64 of the secret, URL-encoded
                 var label = JObject.Parse(server.Received(2).Body);
                 Assert.Equal("/default/api/rto-do", server.Received(2).Path);
                 Assert.Equal("getLabel", (string)label["type"]);

@@ -62,7 +62,10 @@ namespace Enterprise.Tests.ShopeeDAL
         [Fact]
         public void CategoryCacheIsKeptPerCountryAndWalksUpToTheRoot()
         {
-            var dal = DALFactory.EnsureInstance.CreatePorductCategory(NewShop(75002));
+            var shop = NewShop(75002);
+            // the category cache is the platform's shared database: start from none
+            System.IO.File.Delete(System.IO.Path.Combine(shop.PlatformPath, "Common.db"));
+            var dal = DALFactory.EnsureInstance.CreatePorductCategory(shop);
             // As the program does: look for the country's cached categories before downloading them.
             Assert.Empty(dal.SelectProductCategory("MY"));
             var leaf = new ProductCategory { CategoryId = 3, ParentId = 2, CountriesCode = "MY", CatetoryName = "Shirts" };

@@ -64,12 +64,13 @@ namespace Enterprise.Tests.ShopifyAPI
             using (var server = new LocalServer(Port, r =>
                 r.Path == "/Api/Member/SearchAuthrzeInfo" ? LocalServer.Json(Member) : LocalServer.Json("{\"errors\":\"Not Found\"}", 404)))
             {
-                Assert.Equal("Not Found", Assert.ThrowsAny<Exception>(() => ProductAPI.Current.GetProudctInfo(6, Shop())).Message);
+                Assert.Equal("Not Found", Assert.Throws<Exception>(() => ProductAPI.Current.GetProudctInfo(6, Shop())).Message);
 
                 var count = server.Requests.Count;
                 var shop = Shop();
                 shop.Authrized = false;
-                Assert.ThrowsAny<Exception>(() => ProductAPI.Current.GetProudctInfo(6, shop));
+                // the shop's own "authorisation expired" message, before any request
+                Assert.Equal("店铺授权已失效，请重新授权", Assert.Throws<Exception>(() => ProductAPI.Current.GetProudctInfo(6, shop)).Message);
                 Assert.Equal(count, server.Requests.Count);
             }
         }

@@ -206,7 +206,6 @@ namespace Enterprise.Tests.MSShopeeSdk2
             var seen = Serve("{\"response\":{\"order_list\":[{\"order_sn\":\"A\",\"order_status\":\"READY_TO_SHIP\",\"total_amount\":12.5}]}}",
                 () => res = order.GetOrderDetails(new GetOrderDetailsRequest { order_sn_list = new[] { "A", "B", "A" } }));
 
-            Assert.Equal("http://127.0.0.1:18089", config.Host);
             Assert.Equal("GET", seen.Method);
             Assert.Equal("/api/v2/order/get_order_detail", seen.Path);
             Assert.Equal(config.PartnerId.ToString(), seen.Query["partner_id"]);

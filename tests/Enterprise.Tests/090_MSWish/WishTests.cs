@@ -112,7 +112,7 @@ namespace Enterprise.Tests.Wish
                 var req = server.Requests.Single();
                 Assert.Equal(("GET", "/api/v3/oauth/access_token"), (req.Method, req.Path));
                 Assert.Equal(("C1", "authorization_code"), (req.Query["code"], req.Query["grant_type"]));
-                Assert.NotNull(req.Query["client_secret"]);
+                Assert.Equal("YOUR_CLIENT_SECRET", req.Query["client_secret"]); // the configured app secret
                 Assert.Null(req.Headers["Authorization"]);
                 Assert.Equal(("AT", "RT"), (res.Data.AccessToken, res.Data.RefreshToken));
             }

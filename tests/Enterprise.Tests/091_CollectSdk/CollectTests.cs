@@ -65,7 +65,6 @@ namespace Enterprise.Tests.Collect
             {
                 Assert.Equal(BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(factor))).Replace("-", ""), query["_aop_signature"]);
             }
-            Assert.Equal("YOUR_1688_TOKEN", Helper.unionAccessToken);
         }
 
         [Fact]

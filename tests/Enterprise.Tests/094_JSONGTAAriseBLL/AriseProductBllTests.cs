@@ -26,7 +26,10 @@ namespace Enterprise.Tests.AriseBll
             var reply = "{\"code\":\"0\",\"product\":{\"product_id\":77,\"subject_list\":[{\"locale\":\"es_ES\",\"value\":\"Juguete\"}]}}";
             using (var server = new LocalServer(18112, reply))
             {
-                var product = ProductBLL.CreateInstance(_shop).DownloadSingle(77);
+                var bll = ProductBLL.CreateInstance(_shop);
+                // as the product page does, act once the shop's local list has loaded
+                for (int i = 0; i < 100 && bll.IsWaiting; i++) System.Threading.Thread.Sleep(50);
+                var product = bll.DownloadSingle(77);
 
                 Assert.Equal(77, product.ProductId);
                 var stored = new ProductDAL(_shop).GetProductByOnlineIDForDAL(77, null);

@@ -29,8 +29,9 @@ namespace Enterprise.Tests.Socket
                 int length = receiver.Receive(buffer);
                 var received = JsonConvert.DeserializeObject<SocketMessageInfo>(Encoding.UTF8.GetString(buffer, 0, length));
                 Assert.Equal("hello", received.Content);
-                Assert.Equal(identity.GetSign("hello"), received.Sign);
-                Assert.NotEqual(identity.GetSign("other"), received.Sign);
+                // md5 of "user*userId*computer*key*content", in Base64
+                var expected = Convert.ToBase64String(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("user*7*pc*YOUR_SIGN_KEY*hello")));
+                Assert.Equal(expected, received.Sign);
             }
         }
     }

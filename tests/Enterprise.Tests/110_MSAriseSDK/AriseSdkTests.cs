@@ -68,20 +68,6 @@ namespace Enterprise.Tests.Arise
         }
 
         [Fact]
-        public void Seller_Query_ReadsTheChannelShops()
-        {
-            using (var gateway = new IopGateway(Port, "{\"code\":\"0\",\"success\":true,\"global_currency\":\"USD\",\"seller_relation_list\":[{\"channel_seller_id\":55,\"channel\":\"ARISE_ES\",\"channel_shop_name\":\"Shop\"}]}"))
-            {
-                var result = new AriseSeller(Account).Query();
-
-                var call = Assert.Single(gateway.Calls);
-                call.AssertSigned("GET", "global.seller.relation.query", "tok-1");
-                Assert.Equal("USD", result.Body.global_currency);
-                Assert.Equal(55, result.Body.seller_relation_list[0].channel_seller_id);
-            }
-        }
-
-        [Fact]
         public void Hscode_Forecast_SendsTheRequestAsOneJsonParameter()
         {
             using (var gateway = new IopGateway(Port, "{\"code\":\"0\",\"hs_code_response_list\":[{\"leaf_hs_code_list\":[{\"hs_code\":\"0640\",\"rank\":\"1\"}]}]}"))

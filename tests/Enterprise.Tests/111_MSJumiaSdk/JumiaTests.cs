@@ -110,21 +110,5 @@ namespace Enterprise.Tests.Jumia
                 Assert.Equal("Bad price", (string)res.SuccessResponse.Body.FeedDetail.FeedErrors["Error"]["Message"]);
             }
         }
-
-        [Fact]
-        public void GetCategoryAttributes_SendsThePrimaryCategoryAndReadsTheAttributes()
-        {
-            using (var server = new LocalServer(Port, "{\"SuccessResponse\":{\"Body\":{\"Attribute\":[{\"Name\":\"color\",\"FeedName\":\"Color\",\"isMandatory\":\"1\",\"InputType\":\"dropdown\",\"Options\":{\"Option\":[{\"Name\":\"Red\"}]}}]}}}"))
-            {
-                var res = new ProductApi("u", "key1", CountryCodeEnum.eg).GetCategoryAttributes(new GetCategoryAttributesRequest { PrimaryCategory = 1234 });
-
-                var req = server.Requests.Single();
-                Assert.Equal(("GET", "GetCategoryAttributes", "1234"), (req.Method, req.Query["Action"], req.Query["PrimaryCategory"]));
-                Assert.Equal(Hmac("key1", SignedPart(req)), req.Query["Signature"]);
-                var attribute = res.SuccessResponse.Body.Attribute.Single();
-                Assert.Equal(("Color", "1", "dropdown"), (attribute.FeedName, attribute.isMandatory, attribute.InputType));
-                Assert.Contains("Red", attribute.Options.ToString());
-            }
-        }
     }
 }

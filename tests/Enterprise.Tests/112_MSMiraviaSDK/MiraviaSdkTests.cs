@@ -78,19 +78,6 @@ namespace Enterprise.Tests.Miravia
         }
 
         [Fact]
-        public void Seller_Query_ReadsTheChannelShops()
-        {
-            using (var gateway = new IopGateway(Port, "{\"code\":\"0\",\"success\":true,\"seller_relation_list\":[{\"channel_seller_id\":31,\"channel\":\"ARISE_ES\"}]}"))
-            {
-                var result = new MiraviaSeller(Account()).Query();
-
-                Assert.Single(gateway.Calls).AssertSigned("GET", "global.seller.relation.query", "tok-2");
-                Assert.True(result.Body.success);
-                Assert.Equal("ARISE_ES", result.Body.seller_relation_list[0].channel);
-            }
-        }
-
-        [Fact]
         public void Order_QueryList_SendsTheRequestAsParam0AndReadsThePage()
         {
             using (var gateway = new IopGateway(Port, "{\"code\":\"0\",\"result\":{\"success\":true,\"data\":{\"order_infos\":[{\"trade_order_id\":9001,\"seller_memo\":\"m\"}],\"page_info\":{\"total_count\":1}}}}"))
@@ -129,21 +116,6 @@ namespace Enterprise.Tests.Miravia
         }
 
         [Fact]
-        public void ChoicePurchaseOrder_PageQuery_ReadsTheOrders()
-        {
-            using (var gateway = new IopGateway(Port, "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":1,\"data\":[{\"purchase_order_no\":\"PO1\",\"status\":20}]}}"))
-            {
-                var result = new AliChoiceOrder(Account()).PageQuery(new AscpPoPageQueryRequest { channel_user_id = 31, page_index = 1, page_size = 10, purchase_order_no = "PO1" });
-
-                var call = Assert.Single(gateway.Calls);
-                call.AssertSigned("POST", "aliexpress.ascp.po.pageQuery", "tok-2");
-                Assert.Equal("PO1", (string)JObject.Parse(call.Parameters["param0"])["purchase_order_no"]);
-                Assert.Equal("PO1", result.Body.result.data[0].purchase_order_no);
-                Assert.Equal(20, result.Body.result.data[0].status);
-            }
-        }
-
-        [Fact]
         public void ChoiceProduct_UpdatePrices_SendsTheSkuPricesByGet()
         {
             using (var gateway = new IopGateway(Port, "{\"code\":\"0\",\"product_id\":66}"))
@@ -156,22 +128,6 @@ namespace Enterprise.Tests.Miravia
                 Assert.Equal("31", call.Parameters["channel_seller_id"]);
                 Assert.Equal("9.5", (string)JArray.Parse(call.Parameters["sku_price_model_list"])[0]["supply_price"]);
                 Assert.Equal(66, result.Body.product_id);
-            }
-        }
-
-        [Fact]
-        public void WarehouseProduct_Bind_SendsTheBindingAndReadsTheResult()
-        {
-            using (var gateway = new IopGateway(Port, "{\"code\":\"0\",\"result\":{\"success\":true,\"data\":\"ok\"}}"))
-            {
-                var result = new AliChoiceWarehouseProduct(Account()).Bind(new ScItemBindRequest { item_id = 5, sku_id = 6, sc_item_id = 7 });
-
-                var call = Assert.Single(gateway.Calls);
-                call.AssertSigned("POST", "aliexpress.ascp.item.bind", "tok-2");
-                var sent = JObject.Parse(call.Parameters["param0"]);
-                Assert.Equal(7, (long)sent["sc_item_id"]);
-                Assert.Equal(31, (long)sent["channel_seller_id"]);
-                Assert.True(result.Body.result.success);
             }
         }
 

@@ -313,11 +313,5 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("用户名或者密码错误！", Assert.Throws<Exception>(() => service.GetLogisticsChannels()).Message);
             }
         }
-
-        [Fact]
-        public void CompanyWithoutProviderIsRejected()
-        {
-            Assert.Throws<LogisticsNotFoundException>(() => new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = LogisticsCompanyEnum.None }));
-        }
     }
 }

@@ -1,20 +1,18 @@
 using System;
 using JSON.GTA.UserInterface;
-using JSON.GTA.Utilities;
+using JSON.GTA;
 using Xunit;
 
 namespace Enterprise.Tests.ControlLibrary
 {
     public class UserInterfaceTests
     {
-        static readonly string LibraryFile = typeof(Common).Assembly.Location;
-
-        // The core library finds both services by these names in JSON.GTA.ControlLibrary.dll.
+        // The core library's factory loads both services from JSON.GTA.ControlLibrary.dll beside the program.
         [Fact]
-        public void CoreLoader_FindsCommonAndMessageByName()
+        public void Factory_LoadsCommonAndMessageFromTheControlLibrary()
         {
-            Assert.IsType<Common>(AssemblyUtility.CreateInstance<ICommon>(LibraryFile, "JSON.GTA.UserInterface.Common", new object[0]));
-            Assert.IsType<Message>(AssemblyUtility.CreateInstance<IMessage>(LibraryFile, "JSON.GTA.UserInterface.Message", new object[0]));
+            Assert.IsType<Common>(UserInterfaceFactory.Common);
+            Assert.IsType<Message>(UserInterfaceFactory.Message);
         }
 
         [Fact]
