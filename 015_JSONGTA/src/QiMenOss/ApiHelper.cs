@@ -1,10 +1,10 @@
-// The OSS (cloud object storage) helper. The Aliyun OSS SDK is not served, so this stands in for
-// the cloud store: each bucket is a folder under <exe folder>\OssPath\<endpoint host>, so uploads
-// and existence checks work on this machine only; nothing is sent to a cloud store.
+// The program's OSS (cloud object storage) helper: uploads and existence checks go through the
+// OSS client; a caller that names no endpoint gets the default one.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using Aliyun.OSS;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 
@@ -13,34 +13,32 @@ namespace JSON.GTA.QiMenOss
     public static class ApiHelper
     {
         /// <summary>
-        /// Root of the local buckets; the program creates the OssPath folder beside the exe.
-        /// </summary>
-        /// <summary>
         /// The endpoint used when a caller names none.
         /// </summary>
         public const string DefaultEndpoint = "http://oss-cn-zhangjiakou.aliyuncs.com/";
 
-        public static string RootPath = AppUtility.UploadOssLoadPath;
+        private const string AccessKeyId = "YOUR_ACCESS_KEY_ID";
+        private const string AccessKeySecret = "YOUR_ACCESS_KEY_SECRET";
 
-        private static string GetPath(OssBucketName bucket, string fileName, string endpoint = DefaultEndpoint)
+        private static OssClient CreateClient(string endpoint)
         {
-            var host = new Uri(endpoint).Host;
-            return Path.Combine(RootPath, host, bucket.GetDisplayName(), fileName.Replace('/', Path.DirectorySeparatorChar));
+            var configuration = new ClientConfiguration { ConnectionTimeout = 30000 };
+            return new OssClient(new Uri(string.IsNullOrEmpty(endpoint) ? DefaultEndpoint : endpoint), AccessKeyId, AccessKeySecret, configuration);
         }
 
         public static bool GetOssImgeExist(OssBucketName bucket, string fileName, string endpoint = DefaultEndpoint)
         {
-            return File.Exists(GetPath(bucket, fileName, endpoint));
+            return CreateClient(endpoint).DoesObjectExist(bucket.GetDisplayName(), fileName);
         }
 
         public static bool UploadFileByGtaProduct(byte[] data, string fileName, OssBucketName bucket, string endpoint = DefaultEndpoint)
         {
             if (data == null || data.Length == 0)
                 return false;
-            var path = GetPath(bucket, fileName, endpoint);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, data);
-            return true;
+            using (var input = new MemoryStream(data))
+            {
+                return CreateClient(endpoint).PutObject(bucket.GetDisplayName(), fileName, input).HttpStatusCode == System.Net.HttpStatusCode.OK;
+            }
         }
 
         /// <summary>

@@ -151,6 +151,35 @@ namespace Enterprise.Tests.JSONGTA
         }
 
         [Fact]
+        public void WatermarkPicture_IsUploadedOnceToTheObjectStore_AndAMissingOneIsRefused()
+        {
+            SignIn();
+            var picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            using (var image = new System.Drawing.Bitmap(4, 4)) image.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            var setting = new JSON.GTA.Utilities.WatermarkSetting { TemplateName = "logo", IsDrawImage = true, DrawImageFile = picture };
+            var api = new JSON.GTA.WatermarkTemplate.WatermarkTemplateApi();
+            try
+            {
+                using (var server = new LocalServer(18015, "{\"IsSuccess\":true,\"Data\":true}"))
+                {
+                    Assert.True(api.AddWatermarkSettings(setting));
+                    var key = (string)Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body)["DrawImageFile"];
+                    // the default endpoint's store, bucket gta-img
+                    var stored = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OssPath", "oss-cn-zhangjiakou.aliyuncs.com", "gta-img", key);
+                    Assert.StartsWith("WatermarkTemplate/7/", key);
+                    Assert.True(File.Exists(stored));
+
+                    File.WriteAllBytes(stored, new byte[] { 1 });
+                    Assert.True(api.AddWatermarkSettings(setting));
+                    Assert.Equal(new byte[] { 1 }, File.ReadAllBytes(stored));
+                }
+                setting.DrawImageFile = picture + ".missing.png";
+                Assert.Equal("水印图片不存在", Assert.Throws<Exception>(() => api.AddWatermarkSettings(setting)).Message);
+            }
+            finally { File.Delete(picture); }
+        }
+
+        [Fact]
         public void WatermarkDelete_ThrowsTheServersMessageOrItsOwnWhenRefused()
         {
             SignIn();
