@@ -1,3 +1,5 @@
+using JSON.GTA.Entity;
+
 namespace JSON.GTA
 {
     public static partial class ApiClient
@@ -9,6 +11,22 @@ namespace JSON.GTA
         /// </summary>
         public class GtaShopClient
         {
+            /// <summary>
+            /// The member's shops kept on the server, child shops with their ParentShopId.
+            /// </summary>
+            public OnlineShop[] GetShops(int memberId)
+            {
+                return Post<OnlineShop[]>("Shop", "GetShops", new { MemberId = memberId });
+            }
+
+            /// <summary>
+            /// Keeps a newly added shop (or renews a known one, same ShopType and ShopIdentity) and answers it with its ShopId.
+            /// </summary>
+            public OnlineShop AddShop(OnlineShop shop)
+            {
+                return Post<OnlineShop>("Shop", "AddShop", new { MemberId = AppContext.AccountId, Shop = shop });
+            }
+
             public bool UpdateCurrency(string currency, string shopIdentity)
             {
                 return Post<bool>("Shop", "UpdateCurrency", new { MemberId = AppContext.AccountId, Currency = currency, ShopIdentity = shopIdentity });

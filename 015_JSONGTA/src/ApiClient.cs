@@ -45,6 +45,14 @@ namespace JSON.GTA
 
         public class MemberClient
         {
+            /// <summary>
+            /// Signs the account in: the member with its purchased shops, or null when the server refuses the account or password.
+            /// </summary>
+            public MemberInfo Login(string account, string password)
+            {
+                return Post<MemberInfo>("Member", "Login", new { Account = account, Password = password });
+            }
+
             public bool UploadFunctionRecords(API.Contract.FunctionRecord[] records)
             {
                 return Post<bool>("Member", "UploadFunctionRecords", new { MemberId = AppContext.AccountId, Records = records });

@@ -66,6 +66,12 @@ namespace JSON.GTA.Entity
         public IShopSetting Setting { get; set; }
 
         /// <summary>
+        /// The platform's controller, given by the program's start when the shop is listed.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public IShopContrller Contrller { get; set; }
+
+        /// <summary>
         /// Whether the shop's token is in force; false makes the API layers ask for a login first.
         /// </summary>
         public bool Authrized { get; set; }

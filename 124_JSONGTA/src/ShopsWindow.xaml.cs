@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using JSON.GTA.API.Contract;
+using JSON.GTA.ControlLibrary;
+using JSON.GTA.Entity;
+
+namespace JSON.GTA
+{
+    /// <summary>
+    /// The main window: the account's shops by platform, child shops under their parent; the current
+    /// shop's menus, each opening its controller's page; adding shops, the shop's settings and the carriers.
+    /// </summary>
+    public partial class ShopsWindow : BaseWindow
+    {
+        public ShopsWindow()
+        {
+            InitializeComponent();
+            foreach (var shopType in ShopControllers.Table.Keys)
+            {
+                var item = new MenuItem { Header = shopType.ToString() };
+                item.Click += (s, e) => ShopFormWindow.AddShop(ShopControllers.For(shopType));
+                addShop.Items.Add(item);
+            }
+            AppContext.AssociatedShops.CollectionChanged += (s, e) => ListShops();
+            ListShops();
+        }
+
+        private void ListShops()
+        {
+            shops.Items.Clear();
+            foreach (var platform in AppContext.AssociatedShops1.GroupBy(s => s.ShopType))
+            {
+                var item = new TreeViewItem { Header = platform.Key.ToString(), IsExpanded = true };
+                foreach (var shop in platform)
+                {
+                    item.Items.Add(ShopItem(shop));
+                }
+                shops.Items.Add(item);
+            }
+        }
+
+        private static TreeViewItem ShopItem(OnlineShop shop)
+        {
+            var title = shop.Contrller != null ? shop.Contrller.GetTitle(shop) : null;
+            var item = new TreeViewItem { Header = title ?? shop.Nickname ?? shop.ShopName ?? shop.ShopIdentity, Tag = shop, IsExpanded = true };
+            foreach (var child in shop.ChildShops ?? Enumerable.Empty<OnlineShop>())
+            {
+                item.Items.Add(ShopItem(child));
+            }
+            return item;
+        }
+
+        private void Shops_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            var shop = (e.NewValue as TreeViewItem)?.Tag as OnlineShop;
+            if (shop == null)
+            {
+                return;
+            }
+            AppContext.CurrentShop = shop;
+            menus.ItemsSource = shop.Contrller != null ? shop.Contrller.NavigationMenus : null;
+        }
+
+        private void Menus_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var shop = AppContext.CurrentShop;
+            if (shop == null || shop.Contrller == null || !(menus.SelectedItem is NavigationMenus))
+            {
+                return;
+            }
+            try
+            {
+                page.Navigate(shop.Contrller.CreateNewPage(shop, (NavigationMenus)menus.SelectedItem));
+            }
+            catch (Exception ex)
+            {
+                MessageBoxHelper.ShowMessage(ex.Message);
+            }
+        }
+
+        private void Setting_Click(object sender, RoutedEventArgs e)
+        {
+            var shop = AppContext.CurrentShop;
+            if (shop != null && shop.Contrller != null && shop.Contrller.Setting != null && shop.Contrller.Setting.CanExecute(shop))
+            {
+                shop.Contrller.Setting.Execute(shop);
+            }
+        }
+
+        private void Logistics_Click(object sender, RoutedEventArgs e)
+        {
+            new LogisticsWindow().ShowDialog();
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JSON.GTA;
+using JSON.GTA.API.Contract;
+using JSON.GTA.Entity;
+using JSON.GTA.Logistics;
+using JSON.GTA.Utilities;
+using Xunit;
+using AppContext = JSON.GTA.AppContext;
+
+namespace Enterprise.Tests.Start
+{
+    public class StartTests
+    {
+        [Fact]
+        public void SignIn_SetsTheMemberWithItsKeptShops_AndRefusesAWrongPasswordOrAnEmptyField()
+        {
+            WebUtility.OptimalRoute();
+            using (var server = new LocalServer(18015, request =>
+            {
+                if (request.Path == "/api/Member/Login")
+                    return (200, request.Body.Contains("\"Password\":\"right\"")
+                        ? "{\"Id\":7,\"Account\":\"seller\",\"Shops\":[{\"Identity\":\"S-1\",\"IsPurchase\":false}]}" : "null");
+                if (request.Path == "/api/Shop/GetShops")
+                    return (200, "[{\"ShopId\":31,\"ShopType\":" + (int)ShopType.Jumia + ",\"ShopIdentity\":\"S-1\"},"
+                        + "{\"ShopId\":32,\"ParentShopId\":31,\"ShopType\":" + (int)ShopType.Jumia + ",\"ShopIdentity\":\"S-2\"}]");
+                return (404, "");
+            }))
+            {
+                Assert.Equal("请输入密码", SignIn.Run("seller", ""));
+                Assert.Equal("请输入账号", SignIn.Run(" ", "right"));
+                Assert.Empty(server.Requests);
+
+                Assert.Equal("账号或密码错误", SignIn.Run("seller", "wrong"));
+                Assert.NotEqual(7, AppContext.AccountId);
+
+                Assert.Null(SignIn.Run("seller", "right"));
+                Assert.Equal("{\"Account\":\"seller\",\"Password\":\"right\"}", server.Requests[1].Body);
+                Assert.Equal("{\"MemberId\":7}", server.Requests[2].Body);
+                Assert.Equal(7, AppContext.AccountId);
+                Assert.Equal("right", AppContext.LocalAccount.AccountPassword);
+                var parent = AppContext.AssociatedShops1.Single(s => s.ShopIdentity == "S-1");
+                Assert.Equal("S-2", parent.ChildShops.Single().ShopIdentity);
+                // The purchase check stays as the server answered it.
+                Assert.False(AppContext.CheckUpShopIsPurchase("S-1"));
+            }
+        }
+
+        [Fact]
+        public void ControllerTable_GivesEachPlatformItsControllerWithMenus_AndNoneToAPlatformNotInTheBuild()
+        {
+            foreach (var shopType in ShopControllers.Table.Keys)
+            {
+                var shop = new OnlineShop(1, shopType, "S-" + shopType);
+                ShopControllers.Attach(shop);
+                Assert.NotEmpty(shop.Contrller.NavigationMenus);
+                Assert.NotNull(shop.Setting);
+            }
+            var other = new OnlineShop(2, Enum.GetValues(typeof(ShopType)).Cast<ShopType>().First(t => !ShopControllers.Table.ContainsKey(t)), "S-x");
+            ShopControllers.Attach(other);
+            Assert.Null(other.Contrller);
+        }
+
+        [Fact]
+        public void LogisticsPlugins_CreatesTheCarrierClassesBesideTheProgram_ForTheirCompanies()
+        {
+            var errors = new List<string>();
+            var plugins = LogisticsPlugins.Load(AppDomain.CurrentDomain.BaseDirectory, errors);
+
+            // Named like the plug-in.
+            Assert.IsType<JSON.GTA.Logistics.ZENMEREL.ZENMERELLogistics>(plugins.Single(p => p.Company == LogisticsCompany.ZENMEREL).Carrier);
+            // Listed in appSettings Logistics:WELVIRIO.
+            Assert.Equal(new[] { LogisticsCompany.HWD, LogisticsCompany.HZLY },
+                plugins.Where(p => p.Carrier is JSON.GTA.Logistics.WELVIRIO.WELVIRIOLogistics).Select(p => p.Company).ToArray());
+            Assert.All(plugins, p => Assert.Equal(p.Company, ((ILogistics2)p.Carrier).Company));
+            // A plug-in whose companies are neither named nor listed is reported.
+            Assert.Contains(errors, e => e.Contains("Logistics:STGJ"));
+        }
+    }
+}
