@@ -21,7 +21,7 @@ namespace Enterprise.Tests.Start
             {
                 if (request.Path == "/api/Member/Login")
                     return (200, request.Body.Contains("\"Password\":\"right\"")
-                        ? "{\"Id\":7,\"Account\":\"seller\",\"Shops\":[{\"Identity\":\"S-1\",\"IsPurchase\":false}]}" : "null");
+                        ? "{\"Id\":124,\"Account\":\"seller\",\"Shops\":[{\"Identity\":\"S-1\",\"IsPurchase\":false}]}" : "null");
                 if (request.Path == "/api/Shop/GetShops")
                     return (200, "[{\"ShopId\":31,\"ShopType\":" + (int)ShopType.Jumia + ",\"ShopIdentity\":\"S-1\"},"
                         + "{\"ShopId\":32,\"ParentShopId\":31,\"ShopType\":" + (int)ShopType.Jumia + ",\"ShopIdentity\":\"S-2\"}]");
@@ -32,13 +32,15 @@ namespace Enterprise.Tests.Start
                 Assert.Equal("请输入账号", SignIn.Run(" ", "right"));
                 Assert.Empty(server.Requests);
 
+                var before = AppContext.OnlineAccount;
                 Assert.Equal("账号或密码错误", SignIn.Run("seller", "wrong"));
-                Assert.NotEqual(7, AppContext.AccountId);
+                Assert.Same(before, AppContext.OnlineAccount);
+                Assert.Single(server.Requests);
 
                 Assert.Null(SignIn.Run("seller", "right"));
                 Assert.Equal("{\"Account\":\"seller\",\"Password\":\"right\"}", server.Requests[1].Body);
-                Assert.Equal("{\"MemberId\":7}", server.Requests[2].Body);
-                Assert.Equal(7, AppContext.AccountId);
+                Assert.Equal("{\"MemberId\":124}", server.Requests[2].Body);
+                Assert.Equal(124, AppContext.AccountId);
                 Assert.Equal("right", AppContext.LocalAccount.AccountPassword);
                 var parent = AppContext.AssociatedShops1.Single(s => s.ShopIdentity == "S-1");
                 Assert.Equal("S-2", parent.ChildShops.Single().ShopIdentity);
