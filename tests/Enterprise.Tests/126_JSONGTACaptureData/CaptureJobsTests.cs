@@ -4,9 +4,12 @@ using System.IO;
 using System.Linq;
 using GTA.Collect.Model.CollectBox;
 using JSON.GTA.CaptureData;
+using JSON.GTA.CaptureData.AIMapping;
 using JSON.GTA.CaptureData.CaptureDelegate;
+using JSON.GTA.CaptureData.Views;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
+using JSON.GTA.Entity.CaptureMapping;
 using Xunit;
 
 namespace Enterprise.Tests.CaptureData
@@ -96,6 +99,41 @@ namespace Enterprise.Tests.CaptureData
             Assert.True(edited.IsDefault);
             Assert.True(edited.Delete());
             Assert.False(new TemplateViewModel(false, existing, existing[0]).Delete());
+        }
+    
+        [Fact]
+        public void SkuMapping_ChosenCapturedPropertyTakesTheTargetValuesOfTheSameName()
+        {
+            var colour = new ProductProperty { PropertyName = "Colour", PropertyValueName = "Red,Teal" };
+            var red = new CaptureSkuMappingValue { TargeAttrValueId = 29, TargeAttrValueName = "red" };
+            var mapping = new CaptureSkuMapping { TargeAttrName = "Color", Values = new[] { new CaptureSkuMappingValue(), red } };
+
+            var data = new CaptureSkuMappingData(mapping, new[] { new ProductProperty { PropertyName = "Size", PropertyValueName = "S" }, colour }, "Colour");
+
+            Assert.Same(colour, data.SelectProperty);
+            Assert.Equal(new[] { "Red", "Teal" }, data.MatchAttributeValue.Select(v => v.Val));
+            Assert.Same(red, data.MatchAttributeValue[0].Value);
+            Assert.Null(data.MatchAttributeValue[1].Value);
+        }
+
+        [Fact]
+        public void CaptureMapping_KeptPerSourceCategoryAndMatchedByName()
+        {
+            var product = new CaptureProduct { CaptureUrlType = GTA.Collect.Model.PlatFormType.CNAlibaba, CategoryId = 126,
+                CagegoryProperty = new[] { new ProductProperty { PropertyName = "Material", PropertyValueName = "Glass" } } };
+            var mapping = new MappingModel { SourceProductInfo = product, TargePlatFormType = GTA.Collect.Model.PlatFormType.Shopee,
+                GetTargetProperties = id => new TargetPropertyInfo { AttrProperty = new List<CaptureAttrMapping> { new CaptureAttrMapping { TargeAttrName = "material", TargeAttrId = 7,
+                    CaptureAttrValueMappings = new List<CaptureAttrValueMapping> { new CaptureAttrValueMapping { TargeAttrValueId = 70, TargeAttrValueName = "glass" } } } } } };
+
+            MappingManager.GetPropertyValueMap(mapping, new CategoryMapRecord { MapPlatformId = 900, MapCategoryName = "Cups" });
+            MappingManager.SaveMapping(mapping);
+            var again = MappingManager.GetMapping(new MappingModel { SourceProductInfo = product, TargePlatFormType = GTA.Collect.Model.PlatFormType.Shopee });
+
+            var attr = again.CaptureAttrMappings.Single();
+            Assert.Equal(900, again.TargeCategoryId);
+            Assert.Equal("Material", attr.SourceAttrName);
+            Assert.Equal(70, attr.CaptureAttrValueMappings.Single().TargeAttrValueId);
+            Assert.Equal("Glass", again.CaptureSourceAttr.Single().CaptureAttrValueMappings.Single().SourceAttrValueName);
         }
     }
 }
