@@ -13,6 +13,14 @@ namespace JSON.GTA
             {
                 return Post<bool>("Shop", "UpdateCurrency", new { MemberId = AppContext.AccountId, Currency = currency, ShopIdentity = shopIdentity });
             }
+
+            /// <summary>
+            /// Whether the account bought the service for this shop.
+            /// </summary>
+            public bool GetPurchase(string shopIdentity)
+            {
+                return Post<bool>("Shop", "GetPurchase", new { MemberId = AppContext.AccountId, ShopIdentity = shopIdentity });
+            }
         }
     }
 }

@@ -1,0 +1,262 @@
+// Stand-in for the vendor's account server (apiUri: 015's ApiClient and its clients post JSON to
+// api/<client>/<method>) and chat server (imUri: 019's ShopClient and MessageClient post to <route> and read
+// {IsSuccess, Data}). Sign-in is not rebuilt: any account and password sign in, one member id per account.
+// What the clients save is kept in a JSON file and read back by the matching read routes. Every purchase or
+// licence answer refuses. Routes it does not serve answer 404.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace AccountServer
+{
+    public sealed class Server : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly string _storePath;
+        private readonly JObject _store;
+        private readonly Dictionary<string, Func<JObject, JToken>> _accountRoutes;
+        private readonly Dictionary<string, Func<JObject, JToken>> _chatRoutes;
+
+        /// <summary>The listening address, ending in "/".</summary>
+        public string Address { get; }
+
+        public Server(string address, string storePath)
+        {
+            Address = address.TrimEnd('/') + "/";
+            _storePath = storePath;
+            _store = File.Exists(storePath) ? JObject.Parse(File.ReadAllText(storePath)) : new JObject();
+            _accountRoutes = new Dictionary<string, Func<JObject, JToken>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["Member/Login"] = Login,
+                ["Member/UploadFunctionRecords"] = b => AddAll("FunctionRecords", b["Records"], b["MemberId"]),
+                ["Member/GetMarks"] = b => Where("MemberMarks", b, "MemberId"),
+                // The shared translation user belongs to a paid service pack: none is handed out.
+                ["MsMember/SelectHwShopInfo"] = b => JValue.CreateNull(),
+                ["Inventory/GetExchangeRate"] = b => List("ExchangeRates"),
+                ["Authorization/GetCode"] = b => Codes()[b["Identification"]?.ToString() ?? ""],
+                ["GTAErrorHelp/GetPlatformErrorHelp"] = b => Where("ErrorHelps", b, "MethodName", "ErrorCode"),
+                ["GTAErrorHelp/GetErrorHelp"] = b => Where("ErrorHelps", b, "Code").FirstOrDefault(),
+                ["GTAErrorHelp/SaveLazadaError"] = b => AddAll("LazadaErrors", new JArray(b), null),
+                ["Shop/UpdateCurrency"] = b => Put("Currencies", b, "MemberId", "ShopIdentity"),
+                ["Shop/GetPurchase"] = b => false,
+                ["GtaLogin/GetShopById"] = ShopToken,
+                ["GtaLogin/UpdateToken"] = b => Put("ShopTokens", b, "MemberId", "ShopId"),
+                ["GtaTemplateInfo/GetInfos"] = b => Where("Templates", b, "MemberId", "TemType"),
+                ["GtaTemplateInfo/Save"] = b => Insert("Templates", b["Info"], b["MemberId"]),
+                ["GtaTemplateInfo/Update"] = b => Replace("Templates", b["Info"], b["MemberId"]),
+                ["GtaTemplateInfo/Delete"] = b => Remove("Templates", b, "MemberId", "Id"),
+                ["GtaTemplateInfo/GetMessageTemls"] = b => Where("MessageTemls", b, "MemberId"),
+                ["GtaTemplateInfo/SaveMessageTeml"] = b => Insert("MessageTemls", b["Temp"], b["MemberId"]),
+                ["GtaTemplateInfo/UpdateMessageTeml"] = b => Replace("MessageTemls", b["Temp"], b["MemberId"]),
+                ["GtaTemplateInfo/DeleteMessage"] = b => Remove("MessageTemls", b, "MemberId", "Id"),
+                // No Chinese names are known here beyond those kept in the file; else the category comes back as sent.
+                ["PmsProduct/SelectChineseCategory"] = b => Where("ChineseCategories", b, "CategoryName", "Language").FirstOrDefault() ?? b,
+                ["Product/AddOrUpdateProductMark"] = b => Mark(b, true),
+                ["Product/DeleteProductMark"] = b => Mark(b, false),
+                ["Prohibited/GetWhiteWordsByShop"] = b => Where("WhiteWords", b, "MemberId", "ShopId"),
+                ["Prohibited/GetProhibitedWords"] = b => Where("ProhibitedWords", b, "ShopType"),
+            };
+            _chatRoutes = new Dictionary<string, Func<JObject, JToken>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["Shop/AddShop"] = b => Insert("ChatShops", b, null, "ShopId"),
+                ["Shop/DeleteShop"] = b => Remove("ChatShops", b, "ShopId", "ShopIdentity"),
+                ["Shop/GetShopList"] = b => new JArray(List("ChatShops").Where(s =>
+                    (IsNull(b["ShopType"]) || JToken.DeepEquals(s["ShopType"], b["ShopType"]))
+                    && (IsNull(b["PlatformType"]) || JToken.DeepEquals(s["ShopPlatform"], b["PlatformType"])))),
+                ["Shop/QueryShopByShopId"] = b => List("ChatShops").FirstOrDefault(s =>
+                    JToken.DeepEquals(s["SellerId"], b["SellerId"]) && JToken.DeepEquals(s["ShopPlatform"], b["PlatformType"])),
+                ["Shop/UpdateShop"] = b => Replace("ChatShops", b, null, "ShopId"),
+                ["Shop/UpdateShopName"] = b => Replace("ChatShops", b, null, "ShopId"),
+                ["Authoriaztion/GetAuthorizationCode"] = b => Codes()[b["Id"]?.ToString() ?? ""],
+                ["Authoriaztion/SetAuthorizationCode"] = b => { Codes()[b["Id"]?.ToString() ?? ""] = b["Code"]; return true; },
+                ["Data/GetMessageList"] = MessagePage,
+            };
+            _listener.Prefixes.Add(Address);
+            _listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        private void Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = _listener.GetContext(); } catch (Exception) { return; }
+                var response = context.Response;
+                int status = 200;
+                string body, type = "application/json";
+                try
+                {
+                    string path = context.Request.Url.AbsolutePath.Trim('/');
+                    string text = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    var data = (string.IsNullOrWhiteSpace(text) ? null : JToken.Parse(text)) as JObject ?? new JObject();
+                    Func<JObject, JToken> route;
+                    lock (_store)
+                    {
+                        if (path.StartsWith("api/", StringComparison.OrdinalIgnoreCase) && _accountRoutes.TryGetValue(path.Substring(4), out route))
+                            body = JsonConvert.SerializeObject(route(data));
+                        else if (_chatRoutes.TryGetValue(path, out route))
+                            body = new JObject { ["IsSuccess"] = true, ["Data"] = route(data) ?? JValue.CreateNull() }.ToString(Formatting.None);
+                        else
+                        {
+                            status = 404;
+                            body = "no route " + path;
+                            type = "text/plain";
+                        }
+                        File.WriteAllText(_storePath, _store.ToString());
+                    }
+                }
+                catch (Exception e)
+                {
+                    status = 500;
+                    body = e.Message;
+                    type = "text/plain";
+                }
+                var bytes = Encoding.UTF8.GetBytes(body);
+                response.StatusCode = status;
+                response.ContentType = type + "; charset=utf-8";
+                response.OutputStream.Write(bytes, 0, bytes.Length);
+                response.Close();
+            }
+        }
+
+        /// <summary>Any account signs in; its member id is given once and kept in the file.</summary>
+        private JToken Login(JObject body)
+        {
+            string account = body["Account"]?.ToString() ?? "";
+            var members = Section<JObject>("Members");
+            if (members[account] == null)
+                members[account] = NextId("Members");
+            return new JObject
+            {
+                ["Id"] = members[account],
+                ["ParentId"] = 0,
+                ["Account"] = account,
+                ["Password"] = body["Password"],
+                ["IsVerifyPhone"] = true,
+                ["Shops"] = new JArray()
+            };
+        }
+
+        private JToken ShopToken(JObject body)
+        {
+            var token = Where("ShopTokens", body, "MemberId", "ShopId").FirstOrDefault();
+            return token == null ? JValue.CreateNull()
+                : new JObject { ["ShopId"] = token["ShopId"], ["ShopAccessToken"] = token["AccessToken"], ["ShopRefreshToken"] = token["RefreshToken"] };
+        }
+
+        /// <summary>Adds or takes away mark numbers on one product of a shop.</summary>
+        private JToken Mark(JObject body, bool add)
+        {
+            var entry = Where("ProductMarks", body, "MemberId", "ShopId", "ProductId").FirstOrDefault();
+            if (entry == null)
+            {
+                entry = new JObject { ["MemberId"] = body["MemberId"], ["ShopId"] = body["ShopId"], ["ProductId"] = body["ProductId"], ["MarkSeqIds"] = new JArray() };
+                List("ProductMarks").Add(entry);
+            }
+            var given = (body["MarkSeqIds"] as JArray ?? new JArray()).Select(m => (int)m);
+            var marks = entry["MarkSeqIds"].Select(m => (int)m);
+            entry["MarkSeqIds"] = new JArray((add ? marks.Union(given) : marks.Except(given)).ToArray());
+            return true;
+        }
+
+        private JToken MessagePage(JObject query)
+        {
+            long startId = IsNull(query["StartId"]) ? 0 : (long)query["StartId"];
+            int size = (int?)query["PageSize"] ?? 1000, page = Math.Max((int?)query["CurrentPage"] ?? 1, 1);
+            var found = List("Messages").Where(m => (long)m["id"] > startId).ToList();
+            return new JObject
+            {
+                ["Data"] = new JArray(found.Skip((page - 1) * size).Take(size)),
+                ["TotalCount"] = found.Count,
+                ["PageIndex"] = page,
+                ["PageSize"] = size
+            };
+        }
+
+        private T Section<T>(string name) where T : JContainer, new()
+        {
+            if (!(_store[name] is T section))
+                _store[name] = section = new T();
+            return section;
+        }
+
+        private JArray List(string name) => Section<JArray>(name);
+
+        private JObject Codes() => Section<JObject>("AuthorizationCodes");
+
+        private int NextId(string name)
+        {
+            var ids = Section<JObject>("NextIds");
+            int id = ((int?)ids[name] ?? 0) + 1;
+            ids[name] = id;
+            return id;
+        }
+
+        private static bool IsNull(JToken token) => token == null || token.Type == JTokenType.Null;
+
+        private static bool Matches(JToken item, JObject body, string[] keys) => keys.All(k => JToken.DeepEquals(item[k], body[k]));
+
+        private JArray Where(string name, JObject body, params string[] keys) => new JArray(List(name).Where(i => Matches(i, body, keys)));
+
+        private JToken AddAll(string name, JToken items, JToken memberId)
+        {
+            foreach (var item in (items as JArray ?? new JArray()).OfType<JObject>())
+            {
+                if (memberId != null) item["MemberId"] = memberId;
+                List(name).Add(item);
+            }
+            return true;
+        }
+
+        /// <summary>Stores a new item under the next id; null members (for the chat server) stay as they are.</summary>
+        private JToken Insert(string name, JToken item, JToken memberId, string idKey = "Id")
+        {
+            if (!(item is JObject entry)) return false;
+            entry[idKey] = NextId(name);
+            entry["UpdateTime"] = DateTime.Now;
+            if (memberId != null) entry["MemberId"] = memberId;
+            List(name).Add(entry);
+            return true;
+        }
+
+        /// <summary>Overwrites the given members of the item with that id; false when there is none.</summary>
+        private JToken Replace(string name, JToken item, JToken memberId, string idKey = "Id")
+        {
+            if (!(item is JObject entry)) return false;
+            if (memberId != null) entry["MemberId"] = memberId;
+            var stored = List(name).OfType<JObject>().FirstOrDefault(s => JToken.DeepEquals(s[idKey], entry[idKey])
+                && (memberId == null || JToken.DeepEquals(s["MemberId"], memberId)));
+            if (stored == null) return false;
+            stored.Merge(entry);
+            stored["UpdateTime"] = DateTime.Now;
+            return true;
+        }
+
+        private JToken Remove(string name, JObject body, params string[] keys)
+        {
+            var found = List(name).Where(i => Matches(i, body, keys)).ToList();
+            found.ForEach(i => i.Remove());
+            return found.Count > 0;
+        }
+
+        /// <summary>Adds or replaces the one item that these members name.</summary>
+        private JToken Put(string name, JObject body, params string[] keys)
+        {
+            Remove(name, body, keys);
+            List(name).Add(body);
+            return true;
+        }
+
+        public void Dispose()
+        {
+            _listener.Close();
+        }
+    }
+}
