@@ -2,7 +2,7 @@
 // api/<client>/<method>) and chat server (imUri: 019's ShopClient and MessageClient post to <route> and read
 // {IsSuccess, Data}). Sign-in is not rebuilt: any account and password sign in, one member id per account.
 // What the clients save is kept in a JSON file and read back by the matching read routes. Every purchase or
-// licence answer refuses. Routes it does not serve answer 404.
+// licence answer refuses. Routes it does not serve answer 404. MemberService.cs adds the member service.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ using Newtonsoft.Json.Linq;
 
 namespace AccountServer
 {
-    public sealed class Server : IDisposable
+    public sealed partial class Server : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly string _storePath;
@@ -77,6 +77,7 @@ namespace AccountServer
                 ["Authoriaztion/SetAuthorizationCode"] = b => { Codes()[b["Id"]?.ToString() ?? ""] = b["Code"]; return true; },
                 ["Data/GetMessageList"] = MessagePage,
             };
+            AddMemberServiceRoutes();
             _listener.Prefixes.Add(Address);
             _listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
@@ -103,6 +104,11 @@ namespace AccountServer
                             body = JsonConvert.SerializeObject(route(data));
                         else if (_chatRoutes.TryGetValue(path, out route))
                             body = new JObject { ["IsSuccess"] = true, ["Data"] = route(data) ?? JValue.CreateNull() }.ToString(Formatting.None);
+                        else if (path.Equals(CallbackRoute, StringComparison.OrdinalIgnoreCase))
+                        {
+                            body = Callback(context.Request.QueryString["state"], context.Request.QueryString["code"]);
+                            type = "text/html";
+                        }
                         else
                         {
                             status = 404;

@@ -1,6 +1,11 @@
 // Stand-in for the vendor's member service client: it hands out and checks the marketplace
-// authorisation of an account. That service is the vendor's sign-in server and is not rebuilt,
-// so every call answers "not authorised" and the callers take their own failure path.
+// authorisation of an account. That service is the vendor's sign-in broker and is not rebuilt: each call
+// goes to the account-server stand-in (stubs/AccountServer) at the program's account-server address, which
+// brokers the platform's own authorisation.
+using Newtonsoft.Json;
+using System.Net;
+using System.Text;
+
 namespace MS.Qm.SDK
 {
     public class MemberTool
@@ -9,14 +14,25 @@ namespace MS.Qm.SDK
         {
         }
 
+        /// <summary>A new authorisation code and the platform page where the seller agrees to it.</summary>
         public AuthrizeInfo GetAliAuthrize(long memberId)
         {
-            return new AuthrizeInfo { Message = MemberResult<AliAuthrizeInfo>.Unavailable };
+            return Post<AuthrizeInfo>("GetAliAuthrize", new { MemberId = memberId });
         }
 
+        /// <summary>The seller account and tokens once the seller has agreed; not authorised before.</summary>
         public EnterpriseShopInfo QueryAliAuthrizeStatus(long memberId, string code)
         {
-            return new EnterpriseShopInfo { Message = MemberResult<AliAuthrizeInfo>.Unavailable };
+            return Post<EnterpriseShopInfo>("QueryAliAuthrizeStatus", new { MemberId = memberId, Code = code });
+        }
+
+        private static T Post<T>(string method, object data)
+        {
+            using (var client = new WebClient { Encoding = Encoding.UTF8 })
+            {
+                client.Headers[HttpRequestHeader.ContentType] = "application/json;charset=UTF-8";
+                return JsonConvert.DeserializeObject<T>(client.UploadString(JSON.GTA.Utilities.WebUtility.GetApiUri() + "api/MsMember/" + method, JsonConvert.SerializeObject(data)));
+            }
         }
     }
 
@@ -27,8 +43,6 @@ namespace MS.Qm.SDK
         public string Message { get; set; }
 
         public T Data { get; set; }
-
-        internal const string Unavailable = "member service unavailable";
     }
 
     public class AuthrizeInfo : MemberResult<AliAuthrizeInfo>

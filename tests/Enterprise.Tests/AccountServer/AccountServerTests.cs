@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-
+using System.Web;
 using JSON.GTA;
 using JSON.GTA.API.Contract;
+using JSON.GTA.Arise.API;
+using JSON.GTA.Exceptions;
 using JSON.GTA.IM.Model;
 using JSON.GTA.IM.SDK;
 using JSON.GTA.Utilities;
@@ -86,6 +89,62 @@ namespace Enterprise.Tests.AccountStandIn
             using (new StandIn())
             {
                 Assert.False(ApiClient.GetShopClient().GetPurchase("S1"));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Adding an Arise shop: the member service (the stand-in on 18124) gives a code and the platform page, and
+    /// exchanges the code the platform sends back at the platform's token route (Arise:Host, port 18110).
+    /// </summary>
+    public class ShopAuthorisationTests
+    {
+        public ShopAuthorisationTests()
+        {
+            JSON.GTA.AppContext.SetAccount(new JSON.GTA.API.Contract.MemberInfo { Id = 7, Account = "seller", Password = "pw" }, null, new JSON.GTA.Entity.OnlineShop[0]);
+        }
+
+        /// <summary>The page given, not authorised yet, then the seller agrees and the platform sends the browser back.</summary>
+        private static string AgreeOnThePlatform(StandIn standIn, KeyValuePair<string, string> authorisation)
+        {
+            Assert.StartsWith("http://127.0.0.1:18110/oauth/authorize?", authorisation.Value);
+            string redirect = HttpUtility.ParseQueryString(new Uri(authorisation.Value).Query)["redirect_uri"];
+            Assert.StartsWith(standIn.Server.Address, redirect);
+            Assert.Throws<AliApiException>(() => SdkAriseLogin.QueryAuthrizeStatus(authorisation.Key));
+            using (var browser = new System.Net.WebClient())
+                return browser.DownloadString(redirect + "&code=platform-code");
+        }
+
+        [Fact]
+        public void Authorised_AfterTheCallbackWithTheTokensThePlatformIssued()
+        {
+            using (var standIn = new StandIn())
+            using (var gateway = new LocalServer(18110, "{\"code\":\"0\",\"access_token\":\"at\",\"refresh_token\":\"rt\",\"account\":\"seller@shop\"}"))
+            {
+                var authorisation = SdkAriseLogin.GetShopAuthrize().Single();
+
+                AgreeOnThePlatform(standIn, authorisation);
+
+                Assert.Equal("/auth/token/create", gateway.Received().Query["method"]);
+                Assert.Equal("platform-code", gateway.Received().Form["code"]);
+                var account = SdkAriseLogin.QueryAuthrizeStatus(authorisation.Key);
+                Assert.Equal("seller@shop", account.Identity);
+                Assert.Equal("at", account.AccessToken);
+                Assert.Equal("rt", account.RefreshToken);
+            }
+        }
+
+        [Fact]
+        public void NotAuthorised_WhenThePlatformRefusesTheCode()
+        {
+            using (var standIn = new StandIn())
+            using (new LocalServer(18110, "{\"error_response\":{\"code\":\"InvalidCode\",\"msg\":\"code expired\"}}"))
+            {
+                var authorisation = SdkAriseLogin.GetShopAuthrize().Single();
+
+                Assert.Contains("code expired", AgreeOnThePlatform(standIn, authorisation));
+
+                Assert.Throws<AliApiException>(() => SdkAriseLogin.QueryAuthrizeStatus(authorisation.Key));
             }
         }
     }
