@@ -43,6 +43,8 @@ namespace AccountServer
                 ["GTAErrorHelp/GetPlatformErrorHelp"] = b => Where("ErrorHelps", b, "MethodName", "ErrorCode"),
                 ["GTAErrorHelp/GetErrorHelp"] = b => Where("ErrorHelps", b, "Code").FirstOrDefault(),
                 ["GTAErrorHelp/SaveLazadaError"] = b => AddAll("LazadaErrors", new JArray(b), null),
+                ["Shop/GetShops"] = b => Where("Shops", b, "MemberId"),
+                ["Shop/AddShop"] = AddShop,
                 ["Shop/UpdateCurrency"] = b => Put("Currencies", b, "MemberId", "ShopIdentity"),
                 ["Shop/GetPurchase"] = b => false,
                 ["GtaLogin/GetShopById"] = ShopToken,
@@ -148,6 +150,18 @@ namespace AccountServer
                 ["IsVerifyPhone"] = true,
                 ["Shops"] = new JArray()
             };
+        }
+
+        /// <summary>Keeps a member's new shop under the next id, or renews the one of the same type and identity.</summary>
+        private JToken AddShop(JObject body)
+        {
+            if (!(body["Shop"] is JObject shop)) return JValue.CreateNull();
+            shop["MemberId"] = body["MemberId"];
+            var known = List("Shops").OfType<JObject>().FirstOrDefault(s => Matches(s, shop, new[] { "MemberId", "ShopType", "ShopIdentity" }));
+            shop["ShopId"] = known?["ShopId"] ?? NextId("Shops");
+            if (known == null) List("Shops").Add(shop);
+            else known.Replace(shop);
+            return shop;
         }
 
         private JToken ShopToken(JObject body)
