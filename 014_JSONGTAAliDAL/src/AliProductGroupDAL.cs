@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SQLite;
 using Newtonsoft.Json;
-using JSON.GTA.API.Contract.Ali;
 using System.Data;
 using System.Threading;
 using JSON.GTA.Entity;

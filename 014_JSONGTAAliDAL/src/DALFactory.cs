@@ -109,7 +109,7 @@ namespace JSON.GTA.Ali.DAL
         {
             get
             {
-                return Entity.BuyerGroupDAL.CreateInstance(AppContext.CurrentShop);
+                return JSON.GTA.Ali.DAL.BuyerGroupDAL.CreateInstance(AppContext.CurrentShop);
             }
         }
         public IMappingDAL CreateMappingDAL()

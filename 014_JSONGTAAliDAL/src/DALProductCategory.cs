@@ -241,7 +241,7 @@ namespace JSON.GTA.Ali.DAL
                     {
                         // AddCategoryLevel takes the category id as its first argument, which it
                         // writes to CATEGORY_ID.
-                        AddCategoryLevel(category.ID, category.ParentCategoryId, category.OrderNum);
+                        AddCategoryLevel(category.ID, category.ParentCategoryId, (int)category.OrderNum);
                     }
                     return true;
                 }

@@ -18,7 +18,7 @@ namespace JSON.GTA.Ali.DAL
         /// <summary>
         /// 分页获取交运订单数据
         /// </summary>
-        ListResult<AliReceiptRecord> GetAliReceiptRecords(int pageIndex, int pageSize, SubmitRecord.ReceiptFilter receiptFilter);
+        ListResult<AliReceiptRecord> GetAliReceiptRecords(int pageIndex, int pageSize, Entity.SubmitRecord.ReceiptFilter receiptFilter);
 
         /// <summary>
         /// 通过物流订单号 判断是否已经存在记录

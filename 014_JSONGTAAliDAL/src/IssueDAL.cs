@@ -1,8 +1,6 @@
 using JSON.GTA.API.Contract;
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.BasicLibrary.Utility;
 using JSON.GTA.Entity;
-using JSON.GTA.LogisticHelper.Entity;
 using JSON.GTA.Utilities;
 using System;
 using System.Collections.Generic;
@@ -24,6 +22,14 @@ namespace JSON.GTA.Ali.DAL
         /// 数据锁屏
         /// </summary>
         public static AutoResetEvent DBLock = new AutoResetEvent(true);
+
+        /// <summary>
+        /// 更新问题单信息：问题单按 IssueID 整行重写，同保存
+        /// </summary>
+        public bool UpdateIssueInfo(AliIssueInfo issueInfo)
+        {
+            return SaveIssueInfo(issueInfo);
+        }
 
         /// <summary>
         /// 保存速卖通纠纷订单

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Text;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.DAL;
-using JSON.GTA.BasicData;
 using JSON.GTA.Entity;
-using JSON.GTA.BasicLibrary.Diagnostics;
 using System;
 
 namespace JSON.GTA.Ali.DAL

@@ -1,8 +1,6 @@
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.Core;
 using JSON.GTA.DAL;
 using JSON.GTA.Entity;
-using JSON.GTA.Logistics.Entity;
 using HtmlAgilityPack;
 using Newtonsoft.Json;
 using System;

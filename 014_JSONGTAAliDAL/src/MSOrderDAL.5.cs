@@ -10,7 +10,6 @@ using HtmlAgilityPack;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
-using JSON.GTA.SqliteHelper;
 using JSON.GTA.Logistics;
 using Newtonsoft.Json;
 namespace JSON.GTA.Ali.DAL
@@ -37,7 +36,7 @@ namespace JSON.GTA.Ali.DAL
 
                 try
                 {
-                    using (DataSet orderDS = global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, sqlOrder))
+                    using (DataSet orderDS = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, sqlOrder))
                     {
                         using (DataTable orderDT = orderDS.Tables[0])
                         {
@@ -73,7 +72,7 @@ namespace JSON.GTA.Ali.DAL
                         // (aliOrder.OrderID). Packages below are keyed by the row ID
                         // (aliOrder.ID), so the two keys must not be swapped.
                         string sqlOrderProduct = string.Format("select * from ali_order_product where order_id={0}", aliOrder.OrderID);
-                        using (DataSet orderProductDS = global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, sqlOrderProduct))
+                        using (DataSet orderProductDS = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, sqlOrderProduct))
                         {
                             foreach (DataRow orderProductRow in orderProductDS.Tables[0].Rows)
                             {
@@ -85,14 +84,14 @@ namespace JSON.GTA.Ali.DAL
                         }
                     }
                    //获取所有的快递方式信息
-                    var allDescLogistics = new JSON.GTA.Logistics.DALLogistics() { ConnectionString = currentShop.CommonDBConnStr }.GetAllLogistics().ToList();
+                    var allDescLogistics = new DALLogistics() { ConnectionString = currentShop.CommonDBConnStr }.GetAllLogistics().ToList();
 
                     // The list is cleared so that only packages read from this query remain. The
                     // loop below reads the list straight after setOrderPacketInfoList, so that
                     // call must leave it non-null.
                     aliOrder.OrderPacketInfoList = null;
                     var getOrderModelListSql = string.Format("select * from ali_order_packet where order_autoID={0}", aliOrder.ID);
-                    using (DataSet orderPacketDS = global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, getOrderModelListSql))
+                    using (DataSet orderPacketDS = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, getOrderModelListSql))
                     {
                         DataTable orderPacketDT = orderPacketDS.Tables[0];
                         setOrderPacketInfoList(aliOrder, orderPacketDT.Select(), allDescLogistics);
@@ -108,7 +107,7 @@ namespace JSON.GTA.Ali.DAL
                         }
                     }
                     var getOrderModelListSql2 = string.Format("select * from ali_packet_product where packet_id in ({0})", string.Join(",", packageIds));
-                    using (DataSet orderPacketDS2 = global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, getOrderModelListSql2))
+                    using (DataSet orderPacketDS2 = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, getOrderModelListSql2))
                     {
                         DataTable orderPacketDT = orderPacketDS2.Tables[0];
                         foreach (var item in aliOrder.OrderPacketInfoList)
@@ -133,7 +132,7 @@ namespace JSON.GTA.Ali.DAL
                         var sqlPara = new SQLiteParameter[]{
                             new SQLiteParameter("@LOGINID",DbType.String){Value=aliOrder.BuyerInfo.LoginId ?? string.Empty}
                         };
-                        using (DataSet buyerInfoDs = global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara))
+                        using (DataSet buyerInfoDs = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara))
                         {
                             using (DataTable buyerInfoDt = buyerInfoDs.Tables[0])
                             {
@@ -180,7 +179,7 @@ namespace JSON.GTA.Ali.DAL
                         new SQLiteParameter("@source",DbType.String,500){Value=sourceUrl},
                         new SQLiteParameter("@product_id",DbType.Int64,8){Value=pop.ProductID}
                     };
-                    global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteNonQuery(currentShop.ProductConnectionString, CommandType.Text, sqlProdctUrl, prams5);
+                    SqliteHelper.ExecuteNonQuery(currentShop.ProductConnectionString, CommandType.Text, sqlProdctUrl, prams5);
                 }
                 catch (Exception ex)
                 {
@@ -197,7 +196,7 @@ namespace JSON.GTA.Ali.DAL
                         new SQLiteParameter("@SOURCE_URL",DbType.String,500){Value=sourceUrl},
                         new SQLiteParameter("@ID",DbType.Int64,8){Value=pop.ID}
                     };
-                    global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sqlOrderProductSourceUrl, oderPrams);
+                    SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sqlOrderProductSourceUrl, oderPrams);
                     // Returns true whenever no exception occurs, even when no row matched.
                     return true;
                 }
@@ -224,7 +223,7 @@ namespace JSON.GTA.Ali.DAL
                 {
                     // The read-only flag is appended straight onto the stored connection string,
                     // so that string must end with ";" for the keys to stay separate.
-                    using (DataSet ds = global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString + "Read Only=True;", CommandType.Text, sql))
+                    using (DataSet ds = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString + "Read Only=True;", CommandType.Text, sql))
                     {
                         using (DataTable dt = ds.Tables[0])
                         {
@@ -302,7 +301,7 @@ namespace JSON.GTA.Ali.DAL
                         new SQLiteParameter("@TrackingExpirationTime",DbType.DateTime){Value=trackingExpirationTime},
                         new SQLiteParameter("@ActualCarrier",DbType.String,1000){Value =actualCarrier}
                     };
-                    return global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
+                    return SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
                 }
                 catch (Exception ex)
                 {
@@ -343,16 +342,16 @@ namespace JSON.GTA.Ali.DAL
                                     LoggerInfo("更新包裹信息,是否更新包裹产品：" + isUpdatePackPro + " ", item.ShipOrder.ID
                                     , item.PackageCode, item.ShipOrder.OrderProducts, item.PacketOrderProductList);
                                     sqlText.Append(@"update ALI_ORDER_PACKET set ");
-                                    sqlText.Append(@"TRACKINGNUMBER=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.TrackingNumber) + @",");
+                                    sqlText.Append(@"TRACKINGNUMBER=" + SqliteHelper.ToSqlValue(item.TrackingNumber) + @",");
                                     // The old tracking number, delivery time, logistics names,
                                     // weight and freight are written only when present. When
                                     // absent, the stored column keeps its value instead of being
                                     // cleared.
                                     if (!string.IsNullOrWhiteSpace(item.OldTrackingNumber))
                                     {
-                                        sqlText.Append(@"OldTrackingNumber=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.OldTrackingNumber) + @",");
+                                        sqlText.Append(@"OldTrackingNumber=" + SqliteHelper.ToSqlValue(item.OldTrackingNumber) + @",");
                                     }
-                                    sqlText.Append(@"THIRDPARTY_LOGISTICS=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.ThirdpartyLogistics) + @",");
+                                    sqlText.Append(@"THIRDPARTY_LOGISTICS=" + SqliteHelper.ToSqlValue(item.ThirdpartyLogistics) + @",");
                                     if (item.LogisticsOnlineDeliveryTime != null)
                                     {
                                         // Dates are written as text in "yyyy-MM-dd HH:mm:ss" form,
@@ -364,13 +363,13 @@ namespace JSON.GTA.Ali.DAL
                                     sqlText.Append(@"TrackingExpirationTime='" + item.TrackingExpirationTime.ToString("yyyy-MM-dd HH:mm:ss") + @"',");
                                     if(item.Logistics!=null)
 									{
-										sqlText.Append(@"LOGISTICS_DISPLAY_NAME=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.Logistics?.DisplayName) + @",");
-										sqlText.Append(@"LOGISTICS_SERVICE_NAME=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.Logistics?.ServiceName) + @",");
+										sqlText.Append(@"LOGISTICS_DISPLAY_NAME=" + SqliteHelper.ToSqlValue(item.Logistics?.DisplayName) + @",");
+										sqlText.Append(@"LOGISTICS_SERVICE_NAME=" + SqliteHelper.ToSqlValue(item.Logistics?.ServiceName) + @",");
 									}
 
-                                    sqlText.Append(@"MEMO=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.Memo) + @",");
-                                    sqlText.Append(@"TRACKING_WEBSITE=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.TrackingWebsite) + @",");
-                                    sqlText.Append(@"LogisticsCarrier=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.LogisticsCarrier) + @",");
+                                    sqlText.Append(@"MEMO=" + SqliteHelper.ToSqlValue(item.Memo) + @",");
+                                    sqlText.Append(@"TRACKING_WEBSITE=" + SqliteHelper.ToSqlValue(item.TrackingWebsite) + @",");
+                                    sqlText.Append(@"LogisticsCarrier=" + SqliteHelper.ToSqlValue(item.LogisticsCarrier) + @",");
 
                                     if (item.Weight != null)
                                     {
@@ -385,19 +384,19 @@ namespace JSON.GTA.Ali.DAL
                                     }
 
                                     sqlText.AppendFormat(@"DeclareValue = {0},", item.DeclareValue);
-                                    sqlText.Append(@"PostAccountId=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.PostAccountId) + @",");
-                                    sqlText.Append(@"PostAccountName=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.PostAccountName) + @",");
-                                    sqlText.Append(@"PostAccountAddress=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.PostAccountAddress) + @",");
-                                    sqlText.Append(@"ReturnPostOffice=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.ReturnPostOffice) + @", ");
-                                    sqlText.Append(@"SUBMIT_SUCCESS_ORDERS=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.SubmitSuccessOrders) + @", ");
-                                    sqlText.Append(@"ERROR_MESSAGE=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.ErrorMessage) + @", ");
+                                    sqlText.Append(@"PostAccountId=" + SqliteHelper.ToSqlValue(item.PostAccountId) + @",");
+                                    sqlText.Append(@"PostAccountName=" + SqliteHelper.ToSqlValue(item.PostAccountName) + @",");
+                                    sqlText.Append(@"PostAccountAddress=" + SqliteHelper.ToSqlValue(item.PostAccountAddress) + @",");
+                                    sqlText.Append(@"ReturnPostOffice=" + SqliteHelper.ToSqlValue(item.ReturnPostOffice) + @", ");
+                                    sqlText.Append(@"SUBMIT_SUCCESS_ORDERS=" + SqliteHelper.ToSqlValue(item.SubmitSuccessOrders) + @", ");
+                                    sqlText.Append(@"ERROR_MESSAGE=" + SqliteHelper.ToSqlValue(item.ErrorMessage) + @", ");
                                     // Booleans are stored as 1 or 0.
                                     sqlText.AppendFormat(@"IsReceipt={0}, ", item.IsReceipt ? 1 : 0);
                                     sqlText.AppendFormat(@"ISSUBMIT={0}, ", item.IsSubmit ? 1 : 0);
-                                    sqlText.Append(@"FreightCurrency=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.FreightCurrency) + @", ");
+                                    sqlText.Append(@"FreightCurrency=" + SqliteHelper.ToSqlValue(item.FreightCurrency) + @", ");
                                     // This is the last column, so it has no trailing comma before
                                     // "where".
-                                    sqlText.Append(@"ActualCarrier=" + JSON.GTA.SqliteHelper.SqliteHelper.ToSqlValue(item.ActualCarrier) + @" ");
+                                    sqlText.Append(@"ActualCarrier=" + SqliteHelper.ToSqlValue(item.ActualCarrier) + @" ");
                                     sqlText.AppendFormat(@"where PACKAGEID={0}; ", item.PackageID);
                                     //修改包裹产品信息
 
@@ -528,7 +527,7 @@ namespace JSON.GTA.Ali.DAL
                         new SQLiteParameter("@PACKAGEID",DbType.Int64){Value=packageId},
                         new SQLiteParameter("@WEIGHT",DbType.Double){Value=weight},
                     };
-                    return global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
+                    return SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
                 }
                 catch (Exception ex)
                 {
@@ -557,7 +556,7 @@ namespace JSON.GTA.Ali.DAL
                          new SQLiteParameter("@PACKAGEID",DbType.Int64){Value=packageId},
                          new SQLiteParameter("@LOGISTICS_ONLINEDELIVERYTIME",DbType.DateTime){Value=deliveryTime}
                      };
-                    return global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
+                    return SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
                 }
                 catch (Exception ex)
                 {
@@ -583,7 +582,7 @@ namespace JSON.GTA.Ali.DAL
                          new SQLiteParameter("@MsgCount",DbType.Int64){Value=count},
                          new SQLiteParameter("@MsgReadCount",DbType.Int64){Value=readCount}
                      };
-                    return global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
+                    return SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
                 }
                 catch (Exception ex)
                 {
@@ -608,7 +607,7 @@ namespace JSON.GTA.Ali.DAL
                          new SQLiteParameter("@MsgCount",DbType.Int64){Value=count},
                          new SQLiteParameter("@MsgReadCount",DbType.Int64){Value=readCount}
                      };
-                    return global::JSON.GTA.SqliteHelper.SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
+                    return SqliteHelper.ExecuteNonQuery(currentShop.OrderConnectionString, CommandType.Text, sql, sqlPara) > 0;
                 }
                 catch (Exception ex)
                 {

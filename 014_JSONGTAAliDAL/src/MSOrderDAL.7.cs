@@ -4,7 +4,6 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Text;
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.BasicLibrary.Page;
 
 namespace JSON.GTA.Ali.DAL
 {

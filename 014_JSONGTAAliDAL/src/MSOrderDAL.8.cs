@@ -1,4 +1,5 @@
 using System;
+using JSON.GTA.Entity.Filter;
 using System.Collections.Generic;
 using System.Linq;
 using JSON.GTA.BasicLibrary;
@@ -7,11 +8,8 @@ using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using JSON.GTA.DAL;
 using JSON.GTA.Entity;
-using JSON.GTA.Entity.Order;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.Entity.Merchandise;
-using JSON.GTA.API.Contract.Logistis;
 using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

@@ -8,7 +8,6 @@ using System.Data;
 using System.Data.SQLite;
 using System.Linq;
 using System.Text;
-using JSON.GTA.Ali.Entity.Enums;
 
 namespace JSON.GTA.Ali.DAL
 {
@@ -149,7 +148,7 @@ namespace JSON.GTA.Ali.DAL
                  // ifnull(OWNID,0)==0 keeps only top-level orders, treating a null OWNID as 0.
                  // Orders in an active state, or flagged as issue, frozen or exception, are always
                  // included. The parenthesis opened here is closed further down.
-                 whereSql.AppendFormat(string.Format("  where ifnull(OWNID,0) == 0 and (info.LOCALSTATE in ({0},{1},{2},{3},{4}) or info.IssueStatus = 1 or info.FROZENSTATUS = 1 or info.IsException = 1 ",(int)OrderStatus.WAIT_SEND,(int)OrderStatus.PART_SEND,(int)OrderStatus.SHIPPING ,(int)OrderStatus.Exception,(int)OrderStatus.CANCEL ));
+                 whereSql.AppendFormat(string.Format("  where ifnull(OWNID,0) == 0 and (info.LOCALSTATE in ({0},{1},{2},{3},{4}) or info.IssueStatus = 1 or info.FROZENSTATUS = 1 or info.IsException = 1 ",(int)AliOrderLocalState.WAIT_SEND,(int)AliOrderLocalState.PART_SEND,(int)AliOrderLocalState.SHIPPING ,(int)AliOrderLocalState.Exception,(int)AliOrderLocalState.CANCEL ));
                  // When the last load date is not today, orders begun on or after that date are
                  // also pulled in, whatever their state. For example, a last load three days ago
                  // adds every order from those three days. The check compares yyyy-MM-dd strings,
@@ -190,7 +189,7 @@ namespace JSON.GTA.Ali.DAL
                 }
                  StringBuilder whereSql = new StringBuilder();
                  // Shipped view: only top-level orders that are delivered or received.
-                 whereSql.AppendFormat(string.Format("  where ifnull(OWNID,0)==0 and info.LOCALSTATE  in ({0},{1}) ", (int)OrderStatus.DELIVERED, (int)OrderStatus.RECEIVED));
+                 whereSql.AppendFormat(string.Format("  where ifnull(OWNID,0)==0 and info.LOCALSTATE  in ({0},{1}) ", (int)AliOrderLocalState.DELIVERED, (int)AliOrderLocalState.RECEIVED));
                  
                 // The end date is compared as a yyyy-MM-dd string. ORDER_DATE_BEGIN must therefore
                 // be stored in a form that sorts the same way as text.
@@ -231,7 +230,7 @@ namespace JSON.GTA.Ali.DAL
                     var whereSql = new StringBuilder();
                     // Archive view: delivered or received top-level orders, excluding exceptions.
                     // A null IsException is counted as not an exception.
-                    whereSql.AppendFormat(string.Format("  where ifnull(OWNID,0)==0 and (info.IsException<>1 or info.IsException is null) and info.LOCALSTATE in({0},{1}) ", (int)OrderStatus.DELIVERED, (int)OrderStatus.RECEIVED));
+                    whereSql.AppendFormat(string.Format("  where ifnull(OWNID,0)==0 and (info.IsException<>1 or info.IsException is null) and info.LOCALSTATE in({0},{1}) ", (int)AliOrderLocalState.DELIVERED, (int)AliOrderLocalState.RECEIVED));
 
                     if (lastLoadOrderDate.HasValue)
                     {

@@ -17,7 +17,7 @@ namespace JSON.GTA.Ali.DAL
 {
     public partial class MSOrderDAL : IMSOrderDAL
     {
-        private readonly Dictionary<int, SQLiteConnection> shopConnection = new Dictionary<int, SQLiteConnection>();
+        private readonly Dictionary<long, SQLiteConnection> shopConnection = new Dictionary<long, SQLiteConnection>();
         private readonly Dictionary<long, DateTime> _lastLoadOrderDateMap = new Dictionary<long, DateTime>();
         private IList<JSON.GTA.Entity.CountryCode> countryList = new List<CountryCode>();
         /// <summary>
@@ -33,7 +33,7 @@ namespace JSON.GTA.Ali.DAL
         /// A product array that fails IsEmptyAndGreaterThanZero is written to the log as an empty
         /// string rather than serialized. This way one log line always carries all five fields.
         /// </summary>
-        private void LoggerInfo(string operate, long orderSeqId, string packegCode, AliOrderProduct[] orderProductInfo, PacketOrderProduct[] packetProductInfo)
+        private void LoggerInfo(string operate, long orderSeqId, string packegCode, AliOrderProduct[] orderProductInfo = null, PacketOrderProduct[] packetProductInfo = null)
         {
             string orderPruduct = string.Empty, packetProduct = string.Empty;
 
@@ -79,7 +79,7 @@ namespace JSON.GTA.Ali.DAL
         /// </summary> 
         public void DisposeConnection()
         {
-            foreach (KeyValuePair<int, SQLiteConnection> con in shopConnection)
+            foreach (KeyValuePair<long, SQLiteConnection> con in shopConnection)
             {
                 con.Value.Close();
             }

@@ -1,4 +1,5 @@
 using JSON.GTA.Ali.Entity;
+using JSON.GTA.Entity;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -19,7 +20,7 @@ namespace JSON.GTA.Ali.DAL
 
             try
             {
-                using (SQLiteConnection conn = new SQLiteConnection(GTA.Entity.DatabaseInfo.AliMappingDB.ConnectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliMappingDB.ConnectionString))
                 {
                     conn.Open();
                     using (SQLiteCommand cmd = new SQLiteCommand(@"select TargetCateId from AliCategoryMapping where SourceCateName = @SourceCateName limit 1", conn))
@@ -41,7 +42,7 @@ namespace JSON.GTA.Ali.DAL
             {
                 // The user sees the message and the database path; the bare throw then passes the
                 // original exception and stack on to the caller.
-                StaticConfiguration.DatabaseShowMessage(ex.Message, GTA.Entity.DatabaseInfo.AliMappingDB.FilePath);
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.AliMappingDB.FilePath);
                 throw;
             }
         }
@@ -54,7 +55,7 @@ namespace JSON.GTA.Ali.DAL
 
             try
             {
-                using (SQLiteConnection conn = new SQLiteConnection(GTA.Entity.DatabaseInfo.AliMappingDB.ConnectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliMappingDB.ConnectionString))
                 {
                     conn.Open();
                     // replace into overwrites the row that clashes with the table's unique keys
@@ -69,7 +70,7 @@ namespace JSON.GTA.Ali.DAL
             }
             catch (Exception ex)
             {
-                StaticConfiguration.DatabaseShowMessage(ex.Message, GTA.Entity.DatabaseInfo.AliMappingDB.FilePath);
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.AliMappingDB.FilePath);
                 throw;
             }
         }
@@ -88,7 +89,7 @@ namespace JSON.GTA.Ali.DAL
                 if (targetAttrId <= 0) { throw new ArgumentNullException("targetAttrId"); }
 
                 List<string> all = new List<string>();
-                using (SQLiteConnection conn = new SQLiteConnection(GTA.Entity.DatabaseInfo.AliMappingDB.ConnectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliMappingDB.ConnectionString))
                 {
                     conn.Open();
                     // Newest first, so the most recently saved source values come first in the
@@ -110,7 +111,7 @@ namespace JSON.GTA.Ali.DAL
             }
             catch (Exception ex)
             {
-                StaticConfiguration.DatabaseShowMessage(ex.Message, GTA.Entity.DatabaseInfo.AliMappingDB.FilePath);
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.AliMappingDB.FilePath);
                 throw;
             }
         }
@@ -125,7 +126,7 @@ namespace JSON.GTA.Ali.DAL
 
             try
             {
-                using (SQLiteConnection conn = new SQLiteConnection(GTA.Entity.DatabaseInfo.AliMappingDB.ConnectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliMappingDB.ConnectionString))
                 {
                     conn.Open();
                     using (SQLiteCommand cmd = new SQLiteCommand(@"select TargetAttrId from AliAttributeMapping where CateId = @CateId and SourceAttrName =@SourceAttrName limit 1", conn))
@@ -143,7 +144,7 @@ namespace JSON.GTA.Ali.DAL
             }
             catch (Exception ex)
             {
-                StaticConfiguration.DatabaseShowMessage(ex.Message, GTA.Entity.DatabaseInfo.AliMappingDB.FilePath);
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.AliMappingDB.FilePath);
                 throw;
             }
         }
@@ -160,7 +161,7 @@ namespace JSON.GTA.Ali.DAL
 
             try
             {
-                using (SQLiteConnection conn = new SQLiteConnection(GTA.Entity.DatabaseInfo.AliMappingDB.ConnectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliMappingDB.ConnectionString))
                 {
                     conn.Open();
                     return GetAliProductProperty(cateId, sourceAttrName, sourceAttrValue, conn);
@@ -168,7 +169,7 @@ namespace JSON.GTA.Ali.DAL
             }
             catch (Exception ex)
             {
-                StaticConfiguration.DatabaseShowMessage(ex.Message, GTA.Entity.DatabaseInfo.AliMappingDB.FilePath);
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.AliMappingDB.FilePath);
                 throw;
             }
         }
@@ -223,7 +224,7 @@ namespace JSON.GTA.Ali.DAL
 
             try
             {
-                using (SQLiteConnection conn = new SQLiteConnection(GTA.Entity.DatabaseInfo.AliMappingDB.ConnectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliMappingDB.ConnectionString))
                 {
                     conn.Open();
                     // 保存之前先读取现有的值
@@ -295,7 +296,7 @@ namespace JSON.GTA.Ali.DAL
             }
             catch (Exception ex)
             {
-                StaticConfiguration.DatabaseShowMessage(ex.Message, GTA.Entity.DatabaseInfo.AliMappingDB.FilePath);
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.AliMappingDB.FilePath);
                 throw;
             }
         }
@@ -311,7 +312,7 @@ namespace JSON.GTA.Ali.DAL
 
             try
             {
-                using (SQLiteConnection conn = new SQLiteConnection(GTA.Entity.DatabaseInfo.AliMappingDB.ConnectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliMappingDB.ConnectionString))
                 {
                     conn.Open();
                     using (SQLiteCommand cmd = new SQLiteCommand(@"", conn))
@@ -346,7 +347,7 @@ namespace JSON.GTA.Ali.DAL
             }
             catch (Exception ex)
             {
-                StaticConfiguration.DatabaseShowMessage(ex.Message, GTA.Entity.DatabaseInfo.AliMappingDB.FilePath);
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.AliMappingDB.FilePath);
                 throw;
             }
         }

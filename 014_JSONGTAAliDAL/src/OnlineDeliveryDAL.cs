@@ -246,8 +246,8 @@ namespace JSON.GTA.Ali.DAL
                                 // The argument order must match the AliOnlineDelivery constructor;
                                 // several neighbouring arguments share a type, so a swap would
                                 // still compile.
-                                return new AliOnlineDelivery(SqliteHelper.GetInt64(dr, "PackerId"),
-                                    SqliteHelper.GetInt64(dr, "WarehouseOrderId"),
+                                return new AliOnlineDelivery(SqliteHelper.GetInt64(dr, "PackerId", 0),
+                                    SqliteHelper.GetInt64(dr, "WarehouseOrderId", 0),
                                     SqliteHelper.GetString(dr, "IntlTrackingNumber"),
                                     SqliteHelper.GetString(dr, "IntlShippingWayId"),
                                     SqliteHelper.GetString(dr, "IntlShippingWayName"),
@@ -259,11 +259,11 @@ namespace JSON.GTA.Ali.DAL
                                     SqliteHelper.GetBoolean(dr, "HasAneroidMarkup"),
                                     SqliteHelper.GetString(dr, "ChannelCode"), SqliteHelper.GetString(dr, "LPNumber"),
                                     DeclareProduct.Deserialize(SqliteHelper.GetString(dr, "DeclareDetails")),
-                                    SqliteHelper.GetDouble(dr, "LogisticsFee"), SqliteHelper.GetInt64(dr, "TradeOrderId"),
+                                    SqliteHelper.GetDouble(dr, "LogisticsFee"), SqliteHelper.GetInt64(dr, "TradeOrderId", 0),
                                     SqliteHelper.GetBoolean(dr, "PrintPresorting"),
                                     SqliteHelper.GetString(dr, "PresortingCode"), SqliteHelper.GetString(dr, "ZoningCode"),
-                                    SqliteHelper.GetInt64(dr, "SendAddressId"), SqliteHelper.GetInt64(dr, "PickAddressId"),
-                                    SqliteHelper.GetInt64(dr, "RefundAddressId"),
+                                    SqliteHelper.GetInt64(dr, "SendAddressId", 0), SqliteHelper.GetInt64(dr, "PickAddressId", 0),
+                                    SqliteHelper.GetInt64(dr, "RefundAddressId", 0),
                                     SqliteHelper.GetBoolean(dr, "IsPickup"),
                                     ConvertExt.ToEmun<UndeliverableDecision>(SqliteHelper.GetValue<int>(dr, "IsRefund", 1), UndeliverableDecision.Destroy),
                                     ConvertExt.ToEmun<PickupType>(SqliteHelper.GetValue<int>(dr, "PickupType", 1), PickupType.SelfSend),

@@ -1,6 +1,5 @@
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.API.Contract;
-using JSON.GTA.BasicLibrary.DBHelper;
 using JSON.GTA.Entity;
 using Newtonsoft.Json;
 using System;
@@ -17,6 +16,50 @@ namespace JSON.GTA.Ali.DAL
     /// </summary>
     public class OrderRulesDAL : IOrderRulesDAL
     {
+        /// <summary>
+        /// 查询订单规则：按状态（All 为全部）和名称（包含）筛选，按优先级排列；规则的条件取自 Filters 中同 Id 的过滤器
+        /// </summary>
+        public AliOrderRules[] GetOrdertRuless(OrderRulesState state, string name, List<OrderFilter> Filters)
+        {
+            try
+            {
+                using (SQLiteConnection connection = new SQLiteConnection(DatabaseInfo.SettingDB.ConnectionString))
+                {
+                    connection.Open();
+                    using (SQLiteCommand command = new SQLiteCommand("select OrderRulesID,Name,State,Priority,ConditionsID,Products,Tags,Notes from OrderRules where (@State=0 or State=@State) and (@Name is null or Name like '%'||@Name||'%') order by Priority", connection))
+                    {
+                        command.Parameters.Add(new SQLiteParameter("@State", DbType.Int32) { Value = (int)state });
+                        command.Parameters.Add(new SQLiteParameter("@Name", DbType.String) { Value = string.IsNullOrWhiteSpace(name) ? (object)DBNull.Value : name.Trim() });
+                        var result = new List<AliOrderRules>();
+                        using (SQLiteDataReader reader = command.ExecuteReader())
+                        {
+                            while (reader.Read())
+                            {
+                                var conditionsId = reader.GetString("ConditionsID");
+                                result.Add(new AliOrderRules
+                                {
+                                    ID = reader.GetInt32("OrderRulesID"),
+                                    Name = reader.GetString("Name"),
+                                    State = (OrderRulesState)reader.GetInt32("State"),
+                                    Priority = reader.GetInt32("Priority"),
+                                    OrderFilter = Filters?.FirstOrDefault(f => f.Id.ToString() == conditionsId),
+                                    Products = JsonConvert.DeserializeObject<List<string>>(reader.GetString("Products") ?? "null"),
+                                    Tags = JsonConvert.DeserializeObject<List<string>>(reader.GetString("Tags") ?? "null"),
+                                    Notes = reader.GetString("Notes")
+                                });
+                            }
+                        }
+                        return result.ToArray();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                StaticConfiguration.DatabaseShowMessage(ex.Message, DatabaseInfo.SettingDB.FilePath);
+                throw;
+            }
+        }
+
         /// <summary>
         /// 删除
         /// </summary>

@@ -446,11 +446,11 @@ category.ID, parentCategoryId, category.OrderNum);
             while (reader.Read())
             {
                 CategoryProAttrTemplate time = new CategoryProAttrTemplate();
-                time.CategoryId = JSON.GTA.SqliteHelper.GetInt64(reader, "CATEGORYID");
+                time.CategoryId = SqliteHelper.GetInt64(reader, "CATEGORYID", 0);
                 time.TemplateName = SqliteHelper.GetString(reader, "TEMPLATENAME");
-                time.UpdateTime = JSON.GTA.SqliteHelper.GetDateTime(reader, "UPDATETIME");
+                time.UpdateTime = SqliteHelper.GetDateTime(reader, "UPDATETIME");
                 var proAttrjson = SqliteHelper.GetString(reader, "CATEGORYATTRIBUTE");
-                time.TemplateType = JSON.GTA.SqliteHelper.GetValue<int>(reader, "TEMPLATE_TYPE", 0); ;
+                time.TemplateType = SqliteHelper.GetValue<int>(reader, "TEMPLATE_TYPE", 0); ;
                 // The stored number is narrowed to a byte before the cast, so only its low 8 bits
                 // choose the type.
                 var templatetype = (T.TemplateType)(byte)time.TemplateType;
@@ -990,7 +990,7 @@ category.ID, parentCategoryId, category.OrderNum);
                 command.CommandText = "insert into AliNationalQuoteTemplate (CategoryId,CategoryName,TempName,ConfigurationType,IsConverPrice,IsSelectCategory,Attrs)"
                     + " values (@CategoryId,@CategoryName,@TempName,@ConfigurationType,@IsConverPrice,@IsSelectCategory,@Attrs);select last_insert_rowid() from AliNationalQuoteTemplate;";
                 command.Parameters.Add(new SQLiteParameter("@CategoryId", DbType.Int64) { Value = product.CategoryId });
-                command.Parameters.Add(new SQLiteParameter("@CategoryName", DbType.String) { Value = JSON.GTA.SqliteHelper.ToSqlValue(product.CategoryName) });
+                command.Parameters.Add(new SQLiteParameter("@CategoryName", DbType.String) { Value = SqliteHelper.ToSqlValue(product.CategoryName) });
                 command.Parameters.Add(new SQLiteParameter("@TempName", DbType.String) { Value = product.TempName });
                 command.Parameters.Add(new SQLiteParameter("@ConfigurationType", DbType.Byte) { Value = product.ConfigurationType });
                 command.Parameters.Add(new SQLiteParameter("@IsSelectCategory", DbType.Boolean) { Value = product.IsSelectCategory });

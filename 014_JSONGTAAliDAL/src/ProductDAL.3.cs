@@ -149,7 +149,7 @@ namespace JSON.GTA.Ali.DAL
             product.CategoryId = reader.GetInt64("CATEGORY_ID", 0L);
             // The stored size chart id is resolved together with the current shop and the
             // category, so CategoryId must be read before this line.
-            product.SizeChartId = (ProductSizeChart.GetDataName(AppContext.CurrentShop, product.CategoryId, reader.GetInt64("SizeChartId", 0L)));
+            product.SizeChartId = (ProductSizeChart.GetDataName(JSON.GTA.AppContext.CurrentShop, product.CategoryId, reader.GetInt64("SizeChartId", 0L)));
             product.WsValidNum = (int)reader.GetInt64("WS_VALID_NUM", 0L);
             product.GrossWeight = reader.GetDouble("GROSS_WEIGHT", 0d);
             product.DRPId = reader.GetString("DRPID");
@@ -295,7 +295,7 @@ namespace JSON.GTA.Ali.DAL
               List<AliProductSource> productSourceList = new List<AliProductSource>();
               while (reader.Read())
               {
-                productSourceList.Add(this.getProductSource(reader));
+                productSourceList.Add(getProductSource(reader));
               }
               if (productSourceList.Any())
               {

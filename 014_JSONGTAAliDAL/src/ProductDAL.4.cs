@@ -8,7 +8,6 @@ namespace JSON.GTA.Ali.DAL
     using JSON.GTA.Entity;
     using JSON.GTA.MelroDex;
     using JSON.GTA.Utilities;
-    using JSON.GTA.Utilities.Extension;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

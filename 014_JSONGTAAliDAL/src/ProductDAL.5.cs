@@ -54,7 +54,7 @@ namespace JSON.GTA.Ali.DAL
                         List<AliProductCustomProperty> propertyList = null;
                         while (dataReader.Read())
                         {
-                            long localId = dataReader.GetInt64("ProductLocalId");
+                            long localId = dataReader.GetInt64("ProductLocalId", 0);
                             if (localId > 0)
                             {
                                 // A new ProductLocalId closes the previous group. Its list goes to
@@ -261,7 +261,7 @@ namespace JSON.GTA.Ali.DAL
                     List<AliProductSkuProperty> propertyList = null;
                     while (dataReader.Read())
                     {
-                        long localId = dataReader.GetInt64("PRO_LOCAL_ID");
+                        long localId = dataReader.GetInt64("PRO_LOCAL_ID", 0);
                         if (localId > 0)
                         {
                             if (product == null || product.ID != localId)
@@ -278,8 +278,8 @@ namespace JSON.GTA.Ali.DAL
                                 propertyList = new List<AliProductSkuProperty>();
                             }
                             Guid skuId = dataReader.GetGuid("SKU_PROPERTY_ID", Guid.Empty);
-                            long attrId = dataReader.GetInt64("ATTR_ID");
-                            long properId = dataReader.GetInt64("PROPERTY_VALUE_ID");
+                            long attrId = dataReader.GetInt64("ATTR_ID", 0);
+                            long properId = dataReader.GetInt64("PROPERTY_VALUE_ID", 0);
                             var pro = new AliProductSkuProperty(skuId, attrId, properId);
                             pro.CustomAttrValue = dataReader.GetString("DEFINITION_NAME");
 
@@ -350,7 +350,7 @@ namespace JSON.GTA.Ali.DAL
                     List<AliProductSkuPrice> priceList = null;
                     while (dataReader.Read())
                     {
-                        long localId = dataReader.GetInt64("PRO_LOCAL_ID");
+                        long localId = dataReader.GetInt64("PRO_LOCAL_ID", 0);
                         if (localId > 0)
                         {
                             if (product == null || product.ID != localId)
@@ -395,7 +395,7 @@ namespace JSON.GTA.Ali.DAL
                                         skuPrice.SkuPrice = dataReader.GetDouble("SKU_PRICE", 0);
                                         skuPrice.SkuDiscountPrice = dataReader.GetDouble("SkuDiscountPrice", 0);
                                         skuPrice.SkuCode = dataReader.GetString("SKU_CODE");
-                                        skuPrice.IpmSkuStock = dataReader.GetInt64("IpmSkuStock");
+                                        skuPrice.IpmSkuStock = dataReader.GetInt64("IpmSkuStock", 0);
                                         priceList.Add(skuPrice);
                                     }
                                 }
@@ -629,7 +629,7 @@ namespace JSON.GTA.Ali.DAL
                         {
                             while (dataReader.Read())
                             {
-                                idList.Add(dataReader.GetInt64("category_id"));
+                                idList.Add(dataReader.GetInt64("category_id", 0));
                             }
                         }
                     }

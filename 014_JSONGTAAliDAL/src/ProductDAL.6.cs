@@ -6,7 +6,6 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Text;
 
-using JSON.Common.BasicType;
 using JSON.GTA.ComponentModel;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.Entity;

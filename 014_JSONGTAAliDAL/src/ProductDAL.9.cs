@@ -41,7 +41,7 @@ namespace JSON.GTA.Ali.DAL
                             var items = new List<long>();
                             while (reader.Read())
                             {
-                                items.Add(reader.GetInt64("PRO_LOCAL_ID"));
+                                items.Add(reader.GetInt64("PRO_LOCAL_ID", 0));
                             }
                             // Several property rows can share a PRO_LOCAL_ID, so duplicates are
                             // removed.
@@ -131,6 +131,27 @@ namespace JSON.GTA.Ali.DAL
                 throw;
             }
         }
+        /// <summary>
+        /// 保存尺码表：每个尺码表写到其类目下的产品
+        /// </summary>
+        public void SaveAllSizeChart(IEnumerable<ProductSizeChart> items)
+        {
+            using (var conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
+            {
+                conn.Open();
+                using (var tran = conn.BeginTransaction())
+                {
+                    foreach (var item in items)
+                    {
+                        SqliteHelper.ExecuteNonQuery(tran, System.Data.CommandType.Text, "update ali_product set SizeChartId=@SizeChartId where CATEGORY_ID=@CategoryId",
+                            new SQLiteParameter("@SizeChartId", System.Data.DbType.Int64) { Value = item.SizeChartId },
+                            new SQLiteParameter("@CategoryId", System.Data.DbType.Int64) { Value = item.CategoryId });
+                    }
+                    tran.Commit();
+                }
+            }
+        }
+
         private ProductSizeChart GetEntitySizeChart(System.Data.DataRow dr)
         {
             ProductSizeChart obj = new ProductSizeChart();
@@ -180,7 +201,7 @@ namespace JSON.GTA.Ali.DAL
                                     {
                                         // DataRow column lookup ignores case, so "VideoInfos"
                                         // finds the videoinfos column.
-                                        var vedioInfo = JsonConvert.DeserializeObject<global::JSON.GTA.Ali.Entity.VideoInfo[]>(item["VideoInfos"].ToString());
+                                        var vedioInfo = JsonConvert.DeserializeObject<VideoInfo[]>(item["VideoInfos"].ToString());
                                         if (null != vedioInfo && vedioInfo.Count() > 0 && !string.IsNullOrWhiteSpace(vedioInfo[0].MediaId) && !string.IsNullOrWhiteSpace(vedioInfo[0].PosterUrl))
                                         {
                                             entity.VideoUploadId = vedioInfo[0].MediaId;
@@ -230,11 +251,11 @@ namespace JSON.GTA.Ali.DAL
                             {
                                 var category = new AliProductCategory();
                                 category.Language = langguage;
-                                category.ID = reader.GetInt64("CATEGORY_ID");
+                                category.ID = reader.GetInt64("CATEGORY_ID", 0);
                                 category.Isleaf = reader.GetBoolean("CATEGORY_ISLEAF", true);
                                 category.Names = MultiLanguage.ConvertStringToDic(reader.GetString("NAME"));
 
-                                category.ParentCategoryId = reader.GetInt64("CATEGORY_PARENTID");
+                                category.ParentCategoryId = reader.GetInt64("CATEGORY_PARENTID", 0);
                                 // ORDER_NUM is saved as Int32, so the cast does not lose values
                                 // written by SaveCategoryList.
                                 category.OrderNum = (int)reader.GetInt64("ORDER_NUM");

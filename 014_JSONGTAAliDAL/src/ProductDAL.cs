@@ -30,11 +30,6 @@ namespace JSON.GTA.Ali.DAL
         private OnlineShop _currentShop;
 
         /// <summary>
-        /// 操作店铺对象
-        /// </summary>
-        public OnlineShop CurrentShop { get; set; }
-
-        /// <summary>
         /// 图片处理的帮助类
         /// </summary>
         private ImageHelper _imageHelper;

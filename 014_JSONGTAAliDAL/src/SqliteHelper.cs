@@ -1,4 +1,6 @@
+using System;
 using System.Data;
+using System.Globalization;
 using System.Data.SQLite;
 
 namespace JSON.GTA.Ali.DAL
@@ -219,6 +221,90 @@ namespace JSON.GTA.Ali.DAL
                 cmd.Parameters.Clear();
                 return val;
             }
+        }
+
+        public static object ToSqlParamterValue(object value)
+        {
+            return value ?? DBNull.Value;
+        }
+
+        public static object ToSqlParamterValue<T>(T? value) where T : struct
+        {
+            return value.HasValue ? (object)value.Value : DBNull.Value;
+        }
+
+        /// <summary>
+        /// The value as an SQL literal for statements built as text: NULL, or quoted with its quotes doubled.
+        /// </summary>
+        public static string ToSqlValue(object value)
+        {
+            if (value == null || value == DBNull.Value)
+                return "NULL";
+            return "'" + Convert.ToString(value, CultureInfo.InvariantCulture).Replace("'", "''") + "'";
+        }
+
+        /// <summary>
+        /// The column's value converted to T, or defaultValue when the column is missing or null.
+        /// </summary>
+        public static T GetValue<T>(IDataRecord reader, string name, T defaultValue = default(T))
+        {
+            int index;
+            try { index = reader.GetOrdinal(name); }
+            catch (IndexOutOfRangeException) { return defaultValue; }
+            if (reader.IsDBNull(index))
+                return defaultValue;
+            var value = reader.GetValue(index);
+            if (value is T)
+                return (T)value;
+            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            if (type.IsEnum)
+                return (T)Enum.ToObject(type, Convert.ToInt64(value, CultureInfo.InvariantCulture));
+            if (type == typeof(bool) && value is string)
+                return (T)(object)(value.ToString() == "1" || bool.Parse(value.ToString()));
+            return (T)Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        public static string GetString(IDataRecord reader, string name, string defaultValue = null)
+        {
+            return GetValue(reader, name, defaultValue);
+        }
+
+        public static int GetInt(IDataRecord reader, string name, int defaultValue = 0)
+        {
+            return GetValue(reader, name, defaultValue);
+        }
+
+        public static long GetInt64(IDataRecord reader, string name, long defaultValue)
+        {
+            return GetValue(reader, name, defaultValue);
+        }
+
+        /// <summary>
+        /// Null for a missing or null column.
+        /// </summary>
+        public static long? GetInt64(IDataRecord reader, string name)
+        {
+            return GetValue<long?>(reader, name, null);
+        }
+
+        public static byte GetByte(IDataRecord reader, string name, byte defaultValue = 0)
+        {
+            return GetValue(reader, name, defaultValue);
+        }
+
+        public static double GetDouble(IDataRecord reader, string name, double defaultValue = 0)
+        {
+            return GetValue(reader, name, defaultValue);
+        }
+
+        public static bool GetBoolean(IDataRecord reader, string name, bool defaultValue = false)
+        {
+            return GetValue(reader, name, defaultValue);
+        }
+
+        public static DateTime GetDateTime(IDataRecord reader, string name, DateTime defaultValue = default(DateTime))
+        {
+            return GetValue(reader, name, defaultValue);
         }
 
         private static void PrepareCommand(SQLiteCommand cmd, SQLiteConnection conn, SQLiteTransaction trans, CommandType cmdType, string cmdText, SQLiteParameter[] cmdParms)

@@ -9,7 +9,7 @@ namespace JSON.GTA
         /// <summary>
         /// Always returns a new array, and a null or empty source yields a one-element array.
         /// </summary>
-        public static T[] Add<T>(T[] source, T item)
+        public static T[] Add<T>(this T[] source, T item)
         {
             if (source == null || source.Length == 0)
             {

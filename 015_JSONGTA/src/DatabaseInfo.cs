@@ -76,6 +76,36 @@ namespace JSON.GTA
         /// </summary>
         public static readonly DatabaseInfo MessageDB = new DatabaseInfo("Message.db");
 
+        /// <summary>
+        /// The shared settings of the AliExpress data layer (tables of size charts, quote templates...).
+        /// </summary>
+        public static readonly DatabaseInfo SettingDB = new DatabaseInfo("Setting.db");
+
+        /// <summary>
+        /// AliExpress disputes (table ALI_ORDER_ISSUEINFO and its processes).
+        /// </summary>
+        public static readonly DatabaseInfo IssueDB = new DatabaseInfo("Issue.db");
+
+        /// <summary>
+        /// CaiNiao handover receipts of the AliExpress shops.
+        /// </summary>
+        public static readonly DatabaseInfo ReceiptRecordDB = new DatabaseInfo("ReceiptRecord.db");
+
+        /// <summary>
+        /// AliExpress category forecast records.
+        /// </summary>
+        public static readonly DatabaseInfo AliForecasRecordDB = new DatabaseInfo("AliForecasRecord.db");
+
+        /// <summary>
+        /// AliExpress orders' encrypted buyer ids (oaid).
+        /// </summary>
+        public static readonly DatabaseInfo AliOaidInfo = new DatabaseInfo("AliOaidInfo.db");
+
+        /// <summary>
+        /// AliExpress buyer levels.
+        /// </summary>
+        public static readonly DatabaseInfo AliBuyerLevel = new DatabaseInfo("AliBuyerLevel.db");
+
         public static string GenConnectionString(string path, string password, bool failIfMissing = false)
         {
             var text = "Data Source=" + path + ";";

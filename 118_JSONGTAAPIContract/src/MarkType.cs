@@ -14,6 +14,11 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// 产品标题辅助（重复标题）
         /// </summary>
-        SubjectSupport = 2
+        SubjectSupport = 2,
+
+        /// <summary>
+        /// 异常（订单异常标记）
+        /// </summary>
+        Exception = 3
     }
 }

@@ -10,6 +10,11 @@ namespace JSON.GTA.API.Contract
         public int SeqId { get; set; }
 
         /// <summary>
+        /// The mark's id in the shop's own mark table.
+        /// </summary>
+        public int LocalSeqId { get; set; }
+
+        /// <summary>
         /// What the mark is for.
         /// </summary>
         public MarkType MType { get; set; }

@@ -94,6 +94,11 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// Alibaba.com (international) suppliers
         /// </summary>
-        Alibaba
+        Alibaba,
+
+        /// <summary>
+        /// AliExpress, the platform folder of the Ali data layer's shared files
+        /// </summary>
+        Ali
     }
 }

@@ -21,6 +21,16 @@ namespace JSON.GTA.Ali.Entity
 
         public AliProductCategory[] ChildCategories { get; set; }
 
+        /// <summary>
+        /// The category's place among its siblings.
+        /// </summary>
+        public long OrderNum { get; set; }
+
+        /// <summary>
+        /// The language the names were read in.
+        /// </summary>
+        public LanguageSwitcher Language { get; set; }
+
         public string CnName => Name("zh");
 
         public string EnName => Name("en");

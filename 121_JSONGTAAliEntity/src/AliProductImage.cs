@@ -14,9 +14,12 @@ namespace JSON.GTA.Ali.Entity
         /// </summary>
         public bool IsUploadFail { get; set; }
 
+        /// <summary>
+        /// Null for a blank uri (a SKU without its own picture).
+        /// </summary>
         public static AliProductImage Create(string imageUri)
         {
-            return new AliProductImage { ImageUri = imageUri };
+            return string.IsNullOrWhiteSpace(imageUri) ? null : new AliProductImage { ImageUri = imageUri };
         }
 
         public static AliProductImage[] Create(string[] imageUris)

@@ -16,6 +16,10 @@ namespace JSON.GTA.Ali.Entity
         {
         }
 
+        public AliProductProperty(long attrId, long attrValueId) : this(attrId, attrValueId, null)
+        {
+        }
+
         public long AttrId { get; private set; }
 
         public long? AttrValueId { get; private set; }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
@@ -14,6 +15,16 @@ namespace JSON.GTA.Ali.Entity
             AttrId = attrId;
             AttrValueId = attrValueId;
         }
+
+        /// <summary>
+        /// A SKU property kept locally, under its own id.
+        /// </summary>
+        public AliProductSkuProperty(Guid id, long attrId, long attrValueId) : this(attrId, attrValueId)
+        {
+            Id = id;
+        }
+
+        public Guid Id { get; set; } = Guid.NewGuid();
 
         public long AttrId { get; private set; }
 

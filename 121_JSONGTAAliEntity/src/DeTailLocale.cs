@@ -36,6 +36,22 @@ namespace JSON.GTA.Ali.Entity
             return new ReadOnlyCollection<DeTailLocale>(result);
         }
 
+        /// <summary>
+        /// A product kept before details by language: its detail and mobile detail as the default locale's.
+        /// </summary>
+        public static ReadOnlyCollection<DeTailLocale> FormerDescribeConvertNew(string detail, MobileDetail mobileDetail)
+        {
+            return new ReadOnlyCollection<DeTailLocale>(new List<DeTailLocale>
+            {
+                new DeTailLocale
+                {
+                    LocaleType = Locale.Default,
+                    WebDetail = ProductDetailNew.CreateInstance(detail),
+                    MobileDetail = mobileDetail?.Modules ?? new List<ProductDetailNew>()
+                }
+            });
+        }
+
         public static string ToConvertString(ReadOnlyCollection<DeTailLocale> details)
         {
             if (details == null)

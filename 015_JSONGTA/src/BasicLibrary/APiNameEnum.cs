@@ -32,5 +32,11 @@ namespace JSON.GTA.BasicLibrary
         /// </summary>
         [Display(Name = "alibaba.seaking.imagerecognize")]
         图片语种识别,
+
+        /// <summary>
+        /// The names the product layers record the translate and title-diagnosis calls under.
+        /// </summary>
+        Translation = MT定制接口,
+        TitleDiagnosis = 标题诊断,
     }
 }

@@ -12,5 +12,15 @@ namespace JSON.GTA.Entity
         public string VideoUrl { get; set; }
 
         public string ThumbnailUrl { get; set; }
+
+        /// <summary>
+        /// The platform's id of the uploaded video.
+        /// </summary>
+        public string MediaId { get; set; }
+
+        /// <summary>
+        /// The cover picture the platform gives the video.
+        /// </summary>
+        public string PosterUrl { get; set; }
     }
 }

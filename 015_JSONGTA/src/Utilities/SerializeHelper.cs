@@ -31,7 +31,7 @@ namespace JSON.GTA.Utilities
             }
         }
 
-        public static T DeserializeString<T>(string text, SerializeType serializeType)
+        public static T DeserializeString<T>(this string text, SerializeType serializeType)
         {
             switch (serializeType)
             {
@@ -44,6 +44,31 @@ namespace JSON.GTA.Utilities
                 default:
                     return JsonConvert.DeserializeObject<T>(text);
             }
+        }
+
+        /// <summary>
+        /// The object as JSON text.
+        /// </summary>
+        public static string Serialize(object data)
+        {
+            return Serialize(data, SerializeType.Json);
+        }
+
+        public static T DeserializeString<T>(string text)
+        {
+            return DeserializeString<T>(text, SerializeType.Json);
+        }
+
+        public static void Serialize(object data, Stream stream, SerializeType serializeType)
+        {
+            var bytes = System.Text.Encoding.UTF8.GetBytes(Serialize(data, serializeType));
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
+        public static T Deserialize<T>(Stream stream, SerializeType serializeType)
+        {
+            using (var reader = new StreamReader(stream))
+                return DeserializeString<T>(reader.ReadToEnd(), serializeType);
         }
 
         public static void Serialize(object data, string fileName, SerializeType serializeType)

@@ -11,6 +11,11 @@ namespace JSON.GTA.Utilities
         /// <summary>
         /// Chooses the serializer format; the values are implicit, 0 to 2.
         /// </summary>
-        Xml, Binary, Json
+        Xml, Binary, Json,
+
+        /// <summary>
+        /// Other names of Json and Binary (base64 text) the data layers use.
+        /// </summary>
+        JSON = Json, JSONSerialize = Json, BinaryBase64 = Binary
     }
 }

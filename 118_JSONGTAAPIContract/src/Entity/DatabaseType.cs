@@ -66,6 +66,20 @@ namespace JSON.GTA.Entity
         /// The Wish shop's main database (its orders, table WishOrderInfo...).
         /// </summary>
         [Display(Name = "订单")]
-        main = 6
+        main = 6,
+        [Display(Name = "订单")]
+        MainDB = main,
+        [Display(Name = "订单")]
+        MasterDatabase = main,
+        [Display(Name = "标记")]
+        MemberMark = 20,
+        [Display(Name = "图片记录")]
+        ImgRecord,
+        [Display(Name = "平台数据")]
+        PlatformData,
+        [Display(Name = "客服")]
+        CS,
+        [Display(Name = "异常")]
+        异常数据库
     }
 }

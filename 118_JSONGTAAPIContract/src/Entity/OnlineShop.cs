@@ -113,6 +113,14 @@ namespace JSON.GTA.Entity
         }
 
         /// <summary>
+        /// The shop's orders, Order.db in its folder.
+        /// </summary>
+        public string OrderConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Order.db") + ";"; }
+        }
+
+        /// <summary>
         /// The shop's order records and operation logs, OrderRecord.db in its folder.
         /// </summary>
         public string OrderRecordConnectionString

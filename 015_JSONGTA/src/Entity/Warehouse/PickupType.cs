@@ -16,5 +16,6 @@ namespace JSON.GTA.Entity.Warehouse
         SELF_POST = 20,
         [Display(Name = "自送")]
         SELF_SEND = 30,
+        SelfSend = SELF_SEND,
     }
 }

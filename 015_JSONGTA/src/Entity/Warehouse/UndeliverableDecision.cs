@@ -11,6 +11,7 @@ namespace JSON.GTA.Entity.Warehouse
         [Display(Name = "退回")]
         Sendback = 0,
         [Display(Name = "销毁")]
-        Destruction = 1
+        Destruction = 1,
+        Destroy = Destruction
     }
 }

@@ -1,0 +1,10 @@
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// A category name in one language.
+    /// </summary>
+    public class AliNames
+    {
+
+    }
+}

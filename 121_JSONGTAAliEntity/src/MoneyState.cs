@@ -1,0 +1,10 @@
+namespace JSON.GTA.Ali.Entity
+{
+    /// <summary>
+    /// An order's fund state.
+    /// </summary>
+    public enum MoneyState
+    {
+        tbd = 0
+    }
+}
