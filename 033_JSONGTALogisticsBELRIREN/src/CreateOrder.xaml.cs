@@ -1,3 +1,4 @@
+using JSON.GTA.API.Contract.Entity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -116,9 +117,9 @@ namespace JSON.GTA.Logistics.BELRIREN
             }
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult<bool> obj)
+        private void DefaultCallback(ThreadProxyCallbackResult obj)
         {
-            if (obj.Result)
+            if (obj.Result is true)
             {
                 RemoveSubmit();
             }
@@ -475,7 +476,7 @@ namespace JSON.GTA.Logistics.BELRIREN
             }
         }
 
-        private void DeleteCallback(ThreadProxyCallbackResult<LogisticsAccount> obj)
+        private void DeleteCallback(ThreadProxyCallbackResult obj)
         {
             if (obj.HasError)
             {
@@ -483,7 +484,7 @@ namespace JSON.GTA.Logistics.BELRIREN
             }
             else
             {
-                _viewModels.Accounts.Remove(obj.Result);
+                _viewModels.Accounts.Remove((LogisticsAccount)obj.Result);
                 MessageBoxHelper.ShowMessage("删除成功");
             }
         }
@@ -518,6 +519,12 @@ namespace JSON.GTA.Logistics.BELRIREN
 
         public static string GetSubUri()
         {
+            // appSettings "BELRIREN:Host" (no trailing "/") points the plug-in at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["BELRIREN:Host"];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host;
+            }
             if (LogisticsHelper.IsSandBox())
             {
                 return "http://sandbox.carrier-oms.example";

@@ -1,3 +1,4 @@
+using JSON.GTA.API.Contract.Entity;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;

@@ -1,5 +1,5 @@
+using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Core;
 using JSON.GTA.Entity;
 using JSON.GTA.Logistics.Properties;
 using JSON.GTA.Utilities;
@@ -15,7 +15,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Documents;
 using System.Collections.Concurrent;
-using JSON.GTA.Foundation.Services;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using System.ComponentModel;
