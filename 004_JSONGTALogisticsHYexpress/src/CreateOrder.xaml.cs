@@ -74,7 +74,7 @@ namespace JSON.GTA.Logistics.HY_express
             {
                 // Declining here aborts with false; accepting opens the sender dialog and
                 // validates again.
-                bool isCon = MessageBoxHelper.ConfirmYesNo(string.Format(Resources.WarehouseOrderSenderInvalidIsConfig, errorMessage), this);
+                bool isCon = MessageBoxHelper.ConfirmYesNo(string.Format(Properties.Resources.WarehouseOrderSenderInvalidIsConfig, errorMessage), this);
                 if (!isCon)
                     return false;
                 return ConfigAddress();
@@ -188,7 +188,7 @@ namespace JSON.GTA.Logistics.HY_express
             double vlaue = 0;
             // The menu item's Tag carries the operation name, which chooses both the prompt text
             // and the arithmetic in Calc.
-            bool use = InputDialog.ShowInputDialog(String.Format(Resources.DeclareWeightTitleFormat, Converter(type)), ref vlaue);
+            bool use = InputDialog.ShowInputDialog(String.Format(Properties.Resources.DeclareWeightTitleFormat, Converter(type)), ref vlaue);
             if (use)
             {
                 foreach (var o in _viewModels.Orders)
@@ -297,23 +297,23 @@ namespace JSON.GTA.Logistics.HY_express
             {
                 case "Add":
                     {
-                        return Resources.AddTitle;
+                        return Properties.Resources.AddTitle;
                     }
                 case "Subtract":
                     {
-                        return Resources.SubtractTitle;
+                        return Properties.Resources.SubtractTitle;
                     }
                 case "Multiply":
                     {
-                        return Resources.MultiplyTitle;
+                        return Properties.Resources.MultiplyTitle;
                     }
                 case "Divide":
                     {
-                        return Resources.DivideTitle;
+                        return Properties.Resources.DivideTitle;
                     }
                 case "Replace":
                     {
-                        return Resources.ReplaceTitle;
+                        return Properties.Resources.ReplaceTitle;
                     }
             }
             return null;
@@ -340,7 +340,7 @@ namespace JSON.GTA.Logistics.HY_express
             if (type == "Replace")
             {
                 string value = string.Empty;
-                bool use = InputDialog.ShowInputDialog(Resources.DeclareEnNameSetAsTitle, ref value);
+                bool use = InputDialog.ShowInputDialog(Properties.Resources.DeclareEnNameSetAsTitle, ref value);
                 if (use)
                 {
                     foreach (var o in _viewModels.Orders)
@@ -375,7 +375,7 @@ namespace JSON.GTA.Logistics.HY_express
             if (type == "Replace")
             {
                 string value = string.Empty;
-                bool use = InputDialog.ShowInputDialog(Resources.DeclareCnNameSetAsTitle, ref value);
+                bool use = InputDialog.ShowInputDialog(Properties.Resources.DeclareCnNameSetAsTitle, ref value);
                 if (use)
                 {
                     foreach (var o in _viewModels.Orders)
@@ -408,7 +408,7 @@ namespace JSON.GTA.Logistics.HY_express
         {
             var type = ((MenuItem)e.OriginalSource).Tag as string;
             int vlaue = 0;
-            bool use = InputDialog.ShowInputDialog(String.Format(Resources.DeclarePiecesTitleFormat, Converter(type)), ref vlaue);
+            bool use = InputDialog.ShowInputDialog(String.Format(Properties.Resources.DeclarePiecesTitleFormat, Converter(type)), ref vlaue);
             if (use)
             {
                 foreach (var o in _viewModels.Orders)
@@ -434,7 +434,7 @@ namespace JSON.GTA.Logistics.HY_express
         {
             var type = ((MenuItem)e.OriginalSource).Tag as string;
             double vlaue = 0;
-            bool use = InputDialog.ShowInputDialog(String.Format(Resources.DeclarePriceTitleFormat, Converter(type)), ref vlaue);
+            bool use = InputDialog.ShowInputDialog(String.Format(Properties.Resources.DeclarePriceTitleFormat, Converter(type)), ref vlaue);
             if (use)
             {
                 foreach (var o in _viewModels.Orders)

@@ -28,6 +28,8 @@ namespace JSON.GTA.Logistics.HY_express
         /// </summary>
         public static PublicServiceSoapClient Create()
         {
+            // appSettings "HYExpress:Host" points the plug-in at another service address.
+            var address = System.Configuration.ConfigurationManager.AppSettings["HYExpress:Host"] ?? "https://order.hy-express.com/webservice/PublicService.asmx";
             BasicHttpBinding httpBinding = new BasicHttpBinding();
 
             httpBinding.AllowCookies = false;
@@ -56,7 +58,7 @@ namespace JSON.GTA.Logistics.HY_express
             // the mode makes the client fail.
             httpBinding.Security = new BasicHttpSecurity()
             {
-                Mode = BasicHttpSecurityMode.Transport,
+                Mode = address.StartsWith("https:") ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None,
                 Transport = new HttpTransportSecurity()
                 {
                     ClientCredentialType = HttpClientCredentialType.None,
@@ -67,7 +69,7 @@ namespace JSON.GTA.Logistics.HY_express
 
             return new PublicServiceSoapClient(
                 httpBinding,
-                new EndpointAddress("https://order.hy-express.com/webservice/PublicService.asmx"));
+                new EndpointAddress(address));
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.CustomsCodeMatching;
+using static JSON.GTA.ControlLibrary.CustomsCodeMatching;
 using JSON.GTA.Entity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
-using JSON.GTA.LinqExtension;
 using System.Collections.ObjectModel;
 using JSON.GTA.Utilities;
 

@@ -37,6 +37,16 @@ namespace JSON.GTA.Entity
 
         DeDutyBcrossBorderCommodity = U_TAXED,
 
+        // The threshold names of HY-Express: the order's own IOSS number, the shop's tax number
+        // (EU or Russia), or no tax number above the threshold.
+        EUNoThreshold = I_TAXED,
+
+        EUWithinThreshold = U_TAXED,
+
+        RUWithinThreshold = NO_TAXED,
+
+        ExceedThreshold = None,
+
         Others = NO_TAXED,
 
         NoneEU = None,
