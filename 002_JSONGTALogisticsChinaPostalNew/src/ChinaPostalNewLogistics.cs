@@ -2,7 +2,6 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Logistics;
 using JSON.GTA.Logistics.ChinaPostalNew;
-using JSON.GTA.ShopInfo;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;

@@ -206,7 +206,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
 
 
 
-            if (InputDialog.ShowInputDialog(string.Format(Resources.DeclareWeightTitleFormat, Converter(type)), ref value))
+            if (InputDialog.ShowInputDialog(string.Format(Properties.Resources.DeclareWeightTitleFormat, Converter(type)), ref value))
             {
                 foreach (var item in _viewModels.Orders)
                 {
@@ -300,15 +300,15 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             switch (type)
             {
                 case "Add":
-                    return Resources.AddTitle;
+                    return Properties.Resources.AddTitle;
                 case "Subtract":
-                    return Resources.SubtractTitle;
+                    return Properties.Resources.SubtractTitle;
                 case "Multiply":
-                    return Resources.MultiplyTitle;
+                    return Properties.Resources.MultiplyTitle;
                 case "Divide":
-                    return Resources.DivideTitle;
+                    return Properties.Resources.DivideTitle;
                 case "Replace":
-                    return Resources.ReplaceTitle;
+                    return Properties.Resources.ReplaceTitle;
                 default:
                     return null;
             }
@@ -354,7 +354,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             var type = (e.OriginalSource as MenuItem).Tag as string;
             int value = 0;
 
-            if (InputDialog.ShowInputDialog(string.Format(Resources.DeclarePiecesTitleFormat, Converter(type)), ref value))
+            if (InputDialog.ShowInputDialog(string.Format(Properties.Resources.DeclarePiecesTitleFormat, Converter(type)), ref value))
             {
                 foreach (var item in _viewModels.Orders)
                 {
@@ -448,7 +448,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
         private void PricePiecesSetAs_Click(object sender, RoutedEventArgs e)
         {
             double value = 0;
-            if (InputDialog.ShowInputDialog(Resources.DeclareEnNameSetAsTitle, ref value))
+            if (InputDialog.ShowInputDialog(Properties.Resources.DeclareEnNameSetAsTitle, ref value))
             {
                 foreach (var item in _viewModels.Orders)
                 {
@@ -502,7 +502,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             {
 
                 // Answering No returns false, which cancels the pending submit.
-                return MessageBoxHelper.ConfirmYesNo(string.Format(Resources.WarehouseOrderSenderInvalidIsConfig, result), this) && ConfigAddress();
+                return MessageBoxHelper.ConfirmYesNo(string.Format(Properties.Resources.WarehouseOrderSenderInvalidIsConfig, result), this) && ConfigAddress();
             }
         }
 

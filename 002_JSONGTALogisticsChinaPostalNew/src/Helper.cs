@@ -1,5 +1,5 @@
+using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Entity;
-using JSON.GTA.ShopInfo;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;
@@ -255,6 +255,12 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
         {
             if (Company==LogisticsCompany.ChinaPostalNew)
             {
+                // appSettings "ChinaPostalNew:Host" (ending in "/") points the plug-in at another host.
+                var host = System.Configuration.ConfigurationManager.AppSettings["ChinaPostalNew:Host"];
+                if (!string.IsNullOrEmpty(host))
+                {
+                    return host;
+                }
                 if (LogisticsHelper.IsSandBox())
                 {
                     return "https://211.156.197.248/pcpErp-web/a/";

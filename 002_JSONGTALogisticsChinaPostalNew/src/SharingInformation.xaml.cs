@@ -1,5 +1,5 @@
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Logistics.ChinaPostalNew.ViewModels;
+using static JSON.GTA.Logistics.ChinaPostalNew.ViewModels;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
 using System.Windows;
@@ -36,7 +36,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             // An empty Error means the details are valid; they are saved and the dialog closes.
             if (string.IsNullOrWhiteSpace(viewModels.Informations.Error))
             {
-                SerializeHelper.Serialize<Information>(viewModels.Informations, Helper.GetAddressFileName(), SerializeType.Json);
+                SerializeHelper.Serialize(viewModels.Informations, Helper.GetAddressFileName(), SerializeType.Json);
                 // This closes a dialog opened with ShowDialog, after saving.
                 this.DialogResult = true;
             }

@@ -3,9 +3,8 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
     using JSON.GTA.API.Contract;
     using JSON.GTA.BLL;
     using JSON.GTA.ControlLibrary;
-    using JSON.GTA.ControlLibrary.CustomsCodeMatching;
+    using static JSON.GTA.ControlLibrary.CustomsCodeMatching;
     using JSON.GTA.Entity;
-    using JSON.GTA.LinqExtension;
     using JSON.GTA.Utilities;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
@@ -867,7 +866,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
         public void RefreAddress()
         {
             // When the shop has no default address, the previously loaded sender address is kept.
-            var address = AddresserBLL.EnsureInstance().GetShopDefaultAddress(AppContext.CurrentShop);
+            var address = AddresserBLL.EnsureInstance().GetShopDefaultAddress(JSON.GTA.AppContext.CurrentShop);
             if (address != null)
             {
                 this.address = address;

@@ -123,6 +123,20 @@ namespace JSON.GTA.BLL
             }
         }
 
+        /// <summary>
+        /// Makes the account with this SeqId the default of its carrier, and the carrier's other accounts not.
+        /// </summary>
+        public bool SetIsDefault(DefaultSettingType type, int seqId)
+        {
+            var company = Scalar("SELECT LogistCompany FROM LogisticsAccount WHERE SeqId=@SeqId", new SQLiteParameter("@SeqId", seqId));
+            if (company == null)
+                return false;
+            var accounts = GetAccounts(Convert.ToInt32(company));
+            foreach (var account in accounts)
+                account.IsDefault = account.SeqId == seqId;
+            return SaveLogistiAccount(accounts);
+        }
+
         public bool DeleteAccount(int seqId)
         {
             return Execute("DELETE FROM LogisticsAccount WHERE SeqId=@SeqId", new SQLiteParameter("@SeqId", seqId)) > 0;

@@ -47,6 +47,13 @@ namespace JSON.GTA.Entity
 
         ExceedThreshold = None,
 
+        // The China Post names: 1 not declared, 3 withheld by the supplier, 4 declared by the supplier.
+        NOT_DECLARE = None,
+
+        SUPPLIER = U_TAXED,
+
+        SUPPLIERDECLARATION = NO_TAXED,
+
         Others = NO_TAXED,
 
         NoneEU = None,
