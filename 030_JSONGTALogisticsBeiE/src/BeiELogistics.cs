@@ -212,6 +212,7 @@ namespace JSON.GTA.Logistics.BeiE
 
         public void SetAccouct(Window owner)
         {
+            MainWindow.Company = Company;
             Login.ShowDialog(owner);
         }
 

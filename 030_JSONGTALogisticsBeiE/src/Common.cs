@@ -93,6 +93,12 @@ namespace JSON.GTA.Logistics.BeiE
 
         public static string GetSubmitUri(LogisticsCompany companyName)
         {
+            // appSettings "BeiE:<company>" (the site root, ending in "/") points a company at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["BeiE:" + companyName];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host + "PostInterfaceService?method={0}";
+            }
             switch (companyName)
             {
                 case LogisticsCompany.宜邮UEP:

@@ -54,6 +54,15 @@ namespace JSON.GTA.Entity
 
         SUPPLIERDECLARATION = NO_TAXED,
 
+        // The BeiE names: the order's IOSS number, the seller's, both, or unknown.
+        Iossnumber = I_TAXED,
+
+        Seller = U_TAXED,
+
+        Seller_Buyer = NO_TAXED,
+
+        Unknown = None,
+
         Others = NO_TAXED,
 
         NoneEU = None,
