@@ -74,6 +74,23 @@ namespace JSON.GTA
             });
         }
 
+        /// <summary>
+        /// Hands the current shop's orders awaiting shipment to the chosen carrier's order window.
+        /// </summary>
+        private void CreateOrders_Click(object sender, RoutedEventArgs e)
+        {
+            Run(() =>
+            {
+                var orders = ShopOrders.AwaitingShipment(AppContext.CurrentShop);
+                if (orders.Count == 0)
+                {
+                    MessageBoxHelper.ShowMessage("当前店铺没有待发货订单");
+                    return;
+                }
+                (Carrier as ILogistics2).CreateOrders(orders, ShopType);
+            });
+        }
+
         private void Tracking_Click(object sender, RoutedEventArgs e)
         {
             Run(() =>

@@ -16,7 +16,8 @@ namespace JSON.GTA.Choice.DAL.Impl
     {
         public OrderDAL(string connection)
             : base(connection)
-        { 
+        {
+            ExcuteSql(ChoiceSchema.OrderSql);
         }
 
         /// <summary>
