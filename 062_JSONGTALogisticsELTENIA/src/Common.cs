@@ -12,7 +12,7 @@ namespace JSON.GTA.Logistics.ELTENIA
             {
                 if (company == default(LogisticsCompany))
                 {
-                    return LogisticsClientHelper.Read(MainWindow.Company);
+                    return LogisticsClientHelper.Read(WindowCompany());
                 }
                 return LogisticsClientHelper.Read(company);
             }
@@ -20,6 +20,15 @@ namespace JSON.GTA.Logistics.ELTENIA
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// The order window's company, read apart so that reading a given company's account does not load the window.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static LogisticsCompany WindowCompany()
+        {
+            return MainWindow.Company;
         }
 
         public void SetAccount(string token)
@@ -62,6 +71,12 @@ namespace JSON.GTA.Logistics.ELTENIA
         {
             if (Company == LogisticsCompany.ELTENIA)
             {
+                // appSettings "ELTENIA:Host" (ending in "/") points the plug-in at another host.
+                var host = System.Configuration.ConfigurationManager.AppSettings["ELTENIA:Host"];
+                if (!string.IsNullOrEmpty(host))
+                {
+                    return host;
+                }
                 if (LogisticsHelper.IsSandBox())
                 {
                     return "http://127.0.0.1:8089/";

@@ -863,10 +863,10 @@ namespace JSON.GTA.Logistics.ELTENIA
                 var orderType = string.Empty;
                 switch (type)
                 {
-                    case ShopType.AliExpress:
+                    case ShopType.ALiEXPRESS:
                         orderType = "aliexpress";
                         break;
-                    case ShopType.Ebay:
+                    case ShopType.ebay:
                         orderType = "ebay";
                         break;
                     case ShopType.DHGate:

@@ -94,6 +94,10 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// Alibaba.com (international) suppliers
         /// </summary>
-        Alibaba
+        Alibaba,
+        /// <summary>
+        /// DHgate
+        /// </summary>
+        DHGate
     }
 }

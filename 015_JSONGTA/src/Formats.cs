@@ -1,0 +1,11 @@
+namespace JSON.GTA
+{
+    /// <summary>
+    /// Texts with placeholders that the order windows format.
+    /// </summary>
+    public static class Formats
+    {
+        /// <summary>{0}: the share of the orders already sent (0 to 1).</summary>
+        public static string SubmittingOrder { get; } = "正在提交订单({0:P0})...";
+    }
+}
