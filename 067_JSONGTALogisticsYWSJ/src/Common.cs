@@ -115,7 +115,7 @@ namespace JSON.GTA.Logistics.YWSJ
         {
             // Each company has its own sender-address file, named by the company value followed by
             // ShipperAddess.json.
-            return SerializeHelper.Deserialize<SendAddressInfo>(SaveUrl + "\\" + Common.Current.Company.ToString() + "ShipperAddess.json", SerializeType.JSON);
+            return SerializeHelper.Deserialize<SendAddressInfo>(SaveUrl + "\\" + Common.Current.Company.ToString() + "ShipperAddess.json", SerializeType.Json);
         }
 
 
@@ -128,7 +128,7 @@ namespace JSON.GTA.Logistics.YWSJ
         {
             try
             {
-                SerializeHelper.Serialize(info, SaveUrl + "\\" + Common.Current.Company.ToString() + "ShipperAddess.json", SerializeType.JSON);
+                SerializeHelper.Serialize(info, SaveUrl + "\\" + Common.Current.Company.ToString() + "ShipperAddess.json", SerializeType.Json);
                 return true;
             }
             catch (Exception ex)
@@ -157,6 +157,12 @@ namespace JSON.GTA.Logistics.YWSJ
         {
 
             // Depends on Common.Current.Company, which the YWSJLogistics constructor sets.
+            // appSettings "YWSJ:<company>" points that carrier at another address.
+            var host = System.Configuration.ConfigurationManager.AppSettings["YWSJ:" + Common.Current.Company];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host;
+            }
             switch (Common.Current.Company)
             {
                 case LogisticsCompany.河南邮政: return "http://114.55.173.251:8080/webservice/PublicService.asmx";

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Windows;
+using JSON.GTA.API.Contract;
+using JSON.GTA.ControlLibrary;
+using JSON.GTA.Utilities;
+using Microsoft.Win32;
+
+namespace JSON.GTA.Logistics.YWSJ
+{
+    /// <summary>
+    /// Fetches the label of each package through the plug-in's GetPdfLabel and joins them into one
+    /// PDF file.
+    /// </summary>
+    public partial class PrintLabels : BaseWindow
+    {
+        private readonly string[] _packageIds;
+
+        public PrintLabels(string[] packageIds)
+        {
+            InitializeComponent();
+            this._packageIds = packageIds;
+            this.count.Text = string.Format("共{0}个包裹", packageIds.Length);
+        }
+
+        private void Build_Click(object sender, RoutedEventArgs e)
+        {
+            var dialog = new SaveFileDialog { Filter = "PDF|*.pdf", FileName = "labels.pdf" };
+            if (dialog.ShowDialog(this) != true)
+            {
+                return;
+            }
+            IsShowProgressBar = true;
+            ProgressMessage = "正在获取打印标签……";
+            ThreadProxy.Execute<string, string>(GetLabels, dialog.FileName, GetLabelsCallback);
+        }
+
+        private string GetLabels(string fileName)
+        {
+            var logistics = new YWSJLogistics(Common.Current.Company);
+            var pdfs = new List<byte[]>();
+            foreach (var id in this._packageIds)
+            {
+                pdfs.Add(logistics.GetPdfLabel(new LogisticsPacket { PackageId = id }, default(ShopType)));
+            }
+            pdfs.JointBytes(fileName);
+            return fileName;
+        }
+
+        private void GetLabelsCallback(ThreadProxyCallbackResult obj)
+        {
+            IsShowProgressBar = false;
+            if (obj.HasError)
+            {
+                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                return;
+            }
+            if (MessageBoxHelper.ConfirmYesNo(Lang.IsOpenFileName))
+            {
+                LogisticsClientHelper.OpenFile((string)obj.Result);
+            }
+            this.DialogResult = true;
+        }
+    }
+}
