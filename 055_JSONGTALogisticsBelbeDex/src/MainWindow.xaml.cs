@@ -889,7 +889,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                                         // to the source order. Setting IsSubmitted afterwards is
                                         // what excludes the order from SubmitAll and lets
                                         // RemoveSubmited pick it up.
-                                        item.Source.NewLogistics = new LogisticsResult2(trackNum, item.PostType.Name, totalValue, totalWeight: null, corpid: Corpid);
+                                        item.Source.NewLogistics = new LogisticsResult2(trackNum, item.PostType.Name, totalValue, weight: null, extendedField1: Corpid);
                                         item.ErrorMessage = string.Empty;
                                         item.IsSubmitted = true;
                                         return true;

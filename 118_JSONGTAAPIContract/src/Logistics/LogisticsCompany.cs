@@ -10,6 +10,7 @@ namespace JSON.GTA.Logistics
         ANJUN,
         All,
         BaiKeXiang,
+        BelbeDex,
         CYWMSOverseas,
         Calrevia,
         CalreviaLogistics,
