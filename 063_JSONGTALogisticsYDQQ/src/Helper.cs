@@ -21,7 +21,9 @@ namespace JSON.GTA.Logistics.YDQQ
 
 		public static string GetServiceUri()
 		{
-			return "http://packetapi.epsglobe.net/customer/";
+			// appSettings "YDQQ:Host" (ending in "/") points the plug-in at another address.
+			var host = System.Configuration.ConfigurationManager.AppSettings["YDQQ:Host"];
+			return string.IsNullOrEmpty(host) ? "http://packetapi.epsglobe.net/customer/" : host;
 		}
 
 		public static bool VerifyLogin(ViewModel _viewModel)
