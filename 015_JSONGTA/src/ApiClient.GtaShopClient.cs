@@ -21,10 +21,19 @@ namespace JSON.GTA
 
             /// <summary>
             /// Keeps a newly added shop (or renews a known one, same ShopType and ShopIdentity) and answers it with its ShopId.
+            /// The shop's own settings and child shops are not sent.
             /// </summary>
             public OnlineShop AddShop(OnlineShop shop)
             {
-                return Post<OnlineShop>("Shop", "AddShop", new { MemberId = AppContext.AccountId, Shop = shop });
+                return Post<OnlineShop>("Shop", "AddShop", new
+                {
+                    MemberId = AppContext.AccountId,
+                    Shop = new
+                    {
+                        shop.ShopId, shop.ParentShopId, shop.ShopType, shop.ShopIdentity, shop.ShopName, shop.Nickname, shop.ShopSite,
+                        shop.StoreType, shop.ShopAccount, shop.AccessToken, shop.RefreshToken, shop.Currency, shop.Authrized
+                    }
+                });
             }
 
             public bool UpdateCurrency(string currency, string shopIdentity)
