@@ -2,8 +2,8 @@ using System.Collections;
 
 namespace JSON.GTA.Logistics.YWSJ
 {
-    // The parameters of the "getnewlabel" service method, serialized as its paramsJson; the
-    // field names are the ones the service reads.
+    // The parameters of the "getnewlabel" service method, serialized as its paramsJson: the label
+    // settings GetJsonStr fills in and the orders it adds to listorder.
 
     /// <summary>The label settings and the orders whose labels are asked for.</summary>
     internal class _label
