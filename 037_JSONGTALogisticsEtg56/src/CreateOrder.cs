@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
+using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.Logistics.Etg56.Properties;
 using JSON.GTA.Utilities;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.Logistics.Etg56.Service;
@@ -54,7 +55,7 @@ namespace JSON.GTA.Logistics.Etg56
         {
             try
             {
-                SerializeHelper.Serialize<SendAddressInfo>(info, SaveUrl, SerializeType.Json);
+                SerializeHelper.Serialize(info, SaveUrl, SerializeType.Json);
                 return true;
             }
             catch (Exception ex)
@@ -101,7 +102,7 @@ namespace JSON.GTA.Logistics.Etg56
                 if (_viewModel.Accounts == null || _viewModel.Accounts.Count <= 0)
                 {
                     var acc = JSON.GTA.Logistics.LogisticsClientHelper.Read(JSON.GTA.Logistics.LogisticsCompany.EUB_ETG56);
-                    var logAcc = new JSON.GTA.Entity.LogisticsAccount();
+                    var logAcc = new LogisticsAccount();
                     if (acc != null && acc.Any())
                     {
                         logAcc.AccountId = acc[0];
@@ -169,11 +170,23 @@ namespace JSON.GTA.Logistics.Etg56
             httpBinding.Security.Message.AlgorithmSuite = System.ServiceModel.Security.SecurityAlgorithmSuite.Default;
 
             //实例化API对象
-            string address = "http://sys.etg56.com:8880/wb_lc/cxf/ParcelOprWebService?wsdl";
+            // appSettings "Etg56:ServiceUri" points the plug-in at another service address.
+            string address = System.Configuration.ConfigurationManager.AppSettings["Etg56:ServiceUri"] ?? "http://sys.etg56.com:8880/wb_lc/cxf/ParcelOprWebService?wsdl";
             ParcelOprWebServiceClient webServiceClient = new ParcelOprWebServiceClient(httpBinding,
                 new EndpointAddress(address));
 
             return webServiceClient;
+        }
+
+        /// <summary>
+        /// The carrier's label page for the parcels' reference numbers, as a PDF on the given paper; appSettings
+        /// "Etg56:LabelHost" (ending in "/") points it at another site.
+        /// </summary>
+        public static string GetLabelUri(string userId, string[] refNos, string paperType)
+        {
+            var host = System.Configuration.ConfigurationManager.AppSettings["Etg56:LabelHost"] ?? "http://sys.etg56.com/";
+            return string.Format("{0}apiLabelPrint/freemarkerPrint?&apUserId={1}&apRefNo={2}&abOrder=&abOrderType=&abColset=N&printNumber=6&sellerID=1&pageType={3}&buyerID=0&printPosition=0&consignor=1&prTime=0&itemTitle=0&bglabel=1&mergePrint=1&refNo=0&sysAccount=1&barcodePrint=0&printType=pdf&fontSize=8&peihuo=0&nlreturn=0",
+                host, Uri.EscapeDataString(userId ?? ""), Uri.EscapeDataString(string.Join(",", refNos)), paperType);
         }
 
         public static string GetErrorMsg(int errorCode)

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using JSON.GTA.ControlLibrary;
+using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.Logistics.Etg56.Properties;
@@ -44,13 +45,13 @@ namespace JSON.GTA.Logistics.Etg56
         {
             if (this.viewModels.Account == null || string.IsNullOrWhiteSpace(this.viewModels.Account?.AccountId))
             {
-                MessageBoxHelper.ShowMessage(Resources.UserNameNotNull);
+                MessageBoxHelper.ShowMessage(Properties.Resources.UserNameNotNull);
                 return;
             }
             if (string.IsNullOrWhiteSpace(this.viewModels.Account.AccountPassword))
             {
 
-                MessageBoxHelper.ShowMessage(Resources.UserPwdNotNull);
+                MessageBoxHelper.ShowMessage(Properties.Resources.UserPwdNotNull);
                 return;
             }
 

@@ -63,6 +63,14 @@ namespace JSON.GTA.Entity
 
         Unknown = None,
 
+        // The Etg56 names: the order's own IOSS number (IOSS above takes the shop's), the shop's within
+        // the quota, or untaxed.
+        ByolPlatformVAT = U_TAXED,
+
+        PredQuota = NO_TAXED,
+
+        NotTax = None,
+
         Others = NO_TAXED,
 
         NoneEU = None,
