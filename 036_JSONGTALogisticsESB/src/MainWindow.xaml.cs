@@ -17,7 +17,6 @@ using System.IO;
 namespace JSON.GTA.Logistics.ESB
 {
     using JSON.GTA.API.Contract;
-    using JSON.GTA.Execptions;
     using JSON.GTA.Utilities;
     using ShopType = API.Contract.ShopType;
 
