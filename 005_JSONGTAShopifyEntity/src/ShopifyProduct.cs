@@ -50,7 +50,12 @@ namespace JSON.GTA.Shopify.Entity
         /// </summary>
         public string VariantIds { get; set; }
         public string ProductSource { get; set; }
-        public string Source { get; set; }
+        public object Source { get; set; }
+
+        /// <summary>How often the product was moved to other shops, and whether it was.</summary>
+        public int? MutualCount { get; set; }
+
+        public bool IsImport { get; set; }
         public string ErrorMessage { get; set; }
         public long? CollectId { get; set; }
         public string CollectName { get; set; }

@@ -18,6 +18,14 @@ namespace JSON.GTA
             {
                 return Post<ChineseCategory>("PmsProduct", "SelectChineseCategory", category);
             }
+
+            /// <summary>
+            /// Records a product moved from one shop to another.
+            /// </summary>
+            public bool InsertPmsProductData(PmsProRelationInfo relation)
+            {
+                return Post<bool>("PmsProduct", "InsertPmsProductData", new { MemberId = AppContext.AccountId, Relation = relation });
+            }
         }
     }
 }

@@ -27,6 +27,11 @@ namespace JSON.GTA.Jumia.Entity
         /// </summary>
         public string ProductIdentity { get; set; }
 
+        /// <summary>How often the product was moved to other shops, and whether it was.</summary>
+        public int? MutualCount { get; set; }
+
+        public bool IsImport { get; set; }
+
         /// <summary>
         /// 线上 ParentSku
         /// </summary>

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace JSON.GTA.Lazada.Entity
 {
     /// <summary>
@@ -8,6 +10,12 @@ namespace JSON.GTA.Lazada.Entity
         public LazadaProImage(string imageUri)
         {
             ImageUri = imageUri;
+        }
+
+        /// <summary>One image for each address, in order.</summary>
+        public static LazadaProImage[] Create(string[] imageUris)
+        {
+            return imageUris?.Select(uri => new LazadaProImage(uri)).ToArray();
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using JSON.GTA.Entity;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
-using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.PMS.IConvert;
 using JSON.GTA.Utilities;
@@ -25,6 +24,72 @@ namespace JSON.GTA.PMS
             return System.IO.Path.Combine(AppUtility.ExecPath, assemblyName);
         }
         /// <summary>
+        /// The target platform's import (its plug-in's ProductImport), loaded by reflection; a
+        /// missing plug-in throws with its file name.
+        /// </summary>
+        public static IProductManagerPMS CreateProductImport(OnlineShop toShop)
+        {
+            IProductManagerPMS productManager = null;
+            // A type with no case here leaves productManager null, and the import is then
+            // skipped without any message.
+            switch (toShop.ShopType)
+            {
+                case ShopType.AliExpress:
+                    // The module is loaded by file path and full type name at run time, so
+                    // renaming the DLL or the class breaks only this call, at run time,
+                    // not at build time.
+                    productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
+                        GetFullPath("JSON.GTA.Ali.dll"),
+                        "JSON.GTA.Ali.ViewModels.ProductImport",
+                        toShop);
+                    break;
+                case ShopType.Shopee:
+                    productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
+                        GetFullPath("JSON.GTA.Shopee.dll"),
+                        "JSON.GTA.Shopee.ViewModel.ProductImport",
+                        toShop);
+                    break;
+                case ShopType.Lazada:
+                    productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
+                        GetFullPath("JSON.GTA.Lazada.dll"),
+                        "JSON.GTA.Lazada.ViewModel.ProductImport",
+                        toShop);
+                    break;
+                case ShopType.Shopyy:
+                    productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
+                        GetFullPath("JSON.GTA.Shopyy.dll"),
+                        "JSON.GTA.Shopyy.ViewModel.ProductImport",
+                        toShop);
+                    break;
+                case ShopType.Shopify:
+                    productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
+                        GetFullPath("JSON.GTA.Shopify.dll"),
+                        "JSON.GTA.Shopify.ViewModel.ProductImport",
+                        toShop);
+                    break;
+                case ShopType.Jumia:
+                    productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
+                        GetFullPath("JSON.GTA.Jumia.dll"),
+                        "JSON.GTA.Jumia.ViewModel.ProductImport",
+                        toShop);
+                    break;
+                case ShopType.Arise:
+                    productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
+                        GetFullPath("JSON.GTA.Arise.dll"),
+                        "JSON.GTA.Arise.ViewModel.ProductImport",
+                        toShop);
+                    break;
+                case ShopType.Choice:
+                    productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
+                        GetFullPath("JSON.GTA.Choice.dll"),
+                        "JSON.GTA.Choice.ViewModel.ProductImport",
+                        toShop);
+                    break;
+            }
+            return productManager;
+        }
+
+        /// <summary>
         ///     创建产品搬家服务
         /// </summary>
         /// <param name="product"></param>
@@ -44,62 +109,7 @@ namespace JSON.GTA.PMS
                 var toShop = selectShops.First();
                 try
                 {
-                    // A type with no case here leaves productManager null, and the import is then
-                    // skipped without any message.
-                    switch (toShop.ShopType)
-                    {
-                        case ShopType.AliExpress:
-                            // The module is loaded by file path and full type name at run time, so
-                            // renaming the DLL or the class breaks only this call, at run time,
-                            // not at build time.
-                            productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
-                                GetFullPath("JSON.GTA.Ali.dll"),
-                                "JSON.GTA.Ali.ViewModels.ProductImport",
-                                toShop);
-                            break;
-                        case ShopType.Shopee:
-                            productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
-                                GetFullPath("JSON.GTA.Shopee.dll"),
-                                "JSON.GTA.Shopee.ViewModel.ProductImport",
-                                toShop);
-                            break;
-                        case ShopType.Lazada:
-                            productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
-                                GetFullPath("JSON.GTA.Lazada.dll"),
-                                "JSON.GTA.Lazada.ViewModel.ProductImport",
-                                toShop);
-                            break;
-                        case ShopType.Shopyy:
-                            productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
-                                GetFullPath("JSON.GTA.Shopyy.dll"),
-                                "JSON.GTA.Shopyy.ViewModel.ProductImport",
-                                toShop);
-                            break;
-                        case ShopType.Shopify:
-                            productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
-                                GetFullPath("JSON.GTA.Shopify.dll"),
-                                "JSON.GTA.Shopify.ViewModel.ProductImport",
-                                toShop);
-                            break;
-                        case ShopType.Jumia:
-                            productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
-                                GetFullPath("JSON.GTA.Jumia.dll"),
-                                "JSON.GTA.Jumia.ViewModel.ProductImport",
-                                toShop);
-                            break;
-                        case ShopType.Arise:
-                            productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
-                                GetFullPath("JSON.GTA.Arise.dll"),
-                                "JSON.GTA.Arise.ViewModel.ProductImport",
-                                toShop);
-                            break;
-                        case ShopType.Choice:
-                            productManager = AssemblyUtility.CreateInstance<IProductManagerPMS>(
-                                GetFullPath("JSON.GTA.Choice.dll"),
-                                "JSON.GTA.Choice.ViewModel.ProductImport",
-                                toShop);
-                            break;
-                    }
+                    productManager = CreateProductImport(toShop);
                     if (productManager != null)
                     {
                         // The module receives every selected shop, not just the one used to choose

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace JSON.GTA.API.Contract
 {
     /// <summary>
@@ -14,5 +16,13 @@ namespace JSON.GTA.API.Contract
         public string PropertyValueName { get; set; }
 
         public string PropertyValueImage { get; set; }
+
+        public List<long> PropertyValueIds { get; set; }
+
+        public string CustomPropertyValue { get; set; }
+
+        public string DisPlayPropertyValue { get; set; }
+
+        public string Unit { get; set; }
     }
 }

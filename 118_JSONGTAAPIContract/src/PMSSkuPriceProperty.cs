@@ -1,3 +1,5 @@
+using System;
+
 namespace JSON.GTA.API.Contract
 {
     /// <summary>
@@ -22,5 +24,37 @@ namespace JSON.GTA.API.Contract
         public double ProductHeight { get; set; }
 
         public double ProductWeight { get; set; }
+
+        public double MarketPrice { get; set; }
+
+        public double Weight { get; set; }
+
+        public string WeightUnit { get; set; }
+
+        /// <summary>SKU pictures, separated by ';'.</summary>
+        public string Image { get; set; }
+
+        public string SkuBarcode { get; set; }
+
+        public string ProductContent { get; set; }
+
+        public DateTime? SaleStartDate { get; set; }
+
+        public DateTime? SaleEndDate { get; set; }
+
+        public bool Active { get; set; }
+
+        public bool IsInstock { get; set; }
+
+        public bool RequiresShipping { get; set; }
+
+        public string InventoryPolicy { get; set; }
+
+        public string Variation { get; set; }
+
+        /// <summary>Per-site prices as JSON.</summary>
+        public string VenturesSkuPrice { get; set; }
+
+        public string Expand1 { get; set; }
     }
 }

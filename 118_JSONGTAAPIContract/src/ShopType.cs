@@ -94,6 +94,19 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// Alibaba.com (international) suppliers
         /// </summary>
-        Alibaba
+        Alibaba,
+        /// <summary>
+        /// The product library (PMS), through which products move between platforms
+        /// </summary>
+        PMS,
+        AliExpress,
+        Ali,
+        Aliexpress,
+        Alibaba_International,
+        CHOICE,
+        Ebay,
+        eBay,
+        JUMIA_COM,
+        Ebay_Mall
     }
 }

@@ -1,13 +1,28 @@
 using System;
 using System.Collections.Generic;
+using JSON.GTA.API.Contract;
 
 namespace JSON.GTA.Wish.Entity
 {
     /// <summary>
     /// A Wish listing kept locally (table WishProduct) with its variants; ProductSeqID is the local row id.
     /// </summary>
-    public class WishProduct
+    public class WishProduct : IPlatformProduct
     {
+        public ShopType FromShopType => ShopType.Wish;
+
+        /// <summary>The listing's name, under the name the product library reads.</summary>
+        public string Subject { get { return Name; } set { Name = value; } }
+
+        public int ShopId { get; set; }
+
+        public object Source { get; set; }
+
+        /// <summary>How often the product was moved to other shops, and whether it was.</summary>
+        public int? MutualCount { get; set; }
+
+        public bool IsImport { get; set; }
+
         public long ProductSeqID { get; set; }
 
         public string ProductID { get; set; }

@@ -121,7 +121,7 @@ namespace JSON.GTA.PMS.ProductConvert
                             SkuCode = dms.StoreCode,
                             SkuImages = skuimages?.ToArray(),
                             EanCode = dms.Expand1,
-                            Status = dms.Active ? ProductSkuStatus.normal : ProductSkuStatus.Deleted,
+                            Status = dms.Active ? ProductSkuStatus.active : ProductSkuStatus.inactive,
                             PackageHeight = skuHeight,
                             PackageLength = skuLength,
                             PackagWeight = skuWeight,
@@ -165,8 +165,8 @@ namespace JSON.GTA.PMS.ProductConvert
                     {
                         propertys.Add(new AriseProductProperty()
                         {
-                            AttrNameId = attr.PropertyId.ToInt64(),
-                            AttrValueId = attr.PropertyValueId.ToInt64(),
+                            AttrNameId = attr.PropertyId.GetValueOrDefault(),
+                            AttrValueId = attr.PropertyValueId.GetValueOrDefault(),
                             AttrName = attr.PropertyName,
                             AttrValue = attr.PropertyValueName
                         });
@@ -189,7 +189,7 @@ namespace JSON.GTA.PMS.ProductConvert
                 result.SourceList = JsonConvert.DeserializeObject<AriseProductSource[]>(pdm.Expand2);
                 // This replaces the PointsSku value worked out from package sizes with the one
                 // stored in Expand3.
-                result.PointsSku = pdm.Expand3.ToBoolean();
+                result.PointsSku = pdm.Expand3.ToBoolean(false);
             }
             else if (pdm.ImportSoure == ShopType.Wish)
             {
@@ -206,7 +206,7 @@ namespace JSON.GTA.PMS.ProductConvert
                             marketImageList.Add(new AriseMarketImageInfo()
                             {
                                 Url = m.Value<string>("Value"),
-                                ImageType = MarketImageType.Wish_Main
+                                ImageType = MarketImageType.rectangular
                             });
                         }
                         else if (m.Value<string>("Name") == "2")
@@ -214,7 +214,7 @@ namespace JSON.GTA.PMS.ProductConvert
                             marketImageList.Add(new AriseMarketImageInfo()
                             {
                                 Url = m.Value<string>("Value"),
-                                ImageType = MarketImageType.Wish_Multiple
+                                ImageType = MarketImageType.square
                             });
                         }
                     }
@@ -237,7 +237,7 @@ namespace JSON.GTA.PMS.ProductConvert
                         marketImageList.Add(new AriseMarketImageInfo()
                         {
                             Url = m.Value<string>("Url"),
-                            ImageType = MarketImageType.Wish_Main
+                            ImageType = MarketImageType.rectangular
                         });
                     }
                     else if (m.Value<string>("ImageType") == "2")
@@ -245,7 +245,7 @@ namespace JSON.GTA.PMS.ProductConvert
                         marketImageList.Add(new AriseMarketImageInfo()
                         {
                             Url = m.Value<string>("Url"),
-                            ImageType = MarketImageType.Wish_Multiple
+                            ImageType = MarketImageType.square
                         });
                     }
                 }
@@ -267,7 +267,7 @@ namespace JSON.GTA.PMS.ProductConvert
             // check.
             if (fromProduct.FromShopType != JSON.GTA.API.Contract.ShopType.Arise)
             {
-                throw new JSON.GTA.PMS.IConvert.ConvertFailException(string.Format("产品的平台{0}不属于此提供器", fromProduct.FromShopType.ToString()));
+                throw new JSON.GTA.PMS.ConvertFailException(string.Format("产品的平台{0}不属于此提供器", fromProduct.FromShopType.ToString()));
             }
             var result = new JSON.GTA.API.Contract.PMSProduct(fromProduct.ProductIdentity, fromProduct.Subject);
             AriseProduct p = (AriseProduct)fromProduct;
@@ -345,7 +345,7 @@ namespace JSON.GTA.PMS.ProductConvert
                         ProductWidth = sku.PackageWidth,
                         SkuPropertyList = currProperty?.ToArray(),
                         Expand1 = sku.EanCode,
-                        Active = sku.Status == ProductSkuStatus.normal
+                        Active = sku.Status == ProductSkuStatus.active
                     });
                 }
                 result.PriceSkuList = prices?.ToArray();

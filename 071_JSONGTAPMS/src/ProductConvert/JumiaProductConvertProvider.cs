@@ -120,7 +120,7 @@ namespace JSON.GTA.PMS.ProductConvert
 			pMSProduct.LocalId = jumiaProduct.ProLocalId;
 			string productId = jumiaProduct.ProductId;
 			pMSProduct.OnlineProductId = productId?.ToString();
-			pMSProduct.ShopId = jumiaProduct.ShopId;
+			pMSProduct.ShopId = (int)jumiaProduct.ShopId;
 			pMSProduct.CategoryId = jumiaProduct.CategoryId.ToString();
 			pMSProduct.Brand = jumiaProduct.Brand;
 			string primaryCategory = jumiaProduct.PrimaryCategory;

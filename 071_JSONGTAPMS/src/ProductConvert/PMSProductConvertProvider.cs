@@ -34,7 +34,7 @@ namespace JSON.GTA.PMS.ProductConvert
                 return this.ConvertFromPMS(fromProduct as PMSProduct);
             }
             // Any other target is handed to the general converter for that platform.
-            return JSON.GTA.API.Contract.ProductConvert.Convert(fromProduct, toPlatform);
+            return JSON.GTA.PMS.ProductConvert.ProductConvert.Convert(fromProduct, toPlatform);
         }
 
         public IPlatformProduct ConvertFromPMS(PMSProduct pdmProduct)

@@ -52,9 +52,6 @@ namespace JSON.GTA.PMS.ProductConvert
 
                     cacheProviders.Add(toPlatform, new ShopeeProductConvertProvider());
                     break;
-                case ShopType.Ali:
-                    cacheProviders.Add(toPlatform, new AliProductConvertProvider());
-                    break;
 
                 case ShopType.Shopyy:
                     cacheProviders.Add(toPlatform, new ShopyyProductConvertProvider());
@@ -65,10 +62,6 @@ namespace JSON.GTA.PMS.ProductConvert
 
                 case ShopType.Jumia:
                     cacheProviders.Add(toPlatform, new JumiaProductConvertProvider());
-                    break;
-                
-                case ShopType.Ebay:
-                    cacheProviders.Add(toPlatform, new EbayProductConvertProvider());
                     break;
                     
                 case ShopType.Lazada:
@@ -82,10 +75,7 @@ namespace JSON.GTA.PMS.ProductConvert
                 case ShopType.Arise:
                     cacheProviders.Add(toPlatform, new AriseProductConvertProvider());
                     break;
-
-                case ShopType.Choice:
-                    cacheProviders.Add(toPlatform, new AliChoiceProductConvertProvider());
-                    break;
+                // Ali, Choice and eBay providers stay out of the build until their platforms' parts build.
                 // Nothing is cached for an unsupported type, so every request for it throws again.
                 default:
                     throw new NotSupportConvertProviderException(toPlatform);

@@ -37,7 +37,7 @@ namespace JSON.GTA.PMS.ProductConvert
             proShopee.Source = pdmProduct.Source;
             proShopee.Stock = pdmProduct.Stock ?? 0;
             proShopee.Weight = pdmProduct.PackageWeight;
-            proShopee.Condition = ProductConditionType.New;
+            proShopee.Condition = ProductConditionType.NEW;
             proShopee.BrandName = pdmProduct.Brand;
             // Listing text is plain, so HTML tags are stripped and &nbsp; becomes a space. For
             // example, "<p>A&nbsp;B</p>" becomes "A B".
@@ -177,9 +177,9 @@ namespace JSON.GTA.PMS.ProductConvert
                 // Only the exact strings "NEW" and "USED" change the condition. Any other value
                 // keeps New from the defaults above.
                 if (pdmProduct.Expand1 == "NEW")
-                    proShopee.Condition = pdmProduct.Expand1.ToEmun(ProductConditionType.New);
+                    proShopee.Condition = pdmProduct.Expand1.ToEmun(ProductConditionType.NEW);
                 else if (pdmProduct.Expand1 == "USED")
-                    proShopee.Condition = pdmProduct.Expand1.ToEmun(ProductConditionType.Used);
+                    proShopee.Condition = pdmProduct.Expand1.ToEmun(ProductConditionType.USED);
                 if (!string.IsNullOrWhiteSpace(pdmProduct.Expand3))
                 {
                     // JSON that fails to parse clears the field instead of aborting the

@@ -249,7 +249,7 @@ namespace JSON.GTA.PMS.ProductConvert
             product.ImportSoure = ShopType.Shopify;
             product.LocalId = shopifyP.LocalId;
             product.OnlineProductId = shopifyP.ProductId?.ToString();
-            product.ShopId = shopifyP.ShopId;
+            product.ShopId = (int)shopifyP.ShopId;
             product.CategoryNameCn = product.CategoryNameEn = shopifyP.ProductType;
             product.Detail = shopifyP.Detail;
             product.Images = shopifyP.Images?.Select(t => t.ImageUrl).ToArray();

@@ -136,7 +136,7 @@ namespace JSON.GTA.PMS.ProductConvert
                     pmsProduct.PriceSkuList[i] = new PMSSkuPriceProperty
                     {
                         Price = productWish.Variants[i].Price.ToDouble(0),
-                        Stock = productWish.Variants[i].Inventories?.FirstOrDefault()?.Inventory,
+                        Stock = (int?)productWish.Variants[i].Inventories?.FirstOrDefault()?.Inventory,
                         StoreCode = productWish.Variants[i].SKU
                     };
 

@@ -43,6 +43,9 @@ namespace JSON.GTA.Entity
         /// </summary>
         public string Nickname { get; set; }
 
+        /// <summary>False for a shop the user hid from the shop lists.</summary>
+        public bool IsDisplay { get; set; } = true;
+
         public ShopType ShopType { get; set; }
 
         public ShopSite ShopSite { get; set; }
