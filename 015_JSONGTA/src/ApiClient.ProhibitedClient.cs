@@ -18,6 +18,18 @@ namespace JSON.GTA
                 return Post<List<ShopWords>>("Prohibited", "GetWhiteWordsByShop", new { MemberId = AppContext.AccountId, ShopId = shopId });
             }
 
+            /// <summary>Adds a word to the shop's white list.</summary>
+            public bool AddWhiteWord(long shopId, string word)
+            {
+                return Post<bool>("Prohibited", "AddWhiteWord", new { MemberId = AppContext.AccountId, ShopId = shopId, Word = word });
+            }
+
+            /// <summary>Takes a word off the shop's white list.</summary>
+            public bool DeleteWhiteWord(long shopId, string word)
+            {
+                return Post<bool>("Prohibited", "DeleteWhiteWord", new { MemberId = AppContext.AccountId, ShopId = shopId, Word = word });
+            }
+
             public List<ProhibitedWord> GetProhibitedWords(ShopType shopType)
             {
                 return Post<List<ProhibitedWord>>("Prohibited", "GetProhibitedWords", new { MemberId = AppContext.AccountId, ShopType = shopType });

@@ -14,6 +14,13 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// 产品标题辅助（重复标题）
         /// </summary>
-        SubjectSupport = 2
+        SubjectSupport = 2,
+
+        /// <summary>
+        /// 产品
+        /// </summary>
+        Product = 3,
+
+        ProductMark = Product
     }
 }

@@ -15,6 +15,11 @@ namespace JSON.GTA.API.Contract
         public MarkType MType { get; set; }
 
         /// <summary>
+        /// The mark's name, as the mark editor shows it.
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
         /// When the mark was put on an item.
         /// </summary>
         public DateTime? MarkDateTime { get; set; }

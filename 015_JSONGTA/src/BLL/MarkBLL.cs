@@ -29,5 +29,23 @@ namespace JSON.GTA.BLL
         }
 
         public ObservableCollection<MemberMark> Items { get; private set; }
+
+        /// <summary>Adds a mark to the account on the account server; the server numbers it.</summary>
+        public MemberMark AddMark(string name, MarkType type)
+        {
+            var mark = ApiClient.Post<MemberMark>("Member", "AddMark", new { MemberId = AppContext.AccountId, Name = name, MType = type });
+            if (mark != null)
+                Items.Add(mark);
+            return mark;
+        }
+
+        /// <summary>Deletes a mark of the account on the account server.</summary>
+        public bool DeleteMark(MemberMark mark)
+        {
+            var deleted = ApiClient.Post<bool>("Member", "DeleteMark", new { MemberId = AppContext.AccountId, mark.SeqId });
+            if (deleted)
+                Items.Remove(mark);
+            return deleted;
+        }
     }
 }
