@@ -12,9 +12,18 @@ namespace JSON.GTA.BLL
     {
         private static readonly ConcurrentDictionary<long, WatermarkTemplateDefaultBLL> _instances = new ConcurrentDictionary<long, WatermarkTemplateDefaultBLL>();
 
+        private readonly OnlineShop _shop;
+
         private WatermarkTemplateDefaultBLL(OnlineShop shop)
         {
-            Setting = new WatermarkTemplateApi().GetDefaultWatermarkSetting((int)shop.ShopId);
+            _shop = shop;
+            Reload();
+        }
+
+        /// <summary>Reads the shop's default choice again, after it was changed.</summary>
+        public void Reload()
+        {
+            Setting = new WatermarkTemplateApi().GetDefaultWatermarkSetting((int)_shop.ShopId);
         }
 
         public WatermarkSettingDefault Setting { get; private set; }
