@@ -6,6 +6,7 @@ using JSON.GTA.Entity;
 using JSON.GTA.Lazada.Entity;
 using JSON.GTA.PMS;
 using JSON.GTA.PMS.ProductConvert;
+using JSON.GTA.PMS.ViewModel;
 using JSON.GTA.Utilities;
 using Xunit;
 
@@ -71,6 +72,34 @@ namespace Enterprise.Tests.PMS
             var error = Assert.ThrowsAny<Exception>(() => ProductImportToShop.CreateProductImport(new OnlineShop(1, ShopType.Lazada, "my_1")));
             Assert.Contains("JSON.GTA.Lazada.dll", error.Message);
             Assert.Null(ProductImportToShop.CreateProductImport(new OnlineShop(2, ShopType.TikTok, "t_1")));
+        }
+
+        [Fact]
+        public void ImportFromAnotherShop_FindsTheProductsAndRecordsEachMove()
+        {
+            WebUtility.OptimalRoute();
+            var source = new OnlineShop(7, ShopType.Shopee, "s7");
+            var model = new PmsSelectProductsViewModel(source, new OnlineShop(8, ShopType.Lazada, "l8"), null, null);
+            var moved = new PMSProduct("p-1", "Red mug") { Sku = "MUG-R", OnlineProductId = "501" };
+            var other = new PMSProduct("p-2", "Blue cup") { Sku = "CUP-B", OnlineProductId = "502" };
+
+            model.SelectedIndex = 2;
+            model.Search("mug-r");
+            Assert.True(model.Filter(moved));
+            Assert.False(model.Filter(other));
+
+            using (var server = new LocalServer(18015, "true"))
+            {
+                model.RecordRelationCount(new System.Collections.Generic.Dictionary<string, string> { { "501", "lz-9" } }, new[] { moved, other });
+
+                Assert.Equal(1, moved.MutualCount);
+                Assert.True(moved.IsImport);
+                Assert.Null(other.MutualCount);
+                var request = server.Requests.Single();
+                Assert.EndsWith("/api/PmsProduct/InsertPmsProductData", request.Path);
+                Assert.Contains("\"lz-9\"", request.Body);
+                Assert.Contains("\"p-1\"", request.Body);
+            }
         }
 
         [Fact]
