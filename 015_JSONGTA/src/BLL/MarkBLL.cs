@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using JSON.GTA.API.Contract;
 
 namespace JSON.GTA.BLL
@@ -29,6 +30,28 @@ namespace JSON.GTA.BLL
         }
 
         public ObservableCollection<MemberMark> Items { get; private set; }
+
+        /// <summary>
+        /// The product mark menu: each product mark with its add and remove entries, then remove
+        /// all and the mark editor.
+        /// </summary>
+        public List<MarkItem> ProductMarks
+        {
+            get
+            {
+                var menu = new List<MarkItem>();
+                foreach (var mark in Items.Where(m => m.MType == MarkType.Product))
+                {
+                    var item = new MarkItem(mark.Name, MarkItemType.Mark, mark);
+                    item.Items.Add(new MarkItem("添加", MarkItemType.Add, mark, item));
+                    item.Items.Add(new MarkItem("移除", MarkItemType.Remove, mark, item));
+                    menu.Add(item);
+                }
+                menu.Add(new MarkItem("移除所有标记", MarkItemType.RemoveAll));
+                menu.Add(new MarkItem("编辑标记", MarkItemType.AddMark));
+                return menu;
+            }
+        }
 
         /// <summary>Adds a mark to the account on the account server; the server numbers it.</summary>
         public MemberMark AddMark(string name, MarkType type)
