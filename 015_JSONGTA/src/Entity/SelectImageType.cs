@@ -35,5 +35,14 @@ namespace JSON.GTA.Entity
         /// 网络图片地址
         /// </summary>
         Client,
+        [Display(Name = "店铺图片")]
+        ShopConfig,
+        [Display(Name = "原图库")]
+        OriginImageGallery,
+        [Display(Name = "全部")]
+        All,
+        AllCustom,
+        [Display(Name = "本地图片")]
+        FromLocalImages,
     }
 }
