@@ -96,6 +96,10 @@ namespace JSON.GTA.API.Contract
         /// </summary>
         Alibaba,
         /// <summary>
+        /// DHgate
+        /// </summary>
+        DHGate,
+        /// <summary>
         /// The product library (PMS), through which products move between platforms
         /// </summary>
         PMS,
