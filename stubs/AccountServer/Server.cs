@@ -36,6 +36,10 @@ namespace AccountServer
                 ["Member/Login"] = Login,
                 ["Member/UploadFunctionRecords"] = b => AddAll("FunctionRecords", b["Records"], b["MemberId"]),
                 ["Member/GetMarks"] = b => Where("MemberMarks", b, "MemberId"),
+                ["Member/AddMark"] = AddMark,
+                ["Member/DeleteMark"] = b => Remove("MemberMarks", b, "MemberId", "SeqId"),
+                // No paid feature is bought here.
+                ["Member/VerifyModule"] = b => new JObject { ["IsPurchase"] = false },
                 // The shared translation user belongs to a paid service pack: none is handed out.
                 ["MsMember/SelectHwShopInfo"] = b => JValue.CreateNull(),
                 ["Inventory/GetExchangeRate"] = b => List("ExchangeRates"),
@@ -63,6 +67,9 @@ namespace AccountServer
                 ["Product/DeleteProductMark"] = b => Mark(b, false),
                 ["Prohibited/GetWhiteWordsByShop"] = b => Where("WhiteWords", b, "MemberId", "ShopId"),
                 ["Prohibited/GetProhibitedWords"] = b => Where("ProhibitedWords", b, "ShopType"),
+                ["Prohibited/AddWhiteWord"] = b => Put("WhiteWords", b, "MemberId", "ShopId", "Word"),
+                ["Prohibited/DeleteWhiteWord"] = b => Remove("WhiteWords", b, "MemberId", "ShopId", "Word"),
+                ["PmsProduct/InsertPmsProductData"] = b => AddAll("PmsRelations", new JArray(b["Relation"]), b["MemberId"]),
             };
             _chatRoutes = new Dictionary<string, Func<JObject, JToken>>(StringComparer.OrdinalIgnoreCase)
             {
@@ -184,6 +191,14 @@ namespace AccountServer
             var marks = entry["MarkSeqIds"].Select(m => (int)m);
             entry["MarkSeqIds"] = new JArray((add ? marks.Union(given) : marks.Except(given)).ToArray());
             return true;
+        }
+
+        /// <summary>A new mark of the member, numbered on from the last.</summary>
+        private JToken AddMark(JObject body)
+        {
+            var mark = new JObject { ["SeqId"] = NextId("MemberMarks"), ["Name"] = body["Name"], ["MType"] = body["MType"], ["MemberId"] = body["MemberId"] };
+            List("MemberMarks").Add(mark);
+            return mark;
         }
 
         private JToken MessagePage(JObject query)
