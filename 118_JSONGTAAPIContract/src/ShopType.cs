@@ -98,6 +98,19 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// DHgate
         /// </summary>
-        DHGate
+        DHGate,
+        /// <summary>
+        /// The product library (PMS), through which products move between platforms
+        /// </summary>
+        PMS,
+        AliExpress,
+        Ali,
+        Aliexpress,
+        Alibaba_International,
+        CHOICE,
+        Ebay,
+        eBay,
+        JUMIA_COM,
+        Ebay_Mall
     }
 }
