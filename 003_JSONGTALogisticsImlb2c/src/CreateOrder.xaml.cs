@@ -1,4 +1,3 @@
-using Controls;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
@@ -511,7 +510,7 @@ namespace JSON.GTA.Logistics.Imlb2c
                     return "ALIEXPRESS";
                 case ShopType.Ebay:
                     return "EBAY";
-                case ShopType.Dhgate:
+                case ShopType.DHGate:
                     return "DHGATE";
                 case ShopType.Wish:
                     return "WISH";

@@ -139,6 +139,12 @@ namespace JSON.GTA.Logistics.Imlb2c
         /// <returns></returns>
         public static string GetSubUri()
         {
+            // appSettings "Imlb2c:<company>" (the full service address) points a company at another host.
+            var address = System.Configuration.ConfigurationManager.AppSettings["Imlb2c:" + Company];
+            if (!string.IsNullOrEmpty(address))
+            {
+                return address;
+            }
             switch (Company)
             {
                 case LogisticsCompany.Gss:

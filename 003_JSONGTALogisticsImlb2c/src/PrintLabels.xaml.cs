@@ -1,4 +1,3 @@
-using Controls;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
