@@ -7,7 +7,7 @@ using System.Linq;
 namespace JSON.GTA.Ali.DAL
 {
     /// <summary>
-    /// The tables the AliExpress data layer reads and writes, made when missing the first time the layer opens one of its
+    /// The tables the AliExpress data layer reads and writes, made when missing the first time the layer's own code opens one of its
     /// databases: a shop's databases under Data\Shop\&lt;Ali shop type&gt;\ (not the yearly archive files, which ArchiveDAL
     /// makes itself) and the shared files of DatabaseInfo. Each database gets every table; those it does not use stay empty.
     /// </summary>
@@ -80,9 +80,12 @@ create table if not exists ReceiptRecord(ID integer primary key autoincrement, H
                 return;
             string path;
             try { path = Path.GetFullPath(new SQLiteConnectionStringBuilder(connection.ConnectionString).DataSource); }
-            catch (ArgumentException) { return; }
-            if (!IsAliDatabase(path))
-                return;
+            catch (Exception ex) when (ex is ArgumentException || ex is NotSupportedException) { return; }
+            lock (ensured)
+            {
+                if (!IsAliDatabase(path) || ensured.Contains(path) || !OpenedByThisLayer())
+                    return;
+            }
             if (e.EventType == SQLiteConnectionEventType.Opening)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -96,6 +99,15 @@ create table if not exists ReceiptRecord(ID integer primary key autoincrement, H
                     command.ExecuteNonQuery();
                 ensured.Add(path);
             }
+        }
+
+        /// <summary>
+        /// Whether the connection is opened from this layer's code, not by another part that opens the same files.
+        /// </summary>
+        private static bool OpenedByThisLayer()
+        {
+            var layer = typeof(AliSchema).Assembly;
+            return new System.Diagnostics.StackTrace().GetFrames().Any(f => f.GetMethod()?.DeclaringType?.Assembly == layer && f.GetMethod().DeclaringType != typeof(AliSchema));
         }
 
         private static bool IsAliDatabase(string path)

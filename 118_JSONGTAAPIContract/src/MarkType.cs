@@ -17,8 +17,15 @@ namespace JSON.GTA.API.Contract
         SubjectSupport = 2,
 
         /// <summary>
+        /// 产品
+        /// </summary>
+        Product = 3,
+
+        ProductMark = Product,
+
+        /// <summary>
         /// 异常（订单异常标记）
         /// </summary>
-        Exception = 3
+        Exception = 4
     }
 }

@@ -95,10 +95,22 @@ namespace JSON.GTA.API.Contract
         /// Alibaba.com (international) suppliers
         /// </summary>
         Alibaba,
-
         /// <summary>
-        /// AliExpress, the platform folder of the Ali data layer's shared files
+        /// DHgate
         /// </summary>
-        Ali
+        DHGate,
+        /// <summary>
+        /// The product library (PMS), through which products move between platforms
+        /// </summary>
+        PMS,
+        AliExpress,
+        Ali,
+        Aliexpress,
+        Alibaba_International,
+        CHOICE,
+        Ebay,
+        eBay,
+        JUMIA_COM,
+        Ebay_Mall
     }
 }

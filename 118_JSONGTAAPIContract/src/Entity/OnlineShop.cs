@@ -43,6 +43,9 @@ namespace JSON.GTA.Entity
         /// </summary>
         public string Nickname { get; set; }
 
+        /// <summary>False for a shop the user hid from the shop lists.</summary>
+        public bool IsDisplay { get; set; } = true;
+
         public ShopType ShopType { get; set; }
 
         public ShopSite ShopSite { get; set; }
@@ -150,6 +153,14 @@ namespace JSON.GTA.Entity
         public static string GetPlatformPath(ShopType shopType)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Shop", shopType.ToString());
+        }
+
+        /// <summary>
+        /// Folder of a platform's settings (the carrier windows' reminders...): Setting in its platform folder, made on first use.
+        /// </summary>
+        public static string GetPlatformSettingPath(ShopType shopType)
+        {
+            return Directory.CreateDirectory(Path.Combine(GetPlatformPath(shopType), "Setting")).FullName;
         }
 
         /// <summary>
