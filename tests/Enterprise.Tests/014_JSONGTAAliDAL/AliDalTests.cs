@@ -128,6 +128,20 @@ namespace Enterprise.Tests.AliDal
         }
 
         [Fact]
+        public void A_buyer_group_holding_buyers_is_kept_with_the_code_message()
+        {
+            MSOrderDAL.Current.AddOrder(_shop, NewOrder(8006, 61));
+            var groups = BuyerGroupDAL.CreateInstance(_shop);
+            var group = new AliBuyerGroup();
+            groups.Save(group, "VIP", null);
+            Assert.True(MSOrderDAL.Current.SetBuyerGroup(_shop, "buyer8006", group.GroupId));
+
+            var error = Assert.Throws<Exception>(() => groups.Delete(group));
+            Assert.Equal("当前有分组数据时，请手动将分组数据删除后操作类目！！", error.Message);
+            Assert.Equal("VIP", Read(8006).BuyerInfo.Group.GroupName);
+        }
+
+        [Fact]
         public void A_product_saved_reads_back_with_its_skus_and_properties()
         {
             var dal = DALFactory.EnsureInstance.CreateProductDAL(_shop);
