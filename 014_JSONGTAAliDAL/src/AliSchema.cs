@@ -8,7 +8,7 @@ namespace JSON.GTA.Ali.DAL
 {
     /// <summary>
     /// The tables the AliExpress data layer reads and writes, made when missing the first time the layer's own code opens one of its
-    /// databases: a shop's databases under Data\Shop\&lt;Ali shop type&gt;\ (not the yearly archive files, which ArchiveDAL
+    /// databases: the databases of the shops it is given under Data\Shop\ (not the yearly archive files, which ArchiveDAL
     /// makes itself) and the shared files of DatabaseInfo. Each database gets every table; those it does not use stay empty.
     /// </summary>
     public static class AliSchema
@@ -116,8 +116,7 @@ create table if not exists ReceiptRecord(ID integer primary key autoincrement, H
                 return true;
             var parts = path.Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
             var shop = Array.FindLastIndex(parts, p => p == "Shop");
-            return shop > 0 && parts[shop - 1] == "Data" && shop + 1 < parts.Length && !parts.Contains("Archive")
-                && parts[shop + 1].StartsWith("Ali", StringComparison.OrdinalIgnoreCase) && parts[shop + 1] != "AliChoice";
+            return shop > 0 && parts[shop - 1] == "Data" && shop + 1 < parts.Length && !parts.Contains("Archive");
         }
     }
 }
