@@ -11,7 +11,7 @@ namespace JSON.GTA.Ali.API
 	/// <summary>
 	/// Maps the QimenCloud AliExpress product post request onto the internal AliProduct record.
 	/// </summary>
-	public static class ProductMapping
+	public static partial class ProductMapping
 	{
 		/// <summary>
 		/// 线下实体映射mapping
