@@ -4760,6 +4760,7 @@ namespace JSON.GTA
         /// </summary>
         [Description("刷新产品")]
         Refresh = 131001,
+        GetMyProduct = Refresh,
     }
     #endregion
 }

@@ -35,6 +35,8 @@ namespace JSON.GTA
 
         public static string OnlineProductSearchItemTag { get; } = "全部线上产品";
 
+        public static string TimerPush { get; } = "定时发布";
+
         /// <summary>
         /// {0} the shop, {1} the statuses synchronised.
         /// </summary>

@@ -17,6 +17,7 @@ using COSXML.Auth;
 using System.Configuration;
 using System.Drawing;
 using JSON.GTA.API.Contract.Entity;
+using JSON.GTA.API.Contract;
 using JSON.GTA.Shopee.Entity;
 using MS.Shopee.Sdk2.API;
 using ShopeeDiscount = MS.Shopee.Sdk2.ERP.ShopeeDiscount;
@@ -24,6 +25,7 @@ using ShopeeGlobalProduct = MS.Shopee.Sdk2.ERP.ShopeeGlobalProduct;
 using ShopeeMediaSpace = MS.Shopee.Sdk2.ERP.ShopeeMediaSpace;
 using ShopeeMerchant = MS.Shopee.Sdk2.ERP.ShopeeMerchant;
 using ShopeeProduct = MS.Shopee.Sdk2.ERP.ShopeeProduct;
+using ShopeeLogistics = MS.Shopee.Sdk2.API.ShopeeLogistics;
 
 namespace JSON.GTA.Shopee.API
 {
@@ -85,7 +87,7 @@ namespace JSON.GTA.Shopee.API
         /// <param name="value"></param>
         /// <param name="ignoreCase"></param>
         /// <returns></returns>
-        public static T ToEnum<T>(this string value, bool ignoreCase)
+        public static T ToEnum<T>(this string value, bool ignoreCase = false)
         {
             if (string.IsNullOrWhiteSpace(value))
             {

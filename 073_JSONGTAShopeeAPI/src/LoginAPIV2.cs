@@ -161,7 +161,6 @@ namespace JSON.GTA.Shopee.API
             ShopeeShopInfoV2 _result = null;
             switch (onlineShop.StoreType)
             {
-                case default(JSON.GTA.API.Contract.StoreType):
                 case JSON.GTA.API.Contract.StoreType.Normal:
                     _result = RefreshAccessToken(onlineShop.ShopIdentity.ToInt64().GetValueOrDefault(), onlineShop.RefreshToken);
                     break;

@@ -18,6 +18,7 @@ using Attribute_list = MS.Shopee.Sdk2.RequestModel.Attribute_list;
 using Attribute_value_list = MS.Shopee.Sdk2.RequestModel.Attribute_value_list;
 using Common = MS.Shopee.Sdk2.Common;
 using Dimension = MS.Shopee.Sdk2.RequestModel.Dimension;
+using Brand = MS.Shopee.Sdk2.RequestModel.Brand;
 using Logistic_info = MS.Shopee.Sdk2.RequestModel.Logistic_info;
 using Model = MS.Shopee.Sdk2.RequestModel.Model;
 using WebUtility = JSON.GTA.Utilities.WebUtility;

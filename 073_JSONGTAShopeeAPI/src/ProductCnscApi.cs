@@ -19,6 +19,13 @@ namespace JSON.GTA.Shopee.API
     using System.Linq;
     using System.Threading;
     using Attribute = MS.Shopee.Sdk2.RequestModel.Attribute;
+    using ShopeeProduct = JSON.GTA.Shopee.Entity.ShopeeProduct;
+    using Tier_variation = MS.Shopee.Sdk2.RequestModel.GlobalProduct.Tier_variation;
+    using Option_list = MS.Shopee.Sdk2.RequestModel.GlobalProduct.Option_list;
+    using Brand = MS.Shopee.Sdk2.RequestModel.Brand;
+    using Attribute_list = MS.Shopee.Sdk2.RequestModel.Attribute_list;
+    using Attribute_value_list = MS.Shopee.Sdk2.RequestModel.Attribute_value_list;
+    using Dimension = MS.Shopee.Sdk2.RequestModel.Dimension;
 
     /// <summary>
     /// Shopee商品API接口
@@ -755,7 +762,7 @@ namespace JSON.GTA.Shopee.API
                     {
                         ShopeeProduct shopeeProduct = new ShopeeProduct
                         {
-                            CategoryId = ConvertExt.ToInt64(item.category_id),
+                            CategoryId = ConvertExt.ToInt64(item.category_id).GetValueOrDefault(),
                             Condition = (ProductConditionType)Enum.Parse(typeof(ProductConditionType), item.condition),
                             Detail = item.description,
                             Subject = item.global_item_name,

@@ -5,7 +5,6 @@ using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopee.API;
 using JSON.GTA.Shopee.DAL;
-using JSON.GTA.Shopee.DAL.SqlServer;
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;

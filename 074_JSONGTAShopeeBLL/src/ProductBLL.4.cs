@@ -5,17 +5,12 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 using JSON.GTA.API.Contract;
-using JSON.GTA.ApiContract;
 using JSON.GTA.BasicLibrary;
-using JSON.GTA.BasicLibrary.Helper;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
-using JSON.GTA.Helper;
 using JSON.GTA.Shopee.API;
-using JSON.GTA.Shopee.Data;
 using JSON.GTA.Shopee.Entity;
-using JSON.GTA.Shopee.Helper;
 using JSON.GTA.Tasks;
 
 namespace JSON.GTA.Shopee.BLL

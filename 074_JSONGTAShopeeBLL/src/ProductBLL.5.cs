@@ -8,7 +8,6 @@ using JSON.GTA.Shopee.DAL;
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
-using JSON.GTA.Utilities.Collections;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;

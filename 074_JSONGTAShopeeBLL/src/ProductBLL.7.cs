@@ -18,7 +18,6 @@ using JSON.GTA.Shopee.API;
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
-using JSON.GTA.Utilities.ErrorManager;
 using Newtonsoft.Json.Linq;
 
 #endregion

@@ -4,9 +4,7 @@ using System.Linq;
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Shopee.DAL;
 using JSON.GTA.Shopee.API;
-using JSON.GTA.Domain;
 using JSON.GTA.Entity;
-using JSON.GTA.LanguageRes;
 using System.ComponentModel;
 using System.Windows.Controls;
 

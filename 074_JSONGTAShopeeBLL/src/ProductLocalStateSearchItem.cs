@@ -1,16 +1,11 @@
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Shopee.DAL;
 using JSON.GTA.Shopee.API;
-using JSON.GTA.Domain;
 using JSON.GTA.Entity;
-using JSON.GTA.Shopee.BLL.Caching;
-using JSON.GTA.Collect.Model;
 using JSON.GTA.API.Contract;
 using Newtonsoft.Json;
 using JSON.GTA.Utilities;
 using JSON.GTA.CaptureData;
-using JSON.GTA.Manager;
-using JSON.GTA.Logger;
 
 
 namespace JSON.GTA.Shopee.BLL

@@ -11,6 +11,6 @@ namespace JSON.GTA.Shopee.Entity
 
         public long ItemId { get; set; }
 
-        public string ItemStatus { get; set; }
+        public int ItemStatus { get; set; }
     }
 }

@@ -34,6 +34,14 @@ namespace JSON.GTA.Shopee.Entity
 /// </summary>
 [System.ComponentModel.DataAnnotations.Display(Name = "多选加自定义")]
         MULTIPLE_SELECT_COMBO_BOX=5,
+        // The first API version's names.
+        [System.ComponentModel.DataAnnotations.Display(Name = "列表框")]
+        LIST_BOX = 6,
+        [System.ComponentModel.DataAnnotations.Display(Name = "多选框")]
+        CHECK_BOX = 7,
+        [System.ComponentModel.DataAnnotations.Display(Name = "多选加自定义")]
+        CHECK_BOX_WITH_COMBO_BOX = 8,
+        NONE = unknown,
     }
 
     /// <summary>
@@ -114,7 +122,9 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "图片")]
         image = 2,
         [System.ComponentModel.DataAnnotations.Display(Name = "文本")]
-        Text = text
+        Text = text,
+        NormalText = text,
+        Image = image
     }
 
 
@@ -165,7 +175,9 @@ namespace JSON.GTA.Shopee.Entity
         /// 二手商品
         /// </summary>
         [System.ComponentModel.DataAnnotations.Display(Name = "二手")]
-        USED
+        USED,
+        None = unknown,
+        New = NEW
     }
     /// <summary>
     ///  普通描述 扩展描述
@@ -178,7 +190,9 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "扩展")]
         extended=2,
         [System.ComponentModel.DataAnnotations.Display(Name = "扩展")]
-        Mixed = extended
+        Mixed = extended,
+        Normal = normal,
+        Extended = extended
     }
     /// <summary>
     /// 图片批量编辑操作类型
@@ -239,7 +253,20 @@ namespace JSON.GTA.Shopee.Entity
         /// 上传失败
         /// </summary>
         [System.ComponentModel.DataAnnotations.Display(Name = "发布失败")]
-        PublishFail
+        PublishFail,
+        // The names the BLL and the pages use.
+        Normal = None,
+        Modify = Changed,
+        Saved = Changed,
+        Failed = PublishFail,
+        [System.ComponentModel.DataAnnotations.Display(Name = "同步失败")]
+        SyncError = 5,
+        [System.ComponentModel.DataAnnotations.Display(Name = "审核失败")]
+        AuditFailed = 6,
+        [System.ComponentModel.DataAnnotations.Display(Name = "未发布")]
+        UnPulish = 7,
+        [System.ComponentModel.DataAnnotations.Display(Name = "采集")]
+        GrnCollected = 8
     }
 
 
@@ -266,7 +293,18 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "违规")]
         BANNED=3,
         [System.ComponentModel.DataAnnotations.Display(Name = "未上架")]
-        UNLIST= 4
+        UNLIST= 4,
+        // The names the BLL and the pages use.
+        Normal = NORMAL,
+        Released = NORMAL,
+        New = unknown,
+        Reject = UNLIST,
+        [System.ComponentModel.DataAnnotations.Display(Name = "审核中")]
+        Audit = 5,
+        [System.ComponentModel.DataAnnotations.Display(Name = "审核通过")]
+        AuditSuccess = 6,
+        [System.ComponentModel.DataAnnotations.Display(Name = "审核失败")]
+        AuditFailed = 7
     }
 
     /// <summary>

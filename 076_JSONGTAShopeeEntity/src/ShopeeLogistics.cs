@@ -11,12 +11,12 @@ namespace JSON.GTA.Shopee.Entity
 
         public bool IsEnabled { get; set; }
 
-        public double ShippingFee { get; set; }
+        public double? ShippingFee { get; set; }
 
-        public long SizeId { get; set; }
+        public long? SizeId { get; set; }
 
         public bool IsFree { get; set; }
 
-        public double EstimatedShippingFee { get; set; }
+        public double? EstimatedShippingFee { get; set; }
     }
 }

@@ -111,6 +111,7 @@ namespace JSON.GTA.API.Contract
         Ebay,
         eBay,
         JUMIA_COM,
-        Ebay_Mall
+        Ebay_Mall,
+        ShopeeV2
     }
 }

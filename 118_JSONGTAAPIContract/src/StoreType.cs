@@ -5,26 +5,28 @@ namespace JSON.GTA.API.Contract
     /// </summary>
     public enum StoreType
     {
+        // The three kinds the Shopee login code tells apart: a site shop of its own, a global (CNSC) merchant, and a site shop under one.
         Normal,
-        Common,
-        CrossBoarder,
-        Global,
-        GLOBAL,
-        GlobalSite,
         CN,
         CN_SUB,
-        CNSC,
-        Cnsc,
-        CB,
-        CBT,
-        China,
-        Chinese,
-        AllBuy,
-        TaoBao,
-        Lazada,
-        ShopeeGlobal,
-        ShopeeCnsc,
-        ShopeeTransshipment,
-        ShopeeDomestic
+        // The names the Shopee parts use for them.
+        Common = Normal,
+        ShopeeDomestic = Normal,
+        TaoBao = Normal,
+        Global = CN,
+        GLOBAL = CN,
+        CNSC = CN,
+        Cnsc = CN,
+        ShopeeCnsc = CN,
+        ShopeeGlobal = CN,
+        AllBuy = CN,
+        CB = CN,
+        CBT = CN,
+        China = CN,
+        Chinese = CN,
+        CrossBoarder = CN,
+        GlobalSite = CN_SUB,
+        ShopeeTransshipment = CN_SUB,
+        Lazada
     }
 }

@@ -6,6 +6,7 @@ namespace JSON.GTA.API.Contract
     public enum TokenUpdateType
     {
         Short,
-        Long
+        Long,
+        Renew = Short
     }
 }

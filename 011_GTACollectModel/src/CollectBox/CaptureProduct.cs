@@ -9,6 +9,7 @@ namespace GTA.Collect.Model.CollectBox
         DataCapture,
         MutualShop,
         Api,
+        API = Api,
     }
     /// <summary>
     /// A product captured from a source listing, ready for publishing. Its size limits follow the

@@ -61,6 +61,14 @@ namespace JSON.GTA.Entity
         /// 本地图册图片
         /// </summary>
         [Display(Name = "本地图片")]
-        LocalImg = 100
+        LocalImg = 100,
+        // The names the Shopee part uses.
+        Images = pImg,
+        ProvideImg = pImg,
+        MainImage = FirstPImg,
+        MainImg = FirstPImg,
+        SizeChart = sizeImg,
+        Variation = sImg,
+        VariationImg = sImg
     }
 }

@@ -42,6 +42,8 @@ namespace JSON.GTA.Entity
         /// 定时
         /// </summary>
         [Display(Name = "定时")]
-        TimerTask
+        TimerTask,
+        Wait = Wating,
+        Collect = All
     }
 }

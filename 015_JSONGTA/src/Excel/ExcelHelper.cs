@@ -179,6 +179,7 @@ namespace JSON.GTA.Excel
         /// </summary>
         [Display(Name = "汇率信息")]
         ExchangeRate,
+        SubDomain = Product,
     }
 
     /// <summary>

@@ -51,6 +51,10 @@ namespace JSON.GTA.Utilities
         /// <summary>
         /// Lowercase name, unlike the other members.
         /// </summary>
-        bmp = 6677
+        bmp = 6677,
+
+        Jpeg = JPG,
+        Gif = GIF,
+        Png = PNG
     }
 }

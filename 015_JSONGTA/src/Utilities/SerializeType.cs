@@ -11,6 +11,7 @@ namespace JSON.GTA.Utilities
         /// <summary>
         /// Chooses the serializer format; the values are implicit, 0 to 2.
         /// </summary>
-        Xml, Binary, Json
+        Xml, Binary, Json,
+        XML = Xml
     }
 }

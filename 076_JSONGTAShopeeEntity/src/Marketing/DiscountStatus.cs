@@ -25,6 +25,8 @@ namespace JSON.GTA.Shopee.Entity.Marketing
         /// <summary>
         /// 已过期
         /// </summary>
-        [Display(Name ="已过期")]expired
+        [Display(Name ="已过期")]expired,
+
+        ing = ongoing
     }
 }

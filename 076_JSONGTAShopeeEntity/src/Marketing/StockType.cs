@@ -16,5 +16,9 @@ namespace JSON.GTA.Shopee.Entity.Marketing
         /// 不限购
         /// </summary>
         [Display(Name ="不限购")]NonPurchase,
+
+        Limit = Purchase,
+
+        Unlimit = NonPurchase,
     }
 }

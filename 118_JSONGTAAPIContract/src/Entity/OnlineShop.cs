@@ -61,6 +61,11 @@ namespace JSON.GTA.Entity
 
         public string AccessToken { get; set; }
 
+        /// <summary>
+        /// When the shop's access token runs out.
+        /// </summary>
+        public DateTime? ExpirationDate { get; set; }
+
         public string Currency { get; set; }
 
         /// <summary>
