@@ -14,8 +14,8 @@ namespace JSON.GTA.Utilities
         Xml, Binary, Json,
 
         /// <summary>
-        /// Other names of Json and Binary (base64 text) the data layers use.
+        /// Other names of Json, Binary (base64 text) and Xml the data layers use.
         /// </summary>
-        JSON = Json, JSONSerialize = Json, BinaryBase64 = Binary
+        JSON = Json, JSONSerialize = Json, BinaryBase64 = Binary, XML = Xml
     }
 }
