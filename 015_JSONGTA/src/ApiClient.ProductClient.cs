@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using JSON.GTA.Entity;
 
 namespace JSON.GTA
 {
@@ -14,6 +15,14 @@ namespace JSON.GTA
             public bool AddOrUpdateProductMark(long shopId, long productId, List<int> markSeqIds)
             {
                 return Post<bool>("Product", "AddOrUpdateProductMark", new { MemberId = AppContext.AccountId, ShopId = shopId, ProductId = productId, MarkSeqIds = markSeqIds });
+            }
+
+            /// <summary>
+            /// The mark numbers kept for one product of a shop.
+            /// </summary>
+            public ProductMark SelectProductMark(long shopId, long productId)
+            {
+                return Post<ProductMark>("Product", "SelectProductMark", new { MemberId = AppContext.AccountId, ShopId = shopId, ProductId = productId });
             }
 
             public bool DeleteProductMark(long shopId, long productId, List<int> markSeqIds)

@@ -4760,6 +4760,13 @@ namespace JSON.GTA
         /// </summary>
         [Description("刷新产品")]
         Refresh = 131001,
+
+        // The names the Lazada parts record under, for the Lazada entries above.
+        RefreshAndDownloadLineProduct = LAZADA_Product_DownloadProducts,
+        AddLocalProductPic = Lazada_Product_SelectLocalImage,
+        AddOnlineProductPic = Lazada_Product_SelectOnlineImage,
+        RemoveAllProductPic = Lazada_Product_RemoveAllImage,
+        LazadaModuleCopyAddressButton = Lazada_Product_CopyText,
     }
     #endregion
 }

@@ -35,8 +35,8 @@ namespace JSON.GTA.Lazada.BLL
         /// One instance per ShopId, shared by every caller for that shop; entries are never
         /// removed.
         /// </summary>
-        private static readonly Dictionary<int, BasicTemplateBLL> keys
-            = new Dictionary<int, BasicTemplateBLL>();
+        private static readonly Dictionary<long, BasicTemplateBLL> keys
+            = new Dictionary<long, BasicTemplateBLL>();
 
         /// <summary>
         /// Locking the cache keeps two threads from building two instances for the same shop; the

@@ -37,7 +37,7 @@ namespace JSON.GTA.Lazada.BLL
 
         private ShopType ShopType = ShopType.Lazada;
 
-        private GtaTemplateInfoClient InfoClient;
+        private ApiClient.GtaTemplateInfoClient InfoClient;
 
         /// <summary>
         /// The constructor makes a service call through Load, so the first CreateInstance blocks on
@@ -101,7 +101,7 @@ namespace JSON.GTA.Lazada.BLL
         /// </summary>
         private void GetCategoryList(OnlineShop currentShop)
         {
-            string fileName = Path.Combine(currentShop.PlatformDataPath, "LazadaCascade.dat");
+            string fileName = Path.Combine(currentShop.PlatformPath, "LazadaCascade.dat");
             if (!File.Exists(fileName))
             {
                 throw new Exception("车型库文件不存在");
@@ -179,7 +179,7 @@ namespace JSON.GTA.Lazada.BLL
         /// </summary>
         public void CategoryLoading(OnlineShop currentShop)
         {
-            string fileName = Path.Combine(currentShop.PlatformDataPath, "LazadaCascade.dat");
+            string fileName = Path.Combine(currentShop.PlatformPath, "LazadaCascade.dat");
             using (var r = new WebClient())
             {
                 r.DownloadFile($"{JSON.GTA.Utilities.WebUtility.GetApiUri()}Data/LazadaCascade.bin", fileName);

@@ -54,27 +54,27 @@ namespace JSON.GTA.Lazada.BLL
         {
             string currency = "";
 
-            if (site == ShopSite.Malaysia)
+            if (site == ShopSite.MY)
             {
                 return "MYR";
             }
-            else if (site == ShopSite.Thailand)
+            else if (site == ShopSite.TH)
             {
                 return "THB";
             }
-            else if (site == ShopSite.Philippines)
+            else if (site == ShopSite.PH)
             {
                 return "PHP";
             }
-            else if (site == ShopSite.Singapore)
+            else if (site == ShopSite.SG)
             {
                 return "SGD";
             }
-            else if (site == ShopSite.Vietnam)
+            else if (site == ShopSite.VN)
             {
                 return "VND";
             }
-            else if (site == ShopSite.Indonesia)
+            else if (site == ShopSite.ID)
             {
                 return "IDR";
             }

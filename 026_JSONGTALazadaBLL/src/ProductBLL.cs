@@ -19,7 +19,6 @@ using JSON.GTA.Tasks;
 using System.Windows;
 using JSON.GTA.BLL;
 using JSON.GTA.CaptureData.AIMapping;
-using JSON.GTA.Extensions;
 using System.Collections.Specialized;
 using System.Threading;
 using System.Net;
@@ -958,7 +957,7 @@ namespace JSON.GTA.Lazada.BLL
                 string productPath = GetProductImagePath(item.ProductIdentity);
 
                 string saveImgPath = Path.Combine(productPath, "PImg");
-                if (downLoads.Contains(DownLoadWatermark.PImg) || downLoads.Contains(DownLoadWatermark.FirstPImg))
+                if (downLoads.Contains(DownLoadWatermark.pImg) || downLoads.Contains(DownLoadWatermark.FirstPImg))
                 {
                     if (latestProduct.Images != null && latestProduct.Images.Length > 0)
                     {
@@ -989,7 +988,7 @@ namespace JSON.GTA.Lazada.BLL
                 }
 
                 saveImgPath = Path.Combine(productPath, "SImg");
-                if (downLoads.Contains(DownLoadWatermark.SImg))
+                if (downLoads.Contains(DownLoadWatermark.sImg))
                 {
                     if (latestProduct.SkuPrices != null)
                     {
@@ -1018,7 +1017,7 @@ namespace JSON.GTA.Lazada.BLL
                 }
 
                 var saveDesPath = Path.Combine(productPath, "DImg");
-                if (downLoads.Contains(DownLoadWatermark.DImg))
+                if (downLoads.Contains(DownLoadWatermark.dImg))
                 {
                     int desN = 0;
                     if (!string.IsNullOrWhiteSpace(latestProduct.Description) && !string.IsNullOrWhiteSpace(latestProduct.Description))
@@ -1063,7 +1062,7 @@ namespace JSON.GTA.Lazada.BLL
 
                 //简介
                 var shortDes = Path.Combine(productPath, "SDImg");
-                if (downLoads.Contains(DownLoadWatermark.SDImg))
+                if (downLoads.Contains(DownLoadWatermark.bdImg))
                 {
                     if (!string.IsNullOrWhiteSpace(latestProduct.ShortDescription))
                     {
@@ -1347,23 +1346,23 @@ namespace JSON.GTA.Lazada.BLL
                 try
                 {
                     var latestProduct = this.QureyLocalProductById(item.ProLocalId);
-                    LanguagesEnum languages = LanguagesEnum.English;
+                    LanguagesEnum languages = LanguagesEnum.en;
                     // The target language follows the shop site. Sites not listed here get
                     // English.
-                    if (CurrentShop.ShopSite == ShopSite.LS_MY)
+                    if (CurrentShop.ShopSite == ShopSite.MY)
                     {
-                        languages = LanguagesEnum.Malaysian;
+                        languages = LanguagesEnum.ms;
                     }
-                    else if (CurrentShop.ShopSite == ShopSite.LS_SG)
+                    else if (CurrentShop.ShopSite == ShopSite.SG)
                     {
-                        languages = LanguagesEnum.Singapore;
+                        languages = LanguagesEnum.en;
                     }
-                    else if (CurrentShop.ShopSite == ShopSite.LS_TH)
+                    else if (CurrentShop.ShopSite == ShopSite.TH)
                     {
-                        languages = LanguagesEnum.Thailand;
+                        languages = LanguagesEnum.th;
                     }
                     TranslatorBLL translatorBll = new TranslatorBLL();
-                    translatorBll.Translate(latestProduct, from: LanguagesEnum.Chinese, to: languages);
+                    translatorBll.Translate(latestProduct, from: LanguagesEnum.zh, to: languages);
                     this.EnsureLocalLatest(latestProduct, true, false);
                     IcCount++;
                     task.Message = string.Format($"{CurrentShop.Nickname} 批量翻译 成功{IcCount} 失败0");
@@ -2624,7 +2623,7 @@ namespace JSON.GTA.Lazada.BLL
                     var product = QureyLocalProductById(productIds[i]);
                     var productPath = EnsureDirectory(Path.Combine(selectedPath, product.LocalId.ToString()));
 
-                    if (downLoad.Contains(DownLoadWatermark.PImg))
+                    if (downLoad.Contains(DownLoadWatermark.pImg))
                     {
                         var imagePath = EnsureDirectory(Path.Combine(productPath, "pImg"));
                         if (product.Images.IsEmptyAndGreaterThanZero())
@@ -2633,14 +2632,14 @@ namespace JSON.GTA.Lazada.BLL
                             {
                                 if (!string.IsNullOrWhiteSpace(image?.ImageUri))
                                 {
-                                    SaveImage(DownLoadWatermark.PImg, imagePath, imageIndex, image.ImageUri);
+                                    SaveImage(DownLoadWatermark.pImg, imagePath, imageIndex, image.ImageUri);
                                     imageIndex++;
                                 }
                             }
                         }
                     }
 
-                    if (downLoad.Contains(DownLoadWatermark.SImg))
+                    if (downLoad.Contains(DownLoadWatermark.sImg))
                     {
                         var imagePath = EnsureDirectory(Path.Combine(productPath, "sImg"));
                         if (product.SkuPrices.IsEmptyAndGreaterThanZero())
@@ -2653,7 +2652,7 @@ namespace JSON.GTA.Lazada.BLL
                                     {
                                         if (!string.IsNullOrWhiteSpace(image?.ImageUri))
                                         {
-                                            SaveImage(DownLoadWatermark.SImg, imagePath, imageIndex, image.ImageUri);
+                                            SaveImage(DownLoadWatermark.sImg, imagePath, imageIndex, image.ImageUri);
                                             imageIndex++;
                                         }
                                     }
@@ -2662,13 +2661,13 @@ namespace JSON.GTA.Lazada.BLL
                         }
                     }
 
-                    if (downLoad.Contains(DownLoadWatermark.DImg) && !string.IsNullOrWhiteSpace(product.Description))
+                    if (downLoad.Contains(DownLoadWatermark.dImg) && !string.IsNullOrWhiteSpace(product.Description))
                     {
                         var imagePath = EnsureDirectory(Path.Combine(productPath, "dImg"));
                         product.Description = SaveHtmlImagesAs(product.Description, imagePath, ref imageIndex);
                     }
 
-                    if (downLoad.Contains(DownLoadWatermark.SDImg) && !string.IsNullOrWhiteSpace(product.ShortDescription))
+                    if (downLoad.Contains(DownLoadWatermark.bdImg) && !string.IsNullOrWhiteSpace(product.ShortDescription))
                     {
                         var imagePath = EnsureDirectory(Path.Combine(productPath, "bdImg"));
                         product.ShortDescription = SaveHtmlImagesAs(product.ShortDescription, imagePath, ref imageIndex);
@@ -2684,7 +2683,7 @@ namespace JSON.GTA.Lazada.BLL
                             {
                                 // The first main image is saved with the PImg prefix, inside the
                                 // FirstPImg folder.
-                                SaveImage(DownLoadWatermark.PImg, imagePath, imageIndex, firstImage.ImageUri);
+                                SaveImage(DownLoadWatermark.pImg, imagePath, imageIndex, firstImage.ImageUri);
                             }
                         }
                     }
@@ -2725,7 +2724,7 @@ namespace JSON.GTA.Lazada.BLL
                 var imageUrl = HttpUtility.HtmlDecode(node.GetAttributeValue("src", string.Empty));
                 if (!string.IsNullOrWhiteSpace(imageUrl))
                 {
-                    SaveImage(DownLoadWatermark.SImg, imagePath, imageIndex, imageUrl);
+                    SaveImage(DownLoadWatermark.sImg, imagePath, imageIndex, imageUrl);
                     imageIndex++;
                 }
             }
@@ -2753,7 +2752,7 @@ namespace JSON.GTA.Lazada.BLL
             var productPath = EnsureDirectory(GetProductImagePath(product.ProductIdentity));
             var watermark = JSON.GTA.BLL.ImageWaterMark.EnsureInstance(CurrentShop);
 
-            if (product.Images.IsEmptyAndGreaterThanZero() && (downLoad == null || downLoad.Contains(DownLoadWatermark.PImg)))
+            if (product.Images.IsEmptyAndGreaterThanZero() && (downLoad == null || downLoad.Contains(DownLoadWatermark.pImg)))
             {
                 var imagePath = EnsureDirectory(Path.Combine(productPath, "PImg"));
                 var images = new LazadaProImage[product.Images.Length];
@@ -2780,7 +2779,7 @@ namespace JSON.GTA.Lazada.BLL
                 }
             }
 
-            if (product.SkuPrices != null && product.SkuPrices.Any() && (downLoad == null || downLoad.Contains(DownLoadWatermark.SImg)))
+            if (product.SkuPrices != null && product.SkuPrices.Any() && (downLoad == null || downLoad.Contains(DownLoadWatermark.sImg)))
             {
                 var imagePath = EnsureDirectory(Path.Combine(productPath, "SImg"));
                 foreach (var sku in product.SkuPrices)
@@ -2803,13 +2802,13 @@ namespace JSON.GTA.Lazada.BLL
                 }
             }
 
-            if (!string.IsNullOrWhiteSpace(product.Description) && (downLoad == null || downLoad.Contains(DownLoadWatermark.DImg)))
+            if (!string.IsNullOrWhiteSpace(product.Description) && (downLoad == null || downLoad.Contains(DownLoadWatermark.dImg)))
             {
                 var imagePath = EnsureDirectory(Path.Combine(productPath, "DImg"));
                 product.Description = SaveHtmlImages(product.Description, "DImg", imagePath, isDownload, watermark, product.GetMinPrice());
             }
 
-            if (!string.IsNullOrWhiteSpace(product.ShortDescription) && (downLoad == null || downLoad.Contains(DownLoadWatermark.SDImg)))
+            if (!string.IsNullOrWhiteSpace(product.ShortDescription) && (downLoad == null || downLoad.Contains(DownLoadWatermark.bdImg)))
             {
                 var imagePath = EnsureDirectory(Path.Combine(productPath, "SDImg"));
                 product.ShortDescription = SaveHtmlImages(product.ShortDescription, "SDImg", imagePath, isDownload, watermark, product.GetMinPrice());

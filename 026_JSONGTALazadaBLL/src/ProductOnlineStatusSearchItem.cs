@@ -7,7 +7,6 @@ using JSON.GTA.Entity;
 using JSON.GTA.Lazada.API;
 using JSON.GTA.Lazada.Entity;
 using JSON.GTA.Tasks;
-using JSON.GTA.WPFHelpers;
 
 namespace JSON.GTA.Lazada.BLL
 {

@@ -6,9 +6,7 @@ using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.Lazada.API;
 using JSON.GTA.Lazada.Entity;
-using JSON.GTA.Misc;
 using JSON.GTA.Tasks;
-using JSON.GTA.WPFHelpers;
 
 namespace JSON.GTA.Lazada.BLL
 {

@@ -21,7 +21,7 @@ namespace JSON.GTA.Lazada.DAL
 
         bool DeleteProduct(int[] localIds);
 
-        bool SetMark(Dictionary<int, List<MemberMark>> marks);
+        bool SetMark(Dictionary<long, IList<MemberMark>> marks);
 
         bool ExistSellerSku(string sellerSku, int localId);
     }

@@ -78,7 +78,7 @@ namespace JSON.GTA.Lazada.DAL
             return true;
         }
 
-        public bool SetMark(Dictionary<int, List<MemberMark>> marks)
+        public bool SetMark(Dictionary<long, IList<MemberMark>> marks)
         {
             Write(command =>
             {

@@ -1,3 +1,5 @@
+using System.Drawing;
+using System.IO;
 using System.Linq;
 
 namespace JSON.GTA.Lazada.Entity
@@ -16,6 +18,32 @@ namespace JSON.GTA.Lazada.Entity
         public static LazadaProImage[] Create(string[] imageUris)
         {
             return imageUris?.Select(uri => new LazadaProImage(uri)).ToArray();
+        }
+
+        /// <summary>
+        /// Lazada's picture rules: a readable picture of 330x330 to 5000x5000 pixels and at most 3 MB.
+        /// Gives the reason a picture breaks them, else an empty string.
+        /// </summary>
+        public static string ValidationImage(byte[] image)
+        {
+            if (image == null || image.Length == 0)
+                return "图片下载失败";
+            if (image.Length > 3 * 1024 * 1024)
+                return "图片大小不能超过3M";
+            try
+            {
+                using (var stream = new MemoryStream(image))
+                using (var picture = Image.FromStream(stream))
+                {
+                    if (picture.Width < 330 || picture.Height < 330 || picture.Width > 5000 || picture.Height > 5000)
+                        return "图片尺寸须在330*330到5000*5000之间";
+                }
+            }
+            catch (System.ArgumentException)
+            {
+                return "图片格式无法识别";
+            }
+            return string.Empty;
         }
 
         /// <summary>

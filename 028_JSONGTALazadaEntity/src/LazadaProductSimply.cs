@@ -12,6 +12,7 @@ namespace JSON.GTA.Lazada.Entity
     {
         public int ProLocalId { get; set; }
         public long? ProductId { get; set; }
+        public string ProductIdentity { get; set; }
         public string Subject { get; set; }
         public string ImageUrl { get; set; }
         public string Brand { get; set; }
@@ -50,6 +51,7 @@ namespace JSON.GTA.Lazada.Entity
             {
                 ProLocalId = product.LocalId,
                 ProductId = product.ProductId,
+                ProductIdentity = product.ProductIdentity,
                 Subject = product.Subject,
                 ImageUrl = product.Image,
                 Brand = product.Brand,

@@ -39,6 +39,30 @@ namespace JSON.GTA.Lazada.Entity
         /// </summary>
         public LazadaVenturesSkuPrice[] VenturesSkuPrice { get; set; }
 
+        /// <summary>
+        /// 所属产品（促销选品列表用）
+        /// </summary>
+        public long ProductId { get; set; }
+        public string CategoryName { get; set; }
+        public string Image { get; set; }
+
+        /// <summary>
+        /// 发布前的检查：空字符串表示通过
+        /// </summary>
+        public string Error
+        {
+            get
+            {
+                if (string.IsNullOrWhiteSpace(SellerSku))
+                    return "SKU编码不能为空!";
+                if (Price <= 0)
+                    return "SKU " + SellerSku + " 价格必须大于0!";
+                if (SpecialPrice != null && SpecialPrice >= Price)
+                    return "SKU " + SellerSku + " 促销价必须小于价格!";
+                return string.Empty;
+            }
+        }
+
         public bool IsMuiltSite
         {
             get { return VenturesSkuPrice != null; }

@@ -19,5 +19,26 @@ namespace JSON.GTA.Lazada.Entity
         PublishFail = 4,
         [Display(Name = "发布中")]
         Publishing = 5,
+        [Display(Name = "未发布")]
+        NoPublish = 6,
+        [Display(Name = "采集箱")]
+        Collect = 7,
+        [Display(Name = "临时")]
+        Temporary = 8,
+        [Display(Name = "修改失败")]
+        LocalEditError = 9,
+        // The names the business layer uses for the states above.
+        [Display(Name = "与网上一致")]
+        AlreadyRelease = None,
+        [Display(Name = "修改过")]
+        Edit = Changed,
+        [Display(Name = "修改过")]
+        EditWaitRelease = Changed,
+        [Display(Name = "发布中")]
+        LocalReleaseing = Publishing,
+        [Display(Name = "发布失败")]
+        LocalReleaseError = PublishFail,
+        [Display(Name = "发布失败")]
+        PublishFailure = PublishFail,
     }
 }

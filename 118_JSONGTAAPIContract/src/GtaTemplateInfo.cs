@@ -7,6 +7,8 @@ namespace JSON.GTA.API.Contract
     {
         public int Id { get; set; }
 
+        public long MemberId { get; set; }
+
         public string Name { get; set; }
 
         public ShopType ShopType { get; set; }

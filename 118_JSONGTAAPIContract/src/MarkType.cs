@@ -21,6 +21,8 @@ namespace JSON.GTA.API.Contract
         /// </summary>
         Product = 3,
 
-        ProductMark = Product
+        ProductMark = Product,
+
+        ManualMark = Product
     }
 }

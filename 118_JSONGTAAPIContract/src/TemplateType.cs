@@ -16,6 +16,11 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// 产品详情模板
         /// </summary>
-        DetailsTemplate
+        DetailsTemplate,
+
+        /// <summary>
+        /// Lazada cascade-property (vehicle fitment) templates
+        /// </summary>
+        CascadeProp
     }
 }

@@ -61,6 +61,7 @@ namespace AccountServer
                 ["PmsProduct/SelectChineseCategory"] = b => Where("ChineseCategories", b, "CategoryName", "Language").FirstOrDefault() ?? b,
                 ["Product/AddOrUpdateProductMark"] = b => Mark(b, true),
                 ["Product/DeleteProductMark"] = b => Mark(b, false),
+                ["Product/SelectProductMark"] = b => new JObject { ["MarkItems"] = Where("ProductMarks", b, "MemberId", "ShopId", "ProductId").FirstOrDefault()?["MarkSeqIds"] ?? new JArray() },
                 ["Prohibited/GetWhiteWordsByShop"] = b => Where("WhiteWords", b, "MemberId", "ShopId"),
                 ["Prohibited/GetProhibitedWords"] = b => Where("ProhibitedWords", b, "ShopType"),
             };

@@ -68,6 +68,14 @@ namespace JSON.GTA.BLL
             }
         }
 
+        /// <summary>
+        /// Translates the item's texts with the general translation.
+        /// </summary>
+        public void Translate(ITranslate item, LanguagesEnum from, LanguagesEnum to)
+        {
+            Translate(item, from, to, null);
+        }
+
         private string Translate(string text, SourceTypeEnum format, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
         {
             var model = new TranslateModel { SourceText = text, SourceLang = sourceLang, TargetLang = targetLang, SourceFormat = format, FieldType = format == SourceTypeEnum.html ? TaskTypeEnum.description : TaskTypeEnum.title };

@@ -48,7 +48,7 @@ namespace JSON.GTA.Utilities
         /// </summary>
         /// <param name="source"></param>
         /// <returns></returns>
-        public static byte[] ConvertToJPG(byte[] source)
+        public static byte[] ConvertToJPG(this byte[] source)
         {
             return ConvertImageFormatTo(source, FileType.JPG);
         }
@@ -748,7 +748,7 @@ namespace JSON.GTA.Utilities
         /// </summary>
         /// <param name="imageURL"></param>
         /// <returns></returns>
-        public static byte[] DownloadImage(string imageURL)
+        public static byte[] DownloadImage(this string imageURL)
         {
             Uri uri = new Uri(StringUtility.CompletionUri(imageURL));
 

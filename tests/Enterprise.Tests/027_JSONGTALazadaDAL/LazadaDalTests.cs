@@ -76,7 +76,7 @@ namespace Enterprise.Tests.LazadaDAL
             dal.SaveProduct(product);
             var marks = new[] { new MemberMark { SeqId = 1 }, new MemberMark { SeqId = 3 } };
 
-            Assert.True(dal.SetMark(new Dictionary<int, List<MemberMark>> { { product.LocalId, new List<MemberMark> { marks[1] } } }));
+            Assert.True(dal.SetMark(new Dictionary<long, IList<MemberMark>> { { product.LocalId, new List<MemberMark> { marks[1] } } }));
 
             var row = dal.GetAllProductSimplys(marks).Single();
             Assert.Equal(product.LocalId, row.ProLocalId);

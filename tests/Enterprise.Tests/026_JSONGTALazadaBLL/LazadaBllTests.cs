@@ -1,0 +1,190 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Enterprise.Tests.AccountStandIn;
+using JSON.GTA.API.Contract;
+using JSON.GTA.Entity;
+using JSON.GTA.Lazada.BLL;
+using JSON.GTA.Lazada.DAL;
+using JSON.GTA.Lazada.Entity;
+using JSON.GTA.Lazada.Entity.Marketing;
+using Xunit;
+
+namespace Enterprise.Tests.LazadaBll
+{
+    /// <summary>
+    /// The Lazada business layer through the Lazada API against the local gateway (Lazada:Host, port 18087).
+    /// </summary>
+    public class LazadaBllTests : IDisposable
+    {
+        private readonly OnlineShop _shop = new OnlineShop(DateTime.Now.Ticks, ShopType.Lazada, "MY_1") { AccessToken = "tok", ShopSite = ShopSite.MY };
+
+        public void Dispose()
+        {
+            System.Data.SQLite.SQLiteConnection.ClearAllPools();
+            try { Directory.Delete(_shop.GetShopDBPath(true), true); } catch (IOException) { }
+        }
+
+        private ProductBLL Products()
+        {
+            var bll = ProductBLL.CreateInstance(_shop);
+            // as the product page does, act once the shop's local list has loaded
+            for (int i = 0; i < 100 && bll.IsWaiting; i++) Thread.Sleep(50);
+            return bll;
+        }
+
+        private static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++) Thread.Sleep(50);
+        }
+
+        [Fact]
+        public void DownloadByProductIds_SavesTheMarketplaceProductLocally()
+        {
+            const string json = "{\"code\":\"0\",\"data\":{\"item_id\":555,\"primary_category\":42,\"status\":\"Active\",\"updated_time\":\"0\"," +
+                "\"attributes\":{\"name\":\"Lamp\",\"brand\":\"No Brand\"},\"images\":[]," +
+                "\"skus\":[{\"SellerSku\":\"L-1\",\"SkuId\":9,\"price\":12.5,\"quantity\":3,\"Status\":\"active\"}]}}";
+            using (new LocalServer(18087, json))
+            {
+                var bll = Products();
+                var task = new JSON.GTA.Tasks.GTATask("sync", new Action(() => { }));
+                bll.DownloadByProductIds(new long[] { 555 }, task);
+
+                Assert.Equal("同步完成", task.Message);
+                var row = bll.Datas.Single(p => p.ProductId == 555);
+                Assert.Equal("Lamp", row.Subject);
+                var stored = DALFactory.EnsureInstance.CreateProductDAL(_shop).GetOneProduct(row.ProLocalId, new MemberMark[0]);
+                Assert.Equal("L-1", stored.SkuPrices.Single().SellerSku);
+                Assert.Equal(ProductOnlineStatus.Live, stored.ProductStatus);
+            }
+        }
+
+        /// <summary>
+        /// A local product in a leaf category with a main picture on disk, as the editor saves one.
+        /// </summary>
+        private LazadaProduct LocalProduct()
+        {
+            var picture = Path.Combine(Path.GetTempPath(), "lazada-main-" + _shop.ShopId + ".png");
+            using (var bitmap = new System.Drawing.Bitmap(400, 400))
+                bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            ProductCategoryBLL.CreateInstance(_shop).SaveCategoryList(new[] { new LazadaProductCategory { CategoryId = 42, CategoryName = "Lamps", Leaf = true } });
+            return new LazadaProduct
+            {
+                Subject = "Desk lamp",
+                Brand = "No Brand",
+                CategoryId = 42,
+                ProductIdentity = Guid.NewGuid().ToString("N"),
+                Images = new[] { new LazadaProImage(picture) },
+                SkuPrices = Array.AsReadOnly(new[] { new LazadaSkuPrice { SellerSku = "DL-" + _shop.ShopId, Price = 20, Quantity = 5, Status = true } }),
+            };
+        }
+
+        private static (int, string) Gateway(LocalServer.Request request, string publishAnswer)
+        {
+            return (200, request.Path == "/rest/image/upload" ? "{\"code\":\"0\",\"data\":{\"image\":{\"url\":\"https://my-live.slatic.net/p/main.jpg\"}}}" : publishAnswer);
+        }
+
+        [Fact]
+        public void ReleaseProduct_SendsTheLocalProductAndKeepsItsNewId()
+        {
+            using (var server = new LocalServer(18087, r => Gateway(r, "{\"code\":\"0\",\"data\":{\"item_id\":901}}")))
+            {
+                var bll = Products();
+                var product = LocalProduct();
+
+                Assert.True(bll.ReleaseProduct(product));
+
+                var request = server.Requests.Single(r => r.Path == "/rest/product/create");
+                var payload = request.Form["payload"];
+                Assert.Contains("Desk lamp", payload);
+                Assert.Contains("DL-" + _shop.ShopId, payload);
+                Assert.Contains("\"PrimaryCategory\":42", payload);
+                Assert.Contains("https://my-live.slatic.net/p/main.jpg", payload);
+                Assert.Equal(901, product.ProductId);
+                Assert.Equal(ProductLocalStatus.AlreadyRelease, bll.Datas.Single(p => p.ProductId == 901).LocalStatus);
+            }
+        }
+
+        [Fact]
+        public void ReleaseProduct_GatewayRejection_KeepsTheProductAsFailedWithTheReason()
+        {
+            const string rejection = "{\"code\":\"500\",\"message\":\"rejected\",\"detail\":[{\"field\":\"SellerSku\",\"code\":\"BIZ_CHECK_MANGROVE_RULE\",\"message\":\"C019: limit\"}]}";
+            using (new LocalServer(18087, r => Gateway(r, rejection)))
+            {
+                var bll = Products();
+                var product = LocalProduct();
+
+                Assert.False(bll.ReleaseProduct(product));
+
+                Assert.Null(product.ProductId);
+                Assert.Equal(ProductLocalStatus.PublishFail, product.LocalStatus);
+                Assert.Contains("已达当日店铺发布产品上限", product.ErrorMessage);
+            }
+        }
+
+        [Fact]
+        public void MarketingGetList_ReadsTheShopsFlexiCombos()
+        {
+            const string json = "{\"success\":true,\"code\":\"0\",\"data\":{\"total\":1,\"data_list\":[{\"id\":31,\"name\":\"Buy 2\",\"apply\":\"ENTIRE_SHOP\",\"criteria_type\":\"QUANTITY\"," +
+                "\"discount_type\":\"money\",\"order_numbers\":100,\"order_used_numbers\":4,\"status\":\"ONGOING\",\"start_time\":1700000000000,\"end_time\":1800000000000}]}}";
+            using (var server = new LocalServer(18087, json))
+            {
+                var bll = new MarketingBLL(_shop);
+                bll.GetList();
+                WaitFor(() => bll.Discounts != null);
+
+                Assert.Equal("/rest/promotion/flexicombo/list", server.Requests.Last().Path);
+                var combo = Assert.Single(bll.Discounts);
+                Assert.Equal(31, combo.Id);
+                Assert.Equal("Buy 2", combo.Name);
+                Assert.Equal(100, combo.OrderNumbers);
+                Assert.Equal(1, bll.Total);
+                Assert.Equal("MYR", bll.Currency);
+            }
+        }
+
+        [Fact]
+        public void FitmentTemplate_SavedOnTheAccountServerAndReadBack()
+        {
+            JSON.GTA.AppContext.SetAccount(new MemberInfo { Id = 9, Account = "lazada", Password = "pw" }, null, new OnlineShop[0]);
+            using (new StandIn())
+            {
+                var bll = CarcasCadeBLL.CreateInstance();
+                var template = new CarcasCadeTemplate
+                {
+                    TemplateName = "Honda " + _shop.ShopId,
+                    TemContext = new CarcasCadeTemplateData { CarcasCadeId = 77, CarcasCadeDatas = new[] { new LazadaCascadeProp { PropValueName = "Civic" } } }
+                };
+
+                Assert.True(bll.Save(template));
+                bll.Load();
+
+                var saved = bll.CarcasCadeTemplateDatas.Single(t => t.TemplateName == template.TemplateName);
+                Assert.True(saved.Id > 0);
+                Assert.Equal(77, saved.TemContext.CarcasCadeId);
+                Assert.Equal("Civic", saved.TemContext.CarcasCadeDatas.Single().PropValueName);
+                Assert.Throws<Exception>(() => bll.Save(new CarcasCadeTemplate { TemplateName = template.TemplateName, TemContext = template.TemContext }));
+            }
+        }
+
+        [Fact]
+        public void CaptureMappings_KeptPerCategoryAndReadBackForTheNextCapture()
+        {
+            var bll = ProductCategoryBLL.CreateInstance(_shop);
+            long category = _shop.ShopId % 100000;
+            bll.SaveLazadaProductMapping(new LazadaProductMapping { ProductCategoryId = category, SourceAttrName = "材质", SourceAttrValue = "棉", TargetAttrName = "material", TargetAttrValue = "Cotton" });
+            bll.SaveAttribute(category, "color_family", "颜色", new System.Collections.Generic.List<LazadaAttribute> { new LazadaAttribute { AttrName = "红色", AttrValue = "Red" } });
+            bll.SaveAttribute(category, "color_family", "颜色", new System.Collections.Generic.List<LazadaAttribute> { new LazadaAttribute { AttrName = "蓝色", AttrValue = "Blue" } });
+
+            var mapping = bll.SelectMapping(category, "材质", "棉");
+            Assert.Equal("material", mapping.TargetAttrName);
+            Assert.Equal("Cotton", mapping.TargetAttrValue);
+            Assert.Null(bll.SelectMapping(category + 1, "材质", "棉"));
+            Assert.Equal(new[] { "颜色" }, bll.ReadAttributeName(category, "color_family"));
+            var value = Assert.Single(bll.ReadAttributeValue(category, "color_family", "颜色"));
+            Assert.Equal("蓝色", value.AttrName);
+            Assert.Equal("Blue", value.AttrValue);
+        }
+    }
+}
