@@ -4767,6 +4767,26 @@ namespace JSON.GTA
         AddOnlineProductPic = Lazada_Product_SelectOnlineImage,
         RemoveAllProductPic = Lazada_Product_RemoveAllImage,
         LazadaModuleCopyAddressButton = Lazada_Product_CopyText,
+        LazadaModuleViewImageButton = Lazada_Product_ImageSaveAs,
+        // The Lazada product page records by number.
+        Lazada101000 = LAZADA_Product_ImprotForCapture,
+        Lazada101001 = LAZADA_Product_DownloadProducts,
+        Lazada101002 = LAZADA_Product_DownloadSelectProducts,
+        Lazada101003 = LAZADA_Product_AddProduct,
+        Lazada101004 = LAZADA_Product_BatchPublish,
+        Lazada101005 = LAZADA_Product_BatchEdit,
+        Lazada101006 = LAZADA_Product_CaptureSingle,
+        Lazada101007 = LAZADA_Product_CaptureMultiple,
+        Lazada101008 = LAZADA_Product_DeleteProducts,
+        Lazada101009 = LAZADA_Product_Search,
+        Lazada101010 = LAZADA_Product_ResetSearch,
+        Lazada101016 = LAZADA_Product_DownloadByProductIds,
+        Lazada101017 = LAZADA_Product_ImportProduct,
+        Lazada101018 = LAZADA_Product_AlibabaLogin,
+        Lazada101019 = LAZADA_Product_Capture1688,
+        Lazada011010 = AE_Product_Tag,
+        Lazada011128 = AE_Product_CancelTag,
+        Lazada011129 = AE_Product_CancelAllTag,
     }
     #endregion
 }

@@ -44,5 +44,13 @@ namespace JSON.GTA
         /// {0} the shop.
         /// </summary>
         public static string SyncAllProducts { get; } = "同步全部产品（{0}）";
+
+        public static string NotColor { get; } = "无颜色";
+
+        public static string InvalidValueMessage { get; } = "无效的值！";
+
+        public static string ProductPmsTaskOver { get; } = "产品搬家任务完成！";
+
+        public static string IsNeedSynchroProductMessage { get; } = "是否立即同步店铺的全部产品？";
     }
 }

@@ -1,5 +1,4 @@
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Entity.LZD;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -13,7 +13,6 @@ using System.Windows;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Lazada.DAL;
 using JSON.GTA.IM.View;
-using JSON.GTA.Entity.EntityExtensions;
 using System.Collections.ObjectModel;
 using JSON.GTA.Lazada.BLL;
 
@@ -101,7 +100,7 @@ namespace JSON.GTA.Lazada
         }
 
         private static readonly NavigationMenus[] _navigationMenus = new NavigationMenus[] { 
-            NavigationMenus.order, NavigationMenus.listing, NavigationMenus.marketing, NavigationMenus.erp, NavigationMenus.im
+            API.Contract.NavigationMenus.order, API.Contract.NavigationMenus.listing, API.Contract.NavigationMenus.marketing, API.Contract.NavigationMenus.erp, API.Contract.NavigationMenus.im
         };
 
         public NavigationMenus[] NavigationMenus
@@ -135,7 +134,7 @@ namespace JSON.GTA.Lazada
                                 // The shop identity is upper-case country, then "_", then seller
                                 // id, e.g. country "my" with seller 100 gives "MY_100". Login
                                 // compares against this same format.
-                                OnlineShop shop = new OnlineShop(0, ShopType.lazada, co.Country.ToUpper() + "_" + co.SellerId);
+                                OnlineShop shop = new OnlineShop(0, ShopType.Lazada, co.Country.ToUpper() + "_" + co.SellerId);
                                 shop.AccessToken = result.AccessToken.ToString();
                                 shop.RefreshToken = result.RefreshToken.ToString();
                                 shop.ShopSite = co.Country.ToEmun<ShopSite>();
@@ -146,7 +145,7 @@ namespace JSON.GTA.Lazada
                     }
                     else if (ShopTypes.FirstOrDefault(o => o.ToLower() == result.CountryUserInfos?[0].Country.ToLower()) != null)
                     {
-                        OnlineShop shop = new OnlineShop(0, ShopType.lazada, result.CountryUserInfos?[0].Country.ToUpper() + "_" + result.CountryUserInfos?[0].SellerId);
+                        OnlineShop shop = new OnlineShop(0, ShopType.Lazada, result.CountryUserInfos?[0].Country.ToUpper() + "_" + result.CountryUserInfos?[0].SellerId);
                         shop.AccessToken = result.AccessToken.ToString();
                         shop.RefreshToken = result.RefreshToken.ToString();
                         if (result.CountryUserInfos != null)
@@ -242,21 +241,21 @@ namespace JSON.GTA.Lazada
         {
             switch (navigationMenu)
             {
-                case NavigationMenus.listing:
+                case API.Contract.NavigationMenus.listing:
                     {
                         return new ProductsManage(currentShop);
                     }
-                case NavigationMenus.erp:
+                case API.Contract.NavigationMenus.erp:
                     {
                         return new WebErpOrder() ;
                     }
 
-                case NavigationMenus.im:
+                case API.Contract.NavigationMenus.im:
                {
                    return new MessageManage();
                }
 
-                case NavigationMenus.marketing:
+                case API.Contract.NavigationMenus.marketing:
                     {
                         return new MarketingManager(currentShop);
 
@@ -313,7 +312,7 @@ namespace JSON.GTA.Lazada
         {
             //获取产品列表
             var products = DALFactory.EnsureInstance.CreateProductDAL(shop).GetAllProducts();
-            Parallel.ForEach(products, n => { n.ShopId = shop.ShopId; });
+            Parallel.ForEach(products, n => { n.ShopId = (int)shop.ShopId; });
             IPlatformProduct[]  all= products;
             return all;
           

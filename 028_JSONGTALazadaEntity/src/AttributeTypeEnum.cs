@@ -12,6 +12,15 @@ namespace JSON.GTA.Lazada.Entity
         sku = 1,
         [Display(Name = "变体属性")]
         variation = 2,
+        [Display(Name = "图片")]
+        Image = 3,
+        // The names the plug-in's editor and import use.
+        [Display(Name = "Sku属性")]
+        Sku = sku,
+        [Display(Name = "Sku属性")]
+        SKU = sku,
+        [Display(Name = "系统属性")]
+        Product = normal,
     }
 
 }

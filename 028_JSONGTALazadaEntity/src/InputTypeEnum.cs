@@ -35,5 +35,17 @@ namespace JSON.GTA.Lazada.Entity
         multibox = 15,
         image = 16,
         color = 17,
+        // Input kinds of the other platforms' attributes that the product import also names.
+        Unit = 18,
+        MultiBottonCheck = 19,
+        MultiInput = 20,
+        // The names the plug-in's editor and import use for the kinds above.
+        [Display(Name = "车型库")]
+        cascading = carcascade,
+        SingleLineText = text,
+        Date = date,
+        Enum = @enum,
+        MultiEnum = multiSelect,
+        MultiEnumInput = multiEnumInput,
     }
 }

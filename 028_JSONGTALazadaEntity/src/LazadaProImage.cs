@@ -7,7 +7,7 @@ namespace JSON.GTA.Lazada.Entity
     /// <summary>
     /// 商品图片
     /// </summary>
-    public class LazadaProImage
+    public class LazadaProImage : JSON.GTA.Entity.NotifyPropertyBase
     {
         public LazadaProImage(string imageUri)
         {
@@ -55,6 +55,25 @@ namespace JSON.GTA.Lazada.Entity
         /// 上传到 Lazada 失败
         /// </summary>
         public bool IsUploadFailed { get; set; }
+
+        /// <summary>
+        /// 已加水印
+        /// </summary>
+        public bool IsWatermark { get; set; }
+
+        private bool _isSelect;
+        /// <summary>
+        /// 在图片列表中选中
+        /// </summary>
+        public bool IsSelect
+        {
+            get { return _isSelect; }
+            set
+            {
+                _isSelect = value;
+                OnPropertyChanged("IsSelect");
+            }
+        }
 
         /// <summary>
         /// 上传失败的原因

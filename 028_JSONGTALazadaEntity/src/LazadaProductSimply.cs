@@ -20,6 +20,8 @@ namespace JSON.GTA.Lazada.Entity
         public string CategoryName { get; set; }
         public string Sku { get; set; }
         public string Price { get; set; }
+        public double MinPrice { get; set; }
+        public double MaxPrice { get; set; }
         public long Stock { get; set; }
         public ProductLocalStatus LocalStatus { get; set; }
         public ProductOnlineStatus? OnlineStatus { get; set; }
@@ -59,6 +61,8 @@ namespace JSON.GTA.Lazada.Entity
                 CategoryName = product.CategoryName,
                 Sku = product.SkuPrices == null ? null : string.Join(",", product.SkuPrices.Select(s => s.SellerSku)),
                 Price = product.Price,
+                MinPrice = product.SkuPrices == null || product.SkuPrices.Count == 0 ? 0 : product.SkuPrices.Min(s => s.Price),
+                MaxPrice = product.SkuPrices == null || product.SkuPrices.Count == 0 ? 0 : product.SkuPrices.Max(s => s.Price),
                 Stock = product.TotalStock,
                 LocalStatus = product.LocalStatus,
                 OnlineStatus = product.ProductStatus,

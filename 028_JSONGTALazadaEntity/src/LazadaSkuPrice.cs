@@ -25,6 +25,14 @@ namespace JSON.GTA.Lazada.Entity
         public string Taxes { get; set; }
         public LazadaProImage[] ImageUrls { get; set; }
         public LazadaProImage ColorThumbnail { get; set; }
+        /// <summary>
+        /// 是否使用颜色缩略图
+        /// </summary>
+        public bool IsThumbnail { get; set; }
+        /// <summary>
+        /// 图片对应的规格属性（按规格编辑图片时）
+        /// </summary>
+        public LazadaAttribute Attribute { get; set; }
         public string ProductContent { get; set; }
         public double ProductHeight { get; set; }
         public double ProductLength { get; set; }

@@ -7,6 +7,11 @@ namespace JSON.GTA.Lazada.Entity
     {
         public string CountryCode { get; set; }
 
+        /// <summary>
+        /// 站点中文名
+        /// </summary>
+        public string CountryCn { get; set; }
+
         public double? Price { get; set; }
 
         public double? SpecialPrice { get; set; }

@@ -25,17 +25,17 @@ namespace JSON.GTA.Lazada.Entity
         /// <summary>
         /// 属性名称
         /// </summary>
-        public string Name { get; }
+        public string Name { get; set; }
 
         /// <summary>
         /// 显示名称
         /// </summary>
-        public string Label { get; }
+        public string Label { get; set; }
 
         /// <summary>
         /// 是否允许自定义值
         /// </summary>
-        public bool IsCustom { get; }
+        public bool IsCustom { get; set; }
 
         /// <summary>
         /// 属性Id
@@ -48,6 +48,11 @@ namespace JSON.GTA.Lazada.Entity
         /// 是否销售属性
         /// </summary>
         public bool IsSaleProp { get; set; }
+
+        /// <summary>
+        /// 采集产品的属性映射（采集发布时）
+        /// </summary>
+        public CaptureMappingSingle CaptureMappingInfo { get; set; }
 
         private ReadOnlyCollection<ProductAttrValue> _children;
         /// <summary>

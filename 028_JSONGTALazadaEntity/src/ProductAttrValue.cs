@@ -17,6 +17,20 @@ namespace JSON.GTA.Lazada.Entity
 
         public bool IsCustom { get; }
 
+        private bool _isVisibility;
+        /// <summary>
+        /// 行内两个图片按钮中显示的一个
+        /// </summary>
+        public bool IsVisibility
+        {
+            get { return _isVisibility; }
+            set
+            {
+                _isVisibility = value;
+                OnPropertyChanged("IsVisibility");
+            }
+        }
+
         public override string ToString()
         {
             return Value;

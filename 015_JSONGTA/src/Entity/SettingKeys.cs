@@ -739,6 +739,31 @@ namespace JSON.GTA.Entity
         /// 消息中心=>已显示首次提示
         /// </summary>
         [Display(Name = "消息中心=>首次提示")]
-        ImIsFirstDislay
+        ImIsFirstDislay,
+
+        /// <summary>
+        /// Lazada=>采集发布的基础资料
+        /// </summary>
+        LazadaBasicData,
+
+        /// <summary>
+        /// 收费翻译提示不再显示
+        /// </summary>
+        IsTipPayForTranslation,
+
+        /// <summary>
+        /// 批量改价后自动勾选未提交的产品
+        /// </summary>
+        AutoUpSelectedUncommitted,
+
+        /// <summary>
+        /// 翻译方式（免费/收费）
+        /// </summary>
+        Transition_Configuration,
+
+        /// <summary>
+        /// Lazada=>车型库设置
+        /// </summary>
+        CarCascadeSetting
     }
 }

@@ -1,5 +1,4 @@
 using JSON.GTA.Controls;
-using JSON.GTA.Entity.Model;
 using JSON.GTA.Lazada.BLL;
 using JSON.GTA.Utilities;
 using JSON.GTA.Lazada.Entity;
@@ -22,10 +21,8 @@ using JSON.GTA.Entity;
 using JSON.GTA.BLL;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Lazada.Entity.Convert;
 using JSON.GTA.Lazada.Views;
 using JSON.GTA.API.Contract;
-using JSON.GTA.API.Lazada;
 using MelroDex = JSON.GTA.ControlLibrary.MelroDex;
 
 namespace JSON.GTA.Lazada.CustomControls
@@ -914,12 +911,12 @@ namespace JSON.GTA.Lazada.CustomControls
                         Specifications taskPost = callbackMethod.Tag as Specifications;
                         // Only images that uploaded successfully are offered for translation, all
                         // under English.
-                        Dictionary<LanguagesEnum, string[]> pairs = new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.ENGLISH, Images.Where(o => o.IsSuccess).Select(o => o.LazadaUrl).ToArray() } };
+                        Dictionary<LanguagesEnum, string[]> pairs = new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Where(o => o.IsSuccess).Select(o => o.LazadaUrl).ToArray() } };
                         // The callback may run off the UI thread, so the dialog and the row update
                         // are marshalled through the dispatcher.
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
-                            var result = new MelroDex.SelectTranslateImages(pairs, ShopType.Lazada, (List<MelroDex.ImagesData> datas) =>
+                            var result = new ControlLibrary.MelroDex.SelectTranslateImages(pairs, ShopType.Lazada, (List<ControlLibrary.MelroDex.ImagesData> datas) =>
                             {
                                 var imagesDatas = datas;
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -1054,7 +1051,7 @@ namespace JSON.GTA.Lazada.CustomControls
                     {
                         var Images = callback.Result as List<UploadImageInfo>;
                         // The upload results are passed in upload order, by platform URL.
-                        var addWaterTask = new MelroDex.PrettyPictures(Images.Select(o => o.LazadaUrl).ToArray());
+                        var addWaterTask = new ControlLibrary.MelroDex.PrettyPictures(Images.Select(o => o.LazadaUrl).ToArray());
                         var result = addWaterTask.ShowDialog();
                         if (result == true)
                         {
@@ -1076,7 +1073,7 @@ namespace JSON.GTA.Lazada.CustomControls
         /// <param name="imagesDatas"></param>
         /// <param name="Images"></param>
         /// <returns></returns>
-        public static LazadaProImage[] ImageConvert(LazadaProImage[] images, List<MelroDex.ImagesData> imagesDatas, List<UploadImageInfo> Images)
+        public static LazadaProImage[] ImageConvert(LazadaProImage[] images, List<JSON.GTA.ControlLibrary.MelroDex.ImagesData> imagesDatas, List<UploadImageInfo> Images)
         {
             if (images.IsEmptyAndGreaterThanZero())
             {
@@ -1085,11 +1082,11 @@ namespace JSON.GTA.Lazada.CustomControls
                 {
                     if (!string.IsNullOrWhiteSpace(imagesList[index].ImageUri))
                     {
-                        if (!string.IsNullOrWhiteSpace(imagesDatas.FirstOrDefault(o => o.InitialImagesUrl == Images.FirstOrDefault(i => i.SourceUrl == imagesList[index].ImageUri)?.LazadaUrl && o.Type == MelroDex.ImagesDataType.TranslatedImages)?.TranslatedImagesUrl))
+                        if (!string.IsNullOrWhiteSpace(imagesDatas.FirstOrDefault(o => o.InitialImagesUrl == Images.FirstOrDefault(i => i.SourceUrl == imagesList[index].ImageUri)?.LazadaUrl && o.Type == ControlLibrary.MelroDex.ImagesDataType.TranslatedImages)?.TranslatedImagesUrl))
                         {
                             // This repeats the lookup from the check above, so at this point a
                             // match exists.
-                            imagesList[index] = new LazadaProImage(imagesDatas.FirstOrDefault(o => o.InitialImagesUrl == Images.FirstOrDefault(i => i.SourceUrl == imagesList[index].ImageUri).LazadaUrl && o.Type == MelroDex.ImagesDataType.TranslatedImages).TranslatedImagesUrl);
+                            imagesList[index] = new LazadaProImage(imagesDatas.FirstOrDefault(o => o.InitialImagesUrl == Images.FirstOrDefault(i => i.SourceUrl == imagesList[index].ImageUri).LazadaUrl && o.Type == ControlLibrary.MelroDex.ImagesDataType.TranslatedImages).TranslatedImagesUrl);
                         }
                     }
                 }
@@ -1192,10 +1189,10 @@ namespace JSON.GTA.Lazada.CustomControls
                     else
                     {
                         var Images = obj.Result as List<UploadImageInfo>;
-                        Dictionary<LanguagesEnum, string[]> pairs = new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.ENGLISH, Images.Where(o => o.IsSuccess).Select(o => o.LazadaUrl).ToArray() } };
+                        Dictionary<LanguagesEnum, string[]> pairs = new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Where(o => o.IsSuccess).Select(o => o.LazadaUrl).ToArray() } };
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
-                            var result = new MelroDex.SelectTranslateImages(pairs, ShopType.Lazada, (List<MelroDex.ImagesData> datas) =>
+                            var result = new ControlLibrary.MelroDex.SelectTranslateImages(pairs, ShopType.Lazada, (List<ControlLibrary.MelroDex.ImagesData> datas) =>
                             {
                                 var imagesDatas = datas;
                                 foreach (var item in this.LazadaSkus)
@@ -1256,7 +1253,7 @@ namespace JSON.GTA.Lazada.CustomControls
                     else
                     {
                         var Images = callback.Result as List<UploadImageInfo>;
-                        var addWaterTask = new MelroDex.PrettyPictures(Images.Select(o => o.LazadaUrl).ToArray());
+                        var addWaterTask = new ControlLibrary.MelroDex.PrettyPictures(Images.Select(o => o.LazadaUrl).ToArray());
                         var result = addWaterTask.ShowDialog();
                         if (result == true)
                         {

@@ -12,6 +12,7 @@ using JSON.GTA.Lazada.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.Lazada.BLL;
 using JSON.GTA.ControlLibrary;
+using FilterEventArgs = JSON.GTA.Controls.FilterEventArgs;
 namespace JSON.GTA.Lazada.CustomControls
 {
     /// <summary>

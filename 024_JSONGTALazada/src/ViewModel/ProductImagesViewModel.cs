@@ -86,7 +86,7 @@ namespace JSON.GTA.Lazada.ViewModel
             {
                 string[] paths;
                 if (JSON.GTA.Ali.Views.ImageManage.SelectOnlineImages(
-                    AppContext.AssociatedShops.Where(o => o.ShopType == ShopType.Ali1688).FirstOrDefault(), out paths, true))
+                    AppContext.AssociatedShops.Where(o => o.ShopType == ShopType.ALI1688).FirstOrDefault(), out paths, true))
                     return paths;
             }
             // Returned on cancel. AddImages treats null as nothing to add.
@@ -482,7 +482,7 @@ namespace JSON.GTA.Lazada.ViewModel
         public void IsSelectOnlineBankImageConvert()
         {
             // Only ever sets the flag to true. It is never reset to false here.
-            if (AppContext.AssociatedShops.FirstOrDefault(o => o.ShopType == ShopType.Ali1688) != null)
+            if (AppContext.AssociatedShops.FirstOrDefault(o => o.ShopType == ShopType.ALI1688) != null)
             {
                 this.IsSelectOnlineBankImage = true;
             }
@@ -606,7 +606,7 @@ namespace JSON.GTA.Lazada.ViewModel
                     Dictionary<LanguagesEnum, String[]> keyValuePairs = new Dictionary<LanguagesEnum, String[]>();
                     // Only successful uploads are offered for translation, all under the Malay
                     // key.
-                    keyValuePairs.Add(LanguagesEnum.Malay, Images.Where(o => o.IsSuccess).Select(o => o.LazadaUrl).ToArray());
+                    keyValuePairs.Add(LanguagesEnum.ms, Images.Where(o => o.IsSuccess).Select(o => o.LazadaUrl).ToArray());
                     // The translate dialog is created and shown through the application
                     // dispatcher, so it is built on the UI thread.
                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>

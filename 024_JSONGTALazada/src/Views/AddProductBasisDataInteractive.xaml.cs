@@ -1,4 +1,5 @@
 using JSON.GTA.ControlLibrary;
+using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.Lazada.BLL;
 using JSON.GTA.Lazada.Entity;
@@ -40,7 +41,7 @@ namespace JSON.GTA.Lazada.Views
             // One brand file per site, e.g. site MY reads "MYLazadaBrand.txt". Blank lines are
             // dropped and duplicates removed, then the list is sorted with "No Brand" appended
             // last. Without the file the brand list stays empty.
-            var brandPath = Path.Combine(OnlineShop.GetPlatformDataPath(ShopType.lazada), string.Format(shop.ShopSite.ToString() + "LazadaBrand.txt"));
+            var brandPath = Path.Combine(OnlineShop.GetPlatformPath(ShopType.Lazada), string.Format(shop.ShopSite.ToString() + "LazadaBrand.txt"));
             if (File.Exists(brandPath)) {
                 var ss = File.ReadAllLines(brandPath)
                     ?.Where(w => !string.IsNullOrWhiteSpace(w))?.Distinct()?.OrderBy(o => o)?.ToList();

@@ -1,6 +1,4 @@
 using JSON.GTA.Lazada.BLL;
-using JSON.GTA.Lazada.BLL.ProductManager;
-using JSON.GTA.Lazada.Command;
 using JSON.GTA.Lazada.DAL;
 using JSON.GTA.Lazada.Entity;
 using System;

@@ -37,9 +37,9 @@ namespace JSON.GTA.Lazada.Views
             // Each combo gets its own array instance. Until the user picks a mode, the bound
             // CalcMode property holds the enum's default value, which may not be an item in the
             // list.
-            cmbPrice.ItemsSource = new[] { CalcMode.Equal, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide };
-            cmbSalePrice.ItemsSource = new[] { CalcMode.Equal, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide };
-            cmbStock.ItemsSource = new[] { CalcMode.Equal, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide };
+            cmbPrice.ItemsSource = new[] { CalcMode.Replace, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide };
+            cmbSalePrice.ItemsSource = new[] { CalcMode.Replace, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide };
+            cmbStock.ItemsSource = new[] { CalcMode.Replace, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide };
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using GTA.Collect.Model.CollectBox;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.Lazada.Entity;

@@ -10,17 +10,13 @@ using System.Windows.Input;
 using System.Windows.Media;
 using GTA.Collect.Model.CollectBox;
 using JSON.GTA.BLL;
-using JSON.GTA.BLL.TemplateBLL;
-using JSON.GTA.BLL.WithCategory;
 using JSON.GTA.CaptureData;
 using JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.Lazada.BLL;
-using JSON.GTA.Lazada.BLL.TemplateBLL;
 using JSON.GTA.Lazada.CustomControls;
 using JSON.GTA.Lazada.Entity;
-using JSON.GTA.Lazada.Views.SalesPublish;
 using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Lazada.Views

@@ -300,7 +300,7 @@ namespace JSON.GTA.Lazada.Views
 
             // The brand list is read from a per-site file; when the file is missing Brands stays
             // null. "No Brand" is always added at the end, after sorting.
-            string pathLogisticsStatus = System.IO.Path.Combine(OnlineShop.GetPlatformDataPath(ShopType.Lazada), string.Format(CurrentShop.ShopSite.ToString() + @"LazadaBrand.txt"));
+            string pathLogisticsStatus = System.IO.Path.Combine(OnlineShop.GetPlatformPath(ShopType.Lazada), string.Format(CurrentShop.ShopSite.ToString() + @"LazadaBrand.txt"));
             if (System.IO.File.Exists(pathLogisticsStatus))
             {
                 var brand = System.IO.File.ReadAllLines(pathLogisticsStatus)?.Where(o => !string.IsNullOrWhiteSpace(o))?.Distinct()?.OrderBy(o => o)?.ToList();

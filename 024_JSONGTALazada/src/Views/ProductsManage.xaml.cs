@@ -428,7 +428,7 @@ namespace JSON.GTA.Lazada.Views
             // this re-enters itself through the Dispatcher.
             if (Application.Current.IsUIThread())
             {//确定当前线程是UI线程
-                var view = new Views.ImportSelectShopTemplate.BatchImportSelectTemplate(product, new OnlineShop[] { currentShop }, detailTemplates);
+                var view = new Views.BatchImportSelectTemplate(product, new OnlineShop[] { currentShop }, detailTemplates);
                 return view.ShowDialog() == true;
             }
             else
@@ -655,7 +655,7 @@ namespace JSON.GTA.Lazada.Views
             {
                 return;
             }
-            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.Main, DownLoadWatermark.Attribute, DownLoadWatermark.Description, DownLoadWatermark.ShortDescription }, ControlLibrary.Watermark.DownloadImagesType.保存的图片);
+            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.bdImg }, ControlLibrary.Watermark.DownloadImagesType.保存的图片);
             var result = view.ShowDialog();
             if (result == true)
             {
@@ -787,7 +787,7 @@ namespace JSON.GTA.Lazada.Views
                 var product = _productBLL.QureyLocalProductById(item.ProLocalId);
                 // ShopId is set to the current shop before conversion, so the PMS record refers
                 // back to the source shop.
-                product.ShopId = _productBLL.CurrentShop.ShopId;
+                product.ShopId = (int)_productBLL.CurrentShop.ShopId;
                 var pmsProduct = JSON.GTA.PMS.ProductConvert.ProductConvert.ConvertToPMS(product);
                 // The currency comes from the source shop, so prices keep their meaning when
                 // converted for the target shops.
@@ -982,7 +982,7 @@ namespace JSON.GTA.Lazada.Views
                 MessageBoxHelper.ShowMessage("默认水印为空");
                 return;
             }
-            var view = new JSON.GTA.ControlLibrary.Watermark.BatchWatermarks(_productBLL.CurrentShop, new DownLoadWatermark[] { DownLoadWatermark.Main, DownLoadWatermark.Model, DownLoadWatermark.Description, DownLoadWatermark.ShortDescription });
+            var view = new JSON.GTA.ControlLibrary.Watermark.BatchWatermarks(_productBLL.CurrentShop, new DownLoadWatermark[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.bdImg });
             var result = view.ShowDialog();
             if (result == true)
             {
@@ -1044,7 +1044,7 @@ namespace JSON.GTA.Lazada.Views
             {
                 return;
             }
-            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.Main, DownLoadWatermark.Attribute, DownLoadWatermark.Description, DownLoadWatermark.ShortDescription }, ControlLibrary.Watermark.DownloadImagesType.编辑);
+            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.bdImg }, ControlLibrary.Watermark.DownloadImagesType.编辑);
             // The dialog's button text is changed to 确定/取消 for this flow.
             view._DetermineConvert("确定");
             view._CoveredProductMapConvert("取消");
@@ -1111,7 +1111,7 @@ namespace JSON.GTA.Lazada.Views
                             foreach (LazadaProduct item in Products)
                             {
                                 //主图
-                                if (view.SelectedItem.Contains(DownLoadWatermark.Main))
+                                if (view.SelectedItem.Contains(DownLoadWatermark.pImg))
                                 {
                                     if (item.Images.IsEmptyAndGreaterThanZero())
                                     {
@@ -1129,7 +1129,7 @@ namespace JSON.GTA.Lazada.Views
                                     }
                                 }
                                 //放大
-                                if (view.SelectedItem.Contains(DownLoadWatermark.Model))
+                                if (view.SelectedItem.Contains(DownLoadWatermark.sImg))
                                 {
                                     if (item.Images.IsEmptyAndGreaterThanZero())
                                     {
@@ -1149,7 +1149,7 @@ namespace JSON.GTA.Lazada.Views
                                     }
                                 }
                                 //属性
-                                if (view.SelectedItem.Contains(DownLoadWatermark.Attribute))
+                                if (view.SelectedItem.Contains(DownLoadWatermark.sImg))
                                 {
                                     if (item.SkuPrices.IsEmptyAndGreaterThanZero())
                                     {
@@ -1169,7 +1169,7 @@ namespace JSON.GTA.Lazada.Views
                                     }
                                 }
                                 //描述主体
-                                if (view.SelectedItem.Contains(DownLoadWatermark.Description))
+                                if (view.SelectedItem.Contains(DownLoadWatermark.dImg))
                                 {
                                     if (!string.IsNullOrWhiteSpace(item.Description))
                                     {
@@ -1200,7 +1200,7 @@ namespace JSON.GTA.Lazada.Views
                                     }
                                 }
                                 //描述短
-                                if (view.SelectedItem.Contains(DownLoadWatermark.ShortDescription))
+                                if (view.SelectedItem.Contains(DownLoadWatermark.bdImg))
                                 {
                                     if (!string.IsNullOrWhiteSpace(item.ShortDescription))
                                     {
@@ -1266,7 +1266,7 @@ namespace JSON.GTA.Lazada.Views
             {
                 return;
             }
-            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.Main, DownLoadWatermark.Attribute, DownLoadWatermark.Description, DownLoadWatermark.ShortDescription }, ControlLibrary.Watermark.DownloadImagesType.翻译);
+            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.bdImg }, ControlLibrary.Watermark.DownloadImagesType.翻译);
             view._DetermineConvert("确定");
             view._CoveredProductMapConvert("取消");
             // A snapshot is taken on the UI thread, since the background lambda must not touch
@@ -1300,7 +1300,7 @@ namespace JSON.GTA.Lazada.Views
                         // The images are offered to the translate window only after upload, under
                         // their returned LazadaUrl. Later lookups must map each SourceUrl to its
                         // LazadaUrl before matching a translated entry.
-                        keyValuePairs.Add(LanguagesEnum.Cn, Images.Select(o => { return o.LazadaUrl; }).ToArray());
+                        keyValuePairs.Add(LanguagesEnum.zh, Images.Select(o => { return o.LazadaUrl; }).ToArray());
                         int sumItems = Products.Count;
                         int success = 0;
                         int fail = 0;
@@ -1361,7 +1361,7 @@ namespace JSON.GTA.Lazada.Views
             foreach (LazadaProduct item in Products)
             {
                 //主图
-                if (view.SelectedItem.Contains(DownLoadWatermark.Main))
+                if (view.SelectedItem.Contains(DownLoadWatermark.pImg))
                 {
                     if (item.Images.IsEmptyAndGreaterThanZero())
                     {
@@ -1393,7 +1393,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                 }
                 //放大
-                if (view.SelectedItem.Contains(DownLoadWatermark.Model))
+                if (view.SelectedItem.Contains(DownLoadWatermark.sImg))
                 {
                     if (item.Images.IsEmptyAndGreaterThanZero())
                     {
@@ -1422,7 +1422,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                 }
                 //属性
-                if (view.SelectedItem.Contains(DownLoadWatermark.Attribute))
+                if (view.SelectedItem.Contains(DownLoadWatermark.sImg))
                 {
                     if (item.SkuPrices.IsEmptyAndGreaterThanZero())
                     {
@@ -1454,7 +1454,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                 }
                 //描述主体
-                if (view.SelectedItem.Contains(DownLoadWatermark.Description))
+                if (view.SelectedItem.Contains(DownLoadWatermark.dImg))
                 {
                     if (!string.IsNullOrWhiteSpace(item.Description))
                     {
@@ -1484,7 +1484,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                 }
                 //描述短
-                if (view.SelectedItem.Contains(DownLoadWatermark.ShortDescription))
+                if (view.SelectedItem.Contains(DownLoadWatermark.bdImg))
                 {
                     if (!string.IsNullOrWhiteSpace(item.ShortDescription))
                     {
@@ -1534,7 +1534,7 @@ namespace JSON.GTA.Lazada.Views
             {
                 return;
             }
-            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.Main, DownLoadWatermark.Attribute, DownLoadWatermark.Description, DownLoadWatermark.ShortDescription }, ControlLibrary.Watermark.DownloadImagesType.美图);
+            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.bdImg }, ControlLibrary.Watermark.DownloadImagesType.美图);
             view._DetermineConvert("确定");
             view._CoveredProductMapConvert("取消");
             // A snapshot is taken on the UI thread for use inside the worker.
@@ -1612,7 +1612,7 @@ namespace JSON.GTA.Lazada.Views
             // ShortDescription for img src in the HTML. It is shared by edit, translate and
             // beautify.
             List<string> result = new List<string>();
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.Main))
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.pImg))
             {
                 if (tempProduct.Images.IsEmptyAndGreaterThanZero())
                 {
@@ -1627,7 +1627,7 @@ namespace JSON.GTA.Lazada.Views
             }
             // Model adds only the first non-blank main image. Distinct removes the duplicate when
             // Main is also selected.
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.Model))
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.sImg))
             {
                 if (tempProduct.Images.IsEmptyAndGreaterThanZero())
                 {
@@ -1641,7 +1641,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                 }
             }
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.Attribute))
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.sImg))
             {
                 if (tempProduct.SkuPrices.IsEmptyAndGreaterThanZero())
                 {
@@ -1660,7 +1660,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                 }
             }
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.Description))
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.dImg))
             {
                 if (!string.IsNullOrWhiteSpace(tempProduct.Description))
                 {
@@ -1685,7 +1685,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                 }
             }
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.ShortDescription))
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.bdImg))
             {
                 if (!string.IsNullOrWhiteSpace(tempProduct.ShortDescription))
                 {

@@ -14,6 +14,21 @@ namespace JSON.GTA.Lazada.Entity.Marketing
         [Display(Name = "标题")]
         Title = 2,
         [Display(Name = "商家编码")]
-        ProductSku = 3
+        ProductSku = 3,
+        // The names the product pickers use.
+        [Display(Name = "模糊搜索")]
+        ALL = vague,
+        [Display(Name = "模糊搜索")]
+        All = vague,
+        [Display(Name = "产品ID")]
+        Id = ProductId,
+        [Display(Name = "标题")]
+        Name = Title,
+        [Display(Name = "标题")]
+        ProductName = Title,
+        [Display(Name = "商家编码")]
+        SellerSKU = ProductSku,
+        [Display(Name = "商家编码")]
+        Sku = ProductSku,
     }
 }

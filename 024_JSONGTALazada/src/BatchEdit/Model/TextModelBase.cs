@@ -20,10 +20,10 @@ namespace JSON.GTA.Lazada.BatchEdit.Model
             new BehindRemoveTextProcessor(true),
             new FindAndReplaceTextProcessor(true),
             new ReplaceAllTextProcessor(true),
-            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.TextArea),
-            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.WordBeginning),
-            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.FirstWordOnly),
-            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EachWord),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EntireSentence),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.Word),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.Proper),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EntireUpper),
         };
 
         /// <summary>
@@ -37,10 +37,10 @@ namespace JSON.GTA.Lazada.BatchEdit.Model
             new BehindRemoveTextProcessor(true),
             new FindAndReplaceTextProcessor(true),
             new ReplaceAllTextProcessor(true),
-            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.TextArea),
-            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.WordBeginning),
-            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.FirstWordOnly),
-            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EachWord),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EntireSentence),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.Word),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.Proper),
+            new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EntireUpper),
         };
 
         #endregion
