@@ -530,7 +530,7 @@ namespace JSON.GTA.Lazada
                 IRow row = exportListSheet.GetRow(rowIndex);
                 if (row != null)
                 {
-                    var cellLast = row.LastCellNum;
+                    int cellLast = row.LastCellNum;
                     // Cells past the known columns are ignored. A row with no cells has
                     // LastCellNum below 1 and is skipped.
                     if (cellLast > columnDataNames.Count)

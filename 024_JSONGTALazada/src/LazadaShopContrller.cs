@@ -100,7 +100,7 @@ namespace JSON.GTA.Lazada
         }
 
         private static readonly NavigationMenus[] _navigationMenus = new NavigationMenus[] { 
-            API.Contract.NavigationMenus.order, API.Contract.NavigationMenus.listing, API.Contract.NavigationMenus.marketing, API.Contract.NavigationMenus.erp, API.Contract.NavigationMenus.im
+            global::JSON.GTA.API.Contract.NavigationMenus.order, global::JSON.GTA.API.Contract.NavigationMenus.listing, global::JSON.GTA.API.Contract.NavigationMenus.marketing, global::JSON.GTA.API.Contract.NavigationMenus.erp, global::JSON.GTA.API.Contract.NavigationMenus.im
         };
 
         public NavigationMenus[] NavigationMenus
@@ -241,21 +241,21 @@ namespace JSON.GTA.Lazada
         {
             switch (navigationMenu)
             {
-                case API.Contract.NavigationMenus.listing:
+                case global::JSON.GTA.API.Contract.NavigationMenus.listing:
                     {
                         return new ProductsManage(currentShop);
                     }
-                case API.Contract.NavigationMenus.erp:
+                case global::JSON.GTA.API.Contract.NavigationMenus.erp:
                     {
                         return new WebErpOrder() ;
                     }
 
-                case API.Contract.NavigationMenus.im:
+                case global::JSON.GTA.API.Contract.NavigationMenus.im:
                {
                    return new MessageManage();
                }
 
-                case API.Contract.NavigationMenus.marketing:
+                case global::JSON.GTA.API.Contract.NavigationMenus.marketing:
                     {
                         return new MarketingManager(currentShop);
 

@@ -15,7 +15,7 @@ namespace JSON.GTA.Lazada.Entity
         }
 
         /// <summary>One image for each address, in order.</summary>
-        public static LazadaProImage[] Create(string[] imageUris)
+        public static LazadaProImage[] Create(System.Collections.Generic.IEnumerable<string> imageUris)
         {
             return imageUris?.Select(uri => new LazadaProImage(uri)).ToArray();
         }

@@ -82,7 +82,7 @@ namespace JSON.GTA.Lazada.BatchEdit
             var msg = error.ToString();
             if (!string.IsNullOrWhiteSpace(msg))
             {
-                msg.ShowMessage();
+                MessageBoxHelper.ShowMessage(msg);
             }
             task.Message = "批量修改完成";
 
@@ -110,9 +110,9 @@ namespace JSON.GTA.Lazada.BatchEdit
             {
                 // Because && short-circuits, publishing is attempted only after the local save
                 // succeeds.
-                return productBLL.EnsureLocalLatest(product, updateSkuQuantity: true) && productBLL.ReleaseProduct(product);
+                return productBLL.EnsureLocalLatest(product) && productBLL.ReleaseProduct(product);
             }
-            return productBLL.EnsureLocalLatest(product, updateSkuQuantity: true);
+            return productBLL.EnsureLocalLatest(product);
         }
 
     }

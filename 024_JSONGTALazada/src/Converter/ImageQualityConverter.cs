@@ -20,7 +20,7 @@ namespace JSON.GTA.Lazada.Converter
             if (!string.IsNullOrWhiteSpace(value.ToString()))
             {
                 string error = string.Empty;
-                if (!AliDiagnosis.ImageVerify(value.ToString(), out error, ShopType.Lazada))
+                if (!AliDiagnosis.ImageVerify(value.ToString(), ref error, ShopType.Lazada))
                 {
                     return Visibility.Visible;
                 }

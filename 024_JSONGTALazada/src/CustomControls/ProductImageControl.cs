@@ -24,6 +24,8 @@ using JSON.GTA.ControlLibrary;
 using JSON.GTA.Lazada.Views;
 using JSON.GTA.API.Contract;
 using MelroDex = JSON.GTA.ControlLibrary.MelroDex;
+using WatermarkSetting = JSON.GTA.ControlLibrary.WatermarkSetting;
+using Image = System.Windows.Controls.Image;
 
 namespace JSON.GTA.Lazada.CustomControls
 {

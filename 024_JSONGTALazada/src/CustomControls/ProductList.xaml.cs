@@ -30,7 +30,7 @@ namespace JSON.GTA.Lazada.CustomControls
         /// "SelectedSearchItem" name exists only on the static field.
         /// </summary>
         public static readonly DependencyProperty SelectedSearchItemProperty =
-            DependencyProperty.Register("View", typeof(ProductListView), typeof(ProductList), new UIPropertyMetadata(ProductListView.All, OnSelectedSearchItemChanged));
+            DependencyProperty.Register("View", typeof(ProductListView), typeof(ProductList), new UIPropertyMetadata(ProductListView.Default, OnSelectedSearchItemChanged));
 
         /// <summary>
         /// Holds the single selected product's ProLocalId, -1 when several rows are selected, and 0
@@ -344,7 +344,7 @@ namespace JSON.GTA.Lazada.CustomControls
             // The error column is always removed first, so it is never added twice and stays out
             // of every view except Unsuccessful.
             this.ProductGridView.Columns.Remove(this.ErrorColumn);
-            if (this.View == ProductListView.Unsuccessful)
+            if (this.View == ProductListView.PublicFail)
             {
                 // Index 4 sits after the select, image, local-id and marks columns in the default
                 // order; Insert throws if fewer than four columns are present.

@@ -259,7 +259,7 @@ namespace JSON.GTA.Lazada.CustomControls
                             var imgs = product.CaptureMappingInfo?.SourceProductInfo?.PriceSkuList?.FirstOrDefault(o => o.SkuPropertyList?.Contains(p => p.PropertyValueName == item3) == true)?.SkuPropertyList?.FirstOrDefault(p => p.PropertyValueName == item3)?.AttrValueImage;
                             if (!string.IsNullOrWhiteSpace(imgs) && !propertPrics.Contains(o => o.ImageUri == imgs))
                             {
-                                propertPrics = LazadaProImage.Create(new[] { imgs });
+                                propertPrics = LazadaProImage.Create(new List<string>() { imgs });
                             }
                         }
                         if (propertPrics.IsEmptyAndGreaterThanZero())

@@ -164,7 +164,7 @@ namespace JSON.GTA.Lazada.CustomControls
                         }
                     }
 
-                    outItem.ColorThumbnail = item.ColorThumbnail;
+                    outItem.ColorThumbnail = item.ColorThumbnail?.ImageUri;
 
                     temp.Add(outItem);
                 }
@@ -346,7 +346,7 @@ namespace JSON.GTA.Lazada.CustomControls
                         // matches nothing gets no write-back.
                         if (temp2 != null)
                         {
-                            temp2.ColorThumbnail = item.ColorThumbnail;
+                            temp2.ColorThumbnail = item.ColorThumbnail == null ? null : new LazadaProImage(item.ColorThumbnail);
                             temp2.ImageUrls = temp.ToArray();
                         }
                     }
@@ -356,7 +356,7 @@ namespace JSON.GTA.Lazada.CustomControls
                         {
                             // The single-variant case ignores attributes, so every row writes to
                             // variant 0 and the last row processed wins.
-                            SkuPricesInfo[0].ColorThumbnail = item.ColorThumbnail;
+                            SkuPricesInfo[0].ColorThumbnail = item.ColorThumbnail == null ? null : new LazadaProImage(item.ColorThumbnail);
                             SkuPricesInfo[0].ImageUrls = temp.ToArray();
                         }
                     }

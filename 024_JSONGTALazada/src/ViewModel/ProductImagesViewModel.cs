@@ -5,6 +5,7 @@ using JSON.GTA.Commands;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.MelroDex;
 using JSON.GTA.ControlLibrary.Watermark;
+using WatermarkSetting = JSON.GTA.ControlLibrary.WatermarkSetting;
 using JSON.GTA.Entity;
 using JSON.GTA.Lazada.BLL;
 using JSON.GTA.Lazada.Entity;

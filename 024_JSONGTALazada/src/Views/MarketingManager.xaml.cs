@@ -49,7 +49,7 @@ namespace JSON.GTA.Lazada.Views
         /// <param name="e"></param>
         private void Download_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.营销中心刷新);
+            FunctionRecord.Current.Record(GtaFunctions.LAZADA_Marketing_Download);
             _marketingBLL.GetList();
         }
 
@@ -60,7 +60,7 @@ namespace JSON.GTA.Lazada.Views
         /// <param name="e"></param>
         private void Add_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.营销中心新建);
+            FunctionRecord.Current.Record(GtaFunctions.LAZADA_Marketing_Add);
             // Passing null with both flags false opens the editor in create mode. Edit, Copy and
             // Lock reuse the same dialog and differ only in the data and the two flags.
             if (new EditDiscount(this._marketingBLL, null, false, false).ShowDialog() == true)
@@ -78,7 +78,7 @@ namespace JSON.GTA.Lazada.Views
         /// <param name="e"></param>
         private void Edit_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.营销中心修改);
+            FunctionRecord.Current.Record(GtaFunctions.LAZADA_Marketing_Edit);
             // Tag is bound to the row's item. A Tag that is not a FlexiComboInfo makes data null
             // and the click does nothing.
             var data = (sender as Hyperlink).Tag as FlexiComboInfo;
@@ -98,7 +98,7 @@ namespace JSON.GTA.Lazada.Views
         /// <param name="e"></param>
         private void Lock_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.营销中心锁定商品);
+            FunctionRecord.Current.Record(GtaFunctions.LAZADA_Marketing_Lock);
             var data = (sender as Hyperlink).Tag as FlexiComboInfo;
             if (data != null)
             {
@@ -117,7 +117,7 @@ namespace JSON.GTA.Lazada.Views
         /// <param name="e"></param>
         private void Product_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.营销中心添加商品);
+            FunctionRecord.Current.Record(GtaFunctions.LAZADA_Marketing_ProductManager);
             var data = (sender as Hyperlink).Tag as FlexiComboInfo;
             if (data != null)
             {
@@ -125,7 +125,7 @@ namespace JSON.GTA.Lazada.Views
                 // statuses open read-only and cannot update.
                 var canupdate = false;
                 var readonlyData = true;
-                if (data.Status == DiscountStatus.过期)
+                if (data.Status == DiscountStatus.FINISH)
                 {
                     //过期的使用已锁定效果
                     canupdate = true;
@@ -148,7 +148,7 @@ namespace JSON.GTA.Lazada.Views
         /// <param name="e"></param>
         private void Open_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.营销中心开启活动);
+            FunctionRecord.Current.Record(GtaFunctions.LAZADA_Marketing_Open);
             var data = (sender as Hyperlink).Tag as FlexiComboInfo;
             if (data != null)
             {
@@ -172,7 +172,7 @@ namespace JSON.GTA.Lazada.Views
         /// <param name="e"></param>
         private void End_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.营销中心暂停活动);
+            FunctionRecord.Current.Record(GtaFunctions.LAZADA_Marketing_End);
             var data = (sender as Hyperlink).Tag as FlexiComboInfo;
             if (data != null)
             {
@@ -210,7 +210,7 @@ namespace JSON.GTA.Lazada.Views
         /// <param name="e"></param>
         private void Copy_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.营销中心复制);
+            FunctionRecord.Current.Record(GtaFunctions.LAZADA_Marketing_Copy);
             var data = (sender as Hyperlink).Tag as FlexiComboInfo;
             if (data != null)
             {

@@ -725,7 +725,7 @@ namespace JSON.GTA.Lazada.Views
             }
 
             //安全码检测
-            if (VerifySecondaryPassword.Verify(this, false) == false)
+            if (VerifySecondaryPassword.Verify(Window.GetWindow(this), false) == false)
             {
                 return;
             }
@@ -1001,12 +1001,12 @@ namespace JSON.GTA.Lazada.Views
             // The prompt is shown only when paid translation is configured and the "already
             // tipped" setting is not true. An unreadable config value falls back to 免费, so no
             // prompt is shown.
-            if (SettingBLL.CreateInstance().GetSetting(SettingKeys.Transition_Configuration).ToEmun<TranslationConfiguration>(TranslationConfiguration.免费) == TranslationConfiguration.收费 && !SettingBLL.CreateInstance().GetSetting(SettingKeys.IsTipPayForTranslation).ToBoolean())
+            if (SettingBLL.CreateInstance().GetSetting(SettingKeys.Transition_Configuration).ToEmun<TranslationConfiguration>(TranslationConfiguration.免费) == TranslationConfiguration.收费 && SettingBLL.CreateInstance().GetSetting(SettingKeys.IsTipPayForTranslation).ToBoolean() != true)
             {
                 // The dialog receives the IsTipPayForTranslation key, so it can store a "don't
                 // remind" choice that stops later prompts. Any answer other than "确定" counts as
                 // cancel.
-                string s = MessageBoxHelper.ShowDialogWindow("提示", "当前选择收费翻译，1000个字符需0.04元！", SettingKeys.IsTipPayForTranslation, new string[] { "确定", "取消" }, "确定", "取消");
+                string s = MessageBoxHelper.ShowDialogWindow("提示", "当前选择收费翻译，1000个字符需0.04元！", SettingKeys.IsTipPayForTranslation.ToString(), new string[] { "确定", "取消" }, "确定", "取消");
                 if (s == "确定")
                 {
                     return true;
@@ -1534,7 +1534,7 @@ namespace JSON.GTA.Lazada.Views
             {
                 return;
             }
-            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.bdImg }, ControlLibrary.Watermark.DownloadImagesType.美图);
+            var view = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.bdImg }, ControlLibrary.Watermark.DownloadImagesType.PrettyPictures);
             view._DetermineConvert("确定");
             view._CoveredProductMapConvert("取消");
             // A snapshot is taken on the UI thread for use inside the worker.

@@ -54,6 +54,23 @@ namespace JSON.GTA.Lazada.Entity.Marketing
         Free_Shipping,
         Discount_Off_Sample,
         Free_Sample,
-        Free_Shipping_Sample
+        Free_Shipping_Sample,
+        // The names the promotion product editor uses for the kinds above.
+        [Display(Name = "减钱")]
+        CashDiscount = money,
+        [Display(Name = "折扣")]
+        PercentageDiscount = discount,
+        [Display(Name = "赠品")]
+        FreeGifts = freeGift,
+        [Display(Name = "样品")]
+        FreeSample = freeSample,
+        [Display(Name = "折扣 & 样品")]
+        PercentageAndSample = discountWithSample,
+        [Display(Name = "减钱 & 赠品")]
+        CashAndGift = moneyWithGift,
+        [Display(Name = "折扣 & 赠品")]
+        PercentageAndGift = discountWithGift,
+        [Display(Name = "减钱优惠 & 样品")]
+        CashAndSample = moneyWithSample,
     }
 }

@@ -24,7 +24,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
         /// </summary>
         protected override System.Collections.IEnumerable GetArgumentDefault()
         {
-            yield return LazadaSiteTypes.新加坡;
+            yield return LazadaSiteTypes.SG;
         }
 
         protected override System.Collections.IEnumerable Process(System.Collections.IEnumerable value, System.Collections.IEnumerable argument)
