@@ -12,6 +12,7 @@ namespace JSON.GTA.Lazada.Entity
     {
         public int ProLocalId { get; set; }
         public long? ProductId { get; set; }
+        public string ProductIdentity { get; set; }
         public string Subject { get; set; }
         public string ImageUrl { get; set; }
         public string Brand { get; set; }
@@ -19,6 +20,8 @@ namespace JSON.GTA.Lazada.Entity
         public string CategoryName { get; set; }
         public string Sku { get; set; }
         public string Price { get; set; }
+        public double MinPrice { get; set; }
+        public double MaxPrice { get; set; }
         public long Stock { get; set; }
         public ProductLocalStatus LocalStatus { get; set; }
         public ProductOnlineStatus? OnlineStatus { get; set; }
@@ -50,6 +53,7 @@ namespace JSON.GTA.Lazada.Entity
             {
                 ProLocalId = product.LocalId,
                 ProductId = product.ProductId,
+                ProductIdentity = product.ProductIdentity,
                 Subject = product.Subject,
                 ImageUrl = product.Image,
                 Brand = product.Brand,
@@ -57,6 +61,8 @@ namespace JSON.GTA.Lazada.Entity
                 CategoryName = product.CategoryName,
                 Sku = product.SkuPrices == null ? null : string.Join(",", product.SkuPrices.Select(s => s.SellerSku)),
                 Price = product.Price,
+                MinPrice = product.SkuPrices == null || product.SkuPrices.Count == 0 ? 0 : product.SkuPrices.Min(s => s.Price),
+                MaxPrice = product.SkuPrices == null || product.SkuPrices.Count == 0 ? 0 : product.SkuPrices.Max(s => s.Price),
                 Stock = product.TotalStock,
                 LocalStatus = product.LocalStatus,
                 OnlineStatus = product.ProductStatus,

@@ -24,6 +24,7 @@ namespace JSON.GTA.API.Contract
         ProductMark = Product,
         Item = Product,
         Server = Product,
+        ManualMark = Product,
 
         /// <summary>
         /// 异常（订单异常标记）
