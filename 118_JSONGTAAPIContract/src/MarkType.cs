@@ -22,6 +22,9 @@ namespace JSON.GTA.API.Contract
         Product = 3,
 
         ProductMark = Product,
+        Item = Product,
+        Server = Product,
+        ManualMark = Product,
 
         /// <summary>
         /// 异常（订单异常标记）
