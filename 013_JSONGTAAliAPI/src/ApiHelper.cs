@@ -1,10 +1,8 @@
 using Aliyun.OSS;
-using Aliyun.OSS.Common;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
-using JSON.GTA.Unify;
 using JSON.GTA.Utilities;
 using MS.Qm.Sdk;
 using MS.Qm.SDK.Common;
@@ -24,6 +22,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
+using WebUtility = JSON.GTA.Utilities.WebUtility;
 
 namespace JSON.GTA.Ali.API
 {
@@ -31,11 +30,11 @@ namespace JSON.GTA.Ali.API
     {
         public static ILog Logger = LogProvider.GetCurrentClassLogger();
 
-        private static readonly Dictionary<int, QimenTools> dictQm = new Dictionary<int, QimenTools>();
+        private static readonly Dictionary<long, QimenTools> dictQm = new Dictionary<long, QimenTools>();
 
-        private static readonly Dictionary<int, CaiNiaoTool> dictCN = new Dictionary<int, CaiNiaoTool>();
+        private static readonly Dictionary<long, CaiNiaoTool> dictCN = new Dictionary<long, CaiNiaoTool>();
 
-        private static readonly Dictionary<int, BatchQimenTool> dictBQm = new Dictionary<int, BatchQimenTool>();
+        private static readonly Dictionary<long, BatchQimenTool> dictBQm = new Dictionary<long, BatchQimenTool>();
 
         public const string ProductImagePattern = @"https?://.*?alicdn.com/kf/.*?(jpg|jpeg|gif)";
 

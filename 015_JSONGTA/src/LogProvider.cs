@@ -56,5 +56,10 @@ namespace JSON.GTA
             logger.Log(LogLevel.Info, () => message);
         }
 
+        public static void Debug(this ILog logger, string message)
+        {
+            logger.Log(LogLevel.Debug, () => message);
+        }
+
     }
 }

@@ -11,6 +11,11 @@ namespace JSON.GTA
     /// </summary>
     public static class OfflineApiHelper
     {
+        /// <summary>
+        /// The address of a picture the program put in the object storage: {0} the bucket's number, {1} its key.
+        /// </summary>
+        public const string OssImageUrl = "https://oss.vendor.example/{0}/{1}";
+
         public const string ShopeeSaveUrl = "api/Offline/ShopeeSave";
         public const string GetShopeeGroupCountUrl = "api/Offline/GetShopeeGroupCount";
         public const string GetShopeeListUrl = "api/Offline/GetShopeeList";

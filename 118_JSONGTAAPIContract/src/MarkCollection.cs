@@ -15,5 +15,25 @@ namespace JSON.GTA.API.Contract
         public MarkCollection(IEnumerable<MemberMark> marks) : base(marks ?? new MemberMark[0])
         {
         }
+
+        /// <summary>
+        /// Adds the mark unless one of the same id is already set; a missing collection is made first.
+        /// </summary>
+        public static bool TryAddMark(ref MarkCollection collection, MemberMark mark)
+        {
+            if (collection == null)
+            {
+                collection = new MarkCollection();
+            }
+            foreach (var item in collection)
+            {
+                if (item.SeqId == mark.SeqId)
+                {
+                    return false;
+                }
+            }
+            collection.Add(mark);
+            return true;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace JSON.GTA.API.Contract
@@ -36,6 +37,11 @@ namespace JSON.GTA.API.Contract
         public bool IsOSS { get; set; }
 
         public ReadOnlyCollection<ShopInfo> Shops { get; set; }
+
+        /// <summary>
+        /// The AliExpress shipping ways the account keeps, the platform's own ones marked IsSystem.
+        /// </summary>
+        public List<MemberAliLogisticsWay> AliLogisticsWays { get; set; } = new List<MemberAliLogisticsWay>();
 
         /// <summary>
         /// The id the account's data is kept under: a sub-account works on its main account's data.

@@ -41,6 +41,8 @@ namespace JSON.GTA.API.Contract
         ShopeeMX,
         ShopeePH,
         ShopeeCO,
-        ShopeeES
+        ShopeeES,
+        // AliExpress shops selling to every country (channel AE_GLOBAL).
+        ALIGLOBAL
     }
 }

@@ -112,6 +112,8 @@ namespace JSON.GTA.API.Contract
         eBay,
         JUMIA_COM,
         Ebay_Mall,
-        ShopeeV2
+        ShopeeV2,
+        // AliExpress shops found through the seller relations of a one-stop-service account.
+        AliInternational
     }
 }

@@ -21,6 +21,14 @@ namespace JSON.GTA.Ali.Entity
             FileSize = fileSize;
         }
 
+        /// <summary>
+        /// A picture as the photo bank lists it: its id and size as text, the numbers possibly missing.
+        /// </summary>
+        public AliImage2(string id, string displayName, string url, long? groupId, int? width, int? height, int? referenceCount, string fileSize)
+            : this(id.ToInt64(0), displayName, url, groupId ?? 0, width ?? 0, height ?? 0, referenceCount ?? 0, fileSize.ToInt64(0))
+        {
+        }
+
         public string DisplayName { get; set; }
 
         public long FileSize { get; set; }

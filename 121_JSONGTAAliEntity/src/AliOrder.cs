@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using Newtonsoft.Json;
@@ -57,13 +58,20 @@ namespace JSON.GTA.Ali.Entity
 
         public string DutyCpf { get; set; }
 
+        public double AfflicateFeeRatePrice
+        {
+            get { return OrderProducts?.Sum(p => p.TotalAmount * p.AfflicateFeeRate.ToDouble(0d)) ?? 0d; }
+        }
+
+        public AliLogisticsStatus AliLogisticsStatus { get; set; }
+
         public double EscrowFee { get; set; }
 
         public double EstimateFreight { get; set; }
 
         public double EuVat { get; set; }
 
-        public DateTime ExpiredDate { get; set; }
+        public DateTime? ExpiredDate { get; set; }
 
         public string Fax { get; set; }
 
@@ -73,7 +81,7 @@ namespace JSON.GTA.Ali.Entity
 
         public DateTime GmtModified { get; set; }
 
-        public DateTime GmtTradeEnd { get; set; }
+        public DateTime? GmtTradeEnd { get; set; }
 
         public string IBAN { get; set; }
 
@@ -125,7 +133,7 @@ namespace JSON.GTA.Ali.Entity
 
         public DateTime OrderBeginDate { get; set; }
 
-        public DateTime OrderGmtReceived { get; set; }
+        public DateTime? OrderGmtReceived { get; set; }
 
         public long OrderID { get; set; }
 
@@ -150,6 +158,10 @@ namespace JSON.GTA.Ali.Entity
 
         public string PaymentMethod { get; set; }
 
+        public bool IsPhone { get; set; }
+
+        public string RefundStatus { get; set; }
+
         public string PhoneArea { get; set; }
 
         public string PhoneCountry { get; set; }
@@ -170,7 +182,7 @@ namespace JSON.GTA.Ali.Entity
 
         public string SellerOperatorLoginId { get; set; }
 
-        public DateTime SendGoodsTime { get; set; }
+        public DateTime? SendGoodsTime { get; set; }
 
         public double ShippingCost { get; set; }
 

@@ -65,7 +65,7 @@ namespace JSON.GTA.Ali.Entity
 
         public long CategoryId { get; set; }
 
-        public long ChildId { get; set; }
+        public long? ChildId { get; set; }
 
         public bool ContainsSpecialGoods { get; set; }
 
@@ -77,7 +77,11 @@ namespace JSON.GTA.Ali.Entity
 
         public string ENDeclareName { get; set; }
 
-        public long FreightCommitDay { get; set; }
+        public double EscrowFeeRate { get; set; }
+
+        public string IssueStatus { get; set; }
+
+        public int? FreightCommitDay { get; set; }
 
         public long ID { get; set; }
 
@@ -93,13 +97,13 @@ namespace JSON.GTA.Ali.Entity
 
         public MemberAliLogisticsWay Logistics { get; set; }
 
-        public long LotNum { get; set; }
+        public int? LotNum { get; set; }
 
         public long OldProductId { get; set; }
 
         public long OrderID { get; set; }
 
-        public int OrderSortId { get; set; }
+        public int? OrderSortId { get; set; }
 
         public long PackageHeight { get; set; }
 

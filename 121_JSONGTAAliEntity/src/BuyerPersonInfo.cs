@@ -30,6 +30,8 @@ namespace JSON.GTA.Ali.Entity
 
         public int BlackListCount { get; set; }
 
+        public CountryCode Country { get; set; }
+
         public string CountryCode { get; set; }
 
         [JsonIgnore]

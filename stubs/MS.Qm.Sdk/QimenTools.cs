@@ -3,6 +3,10 @@
 using MS.Qm.SDK.Common;
 using QimenCloud.Api.scene6h9hgk3463.Request;
 using QimenCloud.Api.scene6h9hgk3463.Response;
+using QimenCloud.Api.sceneqimen.Request;
+using QimenCloud.Api.sceneqimen.Response;
+using System;
+using System.Collections.Generic;
 
 namespace MS.Qm.Sdk
 {
@@ -49,5 +53,81 @@ namespace MS.Qm.Sdk
         public AliexpressPostproductGetsizechartinfobycategoryiResponse PostproductGetsizechartinfobycategoryi(AliexpressPostproductGetsizechartinfobycategoryiRequest request) => Execute(request);
 
         public AliexpressPostproductFindproductprohibitedwordsResponse PostproductFindproductprohibitedwords(AliexpressPostproductFindproductprohibitedwordsRequest request) => Execute(request);
+
+        public AliexpressPhotobankDelunusephotoResponse PhotobankDelunusephoto(AliexpressPhotobankDelunusephotoRequest request) => Execute(request);
+
+        public AliexpressPhotobankGetphotobankinfoResponse PhotobankGetphotobankinfo(AliexpressPhotobankGetphotobankinfoRequest request) => Execute(request);
+
+        public AliexpressPhotobankListgroupResponse PhotobankListgroup(AliexpressPhotobankListgroupRequest request) => Execute(request);
+
+        public AliexpressPhotobankListimagepaginatioResponse PhotobankListimagepaginatio(AliexpressPhotobankListimagepaginatioRequest request) => Execute(request);
+
+        public AliexpressPhotobankQueryphotobankimagResponse PhotobankQueryphotobankimag(AliexpressPhotobankQueryphotobankimagRequest request) => Execute(request);
+
+        public AliexpressPhotobankUploadimageforsdkResponse PhotobankUploadimageforsdk(AliexpressPhotobankUploadimageforsdkRequest request) => Execute(request);
+
+        public AliexpressImageUploadtempimageforsdkResponse ImageUploadtempimageforsdk(AliexpressImageUploadtempimageforsdkRequest request) => Execute(request);
+
+        /// <summary>Sends the picture's bytes (Base64) to the photo bank.</summary>
+        public MS.Qm.PhotobankUploadimageforsdkCustomResponse PhotobankUploadimageByteforsdk(PhotobankUploadimageByteforsdkRequest request)
+        {
+            return ExecuteRaw<MS.Qm.PhotobankUploadimageforsdkCustomResponse>("aliexpress.photobank.redefining.uploadimageforsdk", request.ShopIdentity, ImageBytes(request));
+        }
+
+        /// <summary>Sends the picture's bytes (Base64) to the image service as a temporary image.</summary>
+        public MS.Qm.ImageUploadtempimageforsdkCustomResponse PhotobankUploadimageTempByteforsdk(PhotobankUploadimageByteforsdkRequest request)
+        {
+            return ExecuteRaw<MS.Qm.ImageUploadtempimageforsdkCustomResponse>("aliexpress.image.redefining.uploadtempimageforsdk", request.ShopIdentity, ImageBytes(request));
+        }
+
+        private static IDictionary<string, string> ImageBytes(PhotobankUploadimageByteforsdkRequest request)
+        {
+            var parameters = new Dictionary<string, string>
+            {
+                ["file_name"] = request.ImgName,
+                ["image_bytes"] = Convert.ToBase64String(request.ImageBy ?? new byte[0])
+            };
+            if (request.GroupId != null)
+            {
+                parameters["group_id"] = request.GroupId;
+            }
+            return parameters;
+        }
+
+        public AliexpressMerchantProfileGetResponse MerchantProfileGet(AliexpressMerchantProfileGetRequest request) => Execute(request);
+
+        public AliexpressPostproductFindproductinfolistqueryResponse PostproductFindproductinfolistquery(AliexpressPostproductFindproductinfolistqueryRequest request) => Execute(request);
+
+        public AliexpressOfferProductQueryResponse OfferProductQuery(AliexpressOfferProductQueryRequest request) => Execute(request);
+
+        public AliexpressTradeFindorderlistqueryResponse TradeFindorderlistquery(AliexpressTradeFindorderlistqueryRequest request) => Execute(request);
+
+        public AliexpressTradeFindorderbyidResponse TradeFindorderbyid(AliexpressTradeFindorderbyidRequest request) => Execute(request);
+
+        public AliexpressTradeSellerOrderDecryptResponse TradeSellerOrderDecrypt(AliexpressTradeSellerOrderDecryptRequest request) => Execute(request);
+
+        public AliexpressTradeRedefiningFindorderreceiptinfoResponse TradeRedefiningFindorderreceiptinfo(AliexpressTradeRedefiningFindorderreceiptinfoRequest request) => Execute(request);
+
+        public AliexpressEvaluationListorderevaluationGetResponse EvaluationListorderevaluationGet(AliexpressEvaluationListorderevaluationGetRequest request) => Execute(request);
+
+        public AliexpressLogisticsGetlogisticsselleraddressesResponse LogisticsGetlogisticsselleraddresses(AliexpressLogisticsGetlogisticsselleraddressesRequest request) => Execute(request);
+
+        public AliLogisticsRedefiningGetonlinelogisticsinfoResponse AliLogisticsRedefiningGetonlinelogisticsinfo(AliLogisticsRedefiningGetonlinelogisticsinfoRequest request) => Execute(request);
+
+        public AliexpressLogisticsServiceQueryResponse AliexpressLogisticsServiceQuery(AliexpressLogisticsServiceQueryRequest request) => Execute(request);
+
+        public AliexpressLogisticsQuerylogisticsorderdetailResponse LogisticsQuerylogisticsorderdetail(AliexpressLogisticsQuerylogisticsorderdetailRequest request) => Execute(request);
+
+        public CainiaoGlobalLogisticsCarrierQuerylistResponse CainiaoGlobalLogisticsCarrierQuerylist(CainiaoGlobalLogisticsCarrierQuerylistRequest request) => Execute(request);
+
+        public AliexpressLogisticsGetprintinfosResponse LogisticsGetprintinfos(AliexpressLogisticsGetprintinfosRequest request) => Execute(request);
+
+        public AliexpressLogisticsGetannouncementResponse AliexpressLogisticsGetannouncement(AliexpressLogisticsGetannouncementRequest request) => Execute(request);
+
+        public AliexpressLogisticsQureywlbdomesticlogisticscompanyResponse LogisticsQureywlbdomesticlogisticscompany(AliexpressLogisticsQureywlbdomesticlogisticscompanyRequest request) => Execute(request);
+
+        public AliexpressLogisticsQuerytrackingresultResponse LogisticsQuerytrackingresult(AliexpressLogisticsQuerytrackingresultRequest request) => Execute(request);
+
+        public AliexpressLogisticsGetfieldinfoforprintResponse LogisticsGetfieldinfoforprint(AliexpressLogisticsGetfieldinfoforprintRequest request) => Execute(request);
     }
 }

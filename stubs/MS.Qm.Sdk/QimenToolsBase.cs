@@ -49,18 +49,7 @@ namespace MS.Qm.Sdk
 
         protected T Execute<T>(QimenCloudRequest<T> request) where T : QimenCloudResponse
         {
-            var parameters = new Dictionary<string, string>(request.GetParameters())
-            {
-                ["method"] = request.GetApiName(),
-                ["app_key"] = AppKey,
-                ["sign_method"] = "md5",
-                ["timestamp"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"),
-                ["format"] = "json",
-                ["v"] = "2.0",
-                ["customerId"] = request.Id ?? ShopIdentity
-            };
-            parameters["sign"] = Sign(parameters);
-            var body = Post(string.Join("&", parameters.Select(p => p.Key + "=" + HttpUtility.UrlEncode(p.Value))));
+            var body = Call(request.GetApiName(), request.Id ?? ShopIdentity, request.GetParameters());
             var json = JObject.Parse(body);
             // TOP wraps the answer in one "<api>_response" or "error_response" member.
             JToken node = json;
@@ -71,6 +60,33 @@ namespace MS.Qm.Sdk
             var response = node.ToObject<T>(Reader);
             response.Body = body;
             return response;
+        }
+
+        /// <summary>
+        /// A call of the vendor's own routes: the whole answer, wrapper included, read under its own field names.
+        /// </summary>
+        protected T ExecuteRaw<T>(string method, string shopIdentity, IDictionary<string, string> parameters) where T : QimenCloudResponse
+        {
+            var body = Call(method, shopIdentity ?? ShopIdentity, parameters);
+            var response = JsonConvert.DeserializeObject<T>(body);
+            response.Body = body;
+            return response;
+        }
+
+        private static string Call(string method, string shopIdentity, IDictionary<string, string> values)
+        {
+            var parameters = new Dictionary<string, string>(values)
+            {
+                ["method"] = method,
+                ["app_key"] = AppKey,
+                ["sign_method"] = "md5",
+                ["timestamp"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"),
+                ["format"] = "json",
+                ["v"] = "2.0",
+                ["customerId"] = shopIdentity
+            };
+            parameters["sign"] = Sign(parameters);
+            return Post(string.Join("&", parameters.Select(p => p.Key + "=" + HttpUtility.UrlEncode(p.Value))));
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace QimenCloud.Api
                 {
                     continue;
                 }
-                result[SnakeCase.Of(property.Name)] = ToText(value);
+                result[SnakeCase.Of(property.Name.TrimEnd('_'))] = ToText(value);
             }
             return result;
         }

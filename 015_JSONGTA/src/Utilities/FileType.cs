@@ -54,6 +54,7 @@ namespace JSON.GTA.Utilities
         bmp = 6677,
 
         Jpeg = JPG,
+        Jpg = JPG,
         Gif = GIF,
         Png = PNG
     }

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using JSON.GTA.Ali.API;
+using JSON.GTA.Ali.Entity;
+using JSON.GTA.API.Contract;
+using JSON.GTA.Entity;
+using QimenCloud.Api.sceneqimen.Request;
+using Xunit;
+
+namespace Enterprise.Tests.AliApi
+{
+    /// <summary>
+    /// The AliExpress API layer's purchase gate and an order-list call through the Qimen stand-in,
+    /// whose gateway (QimenGatewayUrl) is the test's server on port 18013; the account server
+    /// (apiUri) is the test's server on port 18015.
+    /// </summary>
+    public class AliApiTests
+    {
+        private static OnlineShop NewShop(string identity)
+        {
+            return new OnlineShop { ShopId = new Random().Next(100000, int.MaxValue), ShopType = ShopType.ALiExpress, ShopIdentity = identity, Nickname = "shop " + identity, Authrized = true };
+        }
+
+        private static void SignIn(params ShopInfo[] shops)
+        {
+            JSON.GTA.Utilities.WebUtility.OptimalRoute();
+            JSON.GTA.AppContext.SetAccount(new MemberInfo { Id = 7, Account = "seller", Password = "pw", Shops = new ReadOnlyCollection<ShopInfo>(shops) }, null, new OnlineShop[0]);
+        }
+
+        [Fact]
+        public void An_unbought_shop_is_refused_before_any_gateway_call()
+        {
+            var shop = NewShop("cn-unbought");
+            SignIn(new ShopInfo { Identity = shop.ShopIdentity, IsPurchase = false });
+            using (var account = new LocalServer(18015, "false"))
+            using (var gateway = new LocalServer(18013, "{}"))
+            {
+                var error = Assert.Throws<Exception>(() => ApiHelper.GetQmApi(shop));
+
+                Assert.Equal("当前店铺(shop cn-unbought)未购买，请先购买！", error.Message);
+                Assert.Equal("/api/Shop/GetPurchase", account.Requests.Single().Path);
+                Assert.Contains("cn-unbought", account.Requests.Single().Body);
+                Assert.Empty(gateway.Requests);
+            }
+        }
+
+        [Fact]
+        public void A_bought_shops_order_list_goes_through_the_gateway_and_maps_to_orders()
+        {
+            var shop = NewShop("cn-bought");
+            SignIn(new ShopInfo { Identity = shop.ShopIdentity, IsPurchase = true });
+            const string answer = @"{""aliexpress_trade_findorderlistquery_response"":{""result"":{""total_item"":51,""order_list"":[
+                {""order_id"":8001,""order_status"":""WAIT_SELLER_SEND_GOODS"",""gmt_create"":""2024-05-01 10:00:00"",""gmt_pay_time"":""2024-05-01 10:05:00"",
+                 ""pay_amount"":{""amount"":""12.50"",""currency_code"":""USD""},
+                 ""product_list"":[{""child_id"":9001,""product_id"":77,""product_name"":""Mug"",""product_count"":""2"",""sku_code"":""MUG-R"",
+                   ""product_unit_price"":{""amount"":""6.25"",""currency_code"":""USD""},""total_product_amount"":{""amount"":""12.50"",""currency_code"":""USD""},
+                   ""logistics_type"":""CAINIAO_STANDARD"",""logistics_service_name"":""Cainiao Standard""}]}]}}}";
+            using (var gateway = new LocalServer(18013, r => LocalServer.Json(answer)))
+            {
+                var request = new AliexpressTradeFindorderlistqueryRequest
+                {
+                    Id = shop.ShopIdentity,
+                    Param1_ = new AliexpressTradeFindorderlistqueryRequest.OrderListRequestDomain { OrderStatus = "WAIT_SELLER_SEND_GOODS", Page = 1, PageSize = 50, CreateDateStart = "2024-05-01 00:00:00" }
+                };
+                var response = ApiHelper.GetQmApi(shop).TradeFindorderlistquery(request);
+                ApiHelper.HandleError(response, shop);
+                var orders = response.Mapping(shop);
+
+                var form = gateway.Requests.Single().Form;
+                Assert.Equal("aliexpress.trade.findorderlistquery", form["method"]);
+                Assert.Equal("cn-bought", form["customerId"]);
+                Assert.Contains("\"order_status\":\"WAIT_SELLER_SEND_GOODS\"", form["param1"]);
+                Assert.Equal(51, response.Result.TotalItem);
+                var order = Assert.Single(orders);
+                Assert.Equal(8001, order.OrderID);
+                Assert.Equal(AliOrderState.WAIT_SELLER_SEND_GOODS, order.OrderState);
+                Assert.Equal(12.5, order.PayAmount);
+                Assert.Equal("USD", order.CurrencyCode);
+                var product = Assert.Single(order.OrderProducts);
+                Assert.Equal(9001, product.ChildId);
+                Assert.Equal(2, product.Quantity);
+                Assert.Equal("MUG-R", product.StoreCode);
+                Assert.Equal("CAINIAO_STANDARD", product.Logistics.ServiceName);
+            }
+        }
+    }
+}
