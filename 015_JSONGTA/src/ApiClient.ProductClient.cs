@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using JSON.GTA.Entity;
 
 namespace JSON.GTA
 {
@@ -16,9 +17,30 @@ namespace JSON.GTA
                 return Post<bool>("Product", "AddOrUpdateProductMark", new { MemberId = AppContext.AccountId, ShopId = shopId, ProductId = productId, MarkSeqIds = markSeqIds });
             }
 
+            /// <summary>
+            /// The mark numbers kept for one product of a shop.
+            /// </summary>
+            public ProductMark SelectProductMark(long shopId, long productId)
+            {
+                return Post<ProductMark>("Product", "SelectProductMark", new { MemberId = AppContext.AccountId, ShopId = shopId, ProductId = productId });
+            }
+
             public bool DeleteProductMark(long shopId, long productId, List<int> markSeqIds)
             {
                 return Post<bool>("Product", "DeleteProductMark", new { MemberId = AppContext.AccountId, ShopId = shopId, ProductId = productId, MarkSeqIds = markSeqIds });
+            }
+
+            /// <summary>
+            /// Keeps a Shopee product's supply sources on the account server.
+            /// </summary>
+            public bool UploadShopeeCustom(long shopId, Entity.ShopeeProductCustom custom)
+            {
+                return Post<bool>("Product", "UploadShopeeCustom", new { MemberId = AppContext.AccountId, ShopId = shopId, custom.ProductId, custom.SourceList });
+            }
+
+            public Entity.ShopeeProductCustom GetShopeeCustom(long shopId, long productId)
+            {
+                return Post<Entity.ShopeeProductCustom>("Product", "GetShopeeCustom", new { MemberId = AppContext.AccountId, ShopId = shopId, ProductId = productId });
             }
         }
     }

@@ -96,7 +96,7 @@ namespace JSON.GTA.Shopee.BLL
         /// One instance per ShopId. A later call with a different OnlineShop object but the same
         /// ShopId gets the first instance, still bound to the first shop and its folder.
         /// </summary>
-        private static readonly Dictionary<int, BasicTemplateBLL> keys = new Dictionary<int, BasicTemplateBLL>();
+        private static readonly Dictionary<long, BasicTemplateBLL> keys = new Dictionary<long, BasicTemplateBLL>();
 
         public static BasicTemplateBLL CreateInstance(OnlineShop currentShop)
         {
@@ -116,7 +116,7 @@ namespace JSON.GTA.Shopee.BLL
 
         private BasicTemplateBLL(OnlineShop currentShop)
         {
-            var shopFolder = currentShop.GetShopDBPath(isEncrypt: false);
+            var shopFolder = currentShop.GetShopDBPath();
             this.OnlineShop = currentShop;
             this.fileSavePath = Path.Combine(shopFolder, "ProductConfig");
             // The folder is created up front so later saves into it do not fail for lack of a

@@ -58,7 +58,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             // The cell shows the display name of the Condition value, not its raw
                             // enum value.
-                            return JSON.GTA.BasicLibrary.Helpers.DisplayHelper.GetDisplayName(o.Condition);
+                            return JSON.GTA.DisplayHelper.GetDisplayName(o.Condition);
                     })
                     ;
                 case JSON.GTA.Shopee.Entity.Enum.ShopeeProductExcelColumn.Sku:

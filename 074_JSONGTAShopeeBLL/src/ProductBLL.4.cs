@@ -461,7 +461,7 @@ namespace JSON.GTA.Shopee.BLL
             if (info.ProductId.HasValue)
             {
                 //通过接口查询已有变种集合
-                var newVariation = this.GetVariationInfo(info.ProductId.Value.ToInt64());
+                var newVariation = this.GetVariationInfo(info.ProductId.Value.ToInt64(0));
                 //如果配置了变种
                 if (info.Variations.IsEmptyAndGreaterThanZero())
                 {
@@ -549,12 +549,12 @@ namespace JSON.GTA.Shopee.BLL
                                 if (upDateList.IsEmptyAndGreaterThanZero())
                                 {
                                     //更新全球模型
-                                    this.UpdateGlobalModel(info.ProductId.Value.ToInt64(), upDateList);
+                                    this.UpdateGlobalModel(info.ProductId.Value.ToInt64(0), upDateList);
                                     // The stock and price updates reuse the same ModelId list that
                                     // was passed to the model update.
-                                    UpdateStock(info.ProductId.Value.ToInt64(), upDateList);
+                                    UpdateStock(info.ProductId.Value.ToInt64(0), upDateList);
 
-                                    UpdatePrice(info.ProductId.Value.ToInt64(), upDateList);
+                                    UpdatePrice(info.ProductId.Value.ToInt64(0), upDateList);
                                 }
 
                                 if (newAddVariarionInfoList.IsEmptyAndGreaterThanZero())
@@ -593,7 +593,7 @@ namespace JSON.GTA.Shopee.BLL
                     {
                         foreach (var item in newVariation.ShopeeVariations)
                         {
-                            deleteVariations(info.ProductId.GetValueOrDefault(), item.VariationId.ToInt64());
+                            deleteVariations(info.ProductId.GetValueOrDefault(), item.VariationId.ToInt64(0));
                         }
                     }
 

@@ -68,7 +68,7 @@ namespace JSON.GTA.Shopee.BLL
         {
             // One sync-field entry is built for each shop the product has already been published
             // to, with every field set to sync; nothing is sent when there are none.
-            var data = RefreshPublishedList(ConvertExt.ToInt64(product.ProductId));
+            var data = RefreshPublishedList(ConvertExt.ToInt64(product.ProductId, 0));
             if (data.IsEmptyAndGreaterThanZero())
             {
                 var res = new List<CnscProductSyncFieldModel>();
@@ -335,7 +335,7 @@ namespace JSON.GTA.Shopee.BLL
                 product.ProLocalId = info.ProLocalId;
                 product.ErrorMessage = string.Empty;
 
-                SaveOrUpdateLocalProduct(product, bsave: true);
+                SaveOrUpdateLocalProduct(product, isCover: true);
 
                 return product;
             }

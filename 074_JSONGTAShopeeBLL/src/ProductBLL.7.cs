@@ -688,7 +688,7 @@ namespace JSON.GTA.Shopee.BLL
                 // Returning true lets the multitask go on to the next product even after this one
                 // failed.
                 return true;
-            }, task))
+            }))
             {
                 // Waits for every product before writing the summary, so the final message shows
                 // the complete counts.

@@ -7,6 +7,7 @@ using System.IO;
 using System.Net.NetworkInformation;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BasicLibrary;
+using JSON.GTA.BLL;
 using JSON.GTA.CaptureData;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;

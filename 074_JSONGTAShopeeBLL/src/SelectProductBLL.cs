@@ -147,6 +147,25 @@ namespace JSON.GTA.Shopee.BLL
                     MessageBoxHelper.ShowMessage(result.Error.Message);
             });
         }
+        /// <summary>
+        /// 取店铺的线上产品（按页取 ID，再逐个取详情）
+        /// </summary>
+        private void Init()
+        {
+            var products = new List<ShopeeProduct>();
+            bool isMore = true;
+            for (int offset = 0; isMore;)
+            {
+                var ids = _productAPI.GetProductList(CurrentShop, offset, 50, null, null, out isMore, ProductOnlineStatus.NORMAL);
+                if (ids.Count == 0)
+                    break;
+                offset += ids.Count;
+                foreach (var id in ids)
+                    products.Add(_productAPI.GetProudctInfo(id, CurrentShop));
+            }
+            Products = new ObservableCollection<ShopeeProduct>(products);
+        }
+
         public List<ProductCategory> Categories { get; set; }
         private void InitCategory()
         {

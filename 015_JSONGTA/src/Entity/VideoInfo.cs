@@ -7,6 +7,8 @@ namespace JSON.GTA.Entity
     {
         public int VideoID { get; set; }
 
+        public long ShopId { get; set; }
+
         public string VideoUploadId { get; set; }
 
         public string VideoUrl { get; set; }
