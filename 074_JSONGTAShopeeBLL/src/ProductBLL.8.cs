@@ -29,6 +29,8 @@ namespace JSON.GTA.Shopee.BLL
                 {
                     task.CheckIsPause();
                     var page = _productAPI.GetProductList(CurrentShop, offset, DownloadPageSize, null, null, out isMore, statuses);
+                    if (page == null)
+                        break;
                     ids.AddRange(page);
                     offset += page.Count;
                     task.Message = $"正在获取产品列表，已获取{ids.Count}个";

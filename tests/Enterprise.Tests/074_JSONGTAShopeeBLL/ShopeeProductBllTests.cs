@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using JSON.GTA.API.Contract;
+using JSON.GTA.Entity;
+using JSON.GTA.Shopee.BLL;
+using JSON.GTA.Shopee.Entity;
+using JSON.GTA.Tasks;
+using JSON.GTA.Utilities;
+using MS.Shopee.Sdk2;
+using Xunit;
+
+namespace Enterprise.Tests.ShopeeBLL
+{
+    /// <summary>
+    /// 074's product jobs against Shopee on Shopee:Host (port 18089) and the account server at apiUri (port 18015).
+    /// </summary>
+    public class ShopeeProductBllTests
+    {
+        static ShopeeProductBllTests()
+        {
+            _ = ShopeeConfig.Instance;
+            WebUtility.OptimalRoute();
+        }
+
+        private const string Detail = @"{""response"":{""item_list"":[{""item_id"":501,""category_id"":100,""item_name"":""Enamel mug"",""description"":""A mug"",
+            ""item_sku"":""MUG-1"",""create_time"":1700000000,""update_time"":1700000100,""condition"":""NEW"",""item_status"":""NORMAL"",""has_model"":false,
+            ""description_type"":""normal"",""image"":{""image_id_list"":[""i1""],""image_url_list"":[""http://img.example/1.jpg""]},
+            ""price_info"":[{""currency"":""MYR"",""original_price"":12.5,""current_price"":10.0}],""stock_info_v2"":{""seller_stock"":[{""stock"":7}]}}]}}";
+
+        private static OnlineShop Shop()
+        {
+            return new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Shopee, ShopIdentity = "74074", Nickname = "Shopee 074", AccessToken = "at-074", Authrized = true, Currency = "MYR", ShopSite = ShopSite.MY };
+        }
+
+        private static void RunToEnd(GTATask task)
+        {
+            for (var i = 0; i < 200 && task.State != TaskState.Finish; i++)
+                Thread.Sleep(50);
+            Assert.Equal(TaskState.Finish, task.State);
+        }
+
+        [Fact]
+        public void Syncing_all_products_pages_the_ids_then_saves_each_detail_locally()
+        {
+            var shop = Shop();
+            JSON.GTA.AppContext.CurrentShop = shop; // as when the shop is picked in the start
+            try
+            {
+                using (new LocalServer(18015, r => LocalServer.Json(r.Path.EndsWith("/GetShopeeCustom") ? "null" : "[]")))
+                using (var shopee = new LocalServer(18089, r =>
+                    r.Path.EndsWith("/product/get_item_list") ? LocalServer.Json(@"{""response"":{""item"":[{""item_id"":501,""item_status"":""NORMAL""}],""has_next_page"":false,""total_count"":1}}")
+                    : r.Path.EndsWith("/product/get_item_base_info") ? LocalServer.Json(Detail)
+                    : LocalServer.Json(@"{""error"":""error_not_found"",""message"":""not served here""}")))
+                {
+                    var bll = ProductBLL.CreateInstance(shop);
+                    for (var i = 0; i < 200 && bll.Datas == null; i++)
+                        Thread.Sleep(50);
+                    RunToEnd(bll.DownloadProduct(true, ProductOnlineStatus.NORMAL));
+
+                    var list = shopee.Requests.First(r => r.Path.EndsWith("/product/get_item_list"));
+                    Assert.Equal("NORMAL", list.Query["item_status"]);
+                    Assert.Equal("0", list.Query["offset"]);
+                    var saved = bll.Datas.Single();
+                    Assert.Equal(501, saved.ProductId);
+                    var product = bll.QureyLocalProductById(saved.ProLocalId);
+                    Assert.Equal("Enamel mug", product.Subject);
+                    Assert.Equal(7, product.Stock);
+                    Assert.Equal(10.0, product.Price);
+                }
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                if (Directory.Exists(shop.GetShopDBPath(true)))
+                    Directory.Delete(shop.GetShopDBPath(true), true);
+            }
+        }
+    }
+}
