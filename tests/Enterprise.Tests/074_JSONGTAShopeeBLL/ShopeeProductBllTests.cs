@@ -77,5 +77,64 @@ namespace Enterprise.Tests.ShopeeBLL
                     Directory.Delete(shop.GetShopDBPath(true), true);
             }
         }
+
+        private static ShopeeProduct NewProduct()
+        {
+            return new ShopeeProduct
+            {
+                Subject = "Enamel mug 350ml",
+                Detail = "A white enamel mug",
+                CategoryId = 100,
+                Price = 10,
+                Stock = 5,
+                Weight = 0.4,
+                Condition = ProductConditionType.NEW,
+                DescriptionType = ProductDescriptionType.normal,
+                Images = new[] { new ShopeeProImage("http://cf.shopee.example/mug.jpg") },
+                Logistics = new[] { new ShopeeLogistics { LogisticsId = 2000, IsEnabled = true } },
+            };
+        }
+
+        [Fact]
+        public void Publishing_posts_the_new_item_and_keeps_its_id_or_the_Shopee_error_on_the_local_product()
+        {
+            var shop = Shop();
+            JSON.GTA.AppContext.CurrentShop = shop; // as when the shop is picked in the start
+            var reject = false;
+            try
+            {
+                using (new LocalServer(18015, r => LocalServer.Json(r.Path.EndsWith("/UploadShopeeCustom") ? "true" : "[]")))
+                using (var shopee = new LocalServer(18089, r =>
+                    r.Path.EndsWith("/product/add_item") ? LocalServer.Json(reject ? @"{""error"":""error_param"",""message"":""category is invalid""}" : @"{""response"":{""item_id"":9001}}")
+                    : r.Path.EndsWith("/product/get_attributes") ? LocalServer.Json(@"{""response"":{""attribute_list"":[]}}")
+                    : LocalServer.Json(@"{""error"":""error_not_found"",""message"":""not served here""}")))
+                {
+                    var bll = ProductBLL.CreateInstance(shop);
+                    for (var i = 0; i < 200 && bll.Datas == null; i++)
+                        Thread.Sleep(50);
+
+                    var product = NewProduct();
+                    Assert.True(bll.ReleaseProduct(product), product.ErrorMessage);
+                    var sent = Newtonsoft.Json.Linq.JObject.Parse(shopee.Requests.Last(r => r.Path.EndsWith("/product/add_item")).Body);
+                    Assert.Equal("Enamel mug 350ml", (string)sent["item_name"]);
+                    Assert.Equal(100, (int)sent["category_id"]);
+                    Assert.Equal(9001, product.ProductId);
+                    Assert.Equal(ProductLocalStatus.Normal, bll.QureyLocalProductById(product.ProLocalId).LocalStatus);
+
+                    reject = true;
+                    var refused = NewProduct();
+                    Assert.False(bll.ReleaseProduct(refused));
+                    var kept = bll.QureyLocalProductById(refused.ProLocalId);
+                    Assert.Equal(ProductLocalStatus.Failed, kept.LocalStatus);
+                    Assert.Contains("category is invalid", kept.ErrorMessage);
+                }
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                if (Directory.Exists(shop.GetShopDBPath(true)))
+                    Directory.Delete(shop.GetShopDBPath(true), true);
+            }
+        }
     }
 }
