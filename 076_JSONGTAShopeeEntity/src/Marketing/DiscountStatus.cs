@@ -27,6 +27,13 @@ namespace JSON.GTA.Shopee.Entity.Marketing
         /// </summary>
         [Display(Name ="已过期")]expired,
 
-        ing = ongoing
+        ing = ongoing,
+
+        // The names the marketing pages use.
+        进行中 = ongoing,
+
+        未开始 = upcoming,
+
+        已完成 = expired
     }
 }
