@@ -4,7 +4,6 @@ using System.Linq;
 using JSON.GTA.Shopee.BatchEdit.Model;
 using Newtonsoft.Json;
 using System.Windows;
-using DCP.WPF;
 using JSON.GTA.Entity;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Controls;
@@ -13,9 +12,6 @@ using JSON.GTA.Shopee.Entity;
 using JSON.GTA.BasicLibrary;
 using System.Collections.ObjectModel;
 using JSON.GTA.CaptureData;
-using JSON.GTA.ControlLibrary.Entity;
-using JSON.GTA.Payment;
-using JSON.GTA.PlatformLogin.CaptureData;
 using JSON.GTA.Shopee.DAL;
 using System.ComponentModel;
 

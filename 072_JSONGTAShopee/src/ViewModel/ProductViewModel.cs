@@ -6,17 +6,13 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using JSON.GTA.Shopee.Repository;
 using System;
-using JSON.GTA.ViewModels;
 using JSON.GTA.Utilities;
-using JSON.GTA.Security;
 using JSON.GTA.Commands;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.BLL;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.Shopee.BLL;
-using JSON.GTA.Web;
 using JSON.GTA.API.Contract;
 
 

@@ -1,4 +1,3 @@
-using JSON.GTA.API.Contract.Utility;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Shopee.BLL;

@@ -1,7 +1,5 @@
-using JSON.GTA.API.Contract.WrapContextResult;
 using JSON.GTA.CaptureData;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.CustomDragDrop;
 using JSON.GTA.ControlLibrary.MelroDex;
 using JSON.GTA.ControlLibrary.Watermark;
 using JSON.GTA.Entity;
@@ -14,7 +12,6 @@ using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Shopee.ViewModel;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
-using JSON.GTA.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,4 @@
 using JSON.GTA.BasicLibrary;
-using JSON.GTA.ControlLibrary.Validation;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopee.Entity;
 using Newtonsoft.Json.Linq;

@@ -1,6 +1,5 @@
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.ControlLibrary.Validation;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopee.BatchEdit.Model;
 

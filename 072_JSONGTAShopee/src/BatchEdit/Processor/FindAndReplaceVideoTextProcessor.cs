@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using JSON.GTA.Shopee.Entity;
-using JSON.GTA.Properties;
 
 namespace JSON.GTA.Shopee.BatchEdit.Processor
 {

@@ -1,7 +1,5 @@
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Entity;
-using JSON.GTA.PMS.DAL;
-using JSON.GTA.PMS.Model;
 using JSON.GTA.Shopee.Entity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

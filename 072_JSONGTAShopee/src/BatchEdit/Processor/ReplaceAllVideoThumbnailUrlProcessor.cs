@@ -1,12 +1,7 @@
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.Collect.Model;
 using JSON.GTA.Commands;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.DAL;
 using JSON.GTA.Entity;
-using JSON.GTA.PMS.BLL;
-using JSON.GTA.PMS.DAL;
-using JSON.GTA.PMS.Model;
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;

@@ -1,8 +1,4 @@
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.Shopee.BatchEdit.Dialog;
-using JSON.GTA.Shopee.BatchEdit.FilterHandle;
-using JSON.GTA.Shopee.BatchEdit.ReplaceHandle;
-using JSON.GTA.Shopee.BatchEdit.ViewModel;
 using JSON.GTA.Shopee.Entity;
 using System.Windows;
 
