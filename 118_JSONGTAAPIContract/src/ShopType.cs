@@ -6,6 +6,8 @@ namespace JSON.GTA.API.Contract
     public enum ShopType
     {
         UnKnown1,
+        // No platform chosen yet (the carrier order windows' starting value).
+        None = UnKnown1,
         Alliexpress,
         ALiEXPRESS,
         ALiExpress,

@@ -55,6 +55,10 @@ namespace JSON.GTA.Entity
 
         Tax = NO_TAXED,
 
-        Normal = None
+        Normal = None,
+
+        Iss = U_TAXED,
+
+        New = NO_TAXED
     }
 }
