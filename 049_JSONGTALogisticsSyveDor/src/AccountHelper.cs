@@ -7,29 +7,23 @@ using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
 using JSON.GTA;
-using JSON.GTA.Configuration;
 using JSON.LogisticsDock;
 using JSON.GTA.BLL;
 using System.Collections.ObjectModel;
 using System.Reflection;
-using JSON.GTA.BLL.Logistics;
 using JSON.GTA.Logistics.SyveDor.Properties;
 using JSON.GTA.API.Contract.Entity;
-using JSON.GTA.API.Contract.DataAccess.Logistics;
-using JSON.GTA.API.BLL.Logistics;
-using JSON.GTA.Utilities.Help;
 using NPOI.HSSF.UserModel;
-using JSON.GTA.Entity.Logistics;
 
 namespace JSON.GTA.Logistics.SyveDor
 {
     public static class AccountHelper
     {
-        public static JSON.GTA.LogisticsCompany Company;
+        public static LogisticsCompany Company;
 
         public static LogisticsAccountLDO Account = new LogisticsAccountLDO();
 
-        internal static string[] GetClientAccount(JSON.GTA.LogisticsCompany company)
+        internal static string[] GetClientAccount(LogisticsCompany company)
         {
             var tempAccount = LogisticsClientHelper.Read(company);
             // Only a pair with both values non-blank counts as a stored account; anything else
@@ -48,7 +42,7 @@ namespace JSON.GTA.Logistics.SyveDor
             return LogisticsClientHelper.GetAccountsClient(company);
         }
 
-        internal static ObservableCollection<JSON.GTA.API.Contract.Entity.LogisticsAccount> GetAccountLDO(JSON.GTA.LogisticsCompany company)
+        internal static ObservableCollection<JSON.GTA.API.Contract.Entity.LogisticsAccount> GetAccountLDO(LogisticsCompany company)
         {
             var accounts = GetAccountsClient(company).ToList();
 

@@ -1,12 +1,5 @@
 using System.Collections.Generic;
 using JSON.GTA.API.Contract.Entity;
-using JSON.GTA.ApplicationWide;
-using JSON.GTA.DependencyInjection;
-using JSON.GTA.Domain.Contracts;
-using JSON.GTA.Entities;
-using JSON.GTA.QIMENCodeCop.Contracts;
-using JSON.GTA.QimenCode.Contracts;
-using JSON.GTA.Services.Contracts;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -15,13 +8,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using JSON.GTA.API.Contract;
-using JSON.GTA.API.Contract.Extensions;
-using JSON.GTA.Application.Contract.Share;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Logistics.SyveDor.Properties;
 using JSON.GTA.Utilities;
 using JSON.LogisticsDock;
-using JSON.GTA.Offline.Contracts;
 
 namespace JSON.GTA.Logistics.SyveDor
 {

@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using JSON.GTA.Utilities;
-using JSON.GTA.Routing;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
@@ -183,7 +182,7 @@ namespace JSON.GTA.Logistics.SyveDor
         }
         LogisticsAccount _account;
 
-        public JSON.GTA.Entity.LogisticsAccount Delete(JSON.GTA.Entity.LogisticsAccount logisticsAccount)
+        public LogisticsAccount Delete(LogisticsAccount logisticsAccount)
         {
             LogisticsClientHelper.DeleteAccount(logisticsAccount.SeqId);
 

@@ -6,7 +6,6 @@ using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.LogisticsDock;
 using JSON.GTA.Logistics.SyveDor.Properties;
-using JSON.GTA.Entity.Logistics;
 using JSON.GTA;
 
 namespace JSON.GTA.Logistics.SyveDor

@@ -7,8 +7,6 @@ using System.Windows;
 
 using JSON.GTA.API.Contract;
 using JSON.LogisticsDock;
-using JSON.GTA.API.Routing.Entity;
-using JSON.GTA.Routing;
 using JSON.GTA.Entity;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.ControlLibrary;
