@@ -37,6 +37,14 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// Translates a text of any language into Chinese (a carrier's error message, for the user).
+        /// </summary>
+        public string Translate(string text, bool? isProfessional)
+        {
+            return Translate(text, LanguagesEnum.auto, LanguagesEnum.zh, isProfessional);
+        }
+
+        /// <summary>
         /// Translates an HTML text, keeping its tags.
         /// </summary>
         public string TranslateForHtml(string html, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)

@@ -54,6 +54,11 @@ namespace JSON.GTA.Utilities
             File.WriteAllText(fileName, Serialize(data, serializeType));
         }
 
+        public static void Serialize<T>(T data, string fileName, SerializeType serializeType)
+        {
+            Serialize((object)data, fileName, serializeType);
+        }
+
         /// <summary>
         /// default(T) when the file does not exist.
         /// </summary>
