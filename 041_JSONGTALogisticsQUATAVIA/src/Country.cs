@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using JSON.GTA.Utilities;
 using System.IO;
 using System.Text;
 using JSON.GTA.ControlLibrary;

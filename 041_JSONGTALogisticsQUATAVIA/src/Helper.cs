@@ -278,9 +278,20 @@ namespace JSON.GTA.Logistics.QUATAVIA
         /// </summary>
         public static readonly QUATAVIABusiness[] CDEKBusinesses = new QUATAVIABusiness[0];
 
-        public static readonly string SubmitUrl = "https://int.cdek-express.cn/api/v1/waybill/create";
+        public static readonly string SubmitUrl = HostUri("https://int.cdek-express.cn/api/v1/waybill/create");
 
-        public static readonly string PrintUrl = "https://www.edostavka.ru/orders_print.php";
+        public static readonly string PrintUrl = HostUri("https://www.edostavka.ru/orders_print.php");
+
+        /// <summary>
+        /// The address with its fixed carrier host replaced by appSettings "QUATAVIA:&lt;host&gt;"
+        /// (a scheme and host, e.g. http://127.0.0.1:8080) when that is set.
+        /// </summary>
+        public static string HostUri(string uri)
+        {
+            var fixedUri = new Uri(uri);
+            var host = System.Configuration.ConfigurationManager.AppSettings["QUATAVIA:" + fixedUri.Host];
+            return string.IsNullOrEmpty(host) ? uri : host.TrimEnd('/') + fixedUri.PathAndQuery;
+        }
 
         /// <summary>
         /// Key is the postcode as read from the sheet, value is the area number 1 to 4. It is

@@ -11,7 +11,6 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
-using JSON.GTA.Lib.Shared.Validation.Or;
 using JSON.GTA.Utilities;
 using JSON.GTA.BasicLibrary;
 

@@ -11,8 +11,6 @@ using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
-using JSON.GTA.XmlBase;
-using JSON.GTA.Lib.Shared.Validation.Or;
 using JSON.GTA.BasicLibrary;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -160,7 +158,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                     builder.AppendFormat(@"<Order DispatchNumber=""{0}"">", package.TrackingNumber);
                     builder.Append("</Order></StatusReport>");
 
-                    var reqPost = Encoding.UTF8.GetString(webclient.UploadData("https://integration.cdek.ru/status_report_h.php", "POST", Encoding.UTF8.GetBytes("xml_request=" + builder.ToString())));
+                    var reqPost = Encoding.UTF8.GetString(webclient.UploadData(Helper.HostUri("https://integration.cdek.ru/status_report_h.php"), "POST", Encoding.UTF8.GetBytes("xml_request=" + builder.ToString())));
 
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.XmlResolver = null;

@@ -1062,7 +1062,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                     {
                         string cityid = null;
                         client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                        JArray retvalue1 = JArray.Parse(Encoding.UTF8.GetString(client.DownloadData(string.Format("http://integration.cdek.ru/v1/location/cities/json?postcode={0}", val))));
+                        JArray retvalue1 = JArray.Parse(Encoding.UTF8.GetString(client.DownloadData(Helper.HostUri(string.Format("http://integration.cdek.ru/v1/location/cities/json?postcode={0}", val)))));
                         if (retvalue1.Any())
                         {
                             cityid = retvalue1[0]["cityCode"].Value<string>();
@@ -1091,7 +1091,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                         if (ID != null)
                         {
                             client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                            JArray retvalue1 = (JObject.Parse(Encoding.UTF8.GetString(client.DownloadData(string.Format("http://integration.cdek.ru/pvzlist/v1/json?cityid={0}&lang=zho", ID))))).Value<JArray>("pvz");
+                            JArray retvalue1 = (JObject.Parse(Encoding.UTF8.GetString(client.DownloadData(Helper.HostUri(string.Format("http://integration.cdek.ru/pvzlist/v1/json?cityid={0}&lang=zho", ID)))))).Value<JArray>("pvz");
                             List<QUATAVIABusiness> pvz = new List<QUATAVIABusiness>();
                             if (retvalue1.IsEmptyAndGreaterThanZero())
                             {
@@ -1130,7 +1130,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                         using (NewWebClient client = new NewWebClient(6000))
                         {
                             client.Headers["Content-type"] = "application/json";
-                            msg = Encoding.UTF8.GetString(client.UploadData("http://api.cdek.ru/calculator/calculate_price_by_json.php", Encoding.UTF8.GetBytes(json)));
+                            msg = Encoding.UTF8.GetString(client.UploadData(Helper.HostUri("http://api.cdek.ru/calculator/calculate_price_by_json.php"), Encoding.UTF8.GetBytes(json)));
                         }
                         List<QUATAVIABusiness> listResult = new List<QUATAVIABusiness>();
                         JObject objs = JObject.Parse(msg);
