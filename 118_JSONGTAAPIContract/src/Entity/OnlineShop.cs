@@ -145,6 +145,14 @@ namespace JSON.GTA.Entity
         }
 
         /// <summary>
+        /// Folder of a platform's settings (the carrier windows' reminders...): Setting in its platform folder, made on first use.
+        /// </summary>
+        public static string GetPlatformSettingPath(ShopType shopType)
+        {
+            return Directory.CreateDirectory(Path.Combine(GetPlatformPath(shopType), "Setting")).FullName;
+        }
+
+        /// <summary>
         /// The database the platform's shops share (categories...), Common.db in PlatformPath.
         /// </summary>
         public string CommonDBConnStr
