@@ -15,8 +15,8 @@ namespace Enterprise.Tests.QUATAVIA
         [Fact]
         public void LabelRequest_SignsWithTheSavedAccount_AndListsEveryNumber()
         {
-            LogisticsClientHelper.Save(LogisticsCompany.Russia, new[] { "acc-41", "secret-41" });
-            new QUATAVIALogistics(LogisticsCompany.Russia);
+            LogisticsClientHelper.Save(LogisticsCompany.QUATAVIA, new[] { "acc-41", "secret-41" });
+            new QUATAVIALogistics(LogisticsCompany.QUATAVIA);
 
             var xml = XElement.Parse((string)typeof(QUATAVIALogistics).GetMethod("getPrintXmlStr", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { new[] { "1098765432", "1098765433" } }));
