@@ -1,5 +1,4 @@
 using JSON.GTA.BLL;
-using JSON.GTA.Logistics.Models;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 
-using JSON.GTA.Logistics.Models;
 using JSON.GTA.BLL;
 using System.Windows;
 

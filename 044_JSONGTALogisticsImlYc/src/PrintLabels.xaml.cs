@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using JSON.GTA.Logistics.Models;
 using JSON.GTA.API.Contract;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
