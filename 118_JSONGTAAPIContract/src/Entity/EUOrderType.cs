@@ -39,6 +39,15 @@ namespace JSON.GTA.Entity
 
         Others = NO_TAXED,
 
+        // The SyveDor and QFH names: the order's own number (Iss), the shop's tax number (New, both DDP kinds).
+        Iss = U_TAXED,
+
+        New = NO_TAXED,
+
+        DDP_Without_IOSS = U_TAXED,
+
+        DDP_With_IOSS = NO_TAXED,
+
         NoneEU = None,
 
         IOSS = I_TAXED,
@@ -55,10 +64,6 @@ namespace JSON.GTA.Entity
 
         Tax = NO_TAXED,
 
-        Normal = None,
-
-        Iss = U_TAXED,
-
-        New = NO_TAXED
+        Normal = None
     }
 }
