@@ -1,5 +1,5 @@
 using Bussiness = JSON.GTA.BLL;
-using JSON.GTA.Logistics.WinitMinPacket.Properties;
+using JSON.GTA.Logistics.QFH.Properties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
