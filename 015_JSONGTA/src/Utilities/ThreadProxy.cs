@@ -32,6 +32,11 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(arg1, arg2), callback, tag);
         }
 
+        public static void Execute<T1, T2>(Action<T1, T2> action, T1 arg1, T2 arg2, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => { action(arg1, arg2); return null; }, callback, tag);
+        }
+
         public static void Execute<T1, T2, T3>(Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => { action(arg1, arg2, arg3); return null; }, callback, tag);
