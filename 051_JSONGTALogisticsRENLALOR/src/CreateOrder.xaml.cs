@@ -148,7 +148,7 @@ namespace JSON.GTA.Logistics.RENLALOR
         {
             var tag = (e.OriginalSource as MenuItem).Tag as string;
             double value = 0;
-            if (InputDialog.ShowInputDialog(string.Format(Resources.DeclareWeightTitleFormat, this.Converter(tag)), ref value))
+            if (InputDialog.ShowInputDialog(string.Format(Properties.Resources.DeclareWeightTitleFormat, this.Converter(tag)), ref value))
             {
                 foreach (var item in this._viewModels.Orders)
                 {
@@ -217,15 +217,15 @@ namespace JSON.GTA.Logistics.RENLALOR
             switch (type)
             {
                 case "Add":
-                    return Resources.AddTitle;
+                    return Properties.Resources.AddTitle;
                 case "Subtract":
-                    return Resources.SubtractTitle;
+                    return Properties.Resources.SubtractTitle;
                 case "Multiply":
-                    return Resources.MultiplyTitle;
+                    return Properties.Resources.MultiplyTitle;
                 case "Divide":
-                    return Resources.DivideTitle;
+                    return Properties.Resources.DivideTitle;
                 case "Replace":
-                    return Resources.ReplaceTitle;
+                    return Properties.Resources.ReplaceTitle;
             }
             return null;
         }
@@ -269,7 +269,7 @@ namespace JSON.GTA.Logistics.RENLALOR
         {
             var tag = (e.OriginalSource as MenuItem).Tag as string;
             int value = 0;
-            if (InputDialog.ShowInputDialog(string.Format(Resources.DeclarePiecesTitleFormat, this.Converter(tag)), ref value))
+            if (InputDialog.ShowInputDialog(string.Format(Properties.Resources.DeclarePiecesTitleFormat, this.Converter(tag)), ref value))
             {
                 foreach (var item in this._viewModels.Orders)
                 {
@@ -389,7 +389,7 @@ namespace JSON.GTA.Logistics.RENLALOR
         private void PricePiecesSetAs_Click(object sender, RoutedEventArgs e)
         {
             var value = 0d;
-            if (InputDialog.ShowInputDialog(Resources.DeclareEnNameSetAsTitle, ref value))
+            if (InputDialog.ShowInputDialog(Properties.Resources.DeclareEnNameSetAsTitle, ref value))
             {
                 foreach (var item in this._viewModels.Orders)
                 {

@@ -117,6 +117,12 @@ namespace JSON.GTA.Logistics.RENLALOR
 
         public static string GetSubUri()
         {
+            // appSettings "RENLALOR:Host" points the plug-in at another service root (no ending "/").
+            var host = System.Configuration.ConfigurationManager.AppSettings["RENLALOR:Host"];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host;
+            }
             if (LogisticsHelper.IsSandBox())
             {
                 return "http://203.0.113.10:1001/hwc";
@@ -231,6 +237,119 @@ namespace JSON.GTA.Logistics.RENLALOR
             }
             var configPath = Path.Combine(config, company.ToString() + ".config");
             return configPath;
+        }
+
+        /// <summary>
+        /// The address of a carrier service the code does not name (appSettings "RENLALOR:SubmitUri",
+        /// "RENLALOR:QueryChannelUri", "RENLALOR:RegisterUri"); unset, the call fails saying so.
+        /// </summary>
+        public static string GetServiceUri(string name)
+        {
+            var uri = System.Configuration.ConfigurationManager.AppSettings["RENLALOR:" + name];
+            if (string.IsNullOrWhiteSpace(uri))
+                throw new Exception(string.Format("未配置{0}的服务地址(RENLALOR:{1})", Company, name));
+            return uri;
+        }
+
+        static string Post(string uri, QCType account, string body, string contentType)
+        {
+            using (var client = new NewWebClient(6000))
+            {
+                client.Headers["Content-Type"] = contentType;
+                return Encoding.UTF8.GetString(client.UploadData(string.Format("{0}?customerId={1}&token={2}", uri, account.AccountName, account.AccountPwd), Encoding.UTF8.GetBytes(body)));
+            }
+        }
+
+        /// <summary>
+        /// The account's channels, each named with its warehouse.
+        /// </summary>
+        public static List<Channel> GetChannels(QCType account)
+        {
+            var warehouses = new List<WarehouseChannel>();
+            var result = JObject.Parse(Post(GetServiceUri("RegisterUri"), account, string.Empty, "application/json"));
+            if (string.IsNullOrWhiteSpace(result.Value<string>("errorMsg")))
+            {
+                warehouses.AddRange(result["data"].Value<JArray>().Select(w => new WarehouseChannel(w.Value<string>("warehouseId"), w.Value<string>("warehouseName"))));
+            }
+            var channels = new List<Channel>();
+            foreach (var item in JArray.Parse(Post(GetServiceUri("QueryChannelUri"), account, string.Format("customerId={0}&token={1}", account.AccountName, account.AccountPwd), "application/x-www-form-urlencoded")))
+            {
+                var warehouse = warehouses.FirstOrDefault(w => w.WarehouseId == item.Value<string>("warehouseId"));
+                var name = warehouse == null ? item.Value<string>("Name") : item.Value<string>("Name") + "(" + warehouse.WarehouseName + ")";
+                channels.Add(new Channel(name, item.Value<string>("Code"), item.Value<string>("warehouseId")));
+            }
+            return channels;
+        }
+
+        /// <summary>
+        /// Sends one order (skipped once submitted) with the account; the carrier's tracking number
+        /// goes back to the host order, its error to the order's message.
+        /// </summary>
+        public static bool Submit(Order order, QCType account)
+        {
+            if (order.IsSubmitted)
+                return false;
+            if (!string.IsNullOrWhiteSpace(order.Error))
+            {
+                order.ErrorMessage = order.Error;
+                return false;
+            }
+            try
+            {
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(new
+                {
+                    OrderList = new[]
+                    {
+                        new
+                        {
+                            custVoucherId = order.OrderNumber,
+                            packingRequire = order.Remark,
+                            estimateSendTime = DateTime.Now,
+                            transport = order.OrderChannel.Code,
+                            remark = order.OrderRemark,
+                            totalQty = order.ContainProduct.Sum(p => p.ProductQuantity),
+                            totalWeight = order.ContainProduct.Sum(p => p.ProductWeight * p.ProductQuantity),
+                            receiver = new
+                            {
+                                receivecountryEname = order.RecipientCountryCode?.NameEN,
+                                receivecountryCode = order.RecipientCountryCode?.Code,
+                                receiveProvince = order.RecipientProvince,
+                                receiveCity = order.RecipientCity,
+                                receiveAddress = string.Join(" ", new[] { order.RecipientAddress1, order.RecipientAddress2 }.Where(a => !string.IsNullOrWhiteSpace(a))),
+                                receiveName = order.RecipientName,
+                                receiveShortName = order.RecipientName,
+                                receiveMobile = order.RecipientMobile,
+                                receivePostcode = order.RecipientPostCode,
+                                receiveTel = order.RecipientTelephone
+                            },
+                            orderDetail = order.ContainProduct.Select(p => new
+                            {
+                                productEName = p.ProductNameEn,
+                                productSku = p.MerchantCode,
+                                productCName = p.ProductNameCn,
+                                proutcQty = p.ProductQuantity
+                            })
+                        }
+                    }
+                });
+                var jo = JObject.Parse(Post(GetServiceUri("SubmitUri"), account, json, "application/json"));
+                var data = jo.Value<JArray>("data")?.FirstOrDefault();
+                if (jo.Value<bool>("errorCode"))
+                {
+                    order.Source.NewLogistics = new LogisticsResult2(data.Value<string>("TrackingNumber"), order.OrderChannel.Name, null,
+                        order.ContainProduct.Sum(p => p.ProductWeight * p.ProductQuantity), data.Value<string>("FreightNumber"));
+                    order.IsSubmitted = true;
+                    order.ErrorMessage = string.Empty;
+                    return true;
+                }
+                var message = data?.Value<string>("ErrorMessage");
+                order.ErrorMessage = string.IsNullOrWhiteSpace(message) ? jo.Value<string>("errorMsg") : message;
+            }
+            catch (Exception ex)
+            {
+                order.ErrorMessage = ex.Message;
+            }
+            return false;
         }
     }
     #endregion

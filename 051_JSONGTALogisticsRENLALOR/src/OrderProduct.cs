@@ -31,7 +31,7 @@ namespace JSON.GTA.Logistics.RENLALOR
         /// <summary>
         /// Copies the source product once; later edits change only this copy.
         /// </summary>
-        public OrderProduct(API.Contract.Linq.LogisticsProduct2 product)
+        public OrderProduct(LogisticsProduct2 product)
         {
             this.ProductNameCn = product.TradeNameCn;
             this.ProductNameEn = product.TradeNameEn;

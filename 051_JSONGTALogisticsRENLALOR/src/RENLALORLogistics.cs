@@ -3,13 +3,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using JSON.GTA.Collections;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using JSON.GTA.API.Contract.Linq;
 
 namespace JSON.GTA.Logistics.RENLALOR
 {
