@@ -48,6 +48,15 @@ namespace JSON.GTA.Entity
 
         DDP_With_IOSS = NO_TAXED,
 
+        // The OneWorld names: the order's own number, the shop's (two kinds), and an ordinary EU order's VAT number.
+        第二种 = I_TAXED,
+
+        第三种 = U_TAXED,
+
+        第三种L = None,
+
+        普通欧盟订单 = NO_TAXED,
+
         NoneEU = None,
 
         IOSS = I_TAXED,
