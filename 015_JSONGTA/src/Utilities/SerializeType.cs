@@ -9,8 +9,8 @@ namespace JSON.GTA.Utilities
     public enum SerializeType
     {
         /// <summary>
-        /// Chooses the serializer format; the values are implicit, 0 to 2.
+        /// Chooses the serializer format; the values are implicit, 0 to 3. Log gives the JSON text of a record to log.
         /// </summary>
-        Xml, Binary, Json
+        Xml, Binary, Json, Log
     }
 }
