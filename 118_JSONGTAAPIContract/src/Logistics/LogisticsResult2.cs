@@ -6,7 +6,7 @@ namespace JSON.GTA.Logistics
     /// </summary>
     public class LogisticsResult2
     {
-        public LogisticsResult2(string trackingNumber, string shippingMethod, double? shippingFee = null, double? weight = null,
+        public LogisticsResult2(string trackingNumber, string shippingMethod = null, double? shippingFee = null, double? weight = null,
             string extendedField1 = null, string extendedField2 = null, string extendedField3 = null, string remarks = null,
             string actualCarrier = null, string packageId = null)
         {
