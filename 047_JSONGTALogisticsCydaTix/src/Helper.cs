@@ -41,7 +41,7 @@ namespace JSON.GTA.Logistics.CydaTix
         /// <returns></returns>
         public static string[] GetClientAccount()
         {
-            string[] values = LogisticsClientHelper.Read(LogisticsCompany.华磊);
+            string[] values = LogisticsClientHelper.Read(LogisticsCompany.CydaTix);
             // Valid only as exactly two non-blank values; otherwise treated as not logged in.
             if (values != null && values.Length == 2 && !string.IsNullOrWhiteSpace(values[0]) && !string.IsNullOrWhiteSpace(values[1])) return values;
             return null;
