@@ -16,13 +16,11 @@ namespace JSON.GTA.Logistics.OneWorld
     /// </summary>
     public partial class CreateOrder : BaseWindow
     {
-        readonly ReadOnlyCollection<LogisticsOrder2> _source;
         readonly ShopType _shopType;
         readonly ObservableCollection<OneWorldOrder> _orders;
 
         public CreateOrder(ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
         {
-            _source = datas;
             _shopType = type;
             _orders = new ObservableCollection<OneWorldOrder>(datas.Select(d => new OneWorldOrder(d)));
             InitializeComponent();
@@ -67,20 +65,7 @@ namespace JSON.GTA.Logistics.OneWorld
 
         void MappingWays()
         {
-            if (Channels == null || Channels.Count == 0)
-                return;
-            var ways = new LogisticsHelper().Mapping(_shopType, LogisticsCompany.OneWorld,
-                _source.Where(s => s.OldLogistics != null).Select(s => s.OldLogistics.ShippingWay).Distinct().ToArray(),
-                Channels.Select(c => c.Name).ToArray(), true);
-            if (ways == null)
-                return;
-            foreach (var order in _orders)
-            {
-                string name;
-                var way = order.Source.OldLogistics?.ShippingWay;
-                if (way != null && ways.TryGetValue(way, out name))
-                    order.Channel = Channels.FirstOrDefault(c => c.Name == name) ?? order.Channel;
-            }
+            new LogisticsHelper().MappingWays(_shopType, LogisticsCompany.OneWorld, _orders, o => o.Source, Channels, c => c.Name, (o, c) => o.Channel = c);
         }
 
         void Submit(OneWorldOrder[] orders)

@@ -17,7 +17,6 @@ namespace JSON.GTA.Logistics.RENLALOR
     public class ViewModels : INotifyPropertyChanged
     {
         readonly CreateOrder _owner;
-        readonly ReadOnlyCollection<LogisticsOrder2> _source;
         readonly ShopType _shopType;
         ObservableCollection<QCType> _accounts;
         QCType _account;
@@ -33,7 +32,6 @@ namespace JSON.GTA.Logistics.RENLALOR
         public ViewModels(CreateOrder owner, ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
         {
             _owner = owner;
-            _source = datas;
             _shopType = type;
             Orders = new ObservableCollection<Order>(datas.Select(d => new Order(d)));
             Accounts = Helper.GetAccounts();
@@ -84,20 +82,7 @@ namespace JSON.GTA.Logistics.RENLALOR
         /// </summary>
         public void MappingWays()
         {
-            if (OrderChannels == null || OrderChannels.Count == 0)
-                return;
-            var ways = new LogisticsHelper().Mapping(_shopType, Helper.Company,
-                _source.Where(s => s.OldLogistics != null).Select(s => s.OldLogistics.ShippingWay).Distinct().ToArray(),
-                OrderChannels.Select(c => c.Name).ToArray(), true);
-            if (ways == null)
-                return;
-            foreach (var order in Orders)
-            {
-                string name;
-                var way = order.Source.OldLogistics?.ShippingWay;
-                if (way != null && ways.TryGetValue(way, out name))
-                    order.OrderChannel = OrderChannels.FirstOrDefault(c => c.Name == name) ?? order.OrderChannel;
-            }
+            new LogisticsHelper().MappingWays(_shopType, Helper.Company, Orders, o => o.Source, OrderChannels, c => c.Name, (o, c) => o.OrderChannel = c);
         }
 
         public bool Submit(Order order)

@@ -26,7 +26,6 @@ namespace JSON.GTA.Logistics.QFH
     public class ViewModels : INotifyPropertyChanged
     {
         readonly CreateOrder _owner;
-        readonly ReadOnlyCollection<LogisticsOrder2> _source;
         readonly ShopType _shopType;
         readonly string _configUrl;
         List<MyTypes> _allChannels = new List<MyTypes>();
@@ -43,7 +42,6 @@ namespace JSON.GTA.Logistics.QFH
         public ViewModels(CreateOrder owner, ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
         {
             _owner = owner;
-            _source = datas;
             _shopType = type;
             Orders = new ObservableCollection<QFHOrder>(datas.Select(d => new QFHOrder(d)));
             _configUrl = Path.Combine(OnlineShop.GetPlatformSettingPath(type), "IsMatchingCustomsCode.txt");
@@ -104,20 +102,7 @@ namespace JSON.GTA.Logistics.QFH
         /// </summary>
         public void MappingWays()
         {
-            if (Channels.Count == 0)
-                return;
-            var ways = new LogisticsHelper().Mapping(_shopType, LogisticsCompany.QFH,
-                _source.Where(s => s.OldLogistics != null).Select(s => s.OldLogistics.ShippingWay).Distinct().ToArray(),
-                Channels.Select(c => c.Name).ToArray(), true);
-            if (ways == null)
-                return;
-            foreach (var order in Orders)
-            {
-                string name;
-                var way = order.Source.OldLogistics?.ShippingWay;
-                if (way != null && ways.TryGetValue(way, out name))
-                    order.Apmethod = Channels.FirstOrDefault(c => c.Name == name) ?? order.Apmethod;
-            }
+            new LogisticsHelper().MappingWays(_shopType, LogisticsCompany.QFH, Orders, o => o.Source, Channels, c => c.Name, (o, c) => o.Apmethod = c);
         }
 
         public void WriteConfig(bool isMatching)

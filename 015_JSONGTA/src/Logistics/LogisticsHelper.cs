@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
@@ -50,6 +51,29 @@ namespace JSON.GTA.Logistics
             var maps = UserInterfaceFactory.Common.Mapping<string, string>(title, keys, values, canCancel, ReadMapping(shopType, company));
             SaveMapping(shopType, company, maps);
             return maps;
+        }
+
+        /// <summary>
+        /// Lets the user map the orders' shipping ways to the channels' names (Mapping), then gives each
+        /// order the channel its way maps to; an order whose way is not mapped keeps its channel.
+        /// </summary>
+        public void MappingWays<TOrder, TChannel>(ShopType shopType, LogisticsCompany company, IList<TOrder> orders, Func<TOrder, LogisticsOrder2> source,
+            IList<TChannel> channels, Func<TChannel, string> name, Action<TOrder, TChannel> setChannel) where TChannel : class
+        {
+            if (channels == null || channels.Count == 0)
+                return;
+            var ways = Mapping(shopType, company, orders.Select(o => source(o).OldLogistics?.ShippingWay).Where(w => w != null).Distinct().ToArray(),
+                channels.Select(name).ToArray(), true);
+            if (ways == null)
+                return;
+            foreach (var order in orders)
+            {
+                string channelName;
+                var way = source(order).OldLogistics?.ShippingWay;
+                var channel = way != null && ways.TryGetValue(way, out channelName) ? channels.FirstOrDefault(c => name(c) == channelName) : null;
+                if (channel != null)
+                    setChannel(order, channel);
+            }
         }
 
         private bool SaveMapping(ShopType shopType, LogisticsCompany company, Dictionary<string, string> maps)
