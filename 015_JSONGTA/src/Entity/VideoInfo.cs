@@ -7,10 +7,22 @@ namespace JSON.GTA.Entity
     {
         public int VideoID { get; set; }
 
+        public long ShopId { get; set; }
+
         public string VideoUploadId { get; set; }
 
         public string VideoUrl { get; set; }
 
         public string ThumbnailUrl { get; set; }
+
+        /// <summary>
+        /// The platform's id of the uploaded video.
+        /// </summary>
+        public string MediaId { get; set; }
+
+        /// <summary>
+        /// The cover picture the platform gives the video.
+        /// </summary>
+        public string PosterUrl { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Controls;
+using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.Lazada.Entity;
 
@@ -19,7 +20,7 @@ namespace JSON.GTA.Lazada.Converter
             if (!string.IsNullOrWhiteSpace(value.ToString()))
             {
                 string error = string.Empty;
-                if (!AliDiagnosis.ImageVerify(value.ToString(), out error, ShopType.Lazada))
+                if (!AliDiagnosis.ImageVerify(value.ToString(), ref error, ShopType.Lazada))
                 {
                     return Visibility.Visible;
                 }

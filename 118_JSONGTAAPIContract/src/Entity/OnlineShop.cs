@@ -61,6 +61,11 @@ namespace JSON.GTA.Entity
 
         public string AccessToken { get; set; }
 
+        /// <summary>
+        /// When the shop's access token runs out.
+        /// </summary>
+        public DateTime? ExpirationDate { get; set; }
+
         public string Currency { get; set; }
 
         /// <summary>
@@ -113,6 +118,14 @@ namespace JSON.GTA.Entity
         public string ProductConnectionString
         {
             get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Product.db") + ";"; }
+        }
+
+        /// <summary>
+        /// The shop's orders, Order.db in its folder.
+        /// </summary>
+        public string OrderConnectionString
+        {
+            get { return "Data Source=" + Path.Combine(GetShopDBPath(true), "Order.db") + ";"; }
         }
 
         /// <summary>
