@@ -23,6 +23,12 @@ namespace JSON.GTA.API.Contract
 
         ProductMark = Product,
         Item = Product,
-        Server = Product
+        Server = Product,
+        ManualMark = Product,
+
+        /// <summary>
+        /// 异常（订单异常标记）
+        /// </summary>
+        Exception = 4
     }
 }

@@ -37,6 +37,14 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// Translates a text of any language into Chinese (a carrier's error message, for the user).
+        /// </summary>
+        public string Translate(string text, bool? isProfessional)
+        {
+            return Translate(text, LanguagesEnum.auto, LanguagesEnum.zh, isProfessional);
+        }
+
+        /// <summary>
         /// Translates an HTML text, keeping its tags.
         /// </summary>
         public string TranslateForHtml(string html, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
@@ -66,6 +74,14 @@ namespace JSON.GTA.BLL
                     foreach (var element in list.OfType<ITranslate>())
                         Translate(element, sourceLang, targetLang, isProfessional);
             }
+        }
+
+        /// <summary>
+        /// Translates the item's texts with the general translation.
+        /// </summary>
+        public void Translate(ITranslate item, LanguagesEnum from, LanguagesEnum to)
+        {
+            Translate(item, from, to, null);
         }
 
         private string Translate(string text, SourceTypeEnum format, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
