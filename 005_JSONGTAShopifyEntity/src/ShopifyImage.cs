@@ -14,6 +14,22 @@ namespace JSON.GTA.Shopify.Entity
             ImageUrl = imageUrl;
         }
 
+        public static ShopifyImage Create(string imageUrl)
+        {
+            return new ShopifyImage(imageUrl);
+        }
+
+        /// <summary>
+        /// The product's images from their addresses, positioned in that order.
+        /// </summary>
+        public static ShopifyImage[] Create(string[] imageUrls)
+        {
+            var images = new ShopifyImage[imageUrls?.Length ?? 0];
+            for (int i = 0; i < images.Length; i++)
+                images[i] = new ShopifyImage(imageUrls[i]) { Position = i + 1 };
+            return images;
+        }
+
         public long ImageId { get; set; }
         public string ImageUrl { get; set; }
         public int Position { get; set; }

@@ -4345,6 +4345,18 @@ namespace JSON.GTA
         [Description("采集1688")]
         Shopify_Product_Capture1688 = 81040,
 
+        /// <summary>
+        /// 批量上架
+        /// </summary>
+        [Description("批量上架")]
+        Shopify_Product_BatchOnline = 81041,
+
+        /// <summary>
+        /// 批量下架
+        /// </summary>
+        [Description("批量下架")]
+        Shopify_Product_BatchOffline = 81042,
+
 
 
         #endregion

@@ -7,6 +7,8 @@ namespace JSON.GTA
     {
         public static string NoSelectOption { get; } = "没有选中项！";
 
+        public static string ProductPmsTaskOver { get; } = "产品已导出至所选店铺！";
+
         public static string LoadingShippingWays { get; } = "正在加载发货方式...";
 
         public static string SubmittingOrder { get; } = "正在提交订单...";

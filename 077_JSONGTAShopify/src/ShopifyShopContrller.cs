@@ -109,9 +109,9 @@ namespace JSON.GTA.Shopify
         }
         private readonly static NavigationMenus[] _navigationMenus = new NavigationMenus[]
         { 
-            NavigationMenus.Home,
-            NavigationMenus.Products,
-            NavigationMenus.Orders
+            JSON.GTA.API.Contract.NavigationMenus.Home,
+            JSON.GTA.API.Contract.NavigationMenus.Products,
+            JSON.GTA.API.Contract.NavigationMenus.Orders
         };
         public NavigationMenus[] NavigationMenus
         {
@@ -206,6 +206,49 @@ namespace JSON.GTA.Shopify
 
         }
 
+        /// <summary>
+        /// A Shopify shop is added one at a time through Add.
+        /// </summary>
+        public System.Collections.Generic.List<OnlineShop> AddV2()
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// A Shopify shop signs in again only through its authorisation form (Login with RequireLoginEventArgs):
+        /// without it, no login.
+        /// </summary>
+        public bool Login(OnlineShop shop)
+        {
+            return false;
+        }
+
+        public ICrossPlatform GetProductInfoBy(string productId, OnlineShop currentShop)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// No selection page: CanSelectProduct is false.
+        /// </summary>
+        public Page CreateSelectProduct(OnlineShop currentShop, int[] productIds = null, bool IsSingle = false)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Shopify products have no platform category tree, so there is nothing to map.
+        /// </summary>
+        public System.Collections.Generic.List<CategoryMapClass> GetCategory(OnlineShop shop)
+        {
+            return new System.Collections.Generic.List<CategoryMapClass>();
+        }
+
+        public System.Collections.Generic.List<Attributes> GetAttributes(string categoryId, OnlineShop shop)
+        {
+            return new System.Collections.Generic.List<Attributes>();
+        }
+
         public IShopSetting CreateDefaultShopSetting()
         {
             return new ShopSetting();
@@ -217,9 +260,9 @@ namespace JSON.GTA.Shopify
         {
             switch (navigationMenu)
             {
-                case NavigationMenus.Products:
+                case JSON.GTA.API.Contract.NavigationMenus.Products:
                     return new ProductsManage(currentShop);
-                case NavigationMenus.Orders:
+                case JSON.GTA.API.Contract.NavigationMenus.Orders:
                     return new WebErpOrder();
                 // Home and any other menu get no page from this controller.
                 default:

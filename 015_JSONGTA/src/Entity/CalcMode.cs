@@ -31,6 +31,11 @@ namespace JSON.GTA.Entity
         /// 不执行运算，直接赋值
         /// </summary>
         [Display(Name = "替换")]
-        Replace
+        Replace,
+        /// <summary>
+        /// 不修改
+        /// </summary>
+        [Display(Name = "不修改")]
+        None
     }
 }

@@ -35,6 +35,11 @@ namespace JSON.GTA.Entity
         /// 库存管理
         /// </summary>
         [Display(Name = "gta-inventory")]
-        GtaInventory
+        GtaInventory,
+        /// <summary>
+        /// 产品图片
+        /// </summary>
+        [Display(Name = "product-images")]
+        product_images
     }
 }

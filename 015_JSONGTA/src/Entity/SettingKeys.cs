@@ -739,6 +739,12 @@ namespace JSON.GTA.Entity
         /// 消息中心=>已显示首次提示
         /// </summary>
         [Display(Name = "消息中心=>首次提示")]
-        ImIsFirstDislay
+        ImIsFirstDislay,
+
+        /// <summary>
+        /// 变体价格库存批量修改=>修改方式
+        /// </summary>
+        [Display(Name = "变体批量修改=>修改方式")]
+        NotifyVariantEditType
     }
 }

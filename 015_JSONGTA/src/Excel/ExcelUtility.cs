@@ -32,6 +32,38 @@ namespace JSON.GTA.Excel
         }
 
         /// <summary>
+        /// Saves the sheets' selected columns as a template that SetTemplate reads back: each sheet its name, data source
+        /// and row height, each column its id, title, tooltip, format, width, alignments and wrapping, in that order.
+        /// </summary>
+        public static void SaveTemplate(ExportSheet[] sheets, string filePath)
+        {
+            var doc = new XmlDocument();
+            var root = doc.AppendChild(doc.CreateElement("Template"));
+            foreach (var sheet in sheets)
+            {
+                var node = (XmlElement)root.AppendChild(doc.CreateElement("Sheet"));
+                var columns = sheet.SelectedColumns;
+                node.SetAttribute("Name", sheet.SheetName ?? string.Empty);
+                node.SetAttribute("DataSource", sheet.DataSouece.ToString());
+                node.SetAttribute("Height", (columns.Length > 0 ? columns[0].Height : 0).ToString());
+                foreach (var column in columns)
+                {
+                    var item = (XmlElement)node.AppendChild(doc.CreateElement("Column"));
+                    item.SetAttribute("Id", column.Id.ToString());
+                    item.SetAttribute("Title", column.Title ?? string.Empty);
+                    item.SetAttribute("Tooltip", column.Tooltip ?? string.Empty);
+                    item.SetAttribute("Format", column.Format ?? string.Empty);
+                    item.SetAttribute("Width", column.Width.ToString());
+                    item.SetAttribute("Alignment", column.Alignment.ToString());
+                    item.SetAttribute("VerticalAlignment", column.VerticalAlignment.ToString());
+                    item.SetAttribute("WrapText", column.WrapText.ToString());
+                }
+            }
+            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+            doc.Save(filePath);
+        }
+
+        /// <summary>
         /// 设置表格列为存在过的模板
         /// </summary>
         /// <param name="sheets"></param>

@@ -93,7 +93,7 @@ namespace JSON.GTA.Shopify.CustomControls
         private void Translation_Click(object sender, RoutedEventArgs e)
         {
 
-            FunctionRecord.Current.Record(GtaFunctions.T11111);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_Translation);
 
             // IsWaiting is cleared in the completion callback, so it stays set until the
             // background translation finishes.
@@ -109,7 +109,7 @@ namespace JSON.GTA.Shopify.CustomControls
         private void Save_Click(object sender, RoutedEventArgs e)
         {
 
-            FunctionRecord.Current.Record(GtaFunctions.T81030);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_Save);
             
             _viewModel.ShopeeProductSave();
         }
@@ -117,7 +117,7 @@ namespace JSON.GTA.Shopify.CustomControls
         private void SaveAndPublish_Click(object sender, RoutedEventArgs e)
         {
 
-            FunctionRecord.Current.Record(GtaFunctions.T81031);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_SaveAndPublish);
             
             _viewModel.ProductSaveAndReleaseExecuted();
         }
@@ -125,7 +125,7 @@ namespace JSON.GTA.Shopify.CustomControls
         private void SaveAs_Click(object sender, RoutedEventArgs e)
         {
 
-            FunctionRecord.Current.Record(GtaFunctions.T81032);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_SaveAs);
             
             _viewModel.SaveAsProduct();
         }
@@ -133,7 +133,7 @@ namespace JSON.GTA.Shopify.CustomControls
         private void Synchronous_Click(object sender, RoutedEventArgs e)
         {
 
-            FunctionRecord.Current.Record(GtaFunctions.T81033);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_Synchronous);
             
             _viewModel.DownloadProduct();
         }
@@ -141,7 +141,7 @@ namespace JSON.GTA.Shopify.CustomControls
         private void Reset_Click(object sender, RoutedEventArgs e)
         {
 
-            FunctionRecord.Current.Record(GtaFunctions.T81034);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_Reset);
             
             _viewModel.ResetProduct();
         }
@@ -162,7 +162,7 @@ namespace JSON.GTA.Shopify.CustomControls
             else if (e.Type == SelectImageType.Online)
             {
                 IEnumerable<Uri> uris;
-                e.Cancel = !SelectImageHelper.SelectOnlineImages(out uris, multiSelectable: false);
+                e.Cancel = !SelectImageHelper.SelectOnlineImages(out uris, allowsMultiple: false);
                 if (!e.Cancel)
                 {
                     e.Images = uris.Select(item => item.AbsoluteUri);
@@ -173,7 +173,7 @@ namespace JSON.GTA.Shopify.CustomControls
         private void RefreshCollect_Click(object sender, RoutedEventArgs e)
         {
 
-            FunctionRecord.Current.Record(GtaFunctions.T81035);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_RefreshCollect);
             
             this._viewModel.CollectsBLL.AsyncLoadDatas();
         }

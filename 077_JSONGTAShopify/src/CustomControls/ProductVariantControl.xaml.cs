@@ -393,7 +393,7 @@ namespace JSON.GTA.Shopify.CustomControls
 
         private void selectLocalImage_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.SelectLocalImage);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_PriceSelectLocalImage);
             var url = OnSelectImages(SelectImageType.Local);
             if (!string.IsNullOrWhiteSpace(url))
             {
@@ -403,8 +403,8 @@ namespace JSON.GTA.Shopify.CustomControls
 
         private void selectOnlineImage_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.SelectOnlineImage);
-            var url = OnSelectImages(SelectImageType.Network);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_PriceSelectOnlineImage);
+            var url = OnSelectImages(SelectImageType.Online);
             if (!string.IsNullOrWhiteSpace(url))
             {
                 ((ShopifyVariantInfo)((ImageButton)sender).Tag).Image = ShopifyImage.Create(url);
@@ -437,7 +437,7 @@ namespace JSON.GTA.Shopify.CustomControls
         /// </summary>
         private void Image_Drop(object sender, DragEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.Drop);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ImageDrop);
             ShopifyVariantInfo target = null;
 
             var sourceImage = e.Data.GetData(typeof(ShopifyVariantInfo)) as ShopifyVariantInfo;
@@ -464,7 +464,7 @@ namespace JSON.GTA.Shopify.CustomControls
         /// </summary>
         private void waterMark_Checked(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.WaterMark);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_WaterMark);
             var checkbox = ((CheckBox)sender);
             var image = checkbox.Tag as ShopifyImage;
             try
@@ -500,7 +500,7 @@ namespace JSON.GTA.Shopify.CustomControls
         /// </summary>
         private void BatchSku_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BatchSku);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchSku);
             if (VariantInfo != null)
             {
                 if (VariantInfo.Count > 1)
@@ -515,7 +515,7 @@ namespace JSON.GTA.Shopify.CustomControls
 
         private void BatchBarcode_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BatchBarcode);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchBarcode);
             if (VariantInfo != null)
             {
                 if (VariantInfo.Count > 1)
@@ -530,7 +530,7 @@ namespace JSON.GTA.Shopify.CustomControls
 
         private void BatchStock_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BatchStock);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchStock);
 
             if (VariantInfo != null)
             {
@@ -546,7 +546,7 @@ namespace JSON.GTA.Shopify.CustomControls
 
         private void BatchPolicy_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BatchInventoryPolicy);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchPolicy);
 
             if (VariantInfo != null)
             {
@@ -562,7 +562,7 @@ namespace JSON.GTA.Shopify.CustomControls
 
         private void BatchPrice_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BatchPrice);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchPrice);
 
             if (VariantInfo != null)
             {
@@ -578,7 +578,7 @@ namespace JSON.GTA.Shopify.CustomControls
 
         private void BatchComparePrice_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BatchCompareAtPrice);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchComparePrice);
 
             if (VariantInfo != null)
             {
@@ -594,7 +594,7 @@ namespace JSON.GTA.Shopify.CustomControls
 
         private void BatchShipping_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BatchRequiresShipping);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchShipping);
 
             if (VariantInfo != null)
             {
@@ -613,7 +613,7 @@ namespace JSON.GTA.Shopify.CustomControls
         /// </summary>
         private void BatchWeight_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BatchWeight);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchWeight);
             if (VariantInfo != null)
             {
                 if (VariantInfo.Count > 1)
@@ -633,7 +633,7 @@ namespace JSON.GTA.Shopify.CustomControls
         /// </summary>
         private void AddImages_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.AddImages);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ImportImage);
             var window = new SelectLocalOrNetworkImage() { };
 
             if (window.ShowDialog() == true)
@@ -666,7 +666,7 @@ namespace JSON.GTA.Shopify.CustomControls
         /// </summary>
         private void ClearImages_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ClearImages);
+            FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ClearAllImage);
             if (VariantInfo != null && VariantInfo.Count > 0 && MessageBoxHelper.ConfirmYesNo("确定清空所有图片！"))
             {
                 foreach (var item in VariantInfo)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopify.Entity;
 using JSON.GTA.Tasks;
@@ -16,8 +17,8 @@ namespace JSON.GTA.Shopify.DataPacket
     {
         private DataPacketHelper _dataHelper = new DataPacketHelper();
         /// <summary>
-        /// Accepts a packet only if its config.inf parses to 13, the value Export writes from the
-        /// shop type; any unpack failure, missing file or non-numeric text yields false.
+        /// Accepts a packet only if its config.inf parses to the Shopify shop type's number, the value
+        /// Export writes; any unpack failure, missing file or non-numeric text yields false.
         /// </summary>
         protected override bool CanImprot(string packetFile)
         {
@@ -35,7 +36,7 @@ namespace JSON.GTA.Shopify.DataPacket
                         var str = sw.ReadToEnd();
                         if (!string.IsNullOrEmpty(str))
                         {
-                            return Convert.ToInt32(str.Replace(Environment.NewLine, "")) == 13;
+                            return Convert.ToInt32(str.Replace(Environment.NewLine, "")) == (byte)(int)ShopType.Shopify;
                         }
                     }
                 }
@@ -132,8 +133,8 @@ namespace JSON.GTA.Shopify.DataPacket
                     ExcelHelper.WriteToFile(wk, excelFile);
                     using (var sw = new StreamWriter(Path.Combine(tempPath, "config.inf")))
                     {
-                        // Stores the shop type as an integer; CanImprot later accepts only the
-                        // value 13.
+                        // Stores the shop type as an integer; CanImprot later accepts only
+                        // Shopify's.
                         var value = (byte)(int)currentShop.ShopType;
                         sw.Write((int)value);
                     }
@@ -287,7 +288,7 @@ namespace JSON.GTA.Shopify.DataPacket
                                         // When p.ProductId is null no local product matches, so
                                         // the product is saved as New with no online status.
                                         var oldPrd = JSON.GTA.Shopify.BLL.ProductBLL.CreateInstance(currentShop).Datas.Where(n => n.ProductId == p.ProductId && p.ProductId != null).FirstOrDefault();
-                                        p.OnlineStatus = oldPrd != null ? oldPrd.OnlineStatus : null;
+                                        p.OnlineStatus = oldPrd != null ? oldPrd.OnlineStatus : default(ShopifyProOnlineStatu);
                                         
                                         p.LocalStatus = oldPrd == null ? ProductLocalStatus.New : oldPrd.LocalStatus;
                                         JSON.GTA.Shopify.BLL.ProductBLL.CreateInstance(currentShop).EnsureLocalLatest(p, true, true); //保存产品

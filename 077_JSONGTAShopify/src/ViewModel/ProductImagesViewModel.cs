@@ -16,7 +16,6 @@ using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using JSON.GTA.BLL;
-using JSON.GTA.Shopify.Utilities;
 namespace JSON.GTA.Shopify.ViewModel
 {
     /// <summary>
@@ -191,7 +190,7 @@ namespace JSON.GTA.Shopify.ViewModel
         public static RelayCommand<ProductImagesViewModel> SelectLocalImage = new RelayCommand<ProductImagesViewModel>(SelectLocalImage_Executed, null);
         private static void SelectLocalImage_Executed(ProductImagesViewModel param)
         {
-            AddImages(param, param.OnSelectImages(SelectImageType.LocalImages));
+            AddImages(param, param.OnSelectImages(SelectImageType.Local));
         }
         /// <summary>
         /// 添加图片
@@ -256,7 +255,7 @@ namespace JSON.GTA.Shopify.ViewModel
         public static RelayCommand<ProductImagesViewModel> SelectOnlineImage = new RelayCommand<ProductImagesViewModel>(SelectOnlineImage_Executed, null);
         private static void SelectOnlineImage_Executed(ProductImagesViewModel param)
         {
-            AddImages(param, param.OnSelectImages(SelectImageType.OnlineImages));
+            AddImages(param, param.OnSelectImages(SelectImageType.Online));
         }
 
         /// <summary>
@@ -482,13 +481,13 @@ namespace JSON.GTA.Shopify.ViewModel
 
             #region   使用翻译API翻译图片
             Dictionary<LanguagesEnum, string[]> images = new Dictionary<LanguagesEnum, string[]>();
-            images.Add(LanguagesEnum.Chinese, Images.ToArray());
+            images.Add(LanguagesEnum.zh, Images.ToArray());
             // The dialog is a window, so it is created on the UI thread. Invoke blocks this worker
             // until the dialog closes.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 // The dialog is given ku, which writes its results into the static Products.
-                bool result = new SelectTranslateImages(images, ShopType.GTASHOPIFYSTORE, ku).ShowDialog() == true;
+                bool result = new SelectTranslateImages(images, ShopType.Shopify, ku).ShowDialog() == true;
 
                 if (result)
                 {

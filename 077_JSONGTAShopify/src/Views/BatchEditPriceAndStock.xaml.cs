@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
-using JSON.GTA.PMS.Model;
 using JSON.GTA.Shopify.Entity;
 
 namespace JSON.GTA.Shopify.Views
@@ -37,7 +36,7 @@ namespace JSON.GTA.Shopify.Views
                 CalcMode.Add,
                 CalcMode.Subtract,
                 CalcMode.Multiply,
-                CalcMode.Division
+                CalcMode.Divide
             };
             cmbDisPrice.ItemsSource = new CalcMode[]
             {
@@ -45,7 +44,7 @@ namespace JSON.GTA.Shopify.Views
                 CalcMode.Add,
                 CalcMode.Subtract,
                 CalcMode.Multiply,
-                CalcMode.Division
+                CalcMode.Divide
             };
             cmbStock.ItemsSource = new CalcMode[]
             {
@@ -53,7 +52,7 @@ namespace JSON.GTA.Shopify.Views
                 CalcMode.Add,
                 CalcMode.Subtract,
                 CalcMode.Multiply,
-                CalcMode.Division
+                CalcMode.Divide
             };
             #endregion
         }

@@ -1,8 +1,8 @@
 using GTA.Collect.Model;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
-using JSON.GTA.PMS.Model;
 using JSON.GTA.Shopify.Entity;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
@@ -17,7 +17,7 @@ namespace JSON.GTA.Shopify.Views
     public partial class CollectASingle : BaseWindow
     {
         public CollectASingleViewModel _viewModel;
-        public CollectASingle(CollectBox.CaptureProduct[] captureProduct, OnlineShop currentShop, CaptureDelegate.CallBackDetailTemplates detailTemplates)
+        public CollectASingle(global::GTA.Collect.Model.CollectBox.CaptureProduct[] captureProduct, OnlineShop currentShop, CaptureDelegate.CallBackDetailTemplates detailTemplates)
         {
             InitializeComponent();
             DataContext = _viewModel =  new CollectASingleViewModel(currentShop, captureProduct);

@@ -1,11 +1,10 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.API.Shopify.ShopifyProduct;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.Controls;
 using JSON.GTA.Entity;
 using JSON.GTA.Excel;
 using JSON.GTA.PMS;
-using JSON.GTA.PMS.Model;
 using JSON.GTA.PMS.ProductConvert;
 using JSON.GTA.PMS.View;
 using JSON.GTA.Shopify;
@@ -16,14 +15,10 @@ using JSON.GTA.Shopify.CustomControls;
 using JSON.GTA.Shopify.DataPacket;
 using JSON.GTA.Shopify.Entity;
 using JSON.GTA.Shopify.Tasks;
-using JSON.GTA.Shopify.Utils;
 using JSON.GTA.Shopify.ViewModel;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
-using JSON.GTA.Utilities.ExcelDataSource;
-using JSON.GTA.Workbook;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.DataGridCom;
 using JSON.GTA.ControlLibrary.Watermark;
 using Microsoft.Win32;
 using NPOI.SS.UserModel;
@@ -93,7 +88,7 @@ namespace JSON.GTA.Shopify.Views
 		private void DownloadProducts_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.同步产品);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_DownloadProducts);
 			#endregion
 			this._productBLL.DownloadProduct(MessageBoxHelper.ConfirmYesNo("同步产品提示", "是否更新本地产品数据"));			
 		}
@@ -105,7 +100,7 @@ namespace JSON.GTA.Shopify.Views
 				return;
 
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.同步选择产品);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_DownloadSelectProducts);
 			#endregion
 			if (this.CheckIsSelect() && MessageBoxHelper.ConfirmYesNo("是否下载选中产品，并覆盖！"))
 			{
@@ -119,7 +114,7 @@ namespace JSON.GTA.Shopify.Views
 		private void DownloadByProductIds_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.同步指定产品Id);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_DownloadByProductIds);
 			#endregion
 			DwonLoadByProductIds();
 		}
@@ -164,7 +159,7 @@ namespace JSON.GTA.Shopify.Views
 		private void AddProduct_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.添加新产品);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_AddProduct);
 			#endregion
 			System.Windows.Window window = new EditProduct(true);			
 			window.Show();
@@ -174,7 +169,7 @@ namespace JSON.GTA.Shopify.Views
 		private void BatchPublish_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.批量发布);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchPublish);
 			#endregion
 			var r = ApiVersionManageUtil.ConfirmBeforeTask(AppContext.CurrentShop, TaskType.BatchAddProduct);
 			if (!r)
@@ -194,7 +189,7 @@ namespace JSON.GTA.Shopify.Views
 		private void BatchEdit_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.批量修改);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchEdit);
 			#endregion
 			if (CheckIsSelect())
 			{
@@ -208,7 +203,7 @@ namespace JSON.GTA.Shopify.Views
 		private void CaptureSingle_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.采集当个产品);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_CaptureSingle);
 			#endregion
 			CaptureSingle();
 
@@ -259,7 +254,7 @@ namespace JSON.GTA.Shopify.Views
 		private void CaptureMultiple_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.采集多个产品);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_CaptureMultiple);
 			#endregion
 			var wnd = new CaptureWindows(new CaptureViewModel(_productBLL.CurrentShop, ImportDelegate));
 			wnd.ShowDialog();
@@ -271,7 +266,7 @@ namespace JSON.GTA.Shopify.Views
 		private void ImprotForCapture_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.采集产品导入);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ImprotForCapture);
 			#endregion
             var wnd = new CaptureProducts(_productBLL.CurrentShop, ImportDelegate);
 			wnd.ShowDialog();
@@ -282,7 +277,7 @@ namespace JSON.GTA.Shopify.Views
 		private void ImprotForCaptureclick()
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.采集产品导入);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ImprotForCapture);
 			#endregion
 			var wnd = new CaptureProducts(_productBLL.CurrentShop, ImportDelegate);
 			wnd.ShowDialog();
@@ -290,7 +285,7 @@ namespace JSON.GTA.Shopify.Views
 		private void ImportProduct_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.导入店铺全部产品);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ImportProduct);
 			#endregion
 			var wnd = new MutualShop(_productBLL.CurrentShop, ProductImport.ImportProduct);
 			wnd.ShowDialog();
@@ -299,7 +294,7 @@ namespace JSON.GTA.Shopify.Views
 		private void CommonAttriSet_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.属性参数设置);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_CommonAttriSet);
 			#endregion
 			var wnd = new CommonPropertyManage();
 			wnd.ShowDialog();
@@ -308,7 +303,7 @@ namespace JSON.GTA.Shopify.Views
         private void DeleteProducts_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.删除远端记录);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_DeleteProducts);
 			#endregion
 			if (this.CheckIsSelect())
 			{
@@ -357,7 +352,7 @@ namespace JSON.GTA.Shopify.Views
 		private void BtnSearch_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.查找产品);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_Search);
 			#endregion
 			this.Search();
 		}
@@ -374,7 +369,7 @@ namespace JSON.GTA.Shopify.Views
 		private void Reset_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.全部产品重置);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ResetSearch);
 			#endregion
 			this.ResetSearch();
 		}
@@ -426,7 +421,7 @@ namespace JSON.GTA.Shopify.Views
 		private void BatchOnline_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.营销批量上架);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchOnline);
 			#endregion
 			if (CheckIsSelect())
 			{
@@ -454,7 +449,7 @@ namespace JSON.GTA.Shopify.Views
 		private void BatchOffline_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.营销批量下架);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_BatchOffline);
 			#endregion
 			if (CheckIsSelect())
 			{
@@ -552,7 +547,7 @@ namespace JSON.GTA.Shopify.Views
 			List<ExportColumn> items = new List<ExportColumn>(ExportColumn.CreateItems((ShopifyProductExcelColumn[])Enum.GetValues(typeof(ShopifyProductExcelColumn))));			
             ExportSheet[] Sheets = new ExportSheet[]
 			{
-				new ExportSheet(ExportDataSource.ShopifyProduct, items.ToArray())
+				new ExportSheet(ExportDataSource.Product, items.ToArray())
 			};
 			return Sheets;
 		}
@@ -560,7 +555,7 @@ namespace JSON.GTA.Shopify.Views
 		private void ExportForExcel_version_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.Excel导出);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ExportForExcel);
 			#endregion
 			if (CheckIsSelect())
 			{
@@ -601,7 +596,7 @@ namespace JSON.GTA.Shopify.Views
 			}
 			ExportSheet[] sheets = GetSheets();
 
-			var dlg = new ExportExcelDialog(ShopType.shopify, sheets, null, TemplatePath, "修改规格属性的数据,必须导出规格属性ID!!", true, false, false);
+			var dlg = new ExportExcelDialog(ShopType.Shopify, sheets, null, TemplatePath, "修改规格属性的数据,必须导出规格属性ID!!", true, false, false);
 			dlg.ShowDialog();
 			// Export runs only when the dialog was closed with its SaveAndExport choice; any other
 			// close just keeps the template changes.
@@ -614,7 +609,7 @@ namespace JSON.GTA.Shopify.Views
 		private void ExportForDataPacket_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.数据包导出);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_ExportForDataPacket);
 			#endregion
 			ExportForDataPacket();
 		}
@@ -623,7 +618,7 @@ namespace JSON.GTA.Shopify.Views
 		{
 			// Exporting a data packet needs a selection and a passed secondary password check, in
 			// that order.
-			if (this.CheckIsSelect() && VerifySecondaryPassword.Verify(this, false))
+			if (this.CheckIsSelect() && VerifySecondaryPassword.Verify(Window.GetWindow(this), false))
 			{
                 SaveFileDialog dialog = new SaveFileDialog();
 				dialog.DefaultExt = "*.zip";
@@ -725,7 +720,7 @@ namespace JSON.GTA.Shopify.Views
 		private void NewExcelToLead_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.Excel新_导入);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_NewExcelToLead);
 			#endregion
 			// This import can only change existing local products; new products must come in
 			// through a data packet.
@@ -747,7 +742,7 @@ namespace JSON.GTA.Shopify.Views
 		private void AlibabaLogin_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.添加新产品);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_AddProduct);
 			#endregion
 			var wnd = new AlibabaShopManager();
 			wnd.ShowDialog();
@@ -755,7 +750,7 @@ namespace JSON.GTA.Shopify.Views
 		private void Capture1688_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
 			#region 功能记录
-			FunctionRecord.Current.Record(GtaFunctions.采集sku1688wshopof);
+			FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_Capture1688);
 			#endregion
 			var wnd = new CaptureCnAlibaba();
 			wnd.ShowDialog();

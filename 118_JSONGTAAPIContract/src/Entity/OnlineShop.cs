@@ -184,5 +184,13 @@ namespace JSON.GTA.Entity
         {
             return Path.Combine(GetShopDBPath(true), "Images");
         }
+
+        /// <summary>
+        /// Folder of the shop's working files, such as the images of an imported data packet: Temp in its database folder.
+        /// </summary>
+        public string GetPlatformTempPath()
+        {
+            return Path.Combine(GetShopDBPath(true), "Temp");
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System;
-using JSON.GTA.API.Main;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Shopify.BLL;
 using JSON.GTA.Shopify.Entity;

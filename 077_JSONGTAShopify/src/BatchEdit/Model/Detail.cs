@@ -2,6 +2,7 @@ using JSON.GTA.BatchEditBase;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopify.Entity;
 using JSON.GTA.Shopify.BatchEdit.Processor;
+using JSON.GTA.Shopyy.BatchEdit.Processor;
 
 namespace JSON.GTA.Shopify.BatchEdit.Model
 {

@@ -1,6 +1,7 @@
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopify.BatchEdit.Processor;
+using JSON.GTA.Shopyy.BatchEdit.Processor;
 using System;
 
 namespace JSON.GTA.Shopify.BatchEdit.Model

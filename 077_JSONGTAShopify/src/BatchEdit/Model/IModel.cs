@@ -1,9 +1,7 @@
 using System.Windows;
 using JSON.GTA.Shopify.Entity;
-using JSON.GTA.API.Main;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.Shopify.BatchEdit.Interface;
 
 namespace JSON.GTA.Shopify.BatchEdit.Model
 {

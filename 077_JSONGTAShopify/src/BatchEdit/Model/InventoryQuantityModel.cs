@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using JSON.GTA.API.Main;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Shopify.BLL;
 using JSON.GTA.Shopify.Entity;

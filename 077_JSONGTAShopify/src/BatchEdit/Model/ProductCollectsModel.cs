@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using JSON.GTA.Entity;
-using JSON.GTA.API.Main;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Shopify.BLL;
 using JSON.GTA.Shopify.Entity;

@@ -1,4 +1,3 @@
-using JSON.GTA.API.Main;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Shopify.BLL;
 using JSON.GTA.Shopify.Entity;

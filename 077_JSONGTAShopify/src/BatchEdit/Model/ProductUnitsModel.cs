@@ -1,5 +1,4 @@
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.DataService;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopify.Entity;
 using System;

@@ -1,4 +1,3 @@
-using JSON.GTA.DataService;
 using JSON.GTA.Shopify.Entity;
 
 namespace JSON.GTA.Shopify.BatchEdit.Model

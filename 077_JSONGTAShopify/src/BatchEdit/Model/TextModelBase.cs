@@ -50,10 +50,10 @@ namespace JSON.GTA.Shopify.BatchEdit.Model
                 new BehindRemoveTextProcessor(true),
                 new FindAndReplaceTextProcessor(true),
                 new ReplaceAllTextProcessor(true),
-                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.AllLower),
-                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.FirstUpper),
-                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.LetterUpper),
-                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.LetterLower)
+                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.EntireSentence),
+                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Word),
+                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Proper),
+                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.EntireUpper)
             };
 
         /// <summary>
@@ -67,10 +67,10 @@ namespace JSON.GTA.Shopify.BatchEdit.Model
                 new BehindRemoveTextProcessor(true),
                 new FindAndReplaceTextProcessor(true),
                 new ReplaceAllTextProcessor(true),
-                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.AllLower),
-                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.FirstUpper),
-                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.LetterUpper),
-                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.LetterLower)
+                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.EntireSentence),
+                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Word),
+                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Proper),
+                new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.EntireUpper)
             };
     }
 }

@@ -1,4 +1,5 @@
 using JSON.GTA.BatchEditBase;
+using JSON.GTA.Shopyy.BatchEdit;
 using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Shopify.BatchEdit.Processor

@@ -1,4 +1,5 @@
 using System;
+using JSON.GTA.Shopyy.BatchEdit.Processor;
 using JSON.GTA.Entity;
 
 namespace JSON.GTA.Shopify.BatchEdit.Processor

@@ -1,5 +1,6 @@
 using JSON.GTA.BatchEditBase;
 using System;
+using JSON.GTA.Shopyy.BatchEdit;
 using System.Diagnostics;
 using System.Web;
 

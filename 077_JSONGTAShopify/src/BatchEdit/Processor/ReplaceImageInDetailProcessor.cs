@@ -1,4 +1,5 @@
 using System;
+using JSON.GTA.Shopyy.BatchEdit;
 using System.Text.RegularExpressions;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Commands;
