@@ -128,7 +128,7 @@ namespace JSON.GTA.Jumia
 
 
 
-        private static readonly NavigationMenus[] _navigationMenus = new NavigationMenus[] { NavigationMenus.AdPerformance, NavigationMenus.ProductManage, NavigationMenus.ErpOrder };
+        private static readonly NavigationMenus[] _navigationMenus = new NavigationMenus[] { JSON.GTA.API.Contract.NavigationMenus.AdPerformance, JSON.GTA.API.Contract.NavigationMenus.ProductManage, JSON.GTA.API.Contract.NavigationMenus.ErpOrder };
 
         /// <summary>
         /// 菜单
@@ -164,6 +164,8 @@ namespace JSON.GTA.Jumia
             {
                 AccessToken = this.AuthorizationCode,
                 RefreshToken = this.AuthorizationCode,
+                ShopAccount = this.Email,
+                ShopSite = this.SelectShopSite,
                 Authrized = true
             };
             return shop;
@@ -213,9 +215,9 @@ namespace JSON.GTA.Jumia
         {
             switch (navigationMenu)
             {
-                case NavigationMenus.ProductManage:
+                case JSON.GTA.API.Contract.NavigationMenus.ProductManage:
                     return new ProductsManage(currentShop);
-                case NavigationMenus.ErpOrder:
+                case JSON.GTA.API.Contract.NavigationMenus.ErpOrder:
                     return new WebErpOrder();
                 // Menus without a page here, such as AdPerformance, return null.
                 default:

@@ -4451,6 +4451,11 @@ namespace JSON.GTA
         /// </summary>
         [Description("采集1688")]
         Jumia_Product_Capture1688 = 91017,
+        /// <summary>
+        /// 从其他平台导入产品
+        /// </summary>
+        [Description("从其他平台导入")]
+        Jumia_Product_ImportProduct = 91018,
 
         #endregion
 

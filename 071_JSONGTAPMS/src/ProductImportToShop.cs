@@ -97,7 +97,7 @@ namespace JSON.GTA.PMS
         /// <param name="selectShops"></param>
         /// <param name="isDirectImport"></param>
         public static void CreateProductManager(PMSProduct[] product,  
-            OnlineShop sourceShop, List<OnlineShop> selectShops,bool isDirectImport)
+            OnlineShop sourceShop, List<OnlineShop> selectShops, bool isDirectImport = false)
         {
             // Import modules create WPF objects, so this runs only on the UI thread; any other
             // caller is marshalled below and comes back in through the same method.

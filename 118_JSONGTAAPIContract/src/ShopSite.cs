@@ -41,6 +41,22 @@ namespace JSON.GTA.API.Contract
         ShopeeMX,
         ShopeePH,
         ShopeeCO,
-        ShopeeES
+        ShopeeES,
+
+        // Jumia sites, as the Jumia shop form offers them.
+        Ae = 301,
+        Br,
+        Cl,
+        Co,
+        Ke,
+        Mx,
+        Ma,
+        Ng,
+        Ug,
+        Pk,
+        Ph,
+        ZA,
+        Sa,
+        Ivorycoast
     }
 }

@@ -31,6 +31,9 @@ namespace JSON.GTA.Controls
 
         public IList<FilterItem> FilterItems { get; set; }
 
+        /// <summary>The column's range filter, kept with the list's column layout.</summary>
+        public string FilterRange { get; set; }
+
         internal string Path
         {
             get

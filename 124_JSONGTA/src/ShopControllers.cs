@@ -16,6 +16,7 @@ namespace JSON.GTA
         /// </summary>
         public static readonly Dictionary<ShopType, Func<IShopContrller>> Table = new Dictionary<ShopType, Func<IShopContrller>>
         {
+            { ShopType.Jumia, () => Jumia.JumiaShopContrller.Current },
         };
 
         /// <summary>

@@ -55,13 +55,13 @@ namespace JSON.GTA.Jumia.CustomControls
 
 		private void Save_Click(object sender, RoutedEventArgs e)
 		{
-			FunctionRecord.Current.Record(GtaFunctions.jim);
+			FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_Save);
 			this._viewModel.ProductSave();
 		}
 
 		private void SaveAndPublish_Click(object sender, RoutedEventArgs e)
 		{
-			FunctionRecord.Current.Record(GtaFunctions.jps);
+			FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_SaveAndPublish);
 
 
 			this._viewModel.ProductSaveAndReleaseExecuted();
@@ -70,13 +70,13 @@ namespace JSON.GTA.Jumia.CustomControls
 		private void SaveAs_Click(object sender, RoutedEventArgs e)
 		{
 
-			FunctionRecord.Current.Record(GtaFunctions.jsa);
+			FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_SaveAs);
 			this._viewModel.SaveAsProduct();
 		}
 
 		private void Reset_Click(object sender, RoutedEventArgs e)
 		{
-            FunctionRecord.Current.Record(GtaFunctions.jcr);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_Reset);
 			this._viewModel.ResetProduct();
 		} 
 		#endregion

@@ -9,6 +9,7 @@ using JSON.GTA.Jumia.Entity;
 using JSON.GTA.Jumia.ViewModel;
 using JSON.GTA.Utilities;
 using JSON.GTA.Controls;
+using WatermarkSetting = JSON.GTA.ControlLibrary.WatermarkSetting;
 
 namespace JSON.GTA.Jumia.CustomControls
 {

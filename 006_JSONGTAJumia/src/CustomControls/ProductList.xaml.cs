@@ -12,6 +12,7 @@ using JSON.GTA.Controls;
 using JSON.GTA.Jumia.Entity;
 using JSON.GTA.Utilities;
 using Configuration = JSON.GTA.ControlLibrary.GridViewColumnConfig;
+using FilterEventArgs = JSON.GTA.Controls.FilterEventArgs;
 
 namespace JSON.GTA.Jumia.CustomControls
 {

@@ -9,6 +9,7 @@ using GTA.Collect.Model.CollectBox;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Utilities;
 

@@ -7,6 +7,7 @@ using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.Watermark;
 using JSON.GTA.API.Contract;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.Entity;
 using JSON.GTA.Jumia.BatchEdit;
 using JSON.GTA.Jumia.BLL;
@@ -20,6 +21,8 @@ using System.Collections.Generic;
 
 namespace JSON.GTA.Jumia.Views
 {
+    using Lang = JSON.GTA.Shopee.Lang;
+
     /// <summary>
     /// 产品管理页面
     /// </summary>
@@ -50,7 +53,7 @@ namespace JSON.GTA.Jumia.Views
         private void DownloadProducts_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.DownloadSelectAllProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_DownloadProducts);
 
             // The answer does not cancel the download. Yes or no only tells DownloadProduct
             // whether to update local product data.
@@ -64,7 +67,7 @@ namespace JSON.GTA.Jumia.Views
         private void DownloadSelectProducts_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.DownloadAllProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_DownloadSelectProducts);
             // CheckIsSelect runs first; when nothing is selected it shows its own message and the
             // confirmation is never asked.
             if (CheckIsSelect() && MessageBoxHelper.ConfirmYesNo("是否下载选中产品，并覆盖！"))
@@ -94,7 +97,7 @@ namespace JSON.GTA.Jumia.Views
         private void AddProduct_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.AddProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_AddProduct);
 
             // True with id 0 opens the editor in add mode; the double-click handler passes false
             // with a local id to edit an existing product.
@@ -108,7 +111,7 @@ namespace JSON.GTA.Jumia.Views
         private void BatchPublish_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.PublishAllProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_BatchPublish);
 
             // The count in the confirmation and the selection passed to the task are read
             // separately, so each reflects the selection at the moment it is read.
@@ -138,7 +141,7 @@ namespace JSON.GTA.Jumia.Views
         void BatchEdit_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.BatchEdit);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_BatchEdit);
 
             if (CheckIsSelect())
             {
@@ -163,7 +166,7 @@ namespace JSON.GTA.Jumia.Views
         private void CaptureSingle_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.CaptureSingle);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_CaptureSingle);
             CaptureSingle();
         }
 
@@ -211,21 +214,21 @@ namespace JSON.GTA.Jumia.Views
         private void CaptureMultiple_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.CaptureMultiple);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_CaptureMultiple);
             new CaptureWindows(new CaptureViewModel(_productBLL.CurrentShop, ImportDelegate)).ShowDialog();
         }
 
         private void ImprotForCapture_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.CaptureAndImport);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_ImprotForCapture);
             new CaptureProducts(_productBLL.CurrentShop, ImportDelegate).ShowDialog();
         }
 
         private void ImprotForCaptureOld_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.CaptureAndImport);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_ImprotForCapture);
             new ShowProductList(_productBLL.CurrentShop, ImportDelegate).ShowDialog();
         }
 
@@ -237,7 +240,7 @@ namespace JSON.GTA.Jumia.Views
         private void ImportProduct_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.ImportProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_ImportProduct);
 
             new JSON.GTA.PMS.View.MutualShop(_productBLL.CurrentShop, ProductImport.ImportProduct).ShowDialog();
         }
@@ -247,7 +250,7 @@ namespace JSON.GTA.Jumia.Views
         /// </summary>
         private void DeleteProducts_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.DelectProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_DeleteProducts);
             if (CheckIsSelect() && MessageBoxHelper.ConfirmYesNo(Lang.ProductDelectionQuestionMessage))
             {
                 // Deleting runs through ThreadProxy, not the task engine, so the page shows its
@@ -284,7 +287,7 @@ namespace JSON.GTA.Jumia.Views
         private void BtnSearch_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.SearchProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_Search);
 
             Search();
         }
@@ -300,7 +303,7 @@ namespace JSON.GTA.Jumia.Views
         private void Reset_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.ResetSearch);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_ResetSearch);
 
             ResetSearch();
         }
@@ -441,7 +444,7 @@ namespace JSON.GTA.Jumia.Views
         private void AlibabaLogin_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.AlibabaLogin);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_AlibabaLogin);
             new AlibabaShopManager().ShowDialog();
         }
 
@@ -451,7 +454,7 @@ namespace JSON.GTA.Jumia.Views
         private void Capture1688_Click(object sender, RoutedEventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.Alibaba1688);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_Capture1688);
             new CaptureCnAlibaba().ShowDialog();
         }
         #region 方法
@@ -461,14 +464,14 @@ namespace JSON.GTA.Jumia.Views
         private void ImprotForCaptureclick()
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.CaptureAndImport);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_ImprotForCapture);
             new CaptureProducts(_productBLL.CurrentShop, ImportDelegate).ShowDialog();
         }
 
         private void ImprotForCapture_Click(object sender, EventArgs e)
         {
             //功能操作记录
-            FunctionRecord.Current.Record(GtaFunctions.CaptureAndImport);
+            FunctionRecord.Current.Record(GtaFunctions.Jumia_Product_ImprotForCapture);
             new CaptureProducts(_productBLL.CurrentShop, ImportDelegate).ShowDialog();
         }
         #endregion

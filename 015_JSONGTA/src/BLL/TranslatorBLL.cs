@@ -68,6 +68,16 @@ namespace JSON.GTA.BLL
             }
         }
 
+        /// <summary>
+        /// Translates a text (an HTML one keeping its tags) into English off the UI thread; the callback gets
+        /// whether it worked and the translation.
+        /// </summary>
+        public void AsyncTranslate(string text, bool isHtml, System.Action<bool, string> callback)
+        {
+            Utilities.ThreadProxy.Execute(() => (object)Translate(text, isHtml ? SourceTypeEnum.html : SourceTypeEnum.text, LanguagesEnum.auto, LanguagesEnum.en, null),
+                result => callback(!result.HasError, result.HasError ? result.Error.Message : (string)result.Result));
+        }
+
         private string Translate(string text, SourceTypeEnum format, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
         {
             var model = new TranslateModel { SourceText = text, SourceLang = sourceLang, TargetLang = targetLang, SourceFormat = format, FieldType = format == SourceTypeEnum.html ? TaskTypeEnum.description : TaskTypeEnum.title };

@@ -366,12 +366,12 @@ namespace JSON.GTA.ControlLibrary
     /// <summary>The check before watermarking: a shop without a default watermark is asked to set one.</summary>
     public static class WatermarkSetting
     {
-        public static bool CheckIsSetting(OnlineShop shop, Window owner = null)
+        public static bool CheckIsSetting(OnlineShop shop, DependencyObject owner = null)
         {
             if (WatermarkTemplateDefaultBLL.EnsureInstance(shop).Setting != null)
                 return true;
             MessageBoxHelper.ShowMessage("请先设置默认水印！");
-            new Watermark.DefaultWatermarkSetting(shop) { Owner = owner }.ShowDialog();
+            new Watermark.DefaultWatermarkSetting(shop) { Owner = owner == null ? null : Window.GetWindow(owner) }.ShowDialog();
             return WatermarkTemplateDefaultBLL.EnsureInstance(shop).Setting != null;
         }
     }

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using JSON.GTA.Jumia.Entity;
-using JSON.GTA.BatchEdit.Model;
-using JSON.GTA.BatchEdit.Processor;
 using JSON.GTA.Entity;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BatchEditBase;

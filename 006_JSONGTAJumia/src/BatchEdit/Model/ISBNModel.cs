@@ -1,8 +1,6 @@
 using System;
 using JSON.GTA.Jumia.Entity;
-using JSON.GTA.BatchEdit.Model;
 using System.Collections.ObjectModel;
-using JSON.GTA.BatchEdit.Processor;
 using JSON.GTA.Entity;
 using JSON.GTA.BatchEditBase;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using JSON.GTA.Jumia.Entity;
-using JSON.GTA.BatchEdit.Model;
-using JSON.GTA.BatchEdit.Processor;
 using JSON.GTA.Jumia.BatchEdit.Processor;
 using JSON.GTA.Entity;
 using JSON.GTA.BatchEditBase;

@@ -1,5 +1,4 @@
 using JSON.GTA.Jumia.Entity;
-using JSON.GTA.BatchEdit.Processor;
 using System.ComponentModel;
 using JSON.GTA.Entity;
 using JSON.GTA.BasicLibrary;

@@ -1,7 +1,5 @@
 using System;
 using JSON.GTA.Jumia.Entity;
-using JSON.GTA.BatchEdit.Model;
-using JSON.GTA.BatchEdit.Processor;
 using JSON.GTA.BatchEditBase;
 
 namespace JSON.GTA.Jumia.BatchEdit.Model

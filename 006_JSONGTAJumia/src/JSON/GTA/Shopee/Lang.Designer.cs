@@ -183,5 +183,50 @@ namespace JSON.GTA.Shopee {
                 return ResourceManager.GetString("ProductSaveTitle", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 是否发布选中的{0}个产品？.
+        /// </summary>
+        internal static string ProductShelvesQuestionMessage {
+            get {
+                return ResourceManager.GetString("ProductShelvesQuestionMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}发布{1}个产品.
+        /// </summary>
+        internal static string ProductShelvesTaskLabel {
+            get {
+                return ResourceManager.GetString("ProductShelvesTaskLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 是否删除选中的产品？.
+        /// </summary>
+        internal static string ProductDelectionQuestionMessage {
+            get {
+                return ResourceManager.GetString("ProductDelectionQuestionMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 正在删除产品....
+        /// </summary>
+        internal static string ProductDelectionTaskLabel {
+            get {
+                return ResourceManager.GetString("ProductDelectionTaskLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 导出完成！.
+        /// </summary>
+        internal static string ProductPmsTaskOver {
+            get {
+                return ResourceManager.GetString("ProductPmsTaskOver", resourceCulture);
+            }
+        }
     }
 }
