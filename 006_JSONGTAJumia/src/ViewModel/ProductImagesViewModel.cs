@@ -87,7 +87,7 @@ namespace JSON.GTA.Jumia.ViewModel
 
         public static RelayCommand<ProductImagesViewModel> RemoveAllImage = new RelayCommand<ProductImagesViewModel>(p =>
         {
-            if (p._confirmDelegate("确定移除所有图片？"))
+            if (p._confirmDelegate("确定移除所有图片？", null))
             {
                 p.Items.ClearForThread();
                 p.OnValuesChanged();
