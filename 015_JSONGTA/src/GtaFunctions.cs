@@ -4758,6 +4758,22 @@ namespace JSON.GTA
         /// </summary>
         [Description("删除产品")]
         Tiktok_Product_DeleteSelect = 121004,
+        [Description("切换搜索方式")]
+        Tiktok_Product_SearchMode = 121005,
+        [Description("扫描枪搜索")]
+        Tiktok_Product_ScanSearch = 121006,
+        [Description("产品搜索")]
+        Tiktok_Product_Search = 121007,
+        [Description("重置产品搜索")]
+        Tiktok_Product_ResetSearch = 121008,
+        [Description("本地图片")]
+        Tiktok_Product_LocalImage = 121009,
+        [Description("移除全部图片")]
+        Tiktok_Product_RemoveAllImage = 121010,
+        [Description("图片空间")]
+        Tiktok_Product_OnlineImage = 121011,
+        [Description("类目管理")]
+        Tiktok_Product_CategoryManage = 121012,
         #endregion
 
         /// <summary>

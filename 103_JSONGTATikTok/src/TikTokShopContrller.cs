@@ -1,5 +1,4 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.API.V3;
 using JSON.GTA.Commands;
 using JSON.GTA.Entity;
 using JSON.GTA.TikTok.API;
@@ -75,7 +74,7 @@ namespace JSON.GTA.TikTok
             set;
         }
 
-       private static readonly NavigationMenus[] _navigationMenus = { NavigationMenus.Dashboard, NavigationMenus.ProductsManage };
+       private static readonly NavigationMenus[] _navigationMenus = { JSON.GTA.API.Contract.NavigationMenus.Dashboard, JSON.GTA.API.Contract.NavigationMenus.ProductsManage };
         public NavigationMenus[] NavigationMenus
         {
             get
@@ -289,7 +288,7 @@ namespace JSON.GTA.TikTok
         {
             // Only ProductsManage has a page. Dashboard is listed in NavigationMenus but returns
             // null here, so callers must handle a null page.
-            if (navigationMenu == NavigationMenus.ProductsManage)
+            if (navigationMenu == JSON.GTA.API.Contract.NavigationMenus.ProductsManage)
             {
                 return new ProductsManage(currentShop);
             }

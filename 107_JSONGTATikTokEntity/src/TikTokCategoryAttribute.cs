@@ -26,5 +26,30 @@ namespace JSON.GTA.TikTok.Entity
         public ReadOnlyCollection<TikTokAttributesValue> Values { get; set; }
 
         public TikTokAttributeTypeEnum AttributeType { get; set; }
+
+        private System.Collections.Generic.List<TikTokAttributesValue> _selectValues;
+
+        /// <summary>
+        /// The values chosen for the product; a new choice raises AttributeChanged.
+        /// </summary>
+        public System.Collections.Generic.List<TikTokAttributesValue> SelectValues
+        {
+            get { return _selectValues; }
+            set
+            {
+                _selectValues = value;
+                AttributeChanged?.Invoke(this, System.EventArgs.Empty);
+            }
+        }
+
+        public event System.EventHandler AttributeChanged;
+
+        /// <summary>
+        /// A mandatory attribute needs a value.
+        /// </summary>
+        public string Error
+        {
+            get { return IsMandatory && (SelectValues == null || SelectValues.Count == 0) ? string.Format("请选择{0}", DisplayName ?? Name) : null; }
+        }
     }
 }

@@ -10,6 +10,14 @@ namespace JSON.GTA.TikTok.Entity
     /// </summary>
     public class TikTokImageInfo
     {
+        /// <summary>
+        /// The picture at the address, not yet uploaded.
+        /// </summary>
+        public static TikTokImageInfo Create(string imgUrl)
+        {
+            return new TikTokImageInfo { ImgUrl = imgUrl };
+        }
+
         public string Id { get; set; }
 
         public string ImgUrl { get; set; }

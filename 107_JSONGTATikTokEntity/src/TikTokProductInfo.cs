@@ -11,7 +11,7 @@ namespace JSON.GTA.TikTok.Entity
     /// <summary>
     /// A product of the shop in full: local record, online state, SKUs and variants.
     /// </summary>
-    public class TikTokProductInfo : NotifyPropertyBase, IDataErrorInfo
+    public class TikTokProductInfo : NotifyPropertyBase, IDataErrorInfo, JSON.GTA.ComponentModel.ITranslate
     {
         /// <summary>
         /// Local id (Product.Id).
@@ -22,6 +22,7 @@ namespace JSON.GTA.TikTok.Entity
 
         public string ProductIdentity { get; set; }
 
+        [JSON.GTA.ComponentModel.TranslateAble]
         public string Subject { get; set; }
 
         public string Description { get; set; }
@@ -64,6 +65,11 @@ namespace JSON.GTA.TikTok.Entity
         public bool Iscodopen { get; set; }
 
         public TikTokDeliveryService[] Deliveryservices { get; set; }
+
+        /// <summary>
+        /// The delivery choice of the editor: the shop's default services or the product's own.
+        /// </summary>
+        public string DeliveryservicesId { get; set; }
 
         public string Outerproductid { get; set; }
 

@@ -9,7 +9,22 @@ namespace JSON.GTA.TikTok.Entity
 
         public string Name { get; set; }
 
-        public TikTokSaleVariantValue[] Values { get; set; }
+        private TikTokSaleVariantValue[] _values;
+
+        /// <summary>
+        /// The attribute's values; a new list raises ValueChanged.
+        /// </summary>
+        public TikTokSaleVariantValue[] Values
+        {
+            get { return _values; }
+            set
+            {
+                _values = value;
+                ValueChanged?.Invoke(this, System.EventArgs.Empty);
+            }
+        }
+
+        public event System.EventHandler ValueChanged;
 
         public bool HasImg { get; set; }
     }

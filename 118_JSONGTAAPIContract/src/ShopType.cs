@@ -111,6 +111,10 @@ namespace JSON.GTA.API.Contract
         Ebay,
         eBay,
         JUMIA_COM,
-        Ebay_Mall
+        Ebay_Mall,
+        /// <summary>
+        /// The vendor's image-translation service, as the picture translation is asked for
+        /// </summary>
+        MelroDex
     }
 }

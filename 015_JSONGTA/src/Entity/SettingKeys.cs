@@ -739,6 +739,12 @@ namespace JSON.GTA.Entity
         /// 消息中心=>已显示首次提示
         /// </summary>
         [Display(Name = "消息中心=>首次提示")]
-        ImIsFirstDislay
+        ImIsFirstDislay,
+
+        [Display(Name = "引用产品=>选择的店铺")]
+        SearchProductsSelectShopId,
+
+        [Display(Name = "批量修改价格库存=>保存并关闭")]
+        SAVE_AND_CLOSE_SETTINGS
     }
 }

@@ -32,6 +32,11 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(arg1, arg2), callback, tag);
         }
 
+        public static void Execute<T>(Action<T> action, T arg, Action<ThreadProxyCallbackResult> callback = null)
+        {
+            Execute(() => { action(arg); return null; }, callback);
+        }
+
         public static void Execute<T1, T2>(Action<T1, T2> action, T1 arg1, T2 arg2, Action<ThreadProxyCallbackResult> callback = null, object tag = null)
         {
             Execute(() => { action(arg1, arg2); return null; }, callback, tag);

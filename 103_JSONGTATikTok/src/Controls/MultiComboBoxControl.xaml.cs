@@ -1,5 +1,4 @@
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.NET.Common;
 using JSON.GTA.TikTok.Entity;
 using System;
 using System.Collections.Generic;

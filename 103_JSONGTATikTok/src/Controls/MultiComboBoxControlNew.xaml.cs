@@ -1,4 +1,3 @@
-using JSON.GTA.NET.Common;
 using JSON.GTA.TikTok.Entity;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.TikTok.Entity;
+using JSON.GTA.TikTok.BLL;
 using JSON.GTA.TikTok.ViewModels;
 using JSON.GTA.Utilities;
 using Microsoft.Win32;

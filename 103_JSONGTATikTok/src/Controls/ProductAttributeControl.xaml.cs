@@ -164,7 +164,7 @@ namespace JSON.GTA.TikTok.Controls
                     {
                         Id = item.Id,
                         Name = item.Name,
-                        Values = item.SelectValues.Select(o => new TikTokAttribute()
+                        Values = item.SelectValues.Select(o => new TikTokAttributesValue()
                         {
                             Id = o.Id,
                             Name = o.Name
@@ -462,7 +462,7 @@ namespace JSON.GTA.TikTok.Controls
                 // The fetched attributes are split by AttributeType. Basic attributes feed the
                 // editable list, and sales attributes become SkuAttributes. Only the first
                 // category rule is used.
-                return new ReturnData(version, items.Where(o => o.AttributeType == TikTokAttributeTypeEnum.basicAttribute).ToList().ToReadOnlyCollection(), items.Where(o => o.AttributeType == TikTokAttributeTypeEnum.salesAttribute).ToList().ToReadOnlyCollection(), rule.FirstOrDefault(), brands.ToReadOnlyCollection());
+                return new ReturnData(version, items.Where(o => o.AttributeType == TikTokAttributeTypeEnum.PRODUCT_PROPERTY).ToList().ToReadOnlyCollection(), items.Where(o => o.AttributeType == TikTokAttributeTypeEnum.SALES_PROPERTY).ToList().ToReadOnlyCollection(), rule.FirstOrDefault(), brands.ToReadOnlyCollection());
             }
             catch (Exception ex)
             {

@@ -225,7 +225,7 @@ namespace JSON.GTA.TikTok.Controls
 
         private void SelectMoreCategory_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.商品_类目管理, null);
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_CategoryManage, null);
 
             var selectCategory = new SelectProductCategory(CurrentShop);
             // Setting the owner keeps the dialog centred on, and modal to, the window that holds

@@ -1,10 +1,8 @@
-using Globalization.Framework.Extensions;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.MelroDex;
 using JSON.GTA.Entity;
 using JSON.GTA.TikTok.API;
-using JSON.GTA.TikTok.API.Account;
 using JSON.GTA.TikTok.Entity;
 using JSON.GTA.TikTok.Entity.Enum;
 using JSON.GTA.Utilities;
@@ -131,7 +129,7 @@ namespace JSON.GTA.TikTok.Controls
                                         {
                                             if (!file.IsNullOrWhiteSpace())
                                             {
-                                                files.Add(CreateCertificationFiles(file, fileinfo.Id, CertificationFilesType.File));
+                                                files.Add(CreateCertificationFiles(file, fileinfo.Id, CertificationFilesType.PDF));
                                                 // Only the first non-blank URL of each file entry
                                                 // becomes a slot; any further URLs in the same entry
                                                 // are dropped from the editor.
@@ -148,7 +146,7 @@ namespace JSON.GTA.TikTok.Controls
                                 foreach (var image in pro.Images)
                                 {
                                     if (!image.ImgUrl.IsNullOrWhiteSpace())
-                                        files.Add(CreateCertificationFiles(image.ImgUrl, image.Id, CertificationFilesType.Image));
+                                        files.Add(CreateCertificationFiles(image.ImgUrl, image.Id, CertificationFilesType.IMAGE));
                                 }
                             }
                         }
@@ -251,7 +249,7 @@ namespace JSON.GTA.TikTok.Controls
                             // A ".pdf" extension counts as a file even when Type is Image or null;
                             // otherwise only an explicit File type makes it a file, so slots with
                             // no type end up as images.
-                            if (System.IO.Path.GetExtension(file.Path).ToLower() == ".pdf" || file.Type == CertificationFilesType.File)
+                            if (System.IO.Path.GetExtension(file.Path).ToLower() == ".pdf" || file.Type == CertificationFilesType.PDF)
                             {
                                 //判断类型
                                 files.Add(new TikTokFilesInfo { Urls = new[] { file.Path }, Id = file.Id });
@@ -344,7 +342,7 @@ namespace JSON.GTA.TikTok.Controls
             // Id to force a new upload.
             if (!string.IsNullOrWhiteSpace(certification.Path) && string.IsNullOrWhiteSpace(certification.Id))
             {
-                var img = bll.UpLoadImg(colors, TikTokImageType.ProductSku, certification.Path, false, sizes);
+                var img = bll.UpLoadImg(colors, TikTokImageType.Certifications, certification.Path, false, sizes);
                 certification.Path = img.ResultUrl;
                 certification.Id = img.Id;
             }
@@ -356,14 +354,14 @@ namespace JSON.GTA.TikTok.Controls
             CertificationFiles certification = ProductImageItemsConvert1(CertificationFile, CurrentShop);
             Dictionary<LanguagesEnum, string[]> translateImages = new Dictionary<LanguagesEnum, string[]>();
             // Only English is requested, with the single slot path as the only image.
-            translateImages.Add(LanguagesEnum.EN, new[] { certification.Path });
+            translateImages.Add(LanguagesEnum.en, new[] { certification.Path });
 
             // Runs on a ThreadProxy worker, so the dialog has to be shown through the application
             // Dispatcher; Invoke blocks the worker until the dialog closes, so the returned copy
             // already holds the chosen result.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                var trans = new SelectTranslateImages(translateImages, ShopType.MelroDex);
+                var trans = new SelectTranslateImages(translateImages, global::JSON.GTA.API.Contract.ShopType.MelroDex);
                 var dialog = trans.ShowDialog();
                 if (dialog == true)
                 {

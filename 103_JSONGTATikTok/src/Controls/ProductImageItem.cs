@@ -1,5 +1,4 @@
 using JSON.GTA.TikTok.Entity;
-using JSON.GTA.TikTok.Entity.UploadPic;
 using System;
 using System.ComponentModel;
 namespace JSON.GTA.TikTok.Controls

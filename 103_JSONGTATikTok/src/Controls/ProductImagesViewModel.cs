@@ -8,6 +8,7 @@ using JSON.GTA.TikTok.Entity.Enum;
 using System.Windows;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.Watermark;
+using WatermarkSetting = JSON.GTA.ControlLibrary.WatermarkSetting;
 using System.Windows.Input;
 using Microsoft.Win32;
 using JSON.GTA.Entity;
@@ -93,7 +94,7 @@ namespace JSON.GTA.TikTok.Controls
 
         public IEnumerable<string> OnSelectImages(SelectImageType type, TikTokProductInfo Product)
         {
-            if (type == SelectImageType.LocalImage)
+            if (type == SelectImageType.Local)
             {
                 var fileDialog = new Microsoft.Win32.OpenFileDialog();
                 fileDialog.Filter = "图像文件(*.jpg;*.jpg;*.jpeg;*.gif;*.png)|*.jpg;*.jpeg;*.gif;*.png";
@@ -349,7 +350,7 @@ namespace JSON.GTA.TikTok.Controls
                     if (!string.IsNullOrWhiteSpace(Image.ImgUrl) && string.IsNullOrWhiteSpace(Image.Id))
                     {
                         // newUrlArray and sourceUrls are shared across every upload in this call.
-                        ImgUploadResult result = productBLL.UpLoadImg(newUrlArray, TikTokImageType.ProductImage, Image.ImgUrl, false, sourceUrls);
+                        ImgUploadResult result = productBLL.UpLoadImg(newUrlArray, TikTokImageType.Prodcut, Image.ImgUrl, false, sourceUrls);
                         TikTokImageInfo tikTokImageInfo = TikTokImageInfo.Create(result.ResultUrl);
                         tikTokImageInfo.Id = result.Id;
                         imgList.Add(tikTokImageInfo);
@@ -636,13 +637,13 @@ namespace JSON.GTA.TikTok.Controls
         }
         private static void SelectLocalImage_Executed(ProductImagesViewModel param)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ToongLc, default(DateTime?));
-            AddImages(param, param.OnSelectImages(SelectImageType.LocalImage, param.Product));
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_LocalImage, default(DateTime?));
+            AddImages(param, param.OnSelectImages(SelectImageType.Local, param.Product));
         }
 
         private static void RemoveAllImage_Executed(ProductImagesViewModel obj)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ToongYctpdmt, default(DateTime?));
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_RemoveAllImage, default(DateTime?));
             // Slots that are already empty are skipped, so Clear runs only on filled slots.
             if (MessageBoxHelper.Confirm("确定移除所有图片？"))
             {
@@ -660,8 +661,8 @@ namespace JSON.GTA.TikTok.Controls
 
         private static void SelectOnlineImage_Executed(ProductImagesViewModel param)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ToongYxztp, default(DateTime?));
-            AddImages(param, param.OnSelectImages(SelectImageType.OnlineImage, param.Product));
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_OnlineImage, default(DateTime?));
+            AddImages(param, param.OnSelectImages(SelectImageType.Online, param.Product));
         }
 
         public static void AddImages(ProductImagesViewModel viewModel, IEnumerable<string> images)

@@ -14,6 +14,7 @@ using System.Collections.ObjectModel;
 using JSON.GTA.TikTok.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.TikTok.BLL;
+using FilterEventArgs = JSON.GTA.Controls.FilterEventArgs;
 
 namespace JSON.GTA.TikTok.Controls
 {
@@ -96,7 +97,7 @@ namespace JSON.GTA.TikTok.Controls
             "View"
             , typeof(ProductListView)
             , typeof(ProductList)
-            , new UIPropertyMetadata(ProductListView.All, OnViewChanged)
+            , new UIPropertyMetadata(ProductListView.Default, OnViewChanged)
         );
 
         private static void OnViewChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
@@ -333,7 +334,7 @@ namespace JSON.GTA.TikTok.Controls
             // ErrorMessageColumn is removed first so that it is never added twice. It is inserted
             // again at index 5 only in the Error view.
             this.gridView.Columns.Remove(ErrorMessageColumn);
-            if (this.View == ProductListView.Error)
+            if (this.View == ProductListView.PublicFail)
             {
                 gridView.Columns.Insert(5, ErrorMessageColumn);
             }
@@ -398,7 +399,7 @@ namespace JSON.GTA.TikTok.Controls
                 list.Add(MarksColumn);
                 list.Add(SubjectColumn);
 
-                if (this.View == ProductListView.Error)
+                if (this.View == ProductListView.PublicFail)
                 {
                     list.Add(ErrorMessageColumn);
                 }

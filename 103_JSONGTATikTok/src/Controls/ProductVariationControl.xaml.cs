@@ -17,6 +17,8 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using JSON.GTA.Utilities;
 using GTA.AliTranslate.SdkModel;
+using Image = System.Windows.Controls.Image;
+using ComboBox = System.Windows.Controls.ComboBox;
 
 namespace JSON.GTA.TikTok.Controls
 {
@@ -595,7 +597,7 @@ namespace JSON.GTA.TikTok.Controls
                 // The image is uploaded first, and the beautify dialog receives the upload
                 // result's URLs.
                 ThreadProxy.Execute(productBLL.ImgUploads,
-                    images, TikTok.Entity.Enum.TikTokImageType.BizHouseImage,
+                    images, TikTok.Entity.Enum.TikTokImageType.Attribute,
                     callbackMethod =>
                     {
                         IsPrettyPicturesImage = false;
@@ -729,12 +731,12 @@ namespace JSON.GTA.TikTok.Controls
                         Dictionary<LanguagesEnum, string[]> keyValuePairs = new Dictionary<LanguagesEnum, string[]>();
                         // Images whose upload failed are left out of translation. The source
                         // language is set to automatic detection.
-                        keyValuePairs.Add(LanguagesEnum.AUTO, Images.Where(o => o.IsUploadFailed == false).Select(o => o.ImgUrl).ToArray());
+                        keyValuePairs.Add(LanguagesEnum.auto, Images.Where(o => o.IsUploadFailed == false).Select(o => o.ImgUrl).ToArray());
                         // The callback may run off the UI thread, so the dialog is opened through
                         // the application dispatcher.
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
-                            if (new SelectTranslateImages(keyValuePairs, global::JSON.GTA.API.Contract.ShopType.Tiktok, (datas) =>
+                            if (new SelectTranslateImages(keyValuePairs, global::JSON.GTA.API.Contract.ShopType.TikTok, (datas) =>
                             {
                                 ImageConvert(datas.ToList(), Images);
                             }).ShowDialog() == true)
@@ -771,7 +773,7 @@ namespace JSON.GTA.TikTok.Controls
             if (selecUrl.IsEmptyAndGreaterThanZero())
             {
                 ProductBLL productBLL = ProductBLL.CreateInstance(currentShop);
-                return productBLL.ImgUploads(ImageUrls, Entity.Enum.TikTokImageType.BizHouseImage);
+                return productBLL.ImgUploads(ImageUrls, Entity.Enum.TikTokImageType.Attribute);
             }
             else
             {

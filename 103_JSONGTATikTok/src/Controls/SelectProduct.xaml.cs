@@ -293,7 +293,7 @@ namespace JSON.GTA.TikTok.Controls
             }
         }
 
-        public bool IsSelected => this.productList.IsSelected();
+        public bool IsSelected => this.productList.SelectedItems.Count > 0;
 
         ICrossPlatform[] ISelectProduct.GetSelectedItems()
         {

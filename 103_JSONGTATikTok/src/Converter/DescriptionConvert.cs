@@ -1,7 +1,7 @@
 namespace JSON.GTA.TikTok.Converter
 {
-    using JSON.GTA.Library.Converter;
     using System;
+    using JSON.GTA.Entity;
     using System.Globalization;
     using System.Text.RegularExpressions;
     using System.Windows.Data;

@@ -1,4 +1,3 @@
-using JSON.GTA.Library.Converter;
 using JSON.GTA.TikTok.Entity;
 using System;
 using System.Linq;

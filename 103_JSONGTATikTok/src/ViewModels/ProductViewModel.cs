@@ -1,4 +1,3 @@
-using GTA.AliTranslate.SdkModel.Result;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Commands;
 using JSON.GTA.ControlLibrary;
@@ -19,6 +18,8 @@ using JSON.GTA.BLL;
 
 namespace JSON.GTA.TikTok.ViewModels
 {
+    using Lang = JSON.GTA.TikTok.Properties.Lang;
+
     public class ProductViewModel : NotifyPropertyBase, IDataErrorInfo
     {
         #region 属性方法区域
@@ -176,10 +177,10 @@ namespace JSON.GTA.TikTok.ViewModels
             get
             {
                 return new[] {
-                    ExemptionReasonType.Standard,// 标准产品
-                    ExemptionReasonType.NoBrantNameApparel,// 无品牌名称的服装
-                    ExemptionReasonType.NoTransilerIP,// 第三方的无转印IP
-                    ExemptionReasonType.NoModify// 未经授权的原创衍生品
+                    ExemptionReasonType.type1,
+                    ExemptionReasonType.type2,
+                    ExemptionReasonType.type3,
+                    ExemptionReasonType.type4
                 };
             }
         }
@@ -532,6 +533,21 @@ namespace JSON.GTA.TikTok.ViewModels
         }
         #endregion
 
+        /// <summary>
+        /// Translates the product's title and description (keeping its HTML) into the language of the code given.
+        /// </summary>
+        public void TranslateAll(string language)
+        {
+            var target = language.ToEmun(LanguagesEnum.en);
+            var translator = new TranslatorBLL(CurrentShop);
+            Product.Subject = translator.Translate(Product.Subject, LanguagesEnum.auto, target, null);
+            if (!Product.Description.IsEmpty())
+            {
+                Product.Description = translator.TranslateForHtml(Product.Description, LanguagesEnum.auto, target, null);
+            }
+            OnPropertyChanged("Product");
+        }
+
         #region 翻译秒杀商品
         /// <summary>
         /// Translates the product fields from English to Chinese in place. The HTML description is
@@ -541,10 +557,10 @@ namespace JSON.GTA.TikTok.ViewModels
         public static bool Traslateec(TikTokProductInfo product, bool Isprofessional)
         {
             var translator = new TranslatorBLL();
-            translator.Translate(product, LanguagesEnum.eng, LanguagesEnum.chi, Isprofessional);
+            translator.Translate(product, LanguagesEnum.en, LanguagesEnum.zh, Isprofessional);
             if (!product.Description.IsEmpty())
             {
-                product.Description = new TranslatorBLL().TranslateForHtml(product.Description, LanguagesEnum.AUTO, LanguagesEnum.chi, Isprofessional);
+                product.Description = new TranslatorBLL().TranslateForHtml(product.Description, LanguagesEnum.auto, LanguagesEnum.zh, Isprofessional);
             }
 
             return true;

@@ -9,7 +9,6 @@ namespace JSON.GTA.TikTok.Views
     using JSON.GTA.TikTok.Entity;
     using JSON.GTA.TikTok.BLL;
     using JSON.GTA.Controls;
-    using JSON.GTA.Controls.GridViews;
     using JSON.GTA.ControlLibrary;
 
     using System.Text.RegularExpressions;

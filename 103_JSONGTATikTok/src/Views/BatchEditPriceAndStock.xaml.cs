@@ -36,8 +36,8 @@ namespace JSON.GTA.TikTok.Views
             }
             // Price and stock offer the same five modes. SelectPriceCalcMode and
             // SelectStockCalcMode start at the enum default until the user picks one.
-            this.cmbPrice.ItemsSource = new CalcMode[] {CalcMode.Of, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide};
-            this.cmbStock.ItemsSource = new CalcMode[] { CalcMode.Of, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide };
+            this.cmbPrice.ItemsSource = new CalcMode[] {CalcMode.Replace, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide};
+            this.cmbStock.ItemsSource = new CalcMode[] { CalcMode.Replace, CalcMode.Add, CalcMode.Subtract, CalcMode.Multiply, CalcMode.Divide };
         }
 
         /// <summary>

@@ -69,13 +69,13 @@ namespace JSON.GTA.TikTok.Views
                 get 
                 {
                     return new TikTokOnlineStatus[] { 
-                TikTokOnlineStatus.待上传, 
-                TikTokOnlineStatus.等待审核, 
-                TikTokOnlineStatus.出售中, 
-                TikTokOnlineStatus.下架修改, 
-                TikTokOnlineStatus.下架审核失败, 
-                TikTokOnlineStatus.近期已售完, 
-                TikTokOnlineStatus.审核失败
+                TikTokOnlineStatus.Draft, 
+                TikTokOnlineStatus.Pending, 
+                TikTokOnlineStatus.Live, 
+                TikTokOnlineStatus.SellerDeactivated, 
+                TikTokOnlineStatus.PlatformDeactivated, 
+                TikTokOnlineStatus.Freeze, 
+                TikTokOnlineStatus.Failed
             };
                 }
             }
@@ -84,7 +84,7 @@ namespace JSON.GTA.TikTok.Views
             /// The first two statuses start selected, so by-status mode is valid as soon as the
             /// dialog opens.
             /// </summary>
-            private System.Collections.IEnumerable _selectProductStatus = new TikTokOnlineStatus[] { TikTokOnlineStatus.待上传, TikTokOnlineStatus.等待审核 };
+            private System.Collections.IEnumerable _selectProductStatus = new TikTokOnlineStatus[] { TikTokOnlineStatus.Draft, TikTokOnlineStatus.Pending };
             public System.Collections.IEnumerable SelectProductStatus
             {
                 get { return _selectProductStatus; }

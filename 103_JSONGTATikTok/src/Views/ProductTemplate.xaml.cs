@@ -1,5 +1,4 @@
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Entity.EntityBase;
 using JSON.GTA.TikTok.API;
 using JSON.GTA.TikTok.BLL;
 using JSON.GTA.TikTok.Entity;
@@ -250,7 +249,7 @@ namespace JSON.GTA.TikTok.Views
                 {
                     Dictionary<string, string> uploadedNumCache = new Dictionary<string, string>();
                     List<string> errors = new List<string>();
-                    var result = this.ProductBLL.UpLoadImg(uploadedNumCache, TikTokImageType.SIZE_CHART, this.Data.Sizechart.ImgUrl, false, errors);
+                    var result = this.ProductBLL.UpLoadImg(uploadedNumCache, TikTokImageType.SiztChart, this.Data.Sizechart.ImgUrl, false, errors);
                     // If errors passes IsEmptyAndGreaterThanZero, the first message is thrown and
                     // the save in OK_Click is aborted.
                     if (errors.IsEmptyAndGreaterThanZero())

@@ -38,7 +38,7 @@ namespace JSON.GTA.TikTok.Views
         //刊登新产品
         private void Added_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.TIKTOK_ADDNEWPRODUCT);
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_AddProduct);
             Window window = new EditProduct(true);
             window.Show();
             window.Activate();
@@ -46,7 +46,7 @@ namespace JSON.GTA.TikTok.Views
 
         private void DownloadALL_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.TIKTOK_DOWNLOADALLPRODUCT);
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_DownloadALL);
             // The Yes/No answer becomes DownloadProduct's first argument. The second argument is
             // null here, where the conditions dialog passes a status array.
             bool deleteRemote = MessageBoxHelper.ConfirmYesNo("同步产品提示", "是否更新本地产品数据");
@@ -55,7 +55,7 @@ namespace JSON.GTA.TikTok.Views
 
         private void PublishSelect_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.TIKTOK_RELEASESELECT);
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_PublishSelect);
             releaseSelect();
         }
         private void releaseSelect()
@@ -74,7 +74,7 @@ namespace JSON.GTA.TikTok.Views
 
         private void DeleteProduct_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.TIKTOK_DELETEPRODUCT);
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_DeleteSelect);
             if (productList.CheckIsSelected())
             {
                 // In the recycle-bin view, products are deleted permanently; elsewhere they are
@@ -137,7 +137,7 @@ namespace JSON.GTA.TikTok.Views
         {
             if (this.IsInitialized)
             {
-                FunctionRecord.Current.Record(GtaFunctions.TIKTOK_SELECTSEARCHMODE);
+                FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_SearchMode);
                 string searchMode = (this.searchMode.SelectedItem as ComboBoxItem).Content.ToString();
                 searchText.ToolTip = string.Format("请输入{0},多个{0}请用逗号分隔", searchMode);
                 if (!string.IsNullOrWhiteSpace(this.searchText.Text))
@@ -169,7 +169,7 @@ namespace JSON.GTA.TikTok.Views
         /// <param name="e"></param>
         private void SearchForScanAndInput_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.COMMON_SEARCHSCANANDINPUT);
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_ScanSearch);
             string result = string.Empty;
             if (InputDialog.ShowInputDialog("扫描枪输入(将换行、空格、跳格自动替换成逗号)", true, ref result))
             {
@@ -190,13 +190,13 @@ namespace JSON.GTA.TikTok.Views
         /// <param name="e"></param>
         private void Search_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.TIKTOK_SEARCHPRODUCTS);
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_Search);
             Search();
         }
 
         private void ResetSearch_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.TIKTOK_RESETSEARCH);
+            FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_ResetSearch);
             ResetSearch();
         }
 

@@ -3,7 +3,6 @@ using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.TikTok.Entity;
-using JSON.GTA.TikTok.Pages;
 using JSON.GTA.Utilities;
 using System;
 using System.Linq;

@@ -1,5 +1,3 @@
-using JSON.GTA.Entity.Enum;
-using JSON.GTA.Entity.EntityBase;
 using JSON.GTA.Entity;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Utilities;

@@ -14,6 +14,8 @@ using System.ComponentModel;
 
 namespace JSON.GTA.TikTok.Views
 {
+    using Lang = JSON.GTA.TikTok.Properties.Lang;
+
     /// <summary>
     /// 选择商品分类窗口
     /// </summary>

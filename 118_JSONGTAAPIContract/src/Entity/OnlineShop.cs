@@ -61,6 +61,16 @@ namespace JSON.GTA.Entity
 
         public string AccessToken { get; set; }
 
+        /// <summary>
+        /// When the shop's access token runs out.
+        /// </summary>
+        public DateTime? ExpirationDate { get; set; }
+
+        /// <summary>
+        /// The shop's place in shop lists.
+        /// </summary>
+        public int Sort { get; set; }
+
         public string Currency { get; set; }
 
         /// <summary>
