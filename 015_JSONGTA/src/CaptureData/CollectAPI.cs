@@ -1,7 +1,8 @@
-namespace JSON.GTA.CaptureData
+namespace JSON.GTA
 {
     /// <summary>
-    /// The collect server's pages the product pages open: the capture plug-in's page for the signed-in account.
+    /// The collect server as the product pages reach it: the capture plug-in's page for the signed-in account,
+    /// and the state of a 1688 source product (asked on the account server, api/Collect/...).
     /// </summary>
     public class CollectAPI
     {
@@ -13,6 +14,14 @@ namespace JSON.GTA.CaptureData
         public string GetUrl()
         {
             return AppContext.CaptureUrl;
+        }
+
+        /// <summary>
+        /// The 1688 product's state on its site: published, modified, new, or another word for off sale.
+        /// </summary>
+        public string QueryAliBabaProState(string uri)
+        {
+            return ApiClient.Post<string>("Collect", "QueryAliBabaProState", new { MemberId = AppContext.AccountId, Uri = uri });
         }
     }
 }
