@@ -26,6 +26,14 @@ namespace JSON.GTA
             {
                 return Post<bool>("PmsProduct", "InsertPmsProductData", new { MemberId = AppContext.AccountId, Relation = relation });
             }
+
+            /// <summary>
+            /// The target platform's category for a source category (TargetCategoryID and TargetCategory filled); null when none is mapped.
+            /// </summary>
+            public CategoryMap SelectCategoryMap(CategoryMap map)
+            {
+                return Post<CategoryMap>("PmsProduct", "SelectCategoryMap", map);
+            }
         }
     }
 }

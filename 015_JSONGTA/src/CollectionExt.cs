@@ -7,6 +7,14 @@ namespace JSON.GTA
     public static class CollectionExt
     {
         /// <summary>
+        /// The item as a sequence of one.
+        /// </summary>
+        public static IEnumerable<T> ToSingleEnumerable<T>(this T item)
+        {
+            yield return item;
+        }
+
+        /// <summary>
         /// Stops at the first match. A null items or predicate throws ArgumentNullException.
         /// </summary>
         public static bool Contains<T>(this IEnumerable<T> items, Predicate<T> predicate)

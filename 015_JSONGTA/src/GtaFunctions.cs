@@ -4100,6 +4100,12 @@ namespace JSON.GTA
         [Description("同步所有产品")]
         Shopyy_Product_DownloadProducts = 71019,
 
+        /// <summary>
+        /// 重置搜索
+        /// </summary>
+        [Description("重置搜索")]
+        Shopyy_Product_ResetSearch = 71020,
+
         #endregion
 
 

@@ -9,6 +9,24 @@ namespace JSON.GTA
 
         public static string ProductPmsTaskOver { get; } = "产品已导出至所选店铺！";
 
+        public static string ProductSaveTitle { get; } = "保存产品";
+
+        public static string ProductSaveSuccessMessage { get; } = "产品保存成功！";
+
+        public static string ProductSaveFailFormat { get; } = "产品保存失败：{0}";
+
+        public static string ProductSaveAndPublishSuccessMessage { get; } = "产品保存并发布成功！";
+
+        public static string ProductSaveAndPublishFailMessage { get; } = "产品保存并发布失败！";
+
+        public static string ProductSaveAndPublishFailFormat { get; } = "产品保存并发布失败：{0}";
+
+        public static string ProductSaveAsTitle { get; } = "产品另存为";
+
+        public static string ProductSaveAsSuccessMessage { get; } = "产品另存为成功！";
+
+        public static string ProductSaveAsFailFormat { get; } = "产品另存为失败：{0}";
+
         public static string LoadingShippingWays { get; } = "正在加载发货方式...";
 
         public static string SubmittingOrder { get; } = "正在提交订单...";

@@ -57,6 +57,8 @@ namespace JSON.GTA.API.Contract
         Ph,
         ZA,
         Sa,
-        Ivorycoast
+        Ivorycoast,
+        // ShopEx shops' site, named for category maps.
+        shopex
     }
 }

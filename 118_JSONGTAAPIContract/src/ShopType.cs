@@ -115,6 +115,10 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// The vendor's image-translation service, as the picture translation is asked for
         /// </summary>
-        MelroDex
+        MelroDex,
+        /// <summary>
+        /// ShopEx, a shop system products are moved from
+        /// </summary>
+        ShopEx
     }
 }

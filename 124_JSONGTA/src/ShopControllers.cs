@@ -17,6 +17,7 @@ namespace JSON.GTA
         public static readonly Dictionary<ShopType, Func<IShopContrller>> Table = new Dictionary<ShopType, Func<IShopContrller>>
         {
             { ShopType.Shopify, () => Shopify.ShopifyShopContrller.Current },
+            { ShopType.Shopyy, () => Shopyy.ShopyyShopContrller.Current },
             { ShopType.Jumia, () => Jumia.JumiaShopContrller.Current },
         };
 

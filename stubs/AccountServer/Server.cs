@@ -69,6 +69,8 @@ namespace AccountServer
                 ["Prohibited/GetProhibitedWords"] = b => Where("ProhibitedWords", b, "ShopType"),
                 ["Prohibited/AddWhiteWord"] = b => Put("WhiteWords", b, "MemberId", "ShopId", "Word"),
                 ["Prohibited/DeleteWhiteWord"] = b => Remove("WhiteWords", b, "MemberId", "ShopId", "Word"),
+                // The category maps kept in the file; none for another category.
+                ["PmsProduct/SelectCategoryMap"] = b => Where("CategoryMaps", b, "SourceShopType", "TargetShopType", "SourceCategoryID").FirstOrDefault() ?? JValue.CreateNull(),
                 ["PmsProduct/InsertPmsProductData"] = b => AddAll("PmsRelations", new JArray(b["Relation"]), b["MemberId"]),
             };
             _chatRoutes = new Dictionary<string, Func<JObject, JToken>>(StringComparer.OrdinalIgnoreCase)

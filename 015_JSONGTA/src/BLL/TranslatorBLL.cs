@@ -48,7 +48,7 @@ namespace JSON.GTA.BLL
         /// Translates every non-empty [TranslateAble] string of the item in place, and goes on into
         /// [TranslateAble] members that are translatable items or lists of them.
         /// </summary>
-        public void Translate(ITranslate item, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
+        public void Translate(ITranslate item, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional = null)
         {
             if (item == null)
                 return;

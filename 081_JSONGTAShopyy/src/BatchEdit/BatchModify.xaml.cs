@@ -14,7 +14,6 @@ using JSON.GTA.Entity;
 using JSON.GTA.Shopyy.BatchEdit.Model;
 using JSON.GTA.Shopyy.BLL;
 using JSON.GTA.Shopyy.Entity;
-using JSON.GTA.Shopyy.Properties;
 using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Shopyy.BatchEdit

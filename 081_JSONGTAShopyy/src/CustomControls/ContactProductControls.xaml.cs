@@ -85,7 +85,7 @@ namespace JSON.GTA.Shopyy.CustomControls
         /// </summary>
         private void Add_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.BindProductPackageInUploadProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_AddContactPro);
             var view = new JSON.GTA.Shopyy.Views.SelectShopyyProduct(AppContext.CurrentShop);
             if (view.ShowDialog() != true)
                 return;

@@ -85,7 +85,7 @@ namespace JSON.GTA.Shopyy.CustomControls
         /// </summary>
         private void Save_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ProductSave);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_Save);
             _viewModel.ShopyyProductSave();
         }
 
@@ -94,7 +94,7 @@ namespace JSON.GTA.Shopyy.CustomControls
 
         private void SaveAndPublish_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ProductSaveIssue);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_SaveAndPublish);
             _viewModel.ProductSaveAndReleaseExecuted();
         }
 
@@ -103,7 +103,7 @@ namespace JSON.GTA.Shopyy.CustomControls
 
         private void SaveAs_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ProductSaveAs);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_SaveAs);
             _viewModel.SaveAsProduct();
         }
 
@@ -121,7 +121,7 @@ namespace JSON.GTA.Shopyy.CustomControls
 
         private void Synchronous_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ProductSync);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_Synchronous);
             _viewModel.DownloadProduct();
         }
 
@@ -130,7 +130,7 @@ namespace JSON.GTA.Shopyy.CustomControls
 
         private void Reset_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(GtaFunctions.ProductReset);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_Reset);
             _viewModel.ResetProduct();
         }
 

@@ -1,7 +1,5 @@
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Core;
 using JSON.GTA.Entity;
-using JSON.GTA.PMS.Model;
 using JSON.GTA.Shopyy.BLL;
 using JSON.GTA.Shopyy.Entity;
 using JSON.GTA.Shopyy.Views;

@@ -62,11 +62,11 @@ namespace JSON.GTA.Shopyy.ViewModel
             {
                 if (_values != value)
                 {
-                    ObservableCollectionExt.ClearForThread(Items);
+                    ThreadCollectionExt.ClearForThread(Items);
                     if (value != null)
                     {
                         foreach (var item in value)
-                            ObservableCollectionExt.AddForThread(Items, new ProductImageItem { Value = item });
+                            ThreadCollectionExt.AddForThread(Items, new ProductImageItem { Value = item });
                     }
                     this.SelectedItem = Items.FirstOrDefault();
                     SetValuesByInterior(value);
@@ -113,7 +113,7 @@ namespace JSON.GTA.Shopyy.ViewModel
 
         static void SelectLocalImage_Executed(ProductImagesViewModel param)
         {
-            AddImages(param, param.OnSelectImages(SelectImageType.LocalImage));
+            AddImages(param, param.OnSelectImages(SelectImageType.Local));
         }
 
         private static void AddImages(ProductImagesViewModel viewModel, IEnumerable<string> images)
@@ -123,7 +123,7 @@ namespace JSON.GTA.Shopyy.ViewModel
                 foreach (var item in images)
                 {
                     if (!viewModel.Items.Contains(c => c.Value.ImageUri == item))
-                        ObservableCollectionExt.AddForThread(viewModel.Items, new ProductImageItem() { Value = new ShopyyProImage(item) });
+                        ThreadCollectionExt.AddForThread(viewModel.Items, new ProductImageItem() { Value = new ShopyyProImage(item) });
                 }
                 viewModel.OnValuesChanged();
             }
@@ -156,7 +156,7 @@ namespace JSON.GTA.Shopyy.ViewModel
 
         private static void SelectOnlineImage_Executed(ProductImagesViewModel param)
         {
-            AddImages(param, param.OnSelectImages(SelectImageType.OnlineImage));
+            AddImages(param, param.OnSelectImages(SelectImageType.Online));
         }
 
         public static RelayCommand<ProductImagesViewModel> RemoveImage = new RelayCommand<ProductImagesViewModel>(RemoveImage_Executed, RemoveImage_CanExecuted);
@@ -188,7 +188,7 @@ namespace JSON.GTA.Shopyy.ViewModel
         {
             if (MessageBoxHelper.Confirm("确定移除所有图片？"))
             {
-                ObservableCollectionExt.ClearForThread(obj.Items);
+                ThreadCollectionExt.ClearForThread(obj.Items);
             }
         }
 

@@ -4,12 +4,10 @@ using System.Text;
 using GTA.Collect.Model.CollectBox;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
-using JSON.GTA.BLL.Helper;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.PMS;
 using JSON.GTA.PMS.IConvert;
-using JSON.GTA.PMS.Model;
 using JSON.GTA.PMS.ProductConvert;
 using JSON.GTA.Shopyy.BLL;
 using JSON.GTA.Shopyy.DAL;
@@ -61,13 +59,13 @@ namespace JSON.GTA.Shopyy.ViewModel
                         var cateMap = ApiClient.GetPmsProductClient().SelectCategoryMap(new CategoryMap()
                         {
                             SourceShopType = item.ImportSoure,
-                            TargetShopType = ShopType.shopyy,
+                            TargetShopType = ShopType.Shopyy,
                             SourceCategory = item.CategoryNameEn,
                             SourceCategoryID = item.CategoryId,
                             SourceOnlineShopSite = shop.ShopType == ShopType.ShopEx ? ShopSite.shopex : shop.ShopSite,
                             TargetOnlineShopSite = _productBLL.CurrentShop.ShopSite
                         });
-                        var pro = ProductConvert.Convert(item, ShopType.shopyy) as ShopyyProduct;
+                        var pro = ProductConvert.Convert(item, ShopType.Shopyy) as ShopyyProduct;
                         long categoryId;
                         // The category is set only when the mapped ID parses as a long; otherwise
                         // the converted product keeps its category.
@@ -144,6 +142,19 @@ namespace JSON.GTA.Shopyy.ViewModel
                 MessageBoxHelper.ShowMessage(el.Message);
             }
             return rdic;
+        }
+
+        /// <summary>
+        /// The captured products go through the single-capture window into this shop.
+        /// </summary>
+        public bool CaptureImport(CaptureProduct[] products)
+        {
+            bool imported = false;
+            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                imported = new CollectASingle(products, new[] { _productBLL.CurrentShop }, null).ShowDialog() == true;
+            }));
+            return imported;
         }
     }
 }

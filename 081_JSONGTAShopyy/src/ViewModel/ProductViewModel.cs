@@ -115,7 +115,7 @@ namespace JSON.GTA.Shopyy.ViewModel
             ThreadProxy.Execute(() =>
                 {
                     TranslatorBLL translateBLL = new TranslatorBLL();
-                    translateBLL.Translate(Product, JSON.GTA.BasicLibrary.LanguagesEnum.ZH, JSON.GTA.BasicLibrary.LanguagesEnum.EN);
+                    translateBLL.Translate(Product, JSON.GTA.BasicLibrary.LanguagesEnum.zh, JSON.GTA.BasicLibrary.LanguagesEnum.en);
                 }, (result) =>
                 {
                     IsWaiting = false;

@@ -1,6 +1,7 @@
 using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.PMS.View;
 using JSON.GTA.PMS;
@@ -93,7 +94,7 @@ namespace JSON.GTA.Shopyy.Views
         #region 下载产品
         private void DownloadProducts_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(ShopyyFunctions.DownLoadProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_DownloadProducts);
             var resultBool = MessageBoxHelper.ConfirmYesNo("同步产品提示", "是否更新本地产品数据");
             // The yes/no answer is passed through: yes also updates local product data, no
             // downloads without updating.
@@ -101,14 +102,14 @@ namespace JSON.GTA.Shopyy.Views
         }
         private void DownloadSelectProducts_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(ShopyyFunctions.DownLoadSelectProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_DownloadSelectProducts);
             if (CheckIsSelect())
                 if (MessageBoxHelper.ConfirmYesNo("是否下载选中产品，并覆盖！"))
                     TaskEngine.AddTask(new GTATask("同步选择的产品", new Action<ShopyyProductSimply[], GTATask>(_productBLL.DownloadSelectProductByProSimply), true, true, new object[] { GetSeletctProducts }));
         }
         private void DownloadByProductIds_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(ShopyyFunctions.DownLoadProductById);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_DownloadByProductIds);
             DwonLoadByProductIds();
         }
         /// <summary>
@@ -142,7 +143,7 @@ namespace JSON.GTA.Shopyy.Views
         #region 创建产品
         private void AddProduct_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(ShopyyFunctions.AddProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_AddProduct);
             var addWin = new EditProduct(true);
             addWin.Show();
             addWin.Activate();
@@ -158,7 +159,7 @@ namespace JSON.GTA.Shopyy.Views
         private void BatchPublish_Click(object sender, RoutedEventArgs e)
         {
             //批量发布产品
-            FunctionRecord.Current.Record(ShopyyFunctions.BatchRelease);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_BatchPublish);
             if (CheckIsSelect())
                 if (MessageBoxHelper.ConfirmYesNo(string.Format("确定发布选中的{0}个产品？", GetSeletctProducts.Count())))
                 {
@@ -178,7 +179,7 @@ namespace JSON.GTA.Shopyy.Views
 
         private void BatchEdit_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(ShopyyFunctions.BatchEdit);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_BatchEdit);
             if (CheckIsSelect())
             {
                 var bat = new JSON.GTA.Shopyy.BatchEdit.BatchEditHelper();
@@ -191,7 +192,7 @@ namespace JSON.GTA.Shopyy.Views
         private void CaptureSingle_Click(object sender, RoutedEventArgs e)
         {
             //选择一条采集
-            FunctionRecord.Current.Record(ShopyyFunctions.CaptureSingle);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_CaptureSingle);
             var capSingle = new JSON.GTA.CaptureData.CapturePerWindows(_productBLL.CurrentShop, this.ImportDelegate);
             capSingle.ShowDialog();
         }
@@ -230,14 +231,14 @@ namespace JSON.GTA.Shopyy.Views
         private void CaptureMultiple_Click(object sender, RoutedEventArgs e)
         {
             //多条采集
-            FunctionRecord.Current.Record(ShopyyFunctions.CaptureMulti);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_CaptureMultiple);
             var capMul = new JSON.GTA.CaptureData.CaptureWindows(new CaptureViewModel(_productBLL.CurrentShop, this.ImportDelegate));
             capMul.ShowDialog();
         }
         private void ImprotForCapture_Click(object sender, RoutedEventArgs e)
         {
             //显示已采集的产品
-            FunctionRecord.Current.Record(ShopyyFunctions.ShowCapture);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_ImprotForCapture);
             var imporCap = new JSON.GTA.CaptureData.ShowProductList(_productBLL.CurrentShop, this.ImportDelegate);
             imporCap.ShowDialog();
         }
@@ -248,7 +249,7 @@ namespace JSON.GTA.Shopyy.Views
         private void ImportProduct_Click(object sender, RoutedEventArgs e)
         {
             //打开搬家界面，导入产品
-            FunctionRecord.Current.Record(ShopyyFunctions.CopyHouse);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_ImportProduct);
             this.Dispatcher.Invoke(new Action(() =>
             {
                 var mss = new JSON.GTA.PMS.View.MutualShop(_productBLL.CurrentShop, ProductImport.ImportProduct);
@@ -265,7 +266,7 @@ namespace JSON.GTA.Shopyy.Views
         private void DeleteProducts_Click(object sender, RoutedEventArgs e)
         {
             //永久删除产品
-            FunctionRecord.Current.Record(ShopyyFunctions.DeleteProduct);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_DeleteProducts);
             if (CheckIsSelect())
                 if (MessageBoxHelper.ConfirmYesNo(string.Format("确定永久删除选中的{0}个产品？", GetSeletctProducts.Count())))
                 {
@@ -336,7 +337,7 @@ namespace JSON.GTA.Shopyy.Views
         {
             if (this.IsInitialized)
             {
-                FunctionRecord.Current.Record(ShopyyFunctions.SearchProduct);
+                FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_Search);
                 _productBLL.Search(this.keyword.Text, this.serchMode.SelectedIndex == 0);
             }
         }
@@ -346,7 +347,7 @@ namespace JSON.GTA.Shopyy.Views
         #region 重置查询
         private void Reset_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(ProductFunctions.ResetSearch);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_ResetSearch);
             ResetSearch();
         }
         /// <summary>
@@ -401,7 +402,7 @@ namespace JSON.GTA.Shopyy.Views
         }
         private void CommonAttriSet_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(ShopyyFunctions.GeneralAttributeManagement);
+            FunctionRecord.Current.Record(GtaFunctions.Shopyy_Product_CommonAttriSet);
             var captureView = new CommonPropertyManage();
             captureView.ShowDialog();
         }
@@ -455,10 +456,10 @@ namespace JSON.GTA.Shopyy.Views
             foreach (var item in items)
             {
                 ShopyyProduct shProduct = _productBLL.QureyLocalProductById(item.ProLocalId);
-                shProduct.ShopId = _productBLL.CurrentShop.ShopId;
+                shProduct.ShopId = (int)_productBLL.CurrentShop.ShopId;
                 proListTemp.Add(PMS.ProductConvert.ProductConvert.ConvertToPMS(shProduct));
             }
-            ProductImportToShop.CreateProductManager(proListTemp.ToArray(), _productBLL.CurrentShop, importSelectShops);
+            ProductImportToShop.CreateProductManager(proListTemp.ToArray(), _productBLL.CurrentShop, importSelectShops, true);
             if (task != null)
             {
                 // Only the first target shop is named in the message, even when several shops were

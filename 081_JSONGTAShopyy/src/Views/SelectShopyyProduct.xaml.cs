@@ -58,7 +58,7 @@ namespace JSON.GTA.Shopyy.Views
         {
             get
             {
-                return ListBoxExt.GetSelectedItems<ShopyyProductSimply>(listView);
+                return listView.GetSelectedItems<ShopyyProductSimply>();
             }
             set
             {

@@ -18,10 +18,10 @@ namespace JSON.GTA.Shopyy.BatchEdit.Model
                     new BehindRemoveTextProcessor(true),
                     new FindAndReplaceTextProcessor(true),
                     new ReplaceAllTextProcessor(true),
-                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EachWord),
-                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.InitialWords),
-                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.OnlyFirstWord),
-                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.AllUpper)
+                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EntireSentence),
+                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.Word),
+                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.Proper),
+                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EntireUpper)
             };
 
         /// <summary>
@@ -35,10 +35,10 @@ namespace JSON.GTA.Shopyy.BatchEdit.Model
                     new BehindRemoveTextProcessor(true),
                     new FindAndReplaceTextProcessor(true),
                     new ReplaceAllTextProcessor(true),
-                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EachWord),
-                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.InitialWords),
-                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.OnlyFirstWord),
-                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.AllUpper)
+                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EntireSentence),
+                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.Word),
+                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.Proper),
+                    new FirstLetterToUpperTextProcessor(false, FirstLetterToUpperTextProcessor.SubjectHandle.EntireUpper)
             };
         public abstract override string Title { get; }
 
