@@ -7,8 +7,6 @@ namespace JSON.GTA
     {
         public static string NoSelectOption { get; } = "没有选中项！";
 
-        public static string ProductPmsTaskOver { get; } = "产品已导出至所选店铺！";
-
         public static string ProductSaveTitle { get; } = "保存产品";
 
         public static string ProductSaveSuccessMessage { get; } = "产品保存成功！";
@@ -55,6 +53,8 @@ namespace JSON.GTA
 
         public static string OnlineProductSearchItemTag { get; } = "全部线上产品";
 
+        public static string TimerPush { get; } = "定时发布";
+
         /// <summary>
         /// {0} the shop, {1} the statuses synchronised.
         /// </summary>
@@ -64,5 +64,13 @@ namespace JSON.GTA
         /// {0} the shop.
         /// </summary>
         public static string SyncAllProducts { get; } = "同步全部产品（{0}）";
+
+        public static string NotColor { get; } = "无颜色";
+
+        public static string InvalidValueMessage { get; } = "无效的值！";
+
+        public static string ProductPmsTaskOver { get; } = "产品搬家任务完成！";
+
+        public static string IsNeedSynchroProductMessage { get; } = "是否立即同步店铺的全部产品？";
     }
 }

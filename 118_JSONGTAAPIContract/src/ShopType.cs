@@ -6,6 +6,8 @@ namespace JSON.GTA.API.Contract
     public enum ShopType
     {
         UnKnown1,
+        // No platform chosen yet (the carrier order windows' starting value).
+        None = UnKnown1,
         Alliexpress,
         ALiEXPRESS,
         ALiExpress,
@@ -119,6 +121,7 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// ShopEx, a shop system products are moved from
         /// </summary>
-        ShopEx
+        ShopEx,
+        ShopeeV2
     }
 }

@@ -37,6 +37,14 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// Translates a text of any language into Chinese (a carrier's error message, for the user).
+        /// </summary>
+        public string Translate(string text, bool? isProfessional)
+        {
+            return Translate(text, LanguagesEnum.auto, LanguagesEnum.zh, isProfessional);
+        }
+
+        /// <summary>
         /// Translates an HTML text, keeping its tags.
         /// </summary>
         public string TranslateForHtml(string html, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
@@ -48,7 +56,7 @@ namespace JSON.GTA.BLL
         /// Translates every non-empty [TranslateAble] string of the item in place, and goes on into
         /// [TranslateAble] members that are translatable items or lists of them.
         /// </summary>
-        public void Translate(ITranslate item, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional = null)
+        public void Translate(ITranslate item, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
         {
             if (item == null)
                 return;
@@ -76,6 +84,14 @@ namespace JSON.GTA.BLL
         {
             Utilities.ThreadProxy.Execute(() => (object)Translate(text, isHtml ? SourceTypeEnum.html : SourceTypeEnum.text, LanguagesEnum.auto, LanguagesEnum.en, null),
                 result => callback(!result.HasError, result.HasError ? result.Error.Message : (string)result.Result));
+        }
+
+        /// <summary>
+        /// Translates the item's texts with the general translation.
+        /// </summary>
+        public void Translate(ITranslate item, LanguagesEnum from, LanguagesEnum to)
+        {
+            Translate(item, from, to, null);
         }
 
         private string Translate(string text, SourceTypeEnum format, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
