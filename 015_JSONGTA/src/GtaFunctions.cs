@@ -4100,6 +4100,12 @@ namespace JSON.GTA
         [Description("同步所有产品")]
         Shopyy_Product_DownloadProducts = 71019,
 
+        /// <summary>
+        /// 重置搜索
+        /// </summary>
+        [Description("重置搜索")]
+        Shopyy_Product_ResetSearch = 71020,
+
         #endregion
 
 
@@ -4345,6 +4351,18 @@ namespace JSON.GTA
         [Description("采集1688")]
         Shopify_Product_Capture1688 = 81040,
 
+        /// <summary>
+        /// 批量上架
+        /// </summary>
+        [Description("批量上架")]
+        Shopify_Product_BatchOnline = 81041,
+
+        /// <summary>
+        /// 批量下架
+        /// </summary>
+        [Description("批量下架")]
+        Shopify_Product_BatchOffline = 81042,
+
 
 
         #endregion
@@ -4451,6 +4469,11 @@ namespace JSON.GTA
         /// </summary>
         [Description("采集1688")]
         Jumia_Product_Capture1688 = 91017,
+        /// <summary>
+        /// 从其他平台导入产品
+        /// </summary>
+        [Description("从其他平台导入")]
+        Jumia_Product_ImportProduct = 91018,
 
         #endregion
 
@@ -4753,6 +4776,22 @@ namespace JSON.GTA
         /// </summary>
         [Description("删除产品")]
         Tiktok_Product_DeleteSelect = 121004,
+        [Description("切换搜索方式")]
+        Tiktok_Product_SearchMode = 121005,
+        [Description("扫描枪搜索")]
+        Tiktok_Product_ScanSearch = 121006,
+        [Description("产品搜索")]
+        Tiktok_Product_Search = 121007,
+        [Description("重置产品搜索")]
+        Tiktok_Product_ResetSearch = 121008,
+        [Description("本地图片")]
+        Tiktok_Product_LocalImage = 121009,
+        [Description("移除全部图片")]
+        Tiktok_Product_RemoveAllImage = 121010,
+        [Description("图片空间")]
+        Tiktok_Product_OnlineImage = 121011,
+        [Description("类目管理")]
+        Tiktok_Product_CategoryManage = 121012,
         #endregion
 
         /// <summary>
