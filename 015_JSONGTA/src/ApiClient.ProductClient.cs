@@ -29,6 +29,19 @@ namespace JSON.GTA
             {
                 return Post<bool>("Product", "DeleteProductMark", new { MemberId = AppContext.AccountId, ShopId = shopId, ProductId = productId, MarkSeqIds = markSeqIds });
             }
+
+            /// <summary>
+            /// Keeps a Shopee product's supply sources on the account server.
+            /// </summary>
+            public bool UploadShopeeCustom(long shopId, Entity.ShopeeProductCustom custom)
+            {
+                return Post<bool>("Product", "UploadShopeeCustom", new { MemberId = AppContext.AccountId, ShopId = shopId, custom.ProductId, custom.SourceList });
+            }
+
+            public Entity.ShopeeProductCustom GetShopeeCustom(long shopId, long productId)
+            {
+                return Post<Entity.ShopeeProductCustom>("Product", "GetShopeeCustom", new { MemberId = AppContext.AccountId, ShopId = shopId, ProductId = productId });
+            }
         }
     }
 }

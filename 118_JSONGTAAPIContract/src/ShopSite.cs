@@ -42,6 +42,24 @@ namespace JSON.GTA.API.Contract
         ShopeePH,
         ShopeeCO,
         ShopeeES,
+
+        // Jumia sites, as the Jumia shop form offers them.
+        Ae = 301,
+        Br,
+        Cl,
+        Co,
+        Ke,
+        Mx,
+        Ma,
+        Ng,
+        Ug,
+        Pk,
+        Ph,
+        ZA,
+        Sa,
+        Ivorycoast,
+        // ShopEx shops' site, named for category maps.
+        shopex,
         // AliExpress shops selling to every country (channel AE_GLOBAL).
         ALIGLOBAL
     }

@@ -37,6 +37,14 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// Translates a text of any language into Chinese (a carrier's error message, for the user).
+        /// </summary>
+        public string Translate(string text, bool? isProfessional)
+        {
+            return Translate(text, LanguagesEnum.auto, LanguagesEnum.zh, isProfessional);
+        }
+
+        /// <summary>
         /// Translates an HTML text, keeping its tags.
         /// </summary>
         public string TranslateForHtml(string html, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
@@ -66,6 +74,16 @@ namespace JSON.GTA.BLL
                     foreach (var element in list.OfType<ITranslate>())
                         Translate(element, sourceLang, targetLang, isProfessional);
             }
+        }
+
+        /// <summary>
+        /// Translates a text (an HTML one keeping its tags) into English off the UI thread; the callback gets
+        /// whether it worked and the translation.
+        /// </summary>
+        public void AsyncTranslate(string text, bool isHtml, System.Action<bool, string> callback)
+        {
+            Utilities.ThreadProxy.Execute(() => (object)Translate(text, isHtml ? SourceTypeEnum.html : SourceTypeEnum.text, LanguagesEnum.auto, LanguagesEnum.en, null),
+                result => callback(!result.HasError, result.HasError ? result.Error.Message : (string)result.Result));
         }
 
         /// <summary>

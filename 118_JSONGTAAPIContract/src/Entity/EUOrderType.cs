@@ -73,6 +73,24 @@ namespace JSON.GTA.Entity
 
         Others = NO_TAXED,
 
+        // The SyveDor and QFH names: the order's own number (Iss), the shop's tax number (New, both DDP kinds).
+        Iss = U_TAXED,
+
+        New = NO_TAXED,
+
+        DDP_Without_IOSS = U_TAXED,
+
+        DDP_With_IOSS = NO_TAXED,
+
+        // The OneWorld names: the order's own number, the shop's (two kinds), and an ordinary EU order's VAT number.
+        第二种 = I_TAXED,
+
+        第三种 = U_TAXED,
+
+        第三种L = None,
+
+        普通欧盟订单 = NO_TAXED,
+
         NoneEU = None,
 
         IOSS = I_TAXED,
