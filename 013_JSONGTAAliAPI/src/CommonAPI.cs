@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
-using Top.Api.Response;
 
 namespace JSON.GTA.Ali.API
 {

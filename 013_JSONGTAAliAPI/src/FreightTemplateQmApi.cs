@@ -3,10 +3,7 @@ using JSON.GTA.Ali.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
 using JSON.GTA.API.Contract;
-using Top.Api.Response;
-using Top.Api.Request;
 using QimenCloud.Api.scene6h9hgk3463.Response;
-using Top.Api.Domain;
 using QimenCloud.Api.scene6h9hgk3463.Request;
 
 namespace JSON.GTA.Ali.API

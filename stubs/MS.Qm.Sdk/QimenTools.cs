@@ -129,5 +129,13 @@ namespace MS.Qm.Sdk
         public AliexpressLogisticsQuerytrackingresultResponse LogisticsQuerytrackingresult(AliexpressLogisticsQuerytrackingresultRequest request) => Execute(request);
 
         public AliexpressLogisticsGetfieldinfoforprintResponse LogisticsGetfieldinfoforprint(AliexpressLogisticsGetfieldinfoforprintRequest request) => Execute(request);
+
+        public AliexpressFreightListfreighttemplateResponse FreightListfreighttemplate(AliexpressFreightListfreighttemplateRequest request) => Execute(request);
+
+        public AliexpressMerchantQueryremarksResponse MerchantQueryremarks(AliexpressMerchantQueryremarksRequest request) => Execute(request);
+
+        public AliexpressMerchantQueryremarkResponse MerchantQueryremark(AliexpressMerchantQueryremarkRequest request) => Execute(request);
+
+        public AliexpressMerchantSaveremarkResponse MerchantSaveremark(AliexpressMerchantSaveremarkRequest request) => Execute(request);
     }
 }
