@@ -113,7 +113,7 @@ namespace JSON.GTA.Ali.API
                     var item = response.Result?.RelationList[i];
                     // MessageTime is read as milliseconds since 1970, and the stat flags count as
                     // true only for "1".
-                    results[i] = new Entity.MsgRelationResult(shop, Entity.MsgSources.Msg, item.ChannelId, item.MessageTime.ToInt64().ConvertDateTime(), item.ChildId.ToInt64(), item.ChildName, item.OtherLoginId, item.OtherName, (Entity.MsgRank)(byte)item.Rank.ToInt32(), item.DealStat == "1", item.ReadStat == "1", item.UnreadCount, item.LastMessageId, item.LastMessageContent, item.LastMessageIsOwn, item.OrderId.ToString());
+                    results[i] = new Entity.MsgRelationResult(shop, Entity.MsgSources.Msg, item.ChannelId, item.MessageTime.ToInt64(0).ConvertDateTime(), item.ChildId.ToInt64(), item.ChildName, item.OtherLoginId, item.OtherName, (Entity.MsgRank)(byte)item.Rank.ToInt32(), item.DealStat == "1", item.ReadStat == "1", item.UnreadCount, item.LastMessageId, item.LastMessageContent, item.LastMessageIsOwn, item.OrderId.ToString());
                 }
                 return results;
             }

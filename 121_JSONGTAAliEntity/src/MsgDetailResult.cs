@@ -13,15 +13,15 @@ namespace JSON.GTA.Ali.Entity
         {
         }
 
-        public MsgDetailResult(OnlineShop shop, long id, DateTime gmtCreate, string senderName, MsgTypes messageType, string content, long externId, MsgFilePath2[] filePaths, MsgSummary2 summary, string channelId)
+        public MsgDetailResult(OnlineShop shop, long? id, DateTime gmtCreate, string senderName, MsgTypes messageType, string content, long? externId, MsgFilePath2[] filePaths, MsgSummary2 summary, string channelId)
         {
             CurrentShop = shop;
-            Id = id;
+            Id = id ?? 0;
             GmtCreate = gmtCreate;
             SenderName = senderName;
             MessageType = messageType;
             Content = content;
-            ExternId = externId;
+            ExternId = externId ?? 0;
             FilePaths = filePaths;
             Summary = summary;
             ChannelId = channelId;

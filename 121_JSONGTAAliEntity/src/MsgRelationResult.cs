@@ -13,14 +13,14 @@ namespace JSON.GTA.Ali.Entity
         {
         }
 
-        public MsgRelationResult(OnlineShop shop, MsgSources source, string channelId, DateTime messageTime, long childId, string childName, string otherLoginId, string otherName, MsgRank rank,
+        public MsgRelationResult(OnlineShop shop, MsgSources source, string channelId, DateTime messageTime, long? childId, string childName, string otherLoginId, string otherName, MsgRank rank,
             bool dealStat, bool readStat, int unreadCount, long lastMessageId, string lastMessageContent, bool lastMessageIsOwn, string orderId)
         {
             CurrentShop = shop;
             Source = source;
             ChannelId = channelId;
             MessageTime = messageTime;
-            ChildId = childId;
+            ChildId = childId ?? 0;
             ChildName = childName;
             OtherLoginId = otherLoginId;
             OtherName = otherName;

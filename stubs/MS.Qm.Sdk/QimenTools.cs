@@ -137,5 +137,21 @@ namespace MS.Qm.Sdk
         public AliexpressMerchantQueryremarkResponse MerchantQueryremark(AliexpressMerchantQueryremarkRequest request) => Execute(request);
 
         public AliexpressMerchantSaveremarkResponse MerchantSaveremark(AliexpressMerchantSaveremarkRequest request) => Execute(request);
+
+        public AliexpressMessageVersiontwoAddmsgResponse MessageVersiontwoAddmsg(AliexpressMessageVersiontwoAddmsgRequest request) => Execute(request);
+
+        public AliexpressMessageQuerymsgdetaillistnewResponse MessageQuerymsgdetaillistnew(AliexpressMessageQuerymsgdetaillistnewRequest request) => Execute(request);
+
+        public AliexpressMessageQuerymsgdetaillistbybuyeridResponse MessageQuerymsgdetaillistbybuyerid(AliexpressMessageQuerymsgdetaillistbybuyeridRequest request) => Execute(request);
+
+        public AliexpressMessageQuerymsgchannelidbybuyeridResponse MessageQuerymsgchannelidbybuyerid(AliexpressMessageQuerymsgchannelidbybuyeridRequest request) => Execute(request);
+
+        public AliexpressMessageVersiontwoQuerymsgrelationlistResponse MessageVersiontwoQuerymsgrelationlist(AliexpressMessageVersiontwoQuerymsgrelationlistRequest request) => Execute(request);
+
+        public AliexpressMessageVersiontwoUpdatemsgprocessedResponse MessageVersiontwoUpdatemsgprocessed(AliexpressMessageVersiontwoUpdatemsgprocessedRequest request) => Execute(request);
+
+        public AliexpressMessageVersiontwoUpdatemsgrankResponse MessageVersiontwoUpdatemsgrank(AliexpressMessageVersiontwoUpdatemsgrankRequest request) => Execute(request);
+
+        public AliexpressMessageVersiontwoUpdatemsgreadResponse MessageVersiontwoUpdatemsgread(AliexpressMessageVersiontwoUpdatemsgreadRequest request) => Execute(request);
     }
 }
