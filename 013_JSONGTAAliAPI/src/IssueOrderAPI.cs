@@ -7,7 +7,6 @@ using MS.Qm.Sdk;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
-using JSON.GTA.Ali.Entity.Message;
 using JSON.GTA.BasicLibrary;
 namespace JSON.GTA.Ali.API
 {

@@ -56,11 +56,11 @@ namespace JSON.GTA.Ali.Entity
 
         public AliIssueStatusEnum IssueStatus { get; set; }
 
-        public double LimitRefundAmount { get; set; }
+        public double? LimitRefundAmount { get; set; }
 
         public string LimitRefundAmountCurrencyCode { get; set; }
 
-        public double LimitRefundLocalAmount { get; set; }
+        public double? LimitRefundLocalAmount { get; set; }
 
         public string LocalRemake { get; set; }
 
@@ -74,7 +74,7 @@ namespace JSON.GTA.Ali.Entity
 
         public AliIssueProcessDTO[] PlatformSolutionList { get; set; }
 
-        public double ProductAmount { get; set; }
+        public double? ProductAmount { get; set; }
 
         public long ProductID { get; set; }
 

@@ -17,7 +17,7 @@ namespace JSON.GTA.Ali.Entity
             OwnIssue = issue;
         }
 
-        public DateTime BuyerAcceptTime { get; set; }
+        public DateTime? BuyerAcceptTime { get; set; }
 
         public long BuyerAliid { get; set; }
 
@@ -41,7 +41,7 @@ namespace JSON.GTA.Ali.Entity
 
         public long OrderId { get; set; }
 
-        public DateTime ReachedTime { get; set; }
+        public DateTime? ReachedTime { get; set; }
 
         public string ReachedType { get; set; }
 
@@ -49,7 +49,7 @@ namespace JSON.GTA.Ali.Entity
 
         public AliIssueMoney RefundMoneyPost { get; set; }
 
-        public DateTime SellerAcceptTime { get; set; }
+        public DateTime? SellerAcceptTime { get; set; }
 
         public long SellerAliid { get; set; }
 

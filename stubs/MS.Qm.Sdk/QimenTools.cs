@@ -153,5 +153,15 @@ namespace MS.Qm.Sdk
         public AliexpressMessageVersiontwoUpdatemsgrankResponse MessageVersiontwoUpdatemsgrank(AliexpressMessageVersiontwoUpdatemsgrankRequest request) => Execute(request);
 
         public AliexpressMessageVersiontwoUpdatemsgreadResponse MessageVersiontwoUpdatemsgread(AliexpressMessageVersiontwoUpdatemsgreadRequest request) => Execute(request);
+
+        public AliexpressIssueIssuelistGetResponse IssueIssuelistGet(AliexpressIssueIssuelistGetRequest request) => Execute(request);
+
+        public AliexpressIssueDetailGetResponse IssueDetailGet(AliexpressIssueDetailGetRequest request) => Execute(request);
+
+        public AliexpressIssueSolutionAgreeResponse IssueSolutionAgree(AliexpressIssueSolutionAgreeRequest request) => Execute(request);
+
+        public AliexpressIssueImageUploadResponse IssueImageUpload(AliexpressIssueImageUploadRequest request) => Execute(request);
+
+        public AliexpressIssueSolutionSaveResponse IssueSolutionSave(AliexpressIssueSolutionSaveRequest request) => Execute(request);
     }
 }

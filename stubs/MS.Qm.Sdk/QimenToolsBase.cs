@@ -50,7 +50,15 @@ namespace MS.Qm.Sdk
         protected T Execute<T>(QimenCloudRequest<T> request) where T : QimenCloudResponse
         {
             var body = Call(request.GetApiName(), request.Id ?? ShopIdentity, request.GetParameters());
-            var json = JObject.Parse(body);
+            JObject json;
+            try
+            {
+                json = JObject.Parse(body);
+            }
+            catch (JsonReaderException ex)
+            {
+                throw new QimenSysException("isv.invalid-response", "The gateway's answer is not JSON: " + body, ex);
+            }
             // TOP wraps the answer in one "<api>_response" or "error_response" member.
             JToken node = json;
             if (json.Count == 1 && json.Properties().First().Name.EndsWith("response"))
