@@ -163,5 +163,7 @@ namespace MS.Qm.Sdk
         public AliexpressIssueImageUploadResponse IssueImageUpload(AliexpressIssueImageUploadRequest request) => Execute(request);
 
         public AliexpressIssueSolutionSaveResponse IssueSolutionSave(AliexpressIssueSolutionSaveRequest request) => Execute(request);
+
+        public AliexpressPostproductFinddetailmodulelistbyqureyResponse PostproductFinddetailmodulelistbyqurey(AliexpressPostproductFinddetailmodulelistbyqureyRequest request) => Execute(request);
     }
 }
