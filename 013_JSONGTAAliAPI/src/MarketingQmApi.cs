@@ -1,8 +1,6 @@
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.BllV2;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
-using JSON.GTA.InfraStructure;
 using QimenCloud.Api.scene6h9hgk3463.Request;
 using QimenCloud.Api.scene6h9hgk3463.Response;
 using System;

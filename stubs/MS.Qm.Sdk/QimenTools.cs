@@ -165,5 +165,27 @@ namespace MS.Qm.Sdk
         public AliexpressIssueSolutionSaveResponse IssueSolutionSave(AliexpressIssueSolutionSaveRequest request) => Execute(request);
 
         public AliexpressPostproductFinddetailmodulelistbyqureyResponse PostproductFinddetailmodulelistbyqurey(AliexpressPostproductFinddetailmodulelistbyqureyRequest request) => Execute(request);
+
+        public AliexpressMarketingPromotionlistResponse MarketingPromotionList(AliexpressMarketingPromotionlistRequest request) => Execute(request);
+
+        public AliexpressMarketingLimitdiscountpromotionCreateResponse MarketingLimitdiscountpromotionCreate(AliexpressMarketingLimitdiscountpromotionCreateRequest request) => Execute(request);
+
+        public AliexpressMarketingDiscountpromotioneditResponse MarketingDiscountpromotionedit(AliexpressMarketingDiscountpromotioneditRequest request) => Execute(request);
+
+        public AliexpressMarketingLimiteddiscountpromotionResponse MarketingLimiteddiscountpromotion(AliexpressMarketingLimiteddiscountpromotionRequest request) => Execute(request);
+
+        public AliexpressMarketingLimitdiscountpromotioneditResponse MarketingLimitdiscountpromotionedit(AliexpressMarketingLimitdiscountpromotioneditRequest request) => Execute(request);
+
+        public AliexpressMarketingLimitdiscountpromotiondelResponse MarketingLimitdiscountpromotiondel(AliexpressMarketingLimitdiscountpromotiondelRequest request) => Execute(request);
+
+        public AliexpressMarketingQueryproductlistreResponse MarketingQueryproductlistre(AliexpressMarketingQueryproductlistreRequest request) => Execute(request);
+
+        public AliexpressMarketingRestocklimiteddiscountproductResponse MarketingRestocklimiteddiscountproduct(AliexpressMarketingRestocklimiteddiscountproductRequest request) => Execute(request);
+
+        public AliexpressMarketingStorepromotionProductsQueryResponse MarketingStorepromotionProductsQuery(AliexpressMarketingStorepromotionProductsQueryRequest request) => Execute(request);
+
+        public AliexpressMarketingStorepromotionsListResponse MarketingStorepromotionsList(AliexpressMarketingStorepromotionsListRequest request) => Execute(request);
+
+        public AliexpressMarketingStorepromotionsQuerybyproducResponse MarketingStorepromotionsQuerybyproduc(AliexpressMarketingStorepromotionsQuerybyproducRequest request) => Execute(request);
     }
 }
