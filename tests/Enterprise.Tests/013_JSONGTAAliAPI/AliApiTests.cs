@@ -84,5 +84,57 @@ namespace Enterprise.Tests.AliApi
                 Assert.Equal("CAINIAO_STANDARD", product.Logistics.ServiceName);
             }
         }
+
+        [Fact]
+        public void A_dispute_list_maps_the_platforms_states_and_counts_its_pages()
+        {
+            var shop = NewShop("cn-issues");
+            SignIn(new ShopInfo { Identity = shop.ShopIdentity, IsPurchase = true });
+            const string answer = @"{""aliexpress_issue_issuelist_get_response"":{""total_item"":51,""data_list"":[
+                {""issue_id"":31,""order_id"":8101,""parent_order_id"":8100,""buyer_login_id"":""b1"",""issue_status"":""acceptissue"",""gmt_create"":""2024-05-02 09:00:00"",""reason_english"":""Not received""},
+                {""issue_id"":32,""order_id"":8201,""parent_order_id"":8200,""buyer_login_id"":""b2"",""issue_status"":""arbitration"",""gmt_create"":""2024-05-03 09:00:00""}]}}";
+            using (var gateway = new LocalServer(18013, r => LocalServer.Json(answer)))
+            {
+                var issues = new IssueOrderAPI().QueryIssueList(1, out int totalPage, shop, AliIssueStatusEnum.WaitBuyerResponse, 8100);
+
+                var form = gateway.Requests.Single().Form;
+                Assert.Equal("aliexpress.issue.issuelist.get", form["method"]);
+                Assert.Contains("\"order_no\":8100", form["query_dto"]);
+                Assert.Contains("\"issue_status\":\"waitbuyerresponse\"", form["query_dto"]);
+                Assert.Equal(2, totalPage);
+                Assert.Equal(new long[] { 31, 32 }, issues.Select(i => i.IssueID).ToArray());
+                Assert.Equal(new[] { AliIssueStatusEnum.WaitBuyerResponse, AliIssueStatusEnum.WaitSellerClose }, issues.Select(i => i.IssueStatus).ToArray());
+                Assert.Equal(8100, issues[0].OrderID);
+                Assert.Equal(8101, issues[0].ChildOrderID);
+                Assert.Equal("Not received", issues[0].ReasonEnglish);
+            }
+        }
+
+        [Fact]
+        public void The_buyer_message_list_maps_each_channels_flags_rank_and_order()
+        {
+            var shop = NewShop("cn-messages");
+            SignIn(new ShopInfo { Identity = shop.ShopIdentity, IsPurchase = true });
+            const string answer = @"{""aliexpress_message_versiontwo_querymsgrelationlist_response"":{""result"":{""relation_list"":[
+                {""channel_id"":""ch-1"",""message_time"":""1714640400000"",""child_id"":""55"",""other_login_id"":""buyer1"",""rank"":""2"",""deal_stat"":""1"",""read_stat"":""0"",
+                 ""unread_count"":3,""last_message_id"":901,""last_message_content"":""Where is my parcel?"",""order_id"":8100}]}}}";
+            using (var gateway = new LocalServer(18013, r => LocalServer.Json(answer)))
+            {
+                var relations = MessageQmApi.Current.QueryMsgRelationList(shop, 1, true, null, MsgRank.Rank2, null, null);
+
+                var form = gateway.Requests.Single().Form;
+                Assert.Equal("aliexpress.message.versiontwo.querymsgrelationlist", form["method"]);
+                Assert.Contains("\"only_un_readed\":true", form["query"]);
+                Assert.Contains("\"rank\":\"2\"", form["query"]);
+                var relation = Assert.Single(relations);
+                Assert.Equal("ch-1", relation.ChannelId);
+                Assert.Equal(55, relation.ChildId);
+                Assert.Equal(MsgRank.Rank2, relation.Rank);
+                Assert.True(relation.DealStat);
+                Assert.False(relation.ReadStat);
+                Assert.Equal(3, relation.UnreadCount);
+                Assert.Equal("8100", relation.OrderId);
+            }
+        }
     }
 }
