@@ -739,6 +739,15 @@ namespace JSON.GTA.Entity
         /// 消息中心=>已显示首次提示
         /// </summary>
         [Display(Name = "消息中心=>首次提示")]
-        ImIsFirstDislay
+        ImIsFirstDislay,
+
+        /// <summary>
+        /// 物流中心：渠道规则只显示所选渠道、下单窗口状态、打印设置、SKU拼接店铺简称
+        /// </summary>
+        ChannelRuleFilterChannel,
+        LogisticsSubmintWidowState,
+        LogisticsSubmit_主页面是否最大化,
+        OM_DD_Prints,
+        LogisticsSubmitIsPrintSku
     }
 }

@@ -1,24 +1,12 @@
-using JSON.GTA.API.Contract.Client;
-using JSON.GTA.API.Contract.Client.Response;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.API.Contract.Entity.Filter;
-using JSON.GTA.API.Contract.Entity.SkuPairing;
-using JSON.GTA.API.Contract.Filter.LogisticsForecast;
-using JSON.GTA.API.Contract.Model;
 using JSON.GTA.BasicLibrary;
-using JSON.GTA.BasicLibrary.Async;
 using JSON.GTA.BLL;
 using JSON.GTA.Caching;
-using JSON.GTA.DAL;
-using JSON.GTA.DAL.Async;
-using JSON.GTA.DAL.Common;
 using JSON.GTA.Entity;
 using JSON.GTA.Entity.Warehouse;
-using JSON.GTA.Enums;
-using JSON.GTA.Enums.Extensions;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.LogisticsNew.Model.Print;
-using JSON.GTA.Model;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -32,7 +20,9 @@ using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Common.Model;
 using Garnevex.Logistics.Sdk.Common.Model.LogisticsForecast;
 using Garnevex.Logistics.Sdk.Enums;
-using Garnevex.Logistics.Sdk.PriceComputing;
+using AddressInfo = Garnevex.Logistics.Sdk.AddressInfo;
+using LogisticsConfig = JSON.GTA.LogisticsNew.Model.LogisticsConfig;
+using WarehouseSubmitStatus = JSON.GTA.LogisticsNew.Model.WarehouseSubmitStatus;
 
 namespace JSON.GTA.LogisticsNew.BLL
 {

@@ -17,6 +17,7 @@ using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk;
 using Garnevex.Logistics.Sdk.Enums;
 using WebUtility = JSON.GTA.Utilities.WebUtility;
+using LogisticsConfig = JSON.GTA.LogisticsNew.Model.LogisticsConfig;
 
 namespace JSON.GTA.LogisticsNew.BLL
 {
@@ -77,10 +78,10 @@ namespace JSON.GTA.LogisticsNew.BLL
 
                 // CN channels send no account credentials, so authInfo stays empty for them.
                 // Instead, the local print client must be running before the SDK call.
-                if (company != LogisticsCompanyEnum.CN)
+                if (company != LogisticsCompanyEnum.CaiNiao)
                 {
                     //账户信息
-                    var account = Accounts.FirstOrDefaultForThread(item => item.Id == order.DeliverAccountId);
+                    var account = Accounts.FirstOrDefaultForThread(item => item.Id == order.AccountId);
                     // This fails if no account matches DeliverAccountId, because account is then
                     // null.
                     var accounts = JsonConvert.DeserializeObject<LogisticsConfig[]>(account.AccountInfo);

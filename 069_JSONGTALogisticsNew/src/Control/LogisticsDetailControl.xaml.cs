@@ -1,14 +1,10 @@
-using FlyElephant.CustomMvvm;
 using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.BLL;
-using JSON.GTA.BLL.SyncThird;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
-using JSON.GTA.Entity.OnlineShop;
 using JSON.GTA.Entity.Warehouse;
 using JSON.GTA.LogisticsNew.BLL;
-using JSON.GTA.LogisticsNew.DataMapping;
 using JSON.GTA.LogisticsNew.LogisticsAPI;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.LogisticsNew.Properties;
@@ -21,6 +17,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using LogisticsManager = JSON.GTA.API.Contract.Entity.LogisticsManager;
 
 namespace JSON.GTA.LogisticsNew.Control
 {

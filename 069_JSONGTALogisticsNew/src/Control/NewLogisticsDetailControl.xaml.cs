@@ -7,6 +7,8 @@ namespace JSON.GTA.LogisticsNew.Control
     using JSON.GTA.LogisticsNew.ViewModel;
     using JSON.GTA.LogisticsNew.Views;
     using JSON.GTA.Utilities;
+    using JSON.GTA.Entity;
+    using LogisticsManager = JSON.GTA.API.Contract.Entity.LogisticsManager;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Data;

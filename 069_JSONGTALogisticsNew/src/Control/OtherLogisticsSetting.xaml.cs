@@ -1,10 +1,9 @@
+using JSON.GTA.Entity;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.LogisticsNew.ViewModel;
 using JSON.GTA.LogisticsNew.Views;
 using JSON.GTA.Utilities;
-using JSON.GTA.Utilities.DataExport.Types;
-using MainERP.Common;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -15,6 +14,7 @@ using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using JSON.GTA.LogisticsNew.Model.Print;
 using PdfPrintingNet;
+using PrintTypeEnum = JSON.GTA.LogisticsNew.Model.Print.PrintTypeEnum;
 
 namespace JSON.GTA.LogisticsNew.Control
 {

@@ -1,3 +1,4 @@
+using JSON.GTA.Entity.LogisticsRule;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -7,23 +8,18 @@ using System.Windows.Controls;
 using System.Windows.Data;
 
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.BasicLibrary.OrderRule;
 using Garnevex.Logistics.Sdk.Enums;
-using Garnevex.Logistics.Sdk.Freight.DTO;
-using Garnevex.Logistics.Sdk.Freight;
-using WFreights = Garnevex.Logistics.Sdk.Freight;
 
 using JSON.GTA.LogisticsNew.Views;
 using JSON.GTA.LogisticsNew.Model;
-using File = JSON.GTA.LogisticsNew.Model.File;
 using JSON.GTA.API.Contract.Entity.Filter;
 using JSON.GTA.LogisticsNew.Model.Print;
 using JSON.GTA.Utilities;
 using JSON.GTA.BasicLibrary;
 using LogisticsBLL = JSON.GTA.LogisticsNew.BLL.LogisticsBLL;
-using JSON.GTA.Entity.Mapping;
 using JSON.GTA.LogisticsNew.ViewModel;
 using JSON.GTA.API.Contract;
+using PrintTypeEnum = JSON.GTA.LogisticsNew.Model.Print.PrintTypeEnum;
 
 namespace JSON.GTA.LogisticsNew.Control
 {
@@ -88,7 +84,7 @@ namespace JSON.GTA.LogisticsNew.Control
         }
         private void Middle_Click(object sender, RoutedEventArgs e)
         {
-            var view = new RiskCountrys(RiskType.Medium);
+            var view = new RiskCountrys(RiskType.Middle);
             view.ShowDialog();
         }
 
@@ -277,7 +273,7 @@ namespace JSON.GTA.LogisticsNew.Control
                 // empty every formula is shown, so a first run hides nothing.
                 var showList = AppUtility.ReadFileForTxt(_fileName);
                 var list = showList?.Length > 0 ? showFreights.Where(m => showList.Contains(m.Name)).ToList() : showFreights.ToList();
-                var res = JSON.GTA.ControlLibrary.ShowHideConfig.ShowDialog("显示或隐藏运费公式", showFreights, new ObservableCollection<LogisticsFreight>(list), Window.GetWindow(this), false);
+                var res = JSON.GTA.ControlLibrary.ShowHideConfig.ShowDialog("显示或隐藏运费公式", showFreights, new ObservableCollection<LogisticsFreightModel>(list), Window.GetWindow(this), false);
                 // A null result means the dialog was cancelled, and neither the file nor the shown
                 // list is changed.
                 if (res != null)
@@ -285,7 +281,7 @@ namespace JSON.GTA.LogisticsNew.Control
                     // Names are saved rather than objects, so formulas with the same name are
                     // shown or hidden together.
                     AppUtility.SaveFileForTxt(_fileName, res.Select(m => m.Name).ToArray());
-                    this.ViewModel.LogisticsBLL.FreightsShow = new ObservableCollection<LogisticsFreight>(res);
+                    this.ViewModel.LogisticsBLL.FreightsShow = new ObservableCollection<LogisticsFreightModel>(res);
                 }
             }
             else

@@ -1,9 +1,6 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.Context;
-using JSON.GTA.Library.HttpHelper;
 using JSON.GTA.BLL;
 using JSON.GTA.Exceptions;
-using MS.GTA.ServicePlatform.Entity;
 using MS.Qm.SDK.Common;
 using QimenCloud.Api;
 using System;
@@ -13,8 +10,6 @@ using System.Text;
 using JSON.GTA.Entity;
 using JSON.GTA.Caching;
 using MS.Qm.Sdk;
-using MS.GTA.ServicePlatform.ApiCilents;
-using MS.GTA.ServicePlatform.ApiCilents.Logistics;
 using System.Threading;
 using JSON.GTA.Entity.Warehouse;
 

@@ -1,3 +1,4 @@
+using JSON.GTA.Entity;
 using Newtonsoft.Json;
 using System;
 using System.ComponentModel;

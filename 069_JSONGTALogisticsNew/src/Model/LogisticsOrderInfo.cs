@@ -254,7 +254,7 @@ namespace JSON.GTA.LogisticsNew.Model
                         {
                             switch (RiskRate.Level)
                             {
-                                case RiskType.高风险:
+                                case RiskType.High:
                                     if (line.IsHighRisk)
                                     {
                                         IsInsure = true;
@@ -266,7 +266,7 @@ namespace JSON.GTA.LogisticsNew.Model
                                         IsAgreeUpgradeReverseParcelInsure = true;
                                     }
                                     break;
-                                case RiskType.中风险:
+                                case RiskType.Middle:
                                     if (line.IsMiddleRisk)
                                     {
                                         IsInsure = true;
@@ -276,7 +276,7 @@ namespace JSON.GTA.LogisticsNew.Model
                                         IsAgreeUpgradeReverseParcelInsure = true;
                                     }
                                     break;
-                                case RiskType.低风险:
+                                case RiskType.Low:
                                     if (line.IsLowRisk)
                                     {
                                         IsInsure = true;

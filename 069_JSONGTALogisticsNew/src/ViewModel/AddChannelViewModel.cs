@@ -15,6 +15,7 @@ using JSON.GTA.LogisticsNew.BLL;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.LogisticsNew.Model.Print;
 using JSON.GTA.LogisticsNew.Views;
+using LogisticsManager = JSON.GTA.API.Contract.Entity.LogisticsManager;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
 
@@ -461,7 +462,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                 {
                     _selectChannel = value;
                     this.OnPropertyChanged("SelectChannel");
-                    if (this.SelectCompany == LogisticsCompanyEnum.SMT)
+                    if (this.SelectCompany == LogisticsCompanyEnum.SmtOnlineDelivery)
                     {
                         this.IsInsure = false;
                         this.IsTheReverse = false;
@@ -800,7 +801,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                     case "SelectAccountId":
                         // SMT channels may be saved with no account; every other company needs
                         // one.
-                        if (SelectCompany != LogisticsCompanyEnum.SMT)
+                        if (SelectCompany != LogisticsCompanyEnum.SmtOnlineDelivery)
                         {
                             if (this.SelectAccountId == null)
                             {
@@ -834,7 +835,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                         // Return type "2" under SMT needs a price above zero, which is the
                         // threshold for destroying the parcel.
                         if (this.SelectSmtReturnType == "2" &&
-                            this.SelectCompany == LogisticsCompanyEnum.SMT && this.ReturnPrice <= 0)
+                            this.SelectCompany == LogisticsCompanyEnum.SmtOnlineDelivery && this.ReturnPrice <= 0)
                         {
                             return "请输入当小于等于多少金额时，包裹为销毁！";
                         }
@@ -876,7 +877,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             {
                 ChannelConfigInfo info = this.LogisticsBLL.GetLogistics(this.SelectCompany);
                 RefreshAccounts();
-                if (this.SelectCompany == LogisticsCompanyEnum.SMT)
+                if (this.SelectCompany == LogisticsCompanyEnum.SmtOnlineDelivery)
                 {
                     this.LogisticsBLL.GetRiskRates();
                     if (this.Insure == null)
@@ -975,7 +976,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                         this.Channels = this.CompanyInfo.LogisticsChannels
                             ?.Select(s => new LogisticsChannel()
                                 {Code = s.Code, Title = s.Title, Title2 = s.Title2, Address = s.Address}).ToList();
-                        if (SelectCompany == LogisticsCompanyEnum.SMT)
+                        if (SelectCompany == LogisticsCompanyEnum.SmtOnlineDelivery)
                         {
                             var needReturnSmtItem =
                                 CompanyInfo.SubmitConfig.FirstOrDefault(s => s.Code == "undeliverableDecision");
@@ -1007,7 +1008,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                             }
                         }
 
-                        if (this.SelectCompany != LogisticsCompanyEnum.SMT)
+                        if (this.SelectCompany != LogisticsCompanyEnum.SmtOnlineDelivery)
                         {
                             // A non-SMT company with no account opens the account dialog, and
                             // after a successful add it fetches that company's channels using the
@@ -1070,7 +1071,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             if (this.LogisticsBLL.Accounts != null && this.LogisticsBLL.Accounts.Any())
             {
                 var companyEnum = this.SelectCompany;
-                if (this.SelectCompany == LogisticsCompanyEnum.SMT)
+                if (this.SelectCompany == LogisticsCompanyEnum.SmtOnlineDelivery)
                 {
                     companyEnum = this.ForecastCompanys;
                 }
@@ -1155,7 +1156,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                 configs.AddRange(this.SubmitConfig);
             }
 
-            if (SelectCompany == LogisticsCompanyEnum.SMT)
+            if (SelectCompany == LogisticsCompanyEnum.SmtOnlineDelivery)
             {
                 var returnType = configs.FirstOrDefault(s => s.Code == "undeliverableDecision");
                 var needReturnSmtItem =

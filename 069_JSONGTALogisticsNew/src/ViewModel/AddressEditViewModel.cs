@@ -1,3 +1,4 @@
+using JSON.GTA.Entity;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -9,7 +10,6 @@ using JSON.GTA.ControlLibrary;
 using JSON.GTA.LogisticsNew.BLL;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.Utilities;
-using Garnevex.Logistics.Sdk.EntityExtensions;
 
 namespace JSON.GTA.LogisticsNew.ViewModel
 {

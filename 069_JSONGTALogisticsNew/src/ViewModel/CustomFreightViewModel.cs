@@ -1,3 +1,4 @@
+using JSON.GTA.Entity.LogisticsRule;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -31,11 +32,11 @@ namespace JSON.GTA.LogisticsNew.ViewModel
         }
 
         private LogisticsBLL templateBLL;
-        public CustomFreightViewModel(LogisticsFreight freights)
+        public CustomFreightViewModel(LogisticsFreightModel freights)
         {
             templateBLL = LogisticsBLL.CreateInstance();
             // Always non-null, so Save can call ToArray even when no template was passed in.
-            FreightDatas = new ObservableCollection<LogisticsFreightItem>();
+            FreightDatas = new ObservableCollection<LogisticsFreightItemModel>();
             if (freights != null)
             {
                 Name = freights.Name;
@@ -43,7 +44,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                 SeqId = freights.SeqId;
                 // Copies the item references into a new collection. Adding or removing rows does
                 // not change the source array, but edits to a row do change the shared item.
-                FreightDatas = new ObservableCollection<LogisticsFreightItem>(freights.LogisticsFreightItems);
+                FreightDatas = new ObservableCollection<LogisticsFreightItemModel>(freights.LogisticsFreightItems);
             }
         }
 
@@ -87,9 +88,9 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             }
         }
 
-        private ObservableCollection<LogisticsFreightItem> _freightDatas;
+        private ObservableCollection<LogisticsFreightItemModel> _freightDatas;
 
-        public ObservableCollection<LogisticsFreightItem> FreightDatas
+        public ObservableCollection<LogisticsFreightItemModel> FreightDatas
         {
             get
             {
@@ -149,7 +150,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
         {
             // Only the items, the name and SeqId are sent. MemberId is not copied into the saved
             // object.
-            return this.templateBLL.SaveFreightData(new LogisticsFreight
+            return this.templateBLL.SaveFreightData(new LogisticsFreightModel
             {
                 LogisticsFreightItems = this.FreightDatas.ToArray(),
                 Name = Name,

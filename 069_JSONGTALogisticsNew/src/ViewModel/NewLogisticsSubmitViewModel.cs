@@ -386,7 +386,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             }
         }
 
-        private static void AutoMergePro(JSON.GTA.LogisticsNew.Model.NewLogisticsOrderInfo item)
+        internal static void AutoMergePro(JSON.GTA.LogisticsNew.Model.LogisticsOrderInfo item)
         {
             // Declared products are grouped by English category description. Quantity and total
             // declared amount are summed, weight takes the largest value, and every other field

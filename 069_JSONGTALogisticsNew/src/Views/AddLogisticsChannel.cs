@@ -23,7 +23,7 @@ namespace JSON.GTA.LogisticsNew.Views
         /// A non-null info means editing an existing channel, so the company list and the
         /// switch-company button are hidden; a null info means enabling a new channel.
         /// </summary>
-        public AddLogisticsChannel(JSON.GTA.LogisticsNew.Model.LogisticsCompany logistics, LogisticsManager info = null)
+        public AddLogisticsChannel(JSON.GTA.LogisticsNew.Model.LogisticsCompany logistics, API.Contract.Entity.LogisticsManager info = null)
         {
             InitializeComponent();
             if (info != null)

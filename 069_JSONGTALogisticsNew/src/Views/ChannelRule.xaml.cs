@@ -2,7 +2,6 @@ using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity.LogisticsRule;
-using JSON.GTA.Entity.Order;
 using JSON.GTA.Utilities;
 using JSON.GTA.API.Contract;
 using System;

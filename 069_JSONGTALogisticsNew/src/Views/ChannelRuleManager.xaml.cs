@@ -1,6 +1,5 @@
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.Properties;
 using JSON.GTA.Entity;
 using JSON.GTA.Controls;
 using System;
@@ -14,6 +13,7 @@ using System.Windows.Controls.Primitives;
 using JSON.GTA.Utilities;
 using JSON.GTA.API.Contract;
 using JSON.GTA.LogisticsNew.Model;
+using Image = System.Windows.Controls.Image;
 
 namespace JSON.GTA.LogisticsNew.Views
 {

@@ -2,13 +2,11 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
-using JSON.GTA.Entity.Enum;
 using JSON.GTA.LogisticsNew.Control;
 using JSON.GTA.LogisticsNew.Model;
 using System;
 using System.Linq;
 using System.Windows;
-using JSON.GTA.LogisticsNew.Common.Enteties;
 using JSON.GTA.LogisticsNew.BLL;
 using System.Windows.Controls;
 

@@ -1,3 +1,4 @@
+using JSON.GTA.Entity.LogisticsRule;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,7 +27,7 @@ namespace JSON.GTA.LogisticsNew.Views
         /// FreightDataConvetr depends on it.
         /// </summary>
         private static CountryCodeBll _datas;
-        public CustomFreight(LogisticsFreight datas = null)
+        public CustomFreight(LogisticsFreightModel datas = null)
         {
             InitializeComponent();
             if (_datas == null)
@@ -48,7 +49,7 @@ namespace JSON.GTA.LogisticsNew.Views
 
         private void EditItem_Click(object sender, RoutedEventArgs e)
         {
-            var f = new FreightEdit((sender as Hyperlink).Tag as LogisticsFreightItem);
+            var f = new FreightEdit((sender as Hyperlink).Tag as LogisticsFreightItemModel);
             f.ShowDialog();
         }
 
@@ -66,7 +67,7 @@ namespace JSON.GTA.LogisticsNew.Views
         /// weight. Items whose country matches neither a code nor a Chinese name are dropped
         /// silently.
         /// </summary>
-        private void FreightDataConvetr(LogisticsFreightItem d, bool isRepele = false)
+        private void FreightDataConvetr(LogisticsFreightItemModel d, bool isRepele = false)
         {
             // "GB" is rewritten to "UK" before the lookup, so the country table is matched on "UK"
             // for Britain.
@@ -141,7 +142,7 @@ namespace JSON.GTA.LogisticsNew.Views
                     {
                         xwork2007 = JSON.GTA.Utilities.ExcelHelper.ReadTemplateWorkbookTall(openFile.FileName);
                     }
-                    var ss = new List<LogisticsFreightItem>();
+                    var ss = new List<LogisticsFreightItemModel>();
                     if (xwork2003 != null)
                     {
                         ss = GetSheet(xwork2003.GetSheetAt(0));
@@ -174,9 +175,9 @@ namespace JSON.GTA.LogisticsNew.Views
         /// only when its header contains the expected text, so renamed headers leave those fields
         /// at their defaults.
         /// </summary>
-        private List<LogisticsFreightItem> GetSheet(NPOI.SS.UserModel.ISheet sheet)
+        private List<LogisticsFreightItemModel> GetSheet(NPOI.SS.UserModel.ISheet sheet)
         {
-            var list = new List<LogisticsFreightItem>();
+            var list = new List<LogisticsFreightItemModel>();
             var templateHead = new List<string>();
             var head = sheet.GetRow(0);
             // At least 8 header cells are required because columns 0 to 7 are indexed directly
@@ -195,7 +196,7 @@ namespace JSON.GTA.LogisticsNew.Views
                 // Null rows and rows with at most one cell are skipped as blank.
                 if (row != null && row.Cells.Count > 1)
                 {
-                    var obj = new LogisticsFreightItem();
+                    var obj = new LogisticsFreightItemModel();
                     if (templateHead[0].Contains("国家"))
                     {
                         obj.CountryCode = GetCellValue(row.GetCell(0));
@@ -301,7 +302,7 @@ namespace JSON.GTA.LogisticsNew.Views
         {
             // The selection is copied first because removing items changes SelectedItems during
             // the loop.
-            foreach (LogisticsFreightItem item in listView.SelectedItems.OfType<LogisticsFreightItem>().ToArray())
+            foreach (LogisticsFreightItemModel item in listView.SelectedItems.OfType<LogisticsFreightItemModel>().ToArray())
             {
                 this._viewModel.FreightDatas.RemoveForThread(item);
             }
@@ -312,7 +313,7 @@ namespace JSON.GTA.LogisticsNew.Views
             try
             {
                 var d = sender as Hyperlink;
-                this._viewModel.FreightDatas.RemoveForThread(d.Tag as LogisticsFreightItem);
+                this._viewModel.FreightDatas.RemoveForThread(d.Tag as LogisticsFreightItemModel);
             }
             catch (Exception ex)
             {

@@ -10,11 +10,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Garnevex.Logistics.Sdk;
 using Garnevex.Logistics.Sdk.Common;
-using Garnevex.Logistics.Sdk.Common.Entity;
-using Garnevex.Logistics.Sdk.Common.Entity.ChinaPost;
-using Garnevex.Logistics.Sdk.Common.Entity.EMS;
-using Garnevex.Logistics.Sdk.Common.Entity.KS;
-using Garnevex.Logistics.Sdk.Common.Entity.YunExpressApi;
 using Garnevex.Logistics.Sdk.Enums;
 using JSON.GTA.LogisticsNew.ViewModel;
 

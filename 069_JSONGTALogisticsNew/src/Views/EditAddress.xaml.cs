@@ -1,3 +1,4 @@
+using JSON.GTA.Entity;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.LogisticsNew.ViewModel;
 using System.Windows;

@@ -1,17 +1,13 @@
-using JSON.GTA.BasicLibrary.Sess;
+using JSON.GTA.Entity.LogisticsRule;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.LogisticsNew.Model;
 using System.Windows;
 using System.Windows.Controls;
-using JSON.GTA.LogisticsNew.Proxy;
 using JSON.GTA.Utilities;
-using JSON.GTA.Entity.ShopIne;
 using Garnevex.Logistics.Sdk.Enums;
-using JSON.GTA.AOT.Tops;
 using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
-using JSON.GTA.Entity.Entity;
 
 namespace JSON.GTA.LogisticsNew.Views
 {
@@ -24,7 +20,7 @@ namespace JSON.GTA.LogisticsNew.Views
         /// Holds the same item as DataContext; Save reads validation errors from it.
         /// </summary>
         FreightEditViewModel _viewModel;
-        public FreightEdit(LogisticsFreightItem data = null)
+        public FreightEdit(LogisticsFreightItemModel data = null)
         {
             this.InitializeComponent();
             this.DataContext = _viewModel = new FreightEditViewModel(data);
@@ -41,7 +37,7 @@ namespace JSON.GTA.LogisticsNew.Views
         /// <summary>
         /// 运费模版
         /// </summary>
-        public LogisticsFreightItem FreightData
+        public LogisticsFreightItemModel FreightData
         {
             get;
             private set;

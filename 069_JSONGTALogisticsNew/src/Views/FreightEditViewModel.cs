@@ -1,7 +1,6 @@
+using JSON.GTA.Entity.LogisticsRule;
 using JSON.GTA.BLL;
-using JSON.GTA.Common.Interactivity;
 using JSON.GTA.LogisticsNew.Model;
-using JSON.GTA.OA.Threads.EncryptionWrapper;
 using JSON.GTA.Utilities;
 
 namespace JSON.GTA.LogisticsNew.Views
@@ -11,7 +10,7 @@ namespace JSON.GTA.LogisticsNew.Views
     /// </summary>
     public class FreightEditViewModel
     {
-        public FreightEditViewModel(LogisticsFreightItem item)
+        public FreightEditViewModel(LogisticsFreightItemModel item)
         {
             // A null item means a new template, so the dialog always has a non-null FreightData to
             // bind to.
@@ -21,11 +20,11 @@ namespace JSON.GTA.LogisticsNew.Views
             }
             else
             {
-                this.FreightData = new LogisticsFreightItem();
+                this.FreightData = new LogisticsFreightItemModel();
             }
         }
 
-        public LogisticsFreightItem FreightData
+        public LogisticsFreightItemModel FreightData
         {
             get;
             set;

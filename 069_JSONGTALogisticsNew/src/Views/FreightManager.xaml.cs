@@ -1,4 +1,4 @@
-using JSON.GTA.BasicLibrary.Sess;
+using JSON.GTA.Entity.LogisticsRule;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.LogisticsNew.BLL;
 using JSON.GTA.LogisticsNew.Model;
@@ -46,14 +46,14 @@ namespace JSON.GTA.LogisticsNew.Views
 
         private void Update_Click(object sender, RoutedEventArgs e)
         {
-            // Tag is the row's LogisticsFreight, bound with {Binding} in the template.
-            new CustomFreight((sender as System.Windows.Documents.Hyperlink).Tag as Model.LogisticsFreight).ShowDialog();
+            // Tag is the row's LogisticsFreightModel, bound with {Binding} in the template.
+            new CustomFreight((sender as System.Windows.Documents.Hyperlink).Tag as LogisticsFreightModel).ShowDialog();
         }
 
         private void Delete_Click(object sender, RoutedEventArgs e)
         {
             Hyperlink link = sender as Hyperlink;
-            LogisticsFreight freight = link.Tag as LogisticsFreight;
+            LogisticsFreightModel freight = link.Tag as LogisticsFreightModel;
             if (MessageBoxHelper.ConfirmYesNo("确定删除(" + freight.Name + ")?"))
             {
                 _logisticsBLL.IsWaiting = true;
@@ -92,7 +92,7 @@ namespace JSON.GTA.LogisticsNew.Views
             {
                 // The whole collection is replaced rather than cleared, so the list rebinds to the
                 // new freights.
-                _logisticsBLL.Freights = new ObservableCollection<Model.LogisticsFreight>(_logisticsBLL.GetFreights(true));
+                _logisticsBLL.Freights = new ObservableCollection<LogisticsFreightModel>(_logisticsBLL.GetFreights(true));
             }, result =>
             {
                 _logisticsBLL.IsWaiting = false;
@@ -103,7 +103,7 @@ namespace JSON.GTA.LogisticsNew.Views
         private void Copy_Click(object sender, RoutedEventArgs e)
         {
             Hyperlink link = sender as Hyperlink;
-            LogisticsFreight freight = link.Tag as LogisticsFreight;
+            LogisticsFreightModel freight = link.Tag as LogisticsFreightModel;
             string text = string.Empty;
             // Nothing is copied if the name input dialog is cancelled.
             if (InputDialog.ShowInputDialog("模版名称", ref text))

@@ -1,7 +1,6 @@
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Entity.Entity;
 using JSON.GTA.LogisticsNew.BLL;
 using System;
 using System.Data;
@@ -10,10 +9,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Controls.Common;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.Entity.LogisticsRule;
-using JSON.GTA.Entity.YunLian;
 using JSON.GTA.Utilities;
 using System.Windows.Data;
 using Garnevex.Logistics.Sdk.Enums;

@@ -2,7 +2,6 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Entity.Entity;
 using JSON.GTA.LogisticsNew.BLL;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.Utilities;

@@ -13,6 +13,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using FilterEventArgs = System.Windows.Data.FilterEventArgs;
 using JSON.GTA.Utilities;
 using JSON.GTA.API.Contract.Entity;
 using System.Windows.Input;
@@ -20,6 +21,7 @@ using System.IO;
 using JSON.GTA.Entity;
 using JSON.GTA.BLL;
 using System.Text.RegularExpressions;
+using WarehouseSubmitStatus = JSON.GTA.LogisticsNew.Model.WarehouseSubmitStatus;
 
 namespace JSON.GTA.LogisticsNew.Views
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using JSON.GTA.BLL.API;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.LogisticsNew.ViewModel;
 using JSON.GTA.Utilities;

@@ -3,6 +3,7 @@ using JSON.GTA.API.Contract.Entity.Filter;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.LogisticsNew.Model;
+using JSON.GTA.LogisticsNew.BLL;
 using System.Collections.Generic;
 using System.Linq;
 

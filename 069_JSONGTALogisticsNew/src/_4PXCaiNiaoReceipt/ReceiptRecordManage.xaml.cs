@@ -1,7 +1,6 @@
 namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
 {
     using JSON.GTA.ControlLibrary;
-    using JSON.GTA.ControlLibrary.User;
     using JSON.GTA.Entity.FourPXBig;
     using JSON.GTA.Excel;
     using JSON.GTA.Utilities;

@@ -1,5 +1,4 @@
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.Entity.FourPXBig;
 using JSON.GTA.Excel;

@@ -2066,5 +2066,33 @@ namespace Garnevex.Logistics.Sdk.Enums
         /// </summary>
         [Description("DDY")]
         DDY = 402,
+
+        // The logistics centre's own entries: list markers and the domestic couriers it offers first.
+        [Description("全部")]
+        All = -1,
+        [Description("查看更多")]
+        InvalidCompany = -2,
+        [Description("优选物流")]
+        Better = -3,
+        [Description("SEL")]
+        SEL = 1000,
+        [Description("申通快递")]
+        STO = 1001,
+        [Description("圆通速递")]
+        YTO = 1002,
+        [Description("百世汇通")]
+        HHTT = 1003,
+        [Description("汇通快运")]
+        HTKY = 1004,
+        [Description("韵达快递")]
+        YUNDA = 1005,
+        [Description("中国邮政EMS")]
+        EMS = 1006,
+        [Description("京东物流")]
+        JDWL = 1007,
+        [Description("宅急送")]
+        ZJS = 1008,
+        [Description("自送")]
+        DIRECT = 1009,
     }
 }

@@ -8,6 +8,34 @@ namespace JSON.GTA.Entity
     /// </summary>
     public class Addresser : IDataErrorInfo
     {
+        /// <summary>The stored address's number in the logistics centre.</summary>
+        public int AddressId { get; set; }
+
+        /// <summary>Whether the address is written in Chinese or in English.</summary>
+        public AddressType Type { get; set; }
+
+        // The receiver's fields the logistics centre's orders carry.
+        public string CountryName { get; set; }
+
+        public string StreetAddress { get; set; }
+
+        public string StreetAddress2 { get; set; }
+
+        public string HouseNumber { get; set; }
+
+        public string Postcode { get; set; }
+
+        public string Phone { get; set; }
+
+        public string PhoneCountry { get; set; }
+
+        public string Fax { get; set; }
+
+        public string TrademanageId { get; set; }
+
+        /// <summary>The AliExpress id of a protected receiver address, read through the shop.</summary>
+        public string Oaid { get; set; }
+
         public string Name { get; set; }
 
         public string Company { get; set; }
@@ -59,5 +87,12 @@ namespace JSON.GTA.Entity
                 return string.IsNullOrWhiteSpace(value) ? columnName + "不能为空" : string.Empty;
             }
         }
+    }
+
+    /// <summary>The language an address is written in.</summary>
+    public enum AddressType
+    {
+        China = 0,
+        Overseas = 1
     }
 }

@@ -6,6 +6,9 @@ namespace JSON.GTA.API.Contract.Entity.Filter
     /// </summary>
     public class LogisticsRiskRate
     {
+        /// <summary>The destination country the rate applies to.</summary>
+        public string CountryCode { get; set; }
+
         public RiskType Level { get; set; }
 
         public decimal Rate { get; set; }
