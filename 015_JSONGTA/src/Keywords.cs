@@ -6,5 +6,11 @@ namespace JSON.GTA
     public static class Keywords
     {
         public static string All { get; } = "全部";
+
+        public static string Download { get; } = "下载";
+
+        public static string Tautology { get; } = "重试";
+
+        public static string CancelButton { get; } = "取消";
     }
 }

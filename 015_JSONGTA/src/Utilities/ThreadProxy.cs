@@ -27,6 +27,11 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(arg), callback, tag);
         }
 
+        public static void Execute<T>(Action<T> action, T arg, Action<ThreadProxyCallbackResult> callback = null, object tag = null)
+        {
+            Execute(() => { action(arg); return null; }, callback, tag);
+        }
+
         public static void Execute<T1, T2, TResult>(Func<T1, T2, TResult> func, T1 arg1, T2 arg2, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => (object)func(arg1, arg2), callback, tag);

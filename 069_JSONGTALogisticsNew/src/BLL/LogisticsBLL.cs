@@ -328,7 +328,7 @@ namespace JSON.GTA.LogisticsNew.BLL
                         var result = UserInterfaceFactory.Message.ShowDialogWindow("启动菜鸟打印组件", "未能启动菜鸟打印组件,若已安装请手动启动菜鸟打印组件，若未安装请点击下载，然后安装，请安装完成之后再重试打印", new string[] { Keywords.Download, Keywords.Tautology, Keywords.CancelButton }, Keywords.Download, Keywords.CancelButton);
                         if (result == Keywords.Download)
                         {
-                            WebUtility.OpenUri(new Uri("http://cloudprint.cainiao.com/cloudprint/client/CNPrintSetup.exe"), isSecurityUri: false);
+                            WebUtility.OpenUri(new Uri("http://cloudprint.cainiao.com/cloudprint/client/CNPrintSetup.exe"), false);
                             continue;
                         }
                         else if (result == Keywords.Tautology)

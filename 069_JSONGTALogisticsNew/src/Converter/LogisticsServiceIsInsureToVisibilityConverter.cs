@@ -21,7 +21,7 @@ namespace JSON.GTA.LogisticsNew.Converter
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var value = values[0];
-            var isInsure = values[1].ToBoolean();
+            var isInsure = values[1].ToBoolean(false);
             // A non-int binding value, for example while the selection is still unset, falls
             // through to Collapsed.
             if (isInsure && value != null && value is int)

@@ -1,3 +1,4 @@
+using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.API.Contract.Entity.Filter;
 using JSON.GTA.LogisticsNew.BLL;

@@ -1,3 +1,4 @@
+using JSON.GTA.LogisticsNew.Model.Print;
 using JSON.GTA.LogisticsNew.Views;
 using System;
 using System.Collections.ObjectModel;

@@ -120,6 +120,8 @@ namespace JSON.GTA.LogisticsNew.Model.Print
         public bool IsSelect { get; set; }
 
         public bool IsFontWeight { get; set; }
+
+        public int FontSize { get; set; }
     }
 
     /// <summary>A group of label fields of one kind.</summary>

@@ -126,7 +126,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                             // The price is kept as text in the config and turned back into a
                             // number for the edit box; Save writes it back with at most two
                             // decimals.
-                            this.ReturnPrice = needReturnSmtItem.Value.ToDouble();
+                            this.ReturnPrice = needReturnSmtItem.Value.ToDouble(0);
                         }
                     }
                 }
@@ -921,7 +921,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                                     this.AddressDatas.AddForThread(new AddressInfo()
                                     {
                                         Shop = item,
-                                        ShopId = item.ShopId,
+                                        ShopId = (int)item.ShopId,
                                         AddressInfoData = address,
                                         PickUpAddressId =
                                             address.PickUpAddress.FirstOrDefault(s => s.IsDefault)?.AddressId,
