@@ -25,6 +25,14 @@ namespace JSON.GTA.Lazada.Entity
         public string Taxes { get; set; }
         public LazadaProImage[] ImageUrls { get; set; }
         public LazadaProImage ColorThumbnail { get; set; }
+        /// <summary>
+        /// 是否使用颜色缩略图
+        /// </summary>
+        public bool IsThumbnail { get; set; }
+        /// <summary>
+        /// 图片对应的规格属性（按规格编辑图片时）
+        /// </summary>
+        public LazadaAttribute Attribute { get; set; }
         public string ProductContent { get; set; }
         public double ProductHeight { get; set; }
         public double ProductLength { get; set; }
@@ -38,6 +46,30 @@ namespace JSON.GTA.Lazada.Entity
         /// 各站点价格；非空即为多站点发布
         /// </summary>
         public LazadaVenturesSkuPrice[] VenturesSkuPrice { get; set; }
+
+        /// <summary>
+        /// 所属产品（促销选品列表用）
+        /// </summary>
+        public long ProductId { get; set; }
+        public string CategoryName { get; set; }
+        public string Image { get; set; }
+
+        /// <summary>
+        /// 发布前的检查：空字符串表示通过
+        /// </summary>
+        public string Error
+        {
+            get
+            {
+                if (string.IsNullOrWhiteSpace(SellerSku))
+                    return "SKU编码不能为空!";
+                if (Price <= 0)
+                    return "SKU " + SellerSku + " 价格必须大于0!";
+                if (SpecialPrice != null && SpecialPrice >= Price)
+                    return "SKU " + SellerSku + " 促销价必须小于价格!";
+                return string.Empty;
+            }
+        }
 
         public bool IsMuiltSite
         {

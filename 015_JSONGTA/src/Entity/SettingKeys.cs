@@ -742,6 +742,31 @@ namespace JSON.GTA.Entity
         ImIsFirstDislay,
 
         /// <summary>
+        /// Lazada=>采集发布的基础资料
+        /// </summary>
+        LazadaBasicData,
+
+        /// <summary>
+        /// 收费翻译提示不再显示
+        /// </summary>
+        IsTipPayForTranslation,
+
+        /// <summary>
+        /// 批量改价后自动勾选未提交的产品
+        /// </summary>
+        AutoUpSelectedUncommitted,
+
+        /// <summary>
+        /// 翻译方式（免费/收费）
+        /// </summary>
+        Transition_Configuration,
+
+        /// <summary>
+        /// Lazada=>车型库设置
+        /// </summary>
+        CarCascadeSetting,
+
+        /// <summary>
         /// 物流中心：渠道规则只显示所选渠道、下单窗口状态、打印设置、SKU拼接店铺简称
         /// </summary>
         ChannelRuleFilterChannel,
