@@ -17,6 +17,11 @@ namespace JSON.GTA
 
         public static string RemoveSubmitted { get; } = "是否移除已提交的订单？";
 
+        /// <summary>
+        /// {0} the number of orders selected.
+        /// </summary>
+        public static string RemoveSelectFormat { get; } = "确定移除选中的{0}个订单吗？";
+
         public static string RemoveInputted { get; } = "确定移除已输入的内容吗？";
 
         public static string CloseWindow { get; } = "确定关闭窗口吗？";

@@ -7,5 +7,10 @@ namespace JSON.GTA
     {
         /// <summary>{0}: the share of the orders already sent (0 to 1).</summary>
         public static string SubmittingOrder { get; } = "正在提交订单({0:P0})...";
+
+        /// <summary>
+        /// {0} the platform, {1} the carrier: title of the delivery-method mapping dialog.
+        /// </summary>
+        public static string LogisticsWayMappingTitle { get; } = "{0}物流方式与{1}渠道映射";
     }
 }

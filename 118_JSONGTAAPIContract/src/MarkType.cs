@@ -25,6 +25,8 @@ namespace JSON.GTA.API.Contract
         Item = Product,
         Server = Product,
         ManualMark = Product,
+        Sign = Order,
+        EachSingle = Order,
 
         /// <summary>
         /// 异常（订单异常标记）

@@ -14,6 +14,13 @@ namespace JSON.GTA.API.Contract
         public string TrackingWebSite { get; set; }
 
         /// <summary>
+        /// Whether the way ships through a carrier with its own tracking website (then TrackingWebSite and LogisticsCarrier apply).
+        /// </summary>
+        public bool IsTrackingWebsite { get; set; }
+
+        public string LogisticsCarrier { get; set; }
+
+        /// <summary>
         /// The pattern a tracking number of the service matches.
         /// </summary>
         public string TrackingNoRegex { get; set; }

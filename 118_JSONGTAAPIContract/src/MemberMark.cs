@@ -20,6 +20,11 @@ namespace JSON.GTA.API.Contract
         public MarkType MType { get; set; }
 
         /// <summary>
+        /// Whether the mark has been cancelled on the order (the print centre then removes it).
+        /// </summary>
+        public bool IsCancel { get; set; }
+
+        /// <summary>
         /// The mark's name, as the mark editor shows it.
         /// </summary>
         public string Name { get; set; }

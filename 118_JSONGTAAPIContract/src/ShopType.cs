@@ -112,6 +112,11 @@ namespace JSON.GTA.API.Contract
         eBay,
         JUMIA_COM,
         Ebay_Mall,
-        ShopeeV2
+        ShopeeV2,
+
+        /// <summary>
+        /// The program's own files (Platforms\Json), such as the logistics centre's templates.
+        /// </summary>
+        Json
     }
 }

@@ -773,6 +773,7 @@ namespace JSON.GTA.Entity
         LogisticsSubmintWidowState,
         LogisticsSubmit_主页面是否最大化,
         OM_DD_Prints,
-        LogisticsSubmitIsPrintSku
+        LogisticsSubmitIsPrintSku,
+        发货拣货单
     }
 }

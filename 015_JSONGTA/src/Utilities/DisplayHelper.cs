@@ -27,6 +27,15 @@ namespace JSON.GTA
         }
 
         /// <summary>
+        /// The [Display(ShortName)] of an enum value, or an empty string when it has none.
+        /// </summary>
+        public static string GetDisplayShortName(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            return field?.GetCustomAttribute<DisplayAttribute>()?.ShortName ?? string.Empty;
+        }
+
+        /// <summary>
         /// The [Description] of an enum value, or its name when it has none.
         /// </summary>
         public static string GetDescription(this Enum value)

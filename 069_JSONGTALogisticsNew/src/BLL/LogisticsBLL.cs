@@ -1,3 +1,4 @@
+using Garnevex.Logistics.Sdk.Common.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -101,7 +101,7 @@ namespace JSON.GTA.LogisticsNew.BLL
                             // Each entry is a URL downloaded in full into memory, one after
                             // another in list order, which sets the page order of the merged file.
                             PdfReader reader = new PdfReader(getBety(item));
-                            copy.AddDocument(reader);
+                            for (int page = 1; page <= reader.NumberOfPages; page++) copy.AddPage(copy.GetImportedPage(reader, page));
                         }
                         doc.Close();
                     }

@@ -28,7 +28,7 @@ namespace JSON.GTA.LogisticsNew.Control
     /// </summary>
     public partial class SmtLogisticsSetting : System.Windows.Controls.UserControl
     {
-        string _fileName = System.IO.Path.Combine(Path.Combine(JSON.GTA.Entity.OnlineShop.GetPlatformPath(ShopType.Smt), "Setting", "Freights.txt"));
+        string _fileName = System.IO.Path.Combine(Path.Combine(JSON.GTA.Entity.OnlineShop.GetPlatformPath(ShopType.AliExpress), "Setting", "Freights.txt"));
         public SmtLogisticsSetting()
         {
             InitializeComponent();

@@ -103,7 +103,7 @@ namespace JSON.GTA.LogisticsNew.Model
     public static class LogisticsDelegate
     {
         /// <summary>Matches the orders' channels again by the channel rules.</summary>
-        public delegate void RefreshLogisticsChanne(List<LogisticsOrderInfo> orders, bool isRefresh);
+        public delegate void RefreshLogisticsChanne(LogisticsOrderInfo[] orders, bool isRefresh);
 
         /// <summary>Saves the marks of printed orders on their platform.</summary>
         public delegate void SaveOrderMarks(PrintManagerModel[] orders);

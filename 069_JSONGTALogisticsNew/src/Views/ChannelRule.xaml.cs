@@ -114,7 +114,7 @@ namespace JSON.GTA.LogisticsNew.Views
         /// </summary>
         private void CollectionViewSource_Filter(object sender, FilterEventArgs e)
         {
-            if (((LogisticsManager)e.Item).IsEnable)
+            if (((API.Contract.Entity.LogisticsManager)e.Item).IsEnable)
             {
                 e.Accepted = true;
             }else
@@ -239,7 +239,7 @@ namespace JSON.GTA.LogisticsNew.Views
                 // A null assignment leaves the current LogisticsIds unchanged.
                 if (value != null)
                 {
-                    var vals = value.Cast<LogisticsManager>().ToArray();
+                    var vals = value.Cast<API.Contract.Entity.LogisticsManager>().ToArray();
                     RuleInfo.LogisticsIds = vals.Select(o => o.SeqId).ToList();
                 }
             }

@@ -141,7 +141,7 @@ namespace JSON.GTA.LogisticsNew.Views
                         // The filter matches orders whose logistics code is one of the source
                         // codes. SourceLogisticsCode is split on commas with no trimming, so "A,
                         // B" yields "A" and " B". An empty code yields a single empty entry.
-                        model.OrderFilter.OrderFilterItems = new List<OrderFilterItemModel>() { new OrderFilterItemModel() { FilterField = FilterFieldType.LogisticsCode, FilterJson = JsonConvert.SerializeObject(new ContainsTypeModel()
+                        model.OrderFilter.OrderFilterItems = new List<OrderFilterItemModel>() { new OrderFilterItemModel() { FilterField = FilterFieldType.Logistics, FilterJson = JsonConvert.SerializeObject(new ContainsTypeModel()
                         {
                             IsContains = true,
                             Datas = item.SourceLogisticsCode.Split(new char[] { ',' }).ToList()

@@ -287,7 +287,7 @@ namespace JSON.GTA.LogisticsNew.Views
             // The order of the getProduct calls sets the order in which groups are saved or
             // printed. With None, every order, including one with no product lines, goes into a
             // single group.
-            if (PrintSetting.InvoiceMergeType == InvoiceMergeTypeEnum.None)
+            if (PrintSetting.InvoiceMergeType == InvoiceMergeTypeEnum.NotSplit)
             {
                 getProduct(OrderInfos, "不拆分", productInfos);
             }
@@ -391,7 +391,7 @@ namespace JSON.GTA.LogisticsNew.Views
                         // appended to the output file.
                         using (PdfReader reader = new PdfReader(helper.CreateSumInvoice(products, this.PrintSetting.MergeProductType, IsChoice)))
                         {
-                            copy.AddDocument(reader);
+                            for (int page = 1; page <= reader.NumberOfPages; page++) copy.AddPage(copy.GetImportedPage(reader, page));
                         }
                     }
                 }

@@ -298,7 +298,7 @@ namespace JSON.GTA.LogisticsNew.Views
         /// </summary>
         internal void Print(List<PrintManagerModel> datas)
         {
-            if(PrintSetting.SelectPrintType== PrintTypeEnum.打印机)
+            if(PrintSetting.SelectPrintType== PrintTypeEnum.打印机打印)
                 pdfprint.PrinterName = this.PrintSetting.SelectPrintName;
             // If no mark has SeqId 102, defaultMark is null, and automatic marking will then fail
             // while cloning it.
@@ -314,7 +314,7 @@ namespace JSON.GTA.LogisticsNew.Views
                 if (!string.IsNullOrWhiteSpace(model.PrintUrl))
                 {
                     i++;
-                    if (PrintSetting.SelectPrintType == PrintTypeEnum.打印机)
+                    if (PrintSetting.SelectPrintType == PrintTypeEnum.打印机打印)
                     {
                         // In printer mode, success depends on the print result. In PDF mode, a
                         // file existing is treated as success.
@@ -393,7 +393,7 @@ namespace JSON.GTA.LogisticsNew.Views
                     foreach (var fileName in fileNames)
                     {
                         reader = new PdfReader(fileName.PrintUrl);
-                        pdf.AddDocument(reader);
+                        for (int page = 1; page <= reader.NumberOfPages; page++) pdf.AddPage(pdf.GetImportedPage(reader, page));
                         reader.Close();
                     }
                 }

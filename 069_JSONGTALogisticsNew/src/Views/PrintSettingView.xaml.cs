@@ -79,7 +79,7 @@ namespace JSON.GTA.LogisticsNew.Views
             // Printer mode shows the printer row and hides the merge option. PDF mode does the
             // opposite. This matches the XAML defaults, where the merge row starts with a height
             // of 0.
-            if (this.viewModel.PrintSetting.SelectPrintType == PrintTypeEnum.打印机)
+            if (this.viewModel.PrintSetting.SelectPrintType == PrintTypeEnum.打印机打印)
             {
                 this.mergeRow.Height = new System.Windows.GridLength(0);
                 this.printSelectRow.Height = new System.Windows.GridLength(32);
