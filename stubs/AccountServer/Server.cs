@@ -71,6 +71,8 @@ namespace AccountServer
                 ["Prohibited/AddWhiteWord"] = b => Put("WhiteWords", b, "MemberId", "ShopId", "Word"),
                 ["Prohibited/DeleteWhiteWord"] = b => Remove("WhiteWords", b, "MemberId", "ShopId", "Word"),
                 ["PmsProduct/InsertPmsProductData"] = b => AddAll("PmsRelations", new JArray(b["Relation"]), b["MemberId"]),
+                // Store SKUs paired with overseas-warehouse SKUs, as kept in the file.
+                ["SkuPairing/GetListBySku"] = b => Where("SkuPairings", b, "MemberId", "OverseasWarehouseCode", "ProductSku").FirstOrDefault(),
             };
             _chatRoutes = new Dictionary<string, Func<JObject, JToken>>(StringComparer.OrdinalIgnoreCase)
             {

@@ -180,6 +180,13 @@ namespace JSON.GTA.Excel
         [Display(Name = "汇率信息")]
         ExchangeRate,
         SubDomain = Product,
+        /// <summary>
+        /// 交接单（交接单记录与其包裹）
+        /// </summary>
+        [Display(Name = "交接单")]
+        ReceiptRecords = ExchangeRate + 1,
+        [Display(Name = "交接单包裹")]
+        FourPXPackageRecord,
     }
 
     /// <summary>

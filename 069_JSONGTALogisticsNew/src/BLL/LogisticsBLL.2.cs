@@ -1,4 +1,6 @@
 using JSON.GTA.API.Contract.Entity;
+using JSON.GTA.API.Contract.Client;
+using JSON.GTA.API.Contract.Entity.SkuPairing;
 using JSON.GTA.API.Contract.Entity.Filter;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
@@ -296,7 +298,7 @@ namespace JSON.GTA.LogisticsNew.BLL
 						LogisticsSubmitResult result = new LogisticsSubmitResult
 						{
 							Products = order.DeclareProducts.ToList<LogisticsOrderProduct>(),
-							IsRefund = (order.SelectUndeliverableDecision == UndeliverableDecision.Refund)
+							IsRefund = (order.SelectUndeliverableDecision == UndeliverableDecision.Sendback)
 						};
 						ConfigInfo pickupConfig = requestSubData.ConfigInfo.FirstOrDefault(s => s.Identity == "IsPickup");
 						result.IsPickup = (pickupConfig != null && pickupConfig.ConfigValue.Equals("Pickup"));

@@ -216,22 +216,22 @@ namespace JSON.GTA.LogisticsNew.Model
                             // Value "2" compares the insured amount with the
                             // "CustomUndeliverablePrice" entry, so that entry must exist whenever
                             // "2" is used. For example, with a limit of 100, an Insurance of 120
-                            // gives 禁止投递 and 80 gives 可以投递.
+                            // gives Destruction (禁止投递) and 80 gives Sendback (可以投递).
                             if (undeliverableDecision.Value == "2")
                             {
                                 if (Insurance > ConvertExt.ToDouble(insurancValue.Value, 0d))
                                 {
-                                    SelectUndeliverableDecision = UndeliverableDecision.禁止投递;
+                                    SelectUndeliverableDecision = UndeliverableDecision.Destruction;
                                 }
                                 else
                                 {
-                                    SelectUndeliverableDecision = UndeliverableDecision.可以投递;
+                                    SelectUndeliverableDecision = UndeliverableDecision.Sendback;
                                 }
                             }
                             else
                             {
-                                // Any value other than "0" or "2" counts as 可以投递.
-                                SelectUndeliverableDecision = undeliverableDecision.Value == "0" ? UndeliverableDecision.禁止投递 : UndeliverableDecision.可以投递;
+                                // Any value other than "0" or "2" counts as Sendback (可以投递).
+                                SelectUndeliverableDecision = undeliverableDecision.Value == "0" ? UndeliverableDecision.Destruction : UndeliverableDecision.Sendback;
                             }
 
                         }
@@ -333,11 +333,11 @@ namespace JSON.GTA.LogisticsNew.Model
                         IsDestruction = false;
                     }
 
-                    // Services without destruction support are always forced back to 可以投递, which
+                    // Services without destruction support are always forced back to Sendback (可以投递), which
                     // overrides the configured decision above.
                     if (!IsDestruction)
                     {
-                        SelectUndeliverableDecision = UndeliverableDecision.可以投递;
+                        SelectUndeliverableDecision = UndeliverableDecision.Sendback;
                     }
                 }
             }
@@ -863,7 +863,7 @@ namespace JSON.GTA.LogisticsNew.Model
 
         private MarkCollection _systemMarks;
 
-        private UndeliverableDecision _selectUndeliverableDecision = UndeliverableDecision.可以投递;
+        private UndeliverableDecision _selectUndeliverableDecision = UndeliverableDecision.Sendback;
 
         /// <summary>
         /// 无法投递时的处理方式

@@ -1063,7 +1063,7 @@ namespace JSON.GTA.LogisticsNew.Views
             {
                 // Tag "True" maps to Abandon (放弃) and "False" to Refund (退回). Any other tag makes
                 // Boolean.Parse throw.
-                UndeliverableDecision undeliverableDecision = Boolean.Parse(((MenuItem)e.OriginalSource).Tag.ToString()) ? UndeliverableDecision.Abandon : UndeliverableDecision.Refund;
+                UndeliverableDecision undeliverableDecision = Boolean.Parse(((MenuItem)e.OriginalSource).Tag.ToString()) ? UndeliverableDecision.Destruction : UndeliverableDecision.Sendback;
                 foreach (var item in this.SelectDatas)
                 {
                     item.SelectUndeliverableDecision = undeliverableDecision;

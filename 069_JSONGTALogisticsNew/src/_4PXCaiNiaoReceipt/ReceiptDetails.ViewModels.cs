@@ -156,22 +156,22 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
             // do in CreateExcel.
             switch ((ReceiptExcelColumn)column.Id)
             {
-                case ReceiptExcelColumn.OrderID:
+                case ReceiptExcelColumn.OrderWaybill:
                     return new ExcelColumn<FourPXPackageRecord>(column, o =>
                     {
                         return o.OrderNumber;
                     });
-                case ReceiptExcelColumn.LgrderID:
+                case ReceiptExcelColumn.OrderLPId:
                     return new ExcelColumn<FourPXPackageRecord>(column, o =>
                     {
                         return o.LPLNumber;
                     });
-                case ReceiptExcelColumn.ShipmentID:
+                case ReceiptExcelColumn.PackageID:
                     return new ExcelColumn<FourPXPackageRecord>(column, o =>
                     {
                         return o.PackagerID;
                     });
-                case ReceiptExcelColumn.LogisticShop:
+                case ReceiptExcelColumn.ShopName:
                     return new ExcelColumn<FourPXPackageRecord>(column, o =>
                     {
                         // Throws NullReferenceException if a parcel has no CurrentShop.

@@ -1,5 +1,6 @@
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity.FourPXBig;
 using JSON.GTA.Excel;
 using JSON.GTA.Utilities;
@@ -129,10 +130,10 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
             List<ExportColumn> listColumn = new List<ExportColumn>(
                 ExportColumn.CreateItems(new ReceiptExcelColumn[]
                 {
-                    ReceiptExcelColumn.包裹单号,
-                    ReceiptExcelColumn.订单号,
-                    ReceiptExcelColumn.LP单号,
-                    ReceiptExcelColumn.商铺
+                    ReceiptExcelColumn.PackageID,
+                    ReceiptExcelColumn.OrderWaybill,
+                    ReceiptExcelColumn.OrderLPId,
+                    ReceiptExcelColumn.ShopName
                 }));
             ExportSheet st = new ExportSheet(ExportDataSource.FourPXPackageRecord, listColumn.ToArray());
             // FileMode.Create overwrites an existing file at the path; a locked or invalid path
@@ -177,13 +178,13 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
             // mapped.
             switch ((ReceiptExcelColumn)column.Id)
             {
-                case ReceiptExcelColumn.订单号:
+                case ReceiptExcelColumn.OrderWaybill:
                     return new ExcelColumn<FourPXPackageRecord>(column, (o) => { return o.OrderNumber; });
-                case ReceiptExcelColumn.LP单号:
+                case ReceiptExcelColumn.OrderLPId:
                     return new ExcelColumn<FourPXPackageRecord>(column, (o) => { return o.LPLNumber; });
-                case ReceiptExcelColumn.包裹单号:
+                case ReceiptExcelColumn.PackageID:
                     return new ExcelColumn<FourPXPackageRecord>(column, (o) => { return o.PackagerID; });
-                case ReceiptExcelColumn.商铺:
+                case ReceiptExcelColumn.ShopName:
                     // A parcel without a shop exports an empty cell rather than failing.
                     return new ExcelColumn<FourPXPackageRecord>(column, (o) => o.CurrentShop?.ToString());
                 default:
