@@ -278,6 +278,22 @@ namespace JSON.GTA.LogisticsNew.BLL
             }
         }
 
+        /// <summary>
+        /// The carriers AliExpress online delivery hands parcels to, asked through the first authorised
+        /// Taobao shop (the shops the channel window reads seller addresses from); empty without one.
+        /// </summary>
+        public List<Entity.AliWarehouse.LogisticsCarrierModel> GetLogisticsCarriers()
+        {
+            var shop = AppContext.AssociatedShops?.FirstOrDefault(s => s.ShopType == API.Contract.ShopType.Taobao && s.Authrized);
+            return shop == null ? new List<Entity.AliWarehouse.LogisticsCarrierModel>() : new LogisticsAPI.SmtLogisticsAPI().GetLogisticsCarriers(shop);
+        }
+
+        /// <summary>The shop's seller addresses (sender, pickup, return) on AliExpress online delivery.</summary>
+        public Entity.Warehouse.WarehouseAddressInfo GetLogisticsSellerAddresses(OnlineShop shop)
+        {
+            return new LogisticsAPI.SmtLogisticsAPI().GetLogisticsSellerAddresses(shop);
+        }
+
         /// <summary>The carrier's channels asked of the carrier itself with the given account.</summary>
         public List<LogisticsChannel> GetLogisticsChannel(LogisticsCompanyEnum company, LogisticsCompanyAccount account)
         {

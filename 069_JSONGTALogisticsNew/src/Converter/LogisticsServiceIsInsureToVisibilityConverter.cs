@@ -1,6 +1,7 @@
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.LogisticsNew.BLL;
+using JSON.GTA.LogisticsNew.Model;
 using System;
 using System.Linq;
 using System.Windows;

@@ -214,3 +214,15 @@ namespace JSON.GTA.API.Contract.Entity
         public double? EstimateFreight { get; set; }
     }
 }
+
+namespace JSON.GTA.LogisticsNew.Model
+{
+    /// <summary>
+    /// Channel company numbers the order panes check: Warehouse is AliExpress online delivery, the
+    /// carrier whose channels take the warehouse pickup kind, the undeliverable decision and insurance.
+    /// </summary>
+    public static class LogisticAPIType
+    {
+        public const int Warehouse = (int)LogisticsCompanyEnum.SmtOnlineDelivery;
+    }
+}
