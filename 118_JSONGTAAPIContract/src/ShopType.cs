@@ -114,6 +114,14 @@ namespace JSON.GTA.API.Contract
         eBay,
         JUMIA_COM,
         Ebay_Mall,
+        /// <summary>
+        /// The vendor's image-translation service, as the picture translation is asked for
+        /// </summary>
+        MelroDex,
+        /// <summary>
+        /// ShopEx, a shop system products are moved from
+        /// </summary>
+        ShopEx,
         ShopeeV2,
 
         /// <summary>

@@ -742,6 +742,18 @@ namespace JSON.GTA.Entity
         ImIsFirstDislay,
 
         /// <summary>
+        /// 变体价格库存批量修改=>修改方式
+        /// </summary>
+        [Display(Name = "变体批量修改=>修改方式")]
+        NotifyVariantEditType,
+
+        [Display(Name = "引用产品=>选择的店铺")]
+        SearchProductsSelectShopId,
+
+        [Display(Name = "批量修改价格库存=>保存并关闭")]
+        SAVE_AND_CLOSE_SETTINGS,
+
+        /// <summary>
         /// Lazada=>采集发布的基础资料
         /// </summary>
         LazadaBasicData,

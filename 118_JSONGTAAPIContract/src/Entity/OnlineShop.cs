@@ -66,6 +66,11 @@ namespace JSON.GTA.Entity
         /// </summary>
         public DateTime? ExpirationDate { get; set; }
 
+        /// <summary>
+        /// The shop's place in shop lists.
+        /// </summary>
+        public int Sort { get; set; }
+
         public string Currency { get; set; }
 
         /// <summary>
@@ -196,6 +201,14 @@ namespace JSON.GTA.Entity
         public string GetPlatformImagePath()
         {
             return Path.Combine(GetShopDBPath(true), "Images");
+        }
+
+        /// <summary>
+        /// Folder of the shop's working files, such as the images of an imported data packet: Temp in its database folder.
+        /// </summary>
+        public string GetPlatformTempPath()
+        {
+            return Path.Combine(GetShopDBPath(true), "Temp");
         }
     }
 }
