@@ -18,6 +18,7 @@ namespace JSON.GTA
         {
             { ShopType.Shopify, () => Shopify.ShopifyShopContrller.Current },
             { ShopType.Jumia, () => Jumia.JumiaShopContrller.Current },
+            { ShopType.TikTok, () => TikTok.TikTokShopContrller.Current },
         };
 
         /// <summary>
@@ -30,14 +31,21 @@ namespace JSON.GTA
         }
 
         /// <summary>
-        /// Gives the shop its platform's controller, and the platform's default settings where it has none.
+        /// Gives the shop its platform's controller, and the platform's default settings where it has none
+        /// (a platform without settings says NotSupported).
         /// </summary>
         public static void Attach(OnlineShop shop)
         {
             shop.Contrller = For(shop.ShopType);
             if (shop.Setting == null && shop.Contrller != null)
             {
-                shop.Setting = shop.Contrller.CreateDefaultShopSetting();
+                try
+                {
+                    shop.Setting = shop.Contrller.CreateDefaultShopSetting();
+                }
+                catch (NotSupportedException)
+                {
+                }
             }
         }
     }

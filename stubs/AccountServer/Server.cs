@@ -113,6 +113,11 @@ namespace AccountServer
                             body = JsonConvert.SerializeObject(route(data));
                         else if (_chatRoutes.TryGetValue(path, out route))
                             body = new JObject { ["IsSuccess"] = true, ["Data"] = route(data) ?? JValue.CreateNull() }.ToString(Formatting.None);
+                        else if (path.Equals("TikTokAuthrize/Callback", StringComparison.OrdinalIgnoreCase))
+                        {
+                            body = TikTokCallback(context.Request.QueryString["state"], context.Request.QueryString["code"]);
+                            type = "text/html";
+                        }
                         else if (path.Equals(CallbackRoute, StringComparison.OrdinalIgnoreCase))
                         {
                             body = Callback(context.Request.QueryString["state"], context.Request.QueryString["code"]);
@@ -225,6 +230,18 @@ namespace AccountServer
         private JArray List(string name) => Section<JArray>(name);
 
         private JObject Codes() => Section<JObject>("AuthorizationCodes");
+
+        /// <summary>
+        /// TikTok Shop sends the seller's browser back here (the program's TikTok:RedirectUrl) with its code and the
+        /// state GTA_&lt;identification&gt;; the code is kept for Authorization/GetCode.
+        /// </summary>
+        private string TikTokCallback(string state, string code)
+        {
+            if (state == null || !state.StartsWith("GTA_") || string.IsNullOrEmpty(code))
+                return "Unknown authorisation request.";
+            Codes()[state.Substring(4)] = code;
+            return "Authorised; return to the program.";
+        }
 
         private int NextId(string name)
         {

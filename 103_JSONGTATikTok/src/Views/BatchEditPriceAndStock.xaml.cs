@@ -468,7 +468,7 @@ namespace JSON.GTA.TikTok.Views
                                 // The current price is combined with the typed value using the
                                 // chosen mode. For example, with mode Add and input 5, a price of
                                 // 20 is passed as (20, Add, 5).
-                                sku.OriginalPrice = CalcHelper.Calc(sku.OriginalPrice.ToDouble(0), this.SelectPriceCalcMode, price, 2).ToDecimal();
+                                sku.OriginalPrice = CalcHelper.Calc(sku.OriginalPrice.ToDouble(0), this.SelectPriceCalcMode, price, 2).ToDecimal(0);
                             }
                             if (flag2)
                             {

@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Windows;
+using System.Windows.Controls;
+using JSON.GTA.BLL;
+using JSON.GTA.Entity;
+using JSON.GTA.Utilities;
+
+namespace JSON.GTA.ControlLibrary
+{
+    /// <summary>
+    /// Edits product pictures in one go: cut to a size and/or the shop's default watermark. Each edited picture is
+    /// saved as a new local file; ImgResult maps the picture's address to it.
+    /// </summary>
+    public class BatchEditImage : InputWindowBase
+    {
+        private readonly List<EditImageInfoModel> _images;
+        private readonly TextBox _width;
+        private readonly TextBox _height;
+        private readonly CheckBox _watermark;
+
+        /// <param name="isWatermark">The watermark is ticked at the start.</param>
+        public BatchEditImage(List<EditImageInfoModel> images, bool isWatermark = false, Window owner = null)
+            : base("批量编辑图片")
+        {
+            Owner = owner;
+            _images = images ?? new List<EditImageInfoModel>();
+            Panel.Children.Add(new TextBlock { Text = string.Format("共{0}张图片", _images.Count), Margin = new Thickness(0, 0, 0, 6) });
+            _width = AddTextBox("裁剪宽度（像素，不裁剪留空）", string.Empty, false);
+            _height = AddTextBox("裁剪高度（像素，不裁剪留空）", string.Empty, false);
+            _watermark = new CheckBox { Content = "添加店铺默认水印", IsChecked = isWatermark, Margin = new Thickness(0, 0, 0, 6) };
+            Panel.Children.Add(_watermark);
+            AddButtons();
+        }
+
+        public Dictionary<string, string> ImgResult { get; } = new Dictionary<string, string>();
+
+        protected override bool Accept()
+        {
+            int width, height;
+            bool cut = int.TryParse(_width.Text, out width) & int.TryParse(_height.Text, out height) && width > 0 && height > 0;
+            if (!cut && _watermark.IsChecked != true)
+            {
+                MessageBoxHelper.ShowMessage("请输入裁剪尺寸或勾选水印");
+                return false;
+            }
+            var folder = Path.Combine(Path.GetTempPath(), "GTAEditImages");
+            Directory.CreateDirectory(folder);
+            var watermark = _watermark.IsChecked == true ? ImageWaterMark.EnsureInstance(AppContext.CurrentShop) : null;
+            try
+            {
+                foreach (var image in _images.Where(i => !string.IsNullOrWhiteSpace(i.ImageUrl)))
+                {
+                    var data = File.Exists(image.ImageUrl) ? File.ReadAllBytes(image.ImageUrl) : new WebClient().DownloadData(image.ImageUrl);
+                    var file = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".jpg");
+                    if (cut)
+                        ImageUtility.CutForCustom(data, file, width, height);
+                    else
+                        File.WriteAllBytes(file, data);
+                    if (watermark != null)
+                    {
+                        using (var marker = new Watermarker(file, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
+                            marker.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), file);
+                    }
+                    ImgResult[image.ImageUrl] = file;
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBoxHelper.ShowMessage(ex.Message);
+                return false;
+            }
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Edits a list of values, one a line, in their order (e.g. the SKUs' prices); ContentText holds the lines.
+    /// </summary>
+    public class BatchUpdate : InputWindowBase
+    {
+        private readonly int _count;
+        private readonly TextBox _contents;
+
+        /// <param name="titles">What each line stands for.</param>
+        /// <param name="showTitles">The titles are listed beside the values.</param>
+        public BatchUpdate(List<string> titles, List<string> contents, bool showTitles = false)
+            : base("批量修改")
+        {
+            _count = contents.Count;
+            if (showTitles)
+                Panel.Children.Add(new TextBlock { Text = string.Join(Environment.NewLine, titles), Margin = new Thickness(0, 0, 0, 6) });
+            _contents = AddTextBox("每行一个，按顺序对应", string.Join(Environment.NewLine, contents), true);
+            AddButtons();
+        }
+
+        public string[] ContentText { get; private set; } = new string[0];
+
+        protected override bool Accept()
+        {
+            var lines = _contents.Text.Replace("\r", string.Empty).Split('\n');
+            if (lines.Length < _count)
+            {
+                MessageBoxHelper.ShowMessage(string.Format("请输入{0}行", _count));
+                return false;
+            }
+            ContentText = lines.Take(_count).Select(l => l.Trim()).ToArray();
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// A product video: its web address or a local file.
+    /// </summary>
+    public class VideoUpload : InputWindowBase
+    {
+        private readonly TextBox _url;
+
+        public VideoUpload()
+            : base("添加视频")
+        {
+            _url = AddTextBox("视频地址或本地文件", string.Empty, false);
+            var browse = new Button { Content = "选择本地视频", HorizontalAlignment = HorizontalAlignment.Left };
+            browse.Click += (s, e) =>
+            {
+                var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "视频文件(*.mp4;*.mov)|*.mp4;*.mov" };
+                if (dialog.ShowDialog() == true)
+                    _url.Text = dialog.FileName;
+            };
+            Panel.Children.Add(browse);
+            AddButtons();
+        }
+
+        public string VideoUrl { get; private set; }
+
+        protected override bool Accept()
+        {
+            var url = _url.Text.Trim();
+            if (!File.Exists(url) && !Uri.IsWellFormedUriString(url, UriKind.Absolute))
+            {
+                MessageBoxHelper.ShowMessage("请输入视频地址或选择本地视频");
+                return false;
+            }
+            VideoUrl = url;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Stands in for the vendor's purchase page of a paid module: nothing is sold here, the module stays unpaid.
+    /// </summary>
+    public class ModuleByPay : BaseWindow
+    {
+        public ModuleByPay(int moduleId, bool isRenew = false)
+        {
+            Title = "购买功能";
+            SizeToContent = SizeToContent.WidthAndHeight;
+            WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            Content = new TextBlock { Margin = new Thickness(20), Text = string.Format("功能模块（{0}）未购买，本程序不提供购买。", moduleId) };
+        }
+    }
+}
