@@ -2,81 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Windows;
 using System.Windows.Controls;
-using JSON.GTA.BLL;
-using JSON.GTA.Entity;
-using JSON.GTA.Utilities;
 
 namespace JSON.GTA.ControlLibrary
 {
-    /// <summary>
-    /// Edits product pictures in one go: cut to a size and/or the shop's default watermark. Each edited picture is
-    /// saved as a new local file; ImgResult maps the picture's address to it.
-    /// </summary>
-    public class BatchEditImage : InputWindowBase
-    {
-        private readonly List<EditImageInfoModel> _images;
-        private readonly TextBox _width;
-        private readonly TextBox _height;
-        private readonly CheckBox _watermark;
-
-        /// <param name="isWatermark">The watermark is ticked at the start.</param>
-        public BatchEditImage(List<EditImageInfoModel> images, bool isWatermark = false, Window owner = null)
-            : base("批量编辑图片")
-        {
-            Owner = owner;
-            _images = images ?? new List<EditImageInfoModel>();
-            Panel.Children.Add(new TextBlock { Text = string.Format("共{0}张图片", _images.Count), Margin = new Thickness(0, 0, 0, 6) });
-            _width = AddTextBox("裁剪宽度（像素，不裁剪留空）", string.Empty, false);
-            _height = AddTextBox("裁剪高度（像素，不裁剪留空）", string.Empty, false);
-            _watermark = new CheckBox { Content = "添加店铺默认水印", IsChecked = isWatermark, Margin = new Thickness(0, 0, 0, 6) };
-            Panel.Children.Add(_watermark);
-            AddButtons();
-        }
-
-        public Dictionary<string, string> ImgResult { get; } = new Dictionary<string, string>();
-
-        protected override bool Accept()
-        {
-            int width, height;
-            bool cut = int.TryParse(_width.Text, out width) & int.TryParse(_height.Text, out height) && width > 0 && height > 0;
-            if (!cut && _watermark.IsChecked != true)
-            {
-                MessageBoxHelper.ShowMessage("请输入裁剪尺寸或勾选水印");
-                return false;
-            }
-            var folder = Path.Combine(Path.GetTempPath(), "GTAEditImages");
-            Directory.CreateDirectory(folder);
-            var watermark = _watermark.IsChecked == true ? ImageWaterMark.EnsureInstance(AppContext.CurrentShop) : null;
-            try
-            {
-                foreach (var image in _images.Where(i => !string.IsNullOrWhiteSpace(i.ImageUrl)))
-                {
-                    var data = File.Exists(image.ImageUrl) ? File.ReadAllBytes(image.ImageUrl) : new WebClient().DownloadData(image.ImageUrl);
-                    var file = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".jpg");
-                    if (cut)
-                        ImageUtility.CutForCustom(data, file, width, height);
-                    else
-                        File.WriteAllBytes(file, data);
-                    if (watermark != null)
-                    {
-                        using (var marker = new Watermarker(file, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
-                            marker.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), file);
-                    }
-                    ImgResult[image.ImageUrl] = file;
-                }
-            }
-            catch (Exception ex)
-            {
-                MessageBoxHelper.ShowMessage(ex.Message);
-                return false;
-            }
-            return true;
-        }
-    }
-
     /// <summary>
     /// Edits a list of values, one a line, in their order (e.g. the SKUs' prices); ContentText holds the lines.
     /// </summary>

@@ -751,6 +751,31 @@ namespace JSON.GTA.Entity
         SearchProductsSelectShopId,
 
         [Display(Name = "批量修改价格库存=>保存并关闭")]
-        SAVE_AND_CLOSE_SETTINGS
+        SAVE_AND_CLOSE_SETTINGS,
+
+        /// <summary>
+        /// Lazada=>采集发布的基础资料
+        /// </summary>
+        LazadaBasicData,
+
+        /// <summary>
+        /// 收费翻译提示不再显示
+        /// </summary>
+        IsTipPayForTranslation,
+
+        /// <summary>
+        /// 批量改价后自动勾选未提交的产品
+        /// </summary>
+        AutoUpSelectedUncommitted,
+
+        /// <summary>
+        /// 翻译方式（免费/收费）
+        /// </summary>
+        Transition_Configuration,
+
+        /// <summary>
+        /// Lazada=>车型库设置
+        /// </summary>
+        CarCascadeSetting
     }
 }
