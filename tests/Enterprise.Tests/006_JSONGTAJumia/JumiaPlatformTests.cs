@@ -111,7 +111,10 @@ namespace Enterprise.Tests.Jumia
                     PriceSkuList = new[] { new PMSSkuPriceProperty { StoreCode = "K-1", Price = 9.5, Stock = 4 } },
                 };
 
-                var pairs = new ProductImport(_shop).ImportProduct(new[] { moved }, new OnlineShop { ShopType = ShopType.Shopee }, true);
+                // Product moving finds the plug-in's import by its file and type name.
+                var import = JSON.GTA.PMS.ProductImportToShop.CreateProductImport(_shop);
+                Assert.IsType<ProductImport>(import);
+                var pairs = import.ImportProduct(new[] { moved }, new OnlineShop { ShopType = ShopType.Shopee }, true);
 
                 var draft = DALFactory.EnsureInstance.CreateProductDAL(_shop).GetAllProducts().Single();
                 Assert.Equal(draft.ProductIdentity, pairs["900"]);
