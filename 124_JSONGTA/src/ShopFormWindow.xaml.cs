@@ -33,7 +33,11 @@ namespace JSON.GTA
             }
             catch (Exception ex)
             {
-                MessageBoxHelper.ShowMessage(ex.Message);
+                // A controller that hands its authorisation page over as the message (TikTok) gets it opened.
+                if (Uri.IsWellFormedUriString(ex.Message, UriKind.Absolute))
+                    Utilities.WebUtility.OpenUrl(ex.Message);
+                else
+                    MessageBoxHelper.ShowMessage(ex.Message);
             }
         }
 
