@@ -43,7 +43,15 @@ namespace JSON.GTA
 
         private static TreeViewItem ShopItem(OnlineShop shop)
         {
-            var title = shop.Contrller != null ? shop.Contrller.GetTitle(shop) : null;
+            string title = null;
+            try
+            {
+                title = shop.Contrller?.GetTitle(shop);
+            }
+            catch (NotSupportedException)
+            {
+                // A platform without its own titles (TikTok) shows the shop's name.
+            }
             var item = new TreeViewItem { Header = title ?? shop.Nickname ?? shop.ShopName ?? shop.ShopIdentity, Tag = shop, IsExpanded = true };
             foreach (var child in shop.ChildShops ?? Enumerable.Empty<OnlineShop>())
             {
