@@ -22,6 +22,6 @@ namespace JSON.GTA.Entity
             Value = value;
         }
 
-        public string Value { get; }
+        public string Value { get; set; }
     }
 }
