@@ -36,7 +36,12 @@ namespace JSON.GTA.Excel
         RegionalPricing,
 
         [Display(Name = "规格")]
-        Attribute
+        Attribute,
+
+        /// <summary>
+        /// The product's SKU rows, as the platform parts name them.
+        /// </summary>
+        Sku = Attribute
     }
     /// <summary>
     /// 导出菜鸟信息追踪数据枚举
@@ -190,6 +195,10 @@ namespace JSON.GTA.Excel
         /// 文本
         /// </summary>
         String = 0,
+        /// <summary>
+        /// 文本, as the platform parts name it
+        /// </summary>
+        Text = String,
         /// <summary>
         /// 整型(无小数，无千分位)
         /// </summary>

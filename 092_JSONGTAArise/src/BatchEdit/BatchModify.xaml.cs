@@ -12,8 +12,7 @@ namespace JSON.GTA.Arise.BatchEdit
 	using System.Windows.Data;
 	using System.Windows.Documents;
 	using System.Windows.Input;
-	using GTA.Collect.Model;
-	using JSON.Arise.API.Result;
+	using global::GTA.Collect.Model;
 	using JSON.GTA.API.Contract;
 	using JSON.GTA.BasicLibrary;
 	using JSON.GTA.BatchEditBase;
@@ -24,10 +23,7 @@ namespace JSON.GTA.Arise.BatchEdit
 	using JSON.GTA.Arise.BatchEdit.Processor;
 	using JSON.GTA.Arise.Entity;
 	using JSON.GTA.Utilities;
-	using JSON.GTA.Arise.BatchEdit.CustomsDeclaration;
     using JSON.GTA.PMS;
-    using JSON.GTA.PMS.Enums;
-    using JSON.GTA.PMS.Interface;
     using Newtonsoft.Json;
 
     /// <summary>

@@ -7,13 +7,10 @@ using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.ViewModel;
 using JSON.GTA.Arise.Views;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.ChromeUI;
-using JSON.GTA.ControlLibrary.DetailsTemplate;
 using JSON.GTA.ControlLibrary.Editor;
 using JSON.GTA.ControlLibrary.MelroDex;
-using JSON.GTA.ControlLibrary.MarketingModuleNew;
-using JSON.GTA.ControlLibrary.NewProgressBar;
 using JSON.GTA.DetailsTemplate;
+using TemplateType = JSON.GTA.DetailsTemplate.TemplateType;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using Microsoft.Win32;
@@ -1191,13 +1188,13 @@ namespace JSON.GTA.Arise.Controls
                 // not SDK; in SDK mode a "High" request shows a notice instead.
                 if (WebTranslation == "High" && Translationsdk != TranslationConfiguration.SDK)
                 {
-                    _viewModel.Product.Details[0].WebDetail = new TranslatorBLL(_viewModel.CurrentShop, _viewModel.Product.ProductId).TranslateForHtml(_viewModel.Product.Details[0].WebDetail, LanguagesEnum.Auto, LanguagesEnum.English, true);
+                    _viewModel.Product.Details[0].WebDetail = new TranslatorBLL(_viewModel.CurrentShop, _viewModel.Product.ProductId).TranslateForHtml(_viewModel.Product.Details[0].WebDetail, LanguagesEnum.auto, LanguagesEnum.English, true);
                 }
                 else
                 {
                     if (WebTranslation != "High")
                     {
-                        _viewModel.Product.Details[0].WebDetail = new TranslatorBLL(_viewModel.CurrentShop, _viewModel.Product.ProductId).TranslateForHtml(_viewModel.Product.Details[0].WebDetail, LanguagesEnum.Auto, LanguagesEnum.English, false);
+                        _viewModel.Product.Details[0].WebDetail = new TranslatorBLL(_viewModel.CurrentShop, _viewModel.Product.ProductId).TranslateForHtml(_viewModel.Product.Details[0].WebDetail, LanguagesEnum.auto, LanguagesEnum.English, false);
                     }
                     else
                     {

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.Arise.BLL;
-using JSON.GTA.Arise.PresentationLogic;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;

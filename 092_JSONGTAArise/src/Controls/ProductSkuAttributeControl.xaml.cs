@@ -1128,7 +1128,7 @@ namespace JSON.GTA.Arise.Controls
             Dictionary<LanguagesEnum, string[]> Dictionaryimages = new Dictionary<LanguagesEnum, string[]>();
 
             var images = GetImages(SkuPropertyList);
-            Dictionaryimages.Add(LanguagesEnum.Chinese, images);
+            Dictionaryimages.Add(LanguagesEnum.zh, images);
             if (images.IsEmptyAndGreaterThanZero())
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -1137,7 +1137,7 @@ namespace JSON.GTA.Arise.Controls
 
                     if (selectTranslate.ShowDialog() == true)
                     {
-                        if (selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.Chinese).SelectChecked.IsEmptyAndGreaterThanZero())
+                        if (selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.zh).SelectChecked.IsEmptyAndGreaterThanZero())
                         {
                             foreach (var item in SkuPropertyList.SelecedItems.OfType<AriseProductProperty>())
                             {
@@ -1147,9 +1147,9 @@ namespace JSON.GTA.Arise.Controls
                                     {
                                         if (!string.IsNullOrWhiteSpace(image?.ImageUri))
                                         {
-                                            if (selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.Chinese).SelectChecked.Contains(i => i.InitialImagesUrl == image.ImageUri && i.Type == ImagesDataType.Image && !string.IsNullOrWhiteSpace(i.TranslatedImagesUrl)))
+                                            if (selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.zh).SelectChecked.Contains(i => i.InitialImagesUrl == image.ImageUri && i.Type == ImagesDataType.Image && !string.IsNullOrWhiteSpace(i.TranslatedImagesUrl)))
                                             {
-                                                image.CreateNew(selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.Chinese).SelectChecked.FirstOrDefault(i => i.InitialImagesUrl == image.ImageUri && i.Type == ImagesDataType.Image && !string.IsNullOrWhiteSpace(i.TranslatedImagesUrl)).TranslatedImagesUrl);
+                                                image.CreateNew(selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.zh).SelectChecked.FirstOrDefault(i => i.InitialImagesUrl == image.ImageUri && i.Type == ImagesDataType.Image && !string.IsNullOrWhiteSpace(i.TranslatedImagesUrl)).TranslatedImagesUrl);
                                             }
                                         }
                                     }
@@ -1588,7 +1588,7 @@ namespace JSON.GTA.Arise.Controls
             // This runs on the UI thread, so the upload inside GetFistImages blocks the UI while
             // it runs.
             var images = GetFistImages(skuPropertyInfo, true);
-            Dictionaryimages.Add(LanguagesEnum.Chinese, images);
+            Dictionaryimages.Add(LanguagesEnum.zh, images);
             if (images.IsEmptyAndGreaterThanZero())
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -1597,7 +1597,7 @@ namespace JSON.GTA.Arise.Controls
 
                     if (selectTranslate.ShowDialog() == true)
                     {
-                        if (selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.Chinese).SelectChecked.IsEmptyAndGreaterThanZero())
+                        if (selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.zh).SelectChecked.IsEmptyAndGreaterThanZero())
                         {
                             if (skuPropertyInfo.Images.Where(t => !string.IsNullOrWhiteSpace(t?.ImageUri)).IsEmptyAndGreaterThanZero())
                             {
@@ -1605,9 +1605,9 @@ namespace JSON.GTA.Arise.Controls
                                 {
                                     if (!string.IsNullOrWhiteSpace(image?.ImageUri))
                                     {
-                                        if (selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.Chinese).SelectChecked.Contains(i => i.InitialImagesUrl == image.ImageUri && i.Type == ImagesDataType.Image && !string.IsNullOrWhiteSpace(i.TranslatedImagesUrl)))
+                                        if (selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.zh).SelectChecked.Contains(i => i.InitialImagesUrl == image.ImageUri && i.Type == ImagesDataType.Image && !string.IsNullOrWhiteSpace(i.TranslatedImagesUrl)))
                                         {
-                                            image.CreateNew(selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.Chinese).SelectChecked.FirstOrDefault(i => i.InitialImagesUrl == image.ImageUri && i.Type == ImagesDataType.Image && !string.IsNullOrWhiteSpace(i.TranslatedImagesUrl)).TranslatedImagesUrl);
+                                            image.CreateNew(selectTranslate.datas.FirstOrDefault(o => o.TargetLang == LanguagesEnum.zh).SelectChecked.FirstOrDefault(i => i.InitialImagesUrl == image.ImageUri && i.Type == ImagesDataType.Image && !string.IsNullOrWhiteSpace(i.TranslatedImagesUrl)).TranslatedImagesUrl);
                                         }
                                     }
                                 }

@@ -3,35 +3,17 @@ using GTA.Collect.Model.CollectBox;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.BasicLibrary.Image;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.CaptureData.AIMapping;
-using JSON.GTA.CaptureData.ALi_Security;
-using JSON.GTA.CaptureData.CBB;
 using JSON.GTA.ComponentModel;
 using JSON.GTA.Entity;
 using JSON.GTA.Exceptions;
-using JSON.GTA.Ext;
-using JSON.GTA.Ext.AopAop;
-using JSON.GTA.Ext.ExceptionExt;
-using JSON.GTA.Helper;
-using JSON.GTA.Model;
-using JSON.GTA.Model.Ali;
-using JSON.GTA.SecurityModel;
-using JSON.GTA.SecurityModel.PlatFrom;
-using JSON.GTA.SecurityService;
-using JSON.GTA.SecurityService.ApiManage;
-using JSON.GTA.ServiceModel;
-using JSON.GTA.TaskManageDAL;
-using JSON.GTA.TaskManageModel;
-using LazyCat.LinqExtension;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using JSON.GTA.SecurityService.ApplyManage;
-using JSON.GTA.SecurityService.PlatFrom;
 
 namespace JSON.GTA.Arise.ViewModel
 {

@@ -1,11 +1,11 @@
 using GTA.Collect.Model;
 using GTA.Collect.Model.CollectBox;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Arise.API.Contracts;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.CaptureData.AIMapping;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;

@@ -22,6 +22,7 @@ using System.Windows.Forms;
 using GTAReadonlyCollection = System.Collections.ObjectModel.ReadOnlyCollection<JSON.GTA.Arise.Entity.AriseProductSkuInfo>;
 namespace JSON.GTA.Arise.ViewModel
 {
+    using Lang = JSON.GTA.Arise.Properties.Lang;
     /// <summary>
     /// 产品编辑页面 -- 待发布产品视图模型
     /// </summary>
@@ -778,20 +779,20 @@ namespace JSON.GTA.Arise.ViewModel
         /// </summary>
         public static bool Traslateec(AriseProduct product, bool Isprofessional)
         {
-            new TranslatorBLL().Translate(product, LanguagesEnum.Chinese, LanguagesEnum.English, Isprofessional);
+            new TranslatorBLL().Translate(product, LanguagesEnum.zh, LanguagesEnum.English, Isprofessional);
             if (product.Details.IsEmptyAndGreaterThanZero())
             {
                 List<AriseProductDetailInfo> details = product.Details.ToList();
                 foreach (AriseProductDetailInfo item in details)
                 {
-                    LanguagesEnum target = LanguagesEnum.Auto;
+                    LanguagesEnum target = LanguagesEnum.auto;
                     // The target starts as Auto and is replaced by the conversion for the detail's
                     // locale.
                     target = LocaleTransitionMethod.Convert(target, item.Locale);
                     // Blank details are left untouched.
                     if (!string.IsNullOrWhiteSpace(item.WebDetail))
                     {
-                        item.WebDetail = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(item.WebDetail, LanguagesEnum.Auto, target, Isprofessional);
+                        item.WebDetail = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(item.WebDetail, LanguagesEnum.auto, target, Isprofessional);
                     }
                 }
                 // The details are copied to a list, edited in place, and written back as a new

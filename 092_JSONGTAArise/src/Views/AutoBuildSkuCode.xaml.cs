@@ -1,6 +1,5 @@
-using GTA.Collect.Model.Engine.MatchItem;
+using JetBrains.Annotations;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.Common.Extension;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Utilities;
 using System;

@@ -6,25 +6,15 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.Settings;
 using JSON.GTA.Controls;
-using JSON.GTA.Entity.OnlineStore;
 using JSON.GTA.Entity;
-using JSON.GTA.Entity.Enum;
 using JSON.GTA.Utilities;
-using JSON.GTA.PMS.Services;
-using JSON.GTA.PMS.Sub;
-using JSON.GTA.Module;
 using GTA.AliTranslate;
-using JSON.GTA.BLL.OnlineStore;
-using BatchSKUSub;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.DAL;
 using GTA.Collect.Model;
-using JSON.GTA.Arise.Entity.Searchs;
 using JSON.GTA.BLL;
-using JSON.GTA.Security;
 
 namespace JSON.GTA.Arise.Views
 {
@@ -37,7 +27,7 @@ namespace JSON.GTA.Arise.Views
         /// 初始化
         /// </summary>
         /// <param name="viewModel"></param>
-        public BatchEditSku(ViewModel viewModel)
+        public BatchEditSku(BatchSKUSub.ViewModel viewModel)
         {
             // The view model is shared with the BatchEditSkuByPro dialog opened from
             // Generate_Click, so edits made there show here too.
@@ -50,7 +40,7 @@ namespace JSON.GTA.Arise.Views
         /// <summary>
         /// 绑定的对象名
         /// </summary>
-        private ViewModel _viewModel;
+        private BatchSKUSub.ViewModel _viewModel;
 
         #endregion
         /// <summary>

@@ -1,15 +1,10 @@
-using BatchSKUSub;
 using GTA.Collect.Model;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.Arise.Entity.Searchs;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Controls;
-using JSON.GTA.Entity.OnlineStore;
-using JSON.GTA.PMS.Services;
-using JSON.GTA.PMS.Sub;
 using JSON.GTA.Utilities;
 using System;
 using System.ComponentModel;
@@ -28,13 +23,13 @@ namespace JSON.GTA.Arise.Views
         /// <summary>
         /// 绑定的对象名
         /// </summary>
-        private ViewModel _viewModel;
+        private BatchSKUSub.ViewModel _viewModel;
 
         /// <summary>
         /// 初始化
         /// </summary>
         /// <param name="viewModel"></param>
-        public BatchEditSkuByPro(ViewModel viewModel)
+        public BatchEditSkuByPro(BatchSKUSub.ViewModel viewModel)
 
         {
             InitializeComponent();

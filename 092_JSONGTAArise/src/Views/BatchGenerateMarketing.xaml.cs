@@ -1,14 +1,11 @@
 using GTA.Collect.Model;
-using GTA.Collect.Model.Searchs;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.Arise.Entity.Searchs;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Controls;
 using JSON.GTA.Entity;
-using JSON.GTA.Entity.OnlineStore;
 using JSON.GTA.Utilities;
 using Microsoft.Win32;
 using System;

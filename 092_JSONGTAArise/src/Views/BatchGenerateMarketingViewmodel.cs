@@ -1,11 +1,9 @@
 using GTA.Collect.Model;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.Arise.Entity.Searchs;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
-using JSON.GTA.Entity.OnlineStore;
 using JSON.GTA.Utilities;
 using System;
 using System.Collections.Generic;

@@ -5,8 +5,8 @@ using JSON.GTA.Arise.Entity;
 using JSON.GTA.Arise.ViewModel;
 using JSON.GTA.BLL;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.MarketingModuleNew;
 using JSON.GTA.ControlLibrary.Watermark;
 using JSON.GTA.ControlLibrary.MelroDex;
 using JSON.GTA.Entity;
@@ -47,6 +47,7 @@ using GTA.AliTranslate.SdkModel;
 
 namespace JSON.GTA.Arise.Views
 {
+    using Lang = JSON.GTA.Arise.Properties.Lang;
     /// <summary>
     /// ProductManager.xaml 的交互逻辑
     /// </summary>

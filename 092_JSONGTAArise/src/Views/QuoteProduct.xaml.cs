@@ -12,7 +12,6 @@ namespace JSON.GTA.Arise.Views
     using System.Windows.Input;
     using JSON.GTA.Arise.API;
     using JSON.GTA.Utilities;
-    using JSON.GTA.Arise.Model;
     using System.Windows.Controls;
     using JSON.GTA.Controls;
     using JSON.GTA.API.Contract;

@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Text;
 namespace JSON.GTA.Arise.Views
 {
+    using Lang = JSON.GTA.Arise.Properties.Lang;
     /// <summary>
     /// SelectProductCategory.xaml 的交互逻辑
     /// </summary>

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using System.ComponentModel;
-using JSON.GTA.Entity.WordDelegate;
 using JSON.GTA.Utilities;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.Arise.BLL;
@@ -13,6 +12,7 @@ using JSON.GTA.BLL;
 
 namespace JSON.GTA.Arise.Views
 {
+    using Lang = JSON.GTA.Arise.Properties.Lang;
     /// <summary>
     /// ShopOption.xaml 的交互逻辑
     /// </summary>

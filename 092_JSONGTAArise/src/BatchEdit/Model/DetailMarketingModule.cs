@@ -3,9 +3,7 @@ using JSON.GTA.BatchEditBase;
 using System.Collections.Generic;
 using JSON.GTA.Arise.BatchEdit.Processor;
 using JSON.GTA.Entity;
-using JSON.GTA.PMS.BLL;
 using JSON.GTA.Arise.BLL;
-using JSON.GTA.Collect.Model.OnlineShop;
 
 namespace JSON.GTA.Arise.BatchEdit.Model
 {

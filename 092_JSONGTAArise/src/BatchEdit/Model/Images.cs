@@ -3,7 +3,6 @@ using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Entity;
-using JSON.GTA.PMS.BLL;
 
 namespace JSON.GTA.Arise.BatchEdit.Model
 {

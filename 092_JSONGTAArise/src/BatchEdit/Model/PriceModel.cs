@@ -1,8 +1,6 @@
 using JSON.GTA.Arise.BatchEdit.Processor;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.Collect.Model.OnlineShop;
-using JSON.GTA.Collect.Model.PriceMarkup;
 
 namespace JSON.GTA.Arise.BatchEdit.Model
 {

@@ -1,5 +1,4 @@
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.BatchEditBase.Util;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.BatchEditBase;
 using System;
-using JSON.GTA.Arise.BatchEdit.Util;
 
 namespace JSON.GTA.Arise.BatchEdit.Model
 {

@@ -1,6 +1,5 @@
 namespace JSON.GTA.Arise.BatchEdit.Processor
 {
-    using JSON.GTA.BatchEdit;
     using JSON.GTA.BatchEditBase;
     using JSON.GTA.ControlLibrary;
     using JSON.GTA.Entity;
