@@ -101,6 +101,12 @@ namespace GTA.Collect.Model
         XiaPu = 40,
         MicroCosmetics = 41,
         [Display(Name = "独立站")]
-        ShopCommon = 42
+        ShopCommon = 42,
+        // Arise as a capture mapping target (A1 is its other name), and further capture sources.
+        Arise = 43,
+        A1 = Arise,
+        Kaola = 44,
+        WMALL = 45,
+        WorthBuy = 46
     }
 }

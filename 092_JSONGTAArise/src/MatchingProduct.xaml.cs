@@ -128,10 +128,10 @@ namespace JSON.GTA.Arise
                         AddImages(SelectImageType.Local);
                         break;
                     case "3":
-                        AddImages(SelectImageType.OnLine);
+                        AddImages(SelectImageType.Online);
                         break;
                     case "4":
-                        AddImages(SelectImageType.ImageBank);
+                        AddImages(SelectImageType.OnlineBank);
                         break;
                     default:
                         break;
@@ -437,7 +437,7 @@ namespace JSON.GTA.Arise
         {
             var ImageButton = (sender as FrameworkElement as ImageButton);
             var value = ImageButton.Tag as MatchSkuValue;
-            var imgUrl = AddImages1(SelectImageType.ImageBank);
+            var imgUrl = AddImages1(SelectImageType.OnlineBank);
             if (imgUrl != null)
             {
                 value.CustomImage = AriseProductImage.Create(imgUrl);
@@ -448,7 +448,7 @@ namespace JSON.GTA.Arise
         {
             var ImageButton = (sender as FrameworkElement as ImageButton);
             var value = ImageButton.Tag as MatchSkuValue;
-            var imgUrl = AddImages1(SelectImageType.OnLine);
+            var imgUrl = AddImages1(SelectImageType.Online);
             if (imgUrl != null)
             {
                 value.CustomImage = AriseProductImage.Create(imgUrl);

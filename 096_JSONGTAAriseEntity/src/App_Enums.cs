@@ -19,7 +19,20 @@ namespace JSON.GTA.Arise.Entity
         /// stored or exchanged elsewhere, so keep the existing ones as they are.
         /// </summary>
         [Display(Name = "方图")]
-        square = 2
+        square = 2,
+
+        // The names the plug-in's pages give the two kinds (square ones 1:1, the others 3:4).
+        One = square,
+        Main11 = square,
+        Square = square,
+        SquareCard = square,
+        MainWhiteBackgroundImage = square,
+        DetailImage = square,
+        Main34 = rectangular,
+        Distortion = rectangular,
+        RectangWithProducts = rectangular,
+        LandscapeWhiteBackgroundImage = rectangular,
+        PictureBook = rectangular
     }
     /// <summary>
     /// 商品图片信息点类型

@@ -55,6 +55,32 @@ namespace JSON.GTA.Arise.Entity
         /// 图片类型
         /// </summary>
         [Display(Name = "图片")]
-        img = 9
+        img = 9,
+
+        // The names the plug-in's pages give these kinds.
+        Text = text,
+        SingleText = text,
+        SingleLineTextBox = text,
+        RichText = richText,
+        MultiText = richText,
+        MultiLineTextBox = richText,
+        SingleSelect = singleSelect,
+        Enum = singleSelect,
+        MultiSelect = multiEnum,
+        CheckBox = multiEnum,
+        MultiCheckbox = multiEnum,
+        Date = date,
+        Numeric = numeric,
+        EnumInput = enumInput,
+        SingleRadio = enumInput,
+        SinglePullDown = enumInput,
+        MultiSelectInput = multiSelectInput,
+        MultiRadio = multiSelectInput,
+        MultiPullDown = multiSelectInput,
+
+        // Kinds the pages handle that the platform does not send.
+        Switch = 10,
+        AutoChage = 11,
+        CheckBoxGroup = 12
     }
 }

@@ -41,6 +41,11 @@ namespace JSON.GTA.API.Contract
         ShopeeMX,
         ShopeePH,
         ShopeeCO,
-        ShopeeES
+        ShopeeES,
+
+        // The Arise marketplace; its capture mappings are kept under one site whichever name a page gives it.
+        Arise = 301,
+        Ali_Arise = Arise,
+        united_arab_emirates = Arise
     }
 }

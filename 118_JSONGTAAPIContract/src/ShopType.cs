@@ -107,6 +107,8 @@ namespace JSON.GTA.API.Contract
         Ebay,
         eBay,
         JUMIA_COM,
-        Ebay_Mall
+        Ebay_Mall,
+        // The account's own product system, whose shops other shops quote products from.
+        GTASys
     }
 }

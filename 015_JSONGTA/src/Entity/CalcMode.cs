@@ -31,6 +31,10 @@ namespace JSON.GTA.Entity
         /// 不执行运算，直接赋值
         /// </summary>
         [Display(Name = "替换")]
-        Replace
+        Replace,
+        [Display(Name = "减百分比")]
+        Deduction,
+        [Display(Name = "加百分比")]
+        Add10Per
     }
 }

@@ -61,6 +61,24 @@ namespace JSON.GTA.Entity
         /// 本地图册图片
         /// </summary>
         [Display(Name = "本地图片")]
-        LocalImg = 100
+        LocalImg = 100,
+
+        // Image kinds the product pages pick pictures by.
+        [Display(Name = "无水印")]
+        NoWatermark,
+        [Display(Name = "SKU图")]
+        SKU,
+        [Display(Name = "WebP图")]
+        WebpImage,
+        [Display(Name = "自定义水印")]
+        UserDefinedWatermark,
+        [Display(Name = "其他")]
+        Others,
+        [Display(Name = "Logo")]
+        Logo,
+        [Display(Name = "水印Logo")]
+        WaterLogo,
+        [Display(Name = "风格水印")]
+        StyleMark
     }
 }

@@ -35,5 +35,11 @@ namespace JSON.GTA.Entity
         /// 网络图片地址
         /// </summary>
         Client,
+        [Display(Name = "全部")]
+        All,
+        [Display(Name = "网络图片")]
+        WebImage,
+        [Display(Name = "搜索图片")]
+        SearchImage,
     }
 }

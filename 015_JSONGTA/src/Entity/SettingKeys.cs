@@ -739,6 +739,30 @@ namespace JSON.GTA.Entity
         /// 消息中心=>已显示首次提示
         /// </summary>
         [Display(Name = "消息中心=>首次提示")]
-        ImIsFirstDislay
+        ImIsFirstDislay,
+
+        [Display(Name = "翻译设置=>翻译方式")]
+        TranslationConfiguration,
+
+        [Display(Name = "翻译设置=>付费提示不再弹出")]
+        IsPopupForPayments,
+
+        [Display(Name = "侵权词处理设置")]
+        TortActionSetting,
+
+        [Display(Name = "批量编辑=>常用项")]
+        BatchEdit_Common_Model,
+
+        [Display(Name = "批量编辑=>显示隐藏项")]
+        BatchEdit_ShowHide_Model,
+
+        [Display(Name = "产品=>SKU编码自动生成")]
+        Product_产品SKU编码自动生成,
+
+        [Display(Name = "Arise产品=>详情描述")]
+        Arise_Product_Details_Description,
+
+        [Display(Name = "产品=>海关编码设置")]
+        HsCodeSetting
     }
 }

@@ -184,6 +184,11 @@ namespace JSON.GTA.Excel
         /// </summary>
         [Display(Name = "汇率信息")]
         ExchangeRate,
+        /// <summary>
+        /// SKU库存
+        /// </summary>
+        [Display(Name = "SKU库存")]
+        SkuStock,
     }
 
     /// <summary>

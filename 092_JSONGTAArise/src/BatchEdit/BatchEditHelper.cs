@@ -123,7 +123,7 @@ namespace JSON.GTA.Arise.BatchEdit
             {
                 // Only products that already exist online are marked Modified; purely local
                 // products keep their state.
-                product.LocalState = ProductLocalStatus.Modified;
+                product.LocalState = ProductLocalStatus.Changed;
             }
 
             // Publishing happens only after a successful local save; && skips ReleaseProduct when

@@ -284,7 +284,7 @@ namespace JSON.GTA.Arise.Controls
                     return _viewModel.Product.GetImages();
                 }, AppContext.CurrentShop, out images, true, 2, SelectImageType.SearchImage);
             }
-            else if (selectEvent.Type == SelectImageType.LocalImage) //本地图片
+            else if (selectEvent.Type == SelectImageType.Local) //本地图片
             {
                 selectEvent.Cancel = !SelectImageHelper.SelectLocalImages(out images, true, true);
             }
@@ -293,7 +293,7 @@ namespace JSON.GTA.Arise.Controls
                 selectEvent.Cancel = !SelectImageHelper.NewSelectOnlineImages(() =>
                 {
                     return _viewModel.Product.GetImages();
-                }, AppContext.CurrentShop, out images, true, 1, SelectImageType.OnlineImage);
+                }, AppContext.CurrentShop, out images, true, 1, SelectImageType.Online);
             }
 
             selectEvent.Images = images;
@@ -315,13 +315,13 @@ namespace JSON.GTA.Arise.Controls
         private void Add_marketing_Click(object sender, RoutedEventArgs e)
         {
             var tag = (sender as Button).Tag.ToString();
-            AddImagesS(SelectImageType.LocalImage, tag);
+            AddImagesS(SelectImageType.Local, tag);
         }
 
         private void Add_marketing1_Click(object sender, RoutedEventArgs e)
         {
             var tag = (sender as Button).Tag.ToString();
-            AddImagesS(SelectImageType.OnlineImage, tag);
+            AddImagesS(SelectImageType.Online, tag);
         }
 
         private void Add_marketing2_Click(object sender, RoutedEventArgs e)
@@ -845,7 +845,7 @@ namespace JSON.GTA.Arise.Controls
                 {
                     switch (item.Type)
                     {
-                        case TemplateType.Attribute:
+                        case TemplateType.ProductAttribute:
                             // Only attributes that have a value go into the attribute image.
                             // Multi-select values are joined with spaces, e.g. "Cotton Linen".
                             Dictionary<string, string> attri = new Dictionary<string, string>();
@@ -903,16 +903,15 @@ namespace JSON.GTA.Arise.Controls
 
 
                             break;
-                        case TemplateType.Header:
-                        case TemplateType.Footer:
-                        case TemplateType.Pipeline:
-                        case TemplateType.SizeGuide:
-                        case TemplateType.RichText:
-                        case TemplateType.Business:
+                        case TemplateType.Text:
+                        case TemplateType.Image:
+                        case TemplateType.TextImage:
+                        case TemplateType.SizeImage:
+                        case TemplateType.Html:
                         case TemplateType.MarketingCampaign:
                             _viewModel.Product.Details[0].WebDetail += item.ConvertHtml();
                             break;
-                        case TemplateType.Picture:
+                        case TemplateType.MasterImage:
                             if (_viewModel.Product.Images?.Where(o => !string.IsNullOrWhiteSpace(o?.ImageUri)).IsEmptyAndGreaterThanZero() == true)
                             {
                                 _viewModel.Product.Details[0].WebDetail += string.Join("", _viewModel.Product.Images.Where(o => !string.IsNullOrWhiteSpace(o?.ImageUri)).Select(o => string.Format("<img class=\"detail-desc-decorate-image\" src=\"{0}\" />", o.ImageUri)));
@@ -921,7 +920,7 @@ namespace JSON.GTA.Arise.Controls
                             break;
                         // SKU images are appended one SKU after another, in SKU order; blank image
                         // URIs are skipped.
-                        case TemplateType.SKU:
+                        case TemplateType.SpecificationsFigure:
                             if (_viewModel.Product.ProductSkuInfos.IsEmptyAndGreaterThanZero())
                             {
                                 foreach (var sku in _viewModel.Product.ProductSkuInfos)
@@ -1273,7 +1272,7 @@ namespace JSON.GTA.Arise.Controls
                     //图片翻译选择的图片和生成的图片
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        SelectTranslateImages selectTranslateImages = new SelectTranslateImages(Dictionaryimages, ShopType.速卖通)
+                        SelectTranslateImages selectTranslateImages = new SelectTranslateImages(Dictionaryimages, ShopType.AliExpress)
                         {
                         };
 

@@ -97,7 +97,7 @@ namespace JSON.GTA.Arise.Controls
           "View",
           typeof(ProductListView),
           typeof(ProductList),
-          new UIPropertyMetadata(ProductListView.All, OnViewChanged));
+          new UIPropertyMetadata(ProductListView.Default, OnViewChanged));
 
         private static void OnViewChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -368,7 +368,7 @@ namespace JSON.GTA.Arise.Controls
             // re-inserted at index 4 only for the SendFail view, which assumes at least four
             // columns already precede it.
             gridView.Columns.Remove(ErrorMessageColumn);
-            if (View == ProductListView.SendFail)
+            if (View == ProductListView.PublicFail)
             {
                 gridView.Columns.Insert(4, ErrorMessageColumn);
             }
@@ -427,7 +427,7 @@ namespace JSON.GTA.Arise.Controls
                 _isCustomDislpayColumn = false;
                 columns.Add(ImageColumn);
                 columns.Add(SeqIdColumn);
-                if (View == ProductListView.SendFail)
+                if (View == ProductListView.PublicFail)
                 {
                     columns.Add(ErrorMessageColumn);
                 }
@@ -512,7 +512,7 @@ namespace JSON.GTA.Arise.Controls
                 var data = listView.GetSelectedItems<AriseProductSimply>();
                 // Only the first selected product is opened, even when several are selected; a
                 // null URL from GetHref opens nothing.
-                string url = WebUtility.GetHref(HrefFormats.ProductBackgroundDetails, data[0].ProductId.ToString());
+                string url = WebUtility.GetHref(HrefFormats.AriseProductDetail, data[0].ProductId.ToString());
                 if (url != null)
                 {
                     WebUtility.OpenUrl(url);
@@ -530,7 +530,7 @@ namespace JSON.GTA.Arise.Controls
             if (IsSelected)
             {
                 var data = listView.GetSelectedItems<AriseProductSimply>();
-                string url = WebUtility.GetHref(HrefFormats.ProductBackgroundEditor, data[0].ProductId.ToString());
+                string url = WebUtility.GetHref(HrefFormats.AriseEditProduct, data[0].ProductId.ToString());
                 if (url != null)
                 {
                     WebUtility.OpenUrl(url);

@@ -1133,7 +1133,7 @@ namespace JSON.GTA.Arise.Controls
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    SelectTranslateImages selectTranslate = new SelectTranslateImages(Dictionaryimages, ShopType.Russia);
+                    SelectTranslateImages selectTranslate = new SelectTranslateImages(Dictionaryimages, ShopType.Arise);
 
                     if (selectTranslate.ShowDialog() == true)
                     {
@@ -1593,7 +1593,7 @@ namespace JSON.GTA.Arise.Controls
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    SelectTranslateImages selectTranslate = new SelectTranslateImages(Dictionaryimages, ShopType.Russia);
+                    SelectTranslateImages selectTranslate = new SelectTranslateImages(Dictionaryimages, ShopType.Arise);
 
                     if (selectTranslate.ShowDialog() == true)
                     {

@@ -490,7 +490,7 @@ namespace JSON.GTA.Arise.ViewModel
                     {
                         switch (propertyOption.SelectedAttributeOption.OptionType)
                         {
-                            case AttributeOptionType.Custom:
+                            case AttributeOptionType.System:
                                 {
                                     // The collected value must exist among the option's
                                     // ValueOptions. Otherwise option is null and the next line
@@ -575,7 +575,7 @@ namespace JSON.GTA.Arise.ViewModel
                 // exists in the category, the fallback at index 0 stays in place.
                 if (attrId > 0)
                 {
-                    var option = this.AttributeOptions.FirstOrDefault(o => o.OptionType == AttributeOptionType.Custom && o.ProductAttribute.Id == attrId);
+                    var option = this.AttributeOptions.FirstOrDefault(o => o.OptionType == AttributeOptionType.System && o.ProductAttribute.Id == attrId);
                     if (option != null)
                     {
                         attributeOption = option;
@@ -1192,7 +1192,7 @@ namespace JSON.GTA.Arise.ViewModel
 
                     using (var ms = new MemoryStream())
                     {
-                        newBitmap.Save(ms, ImageUtility.GetFormate(FileType.Jpg));
+                        newBitmap.Save(ms, ImageUtility.GetFormate(FileType.JPG));
                         var imgData = ms.ToArray();
                         using (MemoryStream msNew = new MemoryStream(imgData))
                         {

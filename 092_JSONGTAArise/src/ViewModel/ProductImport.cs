@@ -95,7 +95,7 @@ namespace JSON.GTA.Arise.ViewModel
                         id = guid.ToString().Replace("-", "").Trim();
                     }
 
-                    var converProduct = ProductConvert.Convert(products[i], ShopType.arise) as AriseProduct;
+                    var converProduct = ProductConvert.Convert(products[i], ShopType.Arise) as AriseProduct;
 
                     // Attribute mapping runs only across platforms. captureProducts[i] assumes the
                     // conversion kept the same order and length as products.
@@ -653,7 +653,7 @@ namespace JSON.GTA.Arise.ViewModel
                     {
                         new AriseProductDetailInfo()
                         {
-                            Locale=LocaleType.Default,
+                            Locale=LocaleType.en_US,
                             WebDetail=item.ProductDeteil
                         }
                     }.ToArray()

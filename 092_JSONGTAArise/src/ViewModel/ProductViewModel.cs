@@ -68,7 +68,7 @@ namespace JSON.GTA.Arise.ViewModel
         /// <summary>
         /// By default offers only None and Selling as delivery types.
         /// </summary>
-        DeliverySelfType[] _deliverySelfTypes = new DeliverySelfType[] { DeliverySelfType.None, DeliverySelfType.Selling };
+        DeliverySelfType[] _deliverySelfTypes = new DeliverySelfType[] { DeliverySelfType.platform, DeliverySelfType.seller };
         ShowTranslateShopViewModel _showTranslateShopViewModel;
         /// <summary>
         /// 显示翻译店铺VIewmodel
@@ -547,7 +547,7 @@ namespace JSON.GTA.Arise.ViewModel
                 {
                     // With no images found locally, the user picks watermark options and the
                     // images are downloaded as a background task instead.
-                    DownloadImages downloadImages = new DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.NodWatermark, DownLoadWatermark.Logo, DownLoadWatermark.WaterLogo, DownLoadWatermark.StyleMark }, DownloadImagesType.SelectFloder);
+                    DownloadImages downloadImages = new DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.NoWatermark, DownLoadWatermark.Logo, DownLoadWatermark.WaterLogo, DownLoadWatermark.StyleMark }, DownloadImagesType.SelectFloder);
                     if (downloadImages.ShowDialog() == true)
                     {
                         var data = new AriseProductSimply[] { AriseProductSimply.ProductConverSimply(viewModel.Product) };
@@ -687,14 +687,14 @@ namespace JSON.GTA.Arise.ViewModel
             {
                 // On Quit the product is marked Failed and stored locally with the message, then
                 // the exception sends the message to the callback's HasError branch.
-                if (tortActionSetting.SelectTortActionType == TortActionType.Quit)
+                if (tortActionSetting.SelectTortActionType == TortActionType.Intercept)
                 {
-                    Product.LocalState = ProductLocalStatus.Failed;
+                    Product.LocalState = ProductLocalStatus.PublishFail;
                     Product.ErrorMessage = Product.ErrorMessage;
                     _productBLL.EnsureLocalLatest(Product, true, true);
                     throw new Exception(Product.ErrorMessage);
                 }
-                else if (tortActionSetting.SelectTortActionType == TortActionType.SelectProcess)
+                else if (tortActionSetting.SelectTortActionType == TortActionType.Remind)
                 {
                     // This method runs on a ThreadProxy worker, so the prohibited-word dialog has
                     // to be created on the UI dispatcher. Invoke blocks the worker until the
@@ -811,7 +811,7 @@ namespace JSON.GTA.Arise.ViewModel
             product.ProductId = null;
             product.ProductStatus = null;
             product.ProductIdentity = null;
-            product.LocalState = ProductLocalStatus.Uncommitted;
+            product.LocalState = ProductLocalStatus.None;
             // Assigned through the property, so the asynchronous set and notification above apply.
             Product = product;
         }

@@ -103,14 +103,14 @@ namespace JSON.GTA.Arise.Views
         {
             // The Tag is "2" for the square slot and "1" for the long slot.
             var ImageType = (sender as Button).Tag.ToString();
-            this.AddImagesS(SelectImageType.FromLocal, ImageType);
+            this.AddImagesS(SelectImageType.Local, ImageType);
             HideImageButton();
         }
 
         private void Add_marketing1_Click(object sender, RoutedEventArgs e)
         {
             var ImageType = (sender as Button).Tag.ToString();
-            this.AddImagesS(SelectImageType.FromOnline, ImageType);
+            this.AddImagesS(SelectImageType.Online, ImageType);
             HideImageButton();
         }
 
@@ -122,7 +122,7 @@ namespace JSON.GTA.Arise.Views
             ImageType = Convert.ToInt32(ImageType).ToString();
             var args = new SelectImageUriEventArgs(AppContext.CurrentShop, type);
             IEnumerable<Uri> uris;
-            if (args.Type == SelectImageType.FromLocal)
+            if (args.Type == SelectImageType.Local)
             {
                 args.Cancel = !SelectImageHelper.SelectLocalImages(out uris, true, true, true);
             }

@@ -39,9 +39,9 @@ namespace JSON.GTA.Arise.Views
 
             // The same five modes are offered for price, promotional price and stock. These lists
             // are only used by the batch panel.
-            this.cmbPrice.ItemsSource = new CalcMode[] { CalcMode.Price, CalcMode.Add, CalcMode.Reduce, CalcMode.Deduction, CalcMode.Add10Per };
-            this.cmbStock.ItemsSource = new CalcMode[] { CalcMode.Price, CalcMode.Add, CalcMode.Reduce, CalcMode.Deduction, CalcMode.Add10Per };
-            this.cmbDisPrice.ItemsSource = new CalcMode[] { CalcMode.Price, CalcMode.Add, CalcMode.Reduce, CalcMode.Deduction, CalcMode.Add10Per };
+            this.cmbPrice.ItemsSource = new CalcMode[] { CalcMode.Replace, CalcMode.Add, CalcMode.Subtract, CalcMode.Deduction, CalcMode.Add10Per };
+            this.cmbStock.ItemsSource = new CalcMode[] { CalcMode.Replace, CalcMode.Add, CalcMode.Subtract, CalcMode.Deduction, CalcMode.Add10Per };
+            this.cmbDisPrice.ItemsSource = new CalcMode[] { CalcMode.Replace, CalcMode.Add, CalcMode.Subtract, CalcMode.Deduction, CalcMode.Add10Per };
         }
 
         private void Ok_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -555,13 +555,13 @@ namespace JSON.GTA.Arise.Views
                         return new ExcelColumn<AriseProductSkuOption>(column, o => o.ProductId.ToString());
                     case ExportProdcutStocckFieids.Subject:
                         return new ExcelColumn<AriseProductSkuOption>(column, o => o.Subject);
-                    case ExportProdcutStocckFieids.Sku:
+                    case ExportProdcutStocckFieids.DisplaySkuProperty:
                         return new ExcelColumn<AriseProductSkuOption>(column, o => o.DisplaySkuProperty);
                     case ExportProdcutStocckFieids.Price:
                         return new ExcelColumn<AriseProductSkuOption>(column, o => o.Price);
                     case ExportProdcutStocckFieids.SkuCode:
                         return new ExcelColumn<AriseProductSkuOption>(column, o => o.SkuCode);
-                    case ExportProdcutStocckFieids.IpmSkuStock:
+                    case ExportProdcutStocckFieids.SourceIpmSkuStock:
                         return new ExcelColumn<AriseProductSkuOption>(column, o => o.SourceIpmSkuStock.ToString());
                     default:
                         // Only the stock export fields are mapped, so any other column id stops

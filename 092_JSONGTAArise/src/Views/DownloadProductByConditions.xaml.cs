@@ -98,8 +98,8 @@ namespace JSON.GTA.Arise.Views
             /// out valid.
             /// </summary>
             IEnumerable _selectProductStatus = new ProductOnlineStatus[] {
-                 ProductOnlineStatus.在售产品,
-                 ProductOnlineStatus.滞销产品};
+                 ProductOnlineStatus.onSelling,
+                 ProductOnlineStatus.forSale};
 
             public ViewModel(ProductBLL productBLL)
             {
@@ -111,10 +111,10 @@ namespace JSON.GTA.Arise.Views
                 get
                 {
                     return new ProductOnlineStatus[] {
-                         ProductOnlineStatus.在售产品,
-                         ProductOnlineStatus.滞销产品,
-                         ProductOnlineStatus.清仓产品,
-                         ProductOnlineStatus.重点产品};
+                         ProductOnlineStatus.onSelling,
+                         ProductOnlineStatus.forSale,
+                         ProductOnlineStatus.auditNotPassed,
+                         ProductOnlineStatus.soldOut};
                 }
             }
 

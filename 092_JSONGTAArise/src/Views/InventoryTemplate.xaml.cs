@@ -16,10 +16,10 @@ namespace JSON.GTA.Arise.Views
             // Callers read the chosen settings from TemplateData after the dialog returns true.
             DataContext = TemplateData = new InventoryTemplateData();
             _state.ItemsSource = new ProductOnlineStatus[] {
-                     ProductOnlineStatus.在售产品,
-                     ProductOnlineStatus.清仓产品,
-                     ProductOnlineStatus.滞销产品,
-                     ProductOnlineStatus.重点产品};
+                     ProductOnlineStatus.onSelling,
+                     ProductOnlineStatus.auditNotPassed,
+                     ProductOnlineStatus.forSale,
+                     ProductOnlineStatus.soldOut};
         }
 
         /// <summary>

@@ -158,7 +158,7 @@ namespace JSON.GTA.Arise.Views
             List<AriseProduct> products = new List<AriseProduct>();
             // Only the Split setting skips the banned-word check; every other setting runs it. In
             // that case the whitelist is loaded once before the loop instead of once per product.
-            var isReject = setting.SelectTortActionType != TortActionType.Split;
+            var isReject = setting.SelectTortActionType != TortActionType.NoCheck;
             if (isReject)
             {
                 _productBLL.GetWhiteWords();
@@ -181,14 +181,14 @@ namespace JSON.GTA.Arise.Views
                     // Under Reject, flagged products stay in the publish list but are also
                     // collected for review. Under any other checked setting, they are marked
                     // Reject locally, saved, and left out of the publish list.
-                    if (setting.SelectTortActionType == TortActionType.Reject)
+                    if (setting.SelectTortActionType == TortActionType.Remind)
                     {
                         products.Add(local);
                         productItems.Add(local);
                     }
                     else
                     {
-                        local.LocalState = ProductLocalStatus.Reject;
+                        local.LocalState = ProductLocalStatus.PublishFail;
                         _productBLL.EnsureLocalLatest(local, isNeedDownload: true, isMarkedRelease: true);
                     }
                 }
@@ -232,7 +232,7 @@ namespace JSON.GTA.Arise.Views
             {
                 _productBLL.IsWaiting = true;
                 var setting = _productBLL.GetTortActionSettings();
-                if (setting.SelectTortActionType == TortActionType.Split)
+                if (setting.SelectTortActionType == TortActionType.NoCheck)
                 {
                     _productBLL.WaitMessage = "正在准备要发布的数据，请稍后...";
                 }
@@ -485,7 +485,7 @@ namespace JSON.GTA.Arise.Views
         {
             var fileName = Path.Combine(AppContext.CurrentShop.PlatformPath, "ExcelTemplates\\Product");
             var sheets = GetSheets_product();
-            var win = new ExportExcelDialog(ShopType.Standard, sheets, null, fileName, "");
+            var win = new ExportExcelDialog(ShopType.Arise, sheets, null, fileName, "");
             win.ShowDialog();
             // Rows are exported only when the dialog was closed with SaveAndExport; any other
             // close leaves the export undone.
@@ -792,7 +792,7 @@ namespace JSON.GTA.Arise.Views
             if (productList.CheckIsSelected())
             {
                 //获取图片列表
-                var downLoadWatermark = new DownloadImages(new[] { DownLoadWatermark.MainImage, DownLoadWatermark.SkuImage, DownLoadWatermark.Detail, DownLoadWatermark.MarketImage });
+                var downLoadWatermark = new DownloadImages(new[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.MImg });
                 if (downLoadWatermark.ShowDialog() == true)
                 {
                     // Save-as downloads into a chosen folder (last argument true). The other
@@ -1228,7 +1228,7 @@ namespace JSON.GTA.Arise.Views
         {
             var sheets = GetSheets_product();
             var fileName = Path.Combine(AppContext.CurrentShop.PlatformPath, "ExcelTemplates\\Product");
-            var win = new ExprotExcelTemplateView(ShopType.Standard,fileName,"*.xml",sheets,true,false){Owner = Window.GetWindow(this)};
+            var win = new ExprotExcelTemplateView(ShopType.Arise,fileName,"*.xml",sheets,true,false){Owner = Window.GetWindow(this)};
             win.ShowDialog();
             // Export needs both a selection and the SaveAndExport choice; the template list is
             // refreshed in every case.
@@ -1331,7 +1331,7 @@ namespace JSON.GTA.Arise.Views
             if (productList.CheckIsSelected())
             {
                 //获取图片列表
-                var relayCommand = new DownloadImages(new[] { DownLoadWatermark.MainImage, DownLoadWatermark.SkuImage, DownLoadWatermark.Detail, DownLoadWatermark.MarketImage }, DownloadImagesType.EditorProducts);
+                var relayCommand = new DownloadImages(new[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.MImg }, DownloadImagesType.EditorProducts);
                 relayCommand._DetermineConvert("确定");
                 relayCommand._CoveredProductMapConvert("取消");
                 {
@@ -1389,7 +1389,7 @@ namespace JSON.GTA.Arise.Views
                                     foreach (var item in saveProducts)
                                     {
                                         //刷新主图链接
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MainImage) && item.Images.IsEmptyAndGreaterThanZero())
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.pImg) && item.Images.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var m in item.Images)
                                             {
@@ -1405,7 +1405,7 @@ namespace JSON.GTA.Arise.Views
                                             }
                                         }
                                         //刷新第一张主图链接
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.FirstImage) && item.Images.IsEmptyAndGreaterThanZero())
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.FirstPImg) && item.Images.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var m in item.Images)
                                             {
@@ -1420,7 +1420,7 @@ namespace JSON.GTA.Arise.Views
                                             }
                                         }
                                         //刷新sku链接
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.SkuImage) &&
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.sImg) &&
                                            item.ProductSkuInfos.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var sku in item.ProductSkuInfos)
@@ -1438,7 +1438,7 @@ namespace JSON.GTA.Arise.Views
                                             }
                                         }
                                         //刷新营销图片
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MarketImage) &&
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MImg) &&
                                            item.MarketImageList.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var watermarks in item.MarketImageList)
@@ -1450,7 +1450,7 @@ namespace JSON.GTA.Arise.Views
                                             }
                                         }
                                         //刷新详情图片
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.Detail) &&
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.dImg) &&
                                             item.Details.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var di in item.Details)
@@ -1517,7 +1517,7 @@ namespace JSON.GTA.Arise.Views
         {
             var imagesUrl = new List<string>();
             //产品主图
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MainImage) && product.Images.IsEmptyAndGreaterThanZero())
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.pImg) && product.Images.IsEmptyAndGreaterThanZero())
             {
                 foreach (var img in product.Images)
                 {
@@ -1526,7 +1526,7 @@ namespace JSON.GTA.Arise.Views
                 }
             }
             //第一张主图
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.FirstImage) && product.Images.IsEmptyAndGreaterThanZero())
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.FirstPImg) && product.Images.IsEmptyAndGreaterThanZero())
             {
                 foreach (var img in product.Images)
                 {
@@ -1537,7 +1537,7 @@ namespace JSON.GTA.Arise.Views
                     }
                 }
             }
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.SkuImage) && product.ProductSkuInfos.IsEmptyAndGreaterThanZero())
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.sImg) && product.ProductSkuInfos.IsEmptyAndGreaterThanZero())
             {
                 foreach (var sku in product.ProductSkuInfos)
                 {
@@ -1553,7 +1553,7 @@ namespace JSON.GTA.Arise.Views
             }
             // Unlike the other branches, Details is iterated without an emptiness check, so this
             // branch expects a non-null Details list whenever Detail is selected.
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.Detail))
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.dImg))
             {
                 foreach (var detail in product.Details)
                 {
@@ -1577,7 +1577,7 @@ namespace JSON.GTA.Arise.Views
                     }
                 }
             }
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MarketImage) && product.MarketImageList.IsEmptyAndGreaterThanZero())
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MImg) && product.MarketImageList.IsEmptyAndGreaterThanZero())
             {
                 foreach (var waterMark in product.MarketImageList)
                 {

@@ -139,7 +139,7 @@ namespace JSON.GTA.Arise.Views
             /// <summary>
             /// Only these two delivery options are exposed, in this order.
             /// </summary>
-            private DeliverySelfType[] _deliverySelfTypes = new DeliverySelfType[] { DeliverySelfType.有关, DeliverySelfType.无关 };
+            private DeliverySelfType[] _deliverySelfTypes = new DeliverySelfType[] { DeliverySelfType.platform, DeliverySelfType.seller };
 
             public DeliverySelfType[] DeliverySelfTypes
             {

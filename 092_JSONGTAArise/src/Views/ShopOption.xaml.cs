@@ -289,7 +289,7 @@ namespace JSON.GTA.Arise.Views
                     // With the shared option on, every associated shop passing this ShopType
                     // filter gets the same values. The current shop is included only if it passes
                     // the filter.
-                    foreach (var item in AppContext.AssociatedShops.Where(s => s.ShopType == JSON.GTA.API.Contract.ShopType.AliRU))
+                    foreach (var item in AppContext.AssociatedShops.Where(s => s.ShopType == JSON.GTA.API.Contract.ShopType.Arise))
                     {
                         // A failing shop throws and stops the loop. Shops already handled keep
                         // their new settings.

@@ -36,7 +36,7 @@ namespace JSON.GTA.Arise.Views
 
         private void cmbType_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            if (_viewModels.SelectTortActionType == TortActionType.ClearAndCommit)
+            if (_viewModels.SelectTortActionType == TortActionType.Filtration)
                 this.tortList.IsEnabled = false;
             else
                 this.tortList.IsEnabled = true;

@@ -32,13 +32,13 @@ namespace JSON.GTA.Arise.BatchEdit.Model
         /// </summary>
         protected override void SetValue(ref AriseProduct product, String value)
         {
-            if (value == DisplayHelper.GetDisplayName(DeliverySelfType.SelfPlan))
+            if (value == DisplayHelper.GetDisplayName(DeliverySelfType.platform))
             {
-                product.DeliverySelf = DeliverySelfType.SelfPlan;
+                product.DeliverySelf = DeliverySelfType.platform;
             }
-            else if (value == DisplayHelper.GetDisplayName(DeliverySelfType.Appoint))
+            else if (value == DisplayHelper.GetDisplayName(DeliverySelfType.seller))
             {
-                product.DeliverySelf = DeliverySelfType.Appoint;
+                product.DeliverySelf = DeliverySelfType.seller;
             }
             
         }
@@ -63,8 +63,8 @@ namespace JSON.GTA.Arise.BatchEdit.Model
             return delegate()
             {
                 IList<String> items = new List<String>();
-                items.Add(DisplayHelper.GetDisplayName(DeliverySelfType.SelfPlan));
-                items.Add(DisplayHelper.GetDisplayName(DeliverySelfType.Appoint));
+                items.Add(DisplayHelper.GetDisplayName(DeliverySelfType.platform));
+                items.Add(DisplayHelper.GetDisplayName(DeliverySelfType.seller));
                 return items;
             };
         }
