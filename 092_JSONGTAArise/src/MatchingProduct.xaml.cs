@@ -52,7 +52,7 @@ namespace JSON.GTA.Arise
             AriseProductImage mianImage = (sender as Hyperlink).Tag as AriseProductImage;
             var color = (Color)ColorConverter.ConvertFromString("#F1F2F7");
             Border Borderimage = new Border { BorderBrush = Brushes.Silver, Background = new SolidColorBrush(color), BorderThickness = new Thickness(1) };
-            Controls.Image Image = new Controls.Image { Stretch = Stretch.Uniform, UriSource = mianImage.ImageUri, Width = 260, Height = 260 };
+            JSON.GTA.Controls.Image Image = new JSON.GTA.Controls.Image { Stretch = Stretch.Uniform, UriSource = mianImage.ImageUri, Width = 260, Height = 260 };
             Borderimage.Child = Image;
             // StaysOpen false closes the preview on the next click outside it. It opens centered
             // on the window as soon as it is built.
@@ -61,7 +61,7 @@ namespace JSON.GTA.Arise
 
         private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var mainImage = (sender as Controls.Image).Tag as AriseProductImage;
+            var mainImage = (sender as JSON.GTA.Controls.Image).Tag as AriseProductImage;
             if (mainImage != null)
             {
                 // IsSelect marks the image for Delete_Click to collect.
@@ -353,7 +353,7 @@ namespace JSON.GTA.Arise
         {
             if (e.ButtonState == MouseButtonState.Pressed)
             {
-                var image = (Controls.Image)sender;
+                var image = (JSON.GTA.Controls.Image)sender;
                 if (image.Tag != null)
                 {
                     DragDrop.DoDragDrop(image, image.Tag, DragDropEffects.Move);
@@ -369,7 +369,7 @@ namespace JSON.GTA.Arise
             // The drag payload is the MatchSkuValue that Image_MouseDown puts in Tag, so it is
             // read back by that type.
             var currentImageMatchSkuValue = e.Data.GetData(typeof(MatchSkuValue)) as MatchSkuValue;
-            var container = (Controls.Image)sender;
+            var container = (JSON.GTA.Controls.Image)sender;
             if (container.DataContext is MatchSkuValue)
             {
                 selectImageMatchSkuValue = container.DataContext as MatchSkuValue;

@@ -109,6 +109,10 @@ namespace JSON.GTA.API.Contract
         JUMIA_COM,
         Ebay_Mall,
         // The account's own product system, whose shops other shops quote products from.
-        GTASys
+        GTASys,
+        /// <summary>
+        /// DHgate
+        /// </summary>
+        DHGate
     }
 }
