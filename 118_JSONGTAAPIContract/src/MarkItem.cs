@@ -1,39 +1,67 @@
+using System.Collections.Generic;
+
 namespace JSON.GTA.API.Contract
 {
     /// <summary>
-    /// What a mark menu entry does to the selected items.
+    /// What a mark menu entry does. The platforms' versions name the same entries differently;
+    /// the names of one entry stand side by side.
     /// </summary>
     public enum MarkItemType
     {
-        /// <summary>Opens the mark editor.</summary>
-        Modify,
-        /// <summary>Puts its parent's mark on the items, or takes it off where all of them carry it.</summary>
-        AddOrCancel,
-        /// <summary>Takes its parent's mark off the items.</summary>
-        Cancel,
-        /// <summary>Takes every mark off the items.</summary>
-        CustomCancel,
-        /// <summary>Sets the mark in Value on the items.</summary>
-        Custom
+        /// <summary>A mark itself (Value): clicking it puts it on the selection.</summary>
+        Mark = 0,
+        Function = Mark,
+        Custom = Mark,
+
+        /// <summary>Opens the mark editor (MarkView).</summary>
+        AddMark = 1,
+        Empty = AddMark,
+        Modify = AddMark,
+        Specify = AddMark,
+        SelectMark = AddMark,
+
+        /// <summary>Puts the parent's mark on the selection.</summary>
+        Add = 2,
+        AddItem = Add,
+        MarkAdd = Add,
+        AddOrCancel = Add,
+
+        /// <summary>Takes the parent's mark off the selection.</summary>
+        Remove = 3,
+        DeleteItem = Remove,
+        MarkRemove = Remove,
+        Cancel = Remove,
+
+        /// <summary>Takes every mark off the selection.</summary>
+        RemoveAll = 4,
+        DeleteAll = RemoveAll,
+        CustomCancel = RemoveAll
     }
 
     /// <summary>
-    /// A mark menu entry or hot-key target: its mark (Value), its kind, and the entry it hangs under.
+    /// An entry of a mark menu: a mark (Value) with its add and remove entries, or one of the
+    /// menu's own entries (remove all, edit marks).
     /// </summary>
     public class MarkItem
     {
-        public string Name { get; set; }
+        public MarkItem(string text, MarkItemType type, MemberMark value = null, MarkItem parent = null)
+        {
+            Text = text;
+            Type = type;
+            Value = value;
+            Parent = parent;
+        }
+
+        public string Text { get; set; }
 
         public MarkItemType Type { get; set; }
 
         public MemberMark Value { get; set; }
 
+        /// <summary>The mark entry an add or remove entry belongs to.</summary>
         public MarkItem Parent { get; set; }
 
-        public override string ToString()
-        {
-            return Name;
-        }
+        public List<MarkItem> Items { get; } = new List<MarkItem>();
     }
 
     /// <summary>

@@ -96,6 +96,10 @@ namespace JSON.GTA.API.Contract
         /// </summary>
         Alibaba,
         /// <summary>
+        /// DHgate
+        /// </summary>
+        DHGate,
+        /// <summary>
         /// The product library (PMS), through which products move between platforms
         /// </summary>
         PMS,
@@ -109,10 +113,6 @@ namespace JSON.GTA.API.Contract
         JUMIA_COM,
         Ebay_Mall,
         // The account's own product system, whose shops other shops quote products from.
-        GTASys,
-        /// <summary>
-        /// DHgate
-        /// </summary>
-        DHGate
+        GTASys
     }
 }
