@@ -805,14 +805,14 @@ namespace JSON.GTA.Arise.Views
                         if (fv.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
                             var getSeletctProducts = productList.GetSelectedItems();
-                            TaskEngine.AddTask(new GTATask("下载图片", _productBLL.DownloadProductImages, true, true, downLoadWatermark.SelectedItem, fv.SelectedPath, getSeletctProducts,true));
+                            TaskEngine.AddTask(new GTATask("下载图片", new Action<DownLoadWatermark[], string, AriseProductSimply[], bool, GTATask>(_productBLL.DownloadProductImages), true, true, downLoadWatermark.SelectedItem, fv.SelectedPath, getSeletctProducts,true));
                         }
                     }
                     else
                     {
                         //变更选中图片地址
                         var getSeletctProducts = productList.GetSelectedItems();
-                        TaskEngine.AddTask(new GTATask("下载产品网络图片", _productBLL.DownloadProductImages, true, true, downLoadWatermark.SelectedItem, "" , getSeletctProducts,false));
+                        TaskEngine.AddTask(new GTATask("下载产品网络图片", new Action<DownLoadWatermark[], string, AriseProductSimply[], bool, GTATask>(_productBLL.DownloadProductImages), true, true, downLoadWatermark.SelectedItem, "" , getSeletctProducts,false));
                     }
                 }
             }
