@@ -207,7 +207,7 @@ namespace JSON.GTA.Arise
                     // An empty lookup result keeps whatever CategoryName the product already had.
                     if (!categoryName.IsEmpty())
                         n.CategoryName = categoryName;
-                    n.ShopId = shop.ShopId;
+                    n.ShopId = (int)shop.ShopId;
                     n.CurrencyCode = shop.Currency;
                 });
             return products;

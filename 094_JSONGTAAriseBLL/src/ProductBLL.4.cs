@@ -469,7 +469,7 @@ namespace JSON.GTA.Arise.BLL
             UserInterfaceFactory.Message.ShowMessage(WaitMessage);
         }
 
-        public bool Traslateec(AriseProduct product, bool? Isprofessional)
+        public bool Traslateec(AriseProduct product, bool? Isprofessional = null)
         {
            // The main product text is translated from Chinese to English. Each detail's HTML is
            // then translated separately into a language taken from that detail's Locale.

@@ -213,7 +213,7 @@ namespace JSON.GTA.Arise.DataPacket
                                 newProduct.PointsSku = true;
                             }
                         }
-                        productBll.EnsureLocalLatest(newProduct, ensureProperty: true);
+                        productBll.EnsureLocalLatest(newProduct, true);
                         modifyProductList.Add(newProduct);
                         task.Message = "修改完成";
                     }

@@ -332,7 +332,7 @@ namespace JSON.GTA.Arise.ViewModel
                                 header = xe.GetElementsByTagName("Header")[0].InnerText;
                                 tail = xe.GetElementsByTagName("Tail")[0].InnerText;
                                 width =
-                                    xe.GetElementsByTagName("Width")[0].InnerText.ToInt32();
+                                    xe.GetElementsByTagName("Width")[0].InnerText.ToInt32(0);
                                 // SelectDetailMoudlName cannot be null at this point, so the loop
                                 // always leaves here. The code below this check is never reached.
                                 if (SelectDetailMoudlName != null)

@@ -189,7 +189,7 @@ namespace JSON.GTA.Arise.Views
                     else
                     {
                         local.LocalState = ProductLocalStatus.PublishFail;
-                        _productBLL.EnsureLocalLatest(local, isNeedDownload: true, isMarkedRelease: true);
+                        _productBLL.EnsureLocalLatest(local, true, true);
                     }
                 }
                 else
@@ -320,7 +320,7 @@ namespace JSON.GTA.Arise.Views
 
                 // Each product is stamped with the current shop's id and currency before it is
                 // converted for the move to other shops.
-                p.ShopId = _productBLL.CurrentShop.ShopId;
+                p.ShopId = (int)_productBLL.CurrentShop.ShopId;
                 p.CurrencyCode = _productBLL.CurrentShop.Currency;
                 pms.Add(ProductConvert.ConvertToPMS(p));
             }
