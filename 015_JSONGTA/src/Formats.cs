@@ -7,5 +7,8 @@ namespace JSON.GTA
     {
         /// <summary>{0}: the share of the orders already sent (0 to 1).</summary>
         public static string SubmittingOrder { get; } = "正在提交订单({0:P0})...";
+
+        /// <summary>Shown while the category tree is read again from the platform.</summary>
+        public static string RefreshProductCategory { get; } = "正在刷新产品类目...";
     }
 }

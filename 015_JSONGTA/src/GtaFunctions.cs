@@ -4765,6 +4765,24 @@ namespace JSON.GTA
         /// </summary>
         [Description("刷新产品")]
         Refresh = 131001,
+
+        /// <summary>
+        /// 营销图右键菜单 - 图片另存为
+        /// </summary>
+        [Description("营销图另存为")]
+        图片另存为图片 = 141001,
+
+        /// <summary>
+        /// 营销图右键菜单 - 复制链接
+        /// </summary>
+        [Description("营销图复制链接")]
+        复制链接 = 141002,
+
+        /// <summary>
+        /// 匹配产品 - 拖动交换图片
+        /// </summary>
+        [Description("匹配产品交换图片")]
+        HsMaitchProductImageExchange = 141003,
     }
     #endregion
 }

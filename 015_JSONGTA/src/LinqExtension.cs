@@ -248,6 +248,14 @@ namespace JSON.GTA
         }
 
         /// <summary>
+        /// Whether the object is null.
+        /// </summary>
+        public static bool IsNull(this object source)
+        {
+            return source == null;
+        }
+
+        /// <summary>
         /// Html转换 只转换Html开始字符  &lt;
         /// </summary>
         /// <param name="sourceString"></param>

@@ -93,6 +93,12 @@ namespace JSON.GTA.Controls
             }
         }
 
+        /// <summary>Whether any item is selected.</summary>
+        public bool IsSelected()
+        {
+            return base.SelectedItems.Count > 0;
+        }
+
         /// <summary>Filters the items again.</summary>
         public void Refresh()
         {

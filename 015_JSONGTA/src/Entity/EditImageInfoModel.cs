@@ -6,7 +6,7 @@ namespace JSON.GTA.Entity
         /// Both values are fixed at construction and have private setters, so an instance cannot
         /// change afterwards.
         /// </summary>
-        public EditImageInfoModel(string imgUrl,bool isPoor)
+        public EditImageInfoModel(string imgUrl, bool isPoor = false)
         {
             ImageUrl = imgUrl;
             IsPoor = isPoor;

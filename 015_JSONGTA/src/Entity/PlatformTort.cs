@@ -89,6 +89,15 @@ namespace JSON.GTA.Entity
         SpuDescription = 128,
 
         [Display(Name = "其他平台图片")]
-        OtherPlatformImage = 256
+        OtherPlatformImage = 256,
+
+        [Display(Name = "关键词")]
+        Keyword = 512,
+
+        [Display(Name = "图片")]
+        Image = 1024,
+
+        [Display(Name = "视频")]
+        Videourl = 2048
     }
 }

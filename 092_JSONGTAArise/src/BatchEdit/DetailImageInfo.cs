@@ -25,6 +25,11 @@ namespace JSON.GTA.Arise.BatchEdit
 
         public List<int> Indexs { get; private set; }
 
+        /// <summary>
+        /// Other addresses of the same picture that were counted under this one.
+        /// </summary>
+        public List<string> ImageMergeList { get; } = new List<string>();
+
         public bool Compare(string value)
         {
             return value != null && value.Trim() == Src;

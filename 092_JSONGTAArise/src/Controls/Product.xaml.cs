@@ -644,16 +644,16 @@ namespace JSON.GTA.Arise.Controls
             var Hyperlink = sender as Hyperlink;
             if (Hyperlink.Tag.ToString() == "BatchEditPackageSize")
             {
-                var win = new BatchEditPackageSize();
-                if (win.ShowDialog() == true)
+                var sizeWin = new BatchEditPackageSize();
+                if (sizeWin.ShowDialog() == true)
                 {
                     // The batch package-size dialog sets height, length and width on every SKU but
                     // leaves weight alone. Text that does not parse becomes 0.
                     foreach (var item in _viewModel.Product.ProductSkuInfos)
                     {
-                        item.PackageHeight = win.PackageHeight.Text.ToDouble(0);
-                        item.PackageLength = win.PackageLength.Text.ToDouble(0);
-                        item.PackageWidth = win.PackageWidth.Text.ToDouble(0);
+                        item.PackageHeight = sizeWin.PackageHeight.Text.ToDouble(0);
+                        item.PackageLength = sizeWin.PackageLength.Text.ToDouble(0);
+                        item.PackageWidth = sizeWin.PackageWidth.Text.ToDouble(0);
                     }
                 }
                 return;
@@ -1317,10 +1317,10 @@ namespace JSON.GTA.Arise.Controls
             win.RandomProduct = _viewModel._productBLL.RandomProduct;
             if (win.ShowDialog() == true)
             {
-                e.InsetHtml = win.ResultHtml;
+                e.Html = win.ResultHtml;
                 return;
             }
-            e.IsCancel = true;
+            e.Html = null;
         }
 
         private void CheckProhibitedWordss_Click(object sender, RoutedEventArgs e)

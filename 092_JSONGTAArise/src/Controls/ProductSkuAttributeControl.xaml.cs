@@ -1357,7 +1357,7 @@ namespace JSON.GTA.Arise.Controls
             if (imags.IsEmptyAndGreaterThanZero())
             {
                 Dictionary<string, string> Dicimage = new Dictionary<string, string>();
-                WatermarkSetting.CheckIsSetting(AppContext.CurrentShop);
+                ControlLibrary.WatermarkSetting.CheckIsSetting(AppContext.CurrentShop);
                 if (ImageWaterMark.EnsureInstance(AppContext.CurrentShop).Setting != null)
                 {
                     var imageWaterMarkBLL = ImageWaterMark.EnsureInstance(AppContext.CurrentShop);
@@ -1393,7 +1393,7 @@ namespace JSON.GTA.Arise.Controls
             if (imags.IsEmptyAndGreaterThanZero())
             {
                 Dictionary<string, string> Dicimage = new Dictionary<string, string>();
-                WatermarkSetting.CheckIsSetting(AppContext.CurrentShop);
+                ControlLibrary.WatermarkSetting.CheckIsSetting(AppContext.CurrentShop);
                 if (ImageWaterMark.EnsureInstance(AppContext.CurrentShop).Setting != null)
                 {
                     var imageWaterMarkBLL = ImageWaterMark.EnsureInstance(AppContext.CurrentShop);

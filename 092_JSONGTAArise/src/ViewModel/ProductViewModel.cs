@@ -678,7 +678,7 @@ namespace JSON.GTA.Arise.ViewModel
             // and a non-empty message afterwards is the only signal used below.
             Product.ErrorMessage = string.Empty;
             _productBLL.GetWhiteWords();
-            TortActionSetting tortActionSetting = _productBLL.GetTortActionSettings();
+            Entity.TortActionSetting tortActionSetting = _productBLL.GetTortActionSettings();
             _productBLL.CheckProhibitedProcess(false, tortActionSetting, new AriseProduct[] { Product });
             // Stays true when nothing was found, or when the tort action is neither Quit nor
             // SelectProcess. In those cases saving and publishing go ahead.
@@ -772,6 +772,21 @@ namespace JSON.GTA.Arise.ViewModel
                 throw;
             }
         }
+        /// <summary>
+        /// Translates the product being edited; "High" asks for the professional translation, which
+        /// the SDK translation setting does not give (the same notice as the description's).
+        /// </summary>
+        public void TranslateAll(string tag)
+        {
+            var professional = tag == "High";
+            if (professional && SettingBLL.CreateInstance().GetSetting(SettingKeys.TranslationConfiguration).ToEmun(TranslationConfiguration.SDK) == TranslationConfiguration.SDK)
+            {
+                MessageBoxHelper.ShowMessage("高级翻译仅限付费用户使用。");
+                return;
+            }
+            Traslateec(Product, professional);
+        }
+
         /// <summary>
         /// Translates the whole product from Chinese to English. Then each detail's HTML is
         /// translated from auto-detect into the language derived from that detail's locale. Always

@@ -80,14 +80,14 @@ namespace JSON.GTA.Arise.Views
 
         private void ImageSaveAs_Click(object sender, ExecutedRoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(Utilities.GtaFunctions.图片另存为图片, null);
+            FunctionRecord.Current.Record(GtaFunctions.图片另存为图片, null);
             var tag = (sender as MenuItem).Tag;
             Utilities.ImageUtility.SaveAs(tag?.ToString());
         }
 
         private void CopyText_Click(object sender, ExecutedRoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(Utilities.GtaFunctions.复制链接, null);
+            FunctionRecord.Current.Record(GtaFunctions.复制链接, null);
             var tag = (sender as MenuItem).Tag;
             Utilities.ClipboardUtility.SetText(tag?.ToString());
         }
@@ -173,14 +173,14 @@ namespace JSON.GTA.Arise.Views
 
         private void ImageSaveAs_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(Utilities.GtaFunctions.图片另存为图片, null);
+            FunctionRecord.Current.Record(GtaFunctions.图片另存为图片, null);
             var tag = (sender as MenuItem).Tag;
             Utilities.ImageUtility.SaveAs(tag?.ToString());
         }
 
         private void CopyText_Click(object sender, RoutedEventArgs e)
         {
-            FunctionRecord.Current.Record(Utilities.GtaFunctions.复制链接, null);
+            FunctionRecord.Current.Record(GtaFunctions.复制链接, null);
             var tag = (sender as MenuItem).Tag;
             Utilities.ClipboardUtility.SetText(tag?.ToString());//将连接copy到剪切班
         }

@@ -410,7 +410,7 @@ namespace JSON.GTA.Arise.Views
         {
             if (!productList.CheckIsSelected()) return;
             // A secondary password check must pass before any data packet is written.
-            if (!VerifySecondaryPassword.Verify(this, false)) return;
+            if (!VerifySecondaryPassword.Verify(Window.GetWindow(this), false)) return;
             var saveFile = new SaveFileDialog { DefaultExt = "*.zip", Filter = "Packet (*.zip)|*.zip|Packet (*.pkg)|*.pkg" };
             if (saveFile.ShowDialog() == true)
             {
@@ -792,7 +792,7 @@ namespace JSON.GTA.Arise.Views
             if (productList.CheckIsSelected())
             {
                 //获取图片列表
-                var downLoadWatermark = new DownloadImages(new[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.MImg });
+                var downLoadWatermark = new DownloadImages(new[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.MImg }, DownloadImagesType.Download);
                 if (downLoadWatermark.ShowDialog() == true)
                 {
                     // Save-as downloads into a chosen folder (last argument true). The other
@@ -1164,7 +1164,7 @@ namespace JSON.GTA.Arise.Views
                 if (!isPrompt)
                 {
                     var result = MessageBoxHelper.ShowDialogWindow("提示", "当前选择收费翻译，1000个字符需0.04元！"
-                      , SettingKeys.IsPopupForPayments, new string[] { "确定", "取消" }, "确定", "取消");
+                      , SettingKeys.IsPopupForPayments.ToString(), new string[] { "确定", "取消" }, "确定", "取消");
                     if (result != "确定")
                     {
                         return false;
