@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Linq;
+using System.Net;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.WatermarkTemplate;
@@ -55,6 +58,48 @@ namespace JSON.GTA.BLL
         {
             Load();
             return _watermarkPromotion;
+        }
+
+        /// <summary>
+        /// The folder of a local product's watermarked pictures in the shop's picture folder.
+        /// </summary>
+        public string GetProductImagePath(int localId)
+        {
+            return Directory.CreateDirectory(Path.Combine(_shop.GetPlatformImagePath(), localId.ToString())).FullName;
+        }
+
+        /// <summary>
+        /// Draws the shop's watermark on a picture (a local file, else downloaded) into a new file
+        /// named prefix plus a number in the folder, and gives its path.
+        /// </summary>
+        public string SaveImage(string imageUri, ImageWaterMark watermark, string localPath, string prefix, double minPrice)
+        {
+            Directory.CreateDirectory(localPath);
+            var source = new Uri(imageUri);
+            var sourceFile = source.IsFile ? source.LocalPath : Path.Combine(localPath, prefix + "source" + Path.GetExtension(source.AbsolutePath));
+            if (!source.IsFile)
+            {
+                using (var client = new WebClient())
+                    client.DownloadFile(source, sourceFile);
+            }
+            var number = 1;
+            string target;
+            while (File.Exists(target = Path.Combine(localPath, prefix + number + ".jpg")))
+                number++;
+            using (var marker = new Watermarker(sourceFile, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
+                marker.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), target, minPrice);
+            return target;
+        }
+
+        /// <summary>
+        /// Draws the watermark on a local picture into the file name given in the shop's picture folder.
+        /// </summary>
+        public Uri WatermarkImages(Uri image, string name, double minPrice)
+        {
+            var target = Path.Combine(Directory.CreateDirectory(_shop.GetPlatformImagePath()).FullName, name);
+            using (var marker = new Watermarker(image.LocalPath, GetWatermarkPromotion(), GetWatermarkSetting()))
+                marker.DrawWatermark(GetWatermarkPromotion(), GetWatermarkSetting(), target, minPrice);
+            return new Uri(target);
         }
 
         private void Load()
