@@ -25,6 +25,16 @@ namespace JSON.GTA.ControlLibrary
             return images != null && images.Any();
         }
 
+        /// <summary>
+        /// The add-pictures window (local files, web addresses, the product's pictures), up to maxCount pictures.
+        /// </summary>
+        public static bool NewSelectOnlineImages(Func<string[]> getProductImages, JSON.GTA.Entity.OnlineShop shop, out IEnumerable<Uri> images, bool loopback = true, int maxCount = 9, JSON.GTA.Entity.SelectImageType type = JSON.GTA.Entity.SelectImageType.Online)
+        {
+            var window = new NewAddImages(getProductImages, shop, maxCount, type, loopback) { Owner = BaseWindow.ActiveWindow() };
+            images = window.ShowDialog() == true ? window.ImageUrls.Select(u => new Uri(u)).ToArray() : null;
+            return images != null && images.Any();
+        }
+
         public static bool SelectLocalImage(out Uri uri, bool loopback = true)
         {
             IEnumerable<Uri> images;

@@ -6,6 +6,7 @@ using CollectSdk;
 using GTA.Collect.Model;
 using GTA.Collect.Model.CollectBox;
 using GTA.Collect.Model.Paging;
+using GTA.Collect.Model.SizeTempalte;
 using GTA.Collect.SDK;
 using JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.Entity;
@@ -120,6 +121,40 @@ namespace JSON.GTA.CaptureData
         public bool DeleteAliMember(long aliId)
         {
             return Client.DeleteAliMember(aliId);
+        }
+
+        /// <summary>
+        /// The account's size templates on the collect server.
+        /// </summary>
+        public List<SizeTemplateListModel> GetSizeTemplates()
+        {
+            return SizeClient().GetList();
+        }
+
+        public bool DeleteSizeTemplate(int templateId)
+        {
+            return SizeClient().Delete(templateId);
+        }
+
+        private SizeTemplateClient SizeClient()
+        {
+            var url = ServerUrl;
+            return new SizeTemplateClient(url, new TokenClient(url).GetToken(AppContext.AccountName, AppContext.AccountPassword), AppContext.AccountName);
+        }
+
+        public TaoBaoGlobalMember[] GetTaobaoGlobalMembers()
+        {
+            return Client.GetTaobaoGlobalMembers();
+        }
+
+        public string GetTaobaoGlobalAuthorizationUrl()
+        {
+            return Client.GetTaobaoGlobalAuthorizationUrl();
+        }
+
+        public bool DeleteTaobaoGlobalMember(string sellerId)
+        {
+            return Client.DeleteTaobaoGlobalMember(sellerId);
         }
 
         /// <summary>

@@ -51,6 +51,19 @@ namespace JSON.GTA.BLL
             return Modules;
         }
 
+        /// <summary>
+        /// Keeps a new or changed module of the shop; a new one gets the next module id.
+        /// </summary>
+        public bool SaveModuleNew(MarketingModuleNew module)
+        {
+            var modules = GetMarketingModuleNewList();
+            if (module.MarketingID <= 0)
+                module.MarketingID = modules.Count == 0 ? 1 : modules.Max(m => m.MarketingID) + 1;
+            var saved = _marketingDal.SaveModuleNew(_shop.ShopId, module);
+            LoadNewData();
+            return saved;
+        }
+
         public virtual bool DelOnlineProductMarketingModuleNew(MarketingModuleNew markting, MarketingModuleProductRelation productRelation, bool isMultilin = false)
         {
             return false;

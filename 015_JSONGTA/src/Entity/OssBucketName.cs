@@ -35,6 +35,11 @@ namespace JSON.GTA.Entity
         /// 库存管理
         /// </summary>
         [Display(Name = "gta-inventory")]
-        GtaInventory
+        GtaInventory,
+        /// <summary>
+        /// 商品视频
+        /// </summary>
+        [Display(Name = "gta-video")]
+        Video
     }
 }

@@ -9,6 +9,7 @@ using JSON.GTA.Arise.Views;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.Editor;
 using JSON.GTA.ControlLibrary.MelroDex;
+using MarketingModuleNew = JSON.GTA.ControlLibrary.MarketingModuleNew.MarketingModuleNew;
 using JSON.GTA.DetailsTemplate;
 using TemplateType = JSON.GTA.DetailsTemplate.TemplateType;
 using JSON.GTA.Entity;
@@ -1168,12 +1169,12 @@ namespace JSON.GTA.Arise.Controls
                 selectDatas = setting.ToJsonData<string[]>();
             }
 
-            var stringCheckbox = new stringCheckbox(new string[] { "产品属性", "主图", "SKU图", "营销图" }, selectDatas);
-            if (stringCheckbox.ShowDialog() == true)
+            var checkbox = new stringCheckbox(new string[] { "产品属性", "主图", "SKU图", "营销图" }, selectDatas);
+            if (checkbox.ShowDialog() == true)
             {
                 // The choice is saved as a JSON string array. GeneratedDescription_Click reads it
                 // back and matches its exact labels.
-                SettingBLL.CreateInstance().SaveSetting(DetailsDescriptionSetting, stringCheckbox.SelectDatas.ToJsonData());
+                SettingBLL.CreateInstance().SaveSetting(DetailsDescriptionSetting, checkbox.SelectDatas.ToJsonData());
             }
         }
 

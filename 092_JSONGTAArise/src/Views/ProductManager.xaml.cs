@@ -8,6 +8,7 @@ using JSON.GTA.CaptureData;
 using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.Watermark;
+using MarketingModuleNew = JSON.GTA.ControlLibrary.MarketingModuleNew.MarketingModuleNew;
 using JSON.GTA.ControlLibrary.MelroDex;
 using JSON.GTA.Entity;
 using JSON.GTA.Excel;

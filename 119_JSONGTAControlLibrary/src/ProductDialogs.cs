@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using JSON.GTA.API.Contract;
+using JSON.GTA.BLL;
+using JSON.GTA.Entity;
+using Microsoft.Win32;
+
+namespace JSON.GTA.ControlLibrary
+{
+    /// <summary>Ticks some of a list of texts; SelectDatas holds the ticked ones.</summary>
+    public class stringCheckbox : ChecklistWindowOf<string>
+    {
+        public stringCheckbox(string[] options, string[] selected) : base("请选择", options, selected, o => o)
+        {
+        }
+
+        public string[] SelectDatas { get { return Ticked.ToArray(); } }
+    }
+
+    /// <summary>A list whose items can be ticked, with some ticked at the start.</summary>
+    public class ChecklistWindowOf<T> : InputWindowBase
+    {
+        private readonly List<Tuple<CheckBox, T>> _checks = new List<Tuple<CheckBox, T>>();
+
+        public ChecklistWindowOf(string title, IEnumerable<T> items, IEnumerable<T> ticked, Func<T, string> text) : base(title)
+        {
+            var tickedList = (ticked ?? new T[0]).ToList();
+            var list = new StackPanel();
+            foreach (var item in items ?? new T[0])
+            {
+                var check = new CheckBox { Content = text(item), IsChecked = tickedList.Contains(item), Margin = new Thickness(2) };
+                _checks.Add(Tuple.Create(check, item));
+                list.Children.Add(check);
+            }
+            Panel.Children.Add(new ScrollViewer { Content = list, MaxHeight = 420, VerticalScrollBarVisibility = ScrollBarVisibility.Auto });
+            AddButtons();
+        }
+
+        public IEnumerable<T> Ticked { get { return _checks.Where(c => c.Item1.IsChecked == true).Select(c => c.Item2); } }
+
+        protected override bool Accept()
+        {
+            return true;
+        }
+    }
+
+    /// <summary>Chooses which of a page's items are shown.</summary>
+    public static class ShowHideConfig
+    {
+        /// <summary>The items ticked to be shown, or null when cancelled.</summary>
+        public static List<T> ShowDialog<T>(string title, IEnumerable<T> items, ObservableCollection<T> shown, Window owner, bool showAll)
+        {
+            var window = new ChecklistWindowOf<T>(title, items, showAll ? items : shown, i => i == null ? string.Empty : i.ToString()) { Owner = owner };
+            return window.ShowDialog() == true ? window.Ticked.ToList() : null;
+        }
+    }
+
+    /// <summary>Edits one value a line for a list of entries (the SKUs); ContentText holds the lines.</summary>
+    public class BatchUpdate : InputWindowBase
+    {
+        private readonly TextBox _box;
+
+        public BatchUpdate(List<string> titles, List<string> contents, bool multiline) : base("批量修改")
+        {
+            Panel.Children.Add(new TextBlock { Text = string.Join("\n", titles ?? new List<string>()), Margin = new Thickness(0, 0, 0, 6) });
+            _box = AddTextBox("每行一个值，与上面的顺序对应：", string.Join("\r\n", contents ?? new List<string>()), multiline);
+            AddButtons();
+        }
+
+        public string[] ContentText { get; private set; }
+
+        protected override bool Accept()
+        {
+            ContentText = _box.Text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The picture editor: each picture can be replaced by a local file; ImgResult maps the old
+    /// address to the new one for the pictures replaced.
+    /// </summary>
+    public class BatchEditImage : InputWindowBase
+    {
+        public BatchEditImage(List<EditImageInfoModel> images, bool isWatermark = false) : base(isWatermark ? "图片加水印" : "编辑图片")
+        {
+            foreach (var image in images ?? new List<EditImageInfoModel>())
+            {
+                var row = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 2, 0, 2) };
+                var text = new TextBlock { Text = image.ImageUrl, Width = 360, TextTrimming = TextTrimming.CharacterEllipsis, VerticalAlignment = VerticalAlignment.Center };
+                var replace = new Button { Content = "替换", MinWidth = 60 };
+                var url = image.ImageUrl;
+                replace.Click += (s, e) =>
+                {
+                    var dialog = new OpenFileDialog { Filter = "图片|*.jpg;*.jpeg;*.png;*.bmp;*.gif" };
+                    if (dialog.ShowDialog() == true)
+                    {
+                        ImgResult[url] = new Uri(dialog.FileName).AbsoluteUri;
+                        text.Text = dialog.FileName;
+                    }
+                };
+                row.Children.Add(text);
+                row.Children.Add(replace);
+                Panel.Children.Add(row);
+            }
+            AddButtons();
+        }
+
+        public Dictionary<string, string> ImgResult { get; } = new Dictionary<string, string>();
+
+        protected override bool Accept()
+        {
+            return true;
+        }
+    }
+
+    /// <summary>A paid module of the account: its id and title.</summary>
+    public class ModuleInfo
+    {
+        public long Id { get; set; }
+
+        public string Title { get; set; }
+    }
+
+    /// <summary>
+    /// Stand-in for the vendor's module purchase: nothing is sold here, the module stays unpaid.
+    /// </summary>
+    public class ModuleByPay
+    {
+        public ModuleByPay(long moduleId, bool isRenew)
+        {
+        }
+
+        public bool? ShowDialog()
+        {
+            MessageBoxHelper.ShowMessage("该功能需购买后使用，当前无法购买。");
+            return false;
+        }
+    }
+
+    /// <summary>The busy indicator of the window a page sits in.</summary>
+    public static class ProgressBarHelper
+    {
+        public static void SetIsShowProgressBar(bool isShow, Window window)
+        {
+            var baseWindow = window as BaseWindow;
+            if (baseWindow != null) baseWindow.IsShowProgressBar = isShow;
+        }
+
+        public static void SetProgressMessage(string message, Window window)
+        {
+            var baseWindow = window as BaseWindow;
+            if (baseWindow != null) baseWindow.ProgressMessage = message;
+        }
+    }
+
+    /// <summary>A plain window for a page set as its Content.</summary>
+    public class CommonWindow : BaseWindow
+    {
+        public CommonWindow()
+        {
+            Width = 800;
+            Height = 560;
+            WindowStartupLocation = WindowStartupLocation.CenterOwner;
+        }
+    }
+
+    /// <summary>Takes the address of a video on the web.</summary>
+    public class VideoUpload : InputWindowBase
+    {
+        private readonly TextBox _url;
+
+        public VideoUpload() : base("网络视频")
+        {
+            _url = AddTextBox("视频地址：", null, false);
+            AddButtons();
+        }
+
+        public string VideoUrl { get; private set; }
+
+        protected override bool Accept()
+        {
+            Uri uri;
+            if (!Uri.TryCreate(_url.Text.Trim(), UriKind.Absolute, out uri))
+            {
+                MessageBoxHelper.ShowMessage("请输入正确的视频地址！");
+                return false;
+            }
+            VideoUrl = uri.AbsoluteUri;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The shop's videos (VideoBLL); picking one and confirming closes the hosting window with it in videos.
+    /// SanycVideoEvent asks the page to gather the videos of the shop's products first.
+    /// </summary>
+    public class VideoManage : UserControl
+    {
+        private readonly OnlineShop _shop;
+        private readonly ListBox _list = new ListBox { Height = 360, DisplayMemberPath = "VideoUrl" };
+
+        public VideoManage(OnlineShop shop, bool isSelect)
+        {
+            _shop = shop;
+            var sync = new Button { Content = "同步视频", MinWidth = 80, HorizontalAlignment = HorizontalAlignment.Left };
+            sync.Click += (s, e) => { SanycVideoEvent?.Invoke(_shop); Refresh(); };
+            var ok = new Button { Content = MessageBoxHelper.Ok, MinWidth = 80, HorizontalAlignment = HorizontalAlignment.Right, Visibility = isSelect ? Visibility.Visible : Visibility.Collapsed };
+            ok.Click += (s, e) =>
+            {
+                videos = _list.SelectedItem as VideoInfo;
+                var window = Window.GetWindow(this);
+                if (videos != null && window != null) window.DialogResult = true;
+            };
+            var panel = new DockPanel { Margin = new Thickness(12) };
+            DockPanel.SetDock(sync, Dock.Top);
+            DockPanel.SetDock(ok, Dock.Bottom);
+            panel.Children.Add(sync);
+            panel.Children.Add(ok);
+            panel.Children.Add(_list);
+            Content = panel;
+            Loaded += (s, e) => Refresh();
+        }
+
+        public event Action<OnlineShop> SanycVideoEvent;
+
+        /// <summary>The video chosen.</summary>
+        public VideoInfo videos { get; private set; }
+
+        private void Refresh()
+        {
+            _list.ItemsSource = new VideoBLL(_shop).GetVideos();
+        }
+    }
+
+    /// <summary>
+    /// The account's description templates (kept on the account server); the one chosen is in
+    /// TemplateData. GetTemplate lets the page fill a template part that needs its product.
+    /// </summary>
+    public class DetailsTemplateManage : InputWindowBase
+    {
+        private readonly ListBox _list = new ListBox { Height = 300, Width = 360, DisplayMemberPath = "Name" };
+
+        public DetailsTemplateManage(OnlineShop shop) : base("详情模板")
+        {
+            _list.ItemsSource = ApiClient.GetGtaTemplateInfoClient().GetInfos(TemplateType.DetailsTemplate) ?? new List<GtaTemplateInfo>();
+            Panel.Children.Add(_list);
+            AddButtons();
+        }
+
+        public Func<JSON.GTA.DetailsTemplate.TemplateType, JSON.GTA.DetailsTemplate.Template, JSON.GTA.DetailsTemplate.Template> GetTemplate { get; set; }
+
+        public GtaTemplateInfo TemplateData { get; private set; }
+
+        protected override bool Accept()
+        {
+            TemplateData = _list.SelectedItem as GtaTemplateInfo;
+            if (TemplateData == null)
+            {
+                MessageBoxHelper.ShowMessage("请选择模板！");
+                return false;
+            }
+            return true;
+        }
+    }
+}
