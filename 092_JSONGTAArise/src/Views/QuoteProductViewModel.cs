@@ -87,7 +87,7 @@ namespace JSON.GTA.Arise.Views
             // Only displayed GTASys shops are listed. Each OrderBy re-sorts the whole sequence and
             // the sort is stable, so the final order is by Sort, with ShopType and then ShopId
             // breaking ties.
-            this.SelectShopInfos = new ObservableCollection<OnlineShop>(AppContext.AssociatedShops.Where(t => t.ShopType == ShopType.GTASys && t.IsDisplay).OrderBy(o => o.ShopId).OrderBy(o => o.ShopType).OrderBy(o => o.Sort));
+            this.SelectShopInfos = new ObservableCollection<OnlineShop>(JSON.GTA.AppContext.AssociatedShops.Where(t => t.ShopType == ShopType.GTASys && t.IsDisplay).OrderBy(o => o.ShopId).OrderBy(o => o.ShopType).OrderBy(o => o.Sort));
             // Assigning the initial shop also loads its page into the frame.
             this.SelectShop = onlineShop;
         }
