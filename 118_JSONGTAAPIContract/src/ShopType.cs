@@ -112,6 +112,10 @@ namespace JSON.GTA.API.Contract
         eBay,
         JUMIA_COM,
         Ebay_Mall,
+        /// <summary>
+        /// The vendor's image-translation service, as the picture translation is asked for
+        /// </summary>
+        MelroDex,
         // The account's own product system, whose shops other shops quote products from.
         GTASys
     }

@@ -1,35 +1,34 @@
-using JSON.GTA.Entity;
+using System.ComponentModel;
 
 namespace JSON.GTA.ControlLibrary
 {
     /// <summary>
-    /// What a product editor shows of the account's translation service: the characters left.
-    /// The two texts are the source and target the editor translates between (empty: chosen later).
+    /// The translation panel of a product editor: the text, its translation and the account's remaining
+    /// translation characters.
     /// </summary>
-    public class ShowTranslateShopViewModel : NotifyPropertyBase
+    public class ShowTranslateShopViewModel : INotifyPropertyChanged
     {
-        public ShowTranslateShopViewModel(string source, string target)
+        private double _charactersRemaining;
+
+        public ShowTranslateShopViewModel(string text, string translation)
         {
-            Source = source;
-            Target = target;
+            Text = text;
+            Translation = translation;
         }
 
-        public string Source { get; private set; }
+        public event PropertyChangedEventHandler PropertyChanged;
 
-        public string Target { get; private set; }
+        public string Text { get; set; }
 
-        private double _charactersRemaining;
+        public string Translation { get; set; }
 
         public double CharactersRemaining
         {
             get { return _charactersRemaining; }
             set
             {
-                if (_charactersRemaining != value)
-                {
-                    _charactersRemaining = value;
-                    OnPropertyChanged("CharactersRemaining");
-                }
+                _charactersRemaining = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("CharactersRemaining"));
             }
         }
     }

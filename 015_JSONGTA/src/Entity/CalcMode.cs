@@ -32,6 +32,11 @@ namespace JSON.GTA.Entity
         /// </summary>
         [Display(Name = "替换")]
         Replace,
+        /// <summary>
+        /// 不修改
+        /// </summary>
+        [Display(Name = "不修改")]
+        None,
         [Display(Name = "减百分比")]
         Deduction,
         [Display(Name = "加百分比")]

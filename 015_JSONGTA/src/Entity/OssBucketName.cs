@@ -37,6 +37,11 @@ namespace JSON.GTA.Entity
         [Display(Name = "gta-inventory")]
         GtaInventory,
         /// <summary>
+        /// 产品图片
+        /// </summary>
+        [Display(Name = "product-images")]
+        product_images,
+        /// <summary>
         /// 商品视频
         /// </summary>
         [Display(Name = "gta-video")]

@@ -741,6 +741,18 @@ namespace JSON.GTA.Entity
         [Display(Name = "消息中心=>首次提示")]
         ImIsFirstDislay,
 
+        /// <summary>
+        /// 变体价格库存批量修改=>修改方式
+        /// </summary>
+        [Display(Name = "变体批量修改=>修改方式")]
+        NotifyVariantEditType,
+
+        [Display(Name = "引用产品=>选择的店铺")]
+        SearchProductsSelectShopId,
+
+        [Display(Name = "批量修改价格库存=>保存并关闭")]
+        SAVE_AND_CLOSE_SETTINGS,
+
         [Display(Name = "翻译设置=>翻译方式")]
         TranslationConfiguration,
 
