@@ -30,14 +30,14 @@ namespace JSON.GTA
         }
 
         /// <summary>
-        /// Gives the shop its platform's controller, and the platform's default settings where it has none.
+        /// Gives the shop its platform's controller, and where it has no settings the ones kept for it, else the platform's defaults.
         /// </summary>
         public static void Attach(OnlineShop shop)
         {
             shop.Contrller = For(shop.ShopType);
             if (shop.Setting == null && shop.Contrller != null)
             {
-                shop.Setting = shop.Contrller.CreateDefaultShopSetting();
+                shop.Setting = JSON.GTA.BLL.AccountBLL.ReadShopSetting(shop, shop.Contrller.CreateDefaultShopSetting());
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using JSON.GTA.Entity;
 
@@ -13,7 +14,7 @@ namespace JSON.GTA.BLL
         /// Gives the shop its new display name and keeps it on the account server; false when the server keeps none.
         /// The remark is not kept.
         /// </summary>
-        public bool UpdateShopForName(OnlineShop shop, string nickname, string remark)
+        public bool UpdateShopForName(OnlineShop shop, string nickname, string remark = null)
         {
             var old = shop.Nickname;
             shop.Nickname = nickname;
@@ -21,6 +22,31 @@ namespace JSON.GTA.BLL
                 return true;
             shop.Nickname = old;
             return false;
+        }
+
+        /// <summary>
+        /// Keeps the shop's options (its platform's settings) in ShopSetting.txt in the shop's data folder.
+        /// </summary>
+        public bool UpdateShopForSetting(OnlineShop shop, IShopSetting setting)
+        {
+            var file = SettingFile(shop);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, setting.Serialization());
+            return true;
+        }
+
+        /// <summary>
+        /// The shop's kept options read into its platform's default settings; the defaults when none are kept.
+        /// </summary>
+        public static IShopSetting ReadShopSetting(OnlineShop shop, IShopSetting defaults)
+        {
+            var file = SettingFile(shop);
+            return defaults != null && File.Exists(file) ? defaults.DeSerialization(File.ReadAllText(file)) ?? defaults : defaults;
+        }
+
+        private static string SettingFile(OnlineShop shop)
+        {
+            return Path.Combine(shop.GetShopDBPath(true), "ShopSetting.txt");
         }
 
         /// <summary>
