@@ -5,6 +5,9 @@ using Microsoft.Win32;
 
 namespace JSON.GTA.ControlLibrary
 {
+    /// <summary>Asks the user to confirm a message (MessageBoxHelper.Confirm).</summary>
+    public delegate bool ConfirmDelegate(string message, Window owner);
+
     /// <summary>
     /// The program's message and confirmation dialogs. Each shows a modal window over the active
     /// window and answers with the button the user pressed.
