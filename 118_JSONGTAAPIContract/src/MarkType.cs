@@ -21,6 +21,14 @@ namespace JSON.GTA.API.Contract
         /// </summary>
         Product = 3,
 
-        ProductMark = Product
+        ProductMark = Product,
+        Item = Product,
+        Server = Product,
+        ManualMark = Product,
+
+        /// <summary>
+        /// 异常（订单异常标记）
+        /// </summary>
+        Exception = 4
     }
 }

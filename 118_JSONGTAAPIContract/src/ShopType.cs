@@ -6,6 +6,8 @@ namespace JSON.GTA.API.Contract
     public enum ShopType
     {
         UnKnown1,
+        // No platform chosen yet (the carrier order windows' starting value).
+        None = UnKnown1,
         Alliexpress,
         ALiEXPRESS,
         ALiExpress,
@@ -112,6 +114,7 @@ namespace JSON.GTA.API.Contract
         eBay,
         JUMIA_COM,
         Ebay_Mall,
+        ShopeeV2,
         /// <summary>
         /// The vendor's image-translation service, as the picture translation is asked for
         /// </summary>

@@ -81,44 +81,6 @@ namespace JSON.GTA.ControlLibrary
         }
     }
 
-    /// <summary>
-    /// The picture editor: each picture can be replaced by a local file; ImgResult maps the old
-    /// address to the new one for the pictures replaced.
-    /// </summary>
-    public class BatchEditImage : InputWindowBase
-    {
-        public BatchEditImage(List<EditImageInfoModel> images, bool isWatermark = false) : base(isWatermark ? "图片加水印" : "编辑图片")
-        {
-            foreach (var image in images ?? new List<EditImageInfoModel>())
-            {
-                var row = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 2, 0, 2) };
-                var text = new TextBlock { Text = image.ImageUrl, Width = 360, TextTrimming = TextTrimming.CharacterEllipsis, VerticalAlignment = VerticalAlignment.Center };
-                var replace = new Button { Content = "替换", MinWidth = 60 };
-                var url = image.ImageUrl;
-                replace.Click += (s, e) =>
-                {
-                    var dialog = new OpenFileDialog { Filter = "图片|*.jpg;*.jpeg;*.png;*.bmp;*.gif" };
-                    if (dialog.ShowDialog() == true)
-                    {
-                        ImgResult[url] = new Uri(dialog.FileName).AbsoluteUri;
-                        text.Text = dialog.FileName;
-                    }
-                };
-                row.Children.Add(text);
-                row.Children.Add(replace);
-                Panel.Children.Add(row);
-            }
-            AddButtons();
-        }
-
-        public Dictionary<string, string> ImgResult { get; } = new Dictionary<string, string>();
-
-        protected override bool Accept()
-        {
-            return true;
-        }
-    }
-
     /// <summary>The busy indicator of the window a page sits in.</summary>
     public static class ProgressBarHelper
     {

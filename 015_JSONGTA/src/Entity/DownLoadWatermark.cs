@@ -79,6 +79,15 @@ namespace JSON.GTA.Entity
         [Display(Name = "水印Logo")]
         WaterLogo,
         [Display(Name = "风格水印")]
-        StyleMark
+        StyleMark,
+
+        // The names the Shopee part uses.
+        Images = pImg,
+        ProvideImg = pImg,
+        MainImage = FirstPImg,
+        MainImg = FirstPImg,
+        SizeChart = sizeImg,
+        Variation = sImg,
+        VariationImg = sImg
     }
 }

@@ -742,6 +742,31 @@ namespace JSON.GTA.Entity
         ImIsFirstDislay,
 
         /// <summary>
+        /// Lazada=>采集发布的基础资料
+        /// </summary>
+        LazadaBasicData,
+
+        /// <summary>
+        /// 收费翻译提示不再显示
+        /// </summary>
+        IsTipPayForTranslation,
+
+        /// <summary>
+        /// 批量改价后自动勾选未提交的产品
+        /// </summary>
+        AutoUpSelectedUncommitted,
+
+        /// <summary>
+        /// 翻译方式（免费/收费）
+        /// </summary>
+        Transition_Configuration,
+
+        /// <summary>
+        /// Lazada=>车型库设置
+        /// </summary>
+        CarCascadeSetting,
+
+        /// <summary>
         /// 变体价格库存批量修改=>修改方式
         /// </summary>
         [Display(Name = "变体批量修改=>修改方式")]
@@ -752,12 +777,6 @@ namespace JSON.GTA.Entity
 
         [Display(Name = "批量修改价格库存=>保存并关闭")]
         SAVE_AND_CLOSE_SETTINGS,
-
-        [Display(Name = "翻译设置=>翻译方式")]
-        TranslationConfiguration,
-
-        [Display(Name = "翻译设置=>付费提示不再弹出")]
-        IsPopupForPayments,
 
         [Display(Name = "侵权词处理设置")]
         TortActionSetting,
@@ -775,6 +794,10 @@ namespace JSON.GTA.Entity
         Arise_Product_Details_Description,
 
         [Display(Name = "产品=>海关编码设置")]
-        HsCodeSetting
+        HsCodeSetting,
+
+        // The names the Arise pages give the translation choice and its reminder.
+        TranslationConfiguration = Transition_Configuration,
+        IsPopupForPayments = IsTipPayForTranslation
     }
 }
