@@ -22,9 +22,10 @@ namespace Enterprise.Tests.Start
                 if (request.Path == "/api/Member/Login")
                     return (200, request.Body.Contains("\"Password\":\"right\"")
                         ? "{\"Id\":124,\"Account\":\"seller\",\"Shops\":[{\"Identity\":\"S-1\",\"IsPurchase\":false}]}" : "null");
+                // Shops of a platform without a controller in the table: a controller is a WPF type, which Mono cannot load.
                 if (request.Path == "/api/Shop/GetShops")
-                    return (200, "[{\"ShopId\":31,\"ShopType\":" + (int)ShopType.Jumia + ",\"ShopIdentity\":\"S-1\"},"
-                        + "{\"ShopId\":32,\"ParentShopId\":31,\"ShopType\":" + (int)ShopType.Jumia + ",\"ShopIdentity\":\"S-2\"}]");
+                    return (200, "[{\"ShopId\":31,\"ShopType\":" + (int)ShopType.Wish + ",\"ShopIdentity\":\"S-1\"},"
+                        + "{\"ShopId\":32,\"ParentShopId\":31,\"ShopType\":" + (int)ShopType.Wish + ",\"ShopIdentity\":\"S-2\"}]");
                 return (404, "");
             }))
             {
