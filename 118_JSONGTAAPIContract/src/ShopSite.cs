@@ -58,6 +58,8 @@ namespace JSON.GTA.API.Contract
         ZA,
         Sa,
         Ivorycoast,
+        // ShopEx shops' site, named for category maps.
+        shopex,
 
         // The Arise marketplace; its capture mappings are kept under one site whichever name a page gives it.
         Arise = 401,

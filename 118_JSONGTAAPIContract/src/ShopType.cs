@@ -114,11 +114,15 @@ namespace JSON.GTA.API.Contract
         eBay,
         JUMIA_COM,
         Ebay_Mall,
-        ShopeeV2,
         /// <summary>
         /// The vendor's image-translation service, as the picture translation is asked for
         /// </summary>
         MelroDex,
+        /// <summary>
+        /// ShopEx, a shop system products are moved from
+        /// </summary>
+        ShopEx,
+        ShopeeV2,
         // The account's own product system, whose shops other shops quote products from.
         GTASys
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace JSON.GTA.Entity
 {
     /// <summary>
-    /// A node of a platform's category tree, as a controller hands it to another platform's export.
+    /// A platform category as the controllers hand it to other parts: its id, names and child categories.
     /// </summary>
     public class CategoryMapClass
     {
@@ -11,9 +11,6 @@ namespace JSON.GTA.Entity
 
         public string CategoryName { get; set; }
 
-        /// <summary>
-        /// The name shown, with the Chinese name where there is one.
-        /// </summary>
         public string CategoryDisplayName { get; set; }
 
         public List<CategoryMapClass> Categorys { get; set; }
