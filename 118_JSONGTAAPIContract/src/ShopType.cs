@@ -127,6 +127,9 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// The program's own files (Platforms\Json), such as the logistics centre's templates.
         /// </summary>
-        Json
+        Json,
+
+        // The account's own product system, whose shops other shops quote products from.
+        GTASys
     }
 }

@@ -20,6 +20,7 @@ namespace JSON.GTA
             { ShopType.Shopyy, () => Shopyy.ShopyyShopContrller.Current },
             { ShopType.Jumia, () => Jumia.JumiaShopContrller.Current },
             { ShopType.TikTok, () => TikTok.TikTokShopContrller.Current },
+            { ShopType.Arise, () => Arise.AriseShopContrller.Current },
         };
 
         /// <summary>
@@ -32,8 +33,8 @@ namespace JSON.GTA
         }
 
         /// <summary>
-        /// Gives the shop its platform's controller, and the platform's default settings where it has none
-        /// (a platform without settings says NotSupported).
+        /// Gives the shop its platform's controller, and where it has no settings the ones kept for it, else the
+        /// platform's defaults (a platform without settings says NotSupported).
         /// </summary>
         public static void Attach(OnlineShop shop)
         {
@@ -42,7 +43,7 @@ namespace JSON.GTA
             {
                 try
                 {
-                    shop.Setting = shop.Contrller.CreateDefaultShopSetting();
+                    shop.Setting = JSON.GTA.BLL.AccountBLL.ReadShopSetting(shop, shop.Contrller.CreateDefaultShopSetting());
                 }
                 catch (NotSupportedException)
                 {

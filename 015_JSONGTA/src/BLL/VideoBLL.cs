@@ -24,6 +24,15 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// The shop's kept videos.
+        /// </summary>
+        public List<VideoInfo> GetVideos()
+        {
+            lock (Lock)
+                return File.Exists(FileName) ? File.ReadAllText(FileName).ToJsonData<List<VideoInfo>>() ?? new List<VideoInfo>() : new List<VideoInfo>();
+        }
+
+        /// <summary>
         /// Adds the video, or replaces the one with its upload id.
         /// </summary>
         public void UpdateVideo(VideoInfo video)

@@ -36,6 +36,10 @@ namespace JSON.GTA.Entity
         /// 不修改
         /// </summary>
         [Display(Name = "不修改")]
-        None
+        None,
+        [Display(Name = "减百分比")]
+        Deduction,
+        [Display(Name = "加百分比")]
+        Add10Per
     }
 }

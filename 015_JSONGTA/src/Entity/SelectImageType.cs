@@ -44,5 +44,9 @@ namespace JSON.GTA.Entity
         AllCustom,
         [Display(Name = "本地图片")]
         FromLocalImages,
+        [Display(Name = "网络图片")]
+        WebImage,
+        [Display(Name = "搜索图片")]
+        SearchImage,
     }
 }

@@ -786,6 +786,28 @@ namespace JSON.GTA.Entity
         LogisticsSubmit_主页面是否最大化,
         OM_DD_Prints,
         LogisticsSubmitIsPrintSku,
-        发货拣货单
+        发货拣货单,
+
+        [Display(Name = "侵权词处理设置")]
+        TortActionSetting,
+
+        [Display(Name = "批量编辑=>常用项")]
+        BatchEdit_Common_Model,
+
+        [Display(Name = "批量编辑=>显示隐藏项")]
+        BatchEdit_ShowHide_Model,
+
+        [Display(Name = "产品=>SKU编码自动生成")]
+        Product_产品SKU编码自动生成,
+
+        [Display(Name = "Arise产品=>详情描述")]
+        Arise_Product_Details_Description,
+
+        [Display(Name = "产品=>海关编码设置")]
+        HsCodeSetting,
+
+        // The names the Arise pages give the translation choice and its reminder.
+        TranslationConfiguration = Transition_Configuration,
+        IsPopupForPayments = IsTipPayForTranslation
     }
 }

@@ -22,6 +22,7 @@ using System.Windows.Forms;
 using GTAReadonlyCollection = System.Collections.ObjectModel.ReadOnlyCollection<JSON.GTA.Arise.Entity.AriseProductSkuInfo>;
 namespace JSON.GTA.Arise.ViewModel
 {
+    using Lang = JSON.GTA.Arise.Properties.Lang;
     /// <summary>
     /// 产品编辑页面 -- 待发布产品视图模型
     /// </summary>
@@ -67,7 +68,7 @@ namespace JSON.GTA.Arise.ViewModel
         /// <summary>
         /// By default offers only None and Selling as delivery types.
         /// </summary>
-        DeliverySelfType[] _deliverySelfTypes = new DeliverySelfType[] { DeliverySelfType.None, DeliverySelfType.Selling };
+        DeliverySelfType[] _deliverySelfTypes = new DeliverySelfType[] { DeliverySelfType.platform, DeliverySelfType.seller };
         ShowTranslateShopViewModel _showTranslateShopViewModel;
         /// <summary>
         /// 显示翻译店铺VIewmodel
@@ -546,7 +547,7 @@ namespace JSON.GTA.Arise.ViewModel
                 {
                     // With no images found locally, the user picks watermark options and the
                     // images are downloaded as a background task instead.
-                    DownloadImages downloadImages = new DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.NodWatermark, DownLoadWatermark.Logo, DownLoadWatermark.WaterLogo, DownLoadWatermark.StyleMark }, DownloadImagesType.SelectFloder);
+                    DownloadImages downloadImages = new DownloadImages(new DownLoadWatermark[] { DownLoadWatermark.NoWatermark, DownLoadWatermark.Logo, DownLoadWatermark.WaterLogo, DownLoadWatermark.StyleMark }, DownloadImagesType.SelectFloder);
                     if (downloadImages.ShowDialog() == true)
                     {
                         var data = new AriseProductSimply[] { AriseProductSimply.ProductConverSimply(viewModel.Product) };
@@ -677,7 +678,7 @@ namespace JSON.GTA.Arise.ViewModel
             // and a non-empty message afterwards is the only signal used below.
             Product.ErrorMessage = string.Empty;
             _productBLL.GetWhiteWords();
-            TortActionSetting tortActionSetting = _productBLL.GetTortActionSettings();
+            Entity.TortActionSetting tortActionSetting = _productBLL.GetTortActionSettings();
             _productBLL.CheckProhibitedProcess(false, tortActionSetting, new AriseProduct[] { Product });
             // Stays true when nothing was found, or when the tort action is neither Quit nor
             // SelectProcess. In those cases saving and publishing go ahead.
@@ -686,14 +687,14 @@ namespace JSON.GTA.Arise.ViewModel
             {
                 // On Quit the product is marked Failed and stored locally with the message, then
                 // the exception sends the message to the callback's HasError branch.
-                if (tortActionSetting.SelectTortActionType == TortActionType.Quit)
+                if (tortActionSetting.SelectTortActionType == TortActionType.Intercept)
                 {
-                    Product.LocalState = ProductLocalStatus.Failed;
+                    Product.LocalState = ProductLocalStatus.PublishFail;
                     Product.ErrorMessage = Product.ErrorMessage;
                     _productBLL.EnsureLocalLatest(Product, true, true);
                     throw new Exception(Product.ErrorMessage);
                 }
-                else if (tortActionSetting.SelectTortActionType == TortActionType.SelectProcess)
+                else if (tortActionSetting.SelectTortActionType == TortActionType.Remind)
                 {
                     // This method runs on a ThreadProxy worker, so the prohibited-word dialog has
                     // to be created on the UI dispatcher. Invoke blocks the worker until the
@@ -772,26 +773,41 @@ namespace JSON.GTA.Arise.ViewModel
             }
         }
         /// <summary>
+        /// Translates the product being edited; "High" asks for the professional translation, which
+        /// the SDK translation setting does not give (the same notice as the description's).
+        /// </summary>
+        public void TranslateAll(string tag)
+        {
+            var professional = tag == "High";
+            if (professional && SettingBLL.CreateInstance().GetSetting(SettingKeys.TranslationConfiguration).ToEmun(TranslationConfiguration.SDK) == TranslationConfiguration.SDK)
+            {
+                MessageBoxHelper.ShowMessage("高级翻译仅限付费用户使用。");
+                return;
+            }
+            Traslateec(Product, professional);
+        }
+
+        /// <summary>
         /// Translates the whole product from Chinese to English. Then each detail's HTML is
         /// translated from auto-detect into the language derived from that detail's locale. Always
         /// returns true.
         /// </summary>
         public static bool Traslateec(AriseProduct product, bool Isprofessional)
         {
-            new TranslatorBLL().Translate(product, LanguagesEnum.Chinese, LanguagesEnum.English, Isprofessional);
+            new TranslatorBLL().Translate(product, LanguagesEnum.zh, LanguagesEnum.English, Isprofessional);
             if (product.Details.IsEmptyAndGreaterThanZero())
             {
                 List<AriseProductDetailInfo> details = product.Details.ToList();
                 foreach (AriseProductDetailInfo item in details)
                 {
-                    LanguagesEnum target = LanguagesEnum.Auto;
+                    LanguagesEnum target = LanguagesEnum.auto;
                     // The target starts as Auto and is replaced by the conversion for the detail's
                     // locale.
                     target = LocaleTransitionMethod.Convert(target, item.Locale);
                     // Blank details are left untouched.
                     if (!string.IsNullOrWhiteSpace(item.WebDetail))
                     {
-                        item.WebDetail = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(item.WebDetail, LanguagesEnum.Auto, target, Isprofessional);
+                        item.WebDetail = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(item.WebDetail, LanguagesEnum.auto, target, Isprofessional);
                     }
                 }
                 // The details are copied to a list, edited in place, and written back as a new
@@ -810,7 +826,7 @@ namespace JSON.GTA.Arise.ViewModel
             product.ProductId = null;
             product.ProductStatus = null;
             product.ProductIdentity = null;
-            product.LocalState = ProductLocalStatus.Uncommitted;
+            product.LocalState = ProductLocalStatus.None;
             // Assigned through the property, so the asynchronous set and notification above apply.
             Product = product;
         }

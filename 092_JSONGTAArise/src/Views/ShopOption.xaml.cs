@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using System.ComponentModel;
-using JSON.GTA.Entity.WordDelegate;
 using JSON.GTA.Utilities;
 using JSON.GTA.Arise.Entity;
 using JSON.GTA.Arise.BLL;
@@ -13,6 +12,7 @@ using JSON.GTA.BLL;
 
 namespace JSON.GTA.Arise.Views
 {
+    using Lang = JSON.GTA.Arise.Properties.Lang;
     /// <summary>
     /// ShopOption.xaml 的交互逻辑
     /// </summary>
@@ -289,7 +289,7 @@ namespace JSON.GTA.Arise.Views
                     // With the shared option on, every associated shop passing this ShopType
                     // filter gets the same values. The current shop is included only if it passes
                     // the filter.
-                    foreach (var item in AppContext.AssociatedShops.Where(s => s.ShopType == JSON.GTA.API.Contract.ShopType.AliRU))
+                    foreach (var item in AppContext.AssociatedShops.Where(s => s.ShopType == JSON.GTA.API.Contract.ShopType.Arise))
                     {
                         // A failing shop throws and stops the loop. Shops already handled keep
                         // their new settings.
