@@ -78,18 +78,4 @@ namespace JSON.GTA.ControlLibrary
             return true;
         }
     }
-
-    /// <summary>
-    /// Stands in for the vendor's purchase page of a paid module: nothing is sold here, the module stays unpaid.
-    /// </summary>
-    public class ModuleByPay : BaseWindow
-    {
-        public ModuleByPay(int moduleId, bool isRenew = false)
-        {
-            Title = "购买功能";
-            SizeToContent = SizeToContent.WidthAndHeight;
-            WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            Content = new TextBlock { Margin = new Thickness(20), Text = string.Format("功能模块（{0}）未购买，本程序不提供购买。", moduleId) };
-        }
-    }
 }

@@ -2,20 +2,12 @@
 // nothing, the module stays unpaid.
 namespace JSON.GTA.ControlLibrary
 {
-    /// <summary>A paid module of the account: its id and title.</summary>
-    public class ModuleInfo
-    {
-        public long Id { get; set; }
-
-        public string Title { get; set; }
-    }
-
     /// <summary>
     /// Stand-in for the vendor's module purchase: nothing is sold here, the module stays unpaid.
     /// </summary>
     public class ModuleByPay
     {
-        public ModuleByPay(long moduleId, bool isRenew)
+        public ModuleByPay(long moduleId, bool isRenew = false)
         {
         }
 

@@ -60,27 +60,6 @@ namespace JSON.GTA.ControlLibrary
         }
     }
 
-    /// <summary>Edits one value a line for a list of entries (the SKUs); ContentText holds the lines.</summary>
-    public class BatchUpdate : InputWindowBase
-    {
-        private readonly TextBox _box;
-
-        public BatchUpdate(List<string> titles, List<string> contents, bool multiline) : base("批量修改")
-        {
-            Panel.Children.Add(new TextBlock { Text = string.Join("\n", titles ?? new List<string>()), Margin = new Thickness(0, 0, 0, 6) });
-            _box = AddTextBox("每行一个值，与上面的顺序对应：", string.Join("\r\n", contents ?? new List<string>()), multiline);
-            AddButtons();
-        }
-
-        public string[] ContentText { get; private set; }
-
-        protected override bool Accept()
-        {
-            ContentText = _box.Text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
-            return true;
-        }
-    }
-
     /// <summary>The busy indicator of the window a page sits in.</summary>
     public static class ProgressBarHelper
     {
@@ -105,32 +84,6 @@ namespace JSON.GTA.ControlLibrary
             Width = 800;
             Height = 560;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
-        }
-    }
-
-    /// <summary>Takes the address of a video on the web.</summary>
-    public class VideoUpload : InputWindowBase
-    {
-        private readonly TextBox _url;
-
-        public VideoUpload() : base("网络视频")
-        {
-            _url = AddTextBox("视频地址：", null, false);
-            AddButtons();
-        }
-
-        public string VideoUrl { get; private set; }
-
-        protected override bool Accept()
-        {
-            Uri uri;
-            if (!Uri.TryCreate(_url.Text.Trim(), UriKind.Absolute, out uri))
-            {
-                MessageBoxHelper.ShowMessage("请输入正确的视频地址！");
-                return false;
-            }
-            VideoUrl = uri.AbsoluteUri;
-            return true;
         }
     }
 
