@@ -9,8 +9,9 @@ namespace JSON.GTA.BLL
     public static class CalcHelper
     {
         /// <summary>
-        /// The value with the operand added, taken off, multiplied, divided by or put in its place, rounded to the decimals;
-        /// None, or dividing by zero, leaves it.
+        /// The value with the operand added, taken off, multiplied, divided by or put in its place, or
+        /// the operand's percentage of it taken off (Deduction) or added (Add10Per), rounded to the
+        /// decimals; None, or dividing by zero, leaves it.
         /// </summary>
         public static double Calc(double value, CalcMode mode, double operand, int decimals)
         {
@@ -31,6 +32,12 @@ namespace JSON.GTA.BLL
                     break;
                 case CalcMode.Replace:
                     value = operand;
+                    break;
+                case CalcMode.Deduction:
+                    value -= value * operand / 100;
+                    break;
+                case CalcMode.Add10Per:
+                    value += value * operand / 100;
                     break;
             }
             return Math.Round(value, decimals, MidpointRounding.AwayFromZero);

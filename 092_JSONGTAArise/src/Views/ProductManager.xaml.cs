@@ -5,9 +5,10 @@ using JSON.GTA.Arise.Entity;
 using JSON.GTA.Arise.ViewModel;
 using JSON.GTA.BLL;
 using JSON.GTA.CaptureData;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.MarketingModuleNew;
 using JSON.GTA.ControlLibrary.Watermark;
+using MarketingModuleNew = JSON.GTA.ControlLibrary.MarketingModuleNew.MarketingModuleNew;
 using JSON.GTA.ControlLibrary.MelroDex;
 using JSON.GTA.Entity;
 using JSON.GTA.Excel;
@@ -47,6 +48,7 @@ using GTA.AliTranslate.SdkModel;
 
 namespace JSON.GTA.Arise.Views
 {
+    using Lang = JSON.GTA.Arise.Properties.Lang;
     /// <summary>
     /// ProductManager.xaml 的交互逻辑
     /// </summary>
@@ -157,7 +159,7 @@ namespace JSON.GTA.Arise.Views
             List<AriseProduct> products = new List<AriseProduct>();
             // Only the Split setting skips the banned-word check; every other setting runs it. In
             // that case the whitelist is loaded once before the loop instead of once per product.
-            var isReject = setting.SelectTortActionType != TortActionType.Split;
+            var isReject = setting.SelectTortActionType != TortActionType.NoCheck;
             if (isReject)
             {
                 _productBLL.GetWhiteWords();
@@ -180,15 +182,15 @@ namespace JSON.GTA.Arise.Views
                     // Under Reject, flagged products stay in the publish list but are also
                     // collected for review. Under any other checked setting, they are marked
                     // Reject locally, saved, and left out of the publish list.
-                    if (setting.SelectTortActionType == TortActionType.Reject)
+                    if (setting.SelectTortActionType == TortActionType.Remind)
                     {
                         products.Add(local);
                         productItems.Add(local);
                     }
                     else
                     {
-                        local.LocalState = ProductLocalStatus.Reject;
-                        _productBLL.EnsureLocalLatest(local, isNeedDownload: true, isMarkedRelease: true);
+                        local.LocalState = ProductLocalStatus.PublishFail;
+                        _productBLL.EnsureLocalLatest(local, true, true);
                     }
                 }
                 else
@@ -231,7 +233,7 @@ namespace JSON.GTA.Arise.Views
             {
                 _productBLL.IsWaiting = true;
                 var setting = _productBLL.GetTortActionSettings();
-                if (setting.SelectTortActionType == TortActionType.Split)
+                if (setting.SelectTortActionType == TortActionType.NoCheck)
                 {
                     _productBLL.WaitMessage = "正在准备要发布的数据，请稍后...";
                 }
@@ -319,7 +321,7 @@ namespace JSON.GTA.Arise.Views
 
                 // Each product is stamped with the current shop's id and currency before it is
                 // converted for the move to other shops.
-                p.ShopId = _productBLL.CurrentShop.ShopId;
+                p.ShopId = (int)_productBLL.CurrentShop.ShopId;
                 p.CurrencyCode = _productBLL.CurrentShop.Currency;
                 pms.Add(ProductConvert.ConvertToPMS(p));
             }
@@ -409,7 +411,7 @@ namespace JSON.GTA.Arise.Views
         {
             if (!productList.CheckIsSelected()) return;
             // A secondary password check must pass before any data packet is written.
-            if (!VerifySecondaryPassword.Verify(this, false)) return;
+            if (!VerifySecondaryPassword.Verify(Window.GetWindow(this), false)) return;
             var saveFile = new SaveFileDialog { DefaultExt = "*.zip", Filter = "Packet (*.zip)|*.zip|Packet (*.pkg)|*.pkg" };
             if (saveFile.ShowDialog() == true)
             {
@@ -484,7 +486,7 @@ namespace JSON.GTA.Arise.Views
         {
             var fileName = Path.Combine(AppContext.CurrentShop.PlatformPath, "ExcelTemplates\\Product");
             var sheets = GetSheets_product();
-            var win = new ExportExcelDialog(ShopType.Standard, sheets, null, fileName, "");
+            var win = new ExportExcelDialog(ShopType.Arise, sheets, null, fileName, "");
             win.ShowDialog();
             // Rows are exported only when the dialog was closed with SaveAndExport; any other
             // close leaves the export undone.
@@ -791,7 +793,7 @@ namespace JSON.GTA.Arise.Views
             if (productList.CheckIsSelected())
             {
                 //获取图片列表
-                var downLoadWatermark = new DownloadImages(new[] { DownLoadWatermark.MainImage, DownLoadWatermark.SkuImage, DownLoadWatermark.Detail, DownLoadWatermark.MarketImage });
+                var downLoadWatermark = new DownloadImages(new[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.MImg }, DownloadImagesType.Download);
                 if (downLoadWatermark.ShowDialog() == true)
                 {
                     // Save-as downloads into a chosen folder (last argument true). The other
@@ -804,14 +806,14 @@ namespace JSON.GTA.Arise.Views
                         if (fv.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
                             var getSeletctProducts = productList.GetSelectedItems();
-                            TaskEngine.AddTask(new GTATask("下载图片", _productBLL.DownloadProductImages, true, true, downLoadWatermark.SelectedItem, fv.SelectedPath, getSeletctProducts,true));
+                            TaskEngine.AddTask(new GTATask("下载图片", new Action<DownLoadWatermark[], string, AriseProductSimply[], bool, GTATask>(_productBLL.DownloadProductImages), true, true, downLoadWatermark.SelectedItem, fv.SelectedPath, getSeletctProducts,true));
                         }
                     }
                     else
                     {
                         //变更选中图片地址
                         var getSeletctProducts = productList.GetSelectedItems();
-                        TaskEngine.AddTask(new GTATask("下载产品网络图片", _productBLL.DownloadProductImages, true, true, downLoadWatermark.SelectedItem, "" , getSeletctProducts,false));
+                        TaskEngine.AddTask(new GTATask("下载产品网络图片", new Action<DownLoadWatermark[], string, AriseProductSimply[], bool, GTATask>(_productBLL.DownloadProductImages), true, true, downLoadWatermark.SelectedItem, "" , getSeletctProducts,false));
                     }
                 }
             }
@@ -1163,7 +1165,7 @@ namespace JSON.GTA.Arise.Views
                 if (!isPrompt)
                 {
                     var result = MessageBoxHelper.ShowDialogWindow("提示", "当前选择收费翻译，1000个字符需0.04元！"
-                      , SettingKeys.IsPopupForPayments, new string[] { "确定", "取消" }, "确定", "取消");
+                      , SettingKeys.IsPopupForPayments.ToString(), new string[] { "确定", "取消" }, "确定", "取消");
                     if (result != "确定")
                     {
                         return false;
@@ -1227,7 +1229,7 @@ namespace JSON.GTA.Arise.Views
         {
             var sheets = GetSheets_product();
             var fileName = Path.Combine(AppContext.CurrentShop.PlatformPath, "ExcelTemplates\\Product");
-            var win = new ExprotExcelTemplateView(ShopType.Standard,fileName,"*.xml",sheets,true,false){Owner = Window.GetWindow(this)};
+            var win = new ExprotExcelTemplateView(ShopType.Arise,fileName,"*.xml",sheets,true,false){Owner = Window.GetWindow(this)};
             win.ShowDialog();
             // Export needs both a selection and the SaveAndExport choice; the template list is
             // refreshed in every case.
@@ -1330,7 +1332,7 @@ namespace JSON.GTA.Arise.Views
             if (productList.CheckIsSelected())
             {
                 //获取图片列表
-                var relayCommand = new DownloadImages(new[] { DownLoadWatermark.MainImage, DownLoadWatermark.SkuImage, DownLoadWatermark.Detail, DownLoadWatermark.MarketImage }, DownloadImagesType.EditorProducts);
+                var relayCommand = new DownloadImages(new[] { DownLoadWatermark.pImg, DownLoadWatermark.sImg, DownLoadWatermark.dImg, DownLoadWatermark.MImg }, DownloadImagesType.EditorProducts);
                 relayCommand._DetermineConvert("确定");
                 relayCommand._CoveredProductMapConvert("取消");
                 {
@@ -1388,7 +1390,7 @@ namespace JSON.GTA.Arise.Views
                                     foreach (var item in saveProducts)
                                     {
                                         //刷新主图链接
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MainImage) && item.Images.IsEmptyAndGreaterThanZero())
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.pImg) && item.Images.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var m in item.Images)
                                             {
@@ -1404,7 +1406,7 @@ namespace JSON.GTA.Arise.Views
                                             }
                                         }
                                         //刷新第一张主图链接
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.FirstImage) && item.Images.IsEmptyAndGreaterThanZero())
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.FirstPImg) && item.Images.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var m in item.Images)
                                             {
@@ -1419,7 +1421,7 @@ namespace JSON.GTA.Arise.Views
                                             }
                                         }
                                         //刷新sku链接
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.SkuImage) &&
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.sImg) &&
                                            item.ProductSkuInfos.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var sku in item.ProductSkuInfos)
@@ -1437,7 +1439,7 @@ namespace JSON.GTA.Arise.Views
                                             }
                                         }
                                         //刷新营销图片
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MarketImage) &&
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MImg) &&
                                            item.MarketImageList.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var watermarks in item.MarketImageList)
@@ -1449,7 +1451,7 @@ namespace JSON.GTA.Arise.Views
                                             }
                                         }
                                         //刷新详情图片
-                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.Detail) &&
+                                        if (relayCommand.SelectedItem.Contains(DownLoadWatermark.dImg) &&
                                             item.Details.IsEmptyAndGreaterThanZero())
                                         {
                                             foreach (var di in item.Details)
@@ -1516,7 +1518,7 @@ namespace JSON.GTA.Arise.Views
         {
             var imagesUrl = new List<string>();
             //产品主图
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MainImage) && product.Images.IsEmptyAndGreaterThanZero())
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.pImg) && product.Images.IsEmptyAndGreaterThanZero())
             {
                 foreach (var img in product.Images)
                 {
@@ -1525,7 +1527,7 @@ namespace JSON.GTA.Arise.Views
                 }
             }
             //第一张主图
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.FirstImage) && product.Images.IsEmptyAndGreaterThanZero())
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.FirstPImg) && product.Images.IsEmptyAndGreaterThanZero())
             {
                 foreach (var img in product.Images)
                 {
@@ -1536,7 +1538,7 @@ namespace JSON.GTA.Arise.Views
                     }
                 }
             }
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.SkuImage) && product.ProductSkuInfos.IsEmptyAndGreaterThanZero())
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.sImg) && product.ProductSkuInfos.IsEmptyAndGreaterThanZero())
             {
                 foreach (var sku in product.ProductSkuInfos)
                 {
@@ -1552,7 +1554,7 @@ namespace JSON.GTA.Arise.Views
             }
             // Unlike the other branches, Details is iterated without an emptiness check, so this
             // branch expects a non-null Details list whenever Detail is selected.
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.Detail))
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.dImg))
             {
                 foreach (var detail in product.Details)
                 {
@@ -1576,7 +1578,7 @@ namespace JSON.GTA.Arise.Views
                     }
                 }
             }
-            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MarketImage) && product.MarketImageList.IsEmptyAndGreaterThanZero())
+            if (relayCommand.SelectedItem.Contains(DownLoadWatermark.MImg) && product.MarketImageList.IsEmptyAndGreaterThanZero())
             {
                 foreach (var waterMark in product.MarketImageList)
                 {
