@@ -4345,6 +4345,18 @@ namespace JSON.GTA
         [Description("采集1688")]
         Shopify_Product_Capture1688 = 81040,
 
+        /// <summary>
+        /// 批量上架
+        /// </summary>
+        [Description("批量上架")]
+        Shopify_Product_BatchOnline = 81041,
+
+        /// <summary>
+        /// 批量下架
+        /// </summary>
+        [Description("批量下架")]
+        Shopify_Product_BatchOffline = 81042,
+
 
 
         #endregion
@@ -4451,6 +4463,11 @@ namespace JSON.GTA
         /// </summary>
         [Description("采集1688")]
         Jumia_Product_Capture1688 = 91017,
+        /// <summary>
+        /// 从其他平台导入产品
+        /// </summary>
+        [Description("从其他平台导入")]
+        Jumia_Product_ImportProduct = 91018,
 
         #endregion
 
@@ -4753,6 +4770,22 @@ namespace JSON.GTA
         /// </summary>
         [Description("删除产品")]
         Tiktok_Product_DeleteSelect = 121004,
+        [Description("切换搜索方式")]
+        Tiktok_Product_SearchMode = 121005,
+        [Description("扫描枪搜索")]
+        Tiktok_Product_ScanSearch = 121006,
+        [Description("产品搜索")]
+        Tiktok_Product_Search = 121007,
+        [Description("重置产品搜索")]
+        Tiktok_Product_ResetSearch = 121008,
+        [Description("本地图片")]
+        Tiktok_Product_LocalImage = 121009,
+        [Description("移除全部图片")]
+        Tiktok_Product_RemoveAllImage = 121010,
+        [Description("图片空间")]
+        Tiktok_Product_OnlineImage = 121011,
+        [Description("类目管理")]
+        Tiktok_Product_CategoryManage = 121012,
         #endregion
 
         /// <summary>
@@ -4760,6 +4793,24 @@ namespace JSON.GTA
         /// </summary>
         [Description("刷新产品")]
         Refresh = 131001,
+
+        /// <summary>
+        /// 营销图右键菜单 - 图片另存为
+        /// </summary>
+        [Description("营销图另存为")]
+        图片另存为图片 = 141001,
+
+        /// <summary>
+        /// 营销图右键菜单 - 复制链接
+        /// </summary>
+        [Description("营销图复制链接")]
+        复制链接 = 141002,
+
+        /// <summary>
+        /// 匹配产品 - 拖动交换图片
+        /// </summary>
+        [Description("匹配产品交换图片")]
+        HsMaitchProductImageExchange = 141003,
 
         // The names the Lazada parts record under, for the Lazada entries above.
         RefreshAndDownloadLineProduct = LAZADA_Product_DownloadProducts,

@@ -7,6 +7,8 @@ namespace JSON.GTA
     {
         public static string NoSelectOption { get; } = "没有选中项！";
 
+        public static string ProductPmsTaskOver { get; } = "产品已导出至所选店铺！";
+
         public static string LoadingShippingWays { get; } = "正在加载发货方式...";
 
         public static string SubmittingOrder { get; } = "正在提交订单...";
@@ -48,8 +50,6 @@ namespace JSON.GTA
         public static string NotColor { get; } = "无颜色";
 
         public static string InvalidValueMessage { get; } = "无效的值！";
-
-        public static string ProductPmsTaskOver { get; } = "产品搬家任务完成！";
 
         public static string IsNeedSynchroProductMessage { get; } = "是否立即同步店铺的全部产品？";
     }

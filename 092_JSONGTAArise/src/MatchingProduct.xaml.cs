@@ -7,10 +7,11 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using JSON.GTA.Arise.Entity;
-using JSON.GTA.Arise.PMS;
 using JSON.GTA.Arise.ViewModel;
 using JSON.GTA.BLL;
 using JSON.GTA.CaptureData;
+using GTA.Collect.Model.CollectBox;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Controls;
 using JSON.GTA.Entity;
@@ -51,7 +52,7 @@ namespace JSON.GTA.Arise
             AriseProductImage mianImage = (sender as Hyperlink).Tag as AriseProductImage;
             var color = (Color)ColorConverter.ConvertFromString("#F1F2F7");
             Border Borderimage = new Border { BorderBrush = Brushes.Silver, Background = new SolidColorBrush(color), BorderThickness = new Thickness(1) };
-            Controls.Image Image = new Controls.Image { Stretch = Stretch.Uniform, UriSource = mianImage.ImageUri, Width = 260, Height = 260 };
+            JSON.GTA.Controls.Image Image = new JSON.GTA.Controls.Image { Stretch = Stretch.Uniform, UriSource = mianImage.ImageUri, Width = 260, Height = 260 };
             Borderimage.Child = Image;
             // StaysOpen false closes the preview on the next click outside it. It opens centered
             // on the window as soon as it is built.
@@ -60,7 +61,7 @@ namespace JSON.GTA.Arise
 
         private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var mainImage = (sender as Controls.Image).Tag as AriseProductImage;
+            var mainImage = (sender as JSON.GTA.Controls.Image).Tag as AriseProductImage;
             if (mainImage != null)
             {
                 // IsSelect marks the image for Delete_Click to collect.
@@ -127,10 +128,10 @@ namespace JSON.GTA.Arise
                         AddImages(SelectImageType.Local);
                         break;
                     case "3":
-                        AddImages(SelectImageType.OnLine);
+                        AddImages(SelectImageType.Online);
                         break;
                     case "4":
-                        AddImages(SelectImageType.ImageBank);
+                        AddImages(SelectImageType.OnlineBank);
                         break;
                     default:
                         break;
@@ -352,7 +353,7 @@ namespace JSON.GTA.Arise
         {
             if (e.ButtonState == MouseButtonState.Pressed)
             {
-                var image = (Controls.Image)sender;
+                var image = (JSON.GTA.Controls.Image)sender;
                 if (image.Tag != null)
                 {
                     DragDrop.DoDragDrop(image, image.Tag, DragDropEffects.Move);
@@ -368,7 +369,7 @@ namespace JSON.GTA.Arise
             // The drag payload is the MatchSkuValue that Image_MouseDown puts in Tag, so it is
             // read back by that type.
             var currentImageMatchSkuValue = e.Data.GetData(typeof(MatchSkuValue)) as MatchSkuValue;
-            var container = (Controls.Image)sender;
+            var container = (JSON.GTA.Controls.Image)sender;
             if (container.DataContext is MatchSkuValue)
             {
                 selectImageMatchSkuValue = container.DataContext as MatchSkuValue;
@@ -436,7 +437,7 @@ namespace JSON.GTA.Arise
         {
             var ImageButton = (sender as FrameworkElement as ImageButton);
             var value = ImageButton.Tag as MatchSkuValue;
-            var imgUrl = AddImages1(SelectImageType.ImageBank);
+            var imgUrl = AddImages1(SelectImageType.OnlineBank);
             if (imgUrl != null)
             {
                 value.CustomImage = AriseProductImage.Create(imgUrl);
@@ -447,7 +448,7 @@ namespace JSON.GTA.Arise
         {
             var ImageButton = (sender as FrameworkElement as ImageButton);
             var value = ImageButton.Tag as MatchSkuValue;
-            var imgUrl = AddImages1(SelectImageType.OnLine);
+            var imgUrl = AddImages1(SelectImageType.Online);
             if (imgUrl != null)
             {
                 value.CustomImage = AriseProductImage.Create(imgUrl);

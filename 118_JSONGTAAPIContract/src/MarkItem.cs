@@ -63,4 +63,23 @@ namespace JSON.GTA.API.Contract
 
         public List<MarkItem> Items { get; } = new List<MarkItem>();
     }
+
+    /// <summary>
+    /// The program's pages that answer the mark hot-keys.
+    /// </summary>
+    public enum GTAWindowTab
+    {
+        Product,
+        Lazada_Products
+    }
+
+    /// <summary>
+    /// A hot-key hit: the page it was meant for and what it stands for (a MarkItem).
+    /// </summary>
+    public class GTAKeyHookNode
+    {
+        public GTAWindowTab GTATab { get; set; }
+
+        public object Sender { get; set; }
+    }
 }

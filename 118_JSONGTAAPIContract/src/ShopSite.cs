@@ -41,6 +41,27 @@ namespace JSON.GTA.API.Contract
         ShopeeMX,
         ShopeePH,
         ShopeeCO,
-        ShopeeES
+        ShopeeES,
+
+        // Jumia sites, as the Jumia shop form offers them.
+        Ae = 301,
+        Br,
+        Cl,
+        Co,
+        Ke,
+        Mx,
+        Ma,
+        Ng,
+        Ug,
+        Pk,
+        Ph,
+        ZA,
+        Sa,
+        Ivorycoast,
+
+        // The Arise marketplace; its capture mappings are kept under one site whichever name a page gives it.
+        Arise = 401,
+        Ali_Arise = Arise,
+        united_arab_emirates = Arise
     }
 }

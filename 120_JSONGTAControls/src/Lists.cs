@@ -31,6 +31,9 @@ namespace JSON.GTA.Controls
 
         public IList<FilterItem> FilterItems { get; set; }
 
+        /// <summary>The column's range filter, kept with the list's column layout.</summary>
+        public string FilterRange { get; set; }
+
         internal string Path
         {
             get
@@ -88,6 +91,12 @@ namespace JSON.GTA.Controls
                 foreach (var item in value)
                     base.SelectedItems.Add(item);
             }
+        }
+
+        /// <summary>Whether any item is selected.</summary>
+        public bool IsSelected()
+        {
+            return base.SelectedItems.Count > 0;
         }
 
         /// <summary>Filters the items again.</summary>

@@ -35,6 +35,16 @@ namespace JSON.GTA.Entity
         /// 库存管理
         /// </summary>
         [Display(Name = "gta-inventory")]
-        GtaInventory
+        GtaInventory,
+        /// <summary>
+        /// 产品图片
+        /// </summary>
+        [Display(Name = "product-images")]
+        product_images,
+        /// <summary>
+        /// 商品视频
+        /// </summary>
+        [Display(Name = "gta-video")]
+        Video
     }
 }

@@ -742,14 +742,45 @@ namespace JSON.GTA.Entity
         ImIsFirstDislay,
 
         /// <summary>
+        /// 变体价格库存批量修改=>修改方式
+        /// </summary>
+        [Display(Name = "变体批量修改=>修改方式")]
+        NotifyVariantEditType,
+
+        [Display(Name = "引用产品=>选择的店铺")]
+        SearchProductsSelectShopId,
+
+        [Display(Name = "批量修改价格库存=>保存并关闭")]
+        SAVE_AND_CLOSE_SETTINGS,
+
+        [Display(Name = "翻译设置=>翻译方式")]
+        TranslationConfiguration,
+
+        [Display(Name = "翻译设置=>付费提示不再弹出")]
+        IsPopupForPayments,
+
+        [Display(Name = "侵权词处理设置")]
+        TortActionSetting,
+
+        [Display(Name = "批量编辑=>常用项")]
+        BatchEdit_Common_Model,
+
+        [Display(Name = "批量编辑=>显示隐藏项")]
+        BatchEdit_ShowHide_Model,
+
+        [Display(Name = "产品=>SKU编码自动生成")]
+        Product_产品SKU编码自动生成,
+
+        [Display(Name = "Arise产品=>详情描述")]
+        Arise_Product_Details_Description,
+
+        [Display(Name = "产品=>海关编码设置")]
+        HsCodeSetting,
+
+        /// <summary>
         /// Lazada=>采集发布的基础资料
         /// </summary>
         LazadaBasicData,
-
-        /// <summary>
-        /// 收费翻译提示不再显示
-        /// </summary>
-        IsTipPayForTranslation,
 
         /// <summary>
         /// 批量改价后自动勾选未提交的产品
@@ -757,13 +788,13 @@ namespace JSON.GTA.Entity
         AutoUpSelectedUncommitted,
 
         /// <summary>
-        /// 翻译方式（免费/收费）
-        /// </summary>
-        Transition_Configuration,
-
-        /// <summary>
         /// Lazada=>车型库设置
         /// </summary>
-        CarCascadeSetting
+        CarCascadeSetting,
+
+        /// <summary>
+        /// 采集发布=>添加图片的来源（本地/网络）
+        /// </summary>
+        上传图片选项
     }
 }

@@ -821,7 +821,7 @@ namespace JSON.GTA.Lazada.CustomControls
                 }
                 if (editImageInfos.IsEmptyAndGreaterThanZero())
                 {
-                    var editImage = new BatchEditImage(editImageInfos, false, null);
+                    var editImage = new BatchEditImage(editImageInfos, false);
                     var results = editImage.ShowDialog();
                     if (results == true)
                     {
@@ -997,7 +997,7 @@ namespace JSON.GTA.Lazada.CustomControls
                 }
                 if (editImageInfos.IsEmptyAndGreaterThanZero())
                 {
-                    var editImage = new BatchEditImage(editImageInfos, false, null);
+                    var editImage = new BatchEditImage(editImageInfos, false);
                     var results = editImage.ShowDialog();
                     if (results == true)
                     {

@@ -638,7 +638,7 @@ namespace JSON.GTA.Lazada.ViewModel
                     bool IsComplete = false;
                     data.Add(new EditImageInfoModel(item.ImageUri, IsComplete));
                 }
-                batchEdit = new BatchEditImage(data, false, null);
+                batchEdit = new BatchEditImage(data, false);
                 {
 
                     if (batchEdit.ShowDialog() == true)

@@ -7,13 +7,11 @@ using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.ViewModel;
 using JSON.GTA.Arise.Views;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.ChromeUI;
-using JSON.GTA.ControlLibrary.DetailsTemplate;
 using JSON.GTA.ControlLibrary.Editor;
 using JSON.GTA.ControlLibrary.MelroDex;
-using JSON.GTA.ControlLibrary.MarketingModuleNew;
-using JSON.GTA.ControlLibrary.NewProgressBar;
+using MarketingModuleNew = JSON.GTA.ControlLibrary.MarketingModuleNew.MarketingModuleNew;
 using JSON.GTA.DetailsTemplate;
+using TemplateType = JSON.GTA.DetailsTemplate.TemplateType;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using Microsoft.Win32;
@@ -287,7 +285,7 @@ namespace JSON.GTA.Arise.Controls
                     return _viewModel.Product.GetImages();
                 }, AppContext.CurrentShop, out images, true, 2, SelectImageType.SearchImage);
             }
-            else if (selectEvent.Type == SelectImageType.LocalImage) //本地图片
+            else if (selectEvent.Type == SelectImageType.Local) //本地图片
             {
                 selectEvent.Cancel = !SelectImageHelper.SelectLocalImages(out images, true, true);
             }
@@ -296,7 +294,7 @@ namespace JSON.GTA.Arise.Controls
                 selectEvent.Cancel = !SelectImageHelper.NewSelectOnlineImages(() =>
                 {
                     return _viewModel.Product.GetImages();
-                }, AppContext.CurrentShop, out images, true, 1, SelectImageType.OnlineImage);
+                }, AppContext.CurrentShop, out images, true, 1, SelectImageType.Online);
             }
 
             selectEvent.Images = images;
@@ -318,13 +316,13 @@ namespace JSON.GTA.Arise.Controls
         private void Add_marketing_Click(object sender, RoutedEventArgs e)
         {
             var tag = (sender as Button).Tag.ToString();
-            AddImagesS(SelectImageType.LocalImage, tag);
+            AddImagesS(SelectImageType.Local, tag);
         }
 
         private void Add_marketing1_Click(object sender, RoutedEventArgs e)
         {
             var tag = (sender as Button).Tag.ToString();
-            AddImagesS(SelectImageType.OnlineImage, tag);
+            AddImagesS(SelectImageType.Online, tag);
         }
 
         private void Add_marketing2_Click(object sender, RoutedEventArgs e)
@@ -647,16 +645,16 @@ namespace JSON.GTA.Arise.Controls
             var Hyperlink = sender as Hyperlink;
             if (Hyperlink.Tag.ToString() == "BatchEditPackageSize")
             {
-                var win = new BatchEditPackageSize();
-                if (win.ShowDialog() == true)
+                var sizeWin = new BatchEditPackageSize();
+                if (sizeWin.ShowDialog() == true)
                 {
                     // The batch package-size dialog sets height, length and width on every SKU but
                     // leaves weight alone. Text that does not parse becomes 0.
                     foreach (var item in _viewModel.Product.ProductSkuInfos)
                     {
-                        item.PackageHeight = win.PackageHeight.Text.ToDouble(0);
-                        item.PackageLength = win.PackageLength.Text.ToDouble(0);
-                        item.PackageWidth = win.PackageWidth.Text.ToDouble(0);
+                        item.PackageHeight = sizeWin.PackageHeight.Text.ToDouble(0);
+                        item.PackageLength = sizeWin.PackageLength.Text.ToDouble(0);
+                        item.PackageWidth = sizeWin.PackageWidth.Text.ToDouble(0);
                     }
                 }
                 return;
@@ -848,7 +846,7 @@ namespace JSON.GTA.Arise.Controls
                 {
                     switch (item.Type)
                     {
-                        case TemplateType.Attribute:
+                        case TemplateType.ProductAttribute:
                             // Only attributes that have a value go into the attribute image.
                             // Multi-select values are joined with spaces, e.g. "Cotton Linen".
                             Dictionary<string, string> attri = new Dictionary<string, string>();
@@ -906,16 +904,15 @@ namespace JSON.GTA.Arise.Controls
 
 
                             break;
-                        case TemplateType.Header:
-                        case TemplateType.Footer:
-                        case TemplateType.Pipeline:
-                        case TemplateType.SizeGuide:
-                        case TemplateType.RichText:
-                        case TemplateType.Business:
+                        case TemplateType.Text:
+                        case TemplateType.Image:
+                        case TemplateType.TextImage:
+                        case TemplateType.SizeImage:
+                        case TemplateType.Html:
                         case TemplateType.MarketingCampaign:
                             _viewModel.Product.Details[0].WebDetail += item.ConvertHtml();
                             break;
-                        case TemplateType.Picture:
+                        case TemplateType.MasterImage:
                             if (_viewModel.Product.Images?.Where(o => !string.IsNullOrWhiteSpace(o?.ImageUri)).IsEmptyAndGreaterThanZero() == true)
                             {
                                 _viewModel.Product.Details[0].WebDetail += string.Join("", _viewModel.Product.Images.Where(o => !string.IsNullOrWhiteSpace(o?.ImageUri)).Select(o => string.Format("<img class=\"detail-desc-decorate-image\" src=\"{0}\" />", o.ImageUri)));
@@ -924,7 +921,7 @@ namespace JSON.GTA.Arise.Controls
                             break;
                         // SKU images are appended one SKU after another, in SKU order; blank image
                         // URIs are skipped.
-                        case TemplateType.SKU:
+                        case TemplateType.SpecificationsFigure:
                             if (_viewModel.Product.ProductSkuInfos.IsEmptyAndGreaterThanZero())
                             {
                                 foreach (var sku in _viewModel.Product.ProductSkuInfos)
@@ -1172,12 +1169,12 @@ namespace JSON.GTA.Arise.Controls
                 selectDatas = setting.ToJsonData<string[]>();
             }
 
-            var stringCheckbox = new stringCheckbox(new string[] { "产品属性", "主图", "SKU图", "营销图" }, selectDatas);
-            if (stringCheckbox.ShowDialog() == true)
+            var checkbox = new stringCheckbox(new string[] { "产品属性", "主图", "SKU图", "营销图" }, selectDatas);
+            if (checkbox.ShowDialog() == true)
             {
                 // The choice is saved as a JSON string array. GeneratedDescription_Click reads it
                 // back and matches its exact labels.
-                SettingBLL.CreateInstance().SaveSetting(DetailsDescriptionSetting, stringCheckbox.SelectDatas.ToJsonData());
+                SettingBLL.CreateInstance().SaveSetting(DetailsDescriptionSetting, checkbox.SelectDatas.ToJsonData());
             }
         }
 
@@ -1191,13 +1188,13 @@ namespace JSON.GTA.Arise.Controls
                 // not SDK; in SDK mode a "High" request shows a notice instead.
                 if (WebTranslation == "High" && Translationsdk != TranslationConfiguration.SDK)
                 {
-                    _viewModel.Product.Details[0].WebDetail = new TranslatorBLL(_viewModel.CurrentShop, _viewModel.Product.ProductId).TranslateForHtml(_viewModel.Product.Details[0].WebDetail, LanguagesEnum.Auto, LanguagesEnum.English, true);
+                    _viewModel.Product.Details[0].WebDetail = new TranslatorBLL(_viewModel.CurrentShop, _viewModel.Product.ProductId).TranslateForHtml(_viewModel.Product.Details[0].WebDetail, LanguagesEnum.auto, LanguagesEnum.English, true);
                 }
                 else
                 {
                     if (WebTranslation != "High")
                     {
-                        _viewModel.Product.Details[0].WebDetail = new TranslatorBLL(_viewModel.CurrentShop, _viewModel.Product.ProductId).TranslateForHtml(_viewModel.Product.Details[0].WebDetail, LanguagesEnum.Auto, LanguagesEnum.English, false);
+                        _viewModel.Product.Details[0].WebDetail = new TranslatorBLL(_viewModel.CurrentShop, _viewModel.Product.ProductId).TranslateForHtml(_viewModel.Product.Details[0].WebDetail, LanguagesEnum.auto, LanguagesEnum.English, false);
                     }
                     else
                     {
@@ -1276,7 +1273,7 @@ namespace JSON.GTA.Arise.Controls
                     //图片翻译选择的图片和生成的图片
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        SelectTranslateImages selectTranslateImages = new SelectTranslateImages(Dictionaryimages, ShopType.速卖通)
+                        SelectTranslateImages selectTranslateImages = new SelectTranslateImages(Dictionaryimages, ShopType.AliExpress)
                         {
                         };
 
@@ -1321,10 +1318,10 @@ namespace JSON.GTA.Arise.Controls
             win.RandomProduct = _viewModel._productBLL.RandomProduct;
             if (win.ShowDialog() == true)
             {
-                e.InsetHtml = win.ResultHtml;
+                e.Html = win.ResultHtml;
                 return;
             }
-            e.IsCancel = true;
+            e.Html = null;
         }
 
         private void CheckProhibitedWordss_Click(object sender, RoutedEventArgs e)

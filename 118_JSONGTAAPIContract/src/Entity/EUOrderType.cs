@@ -37,6 +37,40 @@ namespace JSON.GTA.Entity
 
         DeDutyBcrossBorderCommodity = U_TAXED,
 
+        // The threshold names of HY-Express: the order's own IOSS number, the shop's tax number
+        // (EU or Russia), or no tax number above the threshold.
+        EUNoThreshold = I_TAXED,
+
+        EUWithinThreshold = U_TAXED,
+
+        RUWithinThreshold = NO_TAXED,
+
+        ExceedThreshold = None,
+
+        // The China Post names: 1 not declared, 3 withheld by the supplier, 4 declared by the supplier.
+        NOT_DECLARE = None,
+
+        SUPPLIER = U_TAXED,
+
+        SUPPLIERDECLARATION = NO_TAXED,
+
+        // The BeiE names: the order's IOSS number, the seller's, both, or unknown.
+        Iossnumber = I_TAXED,
+
+        Seller = U_TAXED,
+
+        Seller_Buyer = NO_TAXED,
+
+        Unknown = None,
+
+        // The Etg56 names: the order's own IOSS number (IOSS above takes the shop's), the shop's within
+        // the quota, or untaxed.
+        ByolPlatformVAT = U_TAXED,
+
+        PredQuota = NO_TAXED,
+
+        NotTax = None,
+
         Others = NO_TAXED,
 
         NoneEU = None,

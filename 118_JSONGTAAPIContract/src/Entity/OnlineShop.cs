@@ -61,6 +61,16 @@ namespace JSON.GTA.Entity
 
         public string AccessToken { get; set; }
 
+        /// <summary>
+        /// When the shop's access token runs out.
+        /// </summary>
+        public DateTime? ExpirationDate { get; set; }
+
+        /// <summary>
+        /// The shop's place in shop lists.
+        /// </summary>
+        public int Sort { get; set; }
+
         public string Currency { get; set; }
 
         /// <summary>
@@ -183,6 +193,14 @@ namespace JSON.GTA.Entity
         public string GetPlatformImagePath()
         {
             return Path.Combine(GetShopDBPath(true), "Images");
+        }
+
+        /// <summary>
+        /// Folder of the shop's working files, such as the images of an imported data packet: Temp in its database folder.
+        /// </summary>
+        public string GetPlatformTempPath()
+        {
+            return Path.Combine(GetShopDBPath(true), "Temp");
         }
     }
 }
