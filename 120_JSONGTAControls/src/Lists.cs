@@ -34,6 +34,13 @@ namespace JSON.GTA.Controls
         /// <summary>The column's range filter, kept with the list's column layout.</summary>
         public string FilterRange { get; set; }
 
+        /// <summary>The item members the column sorts and filters by, where not its display path.</summary>
+        public string SortFields { get; set; }
+
+        public string FilterField { get; set; }
+
+        public FilterType FilterType { get; set; }
+
         internal string Path
         {
             get
@@ -42,6 +49,13 @@ namespace JSON.GTA.Controls
                 return binding == null || binding.Path == null ? null : binding.Path.Path;
             }
         }
+    }
+
+    /// <summary>How a column filters: by the values it lists (ticked values) or by a key word (crux).</summary>
+    public enum FilterType
+    {
+        ValueFilter,
+        CruxFilter
     }
 
     /// <summary>

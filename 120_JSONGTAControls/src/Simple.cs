@@ -7,6 +7,18 @@ namespace JSON.GTA.Controls
     /// <summary>The program's combo box.</summary>
     public class ComboBox : System.Windows.Controls.ComboBox
     {
+        private string _searchText;
+
+        /// <summary>Shows only the items whose text holds this (any case); empty shows all.</summary>
+        public string SearchText
+        {
+            get { return _searchText; }
+            set
+            {
+                _searchText = value;
+                Items.Filter = string.IsNullOrEmpty(value) ? null : (Predicate<object>)(o => o != null && o.ToString().IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0);
+            }
+        }
     }
 
     /// <summary>The program's date picker.</summary>

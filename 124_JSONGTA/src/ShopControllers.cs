@@ -18,6 +18,7 @@ namespace JSON.GTA
         {
             { ShopType.Shopify, () => Shopify.ShopifyShopContrller.Current },
             { ShopType.Jumia, () => Jumia.JumiaShopContrller.Current },
+            { ShopType.Lazada, () => Lazada.LazadaShopContrller.Current },
         };
 
         /// <summary>

@@ -50,5 +50,10 @@ namespace JSON.GTA.BLL
         {
             return (int)Calc((double)value, mode, operand, 0);
         }
+
+        public static long Calc(long value, CalcMode mode, long operand)
+        {
+            return (long)Calc((double)value, mode, operand, 0);
+        }
     }
 }

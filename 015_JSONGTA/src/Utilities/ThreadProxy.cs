@@ -32,7 +32,7 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(arg1, arg2), callback, tag);
         }
 
-        public static void Execute<T>(Action<T> action, T arg, Action<ThreadProxyCallbackResult> callback = null)
+        public static void Execute<T>(Action<T> action, T arg, Action<ThreadProxyCallbackResult> callback = null, object tag = null)
         {
             Execute(() => { action(arg); return null; }, callback);
         }
@@ -50,6 +50,11 @@ namespace JSON.GTA.Utilities
         public static void Execute<T1, T2, T3, T4, TResult>(Func<T1, T2, T3, T4, TResult> func, T1 arg1, T2 arg2, T3 arg3, T4 arg4, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => (object)func(arg1, arg2, arg3, arg4), callback, tag);
+        }
+
+        public static void Execute<T1, T2, T3, T4, T5, TResult>(Func<T1, T2, T3, T4, T5, TResult> func, T1 arg1, T2 arg2, T3 arg3, T4 arg4, T5 arg5, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => (object)func(arg1, arg2, arg3, arg4, arg5), callback, tag);
         }
 
         public static void Execute<T1, T2, T3>(Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3, Action<ThreadProxyCallbackResult> callback, object tag = null)

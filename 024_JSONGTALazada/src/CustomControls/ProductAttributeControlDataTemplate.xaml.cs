@@ -10,8 +10,13 @@ namespace JSON.GTA.Lazada.CustomControls
     /// <summary>
     /// 商品属性控件样式
     /// </summary>
-    public class ProductAttributeControlDataTemplate : ResourceDictionary
+    public partial class ProductAttributeControlDataTemplate : ResourceDictionary
     {
+        public ProductAttributeControlDataTemplate()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// 增加手动输入的属性值
         /// </summary>

@@ -83,7 +83,7 @@ namespace JSON.GTA.Lazada.ViewModel
                 if (ofd.ShowDialog() == true)
                     return ofd.FileNames;
             }
-            else if (type == SelectImageType.NetworkBank)
+            else if (type == SelectImageType.OnlineBank)
             {
                 string[] paths;
                 if (JSON.GTA.Ali.Views.ImageManage.SelectOnlineImages(
@@ -226,7 +226,7 @@ namespace JSON.GTA.Lazada.ViewModel
         /// </summary>
         private static void SelectOnlineBankImage_Executed(ProductImagesViewModel obj)
         {
-            AddImages(obj, obj.OnSelectImages(SelectImageType.NetworkBank));
+            AddImages(obj, obj.OnSelectImages(SelectImageType.OnlineBank));
         }
 
         /// <summary>

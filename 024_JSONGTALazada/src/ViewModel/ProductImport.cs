@@ -406,13 +406,13 @@ namespace JSON.GTA.Lazada.ViewModel
                     {
                         // Turns each attribute's count of selected values into its list of
                         // positions, which becomes one axis of the combination product below.
-                        SkuConversions.Add(attr.SelecedItems.OfType<String>().Count().Conversion());
+                        SkuConversions.Add(CollectASingleViewModel.Conversion(attr.SelecedItems.OfType<String>().Count()));
                     }
                     List<LazadaSkuPrice> _skuPrices = new List<LazadaSkuPrice>();
                     // Each item holds one index per SKU attribute, in skuAttrs order, and the
                     // combinations cover every pairing. For example, with 3 colours and 2 sizes
                     // this gives 6 SKU prices.
-                    foreach (var item in SkuConversions.AllCombinationsOf())
+                    foreach (var item in CollectASingleViewModel.AllCombinationsOf(SkuConversions))
                     {
                         var _skuAttrs = new List<LazadaAttribute>();
                         List<string> newSkuAttrValues = new List<string>();

@@ -142,7 +142,7 @@ namespace JSON.GTA.Lazada.Views
                         AddImages(SelectImageType.Local);
                         break;
                     case "3":
-                        AddImages(SelectImageType.RemoteImgConvertToLocal);
+                        AddImages(SelectImageType.Online);
                         break;
                     default:
                         break;
@@ -161,7 +161,7 @@ namespace JSON.GTA.Lazada.Views
             SelectImageUriEventArgs e = new SelectImageUriEventArgs(AppContext.CurrentShop, type);
             // The Local and remote types prompt the user here. If the helper returns false the
             // dialog was cancelled and nothing is added.
-            if (e.Type != SelectImageType.OnlineStore)
+            if (e.Type != SelectImageType.OnlineBank)
             {
                 IEnumerable<Uri> images;
                 if (e.Type == SelectImageType.Local)

@@ -999,9 +999,9 @@ namespace JSON.GTA.Lazada.Views
         public static bool PayForTranslationSetting()
         {
             // The prompt is shown only when paid translation is configured and the "already
-            // tipped" setting is not true. An unreadable config value falls back to 免费, so no
+            // tipped" setting is not true. An unreadable config value falls back to SDK (free), so no
             // prompt is shown.
-            if (SettingBLL.CreateInstance().GetSetting(SettingKeys.TranslationConfiguration).ToEmun<TranslationConfiguration>(TranslationConfiguration.免费) == TranslationConfiguration.收费 && SettingBLL.CreateInstance().GetSetting(SettingKeys.IsPopupForPayments).ToBoolean() != true)
+            if (SettingBLL.CreateInstance().GetSetting(SettingKeys.TranslationConfiguration).ToEmun<TranslationConfiguration>(TranslationConfiguration.SDK) == TranslationConfiguration.Alibaba && SettingBLL.CreateInstance().GetSetting(SettingKeys.IsPopupForPayments).ToBoolean() != true)
             {
                 // The dialog receives the IsTipPayForTranslation key, so it can store a "don't
                 // remind" choice that stops later prompts. Any answer other than "确定" counts as
