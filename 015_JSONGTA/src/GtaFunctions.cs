@@ -4100,6 +4100,12 @@ namespace JSON.GTA
         [Description("同步所有产品")]
         Shopyy_Product_DownloadProducts = 71019,
 
+        /// <summary>
+        /// 重置搜索
+        /// </summary>
+        [Description("重置搜索")]
+        Shopyy_Product_ResetSearch = 71020,
+
         #endregion
 
 
@@ -4793,6 +4799,7 @@ namespace JSON.GTA
         /// </summary>
         [Description("刷新产品")]
         Refresh = 131001,
+        GetMyProduct = Refresh,
 
         /// <summary>
         /// 营销图右键菜单 - 图片另存为

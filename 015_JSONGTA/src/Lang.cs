@@ -7,7 +7,23 @@ namespace JSON.GTA
     {
         public static string NoSelectOption { get; } = "没有选中项！";
 
-        public static string ProductPmsTaskOver { get; } = "产品已导出至所选店铺！";
+        public static string ProductSaveTitle { get; } = "保存产品";
+
+        public static string ProductSaveSuccessMessage { get; } = "产品保存成功！";
+
+        public static string ProductSaveFailFormat { get; } = "产品保存失败：{0}";
+
+        public static string ProductSaveAndPublishSuccessMessage { get; } = "产品保存并发布成功！";
+
+        public static string ProductSaveAndPublishFailMessage { get; } = "产品保存并发布失败！";
+
+        public static string ProductSaveAndPublishFailFormat { get; } = "产品保存并发布失败：{0}";
+
+        public static string ProductSaveAsTitle { get; } = "产品另存为";
+
+        public static string ProductSaveAsSuccessMessage { get; } = "产品另存为成功！";
+
+        public static string ProductSaveAsFailFormat { get; } = "产品另存为失败：{0}";
 
         public static string LoadingShippingWays { get; } = "正在加载发货方式...";
 
@@ -37,6 +53,8 @@ namespace JSON.GTA
 
         public static string OnlineProductSearchItemTag { get; } = "全部线上产品";
 
+        public static string TimerPush { get; } = "定时发布";
+
         /// <summary>
         /// {0} the shop, {1} the statuses synchronised.
         /// </summary>
@@ -50,6 +68,8 @@ namespace JSON.GTA
         public static string NotColor { get; } = "无颜色";
 
         public static string InvalidValueMessage { get; } = "无效的值！";
+
+        public static string ProductPmsTaskOver { get; } = "产品搬家任务完成！";
 
         public static string IsNeedSynchroProductMessage { get; } = "是否立即同步店铺的全部产品？";
     }

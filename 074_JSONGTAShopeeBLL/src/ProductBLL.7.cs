@@ -18,7 +18,6 @@ using JSON.GTA.Shopee.API;
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
-using JSON.GTA.Utilities.ErrorManager;
 using Newtonsoft.Json.Linq;
 
 #endregion
@@ -689,7 +688,7 @@ namespace JSON.GTA.Shopee.BLL
                 // Returning true lets the multitask go on to the next product even after this one
                 // failed.
                 return true;
-            }, task))
+            }))
             {
                 // Waits for every product before writing the summary, so the final message shows
                 // the complete counts.

@@ -22,7 +22,13 @@ namespace JSON.GTA.API.Contract
         Product = 3,
 
         ProductMark = Product,
+        Item = Product,
+        Server = Product,
+        ManualMark = Product,
 
-        ManualMark = Product
+        /// <summary>
+        /// 异常（订单异常标记）
+        /// </summary>
+        Exception = 4
     }
 }

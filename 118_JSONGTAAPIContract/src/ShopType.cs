@@ -6,6 +6,8 @@ namespace JSON.GTA.API.Contract
     public enum ShopType
     {
         UnKnown1,
+        // No platform chosen yet (the carrier order windows' starting value).
+        None = UnKnown1,
         Alliexpress,
         ALiEXPRESS,
         ALiExpress,
@@ -116,6 +118,11 @@ namespace JSON.GTA.API.Contract
         /// The vendor's image-translation service, as the picture translation is asked for
         /// </summary>
         MelroDex,
+        /// <summary>
+        /// ShopEx, a shop system products are moved from
+        /// </summary>
+        ShopEx,
+        ShopeeV2,
         // The account's own product system, whose shops other shops quote products from.
         GTASys
     }

@@ -62,7 +62,6 @@ namespace JSON.GTA.Entity
         /// </summary>
         [Display(Name = "本地图片")]
         LocalImg = 100,
-
         // Image kinds the product pages pick pictures by.
         [Display(Name = "无水印")]
         NoWatermark,
@@ -79,6 +78,15 @@ namespace JSON.GTA.Entity
         [Display(Name = "水印Logo")]
         WaterLogo,
         [Display(Name = "风格水印")]
-        StyleMark
+        StyleMark,
+
+        // The names the Shopee part uses.
+        Images = pImg,
+        ProvideImg = pImg,
+        MainImage = FirstPImg,
+        MainImg = FirstPImg,
+        SizeChart = sizeImg,
+        Variation = sImg,
+        VariationImg = sImg
     }
 }

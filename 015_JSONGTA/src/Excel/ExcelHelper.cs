@@ -189,6 +189,7 @@ namespace JSON.GTA.Excel
         /// </summary>
         [Display(Name = "SKU库存")]
         SkuStock,
+        SubDomain = Product,
     }
 
     /// <summary>

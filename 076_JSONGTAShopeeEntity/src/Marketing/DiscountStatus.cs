@@ -25,6 +25,15 @@ namespace JSON.GTA.Shopee.Entity.Marketing
         /// <summary>
         /// 已过期
         /// </summary>
-        [Display(Name ="已过期")]expired
+        [Display(Name ="已过期")]expired,
+
+        ing = ongoing,
+
+        // The names the marketing pages use.
+        进行中 = ongoing,
+
+        未开始 = upcoming,
+
+        已完成 = expired
     }
 }

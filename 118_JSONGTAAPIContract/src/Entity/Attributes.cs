@@ -1,7 +1,7 @@
 namespace JSON.GTA.Entity
 {
     /// <summary>
-    /// A platform category's attribute, as a controller hands it to another platform's export.
+    /// A category attribute as the controllers hand it to other parts: its name, its values, and whether it is a SKU attribute.
     /// </summary>
     public class Attributes
     {
@@ -9,14 +9,11 @@ namespace JSON.GTA.Entity
 
         public Values[] AttributesValue { get; set; }
 
-        /// <summary>
-        /// The attribute makes the product's SKUs (variations).
-        /// </summary>
         public bool IsSku { get; set; }
     }
 
     /// <summary>
-    /// One value an attribute may take.
+    /// One value of a category attribute.
     /// </summary>
     public class Values
     {
