@@ -10,5 +10,10 @@ namespace JSON.GTA
 
         /// <summary>Shown while a platform's category tree is fetched again.</summary>
         public static string RefreshProductCategory { get; } = "正在刷新产品类目...";
+
+        /// <summary>
+        /// {0} the platform, {1} the carrier: title of the delivery-method mapping dialog.
+        /// </summary>
+        public static string LogisticsWayMappingTitle { get; } = "{0}物流方式与{1}渠道映射";
     }
 }

@@ -75,6 +75,8 @@ namespace AccountServer
                 // The category maps kept in the file; none for another category.
                 ["PmsProduct/SelectCategoryMap"] = b => Where("CategoryMaps", b, "SourceShopType", "TargetShopType", "SourceCategoryID").FirstOrDefault() ?? JValue.CreateNull(),
                 ["PmsProduct/InsertPmsProductData"] = b => AddAll("PmsRelations", new JArray(b["Relation"]), b["MemberId"]),
+                // Store SKUs paired with overseas-warehouse SKUs, as kept in the file.
+                ["SkuPairing/GetListBySku"] = b => Where("SkuPairings", b, "MemberId", "OverseasWarehouseCode", "ProductSku").FirstOrDefault(),
             };
             _chatRoutes = new Dictionary<string, Func<JObject, JToken>>(StringComparer.OrdinalIgnoreCase)
             {

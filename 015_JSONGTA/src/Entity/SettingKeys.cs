@@ -793,6 +793,16 @@ namespace JSON.GTA.Entity
         CarCascadeSetting,
 
         /// <summary>
+        /// 物流中心：渠道规则只显示所选渠道、下单窗口状态、打印设置、SKU拼接店铺简称
+        /// </summary>
+        ChannelRuleFilterChannel,
+        LogisticsSubmintWidowState,
+        LogisticsSubmit_主页面是否最大化,
+        OM_DD_Prints,
+        LogisticsSubmitIsPrintSku,
+        发货拣货单,
+
+        /// <summary>
         /// 采集发布=>添加图片的来源（本地/网络）
         /// </summary>
         上传图片选项

@@ -190,6 +190,13 @@ namespace JSON.GTA.Excel
         [Display(Name = "SKU库存")]
         SkuStock,
         SubDomain = Product,
+        /// <summary>
+        /// 交接单（交接单记录与其包裹）
+        /// </summary>
+        [Display(Name = "交接单")]
+        ReceiptRecords = ExchangeRate + 1,
+        [Display(Name = "交接单包裹")]
+        FourPXPackageRecord,
     }
 
     /// <summary>

@@ -13,6 +13,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using FilterEventArgs = System.Windows.Data.FilterEventArgs;
 using JSON.GTA.Utilities;
 using JSON.GTA.API.Contract.Entity;
 using System.Windows.Input;
@@ -20,6 +21,7 @@ using System.IO;
 using JSON.GTA.Entity;
 using JSON.GTA.BLL;
 using System.Text.RegularExpressions;
+using WarehouseSubmitStatus = JSON.GTA.LogisticsNew.Model.WarehouseSubmitStatus;
 
 namespace JSON.GTA.LogisticsNew.Views
 {
@@ -1061,7 +1063,7 @@ namespace JSON.GTA.LogisticsNew.Views
             {
                 // Tag "True" maps to Abandon (放弃) and "False" to Refund (退回). Any other tag makes
                 // Boolean.Parse throw.
-                UndeliverableDecision undeliverableDecision = Boolean.Parse(((MenuItem)e.OriginalSource).Tag.ToString()) ? UndeliverableDecision.Abandon : UndeliverableDecision.Refund;
+                UndeliverableDecision undeliverableDecision = Boolean.Parse(((MenuItem)e.OriginalSource).Tag.ToString()) ? UndeliverableDecision.Destruction : UndeliverableDecision.Sendback;
                 foreach (var item in this.SelectDatas)
                 {
                     item.SelectUndeliverableDecision = undeliverableDecision;
