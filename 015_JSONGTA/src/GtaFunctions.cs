@@ -4799,7 +4799,6 @@ namespace JSON.GTA
         /// </summary>
         [Description("刷新产品")]
         Refresh = 131001,
-        GetMyProduct = Refresh,
 
         /// <summary>
         /// 营销图右键菜单 - 图片另存为
@@ -4818,6 +4817,7 @@ namespace JSON.GTA
         /// </summary>
         [Description("匹配产品交换图片")]
         HsMaitchProductImageExchange = 141003,
+        GetMyProduct = Refresh,
 
         // The names the Lazada parts record under, for the Lazada entries above.
         RefreshAndDownloadLineProduct = LAZADA_Product_DownloadProducts,

@@ -60,89 +60,6 @@ namespace JSON.GTA.ControlLibrary
         }
     }
 
-    /// <summary>Edits one value a line for a list of entries (the SKUs); ContentText holds the lines.</summary>
-    public class BatchUpdate : InputWindowBase
-    {
-        private readonly TextBox _box;
-
-        public BatchUpdate(List<string> titles, List<string> contents, bool multiline) : base("批量修改")
-        {
-            Panel.Children.Add(new TextBlock { Text = string.Join("\n", titles ?? new List<string>()), Margin = new Thickness(0, 0, 0, 6) });
-            _box = AddTextBox("每行一个值，与上面的顺序对应：", string.Join("\r\n", contents ?? new List<string>()), multiline);
-            AddButtons();
-        }
-
-        public string[] ContentText { get; private set; }
-
-        protected override bool Accept()
-        {
-            ContentText = _box.Text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
-            return true;
-        }
-    }
-
-    /// <summary>
-    /// The picture editor: each picture can be replaced by a local file; ImgResult maps the old
-    /// address to the new one for the pictures replaced.
-    /// </summary>
-    public class BatchEditImage : InputWindowBase
-    {
-        public BatchEditImage(List<EditImageInfoModel> images, bool isWatermark = false) : base(isWatermark ? "图片加水印" : "编辑图片")
-        {
-            foreach (var image in images ?? new List<EditImageInfoModel>())
-            {
-                var row = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 2, 0, 2) };
-                var text = new TextBlock { Text = image.ImageUrl, Width = 360, TextTrimming = TextTrimming.CharacterEllipsis, VerticalAlignment = VerticalAlignment.Center };
-                var replace = new Button { Content = "替换", MinWidth = 60 };
-                var url = image.ImageUrl;
-                replace.Click += (s, e) =>
-                {
-                    var dialog = new OpenFileDialog { Filter = "图片|*.jpg;*.jpeg;*.png;*.bmp;*.gif" };
-                    if (dialog.ShowDialog() == true)
-                    {
-                        ImgResult[url] = new Uri(dialog.FileName).AbsoluteUri;
-                        text.Text = dialog.FileName;
-                    }
-                };
-                row.Children.Add(text);
-                row.Children.Add(replace);
-                Panel.Children.Add(row);
-            }
-            AddButtons();
-        }
-
-        public Dictionary<string, string> ImgResult { get; } = new Dictionary<string, string>();
-
-        protected override bool Accept()
-        {
-            return true;
-        }
-    }
-
-    /// <summary>A paid module of the account: its id and title.</summary>
-    public class ModuleInfo
-    {
-        public long Id { get; set; }
-
-        public string Title { get; set; }
-    }
-
-    /// <summary>
-    /// Stand-in for the vendor's module purchase: nothing is sold here, the module stays unpaid.
-    /// </summary>
-    public class ModuleByPay
-    {
-        public ModuleByPay(long moduleId, bool isRenew)
-        {
-        }
-
-        public bool? ShowDialog()
-        {
-            MessageBoxHelper.ShowMessage("该功能需购买后使用，当前无法购买。");
-            return false;
-        }
-    }
-
     /// <summary>The busy indicator of the window a page sits in.</summary>
     public static class ProgressBarHelper
     {
@@ -167,32 +84,6 @@ namespace JSON.GTA.ControlLibrary
             Width = 800;
             Height = 560;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
-        }
-    }
-
-    /// <summary>Takes the address of a video on the web.</summary>
-    public class VideoUpload : InputWindowBase
-    {
-        private readonly TextBox _url;
-
-        public VideoUpload() : base("网络视频")
-        {
-            _url = AddTextBox("视频地址：", null, false);
-            AddButtons();
-        }
-
-        public string VideoUrl { get; private set; }
-
-        protected override bool Accept()
-        {
-            Uri uri;
-            if (!Uri.TryCreate(_url.Text.Trim(), UriKind.Absolute, out uri))
-            {
-                MessageBoxHelper.ShowMessage("请输入正确的视频地址！");
-                return false;
-            }
-            VideoUrl = uri.AbsoluteUri;
-            return true;
         }
     }
 

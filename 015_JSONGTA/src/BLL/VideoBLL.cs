@@ -2,15 +2,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JSON.GTA.Entity;
-using Newtonsoft.Json;
 
 namespace JSON.GTA.BLL
 {
     /// <summary>
-    /// A shop's product videos, kept in Video.json in the shop's data folder.
+    /// A shop's product videos, kept in Videos.json in the shop's folder by their upload id.
     /// </summary>
     public class VideoBLL
     {
+        private static readonly object Lock = new object();
         private readonly OnlineShop _shop;
 
         public VideoBLL(OnlineShop shop)
@@ -20,45 +20,43 @@ namespace JSON.GTA.BLL
 
         private string FileName
         {
-            get { return Path.Combine(_shop.GetShopDBPath(true), "Video.json"); }
+            get { return Path.Combine(_shop.GetShopDBPath(true), "Videos.json"); }
         }
 
         /// <summary>
-        /// The shop's videos, newest kept last.
+        /// The shop's kept videos.
         /// </summary>
         public List<VideoInfo> GetVideos()
         {
-            return File.Exists(FileName) ? JsonConvert.DeserializeObject<List<VideoInfo>>(File.ReadAllText(FileName)) ?? new List<VideoInfo>() : new List<VideoInfo>();
+            lock (Lock)
+                return File.Exists(FileName) ? File.ReadAllText(FileName).ToJsonData<List<VideoInfo>>() ?? new List<VideoInfo>() : new List<VideoInfo>();
         }
 
         /// <summary>
-        /// Replaces the shop's video of the same id (the platform's answer to its upload), else adds it.
+        /// Adds the video, or replaces the one with its upload id.
         /// </summary>
         public void UpdateVideo(VideoInfo video)
         {
-            var list = GetVideos();
-            list.RemoveAll(v => v.VideoID == video.VideoID);
-            list.Add(video);
-            Directory.CreateDirectory(Path.GetDirectoryName(FileName));
-            File.WriteAllText(FileName, JsonConvert.SerializeObject(list));
+            SanycVideo(new List<VideoInfo> { video }, video.ShopId != 0 ? video.ShopId : _shop.ShopId);
         }
 
         /// <summary>
-        /// Adds the videos the shop does not list yet (by video address).
+        /// Keeps the shop's videos as the platform gave them back, each replacing the one with its upload id.
         /// </summary>
-        public void SanycVideo(IEnumerable<VideoInfo> videos, long shopId)
+        public void SanycVideo(List<VideoInfo> videos, long shopId)
         {
-            var list = GetVideos();
-            foreach (var video in videos.Where(v => v != null && !string.IsNullOrWhiteSpace(v.VideoUrl)))
+            lock (Lock)
             {
-                if (!list.Any(v => v.VideoUrl == video.VideoUrl))
+                var kept = File.Exists(FileName) ? File.ReadAllText(FileName).ToJsonData<List<VideoInfo>>() ?? new List<VideoInfo>() : new List<VideoInfo>();
+                foreach (var video in videos)
                 {
-                    video.VideoID = list.Count == 0 ? 1 : list.Max(v => v.VideoID) + 1;
-                    list.Add(video);
+                    video.ShopId = shopId;
+                    kept.RemoveAll(v => v.VideoUploadId == video.VideoUploadId);
+                    kept.Add(video);
                 }
+                Directory.CreateDirectory(Path.GetDirectoryName(FileName));
+                File.WriteAllText(FileName, kept.ToJsonData());
             }
-            Directory.CreateDirectory(Path.GetDirectoryName(FileName));
-            File.WriteAllText(FileName, JsonConvert.SerializeObject(list));
         }
     }
 }

@@ -62,6 +62,7 @@ namespace JSON.GTA.Entity
         /// </summary>
         [Display(Name = "本地图片")]
         LocalImg = 100,
+
         // Image kinds the product pages pick pictures by.
         [Display(Name = "无水印")]
         NoWatermark,

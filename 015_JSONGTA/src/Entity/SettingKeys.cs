@@ -753,11 +753,40 @@ namespace JSON.GTA.Entity
         [Display(Name = "批量修改价格库存=>保存并关闭")]
         SAVE_AND_CLOSE_SETTINGS,
 
-        [Display(Name = "翻译设置=>翻译方式")]
-        TranslationConfiguration,
+        /// <summary>
+        /// Lazada=>采集发布的基础资料
+        /// </summary>
+        LazadaBasicData,
 
-        [Display(Name = "翻译设置=>付费提示不再弹出")]
-        IsPopupForPayments,
+        /// <summary>
+        /// 收费翻译提示不再显示
+        /// </summary>
+        IsTipPayForTranslation,
+
+        /// <summary>
+        /// 批量改价后自动勾选未提交的产品
+        /// </summary>
+        AutoUpSelectedUncommitted,
+
+        /// <summary>
+        /// 翻译方式（免费/收费）
+        /// </summary>
+        Transition_Configuration,
+
+        /// <summary>
+        /// Lazada=>车型库设置
+        /// </summary>
+        CarCascadeSetting,
+
+        /// <summary>
+        /// 物流中心：渠道规则只显示所选渠道、下单窗口状态、打印设置、SKU拼接店铺简称
+        /// </summary>
+        ChannelRuleFilterChannel,
+        LogisticsSubmintWidowState,
+        LogisticsSubmit_主页面是否最大化,
+        OM_DD_Prints,
+        LogisticsSubmitIsPrintSku,
+        发货拣货单,
 
         [Display(Name = "侵权词处理设置")]
         TortActionSetting,
@@ -778,33 +807,12 @@ namespace JSON.GTA.Entity
         HsCodeSetting,
 
         /// <summary>
-        /// Lazada=>采集发布的基础资料
-        /// </summary>
-        LazadaBasicData,
-
-        /// <summary>
-        /// 批量改价后自动勾选未提交的产品
-        /// </summary>
-        AutoUpSelectedUncommitted,
-
-        /// <summary>
-        /// Lazada=>车型库设置
-        /// </summary>
-        CarCascadeSetting,
-
-        /// <summary>
-        /// 物流中心：渠道规则只显示所选渠道、下单窗口状态、打印设置、SKU拼接店铺简称
-        /// </summary>
-        ChannelRuleFilterChannel,
-        LogisticsSubmintWidowState,
-        LogisticsSubmit_主页面是否最大化,
-        OM_DD_Prints,
-        LogisticsSubmitIsPrintSku,
-        发货拣货单,
-
-        /// <summary>
         /// 采集发布=>添加图片的来源（本地/网络）
         /// </summary>
-        上传图片选项
+        上传图片选项,
+
+        // The names the Arise pages give the translation choice and its reminder.
+        TranslationConfiguration = Transition_Configuration,
+        IsPopupForPayments = IsTipPayForTranslation
     }
 }
