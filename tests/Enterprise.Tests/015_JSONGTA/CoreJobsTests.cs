@@ -72,6 +72,11 @@ namespace Enterprise.Tests.JSONGTA
         public void RateConversion_LoadsLiveRatesAndUsesTheRatioOfYuanRates()
         {
             WebUtility.OptimalRoute();
+            // As at the program's start: no helper made yet (another test may have made one) and no saved rates.
+            typeof(RateHelper).GetField("_current", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            typeof(RateHelper).Assembly.GetType("JSON.GTA.Utilities.ExchangeRateHelper").GetField("_exchangeRate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            File.Delete(JSON.GTA.AppUtility.GetSettingFileName(RateHelper.AllRateKey));
+            File.Delete(JSON.GTA.AppUtility.GetSettingFileName(RateHelper.Key));
             using (var server = new LocalServer(18015, "[{\"EnName\":\"USD\",\"CnName\":\"美元\",\"Rate\":700.0}]"))
             {
                 var rates = RateHelper.Current;
