@@ -69,8 +69,9 @@ namespace Enterprise.Tests.PMS
         [Fact]
         public void ProductImportToShop_ReportsAMissingPlatformPlugIn()
         {
-            var error = Assert.ThrowsAny<Exception>(() => ProductImportToShop.CreateProductImport(new OnlineShop(1, ShopType.Lazada, "my_1")));
-            Assert.Contains("JSON.GTA.Lazada.dll", error.Message);
+            var error = Assert.ThrowsAny<Exception>(() => ProductImportToShop.CreateProductImport(new OnlineShop(1, ShopType.Shopee, "my_1")));
+            Assert.Contains("JSON.GTA.Shopee.dll", error.Message);
+            Assert.Equal("JSON.GTA.Lazada.ViewModel.ProductImport", ProductImportToShop.CreateProductImport(new OnlineShop(3, ShopType.Lazada, "my_3")).GetType().FullName);
             Assert.Null(ProductImportToShop.CreateProductImport(new OnlineShop(2, ShopType.TikTok, "t_1")));
         }
 
