@@ -2,27 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using JSON.GTA.API.Interface;
-using JSON.GTA.RPC.Service;
 using JSON.GTA.Entity;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Choice.Entity.Json;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.Choice.Entity.Request;
-using MS.Miravia.SDK.Request;
 using MS.Miravia.SDK.Api;
 using Newtonsoft.Json;
-using JSON.GTA.BLL.Ali;
-using LogHelper;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.Exceptions;
 using JSON.GTA.Choice.Entity.Enum;
 using MS.Miravia.SDK.Dtos.Request;
 using MS.Miravia.SDK.Dtos.Response;
-using JSON.GTA.API.Contract.OnlineShopProductModel;
-using JSON.GTA.Choice.Entity.Vo;
-using MS.Miravia.SDK.Dtos.Response.Types;
 
 namespace JSON.GTA.Choice.API
 {
@@ -154,11 +144,11 @@ namespace JSON.GTA.Choice.API
             foreach (var warehouseProduct in warehouseProductApi.PageQuery(1, out totalpage, 1, null, product.ProductId, null))
             {
 
-                // Only links with status LinkSucceeded contribute variants. Products with no such
+                // Only links with status Binded contribute variants. Products with no such
                 // link add nothing.
-                if (warehouseProduct.RelationProducts.Where(o => o.Bindstatus == ChoiceBindStatus.LinkSucceeded).IsEmptyAndGreaterThanZero())
+                if (warehouseProduct.RelationProducts.Where(o => o.Bindstatus == ChoiceBindStatus.Binded).IsEmptyAndGreaterThanZero())
                 {
-                    foreach (var relationProduct in warehouseProduct.RelationProducts.Where(o => o.Bindstatus == ChoiceBindStatus.LinkSucceeded).ToList())
+                    foreach (var relationProduct in warehouseProduct.RelationProducts.Where(o => o.Bindstatus == ChoiceBindStatus.Binded).ToList())
                     {
                         // This makes one catalogue call per linked product, so lookup cost grows
                         // with the number of links.
@@ -239,7 +229,7 @@ namespace JSON.GTA.Choice.API
                 // Total pages are rounded up. For example, total_count 65 with page_size 30 gives
                 // 65 / 30 = 2, and the remainder 5 adds one page, making 3. A page_size of 0 makes
                 // this step throw, and that goes through the retry path.
-                totalpage = response.Body.result.total_count.ToInt32() / page_size;
+                totalpage = response.Body.result.total_count.ToInt32(0) / page_size;
                 if (response.Body.result.total_count.ToDouble() % page_size > 0)
                 {
                     totalpage = totalpage + 1;
@@ -284,17 +274,17 @@ namespace JSON.GTA.Choice.API
                 self_delivery_scene_code = "JIT",
                 self_delivery_no = choicePickupOrder.PickupOrderNumber
             };
-            // Only DoorToDoor and AppointSelfSend add fields. Any other pickup type sends just the
+            // Only Express and TruckDelivery add fields. Any other pickup type sends just the
             // common fields.
             switch (pickupData.PickupType)
             {
-                case ChoicePickupType.DoorToDoor:
+                case ChoicePickupType.Express:
                     request.logistics_service_provider = pickupData.LogisticsServiceProvider;
                     // The single stored express number is wrapped as a one-element list. The query
                     // method reads back only the first entry.
                     request.appointment_express_no_list = new string[] { pickupData.AppointmentExpressNoList };
                     break;
-                case ChoicePickupType.AppointSelfSend:
+                case ChoicePickupType.TruckDelivery:
                     request.appointment_license_plate = pickupData.AppointmentLicensePlate;
                     request.appointment_phone_number = pickupData.AppointmentPhoneNumber;
                     break;
@@ -385,11 +375,11 @@ namespace JSON.GTA.Choice.API
             };
             switch (choicePickupOrder.PickupData.PickupType)
             {
-                case ChoicePickupType.DoorToDoor:
+                case ChoicePickupType.Express:
                     request.logistics_service_provider = choicePickupOrder.PickupData.LogisticsServiceProvider;
                     request.appointment_express_no_list = new string[] { choicePickupOrder.PickupData.AppointmentExpressNoList };
                     break;
-                case ChoicePickupType.AppointSelfSend:
+                case ChoicePickupType.TruckDelivery:
                     request.appointment_license_plate = choicePickupOrder.PickupData.AppointmentLicensePlate;
                     request.appointment_phone_number = choicePickupOrder.PickupData.AppointmentPhoneNumber;
                     break;
@@ -509,7 +499,7 @@ namespace JSON.GTA.Choice.API
                     AppointmentLicensePlate = mapping.appointment_license_plate,
                     AppointmentPhoneNumber = mapping.appointment_phone_number,
                     LogisticsServiceProvider = mapping.logistics_service_provider,
-                    PickupType = mapping.delivery_type.ToEmun(ChoicePickupType.DoorToDoor)
+                    PickupType = mapping.delivery_type.ToEmun(ChoicePickupType.Express)
                 };
             }
             catch (UnauthorizedException)

@@ -68,7 +68,7 @@ namespace JSON.GTA.Choice.API
                     BizType = 5110000,//5110000	集货订单
                     CancelReason = data.cancel_reason,
                     CarNo = data.car_no,
-                    CarType = data.car_type.ToEmun(PickupCarType.goods_type_other_courier_service),
+                    CarType = data.car_type.ToEmun(PickupCarType.Other),
                     ContactAddress = data.contact_address,
                     ContactArea = data.contact_area,
                     ContactName = data.contact_name,
@@ -80,12 +80,12 @@ namespace JSON.GTA.Choice.API
                     EstimatedPickupTime = data.estimated_pickup_time.ToDateTime(),
                     EstimatedVolume = (double)data.estimated_volume,
                     EstimatedWeight = (double)data.estimated_weight,
-                    GoodsType = data.goods_type.ToEmun(PickupGoodsType.EXPRESS),
+                    GoodsType = data.goods_type.ToEmun(PickupGoodsType.T6),
                     OrderNoList = data.order_no_list.ToObservableCollection(),
                     PickupFailedReason = data.pickup_failed_reason,
                     PickupOrderNumber = data.pickup_order_number,
                     PreArriveTime = data.pre_arrive_time.ToDateTime(),
-                    ShippingMethod = data.shipping_method.ToEmun(PickupShippingMethod.LTL),
+                    ShippingMethod = data.shipping_method.ToEmun(PickupShippingMethod.T1),
                     StatusDesc = data.status_desc,
                     StoreCode = data.store_code,
                     WhcOrderNoList = data.whc_order_no_list.ToList(),
@@ -109,16 +109,16 @@ namespace JSON.GTA.Choice.API
                     // response.
                     products.Add(new ChoiceOrderProduct(order.CurrentShop, order)
                     {
-                        TaxRate = item.tax_rate.ToDouble(),
+                        TaxRate = item.tax_rate.ToDouble(0),
                         Barcode = item.barcode,
                         ExtendFields = item.extend_fields,
-                        NoTaxPurchaseAmountDec = item.no_tax_purchase_amount_dec.ToDouble(),//不含税采购单总金额
-                        PurchaseAmountDec = item.purchase_amount_dec.ToDouble(),//含税采购单总金额
-                        NoTaxPurchasePriceDec = item.no_tax_purchase_price_dec.ToDouble(),//不含税采购单号单价金额
-                        PurchasePriceDec = item.purchase_price_dec.ToDouble(),
-                        ReceivedNormalQty = item.received_normal_qty.ToInt32(),//收货数量(良品)
-                        ReceivedDefectiveQty = item.received_defective_qty.ToInt32(),//收货数量(次品)
-                        Quantity = item.quantity.ToInt32(),//交货数量
+                        NoTaxPurchaseAmountDec = item.no_tax_purchase_amount_dec.ToDouble(0),//不含税采购单总金额
+                        PurchaseAmountDec = item.purchase_amount_dec.ToDouble(0),//含税采购单总金额
+                        NoTaxPurchasePriceDec = item.no_tax_purchase_price_dec.ToDouble(0),//不含税采购单号单价金额
+                        PurchasePriceDec = item.purchase_price_dec.ToDouble(0),
+                        ReceivedNormalQty = item.received_normal_qty.ToInt32(0),//收货数量(良品)
+                        ReceivedDefectiveQty = item.received_defective_qty.ToInt32(0),//收货数量(次品)
+                        Quantity = item.quantity.ToInt32(0),//交货数量
                         ProductName = item.title,
                         ProductId = item.sc_item_id,
                     });
@@ -142,24 +142,24 @@ namespace JSON.GTA.Choice.API
                 {
                     // An empty or unrecognized status falls back to the ship-as-soon-as-possible
                     // state given as the default.
-                    var state = item.status.ToEmun(OrderOnlineState.等待尽快发货);
+                    var state = item.status.ToEmun(OrderOnlineState.WaitDelivery);
                     // The page reports orders awaiting pickup as the waybill-assigned status with
                     // pickup_status 1, so that pair is remapped to the awaiting-pickup state. Any
                     // other status passes through unchanged, whatever its pickup_status.
-                    if (state == OrderOnlineState.已分配运单号 && item.pickup_status == 1)
+                    if (state == OrderOnlineState.WaitDelivery1 && item.pickup_status == 1)
                     {//接口文档约定，如果截取货 "pickup_status": 1 ，则状态为 "status": "detail_order_pick_up_pending",
-                        state = OrderOnlineState.等待取货;
+                        state = OrderOnlineState.WaitCollect;
                     }
                     products.Add(new ChoiceOrder()
                     {
                         Creator = item.creator,
                         GmtCreate = item.gmt_create.ToDateTime(),
                         GmtExpiration = item.gmt_expiration.ToDateTime(),
-                        TotalSkuCount = item.total_sku_count.ToInt32(),
-                        TotalAmount = item.total_amount.ToDouble(),
-                        TotalQuantity = item.total_quantity.ToInt32(),
+                        TotalSkuCount = item.total_sku_count.ToInt32(0),
+                        TotalAmount = item.total_amount.ToDouble(0),
+                        TotalQuantity = item.total_quantity.ToInt32(0),
                         SupplierName = item.supplier_name,
-                        SupplierId = item.supplier_id.ToInt64(),
+                        SupplierId = item.supplier_id.ToInt64(0L),
                         StoreName = item.store_name,
                         StoreCode = item.store_code,
                         PurchaseOrderNo = item.purchase_order_no,

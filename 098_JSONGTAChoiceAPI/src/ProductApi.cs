@@ -1,5 +1,4 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.API.Contract.Interfacce;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Choice.Entity.Enum;
 using JSON.GTA.Entity;
@@ -68,7 +67,7 @@ namespace JSON.GTA.Choice.API
             var iCount = 0;
             while (true)
             {
-                var queryRequest = new ChoiceProductQueryRequest { product_id = productId, channel_seller_id = CurrentShop.GetChannelSellerId(), channel = CurrentShop.GetChannel() };
+                var queryRequest = new ChoiceProductQueryRequest { product_id = productId, channel_seller_id = SdkAriseLogin.GetChannelSellerId(CurrentShop), channel = SdkAriseLogin.GetChannel(CurrentShop) };
                 var MiraviaResponse = AliChoice.QueryProduct(queryRequest);
                 SdkAriseLogin.LoggerInfo("获取产品", queryRequest, MiraviaResponse);
                 try
@@ -132,8 +131,8 @@ namespace JSON.GTA.Choice.API
                         {
                             product_status = onlineState.ToString()
                         },
-                    channel_seller_id = CurrentShop.GetChannelSellerId(),
-                    channel = CurrentShop.GetChannel(),
+                    channel_seller_id = SdkAriseLogin.GetChannelSellerId(CurrentShop),
+                    channel = SdkAriseLogin.GetChannel(CurrentShop),
                     current_page = currentPage,
                     page_size = pageSize
                 };
@@ -209,7 +208,7 @@ namespace JSON.GTA.Choice.API
                                 // Warehouse stock is filled in only for IVP products. It is
                                 // matched from the list result by SKU id, and a SKU with no match
                                 // keeps the stock it had.
-                                if (product1.ProductType == ProductStockType.IVP
+                                if (product1.ProductType == ProductStockType.warehouse
                                 && product.search_sku_info_list.IsEmptyAndGreaterThanZero())
                                 {
                                     foreach (var item in product1.SkuPriceList)
@@ -273,7 +272,7 @@ namespace JSON.GTA.Choice.API
             // This call has no retry loop, and any error from HandleError reaches the caller
             // directly.
             AliChoice = SdkAriseLogin.CreateAliChoiceProduct(CurrentShop);
-            var request = new ChoiceProductStocksQueryRequest { product_id = productId, channel_seller_id = CurrentShop.GetChannelSellerId(), channel = CurrentShop.GetChannel() };
+            var request = new ChoiceProductStocksQueryRequest { product_id = productId, channel_seller_id = SdkAriseLogin.GetChannelSellerId(CurrentShop), channel = SdkAriseLogin.GetChannel(CurrentShop) };
 
             var MiraviaResponse = AliChoice.QueryStocks(request);
             // The log label reads "发布产品" even though the operation queries stock.
@@ -320,8 +319,8 @@ namespace JSON.GTA.Choice.API
             }
             var request = new ChoiceProductStocksUpdateRequest
             {
-                channel_seller_id = CurrentShop.GetChannelSellerId(),
-                channel = CurrentShop.GetChannel(),
+                channel_seller_id = SdkAriseLogin.GetChannelSellerId(CurrentShop),
+                channel = SdkAriseLogin.GetChannel(CurrentShop),
                 product_sku_stock_list = postList.ToArray(),
                 product_id = productId
             };
@@ -356,8 +355,8 @@ namespace JSON.GTA.Choice.API
             }
             var request = new ChoiceProductPricesEditRequest
             {
-                channel_seller_id = CurrentShop.GetChannelSellerId(),
-                channel = CurrentShop.GetChannel(),
+                channel_seller_id = SdkAriseLogin.GetChannelSellerId(CurrentShop),
+                channel = SdkAriseLogin.GetChannel(CurrentShop),
                 sku_price_model_list = postList.ToArray()
             };
 
@@ -378,7 +377,7 @@ namespace JSON.GTA.Choice.API
             if (choiceProduct.ProductId is null || choiceProduct.ProductId == 0)
             {
 
-                var postRequest = new ChoiceProductPostRequest { channel_seller_id = CurrentShop.GetChannelSellerId(), channel = CurrentShop.GetChannel(), one_stop_service_product_dto = ProductMapping.Mapping(choiceProduct, false) };
+                var postRequest = new ChoiceProductPostRequest { channel_seller_id = SdkAriseLogin.GetChannelSellerId(CurrentShop), channel = SdkAriseLogin.GetChannel(CurrentShop), one_stop_service_product_dto = ProductMapping.Mapping(choiceProduct, false) };
                 AliChoice = SdkAriseLogin.CreateAliChoiceProduct(CurrentShop);
                 var postResponse = AliChoice.CreateOnlineProduct(postRequest);
                 SdkAriseLogin.LoggerInfo("发布产品", postRequest, postResponse);
@@ -388,7 +387,7 @@ namespace JSON.GTA.Choice.API
             }
             else
             {
-                var updateRequest = new ChoiceProductEditRequest { channel_seller_id = CurrentShop.GetChannelSellerId(), channel = CurrentShop.GetChannel(), one_stop_service_product_dto = ProductMapping.Mapping(choiceProduct, true) };
+                var updateRequest = new ChoiceProductEditRequest { channel_seller_id = SdkAriseLogin.GetChannelSellerId(CurrentShop), channel = SdkAriseLogin.GetChannel(CurrentShop), one_stop_service_product_dto = ProductMapping.Mapping(choiceProduct, true) };
                 AliChoice = SdkAriseLogin.CreateAliChoiceProduct(CurrentShop);
                 var updateResponse = AliChoice.UpdateOnlineProduct(updateRequest);
                 SdkAriseLogin.LoggerInfo("更新产品", updateRequest, updateResponse);

@@ -361,8 +361,8 @@ namespace JSON.GTA.Choice.API
 
             choiceProduct.MsrEuId = response.product_ext_dto.msr_eu_id.ToString();
             choiceProduct.SizeChartId = response.product_ext_dto.size_chart_id;
-            // An unrecognised product_type falls back to CB_DG.
-            choiceProduct.ProductType = response.product_ext_dto.product_type.ToEmun(ProductStockType.CB_DG);
+            // An unrecognised product_type falls back to JIT.
+            choiceProduct.ProductType = response.product_ext_dto.product_type.ToEmun(ProductStockType.JIT);
 
             #region 包裹信息
 
@@ -389,7 +389,7 @@ namespace JSON.GTA.Choice.API
             {
                 List<ChoiceMarketImageInfo> marketConverImageInfos = new List<ChoiceMarketImageInfo>();
 
-                // Marketplace image_type 1 is mapped to SkuImage and image_type 2 to Picture. Only
+                // Marketplace image_type 1 is mapped to rectangular and image_type 2 to square. Only
                 // the first entry of each type is used.
                 var list0 = response.multimedia.market_image_list.FirstOrDefault(o => o.image_type == 1);
 
@@ -397,8 +397,8 @@ namespace JSON.GTA.Choice.API
 
                 // Both entries are always added once any market image exists. A type missing from
                 // the response leaves Url null.
-                ChoiceMarketImageInfo market2 = new ChoiceMarketImageInfo { ImageType = ChoiceMarketImageType.Picture };
-                ChoiceMarketImageInfo market1 = new ChoiceMarketImageInfo { ImageType = ChoiceMarketImageType.SkuImage };
+                ChoiceMarketImageInfo market2 = new ChoiceMarketImageInfo { ImageType = ChoiceMarketImageType.square };
+                ChoiceMarketImageInfo market1 = new ChoiceMarketImageInfo { ImageType = ChoiceMarketImageType.rectangular };
                 if ((list1 != null))
                 {
                     market2.Url = list1.url;
@@ -424,7 +424,7 @@ namespace JSON.GTA.Choice.API
                     videos.Add(new ChoiceProductVideoInfo
                     {
                         MediaId = item.media_id,
-                        MediaType = item.media_type.ToEmun(ProductMediaType.VIDEO),
+                        MediaType = item.media_type.ToEmun(ProductMediaType.MAIN_IMAGE_VIDEO),
                         PosterUrl = item.poster_url
                     });
                 }
@@ -501,9 +501,9 @@ namespace JSON.GTA.Choice.API
                     if (sku.PackageWidth == 0) { sku.PackageWidth = package_width; }
                     sku.PackageHeight = item.package_height.ToDouble(0);
                     if (sku.PackageHeight == 0) { sku.PackageHeight = package_height; }
-                    // A missing sku_id becomes 0, and an unknown status becomes NORMAL.
+                    // A missing sku_id becomes 0, and an unknown status becomes active.
                     sku.SkuId = item.sku_id.GetValueOrDefault();
-                    sku.Status = item.status.ToEmun(ProductSkuStatus.NORMAL);
+                    sku.Status = item.status.ToEmun(ProductSkuStatus.active);
                     sku.PricePropertsy = string.Join("\r\n", attrStrs);
                 }
                 choiceProduct.SkuPropertyList = new ReadOnlyCollection<AliProductSkuProperty>(skuProperties);

@@ -1,6 +1,5 @@
 using JSON.GTA.Ali.API;
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.BasicLibrary.GtaContext;
 using JSON.GTA.BLL;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
@@ -113,7 +112,7 @@ namespace JSON.GTA.Choice.API
             // empty array from a null result.
             if (response.Result != null)
             {
-                result.AddRange(ProductMapping.Mapping(response));
+                result.AddRange(Ali.API.ProductMapping.Mapping(response));
             }
             else
             {
@@ -163,7 +162,7 @@ namespace JSON.GTA.Choice.API
                     AliexpressPostproductFindproductprohibitedwordsResponse response = qmApi.PostproductFindproductprohibitedwords(request);
                     ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(), response);
                     ApiHelper.HandleError(response, CurrentShop);
-                    result.AddRange(ProductMapping.Mapping(response));
+                    result.AddRange(Ali.API.ProductMapping.Mapping(response));
                 }
             }
             else
@@ -180,7 +179,7 @@ namespace JSON.GTA.Choice.API
                 AliexpressPostproductFindproductprohibitedwordsResponse response = qmApi.PostproductFindproductprohibitedwords(request);
                 ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(), response);
                 ApiHelper.HandleError(response, CurrentShop);
-                result.AddRange(ProductMapping.Mapping(response));
+                result.AddRange(Ali.API.ProductMapping.Mapping(response));
             }
             return result.ToArray();
         }

@@ -1,7 +1,5 @@
 using JSON.GTA.Ali.API;
 using JSON.GTA.BasicLibrary;
-using JSON.GTA.BasicLibrary.GtaContext;
-using JSON.GTA.BasicLibrary.Log;
 using JSON.GTA.BLL;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
@@ -154,7 +152,7 @@ namespace JSON.GTA.Choice.API
                 //业务化处理
                 if (item.business_type == "ONE_STOP_SERVICE")
                 {
-                    var ae = ShopSite.UnKown;
+                    var ae = ShopSite.UnKnown;
                     if (regex.IsMatch(item.channel))
                     {
                         if (regex.Match(item.channel).Groups[2].Value == "GLOBAL")
@@ -165,7 +163,7 @@ namespace JSON.GTA.Choice.API
                         {
                             // A site name that does not map to a ShopSite value falls back to
                             // UnKown.
-                            ae = regex.Match(item.channel).Groups[2].Value.ToEmun(ShopSite.UnKown);
+                            ae = regex.Match(item.channel).Groups[2].Value.ToEmun(ShopSite.UnKnown);
                         }
                         // Channels with a prefix other than AE are dropped; a channel without an
                         // underscore is kept with an UnKown site.
@@ -173,7 +171,7 @@ namespace JSON.GTA.Choice.API
                     }
                     // The identity is cn, a dash, then the channel seller id, the form GetShopCn
                     // and GetChannelSellerId split apart.
-                    result.Add(new OnlineShop(0, ShopType.AE, cn + "-" + item.channel_seller_id)
+                    result.Add(new OnlineShop(0, ShopType.Choice, cn + "-" + item.channel_seller_id)
                     {
                         AccessToken = accessToken,
                         ShopSite = ae,
@@ -224,7 +222,7 @@ namespace JSON.GTA.Choice.API
                 {
                     System.Threading.Thread.Sleep(1000);
                 }
-                throw new AliApiException(ariseResponse.Code, ariseResponse.Message, ShopType.AE);
+                throw new AliApiException(ariseResponse.Code, ariseResponse.Message, ShopType.Choice);
             }
         }
 
@@ -263,7 +261,7 @@ namespace JSON.GTA.Choice.API
             // string.
             switch (CurrentShop.ShopType)
             {
-                case ShopType.AE:
+                case ShopType.Choice:
                     result = "AE_" + (CurrentShop.ShopSite == ShopSite.Global ? "GLOBAL" : CurrentShop.ShopSite.ToString());
                     break;
             }

@@ -318,14 +318,14 @@ namespace JSON.GTA.Choice.API
             //绑定状态，1：未绑定（第三方货品有改动后更新为未绑定，后续用户需重新绑定）；2：已绑定；3：删除；4：合并
             if (string.IsNullOrEmpty(bind_status))
                 return null;
-            // Codes 1 to 4 map to No, Yes, Delete and Merge. Any other value, null or empty gives
+            // Codes 1 to 4 map to UnBind, Binded, Delete and Merge. Any other value, null or empty gives
             // null, so callers must treat a missing status as unknown.
             switch (bind_status)
             {
                 case "1":
-                    return ChoiceBindStatus.No;
+                    return ChoiceBindStatus.UnBind;
                 case "2":
-                    return ChoiceBindStatus.Yes;
+                    return ChoiceBindStatus.Binded;
                 case "3":
                     return ChoiceBindStatus.Delete;
                 case "4":
@@ -420,19 +420,19 @@ namespace JSON.GTA.Choice.API
         {
             if (string.IsNullOrEmpty(logistics_attributes))
                 return null;
-            // Codes 0 to 3 map to battery, magnetism, battery_magnetism and general. Any other
+            // Codes 0 to 3 map to the features of those values. Any other
             // value gives null. This is the reverse of the integer cast used when sending feature
             // in Create and Update.
             switch (logistics_attributes)
             {
                 case "0":
-                    return ChoiceFeature.battery;
+                    return ChoiceFeature.GeneralCargo;
                 case "1":
-                    return ChoiceFeature.magnetism;
+                    return ChoiceFeature.ChargedWithMagnetism;
                 case "2":
-                    return ChoiceFeature.battery_magnetism;
+                    return ChoiceFeature.PureElectricity;
                 case "3":
-                    return ChoiceFeature.general;
+                    return ChoiceFeature.SpecialGoods;
                 default:
                     return null;
             }

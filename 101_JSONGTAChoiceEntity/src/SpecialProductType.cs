@@ -6,6 +6,11 @@ namespace JSON.GTA.Choice.Entity
     public enum SpecialProductType
     {
         /// <summary>
+        /// 未知: an industry code that no member holds
+        /// </summary>
+        Unknow = 0,
+
+        /// <summary>
         /// 弱磁
         /// </summary>
         弱磁 = 240003 ,

@@ -7,6 +7,10 @@ namespace JSON.GTA.Choice.Entity.Enum
     /// </summary>
     public enum ChoiceAuditFailureType
     {
+        /// <summary>
+        /// 未知: a failure type the platform names that no member holds
+        /// </summary>
+        Unknown = 0,
         [Display(Name = "商品基础信息审核")]
         audit_sub_status_basic = 1,
 

@@ -20,6 +20,12 @@ namespace JSON.GTA.Choice.Entity.Enum
         Audit = 3,
 
         [Display(Name = "审核拒绝")]
-        AuditReject= 4
+        AuditReject= 4,
+
+        [Display(Name = "删除")]
+        Delete = 5,
+
+        [Display(Name = "合并")]
+        Merge = 6
     }
 }
