@@ -2,7 +2,6 @@ using JSON.GTA.BLL;
 using JSON.GTA.Choice.DAL;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.CaptureData;
-using JSON.GTA.CaptureData.Backup;
 using GTA.Collect.Model;
 
 using JSON.GTA.API.Contract;
@@ -13,8 +12,6 @@ using System.ComponentModel.DataAnnotations;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Choice.API;
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.Ali.BLL;
-using JSON.GTA.Choice.BLL.Tasks;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.Choice.Entity.Enum;
 

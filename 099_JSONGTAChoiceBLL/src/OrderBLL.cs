@@ -907,7 +907,7 @@ namespace JSON.GTA.Choice.BLL
             switch (onlineStatus)
             {
                 case OrderOnlineState.Closed://被关闭
-                    return OrderLocalState.Cancel;//已取消
+                    return OrderLocalState.Canceled;//已取消
 
                 case OrderOnlineState.ToBeConfirmed: //待确认
                     return OrderLocalState.NotSourceing;//未采集

@@ -1,5 +1,4 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.API.Contract.DTO;
 using JSON.GTA.Entity;
 
 namespace JSON.GTA.Choice.BLL
@@ -51,9 +50,9 @@ namespace JSON.GTA.Choice.BLL
                     this.Title = ("备仓订单");
                     Group = Choice.Entity.OrderGroup.Default;
                     break;
-                case JSON.GTA.Choice.Entity.ChoiceCategoryName.Cancelled:
+                case JSON.GTA.Choice.Entity.ChoiceCategoryName.Canceled:
                     this.Title = ("已取消");
-                    this.LocalState = JSON.GTA.Choice.Entity.OrderLocalState.Cancelled;
+                    this.LocalState = JSON.GTA.Choice.Entity.OrderLocalState.Canceled;
                     Group = Choice.Entity.OrderGroup.Default;
                     break;
             }
@@ -126,7 +125,7 @@ namespace JSON.GTA.Choice.BLL
                 new OrderCategoryInfo(Choice.Entity.ChoiceCategoryName.PendingReceipt),//待仓库收货
                 new OrderCategoryInfo(Choice.Entity.ChoiceCategoryName.AcceptTaskCompleted),//收货完成
                 new OrderCategoryInfo(Choice.Entity.ChoiceCategoryName.BackupInvoics),//备仓订单
-                new OrderCategoryInfo(Choice.Entity.ChoiceCategoryName.Cancelled),//已取消
+                new OrderCategoryInfo(Choice.Entity.ChoiceCategoryName.Canceled),//已取消
             };
         }
     }

@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BasicLibrary;
-using JSON.GTA.BasicLibrary.Globals;
 using JSON.GTA.BLL;
 using JSON.GTA.CaptureData.AIMapping;
 using JSON.GTA.Entity;
@@ -16,7 +15,6 @@ using JSON.GTA.Choice.API;
 using JSON.GTA.Choice.DAL;
 using JSON.GTA.Choice.Entity;
 using GTA.Collect.Model;
-using JSON.GTA.LogManagement;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
 
@@ -41,8 +39,8 @@ namespace JSON.GTA.Choice.BLL
             // A product counts as failed only when its LocalState is 发布失败, so this split relies on
             // releaseProduct setting that state.
             task.Message = string.Format("{0}批量发布{1}个产品-成功{2}个，失败{3}个", CurrentShop.Nickname, products.Length,
-                products.Where(o => o.LocalState != ChoiceLocalState.发布失败).Count(),
-                products.Where(o => o.LocalState == ChoiceLocalState.发布失败).Count());
+                products.Where(o => o.LocalState != ChoiceLocalState.PublishFail).Count(),
+                products.Where(o => o.LocalState == ChoiceLocalState.PublishFail).Count());
         }
 
         /// <summary>
@@ -81,25 +79,25 @@ namespace JSON.GTA.Choice.BLL
                     // This resets ErrorMessage after the size chart and stock updates, so any
                     // failure text they appended is dropped.
                     item.ErrorMessage = string.Empty;
-                    item.OnlineState = ChoiceOnlineState.审核中;
+                    item.OnlineState = ChoiceOnlineState.PENDING_APPROVAL;
                     item.LocalState = ChoiceLocalState.产品;
                 }
                 catch (Exception ex)
                 {
-                    item.LocalState = ChoiceLocalState.发布失败;
+                    item.LocalState = ChoiceLocalState.PublishFail;
                     item.ErrorMessage = ex.Message;
                 }
             }
             else
             {
-                item.LocalState = ChoiceLocalState.发布失败;
+                item.LocalState = ChoiceLocalState.PublishFail;
                 item.ErrorMessage = item.Error;
             }
 
             // The product is saved locally on both success and failure, so the failed state and
             // its message are kept.
             this.SaveOrUpdateLocalProduct(item);
-            return item.LocalState != ChoiceLocalState.发布失败;
+            return item.LocalState != ChoiceLocalState.PublishFail;
         }
 
 
@@ -355,7 +353,7 @@ namespace JSON.GTA.Choice.BLL
             else
             {
                 // With no status given, the store is queried once per listed state, in this order.
-                onlineStatuses = new ChoiceOnlineState[] { ChoiceOnlineState.出售中, ChoiceOnlineState.已归档, ChoiceOnlineState.审核失败, ChoiceOnlineState.审核中, ChoiceOnlineState.待上架 };
+                onlineStatuses = new ChoiceOnlineState[] { ChoiceOnlineState.ONLINE, ChoiceOnlineState.已归档, ChoiceOnlineState.VIOLATION_QC_FAILED, ChoiceOnlineState.PENDING_APPROVAL, ChoiceOnlineState.PENDING_LAUNCH };
             }
 
             ObservableCollection<FailureDetailsEntity> errors = new ObservableCollection<FailureDetailsEntity>();
@@ -500,7 +498,7 @@ namespace JSON.GTA.Choice.BLL
                     {
                         if (product.ProductId != null)
                         {
-                            product.LocalState = ChoiceLocalState.草稿;
+                            product.LocalState = ChoiceLocalState.Draft;
                         }
                     }
                 }

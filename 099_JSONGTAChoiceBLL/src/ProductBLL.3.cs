@@ -6,10 +6,7 @@ namespace JSON.GTA.Choice.BLL
     using System.IO;
     using System.Web;
 
-    using JSON.GTA.Ali.BLL;
     using JSON.GTA.BLL;
-    using JSON.GTA.BasicLibrary.Web;
-    using JSON.GTA.BasicLibrary.Web.Prompt;
     using JSON.GTA.Entity;
     using JSON.GTA.Ali.Entity;
     using JSON.GTA.Choice.Entity;

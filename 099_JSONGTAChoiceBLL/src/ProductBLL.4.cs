@@ -1,13 +1,9 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.Ali.BLL;
 using JSON.GTA.BLL;
-using JSON.GTA.Choice.API.Contract;
 using JSON.GTA.Choice.DAL;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Entity;
-using JSON.GTA.OnlineShop.Contract;
 using JSON.GTA.Utilities;
-using JSON.GTA.Utilities.LoggerHelper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -12,7 +12,6 @@ using JSON.GTA.CaptureData;
 using JSON.GTA.Choice.API;
 using JSON.GTA.Choice.DAL.Impl;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.Collect.Model;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.BLL;

@@ -1,6 +1,5 @@
 namespace JSON.GTA.Choice.BLL
 {
-    using JSON.GTA.Ali.BLL;
     using JSON.GTA.Ali.Entity;
     using JSON.GTA.BasicLibrary;
     using JSON.GTA.Choice.DAL;
@@ -233,7 +232,7 @@ namespace JSON.GTA.Choice.BLL
                 case 230:
                     // With no local state set, a product that has an online ProductId reads as
                     // matching online, otherwise as newly added.
-                    return new ExcelColumn<ChoiceProductInfo>(arg, o => o.LocalState != ChoiceLocalState.无 ? o.LocalState.GetDisplayName() : (o.ProductId != null ? "与网上一致" : "新增"));
+                    return new ExcelColumn<ChoiceProductInfo>(arg, o => o.LocalState != ChoiceLocalState.None ? o.LocalState.GetDisplayName() : (o.ProductId != null ? "与网上一致" : "新增"));
 
                     //上架时间;
                 case 240:

@@ -34,7 +34,7 @@ namespace JSON.GTA.Choice.BLL
                     break;
                 case SearchLocalType.Changed:
                     Tag = Lang.ModifiedProductSearchItemTag;
-                    _localState = ChoiceLocalState.Modified;
+                    _localState = ChoiceLocalState.Changed;
                     View = ProductListView.Changed;
                     break;
                 case SearchLocalType.Draft:
@@ -43,7 +43,7 @@ namespace JSON.GTA.Choice.BLL
                     break;
                 case SearchLocalType.PublishFail:
                     Tag = Lang.PublicFailProductSearchItemTag;
-                    _localState = ChoiceLocalState.PublishFailed;
+                    _localState = ChoiceLocalState.PublishFail;
                     View = ProductListView.PublicFail;
                     break;
                 case SearchLocalType.Collect:
@@ -51,7 +51,7 @@ namespace JSON.GTA.Choice.BLL
                     break;
                 case SearchLocalType.Delete:
                     Tag = "回收站";
-                    _localState = ChoiceLocalState.Deleted;
+                    _localState = ChoiceLocalState.Delete;
                     break;
                 default:
                     Tag = string.Empty;
@@ -83,14 +83,14 @@ namespace JSON.GTA.Choice.BLL
                     case SearchLocalType.ToBeAnnounced:
                         // Pending = modified, failed, or never published (no ProductId) and not
                         // deleted; && binds tighter than ||.
-                        return product.LocalState == ChoiceLocalState.Modified ||
-                               product.LocalState == ChoiceLocalState.PublishFailed ||
-                               !product.ProductId.HasValue && product.LocalState != ChoiceLocalState.Deleted;
+                        return product.LocalState == ChoiceLocalState.Changed ||
+                               product.LocalState == ChoiceLocalState.PublishFail ||
+                               !product.ProductId.HasValue && product.LocalState != ChoiceLocalState.Delete;
                     case SearchLocalType.LocalAdd:
                         // Locally added = no online ID and not draft, deleted or failed.
-                        return !product.ProductId.HasValue && product.LocalState != ChoiceLocalState.Saved && product.LocalState != ChoiceLocalState.Deleted && product.LocalState != ChoiceLocalState.PublishFailed;
+                        return !product.ProductId.HasValue && product.LocalState != ChoiceLocalState.Saved && product.LocalState != ChoiceLocalState.Delete && product.LocalState != ChoiceLocalState.PublishFail;
                     case SearchLocalType.Delete:
-                        return product.LocalState == ChoiceLocalState.Deleted;
+                        return product.LocalState == ChoiceLocalState.Delete;
                     default:
                         return false;
                 }
@@ -110,9 +110,9 @@ namespace JSON.GTA.Choice.BLL
         public ProductOnlineStatusSearchItem()
             : this(null)
         {
-            ChildNodes.Add(new ProductOnlineStatusSearchItem(ChoiceOnlineState.Onsale));//在线
-            ChildNodes.Add(new ProductOnlineStatusSearchItem(ChoiceOnlineState.Unshelve));//下架
-            ChildNodes.Add(new ProductOnlineStatusSearchItem(ChoiceOnlineState.VerifyFail));//审核失败
+            ChildNodes.Add(new ProductOnlineStatusSearchItem(ChoiceOnlineState.ONLINE));//在线
+            ChildNodes.Add(new ProductOnlineStatusSearchItem(ChoiceOnlineState.OFFLINE));//下架
+            ChildNodes.Add(new ProductOnlineStatusSearchItem(ChoiceOnlineState.VIOLATION_QC_FAILED));//审核失败
             ChildNodes.Add(new ProductOnlineStatusSearchItem(ChoiceOnlineState.ObtainonlineFail));//获取商品上下架状态出错
             ChildNodes.Add(new ProductOnlineStatusSearchItem(ChoiceOnlineState.UnPublish));//未发布产品，含有审核中状态商品
         }
@@ -130,7 +130,7 @@ namespace JSON.GTA.Choice.BLL
             if (_state.HasValue)
                 return (product.OnlineState & _state.Value) == _state.Value;
             else
-                return product.ProductId.HasValue && product.LocalState != ChoiceLocalState.Deleted;
+                return product.ProductId.HasValue && product.LocalState != ChoiceLocalState.Delete;
         }
 
         public override bool CanRefreshDatas

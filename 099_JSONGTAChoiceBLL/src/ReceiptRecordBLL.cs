@@ -93,7 +93,7 @@ namespace JSON.GTA.Choice.BLL
         /// <returns></returns>
         public string CreatePickupOrder(OnlineShop CurrentShop, ChoicePickupOrder choicePickupOrder)
         {
-            if (choicePickupOrder.PickupData.PickupType == ChoicePickupType.Selfdelivery)
+            if (choicePickupOrder.PickupData.PickupType == ChoicePickupType.SelfDelivery)
             {
                 return orderApi.CreatePickupOrder(CurrentShop, choicePickupOrder);
             }

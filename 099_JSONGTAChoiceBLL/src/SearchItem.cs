@@ -1,6 +1,7 @@
 using GTA.Collect.Model;
 using JSON.GTA.Commands;
 using JSON.GTA.Entity;
+using JSON.GTA.Choice.Entity;
 using JSON.GTA.Tasks;
 using System;
 using System.Collections.ObjectModel;

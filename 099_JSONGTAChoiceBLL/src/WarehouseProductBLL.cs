@@ -212,7 +212,7 @@ namespace JSON.GTA.Choice.BLL
             {
                 switch (item.CategoryName)
                 {
-                    case CommercialGoodsType.ALL:
+                    case CommercialGoodsType.All:
                         // Counts SKUs with no bound warehouse item, or whose relation status is
                         // still Unknown.
                         item.Count = Datas1.Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Count();
@@ -487,7 +487,7 @@ namespace JSON.GTA.Choice.BLL
             if (this.SelectedCategory.Group == OrderGroup.ChoiceProductManage)
             {
                 task.Title = "开始获取产品信息";
-                var OnlineStates = new[] { ChoiceOnlineState.UnPublished, ChoiceOnlineState.OnlineProducts, ChoiceOnlineState.Fengxian, ChoiceOnlineState.OffShelf, ChoiceOnlineState.Schedule };
+                var OnlineStates = new[] { ChoiceOnlineState.UnPublished, ChoiceOnlineState.OnlineProducts, ChoiceOnlineState.Fengxian, ChoiceOnlineState.OFFLINE, ChoiceOnlineState.Schedule };
 
                 Dictionary<ChoiceOnlineState, long[]> productIDInfo = new Dictionary<ChoiceOnlineState, long[]>();
                 int SuccessCount = 0;

@@ -137,18 +137,18 @@ namespace JSON.GTA.Choice.BLL
                     case CommercialGoodsType.商品SKU列表:
                         // A SKU without a warehouse product counts as bound; otherwise its
                         // relation must be bound.
-                        return order.WarehouseProduct == null || (order.RelationProduct?.Bindstatus == ChoiceBindStatus.已绑定);
+                        return order.WarehouseProduct == null || (order.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded);
                     case CommercialGoodsType.销售SKU列表:
                         // For sale requires the SKU sale flag, a bound or warehouse-less SKU, and
                         // either the 下架 or the 订货 status bit set.
-                        return order.SkuSaleStatus && (order.WarehouseProduct == null || order.RelationProduct?.Bindstatus == ChoiceBindStatus.已绑定) && ((order.ProductStatus & ProductStatus.下架) == ProductStatus.下架 || (order.ProductStatus & ProductStatus.订货) == ProductStatus.订货);
+                        return order.SkuSaleStatus && (order.WarehouseProduct == null || order.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded) && ((order.ProductStatus & ProductStatus.下架) == ProductStatus.下架 || (order.ProductStatus & ProductStatus.订货) == ProductStatus.订货);
                     case CommercialGoodsType.下架SKU列表:
                         // Off-shelf takes any SKU not on sale, plus bound SKUs that have neither
                         // the 下架 nor the 订货 bit.
-                        return !order.SkuSaleStatus || ((order.WarehouseProduct == null || order.RelationProduct?.Bindstatus == ChoiceBindStatus.已绑定) && (order.ProductStatus & ProductStatus.下架) != ProductStatus.下架 && (order.ProductStatus & ProductStatus.订货) != ProductStatus.订货);
+                        return !order.SkuSaleStatus || ((order.WarehouseProduct == null || order.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded) && (order.ProductStatus & ProductStatus.下架) != ProductStatus.下架 && (order.ProductStatus & ProductStatus.订货) != ProductStatus.订货);
                     case CommercialGoodsType.未绑定SKU列表:
                         // A null RelationProduct counts as not bound here, so the SKU is listed.
-                        return order.WarehouseProduct != null && (order.RelationProduct?.Bindstatus != ChoiceBindStatus.已绑定);
+                        return order.WarehouseProduct != null && (order.RelationProduct?.Bindstatus != ChoiceBindStatus.Binded);
                     case CommercialGoodsType.库存不足SKU列表:
                         return order.WarehouseProduct != null && (order.RelationProduct?.Bindstatus == ChoiceBindStatus.库存不足);
                     case CommercialGoodsType.缺货变价SKU列表:

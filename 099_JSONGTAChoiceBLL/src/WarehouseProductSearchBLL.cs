@@ -3,16 +3,10 @@ using JSON.GTA.Entity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ChoiceModel;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.API.Contract;
-using JSON.GTA.Config.Helper;
 using JSON.GTA.Choice.BLL.ImageUpLoadHandle;
-using ChoiceApiSdk.Request;
-using JSON.GTA.Ali.BLL;
-using AlibabaApiSdk.Request;
-using JSON.GTA.API;
 using JSON.GTA.Tasks;
 namespace JSON.GTA.Choice.BLL
 {

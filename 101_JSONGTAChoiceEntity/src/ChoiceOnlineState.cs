@@ -33,6 +33,13 @@ namespace JSON.GTA.Choice.Entity
         /// 已下架
         /// </summary>
         [Display(Name = "已下架")]
-        OFFLINE = 16
+        OFFLINE = 16,
+        已归档 = 32,
+        ObtainonlineFail = 64,
+        UnPublish = 128,
+        Fengxian = 256,
+        Schedule = 512,
+        UnPublished = 1024,
+        OnlineProducts = 2048
     }
 }

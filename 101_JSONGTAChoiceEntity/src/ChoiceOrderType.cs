@@ -16,6 +16,10 @@ namespace JSON.GTA.Choice.Entity
         /// JIT
         /// </summary>
         [Display(Name = "JIT")]
-        T50 = 50
+        T50 = 50,
+        NotHasCollected = 51,
+        AllInFive = 52,
+        BackupOrder = 53,
+        GeneralInvoice = 54
     }
 }

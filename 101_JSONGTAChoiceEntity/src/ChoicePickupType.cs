@@ -23,7 +23,8 @@ namespace JSON.GTA.Choice.Entity
         /// 卡车派送或其他
         /// </summary>
         [Display(Name = "卡车派送或其他")]
-        TruckDelivery = 2
+        TruckDelivery = 2,
+        SelfDelivery = 3
     }
 
 }

@@ -39,7 +39,15 @@ namespace JSON.GTA.Choice.Entity
         /// <summary>
         /// 所有
         /// </summary>
-        All = 7
+        All = 7,
+        Ordered = 8,
+        BackupInvoics = 9,
+        AllInvoices = 10,
+        PendingInvoices = 11,
+        PendingDelivery = 12,
+        PendingReceipt = 13,
+        AcceptTaskCompleted = 14,
+        NoneLocal = 15
     }
     /// <summary>
     /// The underlying type is the default int with implicit numbering from None = 0. Inserting a
@@ -70,7 +78,12 @@ namespace JSON.GTA.Choice.Entity
         /// 发布失败
         /// </summary>
         [Display(Name = "发布失败")]
-        PublishFail
+        PublishFail,
+        产品 = 5,
+        无错 = 6,
+        Collection = 7,
+        OnSelling = 8,
+        Saved = 9
     }
     /// <summary>
     /// Numbering starts at 1, so a default value of 0 matches no named member.
@@ -88,5 +101,7 @@ namespace JSON.GTA.Choice.Entity
         /// </summary>
         [Display(Name = "方图")]
         square = 2,
+        三合一图片 = 3,
+        有水印图 = 4
     }
 }

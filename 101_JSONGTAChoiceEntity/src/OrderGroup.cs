@@ -31,6 +31,12 @@ namespace JSON.GTA.Choice.Entity
         /// 货品管理
         /// </summary>
         [Display(Name = "货品管理")]
-        GoodsManagement = 4
+        GoodsManagement = 4,
+        All = 5,
+        InLocal = 6,
+        Default = 7,
+        ChoiceProductManage = 8,
+        产品维护 = 9,
+        手工绑定商品 = 10
     }
 }

@@ -36,6 +36,16 @@ namespace JSON.GTA.Choice.Entity
         /// 已取消
         /// </summary>
         [Display(Name = "已取消")]
-        Canceled = 5
+        Canceled = 5,
+        NotSourceing = 6,
+        NoPurchase = 7,
+        HasInStock = 8,
+        HasFinish = 9,
+        Unknown = 10,
+        PendingInvoices = 11,
+        PendingDelivery = 12,
+        PendingReceipt = 13,
+        AcceptTaskCompleted = 14,
+        NoneLocal = 15
     }
 }

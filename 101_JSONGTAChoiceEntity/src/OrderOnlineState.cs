@@ -52,6 +52,19 @@ namespace JSON.GTA.Choice.Entity
         /// 已取消
         /// </summary>
         [Display(Name = "已取消")]
-        Canceled = -99
+        Canceled = -99,
+        PlaceOrder_Succ = 41,
+        PlaceOrder_Confirm = 42,
+        WaitForSupplierSend = 43,
+        WaitBuyerAcceptGoods = 44,
+        SellerPartSend = 45,
+        Closed = 46,
+        Finish = 47,
+        ToBeConfirmed = 48,
+        PendingInvoices = 49,
+        PendingPayment = 50,
+        PendingReceipt = 51,
+        OrderFinished = 52,
+        OrderInvalid = 53
     }
 }

@@ -21,6 +21,7 @@ namespace JSON.GTA.Choice.Entity
         /// 海外备仓
         /// </summary>
         [Display(Name = "海外备仓")]
-        OverseasWarehouse = 2
+        OverseasWarehouse = 2,
+        BLOCK_STOCK = 3
     }
 }

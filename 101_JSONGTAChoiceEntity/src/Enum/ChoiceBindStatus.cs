@@ -26,6 +26,13 @@ namespace JSON.GTA.Choice.Entity.Enum
         Delete = 5,
 
         [Display(Name = "合并")]
-        Merge = 6
+        Merge = 6,
+        Unknown = 7,
+        ActiveMatch = 8,
+        AutomatchCode = 9,
+        ManualMatch = 10,
+        库存不足 = 11,
+        待更新 = 12,
+        缺货待更 = 13
     }
 }

@@ -10,6 +10,10 @@ namespace JSON.GTA.Choice.Entity.Enum
         [Display(Name = "待完善")]
         ToBeImproved =0,
         [Display(Name = "正常")]
-        Normal =1
+        Normal =1,
+        Unfinished = 2,
+        Finished = 3,
+        货品已导入 = 4,
+        货品已绑定 = 5
     }
 }

@@ -29,6 +29,27 @@ namespace JSON.GTA.Choice.Entity.Enum
         [Display(Name = "正常")]
         Normal = 10,
         [Display(Name = "全部商品")]
-        All = 11
+        All = 11,
+        ONSELL = 12,
+        NOTAUDIT = 13,
+        NOTEXISTERP = 14,
+        INITIATIVEMATCH = 15,
+        AUTOMATCH = 16,
+        NOTSELL = 17,
+        PRODUCTNAME = 18,
+        UNFINISHED = 19,
+        COMPLETEPRODUCT = 20,
+        NOLINKAGES = 21,
+        待绑定商品 = 22,
+        待组合商品 = 23,
+        商品SKU列表 = 24,
+        销售SKU列表 = 25,
+        下架SKU列表 = 26,
+        未绑定SKU列表 = 27,
+        库存不足SKU列表 = 28,
+        缺货变价SKU列表 = 29,
+        缺货待更SKU列表 = 30,
+        修改库存 = 31,
+        手工捆绑关联商品 = 32
     }
 }
