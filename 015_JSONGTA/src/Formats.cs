@@ -7,5 +7,8 @@ namespace JSON.GTA
     {
         /// <summary>{0}: the share of the orders already sent (0 to 1).</summary>
         public static string SubmittingOrder { get; } = "正在提交订单({0:P0})...";
+
+        /// <summary>{0}: a time in the expected form.</summary>
+        public static string InvalidDateTimeFormat { get; } = "时间格式不正确，例如：{0:yyyy-MM-dd HH:mm:ss}";
     }
 }

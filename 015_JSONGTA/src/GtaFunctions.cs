@@ -4788,6 +4788,11 @@ namespace JSON.GTA
         Lazada011010 = AE_Product_Tag,
         Lazada011128 = AE_Product_CancelTag,
         Lazada011129 = AE_Product_CancelAllTag,
+
+        /// <summary>
+        /// Choice=>产品=>刷新上下架状态
+        /// </summary>
+        ProductAssignStatusRefreshButtonIndex = 131002,
     }
     #endregion
 }

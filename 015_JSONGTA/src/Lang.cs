@@ -54,5 +54,15 @@ namespace JSON.GTA
         public static string ProductPmsTaskOver { get; } = "产品搬家任务完成！";
 
         public static string IsNeedSynchroProductMessage { get; } = "是否立即同步店铺的全部产品？";
+
+        public static string InitializingMessage { get; } = "正在初始化...";
+
+        public static string DownloadOrderTaskTitle { get; } = "下载订单";
+
+        public static string OrderCategoryForAllTitle { get; } = "全部订单";
+
+        public static string OrderCategoryForNoneTitle { get; } = "其它订单";
+
+        public static string EndTimeMustBeGreaterThanStartTime { get; } = "结束时间必须大于开始时间！";
     }
 }

@@ -257,7 +257,7 @@ namespace JSON.GTA.Choice.API
         public static string GetChannel(OnlineShop CurrentShop)
         {
             string result = string.Empty;
-            // Only AE shops get a channel such as AE_GLOBAL; every other shop type gets an empty
+            // Only Choice shops get a channel such as AE_GLOBAL; every other shop type gets an empty
             // string.
             switch (CurrentShop.ShopType)
             {

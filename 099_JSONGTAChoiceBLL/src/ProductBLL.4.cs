@@ -33,7 +33,7 @@ namespace JSON.GTA.Choice.BLL
                 // The category name is always overwritten. When the leaf category is not found
                 // locally, a placeholder name containing the raw CategoryId is stored instead of
                 // leaving the field empty.
-                var cate = base.ProductCategoryBLL.GetLocalLeafCategoryById(product.CategoryId);//获取产品类目信息
+                var cate = this.ProductCategoryBLL.GetLocalLeafCategoryById(product.CategoryId);//获取产品类目信息
                 if (cate != null)
                     product.CategoryName = cate.CnName;//填写产品类目name
                 else
@@ -435,7 +435,7 @@ namespace JSON.GTA.Choice.BLL
             {
 
                 if (dict.TryGetValue(item.ProLocalId, out IList<MemberMark> list))
-                    base.AppContext.asyncOperation.SynchronizationContext.Send(new System.Threading.SendOrPostCallback((args) =>
+                    AppContext.asyncOperation.SynchronizationContext.Send(new System.Threading.SendOrPostCallback((args) =>
                     {
                         var arrs = (object[])args;
                         ((ChoiceProductSimply)arrs[0]).Marks = (MarkCollection)arrs[1];
@@ -464,7 +464,7 @@ namespace JSON.GTA.Choice.BLL
                         {
                             // A failure on one product is recorded and the loop continues with the
                             // rest.
-                            var client = base.ApiClient.GetProductClient();
+                            var client = ApiClient.GetProductClient();
                             var ra = client.AddOrUpdateProductMark(CurrentShop.ShopId, item.ProductId.GetValueOrDefault(), mark.Select(s => s.SeqId).ToList());
                             if (!ra)
                             {
@@ -503,7 +503,7 @@ namespace JSON.GTA.Choice.BLL
                     {
                         try
                         {
-                            var client = base.ApiClient.GetProductClient();
+                            var client = ApiClient.GetProductClient();
                             var ra = client.DeleteProductMark(CurrentShop.ShopId, item.Key, item.Value.Select(t => t.SeqId).ToList());
                             if (!ra)
                             {

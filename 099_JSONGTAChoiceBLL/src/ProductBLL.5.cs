@@ -169,7 +169,7 @@ namespace JSON.GTA.Choice.BLL
                     string errorMessages = string.Join(Environment.NewLine,
                         ex.Details.Select(i => string.Format("    “<B>{0}</B>”中包含违禁词“<B>{1}</B>”,违禁词的类型：<B>{2}</B>", DisplayHelper.GetDisplayName(i.Kind), i.PrimaryWord,
                         string.Join("、", i.Types.Select(t => "“" + DisplayHelper.GetDisplayName(t) + "”")))));
-                    if (cs.SelectTortActionType == TortActionType.Clear)
+                    if (cs.SelectTortActionType == TortActionType.Filtration)
                     {
                         ClearWord(product, ex);
                         product.ErrorMessage = string.Empty;
@@ -347,7 +347,7 @@ namespace JSON.GTA.Choice.BLL
         private void FindAeProductProhibitedWords(long categoryId, string subject, string[] productProperties, string detail)
         {
             ChoiceShopSetting cs = CurrentShop.Setting as ChoiceShopSetting;
-            if (cs.SelectTortActionType == TortActionType.Skip) //跳过，不做违禁词检测
+            if (cs.SelectTortActionType == TortActionType.NoCheck) //跳过，不做违禁词检测
             {
                 return;
             }

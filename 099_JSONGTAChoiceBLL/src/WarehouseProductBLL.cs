@@ -218,7 +218,7 @@ namespace JSON.GTA.Choice.BLL
                         item.Count = Datas1.Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Count();
                         break;
                     case CommercialGoodsType.ONSELL:
-                        item.Count = Datas1.Where(o => o.SkuSaleStatus).Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Where(o => (o.ProductStatus & ChoiseProductStatus.OnSale) == ChoiseProductStatus.OnSale || (o.ProductStatus & ChoiseProductStatus.WillOnSale) == ChoiseProductStatus.WillOnSale).Count();
+                        item.Count = Datas1.Where(o => o.SkuSaleStatus).Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Where(o => (o.ProductStatus & ChoiceOnlineState.ONLINE) == ChoiceOnlineState.ONLINE || (o.ProductStatus & ChoiceOnlineState.PENDING_LAUNCH) == ChoiceOnlineState.PENDING_LAUNCH).Count();
                         break;
                     case CommercialGoodsType.NOTAUDIT:
                         item.Count = Datas1.Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Count();

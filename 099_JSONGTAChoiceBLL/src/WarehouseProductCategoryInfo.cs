@@ -141,11 +141,11 @@ namespace JSON.GTA.Choice.BLL
                     case CommercialGoodsType.销售SKU列表:
                         // For sale requires the SKU sale flag, a bound or warehouse-less SKU, and
                         // either the 下架 or the 订货 status bit set.
-                        return order.SkuSaleStatus && (order.WarehouseProduct == null || order.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded) && ((order.ProductStatus & ProductStatus.下架) == ProductStatus.下架 || (order.ProductStatus & ProductStatus.订货) == ProductStatus.订货);
+                        return order.SkuSaleStatus && (order.WarehouseProduct == null || order.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded) && ((order.ProductStatus & ChoiceOnlineState.OFFLINE) == ChoiceOnlineState.OFFLINE || (order.ProductStatus & ChoiceOnlineState.订货) == ChoiceOnlineState.订货);
                     case CommercialGoodsType.下架SKU列表:
                         // Off-shelf takes any SKU not on sale, plus bound SKUs that have neither
                         // the 下架 nor the 订货 bit.
-                        return !order.SkuSaleStatus || ((order.WarehouseProduct == null || order.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded) && (order.ProductStatus & ProductStatus.下架) != ProductStatus.下架 && (order.ProductStatus & ProductStatus.订货) != ProductStatus.订货);
+                        return !order.SkuSaleStatus || ((order.WarehouseProduct == null || order.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded) && (order.ProductStatus & ChoiceOnlineState.OFFLINE) != ChoiceOnlineState.OFFLINE && (order.ProductStatus & ChoiceOnlineState.订货) != ChoiceOnlineState.订货);
                     case CommercialGoodsType.未绑定SKU列表:
                         // A null RelationProduct counts as not bound here, so the SKU is listed.
                         return order.WarehouseProduct != null && (order.RelationProduct?.Bindstatus != ChoiceBindStatus.Binded);

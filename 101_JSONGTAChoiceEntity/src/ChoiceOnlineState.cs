@@ -40,6 +40,7 @@ namespace JSON.GTA.Choice.Entity
         Fengxian = 256,
         Schedule = 512,
         UnPublished = 1024,
-        OnlineProducts = 2048
+        OnlineProducts = 2048,
+        订货 = 4096
     }
 }

@@ -29,6 +29,10 @@ namespace JSON.GTA.API.Contract
         /// <summary>
         /// 异常（订单异常标记）
         /// </summary>
-        Exception = 4
+        Exception = 4,
+        // The names the Choice part uses.
+        Common = Order,
+        Custom = Product,
+        UserDefine = Product
     }
 }

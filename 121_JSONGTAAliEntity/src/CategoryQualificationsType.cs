@@ -6,6 +6,7 @@ namespace JSON.GTA.Ali.Entity
     public enum CategoryQualificationsType
     {
         Text,
-        imageUrls
+        imageUrls,
+        QualificationImg = imageUrls
     }
 }

@@ -17,5 +17,9 @@ namespace JSON.GTA.Entity
         /// 属性维度
         /// </summary>
         RetrieveProductAttribute,
+        /// <summary>
+        /// 自检: the shop's own check of a product
+        /// </summary>
+        Self,
     }
 }

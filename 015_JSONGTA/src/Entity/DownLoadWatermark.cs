@@ -69,6 +69,18 @@ namespace JSON.GTA.Entity
         MainImg = FirstPImg,
         SizeChart = sizeImg,
         Variation = sImg,
-        VariationImg = sImg
+        VariationImg = sImg,
+        // The Choice part's download options: images with or without watermark, and its image groups.
+        NoWatermarkProductImage = 101,
+        WithWatermarkProductImage,
+        WithWatermarkSkuImage,
+        NoWatermarkDescribeImage,
+        mizhu,
+        MarketImage,
+        AttrImage,
+        AttrMarketImage,
+        ParameterImage,
+        DetailImage,
+        Description
     }
 }

@@ -26,6 +26,10 @@ namespace JSON.GTA.Entity
         /// 描述
         /// </summary>
         [Display(Name = "描述")]
-        Detail
+        Detail,
+        // The names the Choice part uses.
+        Subject = Title,
+        ExtendedField = ProductProperties,
+        DescriptionKeyword = Detail
     }
 }

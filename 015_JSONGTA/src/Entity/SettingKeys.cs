@@ -764,6 +764,16 @@ namespace JSON.GTA.Entity
         /// <summary>
         /// Lazada=>车型库设置
         /// </summary>
-        CarCascadeSetting
+        CarCascadeSetting,
+
+        /// <summary>
+        /// Choice=>订单列表的显示方式
+        /// </summary>
+        OrderListDisplayMode,
+
+        /// <summary>
+        /// Choice=>下载订单后自动选中货源
+        /// </summary>
+        AutoOrderSourcingSelect
     }
 }
