@@ -647,7 +647,7 @@ namespace JSON.GTA.Choice.BLL
                 {
                     task.Message = $"正在同步 {shop} 订单....";
                     var shopStartDate = createStartDate;
-                    DateTime? last = _orderDAL.GetDownloadTime(shop.ShopId);
+                    DateTime? last = _orderDAL.GetDownloadTime((int)shop.ShopId);
                     if (last != null)
                     {
                         // Re-fetches 7 days before the last sync, so orders that changed state
@@ -698,7 +698,7 @@ namespace JSON.GTA.Choice.BLL
                         }
                     }
                     //记录该店铺最后同步时间
-                    _orderDAL.UpdateDownloadTime(shop.ShopId, startTime);
+                    _orderDAL.UpdateDownloadTime((int)shop.ShopId, startTime);
                 }
                 catch (Exception ex)
                 {
@@ -769,7 +769,7 @@ namespace JSON.GTA.Choice.BLL
             // loop follows the page count the server reports.
             for (; pageIndex <= totalPages; pageIndex++)
             {
-                var orders = _orderApi.GetOrders(shop, startTime, endTime, item, pageIndex, page_size, state, null, ref totalPages);
+                var orders = _orderApi.GetOrders(shop, startTime, endTime, item, pageIndex, page_size, state, null, out totalPages);
 
                 // When the range holds more pages than MaxPageCount, the first page's orders are
                 // discarded and the range is re-fetched in slices. Each slice may split again the
@@ -1005,7 +1005,7 @@ namespace JSON.GTA.Choice.BLL
                 {
                     // Dictionary.Add throws if the same purchase order number appears twice in the
                     // input.
-                    dic.Add(item.Reulst.Key, item.Reulst.Value);
+                    dic.Add(item.Key, item.Value);
                 }
             }
 
@@ -1041,7 +1041,7 @@ namespace JSON.GTA.Choice.BLL
                 {
                     // Keyed by purchase order number, so duplicate numbers in the input throw
                     // here.
-                    dic.Add(item.Reulst.Key, item.Reulst.Value);
+                    dic.Add(item.Key, item.Value);
                 }
             }
             return dic;
@@ -1248,7 +1248,7 @@ namespace JSON.GTA.Choice.BLL
         {
             // The "All" title means clear all cancellable marks of that type instead of toggling
             // one mark.
-            if (mark.Title == "All")
+            if (mark.Name == "All")
             {
                 RemoveAllMark(orders, mark.MType == MarkType.Exception);
                 return true;

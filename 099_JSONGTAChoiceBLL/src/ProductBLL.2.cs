@@ -373,7 +373,7 @@ namespace JSON.GTA.Choice.BLL
                     {
                         task.Message = $"第1/2步，正在获取“{os.GetDisplayName()}”状态下的产品……";
                     }
-                    var temp = _productAPI.ProductList(i, out recordCount, ProductBLL.PageSize, os, errors: errors);
+                    var temp = _productAPI.ProductList(i, out recordCount, ProductBLL.PageSize, os, detailsEntities: errors);
 
 
                     if (temp.Any())

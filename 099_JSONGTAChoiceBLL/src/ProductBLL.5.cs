@@ -300,7 +300,7 @@ namespace JSON.GTA.Choice.BLL
                         // DisplayDatas is then rebuilt from the entry matching the product's
                         // LocaleType, so the display reflects the cleaned text.
                         product.DetailSourceList.Replace(item.PrimaryWord, "", RegexOptions.IgnoreCase);
-                        product.DisplayDatas = (product.DetailSourceList?.FirstOrDefault(o => o.LocaleType == product.LocaleType)?.WebDetail).DisplayDatasConvert();
+                        product.DisplayDatas = DeTailLocale.DisplayDatasConvert(product.DetailSourceList?.FirstOrDefault(o => o.LocaleType == product.LocaleType)?.WebDetail);
                         #endregion
                         break;
                     default:

@@ -290,6 +290,8 @@ namespace JSON.GTA.Choice.BLL
 
         #region 单例对象模式
 
+        private static readonly Dictionary<long, ProductBLL> _instance = new Dictionary<long, ProductBLL>();
+
         public static ProductBLL CreateInstance(OnlineShop currentShop)
         {
             // There is one ProductBLL per ShopId. The lock keeps two threads from building two

@@ -40,7 +40,7 @@ namespace JSON.GTA.Choice.BLL
         /// </summary>
         public ProductBasisDataBLL()
         {
-            string savePath = Path.Combine(OnlineShop.GetPlatformPath(ShopType._1688), "Capture");
+            string savePath = Path.Combine(OnlineShop.GetPlatformPath(ShopType.ALI1688), "Capture");
             fileSavePath = Path.Combine(savePath, "ProductConfig");
             if (!Directory.Exists(fileSavePath))
             {

@@ -447,7 +447,7 @@ namespace JSON.GTA.Choice.BLL
             WaitMessage = "正在获取货品匹配关系....";
             // Runs the three-argument PageQuery on a worker thread with an empty code and bar
             // code, filtering by scItemId only.
-            ThreadProxy.Execute(PageQuery, "", scItemId, "", (result) =>
+            ThreadProxy.Execute<string, long, string>((code, id, barCode) => PageQuery(code, id, barCode), "", scItemId, "", (result) =>
             {
                 IsWaiting = false;
                 WaitMessage = string.Empty;
@@ -467,7 +467,7 @@ namespace JSON.GTA.Choice.BLL
             int PageCount = 1;
             int PageIndex = 1;
             // Only the first page is requested. Each item found is refreshed through QueryDetail.
-            foreach (var item in warehouseProductApi.PageQuery(PageIndex, ref PageCount, PageSize, scItemCode, scItemId, whcBarCode))
+            foreach (var item in warehouseProductApi.PageQuery(PageIndex, out PageCount, PageSize, scItemCode, scItemId, whcBarCode))
             {
                 QueryDetail(item);
             }
@@ -588,7 +588,7 @@ namespace JSON.GTA.Choice.BLL
             for (int PageIndex = 1; PageIndex <= PageCount1; PageIndex++)
             {
                 task.Message = string.Format("获取货品信息……(第{0}，共{1}个产品)", choiceWarehouseProducts.Count(), PageCount1);
-                choiceWarehouseProducts.AddRange(warehouseProductApi.PageQuery(PageIndex, ref PageCount1, PageSize));
+                choiceWarehouseProducts.AddRange(warehouseProductApi.PageQuery(PageIndex, out PageCount1, PageSize, null, null, null));
             }
             #endregion 获取货品信息列表
 

@@ -30,6 +30,11 @@ namespace JSON.GTA.API.Contract
         public DateTime? MarkDateTime { get; set; }
 
         /// <summary>
+        /// Whether the mark may be taken off the items it is on.
+        /// </summary>
+        public bool IsCancel { get; set; }
+
+        /// <summary>
         /// A copy to put on items; withImage is for a mark's picture, which this mark does not carry.
         /// </summary>
         public MemberMark Clone(bool withImage)
