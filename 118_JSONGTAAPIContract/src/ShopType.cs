@@ -114,6 +114,16 @@ namespace JSON.GTA.API.Contract
         eBay,
         JUMIA_COM,
         Ebay_Mall,
-        ShopeeV2
+        /// <summary>
+        /// The vendor's image-translation service, as the picture translation is asked for
+        /// </summary>
+        MelroDex,
+        /// <summary>
+        /// ShopEx, a shop system products are moved from
+        /// </summary>
+        ShopEx,
+        ShopeeV2,
+        // AliExpress shops found through the seller relations of a one-stop-service account.
+        AliInternational
     }
 }

@@ -66,10 +66,14 @@ namespace AccountServer
                 ["Product/AddOrUpdateProductMark"] = b => Mark(b, true),
                 ["Product/DeleteProductMark"] = b => Mark(b, false),
                 ["Product/SelectProductMark"] = b => new JObject { ["MarkItems"] = Where("ProductMarks", b, "MemberId", "ShopId", "ProductId").FirstOrDefault()?["MarkSeqIds"] ?? new JArray() },
+                ["Product/UploadShopeeCustom"] = b => Put("ShopeeCustoms", b, "MemberId", "ShopId", "ProductId"),
+                ["Product/GetShopeeCustom"] = b => Where("ShopeeCustoms", b, "MemberId", "ShopId", "ProductId").FirstOrDefault() ?? JValue.CreateNull(),
                 ["Prohibited/GetWhiteWordsByShop"] = b => Where("WhiteWords", b, "MemberId", "ShopId"),
                 ["Prohibited/GetProhibitedWords"] = b => Where("ProhibitedWords", b, "ShopType"),
                 ["Prohibited/AddWhiteWord"] = b => Put("WhiteWords", b, "MemberId", "ShopId", "Word"),
                 ["Prohibited/DeleteWhiteWord"] = b => Remove("WhiteWords", b, "MemberId", "ShopId", "Word"),
+                // The category maps kept in the file; none for another category.
+                ["PmsProduct/SelectCategoryMap"] = b => Where("CategoryMaps", b, "SourceShopType", "TargetShopType", "SourceCategoryID").FirstOrDefault() ?? JValue.CreateNull(),
                 ["PmsProduct/InsertPmsProductData"] = b => AddAll("PmsRelations", new JArray(b["Relation"]), b["MemberId"]),
             };
             _chatRoutes = new Dictionary<string, Func<JObject, JToken>>(StringComparer.OrdinalIgnoreCase)

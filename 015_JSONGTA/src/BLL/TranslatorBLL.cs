@@ -77,6 +77,16 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// Translates a text (an HTML one keeping its tags) into English off the UI thread; the callback gets
+        /// whether it worked and the translation.
+        /// </summary>
+        public void AsyncTranslate(string text, bool isHtml, System.Action<bool, string> callback)
+        {
+            Utilities.ThreadProxy.Execute(() => (object)Translate(text, isHtml ? SourceTypeEnum.html : SourceTypeEnum.text, LanguagesEnum.auto, LanguagesEnum.en, null),
+                result => callback(!result.HasError, result.HasError ? result.Error.Message : (string)result.Result));
+        }
+
+        /// <summary>
         /// Translates the item's texts with the general translation.
         /// </summary>
         public void Translate(ITranslate item, LanguagesEnum from, LanguagesEnum to)
