@@ -148,7 +148,7 @@ namespace JSON.GTA.Choice
             
             // The seller profile's quote currency is the fallback. A currency derived from the
             // products replaces it whenever one is found.
-            SellerProfile sellerProfile = SdkAliLogin.GetSellerProfile(thirdPartyAccount.Identity);
+            MerchantProfileInfo sellerProfile = SdkAliLogin.GetSellerProfile(thirdPartyAccount.Identity);
             string currency = sellerProfile.QuotationCurrency;
             string country = SdkAliLogin.GetProductCountryCurrency(thirdPartyAccount.Identity, onlineShop);
             if (country != null)
