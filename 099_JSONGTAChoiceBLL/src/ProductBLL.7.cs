@@ -58,7 +58,7 @@ namespace JSON.GTA.Choice.BLL
                 }
 
                 var productInfo = this.QureyLocalProductById(p.ProLocalId);
-                var attr2ForCustomPic = ProductCategoryBLL.GetProductAttributes(productInfo.CategoryId, false, true).Where(i => i is AliProductAttribute2ForSku && (i as AliProductAttribute2ForSku).CustomizedPic);
+                var attr2ForCustomPic = ProductCategoryBLL.GetProductAttributes(productInfo.CategoryId, false, true).Where(i => i is AliProductAttribute2ForSku && (i as AliProductAttribute2ForSku).CustomPic);
                 // The list is a copy, so replacing selectedSku below leaves productInfo untouched.
                 // It is null when SkuPropertyList is null.
                 var selectedSku = productInfo.SkuPropertyList?.ToList() as List<AliProductSkuProperty>;
