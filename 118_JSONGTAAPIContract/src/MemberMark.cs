@@ -20,6 +20,11 @@ namespace JSON.GTA.API.Contract
         public MarkType MType { get; set; }
 
         /// <summary>
+        /// Whether the mark has been cancelled on the order (the print centre then removes it).
+        /// </summary>
+        public bool IsCancel { get; set; }
+
+        /// <summary>
         /// The mark's name, as the mark editor shows it.
         /// </summary>
         public string Name { get; set; }
@@ -28,11 +33,6 @@ namespace JSON.GTA.API.Contract
         /// When the mark was put on an item.
         /// </summary>
         public DateTime? MarkDateTime { get; set; }
-
-        /// <summary>
-        /// Whether the mark may be taken off the items it is on.
-        /// </summary>
-        public bool IsCancel { get; set; }
 
         /// <summary>
         /// A copy to put on items; withImage is for a mark's picture, which this mark does not carry.

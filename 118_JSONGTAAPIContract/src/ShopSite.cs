@@ -61,6 +61,11 @@ namespace JSON.GTA.API.Contract
         // ShopEx shops' site, named for category maps.
         shopex,
         // AliExpress shops selling to every country (channel AE_GLOBAL).
-        ALIGLOBAL
+        ALIGLOBAL,
+
+        // The Arise marketplace; its capture mappings are kept under one site whichever name a page gives it.
+        Arise = 401,
+        Ali_Arise = Arise,
+        united_arab_emirates = Arise
     }
 }

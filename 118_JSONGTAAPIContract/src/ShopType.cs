@@ -123,6 +123,14 @@ namespace JSON.GTA.API.Contract
         /// </summary>
         ShopEx,
         ShopeeV2,
+
+        /// <summary>
+        /// The program's own files (Platforms\Json), such as the logistics centre's templates.
+        /// </summary>
+        Json,
+
+        // The account's own product system, whose shops other shops quote products from.
+        GTASys,
         // AliExpress shops found through the seller relations of a one-stop-service account.
         AliInternational
     }

@@ -40,6 +40,11 @@ namespace JSON.GTA.Entity
         /// 产品图片
         /// </summary>
         [Display(Name = "product-images")]
-        product_images
+        product_images,
+        /// <summary>
+        /// 商品视频
+        /// </summary>
+        [Display(Name = "gta-video")]
+        Video
     }
 }

@@ -779,6 +779,34 @@ namespace JSON.GTA.Entity
         CarCascadeSetting,
 
         /// <summary>
+        /// 物流中心：渠道规则只显示所选渠道、下单窗口状态、打印设置、SKU拼接店铺简称
+        /// </summary>
+        ChannelRuleFilterChannel,
+        LogisticsSubmintWidowState,
+        LogisticsSubmit_主页面是否最大化,
+        OM_DD_Prints,
+        LogisticsSubmitIsPrintSku,
+        发货拣货单,
+
+        [Display(Name = "侵权词处理设置")]
+        TortActionSetting,
+
+        [Display(Name = "批量编辑=>常用项")]
+        BatchEdit_Common_Model,
+
+        [Display(Name = "批量编辑=>显示隐藏项")]
+        BatchEdit_ShowHide_Model,
+
+        [Display(Name = "产品=>SKU编码自动生成")]
+        Product_产品SKU编码自动生成,
+
+        [Display(Name = "Arise产品=>详情描述")]
+        Arise_Product_Details_Description,
+
+        [Display(Name = "产品=>海关编码设置")]
+        HsCodeSetting,
+
+        /// <summary>
         /// Choice=>订单列表的显示方式
         /// </summary>
         OrderListDisplayMode,
@@ -786,6 +814,10 @@ namespace JSON.GTA.Entity
         /// <summary>
         /// Choice=>下载订单后自动选中货源
         /// </summary>
-        AutoOrderSourcingSelect
+        AutoOrderSourcingSelect,
+
+        // The names the Arise pages give the translation choice and its reminder.
+        TranslationConfiguration = Transition_Configuration,
+        IsPopupForPayments = IsTipPayForTranslation
     }
 }

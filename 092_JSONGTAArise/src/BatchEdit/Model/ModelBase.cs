@@ -176,10 +176,10 @@ namespace JSON.GTA.Arise.BatchEdit.Model
                     new FindAndReplaceTextProcessor(true),
                     new ReplaceAllTextProcessor(true),
 
-                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Single),
-                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.WordStart),
-                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.SentenceStart),
-                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.All),
+                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.EntireSentence),
+                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Word),
+                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Proper),
+                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.EntireUpper),
                 };
 
         public static readonly IProcessor[] ProcessorsForSingle = new IProcessor[]
@@ -191,10 +191,10 @@ namespace JSON.GTA.Arise.BatchEdit.Model
                     new FindAndReplaceTextProcessor(true),
                     new ReplaceAllTextProcessor(true),
 
-                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Single),
-                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.WordStart),
-                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.SentenceStart),
-                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.All),
+                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.EntireSentence),
+                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Word),
+                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.Proper),
+                    new FirstLetterToUpperTextProcessor(false,FirstLetterToUpperTextProcessor.SubjectHandle.EntireUpper),
                 };
 
         public virtual bool IsMultiline { get { return false; } }
