@@ -11,10 +11,7 @@ using GTA.Collect.Model;
 using JSON.GTA.BLL;
 using JSON.GTA.Ali.API;
 using JSON.GTA.API.Contract;
-using JSON.GTA.API.Contract.TableRequest;
 using JSON.GTA.Utilities;
-using JSON.GTA.DisplayControlHelper;
-using JSON.GTA.Ali.BLL;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.Choice.API;
@@ -61,7 +58,7 @@ namespace JSON.GTA.Choice.BLL
                 }
 
                 var productInfo = this.QureyLocalProductById(p.ProLocalId);
-                var attr2ForCustomPic = ProductCategoryBLL.GetProductAttributes(productInfo.CategoryId, false, true).Where(i => i is AliProductAttribute2ForSku && (i as AliProductAttribute2ForSku).CustomizedPic);
+                var attr2ForCustomPic = ProductCategoryBLL.GetProductAttributes(productInfo.CategoryId, false, true).Where(i => i is AliProductAttribute2ForSku && (i as AliProductAttribute2ForSku).CustomPic);
                 // The list is a copy, so replacing selectedSku below leaves productInfo untouched.
                 // It is null when SkuPropertyList is null.
                 var selectedSku = productInfo.SkuPropertyList?.ToList() as List<AliProductSkuProperty>;

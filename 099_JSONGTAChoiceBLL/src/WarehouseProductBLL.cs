@@ -212,13 +212,13 @@ namespace JSON.GTA.Choice.BLL
             {
                 switch (item.CategoryName)
                 {
-                    case CommercialGoodsType.ALL:
+                    case CommercialGoodsType.All:
                         // Counts SKUs with no bound warehouse item, or whose relation status is
                         // still Unknown.
                         item.Count = Datas1.Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Count();
                         break;
                     case CommercialGoodsType.ONSELL:
-                        item.Count = Datas1.Where(o => o.SkuSaleStatus).Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Where(o => (o.ProductStatus & ChoiseProductStatus.OnSale) == ChoiseProductStatus.OnSale || (o.ProductStatus & ChoiseProductStatus.WillOnSale) == ChoiseProductStatus.WillOnSale).Count();
+                        item.Count = Datas1.Where(o => o.SkuSaleStatus).Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Where(o => (o.ProductStatus & ChoiceOnlineState.ONLINE) == ChoiceOnlineState.ONLINE || (o.ProductStatus & ChoiceOnlineState.PENDING_LAUNCH) == ChoiceOnlineState.PENDING_LAUNCH).Count();
                         break;
                     case CommercialGoodsType.NOTAUDIT:
                         item.Count = Datas1.Where(i => i.WarehouseProduct == null || (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Unknown)).Count();
@@ -447,7 +447,7 @@ namespace JSON.GTA.Choice.BLL
             WaitMessage = "正在获取货品匹配关系....";
             // Runs the three-argument PageQuery on a worker thread with an empty code and bar
             // code, filtering by scItemId only.
-            ThreadProxy.Execute(PageQuery, "", scItemId, "", (result) =>
+            ThreadProxy.Execute<string, long, string>((code, id, barCode) => PageQuery(code, id, barCode), "", scItemId, "", (result) =>
             {
                 IsWaiting = false;
                 WaitMessage = string.Empty;
@@ -467,7 +467,7 @@ namespace JSON.GTA.Choice.BLL
             int PageCount = 1;
             int PageIndex = 1;
             // Only the first page is requested. Each item found is refreshed through QueryDetail.
-            foreach (var item in warehouseProductApi.PageQuery(PageIndex, ref PageCount, PageSize, scItemCode, scItemId, whcBarCode))
+            foreach (var item in warehouseProductApi.PageQuery(PageIndex, out PageCount, PageSize, scItemCode, scItemId, whcBarCode))
             {
                 QueryDetail(item);
             }
@@ -487,7 +487,7 @@ namespace JSON.GTA.Choice.BLL
             if (this.SelectedCategory.Group == OrderGroup.ChoiceProductManage)
             {
                 task.Title = "开始获取产品信息";
-                var OnlineStates = new[] { ChoiceOnlineState.UnPublished, ChoiceOnlineState.OnlineProducts, ChoiceOnlineState.Fengxian, ChoiceOnlineState.OffShelf, ChoiceOnlineState.Schedule };
+                var OnlineStates = new[] { ChoiceOnlineState.UnPublished, ChoiceOnlineState.OnlineProducts, ChoiceOnlineState.Fengxian, ChoiceOnlineState.OFFLINE, ChoiceOnlineState.Schedule };
 
                 Dictionary<ChoiceOnlineState, long[]> productIDInfo = new Dictionary<ChoiceOnlineState, long[]>();
                 int SuccessCount = 0;
@@ -588,7 +588,7 @@ namespace JSON.GTA.Choice.BLL
             for (int PageIndex = 1; PageIndex <= PageCount1; PageIndex++)
             {
                 task.Message = string.Format("获取货品信息……(第{0}，共{1}个产品)", choiceWarehouseProducts.Count(), PageCount1);
-                choiceWarehouseProducts.AddRange(warehouseProductApi.PageQuery(PageIndex, ref PageCount1, PageSize));
+                choiceWarehouseProducts.AddRange(warehouseProductApi.PageQuery(PageIndex, out PageCount1, PageSize, null, null, null));
             }
             #endregion 获取货品信息列表
 

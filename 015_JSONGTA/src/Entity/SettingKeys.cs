@@ -811,6 +811,16 @@ namespace JSON.GTA.Entity
         /// </summary>
         上传图片选项,
 
+        /// <summary>
+        /// Choice=>订单列表的显示方式
+        /// </summary>
+        OrderListDisplayMode,
+
+        /// <summary>
+        /// Choice=>下载订单后自动选中货源
+        /// </summary>
+        AutoOrderSourcingSelect,
+
         // The names the Arise pages give the translation choice and its reminder.
         TranslationConfiguration = Transition_Configuration,
         IsPopupForPayments = IsTipPayForTranslation

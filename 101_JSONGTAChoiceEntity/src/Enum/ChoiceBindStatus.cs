@@ -20,6 +20,19 @@ namespace JSON.GTA.Choice.Entity.Enum
         Audit = 3,
 
         [Display(Name = "审核拒绝")]
-        AuditReject= 4
+        AuditReject= 4,
+
+        [Display(Name = "删除")]
+        Delete = 5,
+
+        [Display(Name = "合并")]
+        Merge = 6,
+        Unknown = 7,
+        ActiveMatch = 8,
+        AutomatchCode = 9,
+        ManualMatch = 10,
+        库存不足 = 11,
+        待更新 = 12,
+        缺货待更 = 13
     }
 }
