@@ -101,6 +101,8 @@ namespace GTA.Collect.Model
         XiaPu = 40,
         MicroCosmetics = 41,
         [Display(Name = "独立站")]
-        ShopCommon = 42
+        ShopCommon = 42,
+        // The name the Shopee capture import maps under.
+        ShopeeKRW = Shopee
     }
 }

@@ -72,5 +72,35 @@ namespace JSON.GTA
         public static string ProductPmsTaskOver { get; } = "产品搬家任务完成！";
 
         public static string IsNeedSynchroProductMessage { get; } = "是否立即同步店铺的全部产品？";
+
+        public static string ProductResetTitle { get; } = "下载产品";
+
+        public static string ProductResetSuccessMessage { get; } = "复制成功!";
+
+        public static string ProductResetFailFormat { get; } = "复位产品数据失败：{0}。";
+
+        public static string ProductDownloadSuccessMessage { get; } = "产品同步成功！";
+
+        public static string ProductDownloadFailFormat { get; } = "产品同步失败：{0}";
+
+        public static string ImageNotAddWatermarkMessage { get; } = "该图片不能添加水印！";
+
+        public static string ImgisEmpty { get; } = "图片为空！";
+
+        public static string TranslationImgEmpty { get; } = "没有需要翻译的图片！";
+
+        public static string Alerat_Cancel { get; } = "已取消";
+
+        public static string ShopReleaseProduct { get; } = "店铺发布产品";
+
+        public static string Task_CaptuerEditor { get; } = "店铺{0}：共{1}个产品，成功{2}个，失败{3}个";
+
+        public static string Task_CaptuerPretty { get; } = "店铺{0}：图片美化共{1}个产品，成功{2}个，失败{3}个";
+
+        public static string Task_CaptuerTranslation { get; } = "店铺{0}：图片翻译共{1}个产品，成功{2}个，失败{3}个";
+
+        public static string Task_CaptuerTranslationProduct { get; } = "店铺{0}：产品翻译共{1}个产品，成功{2}个，失败{3}个";
+
+        public static string _ProTaskBatchTranslate { get; } = "批量翻译产品";
     }
 }

@@ -63,6 +63,14 @@ namespace JSON.GTA.Shopee.BLL
 
         public OnlineShop CurrentShop { get; }
 
+        /// <summary>
+        /// A product of the shop as Shopee has it now, by its item id (a discount's product whose models are added).
+        /// </summary>
+        public ShopeeProduct GetShopeeProduct(long itemId, bool isVariationId)
+        {
+            return ProductAPI.Current.GetProudctInfo(itemId, CurrentShop);
+        }
+
         private bool _isWait;
         public bool IsWait
         {

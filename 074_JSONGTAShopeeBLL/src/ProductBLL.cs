@@ -722,7 +722,7 @@ namespace JSON.GTA.Shopee.BLL
         /// <param name="isCover">是否覆盖</param>
         /// <param name="onlineStatus"></param>
         /// <returns></returns>
-        public JSON.GTA.Tasks.GTATask DownloadProduct(bool isCover, ProductOnlineStatus? onlineStatus)
+        public JSON.GTA.Tasks.GTATask DownloadProduct(bool isCover, ProductOnlineStatus? onlineStatus = null)
         {
             // Allows only one sync at a time per shop instance. The flag is cleared when the task
             // completes. The completion handler is attached after AddTask.

@@ -193,6 +193,9 @@ namespace JSON.GTA.Shopee.BLL
         Default,
         Offline,
         Changed,
-        PublicFail
+        PublicFail,
+        // The names the product list uses.
+        All = Default,
+        Failure = PublicFail
     }
 }

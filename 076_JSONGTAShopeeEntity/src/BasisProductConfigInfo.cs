@@ -27,6 +27,14 @@ namespace JSON.GTA.Shopee.Entity
 
         public DescRetainType IsRetainDescImg { get; set; }
 
+        public double GrossWeight { get; set; }
+
+        public double PackageLength { get; set; }
+
+        public double PackageWidth { get; set; }
+
+        public double PackageHeight { get; set; }
+
         /// <summary>
         /// 保存前的校验信息，没有名称时不保存
         /// </summary>

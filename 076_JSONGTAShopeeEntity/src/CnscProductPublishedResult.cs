@@ -12,5 +12,10 @@ namespace JSON.GTA.Shopee.Entity
         public long ItemId { get; set; }
 
         public int ItemStatus { get; set; }
+
+        /// <summary>
+        /// Why the push to this site failed.
+        /// </summary>
+        public string Message { get; set; }
     }
 }

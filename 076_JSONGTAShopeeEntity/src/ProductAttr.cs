@@ -33,6 +33,11 @@ namespace JSON.GTA.Shopee.Entity
         public string[] AttributeUnit { get; set; }
 
         /// <summary>
+        /// 采集产品的属性映射（采集发布时）
+        /// </summary>
+        public JSON.GTA.Entity.CaptureMappingSingle CaptureMappingInfo { get; set; }
+
+        /// <summary>
         /// 可选的值
         /// </summary>
         public ReadOnlyCollection<ProductAttrValue> Children

@@ -42,6 +42,21 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "多选加自定义")]
         CHECK_BOX_WITH_COMBO_BOX = 8,
         NONE = unknown,
+        // The names the Shopee pages use; the unit and date kinds are the plug-in's own.
+        DropDown = DROP_DOWN,
+        DropDownList = DROP_DOWN,
+        Input = TEXT_FILED,
+        TextBox = TEXT_FILED,
+        SingleText = TEXT_FILED,
+        ListBox = COMBO_BOX,
+        NameForListBox = COMBO_BOX,
+        CombinationDropDownList = COMBO_BOX,
+        MultipleSelect = MULTIPLE_SELECT,
+        MultipleSelectComboBox = MULTIPLE_SELECT_COMBO_BOX,
+        Default = unknown,
+        TextBoxWithUser_DefinedUnit = 9,
+        TextBoxWithUser_DefinedUnitSize = 10,
+        DATE_TYPE = 11
     }
 
     /// <summary>
@@ -106,7 +121,9 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "是")]
         Yes,
         [System.ComponentModel.DataAnnotations.Display(Name = "否")]
-        No
+        No,
+        // The name the capture import uses.
+        JustText = No
     }
 
 
@@ -177,7 +194,11 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "二手")]
         USED,
         None = unknown,
-        New = NEW
+        New = NEW,
+        // The names the Shopee pages use.
+        Used = USED,
+        全新 = NEW,
+        二手 = USED
     }
     /// <summary>
     ///  普通描述 扩展描述
@@ -192,7 +213,12 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "扩展")]
         Mixed = extended,
         Normal = normal,
-        Extended = extended
+        Extended = extended,
+        // The names the Shopee pages use.
+        Free = normal,
+        Html = normal,
+        HtmlText = normal,
+        AdvancedDescription = extended
     }
     /// <summary>
     /// 图片批量编辑操作类型
@@ -317,7 +343,9 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "提交成功")]
         Success,
         [System.ComponentModel.DataAnnotations.Display(Name = "提交失败")]
-        Fail
+        Fail,
+        // The name the push page uses.
+        Successed = Success
     }
 
 

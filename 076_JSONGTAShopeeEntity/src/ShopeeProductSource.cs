@@ -5,6 +5,8 @@ namespace JSON.GTA.Shopee.Entity
     /// </summary>
     public class ShopeeProductSource
     {
+        public System.Guid Id { get; set; }
+
         public string Title { get; set; }
 
         public string Uri { get; set; }

@@ -11,7 +11,9 @@ namespace JSON.GTA.ControlLibrary
         Product,
         ProductManager,
         MsOrderManager,
-        Lazada_Products
+        Lazada_Products,
+        // The Shopee product page.
+        WINDOW_PROTECT_NAME800
     }
 
     /// <summary>

@@ -10,6 +10,9 @@ namespace GTA.Collect.Model.CollectBox
         MutualShop,
         Api,
         API = Api,
+        // The names the Shopee capture import uses for products taken from another shop.
+        WebInteractive = MutualShop,
+        ShopeeSite = MutualShop
     }
     /// <summary>
     /// A product captured from a source listing, ready for publishing. Its size limits follow the

@@ -37,6 +37,13 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// A price changed the same way, rounded to cents.
+        /// </summary>
+        public static double Calc(double value, CalcMode mode, double operand)
+        {
+            return Calc(value, mode, operand, 2);
+        }
+        /// <summary>
         /// A whole number (a stock) changed the same way, the result rounded to a whole number.
         /// </summary>
         public static int Calc(int value, CalcMode mode, int operand)

@@ -87,6 +87,15 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// Translates a plain text between the given languages off the UI thread; the callback gets whether it
+        /// worked and the translation.
+        /// </summary>
+        public void AsyncTranslate(string text, LanguagesEnum from, LanguagesEnum to, System.Action<bool, string> callback)
+        {
+            Utilities.ThreadProxy.Execute(() => (object)Translate(text, SourceTypeEnum.text, from, to, null),
+                result => callback(!result.HasError, result.HasError ? result.Error.Message : (string)result.Result));
+        }
+        /// <summary>
         /// Translates the item's texts with the general translation.
         /// </summary>
         public void Translate(ITranslate item, LanguagesEnum from, LanguagesEnum to)

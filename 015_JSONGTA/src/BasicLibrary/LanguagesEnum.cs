@@ -83,5 +83,22 @@ namespace JSON.GTA.BasicLibrary
         ms,
         [Display(Name = "菲律宾文")]
         tl,
+        // The names the Shopee pages use.
+        Auto = auto,
+        CN = zh,
+        CHN = zh,
+        CHINESESIMPLIFIED = zh,
+        Chinese = zh,
+        Chinese_Simplified = zh,
+        CHT = zh_TW,
+        Traditional_Chinese = zh_TW,
+        EN = en,
+        ENG = en,
+        TH = th,
+        Thai = th,
+        VN = vi,
+        Vietnamese = vi,
+        ID = id,
+        Indonesian = id
     }
 }

@@ -36,6 +36,11 @@ namespace JSON.GTA.Entity
         /// 不修改
         /// </summary>
         [Display(Name = "不修改")]
-        None
+        None,
+        // The names the Shopee price and stock editor uses.
+        Override = Replace,
+        ReduceItem = Subtract,
+        ReducePercent = Divide,
+        Increase = Multiply
     }
 }

@@ -69,6 +69,9 @@ namespace JSON.GTA.Entity
         MainImg = FirstPImg,
         SizeChart = sizeImg,
         Variation = sImg,
-        VariationImg = sImg
+        VariationImg = sImg,
+        // The names the Shopee product page uses.
+        Image = pImg,
+        Detail = dImg
     }
 }

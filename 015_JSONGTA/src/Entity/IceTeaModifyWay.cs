@@ -47,7 +47,10 @@ namespace JSON.GTA.Entity
         /// 原价
         /// </summary>
         [Display(Name = "原价")]
-        OriginalPrice
+        OriginalPrice,
+        // The names the Shopee imports use.
+        ActivityPrice = RetailPrice,
+        NoActivityPrice = OriginalPrice
     }
 
     /// <summary>

@@ -44,6 +44,14 @@ namespace JSON.GTA.Entity
         [Display(Name = "定时")]
         TimerTask,
         Wait = Wating,
-        Collect = All
+        Collect = All,
+        // The names the Shopee pages use.
+        None = All,
+        PendingPublish = Wating,
+        InLine = Processing,
+        FaildProduct = Error,
+        Released = Error,
+        ReviewedProduct = TimerTask,
+        Timer = TimerTask
     }
 }

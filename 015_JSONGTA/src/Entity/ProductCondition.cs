@@ -17,5 +17,8 @@ namespace JSON.GTA.Entity
         /// </summary>
         [Display(Name = "二手")]
         USED = 0x01,
+        // The names the Shopee capture import uses.
+        New = NEW,
+        Old = USED
     }
 }

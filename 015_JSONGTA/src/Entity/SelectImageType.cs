@@ -44,5 +44,12 @@ namespace JSON.GTA.Entity
         AllCustom,
         [Display(Name = "本地图片")]
         FromLocalImages,
+        // The names the Shopee pages use.
+        Web = Online,
+        LocalUri = Local,
+        OnlineUri = Online,
+        SelectLocalImage = Local,
+        SelectOnlineImage = Online,
+        OnlineURIAndCopy = OnlineBank
     }
 }

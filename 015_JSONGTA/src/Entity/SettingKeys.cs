@@ -776,6 +776,12 @@ namespace JSON.GTA.Entity
         /// <summary>
         /// Lazada=>车型库设置
         /// </summary>
-        CarCascadeSetting
+        CarCascadeSetting,
+        // The Shopee pages' keys: the capture import's basic data, the price and stock editor's close-after choice, and their names for the Shopee capture settings.
+        ProductBasisData,
+        Gta_Shopee_BatchEditPriceAndStock_IsSelected,
+        ShopeeSetting = CaptureShopeeSetting,
+        SHOPEE_SETTING = CaptureShopeeSetting,
+        CayjrCollectShopeePicSetting = ShopeeCaptureSelectAddImageType
     }
 }

@@ -23,6 +23,9 @@ namespace JSON.GTA.Entity
         /// 属性
         /// </summary>
         [Display(Name = "产品属性")]
-        Property
+        Property,
+        // The names the Shopee capture import uses.
+        Attribute = Property,
+        Describe = Description
     }
 }

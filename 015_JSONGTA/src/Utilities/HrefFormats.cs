@@ -89,5 +89,17 @@ namespace JSON.GTA.Utilities
         /// 修改产品页面
         /// </summary>
         AriseEditProduct,
+        // The names the Shopee pages use.
+        Product = ShopeeProduct,
+        ProdutDetails = ShopeeProduct,
+        ShopeeItem = ShopeeProduct,
+        商品首页 = ShopeeProduct,
+        店铺商品页 = ShopeeProduct,
+        跳转商品页面 = ShopeeProduct,
+        打开淘宝 = ShopeeProduct,
+        ProductDetailsByMy = ShopeeProductDetail,
+        ProductDetailsForAll = ShopeeGlobalProductDetail,
+        ProductParamByMy = ShopeeEditProduct,
+        ProductParamForAll = ShopeeGlobalEditProduct
     }
 }

@@ -39,6 +39,17 @@ namespace JSON.GTA.Utilities
         }
 
         /// <summary>
+        /// Gives a picked image address as the products keep it: a file URI becomes its local path, any other address stays.
+        /// </summary>
+        public static string ConvertLocalUrl(string url)
+        {
+            Uri uri;
+            if (!string.IsNullOrWhiteSpace(url) && Uri.TryCreate(url.Trim(), UriKind.Absolute, out uri) && uri.IsFile)
+                return uri.LocalPath;
+            return url;
+        }
+
+        /// <summary>
         /// Byte length counting one per ASCII character and two per other character (such as Chinese).
         /// </summary>
         public static int CountByteNumber(string value)

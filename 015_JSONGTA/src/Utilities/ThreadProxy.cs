@@ -47,6 +47,11 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(arg1, arg2, arg3, arg4), callback, tag);
         }
 
+        public static void Execute<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action, T1 arg1, T2 arg2, T3 arg3, T4 arg4, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => { action(arg1, arg2, arg3, arg4); return null; }, callback, tag);
+        }
+
         public static void Execute<T1, T2, T3>(Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => { action(arg1, arg2, arg3); return null; }, callback, tag);

@@ -22,13 +22,15 @@ namespace JSON.GTA.Shopee.CustomControls
     using JSON.GTA.API.Contract;
     using JSON.GTA.ControlLibrary;
     using JSON.GTA.ControlLibrary.MelroDex;
-    using JSON.GTA.Shopee.Entity.VariationImages;
     using System.Drawing;
     using JSON.GTA.CaptureData.AIMapping;
     using System.IO;
-    using JSON.GTA.Shopee.ViewModel.VariationImages;
     using JSON.GTA.Shopee.Views;
     using System.Net;
+    using AppContext = JSON.GTA.AppContext;
+    using FunctionRecord = JSON.GTA.FunctionRecord;
+    using WatermarkSetting = JSON.GTA.ControlLibrary.WatermarkSetting;
+    using MessageBox = System.Windows.MessageBox;
 
 
     /// <summary>

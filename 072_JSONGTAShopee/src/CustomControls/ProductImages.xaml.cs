@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using JSON.GTA.Utilities;
 using System.Collections;
+using WatermarkSetting = JSON.GTA.ControlLibrary.WatermarkSetting;
 
 namespace JSON.GTA.Shopee.CustomControls
 {

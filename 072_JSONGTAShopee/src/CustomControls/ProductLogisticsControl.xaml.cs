@@ -11,6 +11,7 @@ namespace JSON.GTA.Shopee.CustomControls
     using JSON.GTA.Utilities;
     using System.Windows;
     using System.Windows.Controls;
+    using AppContext = JSON.GTA.AppContext;
 
     /// <summary>
     /// Interaction logic for ProductLogisticsControl.xaml

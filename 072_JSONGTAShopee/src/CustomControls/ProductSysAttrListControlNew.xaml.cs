@@ -36,7 +36,7 @@ namespace JSON.GTA.Shopee.CustomControls
         {
             // Bound to the shop that is current when the control is built; changing shops later
             // does not reach this instance.
-            this._categoryBLL = _categoryBLL = ProductCategoryBLL.CreateInstance(JSON.GTA.Shopee.AppContext.CurrentShop);
+            this._categoryBLL = _categoryBLL = ProductCategoryBLL.CreateInstance(JSON.GTA.AppContext.CurrentShop);
             InitializeComponent();
         }
 

@@ -917,7 +917,7 @@ namespace JSON.GTA.Shopee.CustomControls
                     // dispatcher.
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                    {
-                       var SelectTranslateImages = new SelectTranslateImages(dictionary, JSON.GTA.API.Contract.ShopType.SHOPEE, (datas) =>
+                       var SelectTranslateImages = new SelectTranslateImages(dictionary, JSON.GTA.API.Contract.ShopType.Shopee, (datas) =>
                        {
                            foreach (var item in VariationAttrs[0].Values)
                            {

@@ -9,6 +9,7 @@ using JSON.GTA.Shopee.CustomControls;
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Shopee.ViewModel;
 using JSON.GTA.Utilities;
+using GTA.Collect.Model.CollectBox;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -71,7 +71,7 @@ namespace JSON.GTA.Shopee.Views
             }
             if (isCreate)
             {
-                ThreadProxy.Execute(_viewModel.DeleteDiscount);
+                ThreadProxy.Execute(() => { _viewModel.DeleteDiscount(); });
             }
             e.Cancel = false;
         }
@@ -572,7 +572,7 @@ namespace JSON.GTA.Shopee.Views
         {
             if (isCreate)
             {
-                ThreadProxy.Execute(_viewModel.DeleteDiscount);
+                ThreadProxy.Execute(() => { _viewModel.DeleteDiscount(); });
             }
             this.DialogResult = false;
         }

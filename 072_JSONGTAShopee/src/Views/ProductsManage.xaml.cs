@@ -23,11 +23,14 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Xml;
-using Application = JSON.GTA.Utilities.ApplicationExt;
+using Application = JSON.GTA.ApplicationExt;
 using JSON.GTA.WatermarkTemplate;
 using GTA.Collect.Model.CollectBox;
 using JSON.GTA.CaptureData.CaptureDelegate;
 using JSON.GTA.BasicLibrary;
+using StoreType = JSON.GTA.API.Contract.StoreType;
+using ProductConvert = JSON.GTA.PMS.ProductConvert;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 
 namespace JSON.GTA.Shopee.Views
 {
@@ -81,10 +84,10 @@ namespace JSON.GTA.Shopee.Views
             {
                 return;
             }
-            var mark = sender.Sender as API.Contract.MarkItem;
+            var mark = sender.Sender as JSON.GTA.API.Contract.MarkItem;
             if (mark != null)
             {
-                if (mark.Type == API.Contract.MarkItemType.Function)
+                if (mark.Type == JSON.GTA.API.Contract.MarkItemType.Function)
                 {
                     OnMark(mark.Value);
                 }
@@ -734,7 +737,7 @@ namespace JSON.GTA.Shopee.Views
                 }
 
                 var sheets = new OrderExportBLL().GetSheets_product();
-                ExportExcelDialog wind = new ExportExcelDialog(API.Contract.ShopType.Shopee, sheets, null, path, "导出规格属性，必须导出规格属性-ID", true, false, false);
+                ExportExcelDialog wind = new ExportExcelDialog(JSON.GTA.API.Contract.ShopType.Shopee, sheets, null, path, "导出规格属性，必须导出规格属性-ID", true, false, false);
                 wind.ShowDialog();
                 if (wind.btSelect == "SaveAndExport")
                 {
@@ -759,7 +762,7 @@ namespace JSON.GTA.Shopee.Views
         {
             // The export needs a selection and a passed secondary-password check before any file
             // is chosen.
-            if (this.productsControls.CheckIsSelected() && VerifySecondaryPassword.Verify(this))
+            if (this.productsControls.CheckIsSelected() && VerifySecondaryPassword.Verify(Window.GetWindow(this)))
             {
                 Microsoft.Win32.SaveFileDialog saveFile = new Microsoft.Win32.SaveFileDialog();
                 saveFile.DefaultExt = "*.zip";
@@ -894,11 +897,11 @@ namespace JSON.GTA.Shopee.Views
         /// </summary>
         private void import(List<OnlineShop> importSelectShops, ShopeeProductSimply[] items, bool isDirectImport, GTATask task)
         {
-            var proList = new List<API.Contract.PMSProduct>();
+            var proList = new List<JSON.GTA.API.Contract.PMSProduct>();
             foreach (var item in items)
             {
                 var product = _productBLL.QureyLocalProductById(item.ProLocalId);
-                product.ShopId = _productBLL.CurrentShop.ShopId;
+                product.ShopId = (int)_productBLL.CurrentShop.ShopId;
                 product.Currency = _productBLL.CurrencyCode;
                 //产品attributes只有attrId，需要补全属性名称，导出excel时需要
                 if (product.CategoryId > 0)
@@ -997,7 +1000,7 @@ namespace JSON.GTA.Shopee.Views
         {
             var sheets = new OrderExportBLL().GetSheets_product();
             var path = Path.Combine(AppContext.CurrentShop.PlatformPath, "ExcelTemplates", "Product");
-            var exprotTempView = new ExprotExcelTemplateView(API.Contract.ShopType.Shopee, path, "*.xml", sheets, true, false);
+            var exprotTempView = new ExprotExcelTemplateView(JSON.GTA.API.Contract.ShopType.Shopee, path, "*.xml", sheets, true, false);
             exprotTempView.Owner = Window.GetWindow(this);
             exprotTempView.ShowDialog();
             //SaveAndExport:确定并导出
@@ -1101,9 +1104,9 @@ namespace JSON.GTA.Shopee.Views
         /// </summary>
         private void OnMark(JSON.GTA.API.Contract.MarkItem mark)
         {
-            if (mark.Type == API.Contract.MarkItemType.Empty)
+            if (mark.Type == JSON.GTA.API.Contract.MarkItemType.Empty)
             {
-                MarkView.ShowDialog(Window.GetWindow(this), API.Contract.MarkType.ProductMark);
+                MarkView.ShowDialog(Window.GetWindow(this), JSON.GTA.API.Contract.MarkType.ProductMark);
                 return;
             }
 
@@ -1111,7 +1114,7 @@ namespace JSON.GTA.Shopee.Views
             {
                 _productBLL.IsWait = true;
                 _productBLL.WaitMessage = "正在更新标记...";
-                ThreadProxy.Execute<ShopeeProductSimply[], API.Contract.MarkItem, object[]>((_items, _mark) =>
+                ThreadProxy.Execute<ShopeeProductSimply[], JSON.GTA.API.Contract.MarkItem, object[]>((_items, _mark) =>
                 {
                     if (_mark.Type == JSON.GTA.API.Contract.MarkItemType.AddItem)
                     {
@@ -1137,7 +1140,7 @@ namespace JSON.GTA.Shopee.Views
                         FunctionRecord.Current.Record(GtaFunctions.产品取消标记);
                         // RemoveMark fills this with each product's remaining marks. That map, not
                         // the removed mark, is what gets sent to the server.
-                        Dictionary<long, IList<API.Contract.MemberMark>> updatedMark = new Dictionary<long, IList<API.Contract.MemberMark>>();
+                        Dictionary<long, IList<JSON.GTA.API.Contract.MemberMark>> updatedMark = new Dictionary<long, IList<JSON.GTA.API.Contract.MemberMark>>();
                         var dicResult = _productBLL.RemoveMark(_items, _mark.Parent.Value, out updatedMark);
                         object[] obj = new object[] { dicResult, _items };
                         //上传服务器失败。ProductIds
@@ -1154,7 +1157,7 @@ namespace JSON.GTA.Shopee.Views
                     else if (_mark.Type == JSON.GTA.API.Contract.MarkItemType.DeleteAll)
                     {
                         FunctionRecord.Current.Record(GtaFunctions.产品取消类型标记);
-                        Dictionary<long, IList<API.Contract.MemberMark>> removedResult = new Dictionary<long, IList<API.Contract.MemberMark>>();
+                        Dictionary<long, IList<JSON.GTA.API.Contract.MemberMark>> removedResult = new Dictionary<long, IList<JSON.GTA.API.Contract.MemberMark>>();
                         var dicResult = _productBLL.RemoveAllMark(_items, out removedResult);
                         object[] obj = new object[] { dicResult, _items };
                         //上传服务器失败。ProductIds
@@ -1183,7 +1186,7 @@ namespace JSON.GTA.Shopee.Views
             {
                 _productBLL.IsWait = true;
                 _productBLL.WaitMessage = "正在更新标记信息...";
-                ThreadProxy.Execute<ShopeeProductSimply[], API.Contract.MemberMark, object[]>((_items, _mark) =>
+                ThreadProxy.Execute<ShopeeProductSimply[], JSON.GTA.API.Contract.MemberMark, object[]>((_items, _mark) =>
                 {
                     var dicResult = _productBLL.ModifyMark(_items, _mark);
                     object[] obj = new object[] { dicResult, _items };
@@ -1617,7 +1620,7 @@ namespace JSON.GTA.Shopee.Views
                             {
                                 // The callback runs inside the dialog, on the UI thread. It
                                 // rewrites and saves the products before ShowDialog returns.
-                                SelectTranslateImages select = new SelectTranslateImages(dicLanguage, API.Contract.ShopType.Crossborder, (datas) =>
+                                SelectTranslateImages select = new SelectTranslateImages(dicLanguage, JSON.GTA.API.Contract.ShopType.Crossborder, (datas) =>
                                 {
                                     var imagesDatas = datas;
                                     foreach (var product in WillTranslationAllImageProducts)

@@ -25,7 +25,14 @@ namespace JSON.GTA.Shopee.Entity.Marketing
         /// <summary>
         /// 商家编码
         /// </summary>
-        [Display(Name ="商家编码")]ProductSku
-
+        [Display(Name ="商家编码")]ProductSku,
+        // The names the marketing pages use.
+        All = vague,
+        全文搜索 = vague,
+        ID = ProductId,
+        产品ID = ProductId,
+        ProductName = Title,
+        平台产品名称 = Title,
+        SKU = ProductSku
     }
 }

@@ -20,5 +20,11 @@ namespace JSON.GTA.Shopee.Entity.Marketing
         Limit = Purchase,
 
         Unlimit = NonPurchase,
+        // The names the discount pages use.
+        不限 = NonPurchase,
+        自定义 = Purchase,
+        Distributed = NonPurchase,
+        Hide = NonPurchase,
+        Override = Purchase
     }
 }
