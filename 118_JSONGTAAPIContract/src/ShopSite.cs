@@ -59,6 +59,11 @@ namespace JSON.GTA.API.Contract
         Sa,
         Ivorycoast,
         // ShopEx shops' site, named for category maps.
-        shopex
+        shopex,
+
+        // The Arise marketplace; its capture mappings are kept under one site whichever name a page gives it.
+        Arise = 401,
+        Ali_Arise = Arise,
+        united_arab_emirates = Arise
     }
 }

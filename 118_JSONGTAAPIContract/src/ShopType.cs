@@ -122,6 +122,14 @@ namespace JSON.GTA.API.Contract
         /// ShopEx, a shop system products are moved from
         /// </summary>
         ShopEx,
-        ShopeeV2
+        ShopeeV2,
+
+        /// <summary>
+        /// The program's own files (Platforms\Json), such as the logistics centre's templates.
+        /// </summary>
+        Json,
+
+        // The account's own product system, whose shops other shops quote products from.
+        GTASys
     }
 }

@@ -19,6 +19,8 @@ namespace JSON.GTA
             { ShopType.Shopify, () => Shopify.ShopifyShopContrller.Current },
             { ShopType.Shopyy, () => Shopyy.ShopyyShopContrller.Current },
             { ShopType.Jumia, () => Jumia.JumiaShopContrller.Current },
+            { ShopType.TikTok, () => TikTok.TikTokShopContrller.Current },
+            { ShopType.Arise, () => Arise.AriseShopContrller.Current },
         };
 
         /// <summary>
@@ -31,14 +33,21 @@ namespace JSON.GTA
         }
 
         /// <summary>
-        /// Gives the shop its platform's controller, and the platform's default settings where it has none.
+        /// Gives the shop its platform's controller, and where it has no settings the ones kept for it, else the
+        /// platform's defaults (a platform without settings says NotSupported).
         /// </summary>
         public static void Attach(OnlineShop shop)
         {
             shop.Contrller = For(shop.ShopType);
             if (shop.Setting == null && shop.Contrller != null)
             {
-                shop.Setting = shop.Contrller.CreateDefaultShopSetting();
+                try
+                {
+                    shop.Setting = JSON.GTA.BLL.AccountBLL.ReadShopSetting(shop, shop.Contrller.CreateDefaultShopSetting());
+                }
+                catch (NotSupportedException)
+                {
+                }
             }
         }
     }

@@ -37,10 +37,14 @@ namespace JSON.GTA.Entity
         /// </summary>
         [Display(Name = "不修改")]
         None,
+        [Display(Name = "减百分比")]
+        Deduction,
+        [Display(Name = "加百分比")]
+        Add10Per,
         // The names the Shopee price and stock editor uses.
         Override = Replace,
         ReduceItem = Subtract,
-        ReducePercent = Divide,
-        Increase = Multiply
+        ReducePercent = Deduction,
+        Increase = Add10Per
     }
 }

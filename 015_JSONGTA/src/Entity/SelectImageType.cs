@@ -44,6 +44,10 @@ namespace JSON.GTA.Entity
         AllCustom,
         [Display(Name = "本地图片")]
         FromLocalImages,
+        [Display(Name = "网络图片")]
+        WebImage,
+        [Display(Name = "搜索图片")]
+        SearchImage,
         // The names the Shopee pages use.
         Web = Online,
         LocalUri = Local,

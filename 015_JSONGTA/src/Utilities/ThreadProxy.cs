@@ -27,6 +27,11 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(arg), callback, tag);
         }
 
+        public static void Execute<T>(Action<T> action, T arg, Action<ThreadProxyCallbackResult> callback = null, object tag = null)
+        {
+            Execute(() => { action(arg); return null; }, callback, tag);
+        }
+
         public static void Execute<T1, T2, TResult>(Func<T1, T2, TResult> func, T1 arg1, T2 arg2, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => (object)func(arg1, arg2), callback, tag);
@@ -37,6 +42,11 @@ namespace JSON.GTA.Utilities
             Execute(() => { action(arg); return null; }, callback);
         }
 
+        public static void Execute<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action, T1 arg1, T2 arg2, T3 arg3, T4 arg4, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => { action(arg1, arg2, arg3, arg4); return null; }, callback, tag);
+        }
+
         public static void Execute<T1, T2>(Action<T1, T2> action, T1 arg1, T2 arg2, Action<ThreadProxyCallbackResult> callback = null, object tag = null)
         {
             Execute(() => { action(arg1, arg2); return null; }, callback, tag);
@@ -45,11 +55,6 @@ namespace JSON.GTA.Utilities
         public static void Execute<T1, T2, T3, T4, TResult>(Func<T1, T2, T3, T4, TResult> func, T1 arg1, T2 arg2, T3 arg3, T4 arg4, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => (object)func(arg1, arg2, arg3, arg4), callback, tag);
-        }
-
-        public static void Execute<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action, T1 arg1, T2 arg2, T3 arg3, T4 arg4, Action<ThreadProxyCallbackResult> callback, object tag = null)
-        {
-            Execute(() => { action(arg1, arg2, arg3, arg4); return null; }, callback, tag);
         }
 
         public static void Execute<T1, T2, T3>(Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3, Action<ThreadProxyCallbackResult> callback, object tag = null)

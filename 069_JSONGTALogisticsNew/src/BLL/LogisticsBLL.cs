@@ -1,3 +1,4 @@
+using Garnevex.Logistics.Sdk.Common.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,6 +18,7 @@ using Newtonsoft.Json.Linq;
 using Garnevex.Logistics.Sdk;
 using Garnevex.Logistics.Sdk.Enums;
 using WebUtility = JSON.GTA.Utilities.WebUtility;
+using LogisticsConfig = JSON.GTA.LogisticsNew.Model.LogisticsConfig;
 
 namespace JSON.GTA.LogisticsNew.BLL
 {
@@ -77,10 +79,10 @@ namespace JSON.GTA.LogisticsNew.BLL
 
                 // CN channels send no account credentials, so authInfo stays empty for them.
                 // Instead, the local print client must be running before the SDK call.
-                if (company != LogisticsCompanyEnum.CN)
+                if (company != LogisticsCompanyEnum.CaiNiao)
                 {
                     //账户信息
-                    var account = Accounts.FirstOrDefaultForThread(item => item.Id == order.DeliverAccountId);
+                    var account = Accounts.FirstOrDefaultForThread(item => item.Id == order.AccountId);
                     // This fails if no account matches DeliverAccountId, because account is then
                     // null.
                     var accounts = JsonConvert.DeserializeObject<LogisticsConfig[]>(account.AccountInfo);
@@ -327,7 +329,7 @@ namespace JSON.GTA.LogisticsNew.BLL
                         var result = UserInterfaceFactory.Message.ShowDialogWindow("启动菜鸟打印组件", "未能启动菜鸟打印组件,若已安装请手动启动菜鸟打印组件，若未安装请点击下载，然后安装，请安装完成之后再重试打印", new string[] { Keywords.Download, Keywords.Tautology, Keywords.CancelButton }, Keywords.Download, Keywords.CancelButton);
                         if (result == Keywords.Download)
                         {
-                            WebUtility.OpenUri(new Uri("http://cloudprint.cainiao.com/cloudprint/client/CNPrintSetup.exe"), isSecurityUri: false);
+                            WebUtility.OpenUri(new Uri("http://cloudprint.cainiao.com/cloudprint/client/CNPrintSetup.exe"), false);
                             continue;
                         }
                         else if (result == Keywords.Tautology)

@@ -536,7 +536,7 @@ namespace JSON.GTA.Shopee.CustomControls
                 // disabled until the callback returns. The binding source is pushed by hand
                 // because setting Text in code does not update a binding that waits for focus
                 // loss.
-                translator.AsyncTranslate(textbox.Text, LanguagesEnum.CHN, LanguagesEnum.ENG, (isSuccess, result) =>
+                translator.AsyncTranslate(textbox.Text, LanguagesEnum.zh, LanguagesEnum.en, (isSuccess, result) =>
                 {
                     if (isSuccess)
                     {
@@ -1050,7 +1050,7 @@ namespace JSON.GTA.Shopee.CustomControls
                         {
                             var Images = callbackMethod.Result as Dictionary<string, string>;
                             Application.Current.Dispatcher.Invoke(new Action(() => {
-                                var w = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.ENG, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
+                                var w = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
                                 {
                                     if (_viewModel.Product.Images.IsEmptyAndGreaterThanZero())
                                     {
@@ -1115,7 +1115,7 @@ namespace JSON.GTA.Shopee.CustomControls
                         {
                             var Images = callbackMethod.Result as Dictionary<string, string>;
                             Application.Current.Dispatcher.Invoke(new Action(()=> {
-                                var w1 = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.ENG, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
+                                var w1 = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
                                 {
                                     //当前产品；翻译规格图，要是没有翻译图片，就不换
                                     //修改图片

@@ -912,7 +912,7 @@ namespace JSON.GTA.Shopee.CustomControls
                     }
                     var Images = callbackMethod.Result as Dictionary<string, string>;
                     Dictionary<LanguagesEnum, string[]> dictionary = new Dictionary<LanguagesEnum, string[]>();
-                    dictionary.Add(LanguagesEnum.CHINESESIMPLIFIED, Images.Select(o => o.Value).ToArray());
+                    dictionary.Add(LanguagesEnum.zh, Images.Select(o => o.Value).ToArray());
                     // The callback may run off the UI thread, so the dialog is shown through the
                     // dispatcher.
                     Application.Current.Dispatcher.Invoke(new Action(() =>

@@ -75,7 +75,7 @@ namespace JSON.GTA.Shopee.ViewModel
             this.WaitMessage = "正在翻译...";
             ThreadProxy.Execute(() =>
             {
-                new TranslatorBLL().Translate(this.ShopeeProductConvert, LanguagesEnum.English, LanguagesEnum.Chinese);
+                new TranslatorBLL().Translate(this.ShopeeProductConvert, LanguagesEnum.English, LanguagesEnum.zh);
 
             }, result =>
             {
@@ -1492,7 +1492,7 @@ namespace JSON.GTA.Shopee.ViewModel
                                 {
                                     case TranslatePropertyType.Title:
                                         {
-                                            product.Subject = new TranslatorBLL().Translate(product.Subject, LanguagesEnum.Auto, LanguagesEnum.Chinese, true);
+                                            product.Subject = new TranslatorBLL().Translate(product.Subject, LanguagesEnum.auto, LanguagesEnum.zh, true);
                                         }
                                         break;
                                     case TranslatePropertyType.Describe:
@@ -1501,7 +1501,7 @@ namespace JSON.GTA.Shopee.ViewModel
                                             {
                                                 if (escription.FieldType == DescrFieldType.Text)
                                                 {
-                                                    escription.Text = new TranslatorBLL().Translate(escription.Text, LanguagesEnum.Auto, LanguagesEnum.Chinese, true);
+                                                    escription.Text = new TranslatorBLL().Translate(escription.Text, LanguagesEnum.auto, LanguagesEnum.zh, true);
                                                 }
                                             }
                                         }
@@ -1608,7 +1608,7 @@ namespace JSON.GTA.Shopee.ViewModel
             {
                 if (!TranslationDatas.ContainsKey(text))
                 {
-                    return new TranslatorBLL().Translate(text, LanguagesEnum.Auto, LanguagesEnum.Chinese, true);
+                    return new TranslatorBLL().Translate(text, LanguagesEnum.auto, LanguagesEnum.zh, true);
                 }
                 else
                 {

@@ -579,29 +579,29 @@ namespace JSON.GTA.Shopee.ViewModel
             this.IsWaiting = true;
             ThreadProxy.Execute(() =>
             {
-                var languages = LanguagesEnum.Chinese_Simplified;
+                var languages = LanguagesEnum.zh;
 
                 // Chooses the target language from the shop's country code. Any code not listed
                 // here falls back to Simplified Chinese, and the source language is detected
                 // automatically.
                 if (_productBLL.CountryCode == "TW")
                 {
-                    languages = LanguagesEnum.Traditional_Chinese;
+                    languages = LanguagesEnum.zh_TW;
                 }
                 else if (_productBLL.CountryCode == "TH")
                 {
-                    languages = LanguagesEnum.Thai;
+                    languages = LanguagesEnum.th;
                 }
                 else if (_productBLL.CountryCode == "VN")
                 {
-                    languages = LanguagesEnum.Vietnamese;
+                    languages = LanguagesEnum.vi;
                 }
                 else if(_productBLL.CountryCode == "ID")
                 {
-                    languages = LanguagesEnum.Indonesian;
+                    languages = LanguagesEnum.id;
                 }
 
-                new TranslatorBLL().Translate(this.Product, LanguagesEnum.Auto, languages);
+                new TranslatorBLL().Translate(this.Product, LanguagesEnum.auto, languages);
             }, (result) => { this.IsWaiting = false; });
         }
 

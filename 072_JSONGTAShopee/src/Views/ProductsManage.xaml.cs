@@ -1612,7 +1612,7 @@ namespace JSON.GTA.Shopee.Views
                             var dicLanguage = new Dictionary<LanguagesEnum, string[]>();
                             // All uploaded URLs are offered as one source-language group, CN, to
                             // the translate dialog.
-                            dicLanguage.Add(LanguagesEnum.CN, Images.Select(i => i.Value).ToArray());
+                            dicLanguage.Add(LanguagesEnum.zh, Images.Select(i => i.Value).ToArray());
                             int total = WillTranslationAllImageProducts.Count();
                             int success = 0;
                             int fail = 0;
@@ -1888,24 +1888,24 @@ namespace JSON.GTA.Shopee.Views
             foreach (var pro in shopeeProductSimplies)
             {
                 var product = _productBLL.QureyLocalProductById(pro.ProLocalId);
-                var language = LanguagesEnum.CN;
+                var language = LanguagesEnum.zh;
                 if (_productBLL.CountryCode == "TW")
                 {
-                    language = LanguagesEnum.CHT;
+                    language = LanguagesEnum.zh_TW;
                 }
                 else if (_productBLL.CountryCode == "TH")
                 {
-                    language = LanguagesEnum.TH;
+                    language = LanguagesEnum.th;
                 }
                 else if (_productBLL.CountryCode == "VN")
                 {
-                    language = LanguagesEnum.VN;
+                    language = LanguagesEnum.vi;
                 }
                 else if (_productBLL.CountryCode == "ID")
                 {
-                    language = LanguagesEnum.ID;
+                    language = LanguagesEnum.id;
                 }
-                new JSON.GTA.BLL.TranslatorBLL().Translate(product, LanguagesEnum.EN, language);
+                new JSON.GTA.BLL.TranslatorBLL().Translate(product, LanguagesEnum.en, language);
                 if (_productBLL.EnsureLocalLatest(product, true, true))
                 {
                     success++;
