@@ -194,11 +194,7 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "二手")]
         USED,
         None = unknown,
-        New = NEW,
-        // The names the Shopee pages use.
-        Used = USED,
-        全新 = NEW,
-        二手 = USED
+        New = NEW
     }
     /// <summary>
     ///  普通描述 扩展描述
@@ -213,12 +209,7 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "扩展")]
         Mixed = extended,
         Normal = normal,
-        Extended = extended,
-        // The names the Shopee pages use.
-        Free = normal,
-        Html = normal,
-        HtmlText = normal,
-        AdvancedDescription = extended
+        Extended = extended
     }
     /// <summary>
     /// 图片批量编辑操作类型
@@ -343,9 +334,7 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "提交成功")]
         Success,
         [System.ComponentModel.DataAnnotations.Display(Name = "提交失败")]
-        Fail,
-        // The name the push page uses.
-        Successed = Success
+        Fail
     }
 
 

@@ -108,7 +108,7 @@ namespace JSON.GTA.Shopee.BatchEdit
                 actionItem.Process(shopeeProduct);
             }
             // Set after all steps, so it overrides any description type a step assigned.
-            shopeeProduct.DescriptionType = ProductDescriptionType.AdvancedDescription; //无论原先的描述是什么格式，修改一次都会转成高级格式
+            shopeeProduct.DescriptionType = ProductDescriptionType.extended; //无论原先的描述是什么格式，修改一次都会转成高级格式
 
             if (isPublish)
             {

@@ -67,7 +67,7 @@ namespace JSON.GTA.Shopee.CustomControls
                 // A new collection is assigned instead of changing the list in place, so the
                 // property setter runs and the bindings update.
                 this.ViewModel.Product.DescriptionInfo = new ReadOnlyCollection<ExtendedDescriptionMode>(ls);
-                this.ViewModel.Product.DescriptionType = ProductDescriptionType.Free;
+                this.ViewModel.Product.DescriptionType = ProductDescriptionType.normal;
             }
         }
 
@@ -95,7 +95,7 @@ namespace JSON.GTA.Shopee.CustomControls
                         ls.Add(new ExtendedDescriptionMode { FieldType = DescrFieldType.Image, ImageUrl = item });
                     }
                     this.ViewModel.Product.DescriptionInfo = new ReadOnlyCollection<ExtendedDescriptionMode>(ls);
-                    this.ViewModel.Product.DescriptionType = ProductDescriptionType.Free;
+                    this.ViewModel.Product.DescriptionType = ProductDescriptionType.normal;
                 }
             }
         }

@@ -135,7 +135,7 @@ namespace JSON.GTA.Shopee.ViewModel
             this._productCategoryBLL = ProductCategoryBLL.CreateInstance(this.CurrentShop);
             this._productBLL = ProductBLL.CreateInstance(this.CurrentShop);
             this.CaptureDataSelect = CaptureDatas[0];
-            this.Conditions = new ProductConditionType[] { ProductConditionType.New, ProductConditionType.Used };
+            this.Conditions = new ProductConditionType[] { ProductConditionType.New, ProductConditionType.USED };
             this.BasicTemplateBLL = BasicTemplateBLL.CreateInstance(this.CurrentShop);
             this.SelectBasisInfo = new BasisProductConfigInfo();
 
@@ -287,7 +287,7 @@ namespace JSON.GTA.Shopee.ViewModel
                 product.PackageLength = double.Parse(captureProduct.PackageLength.ToString()) == 0 ? 1 : double.Parse(captureProduct.PackageLength.ToString());
                 product.PackageWidth = double.Parse(captureProduct.PackageWidth.ToString()) == 0 ? 1 : double.Parse(captureProduct.PackageWidth.ToString());
                 product.Weight = captureProduct.ProductWeight == 0 ? 1 : captureProduct.ProductWeight;
-                product.DescriptionType = ProductDescriptionType.Html;
+                product.DescriptionType = ProductDescriptionType.normal;
                 if (!string.IsNullOrWhiteSpace(captureProduct.ProductDeteil))
                 {
                     List<ExtendedDescriptionMode> extendedDescriptionModes = new List<ExtendedDescriptionMode>();
@@ -1466,7 +1466,7 @@ namespace JSON.GTA.Shopee.ViewModel
                         product.Condition = ProductConditionType.New;
                         break;
                     case ProductCondition.Old:
-                        product.Condition = ProductConditionType.Used;
+                        product.Condition = ProductConditionType.USED;
                         break;
                     default:
                         break;

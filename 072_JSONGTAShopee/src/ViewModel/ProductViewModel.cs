@@ -442,7 +442,7 @@ namespace JSON.GTA.Shopee.ViewModel
             // Images are rebuilt from the picture control before the mapping is gathered and the
             // save is queued, so the background save works on the product as currently shown. The
             // description type is forced to HTML text on every plain save.
-            this.SetProMainImage(); Product.DescriptionType = ProductDescriptionType.HtmlText;
+            this.SetProMainImage(); Product.DescriptionType = ProductDescriptionType.normal;
             getMappingInfo();
             // The save runs on a worker thread; ProductSaveCallback clears the shared wait flag
             // and shows the outcome. The two true arguments are passed through to

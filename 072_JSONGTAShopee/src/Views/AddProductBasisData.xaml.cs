@@ -116,7 +116,7 @@ namespace JSON.GTA.Shopee.Views
         {
             templateBLL = basicTemplateBLL;
             CurrentShop = basicTemplateBLL.OnlineShop;
-            Conditions = new ProductConditionType[] { ProductConditionType.New, ProductConditionType.Used };
+            Conditions = new ProductConditionType[] { ProductConditionType.New, ProductConditionType.USED };
 
             BasisInfo = new BasisProductConfigInfo();
             // A new template starts with the first condition, New.

@@ -129,7 +129,7 @@ namespace JSON.GTA.Shopee.Views
         {
             templateBLL = basicTemplateBLL;
             CurrentShop = basicTemplateBLL.OnlineShop;
-            Conditions = new[] { ProductConditionType.全新, ProductConditionType.二手 };
+            Conditions = new[] { ProductConditionType.NEW, ProductConditionType.USED };
             BasisInfo = new BasisProductConfigInfo();
             // Defaults the condition to the first entry so the ComboBox never starts empty for a
             // new template.

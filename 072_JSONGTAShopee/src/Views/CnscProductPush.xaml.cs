@@ -150,7 +150,7 @@ namespace JSON.GTA.Shopee.Views
                 {
                     // All-successful items are dropped. Partly successful items keep only their
                     // unsuccessful shops. Items where nothing succeeded are left unchanged.
-                    var unsuccess = item.Results.Where(r => r.Status != SubmitStatus.Successed).ToArray();
+                    var unsuccess = item.Results.Where(r => r.Status != SubmitStatus.Success).ToArray();
                     if (unsuccess.Length == 0)
                     {
                         removes.Add(item);
@@ -307,7 +307,7 @@ namespace JSON.GTA.Shopee.Views
                         {
                             if (_productBLL.GetPublishTaskResult(res.TaskId))
                             {
-                                res.Status = SubmitStatus.Successed;
+                                res.Status = SubmitStatus.Success;
                             }
                         }
                         catch (Exception ex)
