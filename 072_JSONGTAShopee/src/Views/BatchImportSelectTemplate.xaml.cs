@@ -27,7 +27,7 @@ namespace JSON.GTA.Shopee.Views
         /// </summary>
         /// <param name="product">数据源</param>
         /// <param name="toShops"></param>
-        public BatchImportSelectTemplate(CaptureProduct[] product, OnlineShop[] toShops, CaptureDelegate.CallBackDetailTemplates detailTemplates)
+        public BatchImportSelectTemplate(CaptureProduct[] product, OnlineShop[] toShops, CaptureDelegate.CallBackDetailTemplates detailTemplates = null)
         {
             InitializeComponent();
             // DataContext must be assigned before CurrentShop is read for the store type.

@@ -35,7 +35,7 @@ namespace JSON.GTA.Shopee.Views
         /// 记录采集的产品是否是速卖通的产品
         /// </summary>
         bool isCommon = false;
-        public CollectASingle(CaptureProduct captureProduct, OnlineShop[] toShops, CallBackDetailTemplates detailTemplates)
+        public CollectASingle(CaptureProduct captureProduct, OnlineShop[] toShops, CallBackDetailTemplates detailTemplates = null)
         {
             InitializeComponent();
 

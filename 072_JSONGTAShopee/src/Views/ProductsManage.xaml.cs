@@ -31,6 +31,7 @@ using JSON.GTA.BasicLibrary;
 using StoreType = JSON.GTA.API.Contract.StoreType;
 using ProductConvert = JSON.GTA.PMS.ProductConvert;
 using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
+using ImportSelectShop = JSON.GTA.PMS.View.ImportSelectShop;
 
 namespace JSON.GTA.Shopee.Views
 {
@@ -1620,7 +1621,7 @@ namespace JSON.GTA.Shopee.Views
                             {
                                 // The callback runs inside the dialog, on the UI thread. It
                                 // rewrites and saves the products before ShowDialog returns.
-                                SelectTranslateImages select = new SelectTranslateImages(dicLanguage, JSON.GTA.API.Contract.ShopType.Crossborder, (datas) =>
+                                SelectTranslateImages select = new SelectTranslateImages(dicLanguage, JSON.GTA.API.Contract.ShopType.Shopee, (datas) =>
                                 {
                                     var imagesDatas = datas;
                                     foreach (var product in WillTranslationAllImageProducts)
