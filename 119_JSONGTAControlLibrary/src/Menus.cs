@@ -26,6 +26,14 @@ namespace JSON.GTA.ControlLibrary
             get { return tools; }
             set { ItemsSource = tools = value; }
         }
+
+        /// <summary>
+        /// Redraws the buttons after their state changed (the flag is taken from the callers).
+        /// </summary>
+        public void RefreshItems(bool refresh)
+        {
+            Items.Refresh();
+        }
     }
 
     /// <summary>A menu item of the program's context menus.</summary>

@@ -18,7 +18,8 @@ namespace JSON.GTA.ControlLibrary
         /// <summary>Local files come back as file URIs.</summary>
         /// <param name="aspectMinRate">Taken from the callers; no ratio bound is known, so none is applied.</param>
         /// <param name="loopback">Local files always come back as file URIs here.</param>
-        public static bool SelectLocalImages(out IEnumerable<Uri> images, bool allowsMultiple = true, bool aspectMinRate = false, bool loopback = true)
+        /// <param name="limitSize">Taken from the callers; no size bound is known, so none is applied.</param>
+        public static bool SelectLocalImages(out IEnumerable<Uri> images, bool allowsMultiple = true, bool aspectMinRate = false, bool loopback = true, bool limitSize = true)
         {
             var dialog = new OpenFileDialog { Filter = ImageFilter, Multiselect = allowsMultiple };
             images = dialog.ShowDialog(BaseWindow.ActiveWindow()) == true ? dialog.FileNames.Select(f => new Uri(f)).ToArray() : null;
