@@ -64,6 +64,8 @@ namespace JSON.GTA.API.Contract
         // The Arise marketplace; its capture mappings are kept under one site whichever name a page gives it.
         Arise = 401,
         Ali_Arise = Arise,
-        united_arab_emirates = Arise
+        united_arab_emirates = Arise,
+        // AliExpress shops selling to every country (channel AE_GLOBAL).
+        ALIGLOBAL
     }
 }

@@ -130,6 +130,8 @@ namespace JSON.GTA.API.Contract
         Json,
 
         // The account's own product system, whose shops other shops quote products from.
-        GTASys
+        GTASys,
+        // AliExpress shops found through the seller relations of a one-stop-service account.
+        AliInternational
     }
 }

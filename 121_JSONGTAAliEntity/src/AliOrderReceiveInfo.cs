@@ -5,6 +5,8 @@ namespace JSON.GTA.Ali.Entity
     /// </summary>
     public class AliOrderReceiveInfo
     {
+        public string BuyerSignerFullname { get; set; }
+
         public string Oaid { get; set; }
 
         public long OrderId { get; set; }

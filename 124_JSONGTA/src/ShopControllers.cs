@@ -19,6 +19,7 @@ namespace JSON.GTA
             { ShopType.Shopify, () => Shopify.ShopifyShopContrller.Current },
             { ShopType.Shopyy, () => Shopyy.ShopyyShopContrller.Current },
             { ShopType.Jumia, () => Jumia.JumiaShopContrller.Current },
+            { ShopType.Lazada, () => Lazada.LazadaShopContrller.Current },
             { ShopType.TikTok, () => TikTok.TikTokShopContrller.Current },
             { ShopType.Arise, () => Arise.AriseShopContrller.Current },
         };

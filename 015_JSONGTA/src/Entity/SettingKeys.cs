@@ -806,6 +806,11 @@ namespace JSON.GTA.Entity
         [Display(Name = "产品=>海关编码设置")]
         HsCodeSetting,
 
+        /// <summary>
+        /// 采集发布=>添加图片的来源（本地/网络）
+        /// </summary>
+        上传图片选项,
+
         // The names the Arise pages give the translation choice and its reminder.
         TranslationConfiguration = Transition_Configuration,
         IsPopupForPayments = IsTipPayForTranslation,
