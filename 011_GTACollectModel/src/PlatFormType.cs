@@ -107,6 +107,8 @@ namespace GTA.Collect.Model
         A1 = Arise,
         Kaola = 44,
         WMALL = 45,
-        WorthBuy = 46
+        WorthBuy = 46,
+        // The name the Shopee capture import maps under.
+        ShopeeKRW = Shopee
     }
 }

@@ -42,6 +42,21 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "多选加自定义")]
         CHECK_BOX_WITH_COMBO_BOX = 8,
         NONE = unknown,
+        // The names the Shopee pages use; the unit and date kinds are the plug-in's own.
+        DropDown = DROP_DOWN,
+        DropDownList = DROP_DOWN,
+        Input = TEXT_FILED,
+        TextBox = TEXT_FILED,
+        SingleText = TEXT_FILED,
+        ListBox = COMBO_BOX,
+        NameForListBox = COMBO_BOX,
+        CombinationDropDownList = COMBO_BOX,
+        MultipleSelect = MULTIPLE_SELECT,
+        MultipleSelectComboBox = MULTIPLE_SELECT_COMBO_BOX,
+        Default = unknown,
+        TextBoxWithUser_DefinedUnit = 9,
+        TextBoxWithUser_DefinedUnitSize = 10,
+        DATE_TYPE = 11
     }
 
     /// <summary>
@@ -106,7 +121,9 @@ namespace JSON.GTA.Shopee.Entity
         [System.ComponentModel.DataAnnotations.Display(Name = "是")]
         Yes,
         [System.ComponentModel.DataAnnotations.Display(Name = "否")]
-        No
+        No,
+        // The name the capture import uses.
+        JustText = No
     }
 
 

@@ -40,6 +40,11 @@ namespace JSON.GTA.Entity
         [Display(Name = "减百分比")]
         Deduction,
         [Display(Name = "加百分比")]
-        Add10Per
+        Add10Per,
+        // The names the Shopee price and stock editor uses.
+        Override = Replace,
+        ReduceItem = Subtract,
+        ReducePercent = Deduction,
+        Increase = Add10Per
     }
 }

@@ -100,6 +100,9 @@ namespace JSON.GTA.Entity
         AttrMarketImage,
         ParameterImage,
         DetailImage,
-        Description
+        Description,
+        // The names the Shopee product page uses.
+        Image = pImg,
+        Detail = dImg
     }
 }

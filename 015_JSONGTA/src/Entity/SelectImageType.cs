@@ -48,5 +48,12 @@ namespace JSON.GTA.Entity
         WebImage,
         [Display(Name = "搜索图片")]
         SearchImage,
+        // The names the Shopee pages use.
+        Web = Online,
+        LocalUri = Local,
+        OnlineUri = Online,
+        SelectLocalImage = Local,
+        SelectOnlineImage = Online,
+        OnlineURIAndCopy = OnlineBank
     }
 }

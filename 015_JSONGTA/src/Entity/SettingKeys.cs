@@ -823,6 +823,12 @@ namespace JSON.GTA.Entity
 
         // The names the Arise pages give the translation choice and its reminder.
         TranslationConfiguration = Transition_Configuration,
-        IsPopupForPayments = IsTipPayForTranslation
+        IsPopupForPayments = IsTipPayForTranslation,
+        // The Shopee pages' keys: the capture import's basic data, the price and stock editor's close-after choice, and their names for the Shopee capture settings.
+        ProductBasisData,
+        Gta_Shopee_BatchEditPriceAndStock_IsSelected,
+        ShopeeSetting = CaptureShopeeSetting,
+        SHOPEE_SETTING = CaptureShopeeSetting,
+        CayjrCollectShopeePicSetting = ShopeeCaptureSelectAddImageType
     }
 }

@@ -22,13 +22,15 @@ namespace JSON.GTA.Shopee.CustomControls
     using JSON.GTA.API.Contract;
     using JSON.GTA.ControlLibrary;
     using JSON.GTA.ControlLibrary.MelroDex;
-    using JSON.GTA.Shopee.Entity.VariationImages;
     using System.Drawing;
     using JSON.GTA.CaptureData.AIMapping;
     using System.IO;
-    using JSON.GTA.Shopee.ViewModel.VariationImages;
     using JSON.GTA.Shopee.Views;
     using System.Net;
+    using AppContext = JSON.GTA.AppContext;
+    using FunctionRecord = JSON.GTA.FunctionRecord;
+    using WatermarkSetting = JSON.GTA.ControlLibrary.WatermarkSetting;
+    using MessageBox = System.Windows.MessageBox;
 
 
     /// <summary>
@@ -534,7 +536,7 @@ namespace JSON.GTA.Shopee.CustomControls
                 // disabled until the callback returns. The binding source is pushed by hand
                 // because setting Text in code does not update a binding that waits for focus
                 // loss.
-                translator.AsyncTranslate(textbox.Text, LanguagesEnum.CHN, LanguagesEnum.ENG, (isSuccess, result) =>
+                translator.AsyncTranslate(textbox.Text, LanguagesEnum.zh, LanguagesEnum.en, (isSuccess, result) =>
                 {
                     if (isSuccess)
                     {
@@ -1048,7 +1050,7 @@ namespace JSON.GTA.Shopee.CustomControls
                         {
                             var Images = callbackMethod.Result as Dictionary<string, string>;
                             Application.Current.Dispatcher.Invoke(new Action(() => {
-                                var w = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.ENG, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
+                                var w = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
                                 {
                                     if (_viewModel.Product.Images.IsEmptyAndGreaterThanZero())
                                     {
@@ -1113,7 +1115,7 @@ namespace JSON.GTA.Shopee.CustomControls
                         {
                             var Images = callbackMethod.Result as Dictionary<string, string>;
                             Application.Current.Dispatcher.Invoke(new Action(()=> {
-                                var w1 = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.ENG, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
+                                var w1 = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
                                 {
                                     //当前产品；翻译规格图，要是没有翻译图片，就不换
                                     //修改图片

@@ -912,12 +912,12 @@ namespace JSON.GTA.Shopee.CustomControls
                     }
                     var Images = callbackMethod.Result as Dictionary<string, string>;
                     Dictionary<LanguagesEnum, string[]> dictionary = new Dictionary<LanguagesEnum, string[]>();
-                    dictionary.Add(LanguagesEnum.CHINESESIMPLIFIED, Images.Select(o => o.Value).ToArray());
+                    dictionary.Add(LanguagesEnum.zh, Images.Select(o => o.Value).ToArray());
                     // The callback may run off the UI thread, so the dialog is shown through the
                     // dispatcher.
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                    {
-                       var SelectTranslateImages = new SelectTranslateImages(dictionary, JSON.GTA.API.Contract.ShopType.SHOPEE, (datas) =>
+                       var SelectTranslateImages = new SelectTranslateImages(dictionary, JSON.GTA.API.Contract.ShopType.Shopee, (datas) =>
                        {
                            foreach (var item in VariationAttrs[0].Values)
                            {

@@ -75,7 +75,7 @@ namespace JSON.GTA.Shopee.ViewModel
             this.WaitMessage = "正在翻译...";
             ThreadProxy.Execute(() =>
             {
-                new TranslatorBLL().Translate(this.ShopeeProductConvert, LanguagesEnum.English, LanguagesEnum.Chinese);
+                new TranslatorBLL().Translate(this.ShopeeProductConvert, LanguagesEnum.English, LanguagesEnum.zh);
 
             }, result =>
             {
@@ -135,7 +135,7 @@ namespace JSON.GTA.Shopee.ViewModel
             this._productCategoryBLL = ProductCategoryBLL.CreateInstance(this.CurrentShop);
             this._productBLL = ProductBLL.CreateInstance(this.CurrentShop);
             this.CaptureDataSelect = CaptureDatas[0];
-            this.Conditions = new ProductConditionType[] { ProductConditionType.New, ProductConditionType.Used };
+            this.Conditions = new ProductConditionType[] { ProductConditionType.New, ProductConditionType.USED };
             this.BasicTemplateBLL = BasicTemplateBLL.CreateInstance(this.CurrentShop);
             this.SelectBasisInfo = new BasisProductConfigInfo();
 
@@ -287,7 +287,7 @@ namespace JSON.GTA.Shopee.ViewModel
                 product.PackageLength = double.Parse(captureProduct.PackageLength.ToString()) == 0 ? 1 : double.Parse(captureProduct.PackageLength.ToString());
                 product.PackageWidth = double.Parse(captureProduct.PackageWidth.ToString()) == 0 ? 1 : double.Parse(captureProduct.PackageWidth.ToString());
                 product.Weight = captureProduct.ProductWeight == 0 ? 1 : captureProduct.ProductWeight;
-                product.DescriptionType = ProductDescriptionType.Html;
+                product.DescriptionType = ProductDescriptionType.normal;
                 if (!string.IsNullOrWhiteSpace(captureProduct.ProductDeteil))
                 {
                     List<ExtendedDescriptionMode> extendedDescriptionModes = new List<ExtendedDescriptionMode>();
@@ -1466,7 +1466,7 @@ namespace JSON.GTA.Shopee.ViewModel
                         product.Condition = ProductConditionType.New;
                         break;
                     case ProductCondition.Old:
-                        product.Condition = ProductConditionType.Used;
+                        product.Condition = ProductConditionType.USED;
                         break;
                     default:
                         break;
@@ -1492,7 +1492,7 @@ namespace JSON.GTA.Shopee.ViewModel
                                 {
                                     case TranslatePropertyType.Title:
                                         {
-                                            product.Subject = new TranslatorBLL().Translate(product.Subject, LanguagesEnum.Auto, LanguagesEnum.Chinese, true);
+                                            product.Subject = new TranslatorBLL().Translate(product.Subject, LanguagesEnum.auto, LanguagesEnum.zh, true);
                                         }
                                         break;
                                     case TranslatePropertyType.Describe:
@@ -1501,7 +1501,7 @@ namespace JSON.GTA.Shopee.ViewModel
                                             {
                                                 if (escription.FieldType == DescrFieldType.Text)
                                                 {
-                                                    escription.Text = new TranslatorBLL().Translate(escription.Text, LanguagesEnum.Auto, LanguagesEnum.Chinese, true);
+                                                    escription.Text = new TranslatorBLL().Translate(escription.Text, LanguagesEnum.auto, LanguagesEnum.zh, true);
                                                 }
                                             }
                                         }
@@ -1608,7 +1608,7 @@ namespace JSON.GTA.Shopee.ViewModel
             {
                 if (!TranslationDatas.ContainsKey(text))
                 {
-                    return new TranslatorBLL().Translate(text, LanguagesEnum.Auto, LanguagesEnum.Chinese, true);
+                    return new TranslatorBLL().Translate(text, LanguagesEnum.auto, LanguagesEnum.zh, true);
                 }
                 else
                 {

@@ -442,7 +442,7 @@ namespace JSON.GTA.Shopee.ViewModel
             // Images are rebuilt from the picture control before the mapping is gathered and the
             // save is queued, so the background save works on the product as currently shown. The
             // description type is forced to HTML text on every plain save.
-            this.SetProMainImage(); Product.DescriptionType = ProductDescriptionType.HtmlText;
+            this.SetProMainImage(); Product.DescriptionType = ProductDescriptionType.normal;
             getMappingInfo();
             // The save runs on a worker thread; ProductSaveCallback clears the shared wait flag
             // and shows the outcome. The two true arguments are passed through to
@@ -579,29 +579,29 @@ namespace JSON.GTA.Shopee.ViewModel
             this.IsWaiting = true;
             ThreadProxy.Execute(() =>
             {
-                var languages = LanguagesEnum.Chinese_Simplified;
+                var languages = LanguagesEnum.zh;
 
                 // Chooses the target language from the shop's country code. Any code not listed
                 // here falls back to Simplified Chinese, and the source language is detected
                 // automatically.
                 if (_productBLL.CountryCode == "TW")
                 {
-                    languages = LanguagesEnum.Traditional_Chinese;
+                    languages = LanguagesEnum.zh_TW;
                 }
                 else if (_productBLL.CountryCode == "TH")
                 {
-                    languages = LanguagesEnum.Thai;
+                    languages = LanguagesEnum.th;
                 }
                 else if (_productBLL.CountryCode == "VN")
                 {
-                    languages = LanguagesEnum.Vietnamese;
+                    languages = LanguagesEnum.vi;
                 }
                 else if(_productBLL.CountryCode == "ID")
                 {
-                    languages = LanguagesEnum.Indonesian;
+                    languages = LanguagesEnum.id;
                 }
 
-                new TranslatorBLL().Translate(this.Product, LanguagesEnum.Auto, languages);
+                new TranslatorBLL().Translate(this.Product, LanguagesEnum.auto, languages);
             }, (result) => { this.IsWaiting = false; });
         }
 

@@ -9,6 +9,7 @@ using JSON.GTA.Shopee.CustomControls;
 using JSON.GTA.Shopee.Entity;
 using JSON.GTA.Shopee.ViewModel;
 using JSON.GTA.Utilities;
+using GTA.Collect.Model.CollectBox;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +35,7 @@ namespace JSON.GTA.Shopee.Views
         /// 记录采集的产品是否是速卖通的产品
         /// </summary>
         bool isCommon = false;
-        public CollectASingle(CaptureProduct captureProduct, OnlineShop[] toShops, CallBackDetailTemplates detailTemplates)
+        public CollectASingle(CaptureProduct captureProduct, OnlineShop[] toShops, CallBackDetailTemplates detailTemplates = null)
         {
             InitializeComponent();
 
