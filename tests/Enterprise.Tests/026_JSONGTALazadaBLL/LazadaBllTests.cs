@@ -28,6 +28,9 @@ namespace Enterprise.Tests.LazadaBll
 
         private ProductBLL Products()
         {
+            // the account's marks, which the program has read from the account server by the time a page saves a product
+            JSON.GTA.Utilities.WebUtility.OptimalRoute();
+            using (new LocalServer(18015, "[]")) { var marks = JSON.GTA.BLL.MarkBLL.Instance; }
             var bll = ProductBLL.CreateInstance(_shop);
             // as the product page does, act once the shop's local list has loaded
             for (int i = 0; i < 100 && bll.IsWaiting; i++) Thread.Sleep(50);
