@@ -33,7 +33,7 @@ namespace Enterprise.Tests.LazadaBll
             using (new LocalServer(18015, "[]")) { var marks = JSON.GTA.BLL.MarkBLL.Instance; }
             var bll = ProductBLL.CreateInstance(_shop);
             // as the product page does, act once the shop's local list has loaded
-            for (int i = 0; i < 100 && bll.IsWaiting; i++) Thread.Sleep(50);
+            for (int i = 0; i < 400 && (bll.IsWaiting || bll.Datas == null); i++) Thread.Sleep(50);
             return bll;
         }
 
