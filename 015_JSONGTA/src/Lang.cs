@@ -112,5 +112,9 @@ namespace JSON.GTA
         public static string Task_CaptuerTranslationProduct { get; } = "店铺{0}：产品翻译共{1}个产品，成功{2}个，失败{3}个";
 
         public static string _ProTaskBatchTranslate { get; } = "批量翻译产品";
+
+        public static string ImageAddWatermark { get; } = "添加水印";
+
+        public static string CopyCtrlC { get; } = "复制(Ctrl+C)";
     }
 }

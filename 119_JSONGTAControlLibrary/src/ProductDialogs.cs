@@ -89,7 +89,8 @@ namespace JSON.GTA.ControlLibrary
 
     /// <summary>
     /// The shop's videos (VideoBLL); picking one and confirming closes the hosting window with it in videos.
-    /// SanycVideoEvent asks the page to gather the videos of the shop's products first.
+    /// SanycVideoEvent asks the page to gather the videos of the shop's products first; UploadVideoEvent hands
+/// the page the chosen network video (address, id) to upload.
     /// </summary>
     public class VideoManage : UserControl
     {
@@ -108,7 +109,11 @@ namespace JSON.GTA.ControlLibrary
                 var window = Window.GetWindow(this);
                 if (videos != null && window != null) window.DialogResult = true;
             };
+            var upload = new Button { Content = "上传视频", MinWidth = 80, HorizontalAlignment = HorizontalAlignment.Left };
+            upload.Click += (s, e) => { if (_list.SelectedItem is VideoInfo video) UploadVideoEvent?.Invoke(video.VideoUrl, video.VideoID); };
             var panel = new DockPanel { Margin = new Thickness(12) };
+            DockPanel.SetDock(upload, Dock.Top);
+            panel.Children.Add(upload);
             DockPanel.SetDock(sync, Dock.Top);
             DockPanel.SetDock(ok, Dock.Bottom);
             panel.Children.Add(sync);
@@ -119,6 +124,8 @@ namespace JSON.GTA.ControlLibrary
         }
 
         public event Action<OnlineShop> SanycVideoEvent;
+
+        public event Action<string, int> UploadVideoEvent;
 
         /// <summary>The video chosen.</summary>
         public VideoInfo videos { get; private set; }

@@ -22,6 +22,7 @@ namespace JSON.GTA
             { ShopType.Lazada, () => Lazada.LazadaShopContrller.Current },
             { ShopType.TikTok, () => TikTok.TikTokShopContrller.Current },
             { ShopType.Arise, () => Arise.AriseShopContrller.Current },
+            { ShopType.Shopee, () => Shopee.ShopeeShopContrller.Current },
         };
 
         /// <summary>

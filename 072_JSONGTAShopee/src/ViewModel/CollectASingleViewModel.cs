@@ -271,7 +271,7 @@ namespace JSON.GTA.Shopee.ViewModel
         /// <summary>
         /// 数据转换
         /// </summary>
-        private ShopeeProduct ConvertData(CaptureProduct captureProduct)
+        protected ShopeeProduct ConvertData(CaptureProduct captureProduct)
         {
             ShopeeProduct product = new ShopeeProduct();
             // Conversion errors are shown in a message box and the partly filled product is still
