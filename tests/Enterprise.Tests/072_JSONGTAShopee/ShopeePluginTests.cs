@@ -1,0 +1,29 @@
+using System;
+using JSON.GTA.API.Contract;
+using JSON.GTA.Entity;
+using JSON.GTA.PMS;
+using Xunit;
+
+namespace JSON.GTA.Shopee.Tests
+{
+    public class ShopeePluginTests
+    {
+        /// <summary>
+        /// Product moving loads the plug-in's import by name (its import itself shows windows, so it is not run here).
+        /// </summary>
+        [Fact]
+        public void ProductMoving_FindsThePlugInsImport()
+        {
+            var shop = new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Shopee, ShopIdentity = "72072", Nickname = "Shopee 072", AccessToken = "at-072", Authrized = true, Currency = "MYR", ShopSite = ShopSite.MY };
+            JSON.GTA.AppContext.CurrentShop = shop; // as when the shop is picked in the start
+            try
+            {
+                Assert.Equal("JSON.GTA.Shopee.ViewModel.ProductImport", ProductImportToShop.CreateProductImport(shop).GetType().FullName);
+            }
+            finally
+            {
+                JSON.GTA.AppContext.CurrentShop = null;
+            }
+        }
+    }
+}
