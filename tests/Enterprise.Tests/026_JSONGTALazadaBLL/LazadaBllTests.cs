@@ -28,9 +28,14 @@ namespace Enterprise.Tests.LazadaBll
 
         private ProductBLL Products()
         {
-            // the account's marks, which the program has read from the account server by the time a page saves a product
             JSON.GTA.Utilities.WebUtility.OptimalRoute();
-            using (new LocalServer(18015, "[]")) { var marks = JSON.GTA.BLL.MarkBLL.Instance; }
+            // signed in, with the account's marks and the shop's default watermark read as the product page has them
+            JSON.GTA.AppContext.SetAccount(new MemberInfo { Id = 9, Account = "lazada", Password = "pw" }, null, new OnlineShop[0]);
+            using (new LocalServer(18015, r => r.Path.EndsWith("GetMarks") ? LocalServer.Json("[]") : LocalServer.Json("{\"IsSuccess\":true,\"Data\":null}")))
+            {
+                var marks = JSON.GTA.BLL.MarkBLL.Instance;
+                JSON.GTA.BLL.WatermarkTemplateDefaultBLL.EnsureInstance(_shop);
+            }
             var bll = ProductBLL.CreateInstance(_shop);
             // as the product page does, act once the shop's local list has loaded
             for (int i = 0; i < 400 && (bll.IsWaiting || bll.Datas == null); i++) Thread.Sleep(50);
