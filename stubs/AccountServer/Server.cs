@@ -2,7 +2,8 @@
 // api/<client>/<method>) and chat server (imUri: 019's ShopClient and MessageClient post to <route> and read
 // {IsSuccess, Data}). Sign-in is not rebuilt: any account and password sign in, one member id per account.
 // What the clients save is kept in a JSON file and read back by the matching read routes. Every purchase or
-// licence answer refuses. Routes it does not serve answer 404. MemberService.cs adds the member service.
+// licence answer refuses. Routes it does not serve answer 404. MemberService.cs adds the member service,
+// WatermarkTemplates.cs the watermark-template server and DataFiles.cs the download folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -94,6 +95,7 @@ namespace AccountServer
                 ["Data/GetMessageList"] = MessagePage,
             };
             AddMemberServiceRoutes();
+            AddWatermarkTemplateRoutes();
             _listener.Prefixes.Add(Address);
             _listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
@@ -105,6 +107,7 @@ namespace AccountServer
             {
                 HttpListenerContext context;
                 try { context = _listener.GetContext(); } catch (Exception) { return; }
+                if (ServeDataFile(context)) continue;
                 var response = context.Response;
                 int status = 200;
                 string body, type = "application/json";
@@ -120,6 +123,8 @@ namespace AccountServer
                             body = JsonConvert.SerializeObject(route(data));
                         else if (_chatRoutes.TryGetValue(path, out route))
                             body = new JObject { ["IsSuccess"] = true, ["Data"] = route(data) ?? JValue.CreateNull() }.ToString(Formatting.None);
+                        else if (_watermarkRoutes.TryGetValue(path, out route))
+                            body = WatermarkAnswer(route, context.Request, text);
                         else if (path.Equals("TikTokAuthrize/Callback", StringComparison.OrdinalIgnoreCase))
                         {
                             body = TikTokCallback(context.Request.QueryString["state"], context.Request.QueryString["code"]);

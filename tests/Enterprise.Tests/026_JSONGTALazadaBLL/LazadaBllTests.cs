@@ -177,6 +177,32 @@ namespace Enterprise.Tests.LazadaBll
         }
 
         [Fact]
+        public void ReopenedProductPage_ShowsTheRowsItsDatabaseHolds_WithTheShopsDefaultWatermarkFromTheStandIn()
+        {
+            string store = Path.Combine(Path.GetTempPath(), "AccountServer-lazada-page.json");
+            File.Delete(store);
+            // the account-server stand-in on the tests' apiUri and watermarkTemplateApi, also as the download folder
+            using (var standIn = new AccountServer.Server("http://127.0.0.1:18015/", store))
+            {
+                JSON.GTA.Utilities.WebUtility.OptimalRoute();
+                typeof(JSON.GTA.Utilities.WebUtility).GetField("_openUri", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, standIn.Address);
+                JSON.GTA.AppContext.SetAccount(new MemberInfo { Id = 9, Account = "lazada", Password = "pw" }, null, new OnlineShop[0]);
+                new JSON.GTA.WatermarkTemplate.WatermarkTemplateApi().DefaultWatermarkSetting(new JSON.GTA.WatermarkTemplate.WatermarkSettingDefault { ShopId = (int)_shop.ShopId, WatermarkTemplateId = 5, MainFigureWatermark = true });
+                // an earlier session's two products in the shop's database
+                var dal = DALFactory.EnsureInstance.CreateProductDAL(_shop);
+                dal.SaveProduct(LocalProduct());
+                dal.SaveProduct(LocalProduct());
+
+                var bll = ProductBLL.CreateInstance(_shop);
+                for (int i = 0; i < 400 && (bll.IsWaiting || bll.Datas == null); i++) Thread.Sleep(50);
+
+                Assert.Equal(2, bll.Datas.Count);
+                Assert.Equal(5, JSON.GTA.BLL.WatermarkTemplateDefaultBLL.EnsureInstance(_shop).Setting.WatermarkTemplateId);
+            }
+            JSON.GTA.Utilities.WebUtility.OptimalRoute();
+        }
+
+        [Fact]
         public void CaptureMappings_KeptPerCategoryAndReadBackForTheNextCapture()
         {
             var bll = ProductCategoryBLL.CreateInstance(_shop);
