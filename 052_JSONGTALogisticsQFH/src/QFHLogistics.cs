@@ -14,7 +14,7 @@ namespace JSON.GTA.Logistics.QFH{
     public class QFHLogistics : ILogistics2, ILogistics5 {
         public LogisticsCompany Company {
             get {
-                return (LogisticsCompany)LogisticsCompany.All;
+                return LogisticsCompany.QFH;
             }
         }
 

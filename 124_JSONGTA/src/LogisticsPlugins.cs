@@ -9,24 +9,38 @@ using JSON.GTA.Logistics;
 namespace JSON.GTA
 {
     /// <summary>
-    /// A carrier plug-in as the start created it, with the carrier company it serves.
+    /// A carrier plug-in as the start found it, with the carrier company it serves and how to make it.
     /// </summary>
     public class LogisticsPlugin
     {
-        public LogisticsCompany Company { get; set; }
+        private readonly Func<object> make;
+
+        public LogisticsPlugin(LogisticsCompany company, Func<object> make)
+        {
+            Company = company;
+            this.make = make;
+        }
+
+        public LogisticsCompany Company { get; private set; }
 
         /// <summary>
-        /// The plug-in's class: ILogistics2, and ILogistics4 or ILogistics5 where it implements them.
+        /// Makes the plug-in's class for this company: ILogistics2, and ILogistics4 or ILogistics5 where it
+        /// implements them. Several plug-ins keep their company, address and account in statics that the
+        /// constructor sets, so it is made when the seller uses the company, and the last one made serves.
         /// </summary>
-        public object Carrier { get; set; }
+        public object Make()
+        {
+            return make();
+        }
     }
 
     /// <summary>
-    /// Loads every JSON.GTA.Logistics.*.dll in a folder and creates each class there that implements
+    /// Loads every JSON.GTA.Logistics.*.dll in a folder and finds each class there that implements
     /// ILogistics2, ILogistics4 or ILogistics5. A class whose constructor takes a LogisticsCompany is
-    /// created once for each company it serves: those listed in appSettings "Logistics:&lt;plug-in&gt;"
-    /// (comma-separated), else the company named like the plug-in. Further string arguments (a carrier
-    /// system's service address) come from "Logistics:&lt;company&gt;:Uri".
+    /// listed once for each company it serves: those listed in appSettings "Logistics:&lt;plug-in&gt;"
+    /// (comma-separated), else the company named like the plug-in; it is made for that company when used.
+    /// Further string arguments (a carrier system's service address) come from "Logistics:&lt;company&gt;:Uri".
+    /// A class that takes no company is made once here to read its company.
     /// </summary>
     public static class LogisticsPlugins
     {
@@ -118,22 +132,17 @@ namespace JSON.GTA
 
         private static LogisticsPlugin Create(Type type, LogisticsCompany company)
         {
-            object carrier;
             if (company == LogisticsCompany.None)
             {
-                carrier = Activator.CreateInstance(type, true);
+                var withCompany = Activator.CreateInstance(type, true) as ILogistics2;
+                return new LogisticsPlugin(withCompany != null ? withCompany.Company : company, () => Activator.CreateInstance(type, true));
             }
-            else
-            {
-                var constructor = Constructors(type)
-                    .Where(c => c.GetParameters().Length > 0 && c.GetParameters()[0].ParameterType == typeof(LogisticsCompany))
-                    .OrderBy(c => c.GetParameters().Length).First();
-                var args = constructor.GetParameters().Select((p, i) => i == 0 ? company
-                    : (object)(ConfigurationManager.AppSettings["Logistics:" + company + ":Uri"] ?? string.Empty)).ToArray();
-                carrier = constructor.Invoke(args);
-            }
-            var withCompany = carrier as ILogistics2;
-            return new LogisticsPlugin { Company = withCompany != null ? withCompany.Company : company, Carrier = carrier };
+            var constructor = Constructors(type)
+                .Where(c => c.GetParameters().Length > 0 && c.GetParameters()[0].ParameterType == typeof(LogisticsCompany))
+                .OrderBy(c => c.GetParameters().Length).First();
+            var args = constructor.GetParameters().Select((p, i) => i == 0 ? company
+                : (object)(ConfigurationManager.AppSettings["Logistics:" + company + ":Uri"] ?? string.Empty)).ToArray();
+            return new LogisticsPlugin(company, () => constructor.Invoke(args));
         }
     }
 }

@@ -27,14 +27,9 @@ namespace JSON.GTA
             errors.Text = string.Join(Environment.NewLine, loadErrors);
         }
 
-        private object Carrier
-        {
-            get { return (carriers.SelectedItem as LogisticsPlugin)?.Carrier; }
-        }
-
         private LogisticsPacket Package
         {
-            get { return new LogisticsPacket { PackageCode = packageCode.Text, TrackingNumber = packageCode.Text }; }
+            get { return LogisticsPackages.Find(packageCode.Text); }
         }
 
         private static ShopType ShopType
@@ -42,16 +37,20 @@ namespace JSON.GTA
             get { return AppContext.CurrentShop != null ? AppContext.CurrentShop.ShopType : default(ShopType); }
         }
 
-        private void Run(Action job)
+        /// <summary>
+        /// Runs a job on the picked company's plug-in, made for it now, so the statics its constructor sets are that company's.
+        /// </summary>
+        private void Run(Action<object> job)
         {
-            if (Carrier == null)
+            var plugin = carriers.SelectedItem as LogisticsPlugin;
+            if (plugin == null)
             {
                 MessageBoxHelper.ShowMessage("请选择物流");
                 return;
             }
             try
             {
-                job();
+                job(plugin.Make());
             }
             catch (Exception ex)
             {
@@ -61,9 +60,9 @@ namespace JSON.GTA
 
         private void Account_Click(object sender, RoutedEventArgs e)
         {
-            Run(() =>
+            Run(made =>
             {
-                var carrier = Carrier as ILogistics4;
+                var carrier = made as ILogistics4;
                 if (carrier == null)
                 {
                     MessageBoxHelper.ShowMessage("该物流没有账号设置");
@@ -79,7 +78,7 @@ namespace JSON.GTA
         /// </summary>
         private void CreateOrders_Click(object sender, RoutedEventArgs e)
         {
-            Run(() =>
+            Run(made =>
             {
                 var orders = ShopOrders.AwaitingShipment(AppContext.CurrentShop);
                 if (orders.Count == 0)
@@ -87,29 +86,30 @@ namespace JSON.GTA
                     MessageBoxHelper.ShowMessage("当前店铺没有待发货订单");
                     return;
                 }
-                (Carrier as ILogistics2).CreateOrders(orders, ShopType);
+                (made as ILogistics2).CreateOrders(orders, ShopType);
+                LogisticsPackages.Keep(orders);
             });
         }
 
         private void Tracking_Click(object sender, RoutedEventArgs e)
         {
-            Run(() =>
+            Run(made =>
             {
-                var result = (Carrier as ILogistics2).QueryLogisticsInfo(Package, ShopType);
+                var result = (made as ILogistics2).QueryLogisticsInfo(Package, ShopType);
                 MessageBoxHelper.ShowMessage(result == null ? "没有查到" : result.TrackingNumber + " " + result.ShippingWay);
             });
         }
 
         private void Labels_Click(object sender, RoutedEventArgs e)
         {
-            Run(() => (Carrier as ILogistics2).GetPrintLabels(new LogisticsPackage[] { Package }, ShopType));
+            Run(made => (made as ILogistics2).GetPrintLabels(new LogisticsPackage[] { Package }, ShopType));
         }
 
         private void PdfLabel_Click(object sender, RoutedEventArgs e)
         {
-            Run(() =>
+            Run(made =>
             {
-                var carrier = Carrier as ILogistics5;
+                var carrier = made as ILogistics5;
                 if (carrier == null)
                 {
                     MessageBoxHelper.ShowMessage("该物流没有PDF标签");

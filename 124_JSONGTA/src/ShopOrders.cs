@@ -54,13 +54,19 @@ namespace JSON.GTA
             return JSON.GTA.Choice.DAL.Impl.OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter())
                 .Where(o => o.CurrentShop?.ShopId == shop.ShopId && o.LocalState == OrderLocalState.PackDelivery)
                 .Select(o => Order(shop, o.PurchaseOrderNo, new Receiver { Name = o.StoreName, CompanyName = o.StoreName, Country = new Country2() },
-                    (o.OrderProducts ?? new ChoiceOrderProduct[0]).Select(p => new LogisticsProduct2 { OrderId = o.PurchaseOrderNo, ProductId = p.ProductId.ToString(), SkuCode = p.Barcode, Title = p.ProductName, ImageUri = p.ImageUrl, Quantity = p.Quantity, UnitPrice = p.PurchasePriceDec, DeclareValue = p.PurchasePriceDec }),
+                    (o.OrderProducts ?? new ChoiceOrderProduct[0]).Select(p => new LogisticsProduct2 { OrderId = o.PurchaseOrderNo, ProductId = p.ProductId.ToString(), SkuCode = p.Barcode, SkuProperties = p.SelectChoiceSkuProduct?.Variation1, Title = p.ProductName, ImageUri = p.ImageUrl, Quantity = p.Quantity, UnitPrice = p.PurchasePriceDec, DeclareValue = p.PurchasePriceDec }),
                     new LogisticsResult2(null, null), 0));
         }
 
+        /// <summary>
+        /// The carrier order; the receiver's phones and the SKUs' properties are empty text where the order holds none.
+        /// </summary>
         private static LogisticsOrder2 Order(OnlineShop shop, string number, Receiver receiver, IEnumerable<LogisticsProduct2> products, LogisticsResult2 old, double weight)
         {
             var list = products.ToList();
+            receiver.Mobile = receiver.Mobile ?? string.Empty;
+            receiver.Tel = receiver.Tel ?? string.Empty;
+            list.ForEach(p => p.SkuProperties = p.SkuProperties ?? string.Empty);
             return new LogisticsOrder2
             {
                 Number = number,

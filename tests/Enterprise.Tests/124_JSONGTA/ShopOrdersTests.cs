@@ -4,6 +4,8 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.Choice.DAL.Impl;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Entity;
+using JSON.GTA.Logistics;
+using JSON.GTA.Logistics.SyveDor;
 using Xunit;
 using AppContext = JSON.GTA.AppContext;
 
@@ -16,7 +18,8 @@ namespace Enterprise.Tests.Start
             var order = new ChoiceOrder { CurrentShop = shop, PurchaseOrderNo = number, LocalState = state, StoreName = "Warehouse 7", TotalQuantity = 3, TotalAmount = 7.5 };
             order.OrderProducts = new[]
             {
-                new ChoiceOrderProduct(shop, order) { ProductId = 11, ProductName = "Cup", Quantity = 2, PurchasePriceDec = 2.5, Barcode = "B-11" },
+                new ChoiceOrderProduct(shop, order) { ProductId = 11, ProductName = "Cup", Quantity = 2, PurchasePriceDec = 2.5, Barcode = "B-11",
+                    ChoiceSkuProducts = new[] { new ChoiceSkuProduct { SkuCode = "K-11", Variation = "颜色:红\r\n尺码:L" } } },
                 new ChoiceOrderProduct(shop, order) { ProductId = 12, ProductName = "Lid", Quantity = 1, PurchasePriceDec = 2.5, Barcode = "B-12" },
             };
             return order;
@@ -44,6 +47,28 @@ namespace Enterprise.Tests.Start
             Assert.Equal(3, order.Quantity);
             Assert.Equal(7.5, order.DeclareValue);
             Assert.Empty(ShopOrders.AwaitingShipment(new OnlineShop { ShopId = 124903, ShopType = ShopType.Jumia }));
+        }
+
+        [Fact]
+        public void AwaitingShipment_AChoiceOrder_GoesThroughTheCarriersOrderModels_WithEmptyTextWhereItHoldsNone()
+        {
+            // The unit list SyveDor's order model reads, as SyveDor's own tests lay it out.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Enterprise.Tests.SyveDor.SyveDorTests).TypeHandle);
+            var shop = new OnlineShop { ShopId = 124904, ShopType = ShopType.Choice };
+            AppContext.AssociatedShops.Add(shop);
+            foreach (var old in OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Where(o => o.CurrentShop == shop))
+                OrderDAL.Current.ShiftDelete(old);
+            OrderDAL.Current.AddOrder(Order(shop, "PO-124-4", OrderLocalState.PackDelivery));
+            var order = ShopOrders.AwaitingShipment(shop).Single();
+
+            var niumen = order.ConverterToNiumenLDO(LogisticsCompany.KuaYue, "无分区");
+            var first = new JSON.GTA.Logistics.HualeiSystem.OrderProduct(order.Products[0]);
+            var second = new JSON.GTA.Logistics.HualeiSystem.OrderProduct(order.Products[1]);
+
+            Assert.Equal("PO-124-4", niumen.Number);
+            Assert.Equal("", niumen.Tel);
+            Assert.Equal("颜色:红 / 尺码:L B-11", first.ProductMessage);
+            Assert.Equal(" B-12", second.ProductMessage);
         }
     }
 }

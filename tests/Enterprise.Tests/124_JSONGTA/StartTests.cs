@@ -66,6 +66,19 @@ namespace Enterprise.Tests.Start
             Assert.Null(other.Contrller);
         }
 
+        static object Made(LogisticsPlugin plugin)
+        {
+            try
+            {
+                return plugin.Make();
+            }
+            // A class whose methods name a WPF type (ILogistics4's account window) is made on .NET Framework only, not under Mono.
+            catch (TypeLoadException) when (Type.GetType("Mono.Runtime") != null)
+            {
+                return null;
+            }
+        }
+
         [Fact]
         public void LogisticsPlugins_CreatesTheCarrierClassesBesideTheProgram_ForTheirCompanies()
         {
@@ -73,13 +86,16 @@ namespace Enterprise.Tests.Start
             var plugins = LogisticsPlugins.Load(AppDomain.CurrentDomain.BaseDirectory, errors);
 
             // Named like the plug-in.
-            Assert.IsType<JSON.GTA.Logistics.ZENMEREL.ZENMERELLogistics>(plugins.Single(p => p.Company == LogisticsCompany.ZENMEREL).Carrier);
+            Assert.IsType<JSON.GTA.Logistics.ZENMEREL.ZENMERELLogistics>(plugins.Single(p => p.Company == LogisticsCompany.ZENMEREL).Make());
             // Listed in appSettings Logistics:WELVIRIO.
             Assert.Equal(new[] { LogisticsCompany.HWD, LogisticsCompany.HZLY },
-                plugins.Where(p => p.Carrier is JSON.GTA.Logistics.WELVIRIO.WELVIRIOLogistics).Select(p => p.Company).ToArray());
-            Assert.All(plugins, p => Assert.Equal(p.Company, ((ILogistics2)p.Carrier).Company));
-            // A plug-in whose companies are neither named nor listed is reported.
-            Assert.Contains(errors, e => e.Contains("Logistics:STGJ"));
+                plugins.Where(p => Made(p) is JSON.GTA.Logistics.WELVIRIO.WELVIRIOLogistics).Select(p => p.Company).ToArray());
+            Assert.All(plugins.Where(p => Made(p) != null), p => Assert.Equal(p.Company, ((ILogistics2)p.Make()).Company));
+            // The carriers named like their plug-in, and QFH, listed under their own company.
+            Assert.IsType<JSON.GTA.Logistics.BELRIREN.BELRIRENLogistics>(plugins.Single(p => p.Company == LogisticsCompany.BELRIREN).Make());
+            Assert.IsType<JSON.GTA.Logistics.STGJ.STGJLogistics>(plugins.Single(p => p.Company == LogisticsCompany.STGJ).Make());
+            Assert.IsType<JSON.GTA.Logistics.SYBERIX.SYBERIXLogistics>(plugins.Single(p => p.Company == LogisticsCompany.SYBERIX).Make());
+            Assert.IsType<JSON.GTA.Logistics.QFH.QFHLogistics>(plugins.Single(p => p.Company == LogisticsCompany.QFH).Make());
         }
     }
 }
