@@ -13,6 +13,7 @@ using JSON.GTA.Shopyy.DAL;
 using JSON.GTA.Shopyy.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
+using Newtonsoft.Json.Linq;
 
 namespace JSON.GTA.Shopyy.BLL
 {
@@ -216,7 +217,14 @@ namespace JSON.GTA.Shopyy.BLL
             do
             {
                 List<long> failed;
-                products = _productAPI.GetShopyyProductInfo(CurrentShop, new ShopyyProductList { page_no = page++, page_size = PageSize }, out failed);
+                try
+                {
+                    products = _productAPI.GetShopyyProductInfo(CurrentShop, new ShopyyProductList { page_no = page++, page_size = PageSize }, out failed);
+                }
+                catch (Exception e) when (page > 2 && JObject.Parse(e.Message).Value<string>("count") == "0")
+                {
+                    break; // the page after a full last page holds nothing, which the API answers as an error
+                }
                 error += failed.Count;
                 foreach (var product in products)
                 {

@@ -30,7 +30,7 @@ namespace MS.Shopify.Sdk.Request
         /// <summary>
         /// 品牌
         /// </summary>
-        public string vendorc { get; set; }
+        public string vendor { get; set; }
         /// <summary>
         /// 产品分类
         /// </summary>

@@ -110,7 +110,9 @@ namespace Enterprise.Tests.Shopify
         public void BatchPublish_CreatesTheProductOnline_OrKeepsShopifysErrorOnIt()
         {
             var bll = Loaded();
-            Assert.True(bll.EnsureLocalLatest(Mug(9.5)));
+            var mug = Mug(9.5);
+            mug.Vendor = "Kettle Co";
+            Assert.True(bll.EnsureLocalLatest(mug));
             var local = bll.Datas.Single();
             using (var server = new LocalServer(18113, r =>
                 r.Path == "/Api/Member/SearchAuthrzeInfo" ? LocalServer.Json(Member)
@@ -123,6 +125,7 @@ namespace Enterprise.Tests.Shopify
                 Assert.Equal("tok-77", create.Headers["X-Shopify-Access-Token"]);
                 Assert.Contains("\"title\":\"Mug\"", create.Body);
                 Assert.Contains("\"sku\":\"MUG-B\"", create.Body);
+                Assert.Contains("\"vendor\":\"Kettle Co\"", create.Body);
                 var published = bll.QureyLocalProductById(local.LocalId);
                 Assert.Equal(901, published.ProductId);
                 Assert.Equal(ShopifyProOnlineStatu.Online, published.OnlineStatus);

@@ -102,6 +102,28 @@ namespace Enterprise.Tests.Shopyy
         }
 
         [Fact]
+        public void SyncAll_EndsWithoutAnErrorAfterAFullLastPage()
+        {
+            var bll = Loaded();
+            var full = JObject.Parse(Goods("1", "Mug"));
+            var goods = (JArray)full["data"];
+            for (var id = 2; id <= 50; id++)
+            {
+                var copy = goods[0].DeepClone();
+                copy["id"] = id.ToString();
+                goods.Add(copy);
+            }
+            using (var server = new LocalServer(Port, r => (200, r.Form["page_no"] == "1" ? full.ToString() : "{\"code\":0,\"count\":\"0\",\"data\":[]}")))
+            {
+                var task = new GTATask("同步全部产品", new Action<bool, GTATask>(bll.DownloadAll), true, true, true);
+                Run(task);
+                Assert.Equal("2", server.Requests.Last().Form["page_no"]);
+                Assert.Equal("产品同步完成...成功数量：50 失败数量：0", task.Message);
+            }
+            Assert.Equal(50, bll.Datas.Count);
+        }
+
+        [Fact]
         public void BatchPublish_AddsTheProductToTheShop_OrKeepsTheShopsRefusalOnIt()
         {
             var bll = Loaded();
