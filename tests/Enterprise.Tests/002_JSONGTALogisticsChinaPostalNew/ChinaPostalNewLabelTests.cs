@@ -30,7 +30,8 @@ namespace Enterprise.Tests.ChinaPostalNew
                 Assert.Equal("ec-2", request.Form["ecCompanyId"]);
                 Assert.Equal("LP002CN", request.Form["barCode"]);
                 Assert.Equal("RM", request.Form["pageType"]);
-                Assert.Equal(Helper.GetStrMd5("LP002CN", "key-2"), request.Form["dataDigest"]);
+                // base64 of the md5 of the barcode and the key
+                Assert.Equal(System.Convert.ToBase64String(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes("LP002CN" + "key-2"))), request.Form["dataDigest"]);
             }
         }
     }

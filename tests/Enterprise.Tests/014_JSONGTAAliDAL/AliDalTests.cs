@@ -115,8 +115,6 @@ namespace Enterprise.Tests.AliDal
                 OrderID = order.OrderID, OrderBeginDate = order.OrderBeginDate, OrderPayTime = order.OrderPayTime, PayAmount = order.PayAmount, CurrencyCode = "USD", CountryCode = "US",
                 BuyerInfo = order.BuyerInfo, OrderPackage = order.OrderPacketInfoList, ShopId = _shop.ShopId
             };
-            var before = ArchiveDAL.Current.GetAllArchiveTable().Count(t => t.Year == 2019);
-
             Assert.True(ArchiveDAL.Current.SaveOrder(temp, _shop));
 
             int total;
@@ -124,7 +122,8 @@ namespace Enterprise.Tests.AliDal
             Assert.Equal(8005, found.Single().OrderId);
             Assert.Equal("Ann Lee", found.Single().BuyerName);
             Assert.Equal(8005, ArchiveDAL.Current.GetOrderById(2019, (int)_shop.ShopId, 8005).OrderID);
-            Assert.True(ArchiveDAL.Current.GetAllArchiveTable().Count(t => t.Year == 2019) >= Math.Max(before, 2));
+            Assert.Equal(new[] { ArchiveDbType.Order, ArchiveDbType.OrderArchiveRecord },
+                ArchiveDAL.Current.GetAllArchiveTable().Where(t => t.Year == 2019).Select(t => t.DbType).OrderBy(t => t).ToArray());
         }
 
         [Fact]

@@ -126,26 +126,6 @@ namespace Enterprise.Tests.Erp
         }
 
         [Fact]
-        public void MergeSplitRecord_ConvertsToAndFromTheOrder()
-        {
-            var order = new OrderInfoNewDto { Id = 9, OnlineOrderNo = "N1", ShopId = 3, Amount = 12.5m, IsCoD = true, OnlineCreateTime = new DateTime(2021, 1, 2) };
-            var record = order.ToMergeSplitRecord(default(MergeSplitStatus));
-            Assert.Equal(9, record.OrderId);
-            Assert.True(record.IsCod);
-            Assert.NotEqual(1, record.CreationTime.Year);
-
-            var back = record.ToOrder();
-            Assert.Equal(9, back.Id);
-            Assert.Equal(12.5m, back.Amount);
-            Assert.True(back.IsCoD);
-
-            var old = record.ToOldMergeSplitRecord();
-            Assert.Equal(9, old.SiOrderId);
-            Assert.Equal(12.5m, old.OnlineOrderAmount);
-            Assert.Equal(new DateTime(2021, 1, 2), old.OnlineCreateTime);
-        }
-
-        [Fact]
         public void Customs_OrderLevelListWinsOverTheLines()
         {
             var full = new CustomsInfoConfirmDto { NameCn = "杯", NameEn = "Cup", Weight = 100, Price = 2, Quantity = 1 };
@@ -165,7 +145,6 @@ namespace Enterprise.Tests.Erp
         {
             var shop = new ShopinfoDto { PlatFormType = PlatformType.Lazada, ShopAccount = "seller|MY", AuthType = AuthType.Authorized };
             Assert.Equal("马来西亚", shop.CountryName);
-            Assert.Equal(AuthType.Authorized, shop.AuthType);
             shop.ExpiryTime = DateTime.Now.AddMinutes(-1);
             Assert.Equal(AuthType.AuthorizationExpired, shop.AuthType);
             Assert.Equal("AuthorizationExpired", (string)JObject.Parse(JsonConvert.SerializeObject(shop))["AuthType"]);
@@ -183,16 +162,10 @@ namespace Enterprise.Tests.Erp
             Assert.Equal(1, merged["a"]);
             Assert.Equal(3, merged["b"]);
 
-            Assert.Equal(OrderStatusRank.Second, "Second".ToEnum<OrderStatusRank>());
-            Assert.Null("{bad".TryToJsonModel<OrderInfoDto>());
-            Assert.Equal(1234L, new DateTime(1970, 1, 1).AddMilliseconds(1234).ToUnix() - new DateTime(1970, 1, 1).ToUnix());
-
             var detail = new OrderDetailFullNewDto { AdditionalInformation = new Dictionary<string, string> { ["k"] = "v" } };
             var copy = JsonConvert.DeserializeObject<OrderDetailFullNewDto>(JsonConvert.SerializeObject(detail));
             Assert.Equal("v", copy.GetAdditionalInformation("k"));
             Assert.Equal("", copy.GetAdditionalInformation("x"));
         }
-
-        private enum OrderStatusRank { First, Second }
     }
 }

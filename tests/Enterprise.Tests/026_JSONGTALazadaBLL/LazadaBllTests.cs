@@ -181,18 +181,34 @@ namespace Enterprise.Tests.LazadaBll
         {
             var bll = ProductCategoryBLL.CreateInstance(_shop);
             long category = _shop.ShopId % 100000;
-            bll.SaveLazadaProductMapping(new LazadaProductMapping { ProductCategoryId = category, SourceAttrName = "材质", SourceAttrValue = "棉", TargetAttrName = "material", TargetAttrValue = "Cotton" });
-            bll.SaveAttribute(category, "color_family", "颜色", new System.Collections.Generic.List<LazadaAttribute> { new LazadaAttribute { AttrName = "红色", AttrValue = "Red" } });
-            bll.SaveAttribute(category, "color_family", "颜色", new System.Collections.Generic.List<LazadaAttribute> { new LazadaAttribute { AttrName = "蓝色", AttrValue = "Blue" } });
+            try
+            {
+                bll.SaveLazadaProductMapping(new LazadaProductMapping { ProductCategoryId = category, SourceAttrName = "材质", SourceAttrValue = "棉", TargetAttrName = "material", TargetAttrValue = "Cotton" });
+                bll.SaveAttribute(category, "color_family", "颜色", new System.Collections.Generic.List<LazadaAttribute> { new LazadaAttribute { AttrName = "红色", AttrValue = "Red" } });
+                bll.SaveAttribute(category, "color_family", "颜色", new System.Collections.Generic.List<LazadaAttribute> { new LazadaAttribute { AttrName = "蓝色", AttrValue = "Blue" } });
 
-            var mapping = bll.SelectMapping(category, "材质", "棉");
-            Assert.Equal("material", mapping.TargetAttrName);
-            Assert.Equal("Cotton", mapping.TargetAttrValue);
-            Assert.Null(bll.SelectMapping(category + 1, "材质", "棉"));
-            Assert.Equal(new[] { "颜色" }, bll.ReadAttributeName(category, "color_family"));
-            var value = Assert.Single(bll.ReadAttributeValue(category, "color_family", "颜色"));
-            Assert.Equal("蓝色", value.AttrName);
-            Assert.Equal("Blue", value.AttrValue);
+                var mapping = bll.SelectMapping(category, "材质", "棉");
+                Assert.Equal("material", mapping.TargetAttrName);
+                Assert.Equal("Cotton", mapping.TargetAttrValue);
+                Assert.Null(bll.SelectMapping(category + 1, "材质", "棉"));
+                Assert.Equal(new[] { "颜色" }, bll.ReadAttributeName(category, "color_family"));
+                var value = Assert.Single(bll.ReadAttributeValue(category, "color_family", "颜色"));
+                Assert.Equal("蓝色", value.AttrName);
+                Assert.Equal("Blue", value.AttrValue);
+            }
+            finally
+            {
+                // The mappings are kept in the platform's common database, which every Lazada shop shares.
+                using (var con = new System.Data.SQLite.SQLiteConnection(_shop.CommonDBConnStr))
+                using (var delete = con.CreateCommand())
+                {
+                    con.Open();
+                    delete.CommandText = "delete from LazadaAttributeMapping where ShopIdentity=@Site and ProductCategoryId=@Id; delete from LazadaSkuAttributeMapping where ShopIdentity=@Site and ProductCategoryId=@Id";
+                    delete.Parameters.AddWithValue("@Site", _shop.ShopSite.ToString());
+                    delete.Parameters.AddWithValue("@Id", category);
+                    delete.ExecuteNonQuery();
+                }
+            }
         }
     }
 }

@@ -13,14 +13,24 @@ namespace Enterprise.Tests.LazadaDAL
     /// <summary>
     /// The DAL works on SQLite files under the test's own Data folder, made fresh for each test shop.
     /// </summary>
-    public class LazadaDalTests
+    public class LazadaDalTests : System.IDisposable
     {
-        private static OnlineShop NewShop(ShopSite site = ShopSite.MY)
+        private readonly List<OnlineShop> _shops = new List<OnlineShop>();
+
+        private OnlineShop NewShop(ShopSite site = ShopSite.MY)
         {
             var shop = new OnlineShop(System.Environment.TickCount & 0xFFFFFF, ShopType.Lazada, "MY_1") { ShopSite = site };
             if (Directory.Exists(shop.GetShopDBPath(true)))
                 Directory.Delete(shop.GetShopDBPath(true), true);
+            _shops.Add(shop);
             return shop;
+        }
+
+        public void Dispose()
+        {
+            System.Data.SQLite.SQLiteConnection.ClearAllPools();
+            foreach (var shop in _shops.Where(s => Directory.Exists(s.GetShopDBPath(true))))
+                Directory.Delete(shop.GetShopDBPath(true), true);
         }
 
         private static LazadaProduct Product(string subject, params string[] skus)

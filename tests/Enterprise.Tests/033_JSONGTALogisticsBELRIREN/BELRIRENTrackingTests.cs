@@ -1,3 +1,4 @@
+using System.Linq;
 using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Logistics;
@@ -11,7 +12,9 @@ namespace Enterprise.Tests.BELRIREN
         // The plug-in names no company of its own: the host hands one in.
         static readonly LogisticsAccount Account = new LogisticsAccount { LogistCompany = (int)LogisticsCompany.None, AccountId = "cust-33", AccountPassword = "pwd-33", IsDefault = true };
 
-        static string Sign(LocalServer.Request request) => BELRIRENLogistics.GetMD5(System.Text.Encoding.UTF8.GetBytes("cust-33pwd-33" + request.Query["t"]));
+        // lower-case hex md5 of customer code, password and the request's time stamp
+        static string Sign(LocalServer.Request request) =>
+            string.Concat(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes("cust-33pwd-33" + request.Query["t"])).Select(b => b.ToString("x2")));
 
         [Fact]
         public void QueryLogisticsInfo_SendsTheSignedOrderCode_AndReportsRefusal()

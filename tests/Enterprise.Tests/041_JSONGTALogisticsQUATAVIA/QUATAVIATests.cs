@@ -21,9 +21,12 @@ namespace Enterprise.Tests.QUATAVIA
             var xml = XElement.Parse((string)typeof(QUATAVIALogistics).GetMethod("getPrintXmlStr", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { new[] { "1098765432", "1098765433" } }));
 
-            var date = Helper.DateUtcTostring(System.DateTime.UtcNow);
+            // lower-case hex md5 of the request's own date, "&" and the password
+            var date = (string)xml.Attribute("Date");
+            Assert.Matches(@"^\d{4}-\d{2}-\d{2}$", date);
             Assert.Equal("acc-41", (string)xml.Attribute("Account"));
-            Assert.Equal(Helper.GenMD5(date + "&secret-41", System.Text.Encoding.UTF8), (string)xml.Attribute("Secure"));
+            var digest = System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(date + "&secret-41"));
+            Assert.Equal(string.Concat(digest.Select(b => b.ToString("x2"))), (string)xml.Attribute("Secure"));
             Assert.Equal("2", (string)xml.Attribute("OrderCount"));
             Assert.Equal(new[] { "1098765432", "1098765433" }, xml.Elements("Order").Select(o => (string)o.Attribute("DispatchNumber")));
         }

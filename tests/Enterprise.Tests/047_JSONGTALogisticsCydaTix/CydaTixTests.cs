@@ -20,7 +20,9 @@ namespace Enterprise.Tests.CydaTix
         static void AssertSigned(JObject body)
         {
             Assert.Equal(4701, (int)body["icID"]);
-            Assert.Equal(Helper.GenMD5("4701" + (long)body["TimeStamp"] + "key-47", System.Text.Encoding.UTF8), (string)body["MD5"]);
+            // lower-case hex md5 of customer id, the request's time stamp and key
+            var digest = System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes("4701" + (long)body["TimeStamp"] + "key-47"));
+            Assert.Equal(string.Concat(digest.Select(b => b.ToString("x2"))), (string)body["MD5"]);
         }
 
         [Fact]

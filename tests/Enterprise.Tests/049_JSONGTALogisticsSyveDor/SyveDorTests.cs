@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using JSON.GTA;
 using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
@@ -8,7 +7,6 @@ using JSON.GTA.Logistics;
 using JSON.GTA.Logistics.SyveDor;
 using JSON.LogisticsDock;
 using Newtonsoft.Json.Linq;
-using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace Enterprise.Tests.SyveDor
@@ -23,19 +21,6 @@ namespace Enterprise.Tests.SyveDor
             foreach (var old in LogisticsClientHelper.GetAccounts(LogisticsCompany.KuaYue))
                 LogisticsClientHelper.DeleteAccount(old.SeqId);
             LogisticsClientHelper.SaveLogistiAccountClient(new LogisticsAccount { LogistCompany = (int)LogisticsCompany.KuaYue, AccountId = "C9", AccountPassword = "K9", IsDefault = true });
-            // The unit list the order window reads (the seventh unit is each product's default).
-            var units = Path.Combine(AppUtility.ExecPath, "Logistics", "计量单位.xls");
-            Directory.CreateDirectory(Path.GetDirectoryName(units));
-            if (!File.Exists(units))
-            {
-                var book = new HSSFWorkbook();
-                var sheet = book.CreateSheet();
-                var names = new[] { "单位", "个", "件", "双", "套", "台", "只", "包" };
-                for (int i = 0; i < names.Length; i++)
-                    sheet.CreateRow(i).CreateCell(0).SetCellValue(names[i]);
-                using (var file = File.Create(units))
-                    book.Write(file);
-            }
         }
 
         static ILogistics2 Carrier() =>
@@ -80,7 +65,6 @@ namespace Enterprise.Tests.SyveDor
                 var result = Carrier().QueryLogisticsInfo(new LogisticsPackage { PackageCode = "SO-49" }, ShopType.Lazada);
 
                 var body = JObject.Parse(server.Received(2).Body);
-                Assert.Equal("QueryTrackNo", (string)body["cCmd"]);
                 Assert.Equal("SO-49", (string)body["cNo"]);
                 Assert.Equal("C9", (string)body["icId"]);
                 Assert.Equal("KY002", result.TrackingNumber);

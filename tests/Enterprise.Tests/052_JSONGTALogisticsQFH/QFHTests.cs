@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.Logistics;
@@ -12,6 +15,9 @@ namespace Enterprise.Tests.QFH
     // query checks the login through the login window first, which cannot load under Mono.
     public class QFHTests
     {
+        // upper-case hex md5 of the token and the signed fields
+        static string Sign(string text) => BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");
+
         static QFHTests()
         {
             LogisticsClientHelper.Save(LogisticsCompany.QFH, new[] { "token-52" });
@@ -40,7 +46,7 @@ namespace Enterprise.Tests.QFH
                 var body = JObject.Parse(request.Body);
                 Assert.Equal("/api/order/create", request.Path);
                 Assert.Equal("token-52", request.Headers["userToken"]);
-                Assert.Equal(Helper.GetStrMd5("token-52FR01SO-52AnnFRIDFParis1 Main Stnull0612345678061234567875001"), request.Headers["sign"]);
+                Assert.Equal(Sign("token-52FR01SO-52AnnFRIDFParis1 Main Stnull0612345678061234567875001"), request.Headers["sign"]);
                 Assert.Equal("FR01", (string)body["channelCode"]);
                 Assert.Equal("IM250", (string)body["ioss"]);
                 Assert.Equal("Ann", (string)body["receiverInfo"]["name"]);
@@ -62,7 +68,7 @@ namespace Enterprise.Tests.QFH
                 var request = server.Received();
                 var body = JObject.Parse(request.Body);
                 Assert.Equal("/api/order/printOrder", request.Path);
-                Assert.Equal(Helper.GetStrMd5("token-52FR01SO-52QF0001"), request.Headers["sign"]);
+                Assert.Equal(Sign("token-52FR01SO-52QF0001"), request.Headers["sign"]);
                 Assert.Equal("W1", (string)body["warehouseCode"]);
                 Assert.Equal("QF0001", (string)body["orderNo"]);
                 Assert.Equal("%PDF-", System.Text.Encoding.ASCII.GetString(label));

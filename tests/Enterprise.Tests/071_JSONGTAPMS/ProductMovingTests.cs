@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using JSON.GTA;
 using JSON.GTA.API.Contract;
@@ -69,9 +70,21 @@ namespace Enterprise.Tests.PMS
         [Fact]
         public void ProductImportToShop_ReportsAMissingPlatformPlugIn()
         {
-            var error = Assert.ThrowsAny<Exception>(() => ProductImportToShop.CreateProductImport(new OnlineShop(1, ShopType.Shopee, "my_1")));
-            Assert.Contains("JSON.GTA.Shopee.dll", error.Message);
-            Assert.Equal("JSON.GTA.Lazada.ViewModel.ProductImport", ProductImportToShop.CreateProductImport(new OnlineShop(3, ShopType.Lazada, "my_3")).GetType().FullName);
+            // The AliExpress plug-in (JSON.GTA.Ali.dll) is not in the build.
+            var error = Assert.ThrowsAny<Exception>(() => ProductImportToShop.CreateProductImport(new OnlineShop(1, ShopType.AliExpress, "ali_1")));
+            Assert.Contains("JSON.GTA.Ali.dll", error.Message);
+            Assert.IsType<FileNotFoundException>(error.InnerException);
+            var lazada = new OnlineShop(3, ShopType.Lazada, "my_3");
+            try
+            {
+                Assert.Equal("JSON.GTA.Lazada.ViewModel.ProductImport", ProductImportToShop.CreateProductImport(lazada).GetType().FullName);
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                if (Directory.Exists(lazada.GetShopDBPath(true)))
+                    Directory.Delete(lazada.GetShopDBPath(true), true);
+            }
             Assert.Null(ProductImportToShop.CreateProductImport(new OnlineShop(2, ShopType.TikTok, "t_1")));
         }
 
@@ -107,7 +120,8 @@ namespace Enterprise.Tests.PMS
         public void VerifyHelper_PassesOnlyWhatTheAccountServerSaysIsBought()
         {
             WebUtility.OptimalRoute();
-            using (var server = LocalServer.InTurn(18015, "{\"IsPurchase\":false}", "{\"IsPurchase\":true,\"ExpireTime\":\"2001-01-01T00:00:00\"}", "{\"IsPurchase\":true}"))
+            const string expired = "{\"IsPurchase\":true,\"ExpireTime\":\"2001-01-01T00:00:00\"}";
+            using (var server = LocalServer.InTurn(18015, "{\"IsPurchase\":false}", expired, "{\"IsPurchase\":true}", expired))
             {
                 Assert.False(VerifyHelper.VerifyAli(Modules.CommodityDataPacket, false, true));
                 Assert.Equal(VerifyHelper.NotPurchasedMessage, VerifyHelper.LastMessage);
@@ -116,8 +130,11 @@ namespace Enterprise.Tests.PMS
                 Assert.True(VerifyHelper.Verify(Modules.CommodityDataPacket, false, true));
                 Assert.EndsWith("/api/Member/VerifyModule", server.Requests[0].Path);
                 Assert.Contains("CommodityDataPacket", server.Requests[0].Body);
+                // An expired answer drops the kept grant, so none is left for the rest of the run.
+                Assert.False(VerifyHelper.Verify(Modules.CommodityDataPacket, false, false));
             }
             Assert.False(VerifyHelper.Verify(Modules.ImportProduct, false, true));
+            Assert.False(VerifyHelper.Verify(Modules.CommodityDataPacket, false, true));
         }
     }
 }

@@ -23,6 +23,13 @@ namespace JSON.GTA.Shopee.Tests
             finally
             {
                 JSON.GTA.AppContext.CurrentShop = null;
+                // the import's product list loads in the background into the shop's folder
+                var products = JSON.GTA.Shopee.BLL.ProductBLL.CreateInstance(shop);
+                for (var i = 0; i < 200 && products.IsWait; i++)
+                    System.Threading.Thread.Sleep(50);
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                if (System.IO.Directory.Exists(shop.GetShopDBPath(true)))
+                    System.IO.Directory.Delete(shop.GetShopDBPath(true), true);
             }
         }
     }

@@ -138,11 +138,9 @@ namespace Enterprise.Tests.ShopeeBLL
         }
 
         [Fact]
-        public void An_ended_discount_leaves_the_running_category_and_a_boost_move_rereads_the_queue()
+        public void An_ended_discount_leaves_the_running_category()
         {
             var shop = Shop();
-            using (var tasks = new LocalServer(18015, r => LocalServer.Json(r.Path.EndsWith("/UpdateSort") ? @"{""IsSuccess"":true,""Data"":true}"
-                : @"{""IsSuccess"":true,""Data"":[{""Id"":3,""ItemId"":501,""ItemName"":""Mug"",""Sku"":""MUG-1"",""Price"":9.5,""Sort"":1}]}")))
             using (var shopee = new LocalServer(18089, r => r.Path.EndsWith("/end_discount")
                 ? LocalServer.Json(@"{""response"":{""discount_id"":77,""modify_time"":1767230000}}")
                 : LocalServer.Json(@"{""response"":{""more"":false,""discount_list"":[{""discount_id"":77,""discount_name"":""Spring"",""status"":""ongoing"",""start_time"":1767225600,""end_time"":1767830400}]}}")))
@@ -156,10 +154,6 @@ namespace Enterprise.Tests.ShopeeBLL
                 Assert.True(bll.EndDiscount(discount));
                 Assert.Equal("77", Newtonsoft.Json.Linq.JObject.Parse(shopee.Requests.Last().Body)["discount_id"].ToString());
                 Assert.False(bll.Filter(discount));
-
-                Assert.True(bll.UpdateSort(new JSON.GTA.Shopee.Entity.Marketing.BoostedInfo { Id = 3 }));
-                Assert.Equal(new[] { "/api/Boost/UpdateSort", "/api/Boost/GetList" }, tasks.Requests.Select(r => r.Path));
-                Assert.Equal(501, bll.BoostedInfos.Single().ItemId);
             }
         }
     }

@@ -202,9 +202,8 @@ namespace Enterprise.Tests.Shopify
                 using (var server = new LocalServer(18015, r => LocalServer.Json("{\"IsPurchase\":false}")))
                 {
                     JSON.GTA.Shopify.DataPacket.DataPacket.Import(packet, other);
-                    for (var i = 0; i < 200 && !server.Requests.Any(r => r.Path.EndsWith("/api/Member/VerifyModule")); i++)
-                        Thread.Sleep(50);
-                    Thread.Sleep(300);
+                    // The import is a background task; tasks run in turn, so this one ends after it.
+                    Run(new GTATask("导入之后", new Action<GTATask>(t => { })));
                     Assert.Contains(server.Requests, r => r.Path.EndsWith("/api/Member/VerifyModule") && r.Body.Contains("ImportProduct"));
                 }
                 Assert.Empty(DALFactory.EnsureInstance.CreateProductDAL(other).GetAllProducts());

@@ -65,6 +65,7 @@ namespace Enterprise.Tests.AriseJobs
                 Assert.Contains("\"product_status\":\"onSelling\"", list.Form["request_param"] ?? list.Query["request_param"]);
                 var stored = new ProductDAL(_shop).GetProductByOnlineIDForDAL(88, null);
                 Assert.True(stored.ProLocalId > 0);
+                Assert.Equal("Taza", stored.Subject);
             }
         }
 

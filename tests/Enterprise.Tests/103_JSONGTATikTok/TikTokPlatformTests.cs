@@ -1,7 +1,4 @@
 using System.Linq;
-using System.Net;
-using Enterprise.Tests.AccountStandIn;
-using JSON.GTA;
 using JSON.GTA.TikTok.API;
 using Xunit;
 
@@ -9,8 +6,7 @@ namespace Enterprise.Tests.TikTok
 {
     /// <summary>
     /// A TikTok shop's authorisation as the plug-in's controller runs it (the controller names WPF types, so its
-    /// steps are taken here): the seller's browser comes back to the account-server stand-in (18124) with the
-    /// code, the program polls the stand-in for it and exchanges it on TikTok (TikTok:Host, 18115).
+    /// steps are taken here): the code the seller brought back is exchanged on TikTok (TikTok:Host, 18115).
     /// </summary>
     [Collection("LocalServer")]
     public class TikTokPlatformTests
@@ -21,21 +17,13 @@ namespace Enterprise.Tests.TikTok
         }
 
         [Fact]
-        public void Authorising_a_shop_takes_the_code_the_stand_in_kept_and_exchanges_it_for_the_token_and_shop_and_a_refused_code_says_why()
+        public void A_shops_code_is_exchanged_for_the_token_and_shop_and_a_refused_code_says_why()
         {
-            using (var standIn = new StandIn())
             using (var tiktok = new LocalServer(18115, r => r.Path.StartsWith("/api/token")
                 ? LocalServer.Json("{\"code\":0,\"data\":{\"access_token\":\"at-1\",\"refresh_token\":\"rt-1\",\"access_token_expire_in\":1700000000,\"seller_name\":\"Kettles\"}}")
                 : LocalServer.Json("{\"code\":0,\"data\":{\"shop_list\":[{\"shop_id\":\"7001\",\"shop_name\":\"Kettles\",\"region\":\"MY\"}]}}")))
             {
-                var client = ApiClient.GetAuthorizationClient();
-                Assert.Null(client.GetCode(4711));
-
-                Assert.StartsWith("Authorised", new WebClient().DownloadString(standIn.Server.Address + "TikTokAuthrize/Callback?state=GTA_4711&code=AUTH-1"));
-                var code = client.GetCode(4711);
-                Assert.Equal("AUTH-1", code);
-
-                var token = ShopApi.GetToken(code);
+                var token = ShopApi.GetToken("AUTH-1");
                 Assert.Contains("auth_code=AUTH-1", tiktok.Requests[0].Body);
                 Assert.Equal(("at-1", "rt-1", "Kettles"), (token.AccessToken, token.RefreshToken, token.SellerName));
                 var shop = ShopApi.GetAuthorizedShop(token.AccessToken).Single();

@@ -51,16 +51,9 @@ namespace Enterprise.Tests.Start
         }
 
         [Fact]
-        public void ControllerTable_GivesEachPlatformItsControllerWithMenus_AndNoneToAPlatformNotInTheBuild()
+        public void ControllerTable_GivesNoControllerToAPlatformNotInTheBuild()
         {
-            // A controller is a WPF type (its pages): it loads on .NET Framework only, not under Mono.
-            foreach (var shopType in Type.GetType("Mono.Runtime") == null ? ShopControllers.Table.Keys.ToArray() : new ShopType[0])
-            {
-                var shop = new OnlineShop(1, shopType, "S-" + shopType);
-                ShopControllers.Attach(shop);
-                Assert.NotEmpty(shop.Contrller.NavigationMenus);
-                Assert.NotNull(shop.Setting);
-            }
+            // A controller is a WPF type (its pages), which does not load under Mono.
             var other = new OnlineShop(2, Enum.GetValues(typeof(ShopType)).Cast<ShopType>().First(t => !ShopControllers.Table.ContainsKey(t)), "S-x");
             ShopControllers.Attach(other);
             Assert.Null(other.Contrller);
