@@ -110,7 +110,9 @@ namespace Enterprise.Tests.Shopify
         public void BatchPublish_CreatesTheProductOnline_OrKeepsShopifysErrorOnIt()
         {
             var bll = Loaded();
-            Assert.True(bll.EnsureLocalLatest(Mug(9.5)));
+            var mug = Mug(9.5);
+            mug.Vendor = "Kettle Co";
+            Assert.True(bll.EnsureLocalLatest(mug));
             var local = bll.Datas.Single();
             using (var server = new LocalServer(18113, r =>
                 r.Path == "/Api/Member/SearchAuthrzeInfo" ? LocalServer.Json(Member)
@@ -123,6 +125,7 @@ namespace Enterprise.Tests.Shopify
                 Assert.Equal("tok-77", create.Headers["X-Shopify-Access-Token"]);
                 Assert.Contains("\"title\":\"Mug\"", create.Body);
                 Assert.Contains("\"sku\":\"MUG-B\"", create.Body);
+                Assert.Contains("\"vendor\":\"Kettle Co\"", create.Body);
                 var published = bll.QureyLocalProductById(local.LocalId);
                 Assert.Equal(901, published.ProductId);
                 Assert.Equal(ShopifyProOnlineStatu.Online, published.OnlineStatus);
@@ -199,9 +202,8 @@ namespace Enterprise.Tests.Shopify
                 using (var server = new LocalServer(18015, r => LocalServer.Json("{\"IsPurchase\":false}")))
                 {
                     JSON.GTA.Shopify.DataPacket.DataPacket.Import(packet, other);
-                    for (var i = 0; i < 200 && !server.Requests.Any(r => r.Path.EndsWith("/api/Member/VerifyModule")); i++)
-                        Thread.Sleep(50);
-                    Thread.Sleep(300);
+                    // The import is a background task; tasks run in turn, so this one ends after it.
+                    Run(new GTATask("导入之后", new Action<GTATask>(t => { })));
                     Assert.Contains(server.Requests, r => r.Path.EndsWith("/api/Member/VerifyModule") && r.Body.Contains("ImportProduct"));
                 }
                 Assert.Empty(DALFactory.EnsureInstance.CreateProductDAL(other).GetAllProducts());
