@@ -30,8 +30,6 @@ namespace JSON.GTA.Shopee
 
         private static readonly RelayCommand<OnlineShop> _setting = new RelayCommand<OnlineShop>(shop => new ShopOption(shop).ShowDialog());
 
-        private readonly ShopeeLoginBLL _loginBLL = new ShopeeLoginBLL();
-
         private StoreType _storeType = StoreType.Normal;
 
         private ShopeeShopContrller()
@@ -103,41 +101,7 @@ namespace JSON.GTA.Shopee
 
         public List<OnlineShop> AddV2()
         {
-            var answer = HttpUtility.ParseQueryString(AuthorizeIdentity ?? string.Empty);
-            string code = answer["code"];
-            if (string.IsNullOrWhiteSpace(code))
-            {
-                throw new ArgumentException("授权失败，请按授权流程完成授权");
-            }
-            var infos = new List<ShopeeShopInfoV2>();
-            if (_storeType == StoreType.CN)
-            {
-                infos.AddRange(_loginBLL.GetShopInfoCN(code, answer["main_account_id"].ToInt64().GetValueOrDefault()) ?? new List<ShopeeShopInfoV2>());
-            }
-            else
-            {
-                infos.Add(_loginBLL.GetShopInfo(code, answer["shop_id"].ToInt64().GetValueOrDefault()));
-            }
-            var shops = infos.Where(i => i != null && !string.IsNullOrWhiteSpace(i.AccessToken)).Select(ToShop).ToList();
-            if (shops.Count == 0)
-            {
-                throw new ArgumentException("授权失败，请按授权流程完成授权");
-            }
-            return shops;
-        }
-
-        private static OnlineShop ToShop(ShopeeShopInfoV2 info)
-        {
-            return new OnlineShop(0, ShopType.Shopee, info.ShopId.ToString())
-            {
-                ShopName = info.ShopName,
-                AccessToken = info.AccessToken,
-                RefreshToken = info.RefreshToken,
-                StoreType = info.Storetype,
-                ShopSite = info.CountryCode.ToEmun<ShopSite>(),
-                Currency = info.MerchantCurrency,
-                Authrized = true
-            };
+            return AuthorizedShops.Read(AuthorizeIdentity, _storeType);
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace JSON.GTA.Shopify
         {
             if (!string.IsNullOrWhiteSpace(ShopifyShopName))
             {
-                _loginBLL.OpenUrl(ShopifyShopName + ".myshopify.com");//默认后缀
+                Utilities.WebUtility.OpenUrl(Authorization.OpenUrl((int)ShopType.Shopify, ShopifyShopName + ".myshopify.com"));//默认后缀
             }
             else
             {

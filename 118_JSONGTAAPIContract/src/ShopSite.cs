@@ -66,6 +66,8 @@ namespace JSON.GTA.API.Contract
         Ali_Arise = Arise,
         united_arab_emirates = Arise,
         // AliExpress shops selling to every country (channel AE_GLOBAL).
-        ALIGLOBAL
+        ALIGLOBAL,
+        // Arise sites, as its channel list names them (ARISE_ES).
+        ES
     }
 }

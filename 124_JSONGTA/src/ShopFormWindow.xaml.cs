@@ -1,7 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
+using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 
@@ -14,12 +13,14 @@ namespace JSON.GTA
     public partial class ShopFormWindow : BaseWindow
     {
         private readonly IShopContrller _controller;
+        private readonly ShopType _shopType;
         private readonly Func<bool> _ok;
 
-        public ShopFormWindow(IShopContrller controller, object template, Func<bool> ok)
+        public ShopFormWindow(IShopContrller controller, ShopType shopType, object template, Func<bool> ok)
         {
             InitializeComponent();
             _controller = controller;
+            _shopType = shopType;
             _ok = ok;
             form.ContentTemplate = template as DataTemplate;
             form.Content = controller;
@@ -33,9 +34,10 @@ namespace JSON.GTA
             }
             catch (Exception ex)
             {
-                // A controller that hands its authorisation page over as the message (TikTok) gets it opened.
-                if (Uri.IsWellFormedUriString(ex.Message, UriKind.Absolute))
-                    Utilities.WebUtility.OpenUrl(ex.Message);
+                // A controller that reports its outcome as the message (TikTok's page, Lazada's sites) gets its page opened.
+                var page = ShopForm.PageFor(_shopType, ex.Message);
+                if (page != null)
+                    Utilities.WebUtility.OpenUrl(page);
                 else
                     MessageBoxHelper.ShowMessage(ex.Message);
             }
@@ -59,46 +61,9 @@ namespace JSON.GTA
         /// <summary>
         /// Adds the platform's shops through its controller; the account server keeps them for the next sign-in.
         /// </summary>
-        public static void AddShop(IShopContrller controller)
+        public static void AddShop(ShopType shopType, IShopContrller controller)
         {
-            new ShopFormWindow(controller, controller.CreateAddShopDataTemplate(), () => Keep(Add(controller))).ShowDialog();
-        }
-
-        private static List<OnlineShop> Add(IShopContrller controller)
-        {
-            List<OnlineShop> shops = null;
-            try
-            {
-                shops = controller.AddV2();
-            }
-            catch (NotImplementedException)
-            {
-            }
-            catch (NotSupportedException)
-            {
-            }
-            if (shops == null || shops.Count == 0)
-            {
-                var shop = controller.Add();
-                shops = shop == null ? new List<OnlineShop>() : new List<OnlineShop> { shop };
-            }
-            return shops;
-        }
-
-        private static bool Keep(List<OnlineShop> shops)
-        {
-            foreach (var shop in shops)
-            {
-                var kept = ApiClient.GetShopClient().AddShop(shop);
-                ShopControllers.Attach(kept);
-                var known = AppContext.AssociatedShops.FirstOrDefault(s => s.ShopType == kept.ShopType && s.ShopIdentity == kept.ShopIdentity);
-                if (known != null)
-                {
-                    AppContext.AssociatedShops.Remove(known);
-                }
-                AppContext.AssociatedShops.AddForThread(kept);
-            }
-            return shops.Count > 0;
+            new ShopFormWindow(controller, shopType, controller.CreateAddShopDataTemplate(), () => ShopForm.Add(controller.AddV2, controller.Add)).ShowDialog();
         }
 
         /// <summary>
@@ -113,12 +78,12 @@ namespace JSON.GTA
             }
             if (!e.ShowWindow)
             {
-                e.Result = controller.Login(e.Shop);
+                e.Result = ShopForm.Login(controller.Login, e.Shop);
                 return;
             }
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var window = new ShopFormWindow(controller, controller.CreateLoginDataTemplate(e), () => controller.Login(e));
+                var window = new ShopFormWindow(controller, e.Shop.ShopType, controller.CreateLoginDataTemplate(e), () => controller.Login(e));
                 e.Result = window.ShowDialog() == true;
             });
             if (e.Result)

@@ -20,7 +20,7 @@ namespace JSON.GTA
             foreach (var shopType in ShopControllers.Table.Keys)
             {
                 var item = new MenuItem { Header = shopType.ToString() };
-                item.Click += (s, e) => ShopFormWindow.AddShop(ShopControllers.For(shopType));
+                item.Click += (s, e) => ShopFormWindow.AddShop(shopType, ShopControllers.For(shopType));
                 addShop.Items.Add(item);
             }
             AppContext.AssociatedShops.CollectionChanged += (s, e) => ListShops();

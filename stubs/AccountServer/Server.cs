@@ -130,6 +130,12 @@ namespace AccountServer
                             body = Callback(context.Request.QueryString["state"], context.Request.QueryString["code"]);
                             type = "text/html";
                         }
+                        else if (path.StartsWith(AuthorizationRoute, StringComparison.OrdinalIgnoreCase))
+                        {
+                            body = AuthorizationPage(path.Substring(AuthorizationRoute.Length), context.Request.QueryString, context.Request.Url.Query, out string redirect);
+                            if (redirect != null) { status = 302; response.RedirectLocation = redirect; }
+                            type = "text/html";
+                        }
                         else
                         {
                             status = 404;

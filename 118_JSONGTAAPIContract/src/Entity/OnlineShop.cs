@@ -210,5 +210,13 @@ namespace JSON.GTA.Entity
         {
             return Path.Combine(GetShopDBPath(true), "Temp");
         }
+
+        /// <summary>
+        /// The shop's title in the shop lists: the name the seller gave it, else the platform's, else its identity.
+        /// </summary>
+        public override string ToString()
+        {
+            return Nickname ?? ShopName ?? ShopIdentity;
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Enterprise.Tests.Iop;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Arise.API;
@@ -29,6 +30,22 @@ namespace Enterprise.Tests.Arise
                 Assert.Equal(LocaleType.es_ES, product.SubjectList[0].Locale);
                 Assert.Equal("http://img.test/sq.jpg", product.MarketImageList[0].Url);
                 Assert.Equal(MarketImageType.square, product.MarketImageList[0].ImageType);
+            }
+        }
+
+        [Fact]
+        public void ASpanishShopFromTheChannelList_KeepsItsSite_AndItsCallsCarryItsChannel()
+        {
+            using (var gateway = new IopGateway(Port, "{\"code\":\"0\",\"success\":true,\"seller_relation_list\":[{\"channel\":\"ARISE_ES\",\"channel_seller_id\":31,\"channel_shop_name\":\"Tienda\"}]}",
+                "{\"code\":\"0\",\"product\":{\"product_id\":77}}"))
+            {
+                var shop = ApiHelper.GetShops("tok-es").Single();
+                shop.ShopId = 9303;
+                ProductAPI.EnsureInstance(shop).GetProductInfo(77);
+
+                Assert.Equal(ShopSite.ES, shop.ShopSite);
+                Assert.Equal("Tienda", shop.ToString());
+                Assert.Equal("ARISE_ES", gateway.Calls[1].Parameters["channel"]);
             }
         }
 
