@@ -39,5 +39,13 @@ namespace JSON.GTA.ControlLibrary
     /// <summary>A menu item of the program's context menus.</summary>
     public class CustomMenuItem : MenuItem
     {
+        /// <summary>Handlers a context menu's Opened and Closed call; no caller shows more to do than let the menu open and close.</summary>
+        public static void ContextMenu_Opened(object sender, System.Windows.RoutedEventArgs e)
+        {
+        }
+
+        public static void ContextMenu_Closed(object sender, System.Windows.RoutedEventArgs e)
+        {
+        }
     }
 }

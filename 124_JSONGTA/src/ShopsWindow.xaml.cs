@@ -5,6 +5,9 @@ using System.Windows.Controls;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
+using JSON.GTA.API.Contract.Entity.Filter;
+using JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt;
+using JSON.GTA.LogisticsNew.Views;
 
 namespace JSON.GTA
 {
@@ -100,6 +103,39 @@ namespace JSON.GTA
         private void Logistics_Click(object sender, RoutedEventArgs e)
         {
             new LogisticsWindow().ShowDialog();
+        }
+
+        /// <summary>
+        /// Opens a window of the logistics centre for the current shop's platform; its submit window gets
+        /// the shop's orders awaiting shipment, and its print window the parcels submitted there.
+        /// </summary>
+        private void Centre_Click(object sender, RoutedEventArgs e)
+        {
+            var shopType = AppContext.CurrentShop != null ? AppContext.CurrentShop.ShopType : default(ShopType);
+            switch ((e.OriginalSource as MenuItem)?.Tag as string)
+            {
+                case "Submit":
+                    var orders = LogisticsCentre.SubmitOrders(ShopOrders.AwaitingShipment(AppContext.CurrentShop));
+                    if (orders.Count == 0)
+                    {
+                        MessageBoxHelper.ShowMessage("当前店铺没有待发货订单");
+                        return;
+                    }
+                    new LogisticsSubmit(orders, shopType, null, null, null).ShowDialog();
+                    LogisticsCentre.KeepSubmitted(orders);
+                    break;
+                case "Print":
+                    var setting = new PrintSettingView();
+                    if (setting.ShowDialog() == true)
+                        new PrintManagerView(setting.PrintSetting, LogisticsCentre.Submitted, marked => { }).ShowDialog();
+                    break;
+                case "Channels": new LogisticsManager().ShowDialog(); break;
+                case "Rules": new ChannelRuleManager(shopType).ShowDialog(); break;
+                case "Mapping": new LogisticsMapping(LogisticsCentre.ShippingWays(ShopOrders.AwaitingShipment(AppContext.CurrentShop), shopType), shopType).ShowDialog(); break;
+                case "Freights": new FreightManager().ShowDialog(); break;
+                case "Risks": new RiskCountrys(RiskType.High).ShowDialog(); break;
+                case "Receipts": new ReceiptRecordManage().ShowDialog(); break;
+            }
         }
     }
 }

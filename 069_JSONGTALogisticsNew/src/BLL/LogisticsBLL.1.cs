@@ -8,6 +8,7 @@ using Garnevex.Logistics.Sdk;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Enums;
 using Garnevex.Logistics.Sdk.Model;
+using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.API.Contract.Entity.Filter;
 using JSON.GTA.Entity;
@@ -138,6 +139,14 @@ namespace JSON.GTA.LogisticsNew.BLL
         public ObservableCollection<LogisticsManager> EnableLogistcsManagers
         {
             get { return new ObservableCollection<LogisticsManager>(this.LogisticsDatas.Where(s => s.IsEnable)); }
+        }
+
+        /// <summary>The account's AliExpress logistics ways, the choices of the Taobao delivery mapping, after GetAliLgoisticsWays.</summary>
+        public List<MemberAliLogisticsWay> AliLogisticsWays { get; private set; }
+
+        public void GetAliLgoisticsWays()
+        {
+            this.AliLogisticsWays = AppContext.OnlineAccount?.AliLogisticsWays ?? new List<MemberAliLogisticsWay>();
         }
 
         private ObservableCollection<LogisticsCompanyAccount> _accounts;

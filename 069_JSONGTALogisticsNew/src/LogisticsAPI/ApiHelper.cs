@@ -27,7 +27,7 @@ namespace JSON.GTA.LogisticsNew.LogisticsAPI
         /// Keyed by ShopId and never cleared, so a client built once is reused for the life of the
         /// process.
         /// </summary>
-        private static readonly Dictionary<int, QimenTools> dictQm = new Dictionary<int, QimenTools>();
+        private static readonly Dictionary<long, QimenTools> dictQm = new Dictionary<long, QimenTools>();
         public static QimenTools GetQmApi(OnlineShop currentShop)
         {
             // The lock covers both lookup and creation, so concurrent callers for the same shop

@@ -81,6 +81,7 @@ namespace JSON.GTA.LogisticsNew.LogisticsAPI
             }
             return null;
         }
+#if QIMEN_ONLINE_SERVICE_LIST // Left out of the build: nothing calls this overload, and the gateway stand-in has no such response.
         /// <summary>
         /// An empty or missing result list is treated as failure and throws AliApiException instead
         /// of returning an empty list.
@@ -93,6 +94,7 @@ namespace JSON.GTA.LogisticsNew.LogisticsAPI
             }
             throw new GTA.Exceptions.AliApiException("QuareOnlineLogistics", "201908261533", "获取线上发货渠道失败，请重试或选择使用【创建线上发货订单-优选渠道】发货！");
         }
+#endif
 
         /// <summary>
         /// Same mapping as the overload above, but reads the result list under ResultResponse and

@@ -5,7 +5,7 @@ using JSON.GTA.Entity;
 using JSON.GTA.Entity.AliWarehouse;
 using JSON.GTA.Entity.Warehouse;
 using MS.Qm.Sdk;
-using MS.Qm.Sdk.Common;
+using MS.Qm.SDK.Common;
 using QimenCloud.Api.scene6h9hgk3463.Request;
 using QimenCloud.Api.scene6h9hgk3463.Response;
 using System;
