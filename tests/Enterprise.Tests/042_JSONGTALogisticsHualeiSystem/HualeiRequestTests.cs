@@ -4,6 +4,7 @@ using JSON.GTA.Entity;
 using JSON.GTA.Logistics;
 using JSON.GTA.Logistics.HualeiSystem;
 using JSON.GTA.LogisticsNew.Model;
+using LogisticsCompany = JSON.GTA.Logistics.LogisticsCompany;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
