@@ -121,13 +121,19 @@ namespace JSON.GTA
                         MessageBoxHelper.ShowMessage("当前店铺没有待发货订单");
                         return;
                     }
-                    new LogisticsSubmit(orders, shopType, null, null, null).ShowDialog();
+                    // Matching the orders to the channel rules again is the platform's order layer's; none in the build does it.
+                    new LogisticsSubmit(orders, shopType, (matched, refresh) => { throw new NotSupportedException("当前平台的订单不能按渠道规则重新匹配物流"); }, null, null).ShowDialog();
                     LogisticsCentre.KeepSubmitted(orders);
                     break;
                 case "Print":
                     var setting = new PrintSettingView();
                     if (setting.ShowDialog() == true)
                         new PrintManagerView(setting.PrintSetting, LogisticsCentre.Submitted, marked => { }).ShowDialog();
+                    break;
+                case "Labels":
+                    var company = new SelectLogisticsCompany(true);
+                    if (company.ShowDialog() == true)
+                        new NewPrintManagerView(shopType, company.SelectCompany.CompanyEnum).ShowDialog();
                     break;
                 case "Channels": new LogisticsManager().ShowDialog(); break;
                 case "Rules": new ChannelRuleManager(shopType).ShowDialog(); break;
