@@ -127,6 +127,7 @@ namespace JSON.GTA
                     break;
                 case "Print":
                     var setting = new PrintSettingView();
+                    // The marks set in the print window stay on its parcels: the start keeps no orders of its own to mark.
                     if (setting.ShowDialog() == true)
                         new PrintManagerView(setting.PrintSetting, LogisticsCentre.Submitted, marked => { }).ShowDialog();
                     break;
