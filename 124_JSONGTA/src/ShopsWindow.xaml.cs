@@ -5,6 +5,9 @@ using System.Windows.Controls;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
+using JSON.GTA.API.Contract.Entity.Filter;
+using JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt;
+using JSON.GTA.LogisticsNew.Views;
 
 namespace JSON.GTA
 {
@@ -100,6 +103,46 @@ namespace JSON.GTA
         private void Logistics_Click(object sender, RoutedEventArgs e)
         {
             new LogisticsWindow().ShowDialog();
+        }
+
+        /// <summary>
+        /// Opens a window of the logistics centre for the current shop's platform; its submit window gets
+        /// the shop's orders awaiting shipment, and its print window the parcels submitted there.
+        /// </summary>
+        private void Centre_Click(object sender, RoutedEventArgs e)
+        {
+            var shopType = AppContext.CurrentShop != null ? AppContext.CurrentShop.ShopType : default(ShopType);
+            switch ((e.OriginalSource as MenuItem)?.Tag as string)
+            {
+                case "Submit":
+                    var orders = LogisticsCentre.SubmitOrders(ShopOrders.AwaitingShipment(AppContext.CurrentShop));
+                    if (orders.Count == 0)
+                    {
+                        MessageBoxHelper.ShowMessage("当前店铺没有待发货订单");
+                        return;
+                    }
+                    // Matching the orders to the channel rules again is the platform's order layer's; none in the build does it.
+                    new LogisticsSubmit(orders, shopType, (matched, refresh) => { throw new NotSupportedException("当前平台的订单不能按渠道规则重新匹配物流"); }, null, null).ShowDialog();
+                    LogisticsCentre.KeepSubmitted(orders);
+                    break;
+                case "Print":
+                    var setting = new PrintSettingView();
+                    // The marks set in the print window stay on its parcels: the start keeps no orders of its own to mark.
+                    if (setting.ShowDialog() == true)
+                        new PrintManagerView(setting.PrintSetting, LogisticsCentre.Submitted, marked => { }).ShowDialog();
+                    break;
+                case "Labels":
+                    var company = new SelectLogisticsCompany(true);
+                    if (company.ShowDialog() == true)
+                        new NewPrintManagerView(shopType, company.SelectCompany.CompanyEnum).ShowDialog();
+                    break;
+                case "Channels": new LogisticsManager().ShowDialog(); break;
+                case "Rules": new ChannelRuleManager(shopType).ShowDialog(); break;
+                case "Mapping": new LogisticsMapping(LogisticsCentre.ShippingWays(ShopOrders.AwaitingShipment(AppContext.CurrentShop), shopType), shopType).ShowDialog(); break;
+                case "Freights": new FreightManager().ShowDialog(); break;
+                case "Risks": new RiskCountrys(RiskType.High).ShowDialog(); break;
+                case "Receipts": new ReceiptRecordManage().ShowDialog(); break;
+            }
         }
     }
 }
