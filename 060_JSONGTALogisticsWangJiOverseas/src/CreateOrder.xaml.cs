@@ -124,7 +124,7 @@ namespace JSON.GTA.Logistics.WangJiOverseas
 
         private void SetAccount_Click(object sender, RoutedEventArgs e)
         {
-            Authorization.ShowWindow();
+            LoginWindow.ShowWindow();
         }
 
         private void Refresh_Click(object sender, RoutedEventArgs e)

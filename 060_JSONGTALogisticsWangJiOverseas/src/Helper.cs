@@ -1,4 +1,8 @@
+using System;
+using System.Net;
+using System.Text;
 using System.Web;
+using Newtonsoft.Json.Linq;
 
 using JSON.GTA.Utilities;
 using JSON.GTA.API.Contract;
@@ -28,9 +32,12 @@ namespace JSON.GTA.Logistics.WangJiOverseas
             return "http://wms.007ex.com/";
         }
 
+        /// <summary>
+        /// appSettings "WangJiOverseas:Host" (ending in "/") points the plug-in at another host.
+        /// </summary>
         private static string GetServerUrl()
         {
-            return "https://api.007ex.com/";
+            return System.Configuration.ConfigurationManager.AppSettings["WangJiOverseas:Host"] ?? "https://api.007ex.com/";
         }
         public static readonly string ServerUrl = GetServerUrl();
 
@@ -78,6 +85,33 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         }
 
         /// <summary>
+        /// The carrier's create-order request is in no file: no method, address or field of it is known.
+        /// </summary>
+        public static void CreateOrder(WangJiOverseasOrder order)
+        {
+            throw new NotSupportedException("WangJiOverseas 的创建运单接口(地址与字段)不在任何文件中，无法提交运单");
+        }
+
+        /// <summary>
+        /// A new access token for the account's refresh token: the refresh_token grant at the sign-in address,
+        /// with the client's id and secret; the reply is read as the password grant's.
+        /// </summary>
+        public static Account RefreshToken(Account account)
+        {
+            RequestHelper.CreateSecurityProtocol();
+            using (var webClient = new WebClient())
+            {
+                webClient.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+                var data = string.Format("client_id={0}&client_secret={1}&grant_type=refresh_token&refresh_token={2}", Client_Id, Client_Secret, Uri.EscapeDataString(account.RefreshToken));
+                var reply = JObject.Parse(Encoding.UTF8.GetString(webClient.UploadData(ServerUrl + "oauth/token", Encoding.UTF8.GetBytes(data))));
+                var token = reply.Value<string>("access_token");
+                if (string.IsNullOrEmpty(token))
+                    throw new InvalidRefreshException();
+                return new Account(reply.Value<string>("refresh_token") ?? account.RefreshToken, token);
+            }
+        }
+
+        /// <summary>
         /// 验证是否还是已经登录
         /// </summary>
         /// <returns></returns>
@@ -96,7 +130,7 @@ namespace JSON.GTA.Logistics.WangJiOverseas
             {
                 return true;
             }
-            return Authorization.ShowWindow();
+            return LoginWindow.ShowWindow();
         }
     }
 }

@@ -32,3 +32,14 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         public PartitionType PartitionType { get; private set; }
     }
 }
+
+namespace JSON.GTA.Logistics.WangJiOverseas
+{
+    /// <summary>
+    /// A partition template's status; its members are the carrier's status texts, which no file gives (the
+    /// template list's request is in no file either).
+    /// </summary>
+    public enum PartitionType
+    {
+    }
+}

@@ -15,3 +15,102 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         public InvalidRefreshException() { }
     }
 }
+
+namespace JSON.GTA.Logistics.WangJiOverseas
+{
+    using System;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using JSON.GTA.ControlLibrary;
+    using JSON.GTA.Utilities;
+
+    /// <summary>
+    /// The order window's model: the orders, the carrier's channels, partition templates and insurance types,
+    /// the token refresh and the submit. No file gives the carrier's create-order, channel-list or template-list
+    /// request, so the lists stay empty and a submit answers NotSupportedException in the order's error message.
+    /// </summary>
+    public class ViewModels
+    {
+        /// <summary>
+        /// The insurance types; no file lists the carrier's, so the one entry is no insurance.
+        /// </summary>
+        internal static readonly MyTypes[] _insureTypes = { new MyTypes("不投保", null) };
+
+        private readonly ShopType _type;
+
+        public ViewModels(CreateOrder window, ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
+        {
+            _type = type;
+            Orders = new ObservableCollection<WangJiOverseasOrder>(datas.Select(d => new WangJiOverseasOrder(d)));
+        }
+
+        public ObservableCollection<WangJiOverseasOrder> Orders { get; private set; }
+
+        public ObservableCollection<WangjiChannel> Channels { get; } = new ObservableCollection<WangjiChannel>();
+
+        public ObservableCollection<PartitionTemplate> PartitionTemplates { get; } = new ObservableCollection<PartitionTemplate>();
+
+        public MyTypes[] InsureTypes
+        {
+            get { return _insureTypes; }
+        }
+
+        /// <summary>
+        /// Lets the user map the orders' shipping ways onto the channels.
+        /// </summary>
+        public void MappingWays()
+        {
+            new LogisticsHelper().MappingWays(_type, LogisticsCompany.WangJiOverseas, Orders, o => o.Source, Channels, c => c.CnName, (o, c) => o.Channel = c);
+        }
+
+        /// <summary>
+        /// Takes a new access token for the saved refresh token (grant refresh_token at the sign-in address) and
+        /// keeps both; quiet, a failure throws InvalidRefreshException, else it is told to the user.
+        /// </summary>
+        public bool GetTokenByRefresh(bool quiet)
+        {
+            try
+            {
+                if (Helper.ValidationLogin())
+                {
+                    Helper.Account = Helper.RefreshToken(Helper.Account);
+                    LogisticsClientHelper.Save(LogisticsCompany.Wangji_Overseas, new[] { Helper.Account.RefreshToken, Helper.Account.Token });
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                if (quiet)
+                    throw new InvalidRefreshException();
+                MessageBoxHelper.ShowDialogMessage(ex.Message);
+            }
+            return false;
+        }
+
+        internal bool Submit(WangJiOverseasOrder order)
+        {
+            return Submit(new[] { order });
+        }
+
+        internal bool Submit(WangJiOverseasOrder[] orders)
+        {
+            foreach (var order in orders.Where(o => !o.IsSubmitted))
+            {
+                var message = order.Error;
+                if (string.IsNullOrWhiteSpace(message))
+                {
+                    try
+                    {
+                        Helper.CreateOrder(order);
+                    }
+                    catch (Exception ex)
+                    {
+                        message = ex.Message;
+                    }
+                }
+                order.ErrorMessage = message;
+            }
+            return false;
+        }
+    }
+}
