@@ -293,5 +293,13 @@ namespace JSON.GTA
             }
             return source;
         }
+
+        /// <summary>
+        /// The object cast to T (a cast that fails throws InvalidCastException).
+        /// </summary>
+        public static T As<T>(this object source)
+        {
+            return (T)source;
+        }
     }
 }

@@ -43,8 +43,24 @@ namespace JSON.GTA.Logistics.VALNERIA
             return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(json));
         }
 
+        /// <summary>
+        /// The warehouse service's create-order request is in no file: no method or field of it is known.
+        /// </summary>
+        static public void CreateOrder(Order order)
+        {
+            throw new NotSupportedException("VALNERIA 仓储服务的创建运单接口(方法与字段)不在任何文件中，无法提交运单");
+        }
+
+        /// <summary>
+        /// appSettings "VALNERIA:Host" gives the service address in place of the fixed ones.
+        /// </summary>
         static public string GetSubUri()
         {
+            var host = System.Configuration.ConfigurationManager.AppSettings["VALNERIA:Host"];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host;
+            }
             if (LogisticsHelper.IsSandBox())
             {
                 return "http://203.0.113.10:8082/webservice/WOMSService.asmx/ServiceInterfaceUTF8 ";
