@@ -380,19 +380,19 @@ namespace JSON.GTA.Logistics.TELVEZO
             switch (type)
             {
                 case "Add":
-                    return Resources.AddTitle;
+                    return Properties.Resources.AddTitle;
 
                 case "Subtract":
-                    return Resources.SubtractTitle;
+                    return Properties.Resources.SubtractTitle;
 
                 case "Multiply":
-                    return Resources.MultiplyTitle;
+                    return Properties.Resources.MultiplyTitle;
 
                 case "Divide":
-                    return Resources.DivideTitle;
+                    return Properties.Resources.DivideTitle;
 
                 case "Replace":
-                    return Resources.ReplaceTitle;
+                    return Properties.Resources.ReplaceTitle;
 
                 default:
                     return null;
@@ -457,7 +457,7 @@ namespace JSON.GTA.Logistics.TELVEZO
             // decides how Calc applies the entered number.
             var method = ((MenuItem)e.OriginalSource).Tag as string;
             var quantity = 0;
-            var title = string.Format(Resources.DeclarePiecesTitleFormat, this.Converter(method));
+            var title = string.Format(Properties.Resources.DeclarePiecesTitleFormat, this.Converter(method));
             if (InputDialog.ShowInputDialog(title, ref quantity))
             {
                 foreach (var item in this._viewModels.Orders)
@@ -601,7 +601,7 @@ namespace JSON.GTA.Logistics.TELVEZO
         private void PricePiecesSetAs_Click(object sender, RoutedEventArgs e)
         {
             int input = 0;
-            if (InputDialog.ShowInputDialog(Resources.DeclarePriceTitleFormat, ref input))
+            if (InputDialog.ShowInputDialog(Properties.Resources.DeclarePriceTitleFormat, ref input))
             {
                 foreach (var item in this._viewModels.Orders)
                 {

@@ -4,7 +4,6 @@ using System.Text;
 using System.Security.Cryptography;
 using System.IO;
 using JSON.GTA.Utilities;
-using JSON.GTA.LogisticsPlugin.Template;
 
 namespace JSON.GTA.Logistics.TELVEZO
 {
@@ -39,9 +38,17 @@ namespace JSON.GTA.Logistics.TELVEZO
         /// <returns></returns>
         public static string[] GetCusPas()
         {
-            return JSON.GTA.LogisticsPlugin.Template.LogisticsClientHelper.Read(Company);
+            return LogisticsClientHelper.Read(Company);
         } 
         #endregion
+
+        /// <summary>
+        /// The service's create-order request is in no file: no method or field of it is known.
+        /// </summary>
+        public static void CreateOrder(Order order)
+        {
+            throw new NotSupportedException("TELVEZO 的创建运单接口(方法与字段)不在任何文件中，无法提交运单");
+        }
 
         /// <summary>
         /// 登陆验证
@@ -73,7 +80,7 @@ namespace JSON.GTA.Logistics.TELVEZO
         {
             // Index 0 holds the userToken saved by the login window; the array must not be null or
             // empty here.
-            string[] strPC = JSON.GTA.LogisticsPlugin.Template.LogisticsClientHelper.Read(Helper.Company);
+            string[] strPC = LogisticsClientHelper.Read(Helper.Company);
             // The WebClient wrapper takes a timeout in milliseconds, so requests give up after 10
             // seconds.
             using (var wc = new NewWebClient(10000))
@@ -174,6 +181,12 @@ namespace JSON.GTA.Logistics.TELVEZO
         /// <returns></returns>
         public static string GetSubUri()
         {
+            // appSettings "TELVEZO:Host" (ending in "/") points the plug-in at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["TELVEZO:Host"];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host;
+            }
             // The returned base ends in "/", so callers append the interface name directly.
             if (LogisticsHelper.IsSandBox())
             {

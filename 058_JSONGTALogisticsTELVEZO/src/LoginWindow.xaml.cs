@@ -1,5 +1,4 @@
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.LogisticsPlugin.Template;
 using System;
 using System.Windows;
 

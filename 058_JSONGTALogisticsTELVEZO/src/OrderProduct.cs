@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using JSON.GTA.LogisticsPlugin.Template;
 using System.Text.RegularExpressions;
 
 namespace JSON.GTA.Logistics.TELVEZO

@@ -1,6 +1,5 @@
 using JSON.GTA.Controls;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.LogisticsPlugin.Template;
 using JSON.GTA.Utilities;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -145,7 +144,7 @@ namespace JSON.GTA.Logistics.TELVEZO
         {
             // Indexes 2 to 4 are read as customer code, user name and password, so the stored
             // array must have at least five entries.
-            string[] strPC = JSON.GTA.LogisticsPlugin.Template.LogisticsClientHelper.Read(Helper.Company);
+            string[] strPC = LogisticsClientHelper.Read(Helper.Company);
 
             ArrayList BillCode = new ArrayList();
 
