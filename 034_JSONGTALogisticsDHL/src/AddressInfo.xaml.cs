@@ -65,13 +65,13 @@ namespace JSON.GTA.Logistics.DHL
         {
             // Called from a worker thread, the dialog is re-entered on the dispatcher thread,
             // since WPF windows must be created on the UI thread.
-            if (App.Current.IsUIThread())
+            if (Application.Current.IsUIThread())
                 return new AddressInfo(address, title, type)
                 {
                     Owner = owner
                 }.ShowDialog();
             else
-                return App.Current.Dispatcher.Invoke(new Func<SendAddressInfo, Window, string, string, bool?>(ShowDialog), address, owner, title, type) as Boolean?;
+                return Application.Current.Dispatcher.Invoke(new Func<SendAddressInfo, Window, string, string, bool?>(ShowDialog), address, owner, title, type) as Boolean?;
         }
 
     }

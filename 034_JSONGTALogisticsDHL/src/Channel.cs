@@ -43,3 +43,16 @@ namespace JSON.GTA.Logistics.DHL
         public string WarehouseName { get; set; }
     }
 }
+
+namespace JSON.GTA.Logistics.DHL
+{
+    /// <summary>
+    /// A tracking request's body, holding the ids; its field's name is in no file, and nothing calls it.
+    /// </summary>
+    internal class TrackRequest<T>
+    {
+        public TrackRequest(T ids)
+        {
+        }
+    }
+}

@@ -40,13 +40,13 @@ namespace JSON.GTA.Logistics.DHL
             , LogisticsCompany company)
         {
 
-            if (App.Current.IsUIThread())
+            if (Application.Current.IsUIThread())
             {
                 return new CreateOrder(datas, type, company).ShowDialog() == true;
             }
             // The Invoke result is cast straight to bool; the delegate returns bool, so it is
             // never null here.
-            return (bool)App.Current.Dispatcher.Invoke(new Func<ReadOnlyCollection<LogisticsOrder2>, ShopType, LogisticsCompany, bool>(ShowDialog), datas, type, company);
+            return (bool)Application.Current.Dispatcher.Invoke(new Func<ReadOnlyCollection<LogisticsOrder2>, ShopType, LogisticsCompany, bool>(ShowDialog), datas, type, company);
         }
 
         private void SubmitSingle_Click(object sender, RoutedEventArgs e)

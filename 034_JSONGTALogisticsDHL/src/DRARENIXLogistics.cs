@@ -1,7 +1,5 @@
 using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.DataObject;
-using JSON.GTA.Logistics.DHL.Generator;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -3,7 +3,6 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using System.IO;
-using JSON.GTA.Utilities.Configurations;
 using Newtonsoft.Json;
 
 namespace JSON.GTA.Logistics.DHL
@@ -85,6 +84,12 @@ namespace JSON.GTA.Logistics.DHL
 
         public static string GetSubUri()
         {
+            // appSettings "DHL:Host" (ending in "/") points the plug-in at another host.
+            var host = System.Configuration.ConfigurationManager.AppSettings["DHL:Host"];
+            if (!string.IsNullOrEmpty(host))
+            {
+                return host;
+            }
 
                           // The IsSandBox result is discarded, so the sandbox base URI is always
                           // returned.
