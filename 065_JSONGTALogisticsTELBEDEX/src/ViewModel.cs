@@ -11,7 +11,6 @@ using System.Windows.Documents;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
-using JSON.GTA.BLL.TO;
 using JSON.GTA.Commands;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Utilities;
@@ -172,7 +171,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                 //获取配送点
                 List<Place> listdelivery = new List<Place>();
                 jsonclient.Headers["Content-Type"] = "application/json";
-                string url = string.Format("https://api.marschroute.ru/{1}/delivery_city?name={0}", cityRu, accToken);
+                string url = string.Format(Helper.FourPXSeasUri, accToken) + "/delivery_city?name=" + cityRu;
                 // Nothing here catches: a network or JSON error ends GetPlaceId for all cities and
                 // reaches GetPalceIdCallback as obj.HasError.
                 string str = Encoding.UTF8.GetString(jsonclient.DownloadData(url));
@@ -489,7 +488,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                                 tmpStr += obj.Value<string>("comment");
                                 // Carrier comments are Russian; the user sees them in Simplified
                                 // Chinese.
-                                order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.Russian, LanguagesEnum.ChineseSimplified, null);
+                                order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.ru, LanguagesEnum.zh, null);
                             }
                         }
                     }
@@ -536,7 +535,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                                 tmpStr += obj.Value<object>("object");
                             }
                             tmpStr += obj.Value<string>("comment");
-                            order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.Russian, LanguagesEnum.ChineseSimplified, null);
+                            order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.ru, LanguagesEnum.zh, null);
                         }
                     }
                     return false;
