@@ -477,11 +477,11 @@ namespace JSON.GTA.Logistics.FourPXNew
         {
             switch (type)
             {
-                case "Add": return lang.AddTitle;
-                case "Subtract": return lang.SubtractTitle;
-                case "Multiply": return lang.MultiplyTitle;
-                case "Divide": return lang.DivideTitle;
-                case "Replace": return lang.ReplaceTitle;
+                case "Add": return Properties.Resources.AddTitle;
+                case "Subtract": return Properties.Resources.SubtractTitle;
+                case "Multiply": return Properties.Resources.MultiplyTitle;
+                case "Divide": return Properties.Resources.DivideTitle;
+                case "Replace": return Properties.Resources.ReplaceTitle;
                 default: return null;
             }
         }
@@ -536,7 +536,7 @@ namespace JSON.GTA.Logistics.FourPXNew
         {
             string type = ((System.Windows.Controls.MenuItem)e.OriginalSource).Tag as string;
             int num = 0;
-            if (InputDialog.ShowInputDialog(string.Format(lang.DeclarePiecesTitleFormat, Converter(type)), ref num))
+            if (InputDialog.ShowInputDialog(string.Format(Properties.Resources.DeclarePiecesTitleFormat, Converter(type)), ref num))
             {
                 foreach (Order order in _viewModel.Orders)
                 {

@@ -9,7 +9,6 @@ using JSON.GTA.ControlLibrary;
 using JSON.GTA.Logistics;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Utilities;
-using JSON.GTA.UserInterfaceFactory;
 using Microsoft.Win32;
 
 namespace JSON.GTA.Logistics.FourPXNew
@@ -110,7 +109,7 @@ namespace JSON.GTA.Logistics.FourPXNew
                 LogisticsClientHelper.JointPdfs(readPath, savePath);
                 if (!string.IsNullOrWhiteSpace(savePath))
                 {
-                    if (Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
+                    if (MessageBoxHelper.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
                     {
                         ProcessHelper.OpenFile(savePath);
                     }

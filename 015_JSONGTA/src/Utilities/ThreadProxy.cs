@@ -57,6 +57,11 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(arg1, arg2, arg3, arg4, arg5), callback, tag);
         }
 
+        public static void Execute<T1, T2, T3, T4, T5>(Action<T1, T2, T3, T4, T5> action, T1 arg1, T2 arg2, T3 arg3, T4 arg4, T5 arg5, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => { action(arg1, arg2, arg3, arg4, arg5); return null; }, callback, tag);
+        }
+
         public static void Execute<T1, T2, T3>(Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => { action(arg1, arg2, arg3); return null; }, callback, tag);

@@ -107,6 +107,15 @@ namespace JSON.GTA.Entity
 
         Tax = NO_TAXED,
 
-        Normal = None
+        Normal = None,
+
+        // The 4PX names: the order's own IOSS number, the shop's tax number (outside the EU, or held), or none.
+        EUOrder = I_TAXED,
+
+        Switch = None,
+
+        AlreadyHoldTax = U_TAXED,
+
+        NeedPayTax = NO_TAXED,
     }
 }
