@@ -100,6 +100,9 @@ namespace JSON.GTA.Logistics
         顺丰国际ibs,
         BELRIREN,
         STGJ,
-        SYBERIX
+        SYBERIX,
+        VALNERIA,
+        DHL,
+        TELVEZO
     }
 }
