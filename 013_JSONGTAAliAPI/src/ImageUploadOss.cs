@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using JSON.GTA.Ali.API;
 
-namespace JSON.GTA.BLL
+namespace JSON.GTA.Ali.BLL
 {
     /// <summary>
     /// Puts a picture of this machine into the object storage the platform takes pictures in from,

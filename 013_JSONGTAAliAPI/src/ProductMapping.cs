@@ -257,56 +257,5 @@ namespace JSON.GTA.Ali.API
             }
             return result.ToArray();
         }
-        
-        /// <summary>
-        /// Maps size charts. A null response or an empty list gives an empty array, never null.
-        /// </summary>
-        public static ProductSizeChart[] Mapping(this AliexpressPostproductGetsizechartinfobycategoryiResponse response)
-        {
-            if (response != null)
-            {
-                if (response.Result?.SizechartDTOList?.Any() == true)
-                {
-                    return response.Result.SizechartDTOList.Select(s => new ProductSizeChart
-                                                                        {
-                                                                            Default = ConvertExt.ToBoolean(s.IsDefault, false),
-                                                                            ModelName = s.ModelName,
-                                                                            Name = s.Name,
-                                                                            SizeChartId = s.SizechartId
-                                                                        }).ToArray();
-                }
-            }
-            return new ProductSizeChart[0];
-        }
-        
-        /// <summary>
-        /// Merges every prohibited-word finding into one array, in this order: detail, keywords,
-        /// properties, then title. A null response or result gives an empty array.
-        /// </summary>
-        public static ProhibitedInfo[] Mapping(this AliexpressPostproductFindproductprohibitedwordsResponse response)
-        {
-            var result = new List<ProhibitedInfo>();
-            var info = response?.Result;
-            if (info != null)
-            {
-                if (info.DetailProhibitedWord != null)
-                {
-                    result.AddRange(info.DetailProhibitedWord.Select(s => s.Mapping()));
-                }
-                if (info.KeywordsProhibitedWords != null)
-                {
-                    result.AddRange(info.KeywordsProhibitedWords.Select(s => s.Mapping()));
-                }
-                if (info.ProductPropertiesProhibitedWords != null)
-                {
-                    result.AddRange(info.ProductPropertiesProhibitedWords.Select(s => s.Mapping()));
-                }
-                if (info.TitleProhibitedWords != null)
-                {
-                    result.AddRange(info.TitleProhibitedWords.Select(s => s.Mapping()));
-                }
-            }
-            return result.ToArray();
-        }
     }
 }

@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using HtmlAgilityPack;
 using JSON.GTA.API.Contract;
 using JSON.GTA.BLL;
 using JSON.GTA.Choice.Entity;
@@ -26,6 +29,36 @@ namespace JSON.GTA.Choice.BLL
                 _instances = new MarketingModuleBLL(shop);
             }
             return _instances;
+        }
+
+        /// <summary>
+        /// A description without the platform's detail-module widgets (kse:widget), which name modules
+        /// of the shop the product comes from.
+        /// </summary>
+        public string ReaderAllConten(string html)
+        {
+            return string.IsNullOrEmpty(html) ? html : Regex.Replace(html, @"<kse:widget[^\/>]*(\/>|>.*?<\/kse:widget>)", string.Empty, RegexOptions.Singleline);
+        }
+
+        /// <summary>
+        /// A description without the containers of this program's marketing modules, which belong to
+        /// the shop that made them.
+        /// </summary>
+        public string ReaderAllContenNew(string html)
+        {
+            if (string.IsNullOrWhiteSpace(html))
+            {
+                return html;
+            }
+            var doc = new HtmlDocument();
+            doc.LoadHtml(html);
+            var nodes = doc.DocumentNode.SelectNodes("//div[@id]")?.Where(n => MatchingModuleIDNew(n) != 0).ToList();
+            if (nodes == null || nodes.Count == 0)
+            {
+                return html;
+            }
+            nodes.ForEach(n => n.Remove());
+            return doc.DocumentNode.InnerHtml;
         }
     }
 }

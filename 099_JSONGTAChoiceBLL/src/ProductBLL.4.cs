@@ -240,6 +240,51 @@ namespace JSON.GTA.Choice.BLL
 
 
         /// <summary>
+        /// 自检: checks the product's main images (mark 288304), its SKU images (288338) and its required
+        /// category attributes (288303), and puts on or takes off those marks on its list entry; the other
+        /// two diagnosis marks (288305, 288337) are only taken off. The counters are those of the other
+        /// diagnosis kinds and stay as they are.
+        /// </summary>
+        private void retrieveProduct(AliDiagnosisType type, ref int dayToString, ref int havingGoodOrder, ref int sizeString, ref int maxSizeString, ref int countSkuWithSize, ref int numberWithMaxSize, ChoiceProductInfo product)
+        {
+            var proSimply = Datas.FirstOrDefaultForThread(s => s.ProLocalId == product.ProLocalId);
+            if (proSimply == null)
+            {
+                return;
+            }
+            var err = string.Empty;
+            var badImage = product.Images?.Any(i => i != null && !AliDiagnosis.ImageVerify(i.ImageUri, ref err, ShopType.AliExpress)) == true;
+            var badSkuImage = product.SkuPropertyList?.Any(p => p.CustomImage != null && !AliDiagnosis.ImageVerify(p.CustomImage.ImageUri, ref err, ShopType.AliExpress, 1)) == true;
+            var missingAttribute = false;
+            try
+            {
+                missingAttribute = ProductCategoryBLL.GetProductAttributes(product.CategoryId, false, false)
+                    .Any(a => a.Required && !(a is Ali.Entity.AliProductAttribute2ForSku) && product.PropertyList?.Any(p => p.AttrId == a.Id) != true);
+            }
+            catch (Exception)
+            {
+                // The category's attributes could not be read: none counts as missing.
+            }
+            var checks = new Dictionary<long, bool> { { 288304, badImage }, { 288338, badSkuImage }, { 288303, missingAttribute }, { 288305, false }, { 288337, false } };
+            foreach (var check in checks)
+            {
+                var mark = MarkBLL.Instance.Items.FirstOrDefault(m => m.SeqId == check.Key);
+                if (mark == null)
+                {
+                    continue;
+                }
+                if (check.Value)
+                {
+                    AddMark(new[] { proSimply }, mark);
+                }
+                else if (proSimply.Marks?.Contains(s => s.SeqId == check.Key) == true)
+                {
+                    RemoveMark(new[] { proSimply }, mark, out _);
+                }
+            }
+        }
+
+        /// <summary>
         /// Adds or refreshes marks on every product, with marks identified by SeqId. A mark already
         /// present is replaced so its timestamp updates, and a new one is appended. All clones
         /// share one timestamp per call.

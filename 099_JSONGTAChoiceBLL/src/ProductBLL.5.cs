@@ -414,6 +414,33 @@ namespace JSON.GTA.Choice.BLL
         }
 
 
+        /// <summary>
+        /// The characters of a word: a hit that runs on into one of them is not a whole word.
+        /// </summary>
+        private static readonly string Characters = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
+
+        /// <summary>
+        /// 本地排查: each of the server's words (BannedWords), white-listed ones aside, that stands as a whole
+        /// word (any case) in the subject, a property value or the description, as a word of my list.
+        /// </summary>
+        private List<ProhibitedInfo> Localprohibitedwords(string subject, string[] productProperties, string detail)
+        {
+            var result = new List<ProhibitedInfo>();
+            var whiteWords = WhiteWords ?? new string[0];
+            foreach (var word in (BannedWords ?? new List<string>()).Where(w => !string.IsNullOrWhiteSpace(w) && !whiteWords.Contains(w, StringComparer.OrdinalIgnoreCase)).Select(w => w.Trim()).Distinct())
+            {
+                Func<string, bool> contains = text => !string.IsNullOrEmpty(text) && IndexOf(text, word, 0, true, true) != -1;
+                var types = new[] { ProhibitedType.Sever_WORDS };
+                if (contains(subject))
+                    result.Add(new ProhibitedInfo(ProhibitedKind.Subject, word, types));
+                if (productProperties != null && productProperties.Any(contains))
+                    result.Add(new ProhibitedInfo(ProhibitedKind.ExtendedField, word, types));
+                if (contains(detail))
+                    result.Add(new ProhibitedInfo(ProhibitedKind.DescriptionKeyword, word, types));
+            }
+            return result;
+        }
+
         private static bool VerifyCharacter(char c)
         {
             return Characters.IndexOf(c) != -1;

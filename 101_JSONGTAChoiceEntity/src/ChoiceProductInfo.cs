@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.API.Contract;
@@ -12,7 +13,7 @@ namespace JSON.GTA.Choice.Entity
     /// <summary>
     /// 一个 Choice 商品的全部信息：本地库、接口与编辑界面之间传递的对象。
     /// </summary>
-    public class ChoiceProductInfo : NotifyPropertyBase
+    public class ChoiceProductInfo : NotifyPropertyBase, IDataErrorInfo, IPlatformProduct
     {
         public int ProLocalId { get; set; }
 
@@ -108,5 +109,102 @@ namespace JSON.GTA.Choice.Entity
         public ReadOnlyCollection<ChoiceProductSkuPrice> SkuPriceList { get; set; }
 
         public ReadOnlyCollection<DeTailLocale> DetailSourceList { get; set; }
+
+        /// <summary>
+        /// 采集的信息 (the capture's attribute mapping, kept in a file beside the local product)
+        /// </summary>
+        public MappingModel CaptureMappingInfo { get; set; }
+
+        public ShopType FromShopType => ShopType.Choice;
+
+        /// <summary>
+        /// Product moving: how often the product was moved, and whether it came in by a move.
+        /// </summary>
+        public int? MutualCount { get; set; }
+
+        public bool IsImport { get; set; }
+
+        private string _displayDatas;
+        /// <summary>
+        /// The readable text of the product's computer detail in its language, unless set.
+        /// </summary>
+        public string DisplayDatas
+        {
+            get { return _displayDatas ?? DeTailLocale.DisplayDatasConvert(DetailSourceList?.FirstOrDefault(o => o.LocaleType == LocaleType)?.WebDetail); }
+            set { _displayDatas = value; }
+        }
+
+        /// <summary>
+        /// 本地图片的文件夹: main, SKU, detail and mobile-detail images.
+        /// </summary>
+        public enum eImages
+        {
+            PImg,
+            SImg,
+            DImg,
+            SDImg
+        }
+
+        public string this[string columnName]
+        {
+            get
+            {
+                switch (columnName)
+                {
+                    case "Subject":
+                        if (string.IsNullOrWhiteSpace(Subject))
+                            return "标题不能为空";
+                        break;
+                    case "CategoryId":
+                        if (CategoryId <= 0)
+                            return "类目不能为空";
+                        break;
+                    case "Images":
+                        if (Images == null || Images.Length == 0)
+                            return "主图不能为空";
+                        break;
+                    case "SkuPriceList":
+                        return SkuPriceList?.Select(o => o.Error).FirstOrDefault(e => !string.IsNullOrWhiteSpace(e)) ?? string.Empty;
+                }
+                return string.Empty;
+            }
+        }
+
+        public string Error
+        {
+            get { return this.GetError(); }
+        }
+
+        /// <summary>
+        /// 获取sku中的最小供货价; 0 without SKUs.
+        /// </summary>
+        public double GetMinPrice()
+        {
+            return SkuPriceList != null && SkuPriceList.Count > 0 ? SkuPriceList.Min(o => o.SupplyPrice) : 0;
+        }
+
+        /// <summary>
+        /// 设置标题: the subject of the given language first, the other languages' after it.
+        /// </summary>
+        public static List<ChoiceProductSubject> SetSubject(List<ChoiceProductSubject> subjects, string subject, Locale locale)
+        {
+            var result = new List<ChoiceProductSubject> { new ChoiceProductSubject { Locale = locale, Subject = subject } };
+            if (subjects != null)
+            {
+                result.AddRange(subjects.Where(o => o.Locale != locale));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// A copy of the product whose image lists are its own, so saving the copy's images leaves the source's.
+        /// </summary>
+        public ChoiceProductInfo Clone()
+        {
+            var copy = (ChoiceProductInfo)MemberwiseClone();
+            copy.Images = (AliProductImage[])Images?.Clone();
+            copy.MarketImageList = MarketImageList?.Select(o => o == null ? null : new ChoiceMarketImageInfo { ImageType = o.ImageType, Url = o.Url }).ToArray();
+            return copy;
+        }
     }
 }

@@ -102,6 +102,10 @@ namespace JSON.GTA.Choice.Entity
         [Display(Name = "方图")]
         square = 2,
         三合一图片 = 3,
-        有水印图 = 4
+        有水印图 = 4,
+        /// <summary>
+        /// 店铺主图: an image type the product moving does not know
+        /// </summary>
+        ShopMainImage = 5
     }
 }

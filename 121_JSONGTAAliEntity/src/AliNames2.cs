@@ -15,5 +15,7 @@ namespace JSON.GTA.Ali.Entity
         public Dictionary<string, string> Names { get; }
 
         public string this[string language] => Names != null && Names.TryGetValue(language, out var name) ? name : null;
+
+        public string NameCn => this["zh"];
     }
 }

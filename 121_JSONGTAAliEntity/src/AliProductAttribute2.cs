@@ -29,5 +29,11 @@ namespace JSON.GTA.Ali.Entity
         public bool Required { get; }
 
         public bool Visible { get; }
+
+        public string DisplayName => Names?.NameCn;
+
+        public AliProductAttributeShowTypes AttributeShowTypeValue => ShowType;
+
+        public override string ToString() => DisplayName;
     }
 }

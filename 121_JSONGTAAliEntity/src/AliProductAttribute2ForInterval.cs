@@ -14,5 +14,14 @@ namespace JSON.GTA.Ali.Entity
         }
 
         public IList<AliProductAttributeUnit2> Units { get; }
+
+        /// <summary>
+        /// The range the product gives, and its unit.
+        /// </summary>
+        public string StartValue { get; set; }
+
+        public string EndValue { get; set; }
+
+        public AliProductAttributeUnit2 SelectedUnit { get; set; }
     }
 }

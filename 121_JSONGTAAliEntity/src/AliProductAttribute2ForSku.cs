@@ -5,19 +5,16 @@ namespace JSON.GTA.Ali.Entity
     /// <summary>
     /// A SKU attribute (color, size...), chosen from its values, with its custom name and picture switches.
     /// </summary>
-    public class AliProductAttribute2ForSku : AliProductAttribute2
+    public class AliProductAttribute2ForSku : AliProductAttribute2WithChildren
     {
         public AliProductAttribute2ForSku(long id, AliNames2 names, AliProductAttributeShowTypes showType, string inputType, bool keyAttribute, bool required, bool visible, List<AliProductAttributeValue2> values, int specialIdentify, bool customName, bool customPic, string skuStyleValue)
-            : base(id, names, showType, inputType, keyAttribute, required, visible)
+            : base(id, names, showType, inputType, keyAttribute, required, visible, values)
         {
-            Values = values;
             SpecialIdentify = specialIdentify;
             CustomName = customName;
             CustomPic = customPic;
             SkuStyleValue = skuStyleValue;
         }
-
-        public List<AliProductAttributeValue2> Values { get; }
 
         public int SpecialIdentify { get; }
 

@@ -19,5 +19,7 @@ namespace JSON.GTA.Ali.Entity
         /// True when choosing this value opens further attributes.
         /// </summary>
         public bool HasSubAttr { get; set; }
+
+        public override string ToString() => Names?.NameCn;
     }
 }

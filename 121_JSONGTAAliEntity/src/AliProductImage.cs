@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 
 namespace JSON.GTA.Ali.Entity
@@ -20,6 +21,11 @@ namespace JSON.GTA.Ali.Entity
         public static AliProductImage Create(string imageUri)
         {
             return string.IsNullOrWhiteSpace(imageUri) ? null : new AliProductImage { ImageUri = imageUri };
+        }
+
+        public static AliProductImage[] Create(List<string> imageUris)
+        {
+            return Create(imageUris.ToArray());
         }
 
         public static AliProductImage[] Create(string[] imageUris)

@@ -33,5 +33,14 @@ namespace JSON.GTA.Ali.Entity
         public string AttrValueEnd { get; set; }
 
         public string AttrValueUnit { get; set; }
+
+        /// <summary>
+        /// The category attribute of AttrId and its chosen value, looked up by the caller; not kept.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public AliProductAttribute2 Attribute { get; set; }
+
+        [Newtonsoft.Json.JsonIgnore]
+        public AliProductAttributeValue2 AttributeValue { get; set; }
     }
 }

@@ -30,7 +30,19 @@ namespace JSON.GTA.Ali.Entity
 
         public long AttrValueId { get; private set; }
 
-        public string AttrValue { get; set; }
+        /// <summary>
+        /// The category's SKU attribute of AttrId and its value of AttrValueId, looked up by the caller.
+        /// </summary>
+        [JsonIgnore]
+        public AliProductAttribute2ForSku Attr { get; set; }
+
+        [JsonIgnore]
+        public AliProductAttributeValue2 AttrValue { get; set; }
+
+        /// <summary>
+        /// The seller's own name of the value, else the value's name.
+        /// </summary>
+        public string DisplayAttrValue => string.IsNullOrWhiteSpace(CustomAttrValue) ? AttrValue?.ToString() : CustomAttrValue;
 
         /// <summary>
         /// 自定义的属性值名称

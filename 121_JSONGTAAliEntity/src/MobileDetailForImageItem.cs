@@ -8,5 +8,10 @@ namespace JSON.GTA.Ali.Entity
         public string ImgUrl { get; set; }
 
         public string TargetUrl { get; set; }
+
+        /// <summary>
+        /// False when the image could not be saved locally.
+        /// </summary>
+        public bool IsThereAre { get; set; }
     }
 }

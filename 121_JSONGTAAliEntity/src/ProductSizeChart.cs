@@ -20,5 +20,12 @@ namespace JSON.GTA.Ali.Entity
         public long CategoryId { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>
+        /// Whether it is the category's default chart.
+        /// </summary>
+        public bool Default { get; set; }
+
+        public string ModelName { get; set; }
     }
 }

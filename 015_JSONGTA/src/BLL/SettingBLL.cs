@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.Linq;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Entity;
 using Newtonsoft.Json;
@@ -19,6 +20,16 @@ namespace JSON.GTA.BLL
         public static SettingBLL CreateInstance()
         {
             return new SettingBLL();
+        }
+
+        /// <summary>
+        /// 服务器违禁词: the words of the current shop's platform on the account server's prohibited list;
+        /// null without a current shop.
+        /// </summary>
+        public string[] QueryServerWordcquiredata()
+        {
+            var shop = AppContext.CurrentShop;
+            return shop == null ? null : ApiClient.GetProhibitedClient().GetProhibitedWords(shop.ShopType)?.Select(w => w.Word).ToArray();
         }
 
         public string GetSetting(SettingKeys key)

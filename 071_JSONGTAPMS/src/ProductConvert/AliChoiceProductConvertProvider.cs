@@ -41,7 +41,7 @@ namespace JSON.GTA.PMS.ProductConvert
             // certifications are mapped only for products imported from the international site or
             // from Choice. An Arise import gets just its marketing images below, so its SKU list,
             // category and property list stay unset.
-            if (pdmProduct.ImportSoure == ShopType.Alibaba_International || pdmProduct.ImportSoure == ShopType.CHOICE)
+            if (pdmProduct.ImportSoure == ShopType.Choice || pdmProduct.ImportSoure == ShopType.Ali)
             {
                 #region CagegoryProperties
                 if (pdmProduct.CagegoryProperty != null && pdmProduct.CagegoryProperty.Any())
@@ -156,7 +156,7 @@ namespace JSON.GTA.PMS.ProductConvert
                 // serialized ChoiceMarketImageInfo and ChoiceProductSubject, exactly as
                 // ConvertToPMS writes them. Choice products hold name/value pairs that are mapped
                 // to those types here.
-                if (pdmProduct.ImportSoure == ShopType.Alibaba_International)
+                if (pdmProduct.ImportSoure == ShopType.Choice)
                 {
                     platformProduct.MarketImageList = JsonConvert.DeserializeObject<ChoiceMarketImageInfo[]>(pdmProduct.Expand7);
                     platformProduct.SubjectList = JsonConvert.DeserializeObject<List<ChoiceProductSubject>>(pdmProduct.Expand8);
@@ -236,7 +236,7 @@ namespace JSON.GTA.PMS.ProductConvert
 
             // Only international-site products are accepted here, even though ConvertFromPMS also
             // builds Choice products.
-            if (fromProduct.FromShopType != ShopType.Alibaba_International)
+            if (fromProduct.FromShopType != ShopType.Choice)
             {
                 throw new ConvertFailException(string.Format("产品的平台{0}不属于此提供器", fromProduct.FromShopType.ToString()));
             }
@@ -245,15 +245,15 @@ namespace JSON.GTA.PMS.ProductConvert
             var aliProduct = (ChoiceProductInfo)fromProduct;
 
             //获取当前店铺的营销模块
-            var marketBLL = MarketingModuleBLL.CreateInstances(AppContext.AssociatedShops.FirstOrDefault(t => t.ShopType == ShopType.Alibaba_International && t.ShopId == aliProduct.ShopId));
+            var marketBLL = MarketingModuleBLL.CreateInstances(AppContext.AssociatedShops.FirstOrDefault(t => t.ShopType == ShopType.Choice && t.ShopId == aliProduct.ShopId));
 
             PMSProduct revertProduct = new PMSProduct(fromProduct.ProductIdentity, fromProduct.Subject)
             {
-                ImportSoure = ShopType.Alibaba_International
+                ImportSoure = ShopType.Choice
             };
             revertProduct.LocalId = aliProduct.ProLocalId;
             revertProduct.OnlineProductId = aliProduct.ProductId.HasValue ? aliProduct.ProductId.GetValueOrDefault().ToString() : null;
-            revertProduct.ShopId = aliProduct.ShopId;
+            revertProduct.ShopId = (int)aliProduct.ShopId;
             revertProduct.CategoryId = aliProduct.CategoryId.ToString();
             // The platform gives a single category name, so it fills both the English and Chinese
             // fields.

@@ -75,7 +75,11 @@ namespace JSON.GTA.PMS.ProductConvert
                 case ShopType.Arise:
                     cacheProviders.Add(toPlatform, new AriseProductConvertProvider());
                     break;
-                // Ali, Choice and eBay providers stay out of the build until their platforms' parts build.
+
+                case ShopType.Choice:
+                    cacheProviders.Add(toPlatform, new AliChoiceProductConvertProvider());
+                    break;
+                // Ali and eBay providers stay out of the build until their platforms' parts build.
                 // Nothing is cached for an unsupported type, so every request for it throws again.
                 default:
                     throw new NotSupportConvertProviderException(toPlatform);
