@@ -65,9 +65,8 @@ namespace JSON.GTA.Choice.BLL
             _orderApi = OrderApi.Current;
 
             this.Categories = OrderCategoryInfo.CreateCategories();
-            // Starts on the Ordered category. First throws if CreateCategories returns no category
-            // with that name.
-            this.SelectedCategory = this.Categories.First(item => item.CategoryName == ChoiceCategoryName.Ordered);
+            // Starts on the tab of all orders.
+            this.SelectedCategory = this.Categories.First(item => item.CategoryName == ChoiceCategoryName.AllInvoices);
 
             this.SearchValue = new OrderSearchBLL();
             // An unreadable or unknown saved display mode is ignored, so the view keeps the
@@ -109,9 +108,9 @@ namespace JSON.GTA.Choice.BLL
 
         private void setShops()
         {
-            // Only AliExpress shops marked for display are kept. If there are no associated shops,
+            // Only Choice shops marked for display are kept. If there are no associated shops,
             // Shops keeps its previous value.
-            var shop = AppContext.AssociatedShops?.Where(s => s.ShopType == ShopType.AliExpress && s.IsDisplay);
+            var shop = AppContext.AssociatedShops?.Where(s => s.ShopType == ShopType.Choice && s.IsDisplay);
             if (shop != null)
             {
                 this.Shops = shop.ToArray();
@@ -918,7 +917,7 @@ namespace JSON.GTA.Choice.BLL
 
                 case OrderOnlineState.WaitForSupplierSend://卖家未发货
                 case OrderOnlineState.SellerPartSend://卖家部分发货
-                    return OrderLocalState.HasInStock;//已入库
+                    return OrderLocalState.PackDelivery;//打包发货
 
                 case OrderOnlineState.WaitBuyerAcceptGoods://卖家已发货,等待买家收货
                 case OrderOnlineState.Finish://订单成功结束

@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using System.Linq;
+using JSON.GTA;
+using JSON.GTA.Ali.Entity;
+using JSON.GTA.API.Contract;
+using JSON.GTA.Choice.BLL;
+using JSON.GTA.Choice.DAL.Impl;
+using JSON.GTA.Choice.Entity;
+using JSON.GTA.Entity;
+using JSON.GTA.Tasks;
+using JSON.GTA.Utilities;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using AppContext = JSON.GTA.AppContext;
+
+namespace Enterprise.Tests.ChoiceBll
+{
+    /// <summary>
+    /// The Choice business layer's jobs (099) through the Choice API against the shared local gateway
+    /// (Miravia:Host, port 18112) and the Qimen gateway (QimenGatewayUrl, port 18013).
+    /// </summary>
+    public class ChoiceBllTests : IDisposable
+    {
+        private readonly OnlineShop _shop = new OnlineShop(new Random().Next(100000, 999999), ShopType.Choice, "cn-8001") { AccessToken = "tok-99", Nickname = "choice-99", Setting = new ChoiceShopSetting() };
+
+        public void Dispose()
+        {
+            System.Data.SQLite.SQLiteConnection.ClearAllPools();
+            try { Directory.Delete(_shop.GetShopDBPath(true), true); } catch (IOException) { }
+        }
+
+        /// <summary>The gateway's answer by API method name and request.</summary>
+        private static LocalServer Gateway(Func<string, LocalServer.Request, string> answer)
+        {
+            return new LocalServer(18112, r => (200, answer(r.Query["method"] ?? r.Form["method"], r)));
+        }
+
+        private static string Param(LocalServer.Request r, string name) => r.Form[name] ?? r.Query[name];
+
+        [Fact]
+        public void Product_sync_saves_the_shops_listed_products_locally()
+        {
+            var detail = "{\"code\":\"0\",\"one_stop_service_product_dto\":{\"product_info_dto\":{\"product_id\":{0},\"category_id\":200001,"
+                + "\"subject_list\":[{\"locale\":\"en_US\",\"value\":\"Lamp {0}\"}]},\"product_ext_dto\":{},\"multimedia\":{\"main_image_list\":[\"http://img.test/{0}.jpg\"]},"
+                + "\"package_dto\":{\"gross_weight\":\"0.5\"},\"product_sku_list\":[{\"sku_code\":\"L-{0}\",\"supply_price\":\"12.5\",\"sku_id\":9{0}}]}}";
+            using (var gateway = Gateway((method, r) => method == "aliexpress.choice.products.list"
+                ? "{\"code\":\"0\",\"result\":{\"total_count\":2,\"product_list\":[{\"product_id\":501},{\"product_id\":502}]}}"
+                : detail.Replace("{0}", Param(r, "product_id"))))
+            {
+                var bll = ProductBLL.CreateInstance(_shop);
+                for (int i = 0; i < 200 && bll.IsWaiting; i++) System.Threading.Thread.Sleep(50);
+
+                bll.NewDownloadAll(true, new[] { ChoiceOnlineState.ONLINE }, new GTATask("同步", new Action(() => { })));
+
+                var list = gateway.Requests.First(r => Param(r, "method") == "aliexpress.choice.products.list");
+                Assert.Contains("\"product_status\":\"ONLINE\"", Param(list, "search_condition_do"));
+                var stored = new ProductDAL(_shop).GetAllProducts().OrderBy(p => p.ProductId).ToArray();
+                Assert.Equal(new long?[] { 501, 502 }, stored.Select(p => p.ProductId).ToArray());
+                Assert.All(stored, p => Assert.True(p.ProLocalId > 0));
+                Assert.Equal(ChoiceOnlineState.ONLINE, stored[0].OnlineState);
+            }
+        }
+
+        [Fact]
+        public void Purchase_orders_awaiting_the_sellers_delivery_are_downloaded_and_handed_to_the_carriers()
+        {
+            var shop = _shop;
+            WebUtility.OptimalRoute();
+            AppContext.SetAccount(new MemberInfo { Id = 99, Account = "seller", Password = "pw" }, null, new OnlineShop[0]);
+            // the account's only Choice shop is this one, whatever shops other tests left
+            var others = AppContext.AssociatedShops.Where(s => s.ShopType == ShopType.Choice).ToArray();
+            foreach (var other in others) AppContext.AssociatedShops.Remove(other);
+            AppContext.AssociatedShops.Add(shop);
+            AppContext.OnShopChange();
+            try
+            {
+                // order numbers are the platform's own, so each run has its own
+                var po = "PO-" + shop.ShopId + "-";
+                var pages = "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":2,\"data\":["
+                    + "{\"purchase_order_no\":\"" + po + "1\",\"status\":43,\"store_name\":\"Warehouse 9\",\"total_quantity\":2,\"total_amount\":\"6.00\"},"
+                    + "{\"purchase_order_no\":\"" + po + "2\",\"status\":43,\"store_name\":\"Warehouse 9\",\"total_quantity\":1,\"total_amount\":\"4.00\"}]}}";
+                var none = "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":0,\"data\":[]}}";
+                using (new LocalServer(18015, r => (200, "[]")))
+                using (var gateway = Gateway((method, r) =>
+                {
+                    switch (method)
+                    {
+                        case "aliexpress.ascp.po.pageQuery":
+                            var query = JObject.Parse(Param(r, "param0"));
+                            return (long)query["status"] == (long)OrderOnlineState.WaitForSupplierSend && (long)query["order_type"] == (long)ChoiceOrderType.AllInFive ? pages : none;
+                        case "aliexpress.ascp.po.item.query":
+                            var number = (string)JObject.Parse(Param(r, "purchase_order_item_query"))["purchase_order_no"];
+                            return "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":1,\"data_list\":[{\"purchase_order_no\":\"" + number
+                                + "\",\"title\":\"Cup\",\"barcode\":\"B-" + number + "\",\"quantity\":\"2\",\"purchase_price_dec\":\"3.00\",\"sc_item_id\":7}]}}";
+                        default:
+                            return "{\"code\":\"0\",\"result\":{\"success\":true}}";
+                    }
+                }))
+                {
+                    // as the order page does: its list loaded, then the download button's task on the task engine
+                    var bll = OrderBLL.CreateInstance();
+                    bll.BeginInitialize();
+                    bll.DownloadShopOrder();
+                    for (int i = 0; i < 600 && bll.IsDownloading; i++) System.Threading.Thread.Sleep(50);
+                }
+
+                var orders = JSON.GTA.ShopOrders.AwaitingShipment(shop).OrderBy(o => o.Number).ToArray();
+                Assert.Equal(new[] { po + "1", po + "2" }, orders.Select(o => o.Number).ToArray());
+                Assert.Equal("Warehouse 9", orders[0].Receiver.Name);
+                Assert.Equal("B-" + po + "2", orders[1].Products.Single().SkuCode);
+            }
+            finally
+            {
+                AppContext.AssociatedShops.Remove(shop);
+                foreach (var other in others) AppContext.AssociatedShops.Add(other);
+                AppContext.OnShopChange();
+                foreach (var old in OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Where(o => o.CurrentShop?.ShopId == shop.ShopId))
+                    OrderDAL.Current.ShiftDelete(old);
+            }
+        }
+
+        [Fact]
+        public void Prohibited_word_check_asks_the_platform_and_names_each_word_where_it_stands()
+        {
+            _shop.Setting = new ChoiceShopSetting { DetectionTypes = new[] { DetectionType.Line } };
+            const string answer = "{\"aliexpress_postproduct_findproductprohibitedwords_response\":{\"result\":{"
+                + "\"title_prohibited_words\":[{\"primary_word\":\"gucci\",\"types\":[\"BRAND_TYPE\"]}],"
+                + "\"detail_prohibited_word\":[{\"primary_word\":\"replica\",\"types\":[\"FORBIDEN_TYPE\",\"TORT_TYPE\"]}]}}}";
+            using (var gateway = new LocalServer(18013, r => LocalServer.Json(answer)))
+            {
+                var bll = ProductBLL.CreateInstance(_shop);
+                for (int i = 0; i < 200 && bll.IsWaiting; i++) System.Threading.Thread.Sleep(50);
+                var product = new ChoiceProductInfo
+                {
+                    CategoryId = 200001,
+                    Subject = "Gucci style bag",
+                    DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<DeTailLocale>(new[]
+                    {
+                        new DeTailLocale { LocaleType = Locale.Default, WebDetail = new System.Collections.Generic.List<ProductDetailNew> { new ProductDetailNewForHtml { Contents = "<p>A replica bag</p>" } } }
+                    })
+                };
+
+                var ex = Assert.Throws<ProhibitedException>(() => bll.FindAeProductProhibitedWords(product));
+
+                var form = gateway.Requests.Single(r => r.Form["method"] == "aliexpress.postproduct.findproductprohibitedwords").Form;
+                Assert.Equal("Gucci style bag", form["title"]);
+                Assert.Equal("A replica bag", form["detail"]);
+                Assert.Equal(new[] { ProhibitedKind.Detail + " replica FORBIDEN_TYPE,TORT_TYPE", ProhibitedKind.Title + " gucci BRAND_TYPE" },
+                    ex.Details.Select(d => d.Kind + " " + d.PrimaryWord + " " + string.Join(",", d.Types)).ToArray());
+            }
+        }
+
+        [Fact]
+        public void Product_sync_stops_with_the_gateways_error_after_its_retries()
+        {
+            using (var gateway = Gateway((method, r) => "{\"code\":\"IllegalAccessToken\",\"message\":\"The specified access token is invalid\"}"))
+            {
+                var bll = ProductBLL.CreateInstance(_shop);
+                for (int i = 0; i < 200 && bll.IsWaiting; i++) System.Threading.Thread.Sleep(50);
+
+                var ex = Assert.ThrowsAny<Exception>(() => bll.NewDownloadAll(true, new[] { ChoiceOnlineState.ONLINE }, new GTATask("同步", new Action(() => { }))));
+
+                Assert.Equal("同步产品失败，请稍后重试！", ex.Message);
+                Assert.Contains("The specified access token is invalid", ex.InnerException.Message);
+                Assert.Equal(4, gateway.Requests.Count);
+                Assert.Empty(new ProductDAL(_shop).GetAllProducts());
+            }
+        }
+    }
+}
