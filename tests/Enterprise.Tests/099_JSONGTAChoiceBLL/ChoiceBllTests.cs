@@ -63,6 +63,61 @@ namespace Enterprise.Tests.ChoiceBll
         }
 
         [Fact]
+        public void Publishing_posts_the_local_product_and_keeps_it_with_its_new_id_awaiting_approval()
+        {
+            // the picture as the capture keeps it, a local file, which publishing uploads first
+            var picture = Path.Combine(Directory.CreateDirectory(_shop.GetShopDBPath(true)).FullName, "lamp.jpg");
+            File.WriteAllBytes(picture, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10, 0x4A, 0x46, 0x49, 0x46, 0, 1, 0xFF, 0xD9 });
+            using (new LocalServer(18015, r => (200, "[]")))
+            using (var gateway = Gateway((method, r) => method == "aliexpress.choice.product.post" ? "{\"code\":\"0\",\"product_id\":601}"
+                : "{\"code\":\"0\",\"result\":{\"success\":true,\"url\":\"https://ae01.alicdn.com/kf/lamp.jpg\"}}"))
+            {
+                var bll = ProductBLL.CreateInstance(_shop);
+                for (int i = 0; i < 200 && bll.IsWaiting; i++) System.Threading.Thread.Sleep(50);
+                var sku = new ChoiceProductSkuPrice(new System.Collections.Generic.List<AliProductSkuProperty>()) { SkuCode = "L-1", SupplyPrice = 12.5, PackagWeight = 0.5, PackageLength = 10, PackageWidth = 10, PackageHeight = 20 };
+                var product = new ChoiceProductInfo
+                {
+                    Subject = "Desk lamp",
+                    CategoryId = 200001,
+                    LocaleType = Locale.en_MY,
+                    Images = AliProductImage.Create(new[] { picture }),
+                    SkuPriceList = new System.Collections.ObjectModel.ReadOnlyCollection<ChoiceProductSkuPrice>(new[] { sku }),
+                    DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<DeTailLocale>(new[]
+                    {
+                        new DeTailLocale { LocaleType = Locale.en_MY, WebDetail = new System.Collections.Generic.List<ProductDetailNew> { new ProductDetailNewForHtml { Contents = "<p>Warm light</p>" } } }
+                    })
+                };
+
+                // saved by the product editor first, then published
+                Assert.True(bll.EnsureLocalLatest(product));
+                Assert.True(bll.ReleaseProduct(product), product.ErrorMessage);
+
+                var post = gateway.Requests.Single(r => Param(r, "method") == "aliexpress.choice.product.post");
+                Assert.Contains("Desk lamp", Param(post, "one_stop_service_product_dto"));
+                Assert.Contains("https://ae01.alicdn.com/kf/lamp.jpg", Param(post, "one_stop_service_product_dto"));
+                Assert.Equal(601, product.ProductId);
+                Assert.Equal(ChoiceOnlineState.PENDING_APPROVAL, product.OnlineState);
+                var stored = new ProductDAL(_shop).GetAllProducts().Single();
+                Assert.Equal(601, stored.ProductId);
+                Assert.Equal(ChoiceLocalState.产品, stored.LocalState);
+            }
+        }
+
+        [Fact]
+        public void Size_charts_of_a_category_are_read_with_the_default_one_marked()
+        {
+            const string answer = "{\"aliexpress_postproduct_getsizechartinfobycategoryi_response\":{\"result\":{\"sizechart_dto_list\":["
+                + "{\"sizechart_id\":71,\"name\":\"Shoes EU\",\"model_name\":\"EU\",\"is_default\":\"true\"},{\"sizechart_id\":72,\"name\":\"Shoes US\",\"model_name\":\"US\",\"is_default\":\"false\"}]}}}";
+            using (var gateway = new LocalServer(18013, r => LocalServer.Json(answer)))
+            {
+                var charts = ProductBLL.CreateInstance(_shop).GetSizeChartList(200001);
+
+                Assert.Equal("200001", gateway.Requests.Single(r => r.Form["method"] == "aliexpress.postproduct.getsizechartinfobycategoryi").Form["category_id"]);
+                Assert.Equal(new[] { "71 Shoes EU EU True", "72 Shoes US US False" }, charts.Select(c => c.SizeChartId + " " + c.Name + " " + c.ModelName + " " + c.Default).ToArray());
+            }
+        }
+
+        [Fact]
         public void Purchase_orders_awaiting_the_sellers_delivery_are_downloaded_and_handed_to_the_carriers()
         {
             var shop = _shop;
