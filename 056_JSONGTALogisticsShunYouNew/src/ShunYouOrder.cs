@@ -16,7 +16,7 @@ namespace JSON.GTA.Logistics.ShunYouNew
     /// Editable copy of a LogisticsOrder2 for the order dialog. It raises change notifications and
     /// checks required fields through IDataErrorInfo.
     /// </summary>
-    internal class ShunYouOrder : INotifyPropertyChanged, IDataErrorInfo
+    public class ShunYouOrder : INotifyPropertyChanged, IDataErrorInfo
     {
         /// <summary>
         /// The message names "data", but the argument being checked is order.

@@ -38,6 +38,9 @@ namespace JSON.GTA.Logistics
         /// <summary>The order's own IOSS number, declared when the VAT was collected at sale.</summary>
         public string IossNum { get; set; }
 
+        /// <summary>The marks set on the order; some say where its IOSS number comes from.</summary>
+        public JSON.GTA.API.Contract.MarkCollection Marks { get; set; }
+
         public EUOrderType AlreadyTaxedType { get; set; }
 
         /// <summary>The value to declare for the whole order.</summary>
