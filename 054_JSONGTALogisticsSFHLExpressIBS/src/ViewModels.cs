@@ -18,7 +18,7 @@ using JSON.GTA.ControlLibrary;
 
 namespace JSON.GTA.Logistics.SFHLExpressIBS
 {
-    class ViewModels : INotifyPropertyChanged
+    public class ViewModels : INotifyPropertyChanged
     {
         private MyTypes myType;
 
@@ -68,7 +68,7 @@ namespace JSON.GTA.Logistics.SFHLExpressIBS
         /// </summary>
         public void LoadPickupAddress()
         {
-            try { this.Sender = SerializeHelper.Deserialize<SendAddressInfo>(GetSendFileName(), SerializeType.XmlSerializer); }
+            try { this.Sender = SerializeHelper.Deserialize<SendAddressInfo>(GetSendFileName(), SerializeType.XmlSerializer) ?? new SendAddressInfo(); }
             catch { this.Sender = new SendAddressInfo(); }
         }
         /// <summary>
@@ -76,7 +76,7 @@ namespace JSON.GTA.Logistics.SFHLExpressIBS
         /// </summary>
         public void LoadPickupAddress1()
         {
-            try { this.Sender1 = SerializeHelper.Deserialize<SendCertificateInformation>(GetSendFileName1(), SerializeType.XmlSerializer); }
+            try { this.Sender1 = SerializeHelper.Deserialize<SendCertificateInformation>(GetSendFileName1(), SerializeType.XmlSerializer) ?? new SendCertificateInformation(); }
             catch { this.Sender1 = new SendCertificateInformation(); }
         }
 
@@ -635,11 +635,30 @@ namespace JSON.GTA.Logistics.SFHLExpressIBS
         /// </summary>
         public static bool ValidationLogin()
         {
-            string[] hlConfig = LogisticsClientHelper.Read(LogisticsCompany.中国邮政自定义);
+            string[] hlConfig = LogisticsClientHelper.Read(LogisticsCompany.顺丰国际ibs);
             if (hlConfig != null && hlConfig.Length >= 2 && hlConfig.Length <= 3
                 && !String.IsNullOrWhiteSpace(hlConfig[0]) && !String.IsNullOrWhiteSpace(hlConfig[1]))
                 return true;
+            return ShowLoginWindow();
+        }
+
+        /// <summary>
+        /// The login dialog, opened apart so that a saved account is checked without loading the window.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static bool ShowLoginWindow()
+        {
             return LoginWindow.ShowWindow();
+        }
+
+        /// <summary>
+        /// The order service's address: appSettings "SFHLExpressIBS:Host" (scheme and host, ending in "/")
+        /// in place of the SF host.
+        /// </summary>
+        public static string GetServiceUri()
+        {
+            var host = System.Configuration.ConfigurationManager.AppSettings["SFHLExpressIBS:Host"];
+            return (string.IsNullOrWhiteSpace(host) ? "https://osms.sf-express.com/" : host) + "osms/services/OrderWebService?wsdl";
         }
 
         /// <summary>
@@ -753,7 +772,7 @@ namespace JSON.GTA.Logistics.SFHLExpressIBS
 
             using (WebClient wc = new WebClient())
             {
-                result = Encoding.UTF8.GetString(wc.UploadData("https://osms.sf-express.com/osms/services/OrderWebService?wsdl", Encoding.UTF8.GetBytes(soapXml)));
+                result = Encoding.UTF8.GetString(wc.UploadData(GetServiceUri(), Encoding.UTF8.GetBytes(soapXml)));
             }
             return result;
         }

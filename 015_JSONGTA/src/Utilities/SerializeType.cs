@@ -16,6 +16,6 @@ namespace JSON.GTA.Utilities
         /// <summary>
         /// Other names of Json, Binary (base64 text) and Xml the data layers use.
         /// </summary>
-        JSON = Json, JSONSerialize = Json, BinaryBase64 = Binary, XML = Xml
+        JSON = Json, JSONSerialize = Json, BinaryBase64 = Binary, XML = Xml, XmlSerializer = Xml
     }
 }
