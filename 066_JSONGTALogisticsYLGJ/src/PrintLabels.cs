@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using JSON.GTA.Entity;
+using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.ControlLibrary;
 

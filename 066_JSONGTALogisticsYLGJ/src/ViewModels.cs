@@ -1,4 +1,5 @@
 using JSON.GTA.API.Contract;
+using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.Logistics;
@@ -87,7 +88,8 @@ namespace JSON.GTA.Logistics.YLGJ
         /// </summary>
         public ObservableCollection<Order> Orders { get; private set; }
 
-        private CreateOrder createOrder;
+        // Kept as an object, so that the model loads where the window's library does not.
+        private object createOrder;
         private ReadOnlyCollection<LogisticsOrder2> Source;
         private ShopType ShopType;
         /// <summary>

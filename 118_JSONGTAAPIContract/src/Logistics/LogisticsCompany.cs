@@ -97,6 +97,7 @@ namespace JSON.GTA.Logistics
         联邦出口,
         贵州邮政,
         通达ISY,
-        顺丰国际ibs
+        顺丰国际ibs,
+        YLGJ
     }
 }
