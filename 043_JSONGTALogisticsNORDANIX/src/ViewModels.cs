@@ -398,7 +398,8 @@ namespace JSON.GTA.Logistics.NORDANIX
         }
         #endregion
 
-        private CreateOrder createOrder;
+        // Kept as an object, so that the model loads where the window's library does not.
+        private object createOrder;
         /// <summary>
         /// The original orders. Orders wraps each of them in an Order in the same sequence.
         /// </summary>
@@ -425,7 +426,7 @@ namespace JSON.GTA.Logistics.NORDANIX
                 source.Add(new Order(o));
             }
             this.Orders = new ObservableCollection<Order>(source);
-            this.createOrder.Loaded += createOrder_Loaded;
+            createOrder.Loaded += createOrder_Loaded;
             // This is null when there are no orders.
             this.SelectedItem = Orders.FirstOrDefault();
         }

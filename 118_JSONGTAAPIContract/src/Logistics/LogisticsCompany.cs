@@ -98,6 +98,7 @@ namespace JSON.GTA.Logistics
         贵州邮政,
         通达ISY,
         顺丰国际ibs,
-        YLGJ
+        YLGJ,
+        NORDANIX
     }
 }
