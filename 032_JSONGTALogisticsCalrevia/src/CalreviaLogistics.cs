@@ -136,7 +136,7 @@ namespace JSON.GTA.Logistics.Calrevia
             return submit(new CalreviaOrder(order), order);
         }
 
-        private LogisticsResult2 submit(CalreviaOrder order, LogisticsOrder2 orderSource)
+        internal LogisticsResult2 submit(CalreviaOrder order, LogisticsOrder2 orderSource)
         {
             if (Helper.ValidationLogin())
             {

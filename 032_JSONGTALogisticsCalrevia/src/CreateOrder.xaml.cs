@@ -501,6 +501,12 @@ namespace JSON.GTA.Logistics.Calrevia
 
         public static string GetServiceUri()
         {
+            // appSettings "Calrevia:Host" (ending in "/") points the plug-in at another service, in place of its fixed IP address.
+            var host = System.Configuration.ConfigurationManager.AppSettings["Calrevia:Host"];
+            if (!string.IsNullOrWhiteSpace(host))
+            {
+                return host;
+            }
             if (LogisticsHelper.IsSandBox())
             {
                 return "http://localhost:8352/";

@@ -107,6 +107,13 @@ namespace JSON.GTA.Entity
 
         Tax = NO_TAXED,
 
-        Normal = None
+        Normal = None,
+
+        // The Calrevia names: the shop's tax number (two kinds), or none.
+        OneDayShipping = I_TAXED,
+
+        SpecialLine = U_TAXED,
+
+        obvioustax = None
     }
 }
