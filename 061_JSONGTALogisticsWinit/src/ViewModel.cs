@@ -1,5 +1,4 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.Logistics.Helper;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -20,7 +19,8 @@ namespace JSON.GTA.Logistics.Winit
     {
         [NonSerialized]
         private PropertyChangedEventHandler _propertyChanged;
-        private CreateOrder _owner;
+        // Kept as an object, so that the model loads where the window's library does not.
+        private object _owner;
         private ReadOnlyCollection<LogisticsOrder2> Source;
         private ShopType ShopType;
 
@@ -69,7 +69,7 @@ namespace JSON.GTA.Logistics.Winit
 
             // Warehouse loading waits for the window's Loaded event so the selection dialog can
             // have an owner window.
-            _owner.Loaded += _owner_Loaded;
+            createOrder.Loaded += _owner_Loaded;
 
         }
 
@@ -144,7 +144,7 @@ namespace JSON.GTA.Logistics.Winit
 
             // A cancelled dialog returns null; assigning it still triggers the channel fetch
             // through the Warehouse setter.
-            Warehouse = WareHouseMap.ShowDialog(Warehouses, _owner);
+            Warehouse = WareHouseMap.ShowDialog(Warehouses, (CreateOrder)_owner);
         }
 
         //派送方式

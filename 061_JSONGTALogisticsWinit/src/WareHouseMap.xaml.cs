@@ -1,4 +1,3 @@
-using JSON.GTA.Logistics.Helper;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -1,6 +1,4 @@
 using JSON.GTA.API.Contract;
-using JSON.GTA.Localization;
-using JSON.GTA.Logistics.Helper;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

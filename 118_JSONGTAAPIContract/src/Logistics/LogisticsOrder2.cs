@@ -15,6 +15,9 @@ namespace JSON.GTA.Logistics
 
         public Receiver Receiver { get; set; }
 
+        /// <summary>The platform's own order (package) the host order was read from.</summary>
+        public object Source { get; set; }
+
         public List<LogisticsProduct2> Products { get; set; }
 
         /// <summary>The way and tracking number the order had before this submission.</summary>
