@@ -1,11 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Logistics.NORDANIX
 {
@@ -13,7 +13,7 @@ namespace JSON.GTA.Logistics.NORDANIX
     /// The order window over its model: the carrier's products (loaded when it opens), the sender and the
     /// orders handed in with their receiver, options and goods lines.
     /// </summary>
-    public partial class CreateOrder : BaseWindow
+    public partial class CreateOrder : CarrierOrderWindow
     {
         readonly ViewModels _model;
 
@@ -32,55 +32,34 @@ namespace JSON.GTA.Logistics.NORDANIX
             return (bool)Application.Current.Dispatcher.Invoke(new Func<ReadOnlyCollection<LogisticsOrder2>, ShopType, bool>(ShowDialog), datas, type);
         }
 
-        void Submit(Order[] orders)
+        protected override IList Orders
         {
-            if (!Helper.ValidationLogin())
-                return;
-            _model.WaitMessage = "正在提交……";
-            ThreadProxy.Execute<bool>(() => _model.Submit(orders), obj =>
-            {
-                _model.WaitMessage = string.Empty;
-                if (obj.HasError)
-                {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
-                    return;
-                }
-                if (_model.Orders.Any(o => o.IsSubmitted) && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
-                {
-                    foreach (var item in _model.Orders.Where(o => o.IsSubmitted).ToArray())
-                        _model.Orders.Remove(item);
-                    if (_model.Orders.Count == 0)
-                        DialogResult = true;
-                }
-            });
+            get { return _model.Orders; }
         }
 
-        private void SubmitSingle_Click(object sender, RoutedEventArgs e)
+        protected override bool IsSubmitted(object order)
         {
-            if (MessageBoxHelper.Confirm(Confirms.SubmitCurrentItem))
-                Submit(new[] { (Order)((Button)sender).Tag });
+            return ((Order)order).IsSubmitted;
         }
 
-        private void SubmitAll_Click(object sender, RoutedEventArgs e)
+        protected override void Reset(object order)
         {
-            if (MessageBoxHelper.Confirm(Confirms.SubmitAllItems))
-                Submit(_model.Orders.ToArray());
+            ((Order)order).Reset();
         }
 
-        private void ResetSingle_Click(object sender, RoutedEventArgs e)
+        protected override bool CanSubmit()
         {
-            if (MessageBoxHelper.Confirm(Confirms.ResetCurrentItem))
-                ((Order)((Button)sender).Tag).Reset();
+            return Helper.ValidationLogin();
         }
 
-        private void RemoveSingle_Click(object sender, RoutedEventArgs e)
+        protected override void Submit(object[] orders)
         {
-            if (MessageBoxHelper.Confirm(Confirms.RemoveCurrentItem))
-            {
-                _model.Orders.Remove((Order)((Button)sender).Tag);
-                if (_model.Orders.Count == 0)
-                    DialogResult = true;
-            }
+            _model.Submit(orders.Cast<Order>().ToArray());
+        }
+
+        protected override void ShowWaiting(string message)
+        {
+            _model.WaitMessage = message;
         }
 
         private void SetAccount_Click(object sender, RoutedEventArgs e)
@@ -102,11 +81,6 @@ namespace JSON.GTA.Logistics.NORDANIX
         {
             if (_model.OrderChannels != null)
                 _model.MappingWays();
-        }
-
-        private void Exit_Click(object sender, RoutedEventArgs e)
-        {
-            Close();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -15,7 +16,7 @@ namespace JSON.GTA.Logistics.ShunYouNew
     /// The order window: the orders handed in, each with its channel, receiver, tax numbers and goods;
     /// the channels are loaded when it opens, the sender is the one last used with this carrier.
     /// </summary>
-    public partial class CreateOrder : BaseWindow
+    public partial class CreateOrder : CarrierOrderWindow
     {
         readonly ShopType _shopType;
         readonly ObservableCollection<ShunYouOrder> _orders;
@@ -38,6 +39,38 @@ namespace JSON.GTA.Logistics.ShunYouNew
             if (Application.Current.IsUIThread())
                 return new CreateOrder(datas, type).ShowDialog() == true;
             return (bool)Application.Current.Dispatcher.Invoke(new Func<ReadOnlyCollection<LogisticsOrder2>, ShopType, bool>(ShowDialog), datas, type);
+        }
+
+        protected override IList Orders
+        {
+            get { return _orders; }
+        }
+
+        protected override bool IsSubmitted(object order)
+        {
+            return ((ShunYouOrder)order).IsSubmitted;
+        }
+
+        protected override void Reset(object order)
+        {
+            ((ShunYouOrder)order).reset();
+        }
+
+        protected override bool CanSubmit()
+        {
+            return Helper.ValidationLogin();
+        }
+
+        protected override void Submit(object[] orders)
+        {
+            var sender = _sender;
+            foreach (ShunYouOrder order in orders)
+                Helper.Submit(order, sender);
+        }
+
+        protected override void ShowWaiting(string message)
+        {
+            WaitText.Text = message;
         }
 
         void CreateOrder_Loaded(object sender, RoutedEventArgs e)
@@ -65,65 +98,6 @@ namespace JSON.GTA.Logistics.ShunYouNew
             new LogisticsHelper().MappingWays(_shopType, LogisticsCompany.新顺友, _orders, o => o.Source, Channels, c => c.Name, (o, c) => o.Channelid = c);
         }
 
-        void Submit(ShunYouOrder[] orders)
-        {
-            if (!Helper.ValidationLogin())
-                return;
-            var sender = _sender;
-            ThreadProxy.Execute<bool>(() => orders.Select(o => Helper.Submit(o, sender)).ToList().Any(r => r), obj =>
-            {
-                if (obj.HasError)
-                {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
-                    return;
-                }
-                if ((bool)obj.Result && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
-                {
-                    foreach (var item in _orders.Where(o => o.IsSubmitted).ToArray())
-                        _orders.Remove(item);
-                    if (_orders.Count == 0)
-                        DialogResult = true;
-                }
-            });
-        }
-
-        private void SubmitSingle_Click(object sender, RoutedEventArgs e)
-        {
-            if (MessageBoxHelper.Confirm(Confirms.SubmitCurrentItem))
-                Submit(new[] { (ShunYouOrder)((Button)sender).Tag });
-        }
-
-        private void SubmitAll_Click(object sender, RoutedEventArgs e)
-        {
-            if (MessageBoxHelper.Confirm(Confirms.SubmitAllItems))
-                Submit(_orders.ToArray());
-        }
-
-        private void ResetSingle_Click(object sender, RoutedEventArgs e)
-        {
-            if (MessageBoxHelper.Confirm(Confirms.ResetCurrentItem))
-                ((ShunYouOrder)((Button)sender).Tag).reset();
-        }
-
-        private void ResetAll_Click(object sender, RoutedEventArgs e)
-        {
-            if (MessageBoxHelper.Confirm(Confirms.ResetAllItems))
-            {
-                foreach (var order in _orders)
-                    order.reset();
-            }
-        }
-
-        private void RemoveSingle_Click(object sender, RoutedEventArgs e)
-        {
-            if (MessageBoxHelper.Confirm(Confirms.RemoveCurrentItem))
-            {
-                _orders.Remove((ShunYouOrder)((Button)sender).Tag);
-                if (_orders.Count == 0)
-                    DialogResult = true;
-            }
-        }
-
         private void SetAccount_Click(object sender, RoutedEventArgs e)
         {
             LoginWindow.ShowWindow();
@@ -143,11 +117,6 @@ namespace JSON.GTA.Logistics.ShunYouNew
         private void MappingWays_Click(object sender, RoutedEventArgs e)
         {
             MappingWays();
-        }
-
-        private void Exit_Click(object sender, RoutedEventArgs e)
-        {
-            Close();
         }
     }
 }

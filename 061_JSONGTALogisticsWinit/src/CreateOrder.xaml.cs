@@ -1,11 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using JSON.GTA.API.Contract;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Logistics.Winit
 {
@@ -13,7 +13,7 @@ namespace JSON.GTA.Logistics.Winit
     /// The order window over its model: the warehouse and its delivery ways (loaded when it opens) and the
     /// outbound orders handed in with their receiver, options and products.
     /// </summary>
-    public partial class CreateOrder : BaseWindow
+    public partial class CreateOrder : CarrierOrderWindow
     {
         readonly ViewModel _model;
 
@@ -30,55 +30,34 @@ namespace JSON.GTA.Logistics.Winit
             return (bool)Application.Current.Dispatcher.Invoke(new Func<ReadOnlyCollection<LogisticsOrder2>, ShopType, bool>(ShowDialog), datas, type);
         }
 
-        void Submit(WinitOrder[] orders)
+        protected override IList Orders
         {
-            if (!Helper.ValidationLogin())
-                return;
-            _model.WaitMessage = "正在提交……";
-            ThreadProxy.Execute<bool>(() => _model.Submit(orders), obj =>
-            {
-                _model.WaitMessage = string.Empty;
-                if (obj.HasError)
-                {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
-                    return;
-                }
-                if (_model.Orders.Any(o => o.IsSubmitted) && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
-                {
-                    foreach (var item in _model.Orders.Where(o => o.IsSubmitted).ToArray())
-                        _model.Orders.Remove(item);
-                    if (_model.Orders.Count == 0)
-                        DialogResult = true;
-                }
-            });
+            get { return _model.Orders; }
         }
 
-        private void SubmitSingle_Click(object sender, RoutedEventArgs e)
+        protected override bool IsSubmitted(object order)
         {
-            if (MessageBoxHelper.Confirm(Confirms.SubmitCurrentItem))
-                Submit(new[] { (WinitOrder)((Button)sender).Tag });
+            return ((WinitOrder)order).IsSubmitted;
         }
 
-        private void SubmitAll_Click(object sender, RoutedEventArgs e)
+        protected override void Reset(object order)
         {
-            if (MessageBoxHelper.Confirm(Confirms.SubmitAllItems))
-                Submit(_model.Orders.ToArray());
+            ((WinitOrder)order).Reset();
         }
 
-        private void ResetSingle_Click(object sender, RoutedEventArgs e)
+        protected override bool CanSubmit()
         {
-            if (MessageBoxHelper.Confirm(Confirms.ResetCurrentItem))
-                ((WinitOrder)((Button)sender).Tag).Reset();
+            return Helper.ValidationLogin();
         }
 
-        private void RemoveSingle_Click(object sender, RoutedEventArgs e)
+        protected override void Submit(object[] orders)
         {
-            if (MessageBoxHelper.Confirm(Confirms.RemoveCurrentItem))
-            {
-                _model.Orders.Remove((WinitOrder)((Button)sender).Tag);
-                if (_model.Orders.Count == 0)
-                    DialogResult = true;
-            }
+            _model.Submit(orders.Cast<WinitOrder>().ToArray());
+        }
+
+        protected override void ShowWaiting(string message)
+        {
+            _model.WaitMessage = message;
         }
 
         private void SetAccount_Click(object sender, RoutedEventArgs e)
@@ -90,11 +69,6 @@ namespace JSON.GTA.Logistics.Winit
         {
             if (_model.Channels != null)
                 _model.MappingWays();
-        }
-
-        private void Exit_Click(object sender, RoutedEventArgs e)
-        {
-            Close();
         }
     }
 }
