@@ -117,5 +117,12 @@ namespace JSON.GTA.Entity
         AlreadyHoldTax = U_TAXED,
 
         NeedPayTax = NO_TAXED,
+
+        // The Calrevia names: the shop's tax number (two kinds), or none.
+        OneDayShipping = I_TAXED,
+
+        SpecialLine = U_TAXED,
+
+        obvioustax = None
     }
 }

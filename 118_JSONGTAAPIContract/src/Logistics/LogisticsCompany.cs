@@ -103,6 +103,8 @@ namespace JSON.GTA.Logistics
         SYBERIX,
         VALNERIA,
         DHL,
-        TELVEZO
+        TELVEZO,
+        YLGJ,
+        NORDANIX
     }
 }

@@ -15,6 +15,9 @@ namespace JSON.GTA.Logistics
 
         public Receiver Receiver { get; set; }
 
+        /// <summary>The platform's own order (package) the host order was read from.</summary>
+        public object Source { get; set; }
+
         public List<LogisticsProduct2> Products { get; set; }
 
         /// <summary>The way and tracking number the order had before this submission.</summary>
@@ -37,6 +40,9 @@ namespace JSON.GTA.Logistics
 
         /// <summary>The order's own IOSS number, declared when the VAT was collected at sale.</summary>
         public string IossNum { get; set; }
+
+        /// <summary>The marks set on the order; some say where its IOSS number comes from.</summary>
+        public JSON.GTA.API.Contract.MarkCollection Marks { get; set; }
 
         public EUOrderType AlreadyTaxedType { get; set; }
 
