@@ -30,6 +30,11 @@ namespace JSON.GTA.Ali.Entity
 
         public bool Visible { get; }
 
+        /// <summary>
+        /// The value whose choice brought this attribute in; null for a category's own attributes.
+        /// </summary>
+        public AliProductAttributeValue2 ParentValue { get; internal set; }
+
         public string DisplayName => Names?.NameCn;
 
         public AliProductAttributeShowTypes AttributeShowTypeValue => ShowType;

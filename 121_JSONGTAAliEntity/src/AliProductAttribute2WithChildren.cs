@@ -11,6 +11,8 @@ namespace JSON.GTA.Ali.Entity
             : base(id, names, showType, inputType, keyAttribute, required, visible)
         {
             Values = values;
+            foreach (var value in values ?? new List<AliProductAttributeValue2>())
+                value.Attribute = this;
         }
 
         public List<AliProductAttributeValue2> Values { get; }

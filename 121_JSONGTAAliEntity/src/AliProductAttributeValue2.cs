@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+
 namespace JSON.GTA.Ali.Entity
 {
     /// <summary>
@@ -19,6 +21,34 @@ namespace JSON.GTA.Ali.Entity
         /// True when choosing this value opens further attributes.
         /// </summary>
         public bool HasSubAttr { get; set; }
+
+        /// <summary>
+        /// The attribute this value belongs to.
+        /// </summary>
+        public AliProductAttribute2 Attribute { get; internal set; }
+
+        private ReadOnlyCollection<AliProductAttribute2> _childAttributes;
+
+        /// <summary>
+        /// The attributes choosing this value brings in, once loaded.
+        /// </summary>
+        public ReadOnlyCollection<AliProductAttribute2> ChildAttributes
+        {
+            get => _childAttributes;
+            set
+            {
+                _childAttributes = value;
+                foreach (var child in value ?? new ReadOnlyCollection<AliProductAttribute2>(new AliProductAttribute2[0]))
+                    child.ParentValue = this;
+                IsLoaded = value != null;
+            }
+        }
+
+        public bool IsLoaded { get; set; }
+
+        public bool IsAttributesLoading { get; set; }
+
+        public bool IsEnabled { get; set; } = true;
 
         public override string ToString() => Names?.NameCn;
     }

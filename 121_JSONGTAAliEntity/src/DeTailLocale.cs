@@ -67,6 +67,26 @@ namespace JSON.GTA.Ali.Entity
         /// <summary>
         /// 详情的可读文字：html 去掉标签，图文取其文字，图片取其地址。
         /// </summary>
+        /// <summary>
+        /// The modules of mobile details read from a PC detail, in order. With splitTitle a text's first line
+        /// becomes its title.
+        /// </summary>
+        public static List<ProductDetailNew> mobileDescribeConvert(MobileDetail[] mobileDetails, bool splitTitle)
+        {
+            var result = new List<ProductDetailNew>();
+            foreach (var module in (mobileDetails ?? new MobileDetail[0]).Where(m => m?.Modules != null).SelectMany(m => m.Modules))
+            {
+                if (splitTitle && module is ProductDetailNewForText text && string.IsNullOrEmpty(text.ContentTitle) && text.Content != null)
+                {
+                    var lines = text.Content.Split(new[] { '\n' }, 2);
+                    text.ContentTitle = lines[0].Trim();
+                    text.Content = lines.Length > 1 ? lines[1].Trim() : string.Empty;
+                }
+                result.Add(module);
+            }
+            return result;
+        }
+
         public static string DisplayDatasConvert(List<ProductDetailNew> details)
         {
             if (details == null)
@@ -74,7 +94,8 @@ namespace JSON.GTA.Ali.Entity
             return string.Join("\n", details.Select(d =>
                 d is ProductDetailNewForHtml html ? Regex.Replace(html.Contents ?? string.Empty, "<[^>]+>", string.Empty)
                 : d is ProductDetailNewFroTextImage text ? text.Text
-                : string.Join("\n", (((ProductDetailNewForImge)d).Images ?? new MobileDetailForImageItem[0]).Select(i => i.ImgUrl))));
+                : d is ProductDetailNewForText onlyText ? onlyText.ContentTitle + "\n" + onlyText.Content
+                : string.Join("\n", ((d as ProductDetailNewForImge)?.Images ?? new MobileDetailForImageItem[0]).Select(i => i.ImgUrl))));
         }
     }
 }

@@ -12,6 +12,8 @@ namespace JSON.GTA.Ali.Entity
     {
         public abstract string ModuleType { get; }
 
+        public abstract NewMobileDetailType Type { get; }
+
         /// <summary>
         /// 由模块列表 JSON 生成详情模块；空或无法识别的文字得到空列表。
         /// </summary>
@@ -38,6 +40,13 @@ namespace JSON.GTA.Ali.Entity
                         break;
                     case "image":
                         result.Add(new ProductDetailNewForImge { Images = ReadImages(module["images"]) });
+                        break;
+                    case "text":
+                        result.Add(new ProductDetailNewForText
+                        {
+                            ContentTitle = (string)module["title"]?["content"],
+                            Content = string.Join("\n", (module["texts"] ?? new JArray()).Select(t => (string)t["content"]))
+                        });
                         break;
                     case "text-image":
                         result.Add(new ProductDetailNewFroTextImage
@@ -70,6 +79,12 @@ namespace JSON.GTA.Ali.Entity
                 {
                     module["images"] = WriteImages(image.Images);
                     empty = image.Images == null || image.Images.Length == 0;
+                }
+                else if (item is ProductDetailNewForText text)
+                {
+                    module["title"] = new JObject { ["content"] = text.ContentTitle };
+                    module["texts"] = new JArray(new JObject { ["content"] = text.Content });
+                    empty = string.IsNullOrWhiteSpace(text.Content) && string.IsNullOrWhiteSpace(text.ContentTitle);
                 }
                 else
                 {

@@ -7,6 +7,8 @@ namespace JSON.GTA.Ali.Entity
     {
         public override string ModuleType => "html";
 
+        public override NewMobileDetailType Type => NewMobileDetailType.Html;
+
         public string Contents { get; set; }
     }
 }

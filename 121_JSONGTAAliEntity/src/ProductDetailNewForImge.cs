@@ -7,6 +7,10 @@ namespace JSON.GTA.Ali.Entity
     {
         public override string ModuleType => "image";
 
+        public override NewMobileDetailType Type => NewMobileDetailType.Image;
+
+        public bool IsHasMargin { get; set; }
+
         public MobileDetailForImageItem[] Images { get; set; }
     }
 }

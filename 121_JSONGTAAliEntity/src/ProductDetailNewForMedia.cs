@@ -6,5 +6,7 @@ namespace JSON.GTA.Ali.Entity
     public class ProductDetailNewForMedia : ProductDetailNew
     {
         public override string ModuleType => "media";
+
+        public override NewMobileDetailType Type => NewMobileDetailType.Media;
     }
 }

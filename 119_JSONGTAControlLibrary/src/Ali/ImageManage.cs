@@ -18,5 +18,16 @@ namespace JSON.GTA.Ali.Views
             paths = picked ? images.Select(i => i.AbsoluteUri).ToArray() : null;
             return picked;
         }
+
+        /// <summary>
+        /// Picks online pictures, the product's own (getImages, read when the picker asks) offered first.
+        /// </summary>
+        public static bool NewSelectOnlineImages(System.Func<string[]> getImages, OnlineShop shop, out string[] paths)
+        {
+            IEnumerable<System.Uri> images;
+            var picked = SelectImageHelper.NewSelectOnlineImages(getImages, shop, out images);
+            paths = picked ? images.Select(i => i.OriginalString).ToArray() : null;
+            return picked;
+        }
     }
 }
