@@ -35,6 +35,11 @@ namespace JSON.GTA.Ali.Entity
 
         public string Activitys { get; set; }
 
+        /// <summary>
+        /// The locale of the title being edited, which a title translation starts from.
+        /// </summary>
+        public Locale SelectSubjectLang { get; set; }
+
         public long AddUnit { get; set; }
 
         public double AddWeight { get; set; }

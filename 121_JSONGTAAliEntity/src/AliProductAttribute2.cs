@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JSON.GTA.Entity;
+
 namespace JSON.GTA.Ali.Entity
 {
     /// <summary>
@@ -38,6 +43,69 @@ namespace JSON.GTA.Ali.Entity
         public string DisplayName => Names?.NameCn;
 
         public AliProductAttributeShowTypes AttributeShowTypeValue => ShowType;
+
+        /// <summary>
+        /// The captured attribute this one was matched with, when the product came from a capture.
+        /// </summary>
+        public CaptureMappingSingle CaptureMappingInfo { get; set; }
+
+        /// <summary>
+        /// Raised when what is chosen or typed in changes.
+        /// </summary>
+        public event EventHandler AttributeChanged;
+
+        protected void OnAttributeChanged()
+        {
+            AttributeChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The product properties of what is chosen or typed in; none for an attribute kind that takes nothing.
+        /// </summary>
+        public virtual AliProductProperty[] Read()
+        {
+            return new AliProductProperty[0];
+        }
+
+        /// <summary>
+        /// Shows a product's properties of this attribute (those with its id) as what is chosen or typed in.
+        /// </summary>
+        public virtual void Bind(List<AliProductProperty> properties)
+        {
+        }
+
+        /// <summary>
+        /// A required attribute left empty; else empty.
+        /// </summary>
+        public string Error => Required && Read().Length == 0 ? string.Format("请填写{0}", DisplayName) : string.Empty;
+
+        /// <summary>
+        /// A copy with its own choice (the same values), without the original's listeners.
+        /// </summary>
+        public AliProductAttribute2 Clone()
+        {
+            var copy = (AliProductAttribute2)MemberwiseClone();
+            copy.AttributeChanged = null;
+            copy.CopyChoice();
+            return copy;
+        }
+
+        /// <summary>
+        /// Gives a copy made by Clone a choice of its own.
+        /// </summary>
+        protected virtual void CopyChoice()
+        {
+        }
+
+        protected AliProductProperty Property(AliProductAttributeValue2 value)
+        {
+            return new AliProductProperty(Id, value.Id) { AttrName = DisplayName, Attribute = this, AttributeValue = value };
+        }
+
+        protected static IEnumerable<AliProductProperty> Of(IEnumerable<AliProductProperty> properties, long id)
+        {
+            return (properties ?? Enumerable.Empty<AliProductProperty>()).Where(p => p != null && p.AttrId == id);
+        }
 
         public override string ToString() => DisplayName;
     }

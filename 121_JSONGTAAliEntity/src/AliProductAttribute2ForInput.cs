@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace JSON.GTA.Ali.Entity
 {
@@ -12,6 +13,34 @@ namespace JSON.GTA.Ali.Entity
         {
         }
 
-        public string Value { get; set; }
+        private string _value;
+
+        /// <summary>
+        /// The text typed in, without its unit.
+        /// </summary>
+        public string Value
+        {
+            get { return _value; }
+            set { _value = value; OnAttributeChanged(); }
+        }
+
+        /// <summary>
+        /// The text and its unit, as "12 cm".
+        /// </summary>
+        public override AliProductProperty[] Read()
+        {
+            if (string.IsNullOrWhiteSpace(Value)) return new AliProductProperty[0];
+            var text = SelectedUnit == null ? Value.Trim() : Value.Trim() + " " + SelectedUnit.UnitName;
+            return new[] { new AliProductProperty(Id, text) { AttrName = DisplayName, Attribute = this, AttrValueUnit = SelectedUnit?.UnitName } };
+        }
+
+        public override void Bind(List<AliProductProperty> properties)
+        {
+            var text = Of(properties, Id).FirstOrDefault()?.AttrValue;
+            var parts = (text ?? string.Empty).Split(new[] { ' ' }, 2);
+            var unit = parts.Length > 1 ? Units?.FirstOrDefault(u => u.UnitName == parts[1].Trim()) : null;
+            SelectedUnit = unit;
+            Value = unit != null ? parts[0] : text;
+        }
     }
 }

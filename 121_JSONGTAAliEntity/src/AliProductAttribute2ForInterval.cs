@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace JSON.GTA.Ali.Entity
 {
@@ -18,5 +19,20 @@ namespace JSON.GTA.Ali.Entity
         public string StartValue { get; set; }
 
         public string EndValue { get; set; }
+
+        public override AliProductProperty[] Read()
+        {
+            if (string.IsNullOrWhiteSpace(StartValue) && string.IsNullOrWhiteSpace(EndValue)) return new AliProductProperty[0];
+            return new[] { new AliProductProperty(Id, null, null) { AttrName = DisplayName, Attribute = this, AttrValueStart = StartValue, AttrValueEnd = EndValue, AttrValueUnit = SelectedUnit?.UnitName } };
+        }
+
+        public override void Bind(List<AliProductProperty> properties)
+        {
+            var property = Of(properties, Id).FirstOrDefault();
+            StartValue = property?.AttrValueStart;
+            EndValue = property?.AttrValueEnd;
+            SelectedUnit = Units?.FirstOrDefault(u => u.UnitName == property?.AttrValueUnit);
+            OnAttributeChanged();
+        }
     }
 }

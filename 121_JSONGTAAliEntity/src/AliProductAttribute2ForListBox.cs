@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace JSON.GTA.Ali.Entity
 {
@@ -14,5 +15,30 @@ namespace JSON.GTA.Ali.Entity
         }
 
         public bool SupportEnumInput { get; }
+
+        /// <summary>
+        /// The one chosen value.
+        /// </summary>
+        public AliProductAttributeValue2 SelectedItem
+        {
+            get { return SelectedItems.FirstOrDefault(); }
+            set
+            {
+                if (SelectedItem == value) return;
+                if (SelectedItems.Count > 0)
+                    SelectedItems.Clear();
+                if (value != null)
+                    SelectedItems.Add(value);
+            }
+        }
+
+        /// <summary>
+        /// The chosen value, then what the attributes it brings in have chosen.
+        /// </summary>
+        public override AliProductProperty[] Read()
+        {
+            var children = SelectedItem?.ChildAttributes ?? Enumerable.Empty<AliProductAttribute2>();
+            return base.Read().Concat(children.SelectMany(c => c.Read())).ToArray();
+        }
     }
 }

@@ -26,5 +26,14 @@ namespace JSON.GTA.Ali.Entity
         /// color or size.
         /// </summary>
         public string SkuStyleValue { get; }
+
+        /// <summary>
+        /// The platform's spec of the attribute, its order among the SKU attributes (SpecialIdentify).
+        /// </summary>
+        public int Spec => SpecialIdentify;
+
+        public bool CustomizedName => CustomName;
+
+        public bool CustomizedPic => CustomPic;
     }
 }

@@ -1,20 +1,63 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace JSON.GTA.Ali.Entity
 {
     /// <summary>
-    /// A category attribute chosen from its values (SKU, ListBox, CheckBox).
+    /// A category attribute chosen from its values (SKU, ListBox, CheckBox, groups).
     /// </summary>
     public abstract class AliProductAttribute2WithChildren : AliProductAttribute2
     {
         protected AliProductAttribute2WithChildren(long id, AliNames2 names, AliProductAttributeShowTypes showType, string inputType, bool keyAttribute, bool required, bool visible, List<AliProductAttributeValue2> values)
             : base(id, names, showType, inputType, keyAttribute, required, visible)
         {
-            Values = values;
-            foreach (var value in values ?? new List<AliProductAttributeValue2>())
-                value.Attribute = this;
+            Values = values ?? new List<AliProductAttributeValue2>();
+            ConvertValues();
+            SelectedItems = NewSelection(new AliProductAttributeValue2[0]);
         }
 
         public List<AliProductAttributeValue2> Values { get; }
+
+        /// <summary>
+        /// The chosen values, in the order chosen.
+        /// </summary>
+        public ObservableCollection<AliProductAttributeValue2> SelectedItems { get; private set; }
+
+        public int SelectedCount => SelectedItems.Count;
+
+        /// <summary>
+        /// Makes this attribute the owner of its values again (a copy made by Clone shares them with the original).
+        /// </summary>
+        public void ConvertValues()
+        {
+            foreach (var value in Values)
+                value.Attribute = this;
+        }
+
+        public override AliProductProperty[] Read()
+        {
+            return SelectedItems.Select(Property).ToArray();
+        }
+
+        public override void Bind(List<AliProductProperty> properties)
+        {
+            var ids = Of(properties, Id).Select(p => p.AttrValueId).ToList();
+            SelectedItems.Clear();
+            foreach (var value in Values.Where(v => ids.Contains(v.Id)))
+                SelectedItems.Add(value);
+        }
+
+        protected override void CopyChoice()
+        {
+            SelectedItems = NewSelection(SelectedItems);
+        }
+
+        private ObservableCollection<AliProductAttributeValue2> NewSelection(IEnumerable<AliProductAttributeValue2> chosen)
+        {
+            var selection = new ObservableCollection<AliProductAttributeValue2>(chosen);
+            selection.CollectionChanged += (s, e) => OnAttributeChanged();
+            return selection;
+        }
     }
 }

@@ -15,6 +15,12 @@ namespace JSON.GTA.Ali.Entity
 
         public IList<AliProductAttributeUnit2> Units { get; }
 
-        public AliProductAttributeUnit2 SelectedUnit { get; set; }
+        private AliProductAttributeUnit2 _selectedUnit;
+
+        public AliProductAttributeUnit2 SelectedUnit
+        {
+            get { return _selectedUnit; }
+            set { _selectedUnit = value; OnAttributeChanged(); }
+        }
     }
 }

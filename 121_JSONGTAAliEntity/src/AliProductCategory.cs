@@ -31,6 +31,21 @@ namespace JSON.GTA.Ali.Entity
         /// </summary>
         public LanguageSwitcher Language { get; set; }
 
+        /// <summary>
+        /// The names of a category the category list does not hold.
+        /// </summary>
+        public static Dictionary<string, string> UnkownNames => new Dictionary<string, string> { { "zh", "未知类目" }, { "en", "Unknown category" } };
+
+        public string DisplayName => CnName ?? EnName;
+
+        /// <summary>
+        /// Two entries are the same category when their ids are equal.
+        /// </summary>
+        public static bool Compare(AliProductCategory x, AliProductCategory y)
+        {
+            return x?.ID == y?.ID;
+        }
+
         public string CnName => Name("zh");
 
         public string EnName => Name("en");

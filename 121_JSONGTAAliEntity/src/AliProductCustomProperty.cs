@@ -8,5 +8,10 @@ namespace JSON.GTA.Ali.Entity
         public string Name { get; set; }
 
         public string Value { get; set; }
+
+        /// <summary>
+        /// The message shown on a row whose name repeats an earlier row's; null when none.
+        /// </summary>
+        public string NameList { get; set; }
     }
 }

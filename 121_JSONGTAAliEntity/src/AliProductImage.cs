@@ -11,6 +11,11 @@ namespace JSON.GTA.Ali.Entity
         public string ImageUri { get; set; }
 
         /// <summary>
+        /// Whether the image has been given a watermark.
+        /// </summary>
+        public bool IsWatermark { get; set; }
+
+        /// <summary>
         /// 上传到平台失败
         /// </summary>
         public bool IsUploadFail { get; set; }

@@ -5,6 +5,13 @@ namespace JSON.GTA.Ali.Entity
     /// </summary>
     public class AliProductProperty
     {
+        /// <summary>
+        /// For the XML the attribute mappings are kept in (014's MappingDAL).
+        /// </summary>
+        public AliProductProperty()
+        {
+        }
+
         public AliProductProperty(long attrId, long? attrValueId, string attrValue)
         {
             AttrId = attrId;
@@ -20,11 +27,11 @@ namespace JSON.GTA.Ali.Entity
         {
         }
 
-        public long AttrId { get; private set; }
+        public long AttrId { get; set; }
 
-        public long? AttrValueId { get; private set; }
+        public long? AttrValueId { get; set; }
 
-        public string AttrValue { get; private set; }
+        public string AttrValue { get; set; }
 
         public string AttrName { get; set; }
 
@@ -37,10 +44,10 @@ namespace JSON.GTA.Ali.Entity
         /// <summary>
         /// The category attribute of AttrId and its chosen value, looked up by the caller; not kept.
         /// </summary>
-        [Newtonsoft.Json.JsonIgnore]
+        [Newtonsoft.Json.JsonIgnore, System.Xml.Serialization.XmlIgnore]
         public AliProductAttribute2 Attribute { get; set; }
 
-        [Newtonsoft.Json.JsonIgnore]
+        [Newtonsoft.Json.JsonIgnore, System.Xml.Serialization.XmlIgnore]
         public AliProductAttributeValue2 AttributeValue { get; set; }
     }
 }

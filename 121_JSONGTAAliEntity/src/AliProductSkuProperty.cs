@@ -49,6 +49,14 @@ namespace JSON.GTA.Ali.Entity
         /// </summary>
         public string CustomAttrValue { get; set; }
 
+        /// <summary>
+        /// The Chinese name of the chosen value, whatever custom name it carries.
+        /// </summary>
+        public string GetAttrValueNameCn()
+        {
+            return AttrValue?.Names?.NameCn;
+        }
+
         public AliProductImage CustomImage { get; set; }
 
         public AliProductImage[] SkuImages { get; set; }

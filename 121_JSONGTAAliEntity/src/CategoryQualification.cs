@@ -15,6 +15,22 @@ namespace JSON.GTA.Ali.Entity
 
         public CategoryQualificationsType Type { get; set; }
 
-        public string Value { get; set; }
+        private string _value;
+
+        /// <summary>
+        /// The value given; setting it raises ValueChage.
+        /// </summary>
+        public string Value
+        {
+            get { return _value; }
+            set { _value = value; ValueChage?.Invoke(); }
+        }
+
+        public event System.Action ValueChage;
+
+        /// <summary>
+        /// Whether the qualification is ticked for a batch edit.
+        /// </summary>
+        public bool IsCheckBox { get; set; }
     }
 }

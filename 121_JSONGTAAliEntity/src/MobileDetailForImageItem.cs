@@ -9,6 +9,25 @@ namespace JSON.GTA.Ali.Entity
 
         public string TargetUrl { get; set; }
 
+        public int Width { get; set; }
+
+        public int Height { get; set; }
+
+        /// <summary>
+        /// The picture at the address (a local file or one to download), with its size.
+        /// </summary>
+        public static MobileDetailForImageItem GetImageSize(System.Uri uri, JSON.GTA.Entity.SelectImageType type)
+        {
+            byte[] bytes;
+            if (uri.IsFile)
+                bytes = System.IO.File.ReadAllBytes(uri.LocalPath);
+            else
+                using (var client = new System.Net.WebClient())
+                    bytes = client.DownloadData(uri);
+            using (var image = System.Drawing.Image.FromStream(new System.IO.MemoryStream(bytes)))
+                return new MobileDetailForImageItem { ImgUrl = uri.IsFile ? uri.LocalPath : uri.AbsoluteUri, Width = image.Width, Height = image.Height };
+        }
+
         /// <summary>
         /// False when the image could not be saved locally.
         /// </summary>

@@ -15,6 +15,32 @@ namespace JSON.GTA.Ali.Entity
         public abstract NewMobileDetailType Type { get; }
 
         /// <summary>
+        /// The module as html, for a preview of the detail.
+        /// </summary>
+        public string ConvertHtml()
+        {
+            var html = new System.Text.StringBuilder();
+            if (this is ProductDetailNewForHtml rich)
+                html.Append(rich.Contents);
+            else if (this is ProductDetailNewForText text)
+                html.Append("<h3>").Append(System.Net.WebUtility.HtmlEncode(text.ContentTitle)).Append("</h3><p>").Append(System.Net.WebUtility.HtmlEncode(text.Content)).Append("</p>");
+            else if (this is ProductDetailNewFroTextImage textImage)
+            {
+                html.Append("<h3>").Append(System.Net.WebUtility.HtmlEncode(textImage.ContentTitle)).Append("</h3><p>").Append(System.Net.WebUtility.HtmlEncode(textImage.Content)).Append("</p>");
+                AppendImages(html, textImage.Images);
+            }
+            else if (this is ProductDetailNewForImge image)
+                AppendImages(html, image.Images);
+            return html.ToString();
+        }
+
+        private static void AppendImages(System.Text.StringBuilder html, MobileDetailForImageItem[] images)
+        {
+            foreach (var item in images ?? new MobileDetailForImageItem[0])
+                html.Append("<img src=\"").Append(item.ImgUrl).Append("\" style=\"width:100%\"/>");
+        }
+
+        /// <summary>
         /// 由模块列表 JSON 生成详情模块；空或无法识别的文字得到空列表。
         /// </summary>
         public static List<ProductDetailNew> CreateInstance(string detail)

@@ -1,3 +1,4 @@
+using System.Linq;
 using JSON.GTA.Entity;
 
 namespace JSON.GTA.Ali.Entity
@@ -13,6 +14,27 @@ namespace JSON.GTA.Ali.Entity
         public static long GetDataName(OnlineShop shop, long categoryId, long sizeChartId)
         {
             return sizeChartId;
+        }
+
+        /// <summary>
+        /// The file a category's size charts are kept in: &lt;shop DB path&gt;/SizeChart/&lt;categoryId&gt;.json.
+        /// </summary>
+        public static string GetDataPath(OnlineShop shop, string categoryId)
+        {
+            var folder = System.IO.Path.Combine(shop.GetShopDBPath(), "SizeChart");
+            System.IO.Directory.CreateDirectory(folder);
+            return System.IO.Path.Combine(folder, categoryId + ".json");
+        }
+
+        /// <summary>
+        /// The size charts kept in the file, the one of sizeChartId among them.
+        /// </summary>
+        public static ProductSizeChart[] GetDatas(string path, long sizeChartId)
+        {
+            var charts = Newtonsoft.Json.JsonConvert.DeserializeObject<ProductSizeChart[]>(System.IO.File.ReadAllText(path)) ?? new ProductSizeChart[0];
+            if (sizeChartId > 0 && !charts.Any(c => c.SizeChartId == sizeChartId))
+                charts = charts.Concat(new[] { new ProductSizeChart { SizeChartId = sizeChartId, Name = sizeChartId.ToString() } }).ToArray();
+            return charts;
         }
 
         public long SizeChartId { get; set; }

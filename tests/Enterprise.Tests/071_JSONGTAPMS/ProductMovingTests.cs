@@ -70,10 +70,10 @@ namespace Enterprise.Tests.PMS
         [Fact]
         public void ProductImportToShop_ReportsAMissingPlatformPlugIn()
         {
-            // The AliExpress plug-in (JSON.GTA.Ali.dll) is not in the build.
+            // JSON.GTA.Ali.dll holds only the AliExpress surface the Choice part calls, not the plug-in's product import.
             var error = Assert.ThrowsAny<Exception>(() => ProductImportToShop.CreateProductImport(new OnlineShop(1, ShopType.AliExpress, "ali_1")));
             Assert.Contains("JSON.GTA.Ali.dll", error.Message);
-            Assert.IsType<FileNotFoundException>(error.InnerException);
+            Assert.IsType<ArgumentOutOfRangeException>(error.InnerException);
             var lazada = new OnlineShop(3, ShopType.Lazada, "my_3");
             try
             {
