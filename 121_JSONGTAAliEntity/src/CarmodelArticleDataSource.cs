@@ -3,8 +3,25 @@ namespace JSON.GTA.Ali.Entity
     /// <summary>
     /// A car part (article) found by a car-model search.
     /// </summary>
-    public class CarmodelArticleDataSource
+    public class CarmodelArticleDataSource : JSON.GTA.Entity.NotifyPropertyBase
     {
+        private bool _isSelected;
+
+        /// <summary>
+        /// Whether the entry is ticked in the car cascade lists.
+        /// </summary>
+        public bool IsSelected
+        {
+            get { return _isSelected; }
+            set { _isSelected = value; OnPropertyChanged("IsSelected"); }
+        }
+
+        /// <summary>
+        /// The navigation node (make, model or year) the entry is listed under.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public object Parent { get; set; }
+
         public CarmodelGetArticleArticleCriteria[] ArticleCriteria { get; set; }
 
         public string ArticleNumber { get; set; }
