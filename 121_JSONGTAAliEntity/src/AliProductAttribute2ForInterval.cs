@@ -1,19 +1,17 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace JSON.GTA.Ali.Entity
 {
     /// <summary>
     /// A category attribute shown as Interval, typed in, in one of its units.
     /// </summary>
-    public class AliProductAttribute2ForInterval : AliProductAttribute2
+    public class AliProductAttribute2ForInterval : AliProductAttribute2WithUnit
     {
         public AliProductAttribute2ForInterval(long id, AliNames2 names, AliProductAttributeShowTypes showType, string inputType, bool keyAttribute, bool required, bool visible, IList<AliProductAttributeUnit2> units)
-            : base(id, names, showType, inputType, keyAttribute, required, visible)
+            : base(id, names, showType, inputType, keyAttribute, required, visible, units)
         {
-            Units = units;
         }
-
-        public IList<AliProductAttributeUnit2> Units { get; }
 
         /// <summary>
         /// The range the product gives, and its unit.
@@ -22,6 +20,19 @@ namespace JSON.GTA.Ali.Entity
 
         public string EndValue { get; set; }
 
-        public AliProductAttributeUnit2 SelectedUnit { get; set; }
+        public override AliProductProperty[] Read()
+        {
+            if (string.IsNullOrWhiteSpace(StartValue) && string.IsNullOrWhiteSpace(EndValue)) return new AliProductProperty[0];
+            return new[] { new AliProductProperty(Id, null, null) { AttrName = DisplayName, Attribute = this, AttrValueStart = StartValue, AttrValueEnd = EndValue, AttrValueUnit = SelectedUnit?.UnitName } };
+        }
+
+        public override void Bind(List<AliProductProperty> properties)
+        {
+            var property = Of(properties, Id).FirstOrDefault();
+            StartValue = property?.AttrValueStart;
+            EndValue = property?.AttrValueEnd;
+            SelectedUnit = Units?.FirstOrDefault(u => u.UnitName == property?.AttrValueUnit);
+            OnAttributeChanged();
+        }
     }
 }

@@ -12,6 +12,34 @@ namespace JSON.GTA.Ali.Entity
     {
         public abstract string ModuleType { get; }
 
+        public abstract NewMobileDetailType Type { get; }
+
+        /// <summary>
+        /// The module as html, for a preview of the detail.
+        /// </summary>
+        public string ConvertHtml()
+        {
+            var html = new System.Text.StringBuilder();
+            if (this is ProductDetailNewForHtml rich)
+                html.Append(rich.Contents);
+            else if (this is ProductDetailNewForText text)
+                html.Append("<h3>").Append(System.Net.WebUtility.HtmlEncode(text.ContentTitle)).Append("</h3><p>").Append(System.Net.WebUtility.HtmlEncode(text.Content)).Append("</p>");
+            else if (this is ProductDetailNewFroTextImage textImage)
+            {
+                html.Append("<h3>").Append(System.Net.WebUtility.HtmlEncode(textImage.ContentTitle)).Append("</h3><p>").Append(System.Net.WebUtility.HtmlEncode(textImage.Content)).Append("</p>");
+                AppendImages(html, textImage.Images);
+            }
+            else if (this is ProductDetailNewForImge image)
+                AppendImages(html, image.Images);
+            return html.ToString();
+        }
+
+        private static void AppendImages(System.Text.StringBuilder html, MobileDetailForImageItem[] images)
+        {
+            foreach (var item in images ?? new MobileDetailForImageItem[0])
+                html.Append("<img src=\"").Append(item.ImgUrl).Append("\" style=\"width:100%\"/>");
+        }
+
         /// <summary>
         /// 由模块列表 JSON 生成详情模块；空或无法识别的文字得到空列表。
         /// </summary>
@@ -38,6 +66,13 @@ namespace JSON.GTA.Ali.Entity
                         break;
                     case "image":
                         result.Add(new ProductDetailNewForImge { Images = ReadImages(module["images"]) });
+                        break;
+                    case "text":
+                        result.Add(new ProductDetailNewForText
+                        {
+                            ContentTitle = (string)module["title"]?["content"],
+                            Content = string.Join("\n", (module["texts"] ?? new JArray()).Select(t => (string)t["content"]))
+                        });
                         break;
                     case "text-image":
                         result.Add(new ProductDetailNewFroTextImage
@@ -70,6 +105,12 @@ namespace JSON.GTA.Ali.Entity
                 {
                     module["images"] = WriteImages(image.Images);
                     empty = image.Images == null || image.Images.Length == 0;
+                }
+                else if (item is ProductDetailNewForText text)
+                {
+                    module["title"] = new JObject { ["content"] = text.ContentTitle };
+                    module["texts"] = new JArray(new JObject { ["content"] = text.Content });
+                    empty = string.IsNullOrWhiteSpace(text.Content) && string.IsNullOrWhiteSpace(text.ContentTitle);
                 }
                 else
                 {
