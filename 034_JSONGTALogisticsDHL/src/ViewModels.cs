@@ -1,4 +1,3 @@
-using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using JSON.GTA.API.Contract;
@@ -37,29 +36,11 @@ namespace JSON.GTA.Logistics.DHL
         }
 
         /// <summary>
-        /// Books each order not yet submitted; false when any of them failed.
+        /// Books each order not yet submitted (Booking); false when any of them failed.
         /// </summary>
         internal bool Submit(Order[] orders)
         {
-            var result = true;
-            foreach (var order in orders.Where(o => !o.IsSubmitted))
-            {
-                var message = order.Error;
-                if (string.IsNullOrWhiteSpace(message))
-                {
-                    try
-                    {
-                        Booking.Submit(order);
-                    }
-                    catch (Exception ex)
-                    {
-                        message = ex.Message;
-                    }
-                }
-                order.ErrorMessage = message;
-                result &= order.IsSubmitted;
-            }
-            return result;
+            return LogisticsHelper.SubmitEach(orders, o => o.IsSubmitted, Booking.Submit, (o, m) => o.ErrorMessage = m);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using JSON.GTA.API.Contract;
@@ -37,24 +36,13 @@ namespace JSON.GTA.Logistics.TELVEZO
             return Submit(new[] { order });
         }
 
+        /// <summary>
+        /// Sends the orders not yet submitted; false, for the carrier refuses each (its create-order request is in no
+        /// file), so the window has none to take off its list.
+        /// </summary>
         internal bool Submit(Order[] orders)
         {
-            foreach (var order in orders.Where(o => !o.IsSubmitted))
-            {
-                var message = order.Error;
-                if (string.IsNullOrWhiteSpace(message))
-                {
-                    try
-                    {
-                        Helper.CreateOrder(order);
-                    }
-                    catch (Exception ex)
-                    {
-                        message = ex.Message;
-                    }
-                }
-                order.ErrorMessage = message;
-            }
+            LogisticsHelper.SubmitEach(orders, o => o.IsSubmitted, Helper.CreateOrder, (o, m) => o.ErrorMessage = m);
             return false;
         }
     }

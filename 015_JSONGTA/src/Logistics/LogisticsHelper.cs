@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -74,6 +75,35 @@ namespace JSON.GTA.Logistics
                 if (channel != null)
                     setChannel(order, channel);
             }
+        }
+
+        /// <summary>
+        /// An order window's submit: sends in turn each order not yet submitted whose own checks pass (its Error is
+        /// empty), and gives it as error message the checks' complaint, the carrier's refusal or none; true when
+        /// every order handed in stands submitted.
+        /// </summary>
+        public static bool SubmitEach<TOrder>(IEnumerable<TOrder> orders, Func<TOrder, bool> isSubmitted, Action<TOrder> send,
+            Action<TOrder, string> setErrorMessage) where TOrder : IDataErrorInfo
+        {
+            var result = true;
+            foreach (var order in orders.Where(o => !isSubmitted(o)))
+            {
+                var message = order.Error;
+                if (string.IsNullOrWhiteSpace(message))
+                {
+                    try
+                    {
+                        send(order);
+                    }
+                    catch (Exception ex)
+                    {
+                        message = ex.Message;
+                    }
+                }
+                setErrorMessage(order, message);
+                result &= isSubmitted(order);
+            }
+            return result;
         }
 
         private bool SaveMapping(ShopType shopType, LogisticsCompany company, Dictionary<string, string> maps)
