@@ -109,6 +109,13 @@ namespace GTA.Collect.Model
         WMALL = 45,
         WorthBuy = 46,
         // The name the Shopee capture import maps under.
-        ShopeeKRW = Shopee
+        ShopeeKRW = Shopee,
+        // The names the Choice part uses.
+        Choice = AliChoice,
+        Smt = Ali,
+        ALI = Ali,
+        eBay = Ebay,
+        ES = 47,
+        XiaoGE = 48
     }
 }

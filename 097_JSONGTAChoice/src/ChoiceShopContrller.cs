@@ -12,7 +12,6 @@ using JSON.GTA.Choice.Entity;
 using JSON.GTA.Choice.Views;
 using JSON.GTA.Commands;
 using JSON.GTA.Entity;
-using JSON.GTA.Extensions;
 using JSON.GTA.Ali.API;
 using JSON.GTA.Ali.Entity;
 

@@ -41,6 +41,12 @@ namespace JSON.GTA.Choice.Entity
         Schedule = 512,
         UnPublished = 1024,
         OnlineProducts = 2048,
-        订货 = 4096
+        订货 = 4096,
+        // The names the Choice part uses.
+        Online = ONLINE,
+        Offline = OFFLINE,
+        WaitOnline = PENDING_LAUNCH,
+        UnUploaded = UnPublished,
+        EditWaitOnline = 8192
     }
 }

@@ -24,7 +24,11 @@ namespace JSON.GTA.Choice.Entity
         /// </summary>
         [Display(Name = "卡车派送或其他")]
         TruckDelivery = 2,
-        SelfDelivery = 3
+        SelfDelivery = 3,
+        // The names the Choice part uses.
+        Appointment = 4,
+        Logistics,
+        AcceptAndDirectMail
     }
 
 }

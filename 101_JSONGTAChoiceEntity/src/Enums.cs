@@ -47,7 +47,9 @@ namespace JSON.GTA.Choice.Entity
         PendingDelivery = 12,
         PendingReceipt = 13,
         AcceptTaskCompleted = 14,
-        NoneLocal = 15
+        NoneLocal = 15,
+        // The names the Choice part uses.
+        ToBeSearchOrder = 16
     }
     /// <summary>
     /// The underlying type is the default int with implicit numbering from None = 0. Inserting a
@@ -83,7 +85,11 @@ namespace JSON.GTA.Choice.Entity
         无错 = 6,
         Collection = 7,
         OnSelling = 8,
-        Saved = 9
+        Saved = 9,
+        // The names the Choice part uses.
+        Edited = Changed,
+        Failure = PublishFail,
+        ProhibitedFail = 10
     }
     /// <summary>
     /// Numbering starts at 1, so a default value of 0 matches no named member.
@@ -106,6 +112,18 @@ namespace JSON.GTA.Choice.Entity
         /// <summary>
         /// 店铺主图: an image type the product moving does not know
         /// </summary>
-        ShopMainImage = 5
+        ShopMainImage = 5,
+        // The names the Choice part uses.
+        Square = square,
+        Rectange = rectangular,
+        Rectangle = rectangular,
+        IT_1_1 = square,
+        IT_3_4 = rectangular,
+        ImageOriginal3 = 三合一图片,
+        main600 = 6,
+        main900,
+        Absent,
+        Discount,
+        ImageOK
     }
 }

@@ -46,6 +46,8 @@ namespace JSON.GTA.Choice.Entity
         PendingDelivery = 12,
         PendingReceipt = 13,
         AcceptTaskCompleted = 14,
-        NoneLocal = 15
+        NoneLocal = 15,
+        // The names the Choice part uses.
+        AssigningAppointment = 16
     }
 }

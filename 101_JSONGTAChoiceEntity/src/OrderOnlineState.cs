@@ -65,6 +65,10 @@ namespace JSON.GTA.Choice.Entity
         PendingPayment = 50,
         PendingReceipt = 51,
         OrderFinished = 52,
-        OrderInvalid = 53
+        OrderInvalid = 53,
+        // The names the Choice part uses.
+        AssigningAppointment = 54,
+        Paid,
+        TALVONIAProcessing
     }
 }

@@ -22,6 +22,16 @@ namespace JSON.GTA.Choice.Entity
         /// </summary>
         [Display(Name = "海外备仓")]
         OverseasWarehouse = 2,
-        BLOCK_STOCK = 3
+        BLOCK_STOCK = 3,
+        // The names the Choice part uses.
+        NONE = 4,
+        ONE,
+        FIVE,
+        Single,
+        Regular,
+        Nonstandard,
+        BuyerInventory,
+        ShelvesSold,
+        预售
     }
 }

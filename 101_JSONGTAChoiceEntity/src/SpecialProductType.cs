@@ -19,5 +19,12 @@ namespace JSON.GTA.Choice.Entity
         /// 内电
         /// </summary>
         内电 = 239818 ,
+        // The names the Choice part uses.
+        PreSale = 1,
+        Inventory,
+        FREIGHT_TRIAL,
+        RETURN_MONEY,
+        含电池,
+        需通过资质审核
     }
 }

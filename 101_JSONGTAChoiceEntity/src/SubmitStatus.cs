@@ -26,7 +26,11 @@ namespace JSON.GTA.Choice.Entity
         /// 已打印
         /// </summary>
         [Display(Name = "已打印")]
-        Printed = 3
-
+        Printed = 3,
+        // The names the Choice part uses.
+        Unsubmit = Waiting,
+        Success = Submitted,
+        PartialSuccess = 4,
+        None = 5
     }
 }

@@ -35,7 +35,14 @@ namespace JSON.GTA.API.Contract
         /// <summary>Takes every mark off the selection.</summary>
         RemoveAll = 4,
         DeleteAll = RemoveAll,
-        CustomCancel = RemoveAll
+        CustomCancel = RemoveAll,
+        // The names the Choice part uses.
+        SubMark = Mark,
+        ChildMark = Mark,
+        FavoriteMark = AddMark,
+        ClearMark = AddMark,
+        RemoveMark = Remove,
+        RemoveAllMark = RemoveAll
     }
 
     /// <summary>

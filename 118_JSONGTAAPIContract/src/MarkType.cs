@@ -35,6 +35,9 @@ namespace JSON.GTA.API.Contract
         // The names the Choice part uses.
         Common = Order,
         Custom = Product,
-        UserDefine = Product
+        UserDefine = Product,
+        // The names the Choice part uses.
+        Other = Order,
+        OrderException = Exception
     }
 }

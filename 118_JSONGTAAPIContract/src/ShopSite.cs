@@ -68,6 +68,9 @@ namespace JSON.GTA.API.Contract
         // AliExpress shops selling to every country (channel AE_GLOBAL).
         ALIGLOBAL,
         // Arise sites, as its channel list names them (ARISE_ES).
-        ES
+        ES,
+        // The names the Choice part uses.
+        AliExpress = ALIGLOBAL,
+        CHOICE
     }
 }

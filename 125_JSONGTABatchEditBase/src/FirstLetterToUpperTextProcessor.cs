@@ -79,7 +79,12 @@ namespace JSON.GTA.BatchEditBase
             /// <summary>The first letter of each word, the others lowered.</summary>
             Proper,
             /// <summary>Every letter.</summary>
-            EntireUpper
+            EntireUpper,
+            // The names the Choice part uses.
+            One = EntireSentence,
+            First = Word,
+            Allwords = Proper,
+            All = EntireUpper
         }
     }
 }

@@ -45,6 +45,12 @@ namespace JSON.GTA.Entity
         Override = Replace,
         ReduceItem = Subtract,
         ReducePercent = Deduction,
-        Increase = Add10Per
+        Increase = Add10Per,
+        // The names the Choice part uses.
+        NoChange = None,
+        SetValue = Replace,
+        AddPercent = Add10Per,
+        MultDiv = Multiply,
+        Operation = Add
     }
 }

@@ -103,6 +103,11 @@ namespace JSON.GTA.Entity
         Description,
         // The names the Shopee product page uses.
         Image = pImg,
-        Detail = dImg
+        Detail = dImg,
+        // The names the Choice part uses.
+        MainWatermark = WithWatermarkProductImage,
+        MainSuitWatermark,
+        SuitWatermark,
+        OnlyShareWatermark
     }
 }

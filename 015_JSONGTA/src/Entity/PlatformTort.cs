@@ -30,7 +30,11 @@ namespace JSON.GTA.Entity
         /// 不检测侵权
         /// </summary>
         [Display(Name = "不检测")]
-        NoCheck = 3
+        NoCheck = 3,
+        // The names the Choice part uses.
+        StopRlease = Intercept,
+        ShowAndAlaRelease = Remind,
+        TitleRemove = Filtration
     }
 
     /// <summary>

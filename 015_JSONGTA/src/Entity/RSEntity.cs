@@ -127,5 +127,16 @@ namespace JSON.GTA.Entity
         {
             get { return ResourceManager.GetString("WarehouseWarehouseOrderWarehouseCarrierServiceRequired", Culture); }
         }
+
+        /// <summary>The choice of splitting a text block's title from its content (Choice mobile detail).</summary>
+        public static string SpiltTitle
+        {
+            get { return ResourceManager.GetString("SpiltTitle", Culture); }
+        }
+
+        public static string NoSpiltTitle
+        {
+            get { return ResourceManager.GetString("NoSpiltTitle", Culture); }
+        }
     }
 }

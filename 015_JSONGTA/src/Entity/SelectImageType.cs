@@ -54,6 +54,17 @@ namespace JSON.GTA.Entity
         OnlineUri = Online,
         SelectLocalImage = Local,
         SelectOnlineImage = Online,
-        OnlineURIAndCopy = OnlineBank
+        OnlineURIAndCopy = OnlineBank,
+        // The names the Choice part uses.
+        LocalImage = Local,
+        Computer = Local,
+        OnLine = Online,
+        NetworkSelectImage = Online,
+        FromOnlineImages = Online,
+        OnlineImageBank = OnlineBank,
+        FromImagesBank = OnlineBank,
+        Gallery = OriginImageGallery,
+        FromKuaiDiImages = OriginImageGallery,
+        CertificationParam = ProductImage
     }
 }

@@ -821,6 +821,27 @@ namespace JSON.GTA.Entity
         /// </summary>
         AutoOrderSourcingSelect,
 
+        // The keys the Choice pages save under.
+        CHOICE_ORDERSHOW_STATETYPE,
+        CaptureImageSource,
+        CaptureMarketImageIndex,
+        ChoiceOrderHintTime,
+        ChoiceSkuCodeBuilderIsTrim,
+        Choice_BatchEdit_CommonModelList,
+        DTextTitle,
+        Display,
+        DisplayKeywords,
+        EditType,
+        ImageSaveDirectory,
+        PackageSizeInfo,
+        ProductConfiguration,
+        PublicItemBatch2Attr,
+        PublicItemsEditType,
+        SearchConditionsShowView,
+        cChoiceCaptureCategoryId,
+        c编辑市场主图下标,
+        汽车级联模版,
+
         // The names the Arise pages give the translation choice and its reminder.
         TranslationConfiguration = Transition_Configuration,
         IsPopupForPayments = IsTipPayForTranslation,

@@ -38,6 +38,9 @@ namespace JSON.GTA.Excel
         [Display(Name = "规格")]
         Attribute,
 
+        [Display(Name = "规格属性")]
+        SkuProperty,
+
         /// <summary>
         /// The product's SKU rows, as the platform parts name them.
         /// </summary>
@@ -197,6 +200,8 @@ namespace JSON.GTA.Excel
         ReceiptRecords = ExchangeRate + 1,
         [Display(Name = "交接单包裹")]
         FourPXPackageRecord,
+        // The names the Choice part uses.
+        ChoiceProduct
     }
 
     /// <summary>
@@ -232,6 +237,7 @@ namespace JSON.GTA.Excel
         /// 图片
         /// </summary>
         Image,
+        Img = Image,
         Number = Int,
         Decimal = Numeric,
         Date = DataTime

@@ -567,7 +567,7 @@ namespace JSON.GTA.Choice.BatchEdit
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void listView_Filter(object sender, Controls.FilterEventArgs e)
+        private void listView_Filter(object sender, JSON.GTA.Controls.FilterEventArgs e)
         {
             string text = this.txtSearch.Text;
             if (!String.IsNullOrWhiteSpace(text))

@@ -1054,7 +1054,7 @@ namespace JSON.GTA.Choice.BatchEdit
                 if (ActionItems.IsEmptyAndGreaterThanZero())
                 {
                     tempName = "";
-                    AddBatchEditTemp temp = new AddBatchEditTemp(ShopType.GTA);
+                    AddBatchEditTemp temp = new AddBatchEditTemp(ShopType.Choice);
                     if (temp.ShowDialog() == true)
                     {
                         tempName = temp.TempName;//模板名称
@@ -1085,7 +1085,7 @@ namespace JSON.GTA.Choice.BatchEdit
                             {
                                 Name = tempName,
                                 Context = JsonConvert.SerializeObject(array),
-                                ShopType = ShopType.GTA
+                                ShopType = ShopType.Choice
                             });
                             if (save)
                             {
@@ -1133,9 +1133,9 @@ namespace JSON.GTA.Choice.BatchEdit
         /// </summary>
         public void QueryTemplate()
         {
-            // Only templates for ShopType.GTA are loaded, ordered by name. An empty result becomes
+            // Only templates for ShopType.Choice are loaded, ordered by name. An empty result becomes
             // an empty collection, never null.
-            var tempDatas = ApiClient.GetBatchEditTempClient().GetInfosByShopType(ShopType.GTA).OrderBy(o => o.Name);
+            var tempDatas = ApiClient.GetBatchEditTempClient().GetInfosByShopType(ShopType.Choice).OrderBy(o => o.Name);
             if (tempDatas.IsEmptyAndGreaterThanZero())
             {
                 BatchEditTemplateData = new ObservableCollection<BatchEditTemplateInfo>(tempDatas);

@@ -17,7 +17,6 @@ using JSON.GTA.Ali;
 using JSON.GTA.BLL;
 using JSON.GTA.Ali.BLL;
 using JSON.GTA.ControlLibrary.Editor;
-using JSON.GTA.ControlLibrary.Editor.View;
 using JSON.GTA.Ali.Views.ProductDetailsNew;
 using System.Collections.Specialized;
 using JSON.GTA.Ali.ViewModels;

@@ -9,7 +9,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using JSON.GTA.Core;
 using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Views;
 using System.Linq;

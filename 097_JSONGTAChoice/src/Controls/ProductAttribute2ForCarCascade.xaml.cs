@@ -9,14 +9,8 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.Ali;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BLL;
-using JSON.GTA.BLL.Enums;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.ControlLibrary.Controls.DataGrid;
-using JSON.GTA.ControlLibrary.Controls.TreeView;
-using JSON.GTA.CrossBorderLogistics.Common.Extensions;
-using JSON.GTA.CrossBorderLogistics.Common.Model;
 using JSON.GTA.Entity;
-using JSON.GTA.Entity.Search;
 using JSON.GTA.Choice.Views.CarCascade;
 
 namespace JSON.GTA.Choice.Controls

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.Choice.ViewModel;
 using JSON.GTA.ControlLibrary;
-using JSON.GTA.DataDictionaries;
-using JSON.GTA.DataDictionaries.Cache;
 
 namespace JSON.GTA.Choice.Controls
 {

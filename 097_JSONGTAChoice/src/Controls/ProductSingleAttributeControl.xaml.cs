@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.Ali.BLL;
-using JSON.GTA.Cache;
 using JSON.GTA.Ali;
 using JSON.GTA.Ali.Entity;
 using System.Web.Script.Serialization;

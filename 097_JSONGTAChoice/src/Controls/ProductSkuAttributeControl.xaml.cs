@@ -10,7 +10,6 @@ using JSON.GTA.CaptureData;
 using JSON.GTA.CaptureData.Views;
 using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.Choice.Enum;
 using JSON.GTA.Choice.ViewModel;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.MelroDex;

@@ -91,4 +91,19 @@ namespace SpeechLib {
         [return: MarshalAs(UnmanagedType.Interface)]
         SpObjectToken Item([In] int Index);
     }
+
+    /// <summary>
+    /// The SAPI voice object, its default interface ISpeechVoice; its token type is only passed on.
+    /// </summary>
+    [ComImport()]
+    [TypeIdentifier()]
+    [Guid("269316D8-57BD-11D2-9EEE-00C04F797396")]
+    public interface SpVoice : ISpeechVoice {
+    }
+
+    [ComImport()]
+    [TypeIdentifier()]
+    [Guid("C74A3ADC-B727-4500-A84A-B526721C8B8C")]
+    public interface SpObjectToken {
+    }
 }

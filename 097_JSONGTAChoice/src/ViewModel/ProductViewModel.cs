@@ -11,8 +11,6 @@ using JSON.GTA.ComponentModel;
 using JSON.GTA.Controls;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
-using JSON.GTA.LogisticsNew.PickGoodEntity;
-using JSON.GTA.TrendingSearch;
 using JSON.GTA.Utilities;
 using System;
 using System.Collections.Generic;

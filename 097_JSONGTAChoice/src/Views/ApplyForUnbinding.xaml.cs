@@ -2,7 +2,6 @@ using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
-using JSON.GTA.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 

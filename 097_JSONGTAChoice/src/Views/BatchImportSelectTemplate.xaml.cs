@@ -15,6 +15,7 @@ using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json.Linq;
 using System;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -354,7 +355,7 @@ namespace JSON.GTA.Choice.Views
                 this.CurrentShop = toShops.First();
                 this.DetailTemplateCallBack = detailTemplates;
                 xmlFile = Path.Combine(AppUtility.ExecPath, "Capture", "CaptureXml", "DetailMoudl.xml");
-                aliFilePath = Path.Combine(JSON.GTA.Entity.OnlineShop.GetPlatformPath(ShopType.速卖通), "Capture");
+                aliFilePath = Path.Combine(JSON.GTA.Entity.OnlineShop.GetPlatformPath(ShopType.AliExpress), "Capture");
                 // AliCaptureSettingPath has to be set before GetIsDetailImageFile, which builds
                 // the file path from it.
                 AliCaptureSettingPath = Path.Combine(aliFilePath, "Setting");

@@ -1,7 +1,5 @@
-using GTA.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.Choice.APIBLL;
 using JSON.GTA.Choice.BLL;
 using System.Windows;
 using JSON.GTA.ControlLibrary;

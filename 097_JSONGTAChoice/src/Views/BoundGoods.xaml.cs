@@ -121,7 +121,7 @@ namespace JSON.GTA.Choice.Views
             this.listView1.Refresh();
         }
 
-        private void listView1_Filter(object sender, Controls.FilterEventArgs e)
+        private void listView1_Filter(object sender, JSON.GTA.Controls.FilterEventArgs e)
         {
             try
             {

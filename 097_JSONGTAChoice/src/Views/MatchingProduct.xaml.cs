@@ -1,4 +1,5 @@
 using System;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -192,7 +193,7 @@ namespace JSON.GTA.Choice.Views
                 this.CurrentShop = toShops.First();
                 this.OldProduct = product;
                 _categoryBLL = ProductCategoryBLL.CreateInstance(CurrentShop);
-                this.aliFilePath = Path.Combine(OnlineShop.GetPlatformPath(ShopType.AliExpressShop), "Capture");
+                this.aliFilePath = Path.Combine(OnlineShop.GetPlatformPath(ShopType.AliExpress), "Capture");
                 imageTemporaryPath = Path.Combine(aliFilePath, "TemporaryPath");
                 // AliCaptureSettingPath must be set before any setter that writes a setting file
                 // runs (IsPlusWaterImage, IsDetailImage, WidthImage).

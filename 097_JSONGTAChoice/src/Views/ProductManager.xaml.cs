@@ -6,6 +6,7 @@ using JSON.GTA.Choice.Controls;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Choice.ViewModel;
 using System;
+using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
@@ -16,8 +17,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using JSON.GTA.Logistics.Common;
-using JSON.GTA.Caching.API;
 using JSON.GTA.Entity;
 using System.ComponentModel;
 using System.Windows.Controls.Primitives;
@@ -28,26 +27,19 @@ using JSON.GTA.Utilities;
 using System.Xml;
 using System.Windows.Threading;
 using JSON.GTA.Excel;
-using JSON.GTA.Logistics.Template;
 using JSON.GTA.Choice.BLL;
 using System.Web;
 using JSON.GTA.Choice.DataPacket;
 using JSON.GTA.Choice.BatchEdit;
-using JSON.GTA.Logistics.View;
 using GTA.Collect.Model.CollectBox;
 using GTA.Collect.Model;
 using Newtonsoft.Json.Linq;
-using JSON.GTA.Choice.Update;
 using JSON.GTA.CaptureData;
 using JSON.GTA.Ali.BLL;
 using JSON.GTA.Ali.Converters;
 using JSON.GTA.Ali.Views;
-using JSON.GTA.CommonBLL;
-using JSON.GTA.PMS.Validators;
 using JSON.GTA.PMS.View;
-using JSON.GTA.SmtConverters;
 using JSON.GTA.PMS.ProductConvert;
-using JSON.GTA.PMS.PMSDelegate;
 using JSON.GTA.PMS;
 
 namespace JSON.GTA.Choice.Views
@@ -1193,7 +1185,7 @@ namespace JSON.GTA.Choice.Views
             ExportSheet[] sheets = GetSheets_product();
             // 设置 Excel 标题文件
             var XmlPath = Path.Combine(AppContext.CurrentShop.PlatformPath, "ExcelTemplates", "Product");
-            var dialog = new ExprotExcelTemplateView(ShopType.AliChoice, XmlPath, "*.xml", sheets);
+            var dialog = new ExprotExcelTemplateView(ShopType.Choice, XmlPath, "*.xml", sheets);
             dialog.Owner = Window.GetWindow(this);
             dialog.ShowDialog();
             // Exports only when the dialog was closed with SaveAndExport and products are
@@ -1224,7 +1216,7 @@ namespace JSON.GTA.Choice.Views
             {
                 // Menu headers are file names without ".xml", e.g. "常用.xml" shows as "常用".
                 // ExportExcel2_Click rebuilds the path from the header.
-                _productBLL.ExportSheet.Add(new ExcelTemplateInfo(item.Name.Replace(".xml", ""), (int)ShopType.AliChoice));
+                _productBLL.ExportSheet.Add(new ExcelTemplateInfo(item.Name.Replace(".xml", ""), (int)ShopType.Choice));
             }
         }
 
@@ -1248,7 +1240,7 @@ namespace JSON.GTA.Choice.Views
         {
             var XmlPath = Path.Combine(AppContext.CurrentShop.PlatformPath, "ExcelTemplates", "Product");
             ExportSheet[] sheets = GetSheets_product();
-            ExportExcelDialog dialog = new ExportExcelDialog(ShopType.AliChoice, sheets, null, XmlPath, "");
+            ExportExcelDialog dialog = new ExportExcelDialog(ShopType.Choice, sheets, null, XmlPath, "");
             dialog.ShowDialog();
             if (dialog.btSelect == "SaveAndExport")
             {
@@ -1437,7 +1429,7 @@ namespace JSON.GTA.Choice.Views
                     // The first chosen shop's type decides the path for all of them: an AliChoice
                     // target sends every selection through SaveProductToOtherShop and returns; any
                     // other type goes through PMS conversion.
-                    if (selectShop.SelectShops.FirstOrDefault().ShopType == ShopType.AliChoice)
+                    if (selectShop.SelectShops.FirstOrDefault().ShopType == ShopType.Choice)
                     {
                         _productBLL.SaveProductToOtherShop(selectShop.SelectShops, productList.SelectedItems);
                         return;

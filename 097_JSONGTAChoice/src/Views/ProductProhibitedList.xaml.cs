@@ -1,5 +1,3 @@
-using JSON.GTA.API.Resources.Translation;
-using JSON.GTA.BLL._1688;
 using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.ControlLibrary;

@@ -1,6 +1,4 @@
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.BLL._1688;
-using JSON.GTA.API.Resources.Translation;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using System;

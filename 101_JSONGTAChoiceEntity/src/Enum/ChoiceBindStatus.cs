@@ -33,6 +33,8 @@ namespace JSON.GTA.Choice.Entity.Enum
         ManualMatch = 10,
         库存不足 = 11,
         待更新 = 12,
-        缺货待更 = 13
+        缺货待更 = 13,
+        // The names the Choice part uses.
+        Use = 14
     }
 }

@@ -1,4 +1,3 @@
-using JSON.GTA.Collections;
 using Newtonsoft.Json.Linq;
 
 namespace JSON.GTA.Choice.BatchEdit.Model

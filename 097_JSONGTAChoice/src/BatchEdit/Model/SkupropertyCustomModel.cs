@@ -5,7 +5,6 @@ using JSON.GTA.Choice.BatchEdit.Processor;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.Choice.BLL;
-using JSON.GTA.BatchEditBase.ForChoice.Processor;
 using System.Collections.ObjectModel;
 
 namespace JSON.GTA.Choice.BatchEdit.Model

@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace JSON.GTA.Choice.BatchEdit.Processor
 {
-    class AddImageInDetailProcessor : DetailMultilingual<JSON.GTA.Ali.BatchEdit.Processor.ImageInDetailProcessor>
+    abstract class AddImageInDetailProcessor : DetailMultilingual<JSON.GTA.Ali.BatchEdit.Processor.ImageInDetailProcessor>
     {
         public AddImageInDetailProcessor(JSON.GTA.Entity.OnlineShop currentShop)
         {

@@ -111,7 +111,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             /// <summary>
             /// 选择图片命令
             /// </summary>
-            public Commands.RelayCommand<AliImage> SelectImage { get; private set; }
+            public Commands.RelayCommand<string> SelectImage { get; private set; }
 
             #region Uri
 

@@ -10,7 +10,6 @@ using JSON.GTA.Choice.BLL;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
-using LinqExtension = JSON.GTA.BasicLibrary.LinqExtension;
 
 namespace JSON.GTA.Choice.BatchEdit.Processor
 {

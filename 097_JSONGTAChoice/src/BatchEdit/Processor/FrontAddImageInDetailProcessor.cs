@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace JSON.GTA.Choice.BatchEdit.Processor
 {
-    class FrontAddImageInDetailProcessor : JSON.GTA.Ali.BatchEdit.Processor.AddImageInDetailProcessor
+    class FrontAddImageInDetailProcessor : AddImageInDetailProcessor
     {
         public FrontAddImageInDetailProcessor(OnlineShop currentShop) : base(currentShop)
         {

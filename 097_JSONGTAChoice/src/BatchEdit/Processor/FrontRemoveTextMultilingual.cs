@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.BatchEditBase.TextProcessorByIgnoreCase;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Utilities;
 

@@ -2,11 +2,8 @@
 
 using System;
 using System.ComponentModel;
-using JSON.GTA.API.RecordAppOperations;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.BatchEditBase.ImageHttpsInDetailProcessor;
-using JSON.GTA.DemoService.Utilities;
 using JSON.GTA.Utilities;
 
 #endregion

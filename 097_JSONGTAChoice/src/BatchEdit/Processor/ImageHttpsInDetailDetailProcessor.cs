@@ -1,9 +1,7 @@
 #region
 
 using System.ComponentModel;
-using JSON.GTA.BatchEditBase.ImageHttpsInDetailProcessor;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.DemoService.Utilities;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

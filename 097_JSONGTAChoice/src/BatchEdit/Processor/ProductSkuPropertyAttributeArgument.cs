@@ -15,7 +15,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
     /// Holds the category SKU attribute choice for a batch edit and saves or restores it as JSON
     /// through SerializeObject and DeserializeObject.
     /// </summary>
-    class ProductSkuPropertyAttributeArgument : ProcessorConvert, IDataErrorInfo, Model.ISelectedCategoryIdArgument
+    class ProductSkuPropertyAttributeArgument : ProcessorConvert, IDataErrorInfo, ISelectedCategoryIdArgument
     {
         /// <summary>
         /// True only while DeserializeObject runs, so that setting the category and list does not

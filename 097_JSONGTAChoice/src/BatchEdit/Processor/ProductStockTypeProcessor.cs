@@ -1,7 +1,6 @@
 #region
 
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.BatchEditBase.ValueMapping;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Utilities;
 

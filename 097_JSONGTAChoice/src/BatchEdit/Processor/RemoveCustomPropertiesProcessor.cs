@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Linq;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BatchEditBase;
-using JSON.GTA.DemoService.Utilities;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json.Linq;
 

@@ -1,3 +1,4 @@
+using JSON.GTA.Ali.Entity;
 using JSON.GTA.Choice.Entity;
 using System;
 using System.Collections.Generic;

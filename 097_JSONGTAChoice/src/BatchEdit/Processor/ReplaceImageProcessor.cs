@@ -104,7 +104,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
 
             private string _uri;
-            public RelayCommand<AliImage> SelectImage { get; private set; }
+            public RelayCommand<string> SelectImage { get; private set; }
             public event PropertyChangedEventHandler PropertyChanged
             {
                 add { this._propertyChanged += value; }

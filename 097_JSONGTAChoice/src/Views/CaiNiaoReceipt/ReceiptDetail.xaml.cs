@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Entity;
-using JSON.GTA.Utilities.Collections;
 using JSON.GTA.Choice.Entity;
 using System.Windows.Documents;
 
@@ -120,7 +119,7 @@ namespace JSON.GTA.Choice.Views.CaiNiaoReceipt
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void listView_Filter(object sender, Controls.FilterEventArgs e)
+        private void listView_Filter(object sender, JSON.GTA.Controls.FilterEventArgs e)
         {
             // A blank or whitespace-only search shows every package. Otherwise it keeps packages
             // that contain the text anywhere, ignoring case.

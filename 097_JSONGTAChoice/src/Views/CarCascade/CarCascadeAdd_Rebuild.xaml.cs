@@ -1,17 +1,13 @@
 using JSON.GTA.API.Contract;
 using JSON.GTA.Ali.BLL;
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.BasicLibrary.DataAccessLayer;
 using JSON.GTA.BLL;
 using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.Companies.Entity;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Controls;
-using JSON.GTA.Controls.NPOIHelper;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
-using JSON.GTA.WPF.Controls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using GTA.DataCenter.Utilities;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BLL;
