@@ -47,6 +47,9 @@ namespace JSON.GTA.Choice.Entity
         Offline = OFFLINE,
         WaitOnline = PENDING_LAUNCH,
         UnUploaded = UnPublished,
-        EditWaitOnline = 8192
+        EditWaitOnline = 8192,
+        // A SKU on sale, and one listed with no stock left (the warehouse product page).
+        SKUOnSale = ONLINE,
+        SKUOutStorage = 16384
     }
 }

@@ -841,6 +841,7 @@ namespace JSON.GTA.Entity
         cChoiceCaptureCategoryId,
         c编辑市场主图下标,
         汽车级联模版,
+        order_collect_push_first_images,
 
         // The names the Arise pages give the translation choice and its reminder.
         TranslationConfiguration = Transition_Configuration,

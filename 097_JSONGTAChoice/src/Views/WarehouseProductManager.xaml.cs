@@ -9,6 +9,7 @@ using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Entity.Enum;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.ControlLibrary;
+using SKUProductStatus = JSON.GTA.Choice.Entity.ChoiceOnlineState;
 
 namespace JSON.GTA.Choice.Views
 {
