@@ -116,5 +116,26 @@ namespace JSON.GTA
         public static string ImageAddWatermark { get; } = "添加水印";
 
         public static string CopyCtrlC { get; } = "复制(Ctrl+C)";
+
+        // The Choice pages' texts (the Arise pages hold the same ones).
+        public static string RunningNotCloseWindow { get; } = "正在运行，请勿关闭窗口！";
+
+        public static string ShopOptionTitleFormat { get; } = "店铺设置 - {0}";
+
+        public static string DispalyShopNameEmptyMessage { get; } = "店铺显示名称不能为空！";
+
+        public static string InvalidLengthDispalyShopNameMessage { get; } = "店铺显示名称长度无效！";
+
+        public static string RepeatShopNickName { get; } = "店铺显示名称已存在！";
+
+        public static string LoadingDatasMessage { get; } = "正在加载数据...";
+
+        public static string ProductSaveDraftTitle { get; } = "保存草稿";
+
+        public static string ProductSaveDraftFailFormat { get; } = "保存草稿失败：{0}";
+
+        public static string ProductSaveDraftSuccessMessage { get; } = "保存草稿成功！";
+
+        public static string NotSelectedToOrder { get; } = "请选择订单！";
     }
 }

@@ -30,10 +30,10 @@ namespace JSON.GTA.Choice
 
         private static readonly NavigationMenus[] _navigationMenus = new NavigationMenus[]
 		{
-			NavigationMenus.Product,
-			NavigationMenus.Sku,
-			NavigationMenus.Inventory,
-			NavigationMenus.Order
+			JSON.GTA.API.Contract.NavigationMenus.Product,
+			JSON.GTA.API.Contract.NavigationMenus.Sku,
+			JSON.GTA.API.Contract.NavigationMenus.Inventory,
+			JSON.GTA.API.Contract.NavigationMenus.Order
 		};
 
         private static RelayCommand<OnlineShop> _setting = new RelayCommand<OnlineShop>(new Action<OnlineShop>(Setting_Execute), null);
@@ -242,11 +242,11 @@ namespace JSON.GTA.Choice
             // Product has no case, so it falls through to null along with any other menu.
             switch (navigationMenu)
             {
-                case NavigationMenus.Sku:
+                case JSON.GTA.API.Contract.NavigationMenus.Sku:
                     return new ProductManager(currentShop);
-                case NavigationMenus.Inventory:
+                case JSON.GTA.API.Contract.NavigationMenus.Inventory:
                     return new WarehouseProductManager(currentShop);
-                case NavigationMenus.Order:
+                case JSON.GTA.API.Contract.NavigationMenus.Order:
                     return new MsOrderManager();
             }
             return null;
@@ -299,7 +299,7 @@ namespace JSON.GTA.Choice
 
                 // SKU attributes come from the second category service, keeping only the
                 // SKU-capable entries.
-                AliProductAttribute2ForSku[] Atts2 = JSON.GTA.Ali.BLL.ProductCategory2BLL.CreateInstance(shop).GetProductAttributes(n.CategoryId, false, true).OfType<AliProductAttribute2ForSku>().ToArray();
+                AliProductAttribute2ForSku[] Atts2 = JSON.GTA.Choice.BLL.ProductCategoryBLL.CreateInstance(shop).GetProductAttributes(n.CategoryId, false, true).OfType<AliProductAttribute2ForSku>().ToArray();
                 if (n.SkuPropertyList != null && n.SkuPropertyList.Any())
                 {
                     foreach (var t in n.SkuPropertyList)

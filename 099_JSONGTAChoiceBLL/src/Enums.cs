@@ -36,6 +36,8 @@ namespace JSON.GTA.Choice.BLL
         /// 仓库操作独有
         /// </summary>
         PublicFail,//上架失败
+        // Products that failed the platform audit: their list shows the error column.
+        AuditFailure
     }
 
     /// <summary>

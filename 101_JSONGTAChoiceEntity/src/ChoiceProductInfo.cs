@@ -33,7 +33,23 @@ namespace JSON.GTA.Choice.Entity
 
         public ProductStockType ProductType { get; set; }
 
-        public long CategoryId { get; set; }
+        private long _categoryId;
+
+        /// <summary>Changing the category raises KeywordChanged: the editor reloads what hangs on it.</summary>
+        public long CategoryId
+        {
+            get { return _categoryId; }
+            set
+            {
+                if (_categoryId == value) return;
+                _categoryId = value;
+                KeywordChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>The product editor's handler of a category change (one at a time).</summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public EventHandler KeywordChanged { get; set; }
 
         public string CategoryName { get; set; }
 
@@ -178,6 +194,15 @@ namespace JSON.GTA.Choice.Entity
         /// <summary>
         /// 获取sku中的最小供货价; 0 without SKUs.
         /// </summary>
+        /// <summary>
+        /// The product's own picture addresses, each once, blank ones left out.
+        /// </summary>
+        public string[] GetImages()
+        {
+            return (Images ?? new AliProductImage[0]).Where(i => i != null && !string.IsNullOrWhiteSpace(i.ImageUri))
+                .Select(i => i.ImageUri).Distinct().ToArray();
+        }
+
         public double GetMinPrice()
         {
             return SkuPriceList != null && SkuPriceList.Count > 0 ? SkuPriceList.Min(o => o.SupplyPrice) : 0;

@@ -43,6 +43,21 @@ namespace JSON.GTA.Choice.Entity
             return JsonConvert.DeserializeObject<ProductBasisData>(File.ReadAllText(path));
         }
 
+        /// <summary>
+        /// Quotes the template: its fields replace the product's.
+        /// </summary>
+        public void ProductConvert(ChoiceProductInfo product)
+        {
+            product.UnitID = UnitID;
+            product.ProductType = ProductType;
+            product.SpecialProductTypeList = SpecialProductTypeList == null ? null : new List<SpecialProductType>(SpecialProductTypeList);
+            product.PackageType = PackageType;
+            product.LotNum = LotNum;
+            product.CategoryId = CategoryId;
+            product.CarCascadeDatas = CarCascadeDatas;
+            product.PropertyList = PropertyList;
+        }
+
         public ProductBasisData Clone()
         {
             return JsonConvert.DeserializeObject<ProductBasisData>(JsonConvert.SerializeObject(this));

@@ -35,6 +35,18 @@ namespace JSON.GTA.ControlLibrary
         {
             IsOpen = false;
         }
+
+        public void OpenPopup(bool isOpen)
+        {
+            IsOpen = isOpen;
+        }
+
+        /// <summary>What a left press on the button does (callers replay one to open it on hover): opens the popup.</summary>
+        public void SelectPreviewMouseDown(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (e.ChangedButton == System.Windows.Input.MouseButton.Left)
+                IsOpen = true;
+        }
     }
 
     /// <summary>A group box whose content folds away under its header.</summary>

@@ -41,6 +41,9 @@ namespace JSON.GTA.Controls
 
         public FilterType FilterType { get; set; }
 
+        /// <summary>The direction the list is sorted by this column, none when another sorts it.</summary>
+        public System.ComponentModel.ListSortDirection? SortDirection { get; set; }
+
         internal string Path
         {
             get

@@ -74,6 +74,19 @@ namespace JSON.GTA.BLL
         /// </summary>
         public string SaveImage(string imageUri, ImageWaterMark watermark, string localPath, string prefix, double minPrice)
         {
+            return SaveImage(imageUri, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), localPath, prefix, minPrice);
+        }
+
+        /// <summary>
+        /// The same with a marketing watermark template chosen by the user.
+        /// </summary>
+        public static string SaveImage(string imageUri, WatermarkPromotion promotion, string localPath, string prefix, double minPrice)
+        {
+            return SaveImage(imageUri, promotion, null, localPath, prefix, minPrice);
+        }
+
+        private static string SaveImage(string imageUri, WatermarkPromotion promotion, WatermarkSetting setting, string localPath, string prefix, double minPrice)
+        {
             Directory.CreateDirectory(localPath);
             var source = new Uri(imageUri);
             var sourceFile = source.IsFile ? source.LocalPath : Path.Combine(localPath, prefix + "source" + Path.GetExtension(source.AbsolutePath));
@@ -86,8 +99,8 @@ namespace JSON.GTA.BLL
             string target;
             while (File.Exists(target = Path.Combine(localPath, prefix + number + ".jpg")))
                 number++;
-            using (var marker = new Watermarker(sourceFile, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
-                marker.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), target, minPrice);
+            using (var marker = new Watermarker(sourceFile, promotion, setting))
+                marker.DrawWatermark(promotion, setting, target, minPrice);
             return target;
         }
 

@@ -57,6 +57,11 @@ namespace JSON.GTA.Utilities
             Execute(() => (object)func(arg1, arg2, arg3, arg4, arg5), callback, tag);
         }
 
+        public static void Execute<T1, T2, T3, T4, T5, T6, TResult>(Func<T1, T2, T3, T4, T5, T6, TResult> func, T1 arg1, T2 arg2, T3 arg3, T4 arg4, T5 arg5, T6 arg6, Action<ThreadProxyCallbackResult> callback, object tag = null)
+        {
+            Execute(() => (object)func(arg1, arg2, arg3, arg4, arg5, arg6), callback, tag);
+        }
+
         public static void Execute<T1, T2, T3, T4, T5>(Action<T1, T2, T3, T4, T5> action, T1 arg1, T2 arg2, T3 arg3, T4 arg4, T5 arg5, Action<ThreadProxyCallbackResult> callback, object tag = null)
         {
             Execute(() => { action(arg1, arg2, arg3, arg4, arg5); return null; }, callback, tag);

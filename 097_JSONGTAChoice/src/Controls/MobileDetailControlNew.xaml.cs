@@ -770,6 +770,21 @@ namespace JSON.GTA.Choice.Controls
             }
 
         }
+
+        /// <summary>
+        /// A module dropped on another row moves there (see Drop); the dragged module is stored
+        /// under its own type's name.
+        /// </summary>
+        private void grid_Drop(object sender, DragEventArgs e)
+        {
+            string[] formats = e.Data.GetFormats();
+            ProductDetailNew dragData = formats.Length > 0 ? e.Data.GetData(formats[0]) as ProductDetailNew : null;
+            ProductDetailNew targetData = ((Grid)sender).Tag as ProductDetailNew;
+            if (dragData != null && targetData != null)
+            {
+                Drop(dragData, targetData);
+            }
+        }
         /// <summary>
         /// The target index is taken before the dragged module is removed. With [A,B,C], dropping A
         /// on C gives index 2, removal leaves [B,C], and insertion gives [B,C,A]. Dropping C on A

@@ -267,7 +267,7 @@ namespace JSON.GTA.Choice.Controls
             {
                 // CheckIsSetting comes first, so an exception it throws leaves IsWatermark
                 // unchanged and only its message is shown.
-                WatermarkSetting.CheckIsSetting(this.CurrentShop, this);
+                JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(this.CurrentShop, this);
                 productImages.IsWatermark = !productImages.IsWatermark;
             }
             catch (Exception ee)

@@ -1279,7 +1279,7 @@ namespace JSON.GTA.Choice.Controls
 
         public string AddWatermark(AliProductSkuProperty skuProperty, ChoiceProductInfo product, OnlineShop currentShop)
         {
-            WatermarkSetting.CheckIsSetting(currentShop);
+            JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(currentShop);
             if (ImageWaterMark.EnsureInstance(currentShop).Setting != null)
             {
                 ImageWaterMark imageWaterMark = ImageWaterMark.EnsureInstance(currentShop);
@@ -1315,7 +1315,7 @@ namespace JSON.GTA.Choice.Controls
 
         public AliProductSkuProperty[] AddWatermarks(ChoiceProductInfo product, OnlineShop currentShop, bool isColourAtla)
         {
-            WatermarkSetting.CheckIsSetting(currentShop);
+            JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(currentShop);
             if (ImageWaterMark.EnsureInstance(currentShop).Setting != null)
             {
                 ImageWaterMark imageWaterMark = ImageWaterMark.EnsureInstance(currentShop);

@@ -256,7 +256,7 @@ namespace JSON.GTA.Choice.DataPacket
                     {
                         if (File.Exists(uri.LocalPath))
                         {
-                            string md5 = uri.LocalPath.GetMD5HashFromFile();
+                            string md5 = JSON.GTA.Utilities.ImageUtility.GetMD5HashFromFile(uri.LocalPath);
                             string outImgPath;
                             if (pairs.TryGetValue(md5, out outImgPath))
                             {

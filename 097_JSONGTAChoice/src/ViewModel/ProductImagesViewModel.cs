@@ -495,7 +495,7 @@ namespace JSON.GTA.Choice.ViewModel
         {
             // The default watermark setting is checked before the dialog opens, so the user is not
             // asked to pick images when no watermark can be applied.
-            WatermarkSetting.CheckIsSetting(obj.CurrentShop);
+            JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(obj.CurrentShop);
             if (ImageWaterMark.EnsureInstance(obj.CurrentShop).Setting == null)
             {
                 MessageBoxHelper.ShowMessage("默认水印为空");
@@ -678,7 +678,7 @@ namespace JSON.GTA.Choice.ViewModel
         {
             if (product.Images.IsEmptyAndGreaterThanZero())
             {
-                WatermarkSetting.CheckIsSetting(shop);
+                JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(shop);
                 if (ImageWaterMark.EnsureInstance(shop).Setting == null)
                 {
                     // This exception is raised on the worker thread and comes back to the caller

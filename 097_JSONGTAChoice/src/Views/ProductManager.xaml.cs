@@ -1479,9 +1479,9 @@ namespace JSON.GTA.Choice.Views
                         item3.Attribute = attributes2?.FirstOrDefault(t => t.Id == item3.AttrId);
                     }
                 }
-                // SKU attribute definitions come from ProductCategory2BLL, and only the
+                // SKU attribute definitions come from the category layer, and only the
                 // AliProductAttribute2ForSku entries are kept.
-                var skuattributes2 = ProductCategory2BLL.CreateInstance(_productBLL.CurrentShop).GetProductAttributes(product.CategoryId, false, true).OfType<AliProductAttribute2ForSku>().ToArray();
+                var skuattributes2 = ProductCategoryBLL.CreateInstance(_productBLL.CurrentShop).GetProductAttributes(product.CategoryId, false, true).OfType<AliProductAttribute2ForSku>().ToArray();
                 if (product.SkuPropertyList != null && product.SkuPropertyList.Any())
                 {
                     foreach (var item3 in product.SkuPropertyList)

@@ -669,12 +669,12 @@ namespace JSON.GTA.Choice.Views
             /// <summary>
             /// 局点揽收上门类型
             /// </summary>
-            private readonly Dictionary<int, ChoicePickupType> _shopReceiptPickupTypeMaps;
+            private readonly Dictionary<long, ChoicePickupType> _shopReceiptPickupTypeMaps;
 
             /// <summary>
             /// 商家
             /// </summary>
-            private readonly ConcurrentDictionary<int, ChoicePickuoOrderAddress[]> _shopMaps;
+            private readonly ConcurrentDictionary<long, ChoicePickuoOrderAddress[]> _shopMaps;
 
             /// <summary>
             /// 商家包裹

@@ -44,14 +44,14 @@ namespace JSON.GTA.Choice.BatchEdit.Model
             {
                 processors = new IProcessor[]
                {
-                       new DetailNewText(htmlType: 1), //新增代码类文本 //新增代码类文本
-                       new DetailNewText(htmlType: 2), //新增代码类文本——后置
-                       new DetailNewText(htmlType: 3), //新增代码类文本——追加
+                       new DetailNewText(index: 1), //新增代码类文本 //新增代码类文本
+                       new DetailNewText(index: 2), //新增代码类文本——后置
+                       new DetailNewText(index: 3), //新增代码类文本——追加
 
                        new FindAndReplaceHtmlProcessor(), //替换
-                       new RemoveHtmlCharactersProcessor(onlyHtmlCharacters: true), //各类代码类文本移除
+                       new RemoveHtmlCharactersProcessor(isxxx: true), //各类代码类文本移除
 
-                       new RemoveHtmlCharactersProcessor(onlyHtmlCharacters: false), //文本移除
+                       new RemoveHtmlCharactersProcessor(isxxx: false), //文本移除
                        new EmptyDetailProcessor() //根据产品详描填充
                };
             }

@@ -30,7 +30,7 @@ namespace JSON.GTA.Choice.BatchEdit.Model
             {
                 new EditMediaProcessor(CurrentShop),//修改。
                 new EditMediaIDProcessor(),//修改。
-                new ClearMediaProcessor()//清除 目前该处理者被屏蔽的。
+                new ClearMediaProcessor(false)//清除 目前该处理者被屏蔽的。
             };
         }
 

@@ -19,7 +19,7 @@ namespace JSON.GTA.Choice.BatchEdit.Model
 
         protected override BatchEditBase.IProcessor[] GenProcessors()
         {
-            return new BatchEditBase.IProcessor[] { new QualificationStructProcessor(QualificationStructProcessorKind.Add), new QualificationStructProcessor(QualificationStructProcessorKind.Remove) };
+            return new BatchEditBase.IProcessor[] { new QualificationStructProcessor(0), new QualificationStructProcessor(1) };
         }
 
         protected override CategoryQualification[] GetValue(ChoiceProductInfo product)

@@ -19,7 +19,7 @@ namespace JSON.GTA.Choice.BatchEdit.Model
 
         protected override void SetValue(ref ChoiceProductInfo product, SpecialProductType[] value)
         {
-            product.SpecialProductTypeList = value;
+            product.SpecialProductTypeList = value?.ToList();
         }
 
         /// <summary>

@@ -154,7 +154,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 if (obj.HasError)
                 {
                     AttributeList = null;
-                    obj.Error.Message.ShowMessage();
+                    MessageBoxHelper.ShowMessage(obj.Error.Message);
                 }
                 else if (obj.Result is AliProductAttribute2[])
                 {

@@ -5,6 +5,7 @@ using JSON.GTA.Ali.Entity;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Utilities;
+using Info = JSON.GTA.BatchEditBase.TextProcessorByIgnoreCase.Info;
 
 #endregion
 
