@@ -20,6 +20,21 @@ namespace JSON.GTA.Choice.BLL
         }
 
         /// <summary>
+        /// Reads a published product again from the platform, keeps it over its local copy and
+        /// gives the local copy.
+        /// </summary>
+        public ChoiceProductInfo DownloadProduct(long productId)
+        {
+            var product = _productAPI.GetProductInfo(productId);
+            if (product == null)
+            {
+                return null;
+            }
+            SaveOrUpdateLocalProduct(product, true);
+            return QureyLocalProductById(product.ProLocalId);
+        }
+
+        /// <summary>
         /// The product page's diagnoses of the chosen products: each runs the self-check, which
         /// marks the products whose pictures or required attributes fail.
         /// </summary>

@@ -196,7 +196,7 @@ namespace JSON.GTA.Choice.BLL
         /// <param name="ProductId">产品ID</param>
         /// <param name="OperationalMatters">操作事项</param>
         /// <returns>保存结果</returns>
-        public bool LogSave(int ShopId, long ScItemId, long ProductId, string OperationalMatters)
+        public bool LogSave(long ShopId, long ScItemId, long ProductId, string OperationalMatters)
         {
            // Writes one operation log line for the shop, warehouse item and product.
            return  _aliChoiceWarehouseProductLogDAL.Save(ShopId,  ScItemId, ProductId, OperationalMatters);

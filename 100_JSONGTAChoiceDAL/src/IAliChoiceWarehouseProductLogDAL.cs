@@ -6,7 +6,7 @@ namespace JSON.GTA.Choice.DAL
         /// Records one operation text against a shop, warehouse item and product. The result
         /// reports whether it was saved.
         /// </summary>
-        bool Save(int ShopId, long ScItemId, long ProductId, string OperationalMatters);
+        bool Save(long ShopId, long ScItemId, long ProductId, string OperationalMatters);
 
         bool DeleteSeven();
     }

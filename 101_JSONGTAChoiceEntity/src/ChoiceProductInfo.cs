@@ -13,7 +13,7 @@ namespace JSON.GTA.Choice.Entity
     /// <summary>
     /// 一个 Choice 商品的全部信息：本地库、接口与编辑界面之间传递的对象。
     /// </summary>
-    public class ChoiceProductInfo : NotifyPropertyBase, IDataErrorInfo, IPlatformProduct
+    public class ChoiceProductInfo : NotifyPropertyBase, IDataErrorInfo, IPlatformProduct, JSON.GTA.ComponentModel.ITranslate
     {
         public int ProLocalId { get; set; }
 
@@ -57,6 +57,7 @@ namespace JSON.GTA.Choice.Entity
 
         public string Model { get; set; }
 
+        [JSON.GTA.ComponentModel.TranslateAble]
         public string Subject { get; set; }
 
         public Locale LocaleType { get; set; }

@@ -30,7 +30,7 @@ namespace JSON.GTA.ControlLibrary
         /// <summary>
         /// Redraws the buttons after their state changed (the flag is taken from the callers).
         /// </summary>
-        public void RefreshItems(bool refresh)
+        public void RefreshItems(bool refresh = true)
         {
             Items.Refresh();
         }

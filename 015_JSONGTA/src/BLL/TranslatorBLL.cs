@@ -37,6 +37,14 @@ namespace JSON.GTA.BLL
         }
 
         /// <summary>
+        /// Translates several texts, each into its place (blank ones stay as they are).
+        /// </summary>
+        public string[] Translate(string[] texts, LanguagesEnum sourceLang, LanguagesEnum targetLang, bool? isProfessional)
+        {
+            return texts.Select(t => string.IsNullOrWhiteSpace(t) ? t : Translate(t, sourceLang, targetLang, isProfessional)).ToArray();
+        }
+
+        /// <summary>
         /// Translates a text of any language into Chinese (a carrier's error message, for the user).
         /// </summary>
         public string Translate(string text, bool? isProfessional)
@@ -90,11 +98,19 @@ namespace JSON.GTA.BLL
         /// Translates a plain text between the given languages off the UI thread; the callback gets whether it
         /// worked and the translation.
         /// </summary>
-        public void AsyncTranslate(string text, LanguagesEnum from, LanguagesEnum to, System.Action<bool, string> callback)
+        public void AsyncTranslate(string text, LanguagesEnum from, LanguagesEnum to, System.Action<bool, string> callback, bool? isProfessional = null)
         {
-            Utilities.ThreadProxy.Execute(() => (object)Translate(text, SourceTypeEnum.text, from, to, null),
+            Utilities.ThreadProxy.Execute(() => (object)Translate(text, SourceTypeEnum.text, from, to, isProfessional),
                 result => callback(!result.HasError, result.HasError ? result.Error.Message : (string)result.Result));
         }
+        /// <summary>
+        /// Translates the item's texts into English with the general translation.
+        /// </summary>
+        public void Translate(ITranslate item)
+        {
+            Translate(item, LanguagesEnum.auto, LanguagesEnum.en, null);
+        }
+
         /// <summary>
         /// Translates the item's texts with the general translation.
         /// </summary>

@@ -343,7 +343,7 @@ namespace JSON.GTA.Choice.BatchEdit
         /// <param name="selectItems"></param>
         public void SaveCommonModel(string[] selectItems)
         {
-            SettingBLL.CreateInstance().SaveSetting(GTA.Entity.SettingKeys.Choice_BatchEdit_CommonModelList, JsonConvert.SerializeObject(selectItems));
+            JSON.GTA.BLL.SettingBLL.CreateInstance().SaveSetting(GTA.Entity.SettingKeys.Choice_BatchEdit_CommonModelList, JsonConvert.SerializeObject(selectItems));
         }
         /// <summary>
         /// 获取常用项
@@ -355,7 +355,7 @@ namespace JSON.GTA.Choice.BatchEdit
             // items".
             try
             {
-                return JsonConvert.DeserializeObject<string[]>(SettingBLL.CreateInstance().GetSetting(GTA.Entity.SettingKeys.Choice_BatchEdit_CommonModelList));
+                return JsonConvert.DeserializeObject<string[]>(JSON.GTA.BLL.SettingBLL.CreateInstance().GetSetting(GTA.Entity.SettingKeys.Choice_BatchEdit_CommonModelList));
             }
             catch
             {

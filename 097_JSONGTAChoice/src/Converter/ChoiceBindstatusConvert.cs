@@ -22,7 +22,7 @@ namespace JSON.GTA.Choice.Converter
             }
             var aliState = values[1];
             var choiceState = ConvertExt.ToEmun<ChoiceOnlineState>(values[2]);
-            var skuState = ConvertExt.ToBoolean(values[3]);
+            var skuState = ConvertExt.ToBoolean(values[3], false);
 
             string bindStateDisplay = DisplayHelper.GetDisplayName(bindstatus);
             bool canBind = false;

@@ -67,6 +67,63 @@ namespace JSON.GTA.Choice.DataPacket
             return ColumnList;
         }
 
+        /// <summary>
+        /// Updates the shop's local products from a sheet exported by the product page: a row with
+        /// a local ID starts a product (its title), it and the rows after it without one are its
+        /// SKUs, matched by their property ids (supply price, code, weight, package size).
+        /// </summary>
+        public void Import(string packetFile, OnlineShop currentShop)
+        {
+            var table = ControlLibrary.ImportExeclMapping.ShowDialog(GetExcelMappingColumn(), "ImportExcelData", packetFile, System.Windows.Visibility.Collapsed, "");
+            if (table == null)
+            {
+                return;
+            }
+            var importExcelBll = new ImportExcelBLL();
+            var skus = importExcelBll.GetTableSource<CustomColumn>(table.Item1, table.Item2);
+            var rows = importExcelBll.GetTableSource<CustomColumns>(table.Item1, table.Item2);
+            var products = new List<CustomColumns>();
+            for (int i = 0; i < rows.Length; i++)
+            {
+                if (rows[i].ID != 0)
+                {
+                    rows[i].SkuPriceList = new List<CustomColumn>();
+                    products.Add(rows[i]);
+                }
+                if (products.Count == 0)
+                {
+                    throw new System.Exception("请检查列对应是否有误，重新对应后导入！");
+                }
+                products[products.Count - 1].SkuPriceList.Add(skus[i]);
+            }
+            var productBll = ProductBLL.CreateInstance(currentShop);
+            foreach (var row in products)
+            {
+                var product = productBll.QureyLocalProductById(row.ID);
+                if (product == null)
+                {
+                    ControlLibrary.MessageBoxHelper.ShowMessage($"本地ID {row.ID} 的产品不存在");
+                    continue;
+                }
+                product.Subject = row.Subject;
+                foreach (var sku in product.SkuPriceList ?? new System.Collections.ObjectModel.ReadOnlyCollection<ChoiceProductSkuPrice>(new ChoiceProductSkuPrice[0]))
+                {
+                    var excel = row.SkuPriceList.Find(c => c.ProductPropertys == sku.PricePropertsyID);
+                    if (excel == null)
+                    {
+                        continue;
+                    }
+                    sku.SupplyPrice = excel.SkuPrice.ToDouble(0d);
+                    sku.SkuCode = excel.SkuCode;
+                    sku.PackagWeight = excel.PackagWeight.ToDouble(0d);
+                    sku.PackageLength = excel.PackageLength.ToDouble(0d);
+                    sku.PackageWidth = excel.PackageWidth.ToDouble(0d);
+                    sku.PackageHeight = excel.PackageHeight.ToDouble(0d);
+                }
+                productBll.EnsureLocalLatest(product, true);
+            }
+        }
+
         private class CustomColumn
         {
             public int ID { get; set; }

@@ -435,7 +435,7 @@ namespace JSON.GTA.Choice.ViewModel
                                                     // Unmatched values are dropped.
                                                     if (av.TargeAttrValueId > 0)
                                                     {
-                                                        attrsProperty.Add(new Ali.Entity.AliProductProperty(attr.Id, av.TargeAttrValueId));
+                                                        attrsProperty.Add(new Ali.Entity.AliProductProperty(attr.Id, av.TargeAttrValueId.Value));
                                                     }
                                                 }
                                             }

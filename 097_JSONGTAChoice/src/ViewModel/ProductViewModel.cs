@@ -769,6 +769,36 @@ namespace JSON.GTA.Choice.ViewModel
         }
 
         /// <summary>
+        /// Translates the product (Tag "High": the professional translation) in the background.
+        /// </summary>
+        internal void TranslateAll(string tag)
+        {
+            this.OnIsWaiting(true, "正在翻译...");
+            ThreadProxy.Execute(Traslateec, Product, tag == "High", result =>
+            {
+                this.OnIsWaiting(false);
+                if (result.HasError)
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
+                else
+                    OnPropertyChanged("Product");
+            });
+        }
+
+        /// <summary>
+        /// Reads the published product again from the platform in place of the edits.
+        /// </summary>
+        internal void DownloadProduct()
+        {
+            if (Product?.ProductId == null)
+            {
+                MessageBoxHelper.ShowMessage("产品未发布，无法同步");
+                return;
+            }
+            this.OnIsWaiting(true, "正在同步产品...");
+            ThreadProxy.Execute(_productBLL.DownloadProduct, Product.ProductId.Value, ResetProductCallback);
+        }
+
+        /// <summary>
         /// 设置等待状态
         /// </summary>
         /// <param name="isWaiting">是否正在等待</param>
@@ -896,7 +926,7 @@ namespace JSON.GTA.Choice.ViewModel
             {
                 foreach (DeTailLocale locale in Product.DetailSourceList)
                 {
-                    if (locale.LocaleType == LocalesTypeEnum.Chinese)
+                    if (locale.LocaleType == Locale.Chinese)
                     {
                         var relationCount = 0;//关联产品模块只能有一个不能大于1个
                         var customCount = 0;//自定义模块数量

@@ -85,7 +85,7 @@ namespace JSON.GTA.Choice.Views
             }
             // Tag carries the step index to show after the background work succeeds. On error the
             // wizard stays on the current step.
-            viewModel.NavigationNhange(result.Tag.ToInt32());
+            viewModel.NavigationNhange(result.Tag.ToInt32(0));
         }
 
         #region html
@@ -347,7 +347,7 @@ namespace JSON.GTA.Choice.Views
                 var _categoryId = _settingBLL.GetSetting(choiceCaptureCategoryId);
                 if (!string.IsNullOrWhiteSpace(_categoryId))
                 {
-                    CategoryId = _categoryId.ToInt64();
+                    CategoryId = _categoryId.ToInt64(0);
                 }
 
                 this.OnlineShops = toShops;
@@ -355,7 +355,7 @@ namespace JSON.GTA.Choice.Views
                 this.CurrentShop = toShops.First();
                 this.DetailTemplateCallBack = detailTemplates;
                 xmlFile = Path.Combine(AppUtility.ExecPath, "Capture", "CaptureXml", "DetailMoudl.xml");
-                aliFilePath = Path.Combine(JSON.GTA.Entity.OnlineShop.GetPlatformPath(ShopType.AliExpress), "Capture");
+                aliFilePath = Path.Combine(JSON.GTA.Entity.OnlineShop.GetPlatformPath(JSON.GTA.API.Contract.ShopType.AliExpress), "Capture");
                 // AliCaptureSettingPath has to be set before GetIsDetailImageFile, which builds
                 // the file path from it.
                 AliCaptureSettingPath = Path.Combine(aliFilePath, "Setting");
@@ -820,7 +820,7 @@ namespace JSON.GTA.Choice.Views
                             {
                                 head = item.GetElementsByTagName("Header")[0].InnerText;
                                 end = item.GetElementsByTagName("Tail")[0].InnerText;
-                                imageWidth = item.GetElementsByTagName("Width")[0].InnerText.ToInt32();
+                                imageWidth = item.GetElementsByTagName("Width")[0].InnerText.ToInt32(0);
                                 if (SelectDetailMoudlName != null) { break; }
                                 SelectDetailMoudlName = new DetailTemplateEntity()
                                 {

@@ -24,6 +24,17 @@ namespace JSON.GTA.Choice.Views
         private WarehouseProductBLL warehouseProductBLL;
         #endregion
 
+        /// <summary>
+        /// Edits the warehouse product (the page's DataContext); saving goes through the layer given.
+        /// </summary>
+        public EditWarehouseProduct(ChoiceWarehouseProduct product, WarehouseProductBLL warehouseProductBLL)
+        {
+            InitializeComponent();
+            this.Product = product;
+            this.warehouseProductBLL = warehouseProductBLL;
+            this.DataContext = product;
+        }
+
         private void  TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             // Handles (drops) any input containing a non-digit, so typed letters, signs and

@@ -450,7 +450,7 @@ namespace JSON.GTA.Choice.Views
         /// <param name="e"></param>
         private void SelectOrder_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmd = (ComboBox)sender;
+            var cmd = (System.Windows.Controls.ComboBox)sender;
             this.OrderSort(cmd);
         }
 
@@ -656,7 +656,7 @@ namespace JSON.GTA.Choice.Views
                 {
                     string ok = "确定";
                     string cancle = "取消";
-                    MessageBoxHelper.ShowDialogWindow("提示", "标记成功，请到”异常订单“进行查看！", SettingKeys.SearchConditionsShowView, new string[] { ok, cancle }, ok, cancle);
+                    MessageBoxHelper.ShowDialogWindow("提示", "标记成功，请到”异常订单“进行查看！", SettingKeys.SearchConditionsShowView.ToString(), new string[] { ok, cancle }, ok, cancle);
                 }
 
 
@@ -880,7 +880,7 @@ namespace JSON.GTA.Choice.Views
         {
             if (CheckIsSelectOrders() && MessageBoxHelper.ConfirmYesNo(String.Format("确定删除选中的{0}个订单", this.GetSelectedItems().Count())))
             {
-                ThreadProxy.Execute(op: _orderBLL.Delete, arg: this.GetSelectedItems());
+                ThreadProxy.Execute(action: _orderBLL.Delete, arg: this.GetSelectedItems());
             }
         }
 

@@ -683,7 +683,7 @@ namespace JSON.GTA.Choice.Views
                 var dig = new JSON.GTA.ControlLibrary.Watermark.DownloadImages(new DownLoadWatermark[] {
                     DownLoadWatermark.NoWatermark,DownLoadWatermark.MainWatermark,DownLoadWatermark.OnlyShareWatermark,
                     DownLoadWatermark.MainSuitWatermark, DownLoadWatermark.SuitWatermark,
-                });
+                }, JSON.GTA.ControlLibrary.Watermark.DownloadImagesType.Download);
                 if (dig.ShowDialog() == true)
                 {
                     // Save-as writes to a folder the user picks. Otherwise images go to each
@@ -923,7 +923,7 @@ namespace JSON.GTA.Choice.Views
 
         private void Capture_Click(object sender, RoutedEventArgs e)
         {
-            WebUtility.OpenUrl(GTA.CommonBLL.CollectAPI.CreateInstance().GetUrl());
+            WebUtility.OpenUrl(JSON.GTA.CollectAPI.CreateInstance().GetUrl());
         }
 
         private void ImprotForCapture_Click(object sender, RoutedEventArgs e)
@@ -1149,7 +1149,7 @@ namespace JSON.GTA.Choice.Views
             {
                 // A failed or cancelled secondary-password check ends the export before any file
                 // dialog.
-                if (!VerifySecondaryPassword.Verify(this, false)) return;
+                if (!VerifySecondaryPassword.Verify(Window.GetWindow(this), false)) return;
                 var dialog = new Microsoft.Win32.SaveFileDialog
                 {
                     DefaultExt = "*.zip",

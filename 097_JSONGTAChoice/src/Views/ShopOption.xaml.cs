@@ -222,7 +222,7 @@ namespace JSON.GTA.Choice.Views
                 // failure stops the loop, and shops already processed keep their new settings.
                 if (Data.AllShopProductSettingConsistent)
                 {
-                    var shops = AppContext.AssociatedShops.Where(s => s.ShopType == API.Contract.ShopType.Taobao).ToArray();
+                    var shops = AppContext.AssociatedShops.Where(s => s.ShopType == JSON.GTA.API.Contract.ShopType.Taobao).ToArray();
                     foreach (var shop in shops)
                     {
                         UpdateShopSetting(shop);

@@ -37,7 +37,7 @@ namespace JSON.GTA.Choice.DAL.Impl
         /// <param name="ProductId"></param>
         /// <param name="OperationalMatters"></param>
         /// <returns></returns>
-        public bool Save(int ShopId, long ScItemId, long ProductId, string OperationalMatters)
+        public bool Save(long ShopId, long ScItemId, long ProductId, string OperationalMatters)
         {
             string sql = @"insert into AliChoiceWarehouseProductLog (ShopId,ScItemId,ProductId,OperationalMatters,CreateDate) values (@ShopId,@ScItemId,@ProductId,@OperationalMatters,@CreateDate);";
             // CreateDate is set here rather than by the caller, so DeleteSeven's age check rests

@@ -5,7 +5,6 @@ using JSON.GTA.Ali.Entity;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.Utilities;
-using Info = JSON.GTA.BatchEditBase.TextProcessorByIgnoreCase.Info;
 
 #endregion
 
@@ -15,7 +14,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
     /// Applies a text removal to multilingual titles: removes the given text from the start when
     /// State is true, from the end when it is false.
     /// </summary>
-    internal class FrontRemoveTextMultilingual:SubjectMultilingual<Info>
+    internal class FrontRemoveTextMultilingual:SubjectMultilingual<TextProcessorByIgnoreCase.Info>
     {
         public bool State { get; set; }
 
@@ -39,7 +38,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         /// <summary>
         /// A null argument or value, or text that does not match, leaves the value as it was.
         /// </summary>
-        protected override string ConvertString(string value, Info argument)
+        protected override string ConvertString(string value, TextProcessorByIgnoreCase.Info argument)
         {
             string target;
             if (State)
@@ -86,7 +85,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
         #region Overrides of SubjectProcessor<KeyValuePair<List<ChoiceProductSubject>,Locale>,Info>
 
-        protected override KeyValuePair<List<ChoiceProductSubject>, Ali.Entity.Locale> Process(KeyValuePair<List<ChoiceProductSubject>, Ali.Entity.Locale> value, Info argument)
+        protected override KeyValuePair<List<ChoiceProductSubject>, Ali.Entity.Locale> Process(KeyValuePair<List<ChoiceProductSubject>, Ali.Entity.Locale> value, TextProcessorByIgnoreCase.Info argument)
         {
             #region 0
 
@@ -96,12 +95,12 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             #endregion
         }
 
-        protected override Info GetArgumentDefault()
+        protected override TextProcessorByIgnoreCase.Info GetArgumentDefault()
         {
             #region 0
 
 
-            return new Info();
+            return new TextProcessorByIgnoreCase.Info();
 
             #endregion
         }

@@ -125,7 +125,7 @@ namespace JSON.GTA.Choice
 
         private static ObservableCollection<CarCascadeTemp> Load()
         {
-            var infos = ApiClient.GetGtaTemplateInfoClient().GetInfos(TemplateType.CascadeProp, ShopType.Choice) ?? new List<GtaTemplateInfo>();
+            var infos = ApiClient.GetGtaTemplateInfoClient().GetInfos(JSON.GTA.API.Contract.TemplateType.CascadeProp, ShopType.Choice) ?? new List<GtaTemplateInfo>();
             return new ObservableCollection<CarCascadeTemp>(infos.Select(i => new CarCascadeTemp(i.Name, null) { ID = i.Id, Content = i.TemContext }));
         }
 
@@ -137,7 +137,7 @@ namespace JSON.GTA.Choice
                 MemberId = AppContext.AccountId,
                 Name = temp.Title,
                 ShopType = ShopType.Choice,
-                TemType = TemplateType.CascadeProp,
+                TemType = JSON.GTA.API.Contract.TemplateType.CascadeProp,
                 TemContext = temp.Content as string ?? temp.Content.ToJsonData()
             };
             var client = ApiClient.GetGtaTemplateInfoClient();
