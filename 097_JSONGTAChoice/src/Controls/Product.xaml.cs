@@ -254,7 +254,7 @@ namespace JSON.GTA.Choice.Controls
 				MessageBoxHelper.ShowMessage(obj.Error.Message);
 				return;
 			}
-			if (obj.Result)
+			if ((bool)obj.Result)
 				_viewModel.Product.VideoInfos = new ChoiceProductVideoInfo[] { new ChoiceProductVideoInfo() { VideoUrl = obj.Tag.ToString() } };
 			else
 				MessageBoxHelper.ShowMessage("上传本地视频失败,请重试");
@@ -462,12 +462,12 @@ namespace JSON.GTA.Choice.Controls
 
 		private void _viewModel_IsShowProgressBar(object sender, Ali.ViewModels.IsShowProgressBarEventArgs e)
 		{
-			ProgressBarHelper.SetIsShowProgressBar(e.IsShow, this);
+			ProgressBarHelper.SetIsShowProgressBar(e.IsShow, Window.GetWindow(this));
 		}
 
 		private void _viewModel_ProgressMessage(object sender, Ali.ViewModels.ProgressMessageEventArgs e)
 		{
-			ProgressBarHelper.SetProgressMessage(e.Message, this);
+			ProgressBarHelper.SetProgressMessage(e.Message, Window.GetWindow(this));
 		}
 
 		private void HtmlEditor_SelectOnlineBankImage(object sender, JSON.GTA.Entity.SelectImageUriEventArgs e)
@@ -717,7 +717,7 @@ namespace JSON.GTA.Choice.Controls
 
 		private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			var property = (sender as Image).Tag as AliProductSkuProperty;
+			var property = (sender as FrameworkElement).Tag as AliProductSkuProperty;
 
 			// Lets the user pick a single local image for this SKU property; only the first
 			// returned URL is used.
@@ -883,7 +883,7 @@ namespace JSON.GTA.Choice.Controls
 						item.PackagWeight = 0;
 						continue;
 					}
-					item.PackagWeight = newData[index].ToDouble();
+					item.PackagWeight = newData[index].ToDouble(0d);
 					index++;
 				}
 			}
@@ -896,9 +896,9 @@ namespace JSON.GTA.Choice.Controls
 				// One size from the dialog is applied to every SKU.
 				foreach (var item in this._viewModel.Product.SkuPriceList)
 				{
-					item.PackageHeight = batchUpdate.PackageHeight.Text.ToDouble();
-					item.PackageLength = batchUpdate.PackageLength.Text.ToDouble();
-					item.PackageWidth = batchUpdate.PackageWidth.Text.ToDouble();
+					item.PackageHeight = batchUpdate.PackageHeight.Text.ToDouble(0d);
+					item.PackageLength = batchUpdate.PackageLength.Text.ToDouble(0d);
+					item.PackageWidth = batchUpdate.PackageWidth.Text.ToDouble(0d);
 				}
 			}
 
@@ -933,7 +933,7 @@ namespace JSON.GTA.Choice.Controls
 					}
 					// Supply price is rounded to two decimals; missing lines set 0 as in the
 					// weight edit.
-					item.SupplyPrice = newData[index].ToDouble().ToRound(2);
+					item.SupplyPrice = newData[index].ToDouble(0d).ToRound(2);
 					index++;
 				}
 			}

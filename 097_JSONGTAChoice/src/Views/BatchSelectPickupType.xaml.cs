@@ -13,6 +13,17 @@ namespace JSON.GTA.Choice.Views
         public PickupData SelectPickupType { get; set; }
 
         /// <summary>
+        /// Edits the pickup data of a receipt (the page's DataContext); without a receipt, new
+        /// pickup data the caller reads back.
+        /// </summary>
+        public BatchSelectPickupType(ChoicePickupOrder choicePickupOrder = null)
+        {
+            InitializeComponent();
+            this.ChoicePickupOrder = choicePickupOrder;
+            this.DataContext = this.SelectPickupType = choicePickupOrder?.PickupData ?? new PickupData();
+        }
+
+        /// <summary>
         /// 确定
         /// </summary>
         private void Determine_Click(object sender, RoutedEventArgs e)

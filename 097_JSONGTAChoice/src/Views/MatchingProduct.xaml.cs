@@ -1,4 +1,5 @@
 using System;
+using CaptureValues = JSON.GTA.Ali.CaptureData.CaptureValues;
 using CaptureDelegate = JSON.GTA.CaptureData.CaptureDelegate;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
