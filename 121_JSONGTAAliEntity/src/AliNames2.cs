@@ -17,5 +17,7 @@ namespace JSON.GTA.Ali.Entity
         public string this[string language] => Names != null && Names.TryGetValue(language, out var name) ? name : null;
 
         public string NameCn => this["zh"];
+
+        public string NameEn => this["en"];
     }
 }

@@ -68,9 +68,17 @@ namespace JSON.GTA.Ali.Entity
         }
 
         /// <summary>
-        /// Shows a product's properties of this attribute (those with its id) as what is chosen or typed in.
+        /// Shows a product's properties of this attribute (those with its id) as what is chosen or typed in;
+        /// true when the product holds any.
         /// </summary>
-        public virtual void Bind(List<AliProductProperty> properties)
+        public bool Bind(IEnumerable<AliProductProperty> properties)
+        {
+            var own = Of(properties, Id).ToList();
+            BindOwn(own);
+            return own.Count > 0;
+        }
+
+        protected virtual void BindOwn(List<AliProductProperty> properties)
         {
         }
 

@@ -34,7 +34,7 @@ namespace JSON.GTA.Ali.Entity
             return new[] { new AliProductProperty(Id, text) { AttrName = DisplayName, Attribute = this, AttrValueUnit = SelectedUnit?.UnitName } };
         }
 
-        public override void Bind(List<AliProductProperty> properties)
+        protected override void BindOwn(List<AliProductProperty> properties)
         {
             var text = Of(properties, Id).FirstOrDefault()?.AttrValue;
             var parts = (text ?? string.Empty).Split(new[] { ' ' }, 2);

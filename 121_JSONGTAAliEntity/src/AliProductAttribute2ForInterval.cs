@@ -26,7 +26,7 @@ namespace JSON.GTA.Ali.Entity
             return new[] { new AliProductProperty(Id, null, null) { AttrName = DisplayName, Attribute = this, AttrValueStart = StartValue, AttrValueEnd = EndValue, AttrValueUnit = SelectedUnit?.UnitName } };
         }
 
-        public override void Bind(List<AliProductProperty> properties)
+        protected override void BindOwn(List<AliProductProperty> properties)
         {
             var property = Of(properties, Id).FirstOrDefault();
             StartValue = property?.AttrValueStart;

@@ -35,5 +35,14 @@ namespace JSON.GTA.Ali.Entity
         public bool CustomizedName => CustomName;
 
         public bool CustomizedPic => CustomPic;
+
+        /// <summary>
+        /// The chosen values; the SKU editor sets them as a whole (null: none).
+        /// </summary>
+        public new IEnumerable<AliProductAttributeValue2> SelectedItems
+        {
+            get { return base.SelectedItems; }
+            set { ReplaceSelection(value); }
+        }
     }
 }

@@ -12,12 +12,12 @@ namespace JSON.GTA.Ali.Entity
         protected AliProductAttribute2WithChildren(long id, AliNames2 names, AliProductAttributeShowTypes showType, string inputType, bool keyAttribute, bool required, bool visible, List<AliProductAttributeValue2> values)
             : base(id, names, showType, inputType, keyAttribute, required, visible)
         {
-            Values = values ?? new List<AliProductAttributeValue2>();
+            Values = new ReadOnlyCollection<AliProductAttributeValue2>(values ?? new List<AliProductAttributeValue2>());
             ConvertValues();
             SelectedItems = NewSelection(new AliProductAttributeValue2[0]);
         }
 
-        public List<AliProductAttributeValue2> Values { get; }
+        public ReadOnlyCollection<AliProductAttributeValue2> Values { get; }
 
         /// <summary>
         /// The chosen values, in the order chosen.
@@ -40,11 +40,22 @@ namespace JSON.GTA.Ali.Entity
             return SelectedItems.Select(Property).ToArray();
         }
 
-        public override void Bind(List<AliProductProperty> properties)
+        protected override void BindOwn(List<AliProductProperty> properties)
         {
             var ids = Of(properties, Id).Select(p => p.AttrValueId).ToList();
             SelectedItems.Clear();
             foreach (var value in Values.Where(v => ids.Contains(v.Id)))
+                SelectedItems.Add(value);
+        }
+
+        /// <summary>
+        /// Makes the values given (none for null) the choice.
+        /// </summary>
+        protected void ReplaceSelection(IEnumerable<AliProductAttributeValue2> values)
+        {
+            var chosen = (values ?? Enumerable.Empty<AliProductAttributeValue2>()).ToList();
+            SelectedItems.Clear();
+            foreach (var value in chosen)
                 SelectedItems.Add(value);
         }
 

@@ -13,6 +13,13 @@ namespace JSON.GTA.Ali.Entity
             Names = names;
         }
 
+        /// <summary>
+        /// No value (an attribute's choice cleared).
+        /// </summary>
+        public AliProductAttributeValue2()
+        {
+        }
+
         public long Id { get; }
 
         public AliNames2 Names { get; }
@@ -49,6 +56,11 @@ namespace JSON.GTA.Ali.Entity
         public bool IsAttributesLoading { get; set; }
 
         public bool IsEnabled { get; set; } = true;
+
+        /// <summary>
+        /// The platform's "Other" value (English name Other), which stands for a value typed in.
+        /// </summary>
+        public bool IsOther => string.Equals(Names?.NameEn, "Other", System.StringComparison.OrdinalIgnoreCase);
 
         public override string ToString() => Names?.NameCn;
     }

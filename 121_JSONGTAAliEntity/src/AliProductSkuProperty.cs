@@ -24,6 +24,15 @@ namespace JSON.GTA.Ali.Entity
             Id = id;
         }
 
+        /// <summary>
+        /// A chosen value of a category's SKU attribute.
+        /// </summary>
+        public AliProductSkuProperty(AliProductAttribute2ForSku attr, AliProductAttributeValue2 attrValue) : this(attr.Id, attrValue.Id)
+        {
+            Attr = attr;
+            AttrValue = attrValue;
+        }
+
         public Guid Id { get; set; } = Guid.NewGuid();
 
         public long AttrId { get; private set; }

@@ -8,6 +8,7 @@ namespace JSON.GTA.Ali.Entity
         none,
         Default,
         默认 = Default,
+        Init = Default,
         zh_CN,
         Chinese = zh_CN,
         CH = zh_CN,

@@ -15,6 +15,14 @@ namespace JSON.GTA.Ali.Entity
         public abstract NewMobileDetailType Type { get; }
 
         /// <summary>
+        /// A copy of the module (its lists of pictures shared).
+        /// </summary>
+        public ProductDetailNew Copy()
+        {
+            return (ProductDetailNew)MemberwiseClone();
+        }
+
+        /// <summary>
         /// The module as html, for a preview of the detail.
         /// </summary>
         public string ConvertHtml()

@@ -10,5 +10,10 @@ namespace JSON.GTA.Ali.Entity
         public override NewMobileDetailType Type => NewMobileDetailType.Dynamic;
 
         public long ModuleId { get; set; }
+
+        /// <summary>
+        /// The kind of module: related products unless the platform says a custom one.
+        /// </summary>
+        public ModuleType MarketingType { get; set; } = Entity.ModuleType.Product;
     }
 }

@@ -23,6 +23,7 @@ namespace JSON.GTA
             { ShopType.TikTok, () => TikTok.TikTokShopContrller.Current },
             { ShopType.Arise, () => Arise.AriseShopContrller.Current },
             { ShopType.Shopee, () => Shopee.ShopeeShopContrller.Current },
+            { ShopType.Choice, () => Choice.ChoiceShopContrller.Current },
         };
 
         /// <summary>

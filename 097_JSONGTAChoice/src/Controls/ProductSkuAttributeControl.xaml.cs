@@ -947,7 +947,7 @@ namespace JSON.GTA.Choice.Controls
                 {
                     // Only main-type results are applied. Every property or extra image holding
                     // the original URL is replaced with the translated one.
-                    ImagesData[] dataSource = win.datas.FirstOrDefault((LanguagesImagesData o) => o.TargetLang == LanguagesEnum.English).SelectChecked;
+                    ImagesData[] dataSource = win.datas.FirstOrDefault((TranslateImagesGroup o) => o.TargetLang == LanguagesEnum.English).SelectChecked.ToArray();
                     for (int i = 0; i < dataSource.Length; i++)
                     {
                         ImagesData item = dataSource[i];

@@ -8,7 +8,7 @@ namespace JSON.GTA.Ali.CaptureData
     /// One captured SKU value (several joined by commas when several captured properties feed one
     /// attribute) and the AliExpress value, custom name and picture chosen for it.
     /// </summary>
-    public class CaptureValues : NotifyPropertyBase
+    public class CaptureValues : NotifyPropertyBase, JSON.GTA.ComponentModel.ITranslate
     {
         private AliProductAttributeValue2 _selectAliAttributeValue;
         private string _customAttrValName;
@@ -27,6 +27,7 @@ namespace JSON.GTA.Ali.CaptureData
             set { _selectAliAttributeValue = value; OnPropertyChanged("SelectAliAttributeValue"); }
         }
 
+        [JSON.GTA.ComponentModel.TranslateAble]
         public string CustomAttrValName
         {
             get { return _customAttrValName; }

@@ -13,7 +13,7 @@ namespace JSON.GTA.Ali.CaptureData
     /// Choosing them lists the captured SKUs' values (joined by commas when several properties are chosen),
     /// each taking the attribute value of the same name and the SKU's picture.
     /// </summary>
-    public class MatchSkuPropertyData : NotifyPropertyBase
+    public class MatchSkuPropertyData : NotifyPropertyBase, JSON.GTA.ComponentModel.ITranslate
     {
         public const string CustomValueMessage = "自定义值只能输入[0-9]和英文半角字符";
 
@@ -45,6 +45,8 @@ namespace JSON.GTA.Ali.CaptureData
             }
         }
 
+        /// <summary>The values; translating the attribute translates their custom names.</summary>
+        [JSON.GTA.ComponentModel.TranslateAble]
         public List<CaptureValues> MatchAttributeValue
         {
             get { return _matchAttributeValue; }
@@ -94,7 +96,7 @@ namespace JSON.GTA.Ali.CaptureData
 
         private CaptureValues CreateValue(string value, string image)
         {
-            var values = SkuAttribute?.Values ?? new List<AliProductAttributeValue2>();
+            var values = SkuAttribute?.Values.ToList() ?? new List<AliProductAttributeValue2>();
             return new CaptureValues
             {
                 CaptureAttributeValue = value,
