@@ -66,7 +66,7 @@ namespace JSON.GTA.Choice.BLL
 
         /// <summary>
         /// Keeps a product captured from AliExpress as a collected local product: its title,
-        /// pictures, category (when the shop has it), package (the sizes given where it has none)
+        /// description, pictures, category (when the shop has it), package (the sizes given where it has none)
         /// and SKUs, priced by their promotion or original price as chosen.
         /// </summary>
         public bool CaptureSmtConverte(CaptureProduct item, SmtPriceSetEnum? priceSet, int length, int width, int height, double weight, List<AliProductCategory> categorys)
@@ -75,6 +75,9 @@ namespace JSON.GTA.Choice.BLL
             var product = new ChoiceProductInfo
             {
                 Subject = item.Subject,
+                SubjectList = ChoiceProductInfo.SetSubject(null, item.Subject, Locale.Default),
+                DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<DeTailLocale>(string.IsNullOrWhiteSpace(item.ProductDeteil) ? new DeTailLocale[0]
+                    : new[] { new DeTailLocale { LocaleType = Locale.Default, WebDetail = new List<ProductDetailNew> { new ProductDetailNewForHtml { Contents = item.ProductDeteil } } } }),
                 CategoryId = category == null ? 0 : category.ID,
                 CategoryName = category?.CnName,
                 Images = item.ProductImg?.Where(i => !string.IsNullOrWhiteSpace(i)).Select(AliProductImage.Create).ToArray(),

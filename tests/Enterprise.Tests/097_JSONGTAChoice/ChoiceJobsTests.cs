@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using GTA.Collect.Model;
+using GTA.Collect.Model.CollectBox;
+using JSON.GTA;
+using JSON.GTA.Ali.Entity;
+using JSON.GTA.API.Contract;
+using JSON.GTA.Choice;
+using JSON.GTA.Choice.BatchEdit;
+using JSON.GTA.Choice.BLL;
+using JSON.GTA.Choice.DAL.Impl;
+using JSON.GTA.Choice.Entity;
+using JSON.GTA.Entity;
+using JSON.GTA.Tasks;
+using JSON.GTA.Utilities;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using AppContext = JSON.GTA.AppContext;
+using MemberInfo = JSON.GTA.API.Contract.MemberInfo;
+
+namespace Enterprise.Tests.ChoiceJobs
+{
+    /// <summary>
+    /// The Choice plug-in's jobs (097) as its pages run them: the Choice gateway is Miravia:Host (port 18112),
+    /// the account server apiUri (port 18015).
+    /// </summary>
+    public class ChoiceJobsTests : IDisposable
+    {
+        private readonly OnlineShop _shop = new OnlineShop(new Random().Next(100000, 999999), ShopType.Choice, "cn-9701") { AccessToken = "tok-97", Nickname = "choice-97", Setting = new ChoiceShopSetting() };
+
+        public void Dispose()
+        {
+            System.Data.SQLite.SQLiteConnection.ClearAllPools();
+            try { Directory.Delete(_shop.GetShopDBPath(true), true); } catch (IOException) { }
+        }
+
+        private static LocalServer Gateway(Func<string, LocalServer.Request, string> answer)
+        {
+            return new LocalServer(18112, r => (200, answer(r.Query["method"] ?? r.Form["method"], r)));
+        }
+
+        private static string Param(LocalServer.Request r, string name) => r.Form[name] ?? r.Query[name];
+
+        private ProductBLL LoadedBLL()
+        {
+            WebUtility.OptimalRoute();
+            AppContext.SetAccount(new MemberInfo { Id = 97, Account = "seller", Password = "pw" }, null, new OnlineShop[0]);
+            var bll = ProductBLL.CreateInstance(_shop);
+            var watch = Stopwatch.StartNew();
+            while (bll.IsWaiting && watch.Elapsed < TimeSpan.FromSeconds(20))
+                Thread.Sleep(50);
+            return bll;
+        }
+
+        private ChoiceProductInfo Saved(ProductBLL bll, string subject, long? productId = null)
+        {
+            var sku = new ChoiceProductSkuPrice(new List<AliProductSkuProperty>()) { SkuCode = subject, SupplyPrice = 12.5, PackagWeight = 0.5, PackageLength = 10, PackageWidth = 10, PackageHeight = 20 };
+            var product = new ChoiceProductInfo
+            {
+                Subject = subject,
+                SubjectList = ChoiceProductInfo.SetSubject(null, subject, Locale.Default),
+                ProductId = productId,
+                CategoryId = 200001,
+                LocaleType = Locale.en_MY,
+                Images = AliProductImage.Create(new[] { "http://img.test/" + subject + ".jpg" }),
+                SkuPriceList = new System.Collections.ObjectModel.ReadOnlyCollection<ChoiceProductSkuPrice>(new[] { sku }),
+                DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<DeTailLocale>(new[]
+                {
+                    new DeTailLocale { LocaleType = Locale.en_MY, WebDetail = new List<ProductDetailNew> { new ProductDetailNewForHtml { Contents = "<p>" + subject + "</p>" } } }
+                })
+            };
+            Assert.True(bll.EnsureLocalLatest(product, true, false));
+            return product;
+        }
+
+        /// <summary>
+        /// The add-shop job's calls as ChoiceShopContrller.Add makes them (the controller itself names WPF types in
+        /// its interface and does not load here): the member service's account for the code, then the seller's
+        /// Choice channel shops.
+        /// </summary>
+        [Fact]
+        public void Adding_a_shop_gives_the_authorised_sellers_Choice_shop()
+        {
+            WebUtility.OptimalRoute();
+            AppContext.SetAccount(new MemberInfo { Id = 97, Account = "seller", Password = "pw" }, null, new OnlineShop[0]);
+            var authorised = "{\"Status\":true,\"Data\":{\"Authrized\":true,\"AuthrizeAccount\":\"cn-9702\",\"AccessToken\":\"at-97\",\"RefreshToken\":\"rt-97\"}}";
+            var relations = "{\"code\":\"0\",\"success\":true,\"seller_relation_list\":[{\"business_type\":\"ONE_STOP_SERVICE\",\"channel\":\"AE_GLOBAL\",\"channel_seller_id\":41,"
+                + "\"channel_shop_name\":\"Choice store\",\"channel_currency\":\"USD\"},{\"business_type\":\"POP\",\"channel\":\"AE_GLOBAL\",\"channel_seller_id\":42}]}";
+            using (var account = new LocalServer(18015, r => (200, r.Path.EndsWith("/QueryAliAuthrizeStatus") ? authorised : "[]")))
+            using (Gateway((method, r) => relations))
+            {
+                var seller = JSON.GTA.Choice.API.SdkAriseLogin.QueryAuthrizeStatus("code-97");
+                var shop = JSON.GTA.Choice.API.SdkAriseLogin.GetShops(seller.AccessToken, seller.Identity).Single();
+
+                Assert.Equal("code-97", (string)JObject.Parse(account.Requests.Single(r => r.Path.EndsWith("/QueryAliAuthrizeStatus")).Body)["Code"]);
+                Assert.Equal(ShopType.Choice, shop.ShopType);
+                Assert.Equal("cn-9702-41", shop.ShopIdentity);
+                Assert.Equal("Choice store", shop.Nickname);
+                Assert.Equal(ShopSite.Global, shop.ShopSite);
+            }
+        }
+
+        [Fact]
+        public void The_editors_sync_reads_the_published_product_again_and_keeps_it_over_the_local_copy()
+        {
+            var detail = "{\"code\":\"0\",\"one_stop_service_product_dto\":{\"product_info_dto\":{\"product_id\":701,\"category_id\":200001,"
+                + "\"subject_list\":[{\"locale\":\"en_US\",\"value\":\"Lamp from the platform\"}]},\"product_ext_dto\":{},\"multimedia\":{\"main_image_list\":[\"http://img.test/701.jpg\"]},"
+                + "\"package_dto\":{\"gross_weight\":\"0.5\"},\"product_sku_list\":[{\"sku_code\":\"L-701\",\"supply_price\":\"12.5\",\"sku_id\":9701}]}}";
+            using (new LocalServer(18015, r => (200, "[]")))
+            using (var gateway = Gateway((method, r) => detail))
+            {
+                var bll = LoadedBLL();
+                var local = Saved(bll, "Lamp edited here", 701);
+
+                var synced = bll.DownloadProduct(701);
+
+                Assert.Equal("701", Param(gateway.Requests.Last(), "product_id"));
+                Assert.Equal(local.ProLocalId, synced.ProLocalId);
+                Assert.Contains(bll.QureyLocalProductById(local.ProLocalId).SubjectList, s => s.Subject == "Lamp from the platform");
+            }
+        }
+
+        [Fact]
+        public void Batch_edit_clears_the_video_of_each_selected_product_and_saves_it()
+        {
+            using (new LocalServer(18015, r => (200, "[]")))
+            {
+                var bll = LoadedBLL();
+                foreach (var name in new[] { "kettle", "teapot" })
+                {
+                    var product = Saved(bll, name);
+                    product.VideoInfos = new[] { new ChoiceProductVideoInfo { VideoUrl = "http://video.test/" + name + ".mp4" } };
+                    Assert.True(bll.EnsureLocalLatest(product, true, false));
+                }
+                var media = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.Media"), _shop);
+                media.SelectedProcessorIndex = 2;
+                // each selected product as the batch task edits and saves it (the task's summary opens a WPF message box)
+                var edit = typeof(BatchEditHelper).GetMethod("EditAndSaveData", BindingFlags.NonPublic | BindingFlags.Instance);
+                var actions = new[] { new ActionItem(media) };
+
+                foreach (var selected in bll.Datas.ToArray())
+                    Assert.True((bool)edit.Invoke(new BatchEditHelper(), new object[] { bll, selected.ProLocalId, actions, false }));
+
+                var videos = bll.Datas.Select(s => bll.QureyLocalProductById(s.ProLocalId).VideoInfos).ToArray();
+                Assert.Equal(2, videos.Length);
+                Assert.All(videos, v => Assert.Null(v.Single().VideoUrl));
+            }
+        }
+
+        [Fact]
+        public void Capture_import_is_refused_without_the_purchase_and_keeps_a_captured_product_past_it()
+        {
+            using (new LocalServer(18015, r => (200, r.Path.EndsWith("/VerifyModule") ? "{\"IsPurchase\":false}" : "[]")))
+            {
+                var bll = LoadedBLL();
+                // the purchase gate the page asks before each captured product
+                Assert.False(VerifyHelper.Verify(Modules.AliChoiceProduct, false, false));
+
+                var captured = new CaptureProduct
+                {
+                    CaptureUrlType = PlatFormType.Smt,
+                    Subject = "Captured mug",
+                    CategoryId = 200001,
+                    ProductImg = new[] { "http://img.test/mug.jpg" },
+                    PriceSkuList = new[]
+                    {
+                        new SkuPriceProperty { Price = 9.9, ActivityPrice = 7.5, StoreCode = "MUG-1", SkuPropertyList = new[] { new ProductProperty { PropertyId = 14, PropertyValueId = 29 } } }
+                    }
+                };
+                var categories = new List<AliProductCategory> { new AliProductCategory { ID = 200001, Names = new Dictionary<string, string> { { "zh", "杯子" } } } };
+
+                Assert.True(bll.CaptureSmtConverte(captured, SmtPriceSetEnum.PromotionPrice, 10, 8, 6, 0.4, categories));
+
+                var stored = bll.QureyLocalProductById(captured.ProductLocalId);
+                Assert.Equal("Captured mug", stored.Subject);
+                Assert.Equal(200001, stored.CategoryId);
+                Assert.Equal(ChoiceLocalState.Collection, stored.LocalState);
+                Assert.Equal(7.5, stored.SkuPriceList.Single().SupplyPrice);
+                Assert.Equal(29, stored.SkuPriceList.Single().SkuPropertyList.Single().AttrValueId);
+                Assert.Equal(10, stored.PackageLength);
+            }
+        }
+
+        [Fact]
+        public void Purchase_orders_are_confirmed_and_their_box_marks_read_from_the_platform()
+        {
+            var shop = _shop;
+            WebUtility.OptimalRoute();
+            AppContext.SetAccount(new MemberInfo { Id = 97, Account = "seller", Password = "pw" }, null, new OnlineShop[0]);
+            var others = AppContext.AssociatedShops.Where(s => s.ShopType == ShopType.Choice).ToArray();
+            foreach (var other in others) AppContext.AssociatedShops.Remove(other);
+            AppContext.AssociatedShops.Add(shop);
+            AppContext.OnShopChange();
+            try
+            {
+                var po = "PO-" + shop.ShopId + "-";
+                var pages = "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":1,\"data\":["
+                    + "{\"purchase_order_no\":\"" + po + "1\",\"status\":43,\"store_name\":\"Warehouse 9\",\"total_quantity\":2,\"total_amount\":\"6.00\"}]}}";
+                var none = "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":0,\"data\":[]}}";
+                using (new LocalServer(18015, r => (200, "[]")))
+                using (var gateway = Gateway((method, r) =>
+                {
+                    switch (method)
+                    {
+                        case "aliexpress.ascp.po.pageQuery":
+                            var query = JObject.Parse(Param(r, "param0"));
+                            return (long)query["status"] == (long)OrderOnlineState.WaitForSupplierSend && (long)query["order_type"] == (long)ChoiceOrderType.AllInFive ? pages : none;
+                        case "aliexpress.ascp.po.query.createShippingMarkPdf":
+                            return "{\"code\":\"0\",\"result\":{\"success\":true,\"data\":\"https://marks.test/box.pdf\"}}";
+                        case "aliexpress.ascp.po.item.query":
+                            return "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":1,\"data_list\":[{\"purchase_order_no\":\"" + po
+                                + "1\",\"title\":\"Cup\",\"barcode\":\"B-1\",\"quantity\":\"2\",\"purchase_price_dec\":\"3.00\",\"sc_item_id\":7}]}}";
+                        default:
+                            return "{\"code\":\"0\",\"result\":{\"success\":true}}";
+                    }
+                }))
+                {
+                    var bll = OrderBLL.CreateInstance();
+                    bll.BeginInitialize();
+                    bll.DownloadShopOrder();
+                    for (int i = 0; i < 600 && bll.IsDownloading; i++) Thread.Sleep(50);
+                    var order = OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Single(o => o.PurchaseOrderNo == po + "1");
+
+                    bll.Confirm(new[] { order });
+                    var marks = bll.QueryCreateShippingMarkPdf(new[] { order });
+
+                    Assert.Contains(gateway.Requests, r => Param(r, "method") == "aliexpress.ascp.po.confirmPurchaseOrder" && (r.Body + r.RawUrl).Contains(po + "1"));
+                    Assert.Equal(OrderLocalState.NoPurchase, order.LocalState);
+                    Assert.Equal("https://marks.test/box.pdf", marks[po + "1"]);
+                }
+            }
+            finally
+            {
+                AppContext.AssociatedShops.Remove(shop);
+                foreach (var other in others) AppContext.AssociatedShops.Add(other);
+                AppContext.OnShopChange();
+                foreach (var old in OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Where(o => o.CurrentShop?.ShopId == shop.ShopId))
+                    OrderDAL.Current.ShiftDelete(old);
+            }
+        }
+
+        /// <summary>
+        /// Moving products into the shop (ProductImport, which opens WPF windows and does not load here) strips each
+        /// description of the source shop's marketing modules through the shop's marketing layer, as here.
+        /// </summary>
+        [Fact]
+        public void Moved_descriptions_lose_the_source_shops_marketing_modules()
+        {
+            var marketing = MarketingModuleBLL.CreateInstances(_shop);
+            var html = "<p>Warm light</p><kse:widget data-widget-type=\"relatedProduct\" id=\"7\"></kse:widget><div id=\"marketing-module-12\"><img src=\"http://img.test/ad.jpg\"/></div>";
+
+            var kept = marketing.ReaderAllContenNew(marketing.ReaderAllConten(html));
+
+            Assert.Equal("<p>Warm light</p>", kept);
+        }
+    }
+}
