@@ -110,11 +110,7 @@ namespace GTA.Collect.Model
         WorthBuy = 46,
         // The name the Shopee capture import maps under.
         ShopeeKRW = Shopee,
-        // The names the Choice part uses.
-        Choice = AliChoice,
-        Smt = Ali,
-        ALI = Ali,
-        eBay = Ebay,
+        // Further capture sources the Choice part names.
         ES = 47,
         XiaoGE = 48
     }

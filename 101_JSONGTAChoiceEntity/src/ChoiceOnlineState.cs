@@ -43,13 +43,8 @@ namespace JSON.GTA.Choice.Entity
         OnlineProducts = 2048,
         订货 = 4096,
         // The names the Choice part uses.
-        Online = ONLINE,
-        Offline = OFFLINE,
-        WaitOnline = PENDING_LAUNCH,
-        UnUploaded = UnPublished,
         EditWaitOnline = 8192,
-        // A SKU on sale, and one listed with no stock left (the warehouse product page).
-        SKUOnSale = ONLINE,
+        // A SKU listed with no stock left (the warehouse product page).
         SKUOutStorage = 16384
     }
 }

@@ -87,8 +87,6 @@ namespace JSON.GTA.Choice.Entity
         OnSelling = 8,
         Saved = 9,
         // The names the Choice part uses.
-        Edited = Changed,
-        Failure = PublishFail,
         ProhibitedFail = 10
     }
     /// <summary>
@@ -114,12 +112,6 @@ namespace JSON.GTA.Choice.Entity
         /// </summary>
         ShopMainImage = 5,
         // The names the Choice part uses.
-        Square = square,
-        Rectange = rectangular,
-        Rectangle = rectangular,
-        IT_1_1 = square,
-        IT_3_4 = rectangular,
-        ImageOriginal3 = 三合一图片,
         main600 = 6,
         main900,
         Absent,

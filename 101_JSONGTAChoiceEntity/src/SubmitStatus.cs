@@ -28,8 +28,6 @@ namespace JSON.GTA.Choice.Entity
         [Display(Name = "已打印")]
         Printed = 3,
         // The names the Choice part uses.
-        Unsubmit = Waiting,
-        Success = Submitted,
         PartialSuccess = 4,
         None = 5
     }

@@ -83,11 +83,5 @@ namespace JSON.GTA.BasicLibrary
         ms,
         [Display(Name = "菲律宾文")]
         tl,
-        // The names the Choice part uses.
-        Auto = auto,
-        ZH = zh,
-        EC = en,
-        英语 = en,
-        Unknow = 未知
     }
 }

@@ -30,11 +30,7 @@ namespace JSON.GTA.Entity
         /// 不检测侵权
         /// </summary>
         [Display(Name = "不检测")]
-        NoCheck = 3,
-        // The names the Choice part uses.
-        StopRlease = Intercept,
-        ShowAndAlaRelease = Remind,
-        TitleRemove = Filtration
+        NoCheck = 3
     }
 
     /// <summary>

@@ -112,7 +112,7 @@ namespace JSON.GTA.Choice.BatchEdit
             // keeps its state.
             if (product.ProductId.HasValue)
             {
-                product.LocalState = ChoiceLocalState.Edited;//修改产品 更改本地数据
+                product.LocalState = ChoiceLocalState.Changed;//修改产品 更改本地数据
             }
             if (isPublish)
             {

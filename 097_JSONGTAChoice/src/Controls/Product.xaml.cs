@@ -134,7 +134,7 @@ namespace JSON.GTA.Choice.Controls
 				//长度宽度比率3:4并且尺寸必须大于或等于750*1000
 				if (((double)marketImage.Width / (double)marketImage.Height) == 0.75 && marketImage.Width >= 750)
 				{
-					_viewModel.Product.MarketImageList.FirstOrDefault(o => o.ImageType == Entity.ChoiceMarketImageType.ImageOriginal3).Url = absoluteUri;
+					_viewModel.Product.MarketImageList.FirstOrDefault(o => o.ImageType == Entity.ChoiceMarketImageType.三合一图片).Url = absoluteUri;
 					return;
 				}
 			}
@@ -1266,7 +1266,7 @@ namespace JSON.GTA.Choice.Controls
 					}
 					if (Tag == "High")
 					{
-						new TranslatorBLL(_viewModel.CurrentShop, aliProduct?.ProductId).AsyncTranslate(textBox.Text, JSON.GTA.BasicLibrary.LanguagesEnum.Auto, toLanguages, (isSuccess, result) =>
+						new TranslatorBLL(_viewModel.CurrentShop, aliProduct?.ProductId).AsyncTranslate(textBox.Text, JSON.GTA.BasicLibrary.LanguagesEnum.auto, toLanguages, (isSuccess, result) =>
 						{
 							if (isSuccess)
 							{
@@ -1281,7 +1281,7 @@ namespace JSON.GTA.Choice.Controls
 					}
 					else if (Tag != "High")
 					{
-						new TranslatorBLL(_viewModel.CurrentShop, aliProduct?.ProductId).AsyncTranslate(textBox.Text, JSON.GTA.BasicLibrary.LanguagesEnum.Auto, toLanguages, (isSuccess, result) =>
+						new TranslatorBLL(_viewModel.CurrentShop, aliProduct?.ProductId).AsyncTranslate(textBox.Text, JSON.GTA.BasicLibrary.LanguagesEnum.auto, toLanguages, (isSuccess, result) =>
 						{
 							if (isSuccess)
 							{

@@ -29,7 +29,7 @@ namespace JSON.GTA.Choice.Converter
             string tooltip = "不可绑定";
             // Binding is blocked unless the product is online or waiting to go online; the current
             // state names are appended to the tooltip.
-            if ((choiceState & ChoiceOnlineState.Online) != ChoiceOnlineState.Online && (choiceState & ChoiceOnlineState.WaitOnline) != ChoiceOnlineState.WaitOnline)
+            if ((choiceState & ChoiceOnlineState.ONLINE) != ChoiceOnlineState.ONLINE && (choiceState & ChoiceOnlineState.PENDING_LAUNCH) != ChoiceOnlineState.PENDING_LAUNCH)
             {
                 canBind = true;
                 tooltip += "\r\n" + DisplayHelper.GetDisplayName(choiceState);

@@ -19,21 +19,21 @@ namespace JSON.GTA.Choice.Converter
                 List<string> statuNames = new List<string>();
                 // Flags are checked in a fixed order, so the output order never depends on bit
                 // order, e.g. Online|Offline always shows Online first.
-                if ((onlineState & ChoiceOnlineState.UnUploaded) == ChoiceOnlineState.UnUploaded)
+                if ((onlineState & ChoiceOnlineState.UnPublished) == ChoiceOnlineState.UnPublished)
                 {
-                    statuNames.Add(DisplayHelper.GetDisplayName(ChoiceOnlineState.UnUploaded));
+                    statuNames.Add(DisplayHelper.GetDisplayName(ChoiceOnlineState.UnPublished));
                 }
-                if ((onlineState & ChoiceOnlineState.Online) == ChoiceOnlineState.Online)
+                if ((onlineState & ChoiceOnlineState.ONLINE) == ChoiceOnlineState.ONLINE)
                 {
-                    statuNames.Add(DisplayHelper.GetDisplayName(ChoiceOnlineState.Online));
+                    statuNames.Add(DisplayHelper.GetDisplayName(ChoiceOnlineState.ONLINE));
                 }
-                if ((onlineState & ChoiceOnlineState.Offline) == ChoiceOnlineState.Offline)
+                if ((onlineState & ChoiceOnlineState.OFFLINE) == ChoiceOnlineState.OFFLINE)
                 {
-                    statuNames.Add(DisplayHelper.GetDisplayName(ChoiceOnlineState.Offline));
+                    statuNames.Add(DisplayHelper.GetDisplayName(ChoiceOnlineState.OFFLINE));
                 }
-                if ((onlineState & ChoiceOnlineState.WaitOnline) == ChoiceOnlineState.WaitOnline)
+                if ((onlineState & ChoiceOnlineState.PENDING_LAUNCH) == ChoiceOnlineState.PENDING_LAUNCH)
                 {
-                    statuNames.Add(DisplayHelper.GetDisplayName(ChoiceOnlineState.WaitOnline));
+                    statuNames.Add(DisplayHelper.GetDisplayName(ChoiceOnlineState.PENDING_LAUNCH));
                 }
                 if ((onlineState & ChoiceOnlineState.EditWaitOnline) == ChoiceOnlineState.EditWaitOnline)
                 {

@@ -854,7 +854,7 @@ namespace JSON.GTA.Choice.ViewModel
             {
                 var str = new ALiImages(CurrentShop).Aliimage(productImage.Value.ImageUri);
                 var keyValuePairs = new Dictionary<LanguagesEnum, string[]>();
-                keyValuePairs.Add(LanguagesEnum.英语, new string[] { str });
+                keyValuePairs.Add(LanguagesEnum.English, new string[] { str });
                 // The dialog is shown through the application dispatcher because this method may
                 // be called from a worker thread. Invoke waits, so str holds the dialog's choice
                 // by the time it is returned.
@@ -889,7 +889,7 @@ namespace JSON.GTA.Choice.ViewModel
                 }
             }
             var keyValuePairs = new Dictionary<LanguagesEnum, string[]>();
-            keyValuePairs.Add(LanguagesEnum.英语, images.ToArray());
+            keyValuePairs.Add(LanguagesEnum.English, images.ToArray());
             // This runs on the worker thread started by ThreadProxy, so the dialog has to be
             // marshalled to the UI thread.
             Application.Current.Dispatcher.Invoke(new Action(() =>

@@ -65,7 +65,7 @@ namespace JSON.GTA.Choice.ViewModel
                         var mapping = CaptureData.AIMapping.MappingManager.GetMapping(new MappingModel
                         {
                             SourceProductInfo = captureProduct,
-                            TargePlatFormType = global::GTA.Collect.Model.PlatFormType.Choice,
+                            TargePlatFormType = global::GTA.Collect.Model.PlatFormType.AliChoice,
                             TargetSite = ShopSite.AliExpress,
                             GetTargetProperties = GetProperty,
                         });
@@ -681,7 +681,7 @@ namespace JSON.GTA.Choice.ViewModel
                 var mapping = CaptureData.AIMapping.MappingManager.GetMapping(new MappingModel
                 {
                     SourceProductInfo = item,
-                    TargePlatFormType = global::GTA.Collect.Model.PlatFormType.Choice,
+                    TargePlatFormType = global::GTA.Collect.Model.PlatFormType.AliChoice,
                     TargetSite = ShopSite.AliExpress,
                     GetTargetProperties = GetProperty,
                 });

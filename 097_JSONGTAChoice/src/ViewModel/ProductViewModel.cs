@@ -1187,18 +1187,18 @@ namespace JSON.GTA.Choice.ViewModel
             // tort action setting then decides whether to stop, ask, or continue.
             if (!string.IsNullOrWhiteSpace(Product.ErrorMessage))
             {
-                if (_productBLL.ShopSetting.SelectTortActionType == TortActionType.StopRlease)
+                if (_productBLL.ShopSetting.SelectTortActionType == TortActionType.Intercept)
                 {
                     // On a stop, the Failure state is saved locally before the exception. The
                     // stored listing therefore records why publishing was refused, and the
                     // exception becomes the error the callback shows.
-                    Product.LocalState = ChoiceLocalState.Failure;
+                    Product.LocalState = ChoiceLocalState.PublishFail;
                     Product.ErrorMessage = Product.ErrorMessage;
                     _productBLL.EnsureLocalLatest(Product, true, true);
                     throw new Exception(Product.ErrorMessage);
                 }
 
-                if (_productBLL.ShopSetting.SelectTortActionType == TortActionType.ShowAndAlaRelease)
+                if (_productBLL.ShopSetting.SelectTortActionType == TortActionType.Remind)
                 {
                     // The dialog is opened through the UI dispatcher because this method runs on a
                     // ThreadProxy worker. Publishing continues only when the user confirms with a
@@ -1304,14 +1304,14 @@ namespace JSON.GTA.Choice.ViewModel
         /// </summary>
         public static bool Traslateec(ChoiceProductInfo product, bool Isprofessional)
         {
-            new TranslatorBLL().Translate(product, LanguagesEnum.ZH, LanguagesEnum.EC, Isprofessional);
+            new TranslatorBLL().Translate(product, LanguagesEnum.zh, LanguagesEnum.en, Isprofessional);
 
             if (product.DetailSourceList.IsEmptyAndGreaterThanZero())
             {
                 var det = product.DetailSourceList.ToList();
                 foreach (var i in det)
                 {
-                    LanguagesEnum localeType = LanguagesEnum.Unknow;//区域站
+                    LanguagesEnum localeType = LanguagesEnum.未知;//区域站
                     localeType = LocaleTransitionMethod.Convert(localeType, i.LocaleType);
 
                     if (i.WebDetail.IsEmptyAndGreaterThanZero())//PC端
@@ -1322,7 +1322,7 @@ namespace JSON.GTA.Choice.ViewModel
                             if (detail is ProductDetailNewForHtml)
                             {
                                 var temp = detail as ProductDetailNewForHtml;
-                                temp.Contents = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(temp.Contents, LanguagesEnum.Unknow, localeType, Isprofessional);
+                                temp.Contents = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(temp.Contents, LanguagesEnum.未知, localeType, Isprofessional);
                             }
                             else if (detail is ProductDetailNewForText)
                             {
@@ -1330,14 +1330,14 @@ namespace JSON.GTA.Choice.ViewModel
                                 // Content and title are translated in one call, and the results
                                 // come back in the same order: index 0 is the content, index 1 the
                                 // title.
-                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.Unknow, localeType, Isprofessional);
+                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
                                 temp.Content = trams[0];
                                 temp.ContentTitle = trams[1];
                             }
                             else if (detail is ProductDetailNewFroTextImage)
                             {
                                 var temp = detail as ProductDetailNewFroTextImage;
-                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.Unknow, localeType, Isprofessional);
+                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
                                 temp.Content = trams[0];
                                 temp.ContentTitle = trams[1];
                             }
@@ -1351,19 +1351,19 @@ namespace JSON.GTA.Choice.ViewModel
                             if (detail is ProductDetailNewForHtml)
                             {
                                 var temp = detail as ProductDetailNewForHtml;
-                                temp.Contents = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(temp.Contents, LanguagesEnum.Unknow, localeType, Isprofessional);
+                                temp.Contents = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(temp.Contents, LanguagesEnum.未知, localeType, Isprofessional);
                             }
                             else if (detail is ProductDetailNewForText)
                             {
                                 var temp = detail as ProductDetailNewForText;
-                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.Unknow, localeType, Isprofessional);
+                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
                                 temp.Content = trams[0];
                                 temp.ContentTitle = trams[1];
                             }
                             else if (detail is ProductDetailNewFroTextImage)
                             {
                                 var temp = detail as ProductDetailNewFroTextImage;
-                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.Unknow, localeType, Isprofessional);
+                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
                                 temp.Content = trams[0];
                                 temp.ContentTitle = trams[1];
                             }

@@ -1974,7 +1974,7 @@ namespace JSON.GTA.Choice.Views
 
                         }
                     }
-                    else if (product.CaptureUrlType == global::GTA.Collect.Model.PlatFormType.ALI && !string.IsNullOrWhiteSpace(product.Productmorekeyword1))
+                    else if (product.CaptureUrlType == global::GTA.Collect.Model.PlatFormType.Ali && !string.IsNullOrWhiteSpace(product.Productmorekeyword1))
                     {
                         try
                         {
@@ -2023,7 +2023,7 @@ namespace JSON.GTA.Choice.Views
                     AliProducts[i].CaptureMappingInfo = MappingManager.GetMapping(new MappingModel()
                     {
                         SourceProductInfo = product,
-                        TargePlatFormType = global::GTA.Collect.Model.PlatFormType.Choice,
+                        TargePlatFormType = global::GTA.Collect.Model.PlatFormType.AliChoice,
                         TargetSite = JSON.GTA.API.Contract.ShopSite.CHOICE
                     });
                     AliProducts[i].CaptureMappingInfo.CaptureSkuMappings = captureAttrMappings;

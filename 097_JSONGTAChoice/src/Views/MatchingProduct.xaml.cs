@@ -760,7 +760,7 @@ namespace JSON.GTA.Choice.Views
                 // eBay captures carry market images as a JSON array of {Name, Value}: Name "1" is
                 // a 3:4 image, "2" is a 1:1 image, and other names are ignored. A parse failure
                 // leaves MarketImageList as it was.
-                if (OldProduct.CaptureUrlType == PlatFormType.eBay && !string.IsNullOrWhiteSpace(OldProduct.Productmorekeyword1))
+                if (OldProduct.CaptureUrlType == PlatFormType.Ebay && !string.IsNullOrWhiteSpace(OldProduct.Productmorekeyword1))
                 {
                     try
                     {
@@ -772,7 +772,7 @@ namespace JSON.GTA.Choice.Views
                                 imagesInfo.Add(new ChoiceMarketImageInfo()
                                 {
                                     Url = jObject.Value<string>("Value"),
-                                    ImageType = ChoiceMarketImageType.IT_3_4
+                                    ImageType = ChoiceMarketImageType.rectangular
                                 });
                             }
                             else if (jObject.Value<string>("Name") == "2")
@@ -780,7 +780,7 @@ namespace JSON.GTA.Choice.Views
                                 imagesInfo.Add(new ChoiceMarketImageInfo()
                                 {
                                     Url = jObject.Value<string>("Value"),
-                                    ImageType = ChoiceMarketImageType.IT_1_1
+                                    ImageType = ChoiceMarketImageType.square
                                 });
                             }
                         }
@@ -801,7 +801,7 @@ namespace JSON.GTA.Choice.Views
                                 imagesInfo.Add(new ChoiceMarketImageInfo()
                                 {
                                     Url = jObject.Value<string>("Url"),
-                                    ImageType = ChoiceMarketImageType.IT_3_4
+                                    ImageType = ChoiceMarketImageType.rectangular
                                 });
                             }
                             else if (jObject.Value<string>("ImageType") == "2")
@@ -809,7 +809,7 @@ namespace JSON.GTA.Choice.Views
                                 imagesInfo.Add(new ChoiceMarketImageInfo()
                                 {
                                     Url = jObject.Value<string>("Url"),
-                                    ImageType = ChoiceMarketImageType.IT_1_1
+                                    ImageType = ChoiceMarketImageType.square
                                 });
                             }
                         }
@@ -839,8 +839,8 @@ namespace JSON.GTA.Choice.Views
 
                             AliProductConvert.MarketImageList = new ChoiceMarketImageInfo[]
                         {
-                        new ChoiceMarketImageInfo{ ImageType =  ChoiceMarketImageType.IT_3_4, Url = image_3_4_url},
-                        new ChoiceMarketImageInfo{ ImageType =  ChoiceMarketImageType.IT_1_1, Url = image_1_1_url}
+                        new ChoiceMarketImageInfo{ ImageType =  ChoiceMarketImageType.rectangular, Url = image_3_4_url},
+                        new ChoiceMarketImageInfo{ ImageType =  ChoiceMarketImageType.square, Url = image_1_1_url}
                         };
                         }
                     }
@@ -852,7 +852,7 @@ namespace JSON.GTA.Choice.Views
 
                 // The mapping info travels with the product, so later captures can reuse the
                 // attribute and SKU choices made here.
-                AliProductConvert.CaptureMappingInfo = CaptureData.AIMapping.MappingManager.GetMapping(new MappingModel { SourceProductInfo = OldProduct, TargePlatFormType = PlatFormType.Choice, TargetSite = ShopSite.Default });
+                AliProductConvert.CaptureMappingInfo = CaptureData.AIMapping.MappingManager.GetMapping(new MappingModel { SourceProductInfo = OldProduct, TargePlatFormType = PlatFormType.AliChoice, TargetSite = ShopSite.Default });
                 AliProductConvert.CaptureMappingInfo.CaptureAttrMappings = CaptureAttrMappings;
                 AliProductConvert.CaptureMappingInfo.CaptureSkuMappings = CaptureSkuMappings;
                 AliProductConvert.CaptureMappingInfo.TargeCategoryId = AliProductConvert.CategoryId;

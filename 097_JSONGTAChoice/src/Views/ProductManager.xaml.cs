@@ -429,7 +429,7 @@ namespace JSON.GTA.Choice.Views
 
                 if (!string.IsNullOrWhiteSpace(pro.ErrorMessage))
                 {
-                    if (_productBLL.ShopSetting.SelectTortActionType == TortActionType.TitleRemove)
+                    if (_productBLL.ShopSetting.SelectTortActionType == TortActionType.Filtration)
                     {
                         // Under TitleRemove a flagged product is both queued for review and kept
                         // for publishing, pending the dialog's answer.
@@ -985,7 +985,7 @@ namespace JSON.GTA.Choice.Views
         {
             if (products != null && products.Any())
             {
-                if (products[0].CaptureUrlType == global::GTA.Collect.Model.PlatFormType.Smt)
+                if (products[0].CaptureUrlType == global::GTA.Collect.Model.PlatFormType.Ali)
                 {
 
                     SmtPriceSetEnum? features = null;

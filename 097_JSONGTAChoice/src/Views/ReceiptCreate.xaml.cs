@@ -184,7 +184,7 @@ namespace JSON.GTA.Choice.Views
             // receipts are hidden by the list filter and are ignored here. Answering No cancels
             // the close, but the print prompt below still runs.
             int? submitingCount = _viewModel.Receipts?.Count(r =>
-                (r.Status == SubmitStatus.Unsubmit || r.Status == SubmitStatus.Error) && r.OrderNoList?.Count() > 0);
+                (r.Status == SubmitStatus.Waiting || r.Status == SubmitStatus.Error) && r.OrderNoList?.Count() > 0);
             if (submitingCount > 0)
             {
                 if (!MessageBoxHelper.Confirm($"您还有 {submitingCount} 笔揽收单未完成提交，确定要退出窗体？"))
@@ -197,7 +197,7 @@ namespace JSON.GTA.Choice.Views
             // open so the background print can finish; the status then becomes Printed, so this
             // prompt does not return on the next close.
             var successRecords = _viewModel.Receipts?.Where(r =>
-                r.Status == SubmitStatus.Success && r.OrderNoList.Count() > 0)?.ToArray();
+                r.Status == SubmitStatus.Submitted && r.OrderNoList.Count() > 0)?.ToArray();
             if (successRecords?.Length > 0 && MessageBoxHelper.ConfirmYesNo(
                     $"您还有 {successRecords.Length} 笔已提交但未打印的揽收单，是否需要打印？"))
             {
@@ -214,7 +214,7 @@ namespace JSON.GTA.Choice.Views
             {
                 // Receipts that already succeeded are dropped, so none is created twice at the
                 // logistics service.
-                var records = listView.GetSelectedItems<ChoicePickupOrder>().Where(r => r.Status != SubmitStatus.Success).ToArray();
+                var records = listView.GetSelectedItems<ChoicePickupOrder>().Where(r => r.Status != SubmitStatus.Submitted).ToArray();
                 if (records.Length > 0)
                 {
                     if (MessageBoxHelper.Confirm($"确定提交选中 {records.Length} 笔未提交的揽收单？"))
@@ -233,7 +233,7 @@ namespace JSON.GTA.Choice.Views
         {
             var record = e.Parameter as ChoicePickupOrder;
             // Per-row printing is allowed only for receipts in the Success state.
-            if (record != null && record.Status == SubmitStatus.Success)
+            if (record != null && record.Status == SubmitStatus.Submitted)
             {
                 Print(record);
             }
@@ -268,7 +268,7 @@ namespace JSON.GTA.Choice.Views
             {
                 // Only submitted or printed receipts have a pickup order number to print from, so
                 // only those are kept.
-                var records = listView.GetSelectedItems<ChoicePickupOrder>().Where(r => r.Status == SubmitStatus.Success || r.Status == SubmitStatus.Printed).ToArray();
+                var records = listView.GetSelectedItems<ChoicePickupOrder>().Where(r => r.Status == SubmitStatus.Submitted || r.Status == SubmitStatus.Printed).ToArray();
                 if (records.Length > 0)
                 {
                     Print(records);
@@ -1040,7 +1040,7 @@ namespace JSON.GTA.Choice.Views
                 {
                     index++;
                     WaitMessage = $"正在提交第 {index}/{records.Length} 笔揽收单...";
-                    if (item.Status != SubmitStatus.Success)
+                    if (item.Status != SubmitStatus.Submitted)
                     {
                         // A non-empty Error means the receipt is invalid before any call is made;
                         // it is marked Error and not sent.
@@ -1065,7 +1065,7 @@ namespace JSON.GTA.Choice.Views
                                 // Success is set only after the create and save calls both return;
                                 // an exception leaves the receipt as Error, so it can be submitted
                                 // again.
-                                item.Status = SubmitStatus.Success;
+                                item.Status = SubmitStatus.Submitted;
                                 item.Message = "";
 
                                 // Marks every loaded order on the receipt as packed and waiting

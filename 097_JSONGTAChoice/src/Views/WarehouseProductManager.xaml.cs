@@ -164,7 +164,7 @@ namespace JSON.GTA.Choice.Views
             // or SKUOutStorage flag. Because && binds tighter than ||, this matches the grouping
             // in the selection handler. The query is lazy and runs again at ToArray.
             var products=
-            warehouseProductBLL.Datas1.Where(o => o.SkuSaleStatus).Where(i => (i.WarehouseProduct != null &&( i.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded)|| (i.WarehouseProduct == null))).Where(o => ((o.ProductStatus & SKUProductStatus.SKUOnSale) == SKUProductStatus.SKUOnSale || (o.ProductStatus & SKUProductStatus.SKUOutStorage) == SKUProductStatus.SKUOutStorage));
+            warehouseProductBLL.Datas1.Where(o => o.SkuSaleStatus).Where(i => (i.WarehouseProduct != null &&( i.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded)|| (i.WarehouseProduct == null))).Where(o => ((o.ProductStatus & SKUProductStatus.ONLINE) == SKUProductStatus.ONLINE || (o.ProductStatus & SKUProductStatus.SKUOutStorage) == SKUProductStatus.SKUOutStorage));
             if (products.IsEmptyAndGreaterThanZero())
             {
                 new AutomaticIdentificationBinding(products.ToArray(), warehouseProductBLL).ShowDialog();
@@ -176,7 +176,7 @@ namespace JSON.GTA.Choice.Views
         private void AutomaticIdentificationSelect_Click(object sender, RoutedEventArgs e)
         {
             // The same rules apply here, but only to the selected rows of the second list.
-            var products= listView.SelectedItems1?.Where(o => o.SkuSaleStatus).Where(i => (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded) || (i.WarehouseProduct == null)).Where(o => ((o.ProductStatus & SKUProductStatus.SKUOnSale) == SKUProductStatus.SKUOnSale || (o.ProductStatus & SKUProductStatus.SKUOutStorage) == SKUProductStatus.SKUOutStorage));
+            var products= listView.SelectedItems1?.Where(o => o.SkuSaleStatus).Where(i => (i.WarehouseProduct != null && i.RelationProduct?.Bindstatus == ChoiceBindStatus.Binded) || (i.WarehouseProduct == null)).Where(o => ((o.ProductStatus & SKUProductStatus.ONLINE) == SKUProductStatus.ONLINE || (o.ProductStatus & SKUProductStatus.SKUOutStorage) == SKUProductStatus.SKUOutStorage));
             if (products.IsEmptyAndGreaterThanZero())
             {
                 new AutomaticIdentificationBinding(products.ToArray(), warehouseProductBLL).ShowDialog();

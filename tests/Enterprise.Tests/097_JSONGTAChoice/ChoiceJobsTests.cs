@@ -163,7 +163,7 @@ namespace Enterprise.Tests.ChoiceJobs
 
                 var captured = new CaptureProduct
                 {
-                    CaptureUrlType = PlatFormType.Smt,
+                    CaptureUrlType = PlatFormType.Ali,
                     Subject = "Captured mug",
                     CategoryId = 200001,
                     ProductImg = new[] { "http://img.test/mug.jpg" },

@@ -29,7 +29,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             // happens for that type.
             if (argument.Rectangle && value != null)
             {
-                var image = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.Rectangle);
+                var image = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.rectangular);
                 if (image != null)
                 {
                     image.Url = null;
@@ -37,7 +37,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             }
             if (argument.Square && value != null)
             {
-                var image = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.Square);
+                var image = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.square);
                 if (image != null)
                 {
                     image.Url = null;

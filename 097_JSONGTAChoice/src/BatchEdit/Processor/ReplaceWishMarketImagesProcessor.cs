@@ -38,10 +38,10 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             {
                 // Models holds one rectangle and one square entry by default. If a replaced Models
                 // lacks a rectangle entry, data1 is null and the Url read below throws.
-                var data1 = argument.Models.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.Rectange);
+                var data1 = argument.Models.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.rectangular);
                 if (value != null)
                 {
-                    var model1 = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.Rectange);
+                    var model1 = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.rectangular);
                     if (model1 != null)
                     {
                         model1.Url = data1.Url;
@@ -61,10 +61,10 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             }
             if (argument.Square)
             {
-                var data1 = argument.Models.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.Square);
+                var data1 = argument.Models.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.square);
                 if (value != null)
                 {
-                    var model1 = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.Square);
+                    var model1 = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.square);
                     if (model1 != null)
                     {
                         model1.Url = data1.Url;
@@ -80,7 +80,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                     // square one. If the rectangle step already ran, this branch is skipped
                     // because value is no longer null.
                     value = new List<ChoiceMarketImageInfo>() { 
-                    new ChoiceMarketImageInfo{ImageType=ChoiceMarketImageType.Rectange},data1
+                    new ChoiceMarketImageInfo{ImageType=ChoiceMarketImageType.rectangular},data1
                     };
                 }
             }
@@ -147,8 +147,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             /// </summary>
             private List<ChoiceMarketImageInfo> _models = new List<ChoiceMarketImageInfo>()
             {
-                new ChoiceMarketImageInfo{ImageType=ChoiceMarketImageType.Rectange},
-                new ChoiceMarketImageInfo{ImageType=ChoiceMarketImageType.Square}
+                new ChoiceMarketImageInfo{ImageType=ChoiceMarketImageType.rectangular},
+                new ChoiceMarketImageInfo{ImageType=ChoiceMarketImageType.square}
             };
 
             public List<ChoiceMarketImageInfo> Models
