@@ -70,7 +70,7 @@ namespace JSON.GTA.API.Contract
         // Arise sites, as its channel list names them (ARISE_ES).
         ES,
         // The names the Choice part uses.
-        AliExpress = ALIGLOBAL,
+        AliExpress,
         CHOICE
     }
 }
