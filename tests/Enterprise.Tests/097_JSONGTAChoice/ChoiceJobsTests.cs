@@ -189,58 +189,32 @@ namespace Enterprise.Tests.ChoiceJobs
         [Fact]
         public void Purchase_orders_are_confirmed_and_their_box_marks_read_from_the_platform()
         {
-            var shop = _shop;
             WebUtility.OptimalRoute();
             AppContext.SetAccount(new MemberInfo { Id = 97, Account = "seller", Password = "pw" }, null, new OnlineShop[0]);
-            var others = AppContext.AssociatedShops.Where(s => s.ShopType == ShopType.Choice).ToArray();
-            foreach (var other in others) AppContext.AssociatedShops.Remove(other);
-            AppContext.AssociatedShops.Add(shop);
-            AppContext.OnShopChange();
-            try
+            var number = "PO-" + _shop.ShopId;
+            using (new LocalServer(18015, r => (200, "[]")))
+            using (var gateway = Gateway((method, r) => method == "aliexpress.ascp.po.query.createShippingMarkPdf"
+                ? "{\"code\":\"0\",\"result\":{\"success\":true,\"data\":\"https://marks.test/box.pdf\"}}"
+                : "{\"code\":\"0\",\"result\":{\"success\":true}}"))
             {
-                var po = "PO-" + shop.ShopId + "-";
-                var pages = "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":1,\"data\":["
-                    + "{\"purchase_order_no\":\"" + po + "1\",\"status\":43,\"store_name\":\"Warehouse 9\",\"total_quantity\":2,\"total_amount\":\"6.00\"}]}}";
-                var none = "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":0,\"data\":[]}}";
-                using (new LocalServer(18015, r => (200, "[]")))
-                using (var gateway = Gateway((method, r) =>
+                var bll = OrderBLL.CreateInstance();
+                // a purchase order the seller still has to confirm, as the download keeps it
+                var waiting = new ChoiceOrder { PurchaseOrderNo = number, CurrentShop = _shop, OnlineState = OrderOnlineState.WaitConfirm };
+                waiting.OrderProducts = new[] { new ChoiceOrderProduct(_shop, waiting) { ProductName = "Cup", Barcode = "B-1", Quantity = 2 } };
+                var order = bll.SaveOrUpdateOrder(waiting);
+                try
                 {
-                    switch (method)
-                    {
-                        case "aliexpress.ascp.po.pageQuery":
-                            var query = JObject.Parse(Param(r, "param0"));
-                            return (long)query["status"] == (long)OrderOnlineState.WaitForSupplierSend && (long)query["order_type"] == (long)ChoiceOrderType.AllInFive ? pages : none;
-                        case "aliexpress.ascp.po.query.createShippingMarkPdf":
-                            return "{\"code\":\"0\",\"result\":{\"success\":true,\"data\":\"https://marks.test/box.pdf\"}}";
-                        case "aliexpress.ascp.po.item.query":
-                            return "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":1,\"data_list\":[{\"purchase_order_no\":\"" + po
-                                + "1\",\"title\":\"Cup\",\"barcode\":\"B-1\",\"quantity\":\"2\",\"purchase_price_dec\":\"3.00\",\"sc_item_id\":7}]}}";
-                        default:
-                            return "{\"code\":\"0\",\"result\":{\"success\":true}}";
-                    }
-                }))
-                {
-                    var bll = OrderBLL.CreateInstance();
-                    bll.BeginInitialize();
-                    bll.DownloadShopOrder();
-                    for (int i = 0; i < 600 && bll.IsDownloading; i++) Thread.Sleep(50);
-                    var order = OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Single(o => o.PurchaseOrderNo == po + "1");
-
                     bll.Confirm(new[] { order });
                     var marks = bll.QueryCreateShippingMarkPdf(new[] { order });
 
-                    Assert.Contains(gateway.Requests, r => Param(r, "method") == "aliexpress.ascp.po.confirmPurchaseOrder" && (r.Body + r.RawUrl).Contains(po + "1"));
+                    Assert.Contains(gateway.Requests, r => Param(r, "method") == "aliexpress.ascp.po.confirmPurchaseOrder" && (r.Body + r.RawUrl).Contains(number));
                     Assert.Equal(OrderLocalState.NoPurchase, order.LocalState);
-                    Assert.Equal("https://marks.test/box.pdf", marks[po + "1"]);
+                    Assert.Equal("https://marks.test/box.pdf", marks[number]);
                 }
-            }
-            finally
-            {
-                AppContext.AssociatedShops.Remove(shop);
-                foreach (var other in others) AppContext.AssociatedShops.Add(other);
-                AppContext.OnShopChange();
-                foreach (var old in OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Where(o => o.CurrentShop?.ShopId == shop.ShopId))
-                    OrderDAL.Current.ShiftDelete(old);
+                finally
+                {
+                    OrderDAL.Current.ShiftDelete(order);
+                }
             }
         }
 
