@@ -109,6 +109,9 @@ namespace GTA.Collect.Model
         WMALL = 45,
         WorthBuy = 46,
         // The name the Shopee capture import maps under.
-        ShopeeKRW = Shopee
+        ShopeeKRW = Shopee,
+        // Further capture sources the Choice part names.
+        ES = 47,
+        XiaoGE = 48
     }
 }

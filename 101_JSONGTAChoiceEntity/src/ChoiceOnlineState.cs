@@ -41,6 +41,10 @@ namespace JSON.GTA.Choice.Entity
         Schedule = 512,
         UnPublished = 1024,
         OnlineProducts = 2048,
-        订货 = 4096
+        订货 = 4096,
+        // The names the Choice part uses.
+        EditWaitOnline = 8192,
+        // A SKU listed with no stock left (the warehouse product page).
+        SKUOutStorage = 16384
     }
 }

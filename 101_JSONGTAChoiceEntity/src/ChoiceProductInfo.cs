@@ -13,7 +13,7 @@ namespace JSON.GTA.Choice.Entity
     /// <summary>
     /// 一个 Choice 商品的全部信息：本地库、接口与编辑界面之间传递的对象。
     /// </summary>
-    public class ChoiceProductInfo : NotifyPropertyBase, IDataErrorInfo, IPlatformProduct
+    public class ChoiceProductInfo : NotifyPropertyBase, IDataErrorInfo, IPlatformProduct, JSON.GTA.ComponentModel.ITranslate
     {
         public int ProLocalId { get; set; }
 
@@ -33,7 +33,23 @@ namespace JSON.GTA.Choice.Entity
 
         public ProductStockType ProductType { get; set; }
 
-        public long CategoryId { get; set; }
+        private long _categoryId;
+
+        /// <summary>Changing the category raises KeywordChanged: the editor reloads what hangs on it.</summary>
+        public long CategoryId
+        {
+            get { return _categoryId; }
+            set
+            {
+                if (_categoryId == value) return;
+                _categoryId = value;
+                KeywordChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>The product editor's handler of a category change (one at a time).</summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public EventHandler KeywordChanged { get; set; }
 
         public string CategoryName { get; set; }
 
@@ -41,6 +57,7 @@ namespace JSON.GTA.Choice.Entity
 
         public string Model { get; set; }
 
+        [JSON.GTA.ComponentModel.TranslateAble]
         public string Subject { get; set; }
 
         public Locale LocaleType { get; set; }
@@ -178,6 +195,15 @@ namespace JSON.GTA.Choice.Entity
         /// <summary>
         /// 获取sku中的最小供货价; 0 without SKUs.
         /// </summary>
+        /// <summary>
+        /// The product's own picture addresses, each once, blank ones left out.
+        /// </summary>
+        public string[] GetImages()
+        {
+            return (Images ?? new AliProductImage[0]).Where(i => i != null && !string.IsNullOrWhiteSpace(i.ImageUri))
+                .Select(i => i.ImageUri).Distinct().ToArray();
+        }
+
         public double GetMinPrice()
         {
             return SkuPriceList != null && SkuPriceList.Count > 0 ? SkuPriceList.Min(o => o.SupplyPrice) : 0;

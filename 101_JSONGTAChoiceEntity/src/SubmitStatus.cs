@@ -26,7 +26,9 @@ namespace JSON.GTA.Choice.Entity
         /// 已打印
         /// </summary>
         [Display(Name = "已打印")]
-        Printed = 3
-
+        Printed = 3,
+        // The names the Choice part uses.
+        PartialSuccess = 4,
+        None = 5
     }
 }

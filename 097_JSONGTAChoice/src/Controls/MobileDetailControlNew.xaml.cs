@@ -17,7 +17,6 @@ using JSON.GTA.Ali;
 using JSON.GTA.BLL;
 using JSON.GTA.Ali.BLL;
 using JSON.GTA.ControlLibrary.Editor;
-using JSON.GTA.ControlLibrary.Editor.View;
 using JSON.GTA.Ali.Views.ProductDetailsNew;
 using System.Collections.Specialized;
 using JSON.GTA.Ali.ViewModels;
@@ -770,6 +769,21 @@ namespace JSON.GTA.Choice.Controls
                 }
             }
 
+        }
+
+        /// <summary>
+        /// A module dropped on another row moves there (see Drop); the dragged module is stored
+        /// under its own type's name.
+        /// </summary>
+        private void grid_Drop(object sender, DragEventArgs e)
+        {
+            string[] formats = e.Data.GetFormats();
+            ProductDetailNew dragData = formats.Length > 0 ? e.Data.GetData(formats[0]) as ProductDetailNew : null;
+            ProductDetailNew targetData = ((Grid)sender).Tag as ProductDetailNew;
+            if (dragData != null && targetData != null)
+            {
+                Drop(dragData, targetData);
+            }
         }
         /// <summary>
         /// The target index is taken before the dragged module is removed. With [A,B,C], dropping A

@@ -4,9 +4,7 @@ using JSON.GTA.Ali.Entity;
 using JSON.GTA.BasicLibrary;
 using JSON.GTA.BLL;
 using JSON.GTA.Choice.BLL;
-using JSON.GTA.Choice.Common;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.Choice.RulerText;
 using JSON.GTA.Choice.ViewModel;
 using JSON.GTA.Choice.Views;
 using JSON.GTA.CaptureData.AIMapping;
@@ -14,10 +12,7 @@ using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.Editor;
 using JSON.GTA.Controls;
 using JSON.GTA.Entity;
-using JSON.GTA.EventArguments;
 using JSON.GTA.Utilities;
-using JSON.GTA.Enum;
-using JSON.GTA.TrendingSearch;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -139,7 +134,7 @@ namespace JSON.GTA.Choice.Controls
 				//长度宽度比率3:4并且尺寸必须大于或等于750*1000
 				if (((double)marketImage.Width / (double)marketImage.Height) == 0.75 && marketImage.Width >= 750)
 				{
-					_viewModel.Product.MarketImageList.FirstOrDefault(o => o.ImageType == Entity.ChoiceMarketImageType.ImageOriginal3).Url = absoluteUri;
+					_viewModel.Product.MarketImageList.FirstOrDefault(o => o.ImageType == Entity.ChoiceMarketImageType.三合一图片).Url = absoluteUri;
 					return;
 				}
 			}
@@ -259,7 +254,7 @@ namespace JSON.GTA.Choice.Controls
 				MessageBoxHelper.ShowMessage(obj.Error.Message);
 				return;
 			}
-			if (obj.Result)
+			if ((bool)obj.Result)
 				_viewModel.Product.VideoInfos = new ChoiceProductVideoInfo[] { new ChoiceProductVideoInfo() { VideoUrl = obj.Tag.ToString() } };
 			else
 				MessageBoxHelper.ShowMessage("上传本地视频失败,请重试");
@@ -467,12 +462,12 @@ namespace JSON.GTA.Choice.Controls
 
 		private void _viewModel_IsShowProgressBar(object sender, Ali.ViewModels.IsShowProgressBarEventArgs e)
 		{
-			ProgressBarHelper.SetIsShowProgressBar(e.IsShow, this);
+			ProgressBarHelper.SetIsShowProgressBar(e.IsShow, Window.GetWindow(this));
 		}
 
 		private void _viewModel_ProgressMessage(object sender, Ali.ViewModels.ProgressMessageEventArgs e)
 		{
-			ProgressBarHelper.SetProgressMessage(e.Message, this);
+			ProgressBarHelper.SetProgressMessage(e.Message, Window.GetWindow(this));
 		}
 
 		private void HtmlEditor_SelectOnlineBankImage(object sender, JSON.GTA.Entity.SelectImageUriEventArgs e)
@@ -722,7 +717,7 @@ namespace JSON.GTA.Choice.Controls
 
 		private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			var property = (sender as Image).Tag as AliProductSkuProperty;
+			var property = (sender as FrameworkElement).Tag as AliProductSkuProperty;
 
 			// Lets the user pick a single local image for this SKU property; only the first
 			// returned URL is used.
@@ -888,7 +883,7 @@ namespace JSON.GTA.Choice.Controls
 						item.PackagWeight = 0;
 						continue;
 					}
-					item.PackagWeight = newData[index].ToDouble();
+					item.PackagWeight = newData[index].ToDouble(0d);
 					index++;
 				}
 			}
@@ -901,9 +896,9 @@ namespace JSON.GTA.Choice.Controls
 				// One size from the dialog is applied to every SKU.
 				foreach (var item in this._viewModel.Product.SkuPriceList)
 				{
-					item.PackageHeight = batchUpdate.PackageHeight.Text.ToDouble();
-					item.PackageLength = batchUpdate.PackageLength.Text.ToDouble();
-					item.PackageWidth = batchUpdate.PackageWidth.Text.ToDouble();
+					item.PackageHeight = batchUpdate.PackageHeight.Text.ToDouble(0d);
+					item.PackageLength = batchUpdate.PackageLength.Text.ToDouble(0d);
+					item.PackageWidth = batchUpdate.PackageWidth.Text.ToDouble(0d);
 				}
 			}
 
@@ -938,7 +933,7 @@ namespace JSON.GTA.Choice.Controls
 					}
 					// Supply price is rounded to two decimals; missing lines set 0 as in the
 					// weight edit.
-					item.SupplyPrice = newData[index].ToDouble().ToRound(2);
+					item.SupplyPrice = newData[index].ToDouble(0d).ToRound(2);
 					index++;
 				}
 			}
@@ -1271,7 +1266,7 @@ namespace JSON.GTA.Choice.Controls
 					}
 					if (Tag == "High")
 					{
-						new TranslatorBLL(_viewModel.CurrentShop, aliProduct?.ProductId).AsyncTranslate(textBox.Text, JSON.GTA.BasicLibrary.LanguagesEnum.Auto, toLanguages, (isSuccess, result) =>
+						new TranslatorBLL(_viewModel.CurrentShop, aliProduct?.ProductId).AsyncTranslate(textBox.Text, JSON.GTA.BasicLibrary.LanguagesEnum.auto, toLanguages, (isSuccess, result) =>
 						{
 							if (isSuccess)
 							{
@@ -1286,7 +1281,7 @@ namespace JSON.GTA.Choice.Controls
 					}
 					else if (Tag != "High")
 					{
-						new TranslatorBLL(_viewModel.CurrentShop, aliProduct?.ProductId).AsyncTranslate(textBox.Text, JSON.GTA.BasicLibrary.LanguagesEnum.Auto, toLanguages, (isSuccess, result) =>
+						new TranslatorBLL(_viewModel.CurrentShop, aliProduct?.ProductId).AsyncTranslate(textBox.Text, JSON.GTA.BasicLibrary.LanguagesEnum.auto, toLanguages, (isSuccess, result) =>
 						{
 							if (isSuccess)
 							{

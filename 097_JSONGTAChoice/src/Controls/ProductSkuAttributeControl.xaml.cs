@@ -10,7 +10,6 @@ using JSON.GTA.CaptureData;
 using JSON.GTA.CaptureData.Views;
 using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.Choice.Enum;
 using JSON.GTA.Choice.ViewModel;
 using JSON.GTA.ControlLibrary;
 using JSON.GTA.ControlLibrary.MelroDex;
@@ -948,7 +947,7 @@ namespace JSON.GTA.Choice.Controls
                 {
                     // Only main-type results are applied. Every property or extra image holding
                     // the original URL is replaced with the translated one.
-                    ImagesData[] dataSource = win.datas.FirstOrDefault((LanguagesImagesData o) => o.TargetLang == LanguagesEnum.English).SelectChecked;
+                    ImagesData[] dataSource = win.datas.FirstOrDefault((TranslateImagesGroup o) => o.TargetLang == LanguagesEnum.English).SelectChecked.ToArray();
                     for (int i = 0; i < dataSource.Length; i++)
                     {
                         ImagesData item = dataSource[i];
@@ -1280,7 +1279,7 @@ namespace JSON.GTA.Choice.Controls
 
         public string AddWatermark(AliProductSkuProperty skuProperty, ChoiceProductInfo product, OnlineShop currentShop)
         {
-            WatermarkSetting.CheckIsSetting(currentShop);
+            JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(currentShop);
             if (ImageWaterMark.EnsureInstance(currentShop).Setting != null)
             {
                 ImageWaterMark imageWaterMark = ImageWaterMark.EnsureInstance(currentShop);
@@ -1316,7 +1315,7 @@ namespace JSON.GTA.Choice.Controls
 
         public AliProductSkuProperty[] AddWatermarks(ChoiceProductInfo product, OnlineShop currentShop, bool isColourAtla)
         {
-            WatermarkSetting.CheckIsSetting(currentShop);
+            JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(currentShop);
             if (ImageWaterMark.EnsureInstance(currentShop).Setting != null)
             {
                 ImageWaterMark imageWaterMark = ImageWaterMark.EnsureInstance(currentShop);

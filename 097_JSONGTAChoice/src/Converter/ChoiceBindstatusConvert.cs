@@ -22,14 +22,14 @@ namespace JSON.GTA.Choice.Converter
             }
             var aliState = values[1];
             var choiceState = ConvertExt.ToEmun<ChoiceOnlineState>(values[2]);
-            var skuState = ConvertExt.ToBoolean(values[3]);
+            var skuState = ConvertExt.ToBoolean(values[3], false);
 
             string bindStateDisplay = DisplayHelper.GetDisplayName(bindstatus);
             bool canBind = false;
             string tooltip = "不可绑定";
             // Binding is blocked unless the product is online or waiting to go online; the current
             // state names are appended to the tooltip.
-            if ((choiceState & ChoiceOnlineState.Online) != ChoiceOnlineState.Online && (choiceState & ChoiceOnlineState.WaitOnline) != ChoiceOnlineState.WaitOnline)
+            if ((choiceState & ChoiceOnlineState.ONLINE) != ChoiceOnlineState.ONLINE && (choiceState & ChoiceOnlineState.PENDING_LAUNCH) != ChoiceOnlineState.PENDING_LAUNCH)
             {
                 canBind = true;
                 tooltip += "\r\n" + DisplayHelper.GetDisplayName(choiceState);

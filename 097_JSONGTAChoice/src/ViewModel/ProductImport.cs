@@ -65,7 +65,7 @@ namespace JSON.GTA.Choice.ViewModel
                         var mapping = CaptureData.AIMapping.MappingManager.GetMapping(new MappingModel
                         {
                             SourceProductInfo = captureProduct,
-                            TargePlatFormType = global::GTA.Collect.Model.PlatFormType.Choice,
+                            TargePlatFormType = global::GTA.Collect.Model.PlatFormType.AliChoice,
                             TargetSite = ShopSite.AliExpress,
                             GetTargetProperties = GetProperty,
                         });
@@ -435,7 +435,7 @@ namespace JSON.GTA.Choice.ViewModel
                                                     // Unmatched values are dropped.
                                                     if (av.TargeAttrValueId > 0)
                                                     {
-                                                        attrsProperty.Add(new Ali.Entity.AliProductProperty(attr.Id, av.TargeAttrValueId));
+                                                        attrsProperty.Add(new Ali.Entity.AliProductProperty(attr.Id, av.TargeAttrValueId.Value));
                                                     }
                                                 }
                                             }
@@ -681,7 +681,7 @@ namespace JSON.GTA.Choice.ViewModel
                 var mapping = CaptureData.AIMapping.MappingManager.GetMapping(new MappingModel
                 {
                     SourceProductInfo = item,
-                    TargePlatFormType = global::GTA.Collect.Model.PlatFormType.Choice,
+                    TargePlatFormType = global::GTA.Collect.Model.PlatFormType.AliChoice,
                     TargetSite = ShopSite.AliExpress,
                     GetTargetProperties = GetProperty,
                 });

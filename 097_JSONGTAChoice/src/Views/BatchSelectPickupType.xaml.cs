@@ -1,7 +1,5 @@
-using GTA.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.Choice.Entity;
-using JSON.GTA.Choice.APIBLL;
 using JSON.GTA.Choice.BLL;
 using System.Windows;
 using JSON.GTA.ControlLibrary;
@@ -13,6 +11,17 @@ namespace JSON.GTA.Choice.Views
         ChoicePickupOrder ChoicePickupOrder;
 
         public PickupData SelectPickupType { get; set; }
+
+        /// <summary>
+        /// Edits the pickup data of a receipt (the page's DataContext); without a receipt, new
+        /// pickup data the caller reads back.
+        /// </summary>
+        public BatchSelectPickupType(ChoicePickupOrder choicePickupOrder = null)
+        {
+            InitializeComponent();
+            this.ChoicePickupOrder = choicePickupOrder;
+            this.DataContext = this.SelectPickupType = choicePickupOrder?.PickupData ?? new PickupData();
+        }
 
         /// <summary>
         /// 确定

@@ -8,22 +8,16 @@ using System.Windows.Input;
 using System.IO;
 using JSON.GTA.Ali;
 using JSON.GTA.Ali.BLL;
-using JSON.GTA.Ali.BLL.Translation;
 using JSON.GTA.Ali.Entity;
-using JSON.GTA.Ali.Entity.Translation;
 using JSON.GTA.BLL;
 using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.Controls;
 using JSON.GTA.Choice.Entity;
 using JSON.GTA.ComponentModel;
 using JSON.GTA.Controls;
-using JSON.GTA.Controls.Models.Translation;
-using JSON.GTA.Controls.Models;
 using JSON.GTA.PMS;
-using JSON.GTA.PMS.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.LogisticsNew;
-using JSON.GTA.LogisticsNew.Messager;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.LogisticsNew.Views;
 using JSON.GTA.CaptureData;
@@ -456,7 +450,7 @@ namespace JSON.GTA.Choice.Views
         /// <param name="e"></param>
         private void SelectOrder_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmd = (ComboBox)sender;
+            var cmd = (System.Windows.Controls.ComboBox)sender;
             this.OrderSort(cmd);
         }
 
@@ -662,7 +656,7 @@ namespace JSON.GTA.Choice.Views
                 {
                     string ok = "确定";
                     string cancle = "取消";
-                    MessageBoxHelper.ShowDialogWindow("提示", "标记成功，请到”异常订单“进行查看！", SettingKeys.SearchConditionsShowView, new string[] { ok, cancle }, ok, cancle);
+                    MessageBoxHelper.ShowDialogWindow("提示", "标记成功，请到”异常订单“进行查看！", SettingKeys.SearchConditionsShowView.ToString(), new string[] { ok, cancle }, ok, cancle);
                 }
 
 
@@ -886,7 +880,7 @@ namespace JSON.GTA.Choice.Views
         {
             if (CheckIsSelectOrders() && MessageBoxHelper.ConfirmYesNo(String.Format("确定删除选中的{0}个订单", this.GetSelectedItems().Count())))
             {
-                ThreadProxy.Execute(op: _orderBLL.Delete, arg: this.GetSelectedItems());
+                ThreadProxy.Execute(action: _orderBLL.Delete, arg: this.GetSelectedItems());
             }
         }
 
