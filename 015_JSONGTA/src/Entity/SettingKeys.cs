@@ -842,13 +842,14 @@ namespace JSON.GTA.Entity
         c编辑市场主图下标,
         汽车级联模版,
         order_collect_push_first_images,
+        // The Shopee pages' keys: the capture import's basic data and the price and stock editor's close-after choice.
+        ProductBasisData,
+        Gta_Shopee_BatchEditPriceAndStock_IsSelected,
 
         // The names the Arise pages give the translation choice and its reminder.
         TranslationConfiguration = Transition_Configuration,
         IsPopupForPayments = IsTipPayForTranslation,
-        // The Shopee pages' keys: the capture import's basic data, the price and stock editor's close-after choice, and their names for the Shopee capture settings.
-        ProductBasisData,
-        Gta_Shopee_BatchEditPriceAndStock_IsSelected,
+        // The Shopee pages' names for the Shopee capture settings.
         ShopeeSetting = CaptureShopeeSetting,
         SHOPEE_SETTING = CaptureShopeeSetting,
         CayjrCollectShopeePicSetting = ShopeeCaptureSelectAddImageType
