@@ -255,16 +255,8 @@ namespace JSON.GTA.Choice.BLL
             var err = string.Empty;
             var badImage = product.Images?.Any(i => i != null && !AliDiagnosis.ImageVerify(i.ImageUri, ref err, ShopType.AliExpress)) == true;
             var badSkuImage = product.SkuPropertyList?.Any(p => p.CustomImage != null && !AliDiagnosis.ImageVerify(p.CustomImage.ImageUri, ref err, ShopType.AliExpress, 1)) == true;
-            var missingAttribute = false;
-            try
-            {
-                missingAttribute = ProductCategoryBLL.GetProductAttributes(product.CategoryId, false, false)
-                    .Any(a => a.Required && !(a is Ali.Entity.AliProductAttribute2ForSku) && product.PropertyList?.Any(p => p.AttrId == a.Id) != true);
-            }
-            catch (Exception)
-            {
-                // The category's attributes could not be read: none counts as missing.
-            }
+            var missingAttribute = ProductCategoryBLL.GetProductAttributes(product.CategoryId, false, false)
+                .Any(a => a.Required && !(a is Ali.Entity.AliProductAttribute2ForSku) && product.PropertyList?.Any(p => p.AttrId == a.Id) != true);
             var checks = new Dictionary<long, bool> { { 288304, badImage }, { 288338, badSkuImage }, { 288303, missingAttribute }, { 288305, false }, { 288337, false } };
             foreach (var check in checks)
             {
