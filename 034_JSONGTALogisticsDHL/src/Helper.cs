@@ -91,7 +91,7 @@ namespace JSON.GTA.Logistics.DHL
                 return host;
             }
 
-                          // The IsSandBox result is discarded, so the sandbox base URI is always
+                          // The IsSandBox result is discarded, so without DHL:Host the sandbox base URI is
                           // returned.
                           LogisticsHelper.IsSandBox();
                           return "https://sandbox.dhlecommerce.asia/";

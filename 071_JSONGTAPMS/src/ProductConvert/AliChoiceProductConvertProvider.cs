@@ -38,8 +38,8 @@ namespace JSON.GTA.PMS.ProductConvert
             platformProduct.Subject = pdmProduct.Subject;
             #endregion
             // Category properties, SKUs, category, units, descriptions, titles, brands and
-            // certifications are mapped only for products imported from the international site or
-            // from Choice. An Arise import gets just its marketing images below, so its SKU list,
+            // certifications are mapped only for products imported from a Choice shop or
+            // from AliExpress (Ali). An Arise import gets just its marketing images below, so its SKU list,
             // category and property list stay unset.
             if (pdmProduct.ImportSoure == ShopType.Choice || pdmProduct.ImportSoure == ShopType.Ali)
             {
@@ -152,9 +152,9 @@ namespace JSON.GTA.PMS.ProductConvert
                 //多语言
                 platformProduct.DetailSourceList = new ReadOnlyCollection<DeTailLocale>((DeTailLocale.CreateInstance(pdmProduct.Expand6).Where(o => o.LocaleType == Locale.Chinese)).ToArray());
 
-                // Expand7 and Expand8 are stored in two formats. International-site products hold
+                // Expand7 and Expand8 are stored in two formats. Choice-shop products hold
                 // serialized ChoiceMarketImageInfo and ChoiceProductSubject, exactly as
-                // ConvertToPMS writes them. Choice products hold name/value pairs that are mapped
+                // ConvertToPMS writes them. AliExpress products hold name/value pairs that are mapped
                 // to those types here.
                 if (pdmProduct.ImportSoure == ShopType.Choice)
                 {
@@ -234,13 +234,13 @@ namespace JSON.GTA.PMS.ProductConvert
         {
             #region 阿里国际站 => PMS
 
-            // Only international-site products are accepted here, even though ConvertFromPMS also
-            // builds Choice products.
+            // Only Choice-shop products are accepted here, even though ConvertFromPMS also
+            // builds AliExpress (Ali) products.
             if (fromProduct.FromShopType != ShopType.Choice)
             {
                 throw new ConvertFailException(string.Format("产品的平台{0}不属于此提供器", fromProduct.FromShopType.ToString()));
             }
-            // The cast relies on every international-site platform product being a
+            // The cast relies on every Choice-shop platform product being a
             // ChoiceProductInfo.
             var aliProduct = (ChoiceProductInfo)fromProduct;
 
