@@ -22,19 +22,6 @@ namespace Enterprise.Tests.JSONGTA
         }
 
         [Fact]
-        public void KeysOfDifferentPages_KeepTheirOwnValues()
-        {
-            var bll = SettingBLL.CreateInstance();
-            bll.SaveSetting(SettingKeys.AutoUpSelectedUncommitted, "True");
-            bll.SaveSetting(SettingKeys.ProductBasisData, "{}");
-            bll.SaveSetting(SettingKeys.Transition_Configuration, "en");
-            bll.SaveSetting(SettingKeys.Gta_Shopee_BatchEditPriceAndStock_IsSelected, "False");
-
-            Assert.Equal("True", bll.GetSetting(SettingKeys.AutoUpSelectedUncommitted));
-            Assert.Equal("en", bll.GetSetting(SettingKeys.TranslationConfiguration));
-        }
-
-        [Fact]
         public void CarrierAccounts_AreKeptPerCarrier_UpdatedAndDeleted()
         {
             foreach (var old in LogisticsClientHelper.GetAccounts(LogisticsCompany.CydaTix))

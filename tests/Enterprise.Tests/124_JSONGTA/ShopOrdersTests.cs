@@ -56,10 +56,11 @@ namespace Enterprise.Tests.Start
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Enterprise.Tests.SyveDor.SyveDorTests).TypeHandle);
             var shop = new OnlineShop { ShopId = 124904, ShopType = ShopType.Choice };
             AppContext.AssociatedShops.Add(shop);
-            foreach (var old in OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Where(o => o.CurrentShop == shop))
-                OrderDAL.Current.ShiftDelete(old);
             OrderDAL.Current.AddOrder(Order(shop, "PO-124-4", OrderLocalState.PackDelivery));
             var order = ShopOrders.AwaitingShipment(shop).Single();
+            foreach (var made in OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Where(o => o.CurrentShop == shop))
+                OrderDAL.Current.ShiftDelete(made);
+            AppContext.AssociatedShops.Remove(shop);
 
             var niumen = order.ConverterToNiumenLDO(LogisticsCompany.KuaYue, "无分区");
             var first = new JSON.GTA.Logistics.HualeiSystem.OrderProduct(order.Products[0]);
