@@ -148,7 +148,6 @@ namespace JSON.GTA.Logistics.ShunYouNew
                     height = 0,
                     totalWeight = weight,
                     shipToName = order.ReName,
-                    shipToCompanyName = order.Reccorp,
                     shipToCountry = order.Country,
                     shipToPostCode = order.RecPost,
                     shipToProvince = order.ReProvince,
