@@ -200,6 +200,7 @@ namespace Enterprise.Tests.LazadaBll
                 Assert.Equal(5, JSON.GTA.BLL.WatermarkTemplateDefaultBLL.EnsureInstance(_shop).Setting.WatermarkTemplateId);
             }
             JSON.GTA.Utilities.WebUtility.OptimalRoute();
+            File.Delete(store);
         }
 
         [Fact]
