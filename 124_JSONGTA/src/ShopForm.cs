@@ -8,7 +8,7 @@ namespace JSON.GTA
 {
     /// <summary>
     /// What the shop form does beside its window: the page a controller's Authorize outcome opens, the shops added
-    /// through its AddV2 else Add and kept on the account server.
+    /// through its AddV2 else Add and kept on the account server, and a login without a window.
     /// </summary>
     public static class ShopForm
     {
@@ -60,6 +60,25 @@ namespace JSON.GTA
                 AppContext.AssociatedShops.AddForThread(kept);
             }
             return shops.Count > 0;
+        }
+
+        /// <summary>
+        /// The controller's login without a window; one that offers none (NotImplemented, NotSupported) did not log in.
+        /// </summary>
+        public static bool Login(Func<OnlineShop, bool> login, OnlineShop shop)
+        {
+            try
+            {
+                return login(shop);
+            }
+            catch (NotImplementedException)
+            {
+                return false;
+            }
+            catch (NotSupportedException)
+            {
+                return false;
+            }
         }
     }
 }

@@ -78,7 +78,7 @@ namespace JSON.GTA
             }
             if (!e.ShowWindow)
             {
-                e.Result = controller.Login(e.Shop);
+                e.Result = ShopForm.Login(controller.Login, e.Shop);
                 return;
             }
             Application.Current.Dispatcher.Invoke(() =>

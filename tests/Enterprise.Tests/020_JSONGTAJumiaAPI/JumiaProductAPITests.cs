@@ -50,6 +50,30 @@ namespace Enterprise.Tests.JumiaAPI
         }
 
         [Fact]
+        public void With_the_starts_settings_the_API_type_opens_on_the_stand_ins_files_and_reaches_Jumia()
+        {
+            // the start's config, beside the program as JSON.GTA.exe.config
+            var map = new System.Configuration.ExeConfigurationFileMap { ExeConfigFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JSON.GTA.exe.config") };
+            var start = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(map, System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings;
+            string store = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "AccountServer-jumia.json");
+            System.IO.File.Delete(store);
+            using (new AccountServer.Server(start["openUri"].Value, store))
+            using (var jumia = Server("{\"SuccessResponse\":{\"Head\":{},\"Body\":{\"Products\":{\"Product\":[]}}}}"))
+            {
+                typeof(WebUtility).GetField("_openUri", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, start["openUri"].Value);
+                // The type's static constructor reads the download folder's settings file; it runs once a program, so
+                // it is run again here whichever test opened the type first.
+                typeof(ProductAPI).Assembly.GetType("JSON.GTA.Jumia.API.ApiHelper").TypeInitializer.Invoke(null, null);
+
+                Assert.Empty(ProductAPI.Current.GetProductInfos(_shop, 500, 0));
+
+                Assert.Equal("GetProducts", jumia.Received().Query["Action"]);
+                Assert.DoesNotContain(jumia.Requests, r => r.Path.EndsWith("OssUrlConfig.json"));
+            }
+            WebUtility.OptimalRoute();
+        }
+
+        [Fact]
         public void An_error_answer_is_thrown_with_its_code_and_message()
         {
             using (Server("{\"ErrorResponse\":{\"Head\":{\"ErrorCode\":\"9\",\"ErrorMessage\":\"E009%3A+Access+Denied\"}}}"))
