@@ -36,11 +36,12 @@ namespace JSON.GTA.API.Contract
         RemoveAll = 4,
         DeleteAll = RemoveAll,
         CustomCancel = RemoveAll,
-        // The names the Choice part uses.
-        SubMark = Mark,
-        ChildMark = Mark,
+        // The names the Choice part uses: its product page takes a mark off (SubMark) or all of them
+        // (ClearMark), its order page puts one on (ChildMark).
+        SubMark = Remove,
+        ChildMark = Add,
         FavoriteMark = AddMark,
-        ClearMark = AddMark,
+        ClearMark = RemoveAll,
         RemoveMark = Remove,
         RemoveAllMark = RemoveAll
     }

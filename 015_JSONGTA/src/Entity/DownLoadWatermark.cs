@@ -106,7 +106,9 @@ namespace JSON.GTA.Entity
         Detail = dImg,
         // The names the Choice part uses.
         MainWatermark = WithWatermarkProductImage,
-        MainSuitWatermark,
+        // Choice download options no other file gives: numbers of their own (not those of the SKU,
+        // description and first-picture options).
+        MainSuitWatermark = 112,
         SuitWatermark,
         OnlyShareWatermark
     }
