@@ -108,7 +108,7 @@ namespace JSON.GTA.Choice.BatchEdit
                 actionItem.Process(product);
 
             }
-            // Only a product that already has an online id is marked Edited. A local-only product
+            // Only a product that already has an online id is marked Changed. A local-only product
             // keeps its state.
             if (product.ProductId.HasValue)
             {

@@ -1189,7 +1189,7 @@ namespace JSON.GTA.Choice.ViewModel
             {
                 if (_productBLL.ShopSetting.SelectTortActionType == TortActionType.Intercept)
                 {
-                    // On a stop, the Failure state is saved locally before the exception. The
+                    // On a stop, the PublishFail state is saved locally before the exception. The
                     // stored listing therefore records why publishing was refused, and the
                     // exception becomes the error the callback shows.
                     Product.LocalState = ChoiceLocalState.PublishFail;

@@ -414,7 +414,7 @@ namespace JSON.GTA.Choice.Views
         {
             // Runs on a worker thread (see releaseSelect). productItems collects what will be
             // published; products collects flagged items awaiting review. Under any tort setting
-            // other than TitleRemove, flagged products are saved as ProhibitedFail and left out.
+            // other than Filtration, flagged products are saved as ProhibitedFail and left out.
             List<ChoiceProductInfo> productItems = new List<ChoiceProductInfo>();
             List<ChoiceProductInfo> products = new List<ChoiceProductInfo>();
 
@@ -431,7 +431,7 @@ namespace JSON.GTA.Choice.Views
                 {
                     if (_productBLL.ShopSetting.SelectTortActionType == TortActionType.Filtration)
                     {
-                        // Under TitleRemove a flagged product is both queued for review and kept
+                        // Under Filtration a flagged product is both queued for review and kept
                         // for publishing, pending the dialog's answer.
                         products.Add(pro);
                         productItems.Add(pro);
@@ -1426,7 +1426,7 @@ namespace JSON.GTA.Choice.Views
                 if (selectShop.ShowDialog() == true && selectShop.SelectShops.Any())
                 {
 
-                    // The first chosen shop's type decides the path for all of them: an AliChoice
+                    // The first chosen shop's type decides the path for all of them: a Choice
                     // target sends every selection through SaveProductToOtherShop and returns; any
                     // other type goes through PMS conversion.
                     if (selectShop.SelectShops.FirstOrDefault().ShopType == ShopType.Choice)

@@ -232,7 +232,7 @@ namespace JSON.GTA.Choice.Views
         private void Print_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             var record = e.Parameter as ChoicePickupOrder;
-            // Per-row printing is allowed only for receipts in the Success state.
+            // Per-row printing is allowed only for receipts in the Submitted state.
             if (record != null && record.Status == SubmitStatus.Submitted)
             {
                 Print(record);
@@ -1062,7 +1062,7 @@ namespace JSON.GTA.Choice.Views
 
                                 JSON.GTA.BLL.SettingBLL.CreateInstance().SaveSetting(ChoiceReceiptPickupType, _shopReceiptPickupTypeMaps.ToJsonData());
 
-                                // Success is set only after the create and save calls both return;
+                                // Submitted is set only after the create and save calls both return;
                                 // an exception leaves the receipt as Error, so it can be submitted
                                 // again.
                                 item.Status = SubmitStatus.Submitted;

@@ -160,7 +160,7 @@ namespace JSON.GTA.Choice.Views
         }
         private void AutomaticIdentificationBinding_Click(object sender, RoutedEventArgs e)
         {
-            // Candidates must be on sale and either unbound or already Binded, with the SKUOnSale
+            // Candidates must be on sale and either unbound or already Binded, with the ONLINE
             // or SKUOutStorage flag. Because && binds tighter than ||, this matches the grouping
             // in the selection handler. The query is lazy and runs again at ToArray.
             var products=
