@@ -1,14 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
-using Newtonsoft.Json;
 
 namespace JSON.GTA.Ali.BLL
 {
     /// <summary>
     /// The trending (hot) and soaring search keywords of a category, offered when a title is written.
-    /// No file of the program names where the platform serves them: they are read from the file
-    /// TrendingSearch.json in the settings folder, {"categoryId": {"HotWords": [...], "SoarWords": [...]}},
-    /// and a category the file does not list has none.
+    /// No file of the program names where the platform serves them, so a category has none.
     /// </summary>
     public class TrendingSearchBLL
     {
@@ -19,27 +15,12 @@ namespace JSON.GTA.Ali.BLL
 
         public List<HotWords> GetHotWords(long categoryId)
         {
-            return Read(categoryId)?.HotWords ?? new List<HotWords>();
+            return new List<HotWords>();
         }
 
         public List<SoarWords> GetSoarWords(long categoryId)
         {
-            return Read(categoryId)?.SoarWords ?? new List<SoarWords>();
-        }
-
-        private static CategoryWords Read(long categoryId)
-        {
-            var path = Path.Combine(AppUtility.SettingsPath ?? string.Empty, "TrendingSearch.json");
-            if (!File.Exists(path)) return null;
-            var all = JsonConvert.DeserializeObject<Dictionary<long, CategoryWords>>(File.ReadAllText(path));
-            return all != null && all.TryGetValue(categoryId, out var words) ? words : null;
-        }
-
-        private class CategoryWords
-        {
-            public List<HotWords> HotWords { get; set; }
-
-            public List<SoarWords> SoarWords { get; set; }
+            return new List<SoarWords>();
         }
     }
 
