@@ -19,6 +19,7 @@ using JSON.GTA.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json.Linq;
+using Enterprise.Tests.ChoiceBll;
 using Xunit;
 using AppContext = JSON.GTA.AppContext;
 using MemberInfo = JSON.GTA.API.Contract.MemberInfo;
@@ -38,13 +39,6 @@ namespace Enterprise.Tests.ChoiceJobs
             System.Data.SQLite.SQLiteConnection.ClearAllPools();
             try { Directory.Delete(_shop.GetShopDBPath(true), true); } catch (IOException) { }
         }
-
-        private static LocalServer Gateway(Func<string, LocalServer.Request, string> answer)
-        {
-            return new LocalServer(18112, r => (200, answer(r.Query["method"] ?? r.Form["method"], r)));
-        }
-
-        private static string Param(LocalServer.Request r, string name) => r.Form[name] ?? r.Query[name];
 
         private ProductBLL LoadedBLL()
         {
@@ -92,7 +86,7 @@ namespace Enterprise.Tests.ChoiceJobs
             var relations = "{\"code\":\"0\",\"success\":true,\"seller_relation_list\":[{\"business_type\":\"ONE_STOP_SERVICE\",\"channel\":\"AE_GLOBAL\",\"channel_seller_id\":41,"
                 + "\"channel_shop_name\":\"Choice store\",\"channel_currency\":\"USD\"},{\"business_type\":\"POP\",\"channel\":\"AE_GLOBAL\",\"channel_seller_id\":42}]}";
             using (var account = new LocalServer(18015, r => (200, r.Path.EndsWith("/QueryAliAuthrizeStatus") ? authorised : "[]")))
-            using (Gateway((method, r) => relations))
+            using (ChoiceBllTests.Gateway((method, r) => relations))
             {
                 var seller = JSON.GTA.Choice.API.SdkAriseLogin.QueryAuthrizeStatus("code-97");
                 var shop = JSON.GTA.Choice.API.SdkAriseLogin.GetShops(seller.AccessToken, seller.Identity).Single();
@@ -112,14 +106,14 @@ namespace Enterprise.Tests.ChoiceJobs
                 + "\"subject_list\":[{\"locale\":\"en_US\",\"value\":\"Lamp from the platform\"}]},\"product_ext_dto\":{},\"multimedia\":{\"main_image_list\":[\"http://img.test/701.jpg\"]},"
                 + "\"package_dto\":{\"gross_weight\":\"0.5\"},\"product_sku_list\":[{\"sku_code\":\"L-701\",\"supply_price\":\"12.5\",\"sku_id\":9701}]}}";
             using (new LocalServer(18015, r => (200, "[]")))
-            using (var gateway = Gateway((method, r) => detail))
+            using (var gateway = ChoiceBllTests.Gateway((method, r) => detail))
             {
                 var bll = LoadedBLL();
                 var local = Saved(bll, "Lamp edited here", 701);
 
                 var synced = bll.DownloadProduct(701);
 
-                Assert.Equal("701", Param(gateway.Requests.Last(), "product_id"));
+                Assert.Equal("701", ChoiceBllTests.Param(gateway.Requests.Last(), "product_id"));
                 Assert.Equal(local.ProLocalId, synced.ProLocalId);
                 Assert.Contains(bll.QureyLocalProductById(local.ProLocalId).SubjectList, s => s.Subject == "Lamp from the platform");
             }
@@ -193,7 +187,7 @@ namespace Enterprise.Tests.ChoiceJobs
             AppContext.SetAccount(new MemberInfo { Id = 97, Account = "seller", Password = "pw" }, null, new OnlineShop[0]);
             var number = "PO-" + _shop.ShopId;
             using (new LocalServer(18015, r => (200, "[]")))
-            using (var gateway = Gateway((method, r) => method == "aliexpress.ascp.po.query.createShippingMarkPdf"
+            using (var gateway = ChoiceBllTests.Gateway((method, r) => method == "aliexpress.ascp.po.query.createShippingMarkPdf"
                 ? "{\"code\":\"0\",\"result\":{\"success\":true,\"data\":\"https://marks.test/box.pdf\"}}"
                 : "{\"code\":\"0\",\"result\":{\"success\":true}}"))
             {
@@ -207,7 +201,7 @@ namespace Enterprise.Tests.ChoiceJobs
                     bll.Confirm(new[] { order });
                     var marks = bll.QueryCreateShippingMarkPdf(new[] { order });
 
-                    Assert.Contains(gateway.Requests, r => Param(r, "method") == "aliexpress.ascp.po.confirmPurchaseOrder" && (r.Body + r.RawUrl).Contains(number));
+                    Assert.Contains(gateway.Requests, r => ChoiceBllTests.Param(r, "method") == "aliexpress.ascp.po.confirmPurchaseOrder" && (r.Body + r.RawUrl).Contains(number));
                     Assert.Equal(OrderLocalState.NoPurchase, order.LocalState);
                     Assert.Equal("https://marks.test/box.pdf", marks[number]);
                 }

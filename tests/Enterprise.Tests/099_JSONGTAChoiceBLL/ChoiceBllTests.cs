@@ -31,12 +31,12 @@ namespace Enterprise.Tests.ChoiceBll
         }
 
         /// <summary>The gateway's answer by API method name and request.</summary>
-        private static LocalServer Gateway(Func<string, LocalServer.Request, string> answer)
+        internal static LocalServer Gateway(Func<string, LocalServer.Request, string> answer)
         {
             return new LocalServer(18112, r => (200, answer(r.Query["method"] ?? r.Form["method"], r)));
         }
 
-        private static string Param(LocalServer.Request r, string name) => r.Form[name] ?? r.Query[name];
+        internal static string Param(LocalServer.Request r, string name) => r.Form[name] ?? r.Query[name];
 
         [Fact]
         public void Product_sync_saves_the_shops_listed_products_locally()
