@@ -223,7 +223,6 @@ namespace Garnevex.Logistics.Sdk.Model
         /// <summary>
         /// 参数分组
         /// </summary>
-        [JsonIgnore]
         public LpsConfigGroupEnum Group { get; set; }
         /// <summary>
         /// 录入方式

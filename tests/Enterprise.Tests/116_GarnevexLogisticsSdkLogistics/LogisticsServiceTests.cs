@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 using Garnevex.Logistics.Sdk;
+using Garnevex.Logistics.Sdk.Common;
+using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Enums;
 using Garnevex.Logistics.Sdk.Exceptions;
+using Garnevex.Logistics.Sdk.Model;
 using Xunit;
 
 namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
@@ -311,6 +315,24 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal(new[] { "E1:Express", "P1:Post" }, channels.ConvertAll(c => c.Code + ":" + c.Title));
 
                 Assert.Equal("用户名或者密码错误！", Assert.Throws<Exception>(() => service.GetLogisticsChannels()).Message);
+            }
+        }
+
+        // In this class, so the carrier files above are written before the list is read, as the centre reads it.
+        [Fact]
+        public void EveryCarrierFileNamesAProviderTheServiceFinds()
+        {
+            var companies = CompanyInfoConfig.GetLogisticsList();
+            var providers = typeof(LogisticsService).Assembly.GetTypes().Count(t => typeof(LogisticsProviderBase).IsAssignableFrom(t) && !t.IsAbstract && !t.IsDefined(typeof(ObsoleteAttribute), false));
+
+            Assert.Equal(Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin", "Config"), "*.json").Length, companies.Count);
+            Assert.True(companies.Count >= providers);
+            foreach (var company in companies)
+            {
+                var account = (company.AuthorizationConfig ?? new JsonConfigMap[0]).Select(m => new ConfigInfo { Identity = m.Code, ConfigValue = m.Title }).ToList();
+                Assert.All(account, a => Assert.False(string.IsNullOrWhiteSpace(a.Identity)));
+                Assert.All(company.AllConfig ?? new JsonConfigMap[0], m => Assert.NotEqual(LpsConfigGroupEnum.Authorization, m.Group));
+                new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = company.Code, AuthInfo = account });
             }
         }
     }
