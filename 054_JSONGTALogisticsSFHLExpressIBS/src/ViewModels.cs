@@ -415,9 +415,8 @@ namespace JSON.GTA.Logistics.SFHLExpressIBS
                 writer.WriteStartElement("Request");
                 CreateArrtibuteString(writer, "service", "OrderConfirmService");
                 CreateArrtibuteString(writer, "lang", "zh-CN");
-                // The confirmation head reads the other carrier config entry and joins its first
-                // two lines with a comma.
-                string[] hlConfig = LogisticsClientHelper.Read(LogisticsCompany.中国邮政自定义);
+                // The confirmation head joins the first two lines of the saved account with a comma.
+                string[] hlConfig = LogisticsClientHelper.Read(LogisticsCompany.顺丰国际ibs);
                 if (hlConfig != null && hlConfig.Length >= 2 && hlConfig.Length <= 3)
                 {
                     writer.WriteElementString("Head", hlConfig[0] + "," + hlConfig[1]);

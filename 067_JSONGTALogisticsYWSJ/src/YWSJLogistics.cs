@@ -29,8 +29,9 @@ namespace JSON.GTA.Logistics.YWSJ
         {
             Company = company;
             // Sets the shared Common state, so the last instance created decides the company used
-            // for URIs, file names and credentials.
+            // for URIs, file names and credentials; its saved account is loaded for it here.
             Common.Current.Company = company;
+            Common.Current.GetAccount(company);
         }
 
         /// <summary>
