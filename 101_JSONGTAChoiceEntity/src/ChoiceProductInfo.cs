@@ -193,9 +193,6 @@ namespace JSON.GTA.Choice.Entity
         }
 
         /// <summary>
-        /// 获取sku中的最小供货价; 0 without SKUs.
-        /// </summary>
-        /// <summary>
         /// The product's own picture addresses, each once, blank ones left out.
         /// </summary>
         public string[] GetImages()
@@ -204,6 +201,9 @@ namespace JSON.GTA.Choice.Entity
                 .Select(i => i.ImageUri).Distinct().ToArray();
         }
 
+        /// <summary>
+        /// 获取sku中的最小供货价; 0 without SKUs.
+        /// </summary>
         public double GetMinPrice()
         {
             return SkuPriceList != null && SkuPriceList.Count > 0 ? SkuPriceList.Min(o => o.SupplyPrice) : 0;

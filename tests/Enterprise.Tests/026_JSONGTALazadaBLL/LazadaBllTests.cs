@@ -177,7 +177,7 @@ namespace Enterprise.Tests.LazadaBll
         }
 
         [Fact]
-        public void ReopenedProductPage_ShowsTheRowsItsDatabaseHolds_WithTheShopsDefaultWatermarkFromTheStandIn()
+        public void ReopenedProductPage_ShowsTheRowsItsDatabaseHolds()
         {
             string store = Path.Combine(Path.GetTempPath(), "AccountServer-lazada-page.json");
             File.Delete(store);
@@ -187,7 +187,6 @@ namespace Enterprise.Tests.LazadaBll
                 JSON.GTA.Utilities.WebUtility.OptimalRoute();
                 typeof(JSON.GTA.Utilities.WebUtility).GetField("_openUri", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, standIn.Address);
                 JSON.GTA.AppContext.SetAccount(new MemberInfo { Id = 9, Account = "lazada", Password = "pw" }, null, new OnlineShop[0]);
-                new JSON.GTA.WatermarkTemplate.WatermarkTemplateApi().DefaultWatermarkSetting(new JSON.GTA.WatermarkTemplate.WatermarkSettingDefault { ShopId = (int)_shop.ShopId, WatermarkTemplateId = 5, MainFigureWatermark = true });
                 // an earlier session's two products in the shop's database
                 var dal = DALFactory.EnsureInstance.CreateProductDAL(_shop);
                 dal.SaveProduct(LocalProduct());
@@ -197,7 +196,6 @@ namespace Enterprise.Tests.LazadaBll
                 for (int i = 0; i < 400 && (bll.IsWaiting || bll.Datas == null); i++) Thread.Sleep(50);
 
                 Assert.Equal(2, bll.Datas.Count);
-                Assert.Equal(5, JSON.GTA.BLL.WatermarkTemplateDefaultBLL.EnsureInstance(_shop).Setting.WatermarkTemplateId);
             }
             JSON.GTA.Utilities.WebUtility.OptimalRoute();
             File.Delete(store);

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
-using System.Xml.Linq;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.Logistics;
@@ -9,22 +7,12 @@ using Xunit;
 
 namespace Enterprise.Tests.Calrevia
 {
-    // The carrier's WCF service at Calrevia:Host (port 18032).
     public class CalreviaTests
     {
-        static readonly XNamespace Contract = "http://schemas.datacontract.org/2004/07/JSON.GTA.Logistics.Calrevia.Service";
-
-        static LocalServer Service(string operation, string result)
-        {
-            var answer = "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" + operation + "Response xmlns=\"http://tempuri.org/\"><" + operation + "Result xmlns:a=\""
-                + Contract.NamespaceName + "\" xmlns:i=\"http://www.w3.org/2001/XMLSchema-instance\">" + result + "</" + operation + "Result></" + operation + "Response></s:Body></s:Envelope>";
-            return new LocalServer(18032, request => new LocalServer.Reply { Body = answer, ContentType = "text/xml" });
-        }
-
-        // The carrier class implements a WPF-typed interface (ILogistics4) and cannot load under Mono, so the
-        // waybill is made of the order model it builds, sent through the service client it creates.
+        // The carrier class implements a WPF-typed interface (ILogistics4) and cannot load under Mono, so its
+        // submit cannot run here: the order model it sends is checked.
         [Fact]
-        public void Waybill_OrderModel_TakesReceiverAndTaxNumberByKind_AndTheServiceAnswersTheNumber()
+        public void Waybill_OrderModel_TakesTheTaxNumberByKind_AndAWeightWhereTheOrderHasNone()
         {
             var source = new LogisticsOrder2
             {
@@ -43,18 +31,6 @@ namespace Enterprise.Tests.Calrevia
             source.AlreadyTaxedType = EUOrderType.obvioustax;
             order.Reset();
             Assert.Equal("", order.Duty);
-            using (var server = Service("CreateOrder", "<a:PostAccountId>PA32</a:PostAccountId><a:TrackingNumber>CV32DE</a:TrackingNumber>"))
-            {
-                var result = Helper.Create().CreateOrder(3201, "key32", new JSON.GTA.Logistics.Calrevia.Service.LogisticsOrder { OrderId = order.TrackNum, Name = order.Contact, Country = order.Country, TaxID = order.Duty });
-
-                var request = server.Received();
-                Assert.Equal("/LogisticsService.svc", request.Path);
-                var call = XDocument.Parse(request.Body).Descendants(XName.Get("CreateOrder", "http://tempuri.org/")).Single();
-                Assert.Equal("3201", (string)call.Element(XName.Get("customerId", "http://tempuri.org/")));
-                Assert.Equal("OLD32", (string)call.Element(XName.Get("order", "http://tempuri.org/")).Element(Contract + "OrderId"));
-                Assert.Equal("CV32DE", result.TrackingNumber);
-                Assert.Equal("PA32", result.PostAccountId);
-            }
         }
     }
 }

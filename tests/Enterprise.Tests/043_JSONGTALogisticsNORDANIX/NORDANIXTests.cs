@@ -57,8 +57,9 @@ namespace Enterprise.Tests.NORDANIX
                 Assert.Equal(0.5, (double)sent["weig"], 6);
                 Assert.Equal("杯子", (string)sent["invoice"][0]["descrName"]);
                 var timestamp = TimestampOf(request.Headers["token"]);
-                var signed = new Dictionary<string, string> { { "body1", body1 }, { "nonce", "slnkda" }, { "timestamp", timestamp }, { "token", "T43" }, { "version", "1.0" } };
-                Assert.Equal(Helper.genSign(signed, "secret43"), request.Headers["sign"]);
+                // The carrier's rule: upper-case MD5 of the Base64 of the parameters in key order, then the app secret.
+                var signed = Convert.ToBase64String(Encoding.UTF8.GetBytes("body1=" + body1 + "&nonce=slnkda&timestamp=" + timestamp + "&token=T43&version=1.0")) + "secret43";
+                Assert.Equal(BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(signed))).Replace("-", ""), request.Headers["sign"]);
                 Assert.Equal("NX43DE", source.NewLogistics.TrackingNumber);
                 Assert.Equal("O43", source.NewLogistics.PostAccountId);
             }

@@ -46,7 +46,9 @@ namespace Enterprise.Tests.SFHLExpressIBS
                 envelope.LoadXml(request.Body.Replace("utf - 8", "utf-8"));
                 var xml = Encoding.UTF8.GetString(Convert.FromBase64String(envelope.GetElementsByTagName("data")[0].InnerText));
                 Assert.Equal("CUST54", envelope.GetElementsByTagName("customerCode")[0].InnerText);
-                Assert.Equal(ViewModels.BAse64(ViewModels.Md5(xml + "key54"), true), envelope.GetElementsByTagName("validateStr")[0].InnerText);
+                // SF's rule: the Base64 of the lower-case hex MD5 of the order XML and the check word.
+                var digest = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(xml + "key54"))).Replace("-", "").ToLowerInvariant();
+                Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes(digest)), envelope.GetElementsByTagName("validateStr")[0].InnerText);
                 var data = new XmlDocument();
                 data.LoadXml(xml);
                 var sent = (XmlElement)data.GetElementsByTagName("Order")[0];

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using LogisticsPlugins = JSON.GTA.LogisticsPlugins;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Logistics;
+using JSON.GTA.Logistics.WangJiOverseas;
 using Helper = JSON.GTA.Logistics.WangJiOverseas.Helper;
 using Xunit;
 
@@ -48,11 +51,16 @@ namespace Enterprise.Tests.WangJiOverseas
 
         // Once for the carriers whose files hold no create-order request: the submit is refused, saying so.
         [Fact]
-        public void CreateOrder_NoFileHoldsTheRequest_IsRefusedSayingWhatIsMissing()
+        public void Submit_NoFileHoldsTheRequest_TheOrderSaysWhatIsMissing()
         {
-            var error = Assert.Throws<NotSupportedException>(() => Helper.CreateOrder(null));
+            var order = new WangJiOverseasOrder(new LogisticsOrder2 { Number = "SO-60", OldLogistics = new LogisticsResult2("", ""), Receiver = new Receiver { Name = "Ann", Country = new Country2 { Code = "DE" } } });
+            // The order window's model without its window.
+            var model = (ViewModels)FormatterServices.GetUninitializedObject(typeof(ViewModels));
+            var submit = typeof(ViewModels).GetMethod("Submit", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(WangJiOverseasOrder) }, null);
 
-            Assert.Contains("创建运单", error.Message);
+            Assert.False((bool)submit.Invoke(model, new object[] { order }));
+            Assert.Contains("创建运单", order.ErrorMessage);
+            Assert.False(order.IsSubmitted);
         }
     }
 }

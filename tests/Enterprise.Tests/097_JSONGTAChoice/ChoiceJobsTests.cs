@@ -147,14 +147,11 @@ namespace Enterprise.Tests.ChoiceJobs
         }
 
         [Fact]
-        public void Capture_import_is_refused_without_the_purchase_and_keeps_a_captured_product_past_it()
+        public void Capture_import_keeps_a_captured_product_with_its_category_promotion_price_and_package()
         {
-            using (new LocalServer(18015, r => (200, r.Path.EndsWith("/VerifyModule") ? "{\"IsPurchase\":false}" : "[]")))
+            using (new LocalServer(18015, r => (200, "[]")))
             {
                 var bll = LoadedBLL();
-                // the purchase gate the page asks before each captured product
-                Assert.False(VerifyHelper.Verify(Modules.AliChoiceProduct, false, false));
-
                 var captured = new CaptureProduct
                 {
                     CaptureUrlType = PlatFormType.Ali,

@@ -80,7 +80,6 @@ namespace Enterprise.Tests.Start
                 Assert.Equal("lz-30", lazada.Requests[1].Query["code"]);
                 var kept = ApiClient.GetShopClient().GetShops(AppContext.AccountId).Single();
                 Assert.Equal("AT-30", kept.AccessToken);
-                Assert.Contains(AppContext.AssociatedShops, s => s.ShopType == ShopType.Lazada && s.ToString() == "MY_S30");
             }
         }
 

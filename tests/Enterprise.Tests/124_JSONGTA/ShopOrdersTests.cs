@@ -52,8 +52,6 @@ namespace Enterprise.Tests.Start
         [Fact]
         public void AwaitingShipment_AChoiceOrder_GoesThroughTheCarriersOrderModels_WithEmptyTextWhereItHoldsNone()
         {
-            // The unit list SyveDor's order model reads, as SyveDor's own tests lay it out.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Enterprise.Tests.SyveDor.SyveDorTests).TypeHandle);
             var shop = new OnlineShop { ShopId = 124904, ShopType = ShopType.Choice };
             AppContext.AssociatedShops.Add(shop);
             OrderDAL.Current.AddOrder(Order(shop, "PO-124-4", OrderLocalState.PackDelivery));

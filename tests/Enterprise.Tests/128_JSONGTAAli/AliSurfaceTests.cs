@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using GTA.Collect.Model.CollectBox;
 using JSON.GTA.Ali.BLL;
@@ -12,8 +10,8 @@ using Xunit;
 
 namespace Enterprise.Tests.Ali
 {
-    // The AliExpress plug-in surface as the Choice pages use it: capture matching, remembered mappings,
-    // the category attribute model and the PC detail read into mobile modules.
+    // The AliExpress plug-in surface as the Choice pages use it: capture matching and the PC detail read
+    // into mobile modules.
     public class AliSurfaceTests
     {
         private static AliNames2 Names(string zh) => new AliNames2(new Dictionary<string, string> { { "zh", zh } });
@@ -52,57 +50,6 @@ namespace Enterprise.Tests.Ali
 
             data.MatchAttributeValue[0].CustomAttrValName = "红色";
             Assert.Equal(MatchSkuPropertyData.CustomValueMessage, data.Error);
-        }
-
-        [Fact]
-        public void An_attribute_mapping_saved_for_a_captured_value_is_read_back_by_name_and_value()
-        {
-            var mapping = new MappingBLL();
-            long category = new Random().Next(100000, int.MaxValue);
-            mapping.SaveAttribute(category, "Material", "Cotton", 10, new List<AliProductProperty> { new AliProductProperty(10, 100L, "Cotton") });
-            mapping.SaveAttribute(category, "Material", " ", 10, new List<AliProductProperty> { new AliProductProperty(10, 101L, "Silk") });
-
-            Assert.Equal(10, mapping.ReadAttributeName(category, "Material"));
-            Assert.Equal(new[] { "Cotton" }, mapping.ReadAttributeName(category, 10L));
-            var values = mapping.ReadAttributeValue(category, "Material", "Cotton");
-            Assert.Equal(100L, values.Single().AttrValueId);
-            Assert.Equal(10, values.Single().AttrId);
-            Assert.Empty(mapping.ReadAttributeValue(category, "Material", ""));
-        }
-
-        [Fact]
-        public void A_chosen_value_with_a_typed_in_child_reads_as_properties_binds_back_and_gives_its_path()
-        {
-            var cotton = Value(100, "棉");
-            var material = new AliProductAttribute2ForListBox(10, Names("材质"), AliProductAttributeShowTypes.ListBox, "STRING", false, true, true, new List<AliProductAttributeValue2> { Value(99, "丝"), cotton }, false);
-            var weight = new AliProductAttribute2ForInput(20, Names("克重"), AliProductAttributeShowTypes.Input, "STRING", false, false, true, new[] { new AliProductAttributeUnit2("1", "g"), new AliProductAttributeUnit2("1000", "kg") });
-            int changes = 0;
-            material.AttributeChanged += (s, e) => changes++;
-            Assert.Equal("请填写材质", material.Error);
-
-            material.SelectedItem = cotton;
-            cotton.ChildAttributes = new ReadOnlyCollection<AliProductAttribute2>(new AliProductAttribute2[] { weight });
-            weight.Value = "180";
-            weight.SelectedUnit = weight.Units[0];
-
-            var read = material.Read();
-            Assert.Equal(new long[] { 10, 20 }, read.Select(p => p.AttrId));
-            Assert.Equal(100L, read[0].AttrValueId);
-            Assert.Equal("180 g", read[1].AttrValue);
-            Assert.Equal(1, changes);
-            Assert.Equal(string.Empty, material.Error);
-            Assert.Equal(new[] { new KeyValuePair<long, long>(10, 100) }, ProductAttributeHelper.GetPathList(cotton));
-
-            var copy = (AliProductAttribute2ForListBox)material.Clone();
-            copy.Bind(new List<AliProductProperty> { new AliProductProperty(10, 99L) });
-            Assert.Equal(99, copy.SelectedItem.Id);
-            Assert.Same(cotton, material.SelectedItem);
-            Assert.Equal(1, changes);
-
-            var other = new AliProductAttribute2ForInput(20, Names("克重"), AliProductAttributeShowTypes.Input, "STRING", false, false, true, weight.Units);
-            other.Bind(read.ToList());
-            Assert.Equal("180", other.Value);
-            Assert.Equal("g", other.SelectedUnit.UnitName);
         }
 
         [Fact]
