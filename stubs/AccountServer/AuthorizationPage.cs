@@ -60,10 +60,10 @@ namespace AccountServer
                             + "&sign=" + sign + "&redirect=" + callback;
                     }
                 case Shopify:
-                    // 113: ShopifyHost, else the store's own domain.
+                    // 113's ShopAuthorize: ShopifyHost, else the store's own domain; the per-user grant, whose token answer names the user.
                     return Setting("ShopifyHost", "https://" + storeDomain) + "/admin/oauth/authorize?client_id=YOUR_API_TOKEN&scope="
                         + Setting("ShopifyScopes", "write_products,read_products,write_orders,read_orders") + "&redirect_uri=" + callback
-                        + "&state=" + Guid.NewGuid().ToString("N");
+                        + "&state=" + Guid.NewGuid().ToString("N") + "&grant_options[]=per-user";
                 default:
                     return null;
             }

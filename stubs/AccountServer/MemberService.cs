@@ -1,9 +1,11 @@
 // Stand-in for the vendor's member service, the sign-in broker for AliExpress, Arise and Choice shops
 // (stubs/MS.Qm.Sdk's MemberTool posts to it): it gives a code and the platform's authorisation page, takes the
 // platform's code at its own callback, exchanges it at the platform's token route through part 110's own client,
-// and keeps the account and tokens under the code. An account is authorised only when the platform says so.
+// and keeps the account and tokens under the code. An account is authorised only when the platform says so. As 113's
+// member service (ShopifyMemberUrl) it keeps each Shopify shop's token and hands it back.
 using System;
 using System.Configuration;
+using System.Linq;
 using MS.Arise.SDK.Api;
 using Newtonsoft.Json.Linq;
 
@@ -40,6 +42,14 @@ namespace AccountServer
                     data["RefreshToken"] = entry["RefreshToken"];
                 }
                 return new JObject { ["Status"] = authorised, ["Message"] = authorised ? null : "not authorised", ["Data"] = data };
+            };
+            // 113's Shopify SDK keeps a shop's authorisation and reads it back by platform and the shop's id, which it keeps
+            // as ShopAccount and asks for as enterpriseId (the EnterpriseId it keeps is always 1).
+            _accountRoutes["Member/SetAuthrizeInfo"] = body => new JObject { ["Status"] = true, ["Data"] = Put("AuthrizeInfos", body, "PlatformType", "ShopAccount") };
+            _accountRoutes["Member/SearchAuthrzeInfo"] = body =>
+            {
+                var kept = List("AuthrizeInfos").FirstOrDefault(i => (string)i["PlatformType"] == (string)body["platformType"] && (string)i["ShopAccount"] == (string)body["enterpriseId"]);
+                return new JObject { ["Status"] = kept != null, ["Data"] = kept };
             };
         }
 

@@ -36,7 +36,7 @@ namespace AccountServer
             {
                 ["Member/Login"] = Login,
                 ["Member/UploadFunctionRecords"] = b => AddAll("FunctionRecords", b["Records"], b["MemberId"]),
-                ["Member/GetMarks"] = b => Where("MemberMarks", b, "MemberId"),
+                ["Member/GetMarks"] = b => new JArray(SystemMarks.Concat(Where("MemberMarks", b, "MemberId"))),
                 ["Member/AddMark"] = AddMark,
                 ["Member/DeleteMark"] = b => Remove("MemberMarks", b, "MemberId", "SeqId"),
                 // No paid feature is bought here.
@@ -219,6 +219,17 @@ namespace AccountServer
             entry["MarkSeqIds"] = new JArray((add ? marks.Union(given) : marks.Except(given)).ToArray());
             return true;
         }
+
+        /// <summary>
+        /// The marks every member has, which the code puts on and looks for by number: the product checks' marks of
+        /// Lazada, Shopee and Choice (named as Shopee's check names them) and the 新顺友 carrier's IOSS order marks
+        /// (268363: the shop's tax number; 268362, 268364: the order's own).
+        /// </summary>
+        private static readonly JArray SystemMarks = JArray.Parse(@"[
+            {'SeqId':288303,'Name':'通用属性没有选择','MType':3}, {'SeqId':288304,'Name':'产品主图有问题','MType':3},
+            {'SeqId':288305,'Name':'通用属性用到了自定义属性','MType':3}, {'SeqId':288337,'Name':'标题涉及品牌词','MType':3},
+            {'SeqId':288338,'Name':'属性图片有问题','MType':3}, {'SeqId':268362,'Name':'订单IOSS税号1','MType':1},
+            {'SeqId':268363,'Name':'店铺IOSS税号','MType':1}, {'SeqId':268364,'Name':'订单IOSS税号2','MType':1}]");
 
         /// <summary>A new mark of the member, numbered on from the last.</summary>
         private JToken AddMark(JObject body)

@@ -68,6 +68,45 @@ namespace Enterprise.Tests.LazadaBll
             }
         }
 
+        [Fact]
+        public void SyncedProductWithASmallPicture_GetsTheMainPictureMarkOfTheStandIn()
+        {
+            string store = Path.Combine(Path.GetTempPath(), "AccountServer-lazada-marks.json"), picture = "/small-" + _shop.ShopId + ".png";
+            File.Delete(store);
+            byte[] png;
+            using (var bitmap = new System.Drawing.Bitmap(400, 400))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                png = stream.ToArray();
+            }
+            var latin1 = System.Text.Encoding.GetEncoding(28591);
+            string json = "{\"code\":\"0\",\"data\":{\"item_id\":556,\"primary_category\":42,\"status\":\"Active\",\"updated_time\":\"0\",\"attributes\":{\"name\":\"Lamp\"}," +
+                "\"images\":[\"http://127.0.0.1:18087" + picture + "\"],\"skus\":[{\"SellerSku\":\"L-2\",\"SkuId\":9,\"price\":12.5,\"quantity\":3,\"Status\":\"active\"}]}}";
+            var marks = typeof(JSON.GTA.BLL.MarkBLL).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var before = marks.GetValue(null);
+            using (new LocalServer(18087, r => (200, r.Path == picture ? latin1.GetString(png) : json), latin1))
+            {
+                var bll = Products();
+                try
+                {
+                    marks.SetValue(null, null); // the member's marks as the stand-in gives them
+                    using (new AccountServer.Server("http://127.0.0.1:18015/", store))
+                    {
+                        bll.DownloadByProductIds(new long[] { 556 }, new JSON.GTA.Tasks.GTATask("sync", new Action(() => { })));
+                        var row = bll.Datas.Single(p => p.ProductId == 556);
+                        WaitFor(() => row.Marks != null && row.Marks.Any(m => m.SeqId == 288304));
+                        Assert.Equal("产品主图有问题", row.Marks?.Single().Name);
+                    }
+                }
+                finally
+                {
+                    marks.SetValue(null, before);
+                }
+            }
+            File.Delete(store);
+        }
+
         /// <summary>
         /// A local product in a leaf category with a main picture on disk, as the editor saves one.
         /// </summary>

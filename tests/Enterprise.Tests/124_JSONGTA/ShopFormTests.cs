@@ -8,8 +8,10 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.Lazada.BLL;
 using JSON.GTA.Shopee;
+using JSON.GTA.Shopify.BLL;
 using JSON.GTA.Utilities;
 using MS.Shopee.Sdk2;
+using MS.Shopify.Sdk;
 using Xunit;
 using AppContext = JSON.GTA.AppContext;
 using Authorization = JSON.GTA.Entity.Authorization;
@@ -81,6 +83,53 @@ namespace Enterprise.Tests.Start
                 var kept = ApiClient.GetShopClient().GetShops(AppContext.AccountId).Single();
                 Assert.Equal("AT-30", kept.AccessToken);
                 Assert.Contains(AppContext.AssociatedShops, s => s.ShopType == ShopType.Lazada && s.ToString() == "MY_S30");
+            }
+        }
+
+        [Fact]
+        public void Shopify_ShopAddedThroughTheAuthorisationPage_KeepsItsTokenWithTheStandIn_AndListsItsProductsWithIt()
+        {
+            string memberService = ShopifyBase.SaveShopInfoUrl;
+            ShopifyBase.SaveShopInfoUrl = _account.Address.TrimEnd('/'); // the start's ShopifyMemberUrl
+            bool perUser = false;
+            using (var shopify = new LocalServer(18113, r =>
+            {
+                if (r.Path == "/admin/oauth/authorize")
+                {
+                    perUser = r.Query["grant_options[]"] == "per-user";
+                    return Back(r.Query["redirect_uri"], "code=sf-30");
+                }
+                // The token answer names the user only for a per-user grant.
+                return LocalServer.Json(r.Path.EndsWith("access_token.json") ? "{\"access_token\":\"AT-F30\"" + (perUser ? ",\"associated_user\":{\"id\":3130}}" : "}")
+                    : r.Path.EndsWith("shop.json") ? "{\"shop\":{\"currency\":\"EUR\"}}"
+                    : r.Path.EndsWith("products.json") ? "{\"products\":[{\"id\":5,\"title\":\"Mug\",\"variants\":[]}]}" : "{\"collects\":[]}");
+            }))
+            {
+                try
+                {
+                    Assert.Contains("Authorised", new WebClient().DownloadString(Authorization.OpenUrl((int)ShopType.Shopify, "mugs.myshopify.com")));
+                    // ShopifyShopContrller.Add's calls (the controller is a WPF type): the shop under the user the token names.
+                    var login = new ShopifyLoginBLL();
+                    Assert.True(ShopForm.Add(() => null, () =>
+                    {
+                        var info = login.AuthorVerifi("mugs.myshopify.com", Authorization.GetCode());
+                        var added = new OnlineShop(0, ShopType.Shopify, info.Id) { AccessToken = info.AccessToken, Authrized = true };
+                        added.Currency = login.GetCurrency(added);
+                        return added;
+                    }));
+                    var shop = AppContext.AssociatedShops.Single(s => s.ShopType == ShopType.Shopify);
+                    Assert.Equal(("3130", "EUR"), (shop.ShopIdentity, shop.Currency));
+
+                    ShopifyBase.dics.Remove(3130); // as after a restart: the token comes from the stand-in
+                    string next = null;
+                    Assert.Equal("Mug", JSON.GTA.Shopify.API.ProductAPI.Current.GetProductInfoList(50, shop, ref next).Single().Subject);
+                    Assert.Equal("AT-F30", shopify.Requests.Last().Headers["X-Shopify-Access-Token"]);
+                }
+                finally
+                {
+                    ShopifyBase.dics.Remove(3130);
+                    ShopifyBase.SaveShopInfoUrl = memberService;
+                }
             }
         }
 
