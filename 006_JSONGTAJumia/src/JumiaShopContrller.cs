@@ -165,6 +165,7 @@ namespace JSON.GTA.Jumia
                 AccessToken = this.AuthorizationCode,
                 RefreshToken = this.AuthorizationCode,
                 ShopAccount = this.Email,
+                Nickname = this.Email,
                 ShopSite = this.SelectShopSite,
                 Authrized = true
             };
