@@ -221,9 +221,9 @@ namespace JSON.GTA.Shopyy.BLL
                 {
                     products = _productAPI.GetShopyyProductInfo(CurrentShop, new ShopyyProductList { page_no = page++, page_size = PageSize }, out failed);
                 }
-                catch (Exception e) when (page > 2 && JObject.Parse(e.Message).Value<string>("count") == "0")
+                catch (Exception e) when (JObject.Parse(e.Message).Value<string>("count") == "0")
                 {
-                    break; // the page after a full last page holds nothing, which the API answers as an error
+                    break; // an empty shop, or the page after a full last page, holds nothing, which the API answers as an error
                 }
                 error += failed.Count;
                 foreach (var product in products)

@@ -102,7 +102,7 @@ namespace Enterprise.Tests.Shopyy
         }
 
         [Fact]
-        public void SyncAll_EndsWithoutAnErrorAfterAFullLastPage()
+        public void SyncAll_EndsWithoutAnErrorForAShopWithNoGoods_AndAfterAFullLastPage()
         {
             var bll = Loaded();
             var full = JObject.Parse(Goods("1", "Mug"));
@@ -113,9 +113,15 @@ namespace Enterprise.Tests.Shopyy
                 copy["id"] = id.ToString();
                 goods.Add(copy);
             }
-            using (var server = new LocalServer(Port, r => (200, r.Form["page_no"] == "1" ? full.ToString() : "{\"code\":0,\"count\":\"0\",\"data\":[]}")))
+            bool stocked = false;
+            using (var server = new LocalServer(Port, r => (200, stocked && r.Form["page_no"] == "1" ? full.ToString() : "{\"code\":0,\"count\":\"0\",\"data\":[]}")))
             {
                 var task = new GTATask("同步全部产品", new Action<bool, GTATask>(bll.DownloadAll), true, true, true);
+                Run(task);
+                Assert.Equal("产品同步完成...成功数量：0 失败数量：0", task.Message);
+
+                stocked = true;
+                task = new GTATask("同步全部产品", new Action<bool, GTATask>(bll.DownloadAll), true, true, true);
                 Run(task);
                 Assert.Equal("2", server.Requests.Last().Form["page_no"]);
                 Assert.Equal("产品同步完成...成功数量：50 失败数量：0", task.Message);
