@@ -266,6 +266,7 @@ namespace JSON.GTA.Choice.API
             }
 
             choiceProduct.ProductId = response.product_info_dto.product_id;
+            choiceProduct.LocaleType = response.product_info_dto.locale.ToEmun(Locale.en_MY);
             // Timestamps arrive as strings and are converted here.
             choiceProduct.GmtModified = response.product_info_dto.gmt_modified.ToDateTime();
             choiceProduct.GmtCreate = response.product_info_dto.gmt_create.ToDateTime();

@@ -65,8 +65,9 @@ namespace JSON.GTA.Choice.BLL
             _orderApi = OrderApi.Current;
 
             this.Categories = OrderCategoryInfo.CreateCategories();
-            // Starts on the tab of all orders.
-            this.SelectedCategory = this.Categories.First(item => item.CategoryName == ChoiceCategoryName.AllInvoices);
+            // Starts on the Ordered category. First throws if CreateCategories returns no category
+            // with that name.
+            this.SelectedCategory = this.Categories.First(item => item.CategoryName == ChoiceCategoryName.Ordered);
 
             this.SearchValue = new OrderSearchBLL();
             // An unreadable or unknown saved display mode is ignored, so the view keeps the
@@ -917,7 +918,7 @@ namespace JSON.GTA.Choice.BLL
 
                 case OrderOnlineState.WaitForSupplierSend://卖家未发货
                 case OrderOnlineState.SellerPartSend://卖家部分发货
-                    return OrderLocalState.PackDelivery;//打包发货
+                    return OrderLocalState.HasInStock;//已入库
 
                 case OrderOnlineState.WaitBuyerAcceptGoods://卖家已发货,等待买家收货
                 case OrderOnlineState.Finish://订单成功结束

@@ -75,6 +75,7 @@ namespace JSON.GTA.Choice.BLL
             var product = new ChoiceProductInfo
             {
                 Subject = item.Subject,
+                LocaleType = Locale.Default,
                 SubjectList = ChoiceProductInfo.SetSubject(null, item.Subject, Locale.Default),
                 DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<DeTailLocale>(string.IsNullOrWhiteSpace(item.ProductDeteil) ? new DeTailLocale[0]
                     : new[] { new DeTailLocale { LocaleType = Locale.Default, WebDetail = new List<ProductDetailNew> { new ProductDetailNewForHtml { Contents = item.ProductDeteil } } } }),

@@ -19,7 +19,8 @@ namespace JSON.GTA.Choice.Entity
         T50 = 50,
         NotHasCollected = 51,
         AllInFive = 52,
-        BackupOrder = 53,
-        GeneralInvoice = 54
+        // The order page's names of the two types the download asks for.
+        BackupOrder = AllInFive,
+        GeneralInvoice = NotHasCollected
     }
 }

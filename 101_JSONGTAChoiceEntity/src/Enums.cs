@@ -40,15 +40,15 @@ namespace JSON.GTA.Choice.Entity
         /// 所有
         /// </summary>
         All = 7,
-        Ordered = 8,
-        BackupInvoics = 9,
-        AllInvoices = 10,
-        PendingInvoices = 11,
-        PendingDelivery = 12,
-        PendingReceipt = 13,
-        AcceptTaskCompleted = 14,
-        NoneLocal = 15,
-        // The names the Choice part uses.
+        // The names the Choice part uses, each the category it means.
+        Ordered = All,
+        BackupInvoics = ReserveWarehouse,
+        AllInvoices = All,
+        PendingInvoices = WaitConfirm,
+        PendingDelivery = PackDelivery,
+        PendingReceipt = WaitCollect,
+        AcceptTaskCompleted = CollectFinish,
+        NoneLocal = None,
         ToBeSearchOrder = 16
     }
     /// <summary>

@@ -37,17 +37,17 @@ namespace JSON.GTA.Choice.Entity
         /// </summary>
         [Display(Name = "已取消")]
         Canceled = 5,
-        NotSourceing = 6,
-        NoPurchase = 7,
-        HasInStock = 8,
-        HasFinish = 9,
-        Unknown = 10,
-        PendingInvoices = 11,
-        PendingDelivery = 12,
-        PendingReceipt = 13,
-        AcceptTaskCompleted = 14,
-        NoneLocal = 15,
-        // The names the Choice part uses.
-        AssigningAppointment = 16
+        // The names the Choice part uses, each the state it means: the download's by what the order waits for.
+        NotSourceing = WaitConfirm,
+        NoPurchase = PackDelivery,
+        HasInStock = PackDelivery,
+        HasFinish = CollectFinish,
+        Unknown = None,
+        PendingInvoices = WaitConfirm,
+        PendingDelivery = PackDelivery,
+        PendingReceipt = WaitCollect,
+        AcceptTaskCompleted = CollectFinish,
+        NoneLocal = None,
+        AssigningAppointment = WaitCollect
     }
 }

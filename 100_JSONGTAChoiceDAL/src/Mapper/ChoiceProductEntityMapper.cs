@@ -84,9 +84,9 @@ namespace JSON.GTA.Choice.DAL.Mapper
             }
             if (ecpModel.SubjectList.IsEmptyAndGreaterThanZero())
             {
-                // Subject comes only from the default-locale entry. With no such entry it becomes
-                // null, and when the guard fails it stays unset.
-                ecpModel.Subject = ecpModel.SubjectList.FirstOrDefault(x => x.Locale == Ali.Entity.Locale.Default)?.Subject;
+                // Subject comes only from the entry in the product's language. With no such entry it
+                // becomes null, and when the guard fails it stays unset.
+                ecpModel.Subject = ecpModel.SubjectList.FirstOrDefault(x => x.Locale == ecpModel.LocaleType)?.Subject;
             }
             // Product-level package size and weight override each SKU's own values, but only where
             // the product value is above zero. A zero product weight keeps the SKU's stored
@@ -364,8 +364,8 @@ namespace JSON.GTA.Choice.DAL.Mapper
                     if (x.SubjectList.IsEmptyAndGreaterThanZero())
                     {
                         // The subject JSON is parsed per row here. The null-conditional calls
-                        // cover a parse that yields null and a list with no default-locale entry.
-                        simply.Subject= x.SubjectList.ToJsonData<List<ChoiceProductSubject>>()?.FirstOrDefault(o => o.Locale == Ali.Entity.Locale.Default)?.Subject;
+                        // cover a parse that yields null and a list with no entry in the product's language.
+                        simply.Subject= x.SubjectList.ToJsonData<List<ChoiceProductSubject>>()?.FirstOrDefault(o => o.Locale == x.Locale)?.Subject;
                     }
                     if (marks != null)
                         simply.Marks = new MarkCollection(ContractHelper.GetMarks(x.Mark, marks));

@@ -226,5 +226,30 @@ namespace Enterprise.Tests.ChoiceJobs
 
             Assert.Equal("<p>Warm light</p>", kept);
         }
+
+        [Fact]
+        public void A_synced_product_keeps_its_title_and_a_batch_edit_of_its_price_is_saved()
+        {
+            var detail = "{\"code\":\"0\",\"one_stop_service_product_dto\":{\"product_info_dto\":{\"product_id\":702,\"category_id\":200001,\"locale\":\"en_US\","
+                + "\"subject_list\":[{\"locale\":\"en_US\",\"value\":\"Lamp 702\"}]},\"product_ext_dto\":{},\"multimedia\":{\"main_image_list\":[\"http://img.test/702.jpg\"]},"
+                + "\"detail_source_list\":[{\"locale\":\"en_US\",\"web_detail\":\"<p>Warm light</p>\"}],"
+                + "\"package_dto\":{\"gross_weight\":\"0.5\",\"package_length\":\"10\",\"package_width\":\"10\",\"package_height\":\"20\"},\"product_sku_list\":[{\"sku_code\":\"L-702\",\"supply_price\":\"12.5\",\"sku_id\":9702}]}}";
+            using (new LocalServer(18015, r => (200, "[]")))
+            using (ChoiceBllTests.Gateway((method, r) => detail))
+            {
+                var bll = LoadedBLL();
+                var synced = bll.DownloadProduct(702);
+
+                Assert.Equal("Lamp 702", synced.Subject);
+                Assert.Equal("Lamp 702", new ProductDAL(_shop).GetAllProductSimplys(null).Single().Subject);
+
+                var price = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.ProductPrice"), true);
+                ((JSON.GTA.BatchEditBase.AddNumberProcessor)price.GetSelectedProcessor()).Argument = 2;
+                var edit = typeof(BatchEditHelper).GetMethod("EditAndSaveData", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                Assert.True((bool)edit.Invoke(new BatchEditHelper(), new object[] { bll, synced.ProLocalId, new[] { new ActionItem(price) }, false }));
+                Assert.Equal(14.5, bll.QureyLocalProductById(synced.ProLocalId).SkuPriceList.Single().SupplyPrice);
+            }
+        }
     }
 }

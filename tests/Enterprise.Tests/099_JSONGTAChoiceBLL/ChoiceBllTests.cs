@@ -118,7 +118,7 @@ namespace Enterprise.Tests.ChoiceBll
         }
 
         [Fact]
-        public void Purchase_orders_awaiting_the_sellers_delivery_are_downloaded_and_handed_to_the_carriers()
+        public void Downloaded_purchase_orders_land_on_their_state_tabs_and_a_confirmed_one_is_handed_to_the_carriers()
         {
             var shop = _shop;
             WebUtility.OptimalRoute();
@@ -130,12 +130,11 @@ namespace Enterprise.Tests.ChoiceBll
             AppContext.OnShopChange();
             try
             {
+                // one order in each state the download asks for: to confirm, not yet shipped, shipped to the warehouse, finished, closed;
+                // and one backup order not yet shipped ("b");
                 // order numbers are the platform's own, so each run has its own
                 var po = "PO-" + shop.ShopId + "-";
-                var pages = "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":2,\"data\":["
-                    + "{\"purchase_order_no\":\"" + po + "1\",\"status\":43,\"store_name\":\"Warehouse 9\",\"total_quantity\":2,\"total_amount\":\"6.00\"},"
-                    + "{\"purchase_order_no\":\"" + po + "2\",\"status\":43,\"store_name\":\"Warehouse 9\",\"total_quantity\":1,\"total_amount\":\"4.00\"}]}}";
-                var none = "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":0,\"data\":[]}}";
+                var states = new[] { OrderOnlineState.ToBeConfirmed, OrderOnlineState.WaitForSupplierSend, OrderOnlineState.WaitBuyerAcceptGoods, OrderOnlineState.Finish, OrderOnlineState.Closed };
                 using (new LocalServer(18015, r => (200, "[]")))
                 using (var gateway = Gateway((method, r) =>
                 {
@@ -143,7 +142,10 @@ namespace Enterprise.Tests.ChoiceBll
                     {
                         case "aliexpress.ascp.po.pageQuery":
                             var query = JObject.Parse(Param(r, "param0"));
-                            return (long)query["status"] == (long)OrderOnlineState.WaitForSupplierSend && (long)query["order_type"] == (long)ChoiceOrderType.AllInFive ? pages : none;
+                            var status = (int)query["status"];
+                            var backup = (long)query["order_type"] == (long)ChoiceOrderType.AllInFive ? "b" : "";
+                            return "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":1,\"data\":[" + (states.Contains((OrderOnlineState)status) && (backup == "" || status == 43)
+                                ? "{\"purchase_order_no\":\"" + po + status + backup + "\",\"status\":" + status + ",\"store_name\":\"Warehouse 9\",\"gmt_create\":" + DateTimeOffset.Now.ToUnixTimeMilliseconds() + "}" : "") + "]}}";
                         case "aliexpress.ascp.po.item.query":
                             var number = (string)JObject.Parse(Param(r, "purchase_order_item_query"))["purchase_order_no"];
                             return "{\"code\":\"0\",\"result\":{\"success\":true,\"total_count\":1,\"data_list\":[{\"purchase_order_no\":\"" + number
@@ -153,17 +155,26 @@ namespace Enterprise.Tests.ChoiceBll
                     }
                 }))
                 {
-                    // as the order page does: its list loaded, then the download button's task on the task engine
+                    // as the order page does: its list loaded, the download button's task on the task engine, the page opened again
                     var bll = OrderBLL.CreateInstance();
                     bll.BeginInitialize();
                     bll.DownloadShopOrder();
                     for (int i = 0; i < 600 && bll.IsDownloading; i++) System.Threading.Thread.Sleep(50);
+                    bll.BeginInitialize();
+
+                    Func<string[]> tabs = () => bll.Categories.Select(c => c.Count + ":" + string.Join(",", bll.Datas.Where(c.Filter).Select(o => o.PurchaseOrderNo.Substring(po.Length)).OrderBy(n => n))).ToArray();
+                    // all, 待确认, 待发货, 待仓库收货, 收货完成, 备仓订单, 已取消
+                    Assert.Equal(new[] { "6:43,43b,44,46,47,48", "1:48", "1:43", "0:", "2:44,47", "1:43b", "1:46" }, tabs());
+
+                    bll.Confirm(bll.Datas.Where(bll.Categories[1].Filter).ToArray());
+
+                    Assert.Equal(new[] { "6:43,43b,44,46,47,48", "0:", "2:43,48", "0:", "2:44,47", "1:43b", "1:46" }, tabs());
                 }
 
                 var orders = JSON.GTA.ShopOrders.AwaitingShipment(shop).OrderBy(o => o.Number).ToArray();
-                Assert.Equal(new[] { po + "1", po + "2" }, orders.Select(o => o.Number).ToArray());
+                Assert.Equal(new[] { po + "43", po + "43b", po + "48" }, orders.Select(o => o.Number).ToArray());
                 Assert.Equal("Warehouse 9", orders[0].Receiver.Name);
-                Assert.Equal("B-" + po + "2", orders[1].Products.Single().SkuCode);
+                Assert.Equal("B-" + po + "48", orders[2].Products.Single().SkuCode);
             }
             finally
             {
