@@ -472,41 +472,41 @@ namespace JSON.GTA.Excel
         /// <param name="插入行">插入位置</param>
         /// <param name="插入行总数">插入行数</param>
         /// <param name="源格式行">模板行</param>
-        public static void MyInsertRow(HSSFSheet sheet, int 插入行, int 插入行总数, HSSFRow 源格式行)
+        public static void MyInsertRow(ISheet sheet, int 插入行, int 插入行总数, IRow 源格式行)
         {
             // 将插入行后原有记录下移
-            sheet.ShiftRows(插入行, sheet.LastRowNum, 插入行总数, true, false, true);
-            HSSFRow toBeCopyedRow = null;
+            sheet.ShiftRows(插入行, sheet.LastRowNum, 插入行总数, true, false);
+            IRow toBeCopyedRow = null;
             // The loop fills rows insertAt+1 through insertAt+count-1. The row at insertAt is
-            // handled separately below because it already exists after the shift.
+            // handled separately below, made anew (a .xlsx sheet keeps no row there after the shift).
             for (int curRowNo = 插入行; curRowNo < 插入行 + 插入行总数 - 1; curRowNo++)
             {
-                HSSFRow curRow = null;
-                HSSFCell curCell = null;
+                IRow curRow = null;
+                ICell curCell = null;
                 // 创建新行
-                curRow = sheet.CreateRow(curRowNo + 1) as HSSFRow;
+                curRow = sheet.CreateRow(curRowNo + 1);
                 //这里本来copy的是之前模板中的行，需要对行的每项样式和属性都进行copy覆盖，否则复制行的背景色等属性无法插入
                 for (int colNo = 源格式行.FirstCellNum; colNo < 源格式行.LastCellNum; colNo++)
                 {
-                    curCell = 源格式行.GetCell(colNo) as HSSFCell;
+                    curCell = 源格式行.GetCell(colNo);
                     if (curCell != null)
                     {
-                        HSSFCell newCell = curRow.CreateCell(colNo) as HSSFCell;
+                        ICell newCell = curRow.CreateCell(colNo);
                         newCell.CellStyle = curCell.CellStyle;
                         newCell.SetCellType(curCell.CellType);
                     }
                 }
             }
             // 插入行
-            toBeCopyedRow = sheet.GetRow(插入行) as HSSFRow;
-            HSSFCell tobeCopyedCell = null;
+            toBeCopyedRow = sheet.CreateRow(插入行);
+            ICell tobeCopyedCell = null;
             // 复制设计行中的所有记录
             for (int colNo = 源格式行.FirstCellNum; colNo < 源格式行.LastCellNum; colNo++)
             {
-                tobeCopyedCell = 源格式行.GetCell(colNo) as HSSFCell;
+                tobeCopyedCell = 源格式行.GetCell(colNo);
                 if (tobeCopyedCell != null)
                 {
-                    HSSFCell curCell = toBeCopyedRow.CreateCell(colNo) as HSSFCell;
+                    ICell curCell = toBeCopyedRow.CreateCell(colNo);
                     curCell.CellStyle = tobeCopyedCell.CellStyle;
                     curCell.SetCellType(tobeCopyedCell.CellType);
                 }

@@ -11,6 +11,7 @@ using Garnevex.Logistics.Sdk.Model;
 using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
 using JSON.GTA.API.Contract.Entity.Filter;
+using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Entity.LogisticsRule;
 using JSON.GTA.LogisticsNew.Model;
@@ -510,6 +511,8 @@ namespace JSON.GTA.LogisticsNew.BLL
 
         public bool SaveFreightData(LogisticsFreightModel freight)
         {
+            // A template saved here is the member's own, which the member may edit (MemberId 0 is a shared one).
+            freight.MemberId = AppContext.AccountId;
             Upsert("Freights", freight, s => s.SeqId, (s, id) => s.SeqId = id);
             this.Freights = new ObservableCollection<LogisticsFreightModel>(this.GetFreights(true));
             return true;
@@ -534,13 +537,15 @@ namespace JSON.GTA.LogisticsNew.BLL
             return this.RiskRates = Read<LogisticsRiskRate>("RiskRates");
         }
 
-        /// <summary>The region with this id (isChild false: its siblings' level) or its children (Logistics\Regions.json).</summary>
+        /// <summary>
+        /// The countries, from the program's country table (isChild false), or the regions under the
+        /// region with this id (Logistics\Regions.json: provinces, cities and counties).
+        /// </summary>
         public Regions[] GetRegionsById(int id, bool isChild)
         {
-            var regions = Read<Regions>("Regions");
             return isChild
-                ? regions.Where(s => s.ParentId == id).ToArray()
-                : regions.Where(s => s.ParentId == 0).ToArray();
+                ? Read<Regions>("Regions").Where(s => s.ParentId == id).ToArray()
+                : CountryCodeBll.EnsureInstance().CountryCodes.Select((c, i) => new Regions { Id = i + 1, Code = c.Code, NameCn = c.CnName, NameEn = c.EnName }).ToArray();
         }
     }
 }

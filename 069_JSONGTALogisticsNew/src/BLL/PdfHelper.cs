@@ -14,6 +14,12 @@ namespace JSON.GTA.LogisticsNew.BLL
     public class PdfHelper
     {
         /// <summary>
+        /// The font of the texts that may be Chinese (group, specification, name): STSong-Light, the
+        /// standard Chinese PDF font whose metrics iTextSharp carries; the PDF reader supplies its glyphs.
+        /// </summary>
+        private static readonly Font ChineseFont = new Font(BaseFont.CreateFont("STSong-Light", "UniGB-UCS2-H", BaseFont.NOT_EMBEDDED));
+
+        /// <summary>
         /// One PDF listing a group of order lines (products.Item1 names the group) merged by SKU or by
         /// product and specification, with the total quantity of each; Choice orders show the product id.
         /// </summary>
@@ -29,7 +35,7 @@ namespace JSON.GTA.LogisticsNew.BLL
                 var document = new Document(PageSize.A4);
                 PdfWriter.GetInstance(document, stream);
                 document.Open();
-                document.Add(new Paragraph(products.Item1 + " " + DateTime.Now.ToString("yyyy-MM-dd HH:mm")));
+                document.Add(new Paragraph(products.Item1 + " " + DateTime.Now.ToString("yyyy-MM-dd HH:mm"), ChineseFont));
                 var table = new PdfPTable(4) { WidthPercentage = 100 };
                 table.AddCell(isChoice ? "ProductId" : "SKU");
                 table.AddCell("Specification");
@@ -38,8 +44,8 @@ namespace JSON.GTA.LogisticsNew.BLL
                 foreach (var line in lines)
                 {
                     table.AddCell((isChoice ? line.First.ProductId : line.First.Sku) ?? string.Empty);
-                    table.AddCell(line.First.Specification ?? string.Empty);
-                    table.AddCell(line.First.ProductName ?? string.Empty);
+                    table.AddCell(new Phrase(line.First.Specification ?? string.Empty, ChineseFont));
+                    table.AddCell(new Phrase(line.First.ProductName ?? string.Empty, ChineseFont));
                     table.AddCell(line.Quantity.ToString());
                 }
                 document.Add(table);

@@ -148,8 +148,8 @@ namespace JSON.GTA.LogisticsNew.ViewModel
 
         public bool Save()
         {
-            // Only the items, the name and SeqId are sent. MemberId is not copied into the saved
-            // object.
+            // Only the items, the name and SeqId are sent; the business layer gives the template
+            // the signed-in member.
             return this.templateBLL.SaveFreightData(new LogisticsFreightModel
             {
                 LogisticsFreightItems = this.FreightDatas.ToArray(),

@@ -11,6 +11,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Reflection;
+using JSON.GTA.Entity.Filter;
+using JSON.GTA.Entity.FilterType;
+using JSON.GTA.GtaAttribute;
+using Newtonsoft.Json;
 
 namespace JSON.GTA.LogisticsNew.Views
 {
@@ -28,6 +33,8 @@ namespace JSON.GTA.LogisticsNew.Views
         {
             InitializeComponent();
             DataContext = _viewModel = new LogisticsChannelRuleViewModel(rule, shopType, copyRule);
+            // An edited or copied rule shows its channels ticked.
+            newQuoteCountry.Loaded += (s, e) => { foreach (var item in _viewModel.Data) newQuoteCountry.SelectedItems.Add(item); };
             if (isShowSetButton == true)
             {
                 btnSaveAndSet.Visibility = Visibility.Visible;
@@ -45,6 +52,8 @@ namespace JSON.GTA.LogisticsNew.Views
 
         private void save(bool isAutoSet)
         {
+            _viewModel.Data = newQuoteCountry.SelectedItems;
+            _viewModel.SetCondition();
             // Only the rule's own Error is checked; this view model's Error is not consulted
             // before saving.
             if (string.IsNullOrWhiteSpace(_viewModel.RuleInfo.Error))
@@ -144,7 +153,7 @@ namespace JSON.GTA.LogisticsNew.Views
             ShopType = shopType;
             RuleBLL = OrderLogisticsRuleBLL.CreateInstances();
             LogisticsBLL = BLL.LogisticsBLL.CreateInstance();
-            this.RuleInfo = new LogistucsChannelRuleModel() { OrderFilter = new Entity.Filter.OrderFilterModel() };
+            this.RuleInfo = new LogistucsChannelRuleModel() { OrderFilter = new Entity.Filter.OrderFilterModel(), LogisticsIds = new List<int>() };
             if (rule != null)
             {
                 Clone(rule, RuleInfo);
@@ -158,6 +167,36 @@ namespace JSON.GTA.LogisticsNew.Views
                 // was copied from.
                 RuleInfo.SeqId = 0;
             }
+            var condition = RuleInfo.OrderFilter?.OrderFilterItems?.FirstOrDefault();
+            if (condition != null)
+            {
+                ConditionField = condition.FilterField;
+                ConditionValues = string.Join(",", condition.ToFilterTypeModelOrDefault<ContainsTypeModel>().Datas ?? new List<string>());
+            }
+        }
+
+        /// <summary>The fields a condition can test for one of a list of values, with their names.</summary>
+        public Dictionary<FilterFieldType, string> ConditionFields
+        {
+            get
+            {
+                return new[] { FilterFieldType.CountryCode, FilterFieldType.PostCode, FilterFieldType.ProductSkuCode, FilterFieldType.ProductName, FilterFieldType.ProductNameCn, FilterFieldType.ProductNameEn, FilterFieldType.Logistics, FilterFieldType.LogisticsWay, FilterFieldType.Mark, FilterFieldType.PaymentMethodList, FilterFieldType.OrderOnlineStatus, FilterFieldType.SendGoodsOperators, FilterFieldType.BuyerInfoName, FilterFieldType.RecipientAddress }
+                    .ToDictionary(f => f, f => typeof(FilterFieldType).GetField(f.ToString()).GetCustomAttribute<FilterFieldDisplayAttribute>().Name);
+            }
+        }
+
+        public FilterFieldType ConditionField { get; set; } = FilterFieldType.CountryCode;
+
+        /// <summary>The condition's values, comma-separated; empty, the rule has no condition.</summary>
+        public string ConditionValues { get; set; }
+
+        /// <summary>Puts the condition on the rule's filter: orders whose field holds one of the values.</summary>
+        public void SetCondition()
+        {
+            RuleInfo.OrderFilter.OrderFilterItems = string.IsNullOrWhiteSpace(ConditionValues) ? null : new[]
+            {
+                new OrderFilterItemModel { FilterField = ConditionField, FilterJson = JsonConvert.SerializeObject(new ContainsTypeModel { IsContains = true, Datas = ConditionValues.Split(',').ToList() }) }
+            };
         }
         /// <summary>
         /// 复制

@@ -69,11 +69,11 @@ namespace JSON.GTA.LogisticsNew.Views
         /// </summary>
         private void FreightDataConvetr(LogisticsFreightItemModel d, bool isRepele = false)
         {
-            // "GB" is rewritten to "UK" before the lookup, so the country table is matched on "UK"
-            // for Britain.
-            if (d.CountryCode == "GB")
+            // "UK" is rewritten to "GB" before the lookup: the country table has Britain under its
+            // ISO code GB.
+            if (d.CountryCode == "UK")
             {
-                d.CountryCode = "UK";
+                d.CountryCode = "GB";
             }
             var countryInfo = _datas.CountryCodes.FirstOrDefault(
                     c => c.Code == d.CountryCode || c.CnName == d.CountryCode);

@@ -46,8 +46,8 @@ namespace JSON.GTA.LogisticsNew.Views
             // together, one per line, and the dialog stays open.
             if (string.IsNullOrWhiteSpace(error))
             {
-                // Setting DialogResult closes the window and tells the caller to keep the edited
-                // PrintConfig; nothing is written here.
+                // The page shows none of the carrier's print configs, only the label and stamp
+                // templates, which their editors keep; so 保存 only closes the window.
                 this.DialogResult = true;
                 return;
             }

@@ -177,6 +177,9 @@ namespace JSON.GTA.LogisticsNew.Views
         #region 字段
         public List<PrintItemsConfig> PrintItems { get; private set; }
 
+        /// <summary>The fields the window offers to tick, of every group.</summary>
+        public List<FieldItem> FieldItems { get { return PrintItems.SelectMany(s => s.InfoEnums).ToList(); } }
+
 
         /// <summary>
         /// The fields that can be chosen for the shipping info group; GetEnum and SetLabel handle

@@ -5,6 +5,7 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
     using JSON.GTA.Excel;
     using JSON.GTA.Utilities;
     using NPOI.HSSF.UserModel;
+    using NPOI.SS.UserModel;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -121,10 +122,10 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
                 exportSheet.Export(workbook, aliReceiptRecor.PackageRecords.ToArray(), ref counter, FunPackageRecords, false);
 
                 //插入行，记录大包单号
-                HSSFSheet sheet = workbook.GetSheetAt(workbook.ActiveSheetIndex) as HSSFSheet;
+                ISheet sheet = workbook.GetSheetAt(workbook.ActiveSheetIndex);
                 // Row 0 holds the column headers written by Export; it is passed as the template
                 // for the inserted rows.
-                HSSFRow row = sheet.GetRow(0) as HSSFRow;
+                IRow row = sheet.GetRow(0);
                 // Pushes the data down by 3 rows so the bag number label and value fit above the
                 // headers in rows 0 and 1.
                 ExportSheet.MyInsertRow(sheet, 0, 3, row);

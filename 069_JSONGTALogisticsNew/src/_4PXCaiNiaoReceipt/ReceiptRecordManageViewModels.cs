@@ -145,11 +145,9 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
                 // Columns are exported in the order listed above; FunPackageRecords supplies each
                 // column's value getter.
                 st.Export(workbook, aliReceiptRecor.PackageRecords.ToArray(), ref dicSheetIndexs, FunPackageRecords, false);
-                // The cast to HSSFSheet gives null unless the workbook is the legacy format, so
-                // the header steps only work when the extension makes CreateWorkbook return an
-                // HSSF workbook.
-                HSSFSheet hssfSheet = workbook.GetSheetAt(workbook.ActiveSheetIndex) as HSSFSheet;
-                HSSFRow srcRow = hssfSheet.GetRow(0) as HSSFRow;
+                // The sheet of either format (.xls or .xlsx, as the extension made the workbook).
+                ISheet hssfSheet = workbook.GetSheetAt(workbook.ActiveSheetIndex);
+                IRow srcRow = hssfSheet.GetRow(0);
                 // Pushes the exported rows down three rows starting at row 0, copying the layout
                 // of the original first row, so rows 0 and 1 are free for the handover header
                 // written next. This must run after Export and before the header cells are set, or

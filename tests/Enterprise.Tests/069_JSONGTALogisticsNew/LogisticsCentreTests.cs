@@ -114,15 +114,18 @@ namespace Enterprise.Tests.LogisticsNew
             // The invoice window's print writes these bytes to its PDF file (the window itself is WPF).
             var lines = new List<PrintOrderProductInfo>
             {
-                new PrintOrderProductInfo { Sku = "S1", ProductName = "Cup", Quantity = 2 },
+                new PrintOrderProductInfo { Sku = "S1", ProductName = "茶杯 cup", Quantity = 2 },
                 new PrintOrderProductInfo { Sku = "S2", ProductName = "Lid", Quantity = 4 },
-                new PrintOrderProductInfo { Sku = "S1", ProductName = "Cup", Quantity = 1 }
+                new PrintOrderProductInfo { Sku = "S1", ProductName = "茶杯 cup", Quantity = 1 }
             };
 
             var pdf = new PdfHelper().CreateSumInvoice(Tuple.Create("不拆分", lines), SumMergeProductTypeEnum.按SKU, false);
 
             var page = System.Text.Encoding.ASCII.GetString(new iTextSharp.text.pdf.PdfReader(pdf).GetPageContent(1));
             Assert.Contains("(S1)", page);
+            // A name is written in the Chinese font, as the UTF-16 of its text.
+            var latin1 = System.Text.Encoding.GetEncoding(28591);
+            Assert.Contains("(" + latin1.GetString(System.Text.Encoding.BigEndianUnicode.GetBytes("茶杯 cup")) + ")", latin1.GetString(new iTextSharp.text.pdf.PdfReader(pdf).GetPageContent(1)));
             Assert.Contains("(3)", page);
             Assert.Contains("(Total: 7)", page);
         }

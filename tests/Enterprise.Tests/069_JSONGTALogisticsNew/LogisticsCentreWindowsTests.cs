@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JSON.GTA;
+using JSON.GTA.API.Contract;
+using JSON.GTA.BLL;
+using JSON.GTA.Entity;
+using JSON.GTA.Entity.Filter;
+using JSON.GTA.Entity.FilterType;
+using JSON.GTA.Entity.FourPXBig;
+using JSON.GTA.Entity.LogisticsRule;
+using JSON.GTA.Excel;
+using JSON.GTA.LogisticsNew.BLL;
+using JSON.GTA.LogisticsNew.Model;
+using JSON.GTA.LogisticsNew.Model.Print;
+using JSON.GTA.LogisticsNew.ViewModel;
+using JSON.GTA.LogisticsNew.Views;
+using NPOI.XSSF.UserModel;
+using Xunit;
+using LogisticsManager = JSON.GTA.API.Contract.Entity.LogisticsManager;
+
+namespace Enterprise.Tests.LogisticsNew
+{
+    /// <summary>The logistics centre's other windows, through the view models and business calls each window makes.</summary>
+    public class LogisticsCentreWindowsTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "logisticswindows-" + Guid.NewGuid().ToString("N"));
+        private readonly LogisticsBLL _bll = LogisticsBLL.CreateInstance();
+        private readonly LogisticsManager _channel;
+
+        public LogisticsCentreWindowsTests()
+        {
+            LogisticsBLL.DataFolder = OrderLogisticsRuleBLL.DataFolder = _dir;
+            _bll.Refresh();
+            OrderLogisticsRuleBLL.CreateInstances().Refresh();
+            _bll.SaveOrUpdateLogisticsConfig(new LogisticsManager { Name = "US parcel", LogisticsCompany = 1, LogisticsChannelId = "CH1", IsEnable = true });
+            _channel = _bll.LogisticsDatas.Single();
+        }
+
+        public void Dispose()
+        {
+            LogisticsBLL.DataFolder = OrderLogisticsRuleBLL.DataFolder = null;
+            _bll.Refresh();
+            OrderLogisticsRuleBLL.CreateInstances().Refresh();
+            Directory.Delete(_dir, true);
+        }
+
+        [Fact]
+        public void AStampTemplateIsNamedFromItsTickedFieldsAndKept()
+        {
+            var stamp = new ShippingLabelsViewModel(null);
+            Assert.NotEmpty(stamp.Error);
+            stamp.Name = "SKU stamp";
+            stamp.SelectPrintFields.AddRange(new[] { PrintInfoEnum.ProSku, PrintInfoEnum.ProQuantity });
+            stamp.SetLabel();
+            Assert.Empty(stamp.Error);
+            Assert.True(stamp.Save());
+
+            var kept = _bll.PrintStamps.Single();
+            Assert.Equal("SKU stamp", kept.Name);
+            Assert.Equal(new[] { "ProSku", "ProQuantity" },
+                new ShippingLabelsViewModel(kept).FieldItems.Where(f => f.IsSelect).Select(f => f.Field.ToString()));
+        }
+
+        [Fact]
+        public void AChannelRuleIsSavedWithItsChannelsAndCondition_AndReopensWithThem()
+        {
+            var rule = new LogisticsChannelRuleViewModel(null, ShopType.Wish, null);
+            rule.RuleInfo.Name = "Europe";
+            rule.Data = new[] { _channel };
+            rule.ConditionField = FilterFieldType.CountryCode;
+            rule.ConditionValues = "GB,FR";
+            rule.SetCondition();
+            Assert.Empty(rule.RuleInfo.Error);
+            Assert.True(rule.Save());
+
+            var saved = OrderLogisticsRuleBLL.CreateInstances().ChannelRules.Single();
+            Assert.Equal(new[] { _channel.SeqId }, saved.LogisticsIds);
+            Assert.Equal(ShopType.Wish, saved.OrderFilter.ShopType);
+            Assert.Equal(FilterFieldType.CountryCode, saved.OrderFilter.OrderFilterItems.Single().FilterField);
+            var reopened = new LogisticsChannelRuleViewModel(saved, ShopType.Wish, null);
+            Assert.Equal("GB,FR", reopened.ConditionValues);
+            Assert.Equal(new[] { _channel }, reopened.Data.Cast<LogisticsManager>());
+        }
+
+        [Fact]
+        public void AMappedShippingWayIsKeptAsARuleOfItsChannel()
+        {
+            var way = new LogisticsMappingModel { ShopType = ShopType.Wish, SourceLogisticsCode = "EPacket", SourceLogisticsName = "EPacket", SelectedLogistics = _channel };
+            new MappingViewModel(new List<LogisticsMappingModel> { way }, ShopType.Wish) { IsSave = true }.Submit();
+
+            var rule = OrderLogisticsRuleBLL.CreateInstances().ChannelRules.Single();
+            Assert.Equal("US parcel(EPacket)", rule.Name);
+            Assert.Equal(new[] { _channel.SeqId }, rule.LogisticsIds);
+            Assert.Equal(new[] { "EPacket" }, rule.OrderFilter.OrderFilterItems.Single().ToFilterTypeModel<ContainsTypeModel>().Datas);
+        }
+
+        [Fact]
+        public void AFreightTemplateOfTwoCountriesIsSavedAsTheMembersAndReopensEditable()
+        {
+            JSON.GTA.AppContext.SetAccount(new MemberInfo { Id = 42, Account = "seller", Password = "pw" }, null, new OnlineShop[0]);
+            var freight = new CustomFreightViewModel(null) { Name = "Europe" };
+            foreach (var country in new[] { "GB", "FR" })
+            {
+                var line = new LogisticsFreightItemModel { CountryCode = country, StartWeight = 1, EndWeight = 500, ContinueWeight = 100, ContinueWeightFreight = 8 };
+                Assert.Empty(line.Error);
+                // The window keeps a line whose country the country table holds.
+                Assert.Contains(CountryCodeBll.EnsureInstance().CountryCodes, c => c.Code == country);
+                freight.FreightDatas.Add(line);
+            }
+            Assert.True(freight.Save());
+
+            // The freight window opens a template of member 0 read-only.
+            var reopened = new CustomFreightViewModel(_bll.Freights.Single());
+            Assert.Equal(42, reopened.MemberId);
+            Assert.Equal(new[] { "GB", "FR" }, reopened.FreightDatas.Select(l => l.CountryCode));
+        }
+
+        [Fact]
+        public void AReceiptsXlsxExportHoldsItsBagNumberAboveItsParcels()
+        {
+            // The receipts window's export (ReceiptRecordManageViewModels.CreateExcel) ends with a message box
+            // (WPF, which Mono lacks); these are the calls it makes before it.
+            var file = Path.Combine(_dir, "bag.xlsx");
+            var workbook = ExcelUtility.CreateWorkbook(Path.GetExtension(file));
+            var map = new Dictionary<string, int>();
+            new ExportSheet(ExportDataSource.FourPXPackageRecord, ExportColumn.CreateItems(ReceiptExcelColumn.PackageID))
+                .Export(workbook, new[] { new FourPXPackageRecord { PackagerID = "P1" }, new FourPXPackageRecord { PackagerID = "P2" } }, ref map,
+                    c => new ExcelColumn<FourPXPackageRecord>(c, o => o.PackagerID), false);
+            var sheet = workbook.GetSheetAt(workbook.ActiveSheetIndex);
+            ExportSheet.MyInsertRow(sheet, 0, 3, sheet.GetRow(0));
+            sheet.GetRow(1).CreateCell(1).SetCellValue("BAG1");
+            using (var stream = new FileStream(file, FileMode.Create))
+                workbook.Write(stream);
+
+            var read = new XSSFWorkbook(file).GetSheetAt(0);
+            Assert.Equal("BAG1", read.GetRow(1).GetCell(1).StringCellValue);
+            Assert.Equal(new[] { "包裹号", "P1", "P2" }, Enumerable.Range(3, 3).Select(r => read.GetRow(r).GetCell(0).StringCellValue));
+        }
+    }
+}
