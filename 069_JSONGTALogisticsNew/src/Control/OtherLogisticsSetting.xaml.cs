@@ -46,12 +46,12 @@ DependencyProperty.Register("ViewModel",
 
 
         /// <summary>
-        /// A null or non-AddChannelViewModel value leaves Content null.
+        /// A null or non-AddChannelViewModel value leaves DataContext null.
         /// </summary>
         private void onViewModelChange(object oldValue, object newValue)
         {
             AddChannelViewModel data = newValue as AddChannelViewModel;
-            Content = data;
+            DataContext = data;
         }
 
         private void AddAccount_Click(object sender, RoutedEventArgs e)

@@ -67,9 +67,9 @@ namespace JSON.GTA.LogisticsNew.Control
         void onViewModelChange(object oldValue, object newValue)
         {
             var newModel = newValue as ViewModel.AddChannelViewModel;
-            // The view model is used as the control's content, so the layout binds straight to it
+            // The view model is the control's data context, so the layout binds straight to it
             // whenever it is replaced.
-            this.Content = newModel;
+            this.DataContext = newModel;
         }
 
         private void Hint_Click(object sender, RoutedEventArgs e)

@@ -88,11 +88,10 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             {
                 this.SeqId = info.SeqId;
                 this.CustomName = info.Name;
-                this.SelectAccountId = info.Account?.SeqId;
                 this.SelectChannelCode = info.LogisticsChannelId;
-                // The order here matters: setting ForecastCompanys to anything but All calls
-                // RefreshAccounts, which only fills SelectAccountId when it is still null, so the
-                // account set just above is kept.
+                // The order here matters: setting ForecastCompanys to All clears SelectAccountId,
+                // so the channel's account is set after it; RefreshAccounts only fills
+                // SelectAccountId when it is still null, so that account is kept.
                 if (info.ForecastCompany.HasValue)
                 {
                     this.ForecastCompanys = (LogisticsCompanyEnum) info.ForecastCompany.Value;
@@ -101,6 +100,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                 {
                     ForecastCompanys = LogisticsCompanyEnum.All;
                 }
+                this.SelectAccountId = info.Account?.SeqId;
 
                 if (!string.IsNullOrWhiteSpace(info.LogisticsConfiguration))
                 {
@@ -1010,12 +1010,12 @@ namespace JSON.GTA.LogisticsNew.ViewModel
 
                         if (this.SelectCompany != LogisticsCompanyEnum.SmtOnlineDelivery)
                         {
-                            // A non-SMT company with no account opens the account dialog, and
-                            // after a successful add it fetches that company's channels using the
-                            // first account.
-                            if (this.Accounts == null || !Accounts.Any())
+                            // A non-SMT company with no account opens the account dialog; with an
+                            // account, a company whose config names no channels fetches them using
+                            // the first account.
+                            if (this.Accounts == null || !Accounts.Any() || this.Channels?.Any() != true)
                             {
-                                if (new EditAccount(CompanyInfo.AuthorizationConfig, this.SelectCompany, CompanyInfo.LogisticsSystem).ShowDialog() == true)
+                                if (this.Accounts?.Any() == true || new EditAccount(CompanyInfo.AuthorizationConfig, this.SelectCompany, CompanyInfo.LogisticsSystem).ShowDialog() == true)
                                 {
                                     RefreshAccounts();
                                     if (this.Accounts != null && this.Accounts.Any() && this.Accounts.FirstOrDefault() != null)

@@ -208,9 +208,9 @@ namespace JSON.GTA.LogisticsNew.Views
                             if (Companys.IndexOf((s) => s.CompanyEnum == baseCom[i]) == -1)
                             {
                                 var com = list.FirstOrDefault(s => s.CompanyEnum == baseCom[i]);
-                                // FirstOrDefault can yield null here when a common carrier is
-                                // missing from the full list. Unlike the branch without accounts,
-                                // this is added without a null check.
+                                // A common carrier missing from the full list (no carrier file) is
+                                // skipped, as in the branch without accounts.
+                                if (com == null) continue;
                                 Companys.Add(com);
                                 list.Remove(com);
                                 // SEL is moved to index i, which is 0 for SEL. It always sits at
@@ -281,6 +281,7 @@ namespace JSON.GTA.LogisticsNew.Views
                             if (Companys.IndexOf((s) => s.CompanyEnum == baseCom[i]) == -1)
                             {
                                 var com = list.FirstOrDefault(s => s.CompanyEnum == baseCom[i]);
+                                if (com == null) continue;
                                 Companys.Add(com);
                                 if (baseCom[i] == LogisticsCompanyEnum.SEL)
                                 {

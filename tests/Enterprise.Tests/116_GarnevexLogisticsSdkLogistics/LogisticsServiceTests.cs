@@ -21,8 +21,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
         {
             var dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin", "Config");
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "RENLALOR.json"),
-                "{\"Code\":\"RENLALOR\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "order/create\",\"QueryUri\":\"" + Host + "order/query\"}}");
+            // RENLALOR's shipped file (its account fields and channel setting), pointed at the local server.
+            File.WriteAllText(Path.Combine(dir, "RENLALOR.json"), File.ReadAllText(Path.Combine(dir, "RENLALOR.json")).Replace("http://renlalor.example/api/", Host));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
             File.WriteAllText(Path.Combine(dir, "GYYT.json"),
