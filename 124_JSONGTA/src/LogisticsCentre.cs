@@ -59,13 +59,14 @@ namespace JSON.GTA
                 .Select(w => new LogisticsMappingModel { ShopType = shopType, SourceLogisticsCode = w, SourceLogisticsName = w }).ToList();
         }
 
-        /// <summary>Keeps the submitted orders' parcels for the print window, as their channel printed them.</summary>
+        /// <summary>Keeps the submitted orders' parcels for the print window, as their channel and account print them.</summary>
         public static void KeepSubmitted(IEnumerable<LogisticsOrderInfo> orders)
         {
             Submitted.AddRange(orders.Where(o => o.Result != null && !Submitted.Any(s => s.PackageId == o.PackageId)).Select(o => new PrintManagerModel
             {
                 PackageId = o.PackageId, OnlineOrderId = o.TradeOrderId.ToString(), LogisticsInnerNo = o.Result.InsideNo, Shop = o.Shop,
-                LogisticsServiceId = o.LogisticsServiceId, RefreshNo = o.Result.RefreshNo, PrintNo = o.Result.PrintNo, LogisticsCompany = o.Result.LogisticsCompany
+                LogisticsServiceId = o.LogisticsServiceId, RefreshNo = o.Result.RefreshNo, PrintNo = o.Result.PrintNo, LogisticsCompany = o.Result.LogisticsCompany,
+                AccountId = o.Result.ForecastCompanysAccountId
             }));
         }
     }

@@ -59,14 +59,18 @@ namespace JSON.GTA
         }
 
         /// <summary>
-        /// The carrier order; the receiver's phones and the SKUs' properties are empty text where the order holds none.
+        /// The carrier order; the receiver's name, street, country code and phones and the SKUs' properties and
+        /// URLs are empty text where the order holds none.
         /// </summary>
         private static LogisticsOrder2 Order(OnlineShop shop, string number, Receiver receiver, IEnumerable<LogisticsProduct2> products, LogisticsResult2 old, double weight)
         {
             var list = products.ToList();
             receiver.Mobile = receiver.Mobile ?? string.Empty;
             receiver.Tel = receiver.Tel ?? string.Empty;
-            list.ForEach(p => p.SkuProperties = p.SkuProperties ?? string.Empty);
+            receiver.Name = receiver.Name ?? string.Empty;
+            receiver.Street = receiver.Street ?? string.Empty;
+            receiver.Country.Code = receiver.Country.Code ?? string.Empty;
+            list.ForEach(p => { p.SkuProperties = p.SkuProperties ?? string.Empty; p.ProductUrl = p.ProductUrl ?? string.Empty; });
             return new LogisticsOrder2
             {
                 Number = number,

@@ -7,7 +7,8 @@ using JSON.GTA.Entity;
 namespace JSON.GTA.BLL
 {
     /// <summary>
-    /// The country codes the system knows, looked up by code (case ignored); an unknown code gives null.
+    /// The country codes the system knows, looked up by code (case ignored); an empty code (an order that names no
+    /// country) gives an entry with empty names, an unknown code null.
     /// </summary>
     public class CountryCodeBll
     {
@@ -20,6 +21,7 @@ namespace JSON.GTA.BLL
             CountryCodes = CountryCodeDAL.CreateInstance().GetCountryCodes();
             byCode = CountryCodes.Where(c => !string.IsNullOrEmpty(c.Code)).GroupBy(c => c.Code, StringComparer.OrdinalIgnoreCase)
                 .ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
+            byCode.Add(string.Empty, new CountryCode { Code = string.Empty, CnName = string.Empty, EnName = string.Empty });
         }
 
         public static CountryCodeBll EnsureInstance()

@@ -35,22 +35,24 @@ namespace JSON.GTA.BLL
         /// The product mark menu: each product mark with its add and remove entries, then remove
         /// all and the mark editor.
         /// </summary>
-        public List<MarkItem> ProductMarks
+        public List<MarkItem> ProductMarks => Menu(MarkType.Product);
+
+        /// <summary>The order mark menu of the label print window, built as the product one.</summary>
+        public List<MarkItem> OrderMarks => Menu(MarkType.EachSingle);
+
+        private List<MarkItem> Menu(MarkType type)
         {
-            get
+            var menu = new List<MarkItem>();
+            foreach (var mark in Items.Where(m => m.MType == type))
             {
-                var menu = new List<MarkItem>();
-                foreach (var mark in Items.Where(m => m.MType == MarkType.Product))
-                {
-                    var item = new MarkItem(mark.Name, MarkItemType.Mark, mark);
-                    item.Items.Add(new MarkItem("添加", MarkItemType.Add, mark, item));
-                    item.Items.Add(new MarkItem("移除", MarkItemType.Remove, mark, item));
-                    menu.Add(item);
-                }
-                menu.Add(new MarkItem("移除所有标记", MarkItemType.RemoveAll));
-                menu.Add(new MarkItem("编辑标记", MarkItemType.AddMark));
-                return menu;
+                var item = new MarkItem(mark.Name, MarkItemType.Mark, mark);
+                item.Items.Add(new MarkItem("添加", MarkItemType.Add, mark, item));
+                item.Items.Add(new MarkItem("移除", MarkItemType.Remove, mark, item));
+                menu.Add(item);
             }
+            menu.Add(new MarkItem("移除所有标记", MarkItemType.RemoveAll));
+            menu.Add(new MarkItem("编辑标记", MarkItemType.AddMark));
+            return menu;
         }
 
         /// <summary>Adds a mark to the account on the account server; the server numbers it.</summary>

@@ -191,10 +191,10 @@ namespace JSON.GTA.LogisticsNew.BLL
 				requestSubData.OrderInfo.OrderDetails.Add(item);
 			}
 			List<ConfigInfo> authConfigs = new List<ConfigInfo>();
-			// Auth settings come from the default account of this company, stored as a JSON array
+			// Auth settings come from the order's account (its channel's), stored as a JSON array
 			// of LogisticsConfig. The lookup runs outside the try block below, so any exception
 			// here leaves the method instead of being recorded on the order.
-			LogisticsConfig[] accountConfigs = JsonConvert.DeserializeObject<LogisticsConfig[]>(this.Accounts.FirstOrDefaultForThread((LogisticsCompanyAccount p) => p.LogiscticsCompany == logisticsCompanyEnum && p.IsDefault).AccountInfo);
+			LogisticsConfig[] accountConfigs = JsonConvert.DeserializeObject<LogisticsConfig[]>(this.Accounts.FirstOrDefaultForThread((LogisticsCompanyAccount p) => p.SeqId == order.SelectAccountId).AccountInfo);
 			for (int i = 0; i < accountConfigs.Length; i++)
 			{
 				LogisticsConfig logisticsConfig = accountConfigs[i];

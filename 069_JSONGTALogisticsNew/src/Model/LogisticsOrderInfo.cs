@@ -173,10 +173,14 @@ namespace JSON.GTA.LogisticsNew.Model
                 {
                     _logisticsServreId = value;
                     OnPropertyChanged("LogisticsServiceId");
+                    OnPropertyChanged("LogisticsServiceName");
                     LogisticsServiceConvert(value);
                 }
             }
         }
+
+        /// <summary>The chosen channel's name (the submit window's 物流方式 column).</summary>
+        public string LogisticsServiceName => LogisticsBLL.CreateInstance().LogisticsDatas.FirstOrDefaultForThread(s => s.SeqId == LogisticsServiceId)?.Name;
 
         /// <summary>
         /// 物流服务对应参数的自动匹配

@@ -131,7 +131,7 @@ namespace JSON.GTA.LogisticsNew.Views
         /// <param name="e">事件参数</param>
         private void Preview_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // The hyperlink Tag is bound to the row's FilePath, and the file is opened with the
+            // The hyperlink Tag is bound to the row's PrintUrl (its label file), and the file is opened with the
             // shell's default handler for its type.
             System.Diagnostics.Process.Start(((Hyperlink)sender).Tag.ToString());
         }

@@ -1,17 +1,26 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Garnevex.Logistics.Sdk.Enums;
 using JSON.GTA;
 using JSON.GTA.API.Contract;
 using JSON.GTA.API.Contract.Entity;
+using JSON.GTA.Choice.DAL.Impl;
+using JSON.GTA.Choice.Entity;
 using JSON.GTA.Entity;
 using JSON.GTA.Logistics;
 using JSON.GTA.LogisticsNew.BLL;
 using JSON.GTA.LogisticsNew.Model;
+using JSON.GTA.LogisticsNew.ViewModel;
+using JSON.GTA.LogisticsNew.Views;
 using Newtonsoft.Json;
 using Xunit;
+using AppContext = JSON.GTA.AppContext;
 
 namespace Enterprise.Tests.LogisticsNew
 {
@@ -19,9 +28,28 @@ namespace Enterprise.Tests.LogisticsNew
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "logisticscentre-" + Guid.NewGuid().ToString("N"));
         private readonly LogisticsBLL _bll = LogisticsBLL.CreateInstance();
+        private readonly MainThread _main = new MainThread();
+        private readonly AsyncOperation _windowsThread = AppContext.asyncOperation;
+
+        /// <summary>The windows' main thread: work sent to it runs at once, callbacks posted to it wait for the test.</summary>
+        private sealed class MainThread : SynchronizationContext
+        {
+            private readonly BlockingCollection<Action> _posted = new BlockingCollection<Action>();
+            public override void Send(SendOrPostCallback d, object state) => d(state);
+            public override void Post(SendOrPostCallback d, object state) => _posted.Add(() => d(state));
+            public Action Next()
+            {
+                Assert.True(_posted.TryTake(out var callback, 30000));
+                return callback;
+            }
+        }
 
         public LogisticsCentreTests()
         {
+            var current = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(_main);
+            AppContext.asyncOperation = AsyncOperationManager.CreateOperation(null);
+            SynchronizationContext.SetSynchronizationContext(current);
             // The carrier SDK reads its carrier list once a process; the SDK's tests write RENLALOR's, pointed at their local server.
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GarnevexLogisticsSdkLogistics.LogisticsServiceTests).TypeHandle);
             LogisticsBLL.DataFolder = _dir;
@@ -30,6 +58,7 @@ namespace Enterprise.Tests.LogisticsNew
 
         public void Dispose()
         {
+            AppContext.asyncOperation = _windowsThread;
             LogisticsBLL.DataFolder = null;
             _bll.Refresh();
             Directory.Delete(_dir, true);
@@ -44,39 +73,114 @@ namespace Enterprise.Tests.LogisticsNew
             };
         }
 
-        private static LogisticsOrder2 Order(string number)
+        /// <summary>Choice orders to pack, as the start's ShopOrders hands them to the submit window (no country, no street).</summary>
+        private static List<LogisticsOrder2> ShopOrdersOf(params string[] numbers)
         {
-            return new LogisticsOrder2
+            var shop = new OnlineShop { ShopId = 69901, ShopType = ShopType.Choice, ShopIdentity = "choice69" };
+            AppContext.AssociatedShops.Add(shop);
+            foreach (var number in numbers)
             {
-                Number = number,
-                CurrentShop = new OnlineShop { ShopIdentity = "shop1", ShopType = ShopType.Wish },
-                Receiver = new Receiver { Name = "Ann", Country = new Country2 { Code = "US" }, City = "Austin", Street = "1 Main St", Postcode = "73301" },
-                Products = new List<LogisticsProduct2> { new LogisticsProduct2 { OrderId = number, SkuCode = "S1", Title = "Cup", Quantity = 2, UnitPrice = 3, DeclareWeight = 0.1, TradeNameEn = "Cup" } },
-                OldLogistics = new LogisticsResult2(null, "EPacket")
-            };
+                var order = new ChoiceOrder { CurrentShop = shop, PurchaseOrderNo = number, LocalState = OrderLocalState.PackDelivery, StoreName = "Warehouse 7" };
+                order.OrderProducts = new[] { new ChoiceOrderProduct(shop, order) { ProductId = 11, ProductName = "Cup", Quantity = 2, PurchasePriceDec = 2.5, Barcode = "B-11" } };
+                OrderDAL.Current.AddOrder(order);
+            }
+            var orders = ShopOrders.AwaitingShipment(shop).OrderBy(o => o.Number).ToList();
+            foreach (var made in OrderDAL.Current.GetOrderList(null, new ChoiceOrderFilter()).Where(o => o.CurrentShop?.ShopId == shop.ShopId))
+                OrderDAL.Current.ShiftDelete(made);
+            AppContext.AssociatedShops.Remove(shop);
+            return orders;
+        }
+
+        /// <summary>An account saved as the account window saves it: the carrier file's account fields, each given a value.</summary>
+        private static void SaveAccount(List<LogisticsChannelConfigBase> fields, string name, string customerId)
+        {
+            foreach (ConfigForValue field in fields)
+                field.Value = field.Code == "CustomerId" ? customerId : "T1";
+            var window = new EditAccountViewModel(fields, LogisticsCompanyEnum.RENLALOR, LogisticsCompanyEnum.RENLALOR, null) { CustomName = name };
+            window.Configs = new ReadOnlyCollection<LogisticsConfig>(fields.SelectMany(f => f.GetProperties()).ToList());
+            Assert.True(window.Save());
+        }
+
+        private const string Channels = "[{\"Code\":\"CH1\",\"Name\":\"Parcel\",\"warehouseId\":\"W1\"}]";
+        private const string Warehouses = "{\"errorMsg\":\"\",\"data\":[{\"warehouseId\":\"W1\",\"warehouseName\":\"Shenzhen\"}]}";
+
+        /// <summary>Waits for the channel form's background load, then makes the calls its callback makes.</summary>
+        private void Loaded(AddChannelViewModel form)
+        {
+            _main.Next();
+            form.CompanyInfo = _bll.GetLogistics(form.SelectCompany);
+            form.Channels = _bll.GetLogisticsChannel(form.SelectCompany, form.Accounts.FirstOrDefault());
         }
 
         [Fact]
-        public void SubmitSendsTheShopsOrderThroughItsChannel_StoresTheTrackingNumber_AndKeepsTheCarriersRefusal()
+        public void AChannelIsAddedForACarrierWithAnAccountFromItsConfig_AndEditingItKeepsItsAccount()
         {
-            Assert.True(_bll.SaveAccount(LogisticsCompanyEnum.RENLALOR, Account("main", "C1")));
+            var fields = _bll.GetLogistics(LogisticsCompanyEnum.RENLALOR).AuthorizationConfig;
+            Assert.Equal(new[] { "CustomerId", "Token" }, fields.Select(f => f.Code));
+            SaveAccount(fields, "main", "C1");
+            SaveAccount(fields, "spare", "C2");
+            var spare = _bll.Accounts.Single(a => a.Name == "spare");
+
+            using (var server = LocalServer.InTurn(18116, Channels, Warehouses, Channels, Warehouses))
+            {
+                // The window sets the picked company and the form loads its settings and accounts; its callback (which
+                // would open the account window, so it can't run here) shows them and asks the carrier its channels.
+                var form = new AddChannelViewModel(null) { SelectCompany = LogisticsCompanyEnum.RENLALOR };
+                Loaded(form);
+                Assert.Equal("/channel/list", server.Requests[0].Path);
+                Assert.Equal("C1", server.Requests[0].Form["customerId"]);
+                var channel = form.Channels.Single();
+                Assert.Equal("Parcel(Shenzhen)", channel.Title);
+
+                // The channel and account combos, and the carrier file's channel setting filled in.
+                form.SelectChannelCode = channel.Code;
+                form.SelectChannel = channel;
+                form.SelectAccountId = spare.SeqId;
+                var remark = (ConfigForValue)form.CompanyInfo.SubmitConfig.Single(c => c.Code == "PackRemark");
+                remark.Value = "fragile";
+                form.SubmitConfig = new ReadOnlyCollection<LogisticsConfig>(remark.GetProperties().ToList());
+                Assert.Equal("", form.Error);
+                Assert.True(form.Save());
+                var saved = _bll.LogisticsDatas.Single();
+                Assert.Equal(new object[] { "CH1", "Parcel(Shenzhen)", spare.SeqId, (int)LogisticsCompanyEnum.RENLALOR },
+                    new object[] { saved.LogisticsChannelId, saved.LogisticsChannelName, saved.LogisticsAccountId, saved.LogisticsCompany });
+                Assert.Contains("fragile", saved.LogisticsConfiguration);
+
+                var edit = new AddChannelViewModel(saved) { SelectCompany = LogisticsCompanyEnum.RENLALOR };
+                Loaded(edit);
+                edit.SelectChannel = edit.Channels.Single(c => c.Code == edit.SelectChannelCode);
+                edit.CustomName = "US parcel";
+                Assert.True(edit.Save());
+            }
+            var edited = _bll.LogisticsDatas.Single();
+            Assert.Equal("US parcel", edited.Name);
+            Assert.Equal(spare.SeqId, edited.LogisticsAccountId);
+        }
+
+        [Fact]
+        public void SubmitSendsTheShopsOrdersWithTheChannelsAccount_KeepsTheCarriersRefusal_AndThePrintWindowListsTheOther()
+        {
+            _bll.SaveAccount(LogisticsCompanyEnum.RENLALOR, Account("main", "C1"));
+            _bll.SaveAccount(LogisticsCompanyEnum.RENLALOR, Account("spare", "C2"));
             _bll.SaveOrUpdateLogisticsConfig(new JSON.GTA.API.Contract.Entity.LogisticsManager
             {
-                Name = "US parcel", LogisticsCompany = (int)LogisticsCompanyEnum.RENLALOR, LogisticsChannelId = "CH1", LogisticsChannelName = "Parcel", IsEnable = true
+                Name = "US parcel", LogisticsCompany = (int)LogisticsCompanyEnum.RENLALOR, LogisticsChannelId = "CH1", LogisticsChannelName = "Parcel", IsEnable = true,
+                LogisticsAccountId = _bll.Accounts.Single(a => a.Name == "spare").SeqId
             });
-            var orders = LogisticsCentre.SubmitOrders(new[] { Order("1001"), Order("1002") });
-            foreach (var order in orders)
-                order.LogisticsServiceId = _bll.LogisticsDatas.Single().SeqId;
+            var orders = LogisticsCentre.SubmitOrders(ShopOrdersOf("PO-69-1", "PO-69-2"));
+            var window = new LogisticsSubmitViewModel(orders, ShopType.Choice, null, null, null);
+            foreach (var order in window.Datas)
+                order.LogisticsServiceId = window.LogisticsManagers.Single().SeqId;
 
             using (var server = LocalServer.InTurn(18116,
                 "{\"errorCode\":true,\"data\":[{\"TrackingNumber\":\"TN1\",\"FreightNumber\":\"F1\"}]}",
                 "{\"errorCode\":false,\"errorMsg\":\"bad address\",\"data\":[]}"))
             {
-                _bll.Submit(orders.ToArray());
+                window.BatchSubmit(window.Datas.ToArray());
 
-                Assert.Equal("/order/create", server.Received(1).Path);
-                Assert.Equal("C1", server.Requests[0].Query["customerId"]);
-                Assert.Contains("1001", server.Requests[0].Body);
+                Assert.Equal("/order/create", server.Received(2).Path);
+                Assert.Equal("C2", server.Requests[0].Query["customerId"]);
+                Assert.Contains("PO-69-1", server.Requests[0].Body);
                 Assert.Contains("CH1", server.Requests[0].Body);
             }
             Assert.Equal(WarehouseSubmitStatus.SubmitSuccess, orders[0].SubmitStatus);
@@ -85,10 +189,18 @@ namespace Enterprise.Tests.LogisticsNew
             Assert.Equal("ServiceError:bad address", orders[1].Message);
             Assert.Null(orders[1].Result);
 
+            // The print window lists the parcels kept from the submit; its print (whose method also holds the PDF save
+            // dialog, so it can't run here) fetches each label through the parcel's channel and account.
             LogisticsCentre.KeepSubmitted(orders);
-            var parcel = LogisticsCentre.Submitted.Single(p => p.PackageId == "1001");
-            Assert.Equal("TN1", parcel.PrintNo);
-            Assert.DoesNotContain(LogisticsCentre.Submitted, p => p.PackageId == "1002");
+            var parcels = LogisticsCentre.Submitted.Where(p => p.PackageId.StartsWith("PO-69-")).ToList();
+            LogisticsCentre.Submitted.RemoveAll(parcels.Contains);
+            var setting = new PrintSettingModel { SelectPrintType = PrintTypeEnum.生成PDF文件 };
+            var print = new PrintManagerViewModel(setting, parcels, marks => { });
+            Assert.Equal("TN1", print.Datas.Single().PrintNo);
+            _main.Next();
+            _bll.PrintSingLabels(parcels[0], setting, 1, DateTime.Now);
+            Assert.Equal(PrintStatusEnum.PrintFail, parcels[0].PrintStatus);
+            Assert.Equal("RENLALOR不支持此操作", parcels[0].Message);
         }
 
         [Fact]
