@@ -258,9 +258,8 @@ namespace JSON.GTA.LogisticsNew.BLL
                 return info;
             var all = (companyInfo.AllConfig ?? new JsonConfigMap[0]).ToList();
             info.AuthorizationConfig.AddRange((companyInfo.AuthorizationConfig ?? new JsonConfigMap[0]).Select(ToConfig));
-            // A carrier file places each setting by its DisplayPosition (its Group is not read from the file).
-            info.SubmitConfig.AddRange(all.Where(s => s.DisplayPosition != DisplayPositionEnum.PrintSet).Select(ToConfig));
-            info.PrintConfig.AddRange(all.Where(s => s.DisplayPosition == DisplayPositionEnum.PrintSet).Select(ToConfig));
+            info.SubmitConfig.AddRange(all.Where(s => s.Group == LpsConfigGroupEnum.Submit).Select(ToConfig));
+            info.PrintConfig.AddRange(all.Where(s => s.Group == LpsConfigGroupEnum.Print).Select(ToConfig));
             foreach (var channel in companyInfo.Channels ?? new JsonChannel[0])
             {
                 info.LogisticsChannels.Add(new LogisticsChannel { Code = channel.Code, Title = channel.Title, Title2 = channel.Title + "(" + channel.Code + ")", Address = channel.Address });
