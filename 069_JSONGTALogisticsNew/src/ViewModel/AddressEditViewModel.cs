@@ -301,6 +301,8 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                 {
                     _selectCountry = value;
                     OnPropertyChanged("SelectCountry");
+                    // The window checks the address's required Country and City before its save, so the picks fill them.
+                    this.AddressInfo.Country = value?.Code;
                 }
             }
         }
@@ -358,6 +360,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                 {
                     _selectCity = value;
                     OnPropertyChanged("SelectCity");
+                    this.AddressInfo.City = this.AddressInfo.Type == AddressType.China ? value?.NameCn : value?.NameEn;
                     // Same cascade as the province setter: a non-null city triggers the county
                     // load for that city's Id.
                     if (value != null)

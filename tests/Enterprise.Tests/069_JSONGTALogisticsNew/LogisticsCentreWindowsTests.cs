@@ -97,6 +97,36 @@ namespace Enterprise.Tests.LogisticsNew
         }
 
         [Fact]
+        public void AChinaSenderAddressPickedFromTheShippedRegionsIsRefusedWithoutItsStreet_ThenSavedAndReopenedWithItsPicks()
+        {
+            // The address window loads its regions, and each pick the next level's, in the background.
+            void Wait(Func<bool> loaded) => Assert.True(System.Threading.SpinWait.SpinUntil(loaded, 30000));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Logistics", "Regions.json"), Path.Combine(_dir, "Regions.json"));
+            var window = new AddressEditViewModel(null);
+            Wait(() => window.Provinces != null);
+            window.SelectCountry = window.Countrys.Single(c => c.Code == "CN");
+            window.SelectProvinces = window.Provinces.Single(p => p.NameCn == "广东省");
+            Wait(() => window.Citys != null);
+            window.SelectCity = window.Citys.Single(c => c.NameCn == "深圳市");
+            Wait(() => window.Countys != null);
+            window.SelectCounty = window.Countys.Single(c => c.NameCn == "南山区");
+            var address = window.AddressInfo;
+            address.Name = "Li Lei";
+            address.Zip = "518057";
+            address.Tel = "0755-26000000";
+            // The window saves only an address whose Error is empty.
+            Assert.Equal("Street不能为空", address.Error);
+            address.Street = "科技园南区 1 号";
+            Assert.Empty(address.Error);
+            Assert.True(window.Save());
+
+            var reopened = new AddressEditViewModel(_bll.AddressList.Single());
+            Wait(() => reopened.SelectCounty != null);
+            Assert.Equal(new[] { "CN", "广东省", "深圳市", "南山区", "科技园南区 1 号" }, new[] { reopened.SelectCountry.Code,
+                reopened.SelectProvinces.NameCn, reopened.SelectCity.NameCn, reopened.SelectCounty.NameCn, reopened.AddressInfo.Street });
+        }
+
+        [Fact]
         public void AFreightTemplateOfTwoCountriesIsSavedAsTheMembersAndReopensEditable()
         {
             JSON.GTA.AppContext.SetAccount(new MemberInfo { Id = 42, Account = "seller", Password = "pw" }, null, new OnlineShop[0]);
