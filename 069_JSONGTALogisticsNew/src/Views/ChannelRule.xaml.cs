@@ -180,15 +180,51 @@ namespace JSON.GTA.LogisticsNew.Views
         {
             get
             {
-                return new[] { FilterFieldType.CountryCode, FilterFieldType.PostCode, FilterFieldType.ProductSkuCode, FilterFieldType.ProductName, FilterFieldType.ProductNameCn, FilterFieldType.ProductNameEn, FilterFieldType.Logistics, FilterFieldType.LogisticsWay, FilterFieldType.Mark, FilterFieldType.PaymentMethodList, FilterFieldType.OrderOnlineStatus, FilterFieldType.SendGoodsOperators, FilterFieldType.BuyerInfoName, FilterFieldType.RecipientAddress }
+                return new[]
+                {
+                    FilterFieldType.CountryCode, FilterFieldType.PostCode, FilterFieldType.ProductSkuCode, FilterFieldType.ProductName,
+                    FilterFieldType.ProductNameCn, FilterFieldType.ProductNameEn, FilterFieldType.Logistics, FilterFieldType.LogisticsWay,
+                    FilterFieldType.Mark, FilterFieldType.PaymentMethodList, FilterFieldType.OrderOnlineStatus, FilterFieldType.SendGoodsOperators,
+                    FilterFieldType.BuyerInfoName, FilterFieldType.RecipientAddress
+                }
                     .ToDictionary(f => f, f => typeof(FilterFieldType).GetField(f.ToString()).GetCustomAttribute<FilterFieldDisplayAttribute>().Name);
             }
         }
 
-        public FilterFieldType ConditionField { get; set; } = FilterFieldType.CountryCode;
+        private FilterFieldType _conditionField = FilterFieldType.CountryCode;
+        public FilterFieldType ConditionField
+        {
+            get
+            {
+                return _conditionField;
+            }
+            set
+            {
+                if (_conditionField != value)
+                {
+                    _conditionField = value;
+                    this.OnPropertyChanged("ConditionField");
+                }
+            }
+        }
 
+        private string _conditionValues;
         /// <summary>The condition's values, comma-separated; empty, the rule has no condition.</summary>
-        public string ConditionValues { get; set; }
+        public string ConditionValues
+        {
+            get
+            {
+                return _conditionValues;
+            }
+            set
+            {
+                if (_conditionValues != value)
+                {
+                    _conditionValues = value;
+                    this.OnPropertyChanged("ConditionValues");
+                }
+            }
+        }
 
         /// <summary>Puts the condition on the rule's filter: orders whose field holds one of the values.</summary>
         public void SetCondition()
@@ -222,6 +258,8 @@ namespace JSON.GTA.LogisticsNew.Views
 
         public bool Save()
         {
+            // The rule is saved with the condition typed in the window.
+            SetCondition();
             // Saving a copy keeps ShopType from being written onto RuleInfo, which the form still
             // shows.
             var entity = new LogistucsChannelRuleModel();

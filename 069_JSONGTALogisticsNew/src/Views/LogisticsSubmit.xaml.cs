@@ -762,9 +762,8 @@ namespace JSON.GTA.LogisticsNew.Views
         /// <param name="e"></param>
         private void SetProductNum_Click(object sender, RoutedEventArgs e)
         {
-            // The adjustment kind comes from the CommandParameter of the clicked item. The toolbar
-            // button sets no parameter, so it gets whatever AdjustHelper returns for a missing
-            // value.
+            // The adjustment kind comes from the CommandParameter of the clicked item (the
+            // toolbar button's is Replace).
             AdjustWay way = AdjustHelper.GetAdjustWay(((ICommandSource)e.OriginalSource).CommandParameter);
 
             var content = 0.0;

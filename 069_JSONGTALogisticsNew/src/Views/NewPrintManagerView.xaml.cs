@@ -46,8 +46,8 @@ namespace JSON.GTA.LogisticsNew.Views
             // together, one per line, and the dialog stays open.
             if (string.IsNullOrWhiteSpace(error))
             {
-                // The page shows none of the carrier's print configs, only the label and stamp
-                // templates, which their editors keep; so 保存 only closes the window.
+                // The label and stamp templates listed here are kept by their own editors, so
+                // nothing is written here; 保存 closes the window.
                 this.DialogResult = true;
                 return;
             }

@@ -76,6 +76,10 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
             {
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
             }
+            else
+            {
+                MessageBoxHelper.ShowMessage("导出成功.");
+            }
         }
 
         private void Item_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)

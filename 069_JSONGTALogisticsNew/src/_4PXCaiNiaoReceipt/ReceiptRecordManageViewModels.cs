@@ -158,7 +158,6 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
                 hssfSheet.GetRow(1).CreateCell(1).SetCellValue(aliReceiptRecor.BagCollectNo);
                 workbook.Write(exportStream);
                 workbook.Close();
-                MessageBoxHelper.ShowMessage("导出成功.");
             }
         }
 

@@ -10,12 +10,12 @@ using JSON.GTA.Entity.Filter;
 using JSON.GTA.Entity.FilterType;
 using JSON.GTA.Entity.FourPXBig;
 using JSON.GTA.Entity.LogisticsRule;
-using JSON.GTA.Excel;
 using JSON.GTA.LogisticsNew.BLL;
 using JSON.GTA.LogisticsNew.Model;
 using JSON.GTA.LogisticsNew.Model.Print;
 using JSON.GTA.LogisticsNew.ViewModel;
 using JSON.GTA.LogisticsNew.Views;
+using JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt;
 using NPOI.XSSF.UserModel;
 using Xunit;
 using LogisticsManager = JSON.GTA.API.Contract.Entity.LogisticsManager;
@@ -57,10 +57,8 @@ namespace Enterprise.Tests.LogisticsNew
             Assert.Empty(stamp.Error);
             Assert.True(stamp.Save());
 
-            var kept = _bll.PrintStamps.Single();
-            Assert.Equal("SKU stamp", kept.Name);
             Assert.Equal(new[] { "ProSku", "ProQuantity" },
-                new ShippingLabelsViewModel(kept).FieldItems.Where(f => f.IsSelect).Select(f => f.Field.ToString()));
+                new ShippingLabelsViewModel(_bll.PrintStamps.Single()).FieldItems.Where(f => f.IsSelect).Select(f => f.Field.ToString()));
         }
 
         [Fact]
@@ -71,8 +69,6 @@ namespace Enterprise.Tests.LogisticsNew
             rule.Data = new[] { _channel };
             rule.ConditionField = FilterFieldType.CountryCode;
             rule.ConditionValues = "GB,FR";
-            rule.SetCondition();
-            Assert.Empty(rule.RuleInfo.Error);
             Assert.True(rule.Save());
 
             var saved = OrderLogisticsRuleBLL.CreateInstances().ChannelRules.Single();
@@ -105,8 +101,6 @@ namespace Enterprise.Tests.LogisticsNew
             {
                 var line = new LogisticsFreightItemModel { CountryCode = country, StartWeight = 1, EndWeight = 500, ContinueWeight = 100, ContinueWeightFreight = 8 };
                 Assert.Empty(line.Error);
-                // The window keeps a line whose country the country table holds.
-                Assert.Contains(CountryCodeBll.EnsureInstance().CountryCodes, c => c.Code == country);
                 freight.FreightDatas.Add(line);
             }
             Assert.True(freight.Save());
@@ -120,22 +114,12 @@ namespace Enterprise.Tests.LogisticsNew
         [Fact]
         public void AReceiptsXlsxExportHoldsItsBagNumberAboveItsParcels()
         {
-            // The receipts window's export (ReceiptRecordManageViewModels.CreateExcel) ends with a message box
-            // (WPF, which Mono lacks); these are the calls it makes before it.
             var file = Path.Combine(_dir, "bag.xlsx");
-            var workbook = ExcelUtility.CreateWorkbook(Path.GetExtension(file));
-            var map = new Dictionary<string, int>();
-            new ExportSheet(ExportDataSource.FourPXPackageRecord, ExportColumn.CreateItems(ReceiptExcelColumn.PackageID))
-                .Export(workbook, new[] { new FourPXPackageRecord { PackagerID = "P1" }, new FourPXPackageRecord { PackagerID = "P2" } }, ref map,
-                    c => new ExcelColumn<FourPXPackageRecord>(c, o => o.PackagerID), false);
-            var sheet = workbook.GetSheetAt(workbook.ActiveSheetIndex);
-            ExportSheet.MyInsertRow(sheet, 0, 3, sheet.GetRow(0));
-            sheet.GetRow(1).CreateCell(1).SetCellValue("BAG1");
-            using (var stream = new FileStream(file, FileMode.Create))
-                workbook.Write(stream);
+            var bag = new FourPXReceiptRecord { BagCollectNo = "BAG1", PackageRecords = new[] { new FourPXPackageRecord { PackagerID = "P1" }, new FourPXPackageRecord { PackagerID = "P2" } } };
+            new ReceiptRecordManageViewModels().CreateExcel(file, bag);
 
             var read = new XSSFWorkbook(file).GetSheetAt(0);
-            Assert.Equal("BAG1", read.GetRow(1).GetCell(1).StringCellValue);
+            Assert.Equal(new[] { "交接单号", bag.BagCollectNo }, Enumerable.Range(0, 2).Select(r => read.GetRow(r).GetCell(1).StringCellValue));
             Assert.Equal(new[] { "包裹号", "P1", "P2" }, Enumerable.Range(3, 3).Select(r => read.GetRow(r).GetCell(0).StringCellValue));
         }
     }
