@@ -267,6 +267,7 @@ namespace JSON.GTA.Choice.API
 
             choiceProduct.ProductId = response.product_info_dto.product_id;
             choiceProduct.LocaleType = response.product_info_dto.locale.ToEmun(Locale.en_MY);
+            choiceProduct.Subject = choiceProduct.SubjectList?.FirstOrDefault(o => o.Locale == choiceProduct.LocaleType)?.Subject;
             // Timestamps arrive as strings and are converted here.
             choiceProduct.GmtModified = response.product_info_dto.gmt_modified.ToDateTime();
             choiceProduct.GmtCreate = response.product_info_dto.gmt_create.ToDateTime();

@@ -225,27 +225,48 @@ namespace Enterprise.Tests.ChoiceJobs
         }
 
         [Fact]
-        public void A_synced_product_keeps_its_title_and_a_batch_edit_of_its_price_is_saved()
+        public void Synced_products_keep_their_titles_and_a_batch_edit_of_their_price_and_title_in_the_picked_language_is_saved()
         {
-            var detail = "{\"code\":\"0\",\"one_stop_service_product_dto\":{\"product_info_dto\":{\"product_id\":702,\"category_id\":200001,\"locale\":\"en_US\","
-                + "\"subject_list\":[{\"locale\":\"en_US\",\"value\":\"Lamp 702\"}]},\"product_ext_dto\":{},\"multimedia\":{\"main_image_list\":[\"http://img.test/702.jpg\"]},"
-                + "\"detail_source_list\":[{\"locale\":\"en_US\",\"web_detail\":\"<p>Warm light</p>\"}],"
-                + "\"package_dto\":{\"gross_weight\":\"0.5\",\"package_length\":\"10\",\"package_width\":\"10\",\"package_height\":\"20\"},\"product_sku_list\":[{\"sku_code\":\"L-702\",\"supply_price\":\"12.5\",\"sku_id\":9702}]}}";
+            var detail = "{\"code\":\"0\",\"one_stop_service_product_dto\":{\"product_info_dto\":{\"product_id\":{0},\"category_id\":200001,\"locale\":\"{1}\","
+                + "\"subject_list\":[{2}]},\"product_ext_dto\":{},\"multimedia\":{\"main_image_list\":[\"http://img.test/{0}.jpg\"]},"
+                + "\"detail_source_list\":[{\"locale\":\"{1}\",\"web_detail\":\"<p>Warm light</p>\"}],"
+                + "\"package_dto\":{\"gross_weight\":\"0.5\",\"package_length\":\"10\",\"package_width\":\"10\",\"package_height\":\"20\"},\"product_sku_list\":[{\"sku_code\":\"L-{0}\",\"supply_price\":\"12.5\",\"sku_id\":9{0}}]}}";
+            var titles = new Dictionary<string, string>
+            {
+                { "801", "en_US|{\"locale\":\"en_US\",\"value\":\"Reading lamp 801\"}" },
+                { "802", "zh_CN|{\"locale\":\"zh_CN\",\"value\":\"台灯 802\"},{\"locale\":\"en_US\",\"value\":\"Lamp 802\"}" }
+            };
             using (new LocalServer(18015, r => (200, "[]")))
-            using (ChoiceBllTests.Gateway((method, r) => detail))
+            using (ChoiceBllTests.Gateway((method, r) =>
+            {
+                var id = ChoiceBllTests.Param(r, "product_id");
+                var entry = titles[id].Split('|');
+                return detail.Replace("{0}", id).Replace("{1}", entry[0]).Replace("{2}", entry[1]);
+            }))
             {
                 var bll = LoadedBLL();
-                var synced = bll.DownloadProduct(702);
+                var synced = new[] { bll.DownloadProduct(801), bll.DownloadProduct(802) };
 
-                Assert.Equal("Lamp 702", synced.Subject);
-                Assert.Equal("Lamp 702", new ProductDAL(_shop).GetAllProductSimplys(null).Single().Subject);
+                Assert.Equal(new[] { "Reading lamp 801", "台灯 802" }, synced.Select(p => p.Subject).ToArray());
+                Assert.Equal("Reading lamp 801", new ProductDAL(_shop).GetAllProductSimplys(null).Single(p => p.ProductId == 801).Subject);
 
                 var price = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.ProductPrice"), true);
                 ((JSON.GTA.BatchEditBase.AddNumberProcessor)price.GetSelectedProcessor()).Argument = 2;
+                // 标题 前面添加 "New " in the language picked in the window, which adds it to the model's LocaleTypes
+                var subjectModel = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.Subject");
+                var title = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(subjectModel, true);
+                ((List<Locale>)subjectModel.GetProperty("LocaleTypes").GetValue(title)).Add(Locale.en_US);
+                title.SelectedProcessorIndex = 0;
+                title.GetSelectedProcessor().SetArgument("New ");
                 var edit = typeof(BatchEditHelper).GetMethod("EditAndSaveData", BindingFlags.NonPublic | BindingFlags.Instance);
 
-                Assert.True((bool)edit.Invoke(new BatchEditHelper(), new object[] { bll, synced.ProLocalId, new[] { new ActionItem(price) }, false }));
-                Assert.Equal(14.5, bll.QureyLocalProductById(synced.ProLocalId).SkuPriceList.Single().SupplyPrice);
+                foreach (var product in synced)
+                    Assert.True((bool)edit.Invoke(new BatchEditHelper(), new object[] { bll, product.ProLocalId, new[] { new ActionItem(price), new ActionItem(title) }, false }));
+
+                var saved = synced.Select(p => bll.QureyLocalProductById(p.ProLocalId)).ToArray();
+                Assert.All(saved, p => Assert.Equal(14.5, p.SkuPriceList.Single().SupplyPrice));
+                Assert.Equal(new[] { "New Reading lamp 801", "New Lamp 802" }, saved.Select(p => p.SubjectList.Single(s => s.Locale == Locale.en_US).Subject).ToArray());
+                Assert.Equal("台灯 802", saved[1].SubjectList.Single(s => s.Locale == Locale.zh_CN).Subject);
             }
         }
     }

@@ -39,10 +39,10 @@ namespace Enterprise.Tests.ChoiceBll
         internal static string Param(LocalServer.Request r, string name) => r.Form[name] ?? r.Query[name];
 
         [Fact]
-        public void Product_sync_saves_the_shops_listed_products_locally()
+        public void Product_sync_saves_the_shops_listed_products_locally_and_lists_them_with_their_titles()
         {
-            var detail = "{\"code\":\"0\",\"one_stop_service_product_dto\":{\"product_info_dto\":{\"product_id\":{0},\"category_id\":200001,"
-                + "\"subject_list\":[{\"locale\":\"en_US\",\"value\":\"Lamp {0}\"}]},\"product_ext_dto\":{},\"multimedia\":{\"main_image_list\":[\"http://img.test/{0}.jpg\"]},"
+            var detail = "{\"code\":\"0\",\"one_stop_service_product_dto\":{\"product_info_dto\":{\"product_id\":{0},\"category_id\":200001,\"locale\":\"en_US\","
+                + "\"subject_list\":[{\"locale\":\"zh_CN\",\"value\":\"台灯 {0}\"},{\"locale\":\"en_US\",\"value\":\"Lamp {0}\"}]},\"product_ext_dto\":{},\"multimedia\":{\"main_image_list\":[\"http://img.test/{0}.jpg\"]},"
                 + "\"package_dto\":{\"gross_weight\":\"0.5\"},\"product_sku_list\":[{\"sku_code\":\"L-{0}\",\"supply_price\":\"12.5\",\"sku_id\":9{0}}]}}";
             using (var gateway = Gateway((method, r) => method == "aliexpress.choice.products.list"
                 ? "{\"code\":\"0\",\"result\":{\"total_count\":2,\"product_list\":[{\"product_id\":501},{\"product_id\":502}]}}"
@@ -59,6 +59,8 @@ namespace Enterprise.Tests.ChoiceBll
                 Assert.Equal(new long?[] { 501, 502 }, stored.Select(p => p.ProductId).ToArray());
                 Assert.All(stored, p => Assert.True(p.ProLocalId > 0));
                 Assert.Equal(ChoiceOnlineState.ONLINE, stored[0].OnlineState);
+                // the page's rows, as the sync leaves them, carry each title in its product's language
+                Assert.Equal(new[] { "Lamp 501", "Lamp 502" }, bll.Datas.OrderBy(p => p.ProductId).Select(p => p.Subject).ToArray());
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.Choice.BatchEdit.Processor;
 using JSON.GTA.Choice.Entity;
@@ -8,7 +9,7 @@ using JSON.GTA.Ali.Entity;
 namespace JSON.GTA.Choice.BatchEdit.Model
 {
     /// <summary>
-    /// Title edit. The value pairs the product's subject list with the locale picked in LocaleType,
+    /// Title edit. The value pairs the product's subject list with the locale last picked in LocaleTypes,
     /// so processors know which language to change.
     /// </summary>
     class Subject : SimpleModelBase<KeyValuePair<List<ChoiceProductSubject>, Locale>>
@@ -25,7 +26,7 @@ namespace JSON.GTA.Choice.BatchEdit.Model
         protected override KeyValuePair<List<ChoiceProductSubject>, Locale> GetValue(ChoiceProductInfo product)
         {
             // This passes the product's own list, not a copy.
-            return new KeyValuePair<List<ChoiceProductSubject>, Locale>(product.SubjectList, LocaleType);
+            return new KeyValuePair<List<ChoiceProductSubject>, Locale>(product.SubjectList, LocaleTypes.LastOrDefault());
         }
 
         public Locale LocaleType { get; set; }
@@ -66,8 +67,11 @@ namespace JSON.GTA.Choice.BatchEdit.Model
 
         protected override void SetValue(ref ChoiceProductInfo product, KeyValuePair<List<ChoiceProductSubject>, Locale> value)
         {
-            // Only the list is written back. The locale in the pair is ignored here.
+            // The list is written back with the title in the product's language, which the save puts
+            // over that language's entry. The locale in the pair is ignored here.
             product.SubjectList = value.Key;
+            var locale = product.LocaleType;
+            product.Subject = value.Key.FirstOrDefault(o => o.Locale == locale)?.Subject;
         }
 
     }
