@@ -182,9 +182,19 @@ namespace AccountServer
                 ["Account"] = account,
                 ["Password"] = body["Password"],
                 ["IsVerifyPhone"] = true,
-                ["Shops"] = new JArray()
+                ["Shops"] = new JArray(),
+                ["AliLogisticsWays"] = new JArray(SystemWays.Concat(Where("AliLogisticsWays", new JObject { ["MemberId"] = members[account] }, "MemberId")))
             };
         }
+
+        /// <summary>
+        /// The delivery ways every member has, which the code looks up by service name (IsSystem): AliExpress's own
+        /// services, before the ways kept for the member in the file.
+        /// </summary>
+        private static readonly JArray SystemWays = JArray.Parse(@"[
+            {'SeqId':1,'ServiceName':'CAINIAO_STANDARD','DisplayName':'菜鸟无忧物流-标准','IsSystem':true,'IsDefault':true},
+            {'SeqId':2,'ServiceName':'CPAM','DisplayName':'中国邮政挂号小包','IsSystem':true}, {'SeqId':3,'ServiceName':'EMS','DisplayName':'EMS','IsSystem':true},
+            {'SeqId':4,'ServiceName':'DHL','DisplayName':'DHL','IsSystem':true}, {'SeqId':5,'ServiceName':'ARAMEX','DisplayName':'ARAMEX','IsSystem':true}]");
 
         /// <summary>Keeps a member's new shop under the next id, or renews the one of the same type and identity.</summary>
         private JToken AddShop(JObject body)

@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Enterprise.Tests.AccountStandIn;
 using Garnevex.Logistics.Sdk.Enums;
 using JSON.GTA;
 using JSON.GTA.API.Contract;
@@ -104,17 +105,18 @@ namespace Enterprise.Tests.LogisticsNew
         private const string Channels = "[{\"Code\":\"CH1\",\"Name\":\"Parcel\",\"warehouseId\":\"W1\"}]";
         private const string Warehouses = "{\"errorMsg\":\"\",\"data\":[{\"warehouseId\":\"W1\",\"warehouseName\":\"Shenzhen\"}]}";
 
-        /// <summary>Waits for the channel form's background load, then makes the calls its callback makes.</summary>
-        private void Loaded(AddChannelViewModel form)
+        /// <summary>Runs the channel form's load callback, then the callback of the channel query it starts.</summary>
+        private void Loaded()
         {
-            _main.Next();
-            form.CompanyInfo = _bll.GetLogistics(form.SelectCompany);
-            form.Channels = _bll.GetLogisticsChannel(form.SelectCompany, form.Accounts.FirstOrDefault());
+            _main.Next()();
+            _main.Next()();
         }
 
         [Fact]
-        public void AChannelIsAddedForACarrierWithAnAccountFromItsConfig_AndEditingItKeepsItsAccount()
+        public void AChannelIsAddedForACarrierWithAnAccountFromItsConfig_AndADeliveryWayOfTheSignedInMember_AndEditingItKeepsThem()
         {
+            using (new StandIn())
+                Assert.Null(SignIn.Run("seller-69", "pw"));
             var fields = _bll.GetLogistics(LogisticsCompanyEnum.RENLALOR).AuthorizationConfig;
             Assert.Equal(new[] { "CustomerId", "Token" }, fields.Select(f => f.Code));
             SaveAccount(fields, "main", "C1");
@@ -123,10 +125,10 @@ namespace Enterprise.Tests.LogisticsNew
 
             using (var server = LocalServer.InTurn(18116, Channels, Warehouses, Channels, Warehouses))
             {
-                // The window sets the picked company and the form loads its settings and accounts; its callback (which
-                // would open the account window, so it can't run here) shows them and asks the carrier its channels.
+                // The window sets the picked company and the form loads its settings and accounts; its callback shows
+                // them and, as the carrier file names no channels, asks the carrier for them with the first account.
                 var form = new AddChannelViewModel(null) { SelectCompany = LogisticsCompanyEnum.RENLALOR };
-                Loaded(form);
+                Loaded();
                 Assert.Equal("/channel/list", server.Requests[0].Path);
                 Assert.Equal("C1", server.Requests[0].Form["customerId"]);
                 var channel = form.Channels.Single();
@@ -140,6 +142,11 @@ namespace Enterprise.Tests.LogisticsNew
                 remark.Value = "fragile";
                 form.SubmitConfig = new ReadOnlyCollection<LogisticsConfig>(remark.GetProperties().ToList());
                 Assert.Equal("", form.Error);
+                // The Taobao delivery-way row offers the ways the member signed in with; with none picked the save refuses.
+                var mapping = form.LogisticsMappings.Single();
+                Assert.Equal("请选择对应Taobao平台的发货物流方式！", mapping.Error);
+                mapping.SelectAliLogistics = mapping.MemberAliLogistics.Single(w => w.IsSystem && w.ServiceName == "CAINIAO_STANDARD");
+                Assert.Equal("", mapping.Error);
                 Assert.True(form.Save());
                 var saved = _bll.LogisticsDatas.Single();
                 Assert.Equal(new object[] { "CH1", "Parcel(Shenzhen)", spare.SeqId, (int)LogisticsCompanyEnum.RENLALOR },
@@ -147,7 +154,8 @@ namespace Enterprise.Tests.LogisticsNew
                 Assert.Contains("fragile", saved.LogisticsConfiguration);
 
                 var edit = new AddChannelViewModel(saved) { SelectCompany = LogisticsCompanyEnum.RENLALOR };
-                Loaded(edit);
+                Loaded();
+                Assert.Equal("CAINIAO_STANDARD", edit.LogisticsMappings.Single().SelectAliLogistics.ServiceName);
                 edit.SelectChannel = edit.Channels.Single(c => c.Code == edit.SelectChannelCode);
                 edit.CustomName = "US parcel";
                 Assert.True(edit.Save());
