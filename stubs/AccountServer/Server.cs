@@ -44,12 +44,12 @@ namespace AccountServer
                 // The shared translation user belongs to a paid service pack: none is handed out.
                 ["MsMember/SelectHwShopInfo"] = b => JValue.CreateNull(),
                 ["Inventory/GetExchangeRate"] = b => List("ExchangeRates"),
-                ["Authorization/GetCode"] = b => Codes()[b["Identification"]?.ToString() ?? ""],
+                ["Authorization/GetCode"] = GetCode,
                 ["GTAErrorHelp/GetPlatformErrorHelp"] = b => Where("ErrorHelps", b, "MethodName", "ErrorCode"),
                 ["GTAErrorHelp/GetErrorHelp"] = b => Where("ErrorHelps", b, "Code").FirstOrDefault(),
                 ["GTAErrorHelp/SaveLazadaError"] = b => AddAll("LazadaErrors", new JArray(b), null),
                 ["Shop/GetShops"] = b => Where("Shops", b, "MemberId"),
-                ["Shop/AddShop"] = AddShop,
+                ["Shop/AddShop"] = b => { SpendHandedCodes(); return AddShop(b); },
                 ["Shop/UpdateCurrency"] = b => Put("Currencies", b, "MemberId", "ShopIdentity"),
                 ["Shop/GetPurchase"] = b => false,
                 ["GtaLogin/GetShopById"] = ShopToken,
@@ -263,6 +263,25 @@ namespace AccountServer
         private JArray List(string name) => Section<JArray>(name);
 
         private JObject Codes() => Section<JObject>("AuthorizationCodes");
+
+        /// <summary>
+        /// The code kept for an identification. A code authorises one add: the add reads it more than once, and once
+        /// handed out it is spent when the next shop is kept (Shop/AddShop), so a later add under it gets none.
+        /// </summary>
+        private JToken GetCode(JObject body)
+        {
+            string identification = body["Identification"]?.ToString() ?? "";
+            if (Codes()[identification] != null)
+                Section<JObject>("HandedCodes")[identification] = true;
+            return Codes()[identification];
+        }
+
+        private void SpendHandedCodes()
+        {
+            foreach (var handed in Section<JObject>("HandedCodes").Properties().ToList())
+                Codes().Remove(handed.Name);
+            Section<JObject>("HandedCodes").RemoveAll();
+        }
 
         /// <summary>
         /// TikTok Shop sends the seller's browser back here (the program's TikTok:RedirectUrl) with its code and the

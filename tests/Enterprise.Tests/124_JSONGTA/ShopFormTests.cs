@@ -8,7 +8,7 @@ using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
 using JSON.GTA.Lazada.BLL;
 using JSON.GTA.Shopee;
-using JSON.GTA.Shopify.BLL;
+using JSON.GTA.Shopify;
 using JSON.GTA.Utilities;
 using MS.Shopee.Sdk2;
 using MS.Shopify.Sdk;
@@ -86,38 +86,40 @@ namespace Enterprise.Tests.Start
         }
 
         [Fact]
-        public void Shopify_ShopAddedThroughTheAuthorisationPage_KeepsItsTokenWithTheStandIn_AndListsItsProductsWithIt()
+        public void Shopify_ShopAddedThroughTheAuthorisationPage_ListsItsProductsWithTheKeptToken_ASecondAddWithoutAuthorisationIsRefused()
         {
             string memberService = ShopifyBase.SaveShopInfoUrl;
             ShopifyBase.SaveShopInfoUrl = _account.Address.TrimEnd('/'); // the start's ShopifyMemberUrl
             bool perUser = false;
+            var unused = new HashSet<string>();
             using (var shopify = new LocalServer(18113, r =>
             {
                 if (r.Path == "/admin/oauth/authorize")
                 {
                     perUser = r.Query["grant_options[]"] == "per-user";
+                    unused.Add("sf-30");
                     return Back(r.Query["redirect_uri"], "code=sf-30");
                 }
-                // The token answer names the user only for a per-user grant.
-                return LocalServer.Json(r.Path.EndsWith("access_token.json") ? "{\"access_token\":\"AT-F30\"" + (perUser ? ",\"associated_user\":{\"id\":3130}}" : "}")
-                    : r.Path.EndsWith("shop.json") ? "{\"shop\":{\"currency\":\"EUR\"}}"
+                // Only a code it gave, once; the token answer names the user only for a per-user grant.
+                if (r.Path.EndsWith("access_token.json"))
+                    return LocalServer.Json(!unused.Remove(r.Query["code"]) ? "{\"error\":\"invalid_request\"}"
+                        : "{\"access_token\":\"AT-F30\"" + (perUser ? ",\"associated_user\":{\"id\":3130}}" : "}"));
+                return LocalServer.Json(r.Path.EndsWith("shop.json") ? "{\"shop\":{\"currency\":\"EUR\"}}"
                     : r.Path.EndsWith("products.json") ? "{\"products\":[{\"id\":5,\"title\":\"Mug\",\"variants\":[]}]}" : "{\"collects\":[]}");
             }))
             {
                 try
                 {
                     Assert.Contains("Authorised", new WebClient().DownloadString(Authorization.OpenUrl((int)ShopType.Shopify, "mugs.myshopify.com")));
-                    // ShopifyShopContrller.Add's calls (the controller is a WPF type): the shop under the user the token names.
-                    var login = new ShopifyLoginBLL();
-                    Assert.True(ShopForm.Add(() => null, () =>
-                    {
-                        var info = login.AuthorVerifi("mugs.myshopify.com", Authorization.GetCode());
-                        var added = new OnlineShop(0, ShopType.Shopify, info.Id) { AccessToken = info.AccessToken, Authrized = true };
-                        added.Currency = login.GetCurrency(added);
-                        return added;
-                    }));
+                    var controller = (ShopifyShopContrller)ShopifyShopContrller.Current;
+                    controller.ShopifyShopName = "mugs";
+                    Assert.True(ShopForm.Add(controller.AddV2, controller.Add));
                     var shop = AppContext.AssociatedShops.Single(s => s.ShopType == ShopType.Shopify);
                     Assert.Equal(("3130", "EUR"), (shop.ShopIdentity, shop.Currency));
+
+                    // The form shown again, its name left empty and no authorisation made: the code was spent.
+                    controller.ShopifyShopName = string.Empty;
+                    Assert.Equal("授权失败，请按授权流程完成授权", Assert.Throws<ArgumentException>(() => ShopForm.Add(controller.AddV2, controller.Add)).Message);
 
                     ShopifyBase.dics.Remove(3130); // as after a restart: the token comes from the stand-in
                     string next = null;
