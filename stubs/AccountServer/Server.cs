@@ -222,14 +222,16 @@ namespace AccountServer
 
         /// <summary>
         /// The marks every member has, which the code puts on and looks for by number: the product checks' marks of
-        /// Lazada, Shopee and Choice (named as Shopee's check names them) and the 新顺友 carrier's IOSS order marks
+        /// Lazada, Shopee and Choice (named as Shopee's check names them), the repeated-product mark 8 of Shopee and Lazada,
+        /// the print window's mark 102 on each parcel printed with 自动标记, and the 新顺友 carrier's IOSS order marks
         /// (268363: the shop's tax number; 268362, 268364: the order's own).
         /// </summary>
         private static readonly JArray SystemMarks = JArray.Parse(@"[
             {'SeqId':288303,'Name':'通用属性没有选择','MType':3}, {'SeqId':288304,'Name':'产品主图有问题','MType':3},
             {'SeqId':288305,'Name':'通用属性用到了自定义属性','MType':3}, {'SeqId':288337,'Name':'标题涉及品牌词','MType':3},
             {'SeqId':288338,'Name':'属性图片有问题','MType':3}, {'SeqId':268362,'Name':'订单IOSS税号1','MType':1},
-            {'SeqId':268363,'Name':'店铺IOSS税号','MType':1}, {'SeqId':268364,'Name':'订单IOSS税号2','MType':1}]");
+            {'SeqId':268363,'Name':'店铺IOSS税号','MType':1}, {'SeqId':268364,'Name':'订单IOSS税号2','MType':1},
+            {'SeqId':8,'Name':'重复产品','MType':3}, {'SeqId':102,'Name':'已打印','MType':1}]");
 
         /// <summary>A new mark of the member, numbered on from the last.</summary>
         private JToken AddMark(JObject body)

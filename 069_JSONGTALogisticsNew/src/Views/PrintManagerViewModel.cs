@@ -343,34 +343,42 @@ namespace JSON.GTA.LogisticsNew.Views
                 //如果格式选择PDF文件，且需要合并的
                 if (this.PrintSetting.SelectPrintType == PrintTypeEnum.生成PDF文件 && PrintSetting.IsMerge)
                 {
-
-                    // The save dialog is shown from this worker-thread method.
-                    var dialog = new SaveFileDialog
-                    {
-                        Filter = "PDF文件|*.pdf",
-                        FilterIndex = 0,
-                        FileName = DateTime.Now.ToString("'物流面单文件'yyyyMMdd_HHmmss")
-                    };
-                    if (dialog.ShowDialog() == true)
-                    {
-                        var saveFilename = dialog.FileName; //保存文件名称
-                        // Only the successful orders are merged, in the same order as the batch.
-                        if (MergePDFs(successdatas, saveFilename))
-                        {
-                            if (!string.IsNullOrWhiteSpace(saveFilename) && System.IO.File.Exists(saveFilename))
-                            {
-                                if (MessageBoxHelper.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
-                                {
-                                    ProcessHelper.OpenFile(saveFilename);
-                                }
-                            }
-                        }
-                    }
+                    SaveMerged(successdatas);
                 }
             }
             // This runs on the worker thread, so the category counts are updated through property
             // notifications that come from that thread.
             ReCount();
+        }
+
+        /// <summary>
+        /// Asks where the merged file goes, merges the printed orders' labels into it and offers to open it. Its
+        /// dialogs are WPF types, so they stay out of Print: printing and its automatic mark run where WPF does not load.
+        /// </summary>
+        private static void SaveMerged(IEnumerable<PrintManagerModel> successdatas)
+        {
+            // The save dialog is shown from the worker thread.
+            var dialog = new SaveFileDialog
+            {
+                Filter = "PDF文件|*.pdf",
+                FilterIndex = 0,
+                FileName = DateTime.Now.ToString("'物流面单文件'yyyyMMdd_HHmmss")
+            };
+            if (dialog.ShowDialog() == true)
+            {
+                var saveFilename = dialog.FileName; //保存文件名称
+                // Only the successful orders are merged, in the same order as the batch.
+                if (MergePDFs(successdatas, saveFilename))
+                {
+                    if (!string.IsNullOrWhiteSpace(saveFilename) && System.IO.File.Exists(saveFilename))
+                    {
+                        if (MessageBoxHelper.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
+                        {
+                            ProcessHelper.OpenFile(saveFilename);
+                        }
+                    }
+                }
+            }
         }
 
         #region 合并PDF文件

@@ -96,7 +96,7 @@ namespace Enterprise.Tests.LazadaBll
                         bll.DownloadByProductIds(new long[] { 556 }, new JSON.GTA.Tasks.GTATask("sync", new Action(() => { })));
                         var row = bll.Datas.Single(p => p.ProductId == 556);
                         WaitFor(() => row.Marks != null && row.Marks.Any(m => m.SeqId == 288304));
-                        Assert.Equal("产品主图有问题", row.Marks?.Single().Name);
+                        Assert.Equal(288304, row.Marks?.Single().SeqId);
                     }
                 }
                 finally

@@ -189,18 +189,43 @@ namespace Enterprise.Tests.LogisticsNew
             Assert.Equal("ServiceError:bad address", orders[1].Message);
             Assert.Null(orders[1].Result);
 
-            // The print window lists the parcels kept from the submit; its print (whose method also holds the PDF save
-            // dialog, so it can't run here) fetches each label through the parcel's channel and account.
+            // The print window lists the parcels kept from the submit; its print fetches each label through the parcel's
+            // channel and account.
             LogisticsCentre.KeepSubmitted(orders);
             var parcels = LogisticsCentre.Submitted.Where(p => p.PackageId.StartsWith("PO-69-")).ToList();
             LogisticsCentre.Submitted.RemoveAll(parcels.Contains);
-            var setting = new PrintSettingModel { SelectPrintType = PrintTypeEnum.生成PDF文件 };
-            var print = new PrintManagerViewModel(setting, parcels, marks => { });
-            Assert.Equal("TN1", print.Datas.Single().PrintNo);
-            _main.Next();
-            _bll.PrintSingLabels(parcels[0], setting, 1, DateTime.Now);
-            Assert.Equal(PrintStatusEnum.PrintFail, parcels[0].PrintStatus);
-            Assert.Equal("RENLALOR不支持此操作", parcels[0].Message);
+            var instance = typeof(JSON.GTA.BLL.MarkBLL).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var before = instance.GetValue(null);
+            var saved = new List<PrintManagerModel>();
+            try
+            {
+                instance.SetValue(null, null); // the account's marks as the account stand-in gives them
+                using (new AccountStandIn.StandIn())
+                {
+                    var setting = new PrintSettingModel { SelectPrintType = PrintTypeEnum.生成PDF文件 };
+                    var print = new PrintManagerViewModel(setting, parcels, marks => { });
+                    Assert.Equal("TN1", print.Datas.Single().PrintNo);
+                    _main.Next();
+                    Assert.Equal(PrintStatusEnum.PrintFail, parcels[0].PrintStatus);
+                    Assert.Equal("RENLALOR不支持此操作", parcels[0].Message);
+
+                    // Through a GYYT channel (its file points at the local server), which gives the label, with 自动标记
+                    // ticked: the parcel gets the account's mark 102 and is handed on to be saved.
+                    _bll.SaveOrUpdateLogisticsConfig(new JSON.GTA.API.Contract.Entity.LogisticsManager { Name = "GYYT parcel", LogisticsCompany = (int)LogisticsCompanyEnum.GYYT, LogisticsChannelId = "G1", IsEnable = true });
+                    parcels[0].LogisticsServiceId = _bll.LogisticsDatas.Single(c => c.Name == "GYYT parcel").SeqId;
+                    using (LocalServer.InTurn(18116, "{\"status\":1,\"errormsg\":\"\",\"printurl\":\"http://127.0.0.1:18116/label.pdf\"}", "%PDF-1.4"))
+                    {
+                        new PrintManagerViewModel(new PrintSettingModel { SelectPrintType = PrintTypeEnum.生成PDF文件, IsAutoMark = true }, parcels, saved.AddRange);
+                        _main.Next();
+                    }
+                }
+            }
+            finally
+            {
+                instance.SetValue(null, before);
+            }
+            Assert.Equal(PrintStatusEnum.PrintSuccess, parcels[0].PrintStatus);
+            Assert.Equal(102, saved.Single().Marks.Single().SeqId);
         }
 
         [Fact]

@@ -25,20 +25,13 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
         {
             var dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin", "Config");
             Directory.CreateDirectory(dir);
-            // RENLALOR's shipped file (its account fields and channel setting), pointed at the local server.
-            File.WriteAllText(Path.Combine(dir, "RENLALOR.json"), File.ReadAllText(Path.Combine(dir, "RENLALOR.json")).Replace("http://renlalor.example/api/", Host));
+            // The shipped files (their account fields and channel settings), pointed at the local servers.
+            foreach (var (code, host, local) in new[] { ("RENLALOR", "http://renlalor.example/api/", Host), ("GYYT", "http://gyyt.example/", Host),
+                ("WSYOverseas", "http://wsyoverseas.example/", Host), ("YiYuTong", "http://yiyutong.example/", SecondHost),
+                ("Etg56", "http://sys.etg56.com:8880/", SecondHost), ("Bdt", "http://post.8dt.com/", SecondHost) })
+                File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
-            File.WriteAllText(Path.Combine(dir, "GYYT.json"),
-                "{\"Code\":\"GYYT\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "gyyt/order\"}}");
-            File.WriteAllText(Path.Combine(dir, "WSYOverseas.json"),
-                "{\"Code\":\"WSYOverseas\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + Host + "wsy/api\"}}");
-            File.WriteAllText(Path.Combine(dir, "YiYuTong.json"),
-                "{\"Code\":\"YiYuTong\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "yyt/\"}}");
-            File.WriteAllText(Path.Combine(dir, "Etg56.json"),
-                "{\"Code\":\"Etg56\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "etg56/ParcelOprWebService\"}}");
-            File.WriteAllText(Path.Combine(dir, "Bdt.json"),
-                "{\"Code\":\"Bdt\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"SubmitUri\":\"" + SecondHost + "bdt/ParcelOprWebService\"}}");
         }
 
         private static LogisticsService CreateService()
@@ -159,7 +152,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
 
                 var result = service.SubMit(data);
                 var sent = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
-                Assert.Equal("/gyyt/order", server.Requests[0].Path);
+                Assert.Equal("/order/create", server.Requests[0].Path);
                 Assert.Equal("createOrder", (string)sent["method"]);
                 Assert.Equal("C7", (string)sent["customerCode"]);
                 Assert.Equal("P7", (string)sent["orderlist"][0]["orderno"]);
@@ -198,7 +191,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
 
                 var result = service.SubMit(data);
                 var body = server.Received().Body;
-                Assert.Equal("/wsy/api", server.Requests[0].Path);
+                Assert.Equal("/default/svc/web-service", server.Requests[0].Path);
                 Assert.Contains("createOrder", body);
                 Assert.Contains("\"warehouse_code\":\"WH1\"", body);
                 Assert.Contains("\"shipping_method\":\"EXP\"", body);
@@ -238,7 +231,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
 
                 var result = service.LogisticsForecast(data);
                 var sent = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
-                Assert.Equal("/yyt/createOrder", server.Requests[0].Path);
+                Assert.Equal("/api/createOrder", server.Requests[0].Path);
                 Assert.Equal("C3", (string)sent["verify"]["customerCode"]);
                 Assert.Equal("LX1", (string)sent["OrderDatas"][0]["trackNumber"]);
                 Assert.Equal("CH3", (string)sent["OrderDatas"][0]["channelCode"]);
@@ -278,7 +271,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 var result = service.SubMit(data);
                 var add = server.Received(1).Body;
                 var forecast = server.Received(2).Body;
-                Assert.Equal("/etg56/ParcelOprWebService", server.Requests[0].Path);
+                Assert.Equal("/wb_lc/cxf/ParcelOprWebService", server.Requests[0].Path);
                 Assert.Contains("<arg0>U6</arg0><arg1>W6</arg1><arg2>", add);
                 Assert.Contains("<apmethod>CH6</apmethod>", add);
                 Assert.Contains("<apItemTitle>S6(Cup)*2</apItemTitle>", add);
@@ -309,7 +302,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 });
 
                 var channels = service.GetLogisticsChannels();
-                Assert.Equal("/bdt/ParcelOprWebService", server.Received().Path);
+                Assert.Equal("/wb_lc/cxf/ParcelOprWebService", server.Received().Path);
                 Assert.Contains("queryShipType", server.Requests[0].Body);
                 Assert.Contains("<arg0>U8</arg0><arg1>W8</arg1>", server.Requests[0].Body);
                 Assert.Equal(new[] { "E1:Express", "P1:Post" }, channels.ConvertAll(c => c.Code + ":" + c.Title));
@@ -323,17 +316,20 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
         public void EveryCarrierFileNamesAProviderTheServiceFinds()
         {
             var companies = CompanyInfoConfig.GetLogisticsList();
-            var providers = typeof(LogisticsService).Assembly.GetTypes().Count(t => typeof(LogisticsProviderBase).IsAssignableFrom(t) && !t.IsAbstract && !t.IsDefined(typeof(ObsoleteAttribute), false));
+            var providers = typeof(LogisticsService).Assembly.GetTypes().Where(t => typeof(LogisticsProviderBase).IsAssignableFrom(t) && !t.IsAbstract && !t.IsDefined(typeof(ObsoleteAttribute), false));
+            var provider = typeof(LogisticsService).GetField("_provider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var found = new HashSet<Type>();
 
             Assert.Equal(Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin", "Config"), "*.json").Length, companies.Count);
-            Assert.True(companies.Count >= providers);
             foreach (var company in companies)
             {
                 var account = (company.AuthorizationConfig ?? new JsonConfigMap[0]).Select(m => new ConfigInfo { Identity = m.Code, ConfigValue = m.Title }).ToList();
                 Assert.All(account, a => Assert.False(string.IsNullOrWhiteSpace(a.Identity)));
                 Assert.All(company.AllConfig ?? new JsonConfigMap[0], m => Assert.NotEqual(LpsConfigGroupEnum.Authorization, m.Group));
-                new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = company.Code, AuthInfo = account });
+                found.Add(provider.GetValue(new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = company.Code, AuthInfo = account })).GetType());
             }
+            // every provider is reached through a carrier file
+            Assert.Empty(providers.Where(t => !found.Contains(t)).Select(t => t.Name));
         }
     }
 }
