@@ -258,15 +258,22 @@ namespace Enterprise.Tests.ChoiceJobs
                 ((List<Locale>)subjectModel.GetProperty("LocaleTypes").GetValue(title)).Add(Locale.en_US);
                 title.SelectedProcessorIndex = 0;
                 title.GetSelectedProcessor().SetArgument("New ");
+                // 描述 后面添加 in the same language
+                var detailModel = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.Detail");
+                var description = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(detailModel, _shop);
+                ((List<Locale>)detailModel.GetProperty("LocaleTypes").GetValue(description)).Add(Locale.en_US);
+                description.SelectedProcessorIndex = 1;
+                description.GetSelectedProcessor().SetArgument("<p>Sale</p>");
                 var edit = typeof(BatchEditHelper).GetMethod("EditAndSaveData", BindingFlags.NonPublic | BindingFlags.Instance);
 
                 foreach (var product in synced)
-                    Assert.True((bool)edit.Invoke(new BatchEditHelper(), new object[] { bll, product.ProLocalId, new[] { new ActionItem(price), new ActionItem(title) }, false }));
+                    Assert.True((bool)edit.Invoke(new BatchEditHelper(), new object[] { bll, product.ProLocalId, new[] { new ActionItem(price), new ActionItem(title), new ActionItem(description) }, false }));
 
                 var saved = synced.Select(p => bll.QureyLocalProductById(p.ProLocalId)).ToArray();
                 Assert.All(saved, p => Assert.Equal(14.5, p.SkuPriceList.Single().SupplyPrice));
                 Assert.Equal(new[] { "New Reading lamp 801", "New Lamp 802" }, saved.Select(p => p.SubjectList.Single(s => s.Locale == Locale.en_US).Subject).ToArray());
                 Assert.Equal("台灯 802", saved[1].SubjectList.Single(s => s.Locale == Locale.zh_CN).Subject);
+                Assert.Equal("<p>Sale</p>", ((ProductDetailNewForHtml)saved[0].DetailSourceList.Single(d => d.LocaleType == Locale.en_US).WebDetail.Last()).Contents);
             }
         }
     }

@@ -4,6 +4,7 @@ using JSON.GTA.Choice.Entity;
 using JSON.GTA.Entity;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using JSON.GTA.Ali.Entity;
 
 namespace JSON.GTA.Choice.BatchEdit.Model
@@ -67,11 +68,11 @@ namespace JSON.GTA.Choice.BatchEdit.Model
 
         /// <summary>
         /// The locale is carried alongside the details so that processors can tell which language
-        /// to edit. It is read from LocaleType at the moment of the call.
+        /// to edit. It is the one last picked in LocaleTypes at the moment of the call.
         /// </summary>
         protected override KeyValuePair<ReadOnlyCollection<DeTailLocale>, Locale> GetValue(ChoiceProductInfo product)
         {
-            return new KeyValuePair<ReadOnlyCollection<DeTailLocale>, Locale>(product.DetailSourceList, LocaleType);
+            return new KeyValuePair<ReadOnlyCollection<DeTailLocale>, Locale>(product.DetailSourceList, LocaleTypes.LastOrDefault());
         }
 
         /// <summary>
