@@ -213,7 +213,7 @@ namespace Enterprise.Tests.LogisticsNew
                     var setting = new PrintSettingModel { SelectPrintType = PrintTypeEnum.生成PDF文件 };
                     var print = new PrintManagerViewModel(setting, parcels, marks => { });
                     Assert.Equal("TN1", print.Datas.Single().PrintNo);
-                    _main.Next();
+                    while (print.IsWaiting) _main.Next()(); // the print's own callback ends its wait
                     Assert.Equal(PrintStatusEnum.PrintFail, parcels[0].PrintStatus);
                     Assert.Equal("RENLALOR不支持此操作", parcels[0].Message);
 
@@ -223,8 +223,8 @@ namespace Enterprise.Tests.LogisticsNew
                     parcels[0].LogisticsServiceId = _bll.LogisticsDatas.Single(c => c.Name == "GYYT parcel").SeqId;
                     using (LocalServer.InTurn(18116, "{\"status\":1,\"errormsg\":\"\",\"printurl\":\"http://127.0.0.1:18116/label.pdf\"}", "%PDF-1.4"))
                     {
-                        new PrintManagerViewModel(new PrintSettingModel { SelectPrintType = PrintTypeEnum.生成PDF文件, IsAutoMark = true }, parcels, saved.AddRange);
-                        _main.Next();
+                        print = new PrintManagerViewModel(new PrintSettingModel { SelectPrintType = PrintTypeEnum.生成PDF文件, IsAutoMark = true }, parcels, saved.AddRange);
+                        while (print.IsWaiting) _main.Next()();
                     }
                 }
             }
