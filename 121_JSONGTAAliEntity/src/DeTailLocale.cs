@@ -65,9 +65,6 @@ namespace JSON.GTA.Ali.Entity
         }
 
         /// <summary>
-        /// 详情的可读文字：html 去掉标签，图文取其文字，图片取其地址。
-        /// </summary>
-        /// <summary>
         /// The modules of mobile details read from a PC detail, in order. With splitTitle a text's first line
         /// becomes its title.
         /// </summary>
@@ -87,6 +84,9 @@ namespace JSON.GTA.Ali.Entity
             return result;
         }
 
+        /// <summary>
+        /// 详情的可读文字：html 去掉标签，图文取其文字，图片取其地址。
+        /// </summary>
         public static string DisplayDatasConvert(List<ProductDetailNew> details)
         {
             if (details == null)
