@@ -36,7 +36,7 @@ namespace JSON.GTA.Ali.Entity
 
         protected override void BindOwn(List<AliProductProperty> properties)
         {
-            var text = Of(properties, Id).FirstOrDefault()?.AttrValue;
+            var text = properties.FirstOrDefault()?.AttrValue;
             var parts = (text ?? string.Empty).Split(new[] { ' ' }, 2);
             var unit = parts.Length > 1 ? Units?.FirstOrDefault(u => u.UnitName == parts[1].Trim()) : null;
             SelectedUnit = unit;

@@ -28,7 +28,7 @@ namespace JSON.GTA.Ali.Entity
 
         protected override void BindOwn(List<AliProductProperty> properties)
         {
-            var property = Of(properties, Id).FirstOrDefault();
+            var property = properties.FirstOrDefault();
             StartValue = property?.AttrValueStart;
             EndValue = property?.AttrValueEnd;
             SelectedUnit = Units?.FirstOrDefault(u => u.UnitName == property?.AttrValueUnit);

@@ -42,10 +42,8 @@ namespace JSON.GTA.Ali.Entity
 
         protected override void BindOwn(List<AliProductProperty> properties)
         {
-            var ids = Of(properties, Id).Select(p => p.AttrValueId).ToList();
-            SelectedItems.Clear();
-            foreach (var value in Values.Where(v => ids.Contains(v.Id)))
-                SelectedItems.Add(value);
+            var ids = properties.Select(p => p.AttrValueId).ToList();
+            ReplaceSelection(Values.Where(v => ids.Contains(v.Id)));
         }
 
         /// <summary>
