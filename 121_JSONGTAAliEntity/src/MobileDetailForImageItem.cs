@@ -18,13 +18,7 @@ namespace JSON.GTA.Ali.Entity
         /// </summary>
         public static MobileDetailForImageItem GetImageSize(System.Uri uri, JSON.GTA.Entity.SelectImageType type)
         {
-            byte[] bytes;
-            if (uri.IsFile)
-                bytes = System.IO.File.ReadAllBytes(uri.LocalPath);
-            else
-                using (var client = new System.Net.WebClient())
-                    bytes = client.DownloadData(uri);
-            using (var image = System.Drawing.Image.FromStream(new System.IO.MemoryStream(bytes)))
+            using (var image = JSON.GTA.Utilities.ImageUtility.GetImageSize(uri.AbsoluteUri))
                 return new MobileDetailForImageItem { ImgUrl = uri.IsFile ? uri.LocalPath : uri.AbsoluteUri, Width = image.Width, Height = image.Height };
         }
 
