@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using JSON.GTA.ControlLibrary;
+using JSON.GTA.Utilities;
 
 namespace JSON.GTA.Ali.ViewModels
 {
@@ -53,14 +53,8 @@ namespace JSON.GTA.Ali.ViewModels
         private static byte[] Encode(IEnumerable<string> uris)
         {
             var encoder = new GifBitmapEncoder();
-            using (var client = new WebClient())
-            {
-                foreach (var uri in uris)
-                {
-                    var bytes = uri.StartsWith("http", StringComparison.OrdinalIgnoreCase) ? client.DownloadData(uri) : File.ReadAllBytes(uri);
-                    encoder.Frames.Add(BitmapFrame.Create(new MemoryStream(bytes), BitmapCreateOptions.None, BitmapCacheOption.OnLoad));
-                }
-            }
+            foreach (var uri in uris)
+                encoder.Frames.Add(BitmapFrame.Create(new MemoryStream(ImageUtility.DownloadImage(uri)), BitmapCreateOptions.None, BitmapCacheOption.OnLoad));
             using (var stream = new MemoryStream())
             {
                 encoder.Save(stream);
