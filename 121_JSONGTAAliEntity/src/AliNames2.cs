@@ -19,5 +19,10 @@ namespace JSON.GTA.Ali.Entity
         public string NameCn => this["zh"];
 
         public string NameEn => this["en"];
+
+        /// <summary>
+        /// The Chinese name, which lists and saved mappings show (as the attribute's DisplayName).
+        /// </summary>
+        public override string ToString() => NameCn;
     }
 }
