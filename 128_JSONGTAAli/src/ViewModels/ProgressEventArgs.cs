@@ -1,30 +1,24 @@
-using System;
+using JSON.GTA.Entity;
 
 namespace JSON.GTA.Ali.ViewModels
 {
     /// <summary>
     /// A progress text a product editor part shows its page.
     /// </summary>
-    public class ProgressMessageEventArgs : EventArgs
+    public class ProgressMessageEventArgs : ProgressMessageEventArgsBase
     {
-        public ProgressMessageEventArgs(string message)
+        public ProgressMessageEventArgs(string message) : base(message)
         {
-            Message = message;
         }
-
-        public string Message { get; private set; }
     }
 
     /// <summary>
     /// Tells the page to show or hide its progress bar.
     /// </summary>
-    public class IsShowProgressBarEventArgs : EventArgs
+    public class IsShowProgressBarEventArgs : IsShowProgressBarEventArgsBase
     {
-        public IsShowProgressBarEventArgs(bool isShow)
+        public IsShowProgressBarEventArgs(bool isShow) : base(isShow)
         {
-            IsShow = isShow;
         }
-
-        public bool IsShow { get; private set; }
     }
 }
