@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using JSON.GTA.API.Contract;
+using JSON.GTA.Entity;
 
 namespace JSON.GTA.Logistics.TELBEDEX
 {
@@ -12,7 +12,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
     /// An order as the order window edits it: the receiver, the payment, the delivery method and place, and the
     /// goods declared (DeclareInvoices), read from the shop's order.
     /// </summary>
-    public class OrderInfo : INotifyPropertyChanged
+    public class OrderInfo : NotifyPropertyBase
     {
         private string _city, _errorMessage;
         private int _pay;
@@ -145,13 +145,6 @@ namespace JSON.GTA.Logistics.TELBEDEX
                 Comment = p.Remark
             }));
             OnPropertyChanged(null);
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         private void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
