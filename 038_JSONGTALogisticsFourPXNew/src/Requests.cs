@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using System.ComponentModel;
+using JSON.GTA.Entity;
 
 namespace JSON.GTA.Logistics.FourPXNew
 {
@@ -75,7 +75,7 @@ namespace JSON.GTA.Logistics.FourPXNew
     /// An order's receiver as the order window edits it. Made from positional values it is the create-order
     /// request's receiver, whose fields no file names, and refuses.
     /// </summary>
-    public class Receiver : INotifyPropertyChanged
+    public class Receiver : NotifyPropertyBase
     {
         private string _phone, _houseNumber;
 
@@ -128,13 +128,6 @@ namespace JSON.GTA.Logistics.FourPXNew
         public string Error
         {
             get { return string.IsNullOrWhiteSpace(Name) ? "收件人姓名不能为空" : string.Empty; }
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        private void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }
