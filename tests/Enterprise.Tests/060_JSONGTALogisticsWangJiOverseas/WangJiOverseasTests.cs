@@ -15,13 +15,18 @@ namespace Enterprise.Tests.WangJiOverseas
     // The carrier at WangJiOverseas:Host (port 18060), created by the start's plug-in loader.
     public class WangJiOverseasTests
     {
-        [Fact]
-        public void QueryLogisticsInfo_SendsTheSavedAccessToken_AndReadsTheTrackCode()
+        private static ILogistics2 Carrier()
         {
             LogisticsClientHelper.Save(LogisticsCompany.Wangji_Overseas, new[] { "refresh-60", "access-60" });
             Helper.Account = null;
-            var carrier = (ILogistics2)LogisticsPlugins.Load(AppDomain.CurrentDomain.BaseDirectory, new List<string>())
+            return (ILogistics2)LogisticsPlugins.Load(AppDomain.CurrentDomain.BaseDirectory, new List<string>())
                 .Single(p => p.Company == LogisticsCompany.WangJiOverseas).Make();
+        }
+
+        [Fact]
+        public void QueryLogisticsInfo_SendsTheSavedAccessToken_AndReadsTheTrackCode()
+        {
+            var carrier = Carrier();
             using (var server = new LocalServer(18060, "{\"meta\":{\"success\":true,\"code\":\"0\"},\"data\":{\"trackCode\":\"WJ0001\"}}"))
             {
                 var result = carrier.QueryLogisticsInfo(new LogisticsPackage { PostAccountId = "77", ActualCarrier = "WJ" }, ShopType.Lazada);
@@ -37,10 +42,7 @@ namespace Enterprise.Tests.WangJiOverseas
         [Fact]
         public void QueryLogisticsInfo_AFailedMeta_GivesTheServersMessage()
         {
-            LogisticsClientHelper.Save(LogisticsCompany.Wangji_Overseas, new[] { "refresh-60", "access-60" });
-            Helper.Account = null;
-            var carrier = (ILogistics2)LogisticsPlugins.Load(AppDomain.CurrentDomain.BaseDirectory, new List<string>())
-                .Single(p => p.Company == LogisticsCompany.WangJiOverseas).Make();
+            var carrier = Carrier();
             using (new LocalServer(18060, "{\"meta\":{\"success\":false,\"code\":\"401\",\"message\":\"token expired\"}}"))
             {
                 var error = Assert.Throws<Exception>(() => carrier.QueryLogisticsInfo(new LogisticsPackage { PostAccountId = "77" }, ShopType.Lazada));
