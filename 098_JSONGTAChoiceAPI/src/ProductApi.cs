@@ -186,8 +186,7 @@ namespace JSON.GTA.Choice.API
             if (products!= null && products.Any())
             {
                 // Up to five products are loaded in parallel, and each runs its own GetProductInfo
-                // retry loop. Several worker threads call choiceProducts.Add, which is a plain
-                // List.
+                // retry loop. The workers add to one plain List, so each add takes its lock.
                 using (var multask = new Multitask<ChoiceProductsListResult.ProductResult.Product_List, ChoiceProductInfo>(5, products,
                     product => {
                         try
@@ -231,7 +230,8 @@ namespace JSON.GTA.Choice.API
                                         }
                                     }
                                 }
-                                choiceProducts.Add(product1);
+                                lock (choiceProducts)
+                                    choiceProducts.Add(product1);
 
                             }
                             return product1;
