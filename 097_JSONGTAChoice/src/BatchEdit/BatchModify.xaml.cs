@@ -877,5 +877,24 @@ namespace JSON.GTA.Choice.BatchEdit
             }
         }
         #endregion
+
+        /// <summary>
+        /// A list of several choices hands what is ticked to its item: the special product types to their
+        /// processor's argument, the values to their attribute.
+        /// </summary>
+        private void MultiSelect_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var list = (ListBox)sender;
+            var special = list.DataContext as SpecialBaseProcessor;
+            if (special != null)
+                special.Argument = list.SelectedItems.Cast<SpecialProductType>().ToArray();
+            var attribute = list.DataContext as AliProductAttribute2WithChildren;
+            if (attribute != null)
+            {
+                attribute.SelectedItems.Clear();
+                foreach (AliProductAttributeValue2 value in list.SelectedItems)
+                    attribute.SelectedItems.Add(value);
+            }
+        }
     }
 }
