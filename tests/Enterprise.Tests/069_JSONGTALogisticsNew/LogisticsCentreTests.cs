@@ -166,6 +166,30 @@ namespace Enterprise.Tests.LogisticsNew
         }
 
         [Fact]
+        public void ACarrierOnNueMensSystemIsListedByItsFile_AndItsChannelFormAsksItsHostForTheChannels()
+        {
+            Assert.Contains(_bll.GetAllLogisticsCompany(), c => c.CompanyEnum == LogisticsCompanyEnum.振华 && c.Title == "振华");
+            Assert.Equal(new[] { "CustomerId", "AccountToken" }, _bll.GetLogistics(LogisticsCompanyEnum.振华).AuthorizationConfig.Select(f => f.Code));
+            _bll.SaveAccount(LogisticsCompanyEnum.振华, new LogisticsCompanyAccount
+            {
+                Name = "main",
+                AccountInfo = JsonConvert.SerializeObject(new[] { new LogisticsConfig { Code = "CustomerId", Value = "C9" }, new LogisticsConfig { Code = "AccountToken", Value = "K9" } })
+            });
+
+            // The file names no channels, so the form asks the carrier (NueMen's system) for them: its timestamp, then EmsKindList.
+            using (var server = LocalServer.InTurn(19500, "{\"ReturnValue\":1700000000}",
+                "{\"ReturnValue\":2,\"List\":[{\"oName\":\"ZH1\",\"cName\":\"振华小包\"},{\"oName\":\"ZH2\",\"cName\":\"振华挂号\"}]}"))
+            {
+                var form = new AddChannelViewModel(null) { SelectCompany = LogisticsCompanyEnum.振华 };
+                Loaded();
+                var query = server.Received(2);
+                Assert.Equal("/cgi-bin/EmsData.dll?DoApp", query.RawUrl);
+                Assert.Contains("\"RequestName\":\"EmsKindList\",\"icID\":\"C9\",\"TimeStamp\":1700000000", query.Body);
+                Assert.Equal(new[] { "ZH1 振华小包", "ZH2 振华挂号" }, form.Channels.Select(c => c.Code + " " + c.Title));
+            }
+        }
+
+        [Fact]
         public void SubmitSendsTheShopsOrdersWithTheChannelsAccount_KeepsTheCarriersRefusal_AndThePrintWindowListsTheOther()
         {
             _bll.SaveAccount(LogisticsCompanyEnum.RENLALOR, Account("main", "C1"));

@@ -28,7 +28,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             // The shipped files (their account fields and channel settings), pointed at the local servers.
             foreach (var (code, host, local) in new[] { ("RENLALOR", "http://renlalor.example/api/", Host), ("GYYT", "http://gyyt.example/", Host),
                 ("WSYOverseas", "http://wsyoverseas.example/", Host), ("YiYuTong", "http://yiyutong.example/", SecondHost),
-                ("Etg56", "http://sys.etg56.com:8880/", SecondHost), ("Bdt", "http://post.8dt.com/", SecondHost) })
+                ("Etg56", "http://sys.etg56.com:8880/", SecondHost), ("Bdt", "http://post.8dt.com/", SecondHost),
+                ("振华", "http://振华.example/", "http://127.0.0.1:19500/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
