@@ -112,9 +112,7 @@ namespace JSON.GTA.Choice.Entity
         /// </summary>
         ShopMainImage = 5,
         // The names the Choice part uses.
-        main600 = 6,
-        main900,
-        Absent,
+        Absent = 6,
         Discount,
         ImageOK
     }

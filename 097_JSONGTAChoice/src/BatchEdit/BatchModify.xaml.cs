@@ -280,7 +280,7 @@ namespace JSON.GTA.Choice.BatchEdit
         private void Add_marketing_Click(object sender, ExecutedRoutedEventArgs e)
         {
             JSON.GTA.Choice.BatchEdit.Processor.ReplaceWishMarketImagesProcessor.MarketingInfo item = e.Parameter as JSON.GTA.Choice.BatchEdit.Processor.ReplaceWishMarketImagesProcessor.MarketingInfo;
-            // Tag "1" targets the main600 slot. Add_marketing uses the local picker and
+            // Tag "1" targets the 3:4 (rectangular) slot. Add_marketing uses the local picker and
             // Add_marketing1 the online one.
             string tag = "1";
             AddImagesS(SelectImageType.Local, tag, item.Models);
@@ -320,8 +320,8 @@ namespace JSON.GTA.Choice.BatchEdit
         }
         /// <summary>
         /// Checks one chosen image against the size rule for its slot and stores its URL there. Tag
-        /// "1" fills main600 and needs width/height exactly 0.75 with width at least 750, so
-        /// 750x1000 and 900x1200 pass and 760x1000 fails. Tag "2" fills main900 and needs a square
+        /// "1" fills rectangular and needs width/height exactly 0.75 with width at least 750, so
+        /// 750x1000 and 900x1200 pass and 760x1000 fails. Tag "2" fills square and needs a square
         /// at least 800 wide, so 800x800 passes and 800x801 fails. Any other image only shows the
         /// size message.
         /// </summary>
@@ -329,13 +329,13 @@ namespace JSON.GTA.Choice.BatchEdit
         {
             JSON.GTA.Ali.Entity.MobileDetailForImageItem imageItem = new JSON.GTA.Ali.Entity.MobileDetailForImageItem();
             // When the list fails IsEmptyAndGreaterThanZero, or holds a single entry, a two-slot
-            // list (main600, main900) is built here. A single entry's URL is carried over into the
+            // list (rectangular, square) is built here. A single entry's URL is carried over into the
             // slot of its own type.
             if (listCommon.IsEmptyAndGreaterThanZero() == false)
             {
                 listCommon = new List<JSON.GTA.Choice.Entity.ChoiceMarketImageInfo>() {
-                     new JSON.GTA.Choice.Entity.ChoiceMarketImageInfo(){ImageType=JSON.GTA.Choice.Entity.ChoiceMarketImageType.main600},
-                new JSON.GTA.Choice.Entity.ChoiceMarketImageInfo(){ImageType=JSON.GTA.Choice.Entity.ChoiceMarketImageType.main900}
+                     new JSON.GTA.Choice.Entity.ChoiceMarketImageInfo(){ImageType=JSON.GTA.Choice.Entity.ChoiceMarketImageType.rectangular},
+                new JSON.GTA.Choice.Entity.ChoiceMarketImageInfo(){ImageType=JSON.GTA.Choice.Entity.ChoiceMarketImageType.square}
                     };
             }
             else
@@ -343,10 +343,10 @@ namespace JSON.GTA.Choice.BatchEdit
                 if (listCommon.Count() == 1)
                 {
                     listCommon = new List<JSON.GTA.Choice.Entity.ChoiceMarketImageInfo>() {
-                     new JSON.GTA.Choice.Entity.ChoiceMarketImageInfo(){ImageType=JSON.GTA.Choice.Entity.ChoiceMarketImageType.main600,
-                            Url=listCommon.FirstOrDefault(o=>o.ImageType==JSON.GTA.Choice.Entity.ChoiceMarketImageType.main600)?.Url},
-                new JSON.GTA.Choice.Entity.ChoiceMarketImageInfo(){ImageType=JSON.GTA.Choice.Entity.ChoiceMarketImageType.main900,
-                Url=listCommon.FirstOrDefault(o=>o.ImageType==JSON.GTA.Choice.Entity.ChoiceMarketImageType.main900)?.Url}
+                     new JSON.GTA.Choice.Entity.ChoiceMarketImageInfo(){ImageType=JSON.GTA.Choice.Entity.ChoiceMarketImageType.rectangular,
+                            Url=listCommon.FirstOrDefault(o=>o.ImageType==JSON.GTA.Choice.Entity.ChoiceMarketImageType.rectangular)?.Url},
+                new JSON.GTA.Choice.Entity.ChoiceMarketImageInfo(){ImageType=JSON.GTA.Choice.Entity.ChoiceMarketImageType.square,
+                Url=listCommon.FirstOrDefault(o=>o.ImageType==JSON.GTA.Choice.Entity.ChoiceMarketImageType.square)?.Url}
                     };
                 }
             }
@@ -356,14 +356,14 @@ namespace JSON.GTA.Choice.BatchEdit
             // the URL and returns.
             if (ImageType == "2" && imageItem.Height == imageItem.Width && imageItem.Width >= 800)
             {
-                listCommon.FirstOrDefault(o => o.ImageType == JSON.GTA.Choice.Entity.ChoiceMarketImageType.main900).Url = absoluteUri;
+                listCommon.FirstOrDefault(o => o.ImageType == JSON.GTA.Choice.Entity.ChoiceMarketImageType.square).Url = absoluteUri;
                 return;
             }
             // The ratio is compared with ==, so it has to come out at exactly 0.75. 750/1000 and
             // 900/1200 do; sizes that are only close do not.
             if (ImageType == "1" && (System.Convert.ToDouble(imageItem.Width) / System.Convert.ToDouble(imageItem.Height) == (double)0.75 && imageItem.Width >= 750))
             {
-                listCommon.FirstOrDefault(o => o.ImageType == JSON.GTA.Choice.Entity.ChoiceMarketImageType.main600).Url = absoluteUri;
+                listCommon.FirstOrDefault(o => o.ImageType == JSON.GTA.Choice.Entity.ChoiceMarketImageType.rectangular).Url = absoluteUri;
                 return;
             }
 
@@ -375,7 +375,7 @@ namespace JSON.GTA.Choice.BatchEdit
             if (e.Parameter != null)
             {
                 JSON.GTA.Choice.BatchEdit.Processor.ReplaceWishMarketImagesProcessor.MarketingInfo item = e.Parameter as JSON.GTA.Choice.BatchEdit.Processor.ReplaceWishMarketImagesProcessor.MarketingInfo;
-                // Tag "2" targets the main900 slot. The AddTwo commands do nothing without a
+                // Tag "2" targets the 1:1 (square) slot. The AddTwo commands do nothing without a
                 // parameter.
                 string tag = "2";
                 AddImagesS(SelectImageType.Local, tag, item.Models);
@@ -398,8 +398,8 @@ namespace JSON.GTA.Choice.BatchEdit
             if (e.Parameter != null)
             {
                 JSON.GTA.Choice.BatchEdit.Processor.ReplaceWishMarketImagesProcessor.MarketingInfo item = e.Parameter as JSON.GTA.Choice.BatchEdit.Processor.ReplaceWishMarketImagesProcessor.MarketingInfo;
-                // Delete clears the main900 slot, and Delete2 below clears main600.
-                item.Models.FirstOrDefault(o => o.ImageType == JSON.GTA.Choice.Entity.ChoiceMarketImageType.main900).Url = null;
+                // Delete clears the square slot, and Delete2 below clears rectangular.
+                item.Models.FirstOrDefault(o => o.ImageType == JSON.GTA.Choice.Entity.ChoiceMarketImageType.square).Url = null;
             }
         }
 
@@ -408,7 +408,7 @@ namespace JSON.GTA.Choice.BatchEdit
             if (e.Parameter != null)
             {
                 JSON.GTA.Choice.BatchEdit.Processor.ReplaceWishMarketImagesProcessor.MarketingInfo item = e.Parameter as JSON.GTA.Choice.BatchEdit.Processor.ReplaceWishMarketImagesProcessor.MarketingInfo;
-                item.Models.FirstOrDefault(o => o.ImageType == JSON.GTA.Choice.Entity.ChoiceMarketImageType.main600).Url = null;
+                item.Models.FirstOrDefault(o => o.ImageType == JSON.GTA.Choice.Entity.ChoiceMarketImageType.rectangular).Url = null;
             }
         }
         #endregion

@@ -39,6 +39,14 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         }
 
         /// <summary>
+        /// Takes no picture, so only the ticks are checked.
+        /// </summary>
+        protected override string VerifyArgument(ImageInDetailProcessor argument)
+        {
+            return argument["IsWebDetail"];
+        }
+
+        /// <summary>
         /// Runs the web and mobile descriptions of one locale separately; a locale with no entry
         /// yet gets a new one, so with both flags set and no entry, two entries for the same locale
         /// can be added.

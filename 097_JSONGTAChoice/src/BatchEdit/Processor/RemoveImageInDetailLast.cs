@@ -38,6 +38,14 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             return new ImageInDetailProcessor();
         }
 
+        /// <summary>
+        /// Takes no picture, so only the ticks are checked.
+        /// </summary>
+        protected override string VerifyArgument(ImageInDetailProcessor argument)
+        {
+            return argument["IsWebDetail"];
+        }
+
         public override void Convert(List<DeTailLocale> values, Locale locale, ImageInDetailProcessor argument)
         {
             if (argument.IsWebDetail)
