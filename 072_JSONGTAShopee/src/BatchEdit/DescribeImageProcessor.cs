@@ -63,8 +63,9 @@ namespace JSON.GTA.Shopee.BatchEdit
             private string _imageUrl;
 
             /// <summary>
-            /// Starts with one null entry, so the image list always has a row to edit; the Process
-            /// code skips null and blank entries.
+            /// Starts with one null entry, so the image list always has a row to edit; ImageUrl
+            /// fills that row and ReplaceImageUrl the matching row of ReplaceImagesUrls. The
+            /// Process code skips null and blank entries.
             /// </summary>
             public Info(DescribeImageEnum describeImageEnum)
             {
@@ -72,6 +73,7 @@ namespace JSON.GTA.Shopee.BatchEdit
                 // This placeholder is why RemoveSpecifiedImage and ReplaceSpecifiedImage see a
                 // non-empty ImagesUrls even before the user picks anything.
                 ImagesUrls.Add(null);
+                ReplaceImagesUrls.Add(new ExtendedDescriptionMode() { FieldType = DescrFieldType.Image });
             }
             public string ImageUrl
             {
@@ -81,9 +83,16 @@ namespace JSON.GTA.Shopee.BatchEdit
                     if (_imageUrl != value)
                     {
                         _imageUrl = value;
+                        ImagesUrls[0] = string.IsNullOrWhiteSpace(value) ? null : new DetailImageInfo(value);
                         OnPropertyChanged("ImageUrl");
                     }
                 }
+            }
+            /// <summary>The new address for the image in ImageUrl, in ReplaceSpecifiedImage mode.</summary>
+            public string ReplaceImageUrl
+            {
+                get { return ReplaceImagesUrls[0].ImageUrl; }
+                set { ReplaceImagesUrls[0].ImageUrl = value; }
             }
             public ObservableCollection<DetailImageInfo> ImagesUrls
             {
