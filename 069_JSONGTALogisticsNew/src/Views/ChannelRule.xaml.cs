@@ -258,8 +258,6 @@ namespace JSON.GTA.LogisticsNew.Views
 
         public bool Save()
         {
-            // The rule is saved with the condition typed in the window.
-            SetCondition();
             // Saving a copy keeps ShopType from being written onto RuleInfo, which the form still
             // shows.
             var entity = new LogistucsChannelRuleModel();

@@ -69,6 +69,7 @@ namespace Enterprise.Tests.LogisticsNew
             rule.Data = new[] { _channel };
             rule.ConditionField = FilterFieldType.CountryCode;
             rule.ConditionValues = "GB,FR";
+            rule.SetCondition();
             Assert.True(rule.Save());
 
             var saved = OrderLogisticsRuleBLL.CreateInstances().ChannelRules.Single();
