@@ -32,6 +32,13 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             return new ImageInDetailProcessor();
         }
         /// <summary>
+        /// Takes no picture, so only the ticks are checked.
+        /// </summary>
+        protected override string VerifyArgument(ImageInDetailProcessor argument)
+        {
+            return argument["IsWebDetail"];
+        }
+        /// <summary>
         /// Overrides the base, which touches only WebDetail, so that MobileDetail is also handled
         /// when IsMobileDetail is set.
         /// </summary>
