@@ -49,7 +49,7 @@ namespace JSON.GTA.Ali.Entity
         /// <summary>
         /// Makes the values given (none for null) the choice.
         /// </summary>
-        protected void ReplaceSelection(IEnumerable<AliProductAttributeValue2> values)
+        public void ReplaceSelection(IEnumerable<AliProductAttributeValue2> values)
         {
             var chosen = (values ?? Enumerable.Empty<AliProductAttributeValue2>()).ToList();
             SelectedItems.Clear();

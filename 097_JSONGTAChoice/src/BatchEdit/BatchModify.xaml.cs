@@ -890,11 +890,7 @@ namespace JSON.GTA.Choice.BatchEdit
                 special.Argument = list.SelectedItems.Cast<SpecialProductType>().ToArray();
             var attribute = list.DataContext as AliProductAttribute2WithChildren;
             if (attribute != null)
-            {
-                attribute.SelectedItems.Clear();
-                foreach (AliProductAttributeValue2 value in list.SelectedItems)
-                    attribute.SelectedItems.Add(value);
-            }
+                attribute.ReplaceSelection(list.SelectedItems.Cast<AliProductAttributeValue2>());
         }
     }
 }
