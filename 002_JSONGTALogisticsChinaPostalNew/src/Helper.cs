@@ -46,9 +46,9 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             List<Channel> list = new List<Channel>();
             if (File.Exists(GetdataExcel()))
             {
-                // FileMode.Open without a share mode takes an exclusive read, so the spreadsheet
-                // must not be open elsewhere while this runs.
-                using (Stream stream = new FileStream(GetdataExcel(), FileMode.Open))
+                // Opened for reading only; the spreadsheet must not be open for writing elsewhere
+                // while this runs.
+                using (Stream stream = new FileStream(GetdataExcel(), FileMode.Open, FileAccess.Read))
                 {
                     var workBook = new HSSFWorkbook(stream);
 
