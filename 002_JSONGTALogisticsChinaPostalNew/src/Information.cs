@@ -233,10 +233,10 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                         // never validated.
                         if ((this.DeclareSource == "1" ) && string.IsNullOrWhiteSpace(this.IdNo))
                             return "当为个人申报时,需填写身份证号码";
-                        // Accepts exactly 18 or exactly 15 digits; an 18-character number ending
-                        // in a letter is rejected. The empty check above comes first, so IsMatch
+                        // Accepts exactly 15 digits, or 17 digits followed by a digit or X/x as the
+                        // check character. The empty check above comes first, so IsMatch
                         // never receives null.
-                        if (this.DeclareSource == "1" && !new Regex("(^\\d{18}$)|(^\\d{15}$)").IsMatch(this.IdNo))
+                        if (this.DeclareSource == "1" && !new Regex("(^\\d{17}[\\dXx]$)|(^\\d{15}$)").IsMatch(this.IdNo))
                             return "身份证号码格式错误";
                         break;
                 }
