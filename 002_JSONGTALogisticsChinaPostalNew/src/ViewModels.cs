@@ -457,9 +457,9 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                 {
                     // Every '&' is stripped from the serialized request, including any inside
                     // names, addresses or URLs, before it is posted.
-                    var json = JsonDatas(order).Replace("&", "");
                     try
                     {
+                        var json = JsonDatas(order).Replace("&", "");
                         JObject j = JObject.Parse(Helper.GetPostData(json, Account, order.OrderChannel.ChannelCode));
                         // On success the response must carry waybillNo. On failure, reason and msg
                         // are joined as "reason:msg". A missing key throws, and the exception text
@@ -526,12 +526,12 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     productWeight = item.ProductWeight * 1000,
                     UnitCode = "USD",
                     ProductPrice = item.ProductPrice,
-                    ProductTotalPrice = item.ProductPrice,
+                    ProductTotalPrice = item.ProductPrice * item.ProductQuantity,
                     productNun = item.ProductQuantity,
                     productSku = order.OrderNumber + pppid,
-                    productNameEn = item.ProductNameCn,
-                    productCnName = item.ProductNameEn,
-                    productEnName = item.ProductNameCn,
+                    productNameEn = item.ProductNameEn,
+                    productCnName = item.ProductNameCn,
+                    productEnName = item.ProductNameEn,
                     productInterName = item.ProductNameEn,
                     productUrl = item.ProuctUrl?.Length > 150 ? "" : item.ProuctUrl,
                     quantityUnit = "个",
@@ -697,7 +697,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     City = address.City,
                     address = address.Address,
                     Suburb = address.City,
-                    SendAddress = address.Name
+                    SendAddress = address.Address
                 },
                 receive = new
                 {
@@ -711,7 +711,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     City = order.RecipientCity,
                     Suburb = order.RecipientCity,
                     address = order.RecipientAddress,
-                    ReceiverAddress = order.RecipientName
+                    ReceiverAddress = order.RecipientAddress
                 },
                 volumeList = new ArrayList {
                     new
