@@ -348,9 +348,9 @@ namespace JSON.GTA.Logistics.Imlb2c
                 JObject jObject = JObject.Parse(Helper.GetPostData("getProductInventory", GetProductJson(order.ContainProduct)));
                 if (Helper.IsAskSuccess(jObject) && jObject.Value<int>("count") > 0)
                 {
-                    // Only the first returned entry's sellable count decides whether the whole
-                    // order goes ahead.
-                    if (jObject.Value<JArray>("data")[0].Value<int>("sellable") > 0)
+                    // Every returned entry must have a sellable count above zero for the whole
+                    // order to go ahead.
+                    if (jObject.Value<JArray>("data").All(t => t.Value<int>("sellable") > 0))
                     {
 
                         JObject jOb = JObject.Parse(Helper.GetPostData("createorder", CreateSubmitJsonString(order, out decValue)));
@@ -490,7 +490,7 @@ namespace JSON.GTA.Logistics.Imlb2c
                 zip_code = order.Consignee_postcode,
                 door_no = order.DoorNo,
                 person_name = order.Consignee_name,
-                tel = order.Consignee_mobile?.Length < 4 ? order.Consignee_telephone : order.Consignee_mobile,
+                tel = (order.Consignee_mobile?.Length ?? 0) < 4 ? order.Consignee_telephone : order.Consignee_mobile,
                 email = order.Consignee_email,
                 remark = order.Remark,
                 same_name_id = order.Verify.Key,
