@@ -30,6 +30,7 @@ namespace JSON.GTA.Logistics.Imlb2c
         /// <returns></returns>
         public bool CreateOrders(ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
         {
+            Helper.Company = Company;
             return CreateOrder.ShowDialog(datas, type);
         }
 
@@ -42,6 +43,7 @@ namespace JSON.GTA.Logistics.Imlb2c
         {
             try
             {
+                Helper.Company = Company;
                 string backStr = Helper.GetPostData("getOrderByRefCode", GetTrackJsonStr(package.PackageCode));
                 JObject jsonObj = JObject.Parse(backStr);
                 if (Helper.IsAskSuccess(jsonObj))
@@ -76,6 +78,7 @@ namespace JSON.GTA.Logistics.Imlb2c
         /// <returns></returns>
         public bool GetPrintLabels(LogisticsPackage[] packageList, ShopType type)
         {
+            Helper.Company = Company;
             if (Helper.ValidationLogin())
             {
                 List<string> cusIds = new List<string>();
