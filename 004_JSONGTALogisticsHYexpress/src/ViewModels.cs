@@ -245,9 +245,8 @@ namespace JSON.GTA.Logistics.HY_express
         private bool submit(HYOrder order)
         {
             SendAddressInfo sendInfo = new SendAddressInfo();
-            // Without a saved sender file the dialog is shown, but sendInfo stays the empty
-            // instance created above. This submission therefore goes out with blank shipper
-            // fields.
+            // Without a saved sender file the dialog is shown, and the address is read back
+            // once the dialog has saved it.
             if (File.Exists(Helper.SaveUrl))
             {
                 sendInfo = Helper.ReadAddess();
@@ -256,6 +255,10 @@ namespace JSON.GTA.Logistics.HY_express
             {
                 MessageBoxHelper.ShowMessage("寄件人地址为空,请填写！");
                 AddressInfo.ShowDialog(null, null, "填写寄件人地址");
+                if (File.Exists(Helper.SaveUrl))
+                {
+                    sendInfo = Helper.ReadAddess();
+                }
             }
             var cusPas = Helper.GetCusPas();
 
