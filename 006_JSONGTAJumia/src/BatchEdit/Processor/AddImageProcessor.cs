@@ -84,8 +84,8 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
                     : SelectImageHelper.SelectLocalImage(out uri);
                 if (result)
                 {
-                    // LocalPath is stored for both online and local picks.
-                    Argument.Uri = uri.LocalPath;
+                    // The full address is stored for online picks, LocalPath for local picks.
+                    Argument.Uri = type == "Online" ? uri.AbsoluteUri : uri.LocalPath;
                     return;
                 }
                 Argument.Uri = null;
