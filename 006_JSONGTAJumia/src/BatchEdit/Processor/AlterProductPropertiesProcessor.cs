@@ -52,7 +52,7 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
         {
             if (argument != null)
             {
-                if (value.CategoryId == argument.SelectedCategoryId)
+                if (value.CategoryId == argument.SelectedCategoryId && argument.SelectedAttribute != null)
                 {
                     IList<JumiaAttribute> list = argument.SelectedAttribute.GetProperties().ToList();
                     List<JumiaAttribute> t2 = new List<JumiaAttribute>();
