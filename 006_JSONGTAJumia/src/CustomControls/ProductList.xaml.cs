@@ -25,11 +25,12 @@ namespace JSON.GTA.Jumia.CustomControls
 
         #region 属性和事件
         /// <summary>
-        /// Products is registered without metadata, so OnSelectedSearchItemChanged is never
-        /// attached here and changing Products does not rebuild the columns.
+        /// Products is registered with OnSelectedSearchItemChanged as its change callback, so
+        /// changing Products rebuilds the columns.
         /// </summary>
         public static readonly DependencyProperty ProductsProperty =
-                     DependencyProperty.Register("Products", typeof(IEnumerable<JumiaProductSimply>), typeof(ProductList));
+                     DependencyProperty.Register("Products", typeof(IEnumerable<JumiaProductSimply>), typeof(ProductList),
+                     new PropertyMetadata(null, new PropertyChangedCallback(OnSelectedSearchItemChanged)));
 
         const string GridViewConfigKey = "Jumia.ProductList";
         /// <summary>
