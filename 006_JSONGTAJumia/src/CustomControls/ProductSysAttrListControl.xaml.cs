@@ -77,7 +77,7 @@ namespace JSON.GTA.Jumia.CustomControls
 
         /// <summary>
         /// Callbacks can arrive out of order. The progress bar is hidden only when the tag matches
-        /// the current CategoryId, but the result is applied either way.
+        /// the current CategoryId, and a result for any other id is ignored.
         /// </summary>
         private void GetAttrsCallback(ThreadProxyCallbackResult obj)
         {
@@ -86,6 +86,10 @@ namespace JSON.GTA.Jumia.CustomControls
             {
                 progressBar.IsShow = false;
                 progressBar.Message = string.Empty;
+            }
+            if (m != CategoryId)
+            {
+                return;
             }
             if (obj.HasError)
             {
