@@ -72,6 +72,8 @@ namespace JSON.GTA.Jumia.Views
         /// </summary>
         Entity.JumiaProduct[] JumiaProduct;
         BLL.ProductBLL bll;
+        int _savedCount;
+        bool _currentConverted;
         /// <summary>
         /// 采集一个产品ViewModel
         /// </summary>
@@ -159,12 +161,12 @@ namespace JSON.GTA.Jumia.Views
         /// </summary>
         public void Save()
         {
-            // Each price is converted in place, so calling Save twice converts the already
-            // converted prices again. A failure in SaveDraftBox stops the loop, leaving earlier
+            // Each price is converted in place once; a later call resumes after the products
+            // already saved. A failure in SaveDraftBox stops the loop, leaving earlier
             // products saved.
-            foreach (var productInfo in this.JumiaProduct)
+            foreach (var productInfo in this.JumiaProduct.Skip(_savedCount))
             {
-                if (productInfo.ProductVariant != null)
+                if (productInfo.ProductVariant != null && !_currentConverted)
                 {
                     foreach (var sku in productInfo.ProductVariant)
                     {
@@ -174,7 +176,10 @@ namespace JSON.GTA.Jumia.Views
                 }
 
 
+                _currentConverted = true;
                 this.bll.SaveDraftBox(productInfo);
+                _savedCount++;
+                _currentConverted = false;
             }
         }
 
