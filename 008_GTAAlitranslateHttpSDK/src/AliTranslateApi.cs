@@ -52,6 +52,8 @@ namespace GTA.Alitranslate.Http.SDK
 				{
 					strValue += StrDate + "\r\n";
 				}
+				Reader.Close();
+				response.Close();
 				return JObject.Parse(strValue)["Token"].ToString();
 			}
 			catch (Exception)
@@ -94,6 +96,8 @@ namespace GTA.Alitranslate.Http.SDK
 			{
 				strValue += StrDate + "\r\n";
 			}
+			Reader.Close();
+			response.Close();
 			return strValue;
 		}
 	}
