@@ -30,7 +30,7 @@ namespace GTA.Alitranslate.Http.SDK
 
 		public AiTitleGenerateResponse AiTitleGenerate(AiTitleGenerateRequest request)
 		{
-			var result = aliTranslateApi.Translate(request, urlByIpAndPort , tokendata);
+			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/AiTitleGenerate", tokendata);
 			// A null result means the reply could not be parsed; check it before use.
 			var temp=JsonToObject.FromJSON<AiTitleGenerateResponse>(result);
 			return temp;
