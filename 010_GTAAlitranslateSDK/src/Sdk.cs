@@ -57,6 +57,8 @@ namespace GTA.Alitranslate.SDK
             {
                 strValue += StrDate + "\r\n";
             }
+            Reader.Close();
+            response.Close();
             var result = Newtonsoft.Json.Linq.JObject.Parse(strValue);
             var Token = result["Token"].ToString();
             return Token;
@@ -97,6 +99,8 @@ namespace GTA.Alitranslate.SDK
             {
                 strValue += StrDate + "\r\n";
             }
+            Reader.Close();
+            response.Close();
             return strValue;
         }
         /// <summary>
@@ -131,6 +135,8 @@ namespace GTA.Alitranslate.SDK
             {
                 strValue += StrDate + "\r\n";
             }
+            Reader.Close();
+            response.Close();
             return Convert.ToBoolean(strValue);
         }
         /// <summary>
@@ -156,6 +162,8 @@ namespace GTA.Alitranslate.SDK
             {
                 strValue += StrDate + "\r\n";
             }
+            Reader.Close();
+            response.Close();
             // JavaScriptSerializer rather than Newtonsoft is used here; its errors propagate
             // instead of yielding null.
             JavaScriptSerializer obj = new JavaScriptSerializer();
@@ -189,6 +197,8 @@ namespace GTA.Alitranslate.SDK
             }
             JavaScriptSerializer obj = new JavaScriptSerializer();
             var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            Reader.Close();
+            response.Close();
             return rm;
         }
         /// <summary>
@@ -218,6 +228,8 @@ namespace GTA.Alitranslate.SDK
             }
             JavaScriptSerializer obj = new JavaScriptSerializer();
             var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            Reader.Close();
+            response.Close();
             return rm;
         }
     }
