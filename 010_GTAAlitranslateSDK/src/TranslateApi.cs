@@ -110,8 +110,8 @@ namespace GTA.Alitranslate.SDK
         #region RestfulApi
         public CreateDocTranslateTaskResponse CreateDocTranslateTask(CreateDocTranslateTaskRequest request)
         {
-            // These paths have no leading slash, so url must end with "/" here, while
-            // PicturesOfWhite and SelectPicturesOfWhites add their own slash.
+            // These paths have no leading slash, so url must end with "/" here, as it must for
+            // PicturesOfWhite and SelectPicturesOfWhites too.
             string result = aliTranslateApi.Translate(request, urlByIpAndPort + "api/NewTranslate/CreateDocTranslateTask", tokendata, versionApi);
             // FromJSON returns null instead of throwing when the body does not match the response
             // type.
@@ -193,7 +193,7 @@ namespace GTA.Alitranslate.SDK
         /// <returns></returns>
         public long PicturesOfWhite(string[] request)
         {
-            string result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/NewTranslate/PicturesOfWhite", tokendata, versionApi);
+            string result = aliTranslateApi.Translate(request, urlByIpAndPort + "api/NewTranslate/PicturesOfWhite", tokendata, versionApi);
             // A successful reply is a bare number, which fails to deserialize as ErrorBase and
             // gives null; any JSON object deserializes to non-null and is treated as an error.
             var table = result.FromJSON<ErrorBase>();
@@ -213,7 +213,7 @@ namespace GTA.Alitranslate.SDK
         public List<PicturesOfWhiteTask> SelectPicturesOfWhites(long request)
         {
             // The batch number is posted as a bare JSON number, not wrapped in an object.
-            string result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/NewTranslate/SelectPicturesOfWhites", tokendata, versionApi);
+            string result = aliTranslateApi.Translate(request, urlByIpAndPort + "api/NewTranslate/SelectPicturesOfWhites", tokendata, versionApi);
             // A success body is a JSON array, which fails as ErrorBase and gives null, so only an
             // object reply is treated as an error.
             var table = result.FromJSON<ErrorBase>();
