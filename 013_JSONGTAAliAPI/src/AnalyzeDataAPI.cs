@@ -60,8 +60,8 @@ namespace JSON.GTA.Ali.API
                 strings["pageSize"] = pageSize1.ToString();
 
                 // The loop counter only counts requests while currentPage1 tracks the page number.
-                // Starting at page 3 with 5 total pages therefore requests pages 3 to 7.
-                for (int i = 0; i < totalPage; i++)
+                // Starting at page 3 with 5 total pages therefore requests pages 3 to 5.
+                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -147,7 +147,7 @@ namespace JSON.GTA.Ali.API
                 // Sent as the parameter value, while pageSize1 is used for the page count; the two
                 // always hold the same number.
                 strings["pageSize"] = pageSize.ToString();
-                for (int i = 0; i < totalPage; i++)
+                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -221,7 +221,7 @@ namespace JSON.GTA.Ali.API
                 strings["startDate"] = startDate.ToString("yyyy-MM-dd");
                 strings["endDate"] = endDate.ToString("yyyy-MM-dd");
                 strings["pageSize"] = pageSize1.ToString();
-                for (int i = 0; i < totalPage; i++)
+                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -294,7 +294,7 @@ namespace JSON.GTA.Ali.API
                 strings["endDate"] = endDate.ToString("yyyy-MM-dd");
                 strings["pageSize"] = pageSize1.ToString();
 
-                for (int i = 0; i < totalPage; i++)
+                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -364,7 +364,7 @@ namespace JSON.GTA.Ali.API
                 strings["endDate"] = endDate.ToString("yyyy-MM-dd");
                 strings["pageSize"] = pageSize1.ToString();
 
-                for (int i = 0; i < totalPage; i++)
+                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
