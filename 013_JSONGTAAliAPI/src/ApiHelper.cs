@@ -653,7 +653,12 @@ namespace JSON.GTA.Ali.API
             catch (UnauthorizedException)
             {
                 currentShop.AccessToken = string.Empty;
-                return DownloadString(currentShop, methodName, parameters, retryCount);
+                if (!AliShopBLL.Current.Login(currentShop))
+                {
+                    throw new UnauthorizedException();
+                }
+                parameters["access_token"] = currentShop.AccessToken;
+                return DownloadString(SmtApiHelper.GenApiUri(methodName, parameters), retryCount);
             }
         }
 
@@ -682,7 +687,12 @@ namespace JSON.GTA.Ali.API
             catch (UnauthorizedException)
             {
                 currentShop.AccessToken = string.Empty;
-                return UploadData(currentShop, methodName, parameters, retryCount);
+                if (!AliShopBLL.Current.Login(currentShop))
+                {
+                    throw new UnauthorizedException();
+                }
+                parameters["access_token"] = currentShop.AccessToken;
+                return UploadData(SmtApiHelper.GenApiUri(methodName), Encoding.UTF8.GetBytes(SmtApiHelper.GenParameters(methodName, parameters)), "application/x-www-form-urlencoded", retryCount);
             }
         }
 
@@ -712,7 +722,12 @@ namespace JSON.GTA.Ali.API
             catch (UnauthorizedException)
             {
                 currentShop.AccessToken = string.Empty;
-                return UploadData(currentShop, methodName, parameters, datas, retryCount);
+                if (!AliShopBLL.Current.Login(currentShop))
+                {
+                    throw new UnauthorizedException();
+                }
+                parameters["access_token"] = currentShop.AccessToken;
+                return UploadData(SmtApiHelper.GenApiUri(methodName, parameters), datas, "application/octet-stream", retryCount);
             }
         }
 
