@@ -57,6 +57,10 @@ namespace JSON.GTA.Ali.API
                                     item.Content = content.Substring(0, h).Trim();
                                     item.Uri = content.Substring(h).Trim();
                                 }
+                                else
+                                {
+                                    item.Content = content;
+                                }
                             }
                             aeAnnouncementList.Add(item);
                         }
