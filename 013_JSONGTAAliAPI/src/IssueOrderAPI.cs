@@ -136,12 +136,12 @@ namespace JSON.GTA.Ali.API
         {
             // The service's status strings do not all match enum names. ARBITRATION and
             // ACCEPTISSUE are mapped by hand. Every other value must match an AliIssueStatusEnum
-            // member once upper-cased, or Enum.Parse throws. A null status throws on ToUpper.
+            // member, ignoring case, or Enum.Parse throws. A null status throws on ToUpper.
             if (issueStatus.ToUpper() == "ARBITRATION")
                 return AliIssueStatusEnum.WaitSellerClose;
             if (issueStatus.ToUpper() == "ACCEPTISSUE")
                 return AliIssueStatusEnum.WaitBuyerResponse;
-            return (AliIssueStatusEnum)System.Enum.Parse(typeof(AliIssueStatusEnum), issueStatus.ToUpper());
+            return (AliIssueStatusEnum)System.Enum.Parse(typeof(AliIssueStatusEnum), issueStatus, true);
         }
 
         /// <summary>
