@@ -215,11 +215,12 @@ namespace JSON.GTA.Ali.API
 
                     // A result of zero, whether from a zero CNY amount, no fee list, or a negative
                     // CNY amount without USD, falls back to the single LogisticsFee money field.
-                    // Its currency code replaces the one above.
+                    // Its currency code, when that field is present, replaces the one above.
                     if (logisticsFeeTemp == 0)
                     {
                         logisticsFeeTemp = AmountConver(obj.LogisticsFee);
-                        currencyTemp = obj.LogisticsFee.CurrencyCode;
+                        if (obj.LogisticsFee != null)
+                            currencyTemp = obj.LogisticsFee.CurrencyCode;
                     }
 
                     var model = new LogisticsInfo(obj.LogisticsOrderId, obj.TradeOrderId,
