@@ -939,12 +939,12 @@ namespace JSON.GTA.Ali.API
             foreach (var item in ChildIds)
             {
                 // Only products with a positive sort index become sub-orders, and each one is sent
-                // as "all" with the single new shipment.
+                // with the given send type and the single new shipment.
                 if (item.OrderSortId > 0)
                 {
                     AliexpressLogisticsOrderModifyshipmentRequest.AeopSellerShipmentSubTradeOrderDtoDomain subTrade = new AliexpressLogisticsOrderModifyshipmentRequest.AeopSellerShipmentSubTradeOrderDtoDomain();
                     subTrade.SubTradeOrderIndex = item.OrderSortId;
-                    subTrade.SendType = "all";
+                    subTrade.SendType = sendType.ToString().ToLower();
                     List<AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain> lisASD = new List<AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain>();
                     AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain aD = new AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain();
                     aD.ServiceName = serviceName;
