@@ -130,12 +130,12 @@ namespace JSON.GTA.Ali.API
         /// </summary>
         public static DateTime ConvertDateTime(this long time)
         {
-            // The epoch is shifted to the machine's current time zone, so results depend on the
+            // The result is converted to the machine's current time zone, so results depend on the
             // host's zone setting.
-            DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             long lTime = long.Parse(time + "0000");
             TimeSpan toNow = new TimeSpan(lTime);
-            return startTime.Add(toNow);
+            return startTime.Add(toNow).ToLocalTime();
         }
     }
 }
