@@ -398,10 +398,10 @@ namespace JSON.GTA.Ali.API
         /// <return></return>
         public Product GetProduct(int taskId, bool isNotTag)
         {
-            // isNotTag set to true uses the Download endpoint, and false uses DownLoadWithNoTag.
+            // isNotTag set to true uses the DownLoadWithNoTag endpoint, and false uses Download.
             // The body is the bare task id as text.
             string result;
-            if (isNotTag)
+            if (!isNotTag)
             {
                 result = OfflineApiHelper.Post(OfflineApiHelper.Download, taskId.ToString());
             }
