@@ -227,6 +227,14 @@ namespace JSON.GTA.Ali.API
                             freight += package.EstimateFreight;
                             package.Channels = channels;
                         }
+                        else
+                        {
+                            package.PreferredChannelId = 0;
+                            package.PreferredChannel = "";
+                            package.EstimateFreight = 0;
+                            package.Channels = channels;
+                            order.PreferredMessage = "物流匹配失败，请检查是否筛选条件配置有误，或选择的运费公式配置不正确导致无法匹配成功！";
+                        }
                     }
                     else
                     {
@@ -860,6 +868,15 @@ namespace JSON.GTA.Ali.API
                         else
                         {
                             productInfo = _onlineProduct[pro.ProductID];
+                            if (readType == DeclareSetterInfo.DecalreReadType.Alibaba && productInfo?.Parameter == null)
+                            {
+                                if (productInfo == null)
+                                {
+                                    productInfo = new AliProduct();
+                                    _onlineProduct[pro.ProductID] = productInfo;
+                                }
+                                productInfo.Parameter = ApiClient.GetProductClient().GetCustomWithoutSource(currentShop.ShopId, pro.ProductID);
+                            }
                         }
                         if (productInfo != null)
                         {
@@ -1107,8 +1124,8 @@ namespace JSON.GTA.Ali.API
                 AliexpressAppraiseQuerysellerevaluatiResponse rsp = ApiHelper.GetQmApi(currentShop).AppraiseQuerysellerevaluati(req);
                 ApiHelper.LoggerInfo(req.GetApiName(), req.GetParameters(), rsp);
                 ApiHelper.HandleError(rsp, currentShop);
-                // pageCount is taken straight from the total item count.
-                pageCount = rsp.Result.TotalItem.ToInt32();
+                // pageCount is the total item count divided by the page size, rounded up.
+                pageCount = (rsp.Result.TotalItem.ToInt32() + pageSize - 1) / pageSize;
                 if (rsp.Result?.TotalItem > 0)
                 {
                     // Each result entry is a JSON string, and only its orderId is read.
