@@ -400,8 +400,9 @@ namespace JSON.GTA.Ali.API
                 }
                 catch
                 {
-                    // A cache file that cannot be read leads to calling this method again with the
-                    // same arguments.
+                    // A cache file that cannot be read is deleted, and this method is called again
+                    // with the same arguments, which then asks the service.
+                    File.Delete(path);
                     return CategoryForecast(subject, imageUrl);
                 }
             }
@@ -560,8 +561,8 @@ namespace JSON.GTA.Ali.API
                 }
                 sourceList.AddRange(CategoryMapping.Mapping(response));
                 // With page size 1000, a Total of 2500 fetches pages 1 to 3. The comparison is
-                // against a nullable Total, and it is false when Result or PageInfo is null.
-                if (pagenum * pagesize >= response.Result?.PageInfo?.Total)
+                // against a nullable Total, and paging stops when Result or PageInfo is null.
+                if (!(pagenum * pagesize < response.Result?.PageInfo?.Total))
                 {
                     break;
                 }
