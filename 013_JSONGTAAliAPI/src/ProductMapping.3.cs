@@ -364,7 +364,7 @@ namespace JSON.GTA.Ali.API
                 }
 
                 entity.MarketImages = marketsImgs;
-                if (!entity.MarketImages.IsEmptyAndGreaterThanZero())
+                if (entity.MarketImages.IsEmptyAndGreaterThanZero())
                 {
                     isMarketing = "true";
                 }
