@@ -27,7 +27,7 @@ namespace JSON.GTA.Ali.API
                 if (row.BulkOrder.HasValue && row.BulkOrder >= 2)
                 {
                     result.IsBulk = true;
-                    result.BulkDiscount = (int)row.BulkDiscount.Value;
+                    result.BulkDiscount = (int)row.BulkDiscount.GetValueOrDefault();
                     result.BulkOrder = (int)row.BulkOrder.Value;
                 }
                 //  表达式: product_markDTO (POST) |标题多语言(相当于subject的逻辑)
