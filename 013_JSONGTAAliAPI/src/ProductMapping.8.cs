@@ -82,8 +82,14 @@ namespace JSON.GTA.Ali.API
                         retryCount = 9999;//其他种类错误了 放弃了
                     }
                     catch (Exception)
-                    { }
+                    {
+                        retryCount = 9999;//其他种类错误了 放弃了
+                    }
 
+                }
+                else
+                {
+                    retryCount = 9999;//其他种类错误了 放弃了
                 }
             }
             else if (errorCode == "isv.13CHK_SKU_PROPS_DUPLICATE" || errorCode == "isv.7CHK_SKU_PROPS_DUPLICATE")
@@ -142,7 +148,9 @@ namespace JSON.GTA.Ali.API
                     retryCount = 9999;//其他种类错误了 放弃了
                 }
                 catch (Exception)
-                { }
+                {
+                    retryCount = 9999;//其他种类错误了 放弃了
+                }
             }
             else
             {
