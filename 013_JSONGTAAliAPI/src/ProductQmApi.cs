@@ -1065,7 +1065,10 @@ namespace JSON.GTA.Ali.API
                         var aliProduct = this.GetProductInfo(proId);
                         if (aliProduct != null)
                         {
-                            aliProducts.Add(aliProduct);
+                            lock (aliProducts)
+                            {
+                                aliProducts.Add(aliProduct);
+                            }
                         }
 
                         return aliProduct;
@@ -1261,7 +1264,10 @@ namespace JSON.GTA.Ali.API
                 using (var tasksManager = new Multitask<long, AliProduct>(5, productIds, proId =>
                 {
                     var aliProduct = this.GetDraftProductDetail(proId);
-                    aliProducts.Add(aliProduct);
+                    lock (aliProducts)
+                    {
+                        aliProducts.Add(aliProduct);
+                    }
                     return aliProduct;
                 }))
                 {
@@ -1517,9 +1523,10 @@ namespace JSON.GTA.Ali.API
                                 if (obj.Value<string>("AE_FEATURE_CAR_TYPE") == "car" ||
                                     obj.Value<string>("AE_FEATURE_CAR_TYPE") == "motor")
                                 {
-                                    // This uses the shared static category client that getCategory
-                                    // created, so getCategory must have run first in this process.
-                                    product.CarCascadeDatas = _categroyApi.CarmodelFindListByProductId(productId);
+                                    // This uses a category client bound to this shop, not the
+                                    // shared static one that getCategory may have created for another shop.
+                                    product.CarCascadeDatas = ProductCategoryQmApi.CreaceInstance(this.CurrentShop)
+                                        .CarmodelFindListByProductId(productId);
                                 }
                             }
                         }
@@ -1529,7 +1536,8 @@ namespace JSON.GTA.Ali.API
                             // The measurement name is matched by comparing the numeric id's text
                             // with the stored string id. A value stored with formatting, such as
                             // leading zeros, will not match.
-                            var msrInfo = _categroyApi.GetMsrEuInfos(product.CategoryId, false);
+                            var msrInfo = ProductCategoryQmApi.CreaceInstance(this.CurrentShop)
+                                .GetMsrEuInfos(product.CategoryId, false);
                             if (msrInfo != null && msrInfo.MsrEuInfos.IsEmptyAndGreaterThanZero())
                             {
                                 product.MsrEuName = msrInfo.MsrEuInfos
