@@ -204,9 +204,9 @@ namespace JSON.GTA.Ali.API.Qm
                     {
                     }
                 }
-                // The maximum is taken over everything gathered so far; if every row of a batch
-                // was skipped, the position does not move and the same batch is asked for again.
-                Setting.OrderMessageId = mylist.Max(i => i.Id);
+                // The position moves to the highest Id in the batch, including rows that were
+                // skipped above.
+                Setting.OrderMessageId = Math.Max(Setting.OrderMessageId, myArray.Max(i => i.Value<int?>("Id") ?? 0));
             } while (myArray.Count == 1000);//如果小于1000 不循环获取
             // The position is saved before filtering, so messages filtered out below are never
             // fetched again.
