@@ -71,6 +71,8 @@ namespace JSON.GTA.Ali.DAL
         public bool SaveOrReplate(string buyerCn, string level)
         {
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliBuyerLevel.ConnectionString))
             {
                 conn.Open();
@@ -93,11 +95,15 @@ namespace JSON.GTA.Ali.DAL
                     finally
                     {
                         conn.Close();
-                        // Releasing the lock in finally means a failed write cannot leave later
-                        // writers blocked for good.
-                        DBLock.Set();
                     }
                 }
+            }
+            }
+            finally
+            {
+                // Releasing the lock in finally means a failed write cannot leave later
+                // writers blocked for good.
+                DBLock.Set();
             }
         }
 
