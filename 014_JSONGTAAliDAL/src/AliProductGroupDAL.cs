@@ -92,6 +92,8 @@ namespace JSON.GTA.Ali.DAL
             // Same lock pattern as the other writers: every save for one shop runs one at a time
             // and releases the lock in finally.
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
             {
                 conn.Open();
@@ -120,10 +122,14 @@ namespace JSON.GTA.Ali.DAL
                     }
                     finally
                     {
-                        DBLock.Set();
                         conn.Close();
                     }
                 }
+            }
+            }
+            finally
+            {
+                DBLock.Set();
             }
         }
         /// <summary>
