@@ -123,9 +123,9 @@ namespace JSON.GTA.Ali.DAL
         }
 
         /// <summary>
-        /// Returns the path of "{year}-{type}.db", creating the file and its table only when the
-        /// file does not exist yet. An existing file is never changed, so a change to a table
-        /// script reaches new files only.
+        /// Returns the path of "{year}-{type}.db", creating the file when it does not exist yet and
+        /// its table when the file holds no table yet. A file that already has a table is never
+        /// changed, so a change to a table script reaches new files only.
         /// </summary>
         protected virtual string Create(int year, ArchiveDbType tableName, string tableScript)
         {
@@ -143,31 +143,38 @@ namespace JSON.GTA.Ali.DAL
                         cmd.ExecuteNonQuery();
                     }
                 }
-                using (var conn = new SQLiteConnection(DatabaseInfo.GenConnectionString(path, string.Empty, false)))
+            }
+            using (var conn = new SQLiteConnection(DatabaseInfo.GenConnectionString(path, string.Empty, false)))
+            {
+                conn.Open();
+                using (var check = new SQLiteCommand("select count(*) from sqlite_master where type='table'", conn))
                 {
-                    conn.Open();
-                    using (var trans = conn.BeginTransaction())
+                    if (Convert.ToInt32(check.ExecuteScalar()) > 0)
                     {
-                        try
+                        return path;
+                    }
+                }
+                using (var trans = conn.BeginTransaction())
+                {
+                    try
+                    {
+                        using (var cmd = new SQLiteCommand(tableScript, conn))
                         {
-                            using (var cmd = new SQLiteCommand(tableScript, conn))
-                            {
-                                cmd.Transaction = trans;
-                                cmd.ExecuteNonQuery();
-                            }
-                            trans.Commit();
+                            cmd.Transaction = trans;
+                            cmd.ExecuteNonQuery();
                         }
-                        catch
-                        {
-                            // A failed table script is rolled back and not rethrown. The empty
-                            // file stays on disk and its path is still returned, so later calls
-                            // find the file and skip creation.
-                            trans.Rollback();
-                        }
-                        finally
-                        {
-                            conn.Close();
-                        }
+                        trans.Commit();
+                    }
+                    catch
+                    {
+                        // A failed table script is rolled back and not rethrown. The empty
+                        // file stays on disk and its path is still returned, so later calls
+                        // find no table and run the script again.
+                        trans.Rollback();
+                    }
+                    finally
+                    {
+                        conn.Close();
                     }
                 }
             }
@@ -205,7 +212,7 @@ namespace JSON.GTA.Ali.DAL
                     // ChildIds list.
                     if (searchModel.OrderIds.IsEmptyAndGreaterThanZero())
                     {
-                        where.AppendFormat(" and OrderId in({0})", string.Join(",", searchModel.OrderIds));
+                        where.AppendFormat(" and (OrderId in({0})", string.Join(",", searchModel.OrderIds));
                         where.Append(" or (");
                         for (var i = 0; i < searchModel.OrderIds.Length; i++)
                         {
@@ -213,7 +220,7 @@ namespace JSON.GTA.Ali.DAL
                             if (i + 1 != searchModel.OrderIds.Length)
                                 where.Append(" or ");
                         }
-                        where.Append(" ) ");
+                        where.Append(" )) ");
                     }
                     if (!string.IsNullOrWhiteSpace(searchModel.CountryCode))
                     {
