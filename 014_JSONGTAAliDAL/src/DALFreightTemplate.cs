@@ -108,6 +108,8 @@ namespace JSON.GTA.Ali.DAL
             // Other writers for this shop wait here. The event is set again in the finally block,
             // after the commit or rollback.
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
             {
                 conn.Open();
@@ -156,10 +158,14 @@ namespace JSON.GTA.Ali.DAL
                     }
                     finally
                     {
-                        DBLock.Set();
                         conn.Close();
                     }
                 }
+            }
+            }
+            finally
+            {
+                DBLock.Set();
             }
         }
     }
