@@ -76,9 +76,11 @@ namespace JSON.GTA.Ali.DAL
         /// </summary>
         public void SaveAll(IEnumerable<AliPromiseTemplate> items)
         {
-            // Taken before the connection opens and released in finally, so an exception from Open
-            // or BeginTransaction leaves the event unsignalled.
+            // Taken before the connection opens and released in the outer finally, so the event is
+            // signalled again even when Open or BeginTransaction throws.
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
             {
                 conn.Open();
@@ -123,12 +125,16 @@ namespace JSON.GTA.Ali.DAL
                     }
                     finally
                     {
-                        // Signals the AutoResetEvent so that exactly one waiting writer for this
-                        // shop can proceed.
-                        DBLock.Set();
                         conn.Close();
                     }
                 }
+            }
+            }
+            finally
+            {
+                // Signals the AutoResetEvent so that exactly one waiting writer for this
+                // shop can proceed.
+                DBLock.Set();
             }
         }
     }
