@@ -111,6 +111,8 @@ namespace JSON.GTA.Ali.DAL
         public void SaveImages(AliImage2[] images, ref long sort)
         {
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
             {
                 conn.Open();
@@ -157,9 +159,13 @@ namespace JSON.GTA.Ali.DAL
                     finally
                     {
                         conn.Close();
-                        DBLock.Set();
                     }
                 }
+            }
+            }
+            finally
+            {
+                DBLock.Set();
             }
         }
 
