@@ -109,7 +109,7 @@ namespace JSON.GTA.Ali.DAL
                         {
                             if (!path.IsFile)
                             {
-                                src = Regex.IsMatch(src,"^(http|https)://(.+)?$") ? src : ("http:" + src);
+                                src = src.StartsWith("//", StringComparison.Ordinal) ? ("http:" + src) : src;
                             }
                         }
                         if (!String.IsNullOrWhiteSpace(src))
