@@ -42,6 +42,8 @@ namespace JSON.GTA.Ali.DAL
             // signalled, so the first caller goes straight through. The finally block must release
             // it on every path, including a failed commit, or every later save blocks for good.
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.IssueDB.ConnectionString))
             {
                 conn.Open();
@@ -65,9 +67,13 @@ namespace JSON.GTA.Ali.DAL
                         // Closing here is harmless before the using blocks dispose the connection,
                         // and it comes before the lock is released.
                         conn.Close();
-                        DBLock.Set();
                     }
                 }
+            }
+            }
+            finally
+            {
+                DBLock.Set();
             }
         }
 
