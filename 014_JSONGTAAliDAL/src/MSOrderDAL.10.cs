@@ -172,13 +172,13 @@ namespace JSON.GTA.Ali.DAL
                             {
                                 foreach (AliOrder order in orders)
                                 {
-                                    // A merge parent is deleted by order.ID, while its children
-                                    // and plain orders are deleted by OrderID. The children
+                                    // A merge parent, its children and plain orders are all
+                                    // deleted by OrderID. The children
                                     // deleted are only those in ChildOrders, as GetOrderArchive
                                     // fills them.
                                     if (order.MergeFlag)
                                     {
-                                        using (SQLiteCommand cmd = new SQLiteCommand("delete from ALI_ORDER_Archive where OrderId=" + order.ID, tran.Connection, tran))
+                                        using (SQLiteCommand cmd = new SQLiteCommand("delete from ALI_ORDER_Archive where OrderId=" + order.OrderID, tran.Connection, tran))
                                         {
                                             cmd.CommandType = CommandType.Text;
                                             cmd.ExecuteNonQuery();
