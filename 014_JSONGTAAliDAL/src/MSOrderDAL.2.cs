@@ -360,6 +360,7 @@ namespace JSON.GTA.Ali.DAL
                         {
                             List<long> ids = new List<long>();
                             ids.Add(orders.ID);
+                            orders.LocalState = localState;
                             // Child orders get the new state in memory as well as in the database.
                             if (orders.ChildOrders != null && orders.ChildOrders.Length > 0)
                             {
