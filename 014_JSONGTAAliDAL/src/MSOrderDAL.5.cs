@@ -373,17 +373,17 @@ namespace JSON.GTA.Ali.DAL
 
                                     if (item.Weight != null)
                                     {
-                                        // Numbers are written through default string formatting,
+                                        // Numbers are written with invariant culture formatting,
                                         // not through ToSqlValue.
-                                        sqlText.AppendFormat(@"WEIGHT={0},", item.Weight);
+                                        sqlText.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, @"WEIGHT={0},", item.Weight);
                                     }
 
                                     if (item.Freight != null)
                                     {
-                                        sqlText.AppendFormat(@"FREIGHT={0},", item.Freight);
+                                        sqlText.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, @"FREIGHT={0},", item.Freight);
                                     }
 
-                                    sqlText.AppendFormat(@"DeclareValue = {0},", item.DeclareValue);
+                                    sqlText.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, @"DeclareValue = {0},", item.DeclareValue);
                                     sqlText.Append(@"PostAccountId=" + SqliteHelper.ToSqlValue(item.PostAccountId) + @",");
                                     sqlText.Append(@"PostAccountName=" + SqliteHelper.ToSqlValue(item.PostAccountName) + @",");
                                     sqlText.Append(@"PostAccountAddress=" + SqliteHelper.ToSqlValue(item.PostAccountAddress) + @",");
