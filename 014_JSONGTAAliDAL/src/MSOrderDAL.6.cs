@@ -132,7 +132,7 @@ namespace JSON.GTA.Ali.DAL
                     //插入
                     var insertSql = new StringBuilder();
                     insertSql.AppendLine("INSERT INTO [ALI_ORDER_PACKET]");
-                    insertSql.AppendLine("    ([ORDER_AUTOID], [PACKAGE_CODE], [LOGISTICS_DISPLAY_NAME], [LOGISTICS_SERVICE_NAME], [GOODSSENDTIME], [TRACKINGNUMBER], [TRACKING_WEBSITE],LogisticsCarrier, [RECEIVESTATUS], [GmtReceived],[GENERATE_DATETIME], [MEMO], [THIRDPARTY_LOGISTICS], [ERROR_MESSAGE], [SUBMIT_SUCCESS_ORDERS], [ISSUBMIT], [WEIGHT], [FREIGHT], [DeclareValue], [PostAccountId], [PostAccountName], [PostAccountAddress],[ReturnPostOffice],[DeliveryCount],[LogisticsJson],[SendGoodsOperator],[FreightCurrency],[OldTrackingNumber],[ActualCarrier])");
+                    insertSql.AppendLine("    ([ORDER_AUTOID], [PACKAGE_CODE], [LOGISTICS_DISPLAY_NAME], [LOGISTICS_SERVICE_NAME], [GOODSSENDTIME], [TRACKINGNUMBER], [TRACKING_WEBSITE],LogisticsCarrier, [RECEIVESTATUS], [GmtReceived],[GENERATE_DATETIME], [MEMO], [THIRDPARTY_LOGISTICS], [ERROR_MESSAGE], [SUBMIT_SUCCESS_ORDERS], [ISSUBMIT], [WEIGHT], [FREIGHT], [DeclareValue], [PostAccountId], [PostAccountName], [PostAccountAddress],[ReturnPostOffice],[DeliveryCount],[LogisticsJson],[SendGoodsOperator],[FreightCurrency],[OldTrackingNumber],[ActualCarrier],[LOGISTICS_ONLINEDELIVERYTIME],[IsReceipt],[TrackingExpirationTime])");
                     insertSql.AppendLine(" VALUES ");
                     insertSql.AppendLine("    (@ORDER_AUTOID" +
                                              " , @PACKAGE_CODE" +
@@ -164,6 +164,7 @@ namespace JSON.GTA.Ali.DAL
                                              ",@FreightCurrency" +
                                              ",@OldTrackingNumber," +
                                              "@ActualCarrier" +
+                                             ",@LOGISTICS_ONLINEDELIVERYTIME,@IsReceipt,@TrackingExpirationTime" +
                                              " );");
                     insertSql.AppendLine("select last_insert_rowid() from ALI_ORDER_PACKET;");
                     // The trailing select returns the rowid of the row just inserted on this
@@ -559,9 +560,9 @@ namespace JSON.GTA.Ali.DAL
             Monitor.Enter(currentShop);
             using (SQLiteConnection conn = new SQLiteConnection(currentShop.OrderConnectionString + "Read Only=True;"))
             {
-                conn.Open();
                 try
                 {
+                    conn.Open();
                     // ifnull turns a missing OWNID into 0, so 0 means the order is not merged. A
                     // missing order gives no row, and ExecuteScalar then gives null.
                     var queryOwnSql = "select ifnull(OWNID,0) from ali_order_info where order_id = " + orderId;
