@@ -238,10 +238,11 @@ namespace JSON.GTA.Ali.DAL
                         // page further back from a given date.
                         whereSql.AppendFormat(" AND info.ORDER_DATE_BEGIN< '{0}'", lastLoadOrderDate.Value.ToString("yyyy-MM-dd"));
                     }
-                    // The limit is part of whereSql, so it is also appended to the product and
-                    // packet queries that reuse it.
-                    whereSql.Append(" limit 20 ");
-                    return getOrderList(connection, currentShop, marks, logisticsWays, whereSql.ToString());
+                    // The limit selects order IDs inside a subquery, so the product and packet
+                    // queries that reuse the filter return every row of the selected orders.
+                    whereSql.Append(" order by info.ORDER_DATE_BEGIN desc, info.ID desc limit 20 ");
+                    var limitedSql = string.Format(" where info.ID in (select info.ID from ALI_ORDER_INFO info{0})", whereSql);
+                    return getOrderList(connection, currentShop, marks, logisticsWays, limitedSql);
                 }
             }
         }
@@ -375,6 +376,7 @@ namespace JSON.GTA.Ali.DAL
             }
             catch (Exception)
             {
+                throw;
             }
            
         }
@@ -415,6 +417,7 @@ namespace JSON.GTA.Ali.DAL
             }
             catch (Exception)
             {
+                throw;
             }
            
         }
@@ -535,10 +538,12 @@ namespace JSON.GTA.Ali.DAL
                                     }
                                     else
                                     {
-                                        // Every non-merged row from the second pass is added to
-                                        // childs. A child found in both passes can therefore
-                                        // appear twice in ChildOrders.
-                                        childs.Add(model);
+                                        // A non-merged row from the second pass is added to
+                                        // childs only if the first pass did not already add it.
+                                        if (childs.FirstOrDefault(o => o.OrderID == model.OrderID) == null)
+                                        {
+                                            childs.Add(model);
+                                        }
                                     }
                                 }
                             }
