@@ -300,14 +300,14 @@ namespace JSON.GTA.Ali.DAL
                             PacketData.PackageID);
                         cmd.CommandText = strSql;
                         var reader = cmd.ExecuteReader();
-                        // The command is disposed while its reader is still open, and the same
-                        // object is reused below for the update.
-                        cmd.Dispose();
+                        // The reader is closed before the same command is reused below for the
+                        // update.
                         if (reader.Read())
                         {
                             if ((double) PacketData.DeclareValue != 0)
                             {
                                 var m = DeclareProduct.Deserialize(SqliteHelper.GetString(reader, "DeclareDetails"));
+                                reader.Close();
                                 // Example: a declared value of 10.00 over products whose counts
                                 // are 2 and 1 gives sum 3 and a per-unit amount of 3.33. A sum of
                                 // 0 makes the division produce Infinity or NaN rather than throw
@@ -323,14 +323,13 @@ namespace JSON.GTA.Ali.DAL
                                 string oc = (PacketData.DeclareValue/sum).ToString("0.00");
                                 for (int i = m.Count() - 1; i >= 0; i--)
                                 {
-                                    // Each product gets the same per-unit amount, not the per-unit
-                                    // amount times its count.
-                                    m[i].ProductDeclareAmount = double.Parse(oc);
+                                    // Each product gets the per-unit amount times its count.
+                                    m[i].ProductDeclareAmount = double.Parse(oc) * m[i].ProductNum;
                                 }
                                 SQLiteParameter[] parameters =
                                 {
                                     new SQLiteParameter("@DeclareDetails", DbType.String){Value=SqliteHelper.ToSqlParamterValue(DeclareProduct.Serialize(m)).ToString()}, 
-                                    new SQLiteParameter("@PackerId",DbType.Int32){Value=PacketData.PackageID},
+                                    new SQLiteParameter("@PackerId",DbType.Int64){Value=PacketData.PackageID},
                                 };
                                 cmd.Parameters.AddRange(parameters);
                                 cmd.CommandText =
