@@ -92,18 +92,23 @@ namespace JSON.GTA.Ali.DAL
         {
             try
             {
-                // An edit is done as delete then insert, in separate connections with no
-                // transaction. If the insert fails, the old rule is already gone. Ids of 0 or less
-                // count as new rules.
-                if (aliOrderRules.ID > 0)
-                    DeleteOrdertRuless(aliOrderRules.ID);
-
                 using (SQLiteConnection connection = new SQLiteConnection(DatabaseInfo.SettingDB.ConnectionString))
                 {
                     connection.Open();
+                    // An edit is done as delete then insert in one transaction. If the insert
+                    // fails, the old rule is kept. Ids of 0 or less count as new rules.
+                    SQLiteTransaction transaction = connection.BeginTransaction();
+                    if (aliOrderRules.ID > 0)
+                    {
+                        using (SQLiteCommand deleteCommand = new SQLiteCommand("Delete from OrderRules where OrderRulesID=@OrderRulesID", connection, transaction))
+                        {
+                            deleteCommand.Parameters.Add(new SQLiteParameter("@OrderRulesID", DbType.Int32){Value = aliOrderRules.ID});
+                            deleteCommand.ExecuteNonQuery();
+                        }
+                    }
                     // OrderRulesID is not in the column list, so the rule is saved under an id the
                     // database assigns, and the id passed in is not kept.
-                    using (SQLiteCommand command = new SQLiteCommand("insert into OrderRules (Name,State,Priority,ConditionsID,Products,Tags,Notes) values(@Name,@State,@Priority,@ConditionsID,@Products,@Tags,@Notes);", connection))
+                    using (SQLiteCommand command = new SQLiteCommand("insert into OrderRules (Name,State,Priority,ConditionsID,Products,Tags,Notes) values(@Name,@State,@Priority,@ConditionsID,@Products,@Tags,@Notes);", connection, transaction))
                     {
                         SQLiteParameter[] cmdParams =
                         {
@@ -117,7 +122,9 @@ namespace JSON.GTA.Ali.DAL
                             new SQLiteParameter("@CreateTime", DbType.String){Value = DateTime.Now},
                         };
                         command.Parameters.AddRange(cmdParams);
-                        return command.ExecuteNonQuery() > 0;
+                        bool inserted = command.ExecuteNonQuery() > 0;
+                        transaction.Commit();
+                        return inserted;
                     }
                 }
             }
