@@ -106,6 +106,8 @@ namespace JSON.GTA.Ali.DAL
             // DBLock is taken before the connection opens and released in finally, so a failure
             // anywhere still lets the next writer in.
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection conn = createSQLiteConnection())
             {
                 conn.Open();
@@ -141,10 +143,14 @@ namespace JSON.GTA.Ali.DAL
                     }
                     finally
                     {
-                        DBLock.Set();
                         conn.Close();
                     }
                 }
+            }
+            }
+            finally
+            {
+                DBLock.Set();
             }
         }
 
