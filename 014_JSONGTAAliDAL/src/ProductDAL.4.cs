@@ -43,7 +43,7 @@ namespace JSON.GTA.Ali.DAL
                 cmdText.Append(",GROSS_WEIGHT,IS_PACK_SELL,BASE_UNIT,ADD_UNIT,ADD_WEIGHT,WS_VALID_NUM,BULK_ORDER,BULK_DISCOUNT,IS_BULK");
                 cmdText.Append(",CREATE_DATE,UPDATE_DATE,SKU_CODE,ERROR_MESSAGE,LOCAL_STATE,SOURCE,ONLINE_STATE,WS_OFFLINE_DATE");
                 cmdText.Append(",GMT_CREATE,OFFLINE_REASON,IS_TAOBAO,IS_ALIBABA,UPDATE_DATE,REMARK,PROMISETEMPLATEID,NAME_OF_PART,SizeChartId,ReduceStrategy,MediaId,Diagnosis,DRPID");
-                cmdText.Append(",MobileDetail,DetailSourceList,BrandName,ProductPlaceName,ModelName,Mark,NationalQuoteJson,GmtModified,ProductIdentity,Activitys,Locale,SubjectList,MarketImages,VideoInfos,VideoUrl,ReportDictionary,TranslationApiName,TitleDiagnosis,Currency,[SelectNationalQuoteType],QualificationStruct,MsrEuName,MsrEuId,CarCascadeDatas ");
+                cmdText.Append(",MobileDetail,DetailSourceList,BrandName,ProductPlaceName,ModelName,Mark,NationalQuoteJson,GmtModified,ProductIdentity,Activitys,Locale,SubjectList,MarketImages,VideoInfos,VideoUrl,ReportDictionary,TranslationApiName,TitleDiagnosis,Currency,[SelectNationalQuoteType],QualificationStruct,MsrEuName,MsrEuId,CarCascadeDatas,ErrorImages ");
                 cmdText.Append(" from ALI_PRODUCT");
             }
             // The state comes from an enum cast to int, so only a number is formatted into the SQL
