@@ -359,6 +359,8 @@ namespace JSON.GTA.Ali.DAL
                                 {
                                     product.SkuPriceList =
                                         new ReadOnlyCollection<AliProductSkuPrice>(priceList);
+                                    var prevObj = JObject.Parse(product.NationalQuoteConfiguration.ToJsonString(product.SelectNationalQuoteType));
+                                    product.NationalQuoteConfiguration = NationalQuoteConfiguration.Create(prevObj, product);
                                 }
                                 product = productList.FirstOrDefault(p => p.ID == localId);
                                 priceList = new List<AliProductSkuPrice>();
@@ -410,8 +412,8 @@ namespace JSON.GTA.Ali.DAL
                         product.SkuPriceList =
                             new ReadOnlyCollection<AliProductSkuPrice>(priceList);
                         // This rebuilds NationalQuoteConfiguration by round-tripping it through
-                        // JSON, so it is recreated against the product and its new SKU prices. It
-                        // runs once, for the product whose rows came last.
+                        // JSON, so it is recreated against the product and its new SKU prices. Here
+                        // it runs for the product whose rows came last.
                         var obj = JObject.Parse(product.NationalQuoteConfiguration.ToJsonString(product.SelectNationalQuoteType));
                         product.NationalQuoteConfiguration = NationalQuoteConfiguration.Create(obj, product);
                     }
