@@ -31,7 +31,8 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection sqliteConn = createSQLiteConnection())
             {
-                sqliteConn.Open();
+                try { sqliteConn.Open(); }
+                catch { DBLock.Set(); throw; }
                 using (SQLiteTransaction transaction = sqliteConn.BeginTransaction())
                 {
                     try
@@ -133,7 +134,8 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection sqliteConn = createSQLiteConnection())
             {
-                sqliteConn.Open();
+                try { sqliteConn.Open(); }
+                catch { DBLock.Set(); throw; }
                 using (var trans = sqliteConn.BeginTransaction())
                 {
                     try
@@ -246,9 +248,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection sqliteConn = createSQLiteConnection())
             {
-                sqliteConn.Open();
                 try
                 {
+                    sqliteConn.Open();
                     // Null data is stored as an empty string. The reader skips blank JSON, so such
                     // a product keeps IsQuote false.
                     string table = data == null ? "" : data.ToJsonString(type);
@@ -343,11 +345,11 @@ namespace JSON.GTA.Ali.DAL
                 try
                 {
                     StringBuilder sb = new StringBuilder();
-                    sb.Append("SELECT PRO_LOCAL_ID,subject,GroupIds,PROMISETEMPLATEID,WS_OFFLINE_DATE,PRODUCT_ID,CATEGORY_ID,IMAGES,ImageURLs,SOURCE,IS_TAOBAO,IS_ALIBABA,OFFLINE_REASON,LOCAL_STATE,ERROR_MESSAGE,ONLINE_STATE,UPDATE_DATE,MAX_PRICE,MaxDiscountPrice,MIN_PRICE,MinDiscountPrice,IpmSkuStock,TEMPLATE_ID,IS_BULK,BULK_DISCOUNT,REMARK,SKU_CODE,DELIVERY_TIME,WS_VALID_NUM,GROSS_WEIGHT,Diagnosis,PRODUCT_UNIT,LOT_NUM,DRPID,BrandName,ProductPlaceName,ModelName,Mark,GMT_CREATE,GmtModified,ProductIdentity,NationalQuoteJson,Activitys,VideoInfos");
+                    sb.Append("SELECT PRO_LOCAL_ID,subject,GroupIds,PROMISETEMPLATEID,WS_OFFLINE_DATE,PRODUCT_ID,CATEGORY_ID,IMAGES,ImageURLs,SOURCE,IS_TAOBAO,IS_ALIBABA,OFFLINE_REASON,LOCAL_STATE,ERROR_MESSAGE,ONLINE_STATE,UPDATE_DATE,MAX_PRICE,MaxDiscountPrice,MIN_PRICE,MinDiscountPrice,IpmSkuStock,TEMPLATE_ID,IS_BULK,BULK_DISCOUNT,REMARK,SKU_CODE,DELIVERY_TIME,WS_VALID_NUM,GROSS_WEIGHT,Diagnosis,PRODUCT_UNIT,LOT_NUM,DRPID,BrandName,ProductPlaceName,ModelName,Mark,GMT_CREATE,GmtModified,ProductIdentity,NationalQuoteJson,Activitys,VideoInfos,VideoUrl");
                     sb.Append(" from ali_product");
                     var andToken = " where ";
                     //只查询状态为“载入”的商品
-                    sb.Append(andToken + " LOCAL_STATE=@LocalState&ONLINE_STATE is null ");
+                    sb.Append(andToken + " LOCAL_STATE=@LocalState AND ONLINE_STATE is null ");
                     // The newest local IDs come first.
                     sb.Append(" order by PRO_LOCAL_ID desc;");//降序排序
 
