@@ -43,9 +43,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = createSQLiteConnection())
             {
-                conn.Open();
                 try
                 {
+                    conn.Open();
                     // oSubjectList stays null when the row is missing or SubjectList is blank. In
                     // that case only SUBJECT is updated below.
                     List<CommonModel> oSubjectList = null;
@@ -518,10 +518,20 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.ProductConnectionString))
             {
-                conn.Open();
+                SQLiteTransaction promiseTransaction;
+                try
+                {
+                    conn.Open();
+                    promiseTransaction = conn.BeginTransaction();
+                }
+                catch
+                {
+                    DBLock.Set();
+                    throw;
+                }
                 // Delete and re-insert share one transaction. A failed insert rolls back to the
                 // old templates instead of leaving the table empty.
-                using (SQLiteTransaction transaction = conn.BeginTransaction())
+                using (SQLiteTransaction transaction = promiseTransaction)
                 {
                     try
                     {
