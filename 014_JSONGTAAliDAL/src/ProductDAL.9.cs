@@ -283,10 +283,11 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn=createSQLiteConnection())
             {
-                conn.Open();
-                var tran = conn.BeginTransaction();
+                SQLiteTransaction tran = null;
                 try
                 {
+                    conn.Open();
+                    tran = conn.BeginTransaction();
                     using (var cmd = new SQLiteCommand())
                     {
                         cmd.Connection = conn;
@@ -306,7 +307,7 @@ namespace JSON.GTA.Ali.DAL
                 {
                     // After rollback the error is shown and not rethrown, so the method returns
                     // normally either way.
-                    tran.Rollback();
+                    tran?.Rollback();
                     StaticConfiguration.DatabaseShowMessage(ex.Message, CurrentShop.Databases[DatabaseType.MainDB].ConnectionString);
                 }
                 finally
@@ -412,10 +413,11 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = createSQLiteConnection())
             {
-                conn.Open();
-                var tran = conn.BeginTransaction();
+                SQLiteTransaction tran = null;
                 try
                 {
+                    conn.Open();
+                    tran = conn.BeginTransaction();
                     // The whole array is stored as one JSON string, replacing the previous value.
                     // An unknown localId updates no row and still returns true.
                     string sql = "Update ALI_PRODUCT set CarCascadeDatas=@CarCascadeDatas where PRO_LOCAL_ID=@PRO_LOCAL_ID";
@@ -433,7 +435,7 @@ namespace JSON.GTA.Ali.DAL
                 }
                 catch (Exception ex)
                 {
-                    tran.Rollback();
+                    tran?.Rollback();
                     StaticConfiguration.DatabaseShowMessage(ex.Message, CurrentShop.Databases[DatabaseType.MainDB].ConnectionString);
                     // Rolled back and shown, then rethrown to the caller.
                     throw;
