@@ -125,17 +125,16 @@ namespace JSON.GTA.Ali.DAL
             // filled.
             CalcSkuCode(product);
             CalcIpmSkuStock(product);
-            // Acquired before the connection opens and released only in the finally block, so
-            // every path out of the try, including the early return after commit, signals it
-            // again. Each write method here waits on the same event, which keeps at most one write
-            // transaction running at a time through this object.
+            // Acquired before the connection opens and released in the finally block, or at once
+            // if the connection cannot be opened or the transaction cannot begin, so every path
+            // out, including the early return after commit, signals it again. Each write method
+            // here waits on the same event, which keeps at most one write transaction running at
+            // a time through this object.
             DBLock.WaitOne();
 
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -369,6 +368,23 @@ namespace JSON.GTA.Ali.DAL
         }
 
         /// <summary>
+        /// 打开连接并开始事务；失败时释放写锁
+        /// </summary>
+        private SQLiteTransaction beginLockedTransaction(SQLiteConnection conn)
+        {
+            try
+            {
+                conn.Open();
+                return conn.BeginTransaction();
+            }
+            catch
+            {
+                DBLock.Set();
+                throw;
+            }
+        }
+
+        /// <summary>
         /// 更新品牌名称
         /// </summary>
         /// <param name="product"></param>
@@ -378,8 +394,7 @@ namespace JSON.GTA.Ali.DAL
 
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -429,8 +444,7 @@ namespace JSON.GTA.Ali.DAL
 
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
