@@ -586,8 +586,7 @@ namespace JSON.GTA.Ali.DAL
 		/// <summary>
 		/// Deletes the receipt's existing packages, then inserts the given ones. Saving the same
 		/// receipt again therefore replaces its packages rather than duplicating them. The insert
-		/// does not write MaxState, MinState or ExceptionCode, even though parameters for them are
-		/// set.
+		/// also writes MaxState, MinState and ExceptionCode.
 		/// </summary>
 		private void SavePackageRecord(SQLiteTransaction transaction, AliReceiptRecord aliReceipt, PackageRecord[] packageRecords)
 		{
@@ -600,8 +599,8 @@ namespace JSON.GTA.Ali.DAL
 					if (packageRecords.IsEmptyAndGreaterThanZero())
 					{
 						cmd.CommandText =
-							"INSERT INTO PackageRecord (ReceiptRecordID,PackagerID,OrderNumber,LPLNumber,LanShouWarehouse,TransferOfWarehouse,Weight,[ShopID]) " +
-							"VALUES (@ReceiptRecordID,@PackagerID,@OrderNumber,@LPLNumber,@LanShouWarehouse,@TransferOfWarehouse,@Weight,@ShopID); ";
+							"INSERT INTO PackageRecord (ReceiptRecordID,PackagerID,OrderNumber,LPLNumber,LanShouWarehouse,TransferOfWarehouse,Weight,MaxState,MinState,ExceptionCode,[ShopID]) " +
+							"VALUES (@ReceiptRecordID,@PackagerID,@OrderNumber,@LPLNumber,@LanShouWarehouse,@TransferOfWarehouse,@Weight,@MaxState,@MinState,@ExceptionCode,@ShopID); ";
 
 						cmd.Parameters.Add(new SQLiteParameter("@PackagerID", DbType.Int64));
 						cmd.Parameters.Add(new SQLiteParameter("@OrderNumber", DbType.String));
