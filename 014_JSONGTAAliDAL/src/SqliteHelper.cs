@@ -191,10 +191,10 @@ namespace JSON.GTA.Ali.DAL
 
         public static object ExecuteScalar(SQLiteConnection connection, CommandType cmdType, string cmdText)
         {
-            // Built on the connection directly; this overload takes no parameters.
-            using (SQLiteCommand cmd = new SQLiteCommand(connection))
+            // Prepared like the other overloads; this overload takes no parameters.
+            using (SQLiteCommand cmd = new SQLiteCommand())
             {
-                cmd.CommandText = cmdText;
+                PrepareCommand(cmd, connection, null, cmdType, cmdText, null);
                 object val = cmd.ExecuteScalar();
                 cmd.Parameters.Clear();
                 return val;
