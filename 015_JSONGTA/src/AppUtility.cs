@@ -394,12 +394,12 @@ namespace JSON.GTA
             }
         }
         /// <summary>
-        /// Creates only configPath itself and returns the path of Data\Guid.txt inside it.
+        /// Creates configPath and its Data subfolder and returns the path of Data\Guid.txt inside it.
         /// </summary>
         public static string GetConfigPath(string configPath)
         {
-            if (!Directory.Exists(configPath))
-                Directory.CreateDirectory(configPath);
+            if (!Directory.Exists(Path.Combine(configPath, "Data")))
+                Directory.CreateDirectory(Path.Combine(configPath, "Data"));
 
             return Path.Combine(configPath, "Data", "Guid.txt");
         }
