@@ -584,7 +584,7 @@ namespace JSON.GTA.BasicLibrary
                 var md5 = ImageUtility.GetMD5HashFromFile(imageRserved);
                 string dataString = DateTime.Now.ToString("yyyyMMdd");
                 md5 = dataString + "/" + md5;
-                string extName = Path.GetExtension(imageUrl);
+                string extName = Path.GetExtension(uri.AbsolutePath);
                 // An extension that is missing, ".tmp" or contains ".jpeg" is normalised to
                 // ".jpg". For example, "a.jpeg" and "a.tmp" both become "<md5>.jpg".
                 if (string.IsNullOrEmpty(extName) || extName == ".tmp" || extName.Contains(".jpeg"))
