@@ -785,7 +785,7 @@ namespace JSON.GTA.CaiNiaoAPI
                     orders[i].WhCode = items[i].Value<string>("whCode");
                     // The status is read as the numeric enum value, the same form sent in the
                     // request as (int)handoverStatus.
-                    orders[i].HandoverStatus = items[i].Value<HandoverStatus>("handoverStatus");
+                    orders[i].HandoverStatus = (HandoverStatus)items[i].Value<int>("handoverStatus");
                     // shopId is not returned by the platform; it is stamped on each row so the
                     // caller can tell which shop the rows belong to.
                     orders[i].ShopId = shopId;
