@@ -295,7 +295,7 @@ namespace JSON.GTA.DataPacket
 
             #region 新的方法
             //多条数据，忽略第0行
-            for (int rowindex = 1; rowindex < sheet.PhysicalNumberOfRows; rowindex++)
+            for (int rowindex = 1; rowindex <= sheet.LastRowNum; rowindex++)
             {
                 int colindex = 0;
                 IRow rowTemp = sheet.GetRow(rowindex);
