@@ -367,9 +367,10 @@ namespace JSON.GTA.Distributor
                 {
                     foreach (var jo in jarray)
                     {
-                        // A product whose ProductSpecifications array is empty gives null here,
-                        // and reading Stock from it throws.
-                        var jsonSpec = jo.Value<JArray>("ProductSpecifications").FirstOrDefault();
+                        // A product whose ProductSpecifications array is empty or missing uses an
+                        // empty object here, so its stock and prices read as defaults.
+                        var specArray = jo.Value<JArray>("ProductSpecifications");
+                        var jsonSpec = (specArray != null ? specArray.FirstOrDefault() : null) ?? new JObject();
                         models.Add(new DRPProductModel
                         {
                             Subject = jo.Value<string>("Name"),
@@ -419,8 +420,7 @@ namespace JSON.GTA.Distributor
                 }
                 catch (Exception ex)
                 {
-                    // Only a 401 is handled. Any other exception leaves content empty and
-                    // processing continues below.
+                    // Only a 401 is handled here. Any other exception is rethrown.
                     if (ex is UnauthorizedException)
                     {
                         if (!isRefresh && this.RefreshToken())
@@ -434,6 +434,7 @@ namespace JSON.GTA.Distributor
                             throw new DRPException(false, "401", "授权过期，或没有授权码");
                         }
                     }
+                    throw;
                 }
                 var jarray = JsonConvert.DeserializeObject<JArray>(content);
                 var models = new List<DRPProductModel>();
@@ -675,6 +676,7 @@ namespace JSON.GTA.Distributor
                             throw new DRPException(false, "401", "授权过期，或没有授权码");
                         }
                     }
+                    throw;
                 }
                 var jObject = JsonConvert.DeserializeObject<JObject>(content);
                 var res = jObject.Value<bool>("Success");
@@ -736,13 +738,17 @@ namespace JSON.GTA.Distributor
                 {
                     if (ex is UnauthorizedException)
                     {
-                        // Without a successful refresh, execution falls through with empty content
-                        // and no 401-specific exception.
+                        // Without a successful refresh, an authorization error is raised.
                         if (!isRefresh && this.RefreshToken())
                         {
                             return this.AddDistributorProduct(model, isRefresh: true);
                         }
+                        else
+                        {
+                            throw new DRPException(false, "401", "授权过期，或没有授权码");
+                        }
                     }
+                    throw;
                 }
                 var jProttude = JsonConvert.DeserializeObject<JObject>(content);
                 var m = jProttude.Value<string>("Message");
@@ -889,6 +895,7 @@ namespace JSON.GTA.Distributor
                             throw new Exception("401");
                         }
                     }
+                    throw;
                 }
                 // Parsed without a target type because the reply's shape signals the outcome: an
                 // object carries an error message, an array carries shipments.
@@ -997,6 +1004,7 @@ namespace JSON.GTA.Distributor
                         }
 
                     }
+                    throw;
                 }
                 object jsonObjResults = JsonConvert.DeserializeObject(content);
                 var jsonResults = jsonObjResults as Newtonsoft.Json.Linq.JObject;
