@@ -186,7 +186,7 @@ namespace JSON.GTA.Entity
                         }
                     }
                 }
-                catch { }
+                catch { flag = false; }
             }
             return flag;
         }
@@ -207,7 +207,7 @@ namespace JSON.GTA.Entity
                 }
                 else
                 {
-                    tag.IsDownloaded = false;
+                    tag.IsDownloaded = true;
                 }
             }
         }
