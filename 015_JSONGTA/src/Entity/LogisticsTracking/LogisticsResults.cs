@@ -6,8 +6,8 @@ using System;
 namespace JSON.GTA.Entity.LogisticsTracking
 {
     /// <summary>
-    /// Snapshot of one order's tracking query. Number and Type have getters only and no assignment
-    /// in this class, so they keep their default values.
+    /// Snapshot of one order's tracking query. Number and Type are set by the code that creates
+    /// the result.
     /// </summary>
     public class LogisticsResults
     {
@@ -19,12 +19,12 @@ namespace JSON.GTA.Entity.LogisticsTracking
         /// <summary>
         /// 获取订单号
         /// </summary>
-        public string Number { get; }
+        public string Number { get; set; }
 
         /// <summary>
         /// 获取物流方式
         /// </summary>
-        public LogisticsType Type { get; }
+        public LogisticsType Type { get; set; }
 
         /// <summary>
         /// 始发地
