@@ -78,9 +78,11 @@ namespace JSON.GTA.Entity.LogisticsTracking
                         iTrackNumber = eItem.EventStatus;
                     }
 
-                    // Overwritten on every event, so the returned name belongs to the last event.
+                    // Overwritten by every event with a non-zero status, so the returned name belongs
+                    // to the last matched event; unmatched events only fill it while it is still empty.
                     // It is null when that event's status has no entry in the status list.
-                    statusIDsStr = GetStatusIDs(eventStatusList, eItem);
+                    if (eItem.EventStatus > 0 || string.IsNullOrEmpty(statusIDsStr))
+                        statusIDsStr = GetStatusIDs(eventStatusList, eItem);
 
                     switch (eItem.EventStatus)
                     {
