@@ -176,9 +176,8 @@ namespace JSON.GTA.Entity
                 return 0;
             }
 
-            // Unequal state names always return -1, whichever is passed first, so this is only an
-            // equality test and gives no consistent sort order.
-            return -1;
+            // Unequal state names are ordered by ordinal string comparison.
+            return string.Compare(this.StateName, pBasicInfo.StateName, StringComparison.Ordinal);
         }
 
         #endregion
