@@ -91,11 +91,12 @@ namespace JSON.GTA.Entity.Warehouse
                         foreach (var defaultItem in config.DefaultItems)
                         {
                             defaultItem.NoteText = AliInsureConfiguration.Datas.FirstOrDefault(o => o.InsureName == defaultItem.InsureName)?.NoteText;
-                            // Unlike the NoteText line, this has no null check, so an InsureName
-                            // missing from AliInsureConfiguration throws here and Read returns
-                            // null.
-                            defaultItem.IsTheReverse = AliInsureConfiguration.Datas.FirstOrDefault(o => o.InsureName == defaultItem.InsureName).Country.Where(o => o.IsTheReverse.IsEmptyAndGreaterThanZero()).IsEmptyAndGreaterThanZero();
-                            defaultItem.IsCanInsure = AliInsureConfiguration.Datas.FirstOrDefault(o => o.InsureName == defaultItem.InsureName).Country.Where(o => o.ValueGuarantee.IsEmptyAndGreaterThanZero()).IsEmptyAndGreaterThanZero();
+                            // An InsureName missing from AliInsureConfiguration keeps the saved
+                            // IsTheReverse and IsCanInsure values.
+                            var insure = AliInsureConfiguration.Datas.FirstOrDefault(o => o.InsureName == defaultItem.InsureName);
+                            if (insure == null) continue;
+                            defaultItem.IsTheReverse = insure.Country.Where(o => o.IsTheReverse.IsEmptyAndGreaterThanZero()).IsEmptyAndGreaterThanZero();
+                            defaultItem.IsCanInsure = insure.Country.Where(o => o.ValueGuarantee.IsEmptyAndGreaterThanZero()).IsEmptyAndGreaterThanZero();
                         }
                     }
                     return config;
