@@ -237,6 +237,7 @@ namespace JSON.GTA.Entity.Warehouse
                 {
                     _maxRiskPrice = value;
                     OnPropertyChanged("MaxRiskPrice");
+                    OnPropertyChanged("MinRiskPrice");
                 }
             }
         }
