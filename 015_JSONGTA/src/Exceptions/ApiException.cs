@@ -19,6 +19,7 @@ namespace JSON.GTA.Exceptions
         public string MethodName { get; private set; }
         ShopType ShopType { get; set; }
         List<ErrorHelp> errorHelps { get; set; }
+        bool helpApplied;
 
         public AliApiException(string errorCode, string errorMessage, ShopType shopType = ShopType.Alliexpress)
         {
@@ -70,8 +71,9 @@ namespace JSON.GTA.Exceptions
             get
             {
                 List<string> messages = new List<string>();
-                if (!string.IsNullOrWhiteSpace(ErrorCode))
+                if (!string.IsNullOrWhiteSpace(ErrorCode) && !helpApplied)
                 {
+                    helpApplied = true;
                     try
                     {
                         if (errorHelps != null)
@@ -749,7 +751,7 @@ namespace JSON.GTA.Exceptions
         static ResourceHelper ResourceHelperInstance;
         private ResourceHelper()
         {
-            rm = new ResourceManager("NORSALIO.Exceptions.ErrorMessage", this.GetType().Assembly);
+            rm = new ResourceManager("JSON.GTA.Exceptions.ErrorMessage", this.GetType().Assembly);
         }
         public static ResourceHelper CreateResourceHelperInstance()
         {
