@@ -34,6 +34,7 @@ namespace JSON.GTA.Exceptions
             get
             {
                 var messages = new List<string>();
+                string helpLink = null;
 
                 int code;
                 // Only codes that parse as int are looked up; other codes are shown as they are.
@@ -55,9 +56,8 @@ namespace JSON.GTA.Exceptions
 
                             if (!string.IsNullOrWhiteSpace(errorHelp.HelpUrl))
                             {
-                                // This appends to the stored message, so each read of Message adds
-                                // the tutorial link again.
-                                this.ErrorMessage += " <a href=\"" + errorHelp.HelpUrl + "\">查看教程</a>";
+                                // The tutorial link is added to this read's message only.
+                                helpLink = " <a href=\"" + errorHelp.HelpUrl + "\">查看教程</a>";
                             }
                         }
                     }
@@ -66,7 +66,7 @@ namespace JSON.GTA.Exceptions
                     }
                 }
 
-                messages.Add(this.ErrorMessage);
+                messages.Add(this.ErrorMessage + helpLink);
 
                 if (!string.IsNullOrWhiteSpace(this.ErrorCode))
                 {
