@@ -133,7 +133,7 @@ namespace JSON.GTA
         {
             MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
             // 将字符串转换成字节数组   
-            byte[] bytValue = Encoding.ASCII.GetBytes(strHash_);
+            byte[] bytValue = Encoding.UTF8.GetBytes(strHash_);
             byte[] bytHash = x.ComputeHash(bytValue);
 
             StringBuilder sOutput = new StringBuilder();
