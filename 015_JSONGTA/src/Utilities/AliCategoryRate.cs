@@ -31,7 +31,7 @@ namespace JSON.GTA.Utilities
                 {
                     loadData();
                 }
-                return _categoryRate;
+                return _categoryRate ?? new List<KeyValuePair<long, double>>();
             }
         }
 
@@ -61,6 +61,18 @@ namespace JSON.GTA.Utilities
                     }
                 }
                 _categoryRate = list;
+            }
+            else
+            {
+                //无缓存文件时同步获取在线数据
+                try
+                {
+                    _categoryRate = getOnlineCategoryRate();
+                    return;
+                }
+                catch
+                {
+                }
             }
             ThreadProxy.Execute(
                 () =>
