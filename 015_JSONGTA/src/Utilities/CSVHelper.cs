@@ -39,7 +39,7 @@ namespace JSON.GTA.Utilities
         {
             //正则表达式
             string[] columns = GetCsvHead(csv);
-            Regex r = new Regex(@"(?<=\n)"".*?(?=\n""?)", ((System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.Multiline)));
+            Regex r = new Regex(@"(?<=\n)"".*?(?=\n""|[\r\n]*\z)", ((System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.Multiline)));
             DataTable dt = new DataTable();//定义数据表
             //定义表头
             for (int i = 0; i < columns.Length; i++)
@@ -84,8 +84,12 @@ namespace JSON.GTA.Utilities
                 {
                     rows = Regex.Split(csv, "\n");
                 }
-                foreach (string row in rows)
+                foreach (string row in rows.Skip(1))
                 {
+                    if (string.IsNullOrEmpty(row))
+                    {
+                        continue;
+                    }
                     //数据条内容
                     var content = row.Split('\t');
                     //长度超出表头自动扩展
@@ -120,7 +124,7 @@ namespace JSON.GTA.Utilities
             content = Regex.Replace(content, @"version.*?\ntitle.*?\n", "", RegexOptions.IgnoreCase);
             //内容开头一直到换行符的一段   
             Regex r = new Regex(@"^.*\n");
-            return r.Match(content).Value.Split('\t');
+            return r.Match(content).Value.TrimEnd('\r', '\n').Split('\t');
 
         }
         //读取模版文件的表头
@@ -137,7 +141,7 @@ namespace JSON.GTA.Utilities
                 content = Regex.Replace(content, @"version.*?\ntitle.*?\n", "", RegexOptions.IgnoreCase);
                 //内容开头一直到换行符的一段   
                 Regex r = new Regex(@"^.*\n");
-                return r.Match(content).Value.Split('\t');
+                return r.Match(content).Value.TrimEnd('\r', '\n').Split('\t');
             }
         }
 
