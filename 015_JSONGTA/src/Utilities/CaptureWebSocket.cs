@@ -60,8 +60,8 @@ namespace JSON.GTA.Utilities
                 };
                 socket.OnClose = () =>
                 {
-                    if (allSockets.FirstOrDefault(o => o.ShopType == ShopType) != null)
-                        allSockets.Remove(allSockets.FirstOrDefault(o => o.ShopType == ShopType));
+                    if (allSockets.FirstOrDefault(o => o.WebSocketConnection == socket) != null)
+                        allSockets.Remove(allSockets.FirstOrDefault(o => o.WebSocketConnection == socket));
                 };
                 socket.OnMessage = (message) =>
                 {
