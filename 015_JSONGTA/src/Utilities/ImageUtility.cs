@@ -230,6 +230,7 @@ namespace JSON.GTA.Utilities
                     // stream for as long as it lives.
                     Stream tStream = new MemoryStream();
                     image.Save(tStream, ImageFormat.Jpeg);
+                    tStream.Position = 0;
                     return System.Drawing.Image.FromStream(tStream);
                 }
             }
@@ -830,6 +831,19 @@ namespace JSON.GTA.Utilities
                         }
                     }
                 }
+                catch (WebException ex)
+                {
+                    HttpWebResponse errorResponse = ex.Response as HttpWebResponse;
+                    if (errorResponse == null)
+                    {
+                        lastError = new ImageDownloadException(imageURL, "图片", ex);
+                    }
+                    else
+                    {
+                        errorResponse.Close();
+                        return false;
+                    }
+                }
                 catch (Exception ex)
                 {
                     lastError = new ImageDownloadException(imageURL, "图片", ex);
@@ -916,7 +930,7 @@ namespace JSON.GTA.Utilities
             // The path has to be an absolute path or a URI, because the Uri constructor rejects
             // relative names.
             Uri uri = new Uri(filePath);
-            using (var file = new FileStream(uri.LocalPath, FileMode.Open))
+            using (var file = new FileStream(uri.LocalPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 try
                 {
