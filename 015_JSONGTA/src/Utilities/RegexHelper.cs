@@ -19,9 +19,9 @@ namespace JSON.GTA.Utilities
             // Not anchored at the end and needs at least one character before and one after the
             // address, so an input that is only an address does not match.
             _regexKinds[RegexKinds.HasEmail] = @"^.+[\w-]+(\.[\w-]+)*@[\w-]+(\.[\w-]+)+.";
-            // Not anchored, so any input containing an http or https link matches, including text
-            // around it.
-            _regexKinds[RegexKinds.IsURL] = @"http[s]{0,1}:\/\/([\w.]+\/?)\S*";
+            // Anchored at both ends, so the whole input must be an http or https link, with no
+            // text around it.
+            _regexKinds[RegexKinds.IsURL] = @"^http[s]{0,1}:\/\/([\w.]+\/?)\S*$";
             _regexKinds[RegexKinds.WebSite] = @"^http[s]?:\/\/[\w-]+(\.[\w-]+)+(\/\S*)?$";
             _regexKinds[RegexKinds.HasURL] = @"(http\:\/\/){0,1}([\w-]+\.)+[\w-]+(\/[\w\- \.\/\?\%\&\=\#]*)?";
             // \7 is a backreference to group 7, the opening quote; inserting or removing a
