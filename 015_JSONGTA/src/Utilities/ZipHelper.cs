@@ -53,11 +53,14 @@ namespace JSON.GTA.Utilities
         #region 获取全部数据  -- 设置国家邮编集合
         private static Dictionary<string, ZipClass> CountryZipDic = new Dictionary<string, ZipClass>();
 
+        private static readonly object CountryZipDicLock = new object();
+
         /// <summary>
         /// 获取全部数据  -- 设置国家邮编集合
         /// </summary>
         public static void SetCountryZipDic()
         {
+            lock (CountryZipDicLock)
             if(CountryZipDic.Count < 1)
             {
                 try
@@ -65,6 +68,7 @@ namespace JSON.GTA.Utilities
                     // LoadXml returns null after three failed attempts. The resulting exception is
                     // swallowed below, and the dictionary stays empty.
                     XmlDocument document = WebUtility.LoadXml(_stringXmlUrl);
+                    var dic = new Dictionary<string, ZipClass>();
                     var xmlNodes = document.SelectNodes("CountryZipRules/CountryZipRule");
                     foreach (XmlNode xmlNode in xmlNodes)
                     {
@@ -72,9 +76,9 @@ namespace JSON.GTA.Utilities
                         string zipRegex = xmlNode.GetAttributeValue("ZipRegex");
                         string countryZipRule = xmlNode.GetAttributeValue("CountryZipRule");
                         //增加防止重复key抛出异常
-                        if (!CountryZipDic.ContainsKey(countryCode))
+                        if (!dic.ContainsKey(countryCode))
                         {
-                            CountryZipDic.Add(countryCode, new ZipClass
+                            dic.Add(countryCode, new ZipClass
                             {
                                 CountryCode = countryCode,
                                 ZipRegex = zipRegex,
@@ -82,6 +86,7 @@ namespace JSON.GTA.Utilities
                             });
                         }
                     }
+                    CountryZipDic = dic;
                 }
                 catch
                 {
