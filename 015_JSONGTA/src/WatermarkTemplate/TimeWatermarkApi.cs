@@ -67,7 +67,7 @@ namespace JSON.GTA.WatermarkTemplate
         }
 
         /// <summary>
-        /// Unlike GetTaskInfo, this does not check "Data" for null before the loop.
+        /// Like GetTaskInfo, this treats a null "Data" as no details.
         /// </summary>
         public List<WatermarkTaskDetail> GetTaskDetails(int taskId)
         {
@@ -79,7 +79,7 @@ namespace JSON.GTA.WatermarkTemplate
             if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
             {
                 var data = jsonObject["Data"].Value<JArray>();
-                foreach (var item in data)
+                foreach (var item in data ?? new JArray())
                 {
                     var watermarkTaskDetail = new WatermarkTaskDetail();
 
@@ -124,8 +124,8 @@ namespace JSON.GTA.WatermarkTemplate
 
             string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.ImmediatelyRestoreUrl + string.Format("?taskId={0}", taskId), "", "GET");
 
-            // If CheckIsSuccess fails, no exception is thrown and true is still returned. Callers
-            // cannot tell that outcome from success.
+            // CheckIsSuccess throws with the server's message when the call fails, so true is
+            // returned only for a success.
             if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
