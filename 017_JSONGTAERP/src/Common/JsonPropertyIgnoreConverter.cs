@@ -48,6 +48,7 @@ namespace JSON.GTA.ERP.Common
                 return JsonConvert.DeserializeObject(jObject.ToString(), objectType);
             }
 
+            reader.Skip();
             return null;
         }
 
