@@ -204,9 +204,10 @@ namespace JSON.GTA.ERP.ERPOrder.Controls
                 case NotifyCollectionChangedAction.Add:
                     total += e.NewItems.Count;
 
-                    // Only inserts landing inside the visible window are applied. Example: page 2
+                    // Inserts landing inside the visible window are applied in place. Example: page 2
                     // at size 20 covers indexes 20..39, so index 25 becomes position 5. The tail
-                    // is then trimmed back to PageSize.
+                    // is then trimmed back to PageSize. An insert before the window shifts the
+                    // whole page, so the page is rebuilt.
                     if (e.NewStartingIndex >= _startIndex && e.NewStartingIndex < _endIndex)
                     {
                         foreach (var newItem in e.NewItems)
@@ -220,6 +221,10 @@ namespace JSON.GTA.ERP.ERPOrder.Controls
                             DisplayItems.RemoveAt(maxIndex);
                         }
                     }
+                    else if (e.NewStartingIndex < _startIndex)
+                    {
+                        OnDisplayItemsChanged();
+                    }
                     break;
                 // Remove and Move share this path. For Move, the NewItems and OldItems counts
                 // cancel, so Total is unchanged.
@@ -231,7 +236,7 @@ namespace JSON.GTA.ERP.ERPOrder.Controls
                     }
                     total -= e.OldItems.Count;
 
-                    if ((e.OldStartingIndex >= _startIndex && e.OldStartingIndex < _endIndex)
+                    if (e.OldStartingIndex < _startIndex || (e.OldStartingIndex >= _startIndex && e.OldStartingIndex < _endIndex)
                         || (e.NewStartingIndex >= _startIndex && e.NewStartingIndex < _endIndex))
                     {
                         foreach (var oldItem in e.OldItems)
