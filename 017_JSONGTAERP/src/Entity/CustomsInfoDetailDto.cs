@@ -5,6 +5,6 @@ namespace JSON.GTA.ERP.Entity
     /// </summary>
     public class CustomsInfoDetailDto : ICustomsInfoNewDto
     {
-        public int OrderDetailid { get; set; }
+        public new int OrderDetailid { get => base.OrderDetailid; set => base.OrderDetailid = value; }
     }
 }
