@@ -756,20 +756,24 @@ namespace JSON.GTA.ERP.Entity
         }
 
         /// <summary>
-        /// Returns the existing value without reading from the reader, so deserialization never
+        /// Skips the value in the reader and returns the existing value, so deserialization never
         /// builds an OrderAttributesDto from JSON.
         /// </summary>
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
             JsonSerializer serializer)
         {
+            reader.Skip();
             return existingValue;
         }
 
+        /// <summary>
+        /// Writing is left to the serializer, which writes the flags as usual.
+        /// </summary>
+        public override bool CanWrite => false;
+
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            // Writing goes through Newtonsoft's BinaryConverter, which accepts only binary values
-            // such as byte arrays.
-            new BinaryConverter().WriteJson(writer, value, serializer);
+            throw new NotSupportedException();
         }
     } 
 } 
