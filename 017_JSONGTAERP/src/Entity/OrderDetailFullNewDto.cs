@@ -58,10 +58,10 @@ namespace JSON.GTA.ERP.Entity
                 return string.Empty;
             }
 
-            // Throws when AdditionalInformation has not been assigned. A missing or blank key
+            // An unassigned AdditionalInformation, or a missing or blank key,
             // gives an empty string, so the caller cannot tell a missing key from a stored empty
             // value.
-            if (!this.AdditionalInformation.ContainsKey(key))
+            if (this.AdditionalInformation == null || !this.AdditionalInformation.ContainsKey(key))
             {
                 return string.Empty;
             }
