@@ -411,11 +411,17 @@ namespace JSON.GTA.ERP.Entity
                 // Null counts as false.
                 _isLiquid = value.GetValueOrDefault();
                 // Either setter can complete the pair, so the result does not depend on which of
-                // IsLiquid and IsCosmetic is deserialized first. It only ever sets
-                // IncludeNonLiquidCosmetic to true and never clears it.
+                // IsLiquid and IsCosmetic is deserialized first. A true value set here only by the
+                // old pair is cleared again when IsLiquid turns out true.
                 if (_isCosmetic && !_isLiquid)
                 {
+                    _legacySetNonLiquidCosmetic |= IncludeNonLiquidCosmetic != true;
                     IncludeNonLiquidCosmetic = true;
+                }
+                else if (_legacySetNonLiquidCosmetic)
+                {
+                    _legacySetNonLiquidCosmetic = false;
+                    IncludeNonLiquidCosmetic = null;
                 }
             }
         }
@@ -436,12 +442,15 @@ namespace JSON.GTA.ERP.Entity
                 _isCosmetic = value.GetValueOrDefault();
                 if (_isCosmetic && !_isLiquid)
                 {
+                    _legacySetNonLiquidCosmetic |= IncludeNonLiquidCosmetic != true;
                     IncludeNonLiquidCosmetic = true;
                 }
             }
         }
 
         private bool _isCosmetic;
+
+        private bool _legacySetNonLiquidCosmetic;
 
         //兼容之前旧的逻辑 
         /// <summary>
