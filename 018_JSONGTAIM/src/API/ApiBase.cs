@@ -62,7 +62,7 @@ namespace JSON.GTA.IM.API
                 {
                     using (WebClient client = new WebClient())
                     {
-                        return client.DownloadData(img); //从指定网站下载数据
+                        return client.DownloadData(myUri); //从指定网站下载数据
                     }
                 }
             }
