@@ -61,17 +61,17 @@ namespace JSON.GTA.IM.BLL
         {
             List<string> noContainShopIds = new List<string>();
             List<MessageInfo> msgs = new List<MessageInfo>();
-            // count is replaced by the server's TotalCount after the first call, which sets how
-            // many times the loop requests.
+            // count is replaced by the page count of the server's TotalCount after the first
+            // call, which sets how many times the loop requests.
             int count = 1;
             for (int i = 1; i <= count; i++)
             {
-                // Every pass sends the same query, page 1 from MaxId, which does not change inside
-                // the loop.
-                PageList<LazadaMessage> list = ApiClient.GetIMessageClient().GetMessageList(new QueryInfo() { StartId = MaxId, CurrentPage = 1 });
+                // Every pass requests page i from MaxId, which does not change inside the loop.
+                QueryInfo query = new QueryInfo() { StartId = MaxId, CurrentPage = i };
+                PageList<LazadaMessage> list = ApiClient.GetIMessageClient().GetMessageList(query);
                 if (i == 1)
                 {
-                    count = list.TotalCount;
+                    count = (list.TotalCount + query.PageSize - 1) / query.PageSize;
                 }
 
                 if (list.Data.IsEmptyAndGreaterThanZero())
@@ -147,9 +147,9 @@ namespace JSON.GTA.IM.BLL
                     var session = _lazadaapi.GetSessionInfo(_shopBLL.ShopInfos.FirstOrDefault(s => s.ShopId == item.Value), item.Key);
                     if (session == null)
                     {
-                        // The first session that cannot be fetched stops the loop; later sessions
-                        // are not saved, yet MaxId still moves past their messages below.
-                        break;
+                        // A session that cannot be fetched is skipped; later sessions are still
+                        // saved, yet MaxId still moves past its messages below.
+                        continue;
                     }
                     var ms = msgs.Where(s => s.SessionId == item.Key).OrderBy(s => s.SendTime);
 
