@@ -46,6 +46,8 @@ namespace JSON.GTA.IM.SDK
                 // whitespace.
                 sb.Append(line + "\r\n");
             }
+            sRead.Close();
+            response.Close();
             JObject resultJson = JObject.Parse(sb.ToString());
             if (resultJson.Value<bool>("IsSuccess"))
             {
