@@ -47,10 +47,11 @@ namespace JSON.GTA.Jumia.API
 
                 string key = currentShop.ShopAccount + "_" + currentShop.ShopSite.ToString();
 
-                // Once a key is cached, later calls reuse the first token stored for it, even if
-                // the shop now holds a newer AccessToken.
+                // Once a key is cached, its stored token is replaced on each call by the shop's
+                // current AccessToken.
                 if (_shopJumiaDic.ContainsKey(key))
                 {
+                    _shopJumiaDic[key] = currentShop.AccessToken;
                     // A site name that does not parse falls back to CountryCodeEnum.Unknown.
                     return new ProductApi(currentShop.ShopAccount, _shopJumiaDic[key],
                         currentShop.ShopSite.ToString().ToEmun(CountryCodeEnum.Unknown));
@@ -82,7 +83,14 @@ namespace JSON.GTA.Jumia.API
         /// </summary>
         static ApiHelper()
         {
-            GetOssUrl();
+            try
+            {
+                GetOssUrl();
+            }
+            catch (Exception ex)
+            {
+                Logger.Info($"OssUrl配置获取失败：{ex.Message}");
+            }
         }
 
         /// <summary>
