@@ -146,9 +146,11 @@ namespace JSON.GTA.Jumia.API {
                             continue;
                         List<string> options = new List<string>();
                         if(!string.IsNullOrWhiteSpace(Attribute.Options?.ToString())) {
-                            // Options holds an "Option" array whose entries carry a Name; only the
-                            // names are kept, in the order they are returned.
-                            foreach(var item in JObject.Parse(Attribute.Options?.ToString())["Option"].Value<JArray>()) {
+                            // Options holds an "Option" array (or a single object when there is one
+                            // option) whose entries carry a Name; only the names are kept, in the
+                            // order they are returned.
+                            var optionToken = JObject.Parse(Attribute.Options?.ToString())["Option"];
+                            foreach(var item in optionToken is JObject ? new JArray(optionToken) : optionToken.Value<JArray>()) {
                                 options.Add(item.Value<string>("Name"));
                             }
                         }
@@ -261,7 +263,7 @@ namespace JSON.GTA.Jumia.API {
                     }
                 };
 
-                foreach(var attr in list.GroupBy(b => b.GroupName)) {
+                foreach(var attr in list.GroupBy(b => b.GroupName ?? string.Empty)) {
                     // Overwriting an existing key keeps its original slot in the order, so a
                     // listed group stays in its fixed position.
                     if(attrDics.Keys.Count(t => t == attr.Key) == 1) {
