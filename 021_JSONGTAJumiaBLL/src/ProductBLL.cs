@@ -693,9 +693,9 @@ namespace JSON.GTA.Jumia.BLL
                     }
                 }
                 string failProInfo = failList.Any() ? Environment.NewLine + "失败产品ID：" + string.Join(",", failList) : string.Empty;
-                // task is dereferenced here even though it is checked for null inside the loop
-                // above.
-                task.Message = string.Format("同步完成 失败{0}个 {1}", failList.Count, failProInfo);
+                // task is checked for null here as it is inside the loop above.
+                if (task != null)
+                    task.Message = string.Format("同步完成 失败{0}个 {1}", failList.Count, failProInfo);
             }
         }
 
@@ -858,7 +858,7 @@ namespace JSON.GTA.Jumia.BLL
                 this.DownloadProductImages(product, isDownloadImg);
 
                 // With isCover false, only the online status of the stored product is updated. The
-                // in-memory list, however, still gets a summary built from the incoming product.
+                // in-memory list gets a summary built from the stored product.
                 if (p != null)
                 {
                     if (isCover)
@@ -875,7 +875,7 @@ namespace JSON.GTA.Jumia.BLL
                         var temp = _productDAL.GetOneProduct(p.ProLocalId);
                         temp.OnlineStatus = product.OnlineStatus;
                         _productDAL.UpdateProduct(temp);
-                        var s = Entity.JumiaProductSimply.ProductConverSimply(product);
+                        var s = Entity.JumiaProductSimply.ProductConverSimply(temp);
                         Datas.InsertOrReplaceForThread(s, (x, y) => x.ProLocalId == y.ProLocalId);
                     }
                 }
@@ -1180,13 +1180,14 @@ namespace JSON.GTA.Jumia.BLL
             string newFilename = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl));
             Uri r;
             // A local file is watermarked into a new file when a watermark setting exists and
-            // either this image or the auto setting asks for it. Otherwise the file is copied,
+            // either this image asks for it or the auto setting does for a file not already
+            // inside saveUrl. Otherwise the file is copied,
             // unless its path already lies inside saveUrl.
             if (Uri.TryCreate(imgUrl.CompletionUri(), UriKind.Absolute, out r))
             {
                 if (r.IsFile)
                 {
-                    if (watermark.Setting != null && (isWatermark || watermark.Setting.AutoWatermark))
+                    if (watermark.Setting != null && (isWatermark || (watermark.Setting.AutoWatermark && !imgUrl.Contains(saveUrl))))
                     {
                         using (Watermarker wm = new Watermarker(r.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                         {
