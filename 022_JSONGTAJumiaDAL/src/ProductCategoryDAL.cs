@@ -45,9 +45,9 @@ namespace JSON.GTA.Jumia.DAL
                     }
                     catch (Exception)
                     {
-                        // Any failure undoes the delete too and is swallowed, so the caller cannot
-                        // tell a failed save from a successful one.
+                        // Any failure undoes the delete too and is rethrown to the caller.
                         tran.Rollback();
+                        throw;
                     }
                 }
             }
@@ -95,16 +95,18 @@ namespace JSON.GTA.Jumia.DAL
                 conn.Open();
                 try
                 {
-                    // The names are joined into one string bound as a single value, so IN matches
-                    // only a name equal to the whole string. Example: {"Phones","Tablets"} binds
-                    // "Phones,Tablets" and matches one name of exactly that text.
-                    var auctionIdss = string.Join(",", name);
-                    string sql = "select * from JumiaCategoryType where  CatetoryName in (@CatetoryName) and ShopIdentity=@ShopIdentity";
-                    SQLiteParameter[] param = new SQLiteParameter[]
+                    // Each name is bound as its own parameter, so IN matches any of the names.
+                    string[] namePlaceholders = new string[name.Length];
+                    List<SQLiteParameter> paramList = new List<SQLiteParameter>();
+                    for (int i = 0; i < name.Length; i++)
                     {
-                        new SQLiteParameter("@CatetoryName", DbType.String) { Value = auctionIdss },
-                        new SQLiteParameter("@ShopIdentity", DbType.String) { Value = CurrentShop.ShopSite }
-                    };
+                        namePlaceholders[i] = "@CatetoryName" + i;
+                        paramList.Add(new SQLiteParameter(namePlaceholders[i], DbType.String) { Value = name[i] });
+                    }
+                    var auctionIdss = string.Join(",", namePlaceholders);
+                    string sql = "select * from JumiaCategoryType where  CatetoryName in (" + auctionIdss + ") and ShopIdentity=@ShopIdentity";
+                    paramList.Add(new SQLiteParameter("@ShopIdentity", DbType.String) { Value = CurrentShop.ShopSite });
+                    SQLiteParameter[] param = paramList.ToArray();
                     using (SQLiteCommand vCommand = conn.CreateCommand())
                     {
                         using (DataSet ds = DALHelper.GetDataSet(sql, vCommand, param, CommandType.Text))
