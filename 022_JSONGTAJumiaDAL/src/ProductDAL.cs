@@ -59,6 +59,8 @@ namespace JSON.GTA.Jumia.DAL
             // The lock is taken only after the empty-input check, so a call with no ids never
             // waits and never touches the database.
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection connection = createSQLiteConnection())
             {
                 connection.Open();
@@ -98,10 +100,14 @@ namespace JSON.GTA.Jumia.DAL
                     }
                     finally
                     {
-                        DBLock.Set();
-                        connection.Clone();
+                        connection.Close();
                     }
                 }
+            }
+            }
+            finally
+            {
+                DBLock.Set();
             }
         }
 
@@ -633,6 +639,8 @@ namespace JSON.GTA.Jumia.DAL
             // WaitOne has no timeout, so a write blocks until the previous writer for this shop
             // calls Set.
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection connection = createSQLiteConnection())
             {
                 connection.Open();
@@ -658,12 +666,16 @@ namespace JSON.GTA.Jumia.DAL
                     }
                     finally
                     {
-                        // The lock is released here on both commit and rollback. Leaving it out of
-                        // finally would block every later write for this shop after one failure.
-                        DBLock.Set();
-                        connection.Clone();
+                        connection.Close();
                     }
                 }
+            }
+            }
+            finally
+            {
+                // The lock is released here on both commit and rollback. Leaving it out of
+                // finally would block every later write for this shop after one failure.
+                DBLock.Set();
             }
         }
 
@@ -753,7 +765,7 @@ namespace JSON.GTA.Jumia.DAL
             // A save is a delete-then-insert, not an upsert. The old row is removed by its current
             // LocalId, and the insert below lists no LocalId, so SQLite assigns a fresh one. A
             // saved product therefore gets a new LocalId, even when it was already stored.
-            using (SQLiteCommand command = new SQLiteCommand(string.Format("Delete from JumiaProudct where LocalId={0};", product.ProLocalId), transaction.Connection, transaction))
+            using (SQLiteCommand command = new SQLiteCommand(string.Format("Delete from JumiaProudct where LocalId={0};Delete from ProductVariant where ProLocalId={0};Delete from ProductAttribute where ProLocalId={0};", product.ProLocalId), transaction.Connection, transaction))
             {
                 command.ExecuteNonQuery();
                 if (product is JumiaProduct)
@@ -816,6 +828,8 @@ namespace JSON.GTA.Jumia.DAL
         public bool UpdateProduct(JumiaProduct product)
         {
             DBLock.WaitOne();
+            try
+            {
             using (SQLiteConnection connection = createSQLiteConnection())
             {
                 connection.Open();
@@ -877,10 +891,14 @@ namespace JSON.GTA.Jumia.DAL
                     }
                     finally
                     {
-                        DBLock.Set();
                         connection.Close();
                     }
                 }
+            }
+            }
+            finally
+            {
+                DBLock.Set();
             }
         }
     }
