@@ -156,8 +156,10 @@ namespace JSON.GTA.Lazada.BatchEdit
                     break;
                 case "System.Int":
                 case "System.Int32":
-                case "System.Int64":
                     this.Argument = JsonConvert.DeserializeObject<int>(argument);
+                    break;
+                case "System.Int64":
+                    this.Argument = JsonConvert.DeserializeObject<long>(argument);
                     break;
                 case "System.Double":
                     this.Argument = JsonConvert.DeserializeObject<double>(argument);
