@@ -150,9 +150,8 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
 
         public override string ToString()
         {
-            // The link is used as the format string, so a link containing { or } throws
-            // FormatException.
-            return string.Format(this.VideoUrl);
+            // Returns the link as is; an unset link yields an empty string.
+            return this.VideoUrl ?? string.Empty;
         }
     }
 }
