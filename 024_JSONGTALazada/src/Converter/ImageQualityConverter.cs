@@ -17,7 +17,7 @@ namespace JSON.GTA.Lazada.Converter
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // The check's error text is not used here, only the pass or fail result.
-            if (!string.IsNullOrWhiteSpace(value.ToString()))
+            if (value != null && !string.IsNullOrWhiteSpace(value.ToString()))
             {
                 string error = string.Empty;
                 if (!AliDiagnosis.ImageVerify(value.ToString(), ref error, ShopType.Lazada))
