@@ -18,7 +18,7 @@ namespace JSON.GTA.Lazada.Converter
         {
             var list = values[0] as ReadOnlyCollection<ProductAttrNameForSku>;
             var item = values[1] as ProductAttrNameForSku;
-            if (list.IndexOf(item) == 0)
+            if (list != null && list.IndexOf(item) == 0)
             {
                 return true;
             }
