@@ -242,8 +242,8 @@ namespace JSON.GTA.Lazada.CustomControls
                         else
                         {
                             // One row per distinct value of this attribute name. Price rows that
-                            // lack the attribute give null, and the nulls are dropped below.
-                            var Attributes = value?.Select(s => s.SkuAttributes?.FirstOrDefault(o => o.AttrName == AttributeName.Name)?.AttrValue)?.ToList()?.Distinct();
+                            // lack the attribute give null, and the nulls are dropped here.
+                            var Attributes = value?.Select(s => s.SkuAttributes?.FirstOrDefault(o => o.AttrName == AttributeName.Name)?.AttrValue)?.Where(o => o != null)?.ToList()?.Distinct();
                             // If no price row carries this attribute name, each price row's first
                             // attribute value is used instead.
                             if (!Attributes.IsEmptyAndGreaterThanZero())
@@ -837,9 +837,12 @@ namespace JSON.GTA.Lazada.CustomControls
                                     if (!string.IsNullOrWhiteSpace(item.ImageUri))
                                     {
                                         // Every non-blank URI is looked up in the dialog result
-                                        // and overwritten with the value found.
+                                        // and overwritten with the value found, if non-blank.
                                         var FindData = editImage.ImgResult.FirstOrDefault(s => item.ImageUri == s.Key);
-                                        item.ImageUri = FindData.Value;
+                                        if (!string.IsNullOrWhiteSpace(FindData.Value))
+                                        {
+                                            item.ImageUri = FindData.Value;
+                                        }
                                     }
                                 }
                                 sku.ImageUrls = proImages.ToArray();
