@@ -225,15 +225,14 @@ namespace JSON.GTA.Lazada.CustomControls
         #region Copy Properties
 
         /// <summary>
-        /// ProductId is nullable, and .Value throws for any selected product that has no product id
-        /// yet.
+        /// ProductId is nullable, and selected products that have no product id yet are skipped.
         /// </summary>
         private void CopyProductId_Click(object sender, RoutedEventArgs e)
         {
             if (this.IsSelected)
             {
                 List<long> productIds = new List<long>();
-                productIds.AddRange(SelectedItems.Select(p => p.ProductId.Value));
+                productIds.AddRange(SelectedItems.Where(p => p.ProductId.HasValue).Select(p => p.ProductId.Value));
                 ClipboardUtility.SetText(string.Join(Environment.NewLine, productIds));
             }
         }
@@ -347,8 +346,8 @@ namespace JSON.GTA.Lazada.CustomControls
             if (this.View == ProductListView.PublicFail)
             {
                 // Index 4 sits after the select, image, local-id and marks columns in the default
-                // order; Insert throws if fewer than four columns are present.
-                this.ProductGridView.Columns.Insert(4, this.ErrorColumn);
+                // order; with fewer than four columns present it goes at the end.
+                this.ProductGridView.Columns.Insert(Math.Min(4, this.ProductGridView.Columns.Count), this.ErrorColumn);
             }
         }
 
