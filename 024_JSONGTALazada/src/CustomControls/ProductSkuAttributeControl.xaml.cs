@@ -109,7 +109,7 @@ namespace JSON.GTA.Lazada.CustomControls
                             ventures.Add(new LazadaVenturesSkuPrice { CountryCode = site.ToString() });
                         }
                     }
-                    if (skuPrice.VenturesSkuPrice?.Contains(s => s.CountryCode == AppContext.CurrentShop.ShopSite.ToString()) != true)
+                    if (!ventures.Contains(s => s.CountryCode == AppContext.CurrentShop.ShopSite.ToString()))
                     {
                         ventures.Add(new LazadaVenturesSkuPrice { CountryCode = AppContext.CurrentShop.ShopSite.ToString() });
                     }
@@ -256,6 +256,7 @@ namespace JSON.GTA.Lazada.CustomControls
                         // value.
                         foreach (var item3 in parameters[i][index].Split(','))
                         {
+                            skuNames.Add(item3);
                             var imgs = product.CaptureMappingInfo?.SourceProductInfo?.PriceSkuList?.FirstOrDefault(o => o.SkuPropertyList?.Contains(p => p.PropertyValueName == item3) == true)?.SkuPropertyList?.FirstOrDefault(p => p.PropertyValueName == item3)?.AttrValueImage;
                             if (!string.IsNullOrWhiteSpace(imgs) && !propertPrics.Contains(o => o.ImageUri == imgs))
                             {
@@ -954,7 +955,7 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void HaveTageList(string tag, ProductAttrNameForSku viewModel)
         {
-            var list = viewModel.SelecedItems.Cast<string>().ToList();
+            var list = viewModel.SelecedItems?.Cast<string>().ToList() ?? new List<string>();
             if (viewModel.Children?.Contains(s => s.Value == tag) == true && !list.Contains(s => s == tag))
             {
                 list.Add(tag);
