@@ -115,7 +115,7 @@ namespace JSON.GTA.Lazada.CustomControls
                         // prices too.
                         item.Price = price.Price;
                         item.SpecialPrice = price.SpecialPrice;
-                        if (price.VenturesSkuPrice != null)
+                        if (price.VenturesSkuPrice != null && item.VenturesSkuPrice != null)
                         {
                             foreach (LazadaVenturesSkuPrice venturesPrice in price.VenturesSkuPrice)
                             {
@@ -149,7 +149,7 @@ namespace JSON.GTA.Lazada.CustomControls
                     foreach (LazadaSkuPrice item in SkuPrices)
                     {
                         item.SpecialPrice = price.SpecialPrice;
-                        if (price.VenturesSkuPrice != null)
+                        if (price.VenturesSkuPrice != null && item.VenturesSkuPrice != null)
                         {
                             foreach (LazadaVenturesSkuPrice venturesPrice in price.VenturesSkuPrice)
                             {
