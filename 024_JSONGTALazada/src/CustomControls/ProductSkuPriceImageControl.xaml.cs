@@ -174,6 +174,7 @@ namespace JSON.GTA.Lazada.CustomControls
             // host.
             SetCurrentValue(ImagesProperty, new System.Collections.ObjectModel.ReadOnlyCollection<LazadaProductImageInfo>(temp));
             _isBinding = false;
+            UpdateVeiwColumns();
         }
 
 
