@@ -120,15 +120,16 @@ namespace JSON.GTA.Lazada.CustomControls
 
         /// <summary>
         /// Runs after the background load. If the category changed meanwhile, the progress bar is
-        /// left showing for the newer load, but the stale result is still applied below.
+        /// left showing for the newer load, and the stale result is discarded.
         /// </summary>
         private void GetAttrsCallback(ThreadProxyCallbackResult obj)
         {
             var categoryId = obj.Tag as long?;
-            if (categoryId == CategoryId)
+            if (categoryId != CategoryId)
             {
-                progressBar.IsShow = false;
+                return;
             }
+            progressBar.IsShow = false;
             if (obj.HasError)
             {
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
@@ -463,12 +464,11 @@ namespace JSON.GTA.Lazada.CustomControls
         }
 
         /// <summary>
-        /// Returns 0 when no cascading attribute exists; BaseAttributes must already be loaded or
-        /// this throws.
+        /// Returns 0 when no cascading attribute exists or BaseAttributes is not loaded yet.
         /// </summary>
         public long GetCarcascadeId()
         {
-            return BaseAttributes.FirstOrDefault(o => o.InputType == InputTypeEnum.cascading)?.Id ?? 0;
+            return BaseAttributes?.FirstOrDefault(o => o.InputType == InputTypeEnum.cascading)?.Id ?? 0;
         }
 
         /// <summary>
@@ -479,8 +479,8 @@ namespace JSON.GTA.Lazada.CustomControls
         {
             if (e.OriginalSource is ImageButton) return;
             if (e.OriginalSource is System.Windows.Controls.Primitives.Thumb) return;
-            // CascadeDatas is null until something is chosen, and ToList on it would then throw.
-            var carcas = new CarcasCadeManage(_categoryBLL.CurrentShop, this.CascadeDatas.ToList(), GetCarcascadeId(), CategoryId);
+            // CascadeDatas is null until something is chosen, so an empty list is passed then.
+            var carcas = new CarcasCadeManage(_categoryBLL.CurrentShop, this.CascadeDatas?.ToList() ?? new List<LazadaCascadeProp>(), GetCarcascadeId(), CategoryId);
             if (carcas.ShowDialog() == true)
             {
                 this.SetCurrentValue(CascadeDatasdProperty, carcas.Datas.ToReadOnlyCollection());
