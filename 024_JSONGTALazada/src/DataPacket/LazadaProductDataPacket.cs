@@ -62,9 +62,12 @@ namespace JSON.GTA.Lazada.DataPacket
             }
             finally
             {
-                // This runs even on early returns. If the folder was never created, Delete throws
-                // out of the finally block and replaces the false result.
-                Directory.Delete(unpackPath, true);
+                // This runs even on early returns. The folder is deleted only if unpacking
+                // created it.
+                if (Directory.Exists(unpackPath))
+                {
+                    Directory.Delete(unpackPath, true);
+                }
             }
         }
         private ProductCategoryBLL m_categoryBLL;
