@@ -41,9 +41,12 @@ namespace JSON.GTA.Lazada
                     continue;
                 }
 
-                // This parse sits outside the try, so a relative, malformed or null ImageUri
-                // throws out of the method instead of skipping the image.
-                Uri uri = new Uri(productImage.ImageUri);
+                // A relative, malformed or null ImageUri is skipped.
+                Uri uri;
+                if (!Uri.TryCreate(productImage.ImageUri, UriKind.Absolute, out uri))
+                {
+                    continue;
+                }
                 if (uri.IsFile)
                 {
                     // Any failure while copying drops this image from the result without an error.
@@ -209,10 +212,11 @@ namespace JSON.GTA.Lazada
                     | System.Text.RegularExpressions.RegexOptions.Multiline
                     | System.Text.RegularExpressions.RegexOptions.Singleline);
                 var matches = reg.Matches(content);
+                HashSet<string> handledNames = new HashSet<string>();
                 foreach (System.Text.RegularExpressions.Match match in matches)
                 {
                     String strOldImgFileName = match.Groups[2].Value;
-                    if (!string.IsNullOrEmpty(strOldImgFileName))
+                    if (!string.IsNullOrEmpty(strOldImgFileName) && handledNames.Add(strOldImgFileName))
                     {
                         // This reverses GenerateDescription: a bare file name becomes a full path
                         // under directoryImg if the file exists, and absolute URIs stay as they
@@ -524,7 +528,7 @@ namespace JSON.GTA.Lazada
 
             //取得Excel的内容
             int startRowIndex = 1;
-            for (int rowIndex = startRowIndex; rowIndex < exportListSheet.PhysicalNumberOfRows; rowIndex++)
+            for (int rowIndex = startRowIndex; rowIndex <= exportListSheet.LastRowNum; rowIndex++)
             {
                 int columnDataNamesIndex = 0;
                 IRow row = exportListSheet.GetRow(rowIndex);
