@@ -299,7 +299,7 @@ namespace JSON.GTA.Lazada.ViewModel
             {
                 if (!string.IsNullOrWhiteSpace(item.Value))
                     if (viewModel.Items.FirstOrDefault(o => o?.Value?.ImageUri == item.Key) != null)
-                        viewModel.Items.FirstOrDefault(o => o.Value.ImageUri == item.Key).Value = new LazadaProImage(item.Value);
+                        viewModel.Items.FirstOrDefault(o => o?.Value?.ImageUri == item.Key).Value = new LazadaProImage(item.Value);
             }
             MessageBoxHelper.ShowMessage("添加水印成功");
         }
