@@ -71,16 +71,17 @@ namespace JSON.GTA.Lazada.ViewModel
                                 // The captureProducts array is indexed in parallel with products,
                                 // so ProductConvers is expected to return them in the same order.
                                 var sourceProduct = captureProducts[i];
+                                var targetBLL = ProductBLL.CreateInstance(toShop);
                                 //映射二级类目
                                 var mapping = MappingManager.GetMapping(new MappingModel
                                 {
                                     SourceProductInfo = sourceProduct,
                                     TargePlatFormType = PlatFormType.Lazada,
-                                    TargetSite = _productBLL.CurrentShop.ShopSite,
-                                    GetTargetProperties = GetProperty
+                                    TargetSite = toShop.ShopSite,
+                                    GetTargetProperties = categoryId => GetPropertyConvert(targetBLL.GetAttrs(long.Parse(categoryId)))
                                 });
                                 product.CaptureMappingInfo = mapping;
-                                SetProductAttr(product, ref Currency, mapping, _productBLL);
+                                SetProductAttr(product, ref Currency, mapping, targetBLL);
                             }
                             List<double> OriginPrices = new List<double>();
                             List<double?> OriginSpecialPrices = new List<double?>();
@@ -168,7 +169,7 @@ namespace JSON.GTA.Lazada.ViewModel
                     // products.Length entries are taken as this import. They are paired by
                     // position with products. When no new entries are beyond that count, an empty
                     // result is returned.
-                    if (savedProductCount > needCreateCount)
+                    if (savedProductCount >= needCreateCount)
                     {
                         for (int i = 0; i < needCreateCount; i++)
                         {
@@ -569,6 +570,10 @@ namespace JSON.GTA.Lazada.ViewModel
                     foreach (LazadaSkuPrice skuPrice in tempProduct.SkuPrices)
                     {
                         skuPrice.Price = RateHelper.Current.GetRateConverPrice(skuPrice.Price, Currency, _productBLL.CurrentShop.ToCurrency(), false).ToRound(2);
+                        if (skuPrice.SpecialPrice != null)
+                        {
+                            skuPrice.SpecialPrice = RateHelper.Current.GetRateConverPrice(skuPrice.SpecialPrice.Value, Currency, _productBLL.CurrentShop.ToCurrency(), false).ToRound(2);
+                        }
                     }
                 }
                 #endregion
