@@ -57,6 +57,9 @@ namespace JSON.GTA.Lazada.Views
             brands.ItemsSource = Brands;
             if (productTemplate != null)
             {
+                IsNew = false;
+                TemplateName = productTemplate.FileName;
+                _viewModel.FileName = productTemplate.FileName;
                 _viewModel.Template = productTemplate;
                 Delete.Visibility = Visibility.Visible;
             }
