@@ -385,6 +385,7 @@ namespace JSON.GTA.Lazada.Views
                 bool p2 = double.TryParse(SalesPrice, out salePrice);
                 int stock;
                 bool p3 = int.TryParse(Stock, out stock);
+                if (Product.SkuPrices == null) return;
                 foreach (var skuPrice in Product.SkuPrices)
                 {
                     // Fields that are blank or unparseable are left untouched. So filling only
@@ -397,6 +398,7 @@ namespace JSON.GTA.Lazada.Views
 
             private void EditBatch()
             {
+                if (Product.SkuPrices == null) return;
                 List<LazadaSkuPrice> prices = new List<LazadaSkuPrice>();
                 foreach (var skuPrice in Product.SkuPrices)//改变同一attr属性的条件
                 {
