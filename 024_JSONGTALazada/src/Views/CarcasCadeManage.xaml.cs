@@ -308,8 +308,11 @@ namespace JSON.GTA.Lazada.Views
                     // window open, so further templates can be saved from it.
                     if (this.viewModel.IsUpdate)
                     {
-                        MessageBoxHelper.ShowMessage("保存模板成功");
-                        this.DialogResult = true;
+                        if (obj.Result.ToBoolean() == true)
+                        {
+                            MessageBoxHelper.ShowMessage("保存模板成功");
+                            this.DialogResult = true;
+                        }
                     }
                     else
                     {
@@ -411,6 +414,7 @@ namespace JSON.GTA.Lazada.Views
                         {
                             foreach (var item in deletes)
                             {
+                                item.IsChecked = false;
                                 viewModel.Datas.RemoveForThread(item);
                             }
                         }
