@@ -411,8 +411,8 @@ namespace JSON.GTA.Lazada.Views
                 spSkuAttr.Visibility = System.Windows.Visibility.Visible;
                 currentVisibilityLayer++;
                 _viewModel.CaptureDataSelect = _viewModel.CaptureDatas[2];
-                btnNextStep.Visibility = Visibility.Collapsed;
-                btnSave.Visibility = Visibility.Visible;
+                btnNextStep.Visibility = Visibility.Visible;
+                btnSave.Visibility = Visibility.Collapsed;
                 // ThirdNext sets IsWaiting back to true for a second background pass, so the wait
                 // indicator continues after the clear at the top of this method.
                 ThirdNext(); //处理完成后，在取消waiting
