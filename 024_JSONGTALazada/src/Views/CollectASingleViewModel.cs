@@ -314,16 +314,16 @@ namespace JSON.GTA.Lazada.Views
             IsWaiting = true;
             WaitMessage = "正在翻译...";
             TranslatorBLL _translatorBLL = new TranslatorBLL();
-            // IsWaiting is cleared only on success, so a failed translation leaves the wait state
-            // on.
+            // IsWaiting is cleared whether or not the translation succeeds; the subject changes
+            // only on success.
             _translatorBLL.AsyncTranslate(ProductConvert.Subject, false, (isSuccess, result) =>
             {
                 if (isSuccess)
                 {
                     ProductConvert.Subject = result;
-                    IsWaiting = false;
-                    WaitMessage = string.Empty;
                 }
+                IsWaiting = false;
+                WaitMessage = string.Empty;
             });
         }
 
@@ -390,13 +390,13 @@ namespace JSON.GTA.Lazada.Views
             //包装宽度，单位：cm。
             ProductConvert.PackageWidth = captureProduct.PackageWidth;
             //PhotoPrimaries
-            if (captureProduct.ProductImg.Length > 8)
+            if (captureProduct.ProductImg != null && captureProduct.ProductImg.Length > 8)
             {
                 ProductConvert.Images = LazadaProImage.Create(captureProduct.ProductImg.Take(8).ToArray());
             }
             else
             {
-                ProductConvert.Images = LazadaProImage.Create(captureProduct.ProductImg);
+                ProductConvert.Images = LazadaProImage.Create(captureProduct.ProductImg ?? new string[0]);
             }
         }
 
@@ -578,9 +578,13 @@ namespace JSON.GTA.Lazada.Views
                     {
                         // 将所有规定规格融合到一起
                         List<ProductProperty> filterSkuPropertys = new List<ProductProperty>();
-                        foreach (var priceSku in CaptureProduct.PriceSkuList)
+                        if (CaptureProduct.PriceSkuList != null)
                         {
-                            filterSkuPropertys.AddRange(priceSku.SkuPropertyList);
+                            foreach (var priceSku in CaptureProduct.PriceSkuList)
+                            {
+                                if (priceSku.SkuPropertyList != null)
+                                    filterSkuPropertys.AddRange(priceSku.SkuPropertyList);
+                            }
                         }
                         foreach (var item in matchs)
                         {
@@ -1013,16 +1017,23 @@ namespace JSON.GTA.Lazada.Views
                 ProductConvert.CaptureMappingInfo.TargeCategoryName = Template.CategoryName;
                 ProductConvert.CaptureMappingInfo.CaptureAttrMappings = CaptureAttrMappings;
                 ProductConvert.CaptureMappingInfo.CaptureSkuMappings = CaptureSkuMappings;
+                List<double> list = new List<double>();
                 if (ProductConvert.SkuPrices.IsEmptyAndGreaterThanZero())
                 {
                     foreach (var item in ProductConvert.SkuPrices)
                     {
-                        // Here prices are converted in place and never restored, so running the
-                        // save twice converts them twice.
+                        // Prices are converted in place and restored from list after saving, so
+                        // running the save again converts from the original USD prices.
+                        list.Add(item.Price);
                         item.Price = RateHelper.Current.GetRateConverPrice(item.Price, "USD",CurrentShop.ToCurrency()).ToRound(2);
                     }
                 }
-                if (_productBLL.SaveDraftBox(ProductConvert))
+                bool isSaved = _productBLL.SaveDraftBox(ProductConvert);
+                for (int i = 0; i < list.Count; i++)
+                {
+                    ProductConvert.SkuPrices[i].Price = list[i];
+                }
+                if (isSaved)
                 {
                     CaptureBLL.CreateInstance(this.CurrentShop).UploadImportRecord(new int[] { CaptureProduct.ProductLocalId });
                     MessageBoxHelper.ShowMessage(string.Format("已成功导入{0}个产品到{1}店铺，请至该店铺进行查看", 1, CurrentShop.Nickname));
