@@ -128,10 +128,19 @@ namespace JSON.GTA.Lazada.Views
 
             public void Upload()
             {
-                // Discount.OrderNumbers is written before the update call, so after a failed
-                // upload the object keeps the new value and the floor check compares against it.
+                // Discount.OrderNumbers is written before the update call and put back to the
+                // previous value if the update call throws.
+                var previousOrderNumbers = Discount.OrderNumbers;
                 Discount.OrderNumbers = this.OrderNumber;
-                MarketingBLL.UpdateDiscount(Discount);
+                try
+                {
+                    MarketingBLL.UpdateDiscount(Discount);
+                }
+                catch
+                {
+                    Discount.OrderNumbers = previousOrderNumbers;
+                    throw;
+                }
             }
 
             public string Error
