@@ -161,6 +161,7 @@ namespace JSON.GTA.Lazada.Views
                 _searchText.Height = 28;
                 border.CornerRadius = new CornerRadius(0);
                 _searchText.TextWrapping = System.Windows.TextWrapping.NoWrap;
+                searchContext = _searchText.Text;
                 if (!string.IsNullOrWhiteSpace(_searchText.Text))
                 {
                     // Lines typed in multi-line mode become comma-separated words. For example,
