@@ -36,7 +36,7 @@ namespace JSON.GTA.Lazada.Views
 
         private void OK_Click(object sender, RoutedEventArgs e)
         {
-            if (SkuPrices.FirstOrDefault(s => s.IsOnlinePro) != null)
+            if (SkuPrices.FirstOrDefault(s => !s.IsOnlinePro) != null)
             {
                _viewModel.OK();
                 MessageBoxHelper.ShowMessage("生成成功");
@@ -222,6 +222,7 @@ namespace JSON.GTA.Lazada.Views
             }
             else
             {
+                Myclass = new ReadOnlyCollection<MyClass>(tempMyClasss);
                 Labels = new List<string> { "自增编号" };
             }
             Generate();
@@ -250,7 +251,7 @@ namespace JSON.GTA.Lazada.Views
                 GrowId(BuildFormat, out start, out format);
                 foreach (var item in SkuPrices)
                 {
-                    if (item.IsOnlinePro)
+                    if (!item.IsOnlinePro)
                     {
                         // Each SKU starts from the raw template so values from one SKU never carry
                         // into the next.
