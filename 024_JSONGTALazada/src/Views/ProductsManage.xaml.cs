@@ -66,9 +66,10 @@ namespace JSON.GTA.Lazada.Views
 
             _productBLL.Refresh += _viewModel_Refresh;
             // This hook is process-wide, and the handler checks the tab so the page reacts only to
-            // key events aimed at the Lazada product tab. It is never unsubscribed here, so the
-            // page stays referenced by the hook.
+            // key events aimed at the Lazada product tab. It is removed when the page unloads and
+            // added again when it loads.
             KeyHookBLL.Current.KeyHookSpecialEvent += Current_KeyHookSpecialEvent;
+            this.Unloaded += ProductsManage_Unloaded;
         }
 
         void Current_KeyHookSpecialEvent(GTAKeyHookNode sender, System.Windows.Input.KeyEventArgs e)
@@ -105,9 +106,15 @@ namespace JSON.GTA.Lazada.Views
         {
             // LoadDatas runs through ThreadProxy, and the product refresh is started separately.
             // The two do not wait on each other.
+            KeyHookBLL.Current.KeyHookSpecialEvent -= Current_KeyHookSpecialEvent;
+            KeyHookBLL.Current.KeyHookSpecialEvent += Current_KeyHookSpecialEvent;
             ThreadProxy.Execute(LoadDatas, DefaultCallback);
             //加载刷新产品
             ThreadProxy.Execute(_productBLL.RefreshProduct);
+        }
+        private void ProductsManage_Unloaded(object sender, RoutedEventArgs e)
+        {
+            KeyHookBLL.Current.KeyHookSpecialEvent -= Current_KeyHookSpecialEvent;
         }
         private void LoadDatas()
         {
@@ -953,13 +960,13 @@ namespace JSON.GTA.Lazada.Views
         }
         private void UpdateMarksCallback(ThreadProxyCallbackResult result)
         {
+            // The wait overlay is cleared on success and on error.
+            this._productBLL.IsWaiting = false;
             if (result.HasError)
             {
                 MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            // The wait overlay is cleared only on success.
-            this._productBLL.IsWaiting = false;
         }
         #endregion
 
@@ -1471,11 +1478,11 @@ namespace JSON.GTA.Lazada.Views
                                     // Description images are matched by decoded src through the
                                     // upload map. A src with no uploaded entry makes
                                     // FirstOrDefault return null.
-                                    if (string.IsNullOrWhiteSpace(datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; }).LazadaUrl && o.Type == ImagesDataType.主图; })?.TranslatedImagesUrl))
+                                    if (string.IsNullOrWhiteSpace(datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; })?.LazadaUrl && o.Type == ImagesDataType.主图; })?.TranslatedImagesUrl))
                                     {
                                         continue;
                                     }
-                                    uriString = datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; }).LazadaUrl && o.Type == ImagesDataType.主图; }).TranslatedImagesUrl;
+                                    uriString = datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; })?.LazadaUrl && o.Type == ImagesDataType.主图; }).TranslatedImagesUrl;
                                     node.SetAttributeValue("src", HttpUtility.HtmlEncode(uriString));
                                 }
                             }
@@ -1498,11 +1505,11 @@ namespace JSON.GTA.Lazada.Views
                                 string uriString = HttpUtility.HtmlDecode(node.GetAttributeValue("src", string.Empty));
                                 if (!string.IsNullOrWhiteSpace(uriString))
                                 {
-                                    if (string.IsNullOrWhiteSpace(datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; }).LazadaUrl && o.Type == ImagesDataType.主图; })?.TranslatedImagesUrl))
+                                    if (string.IsNullOrWhiteSpace(datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; })?.LazadaUrl && o.Type == ImagesDataType.主图; })?.TranslatedImagesUrl))
                                     {
                                         continue;
                                     }
-                                    uriString = datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; }).LazadaUrl && o.Type == ImagesDataType.主图; }).TranslatedImagesUrl;
+                                    uriString = datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; })?.LazadaUrl && o.Type == ImagesDataType.主图; }).TranslatedImagesUrl;
                                     node.SetAttributeValue("src", HttpUtility.HtmlEncode(uriString));
                                 }
                             }
