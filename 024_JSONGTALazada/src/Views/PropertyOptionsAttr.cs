@@ -132,13 +132,14 @@ namespace JSON.GTA.Lazada.Views
                         {
                             foreach (var values in ValueOptions)
                             {
+                                if (values.ProductAttrs.Count == 0)
+                                    continue;
                                 // A value is written back only when it equals one of the first
                                 // product attribute's child values.
                                 if (TargetAttrValue == null)
                                 {
-                                    // Children is not null-checked here, so a product attribute
-                                    // without children throws.
-                                    var options = values.ProductAttrs[0]?.Children.FirstOrDefault(o => o.Value == values.Values);
+                                    // A product attribute without children matches nothing.
+                                    var options = values.ProductAttrs[0]?.Children?.FirstOrDefault(o => o.Value == values.Values);
                                     if (options != null)
                                     {
                                         values.LazadaAttribute[0].AttrName = values.ProductAttrs[0].Name;
