@@ -264,7 +264,7 @@ namespace JSON.GTA.Lazada.Views
                     foreach (var item in productAttr.SelecedItems?.Cast<string>())
                     {
                         // A saved value with no match in Datas adds a null entry.
-                        psv1.Add(Datas.FirstOrDefault(o => o.Value == item));
+                        psv1.Add(Datas?.FirstOrDefault(o => o.Value == item));
                     }
                 }
                 SelectItems1 = psv1;
