@@ -185,6 +185,8 @@ namespace JSON.GTA.Lazada.Views
                 _searchText.TextWrapping = TextWrapping.NoWrap;
                 if (!string.IsNullOrWhiteSpace(_searchText.Text))
                     _searchText.Text = searchContext = string.Join(",", _searchText.Text.SplitExt("\r\n"));
+                else
+                    searchContext = _searchText.Text;
                 _searchText.ToolTip = "多个搜索请用逗号分隔开";
                 listView.Refresh();
             }
@@ -212,8 +214,11 @@ namespace JSON.GTA.Lazada.Views
 
         private void Copy_Clicknew(object sender, MouseButtonEventArgs e)
         {
-            // Tag holds SellerSku; when it is null, Tag.ToString() throws.
-            ClipboardUtility.SetText((sender as TextBlock).Tag.ToString());
+            // Tag holds SellerSku; when it is null, the click is ignored.
+            var tag = (sender as TextBlock)?.Tag;
+            if (tag == null)
+                return;
+            ClipboardUtility.SetText(tag.ToString());
             MessageBoxHelper.ShowMessage("复制成功");
         }
     }
