@@ -226,15 +226,15 @@ namespace JSON.GTA.Lazada.API
         public static byte[] GetImageBy(string img)
         {
             // Only strings that give an absolute URI are loaded; anything else returns null. Note
-            // that the original string, not the completed URI, is what gets read or downloaded.
+            // that the completed URI, not the original string, is what gets read or downloaded.
             if(Uri.TryCreate(img.CompletionUri(),UriKind.Absolute, out var uri))
             {
                 if (uri.IsFile)
-                    return File.ReadAllBytes(img);
+                    return File.ReadAllBytes(uri.LocalPath);
 
                 using (var client = new WebClient())
                 {
-                    return client.DownloadData(img);
+                    return client.DownloadData(uri);
                 }
             }
             return null;
