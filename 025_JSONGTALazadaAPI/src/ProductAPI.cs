@@ -1635,8 +1635,16 @@ namespace JSON.GTA.Lazada.API
                             // object.
                             if (!string.IsNullOrWhiteSpace(response.message) && errMsg.IsEmptyAndGreaterThanZero())
                             {
-                                var jObject = JObject.Parse(errMsg);
-                                if (!jObject.Value<bool>("success"))
+                                JObject jObject = null;
+                                try
+                                {
+                                    jObject = JObject.Parse(errMsg);
+                                }
+                                catch (JsonReaderException)
+                                {
+                                    // not a JSON object, handled as text below
+                                }
+                                if (jObject != null && !jObject.Value<bool>("success"))
                                 {
                                     var error = jObject.Value<JObject>("error");
                                     try
@@ -1687,6 +1695,10 @@ namespace JSON.GTA.Lazada.API
                                     }
 
                                 }
+                            }
+                            else if (!string.IsNullOrWhiteSpace(errMsg) && !errMsg.TrimStart().StartsWith("{"))
+                            {
+                                errors.Add(new AliApiException(ShopType.Lazada, "CreateGlobalProduct", response.code, errMsg));
                             }
                         }
 
