@@ -1249,7 +1249,8 @@ namespace JSON.GTA.Lazada.BLL
                                         var haaveImage = proImages.FirstOrDefault(s => s.ImageUri == item.Key);
                                         // An edited URL is located by exact match in each
                                         // product's image list.
-                                        proImages[proImages.IndexOf(haaveImage)] = new LazadaProImage(item.Value);
+                                        if (haaveImage != null)
+                                            proImages[proImages.IndexOf(haaveImage)] = new LazadaProImage(item.Value);
                                     }
                                 }
                                 itemPro.Images = proImages.ToArray();
@@ -1369,7 +1370,7 @@ namespace JSON.GTA.Lazada.BLL
                 }
                 catch (Exception ex)
                 {
-                    task.Message = string.Format($"{CurrentShop.Nickname} 批量翻译 成功{IcCount} 失败:{string.Format($"产品ID{item.ProLocalId}:{ex.Message}")}");
+                    task.Message = $"{CurrentShop.Nickname} 批量翻译 成功{IcCount} 失败:产品ID{item.ProLocalId}:{ex.Message}";
                 }
             }
         }
@@ -2307,7 +2308,7 @@ namespace JSON.GTA.Lazada.BLL
         {
             var saveFileName = videoName.Substring(videoName.LastIndexOf("/") + 1).Split('.')[0];
             string saveDataPath = CurrentShop.GetPlatformImagePath() + @"VideoImage";
-            var currentDir = @"D:\LiMing\GTA\Assembly\ffmpeg.exe";
+            var currentDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ffmpeg.exe");
             if (!Directory.Exists(saveDataPath))
             {
                 Directory.CreateDirectory(saveDataPath);
@@ -2913,7 +2914,7 @@ namespace JSON.GTA.Lazada.BLL
                     // returned untouched.
                     using (var client = new WebClient())
                     {
-                        File.WriteAllBytes(newFileName, client.DownloadData(imgUrl));
+                        File.WriteAllBytes(newFileName, client.DownloadData(imageUri));
                         return newFileName;
                     }
                 }
