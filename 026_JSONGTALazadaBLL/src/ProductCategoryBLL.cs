@@ -218,6 +218,7 @@ namespace JSON.GTA.Lazada.BLL
             }
             catch
             {
+                throw;
             }
         }
         /// <summary>
