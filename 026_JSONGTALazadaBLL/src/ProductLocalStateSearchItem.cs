@@ -49,6 +49,7 @@ namespace JSON.GTA.Lazada.BLL
                     break;
                 case SearchLocalType.Collect:
                     Tag = "采集箱";
+                    _localState = ProductLocalStatus.Collect;
                     break;
                 default:
                     Tag = string.Empty;
