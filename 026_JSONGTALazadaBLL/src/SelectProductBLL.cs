@@ -264,9 +264,9 @@ namespace JSON.GTA.Lazada.BLL
 								this.Skus.InsertOrReplaceForThread(sku, (x, y) => x.OnlineSkuId == y.OnlineSkuId);
 							}
 						}
-						if (item.ProductStatus == ProductOnlineStatus.Delete)
+						if (item.ProductStatus != ProductOnlineStatus.Delete)
 						{
-							// Only products whose status is Delete are added to or replaced in
+							// Only products whose status is not Delete are added to or replaced in
 							// Products.
 							this.Products.InsertOrReplaceForThread(item, (x, y) => x.ProductId.Value == y.ProductId.Value);
 						}
