@@ -76,8 +76,8 @@ namespace JSON.GTA.Lazada.DAL
                     command.CommandText = "insert into LazadaCategoryType (CategoryId,ParentId,ShopIdentity,CatetoryName,CatetoryCnName,Leaf,Var) VALUES" +
                                                 "(@CategoryId,@ParentId,@ShopIdentity,@CatetoryName,@CatetoryCnName,@Leaf,@Var)";
 
-                    // Parameters are added without clearing, so from the second row on the command
-                    // holds duplicates of each name.
+                    // Parameters are cleared before each row, so the command holds one of each name.
+                    command.Parameters.Clear();
                     command.Parameters.Add(new SQLiteParameter("@CategoryId", DbType.Int64) { Value = category.CategoryId });
 
                     command.Parameters.Add(new SQLiteParameter("@ParentId", DbType.Int64) { Value = category.ParentId });
@@ -322,8 +322,12 @@ namespace JSON.GTA.Lazada.DAL
             do
             {
                 // The long overload is picked for both the id and ParentId. If no row is found,
-                // category is null and the next line or the loop test throws.
+                // the walk stops and returns the chain built so far, or null if there is none.
                 LazadaProductCategory category = this.SelectProductCategoryName(preCategory == null ? categoryId : preCategory.ParentId).FirstOrDefault();
+                if (category == null)
+                {
+                    break;
+                }
                 if (preCategory != null)
                 {
                     category.Children = new List<LazadaProductCategory>() { preCategory };
@@ -334,7 +338,7 @@ namespace JSON.GTA.Lazada.DAL
             }
             while (preCategory.ParentId != 0);
             // The loop stops at the first category whose ParentId is 0, which is treated as the
-            // root; a cycle in ParentId values would never end.
+            // root, or at a missing row; a cycle in ParentId values would never end.
             return preCategory;
         }
     }
