@@ -32,7 +32,16 @@ namespace JSON.GTA.Lazada.Entity
 
          public override int GetHashCode()
          {
-             return base.GetHashCode();
+             unchecked
+             {
+                 int hash = 17;
+                 for (var node = this; node != null; node = node.ParentCascadeProp)
+                 {
+                     hash = hash * 31 + node.PropId.GetHashCode();
+                     hash = hash * 31 + node.PropValueId.GetHashCode();
+                 }
+                 return hash;
+             }
          }
 
          /// <summary>
