@@ -243,8 +243,8 @@ namespace JSON.GTA.Lazada.Entity
 
         public bool IsOnlinePro
         {
-            // True only while ProductId is null.
-            get { return ProductId == null; }
+            // True once ProductId is assigned, or when set to true explicitly.
+            get { return ProductId != null || _isOnlinePro; }
             set
             {
                 if (_isOnlinePro != value)
