@@ -52,10 +52,12 @@ namespace JSON.GTA.Lazada.Entity
                         {
                             if (!item.TargeAttrValueName.IsEmpty())
                             {
-                                // When no child matches, null is still added to the list, so
-                                // GetProperties would then fail on that entry.
+                                // When no child matches, the mapping is skipped.
                                 var attrValue = Children.FirstOrDefault(s => s.Value == item.TargeAttrValueName);
-                                selectedItemList.Add(attrValue);
+                                if (attrValue != null)
+                                {
+                                    selectedItemList.Add(attrValue);
+                                }
                             }
                         }
                         this.SelecedItems = selectedItemList;
