@@ -53,10 +53,12 @@ namespace JSON.GTA.Lazada.Entity
                         {
                             if (!item.TargeAttrValueName.IsEmpty())
                             {
-                                // When no child matches, null is still added to the list, so
-                                // GetProperties would then fail on that entry.
+                                // When no child matches, the mapping entry is skipped.
                                 var attrValue = Children.FirstOrDefault(s => s.Value == item.TargeAttrValueName);
-                                selectedItemList.Add(attrValue);
+                                if (attrValue != null)
+                                {
+                                    selectedItemList.Add(attrValue);
+                                }
                             }
                         }
                         // A mapping whose target names are all empty still replaces the selection
