@@ -152,7 +152,7 @@ namespace JSON.GTA.Logistics.BeiE
                 PkgNo = string.IsNullOrWhiteSpace(order.TrackNum) ? "" : order.TrackNum,
                 CustomerType = order2.ThirdChannel.ChannelCode,
                 CountryCode = order.Country,
-                Weight = order.ProductList.Sum(t => t.Weight),
+                Weight = order.ProductList.Sum(t => t.Weight * t.Num),
                 DecLarePrice = order.TotalPrice,
                 OriginCode = "",
                 PieceCount = order.ProductList.Sum(t => t.Num),
