@@ -39,8 +39,8 @@ namespace JSON.GTA.Logistics.BeiE.Entity
             }
             this.Source = order;
 
-            // An order with no products leaves OrderProduct null, and Reset then passes null to
-            // the ObservableCollection constructor when it copies the list.
+            // An order with no products leaves OrderProduct null, and Reset then starts
+            // ProductList as an empty collection.
             if (order.Products != null && order.Products.Count > 0)
             {
 
@@ -182,7 +182,7 @@ namespace JSON.GTA.Logistics.BeiE.Entity
             }
             // ProductList is a new collection over the same BOrderProduct objects, so edits to an
             // item show in both lists, while adding or removing items affects only one of them.
-            this.ProductList = new ObservableCollection<global::JSON.GTA.Logistics.BeiE.Entity.BOrderProduct>(this.OrderProduct);
+            this.ProductList = new ObservableCollection<global::JSON.GTA.Logistics.BeiE.Entity.BOrderProduct>(this.OrderProduct ?? Enumerable.Empty<global::JSON.GTA.Logistics.BeiE.Entity.BOrderProduct>());
             
         }
 
@@ -782,8 +782,8 @@ namespace JSON.GTA.Logistics.BeiE.Entity
                         }
                         break;
                     case "ProductList":
-                        // Product errors are joined into one entry. A null ProductList throws
-                        // here, which can happen only when OrderProduct was null.
+                        // Product errors are joined into one entry. Reset always sets ProductList,
+                        // so it is not null here.
                         return string.Join(Environment.NewLine, ProductList.Select(p => p.Error).Where(e => !string.IsNullOrWhiteSpace(e)));
                 }
 
