@@ -217,8 +217,8 @@ namespace JSON.GTA.Logistics.VALNERIA
             }
 
             /// <summary>
-            /// The switch checks "Country" while Error asks for "Warehousechannel", so Error is
-            /// always empty and a missing warehouse reaches Query with a null WarehouseId.
+            /// The switch checks "Warehousechannel", the name Error asks for, so a missing
+            /// warehouse is reported before Query runs.
             /// </summary>
             public string this[string columnName]
             {
@@ -226,7 +226,7 @@ namespace JSON.GTA.Logistics.VALNERIA
                 {
                     switch (columnName)
                     {
-                        case "Country":
+                        case "Warehousechannel":
                             if (this.Warehousechannel == null)
                                 return "请选择国家";
                             break;
