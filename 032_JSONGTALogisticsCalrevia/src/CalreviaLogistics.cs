@@ -105,13 +105,15 @@ namespace JSON.GTA.Logistics.Calrevia
                         while (true)
                         {
                             read = sr.Read(buffer, 0, length);
-                            // A zero-byte read ends the loop only once the buffer holds at least
-                            // ContentLength bytes; if the server reports -1 (unknown length), the
-                            // first zero read stops it.
+                            // A zero-byte read ends the loop once the buffer holds at least
+                            // ContentLength bytes, and throws if fewer arrived; if the server
+                            // reports -1 (unknown length), the first zero read stops it.
                             if (read > 0)
                                 reader.Write(buffer, 0, read);
                             else if (reader.Length >= response.ContentLength)
                                 break;
+                            else
+                                throw new IOException("Response ended before the declared content length.");
                         }
                         return reader.ToArray();
                     }
