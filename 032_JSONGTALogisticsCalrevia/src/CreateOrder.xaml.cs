@@ -378,7 +378,7 @@ namespace JSON.GTA.Logistics.Calrevia
             {
                 foreach (var o in _viewModels.Orders)
                 {
-                    o.DeclareAmount = content;
+                    o.DeclareAmount = Calc(o.DeclareAmount, content, tag);
                 }
             }
         }
@@ -392,7 +392,7 @@ namespace JSON.GTA.Logistics.Calrevia
                 foreach (var o in _viewModels.Orders)
                 {
                    
-                        o.DeclareWeight =content;
+                        o.DeclareWeight = Calc(o.DeclareWeight, content, tag);
 
                 }
             }
