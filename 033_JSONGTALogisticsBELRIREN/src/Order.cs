@@ -394,7 +394,7 @@ namespace JSON.GTA.Logistics.BELRIREN
                     // Joins the errors of all products. When every product is valid the joined
                     // text is only line breaks, which counts as blank.
                     case "ContainProduct":
-                        if (!string.IsNullOrWhiteSpace(string.Join("\r\n", ContainProduct.Select(o => o.Error))))
+                        if (ContainProduct != null && !string.IsNullOrWhiteSpace(string.Join("\r\n", ContainProduct.Select(o => o.Error))))
                         {
                             return string.Join("\r\n", ContainProduct.Select(o => o.Error));
                         }
