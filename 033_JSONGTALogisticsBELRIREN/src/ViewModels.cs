@@ -86,8 +86,8 @@ namespace JSON.GTA.Logistics.BELRIREN
         //数据源
         ReadOnlyCollection<LogisticsOrder2> Source;
         /// <summary>
-        /// This field is never assigned in the shown code, so MappingWays passes its default value
-        /// to the mapper.
+        /// This field holds the shop type given to the constructor, and MappingWays passes it to
+        /// the mapper.
         /// </summary>
         private ShopType ShopType;
         /// <summary>
@@ -100,6 +100,7 @@ namespace JSON.GTA.Logistics.BELRIREN
         {
 
             Source = datas;
+            ShopType = type;
 
             //获取默认账户，或某个账户
             Accounts = new ObservableCollection<LogisticsAccount>(LogisticsClientHelper.GetAccounts(Helper.Company));
