@@ -89,7 +89,7 @@ namespace JSON.GTA.Logistics.DHL
 			// Totals restart at zero so repeated resets do not add onto earlier sums.
 			this.TotalWeight = 0;
 			this.TotalValue = 0;
-            for (int i= 0; i <this.Source.Products.Count; i++)
+            for (int i= 0; this.Source.Products != null && i <this.Source.Products.Count; i++)
 			{
 				this.ContainProduct[i] = new OrderProduct(this.Source.Products[i]);
 				// Item weight is held in grams, so the total is grams × quantity. For example 250
@@ -288,7 +288,7 @@ namespace JSON.GTA.Logistics.DHL
 			}
 		}
 
-		private System.Collections.ObjectModel.ObservableCollection<OrderProduct> _containProduct;//物品集合
+		private System.Collections.ObjectModel.ObservableCollection<OrderProduct> _containProduct = new System.Collections.ObjectModel.ObservableCollection<OrderProduct>();//物品集合
 		public System.Collections.ObjectModel.ObservableCollection<OrderProduct> ContainProduct
 		{
 			get { return this._containProduct; }
@@ -550,7 +550,7 @@ namespace JSON.GTA.Logistics.DHL
 					case "ContainProduct":
 						// When every item is valid, the join is only "\r\n" separators, which
 						// counts as whitespace. So no message is returned.
-						if (!string.IsNullOrWhiteSpace(string.Join("\r\n", this.ContainProduct.Select((o) => o.Error))))
+						if (this.ContainProduct != null && !string.IsNullOrWhiteSpace(string.Join("\r\n", this.ContainProduct.Select((o) => o.Error))))
 							return string.Join("\r\n", this.ContainProduct.Select((o) => o.Error));
 						break;
 				}
