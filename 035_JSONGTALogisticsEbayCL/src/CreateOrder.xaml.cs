@@ -300,7 +300,7 @@ namespace JSON.GTA.Logistics.EbayCL
                 double param;
                 try
                 {
-                    param = Math.Round(source / value, disits);
+                    param = value == 0 ? source : Math.Round(source / value, disits);
                 }
                 catch
                 {
