@@ -176,9 +176,9 @@ namespace JSON.GTA.Logistics.EbayCL
         /// </summary>
         public static long Tmestamp()
         {
-            // This gives milliseconds since an epoch set at 1970-01-01 08:00, measured from UTC
+            // This gives milliseconds since the Unix epoch, 1970-01-01 00:00 UTC, measured from UTC
             // now.
-            return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0)).TotalMilliseconds;
+            return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
         }
 
         /// <summary>
