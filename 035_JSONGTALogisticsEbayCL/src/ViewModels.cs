@@ -474,12 +474,12 @@ namespace JSON.GTA.Logistics.EbayCL
                     {
                         address1 = order.Street1,
                         address2 = order.Street2,
-                        city = order.Province,
+                        city = order.City,
                         zipCode = order.PostCode,
                         phone = order.Phone,
                         name = order.Contact,
                         country = order.Country,
-                        state = order.City,
+                        state = order.Province,
                     },
                     shipFromAddressId = order.ShipFromAddressId,
                     serviceId = order.ExpressTypeNew.Value,
@@ -508,11 +508,11 @@ namespace JSON.GTA.Logistics.EbayCL
                 }
                 else
                 {
-                    // Same-ItemId products are merged by adding quantities onto the first entry
-                    // kept. That entry is the order's own OrderProduct object, so its Quantity
-                    // changes too. Example: two lines of ItemId A with quantities 2 and 3 send one
-                    // item of quantity 5, and the first line object now holds 5.
-                    list.FirstOrDefault(o => o.ItemId == item.ItemId).Quantity += item.Quantity;
+                    // Same-ItemId products are merged: only the first entry is kept, and the sent
+                    // quantity is the sum over all lines with that ItemId. Example: two lines of
+                    // ItemId A with quantities 2 and 3 send one item of quantity 5, and the line
+                    // objects keep their own quantities.
+                    continue;
                 }
             }
             foreach (var item in list)
@@ -523,7 +523,7 @@ namespace JSON.GTA.Logistics.EbayCL
                     receiptId = item.ItemId + "-" + item.TransactionId,
                     itemId = item.ItemId,
                     buyerId = order.BuyerId,
-                    quantity = item.Quantity,
+                    quantity = order.ContainProduct.Where(o => o.ItemId == item.ItemId).Sum(o => o.Quantity),
                     ItemInfo = new
                     {
                         weight = item.Weight,
