@@ -737,8 +737,8 @@ namespace JSON.GTA.Logistics.ESB
                 {
                     foreach (var pkg in item.ProductList)
                     {
-                        // Weight.Value throws when a product has no weight.
-                        var newValue = Calc(pkg.Weight.Value, value, oper, 2);
+                        // A product with no weight is treated as weighing 0.
+                        var newValue = Calc(pkg.Weight.GetValueOrDefault(), value, oper, 2);
                         // Only negative results are replaced, by 1; a weight of exactly 0 is kept.
                         pkg.Weight = newValue < 0 ? 1 : newValue;
                     }
