@@ -52,8 +52,12 @@ namespace JSON.GTA.Logistics.Etg56 {
         }
 
         private void DefaultCallback(ThreadProxyCallbackResult obj) {
-            // Result is cast to bool without an error check, so Submit must return a bool for both
-            // the single and the array overload.
+            // Result is cast to bool once no error is reported, so Submit must return a bool for
+            // both the single and the array overload.
+            if(obj.HasError) {
+                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                return;
+            }
             if((bool)obj.Result) {
                 RemoveSubmit();
             }
