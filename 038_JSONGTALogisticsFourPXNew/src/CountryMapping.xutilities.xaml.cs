@@ -76,12 +76,14 @@ namespace JSON.GTA.Logistics.FourPXNew
             }
             try
             {
-                // A write failure is swallowed and the dialog still closes with true, while the
+                // A write failure is reported and the dialog stays open, while the
                 // list keeps the edited targets.
                 SerializeHelper.Serialize(_countryMapping, _configFile, SerializeType.Json);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBoxHelper.ShowMessage(ex.Message);
+                return;
             }
             this.DialogResult = true;
         }
