@@ -498,7 +498,7 @@ namespace JSON.GTA.Logistics.FourPXNew
                     {
                         try
                         {
-                            divideresult = Math.Round(source / value, disits);
+                            divideresult = value == 0 ? source : Math.Round(source / value, disits);
                         }
                         catch { divideresult = source; }
                         break;
@@ -638,7 +638,7 @@ namespace JSON.GTA.Logistics.FourPXNew
             {
                 foreach (var item in order.OrderProduct)
                 {
-                    item.Remarks = item.Owner.SkuCode + "*" + item.Number;
+                    if (item.Owner != null) item.Remarks = item.Owner.SkuCode + "*" + item.Number;
                 }
             }
         }
