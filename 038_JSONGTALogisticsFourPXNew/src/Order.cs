@@ -88,9 +88,8 @@ namespace JSON.GTA.Logistics.FourPXNew
                 this.Receiver.Phone = this.Source.Receiver.Tel;
             }
             this.Receiver.Email = this.Source.Receiver.Email;
-            // Country is read without a null check, while the next line guards against a null
-            // Country.
-            this.Receiver.Country = this.Source.Receiver.Country.Code;
+            // Both country fields fall back to an empty string when the source has no Country.
+            this.Receiver.Country = this.Source.Receiver.Country != null ? this.Source.Receiver.Country.Code : string.Empty;
             this.Receiver.SourceCountry = this.Source.Receiver.Country != null ? this.Source.Receiver.Country.NameCN : string.Empty;
             this.Receiver.City = this.Source.Receiver.City;
             this.Receiver.Postcode = this.Source.Receiver.Postcode;
