@@ -24,12 +24,13 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         {
             this.Company = company;
             // Helper holds the company in a static field. Every Helper request uses this account,
-            // and the instance constructed last decides which account that is.
+            // and each call below assigns its own company before using Helper.
             Helper.Company = company;
         }
 
         public bool CreateOrders(ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
         {
+            Helper.Company = this.Company;
             return CreateOrder.ShowDialog(datas, type);
         }
 
@@ -45,6 +46,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
 
         public bool GetPrintLabels(LogisticsPackage[] packageList, ShopType type)
         {
+            Helper.Company = this.Company;
             // Without a valid login, no dialog opens and the call reports false.
             if (Helper.ValidationLogin())
             {
@@ -69,6 +71,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
 
         public LogisticsResult2 QueryLogisticsInfo(LogisticsPackage package, ShopType type)
         {
+            Helper.Company = this.Company;
             string postData = GetTrackJsonStr(package.PackageCode);
             JObject inputObj = JObject.Parse(Helper.GetPostData("fu.wms.outbound.getlist", postData));
             // A result of "1" means the query went through. The package list is then nested under
