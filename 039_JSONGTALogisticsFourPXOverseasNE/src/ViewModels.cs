@@ -404,14 +404,14 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         private string CreateSubmitJsonString(FourPXOverseasNEWOrder order)
         {
             ArrayList al = new ArrayList();
-            // The conversion list is loaded but not applied, so SKUs are sent unchanged; this call
-            // still creates the config directory as a side effect.
-            GetConversionList();
+            // The conversion list is loaded and applied to each SKU; this call also creates the
+            // config directory as a side effect.
+            List<ConversionList> conversionList = GetConversionList();
             foreach (var p in order.ContainProduct)
             {
                 al.Add(new
                 {
-                    sku = p.Sku,
+                    sku = SkuConversion(p.Sku, conversionList),
                     quantity = p.Quantity,
                     stock_quality = order.StockQuality
                 });
