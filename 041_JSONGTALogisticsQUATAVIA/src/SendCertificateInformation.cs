@@ -162,7 +162,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                 if (j_shippercode != value)
                 {
                     j_shippercode = value;
-                    OnPropertyChanged("j_shippercode");
+                    OnPropertyChanged("J_shippercode");
                 }
             }
         }
