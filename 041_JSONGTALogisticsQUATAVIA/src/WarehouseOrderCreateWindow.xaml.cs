@@ -572,6 +572,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
             public ViewModels(CreateOrder owner, ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
             {
                 _owner = owner;
+                createOrder = owner;
                 ShopType = type;
                 Source = datas;
                 List<QUATAVIAOrders> o = new List<QUATAVIAOrders>();
