@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using JSON.GTA.Ali.API;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.API.Contract;
 using JSON.GTA.Entity;
+using QimenCloud.Api.scene6h9hgk3463.Response;
 using QimenCloud.Api.sceneqimen.Request;
 using Xunit;
 
@@ -108,6 +110,42 @@ namespace Enterprise.Tests.AliApi
                 Assert.Equal(8101, issues[0].ChildOrderID);
                 Assert.Equal("Not received", issues[0].ReasonEnglish);
             }
+        }
+
+        [Fact]
+        public void A_dispute_in_an_ordinary_state_maps_to_its_status()
+        {
+            var shop = NewShop("cn-issue-state");
+            SignIn(new ShopInfo { Identity = shop.ShopIdentity, IsPurchase = true });
+            const string answer = @"{""aliexpress_issue_issuelist_get_response"":{""total_item"":1,""data_list"":[
+                {""issue_id"":41,""order_id"":8301,""parent_order_id"":8300,""buyer_login_id"":""b3"",""issue_status"":""waitsellerconfirmrefund"",""gmt_create"":""2024-05-04 09:00:00""}]}}";
+            using (var gateway = new LocalServer(18013, r => LocalServer.Json(answer)))
+            {
+                var issues = new IssueOrderAPI().QueryIssueList(1, out int totalPage, shop, AliIssueStatusEnum.WaitSellerConfirmRefund);
+
+                Assert.Equal(AliIssueStatusEnum.WaitSellerConfirmRefund, Assert.Single(issues).IssueStatus);
+            }
+        }
+
+        [Fact]
+        public void A_logistics_order_without_any_fee_maps_to_a_zero_fee_in_CNY()
+        {
+            var response = new AliexpressLogisticsQuerylogisticsorderdetailResponse
+            {
+                Result = new AliexpressLogisticsQuerylogisticsorderdetailResponse.ResultDomain
+                {
+                    ResultList = new List<AliexpressLogisticsQuerylogisticsorderdetailResponse.AeopLogisticsOrderDetailDTODomain>
+                    {
+                        new AliexpressLogisticsQuerylogisticsorderdetailResponse.AeopLogisticsOrderDetailDTODomain { LogisticsOrderId = 5, TradeOrderId = 8400, InternationalLogisticsNum = "LP001" }
+                    }
+                }
+            };
+
+            var info = Assert.Single(response.Mapping());
+
+            Assert.Equal("LP001", info.TrackingNumber);
+            Assert.Equal(0, info.LogisticsFee);
+            Assert.Equal("CNY", info.Currency);
         }
 
         [Fact]
