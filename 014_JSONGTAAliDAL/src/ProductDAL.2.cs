@@ -163,8 +163,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -237,8 +236,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -304,8 +302,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -399,8 +396,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -512,9 +508,9 @@ namespace JSON.GTA.Ali.DAL
                 DBLock.WaitOne();
                 using (SQLiteConnection conn = createSQLiteConnection())
                 {
-                    conn.Open();
                     try
                     {
+                        conn.Open();
                         // Rows are matched by PRODUCT_ID, not the local ID, and no transaction is
                         // used because this is a single statement.
                         string productSql = "update ali_product set ONLINE_STATE=@ONLINE_STATE,WS_OFFLINE_DATE=@WS_OFFLINE_DATE,OFFLINE_REASON=@OFFLINE_REASON  where PRODUCT_ID=@PRODUCT_ID";
@@ -560,9 +556,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
                 try
                 {
+                    conn.Open();
                     string ids = string.Join(",", productIds);
                     // Sets only the online state for all listed marketplace IDs in one statement;
                     // offline date and reason are left as they are.
@@ -794,8 +790,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -824,8 +819,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -860,8 +854,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = beginLockedTransaction(conn))
                 {
                     try
                     {
