@@ -148,9 +148,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = createSQLiteConnection())
             {
-                conn.Open();
                 try
                 {
+                    conn.Open();
                     StringBuilder sqlStr = new StringBuilder(@"update ali_product set TitleDiagnosis = @TitleDiagnosis where PRO_LOCAL_ID= @PRO_LOCAL_ID;");
 
                     SQLiteParameter[] parameters = new SQLiteParameter[] {
@@ -236,9 +236,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.Databases[DatabaseType.ImgRecord].ConnectionString))
             {
-                conn.Open();
                 try
                 {
+                    conn.Open();
                     // The Uri is built before the insert, so a smtUrl that is not an absolute URI
                     // throws here and no row is written. Its AbsolutePath is stored as SmtImgKey,
                     // and QureyImgRecord can match on that path without the host or query string.
@@ -337,9 +337,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.Databases[DatabaseType.ImgRecord].ConnectionString))
             {
-                conn.Open();
                 try
                 {
+                    conn.Open();
                     String sqlStr = @"delete from ProductImgRecords where SmtUrl=@SmtUrl;";
                     SQLiteParameter[] parameters = new SQLiteParameter[] {
                         new SQLiteParameter("@SmtUrl", DbType.String) {Value=smtUrl }
@@ -375,9 +375,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.Databases[DatabaseType.Products].ConnectionString))
             {
-                conn.Open();
                 try
                 {
+                    conn.Open();
                     String sqlStr = @"update ali_product set LOCAL_STATE=@LOCAL_STATE,ERROR_MESSAGE=@ERROR_MESSAGE where PRO_LOCAL_ID= @PRO_LOCAL_ID;";
                     SQLiteParameter[] parameters = new SQLiteParameter[] {
                         new SQLiteParameter("@PRO_LOCAL_ID", DbType.Int64) {Value=localId },
@@ -659,10 +659,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.ProductConnectionString))
             {
-                conn.Open();
                 // This follows the same replace-all pattern as SaveAllPromise: rollback restores
                 // the previous freight templates, and null items clears them.
-                using (SQLiteTransaction transaction = conn.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(conn))
                 {
                     try
                     {
@@ -790,8 +789,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.ProductConnectionString))
             {
-                conn.Open();
-                using (SQLiteTransaction transaction = conn.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(conn))
                 {
                     try
                     {
