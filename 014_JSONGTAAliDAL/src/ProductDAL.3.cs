@@ -339,9 +339,9 @@ namespace JSON.GTA.Ali.DAL
       this.DBLock.WaitOne();
       using (var connection = this.createSQLiteConnection())
       {
-        connection.Open();
         try
         {
+          connection.Open();
           // 所有的记录
           List<AliProduct> productList = this.getBasieProductList(connection, isSummary, localIds, productId, marks);
           // Source, business and image data are attached only when at least one product was found.
