@@ -34,9 +34,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = new SQLiteConnection(DatabaseInfo.AliOaidInfo.ConnectionString))
             {
-                connection.Open();
                 try
                 {
+                    connection.Open();
                     using (SQLiteCommand command = new SQLiteCommand(@"delete from AliOrderOaidRecord where UpdateTime<@UpdateTime", connection))
                     {
                         // The cutoff is six calendar months back from local time. For example, run
@@ -111,9 +111,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = new SQLiteConnection(DatabaseInfo.AliOaidInfo.ConnectionString))
             {
-                connection.Open();
                 try
                 {
+                    connection.Open();
                     SetBuyerLevel(info, connection);
                     return true;
                 }
