@@ -141,10 +141,9 @@ namespace JSON.GTA.Ali.DAL
                                 {
                                     sbSqlOrder.Append("update ALI_ORDER_Info set ");
                                     // Freight and order ID are formatted straight into the SQL
-                                    // text, so their string form must be a valid SQLite literal. A
-                                    // double formatted under a culture that uses a comma decimal
-                                    // separator would break the statement.
-                                    sbSqlOrder.Append(string.Format(" EstimateFreight = {0} ", order.EstimateFreight));
+                                    // text, so their string form must be a valid SQLite literal;
+                                    // the freight is formatted with invariant culture for that.
+                                    sbSqlOrder.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " EstimateFreight = {0} ", order.EstimateFreight));
                                     sbSqlOrder.Append(string.Format(" where ID={0}; ", order.ID));
 
                                     foreach (OrderPacketInfo package in order.OrderPacketInfoList)
