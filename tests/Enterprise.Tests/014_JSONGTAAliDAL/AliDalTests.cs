@@ -127,6 +127,46 @@ namespace Enterprise.Tests.AliDal
         }
 
         [Fact]
+        public void A_new_package_keeps_its_receipt_flag_and_tracking_expiry()
+        {
+            var order = NewOrder(8007, 71);
+            order.OrderPacketInfoList[0].IsReceipt = true;
+            order.OrderPacketInfoList[0].TrackingExpirationTime = new DateTime(2019, 4, 1);
+            Assert.True(MSOrderDAL.Current.AddOrder(_shop, order));
+
+            var packet = Read(8007).OrderPacketInfoList.Single();
+            Assert.True(packet.IsReceipt);
+            Assert.Equal(new DateTime(2019, 4, 1), packet.TrackingExpirationTime);
+        }
+
+        [Fact]
+        public void An_archive_search_by_order_id_keeps_the_other_filters()
+        {
+            var order = NewOrder(8008, 81);
+            var temp = new AliOrderTemp
+            {
+                OrderID = order.OrderID, OrderBeginDate = order.OrderBeginDate, OrderPayTime = order.OrderPayTime, PayAmount = order.PayAmount, CurrencyCode = "USD", CountryCode = "US",
+                BuyerInfo = order.BuyerInfo, OrderPackage = order.OrderPacketInfoList, ShopId = _shop.ShopId
+            };
+            Assert.True(ArchiveDAL.Current.SaveOrder(temp, _shop));
+
+            int total;
+            Assert.Single(ArchiveDAL.Current.QueryArchiveOrders(new AliOrderArchiveSeach { Year = 2019, OrderIds = new long[] { 8008 }, CountryCode = "US" }, 0, 10, out total));
+            Assert.Empty(ArchiveDAL.Current.QueryArchiveOrders(new AliOrderArchiveSeach { Year = 2019, OrderIds = new long[] { 8008 }, CountryCode = "GB" }, 0, 10, out total));
+        }
+
+        [Fact]
+        public void Only_products_in_the_loaded_state_are_listed_as_loaded()
+        {
+            var dal = DALFactory.EnsureInstance.CreateProductDAL(_shop);
+            var loaded = new AliProduct { ID = dal.GetMaxProductLocalId() + 1, Subject = "Loaded mug", CategoryId = 66, LocalState = LocalState.载入 };
+            Assert.True(dal.Save(loaded));
+            Assert.True(dal.Save(new AliProduct { ID = loaded.ID + 1, Subject = "New mug", CategoryId = 66, LocalState = LocalState.新建 }));
+
+            Assert.Equal(new[] { "Loaded mug" }, dal.SelectLoadStateProduct(new MemberMark[0]).Select(p => p.Subject));
+        }
+
+        [Fact]
         public void A_buyer_group_holding_buyers_is_kept_with_the_code_message()
         {
             MSOrderDAL.Current.AddOrder(_shop, NewOrder(8006, 61));
