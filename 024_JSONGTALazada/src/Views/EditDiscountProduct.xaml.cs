@@ -196,7 +196,11 @@ namespace JSON.GTA.Lazada.Views
         }
         private void Copy_Clicknew(object sender, MouseButtonEventArgs e)
         {
-            ClipboardUtility.SetText((sender as System.Windows.Controls.TextBlock).Tag.ToString());
+            // A text without a Tag, e.g. a null SellerSku, is ignored.
+            var tag = (sender as System.Windows.Controls.TextBlock)?.Tag;
+            if (tag == null)
+                return;
+            ClipboardUtility.SetText(tag.ToString());
             MessageBoxHelper.ShowMessage("复制成功");
         }
         /// <summary>
