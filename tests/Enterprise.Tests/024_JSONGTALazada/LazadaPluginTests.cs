@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.IO;
+using System.Reflection;
 using System.Linq;
 using JSON.GTA;
 using JSON.GTA.API.Contract;
@@ -6,6 +11,7 @@ using JSON.GTA.Entity;
 using JSON.GTA.Lazada.BatchEdit;
 using JSON.GTA.Lazada.BatchEdit.Model;
 using JSON.GTA.Lazada.Entity;
+using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace Enterprise.Tests.LazadaPlugin
@@ -50,6 +56,75 @@ namespace Enterprise.Tests.LazadaPlugin
             Assert.Equal(8, product.Images.Length);
             Assert.Equal(new[] { "https://img/1.jpg", "https://img/new.jpg", "https://img/2.jpg" }, product.Images.Take(3).Select(i => i.ImageUri));
             Assert.DoesNotContain(product.Images, i => i.ImageUri == "https://img/8.jpg");
+        }
+
+        [Fact]
+        public void ExcelImport_ReadsRowsAfterABlankRow()
+        {
+            var helperType = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Lazada.DataPacketHelper");
+            var helper = Activator.CreateInstance(helperType, true);
+            var heads = (List<string>)helperType.GetMethod("GetExcelHead").Invoke(helper, null);
+            var workbook = new HSSFWorkbook();
+            var sheet = workbook.CreateSheet("products");
+            var header = sheet.CreateRow(0);
+            for (int i = 0; i < heads.Count; i++)
+                header.CreateCell(i).SetCellValue(heads[i]);
+            sheet.CreateRow(1).CreateCell(1).SetCellValue("Mug");
+            sheet.CreateRow(3).CreateCell(1).SetCellValue("Cup");
+
+            var table = (DataTable)helperType.GetMethod("GenerateDataFromExcel").Invoke(helper, new object[] { workbook });
+
+            Assert.Equal(new[] { "Mug", "Cup" }, table.Rows.Cast<DataRow>().Select(r => r["商品名称"] as string));
+        }
+
+        [Fact]
+        public void PacketCheck_FileThatIsNotAPacket_IsRefused()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+            File.WriteAllText(file, "not a packet");
+            try
+            {
+                var packetType = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Lazada.DataPacket.LazadaProductDataPacket");
+                var packet = Activator.CreateInstance(packetType, true);
+                var check = packetType.GetMethod("ValidatePacketIsProductPacket", BindingFlags.Instance | BindingFlags.NonPublic);
+
+                Assert.False((bool)check.Invoke(packet, new object[] { file }));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void GenerateSku_GivesCodesToOfflineSkusAndLeavesOnlineOnes()
+        {
+            var shop = new OnlineShop(240240, ShopType.Lazada, "MY_1") { ShopSite = ShopSite.MY };
+            var template = shop.GetShopDBPath(true) + "MerchantCodeTemplate.txt";
+            Directory.CreateDirectory(Path.GetDirectoryName(template));
+            File.Delete(template);
+            var before = JSON.GTA.AppContext.CurrentShop;
+            JSON.GTA.AppContext.CurrentShop = shop;
+            try
+            {
+                Func<string, bool, LazadaSkuPrice> sku = (color, online) => new LazadaSkuPrice
+                {
+                    SellerSku = "OLD-" + color,
+                    IsOnlinePro = online,
+                    SkuAttributes = new ReadOnlyCollection<LazadaAttribute>(new[] { new LazadaAttribute { AttrName = "color_family", Label = "Color", AttrValue = color } }),
+                };
+                var skus = new[] { sku("Red", false), sku("Blue", true) };
+                var viewModel = Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Lazada.Views.GenerateSkuViewModel"), new ReadOnlyCollection<LazadaSkuPrice>(skus));
+
+                viewModel.GetType().GetMethod("OK").Invoke(viewModel, null);
+
+                Assert.Equal(new[] { "Red", "OLD-Blue" }, skus.Select(s => s.SellerSku));
+            }
+            finally
+            {
+                JSON.GTA.AppContext.CurrentShop = before;
+                File.Delete(template);
+            }
         }
     }
 }
