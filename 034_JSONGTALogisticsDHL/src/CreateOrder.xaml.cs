@@ -194,8 +194,8 @@ namespace JSON.GTA.Logistics.DHL
         }
 
         /// <summary>
-        /// Floating-point division by zero gives Infinity or NaN rather than an exception, so the
-        /// catch is not reached for that case. Results are rounded to disits places, e.g. 1.0 / 3
+        /// Floating-point division by zero gives Infinity or NaN rather than an exception, so a
+        /// divisor of zero keeps the source value. Results are rounded to disits places, e.g. 1.0 / 3
         /// gives 0.33.
         /// </summary>
         private double Calc(double source, double value, string type, int disits = 2)
@@ -211,7 +211,7 @@ namespace JSON.GTA.Logistics.DHL
                 case "Divide":
                     try
                     {
-                        return Math.Round(source / value, disits);
+                        return value == 0 ? source : Math.Round(source / value, disits);
                     }
                     catch
                     {
