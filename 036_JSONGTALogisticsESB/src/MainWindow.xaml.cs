@@ -810,9 +810,9 @@ namespace JSON.GTA.Logistics.ESB
                 case "Divide":
                     try
                     {
-                        // Double division by 0 does not throw, so this catch never fires for it;
-                        // the result is infinity or NaN.
-                        return Math.Round(source / value, disits);
+                        // Double division by 0 does not throw, so a divisor of 0 keeps the old
+                        // value here rather than giving infinity or NaN.
+                        return value == 0 ? source : Math.Round(source / value, disits);
                     }
                     catch
                     {
