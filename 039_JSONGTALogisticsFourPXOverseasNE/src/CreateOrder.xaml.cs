@@ -210,8 +210,8 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
 
         /// <summary>
         /// Results are rounded to the given number of digits, e.g. 10 / 3 gives 3.33. Double
-        /// division by zero yields infinity rather than throwing, so the catch does not cover that
-        /// case.
+        /// division by zero yields infinity rather than throwing, so a divisor of zero keeps the
+        /// source value.
         /// </summary>
         private double Calc(double source, double value, string type, int disits = 2)
         {
@@ -226,7 +226,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 case "Divide":
                     try
                     {
-                        return Math.Round((source / value), disits);
+                        return value == 0 ? source : Math.Round((source / value), disits);
                     }
                     catch
                     {
