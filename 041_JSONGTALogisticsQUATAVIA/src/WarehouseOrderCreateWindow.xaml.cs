@@ -238,7 +238,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                 case "Divide":
                     try
                     {
-                        return Math.Round(source / value, disits);
+                        return value == 0 ? source : Math.Round(source / value, disits);
                     }
                     catch
                     {
