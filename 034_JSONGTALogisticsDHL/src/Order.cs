@@ -69,7 +69,7 @@ namespace JSON.GTA.Logistics.DHL
 			this.RecipientCity = this.Source.Receiver.City;
 			this.RecipientProvince = this.Source.Receiver.Province;
 			this.RecipientPostCode = this.Source.Receiver.Postcode;
-            this.RecipientCountryCode = this.Source.Receiver.Country.Code;
+            this.RecipientCountryCode = this.Source.Receiver.Country?.Code;
 			this.RecipientTelephone = this.Source.Receiver.Tel;
 			this.RecipientMobile = this.Source.Receiver.Mobile;
 			this.RecipientEmail = this.Source.Receiver.Email;
