@@ -69,9 +69,8 @@ namespace JSON.GTA.Logistics.EbayCL
             this.BuyerId = this.Source.Receiver.Fax;
             this.City = this.Source.Receiver.City;
             this.Province = this.Source.Receiver.Province;
-            // Country.Code is read without a null check, so Receiver and its Country must be set
-            // before Reset runs.
-            this.Country = this.Source.Receiver.Country.Code;
+            // Receiver must be set before Reset runs; with no Country the code stays null.
+            this.Country = this.Source.Receiver.Country?.Code;
             this.PostCode = this.Source.Receiver.Postcode;
             // Mobile is preferred; Tel is used only when Mobile is null, empty or whitespace.
             if (!string.IsNullOrWhiteSpace(this.Source.Receiver.Mobile))
