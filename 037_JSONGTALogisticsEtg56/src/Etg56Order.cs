@@ -108,7 +108,7 @@ namespace JSON.GTA.Logistics.Etg56
             Province = Source.Receiver.Province;
             Address2 = Source.Receiver.Street2;
             TaxNumber = Source.DutyCpf;
-            Apdestination = Source.Receiver.Country.Code;
+            Apdestination = Source.Receiver.Country?.Code;
             if (this.Source.Products != null && this.Source.Products.Count > 0)
             {
                 this.ContainProduct = new ObservableCollection<OrderProduct>(this.Source.Products.Select<LogisticsProduct2, OrderProduct>((Func<LogisticsProduct2, OrderProduct>)(p => new OrderProduct(p))).ToArray<OrderProduct>());
