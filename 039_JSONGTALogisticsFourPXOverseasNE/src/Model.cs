@@ -97,8 +97,8 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             }
         }
         /// <summary>
-        /// Copies every field from the order immediately, so Source must already carry Receiver,
-        /// Receiver.Country and OldLogistics.
+        /// Copies every field from the order immediately, so Source must already carry Receiver
+        /// and OldLogistics.
         /// </summary>
         public FourPXOverseasNEWOrder(LogisticsOrder2 order)
         {
@@ -119,7 +119,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         {
             this.Reference_no = this.Source.Number;
             this.Consignee_name = this.Source.Receiver.Name;
-            this.Consignee_countrycode = this.Source.Receiver.Country.Code;
+            this.Consignee_countrycode = this.Source.Receiver.Country?.Code;
             this.Consignee_province = this.Source.Receiver.Province;
             this.Consignee_city = this.Source.Receiver.City;
             this.Consignee_street1 = this.Source.Receiver.Street1;
