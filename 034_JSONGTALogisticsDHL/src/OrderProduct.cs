@@ -210,7 +210,7 @@ namespace JSON.GTA.Logistics.DHL
 				if (this._countryOfOrigins != value)
 				{
 					this._countryOfOrigins = value;
-					this.OnPropertyChanged("_countryOfOrigins");
+					this.OnPropertyChanged("CountryOfOrigins");
 				}
 			}
 		}
