@@ -102,5 +102,14 @@ namespace Enterprise.Tests.DHL
                 Assert.Equal("P-34", request.Form["id"]);
             }
         }
+
+        [Fact]
+        public void Order_FromASourceWithNoProductList_BuildsAndValidates()
+        {
+            var order = new Order(new LogisticsOrder2 { Number = "SO-36", Receiver = new Receiver { Name = "Ann", Country = new Country2 { Code = "FR" } }, OldLogistics = new LogisticsResult2("", "Standard") });
+
+            Assert.Empty(order.ContainProduct);
+            Assert.Equal("物流方式不能为空", order.Error);
+        }
     }
 }

@@ -65,5 +65,14 @@ namespace Enterprise.Tests.FourPXNew
                 Assert.Equal("%PDF-", Encoding.ASCII.GetString(label));
             }
         }
+
+        [Fact]
+        public void Order_FromAReceiverWithNoCountry_Builds()
+        {
+            var order = new JSON.GTA.Logistics.FourPXNew.Order(new LogisticsOrder2 { Number = "SO-38", CurrentShop = new JSON.GTA.Entity.OnlineShop { ShopId = 3838 }, OldLogistics = new LogisticsResult2(null, null), Receiver = new JSON.GTA.Logistics.Receiver { Name = "Ann", City = "Paris" } });
+
+            Assert.Equal("Paris", order.Receiver.City);
+            Assert.Equal(string.Empty, order.Receiver.Country);
+        }
     }
 }

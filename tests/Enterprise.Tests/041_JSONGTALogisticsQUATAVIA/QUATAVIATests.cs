@@ -30,5 +30,17 @@ namespace Enterprise.Tests.QUATAVIA
             Assert.Equal("2", (string)xml.Attribute("OrderCount"));
             Assert.Equal(new[] { "1098765432", "1098765433" }, xml.Elements("Order").Select(o => (string)o.Attribute("DispatchNumber")));
         }
+
+        [Fact]
+        public void SenderCertificate_NamesTheShipperCodePropertyWhenItChanges()
+        {
+            var sender = new SendCertificateInformation();
+            var names = new System.Collections.Generic.List<string>();
+            sender.PropertyChanged += (s, e) => names.Add(e.PropertyName);
+
+            sender.J_shippercode = "SC-41";
+
+            Assert.Equal(new[] { "J_shippercode" }, names);
+        }
     }
 }
