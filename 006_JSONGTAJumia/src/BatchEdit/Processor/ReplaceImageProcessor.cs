@@ -181,7 +181,7 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
                     result = SelectImageHelper.SelectLocalImage(out uri, false);
 
                 if (result)
-                    Argument.Uri = uri.LocalPath;
+                    Argument.Uri = type == "Online" ? uri.AbsoluteUri : uri.LocalPath;
                 else
                     Argument.Uri = null;
             }
