@@ -19,16 +19,15 @@ namespace GTA.Alitranslate.SDK
     public class AliTranslateApi
     {
         /// <summary>
-        /// Posts the credentials as JSON to url plus "/api/Token/Login" and returns the "Token"
+        /// Posts the credentials as JSON to url plus "api/Token/Login" and returns the "Token"
         /// field; a body without that field throws a NullReferenceException.
         /// </summary>
         public string LoginGetToken(string username, string password, string url)
         {
             LoginRequest request = new LoginRequest() { UserName = username, Password = password };
             string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(request);
-            // Unlike the translate calls, this path starts with a slash, so url should carry no
-            // trailing slash.
-            string strURL = url+ "/api/Token/Login";
+            // As for the translate calls, this path has no leading slash, so url must end with "/".
+            string strURL = url+ "api/Token/Login";
             System.Net.HttpWebRequest request2;
             request2 = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
             request2.Method = "POST";
