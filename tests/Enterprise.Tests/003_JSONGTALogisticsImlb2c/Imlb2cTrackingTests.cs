@@ -30,5 +30,22 @@ namespace Enterprise.Tests.Imlb2c
                 Assert.Equal("R-3", (string)JObject.Parse((string)call.Element("paramsJson"))["Ref_code"]);
             }
         }
+
+        [Fact]
+        public void QueryLogisticsInfo_GoesToItsOwnCompany_WhenAnotherCompanysCarrierWasMadeAfterIt()
+        {
+            LogisticsClientHelper.Save(LogisticsCompany.Imlb2c, new[] { "key-3", "token-3" });
+            LogisticsClientHelper.Save(LogisticsCompany.Gss, new[] { "key-g", "token-g" });
+            var carrier = new Imlb2cLogistics(LogisticsCompany.Imlb2c);
+            new Imlb2cLogistics(LogisticsCompany.Gss);
+            var answer = "{\"ask\":\"Success\",\"data\":{\"order_code\":\"OC-3\",\"tracking_no\":\"TN-3\"}}";
+            using (var server = new LocalServer(18003, "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\"><SOAP-ENV:Body>"
+                + "<ns1:callServiceResponse xmlns:ns1=\"http://www.example.org/Ec/\"><response>" + answer + "</response></ns1:callServiceResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>"))
+            {
+                Assert.Equal("TN-3", carrier.QueryLogisticsInfo(new LogisticsPackage { PackageCode = "R-3" }, ShopType.Lazada).TrackingNumber);
+                var call = XDocument.Parse(server.Received().Body).Descendants().Single(e => e.Name.LocalName == "callService");
+                Assert.Equal("key-3", (string)call.Element("appKey"));
+            }
+        }
     }
 }
