@@ -191,7 +191,7 @@ namespace JSON.GTA.WatermarkTemplate
                     // The object is named by the MD5 of its bytes. Saving the same image again
                     // maps to the same name, which skips a repeat upload.
                     string f = $"{ossdir}/" + ImageUtility.GetMD5HashFromFile(img);
-                    var ext = Path.GetExtension(watermark.LogoImg);
+                    var ext = Path.GetExtension(new Uri(watermark.LogoImg).AbsolutePath);
                     if (string.IsNullOrEmpty(ext))
                     {
                         // With no extension on the source path, ".jpg" is assumed.
