@@ -264,7 +264,7 @@ namespace JSON.GTA.WatermarkTemplate
                     //上传水印服务器
 
                     String ImageKey = tempfile + "/" + ImageUtility.GetMD5HashFromFile(fileBytes);
-                    string exe = Path.GetExtension(watermarkSetting.DrawImageFile);
+                    string exe = Path.GetExtension(new Uri(watermarkSetting.DrawImageFile).AbsolutePath);
                     if (string.IsNullOrEmpty(exe)) exe = ".jpg";
                     ImageKey = ImageKey + exe;
 
