@@ -47,6 +47,29 @@ namespace Enterprise.Tests.JSONGTA
             Assert.Equal(new[] { "Title", "Price" }, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName.Trim()).ToArray());
             Assert.Contains(table.Rows.Cast<System.Data.DataRow>(), r => (string)r[0] == "shirt" && (string)r[1] == "9.5");
         }
+
+        [Fact]
+        public void CsvToDataTable_TakesTheHeaderLineAsColumnsOnly()
+        {
+            var table = CSVHelper.ToDataTable("Title\tPrice\nshirt\t9.5\n");
+
+            Assert.Equal(new[] { "Title", "Price" }, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName).ToArray());
+            Assert.Equal("shirt", (string)Assert.Single(table.Rows.Cast<System.Data.DataRow>())[0]);
+        }
+
+        [Fact]
+        public void ExcelImport_ReadsRowsAfterABlankRow()
+        {
+            var workbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            var sheet = workbook.CreateSheet("s");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("名称");
+            sheet.CreateRow(1).CreateCell(0).SetCellValue("a");
+            sheet.CreateRow(3).CreateCell(0).SetCellValue("b");
+
+            var table = new JSON.GTA.DataPacket.DataPacketInfo().GenerateDataFromExcel(workbook, new List<string> { "名称" });
+
+            Assert.Equal(new[] { "a", "b" }, table.Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]).ToArray());
+        }
     }
 
     public class HelperTests
@@ -60,6 +83,24 @@ namespace Enterprise.Tests.JSONGTA
             Assert.Equal("邮编不能为空", message);
             Assert.False("abcdef".Verify(out message, "邮编", 1, 5));
             Assert.Contains("已超过 1 个字符", message);
+        }
+
+        [Fact]
+        public void ErrorMessageResources_AreFoundByName()
+        {
+            Assert.False(string.IsNullOrEmpty(JSON.GTA.Exceptions.ResourceHelper.CreateResourceHelperInstance().GetResourceStringByName("InvalidSite")));
+        }
+
+        [Fact]
+        public void ShopIdentitySeedPath_CanBeWrittenInAFreshFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            try
+            {
+                File.WriteAllText(JSON.GTA.AppUtility.GetConfigPath(folder), "seed");
+                Assert.True(File.Exists(Path.Combine(folder, "Data", "Guid.txt")));
+            }
+            finally { if (Directory.Exists(folder)) Directory.Delete(folder, true); }
         }
     }
 
