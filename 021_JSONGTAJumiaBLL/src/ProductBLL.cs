@@ -1210,7 +1210,7 @@ namespace JSON.GTA.Jumia.BLL
                 {
                     using (WebClient webClient = new WebClient())
                     {
-                        byte[] bytes = webClient.DownloadData(imgUrl);
+                        byte[] bytes = webClient.DownloadData(r);
                         File.WriteAllBytes(newFilename, bytes);
                     }
                 }
