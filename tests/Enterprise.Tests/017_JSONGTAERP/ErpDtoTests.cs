@@ -106,6 +106,14 @@ namespace Enterprise.Tests.Erp
         }
 
         [Fact]
+        public void ProductCharacter_OldCosmeticBeforeLiquidIsNoNonLiquidCosmetic()
+        {
+            var dto = JsonConvert.DeserializeObject<ProductCharacterDto>("{\"IsCosmetic\":true,\"IsLiquid\":true}");
+            Assert.Null(dto.IncludeNonLiquidCosmetic);
+            Assert.True(JsonConvert.DeserializeObject<ProductCharacterDto>("{\"IsCosmetic\":true,\"IsLiquid\":false}").IncludeNonLiquidCosmetic);
+        }
+
+        [Fact]
         public void ProductStatus_CountsLinesAndQuantities()
         {
             var lines = new List<OrderDetailDto>

@@ -88,5 +88,39 @@ namespace Enterprise.Tests.JumiaDAL
             Assert.Equal(new[] { "Kitchen", "Garden" }, dal.SelectProductCategoryName(2L, 3L).Select(c => c.Name));
             Assert.Equal(3L, dal.SelectProductCategoryName("Garden").Single().CategoryId);
         }
+
+        [Fact]
+        public void Saving_a_stored_product_again_leaves_no_rows_of_its_old_id()
+        {
+            var dal = DALFactory.EnsureInstance.CreateProductDAL(_shop);
+            var product = new JumiaProduct
+            {
+                Subject = "Kettle",
+                ProductAttrs = new[] { new JumiaAttribute { Name = "Colour", AttrValue = "Red" } },
+                ProductVariant = new ReadOnlyCollection<JumiaProductVariant>(new[] { new JumiaProductVariant { SellerSku = "A1" } }),
+            };
+            dal.SaveProduct(product);
+            dal.SaveProduct(product);
+
+            using (var conn = new System.Data.SQLite.SQLiteConnection(_shop.Databases[DatabaseType.MaterialCenter].ConnectionString))
+            using (var command = new System.Data.SQLite.SQLiteCommand("select (select count(*) from ProductVariant) + (select count(*) from ProductAttribute)", conn))
+            {
+                conn.Open();
+                Assert.Equal(2L, Convert.ToInt64(command.ExecuteScalar()));
+            }
+        }
+
+        [Fact]
+        public void Categories_are_found_by_several_names_at_once()
+        {
+            var dal = DALFactory.EnsureInstance.CreateProductCategoryDAL(_shop);
+            dal.SaveProductCategory(new[]
+            {
+                new JumiaProductCategorie { CategoryId = 2, Name = "Kitchen" },
+                new JumiaProductCategorie { CategoryId = 3, Name = "Garden" },
+            });
+
+            Assert.Equal(new[] { 2L, 3L }, dal.SelectProductCategoryName("Kitchen", "Garden").Select(c => c.CategoryId).OrderBy(id => id));
+        }
     }
 }
