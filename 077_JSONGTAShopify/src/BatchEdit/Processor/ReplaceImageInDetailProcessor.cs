@@ -85,8 +85,8 @@ namespace JSON.GTA.Shopify.BatchEdit.Processor
                     result = SelectImageHelper.SelectLocalImage(out uri);
                 }
 
-                // LocalPath keeps only the path part of the chosen URI.
-                if (result) Argument.ReplaceValue = uri.LocalPath;
+                // The full address is kept for online picks, LocalPath for local picks.
+                if (result) Argument.ReplaceValue = type == "Online" ? uri.AbsoluteUri : uri.LocalPath;
                 else Argument.ReplaceValue = null;
 
             }
