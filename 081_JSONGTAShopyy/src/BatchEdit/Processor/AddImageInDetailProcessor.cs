@@ -61,7 +61,7 @@ namespace GTA.Collect.BatchEdit.Processor
                 isSelected = SelectImageHelper.SelectLocalImage(out file, false);
 
             if (isSelected)
-                Argument = file.LocalPath;
+                Argument = type == "Online" ? file.AbsoluteUri : file.LocalPath;
             else
                 Argument = null;
         }
