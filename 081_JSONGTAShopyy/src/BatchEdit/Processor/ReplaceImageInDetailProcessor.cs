@@ -73,7 +73,7 @@ namespace GTA.Collect.BatchEdit.Processor
                 isSelected = SelectImageHelper.SelectLocalImage(out file, false);
 
             if (isSelected)
-                Argument.ReplaceValue = file.LocalPath;
+                Argument.ReplaceValue = type == "Online" ? file.AbsoluteUri : file.LocalPath;
             else
                 Argument.ReplaceValue = null;
         }
