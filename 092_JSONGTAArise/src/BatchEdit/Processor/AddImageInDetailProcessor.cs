@@ -53,7 +53,7 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
             // A cancelled pick clears Argument, so a value chosen earlier cannot be applied by
             // mistake.
             if (isOk)
-                Argument = uri.LocalPath;
+                Argument = type == "Online" ? uri.AbsoluteUri : uri.LocalPath;
             else
                 Argument = null;
         }
