@@ -102,13 +102,13 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             {
                 if (base.Argument != null)
                 {
-                    // LocalPath is stored, so an online Uri is reduced to its path.
-                    base.Argument.imageUrl = imagepath.LocalPath;
+                    // The full address is stored for online picks, LocalPath for local picks.
+                    base.Argument.imageUrl = type == "Online" ? imagepath.AbsoluteUri : imagepath.LocalPath;
                 }
                 else
                 {
                     // Creates an argument if none exists yet, so the choice is not lost.
-                    base.Argument = new JSON.GTA.Ali.BatchEdit.Processor.ImageInDetailProcessor { imageUrl = imagepath.LocalPath };
+                    base.Argument = new JSON.GTA.Ali.BatchEdit.Processor.ImageInDetailProcessor { imageUrl = type == "Online" ? imagepath.AbsoluteUri : imagepath.LocalPath };
                 }
             }
         }
