@@ -152,7 +152,7 @@ namespace JSON.GTA.Logistics.SyveDor
                 return null;
             }
             var list = new List<string>();
-            using (Stream input = new FileStream(filePath, FileMode.Open))
+            using (Stream input = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
                 var hssfworkbook = new HSSFWorkbook(input);
                 var sheet = hssfworkbook.GetSheetAt(0);
@@ -188,7 +188,7 @@ namespace JSON.GTA.Logistics.SyveDor
                 var path = GetPostAreaExcel();
                 if (File.Exists(path))
                 {
-                    using (Stream input = new FileStream(path, FileMode.Open))
+                    using (Stream input = new FileStream(path, FileMode.Open, FileAccess.Read))
                     {
                         var hssfworkbook = new HSSFWorkbook(input);
                         // The first four sheets are zones 1 to 4; a postcode keeps the first zone
