@@ -1002,11 +1002,11 @@ namespace JSON.GTA.Shopify.BLL
                 if (uri.IsFile)
                 {
                     // Watermarking applies when the image is flagged or when the shop setting
-                    // turns it on automatically. Either way, this branch writes a new file and
-                    // skips the copy.
+                    // turns it on automatically for a file not already inside saveUrl. Either
+                    // way, this branch writes a new file and skips the copy.
                     if (watermark.Setting != null)
                     {
-                        if (isWatermark || watermark.Setting.AutoWatermark)
+                        if (isWatermark || (watermark.Setting.AutoWatermark && !imgUrl.Contains(saveUrl)))
                         {
                             using (Watermarker mark = new Watermarker(uri.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                             {
@@ -1027,7 +1027,7 @@ namespace JSON.GTA.Shopify.BLL
                 {
                     using (var webClient = new WebClient())
                     {
-                        byte[] data = webClient.DownloadData(imgUrl);
+                        byte[] data = webClient.DownloadData(uri);
                         if (!string.IsNullOrWhiteSpace(newFilePath))
                         {
                             // IndexOf returns -1 when there is no '?', and then the full path is
