@@ -623,7 +623,8 @@ namespace JSON.GTA.Shopee.BLL
                 if (uri.IsFile)
                 {
                     // 从客户端本地添加水印，保存到资源目录
-                    if (watermark.Setting != null && (isWatermark || watermark.Setting.AutoWatermark))
+                    // Auto watermark applies only to a file not already inside saveUrl.
+                    if (watermark.Setting != null && (isWatermark || (watermark.Setting.AutoWatermark && !imgUrl.Contains(saveUrl))))
                     {
                         using (Watermarker waterMarker = new Watermarker(uri.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                         {
@@ -650,7 +651,7 @@ namespace JSON.GTA.Shopee.BLL
                         // The bytes are written to disk first, then the watermark is drawn onto
                         // that same file, so storeName is both the input and the output of the
                         // watermark step.
-                        byte[] imgByte = PostWebRequest(imgUrl);
+                        byte[] imgByte = PostWebRequest(uri.AbsoluteUri);
                         File.WriteAllBytes(storeName, imgByte);
                         if (watermark.Setting != null && (isWatermark || watermark.Setting.AutoWatermark))
                         {
