@@ -691,9 +691,9 @@ namespace JSON.GTA.TikTok.BLL
                 if (uri.IsFile)
                 {
                     // A local image is watermarked into a new file when a setting exists and
-                    // either the image asks for it or auto watermark is on. Otherwise it is copied
-                    // unchanged.
-                    if (watermark.Setting != null && (isWatermark || watermark.Setting.AutoWatermark))
+                    // either the image asks for it or auto watermark is on for a file not already
+                    // inside saveUrl. Otherwise it is copied unchanged.
+                    if (watermark.Setting != null && (isWatermark || (watermark.Setting.AutoWatermark && !imgUrl.Contains(saveUrl))))
                     {
                         using (var waterMarker = new Watermarker(uri.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                         {
@@ -714,7 +714,7 @@ namespace JSON.GTA.TikTok.BLL
                     {
                         // The bytes are written first and then watermarked in place, using the
                         // same path as source and target.
-                        byte[] bytes = PostWebRequest(imgUrl);
+                        byte[] bytes = PostWebRequest(uri.AbsoluteUri);
                         File.WriteAllBytes(newFileName, bytes);
                         if (watermark.Setting != null)
                         {
