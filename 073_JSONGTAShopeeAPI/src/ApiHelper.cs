@@ -377,7 +377,7 @@ namespace JSON.GTA.Shopee.API
                 {
                     using (var WebClient = new WebClient())
                     {
-                        data = WebClient.DownloadData(img);
+                        data = WebClient.DownloadData(urlX);
                         length = data.Length / 1024d;
                     }
                 }
