@@ -112,7 +112,7 @@ namespace JSON.GTA.Shopify.API
                 {
                     using (WebClient wc = new WebClient())
                     {
-                        return System.Convert.ToBase64String(wc.DownloadData(imgUrl));
+                        return System.Convert.ToBase64String(wc.DownloadData(uri));
                     }//将图片转成流
                 }
             }
