@@ -55,7 +55,7 @@ namespace JSON.GTA.Shopee.BLL
                     {
                         // A remote image is first downloaded to the new file name and then
                         // watermarked onto that same path.
-                        var file = PostWebRequest(imgUrl);
+                        var file = PostWebRequest(uri.AbsoluteUri);
                         File.WriteAllBytes(newfilename, file);
                         using (Watermarker mark = new Watermarker(newfilename, WatermarkTemplateDatasBLL.GetWatermarkPromotion(setting.Id, setting.WatermarkType), WatermarkTemplateDatasBLL.GetWatermarkSetting(setting.Id, setting.WatermarkType)))
                         {
