@@ -510,7 +510,7 @@ namespace JSON.GTA.Arise.BLL
                     {
                         // The bytes are saved as they arrive, with no JPEG conversion, which
                         // differs from SaveImage.
-                        var bytes = web.DownloadData(imgUrl);
+                        var bytes = web.DownloadData(fileUri);
                         File.WriteAllBytes(newFileName, bytes);
                         return newFileName;
                     }
