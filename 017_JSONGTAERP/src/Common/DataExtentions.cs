@@ -108,11 +108,10 @@ namespace JSON.GTA.ERP.Common
         /// <returns></returns>
         public static long ToUnix(this DateTime time)
         {
-            //获取当前系统时区，1970-01-01 08:00:00
-            DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-            // The epoch is taken in local time, so time is expected to be local. Fractional
-            // milliseconds round up.
-            return (long)Math.Ceiling((time - startTime).TotalMilliseconds);
+            DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            // time is converted to UTC first; a time that is not Utc-kind is taken as local.
+            // Fractional milliseconds round up.
+            return (long)Math.Ceiling((time.ToUniversalTime() - startTime).TotalMilliseconds);
         }
 
         /// <summary>
@@ -132,13 +131,12 @@ namespace JSON.GTA.ERP.Common
 
         public static DateTime ToDateTime(this long time)
         {
-            // 当地时区
-            DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // Appending "0000" multiplies by 10,000, turning milliseconds into ticks. 1500 becomes
-            // 15,000,000 ticks, which is 1.5 s.
+            // 15,000,000 ticks, which is 1.5 s. The result is converted to local time.
             long lTime = long.Parse(time + "0000");
             TimeSpan toNow = new TimeSpan(lTime);
-            return startTime.Add(toNow);
+            return startTime.Add(toNow).ToLocalTime();
         }
 
         /// <summary>
