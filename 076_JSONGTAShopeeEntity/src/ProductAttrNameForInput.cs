@@ -40,20 +40,20 @@ namespace JSON.GTA.Shopee.Entity
         /// </summary>
         private DateTime StampToDateTime(string timeStamp)
         {
-            DateTime dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            DateTime dateTimeStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
             var ticks = long.Parse(timeStamp + "0000000");
             var toNow = new TimeSpan(ticks);
-            return dateTimeStart.Add(toNow);
+            return dateTimeStart.Add(toNow).ToLocalTime();
         }
 
         private string GetTimeStamp(DateTime time)
         {
-            DateTime dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            DateTime dateTimeStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
             // The cast to int keeps whole seconds only. It overflows for dates about 68 years away
             // from 1970.
-            var stamp = (int)(time - dateTimeStart).TotalSeconds;
+            var stamp = (int)(time.ToUniversalTime() - dateTimeStart).TotalSeconds;
             return stamp.ToString();
         }
 
