@@ -83,9 +83,9 @@ namespace JSON.GTA.Shopyy.API
             // throw.
             if (string.IsNullOrWhiteSpace(timestamp) || timestamp=="0")
                 return null;
-            // The epoch is converted to local time first, so the result is local time, not UTC.
-            var utcTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-            return utcTime.AddSeconds(long.Parse(timestamp));
+            // The result is converted to local time, so it is local time, not UTC.
+            var utcTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            return utcTime.AddSeconds(long.Parse(timestamp)).ToLocalTime();
         }
 
         private static Dictionary<string, string> errorMsgs = new Dictionary<string, string>();
