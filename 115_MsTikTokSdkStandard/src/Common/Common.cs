@@ -5,7 +5,7 @@ namespace Ms.TikTok.Sdk.Standard.Common
     public static class Common
     {
         /// <summary>
-        /// Seconds since 1970 measured against local midnight of that date; null gives 0.
+        /// Unix seconds (since 1970-01-01 00:00 UTC); a time that is not Utc-kind is taken as local; null gives 0.
         /// </summary>
         public static long GetDateTimeStampUnix(DateTime? dt)
         {
@@ -13,9 +13,9 @@ namespace Ms.TikTok.Sdk.Standard.Common
             {
                 return 0;
             }
-            var startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)); // 当地时区                         
+            var startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // Cast to int, so dates after early 2038 overflow.
-            return (int)(dt - startTime)?.TotalSeconds;
+            return (int)(dt?.ToUniversalTime() - startTime)?.TotalSeconds;
         }
         /// <summary>
         /// Builds CodeCount lowercase letters where no two neighbours are equal.
