@@ -61,8 +61,7 @@ namespace JSON.GTA.Arise.BatchEdit
             model.SelectedProcessorIndex = SelectedProcessorIndex = selectedProcessorIndex;
 
             // Restores a serialized argument by its type name. Both '.' and '+' nested-type
-            // spellings are accepted for some Info classes. Int64 values are read as int, so
-            // numbers outside the Int32 range fail to deserialize. An unknown name leaves Argument
+            // spellings are accepted for some Info classes. An unknown name leaves Argument
             // null.
             switch (argumentName)
             {
@@ -71,8 +70,10 @@ namespace JSON.GTA.Arise.BatchEdit
                     break;
                 case "System.Int":
                 case "System.Int32":
-                case "System.Int64":
                     Argument = JsonConvert.DeserializeObject<int>(argument);
+                    break;
+                case "System.Int64":
+                    Argument = JsonConvert.DeserializeObject<long>(argument);
                     break;
                 case "System.Double":
                     Argument = JsonConvert.DeserializeObject<double>(argument);
