@@ -129,12 +129,12 @@ namespace JSON.GTA.Choice.BatchEdit
                 case "System.String":
                     Argument = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(argument);
                     break;
-                // All three integer names are read as Int32, so a stored value outside the Int32
-                // range fails to parse.
                 case "System.Int":
                 case "System.Int32":
-                case "System.Int64":
                     Argument = Newtonsoft.Json.JsonConvert.DeserializeObject<Int32>(argument);
+                    break;
+                case "System.Int64":
+                    Argument = Newtonsoft.Json.JsonConvert.DeserializeObject<Int64>(argument);
                     break;
                 case "System.Double":
                     Argument = Newtonsoft.Json.JsonConvert.DeserializeObject<Double>(argument);
