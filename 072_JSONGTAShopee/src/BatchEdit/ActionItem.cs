@@ -152,11 +152,11 @@ namespace JSON.GTA.Shopee.BatchEdit
                     this.Argument = JsonConvert.DeserializeObject<string>(argument);
                     break;
                 case "System.Int32":
-                // Int64 and the Int alias are also read as int, so a saved value outside the int
-                // range fails to deserialize here.
-                case "System.Int64":
                 case "System.Int":
                     this.Argument = JsonConvert.DeserializeObject<int>(argument);
+                    break;
+                case "System.Int64":
+                    this.Argument = JsonConvert.DeserializeObject<long>(argument);
                     break;
                 case "System.Double":
                     this.Argument = JsonConvert.DeserializeObject<double>(argument);
