@@ -135,9 +135,8 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <returns>字符串</returns>
         public override string ToString()
         {
-            // VideoUrl is used as a format string, so braces in it can make string.Format throw;
-            // null VideoUrl also throws.
-            return string.Format(this.VideoUrl);
+            // Returns the link as is; an unset link yields an empty string.
+            return this.VideoUrl ?? string.Empty;
         }
 
         /// <summary>
