@@ -380,9 +380,8 @@ namespace JSON.GTA.Shopee
                 newTable.Columns.Add(dc);
             }
 
-            // PhysicalNumberOfRows counts only existing rows, so with gaps in the sheet the last
-            // rows may not be read.
-            for (int i = 1; i < sheet.PhysicalNumberOfRows; i++)
+            // Runs to the last row index, so rows after a blank row are read too.
+            for (int i = 1; i <= sheet.LastRowNum; i++)
             {
                 int j = 0;
                 IRow row = sheet.GetRow(i);
