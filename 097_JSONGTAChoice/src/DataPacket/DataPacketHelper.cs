@@ -993,7 +993,7 @@ namespace JSON.GTA.Choice.DataPacket
                 dt.Columns.Add(dc);
             }
 
-            for (int i = 1; i < sheet.PhysicalNumberOfRows; i++)
+            for (int i = 1; i <= sheet.LastRowNum; i++)
             {
                 int count = 0;
                 IRow row = sheet.GetRow(i);
