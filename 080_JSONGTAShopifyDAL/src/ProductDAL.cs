@@ -56,13 +56,12 @@ namespace JSON.GTA.Shopify.DAL
                 return false;
             }
             // WaitOne blocks until another writer of this shop calls Set. Every path after this
-            // point reaches the finally block, which releases the event even when the delete
-            // throws.
+            // point releases the event: the finally block, even when the delete throws, or
+            // beginLockedTransaction when the database cannot be opened.
             this.DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                connection.Open();
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
@@ -856,8 +855,7 @@ namespace JSON.GTA.Shopify.DAL
             this.DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                connection.Open();
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
@@ -1084,6 +1082,23 @@ namespace JSON.GTA.Shopify.DAL
         }
 
         /// <summary>
+        /// 打开连接并开始事务；失败时释放写锁
+        /// </summary>
+        private SQLiteTransaction beginLockedTransaction(SQLiteConnection conn)
+        {
+            try
+            {
+                conn.Open();
+                return conn.BeginTransaction();
+            }
+            catch
+            {
+                DBLock.Set();
+                throw;
+            }
+        }
+
+        /// <summary>
         /// 根据ShopifyProductInfo表里的产品编号来更新产品信息
         /// </summary>
         /// <param name="product">产品信息</param>
@@ -1094,8 +1109,7 @@ namespace JSON.GTA.Shopify.DAL
             this.DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                connection.Open();
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
