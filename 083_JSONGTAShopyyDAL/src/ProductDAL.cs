@@ -47,13 +47,13 @@ namespace JSON.GTA.Shopyy.DAL
                 return false;
             }
             // The lock is taken before the connection opens. The finally block below releases it
-            // after both commit and rollback. A return before this line, such as the empty-input
+            // after both commit and rollback, and beginLockedTransaction releases it if the
+            // connection cannot be opened. A return before this line, such as the empty-input
             // case, must not reach the Set.
             DBLock.WaitOne();
             using (SQLiteConnection con = createSQLiteConnection())
             {
-                con.Open();
-                using (SQLiteTransaction transaction = con.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(con))
                 {
                     try
                     {
@@ -849,8 +849,7 @@ namespace JSON.GTA.Shopyy.DAL
             DBLock.WaitOne();
             using (SQLiteConnection con = createSQLiteConnection())
             {
-                con.Open();
-                using (SQLiteTransaction transaction = con.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(con))
                 {
                     try
                     {
@@ -1122,8 +1121,7 @@ namespace JSON.GTA.Shopyy.DAL
             DBLock.WaitOne();
             using (SQLiteConnection con = createSQLiteConnection())
             {
-                con.Open();
-                using (SQLiteTransaction transaction = con.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(con))
                 {
                     try
                     {
@@ -1213,6 +1211,23 @@ namespace JSON.GTA.Shopyy.DAL
         private SQLiteConnection createSQLiteConnection()
         {
             return new SQLiteConnection(CurrentShop.Databases[DatabaseType.Products].ConnectionString);
+        }
+
+        /// <summary>
+        /// 打开连接并开始事务；失败时释放写锁
+        /// </summary>
+        private SQLiteTransaction beginLockedTransaction(SQLiteConnection conn)
+        {
+            try
+            {
+                conn.Open();
+                return conn.BeginTransaction();
+            }
+            catch
+            {
+                DBLock.Set();
+                throw;
+            }
         }
       
     }
