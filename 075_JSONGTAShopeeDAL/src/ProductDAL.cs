@@ -43,14 +43,12 @@ namespace JSON.GTA.Shopee.DAL
             if (localId == null || localId.Length == 0) return false;
 
             // The per-shop event serialises writers; only one save, update or delete for a shop
-            // runs at a time. It is released in the finally block, so a failed write does not
-            // leave the shop locked.
+            // runs at a time. It is released in the finally block, or by beginLockedTransaction if
+            // the database cannot be opened, so a failed write does not leave the shop locked.
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                connection.Open();
-
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
@@ -100,6 +98,23 @@ namespace JSON.GTA.Shopee.DAL
             // Writes always go through the ShopListing connection string. The read methods open
             // CurrentShop.ProductConnectionString instead.
             return new SQLiteConnection(CurrentShop.Databases[DatabaseType.ShopListing].ConnectionString);
+        }
+
+        /// <summary>
+        /// 打开连接并开始事务；失败时释放写锁
+        /// </summary>
+        private SQLiteTransaction beginLockedTransaction(SQLiteConnection conn)
+        {
+            try
+            {
+                conn.Open();
+                return conn.BeginTransaction();
+            }
+            catch
+            {
+                DBLock.Set();
+                throw;
+            }
         }
 
         #region GetAllProductSimplys
@@ -876,9 +891,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                connection.Open();
-
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
@@ -924,9 +937,7 @@ namespace JSON.GTA.Shopee.DAL
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
 
-                connection.Open();
-
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
@@ -1291,9 +1302,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                connection.Open();
-
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
@@ -1339,9 +1348,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                connection.Open();
-
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
@@ -1401,9 +1408,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                connection.Open();
-
-                using (SQLiteTransaction transaction = connection.BeginTransaction())
+                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
                 {
                     try
                     {
