@@ -465,13 +465,13 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void UpdateSukAttribute()
         {
-            // Returns while BindDatas is assigning slots. Returns also unless Product.IsOnlinePro
-            // is true, which is the same check the click handlers apply.
+            // Returns while BindDatas is assigning slots. Returns also when Product.IsOnlinePro is
+            // true, which is the same check the click handlers apply.
             if (_isBinding)
             {
                 return;
             }
-            if (Product?.IsOnlinePro != true)
+            if (Product?.IsOnlinePro == true)
             {
                 return;
             }
@@ -872,7 +872,7 @@ namespace JSON.GTA.Lazada.CustomControls
         #region SkuDatas
         private void Delete_Click(object sender, RoutedEventArgs e)
         {
-            if (Product?.IsOnlinePro != true)
+            if (Product?.IsOnlinePro == true)
             {
                 MessageBoxHelper.ShowMessage("线上产品不可修改规格！");
                 return;
@@ -892,7 +892,7 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void ImageButton_Click(object sender, RoutedEventArgs e)
         {
-            if (Product?.IsOnlinePro != true)
+            if (Product?.IsOnlinePro == true)
             {
                 MessageBoxHelper.ShowMessage("线上产品不可修改规格！");
                 return;
@@ -973,7 +973,7 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void Add_Click(object sender, RoutedEventArgs e)
         {
-            if (Product?.IsOnlinePro != true)
+            if (Product?.IsOnlinePro == true)
             {
                 MessageBoxHelper.ShowMessage("线上产品不可修改规格！");
                 return;
@@ -993,7 +993,7 @@ namespace JSON.GTA.Lazada.CustomControls
         {
             if (!(e.OriginalSource is ImageButton))
             {
-                if (Product?.IsOnlinePro != true)
+                if (Product?.IsOnlinePro == true)
                 {
                     MessageBoxHelper.ShowMessage("线上产品不可修改规格！");
                     return;
