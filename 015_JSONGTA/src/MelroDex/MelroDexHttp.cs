@@ -49,7 +49,7 @@ namespace JSON.GTA.MelroDex
             aliTranslateApi = new AliTranslateApi();
             // The token field is still empty when the API client is built; each call fetches its
             // own token from HwApiHelper instead.
-            translateModel = new TranslateApi(HwApiHelper.loginApi, token);
+            translateModel = new TranslateApi(HwApiHelper.loginApi.TrimEnd('/'), token);
         }
 
         #endregion 构造函数
