@@ -315,7 +315,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
                     try
                     {
 
-                        result = Math.Round(source / value, disits);
+                        result = value == 0 ? source : Math.Round(source / value, disits);
                     }
                     catch
                     {
