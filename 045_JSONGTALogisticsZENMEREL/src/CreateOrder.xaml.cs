@@ -257,7 +257,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
 
         /// <summary>
         /// Values are rounded to 2 decimals by default, e.g. 1.0 / 3 gives 0.33. Dividing by 0.0
-        /// gives infinity rather than throwing, so the catch does not fire for doubles.
+        /// does not throw for doubles, so a divisor of 0 keeps the source value.
         /// </summary>
         private double Calc(double source, double value, string type, int disits = 2)
         {
@@ -270,7 +270,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
                 case "Multiply":
                     return Math.Round(source * value, disits);
                 case "Divide":
-                    try { return Math.Round(source / value, disits); } catch { return source; }
+                    try { return value == 0 ? source : Math.Round(source / value, disits); } catch { return source; }
                 case "Replace":
                     return value;
                 default:
