@@ -199,7 +199,7 @@ namespace JSON.GTA.Logistics.RENLALOR
                 case "Divide":
                     try
                     {
-                        return System.Math.Round(source / value, disits);
+                        return value == 0 ? source : System.Math.Round(source / value, disits);
                     }
                     catch
                     {
