@@ -257,9 +257,9 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 case "Multiply":
                     return Math.Round(source * value, disits);
                 case "Divide":
-                    // Dividing a double by zero does not throw; it produces Infinity or NaN, and
-                    // those values are what get stored.
-                    double number; try { number = Math.Round(source / value, disits); } catch { number = source; }
+                    // Dividing a double by zero does not throw, so a divisor of zero keeps the
+                    // source value rather than storing Infinity or NaN.
+                    double number; try { number = value == 0 ? source : Math.Round(source / value, disits); } catch { number = source; }
                     return number;
                 case "Replace":
                     return value;
