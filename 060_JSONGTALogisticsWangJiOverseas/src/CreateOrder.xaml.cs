@@ -220,7 +220,7 @@ namespace JSON.GTA.Logistics.WangJiOverseas
 
         /// <summary>
         /// Rounds to two decimals by default, e.g. 0.333 + 0.1 gives 0.43. Dividing a double by
-        /// zero does not throw, so the catch never runs and the result is Infinity or NaN.
+        /// zero does not throw, so a divisor of zero keeps the source value.
         /// </summary>
         private double Calc(double source, double value, string type, int disits = 2)
         {
@@ -235,7 +235,7 @@ namespace JSON.GTA.Logistics.WangJiOverseas
                 case "Divide":
                     try
                     {
-                        return Math.Round((source / value), disits);
+                        return value == 0 ? source : Math.Round((source / value), disits);
                     }
                     catch
                     {
