@@ -1537,11 +1537,11 @@ namespace JSON.GTA.Logistics.VelmeTor
                 case "Multiply":
                     return Math.Round(source * value, disits);
                 case "Divide":
-                    // Dividing doubles by zero never throws; it gives Infinity or NaN, and
-                    // Math.Round keeps that value.
+                    // Dividing doubles by zero never throws, so a divisor of zero keeps the
+                    // source value rather than giving Infinity or NaN.
                     try
                     {
-                        return Math.Round(source / value, disits);
+                        return value == 0 ? source : Math.Round(source / value, disits);
                     } 
                     catch
                     {
