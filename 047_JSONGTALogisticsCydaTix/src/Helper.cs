@@ -27,10 +27,10 @@ namespace JSON.GTA.Logistics.CydaTix
         public static string path = System.IO.Path.Combine(AppUtility.ExecPath, "Logistics", "IsUpload.txt");
         #endregion
         /// <summary>
-        /// Unix epoch shifted by eight hours, so for UTC now the timestamp is eight hours less than
-        /// true epoch milliseconds.
+        /// The Unix epoch, 1970-01-01 00:00 UTC, so for UTC now the timestamp is true epoch
+        /// milliseconds.
         /// </summary>
-        private static readonly DateTime _startDate = new DateTime(1970, 1, 1, 8, 0, 0);
+        private static readonly DateTime _startDate = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         public static List<string> DomainNames = null;
 
         public static LogisticsCompany Company { get; set; }
