@@ -77,5 +77,12 @@ namespace Enterprise.Tests.CydaTix
                 AssertSigned(body);
             }
         }
+
+        [Fact]
+        public void ToTimestamp_IsUnixMilliseconds()
+        {
+            var unixNow = (long)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds;
+            Assert.InRange(Helper.ToTimestamp() - unixNow, 0, 60000);
+        }
     }
 }
