@@ -49,8 +49,9 @@ namespace JSON.GTA.Logistics.HualeiSystem
             this.BuyerPhone = this.Source.Receiver.Mobile;
             this.BuyerTelePhone = this.Source.Receiver.Tel;
             this.BuyerName = this.Source.Receiver.Name;
-            // BuyerCountry is null when the receiver's country code is not in Country2Collection.
-            this.BuyerCountry = Country2Collection.Current.FirstOrDefault(p => p.Code == this.Source.Receiver.Country.Code);
+            // BuyerCountry is null when the receiver has no country or its code is not in
+            // Country2Collection.
+            this.BuyerCountry = Country2Collection.Current.FirstOrDefault(p => this.Source.Receiver.Country != null && p.Code == this.Source.Receiver.Country.Code);
             this.Weight = this.Source.DeclareWeight;
             this.InvoiceAmount = this.Source.DeclareValue;
             this.InvoicePcs = this.Source.Quantity;
