@@ -107,8 +107,8 @@ namespace JSON.GTA.Logistics.ImlYc
 
 		/// <summary>
 		/// Copies back from Source and drops edits to these fields; shipper, channel, pieces and
-		/// the other fields keep their values. Receiver, its Country, and OldLogistics must not be
-		/// null.
+		/// the other fields keep their values. Receiver and OldLogistics must not be null; with no
+		/// Country the country code stays null.
 		/// </summary>
 		public void Reset()
 		{
@@ -120,7 +120,7 @@ namespace JSON.GTA.Logistics.ImlYc
 			this.RecipientCity = Source.Receiver.City;
 			this.RecipientProvince = Source.Receiver.Province;
 			this.RecipientPostCode = Source.Receiver.Postcode;
-			this.RecipientCountryCode = Source.Receiver.Country.Code;
+			this.RecipientCountryCode = Source.Receiver.Country == null ? null : Source.Receiver.Country.Code;
 			this.RecipientTelephone = Source.Receiver.Tel;
 			this.RecipientMobile = Source.Receiver.Mobile;
 			this.RecipientEmail = Source.Receiver.Email;
