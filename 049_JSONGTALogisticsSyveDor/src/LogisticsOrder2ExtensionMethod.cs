@@ -69,9 +69,9 @@ namespace JSON.GTA.Logistics.SyveDor
                 Company = string.Empty,//收件人公司
                 Contact = order.Receiver.Name?.Replace("\"", " "),//收件人姓名
                 COrigin = string.Empty,//原产国
-                CountryCn = order.Receiver.Country.NameCN,//目的地国家名称(中文）
-                CountryCode = order.Receiver.Country.Code,//目的地国家简码
-                CountryEn = order.Receiver.Country.NameEN?.Replace("\"", " "),//目的地国家名称(英文)
+                CountryCn = order.Receiver.Country?.NameCN,//目的地国家名称(中文）
+                CountryCode = order.Receiver.Country?.Code,//目的地国家简码
+                CountryEn = order.Receiver.Country?.NameEN?.Replace("\"", " "),//目的地国家名称(英文)
                 DeclaleValue = (decimal)order.DeclareValue,//申报价值
                 DeclaleWeight = (decimal)order.DeclareWeight,//申报重量
                 Email = order.Receiver.Email,//收件人邮箱
