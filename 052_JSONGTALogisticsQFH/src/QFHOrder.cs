@@ -51,7 +51,7 @@ namespace JSON.GTA.Logistics.QFH {
         }
 
         /// <summary>
-        /// Refills every field from Source and drops any edits the user made. Receiver, Country and
+        /// Refills every field from Source and drops any edits the user made. Receiver and
         /// OldLogistics are read without null checks, so each must be set.
         /// </summary>
         public void reset() {
@@ -73,7 +73,7 @@ namespace JSON.GTA.Logistics.QFH {
             this.City = this.Source.Receiver.City;
             this.Province = this.Source.Receiver.Province;
             this.Address2 = this.Source.Receiver.Street2;
-            this.Apdestination = this.Source.Receiver.Country.Code;
+            this.Apdestination = this.Source.Receiver.Country == null ? null : this.Source.Receiver.Country.Code;
             this.CpfId = Source.DutyCpf;
             // If the order has no products, ContainProduct keeps its earlier value: null on first
             // use, or the old list on a later reset.
