@@ -112,7 +112,7 @@ namespace JSON.GTA.Logistics.TELVEZO
             //收件人邮编
             this.RecipientPostCode = this.Source.Receiver.Postcode;
             //收件人国家二字码
-            this.RecipientCountryCode = this.Source.Receiver.Country.Code;
+            this.RecipientCountryCode = this.Source.Receiver.Country == null ? null : this.Source.Receiver.Country.Code;
             //收件人电话
             this.RecipientTelephone = this.Source.Receiver.Tel;
             //收件人手机号码
