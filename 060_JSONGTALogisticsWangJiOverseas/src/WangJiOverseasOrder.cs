@@ -107,8 +107,8 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         /// </summary>
         public void reset()
         {
-            // Overwrites all edits with the source values. Source.OldLogistics, Source.Receiver
-            // and Receiver.Country must be non-null or this throws.
+            // Overwrites all edits with the source values. Source.OldLogistics and Source.Receiver
+            // must be non-null or this throws.
             this.RefNo = this.Source.Number;//参考号
             this.TrNum = this.Source.OldLogistics.TrackingNumber;//运单号
             this.FullName = this.Source.Receiver.Name;
@@ -117,9 +117,9 @@ namespace JSON.GTA.Logistics.WangJiOverseas
             var tels = new[] { this.Source.Receiver.Tel, this.Source.Receiver.Mobile };
             this.Tel = string.Join(",", tels.Where(t => !string.IsNullOrWhiteSpace(t)));
             this.Addr = this.Source.Receiver.Street;
-            // Matches by country code against the shared country list. If the code is not listed,
-            // Country becomes null and the user must pick one.
-            this.Country = Country2Collection.Current.FirstOrDefault(s => s.Code == this.Source.Receiver.Country.Code);
+            // Matches by country code against the shared country list. If the receiver has no
+            // country or the code is not listed, Country becomes null and the user must pick one.
+            this.Country = Country2Collection.Current.FirstOrDefault(s => this.Source.Receiver.Country != null && s.Code == this.Source.Receiver.Country.Code);
             this.State = this.Source.Receiver.Province;
             this.City = this.Source.Receiver.City;
             this.Zip = this.Source.Receiver.Postcode;
