@@ -490,7 +490,7 @@ namespace JSON.GTA.Logistics.Winit
                 buyerBuyerID = order.BuyerId,
                 buyerVAT = order.VAT,
                 buyerCompany = order.Company,
-                country = order.Country.Code,
+                country = order.Country?.Code,
                 city = order.Recipient_city,
                 province = order.Recipient_province,
                 contact = order.ShippName,
