@@ -351,8 +351,8 @@ namespace JSON.GTA.Logistics.YDQQ
                 this.Receiver.Phone = Source.Receiver.Mobile;
             }
             this.Receiver.Email = Source.Receiver.Email;
-            // Reads Country.Code, so a source receiver without a country object throws here.
-            this.Receiver.Country = Source.Receiver.Country.Code;
+            // A source receiver without a country object leaves the country code null.
+            this.Receiver.Country = Source.Receiver.Country == null ? null : Source.Receiver.Country.Code;
             this.Receiver.City = Source.Receiver.City;
             this.Receiver.Postcode = Source.Receiver.Postcode;
             this.Receiver.State = Source.Receiver.Province;
