@@ -499,7 +499,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                         WriteElement(writer, "reccity", order.Receiver.City);
                         WriteElement(writer, "recpost", order.Receiver.Postcode);
                         WriteElement(writer, "recemail", order.Receiver.Email);
-                        WriteElement(writer, "country", order.Receiver.Country.Code);
+                        WriteElement(writer, "country", order.Receiver.Country?.Code);
                         // The sender company falls back to the sender name when no company is set.
                         // The address comes from the last RefreAddress, which GetAddress calls
                         // just before each submit.
