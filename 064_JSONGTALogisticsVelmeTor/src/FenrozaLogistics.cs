@@ -286,7 +286,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                 WriteElement(writer, "reccity", order.Receiver.City);
                 WriteElement(writer, "recpost", order.Receiver.Postcode);
                 WriteElement(writer, "recemail", order.Receiver.Email);
-                WriteElement(writer, "country", order.Receiver.Country.Code);
+                WriteElement(writer, "country", order.Receiver.Country == null ? null : order.Receiver.Country.Code);
                 writer.WriteStartElement("DeclareInvoiceArray");
                 //可选
 
