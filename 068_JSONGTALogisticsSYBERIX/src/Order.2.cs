@@ -48,8 +48,8 @@ namespace JSON.GTA.Logistics.SYBERIX
         public void Reset()
         {
             OrderNumber = Source.Number;
-            // Source.OldLogistics and Source.Receiver (with its Country) must be non-null, or
-            // Reset throws.
+            // Source.OldLogistics and Source.Receiver must be non-null, or Reset throws; with no
+            // Country the country code stays null.
             TrackingNumber = Source.OldLogistics.TrackingNumber;
             RecipientName = Source.Receiver.Name;
             RecipientAddress = Source.Receiver.Street;
@@ -58,7 +58,7 @@ namespace JSON.GTA.Logistics.SYBERIX
             RecipientCity = Source.Receiver.City;
             RecipientProvince = Source.Receiver.Province;
             RecipientPostCode = Source.Receiver.Postcode;
-            RecipientCountryCode = Source.Receiver.Country.Code;
+            RecipientCountryCode = Source.Receiver.Country == null ? null : Source.Receiver.Country.Code;
             RecipientTelephone = Source.Receiver.Tel;
             RecipientMobile = Source.Receiver.Mobile;
             RecipientEmail = Source.Receiver.Email;
