@@ -74,5 +74,12 @@ namespace Enterprise.Tests.QFH
                 Assert.Equal("%PDF-", System.Text.Encoding.ASCII.GetString(label));
             }
         }
+
+        [Fact]
+        public void Order_FromAReceiverWithNoCountry_IsBuiltWithNoDestination()
+        {
+            var source = new LogisticsOrder2 { Number = "SO-52", CurrentShop = new OnlineShop { ShopId = 5252 }, Receiver = new Receiver { Name = "Ann" }, OldLogistics = new LogisticsResult2("", "Standard") };
+            Assert.Null(new QFHOrder(source).Apdestination);
+        }
     }
 }
