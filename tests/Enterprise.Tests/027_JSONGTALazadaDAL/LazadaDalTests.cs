@@ -113,5 +113,14 @@ namespace Enterprise.Tests.LazadaDAL
             Assert.Equal("Lamps", path.Children.Single().CategoryName);
             Assert.False(DALFactory.EnsureInstance.CreatePorductCategory(th).CheckIsExistCategorys());
         }
+
+        [Fact]
+        public void CategoryPath_OfAnIdNotStored_IsNull()
+        {
+            var shop = NewShop();
+            DALFactory.EnsureInstance.CreatePorductCategory(shop).SaveProductCategory(new[] { new LazadaProductCategory { CategoryId = 1, CategoryName = "Home" } });
+
+            Assert.Null(DALFactory.EnsureInstance.CreatePorductCategory(shop).GetCategroyPaths(987654321));
+        }
     }
 }
