@@ -46,5 +46,19 @@ namespace Enterprise.Tests.LazadaAPI
                 Assert.Equal("https://img/s.jpg", sku.ImageUrls[0].ImageUri);
             }
         }
+
+        [Fact]
+        public void CreateGlobalProduct_RefusedWithAPlainTextDetail_ReportsThatDetail()
+        {
+            const string json = "{\"code\":\"201\",\"message\":\"Failed\",\"detail\":[\"Brand is required\"]}";
+            JSON.GTA.Utilities.WebUtility.OptimalRoute();
+            using (new LocalServer(18015, r => LocalServer.Json("[]")))
+            using (new LocalServer(18087, json))
+            {
+                var error = Assert.ThrowsAny<Exception>(() => new ProductAPI().CreateGlobalProduct(Shop(2), new LazadaProduct { Subject = "Lamp" }));
+
+                Assert.Contains("Brand is required", error.Message);
+            }
+        }
     }
 }
