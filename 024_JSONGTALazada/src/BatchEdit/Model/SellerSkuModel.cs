@@ -19,7 +19,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Model
         }
 
         /// <summary>
-        /// The IsOnlinePro test sits inside the loop, so for other products the loop runs but no
+        /// The IsOnlinePro test sits inside the loop, so for online products the loop runs but no
         /// SKU changes.
         /// </summary>
         protected override Info Process(Info value, BatchEditBase.IProcessor processor, object argument)
@@ -28,7 +28,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Model
            {
                 foreach (var item in value.SkuPrices)
                 {
-                    if (value.IsOnlinePro)
+                    if (!value.IsOnlinePro)
                         item.SellerSku =  processor.Process(item.SellerSku,argument) ;
                 }
             }
