@@ -207,7 +207,7 @@ namespace JSON.GTA.Logistics.VALNERIA
                 case "Divide":
                     try
                     {
-                        return Math.Round(source / value,disits);
+                        return value == 0 ? source : Math.Round(source / value,disits);
                     }
                     catch
                     {
