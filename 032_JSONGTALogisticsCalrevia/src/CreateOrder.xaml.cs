@@ -305,7 +305,7 @@ namespace JSON.GTA.Logistics.Calrevia
                 case "Divide":
                     try
                     {
-                        return Math.Round(source / value, disits);
+                        return value == 0 ? source : Math.Round(source / value, disits);
                     }
                     catch
                     {
