@@ -206,7 +206,7 @@ namespace JSON.GTA.Logistics.BELRIREN
                     {
                         try
                         {
-                            return Math.Round(source / value, disits);
+                            return value == 0 ? source : Math.Round(source / value, disits);
                         }
                         catch
                         {
