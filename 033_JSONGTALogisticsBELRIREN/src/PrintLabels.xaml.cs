@@ -108,11 +108,8 @@ namespace JSON.GTA.Logistics.BELRIREN
 
         public static long ToTimestamp()
         {
-            // The epoch is taken as 1970-01-01 08:00 rather than 00:00 and subtracted from UTC
-            // now. The result is 8 hours (28,800,000 ms) smaller than the true Unix time in
-            // milliseconds. The carrier's sign check is fed this value, so changing it changes
-            // every signature.
-            var span = DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0);
+            // Unix time in milliseconds; the carrier's sign check is fed this value.
+            var span = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             return (long)span.TotalMilliseconds;
         }
     }
