@@ -336,9 +336,8 @@ namespace JSON.GTA.Logistics.BELRIREN
 
         public static long ToTimestamp()
         {
-            // This is the same shifted epoch as in PrintLabels. It is 8 hours (28,800,000 ms)
-            // below Unix milliseconds, and the carrier signature depends on it.
-            var d = DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0);
+            // Unix time in milliseconds, as in PrintLabels; the carrier signature depends on it.
+            var d = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             return (long)d.TotalMilliseconds;
         }
         /// <summary>
