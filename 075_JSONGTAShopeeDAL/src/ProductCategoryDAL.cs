@@ -67,6 +67,8 @@ namespace JSON.GTA.Shopee.DAL
                     // The primary key is (CategoryId, CountriesCode), so the same id appearing
                     // twice in the tree fails the insert and rolls back the whole save.
                     command.CommandText = "insert  into ShopeeCategoryType (CategoryId,ParentId,CountriesCode,CatetoryName,CatetoryCnName,HasChildren,IsSuppSizechart) VALUES (@CategoryId,@ParentId,@CountriesCode,@CatetoryName,@CatetoryCnName,@HasChildren,@IsSuppSizechart)";
+                    // Parameters are cleared before each row, so the command holds one of each name.
+                    command.Parameters.Clear();
                     command.Parameters.Add(new SQLiteParameter("@CategoryId", DbType.Int64) { Value = item.CategoryId });
                     command.Parameters.Add(new SQLiteParameter("@ParentId", DbType.Int64) { Value = item.ParentId });
                     command.Parameters.Add(new SQLiteParameter("@CountriesCode", DbType.String) { Value = item.CountriesCode });
@@ -74,9 +76,6 @@ namespace JSON.GTA.Shopee.DAL
                     command.Parameters.Add(new SQLiteParameter("@CatetoryCnName", DbType.String) { Value = item.CatetoryCnName });
                     command.Parameters.Add(new SQLiteParameter("@HasChildren", DbType.Boolean) { Value = item.HasChildren });
                     command.Parameters.Add(new SQLiteParameter("@IsSuppSizechart", DbType.Boolean) { Value = item.IsSuppSizechart });
-                    // Parameters are added on every pass without clearing; execution relies on
-                    // SQLite binding each named parameter to the first of that name, so later
-                    // duplicates repeat the first item's values.
                     command.ExecuteNonQuery();
                     SaveCategoryList(item.ChildCategorys, command);
                 }
@@ -325,8 +324,12 @@ namespace JSON.GTA.Shopee.DAL
             do
             {
                 // The first pass looks up categoryId itself; later passes look up the previous
-                // node's parent.
+                // node's parent. A missing row stops the walk with the chain built so far, or null.
                 var tempCurrent = SelectProductCategoryName(countryCode, current == null ? categoryId : current.ParentId).FirstOrDefault();
+                if (tempCurrent == null)
+                {
+                    break;
+                }
                 if (current != null)
                 {
                     tempCurrent.ChildCategorys = new ProductCategory[] { current };
