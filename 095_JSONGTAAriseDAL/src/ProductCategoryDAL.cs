@@ -96,8 +96,8 @@ namespace JSON.GTA.Arise.DAL
         /// <summary>
         /// Walks up from the given category through ParentId until it reaches a root (ParentId 0),
         /// linking each step as the single child of its parent. It returns the root with one chain
-        /// of Children down to the starting category. If an id has no row, parent is null and the
-        /// next dereference throws.
+        /// of Children down to the starting category. If an id has no row, the walk stops and
+        /// returns the chain built so far, or null if there is none.
         /// </summary>
         public AriseProductCategory GetCategroyPaths(long categoryId)
         {
@@ -105,6 +105,10 @@ namespace JSON.GTA.Arise.DAL
             do
             {
                 var parent = SelectProductCategoryName(child == null ? categoryId : child.ParentId).FirstOrDefault();
+                if (parent == null)
+                {
+                    break;
+                }
                 if (child!=null)
                 {
                     parent.Children = new List<AriseProductCategory>() { child };
