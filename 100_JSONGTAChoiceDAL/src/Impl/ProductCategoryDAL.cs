@@ -164,8 +164,10 @@ namespace JSON.GTA.Choice.DAL.Impl
             AliProductCategory categoryNode = null;
             do
             {
-                // After the first step, each lookup is for the parent of the node found last.
+                // After the first step, each lookup is for the parent of the node found last. A
+                // missing row stops the walk with the chain built so far, or null if there is none.
                 var entity = this.SelectProductCategoryName(categoryNode == null ? categoryId : categoryNode.ParentCategoryId).FirstOrDefault();
+                if (entity == null) { break; }
                 // The node found earlier becomes the only child of its parent, so siblings are not
                 // included.
                 if (categoryNode != null) { entity.ChildCategories = new AliProductCategory[] { categoryNode }; }
