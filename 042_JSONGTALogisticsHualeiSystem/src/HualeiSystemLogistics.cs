@@ -155,7 +155,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
                     using (var ms = new MemoryStream())
                     {
                         // Reading continues until the bytes read reach the response's
-                        // ContentLength.
+                        // ContentLength; a stream that ends short of it throws.
                         var buffer = new byte[2048]; var p = 0;
                         using (var stream = response.GetResponseStream())
                         {
@@ -168,6 +168,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
                                 {
                                     if (ms.Length >= response.ContentLength)
                                         break;
+                                    throw new IOException("Response ended before the declared content length.");
                                 }
                             }
                             return ms.ToArray();
