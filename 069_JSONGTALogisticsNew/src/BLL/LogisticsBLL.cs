@@ -264,7 +264,8 @@ namespace JSON.GTA.LogisticsNew.BLL
         }
 
         /// <summary>
-        /// The response is read in 2048-byte chunks into memory.
+        /// The response is read in 2048-byte chunks into memory; a stream that ends short of its
+        /// declared content length throws.
         /// </summary>
         public byte[] GetPdfLabelByUrl(string urlString)
         {
@@ -285,6 +286,10 @@ namespace JSON.GTA.LogisticsNew.BLL
                         else if (ms.Length >= response.ContentLength)
                         {
                             break;
+                        }
+                        else
+                        {
+                            throw new IOException("Response ended before the declared content length.");
                         }
                     }
                     return ms.ToArray();
