@@ -66,11 +66,12 @@ namespace JSON.GTA.Shopee.BLL
                     this._localState = ProductLocalStatus.PublishFail;
                     this.View = ProductListView.PublicFail;
                     break;
-                // Collect and OfflinePublish leave _localState null, so SelfFilter takes the
-                // equality branch and compares against null.
+                // Collect matches the collected state; OfflinePublish leaves _localState null, so
+                // SelfFilter takes the equality branch and compares against null.
                 case SearchLocalType.Collect://采集的商品
 
                     this.Tag = "采集箱";
+                    this._localState = ProductLocalStatus.GrnCollected;
 
                     break;
 
