@@ -77,6 +77,8 @@ namespace Enterprise.Tests.ShopeeDAL
             var root = dal.GetCategroyPaths(3, "MY");
             Assert.Equal("Clothes", root.CatetoryName);
             Assert.Equal("Shirts", root.ChildCategorys[0].ChildCategorys[0].CatetoryName);
+            // An id not stored for the country has no path.
+            Assert.Null(dal.GetCategroyPaths(99, "MY"));
         }
 
         [Fact]
