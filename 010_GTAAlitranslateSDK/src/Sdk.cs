@@ -19,16 +19,15 @@ namespace GTA.Alitranslate.SDK
     public class AliTranslateApi
     {
         /// <summary>
-        /// Posts the credentials as JSON to url plus "/api/Token/Login" and returns the "Token"
+        /// Posts the credentials as JSON to url plus "api/Token/Login" and returns the "Token"
         /// field; a body without that field throws a NullReferenceException.
         /// </summary>
         public string LoginGetToken(string username, string password, string url)
         {
             LoginRequest request = new LoginRequest() { UserName = username, Password = password };
             string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(request);
-            // Unlike the translate calls, this path starts with a slash, so url should carry no
-            // trailing slash.
-            string strURL = url+ "/api/Token/Login";
+            // As for the translate calls, this path has no leading slash, so url must end with "/".
+            string strURL = url+ "api/Token/Login";
             System.Net.HttpWebRequest request2;
             request2 = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
             request2.Method = "POST";
@@ -57,6 +56,8 @@ namespace GTA.Alitranslate.SDK
             {
                 strValue += StrDate + "\r\n";
             }
+            Reader.Close();
+            response.Close();
             var result = Newtonsoft.Json.Linq.JObject.Parse(strValue);
             var Token = result["Token"].ToString();
             return Token;
@@ -97,6 +98,8 @@ namespace GTA.Alitranslate.SDK
             {
                 strValue += StrDate + "\r\n";
             }
+            Reader.Close();
+            response.Close();
             return strValue;
         }
         /// <summary>
@@ -131,6 +134,8 @@ namespace GTA.Alitranslate.SDK
             {
                 strValue += StrDate + "\r\n";
             }
+            Reader.Close();
+            response.Close();
             return Convert.ToBoolean(strValue);
         }
         /// <summary>
@@ -156,6 +161,8 @@ namespace GTA.Alitranslate.SDK
             {
                 strValue += StrDate + "\r\n";
             }
+            Reader.Close();
+            response.Close();
             // JavaScriptSerializer rather than Newtonsoft is used here; its errors propagate
             // instead of yielding null.
             JavaScriptSerializer obj = new JavaScriptSerializer();
@@ -189,6 +196,8 @@ namespace GTA.Alitranslate.SDK
             }
             JavaScriptSerializer obj = new JavaScriptSerializer();
             var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            Reader.Close();
+            response.Close();
             return rm;
         }
         /// <summary>
@@ -218,6 +227,8 @@ namespace GTA.Alitranslate.SDK
             }
             JavaScriptSerializer obj = new JavaScriptSerializer();
             var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            Reader.Close();
+            response.Close();
             return rm;
         }
     }

@@ -86,8 +86,8 @@ namespace JSON.GTA.Logistics.BELRIREN
         //数据源
         ReadOnlyCollection<LogisticsOrder2> Source;
         /// <summary>
-        /// This field is never assigned in the shown code, so MappingWays passes its default value
-        /// to the mapper.
+        /// This field holds the shop type given to the constructor, and MappingWays passes it to
+        /// the mapper.
         /// </summary>
         private ShopType ShopType;
         /// <summary>
@@ -100,6 +100,7 @@ namespace JSON.GTA.Logistics.BELRIREN
         {
 
             Source = datas;
+            ShopType = type;
 
             //获取默认账户，或某个账户
             Accounts = new ObservableCollection<LogisticsAccount>(LogisticsClientHelper.GetAccounts(Helper.Company));
@@ -335,9 +336,8 @@ namespace JSON.GTA.Logistics.BELRIREN
 
         public static long ToTimestamp()
         {
-            // This is the same shifted epoch as in PrintLabels. It is 8 hours (28,800,000 ms)
-            // below Unix milliseconds, and the carrier signature depends on it.
-            var d = DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0);
+            // Unix time in milliseconds, as in PrintLabels; the carrier signature depends on it.
+            var d = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             return (long)d.TotalMilliseconds;
         }
         /// <summary>

@@ -238,7 +238,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                 case "Divide":
                     try
                     {
-                        return Math.Round(source / value, disits);
+                        return value == 0 ? source : Math.Round(source / value, disits);
                     }
                     catch
                     {
@@ -572,6 +572,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
             public ViewModels(CreateOrder owner, ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
             {
                 _owner = owner;
+                createOrder = owner;
                 ShopType = type;
                 Source = datas;
                 List<QUATAVIAOrders> o = new List<QUATAVIAOrders>();

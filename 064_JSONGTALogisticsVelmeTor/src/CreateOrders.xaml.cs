@@ -499,7 +499,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                         WriteElement(writer, "reccity", order.Receiver.City);
                         WriteElement(writer, "recpost", order.Receiver.Postcode);
                         WriteElement(writer, "recemail", order.Receiver.Email);
-                        WriteElement(writer, "country", order.Receiver.Country.Code);
+                        WriteElement(writer, "country", order.Receiver.Country?.Code);
                         // The sender company falls back to the sender name when no company is set.
                         // The address comes from the last RefreAddress, which GetAddress calls
                         // just before each submit.
@@ -1537,11 +1537,11 @@ namespace JSON.GTA.Logistics.VelmeTor
                 case "Multiply":
                     return Math.Round(source * value, disits);
                 case "Divide":
-                    // Dividing doubles by zero never throws; it gives Infinity or NaN, and
-                    // Math.Round keeps that value.
+                    // Dividing doubles by zero never throws, so a divisor of zero keeps the
+                    // source value rather than giving Infinity or NaN.
                     try
                     {
-                        return Math.Round(source / value, disits);
+                        return value == 0 ? source : Math.Round(source / value, disits);
                     } 
                     catch
                     {

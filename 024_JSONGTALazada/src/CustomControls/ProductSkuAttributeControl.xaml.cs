@@ -109,7 +109,7 @@ namespace JSON.GTA.Lazada.CustomControls
                             ventures.Add(new LazadaVenturesSkuPrice { CountryCode = site.ToString() });
                         }
                     }
-                    if (skuPrice.VenturesSkuPrice?.Contains(s => s.CountryCode == AppContext.CurrentShop.ShopSite.ToString()) != true)
+                    if (!ventures.Contains(s => s.CountryCode == AppContext.CurrentShop.ShopSite.ToString()))
                     {
                         ventures.Add(new LazadaVenturesSkuPrice { CountryCode = AppContext.CurrentShop.ShopSite.ToString() });
                     }
@@ -256,6 +256,7 @@ namespace JSON.GTA.Lazada.CustomControls
                         // value.
                         foreach (var item3 in parameters[i][index].Split(','))
                         {
+                            skuNames.Add(item3);
                             var imgs = product.CaptureMappingInfo?.SourceProductInfo?.PriceSkuList?.FirstOrDefault(o => o.SkuPropertyList?.Contains(p => p.PropertyValueName == item3) == true)?.SkuPropertyList?.FirstOrDefault(p => p.PropertyValueName == item3)?.AttrValueImage;
                             if (!string.IsNullOrWhiteSpace(imgs) && !propertPrics.Contains(o => o.ImageUri == imgs))
                             {
@@ -464,13 +465,13 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void UpdateSukAttribute()
         {
-            // Returns while BindDatas is assigning slots. Returns also unless Product.IsOnlinePro
-            // is true, which is the same check the click handlers apply.
+            // Returns while BindDatas is assigning slots. Returns also when Product.IsOnlinePro is
+            // true, which is the same check the click handlers apply.
             if (_isBinding)
             {
                 return;
             }
-            if (Product?.IsOnlinePro != true)
+            if (Product?.IsOnlinePro == true)
             {
                 return;
             }
@@ -871,7 +872,7 @@ namespace JSON.GTA.Lazada.CustomControls
         #region SkuDatas
         private void Delete_Click(object sender, RoutedEventArgs e)
         {
-            if (Product?.IsOnlinePro != true)
+            if (Product?.IsOnlinePro == true)
             {
                 MessageBoxHelper.ShowMessage("线上产品不可修改规格！");
                 return;
@@ -891,7 +892,7 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void ImageButton_Click(object sender, RoutedEventArgs e)
         {
-            if (Product?.IsOnlinePro != true)
+            if (Product?.IsOnlinePro == true)
             {
                 MessageBoxHelper.ShowMessage("线上产品不可修改规格！");
                 return;
@@ -954,7 +955,7 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void HaveTageList(string tag, ProductAttrNameForSku viewModel)
         {
-            var list = viewModel.SelecedItems.Cast<string>().ToList();
+            var list = viewModel.SelecedItems?.Cast<string>().ToList() ?? new List<string>();
             if (viewModel.Children?.Contains(s => s.Value == tag) == true && !list.Contains(s => s == tag))
             {
                 list.Add(tag);
@@ -972,7 +973,7 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void Add_Click(object sender, RoutedEventArgs e)
         {
-            if (Product?.IsOnlinePro != true)
+            if (Product?.IsOnlinePro == true)
             {
                 MessageBoxHelper.ShowMessage("线上产品不可修改规格！");
                 return;
@@ -992,7 +993,7 @@ namespace JSON.GTA.Lazada.CustomControls
         {
             if (!(e.OriginalSource is ImageButton))
             {
-                if (Product?.IsOnlinePro != true)
+                if (Product?.IsOnlinePro == true)
                 {
                     MessageBoxHelper.ShowMessage("线上产品不可修改规格！");
                     return;

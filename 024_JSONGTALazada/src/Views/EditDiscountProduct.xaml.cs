@@ -161,6 +161,7 @@ namespace JSON.GTA.Lazada.Views
                 _searchText.Height = 28;
                 border.CornerRadius = new CornerRadius(0);
                 _searchText.TextWrapping = System.Windows.TextWrapping.NoWrap;
+                searchContext = _searchText.Text;
                 if (!string.IsNullOrWhiteSpace(_searchText.Text))
                 {
                     // Lines typed in multi-line mode become comma-separated words. For example,
@@ -195,7 +196,11 @@ namespace JSON.GTA.Lazada.Views
         }
         private void Copy_Clicknew(object sender, MouseButtonEventArgs e)
         {
-            ClipboardUtility.SetText((sender as System.Windows.Controls.TextBlock).Tag.ToString());
+            // A text without a Tag, e.g. a null SellerSku, is ignored.
+            var tag = (sender as System.Windows.Controls.TextBlock)?.Tag;
+            if (tag == null)
+                return;
+            ClipboardUtility.SetText(tag.ToString());
             MessageBoxHelper.ShowMessage("复制成功");
         }
         /// <summary>
