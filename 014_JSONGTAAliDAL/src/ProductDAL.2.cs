@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Linq;
 using System.Text;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.Ali.Entity;
 using System.Data.Common;
@@ -163,7 +164,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -236,7 +237,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -302,7 +303,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -396,7 +397,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -790,7 +791,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -819,7 +820,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -854,7 +855,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {

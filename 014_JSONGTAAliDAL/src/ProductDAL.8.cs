@@ -1,5 +1,6 @@
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BasicLibrary;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.MelroDex;
 using Newtonsoft.Json;
@@ -661,7 +662,7 @@ namespace JSON.GTA.Ali.DAL
             {
                 // This follows the same replace-all pattern as SaveAllPromise: rollback restores
                 // the previous freight templates, and null items clears them.
-                using (SQLiteTransaction transaction = beginLockedTransaction(conn))
+                using (SQLiteTransaction transaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -789,7 +790,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.ProductConnectionString))
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(conn))
+                using (SQLiteTransaction transaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {

@@ -1,4 +1,5 @@
 using JSON.GTA.API.Contract;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using Newtonsoft.Json;
@@ -134,7 +135,7 @@ namespace JSON.GTA.Ali.DAL
 
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -368,23 +369,6 @@ namespace JSON.GTA.Ali.DAL
         }
 
         /// <summary>
-        /// 打开连接并开始事务；失败时释放写锁
-        /// </summary>
-        private SQLiteTransaction beginLockedTransaction(SQLiteConnection conn)
-        {
-            try
-            {
-                conn.Open();
-                return conn.BeginTransaction();
-            }
-            catch
-            {
-                DBLock.Set();
-                throw;
-            }
-        }
-
-        /// <summary>
         /// 更新品牌名称
         /// </summary>
         /// <param name="product"></param>
@@ -394,7 +378,7 @@ namespace JSON.GTA.Ali.DAL
 
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -444,7 +428,7 @@ namespace JSON.GTA.Ali.DAL
 
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                using (SQLiteTransaction tran = beginLockedTransaction(conn))
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {

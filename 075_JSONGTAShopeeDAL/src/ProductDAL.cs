@@ -6,6 +6,7 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Text;
 using JSON.GTA.API.Contract;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopee.Entity;
 using Newtonsoft.Json;
@@ -48,7 +49,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -98,23 +99,6 @@ namespace JSON.GTA.Shopee.DAL
             // Writes always go through the ShopListing connection string. The read methods open
             // CurrentShop.ProductConnectionString instead.
             return new SQLiteConnection(CurrentShop.Databases[DatabaseType.ShopListing].ConnectionString);
-        }
-
-        /// <summary>
-        /// 打开连接并开始事务；失败时释放写锁
-        /// </summary>
-        private SQLiteTransaction beginLockedTransaction(SQLiteConnection conn)
-        {
-            try
-            {
-                conn.Open();
-                return conn.BeginTransaction();
-            }
-            catch
-            {
-                DBLock.Set();
-                throw;
-            }
         }
 
         #region GetAllProductSimplys
@@ -891,7 +875,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -937,7 +921,7 @@ namespace JSON.GTA.Shopee.DAL
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
 
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -1302,7 +1286,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -1348,7 +1332,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -1408,7 +1392,7 @@ namespace JSON.GTA.Shopee.DAL
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {

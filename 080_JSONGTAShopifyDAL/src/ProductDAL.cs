@@ -1,6 +1,7 @@
 namespace JSON.GTA.Shopify.DAL
 {
     using JSON.GTA.Ali.DAL;
+    using JSON.GTA.DAL;
     using JSON.GTA.Entity;
     using JSON.GTA.Shopify.Entity;
     using Newtonsoft.Json;
@@ -61,7 +62,7 @@ namespace JSON.GTA.Shopify.DAL
             this.DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -855,7 +856,7 @@ namespace JSON.GTA.Shopify.DAL
             this.DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -1082,23 +1083,6 @@ namespace JSON.GTA.Shopify.DAL
         }
 
         /// <summary>
-        /// 打开连接并开始事务；失败时释放写锁
-        /// </summary>
-        private SQLiteTransaction beginLockedTransaction(SQLiteConnection conn)
-        {
-            try
-            {
-                conn.Open();
-                return conn.BeginTransaction();
-            }
-            catch
-            {
-                DBLock.Set();
-                throw;
-            }
-        }
-
-        /// <summary>
         /// 根据ShopifyProductInfo表里的产品编号来更新产品信息
         /// </summary>
         /// <param name="product">产品信息</param>
@@ -1109,7 +1093,7 @@ namespace JSON.GTA.Shopify.DAL
             this.DBLock.WaitOne();
             using (SQLiteConnection connection = this.createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(connection))
+                using (SQLiteTransaction transaction = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {

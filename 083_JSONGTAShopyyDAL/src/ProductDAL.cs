@@ -1,4 +1,5 @@
 using JSON.GTA.Ali.DAL;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopyy.Entity;
 using Newtonsoft.Json;
@@ -53,7 +54,7 @@ namespace JSON.GTA.Shopyy.DAL
             DBLock.WaitOne();
             using (SQLiteConnection con = createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(con))
+                using (SQLiteTransaction transaction = con.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -849,7 +850,7 @@ namespace JSON.GTA.Shopyy.DAL
             DBLock.WaitOne();
             using (SQLiteConnection con = createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(con))
+                using (SQLiteTransaction transaction = con.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -1121,7 +1122,7 @@ namespace JSON.GTA.Shopyy.DAL
             DBLock.WaitOne();
             using (SQLiteConnection con = createSQLiteConnection())
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(con))
+                using (SQLiteTransaction transaction = con.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -1211,23 +1212,6 @@ namespace JSON.GTA.Shopyy.DAL
         private SQLiteConnection createSQLiteConnection()
         {
             return new SQLiteConnection(CurrentShop.Databases[DatabaseType.Products].ConnectionString);
-        }
-
-        /// <summary>
-        /// 打开连接并开始事务；失败时释放写锁
-        /// </summary>
-        private SQLiteTransaction beginLockedTransaction(SQLiteConnection conn)
-        {
-            try
-            {
-                conn.Open();
-                return conn.BeginTransaction();
-            }
-            catch
-            {
-                DBLock.Set();
-                throw;
-            }
         }
       
     }
