@@ -66,7 +66,7 @@ namespace JSON.GTA.Logistics.BELRIREN
                     // ToTimestamp() is called twice, once for t and once inside the signature. If
                     // the millisecond changes between the calls, t and the signed value differ.
                     // The signature is the MD5 of AccountId + AccountPassword + timestamp.
-                    var str = System.Text.Encoding.UTF8.GetString(client.UploadData(string.Format("{0}/cs/api/getPrintPdf?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), ToTimestamp(), defAccount.AccountId, GetMD5(System.Text.Encoding.UTF8.GetBytes(defAccount.AccountId + defAccount.AccountPassword + ToTimestamp().ToString()))), "post", System.Text.Encoding.UTF8.GetBytes(jsonData)));
+                    var str = System.Text.Encoding.UTF8.GetString(client.UploadData(string.Format("{0}/cs/api/getPrintPdf?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), defAccount.AccountId, GetMD5(System.Text.Encoding.UTF8.GetBytes(defAccount.AccountId + defAccount.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString()))), "post", System.Text.Encoding.UTF8.GetBytes(jsonData)));
                     var json = JObject.Parse(str);
                     if (json.Value<string>("code").Equals("200"))
                     {
@@ -104,13 +104,6 @@ namespace JSON.GTA.Logistics.BELRIREN
                 result.Append(b.ToString("x2"));
             }
             return result.ToString();
-        }
-
-        public static long ToTimestamp()
-        {
-            // Unix time in milliseconds; the carrier's sign check is fed this value.
-            var span = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            return (long)span.TotalMilliseconds;
         }
     }
 }

@@ -333,13 +333,6 @@ namespace JSON.GTA.Logistics.BELRIREN
             }
             return result;
         }
-
-        public static long ToTimestamp()
-        {
-            // Unix time in milliseconds, as in PrintLabels; the carrier signature depends on it.
-            var d = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            return (long)d.TotalMilliseconds;
-        }
         /// <summary>
         /// 获取渠道信息
         /// </summary>
@@ -358,7 +351,7 @@ namespace JSON.GTA.Logistics.BELRIREN
                         // The query is signed with MD5(AccountId + AccountPassword + timestamp) of
                         // the selected Account. The timestamp is read twice, so t and the signed
                         // value can differ by a millisecond.
-                        str = System.Text.Encoding.UTF8.GetString(client.DownloadData(string.Format("{0}/cs/api/queryProduct?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), ToTimestamp(), Account.AccountId, GetMD5(Encoding.UTF8.GetBytes(Account.AccountId + Account.AccountPassword + ToTimestamp().ToString())))));
+                        str = System.Text.Encoding.UTF8.GetString(client.DownloadData(string.Format("{0}/cs/api/queryProduct?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), Account.AccountId, GetMD5(Encoding.UTF8.GetBytes(Account.AccountId + Account.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString())))));
                     }
                     var json = JObject.Parse(str);
                     if (json.Value<string>("code").Equals("200"))
@@ -426,7 +419,7 @@ namespace JSON.GTA.Logistics.BELRIREN
                         using (var w = new NewWebClient(10000))
                         {
                             w.Headers[HttpRequestHeader.ContentType] = "application/json";
-                            str = System.Text.Encoding.UTF8.GetString(w.UploadData(string.Format("{0}/cs/api/batchCreate?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), ToTimestamp(), Account.AccountId, GetMD5(Encoding.UTF8.GetBytes(Account.AccountId + Account.AccountPassword + ToTimestamp().ToString()))), Encoding.UTF8.GetBytes(json)));
+                            str = System.Text.Encoding.UTF8.GetString(w.UploadData(string.Format("{0}/cs/api/batchCreate?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), Account.AccountId, GetMD5(Encoding.UTF8.GetBytes(Account.AccountId + Account.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString()))), Encoding.UTF8.GetBytes(json)));
                         }
                         var obj = JObject.Parse(str);
                         if (obj["code"].Value<string>().Equals("200"))
