@@ -497,33 +497,20 @@ namespace JSON.GTA.Logistics.EbayCL
                     }
                 }
             };
-            List<OrderProduct> list = new List<OrderProduct>();
-            foreach (var item in order.ContainProduct)
+            // Same-ItemId products are merged: the first line of an ItemId in ContainProduct gives
+            // the TransactionId, weight and declared value, and the sent quantity is the sum over
+            // all lines with that ItemId. Example: two lines of ItemId A with quantities 2 and 3
+            // send one item of quantity 5, and the line objects keep their own quantities.
+            foreach (var group in order.ContainProduct.GroupBy(o => o.ItemId))
             {
-                // Order of ContainProduct decides which line's TransactionId, weight and declared
-                // value stand for a merged ItemId: the first one seen wins.
-                if (list.FirstOrDefault(o => o.ItemId == item.ItemId) == null)
-                {
-                    list.Add(item);
-                }
-                else
-                {
-                    // Same-ItemId products are merged: only the first entry is kept, and the sent
-                    // quantity is the sum over all lines with that ItemId. Example: two lines of
-                    // ItemId A with quantities 2 and 3 send one item of quantity 5, and the line
-                    // objects keep their own quantities.
-                    continue;
-                }
-            }
-            foreach (var item in list)
-            {
+                var item = group.First();
                 var itemDate = new
                 {
                     transactionId = item.TransactionId,
                     receiptId = item.ItemId + "-" + item.TransactionId,
                     itemId = item.ItemId,
                     buyerId = order.BuyerId,
-                    quantity = order.ContainProduct.Where(o => o.ItemId == item.ItemId).Sum(o => o.Quantity),
+                    quantity = group.Sum(o => o.Quantity),
                     ItemInfo = new
                     {
                         weight = item.Weight,
