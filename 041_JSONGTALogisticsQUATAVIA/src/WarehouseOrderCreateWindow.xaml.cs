@@ -558,7 +558,6 @@ namespace JSON.GTA.Logistics.QUATAVIA
 
             #region Fields
 
-            private CreateOrder createOrder;
             private readonly CreateOrder _owner;
             private string[] logisticsService;
             private ReadOnlyCollection<QUATAVIABusiness> showChanels;
@@ -572,7 +571,6 @@ namespace JSON.GTA.Logistics.QUATAVIA
             public ViewModels(CreateOrder owner, ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
             {
                 _owner = owner;
-                createOrder = owner;
                 ShopType = type;
                 Source = datas;
                 List<QUATAVIAOrders> o = new List<QUATAVIAOrders>();
@@ -659,15 +657,15 @@ namespace JSON.GTA.Logistics.QUATAVIA
                 if (obj.HasError)
                 {
                     MessageBoxHelper.ShowDialogMessage(obj.Error.Message,null);
-                    createOrder.DialogResult = false;
+                    _owner.DialogResult = false;
                 }
                 else
                 {
                     var ds = (List<QUATAVIABusiness>)obj.Result;
                     if (ds == null)
                     {
-                        if (createOrder.IsOpen())
-                            createOrder.DialogResult = false;
+                        if (_owner.IsOpen())
+                            _owner.DialogResult = false;
                     }
                     else
                     {
