@@ -212,14 +212,7 @@ namespace JSON.GTA.Lazada.BLL
         /// <returns></returns>
         public void SaveLazadaProductMapping(LazadaProductMapping lazadaroductMapping)
         {
-            try
-            {
-                _productMapping.SaveLazadaProductMapping(lazadaroductMapping);
-            }
-            catch
-            {
-                throw;
-            }
+            _productMapping.SaveLazadaProductMapping(lazadaroductMapping);
         }
         /// <summary>
         /// 根据参数查询映射属性
