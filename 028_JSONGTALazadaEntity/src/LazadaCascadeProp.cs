@@ -25,9 +25,7 @@ namespace JSON.GTA.Lazada.Entity
 
          public int GetHashCode(LazadaCascadeProp obj)
          {
-             // Uses the node identity, not the ids, so nodes that Equals treats as equal can still
-             // hash differently.
-             return base.GetHashCode();
+             return obj == null ? 0 : obj.GetHashCode();
          }
 
          public override int GetHashCode()
