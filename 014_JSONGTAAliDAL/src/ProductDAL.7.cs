@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Data.SQLite;
 using JSON.GTA.Ali.Entity;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using System.Data;
 using JSON.GTA.Utilities;
@@ -31,9 +32,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection sqliteConn = createSQLiteConnection())
             {
-                try { sqliteConn.Open(); }
-                catch { DBLock.Set(); throw; }
-                using (SQLiteTransaction transaction = sqliteConn.BeginTransaction())
+                using (SQLiteTransaction transaction = sqliteConn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -134,9 +133,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (SQLiteConnection sqliteConn = createSQLiteConnection())
             {
-                try { sqliteConn.Open(); }
-                catch { DBLock.Set(); throw; }
-                using (var trans = sqliteConn.BeginTransaction())
+                using (var trans = sqliteConn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {

@@ -519,20 +519,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.ProductConnectionString))
             {
-                SQLiteTransaction promiseTransaction;
-                try
-                {
-                    conn.Open();
-                    promiseTransaction = conn.BeginTransaction();
-                }
-                catch
-                {
-                    DBLock.Set();
-                    throw;
-                }
                 // Delete and re-insert share one transaction. A failed insert rolls back to the
                 // old templates instead of leaving the table empty.
-                using (SQLiteTransaction transaction = promiseTransaction)
+                using (SQLiteTransaction transaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
