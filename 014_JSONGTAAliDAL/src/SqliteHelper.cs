@@ -189,18 +189,6 @@ namespace JSON.GTA.Ali.DAL
             }
         }
 
-        public static object ExecuteScalar(SQLiteConnection connection, CommandType cmdType, string cmdText)
-        {
-            // Prepared like the other overloads; this overload takes no parameters.
-            using (SQLiteCommand cmd = new SQLiteCommand())
-            {
-                PrepareCommand(cmd, connection, null, cmdType, cmdText, null);
-                object val = cmd.ExecuteScalar();
-                cmd.Parameters.Clear();
-                return val;
-            }
-        }
-
         public static object ExecuteScalar(SQLiteConnection connection, CommandType cmdType, string cmdText, params SQLiteParameter[] commandParameters)
         {
             using (SQLiteCommand cmd = new SQLiteCommand())
