@@ -584,9 +584,9 @@ namespace JSON.GTA.Shopee.API
                 return 0;
             }
 
-            // Seconds since 1970-01-01, with the epoch converted to local time, then truncated
+            // Seconds since 1970-01-01 UTC (dt that is not Utc-kind is taken as local), truncated
             // through int. One day after that epoch gives 86400.
-            return (int)(dt - TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1))).Value.TotalSeconds;
+            return (int)(dt.Value.ToUniversalTime() - new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
         }
     }
 }
