@@ -203,12 +203,8 @@ namespace JSON.GTA.Entity
                         tag.Picture = File.ReadAllBytes(result.LocalFile);
                     }
                     catch { }
-                    tag.IsDownloaded = true;
                 }
-                else
-                {
-                    tag.IsDownloaded = true;
-                }
+                tag.IsDownloaded = true;
             }
         }
     }
