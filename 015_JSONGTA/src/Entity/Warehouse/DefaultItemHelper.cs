@@ -90,10 +90,10 @@ namespace JSON.GTA.Entity.Warehouse
                         // with the same InsureName.
                         foreach (var defaultItem in config.DefaultItems)
                         {
-                            defaultItem.NoteText = AliInsureConfiguration.Datas.FirstOrDefault(o => o.InsureName == defaultItem.InsureName)?.NoteText;
+                            var insure = AliInsureConfiguration.Datas.FirstOrDefault(o => o.InsureName == defaultItem.InsureName);
+                            defaultItem.NoteText = insure?.NoteText;
                             // An InsureName missing from AliInsureConfiguration keeps the saved
                             // IsTheReverse and IsCanInsure values.
-                            var insure = AliInsureConfiguration.Datas.FirstOrDefault(o => o.InsureName == defaultItem.InsureName);
                             if (insure == null) continue;
                             defaultItem.IsTheReverse = insure.Country.Where(o => o.IsTheReverse.IsEmptyAndGreaterThanZero()).IsEmptyAndGreaterThanZero();
                             defaultItem.IsCanInsure = insure.Country.Where(o => o.ValueGuarantee.IsEmptyAndGreaterThanZero()).IsEmptyAndGreaterThanZero();
