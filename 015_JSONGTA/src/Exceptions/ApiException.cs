@@ -751,7 +751,7 @@ namespace JSON.GTA.Exceptions
         static ResourceHelper ResourceHelperInstance;
         private ResourceHelper()
         {
-            rm = new ResourceManager("JSON.GTA.Exceptions.ErrorMessage", this.GetType().Assembly);
+            rm = ErrorMessage.ResourceManager;
         }
         public static ResourceHelper CreateResourceHelperInstance()
         {
