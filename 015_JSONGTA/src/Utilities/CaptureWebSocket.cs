@@ -60,8 +60,7 @@ namespace JSON.GTA.Utilities
                 };
                 socket.OnClose = () =>
                 {
-                    if (allSockets.FirstOrDefault(o => o.WebSocketConnection == socket) != null)
-                        allSockets.Remove(allSockets.FirstOrDefault(o => o.WebSocketConnection == socket));
+                    allSockets.RemoveAll(o => o.WebSocketConnection == socket);
                 };
                 socket.OnMessage = (message) =>
                 {
