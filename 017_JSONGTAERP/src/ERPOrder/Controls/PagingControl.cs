@@ -236,7 +236,7 @@ namespace JSON.GTA.ERP.ERPOrder.Controls
                     }
                     total -= e.OldItems.Count;
 
-                    if (e.OldStartingIndex < _startIndex || (e.OldStartingIndex >= _startIndex && e.OldStartingIndex < _endIndex)
+                    if (e.OldStartingIndex < _endIndex
                         || (e.NewStartingIndex >= _startIndex && e.NewStartingIndex < _endIndex))
                     {
                         foreach (var oldItem in e.OldItems)
