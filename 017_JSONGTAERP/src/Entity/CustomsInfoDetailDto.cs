@@ -5,6 +5,5 @@ namespace JSON.GTA.ERP.Entity
     /// </summary>
     public class CustomsInfoDetailDto : ICustomsInfoNewDto
     {
-        public new int OrderDetailid { get => base.OrderDetailid; set => base.OrderDetailid = value; }
     }
 }
