@@ -298,8 +298,11 @@ namespace JSON.GTA.Lazada.ViewModel
             foreach (var item in obj.Result as Dictionary<String, String>)
             {
                 if (!string.IsNullOrWhiteSpace(item.Value))
-                    if (viewModel.Items.FirstOrDefault(o => o?.Value?.ImageUri == item.Key) != null)
-                        viewModel.Items.FirstOrDefault(o => o?.Value?.ImageUri == item.Key).Value = new LazadaProImage(item.Value);
+                {
+                    var slot = viewModel.Items.FirstOrDefault(o => o?.Value?.ImageUri == item.Key);
+                    if (slot != null)
+                        slot.Value = new LazadaProImage(item.Value);
+                }
             }
             MessageBoxHelper.ShowMessage("添加水印成功");
         }
