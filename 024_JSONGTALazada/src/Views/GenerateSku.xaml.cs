@@ -212,9 +212,9 @@ namespace JSON.GTA.Lazada.Views
                 myclass.Values = myclasss.ToArray();
                 tempMyClasss.Add(myclass);
             }
+            Myclass = new ReadOnlyCollection<MyClass>(tempMyClasss);
             if (tempMyClasss.Count() > 0)
             {
-                Myclass = new ReadOnlyCollection<MyClass>(tempMyClasss);
                 // Attributes with no name are left out of the insertable labels, and the
                 // auto-number label is always added last.
                 Labels = Myclass.Where(s => !string.IsNullOrEmpty(s.Names))?.Select(s => s.Names)?.ToList();
@@ -222,7 +222,6 @@ namespace JSON.GTA.Lazada.Views
             }
             else
             {
-                Myclass = new ReadOnlyCollection<MyClass>(tempMyClasss);
                 Labels = new List<string> { "自增编号" };
             }
             Generate();
