@@ -1476,13 +1476,14 @@ namespace JSON.GTA.Lazada.Views
                                 if (!string.IsNullOrWhiteSpace(uriString))
                                 {
                                     // Description images are matched by decoded src through the
-                                    // upload map. A src with no uploaded entry makes
-                                    // FirstOrDefault return null.
-                                    if (string.IsNullOrWhiteSpace(datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; })?.LazadaUrl && o.Type == ImagesDataType.主图; })?.TranslatedImagesUrl))
+                                    // upload map. A src with no uploaded entry is left as it is.
+                                    var lazadaUrl = Images.FirstOrDefault(i => i.SourceUrl == uriString)?.LazadaUrl;
+                                    var translated = lazadaUrl == null ? null : datas.FirstOrDefault(o => o.InitialImagesUrl == lazadaUrl && o.Type == ImagesDataType.主图)?.TranslatedImagesUrl;
+                                    if (string.IsNullOrWhiteSpace(translated))
                                     {
                                         continue;
                                     }
-                                    uriString = datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; })?.LazadaUrl && o.Type == ImagesDataType.主图; }).TranslatedImagesUrl;
+                                    uriString = translated;
                                     node.SetAttributeValue("src", HttpUtility.HtmlEncode(uriString));
                                 }
                             }
@@ -1505,11 +1506,13 @@ namespace JSON.GTA.Lazada.Views
                                 string uriString = HttpUtility.HtmlDecode(node.GetAttributeValue("src", string.Empty));
                                 if (!string.IsNullOrWhiteSpace(uriString))
                                 {
-                                    if (string.IsNullOrWhiteSpace(datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; })?.LazadaUrl && o.Type == ImagesDataType.主图; })?.TranslatedImagesUrl))
+                                    var lazadaUrl = Images.FirstOrDefault(i => i.SourceUrl == uriString)?.LazadaUrl;
+                                    var translated = lazadaUrl == null ? null : datas.FirstOrDefault(o => o.InitialImagesUrl == lazadaUrl && o.Type == ImagesDataType.主图)?.TranslatedImagesUrl;
+                                    if (string.IsNullOrWhiteSpace(translated))
                                     {
                                         continue;
                                     }
-                                    uriString = datas.FirstOrDefault(o => { return o.InitialImagesUrl == Images.FirstOrDefault(i => { return i.SourceUrl == uriString; })?.LazadaUrl && o.Type == ImagesDataType.主图; }).TranslatedImagesUrl;
+                                    uriString = translated;
                                     node.SetAttributeValue("src", HttpUtility.HtmlEncode(uriString));
                                 }
                             }
