@@ -65,10 +65,9 @@ namespace JSON.GTA.Lazada.Views
             this.ProductImport = new ViewModel.ProductImport(currentShop);
 
             _productBLL.Refresh += _viewModel_Refresh;
-            // This hook is process-wide, and the handler checks the tab so the page reacts only to
-            // key events aimed at the Lazada product tab. It is removed when the page unloads and
-            // added again when it loads.
-            KeyHookBLL.Current.KeyHookSpecialEvent += Current_KeyHookSpecialEvent;
+            // The key hook is process-wide, and the handler checks the tab so the page reacts only
+            // to key events aimed at the Lazada product tab. It is added when the page loads and
+            // removed when it unloads.
             this.Unloaded += ProductsManage_Unloaded;
         }
 
