@@ -186,7 +186,7 @@ namespace JSON.GTA.Choice.API
             if (products!= null && products.Any())
             {
                 // Up to five products are loaded in parallel, and each runs its own GetProductInfo
-                // retry loop. The workers add to one plain List, so each add takes its lock.
+                // retry loop. Multitask keeps each worker's result, read once all have finished.
                 using (var multask = new Multitask<ChoiceProductsListResult.ProductResult.Product_List, ChoiceProductInfo>(5, products,
                     product => {
                         try
@@ -230,9 +230,6 @@ namespace JSON.GTA.Choice.API
                                         }
                                     }
                                 }
-                                lock (choiceProducts)
-                                    choiceProducts.Add(product1);
-
                             }
                             return product1;
                         }
@@ -253,11 +250,12 @@ namespace JSON.GTA.Choice.API
                     // Disposal follows WaitAll, so every queued product has finished or failed
                     // before the collected list is read.
                     multask.WaitAll();
+                    choiceProducts.AddRange(multask.FinishDatas);
                 }
 
             }
-            // Products whose lookup returned null were never added, so the result may be shorter
-            // than the input page.
+            // Products whose lookup returned null are left out, so the result may be shorter than
+            // the input page.
             return choiceProducts.Where(p => p != null).ToArray();
            
         }
