@@ -112,7 +112,7 @@ namespace JSON.GTA.Choice.Entity
         /// </summary>
         ShopMainImage = 5,
         // The names the Choice part uses.
-        Absent = 6,
+        Absent = 8,
         Discount,
         ImageOK
     }
