@@ -59,8 +59,6 @@ namespace JSON.GTA.Choice.BatchEdit.Model
             return processors;
         }
 
-        public Locale LocaleType { get; set; }
-
         /// <summary>
         /// 详描 支持的语言列表。
         /// </summary>

@@ -29,8 +29,6 @@ namespace JSON.GTA.Choice.BatchEdit.Model
             return new KeyValuePair<List<ChoiceProductSubject>, Locale>(product.SubjectList, LocaleTypes.LastOrDefault());
         }
 
-        public Locale LocaleType { get; set; }
-
         public List<Locale> LocaleTypes { get; set; }
 
         private IProcessor[] processors;
