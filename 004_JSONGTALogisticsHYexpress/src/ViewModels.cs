@@ -247,18 +247,14 @@ namespace JSON.GTA.Logistics.HY_express
             SendAddressInfo sendInfo = new SendAddressInfo();
             // Without a saved sender file the dialog is shown, and the address is read back
             // once the dialog has saved it.
-            if (File.Exists(Helper.SaveUrl))
-            {
-                sendInfo = Helper.ReadAddess();
-            }
-            else
+            if (!File.Exists(Helper.SaveUrl))
             {
                 MessageBoxHelper.ShowMessage("寄件人地址为空,请填写！");
                 AddressInfo.ShowDialog(null, null, "填写寄件人地址");
-                if (File.Exists(Helper.SaveUrl))
-                {
-                    sendInfo = Helper.ReadAddess();
-                }
+            }
+            if (File.Exists(Helper.SaveUrl))
+            {
+                sendInfo = Helper.ReadAddess();
             }
             var cusPas = Helper.GetCusPas();
 
