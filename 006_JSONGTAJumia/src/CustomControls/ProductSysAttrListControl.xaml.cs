@@ -82,15 +82,12 @@ namespace JSON.GTA.Jumia.CustomControls
         private void GetAttrsCallback(ThreadProxyCallbackResult obj)
         {
             var m = obj.Tag as long?;
-            if (m == CategoryId)
-            {
-                progressBar.IsShow = false;
-                progressBar.Message = string.Empty;
-            }
             if (m != CategoryId)
             {
                 return;
             }
+            progressBar.IsShow = false;
+            progressBar.Message = string.Empty;
             if (obj.HasError)
             {
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
