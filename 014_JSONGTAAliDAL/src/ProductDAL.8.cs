@@ -1,5 +1,6 @@
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.BasicLibrary;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.MelroDex;
 using Newtonsoft.Json;
@@ -518,20 +519,9 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.ProductConnectionString))
             {
-                SQLiteTransaction promiseTransaction;
-                try
-                {
-                    conn.Open();
-                    promiseTransaction = conn.BeginTransaction();
-                }
-                catch
-                {
-                    DBLock.Set();
-                    throw;
-                }
                 // Delete and re-insert share one transaction. A failed insert rolls back to the
                 // old templates instead of leaving the table empty.
-                using (SQLiteTransaction transaction = promiseTransaction)
+                using (SQLiteTransaction transaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -661,7 +651,7 @@ namespace JSON.GTA.Ali.DAL
             {
                 // This follows the same replace-all pattern as SaveAllPromise: rollback restores
                 // the previous freight templates, and null items clears them.
-                using (SQLiteTransaction transaction = beginLockedTransaction(conn))
+                using (SQLiteTransaction transaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -789,7 +779,7 @@ namespace JSON.GTA.Ali.DAL
             DBLock.WaitOne();
             using (var conn = new SQLiteConnection(this.CurrentShop.ProductConnectionString))
             {
-                using (SQLiteTransaction transaction = beginLockedTransaction(conn))
+                using (SQLiteTransaction transaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
