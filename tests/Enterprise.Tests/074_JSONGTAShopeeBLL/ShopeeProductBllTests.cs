@@ -41,6 +41,34 @@ namespace Enterprise.Tests.ShopeeBLL
             Assert.Equal(TaskState.Finish, task.State);
         }
 
+        /// <summary>
+        /// Each saved product is checked on a worker, whose last Shopee call asks for the category's
+        /// shipping-day limits: the checks end here, not against a later test's server on the same port.
+        /// </summary>
+        private static void WaitForProductChecks(LocalServer shopee, int products)
+        {
+            for (var i = 0; i < 400; i++)
+            {
+                lock (shopee.Requests)
+                    if (shopee.Requests.Count(r => r.Path.EndsWith("/product/get_dts_limit")) >= products)
+                        return;
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// A check may still be writing its marks to the shop's database, so the folder goes once that write lets go.
+        /// </summary>
+        private static void DeleteShopDb(OnlineShop shop)
+        {
+            for (var i = 0; Directory.Exists(shop.GetShopDBPath(true)); i++)
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                try { Directory.Delete(shop.GetShopDBPath(true), true); }
+                catch (IOException) when (i < 40) { Thread.Sleep(50); }
+            }
+        }
+
         [Fact]
         public void Syncing_all_products_pages_the_ids_then_saves_each_detail_locally()
         {
@@ -68,13 +96,12 @@ namespace Enterprise.Tests.ShopeeBLL
                     Assert.Equal("Enamel mug", product.Subject);
                     Assert.Equal(7, product.Stock);
                     Assert.Equal(10.0, product.Price);
+                    WaitForProductChecks(shopee, 1);
                 }
             }
             finally
             {
-                System.Data.SQLite.SQLiteConnection.ClearAllPools();
-                if (Directory.Exists(shop.GetShopDBPath(true)))
-                    Directory.Delete(shop.GetShopDBPath(true), true);
+                DeleteShopDb(shop);
             }
         }
 
@@ -127,13 +154,12 @@ namespace Enterprise.Tests.ShopeeBLL
                     var kept = bll.QureyLocalProductById(refused.ProLocalId);
                     Assert.Equal(ProductLocalStatus.Failed, kept.LocalStatus);
                     Assert.Contains("category is invalid", kept.ErrorMessage);
+                    WaitForProductChecks(shopee, 2);
                 }
             }
             finally
             {
-                System.Data.SQLite.SQLiteConnection.ClearAllPools();
-                if (Directory.Exists(shop.GetShopDBPath(true)))
-                    Directory.Delete(shop.GetShopDBPath(true), true);
+                DeleteShopDb(shop);
             }
         }
 
@@ -152,7 +178,7 @@ namespace Enterprise.Tests.ShopeeBLL
                 Assert.True(bll.Filter(discount));
 
                 Assert.True(bll.EndDiscount(discount));
-                Assert.Equal("77", Newtonsoft.Json.Linq.JObject.Parse(shopee.Requests.Last().Body)["discount_id"].ToString());
+                Assert.Equal("77", Newtonsoft.Json.Linq.JObject.Parse(shopee.Requests.Last(r => r.Path.EndsWith("/end_discount")).Body)["discount_id"].ToString());
                 Assert.False(bll.Filter(discount));
             }
         }
