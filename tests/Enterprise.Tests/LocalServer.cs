@@ -34,7 +34,10 @@ namespace Enterprise.Tests
         public static Reply Json(string body, int status = 200) => new Reply { Body = body, Status = status, ContentType = "application/json" };
 
         private readonly HttpListener _listener = new HttpListener();
-        public readonly List<Request> Requests = new List<Request>();
+        private readonly List<Request> _requests = new List<Request>();
+
+        /// <summary>The requests so far, as a copy, so that one arriving late can't change a list that a test reads.</summary>
+        public List<Request> Requests { get { lock (_requests) return new List<Request>(_requests); } }
 
         public LocalServer(int port, Func<Request, (int status, string body)> answer, System.Text.Encoding encoding = null)
             : this(port, request => { var (status, body) = answer(request); return new Reply { Status = status, Body = body }; }, encoding)
@@ -61,7 +64,7 @@ namespace Enterprise.Tests
                         Headers = req.Headers,
                         Body = new StreamReader(req.InputStream).ReadToEnd()
                     };
-                    lock (Requests) Requests.Add(recorded);
+                    lock (_requests) _requests.Add(recorded);
                     Reply reply;
                     try { reply = answer(recorded); } catch (Exception e) { reply = new Reply { Status = 500, Body = e.Message }; }
                     var bytes = (encoding ?? System.Text.Encoding.UTF8).GetBytes(reply.Body);
@@ -91,7 +94,7 @@ namespace Enterprise.Tests
         {
             for (int i = 0; i < 200 && Requests.Count < count; i++)
                 Thread.Sleep(50);
-            lock (Requests) return Requests[count - 1];
+            return Requests[count - 1];
         }
 
         public void Dispose()

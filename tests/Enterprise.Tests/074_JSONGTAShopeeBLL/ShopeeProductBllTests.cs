@@ -49,9 +49,8 @@ namespace Enterprise.Tests.ShopeeBLL
         {
             for (var i = 0; i < 400; i++)
             {
-                lock (shopee.Requests)
-                    if (shopee.Requests.Count(r => r.Path.EndsWith("/product/get_dts_limit")) >= products)
-                        return;
+                if (shopee.Requests.Count(r => r.Path.EndsWith("/product/get_dts_limit")) >= products)
+                    return;
                 Thread.Sleep(50);
             }
         }
