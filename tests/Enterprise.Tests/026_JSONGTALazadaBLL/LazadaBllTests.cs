@@ -47,13 +47,22 @@ namespace Enterprise.Tests.LazadaBll
             for (int i = 0; i < 100 && !done(); i++) Thread.Sleep(50);
         }
 
+        /// <summary>
+        /// A saved product is checked on a worker, whose last gateway call reads its category's attributes:
+        /// the check ends here, not against a later test's gateway on the same port.
+        /// </summary>
+        private static void WaitForProductCheck(LocalServer gateway)
+        {
+            for (int i = 0; i < 400 && !gateway.Requests.Any(r => r.Path == "/rest/category/attributes/get"); i++) Thread.Sleep(50);
+        }
+
         [Fact]
         public void DownloadByProductIds_SavesTheMarketplaceProductLocally()
         {
             const string json = "{\"code\":\"0\",\"data\":{\"item_id\":555,\"primary_category\":42,\"status\":\"Active\",\"updated_time\":\"0\"," +
                 "\"attributes\":{\"name\":\"Lamp\",\"brand\":\"No Brand\"},\"images\":[]," +
                 "\"skus\":[{\"SellerSku\":\"L-1\",\"SkuId\":9,\"price\":12.5,\"quantity\":3,\"Status\":\"active\"}]}}";
-            using (new LocalServer(18087, json))
+            using (var server = new LocalServer(18087, json))
             {
                 var bll = Products();
                 var task = new JSON.GTA.Tasks.GTATask("sync", new Action(() => { }));
@@ -65,6 +74,7 @@ namespace Enterprise.Tests.LazadaBll
                 var stored = DALFactory.EnsureInstance.CreateProductDAL(_shop).GetOneProduct(row.ProLocalId, new MemberMark[0]);
                 Assert.Equal("L-1", stored.SkuPrices.Single().SellerSku);
                 Assert.Equal(ProductOnlineStatus.Live, stored.ProductStatus);
+                WaitForProductCheck(server);
             }
         }
 
@@ -150,6 +160,7 @@ namespace Enterprise.Tests.LazadaBll
                 Assert.Contains("https://my-live.slatic.net/p/main.jpg", payload);
                 Assert.Equal(901, product.ProductId);
                 Assert.Equal(ProductLocalStatus.AlreadyRelease, bll.Datas.Single(p => p.ProductId == 901).LocalStatus);
+                WaitForProductCheck(server);
             }
         }
 
@@ -157,7 +168,7 @@ namespace Enterprise.Tests.LazadaBll
         public void ReleaseProduct_GatewayRejection_KeepsTheProductAsFailedWithTheReason()
         {
             const string rejection = "{\"code\":\"500\",\"message\":\"rejected\",\"detail\":[{\"field\":\"SellerSku\",\"code\":\"BIZ_CHECK_MANGROVE_RULE\",\"message\":\"C019: limit\"}]}";
-            using (new LocalServer(18087, r => Gateway(r, rejection)))
+            using (var server = new LocalServer(18087, r => Gateway(r, rejection)))
             {
                 var bll = Products();
                 var product = LocalProduct();
@@ -167,6 +178,7 @@ namespace Enterprise.Tests.LazadaBll
                 Assert.Null(product.ProductId);
                 Assert.Equal(ProductLocalStatus.PublishFail, product.LocalStatus);
                 Assert.Contains("已达当日店铺发布产品上限", product.ErrorMessage);
+                WaitForProductCheck(server);
             }
         }
 
