@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Web;
@@ -95,6 +96,13 @@ namespace Enterprise.Tests
             for (int i = 0; i < 200 && Requests.Count < count; i++)
                 Thread.Sleep(50);
             return Requests[count - 1];
+        }
+
+        /// <summary>Waits, up to 20 s, until count requests have come to a path that ends with the given one.</summary>
+        public void WaitFor(string path, int count = 1)
+        {
+            for (int i = 0; i < 400 && Requests.Count(r => r.Path.EndsWith(path)) < count; i++)
+                Thread.Sleep(50);
         }
 
         public void Dispose()

@@ -47,15 +47,6 @@ namespace Enterprise.Tests.LazadaBll
             for (int i = 0; i < 100 && !done(); i++) Thread.Sleep(50);
         }
 
-        /// <summary>
-        /// A saved product is checked on a worker, whose last gateway call reads its category's attributes:
-        /// the check ends here, not against a later test's gateway on the same port.
-        /// </summary>
-        private static void WaitForProductCheck(LocalServer gateway)
-        {
-            for (int i = 0; i < 400 && !gateway.Requests.Any(r => r.Path == "/rest/category/attributes/get"); i++) Thread.Sleep(50);
-        }
-
         [Fact]
         public void DownloadByProductIds_SavesTheMarketplaceProductLocally()
         {
@@ -74,7 +65,9 @@ namespace Enterprise.Tests.LazadaBll
                 var stored = DALFactory.EnsureInstance.CreateProductDAL(_shop).GetOneProduct(row.ProLocalId, new MemberMark[0]);
                 Assert.Equal("L-1", stored.SkuPrices.Single().SellerSku);
                 Assert.Equal(ProductOnlineStatus.Live, stored.ProductStatus);
-                WaitForProductCheck(server);
+                // the saved product is checked on a worker whose last gateway call reads its category's attributes:
+                // the check ends here, not against a later test's gateway on the same port
+                server.WaitFor("/rest/category/attributes/get");
             }
         }
 
@@ -160,7 +153,7 @@ namespace Enterprise.Tests.LazadaBll
                 Assert.Contains("https://my-live.slatic.net/p/main.jpg", payload);
                 Assert.Equal(901, product.ProductId);
                 Assert.Equal(ProductLocalStatus.AlreadyRelease, bll.Datas.Single(p => p.ProductId == 901).LocalStatus);
-                WaitForProductCheck(server);
+                server.WaitFor("/rest/category/attributes/get"); // the saved product's check, as in the download test
             }
         }
 
@@ -178,7 +171,7 @@ namespace Enterprise.Tests.LazadaBll
                 Assert.Null(product.ProductId);
                 Assert.Equal(ProductLocalStatus.PublishFail, product.LocalStatus);
                 Assert.Contains("已达当日店铺发布产品上限", product.ErrorMessage);
-                WaitForProductCheck(server);
+                server.WaitFor("/rest/category/attributes/get"); // the saved product's check, as in the download test
             }
         }
 

@@ -42,20 +42,6 @@ namespace Enterprise.Tests.ShopeeBLL
         }
 
         /// <summary>
-        /// Each saved product is checked on a worker, whose last Shopee call asks for the category's
-        /// shipping-day limits: the checks end here, not against a later test's server on the same port.
-        /// </summary>
-        private static void WaitForProductChecks(LocalServer shopee, int products)
-        {
-            for (var i = 0; i < 400; i++)
-            {
-                if (shopee.Requests.Count(r => r.Path.EndsWith("/product/get_dts_limit")) >= products)
-                    return;
-                Thread.Sleep(50);
-            }
-        }
-
-        /// <summary>
         /// A check may still be writing its marks to the shop's database, so the folder goes once that write lets go.
         /// </summary>
         private static void DeleteShopDb(OnlineShop shop)
@@ -95,7 +81,9 @@ namespace Enterprise.Tests.ShopeeBLL
                     Assert.Equal("Enamel mug", product.Subject);
                     Assert.Equal(7, product.Stock);
                     Assert.Equal(10.0, product.Price);
-                    WaitForProductChecks(shopee, 1);
+                    // the saved product is checked on a worker whose last Shopee call asks for the category's shipping-day
+                    // limits: the check ends here, not against a later test's server on the same port
+                    shopee.WaitFor("/product/get_dts_limit");
                 }
             }
             finally
@@ -153,7 +141,7 @@ namespace Enterprise.Tests.ShopeeBLL
                     var kept = bll.QureyLocalProductById(refused.ProLocalId);
                     Assert.Equal(ProductLocalStatus.Failed, kept.LocalStatus);
                     Assert.Contains("category is invalid", kept.ErrorMessage);
-                    WaitForProductChecks(shopee, 2);
+                    shopee.WaitFor("/product/get_dts_limit", 2); // both saved products' checks, as in the sync test
                 }
             }
             finally
