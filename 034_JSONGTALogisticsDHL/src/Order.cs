@@ -550,7 +550,7 @@ namespace JSON.GTA.Logistics.DHL
 					case "ContainProduct":
 						// When every item is valid, the join is only "\r\n" separators, which
 						// counts as whitespace. So no message is returned.
-						if (this.ContainProduct != null && !string.IsNullOrWhiteSpace(string.Join("\r\n", this.ContainProduct.Select((o) => o.Error))))
+						if (!string.IsNullOrWhiteSpace(string.Join("\r\n", this.ContainProduct.Select((o) => o.Error))))
 							return string.Join("\r\n", this.ContainProduct.Select((o) => o.Error));
 						break;
 				}
