@@ -124,18 +124,11 @@ namespace JSON.GTA.Ali.API
         }
 
         /// <summary>
-        /// Converts milliseconds since the 1970 epoch to a local time. Appending "0000" multiplies
-        /// by 10,000, turning milliseconds into 100 ns ticks; 1500 ms becomes 15,000,000 ticks,
-        /// which is 1.5 seconds.
+        /// Converts milliseconds since the 1970 epoch to a local time, as ConvertExt.ToDateTime does.
         /// </summary>
         public static DateTime ConvertDateTime(this long time)
         {
-            // The result is converted to the machine's current time zone, so results depend on the
-            // host's zone setting.
-            DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            long lTime = long.Parse(time + "0000");
-            TimeSpan toNow = new TimeSpan(lTime);
-            return startTime.Add(toNow).ToLocalTime();
+            return time.ToDateTime();
         }
     }
 }
