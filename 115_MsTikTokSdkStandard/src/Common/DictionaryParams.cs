@@ -19,7 +19,7 @@ namespace Ms.TikTok.Sdk.Standard.Common
         {
             _config = TikTokConfig.Instance;
             Add("app_key", _config.AppKey);
-            // Timestamp comes from local time; see GetDateTimeStampUnix.
+            // Unix seconds of the current time; see GetDateTimeStampUnix.
             Add("timestamp", Common.GetDateTimeStampUnix(DateTime.Now).ToString());
             if (!string.IsNullOrWhiteSpace(shopId))
             {

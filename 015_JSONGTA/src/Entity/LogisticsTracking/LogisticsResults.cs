@@ -6,8 +6,8 @@ using System;
 namespace JSON.GTA.Entity.LogisticsTracking
 {
     /// <summary>
-    /// Snapshot of one order's tracking query. Number and Type are set by the code that creates
-    /// the result.
+    /// Snapshot of one order's tracking query. Number and Type are for the code that creates a
+    /// result to set; nothing in the program creates one yet.
     /// </summary>
     public class LogisticsResults
     {
