@@ -131,12 +131,8 @@ namespace JSON.GTA.ERP.Common
 
         public static DateTime ToDateTime(this long time)
         {
-            DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            // Appending "0000" multiplies by 10,000, turning milliseconds into ticks. 1500 becomes
-            // 15,000,000 ticks, which is 1.5 s. The result is converted to local time.
-            long lTime = long.Parse(time + "0000");
-            TimeSpan toNow = new TimeSpan(lTime);
-            return startTime.Add(toNow).ToLocalTime();
+            // Milliseconds since 1970 UTC, in local time, as 015 reads them.
+            return JSON.GTA.ConvertExt.ToDateTime(time);
         }
 
         /// <summary>
