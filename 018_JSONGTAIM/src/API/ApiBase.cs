@@ -55,8 +55,8 @@ namespace JSON.GTA.IM.API
             {
                 if (myUri.IsFile)
                 {
-                    // Local files are read from the original text, not the completed URI.
-                    return System.IO.File.ReadAllBytes(img);
+                    // Local files are read from the completed URI's path, as the download uses the completed URI.
+                    return System.IO.File.ReadAllBytes(myUri.LocalPath);
                 }
                 else
                 {
