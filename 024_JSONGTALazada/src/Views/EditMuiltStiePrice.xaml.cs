@@ -324,6 +324,10 @@ namespace JSON.GTA.Lazada.Views
                     if (columnName == "SpecialPrice" && !string.IsNullOrWhiteSpace(SpecialPrice))
                     {
                         var price = SpecialPrice.ToDouble();
+                        if (price == null)
+                        {
+                            return "促销价必须是数字";
+                        }
                         if (price > this.Price.ToDouble())
                         {
                             return "促销价必须要小于单价";
