@@ -136,12 +136,7 @@ namespace JSON.GTA.Utilities
                 StreamReader sReaderCsv = new StreamReader(fs, Encoding.Default);
                 sReaderCsv.BaseStream.Seek(0, SeekOrigin.Begin);
                 //把文档读取到尾
-                string content = sReaderCsv.ReadToEnd();
-                //去掉带 @version@title@ 的情况
-                content = Regex.Replace(content, @"version.*?\ntitle.*?\n", "", RegexOptions.IgnoreCase);
-                //内容开头一直到换行符的一段   
-                Regex r = new Regex(@"^.*\n");
-                return r.Match(content).Value.TrimEnd('\r', '\n').Split('\t');
+                return GetCsvHead(sReaderCsv.ReadToEnd());
             }
         }
 
