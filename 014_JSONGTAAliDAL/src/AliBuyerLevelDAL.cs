@@ -1,4 +1,5 @@
 using JSON.GTA.Ali.Entity;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using System;
 using System.Data;
@@ -71,12 +72,9 @@ namespace JSON.GTA.Ali.DAL
         public bool SaveOrReplate(string buyerCn, string level)
         {
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.AliBuyerLevel.ConnectionString))
             {
-                conn.Open();
-                using (SQLiteTransaction trans = conn.BeginTransaction())
+                using (SQLiteTransaction trans = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -95,15 +93,11 @@ namespace JSON.GTA.Ali.DAL
                     finally
                     {
                         conn.Close();
+                        // Releasing the lock in finally means a failed write cannot leave later
+                        // writers blocked for good.
+                        DBLock.Set();
                     }
                 }
-            }
-            }
-            finally
-            {
-                // Releasing the lock in finally means a failed write cannot leave later
-                // writers blocked for good.
-                DBLock.Set();
             }
         }
 

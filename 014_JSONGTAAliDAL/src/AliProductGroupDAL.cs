@@ -8,6 +8,7 @@ using System.Threading;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using JSON.GTA.Ali.Entity;
+using JSON.GTA.DAL;
 
 namespace JSON.GTA.Ali.DAL
 {
@@ -92,12 +93,9 @@ namespace JSON.GTA.Ali.DAL
             // Same lock pattern as the other writers: every save for one shop runs one at a time
             // and releases the lock in finally.
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
             {
-                conn.Open();
-                using (SQLiteTransaction transaction = conn.BeginTransaction())
+                using (SQLiteTransaction transaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -122,14 +120,10 @@ namespace JSON.GTA.Ali.DAL
                     }
                     finally
                     {
+                        DBLock.Set();
                         conn.Close();
                     }
                 }
-            }
-            }
-            finally
-            {
-                DBLock.Set();
             }
         }
         /// <summary>

@@ -3,6 +3,7 @@ using System.Data.SQLite;
 using System.Data;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.Entity;
+using JSON.GTA.DAL;
 using System.Threading;
 using System.Text;
 using System;
@@ -108,12 +109,9 @@ namespace JSON.GTA.Ali.DAL
             // Other writers for this shop wait here. The event is set again in the finally block,
             // after the commit or rollback.
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
             {
-                conn.Open();
-                using (SQLiteTransaction trans = conn.BeginTransaction())
+                using (SQLiteTransaction trans = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -158,14 +156,10 @@ namespace JSON.GTA.Ali.DAL
                     }
                     finally
                     {
+                        DBLock.Set();
                         conn.Close();
                     }
                 }
-            }
-            }
-            finally
-            {
-                DBLock.Set();
             }
         }
     }

@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.Threading;
 using JSON.GTA.Ali.Entity;
 using JSON.GTA.Entity;
+using JSON.GTA.DAL;
 
 namespace JSON.GTA.Ali.DAL
 {
@@ -76,15 +77,12 @@ namespace JSON.GTA.Ali.DAL
         /// </summary>
         public void SaveAll(IEnumerable<AliPromiseTemplate> items)
         {
-            // Taken before the connection opens and released in the outer finally, so the event is
-            // signalled again even when Open or BeginTransaction throws.
+            // Taken before the connection opens and released in finally. If Open or
+            // BeginTransaction throws, BeginLockedTransaction signals the event again itself.
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
             {
-                conn.Open();
-                using (SQLiteTransaction transaction = conn.BeginTransaction())
+                using (SQLiteTransaction transaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -125,16 +123,12 @@ namespace JSON.GTA.Ali.DAL
                     }
                     finally
                     {
+                        // Signals the AutoResetEvent so that exactly one waiting writer for this
+                        // shop can proceed.
+                        DBLock.Set();
                         conn.Close();
                     }
                 }
-            }
-            }
-            finally
-            {
-                // Signals the AutoResetEvent so that exactly one waiting writer for this
-                // shop can proceed.
-                DBLock.Set();
             }
         }
     }

@@ -1,4 +1,5 @@
 using JSON.GTA.Ali.Entity;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using System;
 using System.Collections.Generic;
@@ -111,12 +112,9 @@ namespace JSON.GTA.Ali.DAL
         public void SaveImages(AliImage2[] images, ref long sort)
         {
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection conn = new SQLiteConnection(CurrentShop.ProductConnectionString))
             {
-                conn.Open();
-                using (SQLiteTransaction trans = conn.BeginTransaction())
+                using (SQLiteTransaction trans = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -159,13 +157,9 @@ namespace JSON.GTA.Ali.DAL
                     finally
                     {
                         conn.Close();
+                        DBLock.Set();
                     }
                 }
-            }
-            }
-            finally
-            {
-                DBLock.Set();
             }
         }
 

@@ -1,5 +1,6 @@
 using JSON.GTA.API.Contract;
 using JSON.GTA.Ali.Entity;
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.Utilities;
 using System;
@@ -42,13 +43,9 @@ namespace JSON.GTA.Ali.DAL
             // signalled, so the first caller goes straight through. The finally block must release
             // it on every path, including a failed commit, or every later save blocks for good.
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection conn = new SQLiteConnection(DatabaseInfo.IssueDB.ConnectionString))
             {
-                conn.Open();
-
-                using (SQLiteTransaction sqlTransaction = conn.BeginTransaction())
+                using (SQLiteTransaction sqlTransaction = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -67,13 +64,9 @@ namespace JSON.GTA.Ali.DAL
                         // Closing here is harmless before the using blocks dispose the connection,
                         // and it comes before the lock is released.
                         conn.Close();
+                        DBLock.Set();
                     }
                 }
-            }
-            }
-            finally
-            {
-                DBLock.Set();
             }
         }
 

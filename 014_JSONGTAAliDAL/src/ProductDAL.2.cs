@@ -107,14 +107,11 @@ namespace JSON.GTA.Ali.DAL
             // DBLock is taken before the connection opens and released in finally, so a failure
             // anywhere still lets the next writer in.
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection conn = createSQLiteConnection())
             {
-                conn.Open();
                 // The state update and the property save run in one transaction, so a failed
                 // property save also undoes the Modifed mark.
-                using (SQLiteTransaction tran = conn.BeginTransaction())
+                using (SQLiteTransaction tran = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -144,14 +141,10 @@ namespace JSON.GTA.Ali.DAL
                     }
                     finally
                     {
+                        DBLock.Set();
                         conn.Close();
                     }
                 }
-            }
-            }
-            finally
-            {
-                DBLock.Set();
             }
         }
 

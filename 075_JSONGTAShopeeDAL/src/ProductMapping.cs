@@ -1,3 +1,4 @@
+using JSON.GTA.DAL;
 using JSON.GTA.Entity;
 using JSON.GTA.Shopee.Entity;
 using System;
@@ -50,10 +51,7 @@ namespace JSON.GTA.Shopee.DAL
                 // The lock is taken before the connection opens, so only one replace runs at a
                 // time for this shop's lock; the finally block releases it.
                 DBLock.WaitOne();
-                try
-                {
-                conn.Open();
-                using (SQLiteTransaction trans = conn.BeginTransaction())
+                using (SQLiteTransaction trans = conn.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -78,15 +76,11 @@ namespace JSON.GTA.Shopee.DAL
                     }
                     finally
                     {
+                        // The lock is released on both success and failure; a waiter would block
+                        // forever if Set were skipped.
+                        DBLock.Set();
                         conn.Close();
                     }
-                }
-                }
-                finally
-                {
-                    // The lock is released on both success and failure, also when the database
-                    // cannot be opened; a waiter would block forever if Set were skipped.
-                    DBLock.Set();
                 }
             }
         }
