@@ -7,6 +7,7 @@ using System.Data.SQLite;
 using JSON.GTA.Entity;
 using System.Threading;
 using JSON.GTA.Jumia.Entity;
+using JSON.GTA.DAL;
 
 namespace JSON.GTA.Jumia.DAL
 {
@@ -59,13 +60,9 @@ namespace JSON.GTA.Jumia.DAL
             // The lock is taken only after the empty-input check, so a call with no ids never
             // waits and never touches the database.
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection connection = createSQLiteConnection())
             {
-                connection.Open();
-
-                using (SQLiteTransaction tran = connection.BeginTransaction())
+                using (SQLiteTransaction tran = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -100,14 +97,10 @@ namespace JSON.GTA.Jumia.DAL
                     }
                     finally
                     {
+                        DBLock.Set();
                         connection.Close();
                     }
                 }
-            }
-            }
-            finally
-            {
-                DBLock.Set();
             }
         }
 
@@ -639,12 +632,9 @@ namespace JSON.GTA.Jumia.DAL
             // WaitOne has no timeout, so a write blocks until the previous writer for this shop
             // calls Set.
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection connection = createSQLiteConnection())
             {
-                connection.Open();
-                using (SQLiteTransaction tran = connection.BeginTransaction())
+                using (SQLiteTransaction tran = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -666,16 +656,12 @@ namespace JSON.GTA.Jumia.DAL
                     }
                     finally
                     {
+                        // The lock is released here on both commit and rollback. Leaving it out of
+                        // finally would block every later write for this shop after one failure.
+                        DBLock.Set();
                         connection.Close();
                     }
                 }
-            }
-            }
-            finally
-            {
-                // The lock is released here on both commit and rollback. Leaving it out of
-                // finally would block every later write for this shop after one failure.
-                DBLock.Set();
             }
         }
 
@@ -828,12 +814,9 @@ namespace JSON.GTA.Jumia.DAL
         public bool UpdateProduct(JumiaProduct product)
         {
             DBLock.WaitOne();
-            try
-            {
             using (SQLiteConnection connection = createSQLiteConnection())
             {
-                connection.Open();
-                using (SQLiteTransaction tran = connection.BeginTransaction())
+                using (SQLiteTransaction tran = connection.BeginLockedTransaction(DBLock))
                 {
                     try
                     {
@@ -891,14 +874,10 @@ namespace JSON.GTA.Jumia.DAL
                     }
                     finally
                     {
+                        DBLock.Set();
                         connection.Close();
                     }
                 }
-            }
-            }
-            finally
-            {
-                DBLock.Set();
             }
         }
     }
