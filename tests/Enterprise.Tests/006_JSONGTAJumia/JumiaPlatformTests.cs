@@ -25,7 +25,7 @@ namespace Enterprise.Tests.Jumia
     /// </summary>
     public class JumiaPlatformTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Jumia, ShopSite = ShopSite.Ke, Nickname = "ui-006", ShopAccount = "seller@x.example", AccessToken = "key1" };
+        private readonly OnlineShop _shop = new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.Jumia, ShopSite = ShopSite.Ke, Nickname = "ui-006", ShopAccount = "seller@x.example", AccessToken = "key1" };
 
         private const string Accepted = "{\"SuccessResponse\":{\"Head\":{},\"Body\":{\"ShipmentProviders\":{\"ShipmentProvider\":[{\"Name\":\"DHL\"}]}}}}";
 

@@ -21,7 +21,7 @@ namespace Enterprise.Tests.AliApi
     {
         private static OnlineShop NewShop(string identity)
         {
-            return new OnlineShop { ShopId = new Random().Next(100000, int.MaxValue), ShopType = ShopType.ALiExpress, ShopIdentity = identity, Nickname = "shop " + identity, Authrized = true };
+            return new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.ALiExpress, ShopIdentity = identity, Nickname = "shop " + identity, Authrized = true };
         }
 
         private static void SignIn(params ShopInfo[] shops)

@@ -14,7 +14,7 @@ namespace Enterprise.Tests.AliDal
     // The test's own AliExpress shop, whose folder and databases the data layer makes; the folder is removed after.
     public class AliDalTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop { ShopId = new Random().Next(100000, int.MaxValue), ShopType = ShopType.ALiExpress, Nickname = "test shop" };
+        private readonly OnlineShop _shop = new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.ALiExpress, Nickname = "test shop" };
 
         public void Dispose()
         {

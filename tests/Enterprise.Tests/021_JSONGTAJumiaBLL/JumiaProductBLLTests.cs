@@ -21,7 +21,7 @@ namespace Enterprise.Tests.JumiaBLL
     /// </summary>
     public class JumiaProductBLLTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Jumia, ShopSite = ShopSite.Kenya, Nickname = "bll-021", ShopAccount = "seller@x.example", AccessToken = "key1" };
+        private readonly OnlineShop _shop = new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.Jumia, ShopSite = ShopSite.Kenya, Nickname = "bll-021", ShopAccount = "seller@x.example", AccessToken = "key1" };
 
         public void Dispose()
         {

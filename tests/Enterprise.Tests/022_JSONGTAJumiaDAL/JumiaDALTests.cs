@@ -12,7 +12,7 @@ namespace Enterprise.Tests.JumiaDAL
 {
     public class JumiaDALTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Jumia, ShopSite = ShopSite.Kenya, Nickname = "dal-022" };
+        private readonly OnlineShop _shop = new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.Jumia, ShopSite = ShopSite.Kenya, Nickname = "dal-022" };
 
         public void Dispose()
         {

@@ -14,7 +14,7 @@ namespace JSON.GTA.Shopee.Tests
         [Fact]
         public void ProductMoving_FindsThePlugInsImport()
         {
-            var shop = new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Shopee, ShopIdentity = "72072", Nickname = "Shopee 072", AccessToken = "at-072", Authrized = true, Currency = "MYR", ShopSite = ShopSite.MY };
+            var shop = new OnlineShop { ShopId = Enterprise.Tests.ShopIds.Next(), ShopType = ShopType.Shopee, ShopIdentity = "72072", Nickname = "Shopee 072", AccessToken = "at-072", Authrized = true, Currency = "MYR", ShopSite = ShopSite.MY };
             JSON.GTA.AppContext.CurrentShop = shop; // as when the shop is picked in the start
             try
             {

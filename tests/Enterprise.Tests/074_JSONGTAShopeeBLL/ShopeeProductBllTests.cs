@@ -31,7 +31,7 @@ namespace Enterprise.Tests.ShopeeBLL
 
         private static OnlineShop Shop()
         {
-            return new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Shopee, ShopIdentity = "74074", Nickname = "Shopee 074", AccessToken = "at-074", Authrized = true, Currency = "MYR", ShopSite = ShopSite.MY };
+            return new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.Shopee, ShopIdentity = "74074", Nickname = "Shopee 074", AccessToken = "at-074", Authrized = true, Currency = "MYR", ShopSite = ShopSite.MY };
         }
 
         private static void RunToEnd(GTATask task)

@@ -33,7 +33,7 @@ namespace Enterprise.Tests.Shopify
 
         private static OnlineShop NewShop()
         {
-            return new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Shopify, ShopIdentity = "777777", Authrized = true, Currency = "USD" };
+            return new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.Shopify, ShopIdentity = "777777", Authrized = true, Currency = "USD" };
         }
 
         public void Dispose()

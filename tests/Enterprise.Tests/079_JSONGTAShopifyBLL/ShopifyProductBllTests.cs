@@ -30,7 +30,7 @@ namespace Enterprise.Tests.ShopifyBLL
         [Fact]
         public void Downloading_all_products_saves_them_once_and_a_second_download_replaces_them()
         {
-            var shop = new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Shopify, ShopIdentity = "797979", Authrized = true, Currency = "USD" };
+            var shop = new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.Shopify, ShopIdentity = "797979", Authrized = true, Currency = "USD" };
             try
             {
                 using (var server = new LocalServer(18113, r =>

@@ -12,7 +12,7 @@ namespace Enterprise.Tests.ShopifyDAL
 {
     public class ShopifyProductDALTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Shopify, Nickname = "dal-080" };
+        private readonly OnlineShop _shop = new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.Shopify, Nickname = "dal-080" };
 
         public void Dispose()
         {

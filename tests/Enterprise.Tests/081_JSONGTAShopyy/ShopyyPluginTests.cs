@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Shopyy
 
         private static OnlineShop NewShop()
         {
-            return new OnlineShop(new Random().Next(100000, 999999), ShopType.Shopyy, "127.0.0.1:" + Port) { AccessToken = "core", RefreshToken = "common", Authrized = true };
+            return new OnlineShop(ShopIds.Next(), ShopType.Shopyy, "127.0.0.1:" + Port) { AccessToken = "core", RefreshToken = "common", Authrized = true };
         }
 
         public void Dispose()

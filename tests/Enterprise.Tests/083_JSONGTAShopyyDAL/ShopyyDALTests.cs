@@ -12,7 +12,7 @@ namespace Enterprise.Tests.ShopyyDAL
 {
     public class ShopyyDALTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop { ShopId = new Random().Next(100000, 999999), ShopType = ShopType.Shopyy, Nickname = "dal-083", ShopIdentity = "mug.example" };
+        private readonly OnlineShop _shop = new OnlineShop { ShopId = ShopIds.Next(), ShopType = ShopType.Shopyy, Nickname = "dal-083", ShopIdentity = "mug.example" };
 
         public void Dispose()
         {

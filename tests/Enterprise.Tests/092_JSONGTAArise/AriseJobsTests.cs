@@ -24,7 +24,7 @@ namespace Enterprise.Tests.AriseJobs
     /// </summary>
     public class AriseJobsTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop(new Random().Next(100000, 999999), ShopType.Arise, "31") { AccessToken = "tok-92", Nickname = "arise-92", Setting = new AriseShopSetting() };
+        private readonly OnlineShop _shop = new OnlineShop(ShopIds.Next(), ShopType.Arise, "31") { AccessToken = "tok-92", Nickname = "arise-92", Setting = new AriseShopSetting() };
 
         public void Dispose()
         {

@@ -32,7 +32,7 @@ namespace Enterprise.Tests.ChoiceJobs
     /// </summary>
     public class ChoiceJobsTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop(new Random().Next(100000, 999999), ShopType.Choice, "cn-9701") { AccessToken = "tok-97", Nickname = "choice-97", Setting = new ChoiceShopSetting() };
+        private readonly OnlineShop _shop = new OnlineShop(ShopIds.Next(), ShopType.Choice, "cn-9701") { AccessToken = "tok-97", Nickname = "choice-97", Setting = new ChoiceShopSetting() };
 
         public void Dispose()
         {

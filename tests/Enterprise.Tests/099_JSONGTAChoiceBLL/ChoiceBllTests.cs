@@ -22,7 +22,7 @@ namespace Enterprise.Tests.ChoiceBll
     /// </summary>
     public class ChoiceBllTests : IDisposable
     {
-        private readonly OnlineShop _shop = new OnlineShop(new Random().Next(100000, 999999), ShopType.Choice, "cn-8001") { AccessToken = "tok-99", Nickname = "choice-99", Setting = new ChoiceShopSetting() };
+        private readonly OnlineShop _shop = new OnlineShop(ShopIds.Next(), ShopType.Choice, "cn-8001") { AccessToken = "tok-99", Nickname = "choice-99", Setting = new ChoiceShopSetting() };
 
         public void Dispose()
         {
