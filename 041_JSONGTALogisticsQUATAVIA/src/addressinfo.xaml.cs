@@ -31,7 +31,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                 // correct the address and retry.
                 if (Helper.WriteAddess(_viewModel))
                 {
-                    Close();
+                    DialogResult = true;
                 }
             }
             catch (Exception ex)
