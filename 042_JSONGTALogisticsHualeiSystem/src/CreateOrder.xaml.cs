@@ -933,7 +933,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
                                 {
                                     var preVeri = new CusIdAndToken();
                                     string[] verification = preVeri.CusIdToken;
-                                    if (verification != null && verification.Length > 5)
+                                    if (verification != null && verification.Length >= 5)
                                     {
                                         content = Encoding.UTF8.GetString(webclient.UploadData(Helper.orderUrl+string.Format("?key={0}&",verification[4]), "POST", Encoding.UTF8.GetBytes("param=" + HttpUtility.UrlEncode(Helper.GetRequestString(data)))));
                                     }
