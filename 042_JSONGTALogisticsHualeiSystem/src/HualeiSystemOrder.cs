@@ -78,9 +78,10 @@ namespace JSON.GTA.Logistics.HualeiSystem
 
                 this.BuyerID = string.Join(",", ces.Distinct());
             }
+            DisplayText = null;
             foreach (var item in Source.Products)
             {
-                // DisplayText is appended to, not replaced, so each reset adds the SKU text again.
+                // DisplayText is cleared above and rebuilt on each reset.
                 // Each entry is "code props/".
                 DisplayText = DisplayText + item.SkuCode + " " + item.SkuProperties + "/";
             }
@@ -555,9 +556,8 @@ namespace JSON.GTA.Logistics.HualeiSystem
                 if (_orderProduct != value)
                 {
                     _orderProduct = value;
-                    // Raises "Order", not "OrderProduct"; bindings to OrderProduct do not refresh
-                    // from this event.
-                    this.OnPropertyChanged("Order");
+                    // Raises "OrderProduct" so bindings to OrderProduct refresh.
+                    this.OnPropertyChanged("OrderProduct");
                 }
             }
         }
