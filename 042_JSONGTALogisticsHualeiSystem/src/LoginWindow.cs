@@ -119,7 +119,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
             }
             else
             {
-                ControlLibrary.MessageBoxHelper.ShowMessage(Properties.Resources.LoginError);
+                throw new Exception(Properties.Resources.LoginError);
             }
         }
 
