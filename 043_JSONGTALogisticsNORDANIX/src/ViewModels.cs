@@ -691,7 +691,7 @@ namespace JSON.GTA.Logistics.NORDANIX
                                 wc.Headers["token"] = token;
                                 wc.Headers["sign"] = sign;
                                 wc.Headers["version"] = "1.0";
-                                results = Encoding.UTF8.GetString(wc.UploadData(string.Format("{0}/order/createOrder", Helper.GetSubUri()), Encoding.UTF8.GetBytes(string.Format("body1={0}", body2))));
+                                results = Encoding.UTF8.GetString(wc.UploadData(string.Format("{0}/order/createOrder", Helper.GetSubUri()), Encoding.UTF8.GetBytes(string.Format("body1={0}", System.Net.WebUtility.UrlEncode(body2)))));
                             }
                             JObject createorder = JObject.Parse(results);
                             // 反序列化jSON字符串
@@ -700,15 +700,15 @@ namespace JSON.GTA.Logistics.NORDANIX
                                 JObject obj = createorder["body"].Value<JObject>();
                                 #region 更新客户的物流单号
                                 // These are nullable, so one null price or weight makes the whole
-                                // sum null. Unlike JsonDatas, the sums ignore quantity. For
-                                // example, one line priced 5 with a quantity of 3 adds 5 here, but
-                                // adds 15 to the value in JsonDatas.
+                                // sum null. As in JsonDatas, each line is multiplied by its
+                                // quantity. For example, one line priced 5 with a quantity of 3
+                                // adds 15.
                                 double? pc = 0;
                                 double? pw = 0;
                                 foreach (var o in order.ContainProduct)
                                 {
-                                    pc += o.ProductPrice;
-                                    pw += o.ProductWeight;
+                                    pc += o.ProductPrice * o.ProductQuantity;
+                                    pw += o.ProductWeight * o.ProductQuantity;
                                 }
                                 // The refno returned by the courier is stored as the tracking
                                 // number, and orderId is stored in the first extended field.

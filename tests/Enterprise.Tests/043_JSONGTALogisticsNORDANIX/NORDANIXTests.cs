@@ -49,7 +49,7 @@ namespace Enterprise.Tests.NORDANIX
                 Assert.Equal("appKey=key43&appSecret=secret43", server.Received(1).QueryString);
                 var request = server.Received(2);
                 Assert.Equal("/api/order/createOrder", request.Path);
-                var body1 = request.Body.Substring("body1=".Length);
+                var body1 = request.Form["body1"];
                 var sent = JObject.Parse(body1);
                 Assert.Equal("SO-43", (string)sent["referenceno"]);
                 Assert.Equal("HUB7", (string)sent["hubInCode"]);
