@@ -244,15 +244,14 @@ namespace JSON.GTA.Logistics.ImlYc
                         JObject resultJObj = JObject.Parse(Helper.GetPostData("createOrder", jsonString));
                         if (resultJObj["ask"].Value<string>().Equals("Success"))
                         {
-                            // These sums add price and weight once per line and ignore quantity.
-                            // JsonDatas does multiply weight by quantity: a line of 2 × 0.5 sends
-                            // orderWeight 1.0 but stores 0.5 here.
+                            // These sums multiply price and weight by quantity, matching the
+                            // orderWeight that JsonDatas sends.
                             double? sumProductPrice = 0;
                             double? sumProductWeight = 0;
                             foreach (var item in order.ContainProduct)
                             {
-                                sumProductPrice += item.ProductPrice;
-                                sumProductWeight += item.ProductWeight;
+                                sumProductPrice += item.ProductPrice * item.ProductQuantity;
+                                sumProductWeight += item.ProductWeight * item.ProductQuantity;
                             }
                             string orderCode = string.Empty;
                             orderCode = resultJObj["order_code"].Value<string>();
