@@ -16,9 +16,11 @@ namespace JSON.GTA.Logistics.ZENMEREL
     {
         public LoginWindowViewModels viewModels;
         ViewModels v;
+        private readonly string originalAccountId;
 
         public LoginWindow(LogisticsAccount cusCode)
         {
+            originalAccountId = cusCode?.AccountId;
             InitializeComponent();
             this.DataContext = viewModels = new LoginWindowViewModels(cusCode);
         }
@@ -71,7 +73,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
             // Accounts are fetched again and matched on AccountId, so an existing id is rejected
             // instead of being saved twice.
             v.Accounts = Helper.GetAccountLDO();
-            v.Account = v.Accounts.FirstOrDefault(s => s.AccountId == viewModels.Account.AccountId);
+            v.Account = v.Accounts.FirstOrDefault(s => s.AccountId == viewModels.Account.AccountId && s.AccountId != originalAccountId);
             if (v.Account == null)
             {
                 this.IsShowProgressBar = true;
