@@ -18,6 +18,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
     public partial class PrintLabels : BaseWindow
     {
         string[] Ids;
+        bool labelResultSet;
       /// <summary>
       /// Captured once when the window is built, so every label request from this window sends the
       /// same timestamp, and the token in GetBuildLable is derived from it.
@@ -49,6 +50,8 @@ namespace JSON.GTA.Logistics.ZENMEREL
                 JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
                 return;
             }
+            if (labelResultSet) return;
+            labelResultSet = true;
             this.DialogResult = true;
         }
 
