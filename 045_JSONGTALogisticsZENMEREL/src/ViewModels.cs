@@ -451,7 +451,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
                         // The json parameter wraps the single order object in [ ], e.g.
                         // json=[{...}].
                         String jsonParam = string.Format("appId={0}&appToken={1}&timestamp={2}&json=[{3}]",
-                            Account.AccountId, appToken, currenttimemillis, jsonData);
+                            Account.AccountId, appToken, currenttimemillis, Uri.EscapeDataString(jsonData));
 
                         #region 上传数据
                         using (System.Net.WebClient client = new System.Net.WebClient())
@@ -473,14 +473,13 @@ namespace JSON.GTA.Logistics.ZENMEREL
                                 {
 
                                     // These totals add each product's unit price and unit weight
-                                    // once, without multiplying by quantity. JsonDatas multiplies
-                                    // both by quantity.
+                                    // multiplied by quantity, matching JsonDatas.
                                     double? totalp = 0;
                                     double? totalw = 0;
                                     foreach (OrderProduct op in order.ContainProduct)
                                     {
-                                        totalp = totalp + op.ProductPrice;
-                                        totalw = totalw + op.ProductWeight;
+                                        totalp = totalp + op.ProductPrice * op.ProductQuantity;
+                                        totalw = totalw + op.ProductWeight * op.ProductQuantity;
                                     }
 
                                     string oc = item["orderCode"].Value<string>();
