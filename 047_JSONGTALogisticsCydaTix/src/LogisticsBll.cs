@@ -318,7 +318,7 @@ namespace JSON.GTA.Logistics.CydaTix
                 if (!string.IsNullOrWhiteSpace(item.HsCode))
                 {
                     json.Append("\"fxPrice\":" + item.DeclarePrice.ToString() + ","); 
-                    json.Append("\"cxGCodeA\":" + item.HsCode);
+                    json.Append("\"cxGCodeA\":\"" + JsonText(item.HsCode) + "\"");
                 }
                 else
                 {
