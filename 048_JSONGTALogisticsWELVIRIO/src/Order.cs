@@ -814,6 +814,10 @@ namespace JSON.GTA.Logistics.WELVIRIO
                         }
                         break;
                     case "ContainProduct":
+                        if (ContainProduct == null)
+                        {
+                            break;
+                        }
                         var errorMsg = string.Join("\r\n", ContainProduct.Select(o => o.Error));
                         if (!string.IsNullOrWhiteSpace(errorMsg))
                         {
