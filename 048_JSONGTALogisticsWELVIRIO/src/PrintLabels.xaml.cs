@@ -18,6 +18,8 @@ namespace JSON.GTA.Logistics.WELVIRIO
     public partial class PrintLabels : BaseWindow
     {
         string[] Ids;
+        int pendingCount;
+        bool hasFailed;
         public PrintLabels(string[] ids)
         {
             InitializeComponent();
@@ -28,22 +30,28 @@ namespace JSON.GTA.Logistics.WELVIRIO
         {
             this.IsShowProgressBar = true;
             this.ProgressMessage = "正在生成打印标签……";
+            this.pendingCount = this.Ids.Length;
+            this.hasFailed = false;
             for (var i = 0; i < this.Ids.Length; i++)
             {
-                // One background request is started per id, and every callback closes the progress
-                // bar and sets DialogResult; so the first reply to come back decides the result.
+                // One background request is started per id; the progress bar is closed and
+                // DialogResult is set only after every reply has come back.
                 ThreadProxy.Execute<String, bool>(GetBuildLable, GetPrintJsoData(this.Ids[i]), GetBuildLableCallback);
             }
         }
         void GetBuildLableCallback(ThreadProxyCallbackResult obj)
         {
-            this.IsShowProgressBar = false;
+            this.pendingCount--;
             if (obj.HasError)
             {
+                this.hasFailed = true;
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
-                return;
             }
-            this.DialogResult = true;
+            if (this.pendingCount > 0)
+                return;
+            this.IsShowProgressBar = false;
+            if (!this.hasFailed)
+                this.DialogResult = true;
         }
         /// <summary>
         /// 生成标签
