@@ -364,16 +364,15 @@ namespace JSON.GTA.Logistics.WELVIRIO
                         var o = Newtonsoft.Json.Linq.JObject.Parse(v);
                         if (o["msg"].Value<String>().Equals("OK"))
                         {
-                            // The stored totals add up unit price and weight without multiplying
-                            // by quantity, unlike the request body. For example, 2 × 1.5 kg is
-                            // recorded as 1.5.
+                            // The stored totals are weighted by quantity, as in the request body.
+                            // For example, 2 × 1.5 kg is recorded as 3.
                             double? price = 0;
                             double? weight = 0;
                             //总申报价格
                             foreach (var pro in order.ContainProduct)
                             {
-                                price = price + pro.ProductPrice;
-                                weight = weight + pro.ProductWeight;
+                                price = price + pro.ProductPrice * pro.ProductQuantity;
+                                weight = weight + pro.ProductWeight * pro.ProductQuantity;
                             }
                             // "result" holds the tracking number given by the service and becomes
                             // the order's new logistics record.
