@@ -40,10 +40,14 @@ namespace JSON.GTA.Logistics.SyveDor
                 return;
             }
             //判重
-            ordersViewModel.Accounts = AccountHelper.GetAccountLDO(Company);
+            var accounts = AccountHelper.GetAccountLDO(Company);
+            if (ordersViewModel != null)
+            {
+                ordersViewModel.Accounts = accounts;
+            }
             // When Couser is null the window is adding a new account, so an existing AccountId
             // blocks it; when editing, the match is expected and allowed.
-            var existing = ordersViewModel.Accounts.FirstOrDefault(s => s.AccountId == viewModels.Account.AccountId);
+            var existing = accounts.FirstOrDefault(s => s.AccountId == viewModels.Account.AccountId);
             if (existing != null && Couser == null)
             {
                 MessageBoxHelper.ShowDialogMessage("不能添加相同账号");
@@ -76,7 +80,10 @@ namespace JSON.GTA.Logistics.SyveDor
                 {
                     ordersViewModel.Account = ordersViewModel.Accounts.FirstOrDefault(a => a.IsDefault);
                 }
-                ordersViewModel.Account.LogistCompany = (int)Company;
+                if (ordersViewModel.Account != null)
+                {
+                    ordersViewModel.Account.LogistCompany = (int)Company;
+                }
             }
             // Setting DialogResult closes the window and makes ShowWindow return true.
             this.DialogResult = true;
