@@ -82,7 +82,7 @@ namespace JSON.GTA.Logistics.SyveDor
                 FGCustom = string.Empty,//发票：法国十人项目清关金额
                 FGoods = string.Empty,//发票：发票商品总数量
                 LogisticsWay = null,//物流方式
-                Mobile = order.Receiver.Mobile.Length < 6 ? order.Receiver.Tel : order.Receiver.Mobile,//收件人手机,
+                Mobile = (order.Receiver.Mobile?.Length ?? 0) < 6 ? order.Receiver.Tel : order.Receiver.Mobile,//收件人手机,
                 NiumenItemType = niumenItemType,//包裹类型（对应物流有文件，包裹
                 NiumenLanguage = NiumenLanguage.简体中文,//语言（英文，简体中文）
                 Number = order.Number,//订单号
