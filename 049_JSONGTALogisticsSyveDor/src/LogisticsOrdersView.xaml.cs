@@ -588,6 +588,11 @@ namespace JSON.GTA.Logistics.SyveDor
                     }
                     // Keeps the first five and the last three characters joined by a hyphen.
                     // "123456789" becomes "12345-789", and "12345678" becomes "12345-678".
+                    // Postcodes too short to hold five and three separate characters stay as they are.
+                    if (order.Postcode.Length < 8)
+                    {
+                        continue;
+                    }
                     var head = order.Postcode.Substring(0, 5);
                     var tail = order.Postcode.Substring(order.Postcode.Length - 3, 3);
                     order.Postcode = head + "-" + tail;
