@@ -142,7 +142,7 @@ namespace JSON.GTA.Logistics.RENLALOR
                 }
                 else if (accounts.Length == 2)
                 {
-                    qcAccount.Add(new QCType(accounts[1], accounts[0], true));
+                    qcAccount.Add(new QCType(accounts[0], accounts[1], true));
                 }
                 else if (accounts.Length == 3)
                 {
