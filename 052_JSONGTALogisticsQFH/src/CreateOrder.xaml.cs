@@ -278,7 +278,12 @@ namespace JSON.GTA.Logistics.QFH
             MenuItem t = (e.OriginalSource as MenuItem);
 
             // Any tag other than "Replace" falls through to find-and-replace; a click on the
-            // parent item itself has no Tag and ToString would throw.
+            // parent item itself has no Tag and is ignored.
+            if (t.Tag == null)
+            {
+                return;
+            }
+
             if (t.Tag.ToString() == "Replace")
             {
                 var value = string.Empty;
@@ -314,7 +319,7 @@ namespace JSON.GTA.Logistics.QFH
         {
             MenuItem t = (e.OriginalSource as MenuItem);
 
-            // Clicks on the parent item carry no string Tag and are ignored here, unlike the
+            // Clicks on the parent item carry no string Tag and are ignored here, as in the
             // English-name handler.
             if (t.Tag is string)
             {
