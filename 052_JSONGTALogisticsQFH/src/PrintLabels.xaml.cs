@@ -122,6 +122,7 @@ namespace JSON.GTA.Logistics.QFH
             byte[] tmpBelriren;
             using (WebClient wc = new WebClient())
             {
+                int attempts = 0;
                 while (true)
                 {
                     try
@@ -131,8 +132,9 @@ namespace JSON.GTA.Logistics.QFH
                     }
                     catch (Exception ex)
                     {
-                        if (ex.Message.Contains("404"))
+                        if (ex.Message.Contains("404") && ++attempts < 5)
                         {
+                            System.Threading.Thread.Sleep(1000);
                             continue;
                         }
                         else { throw; }
