@@ -77,6 +77,7 @@ namespace JSON.GTA.Logistics.BelbeDex
             }
             else
             {
+                IsShowProgressBar = false;
                 JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage("请先输入客户验证码及验证码后再试！");
             }
         }
@@ -96,8 +97,17 @@ namespace JSON.GTA.Logistics.BelbeDex
             {
                 if (obj.Result != null)
                 {
-                    LogisticsClientHelper.OpenUri(obj.Result.ToString());
-                    DialogResult = true;
+                    string result = obj.Result.ToString();
+                    Uri uri;
+                    if (Uri.TryCreate(result, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+                    {
+                        LogisticsClientHelper.OpenUri(result);
+                        DialogResult = true;
+                    }
+                    else
+                    {
+                        MessageBoxHelper.ShowDialogMessage(result, null);
+                    }
                 }
             }
         }
@@ -144,7 +154,7 @@ namespace JSON.GTA.Logistics.BelbeDex
                         string message = objs["message"].Value<string>();
                         string notExistsCorpbillid = objs["notExistsCorpbillid"].Value<string>();
                         // A non-empty message means some orders were not found; that text is
-                        // returned in place of a link and the callback still passes it to OpenUri.
+                        // returned in place of a link and the callback shows it as a message.
                         if (string.IsNullOrWhiteSpace(message))
                         {
                             if (filePath.Contains("http://") || filePath.Contains("https://"))
