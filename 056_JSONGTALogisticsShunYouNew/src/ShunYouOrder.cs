@@ -51,9 +51,9 @@ namespace JSON.GTA.Logistics.ShunYouNew
             this.ReProvince = Source.Receiver.Province;//省
             this.ReCity = Source.Receiver.City;//市
             this.RecipientTaxNumber = this.Source.DutyCpf;//买家身份证信息
-            // Throws a NullReferenceException if the receiver's country code is not in
+            // Country is null if the receiver's country code is not in
             // Country2Collection.Current.
-            this.Country = Country2Collection.Current.FirstOrDefault(p => p.Code == this.Source.Receiver.Country.Code).Code;//国家
+            this.Country = Country2Collection.Current.FirstOrDefault(p => p.Code == this.Source.Receiver.Country.Code)?.Code;//国家
             List<string> lstr = new List<string>();
             lstr.Add(Source.Receiver.Street);
             lstr.Add(ReCity);
