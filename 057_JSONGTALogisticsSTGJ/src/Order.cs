@@ -113,11 +113,11 @@ namespace JSON.GTA.Logistics.STGJ
             // but Tel "1234567" is kept.
             this.RecipientTelephone = Source.Receiver.Tel!=null && Source.Receiver.Tel.Length>6?Source.Receiver.Tel:Source.Receiver.Mobile;
             this.RecipientEmail = Source.Receiver.Email;
-            // When the source has no products, ContainProduct keeps its previous value, which is
-            // null on a new order. The "ContainProduct" validation and submit then throw on that
-            // null collection.
+            // When the source has no products, ContainProduct is set to an empty collection.
             if (Source.Products != null && Source.Products.Count > 0)
                 this.ContainProduct = new ObservableCollection<OrderProduct>(Source.Products.Select<LogisticsProduct2,OrderProduct>(p => new OrderProduct(p)).ToArray());
+            else
+                this.ContainProduct = new ObservableCollection<OrderProduct>();
             // These defaults are sent as pkgType and containsSpecialPackage, so every reset order
             // starts as "W" with no battery.
             this.PackageType = "W";
