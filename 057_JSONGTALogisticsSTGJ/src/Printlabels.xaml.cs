@@ -17,6 +17,7 @@ namespace JSON.GTA.Logistics.STGJ
     public partial class PrintLabels : BaseWindow
     {
         string[] Ids;
+        private bool labelsBuilt;
         
         
         
@@ -33,6 +34,7 @@ namespace JSON.GTA.Logistics.STGJ
         {
             this.IsShowProgressBar = true;
             this.ProgressMessage = "正在生成打印标签……";
+            labelsBuilt = false;
             // GetPrintJsoData runs on the UI thread before the worker starts.
             ThreadProxy.Execute<string, bool>(GetBuildLable, GetPrintJsoData(), GetBuildLableCallback);
         }
@@ -44,13 +46,17 @@ namespace JSON.GTA.Logistics.STGJ
                 MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
                 return;
             }
+            if (!labelsBuilt)
+            {
+                return;
+            }
             this.DialogResult = true;
         }
 
         /// <summary>
         /// This runs on the worker thread started by Build_Click, yet it opens a SaveFileDialog and
-        /// message boxes. It always returns false, and on success the callback sets DialogResult
-        /// regardless.
+        /// message boxes. It always returns false, and the callback sets DialogResult only when
+        /// a label file was produced.
         /// </summary>
         private bool GetBuildLable(string jsonData)
         {
@@ -109,6 +115,7 @@ namespace JSON.GTA.Logistics.STGJ
                     if (ls_Url.IsEmptyAndGreaterThanZero())
                     {
                         LogisticsClientHelper.JointPdfs(ls_Url, sfd.FileName);
+                        labelsBuilt = true;
                         if (string.IsNullOrWhiteSpace(sfd.FileName) == false && GTA.UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
                         {
                             ControlLibrary.ProcessHelper.OpenFile(sfd.FileName);
