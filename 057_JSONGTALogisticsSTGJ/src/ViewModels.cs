@@ -239,15 +239,16 @@ namespace JSON.GTA.Logistics.STGJ
 
                         if (jsonResult["code"].Value<string>().Equals("0"))
                         {
-                            // Price and weight are summed per product line and not multiplied by
-                            // quantity. For example, 2 units at 5.0 count as 5.0.
+                            // Price is summed per product line and not multiplied by quantity;
+                            // weight is multiplied by quantity. For example, 2 units priced at 5.0
+                            // count as 5.0.
                             var opTotal = new Nullable<double>(0);
 
                             var weight = new Nullable<double>(0);
                             foreach (var item in order.ContainProduct)
                             {
                                 opTotal = opTotal + item.ProductPrice;
-                                weight = weight + item.ProductWeight;
+                                weight = weight + item.ProductWeight * item.ProductQuantity;
                             }
                             var trackingNumber = jsonResult["data"].Value<string>("trackingNo");
                             order.Source.NewLogistics = new LogisticsResult2(trackingNumber,
@@ -299,9 +300,8 @@ namespace JSON.GTA.Logistics.STGJ
             var productsData = new System.Collections.ArrayList();
             foreach (var item in order.ContainProduct)
             {
-                // The quantity total is computed but never sent, and totalWeight also ignores
-                // quantity.
-                weights += item.ProductWeight;
+                // The quantity total is computed but never sent.
+                weights += item.ProductWeight * item.ProductQuantity;
                 quantity += item.ProductQuantity;
                 var pd = new { enName = item.ProductNameEn, sku = item.MerchantCode, name = item.ProductNameCn, quantity = item.ProductQuantity, specifications = "无", weight = item.ProductWeight, price = item.ProductPrice, currency = "USD", hsCode = item.ProductHsCode };
                 productsData.Add(pd);
