@@ -97,6 +97,8 @@ namespace JSON.GTA.Logistics.TELVEZO
                    }
                    else
                    {
+                       this.Dispatcher.Invoke(new Action(() =>
+                       {
 
                        #region "下载打印"                          
                        try
@@ -106,7 +108,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                            dialog.FilterIndex = 0;
                            dialog.FileName = DateTime.Now.ToString("'TELVEZO_'yyyyMMdd_HHmmss");
 
-                           // The save dialog opens on the worker thread that runs this method.
+                           // The save dialog opens on the UI thread through the Dispatcher.
                            if (dialog.ShowDialog() == true)
                            {
                                // SaveFile
@@ -123,6 +125,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                        {
                            MessageBoxHelper.ShowDialogMessage(ex.ToString(), null);
                        }
+                       }));
                        #endregion
                    }
 
