@@ -264,7 +264,7 @@ namespace JSON.GTA.Logistics.View
 
         /// <summary>
         /// This guards against starting a second background submit while one is running. It is set
-        /// inside the worker and cleared in the completion callback.
+        /// before the worker starts and cleared in the completion callback.
         /// </summary>
         private bool _isSubmitting;
         private ShopType _shopType;
@@ -572,6 +572,7 @@ namespace JSON.GTA.Logistics.View
             {
                 return;
             }
+            this._isSubmitting = true;
 
             // This count is shared with the completion callback, which uses it to decide whether
             // to offer removing submitted orders. Example: 5 selected, 2 already submitted, 1
@@ -581,8 +582,8 @@ namespace JSON.GTA.Logistics.View
                 {
 
                     int i = 0;
-                    // The flag is set inside the worker, not before BeginInvoke. A second command
-                    // that runs before the worker starts can therefore pass the check above.
+                    // The flag is already set before BeginInvoke, so a second command that runs
+                    // before the worker starts is stopped by the check above.
                     this._isSubmitting = true;
                     // Orders already submitted are left out of the total and are skipped below, so
                     // resubmitting a batch only sends the remaining orders.
@@ -897,7 +898,17 @@ namespace JSON.GTA.Logistics.View
 
             async.BeginInvoke((result) =>
             {
-                List<LogisticsAddress> logisticsAddresses = async.EndInvoke(result);
+                List<LogisticsAddress> logisticsAddresses;
+                try
+                {
+                    logisticsAddresses = async.EndInvoke(result);
+                }
+                catch (Exception ex)
+                {
+                    this.IsWaitting = false;
+                    this._dispatcher.Invoke(new Action(() => { MessageBoxHelper.ShowDialogMessage(ex.ToString()); }));
+                    return;
+                }
                 // The list is refilled through the dispatcher, because ObservableCollection bound
                 // to WPF must change on the UI thread. When the callback is already on the UI
                 // thread, the list is not updated.
@@ -918,7 +929,7 @@ namespace JSON.GTA.Logistics.View
                 }
 
                 // This runs whether or not the list was refilled. If EndInvoke throws, IsWaitting
-                // stays true.
+                // is reset in the catch above.
                 this.IsWaitting = false;
 
             },null);
