@@ -803,6 +803,10 @@ namespace JSON.GTA.Logistics.View
                                 _logisticsBLL = LogisticsBLL.CreateInstance(company);
                                 LogisticsParameter = _logisticsBLL.CreateSubmitParameters();
                                 LogisticsParameter = (SubmitParameterBase)Newtonsoft.Json.JsonConvert.DeserializeObject(LogisticsSubmitParameter, LogisticsParameter.GetType());
+                                if (LogisticsParameter is SmtOnlineDeliverySubmitParameter)
+                                {
+                                    ((SmtOnlineDeliverySubmitParameter)LogisticsParameter).NotifyIsPickupChanged += UcLogisticParmAndWayViewModel_NotifyIsPickupChanged;
+                                }
                                 if (!_logisticsBLL.HasAccount)
                                 {
                                     LogisticsChannels.Clear();
@@ -1035,7 +1039,10 @@ namespace JSON.GTA.Logistics.View
                 SeqId = SeqId,
                 ShopType = ShopType,
                 Title = Title,
-                UpdateTime = UpdateTime
+                UpdateTime = UpdateTime,
+                PlatformLogisticsRemark = PlatformLogisticsRemark,
+                PlatformLogisticsWay = PlatformLogisticsWay,
+                PlatformTrackingWebsite = PlatformTrackingWebsite
             };
             return logistics;
         }
@@ -1048,7 +1055,7 @@ namespace JSON.GTA.Logistics.View
             {
                 // Collects the message for each listed field. Empty results are dropped, and the
                 // rest are joined one per line.
-                var strs = new[] { this["Company"], this["LogisticsClientAccount"], this["LogisticsChannel"], this["TitleEx"], this["PriorityLevelEx"], this["Pickup"], this["Sender"] };
+                var strs = new[] { this["Company"], this["LogisticsClientAccount"], this["LogisticsChannel"], this["TitleEx"], this["PriorityLevelEx"], this["PickupEx"], this["SenderEx"] };
                 return string.Join(Environment.NewLine, strs.Where(e => !string.IsNullOrWhiteSpace(e)));
             }
         }
