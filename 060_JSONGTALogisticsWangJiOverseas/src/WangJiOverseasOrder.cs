@@ -188,7 +188,7 @@ namespace JSON.GTA.Logistics.WangJiOverseas
                 if (_refNo != value)
                 {
                     _refNo = value;
-                    this.OnPropertyChanged("SaleNo");
+                    this.OnPropertyChanged("RefNo");
                 }
             }
         }
