@@ -135,7 +135,7 @@ namespace JSON.GTA.Logistics.ELTENIA
             Memo = Source.Remark;
             ReferNo = Source.Number;
             TrackNum = Source.OldLogistics.TrackingNumber;
-            ProductList = new ObservableCollection<JOrderProduct>(OrderProduct);
+            ProductList = OrderProduct == null ? new ObservableCollection<JOrderProduct>() : new ObservableCollection<JOrderProduct>(OrderProduct);
         }
 
         /// <summary>
