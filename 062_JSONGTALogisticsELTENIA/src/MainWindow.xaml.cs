@@ -804,7 +804,7 @@ namespace JSON.GTA.Logistics.ELTENIA
                 }
 
                 var buyerId = order.ReferNo;
-                var orderDate = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+                var orderDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 var orderType = GestType(order.Type);
                 var recevierName = order.ReceiverName;
                 var recevierMSN = order.ReceiverPhone;
