@@ -142,13 +142,14 @@ namespace JSON.GTA.Logistics.YDQQ
                         //当前账户
                         var tmp = acc.FirstOrDefault(p => p.AccountName == v.Account.AccountName && p.AccountPwd == v.Account.AccountPwd);
                         acc.Remove(tmp);
+                        bool anyOpen = acc.Any(a => a.IsOpen);
                         List<string> lst = new List<string>();
                         for (int i = 0; i < acc.Count; i++)
                         {
                             lst.Add(acc[i].AccountName);
                             lst.Add(acc[i].AccountPwd);
                             lst.Add(acc[i].AccountToken);
-                            lst.Add(acc[i].IsOpen.ToString());
+                            lst.Add((acc[i].IsOpen || (i == 0 && !anyOpen)).ToString());
                         }
                         Helper.DeleteFile();
                         Helper.WriteAccounts(LogisticsCompany.YDQQ, true, lst.ToArray());
