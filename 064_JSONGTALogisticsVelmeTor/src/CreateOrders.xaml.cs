@@ -622,13 +622,12 @@ namespace JSON.GTA.Logistics.VelmeTor
                                         var trackNumber = doc.GetElementInnerText("billid");
                                         var reference = doc.GetElementInnerText("corpbillid");
                                         // The stored total adds the per-unit declared values
-                                        // without multiplying by count, so it can differ from the
-                                        // itemvalue total that was sent. Null values make the sum
-                                        // null.
+                                        // multiplied by count, matching the itemvalue totals that
+                                        // were sent. Null values make the sum null.
                                         double? sum = 0;
                                         foreach (var product in order.ContainProduct)
                                         {
-                                            sum += product.DeclaredValue;
+                                            sum += product.DeclaredValue * product.Count;
                                         }
                                         order.Source.NewLogistics = new LogisticsResult2(trackNumber, order.Channel.Name, sum, 0, reference, null, null, null);
                                         order.IsSubmitted = true;
