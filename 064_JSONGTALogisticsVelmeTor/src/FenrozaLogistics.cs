@@ -98,10 +98,9 @@ namespace JSON.GTA.Logistics.VelmeTor
                 WriteElement(writer, "authtoken", strs.AccountPassword);
                 WriteElement(writer, "clientid", strs.AccountId);
                 writer.WriteStartElement("GetBillidArray");
-                // A non-null PostAccountId is sent even when it is empty or whitespace, and
-                // WriteElement then writes no corpbillid at all. GetPrintLabels instead falls back
-                // to PackageCode in that case.
-                if (package.PostAccountId != null)
+                // PostAccountId is sent when it has text, otherwise PackageCode, as in
+                // GetPrintLabels.
+                if (!string.IsNullOrWhiteSpace(package.PostAccountId))
                     WriteElement(writer, "corpbillid", package.PostAccountId);
                 else
                     WriteElement(writer, "corpbillid", package.PackageCode);
