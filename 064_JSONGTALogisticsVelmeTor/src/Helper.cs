@@ -111,7 +111,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                     }
                 case LogisticsCompany.XiamenYuanboBusiness:
                     {
-                        return "http://carrier2.example/WebCOrder?";
+                        return "http://carrier2.example/APIPrice?action=getPrice";
                     }
                 case LogisticsCompany.ValtetixYundingBusiness:
                     {
