@@ -68,7 +68,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                 try
                 {
                     web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                    doc = System.Text.Encoding.UTF8.GetString(web.UploadData(Helper.GetUrl(_company) + "action=getOrderPrintLabel", System.Text.Encoding.UTF8.GetBytes(string.Format("xml={0}", printData))));
+                    doc = System.Text.Encoding.UTF8.GetString(web.UploadData(Helper.GetUrl(_company) + "action=getOrderPrintLabel", System.Text.Encoding.UTF8.GetBytes(string.Format("xml={0}", System.Net.WebUtility.UrlEncode(printData)))));
                 }
                 catch (Exception ex)
                 {
@@ -139,8 +139,15 @@ namespace JSON.GTA.Logistics.VelmeTor
                         // Turns every "br" into "br/", so bare <br> tags become self-closing, for
                         // example "<br>" becomes "<br/>". Other text containing "br" is changed
                         // too.
-                        reponseDoc.LoadXml(template.Replace("br", "br/"));
-                        var errormessage = reponseDoc.GetElementInnerText("message");
+                        string errormessage = null;
+                        try
+                        {
+                            reponseDoc.LoadXml(template.Replace("br", "br/"));
+                            errormessage = reponseDoc.GetElementInnerText("message");
+                        }
+                        catch (XmlException)
+                        {
+                        }
                         if (!string.IsNullOrWhiteSpace(errormessage))
                         {
                             JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(errormessage);
