@@ -18,6 +18,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO.Compression;
 using System.Web.Security;
+using System.Globalization;
 
 namespace JSON.GTA.Logistics.TELBEDEX
 {
@@ -227,11 +228,11 @@ namespace JSON.GTA.Logistics.TELBEDEX
                                         {
                                             // delivery_date arrives as day.month.year and its
                                             // parts are reordered to month.day.year before
-                                            // DateTime.Parse, which follows the current culture. A
+                                            // DateTime.Parse with the invariant culture, which reads them month first. A
                                             // string it rejects throws, and the catch below drops
                                             // this place.
                                             dataString = string.Format("{0}.{1}.{2}", Dates[1], Dates[0], Dates[2]);
-                                            tmp.DeliveryDate = DateTime.Parse(dataString);
+                                            tmp.DeliveryDate = DateTime.Parse(dataString, CultureInfo.InvariantCulture);
                                         }
                                     }
                                     tmp.PlaceID = json.Value<int>("place_id");
@@ -301,10 +302,13 @@ namespace JSON.GTA.Logistics.TELBEDEX
                         }
                         // Match is a substring test on the method value, not equality: with value
                         // "14", places with DeliveryId 1, 4 or 14 all pass. A city that got no
-                        // places from the carrier has no key, so the lookup throws
-                        // KeyNotFoundException; the catch below shows it and the rest of the
-                        // mapping stops.
-                        var datas = Helper.PlaceDic[matchCity].Where(t => method.Contains(t.DeliveryId.ToString()));
+                        // places from the carrier has no key and is skipped.
+                        List<Place> cityPlaces;
+                        if (!Helper.PlaceDic.TryGetValue(matchCity, out cityPlaces))
+                        {
+                            continue;
+                        }
+                        var datas = cityPlaces.Where(t => method.Contains(t.DeliveryId.ToString()));
                         if (datas != null && datas.Count() >= 1)
                         {
                             dic.Add(item, datas.ToList());
@@ -338,7 +342,12 @@ namespace JSON.GTA.Logistics.TELBEDEX
 
                         // Requires order.Method to be set; a null throws and ends the mapping
                         // through the catch below.
-                        var result = Helper.PlaceDic[tmpRuCNCity].Where(t => order.Method.Value.Contains(t.DeliveryId.ToString()));
+                        List<Place> orderPlaces;
+                        if (!Helper.PlaceDic.TryGetValue(tmpRuCNCity, out orderPlaces))
+                        {
+                            continue;
+                        }
+                        var result = orderPlaces.Where(t => order.Method.Value.Contains(t.DeliveryId.ToString()));
                         if (result != null && result.Count() >= 1)
                         {
                             order.OrderCitys = new List<Place>(result);
@@ -462,12 +471,12 @@ namespace JSON.GTA.Logistics.TELBEDEX
                             {
                                 string orderId = obj.Value<string>("order_id");
                                 string docId = obj.Value<string>("doc_id");
-                                // Sum of the unit Price of each declaration line: lines priced 100
-                                // and 50 give 150 whatever their quantities.
+                                // Sum of Price times Quantity of each declaration line: lines priced
+                                // 100 and 50 with quantities 2 and 1 give 250.
                                 double? totalMoney = 0;
                                 foreach (var item in order.DeclareInvoices)
                                 {
-                                    totalMoney += item.Price;
+                                    totalMoney += item.Price * item.Quantity;
                                 }
                                 // Needs OrderCityClass and Method set; a null throws, and the
                                 // outer catch appends its message.
