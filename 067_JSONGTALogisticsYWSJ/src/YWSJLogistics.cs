@@ -62,12 +62,12 @@ namespace JSON.GTA.Logistics.YWSJ
                 {
                     JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage("获取成功");
                     // A two-part reply is taken as tracking number and carrier number; any other
-                    // shape uses the second part only, and a reply with no comma throws.
+                    // shape uses the second part only, and a reply with no comma uses the whole reply.
                     string[] strArray = result.Split(new string[] { "," }, StringSplitOptions.None);
                     if (strArray.Length == 2)
                         return new LogisticsResult2(strArray[0], null, null, null, strArray[1], null, null, null);
                     else
-                        return new LogisticsResult2(strArray[1], null);
+                        return new LogisticsResult2(strArray.Length == 1 ? strArray[0] : strArray[1], null);
                 }
                 else
                     throw new Exception(result);
