@@ -82,9 +82,9 @@ namespace JSON.GTA.Logistics.SYBERIX
                 using (NewWebClient Client = new NewWebClient(10000))
                 {
                     Client.Headers[HttpRequestHeader.ContentType] = "application/json; charset=utf-8";
-                    // The client id and password go into the query string unencoded, with a
+                    // The client id and password are escaped into the query string, with a
                     // literal "==" appended after the client id.
-                    var data = Client.DownloadData(string.Format("{0}rest/v1/OAuth/AccessToken?clientId={1}==&password={2}&returnFormat=json", Helper.GetSubUri(), clientId, password));
+                    var data = Client.DownloadData(string.Format("{0}rest/v1/OAuth/AccessToken?clientId={1}==&password={2}&returnFormat=json", Helper.GetSubUri(), Uri.EscapeDataString(clientId ?? string.Empty), Uri.EscapeDataString(password ?? string.Empty)));
                     json = Encoding.UTF8.GetString(data);
                 }
                 var htmlJObject = JObject.Parse(json)["accessTokenResponse"].Value<JObject>();
