@@ -78,9 +78,9 @@ namespace JSON.GTA.Logistics.SYBERIX
             // Total weight is the sum of weight times quantity over all products, e.g. 0.2 × 3 +
             // 0.5 × 1 = 1.1.
             TotalWeight = 0;
-            // Source.Products must not be null here even though the check above allows it; the
+            // A null Source.Products, which the check above allows, skips the loop; the
             // loop also replaces each item built above with a fresh OrderProduct.
-            for (int i = 0; i < Source.Products.Count; i++)
+            for (int i = 0; Source.Products != null && i < Source.Products.Count; i++)
             {
                 ContainProduct[i] = new OrderProduct(Source.Products[i]);
                 TotalWeight += ContainProduct[i].ProductWeight * ContainProduct[i].ProductQuantity;
@@ -757,9 +757,9 @@ namespace JSON.GTA.Logistics.SYBERIX
                     case "ContainProduct":
 
 
-                        // ContainProduct must be non-null here; the product errors are joined
+                        // A null ContainProduct yields no error; the product errors are joined
                         // twice, once to test and once to return.
-                        if (!string.IsNullOrWhiteSpace(string.Join("\r\n", ContainProduct.Select(o => o.Error).ToArray())))
+                        if (ContainProduct != null && !string.IsNullOrWhiteSpace(string.Join("\r\n", ContainProduct.Select(o => o.Error).ToArray())))
                         {
                             return string.Join("\r\n", ContainProduct.Select(o => o.Error).ToArray());
                         }
