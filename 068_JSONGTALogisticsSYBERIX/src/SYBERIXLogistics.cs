@@ -77,7 +77,8 @@ namespace JSON.GTA.Logistics.SYBERIX
 
         private string GetPrintJsoData(string postAccountId)
         {
-            string[] company = LogisticsClientHelper.Read(Helper.Company);
+            Helper.Company = Company;
+            string[] company = LogisticsClientHelper.Read(Company);
             var token = Helper.GetToken();
             return JsonConvert.SerializeObject(new
             {
