@@ -614,7 +614,7 @@ namespace JSON.GTA.Logistics.SYBERIX
                     province = order.RecipientProvince,
                     telephone = order.RecipientTelephone,
                     address1 = order.RecipientAddress1,
-                    address2 = (order.RecipientAddress1 + order.RecipientAddress2),
+                    address2 = order.RecipientAddress2,
                     house_number = order.RecipientHouseNo
                 },
                 product = orderProducts
