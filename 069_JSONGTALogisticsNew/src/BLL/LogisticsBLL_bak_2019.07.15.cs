@@ -362,7 +362,7 @@ namespace JSON.GTA.LogisticsNew.BLL
                     // A configuration containing "SinceTheSend" means self-delivery. Fixed
                     // domestic carrier values are sent, and the order's domestic carrier and
                     // tracking number are ignored.
-                    if (channel.LogisticsConfiguration.Contains("SinceTheSend"))
+                    if (channel.LogisticsConfiguration?.Contains("SinceTheSend") == true)
                     {
                         data.ConfigInfo.Add(new ConfigInfo { Identity = "domesticLogisticsCompany", ConfigValue = "自送" });
                         data.ConfigInfo.Add(new ConfigInfo { Identity = "domesticLogisticsCompanyId", ConfigValue = "-10000" });
