@@ -20,8 +20,8 @@ namespace JSON.GTA.LogisticsNew.Converter
             if (value != null)
             {
                 var configs = JsonConvert.DeserializeObject<LogisticsConfig[]>(value.ToString());
-                // A JSON "null" deserialises to a null array, and Where would then throw.
-                return string.Join(Environment.NewLine, configs.Where(s => !string.IsNullOrWhiteSpace(s.Title)).Select(s => s.Title + "：" + s.Value));
+                // A JSON "null" deserialises to a null array, which is treated as empty.
+                return string.Join(Environment.NewLine, (configs ?? new LogisticsConfig[0]).Where(s => !string.IsNullOrWhiteSpace(s.Title)).Select(s => s.Title + "：" + s.Value));
             }
             return null;
         }
