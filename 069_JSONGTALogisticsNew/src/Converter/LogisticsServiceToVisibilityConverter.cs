@@ -25,13 +25,12 @@ namespace JSON.GTA.LogisticsNew.Converter
                 var serviceId = (int)value;
                 //海外仓(D2P)and(揽件方式:揽件)   可见 
                 var logistic = LogisticsBLL.CreateInstance().LogisticsDatas.FirstOrDefaultForThread(s => s.SeqId == serviceId);
-                if (logistic != null && logistic.LogisticsCompany == LogisticAPIType.Warehouse)
+                if (logistic != null && logistic.LogisticsCompany == LogisticAPIType.Warehouse && !string.IsNullOrWhiteSpace(logistic.LogisticsConfiguration))
                 {
-                    // Unlike the undeliverable converter, there is no blank check on
-                    // LogisticsConfiguration here, so a blank or null configuration string reaches
+                    // A blank or null configuration string gives Collapsed without reaching
                     // the deserialiser.
                     var config = JsonConvert.DeserializeObject<LogisticsConfig[]>(logistic.LogisticsConfiguration);
-                    var ispick = config.FirstOrDefault(s => s.Code == "IsPickup");
+                    var ispick = config?.FirstOrDefault(s => s.Code == "IsPickup");
                     // The comparison is an exact, case-sensitive string match.
                     if (ispick?.Value == "WareHouse")
                     {
