@@ -189,9 +189,9 @@ namespace JSON.GTA.LogisticsNew.LogisticsAPI
                     var response = ApiHelper.GetQmApi(currentShop).CainiaoGlobalLogisticsCarrierQuerylist(request);
                     ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(), response);
                     ApiHelper.HandleError(response, currentShop);
-                    // If mapping returns null, the cache becomes null and the next call's Any()
-                    // throws, which the empty catch hides, so null is returned from then on.
-                    CarrierModels = LogisticsMapping.Mapping(response)?.OrderBy(s => s.CourierName)?.ToList();
+                    // If mapping returns null, the cache is left empty so the next call asks the
+                    // service again.
+                    CarrierModels = LogisticsMapping.Mapping(response)?.OrderBy(s => s.CourierName)?.ToList() ?? new List<JSON.GTA.Entity.AliWarehouse.LogisticsCarrierModel>();
                 }
             }
             catch (Exception)
