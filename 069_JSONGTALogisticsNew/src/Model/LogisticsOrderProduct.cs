@@ -244,8 +244,8 @@ namespace JSON.GTA.LogisticsNew.Model
                     _productDeclareTotalAmount = value;
                     // Setting the total also derives the unit price from ProductNum, so ProductNum
                     // must be set first. For example, 25 over 4 gives 6.25. A ProductNum of 0
-                    // yields Infinity, or NaN when the total is 0.
-                    this.ProductDeclareAmount = Math.Round((_productDeclareTotalAmount / ProductNum), 2);
+                    // leaves the unit price at 0.
+                    this.ProductDeclareAmount = ProductNum != 0 ? Math.Round((_productDeclareTotalAmount / ProductNum), 2) : 0d;
                     // Notification for the total is raised after ProductDeclareAmount has already
                     // announced its own change.
                     OnPropertyChanged("ProductDeclareTotalAmount");
