@@ -6,7 +6,7 @@ namespace JSON.GTA.LogisticsNew.Model
     /// <summary>
     /// 打印发票
     /// </summary>
-    public class PrintInvoiceSettingModel
+    public class PrintInvoiceSettingModel : INotifyPropertyChanged
     {
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
