@@ -1125,9 +1125,9 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             // null check; the "SelectChannel" validation rule is what reports it as missing.
             info.LogisticsChannelName = this.SelectChannel.Title;
             info.LogisticsCompany = (int) this.SelectCompany;
-            // SelectLabel starts as PrintTemplate.Empty and is never compared with null here, so a
-            // label lookup in SetInfo that found nothing leaves it null and makes this line throw.
-            if (!this.SelectLabel.IsEmpty)
+            // SelectLabel starts as PrintTemplate.Empty, but a label lookup in SetInfo that found
+            // nothing leaves it null, so it is checked for null as well as for Empty.
+            if (this.SelectLabel != null && !this.SelectLabel.IsEmpty)
             {
                 info.LabelId = this.SelectLabel.SeqId;
             }
