@@ -69,9 +69,9 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                                 if (!string.IsNullOrWhiteSpace(this.AddressInfo.Province))
                                 {
                                     // Spins until the load started by the SelectProvinces setter
-                                    // assigns Citys. If no province matched, SelectProvinces is
+                                    // assigns Citys or ends. If no province matched, SelectProvinces is
                                     // null, no load was started, and the loop is skipped.
-                                    while (this.Citys == null && this.SelectProvinces != null)
+                                    while (this.Citys == null && this.SelectProvinces != null && _citysLoading)
                                     {
                                     }
                                     // Citys can still be null here if the province was not found
@@ -89,7 +89,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                                     // Same wait as for cities: the SelectCity setter starts the
                                     // county load, so counties can only be looked up after Countys
                                     // is assigned.
-                                    while (this.Countys == null && this.SelectCity != null)
+                                    while (this.Countys == null && this.SelectCity != null && _countysLoading)
                                     {
                                     }
                                     if (this.Countys != null)
@@ -108,7 +108,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                             {
                                 if (!string.IsNullOrWhiteSpace(this.AddressInfo.Province))
                                 {
-                                    while (this.Citys == null && this.SelectProvinces != null)
+                                    while (this.Citys == null && this.SelectProvinces != null && _citysLoading)
                                     {
                                     }
                                     if (this.Citys != null)
@@ -121,7 +121,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                             {
                                 if (!string.IsNullOrWhiteSpace(this.AddressInfo.City))
                                 {
-                                    while (this.Countys == null && this.SelectCity != null)
+                                    while (this.Countys == null && this.SelectCity != null && _countysLoading)
                                     {
                                     }
                                     if (this.Countys != null)
@@ -255,6 +255,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
         }
 
         private List<Regions> _citys;
+        private volatile bool _citysLoading;
         public List<Regions> Citys
         {
             get
@@ -272,6 +273,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
         }
 
         private List<Regions> _countys;
+        private volatile bool _countysLoading;
         public List<Regions> Countys
         {
             get
@@ -328,6 +330,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                         this.IsWaiting = true;
                         this.WaitMessage = "正在加载，请稍后...";
 
+                        _citysLoading = true;
                         ThreadProxy.Execute(() => {
                             // Citys is assigned from the worker thread, so its change notification
                             // is raised off the UI thread.
@@ -336,6 +339,7 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                         {
                             // WaitMessage is left as set and only IsWaiting is cleared. A failed
                             // load leaves Citys unchanged.
+                            _citysLoading = false;
                             this.IsWaiting = false;
                             if(result.HasError)
                             {
@@ -368,11 +372,13 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                         this.IsWaiting = true;
                         this.WaitMessage = "正在加载，请稍后...";
 
+                        _countysLoading = true;
                         ThreadProxy.Execute(() =>
                         {
                             Countys = GetRegions(value.Id, true).ToList();
                         }, result =>
                         {
+                            _countysLoading = false;
                             this.IsWaiting = false;
                             if (result.HasError)
                             {
