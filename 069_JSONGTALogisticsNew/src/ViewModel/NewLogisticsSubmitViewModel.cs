@@ -208,7 +208,8 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                     info.SelectChannel = Enumerable.FirstOrDefault<JSON.GTA.LogisticsNew.Model.LogisticsChannel>(this.CompanyInfo.LogisticsChannels, delegate (JSON.GTA.LogisticsNew.Model.LogisticsChannel o) {
                         // The buyer's service name is looked up in the mapping, and the channel
                         // whose Title equals the mapped value is chosen.
-                        return o.Title == dictionary[info.BuyerLogisticsServiceName];
+                        string mapped;
+                        return (info.BuyerLogisticsServiceName != null) && dictionary.TryGetValue(info.BuyerLogisticsServiceName, out mapped) && (o.Title == mapped);
                     });
                     flag = null != info.SelectChannel;
                     // SelectChannelCode is written only when a channel matched. Otherwise the
