@@ -241,8 +241,8 @@ namespace JSON.GTA.LogisticsNew.Views
         /// <param name="target"></param>
         public void Clone(LogistucsChannelRuleModel source, LogistucsChannelRuleModel target)
         {
-            // Shallow copy: reference-typed properties such as OrderFilter and LogisticsIds end up
-            // shared between source and target.
+            // Shallow copy except OrderFilter, which gets its own object: other reference-typed
+            // properties such as LogisticsIds end up shared between source and target.
             var props = source.GetType().GetProperties();
             var t_type = target.GetType();
             foreach (var p in props)
@@ -254,6 +254,18 @@ namespace JSON.GTA.LogisticsNew.Views
                     p2.SetValue(target, p.GetValue(source, null), null);
                 }
             }
+            if (source.OrderFilter != null)
+            {
+                var filter = new Entity.Filter.OrderFilterModel();
+                foreach (var fp in filter.GetType().GetProperties())
+                {
+                    if (fp.CanRead && fp.GetSetMethod() != null && fp.GetIndexParameters().Length == 0)
+                    {
+                        fp.SetValue(filter, fp.GetValue(source.OrderFilter, null), null);
+                    }
+                }
+                target.OrderFilter = filter;
+            }
         }
 
         public bool Save()
@@ -262,8 +274,7 @@ namespace JSON.GTA.LogisticsNew.Views
             // shows.
             var entity = new LogistucsChannelRuleModel();
             Clone(RuleInfo, entity);
-            // Because the copy is shallow, this also sets ShopType on RuleInfo's OrderFilter
-            // object.
+            // The copy has its own OrderFilter object, so RuleInfo's filter keeps its ShopType.
             entity.OrderFilter.ShopType = ShopType;
             return RuleBLL.SaveRuleData(entity);
         }
