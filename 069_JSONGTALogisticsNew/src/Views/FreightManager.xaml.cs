@@ -108,8 +108,10 @@ namespace JSON.GTA.LogisticsNew.Views
             // Nothing is copied if the name input dialog is cancelled.
             if (InputDialog.ShowInputDialog("模版名称", ref text))
             {
-                // SeqId 0 makes the save create a new template; this changes the row's own object,
-                // so the listed item shows the new name and id until refreshed.
+                // SeqId 0 makes the save create a new template; the row's own object is changed
+                // for the save and its id and name are restored once the save has finished.
+                var originalSeqId = freight.SeqId;
+                var originalName = freight.Name;
                 freight.SeqId = 0;
                 freight.Name = text;
                 _logisticsBLL.IsWaiting = true;
@@ -119,6 +121,8 @@ namespace JSON.GTA.LogisticsNew.Views
                     _logisticsBLL.SaveFreightData(freight);
                 }, result =>
                 {
+                    freight.SeqId = originalSeqId;
+                    freight.Name = originalName;
                     _logisticsBLL.IsWaiting = false;
                     _logisticsBLL.WaitMessage = string.Empty;
                     if (result.HasError)
