@@ -1012,9 +1012,8 @@ namespace JSON.GTA.LogisticsNew.Views
                     foreach (var product in item.DeclareProducts)
                     {
                         // The Contains check keeps the store code from being appended twice when
-                        // this is run again. A null CategoryEnDesc or StoreCode would make
-                        // Contains throw.
-                        if (!product.CategoryEnDesc.Contains(product.StoreCode))
+                        // this is run again. A null CategoryEnDesc would make Contains throw.
+                        if (!String.IsNullOrWhiteSpace(product.StoreCode) && !product.CategoryEnDesc.Contains(product.StoreCode))
                         {
                             if (!String.IsNullOrWhiteSpace(product.StoreCode))
                                 product.CategoryEnDesc = product.CategoryEnDesc + "(" + product.StoreCode + ")";
