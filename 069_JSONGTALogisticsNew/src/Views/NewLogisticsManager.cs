@@ -644,8 +644,9 @@ namespace JSON.GTA.LogisticsNew.Views
                         // share, rounded to 2 places. For example, products of 30 and 70 (old
                         // total 100) become 60 and 140 when the new total is 200. Because each
                         // share is rounded separately, the sum can differ from the new total by a
-                        // few cents.
-                        product.ProductDeclareTotalAmount = Math.Round((product.ProductDeclareTotalAmount / oldDeclareAmount) * declareAmount, 2);
+                        // few cents. An old total of 0 gives no shares, so the new total is split
+                        // evenly.
+                        product.ProductDeclareTotalAmount = oldDeclareAmount == 0 ? Math.Round(declareAmount / item.DeclareProducts.Count, 2) : Math.Round((product.ProductDeclareTotalAmount / oldDeclareAmount) * declareAmount, 2);
                     }
                 }
             }
