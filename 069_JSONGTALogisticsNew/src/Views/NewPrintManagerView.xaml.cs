@@ -40,6 +40,10 @@ namespace JSON.GTA.LogisticsNew.Views
         private void save_Click(object sender, RoutedEventArgs e)
         {
             //格式验证
+            if (this.viewModel.CompanyInfo == null)
+            {
+                return;
+            }
             string error = string.Join("\r\n", this.viewModel.CompanyInfo.PrintConfig.Where(o => !string.IsNullOrWhiteSpace(o.Error))
                 .Select(o => o.Error));
             // Any config with a non-blank Error blocks the save; all such messages are shown
@@ -310,7 +314,7 @@ namespace JSON.GTA.LogisticsNew.Views
                 IsWaiting = false;
                 WaitMessage = "";
                 // Load errors are only shown; CompanyInfo stays null, so later uses of PrintConfig
-                // or Save will fail.
+                // will fail and Save does nothing.
                 if (obj.HasError)
                 {
                     JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
