@@ -62,13 +62,18 @@ namespace JSON.GTA.LogisticsNew.Views
             viewModel.WaitMessage = "正在打印，请稍后...";
 
             // Print runs off the UI thread while the wait overlay is shown; the dialog closes with
-            // true even if Print failed, because the result is not checked.
+            // true only when Print completed, otherwise the error is shown and the dialog stays open.
             JSON.GTA.Utilities.ThreadProxy.Execute(() =>
             {
                 viewModel.Print();
             }, (result) =>
             {
                 viewModel.IsWaiting = false;
+                if (result.HasError)
+                {
+                    MessageBox.Show(this, result.Error.Message);
+                    return;
+                }
                 this.DialogResult = true;
             });
         }
