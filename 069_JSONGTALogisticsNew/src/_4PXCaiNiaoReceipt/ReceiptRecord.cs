@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 
@@ -110,15 +111,44 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
                 // items still notifies and recomputes the weight.
                 if (_packages != value)
                 {
+                    if (_packages != null)
+                    {
+                        _packages.CollectionChanged -= Packages_CollectionChanged;
+                        foreach (var item in _packages.OfType<INotifyPropertyChanged>())
+                            item.PropertyChanged -= Package_PropertyChanged;
+                    }
                     _packages = value;
+                    if (_packages != null)
+                    {
+                        _packages.CollectionChanged += Packages_CollectionChanged;
+                        foreach (var item in _packages.OfType<INotifyPropertyChanged>())
+                            item.PropertyChanged += Package_PropertyChanged;
+                    }
                     OnPropertyChanged(nameof(Packages));
 
-                    // The weight is summed only when the collection itself is replaced. Adding,
-                    // removing or editing items inside it does not update the total. For example,
+                    // The weight is summed when the collection is replaced, and again when items
+                    // are added, removed or report a change. For example,
                     // packages of 1.2 and 0.8 give 2.0.
                     TotalWeight = Packages.Sum(p => p.Weight);
                 }
             }
+        }
+
+        private void Packages_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.OldItems != null)
+                foreach (var item in e.OldItems.OfType<INotifyPropertyChanged>())
+                    item.PropertyChanged -= Package_PropertyChanged;
+            if (e.NewItems != null)
+                foreach (var item in e.NewItems.OfType<INotifyPropertyChanged>())
+                    item.PropertyChanged += Package_PropertyChanged;
+            TotalWeight = _packages.Sum(p => p.Weight);
+        }
+
+        private void Package_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (_packages != null)
+                TotalWeight = _packages.Sum(p => p.Weight);
         }
 
         /// <summary>
