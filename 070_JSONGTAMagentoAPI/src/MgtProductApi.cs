@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Globalization;
 using System.ServiceModel;
 using JSON.GTA.Exceptions;
 using JSON.GTA.Magento.API.MagentoService;
@@ -136,7 +137,7 @@ namespace JSON.GTA.Magento.API
                         result.Stock = (MgtProductStock)byte.Parse(stocks[0].is_in_stock);
                         // Quantity arrives as decimal text and is truncated toward zero, so
                         // "12.0000" gives 12 and "3.9" gives 3.
-                        result.Quantity = (int)double.Parse(stocks[0].qty);
+                        result.Quantity = (int)double.Parse(stocks[0].qty, CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -276,9 +277,9 @@ namespace JSON.GTA.Magento.API
                         result[i].ImageSizeX = ApiConverter.ToInt32(info.additional_fields[i].image_size_x);
                         result[i].ImageSizeY = ApiConverter.ToInt32(info.additional_fields[i].image_size_y);
                         result[i].MaxCharacters = ApiConverter.ToInt32(info.additional_fields[i].max_characters);
-                        // Price is parsed with the current culture and throws when the text is
+                        // Price is parsed with the invariant culture and throws when the text is
                         // missing or not a number.
-                        result[i].Price = double.Parse(info.additional_fields[i].price);
+                        result[i].Price = double.Parse(info.additional_fields[i].price, CultureInfo.InvariantCulture);
                         result[i].PriceType = ApiConverter.ToPriceType(info.additional_fields[i].price_type);
                         result[i].Sku = info.additional_fields[i].sku;
                         result[i].SortOrder = ApiConverter.ToInt32(info.additional_fields[i].sort_order);
@@ -908,7 +909,7 @@ namespace JSON.GTA.Magento.API
         {
             try
             {
-                foreach (int item in GetProductLink(productId, type))
+                foreach (int item in GetProductLink(productId, type) ?? new int[0])
                 {
                     RemoveLink(productId, item, type);
                 }
