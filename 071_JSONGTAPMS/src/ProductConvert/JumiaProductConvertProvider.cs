@@ -165,7 +165,7 @@ namespace JSON.GTA.PMS.ProductConvert
 			// Seller SKUs join with ";", so "A1" and "B2" give "A1;B2". A null SKU leaves an empty
 			// segment.
 			IEnumerable<string> strs1 = (productVariants != null ? ((IEnumerable<JumiaProductVariant>)productVariants).Select<JumiaProductVariant, string>((JumiaProductVariant t) => t.SellerSku) : null);
-			pMSProduct3.Sku = string.Join(";", strs1);
+			pMSProduct3.Sku = (strs1 != null ? string.Join(";", strs1) : null);
 			PMSProduct pMSProduct4 = pMSProduct;
 			ReadOnlyCollection<JumiaProductVariant> productVariants1 = jumiaProduct.ProductVariant;
 			// Stock is the total over all variants, so quantities 3 and 4 give 7.
