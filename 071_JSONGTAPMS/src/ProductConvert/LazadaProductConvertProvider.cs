@@ -111,7 +111,9 @@ namespace JSON.GTA.PMS.ProductConvert
 					// JsonConvert.SerializeObject.
 					if (!pdmProduct.Expand7.IsEmpty())
 					{
-						obj.SkuVariationInfo = new ReadOnlyCollection<LazadaVariationInfo>(JsonConvert.DeserializeObject<List<LazadaVariationInfo>>(pdmProduct.Expand7));
+						var variationInfo = JsonConvert.DeserializeObject<List<LazadaVariationInfo>>(pdmProduct.Expand7);
+						if (variationInfo != null)
+							obj.SkuVariationInfo = new ReadOnlyCollection<LazadaVariationInfo>(variationInfo);
 					}
 				}
 				#region 类目属性
