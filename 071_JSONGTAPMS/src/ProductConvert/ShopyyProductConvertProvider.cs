@@ -19,7 +19,8 @@ namespace JSON.GTA.PMS.ProductConvert
             pro.ShopId = pdmProduct.ShopId;
             pro.Detail = pdmProduct.Detail;
             List<Shopyy.Entity.ShopyyProImage> image = new List<Shopyy.Entity.ShopyyProImage>();
-            // pdmProduct.Images is enumerated with no null check, so it must be non-null here.
+            // A null pdmProduct.Images yields no images.
+            if (pdmProduct.Images != null)
             foreach (var item in pdmProduct.Images)
             {
                 image.Add(new Shopyy.Entity.ShopyyProImage(item));
@@ -88,7 +89,7 @@ namespace JSON.GTA.PMS.ProductConvert
                             }
                             if (skuOptions.ContainsKey(propItem.PropertyName))
                             {
-                                if (!skuOptions[propItem.PropertyName].Contains(propItem.PropertyValueName))
+                                if (!skuOptions[propItem.PropertyName].Split(',').Contains(propItem.PropertyValueName))
                                 {
                                     skuOptions[propItem.PropertyName] = skuOptions[propItem.PropertyName] + "," + propItem.PropertyValueName;
                                 }
@@ -162,7 +163,7 @@ namespace JSON.GTA.PMS.ProductConvert
                 pro.GoodsTags = pdmProduct.Expand1;
                 pro.GroupCode = pdmProduct.Expand2;
                 pro.MiniDetail = pdmProduct.Expand3;
-                if (!string.IsNullOrWhiteSpace(pdmProduct.Expand4))
+                if (!string.IsNullOrWhiteSpace(pdmProduct.Expand4) && pdmProduct.Expand4.Trim() != "null")
                 {
                     pro.ContactProducts = new System.Collections.ObjectModel.ReadOnlyCollection<Shopyy.Entity.ShopyyContactProduct>(
                         Newtonsoft.Json.JsonConvert.DeserializeObject<List<Shopyy.Entity.ShopyyContactProduct>>(pdmProduct.Expand4));
@@ -178,7 +179,7 @@ namespace JSON.GTA.PMS.ProductConvert
                     pro.VisitCounts = int.Parse(buyCount[2]);
                     pro.ListOrder = int.Parse(buyCount[3]);
                 }
-                if (!string.IsNullOrWhiteSpace(pdmProduct.Expand7))
+                if (!string.IsNullOrWhiteSpace(pdmProduct.Expand7) && pdmProduct.Expand7.Trim() != "null")
                 {
                     pro.SkuOptions = new System.Collections.ObjectModel.ReadOnlyCollection<Shopyy.Entity.ShopyySkuOption>(
                         Newtonsoft.Json.JsonConvert.DeserializeObject<List<Shopyy.Entity.ShopyySkuOption>>(pdmProduct.Expand7));
@@ -285,7 +286,7 @@ namespace JSON.GTA.PMS.ProductConvert
                             StoreCode = shopyy.SkuPropertys[i].SkuCode,
                             Stock = shopyy.SkuPropertys[i].SkuStock,
                             Price = shopyy.SkuPropertys[i].SkuPrice,
-                            Image = shopyy.SkuPropertys[i].SkuImages.ImageUri,
+                            Image = shopyy.SkuPropertys[i].SkuImages?.ImageUri,
                             CostPrice = shopyy.SkuPropertys[i].CostPrice,
                             MarketPrice = shopyy.SkuPropertys[i].MarketPrice,
                             IsInstock = shopyy.SkuPropertys[i].IsInstock,
