@@ -61,7 +61,7 @@ namespace JSON.GTA.PMS.ProductConvert
 
                     // Only the first two SKU properties are mapped, the first to colour and the
                     // second to size; any third or later property is dropped.
-                    for(int i = 0;i < item.SkuPropertyList.Length; i++)
+                    for(int i = 0;i < (item.SkuPropertyList?.Length ?? 0); i++)
                     {
                         if (i == 0)
                             variant.Color = item.SkuPropertyList[i].PropertyValueName;//规格1对应颜色
