@@ -51,8 +51,8 @@ namespace JSON.GTA.PMS.View
             {
                 MessageBoxHelper.ShowMessage("没有可以导入的店铺！");
                 // Setting DialogResult inside the constructor, before the window is shown, throws
-                // in WPF.
-                this.DialogResult = false;
+                // in WPF, so the result is set once the window has loaded.
+                this.Loaded += (s, e) => this.DialogResult = false;
             }
         }
 
