@@ -63,8 +63,11 @@ namespace JSON.GTA.Shopee.BatchEdit
                         countError++;
                     }
                 }
-                catch (SaveProductImagesErrorException)
+                catch (SaveProductImagesErrorException ex)
                 {
+                    errorUload.Add(((item.ProductId) ?? item.ProLocalId).ToString());
+                    saveImageErroMes.AppendLine(ex.Message);
+                    countError++;
                    
                 }
                 catch (Exception ex)
