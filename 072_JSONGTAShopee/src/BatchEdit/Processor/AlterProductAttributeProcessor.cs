@@ -289,16 +289,12 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                 {
                     this._attributeList = value;
                     this.OnPropertyChanged("AttributeList");
-                    // A new list picks its first attribute only when none is chosen yet.
-                    if (value != null && this.SelectedAttribute == null)
+                    // A new list picks its first attribute when none is chosen yet or the chosen one is not in it.
+                    if (value == null || this.SelectedAttribute == null || !value.Any(s => s.Id == this.SelectedAttribute.Id))
                     {
-                        this.SelectedAttribute = value.FirstOrDefault();
-                    }
-                    else
-                    {
-                        // The null write here is ignored by the setter, so an earlier choice
-                        // stays.
-                        this.SelectedAttribute = null;
+                        // The field is written directly, since the setter ignores null writes.
+                        this._selectedAttribute = value != null ? value.FirstOrDefault() : null;
+                        this.OnPropertyChanged("SelectedAttribute");
                     }
                 }
             }
@@ -467,6 +463,10 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
             // The attributes are fetched on this thread, so the saved values can be laid onto a
             // fresh instance of the same attribute.
             var attr = ProductCategoryBLL.CreateInstance(this.CurrentShop).GetAttrs(this.SelectedCategoryId.Value, false).FirstOrDefault(s => s.Id == attrId);
+            if (attr == null)
+            {
+                return;
+            }
             switch (attr.InputType)
             {
                 case AttributeInputType.DropDown:
