@@ -76,8 +76,8 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <returns>错误信息，如果没有错误则返回null或空字符串</returns>
         protected override string VerifyArgument(ProductLogisticssArgument argument)
         {
-            // Checks only that the list has entries, not that any of them has IsEnabled set.
-            if (argument != null && (argument.ShopeeLogisticss?.Any() == true))
+            // Checks that at least one entry in the list has IsEnabled set.
+            if (argument != null && (argument.ShopeeLogisticss?.Any(l => l != null && l.IsEnabled) == true))
             {
                 return string.Empty;
             }
