@@ -60,9 +60,9 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                                 variation[0].Name = argument.Name;
                             }
                             var variationValues = new List<VariationValue>();
-                            // When the dimension has no values, variationValues stays empty and
-                            // the dimension is cleared instead of filled.
-                            if (variation[0].Values.Any())
+                            // When the dimension has no values, it is filled with the entered
+                            // values.
+                            if (variation[0].Values.Any() || argument.OptionValues.Any())
                             {
                                 //去掉空值添加到当前规格记录
                                 variationValues.AddRange(variation[0].Values.Where(s=>!string.IsNullOrWhiteSpace(s.Value)));
@@ -127,7 +127,7 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                                 variation[1].Name = argument.Name;
                             }
                             var variationValues = new List<VariationValue>();
-                            if (variation[1].Values.Any())
+                            if (variation[1].Values.Any() || argument.OptionValues.Any())
                             {
                                 //去掉空值添加到当前规格记录
                                 variationValues.AddRange(variation[1].Values.Where(s => !string.IsNullOrWhiteSpace(s.Value)));
@@ -282,12 +282,12 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
             else if (layer == dimvalue.Count - 1)//最后一维
             {
                 // An empty last dimension gives one combination per first value, without a second
-                // value or old values. A null curstring would throw here.
+                // value or old values. A null curstring gives no first value.
                 if (dimvalue[layer].Count == 0)
                 {
                     result.Add(new ShopeeVariation()
                     {
-                        VariationValue1 = curstring.Value
+                        VariationValue1 = curstring?.Value
                     });
                 }
                 else
@@ -296,8 +296,8 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                     {
                         result.Add(new ShopeeVariation()
                         {
-                            VariationValue1 = curstring.Value,
-                            OldValue1 = curstring.OldValue,
+                            VariationValue1 = curstring?.Value,
+                            OldValue1 = curstring?.OldValue,
                             VariationValue2 = dimvalue?[layer]?[i]?.Value,
                             OldValue2 = dimvalue?[layer]?[i]?.OldValue,
                         });
