@@ -222,10 +222,11 @@ namespace JSON.GTA.Shopee.CustomControls
                     // Newline-separated lines are joined back with commas and stored in both the
                     // box and the cache. Typing still does nothing at this point, because
                     // TextChanged fires before the flag is restored, so the explicit refresh below
-                    // is what applies the new terms. If the box is blank, the cache keeps its
-                    // previous value.
+                    // is what applies the new terms. If the box is blank, the cache is cleared.
                     this._searchText.Text = searchContext = string.Join(",", _searchText.Text.SplitExt("\r\n"));
                 }
+                else
+                    searchContext = string.Empty;
                 this._searchText.ToolTip = "多个搜索请用逗号分隔开";
                 this.listView.Refresh();
             }
