@@ -74,10 +74,20 @@ namespace JSON.GTA.Shopee.CustomControls
         // twice. A null or empty value clears the selection.
         if (LinqExtension.IsEmptyAndGreaterThanZero<ProductAttrValue>(e.NewValue as IEnumerable<ProductAttrValue>))
         {
-            foreach (var item in (e.NewValue as IEnumerable<ProductAttrValue>))
+            var newItems = (e.NewValue as IEnumerable<ProductAttrValue>).ToList();
+            foreach (var old in o.PART_ListBox.SelectedItems.OfType<ProductAttrValue>().ToList())
             {
-                // Existing selections that are absent from the new value are kept, so a smaller
-                // set does not narrow the list box selection.
+                if (!newItems.Any(p => p.DisplayValueName == old.DisplayValueName && p.Id == old.Id))
+                {
+                    o.IsRemove = true;
+                    o.PART_ListBox.SelectedItems.Remove(old);
+                    o.IsRemove = false;
+                }
+            }
+            foreach (var item in newItems)
+            {
+                // Existing selections that are absent from the new value are removed above, so a
+                // smaller set narrows the list box selection.
                 if (o.PART_ListBox.SelectedItems.OfType<ProductAttrValue>().IndexOf(p => (p.DisplayValueName == item.DisplayValueName && p.Id == item.Id)) < 0)
                 {
                     o.PART_ListBox.SelectedItems.Add(item);
