@@ -661,12 +661,18 @@ namespace JSON.GTA.Shopee.CustomControls
         //预售期限输入验证
         private void toDays_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Pre-order ship days are clamped to the category's MinDay..MaxDay range on every text
-            // change. Example: with a range of 7..30, typing 3 becomes 7. Cross-border stores are
-            // not clamped here.
+            // Pre-order ship days are clamped to the category's MaxDay on every text change, and to
+            // MinDay once the box loses keyboard focus. Example: with a range of 7..30, typing 3
+            // becomes 7 on leaving the box. Cross-border stores are not clamped here.
+            var box = sender as TextBox;
+            if (box != null && box.IsKeyboardFocused)
+            {
+                box.LostKeyboardFocus -= toDays_LostKeyboardFocus;
+                box.LostKeyboardFocus += toDays_LostKeyboardFocus;
+            }
             if (_viewModel.Product != null && _viewModel.Product.IsPreorder && _viewModel.CurrentShop.StoreType != StoreType.CrossBoarder)
             {
-                if (_viewModel.Product.ShipToDays < _viewModel.categoryBLL.MinDay)
+                if (_viewModel.Product.ShipToDays < _viewModel.categoryBLL.MinDay && !(box != null && box.IsKeyboardFocused))
                 {
                     _viewModel.Product.ShipToDays = _viewModel.categoryBLL.MinDay;
                 }
@@ -675,6 +681,11 @@ namespace JSON.GTA.Shopee.CustomControls
                     _viewModel.Product.ShipToDays = _viewModel.categoryBLL.MaxDay;
                 }
             }
+        }
+
+        private void toDays_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            toDays_TextChanged(null, null);
         }
 
         /// <summary>
@@ -1217,10 +1228,10 @@ namespace JSON.GTA.Shopee.CustomControls
                         //修改图片
                         foreach (var item in _viewModel.Product.VariationAttr[0].Values)
                         {
-                            if (!string.IsNullOrWhiteSpace(item.CustomImage?.ImageUri))
+                            if (!string.IsNullOrWhiteSpace(item.CustomImage?.ImageUri) && !string.IsNullOrWhiteSpace(BatchWindow.ImgResult[item.CustomImage.ImageUri]))
                             {
-                                // Every non-empty variation image is replaced with the editor's
-                                // result for its URI; this indexer throws if the editor left a URI
+                                // Each non-empty variation image with a non-empty editor result is
+                                // replaced with that result; this indexer throws if the editor left a URI
                                 // out of ImgResult.
                                 item.CustomImage = new ShopeeProImage(BatchWindow.ImgResult[item.CustomImage.ImageUri]);
                             }
