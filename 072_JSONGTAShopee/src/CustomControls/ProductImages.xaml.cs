@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using JSON.GTA.Utilities;
 using System.Collections;
+using System.Linq;
 using WatermarkSetting = JSON.GTA.ControlLibrary.WatermarkSetting;
 
 namespace JSON.GTA.Shopee.CustomControls
@@ -88,9 +89,10 @@ namespace JSON.GTA.Shopee.CustomControls
             // handler is already setting it, so an outside value never loops back into the
             // property.
             control._isInteriorChanged = true;
-            // Only an array reaches the view model; any other IEnumerable, such as a List, arrives
-            // as null here.
-            control._viewModel.Values = e.NewValue as ShopeeProImage[];
+            // An array reaches the view model as is; any other IEnumerable, such as a List, is
+            // copied into an array here.
+            var newValues = e.NewValue as IEnumerable<ShopeeProImage>;
+            control._viewModel.Values = newValues == null ? null : (newValues as ShopeeProImage[] ?? newValues.ToArray());
             control._isInteriorChanged = false;
 
         }
