@@ -266,9 +266,8 @@ namespace JSON.GTA.Shopee.CustomControls
             if (IsSelected)
             {
                 List<long> list = new List<long>();
-                // ProductId is nullable and .Value is read directly, so any selected item without
-                // a product id makes this throw.
-                list.AddRange(this.SelectedItems.Select(p => p.ProductId.Value));
+                // ProductId is nullable; selected items that have no product id yet are skipped.
+                list.AddRange(this.SelectedItems.Where(p => p.ProductId.HasValue).Select(p => p.ProductId.Value));
                 ClipboardUtility.SetText(string.Join(Environment.NewLine, list));
             }
         }
@@ -378,9 +377,9 @@ namespace JSON.GTA.Shopee.CustomControls
             this.ProductGridView.Columns.Remove(this.ErrorColumn);
             if (this.View == ProductListView.Failure)
             {
-                // Index 4 puts the error column after the select column and three others. This
-                // assumes at least four columns are already present; with fewer, Insert throws.
-                this.ProductGridView.Columns.Insert(4, this.ErrorColumn);
+                // Index 4 puts the error column after the select column and three others. With
+                // fewer columns present, it is added at the end.
+                this.ProductGridView.Columns.Insert(Math.Min(4, this.ProductGridView.Columns.Count), this.ErrorColumn);
             }
         }
 
