@@ -116,7 +116,10 @@ namespace JSON.GTA.Shopee.CustomControls
 
                 // SetCurrentValue keeps any binding on Logistics in place. The change handler then
                 // rewires ValueChanged and reapplies the saved channels.
-                this.SetCurrentValue(LogisticsProperty, logisticss);
+                if (logisticss.IsEmptyAndGreaterThanZero())
+                {
+                    this.SetCurrentValue(LogisticsProperty, logisticss);
+                }
             }
         }
 
@@ -191,8 +194,8 @@ namespace JSON.GTA.Shopee.CustomControls
                 }
             }
 
-            // If there are still no channels, a fetch is started. Its callback sets Logistics, and
-            // that calls this method again.
+            // If there are still no channels, a fetch is started. Its callback sets Logistics when
+            // channels come back, and that calls this method again.
             if (!Logistics.IsEmptyAndGreaterThanZero())
             {
                 this.progressBar.IsShow = true;
