@@ -58,7 +58,7 @@ namespace JSON.GTA.Shopee.CustomControls
        {
            get { return (Boolean)GetValue(IsReadOnlyProperty); }
            set { SetValue(IsReadOnlyProperty, value); }
-       }public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable<ShopeeProductSource>), typeof(ProductSource), new PropertyMetadata(null, _onItemsSourceChanged));public IEnumerable<ShopeeProductSource> ItemsSource
+       }public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable<ShopeeProductSource>), typeof(ProductSource), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, _onItemsSourceChanged));public IEnumerable<ShopeeProductSource> ItemsSource
        {
            get { return (IEnumerable<ShopeeProductSource>)GetValue(ItemsSourceProperty); }
            set { SetValue(ItemsSourceProperty, value); }
@@ -92,7 +92,7 @@ namespace JSON.GTA.Shopee.CustomControls
            // Writing ItemsSource calls ReInitItemsSource again and swaps _items for a copy of this
            // array. Bindings always get a new array, and the collection that raised this event is
            // dropped once the handlers return.
-           ItemsSource = _items.ToArray();
+           this.SetCurrentValue(ItemsSourceProperty, _items.ToArray());
        }private void Delete_Click(object sender, RoutedEventArgs e)
        {
            if (!IsReadOnly)
