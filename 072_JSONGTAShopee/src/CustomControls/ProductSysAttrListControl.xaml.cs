@@ -82,7 +82,7 @@ namespace JSON.GTA.Shopee.CustomControls
 
         #region IsSuppSizechart
         public static readonly DependencyProperty IsSuppSizechartProperty = DependencyProperty.Register(
-          "IsSuppSizechart", typeof(bool), typeof(ProductSysAttrListControl), new PropertyMetadata(null));
+          "IsSuppSizechart", typeof(bool), typeof(ProductSysAttrListControl), new PropertyMetadata(false));
 
         /// <summary>
         /// 该类目是否支持尺码表
@@ -150,7 +150,7 @@ namespace JSON.GTA.Shopee.CustomControls
         }
 
         public static readonly DependencyProperty BrandIdProperty = DependencyProperty.Register(
-              "BrandId", typeof(long), typeof(ProductSysAttrListControl), new PropertyMetadata(null));
+              "BrandId", typeof(long), typeof(ProductSysAttrListControl), new PropertyMetadata(0L));
 
         /// <summary>
         /// 品牌编号
@@ -205,6 +205,10 @@ namespace JSON.GTA.Shopee.CustomControls
                 {
                     this.progressBar.IsShow = false;
                 }
+            }
+            if (param != null && (param[0] != this.Product?.ProLocalId.ToString() || param[1] != this.Product?.CategoryId.ToString()))
+            {
+                return;
             }
             if (obj.HasError)
             {
