@@ -47,10 +47,9 @@ namespace JSON.GTA.Shopee.CustomControls
             set { SetValue(CategoryIdProperty, value); }
         }
         /// <summary>
-        /// The default is null while the property is bool, so registration or the first read of the
-        /// value may fail.
+        /// The default is false.
         /// </summary>
-        public static readonly DependencyProperty IsSuppSizechartProperty = DependencyProperty.Register("IsSuppSizechart", typeof(bool), typeof(ProductSysAttrListControlNew), new PropertyMetadata(null));
+        public static readonly DependencyProperty IsSuppSizechartProperty = DependencyProperty.Register("IsSuppSizechart", typeof(bool), typeof(ProductSysAttrListControlNew), new PropertyMetadata(false));
         public bool IsSuppSizechart
         {
             get { return (bool)GetValue(IsSuppSizechartProperty); }
@@ -97,10 +96,14 @@ namespace JSON.GTA.Shopee.CustomControls
         {
             var token = obj.Tag as long?;
             // The busy indicator is hidden only for a result matching the current category. A
-            // result from an earlier category is still applied below.
+            // result from an earlier category is ignored.
             if (token == this.CategoryId)
             {
                 this.progressBar.IsShow = false;
+            }
+            else
+            {
+                return;
             }
             if (obj.HasError)
             {
@@ -238,7 +241,7 @@ namespace JSON.GTA.Shopee.CustomControls
             }
             // After a non-empty sync Attrs is rebuilt from the attributes. Setting the flag around
             // that keeps OnSysPropertiesChanged from starting SetProperties again.
-            if (!(result.Result as ShopeeAttribute[]).IsEmptyAndGreaterThanZero())
+            if ((result.Result as ShopeeAttribute[]).IsEmptyAndGreaterThanZero())
             {
                 _isSetProperties = true;
                 this.GetProperties();
