@@ -887,7 +887,7 @@ namespace JSON.GTA.Shopee.CustomControls
             // Images are collected from dimension 1 only, with duplicate URIs removed, so each one
             // is uploaded once.
             var shopeePros = new List<string>();
-            if (VariationAttrs[0].Values.IsEmptyAndGreaterThanZero())
+            if (VariationAttrs.IsEmptyAndGreaterThanZero() && VariationAttrs[0].Values.IsEmptyAndGreaterThanZero())
             {
                 foreach (var item in VariationAttrs[0].Values)
                 {
@@ -953,7 +953,7 @@ namespace JSON.GTA.Shopee.CustomControls
         private void CompileAllImage_Click(object sender, RoutedEventArgs e)
         {
             var imgs = new List<EditImageInfoModel>();
-            if (VariationAttrs[0].Values.IsEmptyAndGreaterThanZero())
+            if (VariationAttrs.IsEmptyAndGreaterThanZero() && VariationAttrs[0].Values.IsEmptyAndGreaterThanZero())
             {
                 foreach (var item in VariationAttrs[0].Values)
                 {
@@ -968,7 +968,7 @@ namespace JSON.GTA.Shopee.CustomControls
             }
             var batchEditImage = new BatchEditImage(imgs, true);
             var dialogResult = batchEditImage.ShowDialog();
-            if (dialogResult == true)
+            if (dialogResult == true && VariationAttrs.IsEmptyAndGreaterThanZero())
             {
                 foreach (var item in VariationAttrs[0].Values)
                 {
