@@ -819,7 +819,7 @@ namespace JSON.GTA.Shopee.ViewModel
                         if (!string.IsNullOrWhiteSpace(id))
                         {
                             value.CustomImage = new ShopeeProImage(this.OldProduct.PriceSkuList
-                                .FirstOrDefault(o => o.SkuPropertyList.FirstOrDefault(i => i.PropertyName == item.PropertyName && i.PropertyValueName == ayitem) != null)
+                                .FirstOrDefault(o => o.SkuPropertyList?.FirstOrDefault(i => i?.PropertyName == item.PropertyName && i.PropertyValueName == ayitem) != null)
                                 .SkuPropertyList.FirstOrDefault(a => a.PropertyName == item.PropertyName && a.PropertyValueName == ayitem)
                                 .AttrValueImage);
 
