@@ -63,7 +63,7 @@ namespace JSON.GTA.Shopee.ViewModel
                             // Category and attribute mapping runs only when the target shop
                             // differs from the source in type or site. Otherwise the converted
                             // product is saved as is.
-                            if (shop.ShopType != s.ShopType || shop.ShopSite != s.ShopSite)
+                            if (product != null && (shop.ShopType != s.ShopType || shop.ShopSite != s.ShopSite))
                             {
                                 var SourceProductInfo = captureProducts[i];
                                 var targetMapping = MappingManager.GetMapping(new MappingModel()
@@ -93,6 +93,7 @@ namespace JSON.GTA.Shopee.ViewModel
                 else
                 {
                     var IsShowDialog = false;
+                    var countBefore = _productBLL.Datas.Count;
                     if (captureProducts != null && captureProducts.Any() && captureProducts.Length == 1)
                     {
                         // The dialogs are WPF windows, so they are created and shown on the UI
@@ -103,8 +104,8 @@ namespace JSON.GTA.Shopee.ViewModel
                             IsShowDialog = view.ShowDialog() == true;
                         }));
                         // Cancelling the single-product dialog throws here. The catch below shows
-                        // the message, and the result stays empty. The batch dialog has no such
-                        // check, and its result is still read from Datas.
+                        // the message, and the result stays empty. The batch dialog closes without
+                        // a dialog result, so its drafts are paired only below.
                         if (!IsShowDialog)
                         {
                             throw new Exception("导入失败");
@@ -125,9 +126,9 @@ namespace JSON.GTA.Shopee.ViewModel
                         // Drafts are matched to products by position: the last `length` entries of
                         // Datas are taken as the drafts for products 0..length-1, in order. With
                         // count 10 and 3 products, products 0, 1 and 2 map to Datas[7], [8] and
-                        // [9]. This only holds if the dialog appended exactly one draft per
-                        // product, in the same order.
-                        if (count - length + i >=0)
+                        // [9]. Drafts are paired only when the dialog appended exactly one draft
+                        // per product, so a cancelled dialog pairs nothing.
+                        if (count - length + i >=0 && count - countBefore == length)
                         {
                             // When Datas is empty, the draft id is null, so no entry is recorded
                             // for that product.
