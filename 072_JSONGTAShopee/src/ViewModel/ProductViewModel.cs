@@ -343,7 +343,7 @@ namespace JSON.GTA.Shopee.ViewModel
                                     TargeAttrName = item.Name,
                                     TargeAttrId = item.Id,
                                     CaptureAttrValueMappings = new List<CaptureAttrValueMapping> {
-                        new CaptureAttrValueMapping { TargeAttrValueName =proAttrForListBox?.SelectedItemValue, SourceAttrValueName = String.Join(",", item.CaptureMappingInfo.CaptureAttrMapping.CaptureAttrValueMappings?.OrderBy(s=>s.SourceAttrValueName).Select(s=>s.SourceAttrValueName))}
+                        new CaptureAttrValueMapping { TargeAttrValueName =proAttrForListBox?.SelectedItemValue, SourceAttrValueName = String.Join(",", item.CaptureMappingInfo.CaptureAttrMapping.CaptureAttrValueMappings?.OrderBy(s=>s.SourceAttrValueName).Select(s=>s.SourceAttrValueName) ?? Enumerable.Empty<string>())}
                         }
                                 });
                             }
@@ -366,7 +366,7 @@ namespace JSON.GTA.Shopee.ViewModel
                              // selected item; both stay null when nothing is selected.
                              TargeAttrValueId = proAttrForDropDown?.SelectedItem?.Id,
                              TargeAttrValueName =proAttrForDropDown?.SelectedItem?.ValueName,
-                             SourceAttrValueName = String.Join(",", item.CaptureMappingInfo.CaptureAttrMapping.CaptureAttrValueMappings?.OrderBy(s=>s.SourceAttrValueName).Select(s=>s.SourceAttrValueName))
+                             SourceAttrValueName = String.Join(",", item.CaptureMappingInfo.CaptureAttrMapping.CaptureAttrValueMappings?.OrderBy(s=>s.SourceAttrValueName).Select(s=>s.SourceAttrValueName) ?? Enumerable.Empty<string>())
                         }
                 }
                                 });
@@ -386,7 +386,7 @@ namespace JSON.GTA.Shopee.ViewModel
                                     CaptureAttrValueMappings = new List<CaptureAttrValueMapping> {
                         new CaptureAttrValueMapping
                         {
-                            SourceAttrValueName = String.Join(",", item.CaptureMappingInfo.CaptureAttrMapping.CaptureAttrValueMappings?.OrderBy(s=>s.SourceAttrValueName).Select(s=>s.SourceAttrValueName))
+                            SourceAttrValueName = String.Join(",", item.CaptureMappingInfo.CaptureAttrMapping.CaptureAttrValueMappings?.OrderBy(s=>s.SourceAttrValueName).Select(s=>s.SourceAttrValueName) ?? Enumerable.Empty<string>())
                         }
                 }
                                 });
