@@ -23,6 +23,7 @@ namespace JSON.GTA.Shopee.Views
         /// </summary>
         readonly ReadOnlyCollection<ShopeeVariation> proVariation;
         readonly List<AttrItem> _attrItems;
+        readonly List<AttrItem> _attrByIndex;
 
         public BatchEditSku(ReadOnlyCollection<ShopeeVariationAttr> shopeeVariations, ReadOnlyCollection<ShopeeVariation> variations)
         {
@@ -38,10 +39,12 @@ namespace JSON.GTA.Shopee.Views
             this.cbInventoryMode.SelectedIndex = 0;
 
             _attrItems = new List<AttrItem>();
+            _attrByIndex = new List<AttrItem>();
             if (shopeeVariations != null)
             {
                 foreach (var item in shopeeVariations)
                 {
+                    AttrItem group = null;
                     // Attributes with no values get no group, so the rows of the dialog can be
                     // fewer than the attributes passed in.
                     if (item != null && item.Values?.Any() == true)
@@ -51,12 +54,14 @@ namespace JSON.GTA.Shopee.Views
                         {
                             attrValueItems.Add(new AttrValueItem(val.Value));
                         }
-                        _attrItems.Add(new AttrItem()
+                        group = new AttrItem()
                         {
                             AttrName = item.Name,
                             Children = attrValueItems,
-                        });
+                        };
+                        _attrItems.Add(group);
                     }
+                    _attrByIndex.Add(group);
                 }
             }
             attrItems.ItemsSource = _attrItems;
@@ -202,9 +207,9 @@ namespace JSON.GTA.Shopee.Views
             bool isChanged = false;
             if (!string.IsNullOrWhiteSpace(variation1))
             {
-                // Index 0 is assumed to be the first attribute's group; with nothing ticked in it,
+                // The first attribute's group; with nothing ticked in it (or no group),
                 // every value counts as chosen, so the attribute does not filter.
-                var changedVariation = this._attrItems[0].Children.Where(c => c.IsSelected).ToArray();
+                var changedVariation = SelectedValuesOf(0);
                 if (changedVariation.Length == 0 || changedVariation.Contains(v => v.SkuProperty == variation1))
                 {
                     isChanged = true;
@@ -219,9 +224,8 @@ namespace JSON.GTA.Shopee.Views
             // never passes, because isChanged starts false.
             if (!string.IsNullOrWhiteSpace(variation2) & isChanged)
             {
-                // Index 1 needs a second entry in _attrItems; groups with no values are skipped at
-                // construction, which can shift this index.
-                var changedVariation = this._attrItems[1].Children.Where(c => c.IsSelected).ToArray();
+                // The second attribute's group, looked up by the attribute's position.
+                var changedVariation = SelectedValuesOf(1);
                 if (changedVariation.Length == 0 || changedVariation.Contains(v => v.SkuProperty == variation2))
                 {
                     isChanged = true;
@@ -232,6 +236,12 @@ namespace JSON.GTA.Shopee.Views
                 }
             }
             return isChanged;
+        }
+
+        private AttrValueItem[] SelectedValuesOf(int attrIndex)
+        {
+            var group = attrIndex < this._attrByIndex.Count ? this._attrByIndex[attrIndex] : null;
+            return group == null ? new AttrValueItem[0] : group.Children.Where(c => c.IsSelected).ToArray();
         }
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
