@@ -32,6 +32,7 @@ namespace JSON.GTA.Shopee.Views
             InitializeComponent();
             // DataContext must be assigned before CurrentShop is read for the store type.
             DataContext = SelectTemplateViewMode = new BatchImportSelectTemplateViewMode(product, toShops);
+            _detailTemplates = detailTemplates;
             isCommon = SelectTemplateViewMode.CurrentShop.StoreType == StoreType.Common;
             cmbReatin.ItemsSource = Enum.GetValues(typeof(DescRetainType));
             // The logistics panels are collapsed in the markup and shown only for Common stores.
@@ -54,6 +55,13 @@ namespace JSON.GTA.Shopee.Views
             // product starts selected.
             SelectTemplateViewMode.CaptureDataSelect = SelectTemplateViewMode.CaptureDatas[0];
             _detailTemplates = detailTemplates;
+            isCommon = SelectTemplateViewMode.CurrentShop.StoreType == StoreType.Common;
+            cmbReatin.ItemsSource = Enum.GetValues(typeof(DescRetainType));
+            if (isCommon)
+            {
+                logistics.Visibility = Visibility.Visible;
+                logistics1.Visibility = Visibility.Visible;
+            }
         }
         #endregion
 
@@ -225,6 +233,10 @@ namespace JSON.GTA.Shopee.Views
         private void SaveAsOption_Click(object sender, RoutedEventArgs e)
         {
             // Save-as requires a category ID above zero; the name argument is empty.
+            if (!ValidationMainImg())
+            {
+                return;
+            }
             if (SelectTemplateViewMode.SelectBasisInfo.CategoryID > 0)
             {
                 SelectTemplateViewMode.SaveAsProductBasisData(string.Empty);
