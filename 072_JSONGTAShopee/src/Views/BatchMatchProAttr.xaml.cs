@@ -111,6 +111,9 @@ namespace JSON.GTA.Shopee.Views
                 if (result.HasError)
                 {
                     MessageBoxHelper.ShowMessage(result.Error.Message);
+                    _selectTemplateViewMode.IsWaiting = false;
+                    _selectTemplateViewMode.WaitMessage = string.Empty;
+                    return;
                 }
             }
             Title = "规格选择";
@@ -130,7 +133,7 @@ namespace JSON.GTA.Shopee.Views
             if (spProductAttr.Visibility == Visibility.Visible)
             {
                 Close();
-                new BatchImportSelectTemplate(_selectTemplateViewMode, CallBackDetailTemplates).ShowDialog();
+                new BatchImportSelectTemplate(_selectTemplateViewMode, _detailTemplates).ShowDialog();
             }
             Title = "属性对应";
             _selectTemplateViewMode.IsWaiting = true;
