@@ -99,7 +99,8 @@ namespace JSON.GTA.Shopee.Views
                             DiscountPrice = mode.DiscountPrice,
                             SelectStockType = mode.SelectStockType,
                             IsEnable = mode.IsEnable,
-                            UploadFailMessage = mode.UploadFailMessage
+                            UploadFailMessage = mode.UploadFailMessage,
+                            IsNewAdd = mode.IsNewAdd
                         });
                     }
                 }
