@@ -298,12 +298,12 @@ namespace JSON.GTA.Shopee.Views
                                 {
                                     addModeList.Add(mode);//没参加的活动将规格选择参加，只进行添加
                                 }
-                                else if (mode.OriginalPromotionStock != mode.PromotionStock)
+                                else if (!mode.IsNewAdd && mode.OriginalPromotionStock != mode.PromotionStock)
                                 {
                                     deleteModeList.Add(mode);//修改规格活动中的数据，需要删除再添加
                                     addModeList.Add(mode);
                                 }
-                                else if (mode.PromotionPrice != mode.OriginalPromotionPrice)
+                                else if (!mode.IsNewAdd && mode.PromotionPrice != mode.OriginalPromotionPrice)
                                 {
                                     addAndDeleteModeList.Add(mode);//修改价格是直接修改
                                    
