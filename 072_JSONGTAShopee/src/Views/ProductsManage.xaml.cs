@@ -1198,10 +1198,11 @@ namespace JSON.GTA.Shopee.Views
         }
 
         /// <summary>
-        /// The wait overlay is cleared only on success. After an error, only the message is shown.
+        /// The wait overlay is always cleared. After an error, the message is shown.
         /// </summary>
         private void UpdateMarksCallback(ThreadProxyCallbackResult result)
         {
+            _productBLL.IsWait = false;
             if (result.HasError)
             {
                 MessageBoxHelper.ShowMessage(result.Error.Message);
