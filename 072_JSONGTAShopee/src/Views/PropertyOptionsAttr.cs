@@ -116,7 +116,7 @@ namespace JSON.GTA.Shopee.Views
                                 List<ShopeeAttributeValue> shopeeAttributeValue = new List<ShopeeAttributeValue>();
                                 // Without a mapping table, a row is pre-filled only when the
                                 // source value matches a child's ValueName exactly. The
-                                // SelectValues list stays empty in that case.
+                                // SelectValues list then holds that source value.
                                 if(TargetAttrValue == null)
                                 {
                                     // Only ProductAttrs[0] is consulted, because each
@@ -125,6 +125,10 @@ namespace JSON.GTA.Shopee.Views
                                     // with an empty ProductAttrs, and indexing [0] on that throws.
                                     if (values.ProductAttrs[0]?.Children.FirstOrDefault(o => o.ValueName == values.Values) != null)
                                     {
+                                        shopeeAttributeValue.Add(new ShopeeAttributeValue()
+                                        {
+                                            AttrValue = values.Values
+                                        });
                                        
                                         values.ShopeeAttribute[0].AttrId = values.ProductAttrs[0].Id;
                                         values.ShopeeAttribute[0].SelectValues = new System.Collections.ObjectModel.ReadOnlyCollection<ShopeeAttributeValue>(shopeeAttributeValue);
