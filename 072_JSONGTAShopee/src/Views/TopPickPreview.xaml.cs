@@ -1,4 +1,5 @@
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -19,17 +20,23 @@ namespace JSON.GTA.Shopee.Views
         }
 
         bool isOffset = true;
+        bool isRunning = false;
         private void ScrollViewer_MouseMove(object sender, MouseEventArgs e)
         {
             isOffset = true;
             Set();
         }
 
-        void Set()
+        async void Set()
         {
+            if (isRunning)
+                return;
+            isRunning = true;
             double i = 0;
             while (true)
             {
+                // There is a 500 ms pause between steps.
+                await Task.Delay(500);
                 if (!isOffset)
                     break;
                 i++;
@@ -37,10 +44,9 @@ namespace JSON.GTA.Shopee.Views
                 // example, a width of 300 needs 300 passes.
                 if (i >= itemsControl.ActualWidth)
                     break;
-                // There is a 500 ms pause between steps.
-                Thread.Sleep(500);
                 scroll.ScrollToHorizontalOffset(i);
             }
+            isRunning = false;
         }
 
         private void ScrollViewer_MouseLeave(object sender, MouseEventArgs e)
