@@ -197,7 +197,7 @@ namespace JSON.GTA.Shopee.API
                     // Convert.ToInt32 cannot overflow here.
                     var initVideoUploadResponse = api.InitVideoUpload(md5, Convert.ToInt32(fileInfo.Length));
 
-                    // If InitVideoUpload fails, the method returns without error and model is left
+                    // If InitVideoUpload fails, an AliApiException is thrown and model is left
                     // unchanged.
                     if (initVideoUploadResponse.IsSuccess)
                     {
@@ -278,6 +278,10 @@ namespace JSON.GTA.Shopee.API
                             }
                             _index++;
                         }
+                    }
+                    else
+                    {
+                        throw new AliApiException(ShopType.ShopeeV2, "InitVideoUpload", initVideoUploadResponse.error, initVideoUploadResponse.message);
                     }
                 }
                 else //该路径下给出的文件不存在
