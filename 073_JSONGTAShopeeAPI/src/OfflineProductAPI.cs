@@ -77,7 +77,11 @@ namespace JSON.GTA.Shopee.API
                 Timer = timer.ToString("yyyy-MM-dd HH:mm"),
             };
             var msg = OfflineApiHelper.Post(OfflineApiHelper.ShopeeSaveUrl, JsonConvert.SerializeObject(request));
-            if (OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            if (!OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            {
+                return false;
+            }
+            else
             {
                 // A successful response must carry a boolean Data. Only an explicit false is
                 // turned into an AliApiException, using the server's code and message.
@@ -220,7 +224,11 @@ namespace JSON.GTA.Shopee.API
             // The ids go out as a bare JSON array, such as [3,7]. Calling with no ids sends [].
             ArrayList idsAl = new ArrayList(ids);
             var msg = OfflineApiHelper.Post(OfflineApiHelper.ShopeeRetryUrl, JsonConvert.SerializeObject(idsAl));
-            if (OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            if (!OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            {
+                return false;
+            }
+            else
             {
                 if (!(bool)(resObj["Data"]))
                 {
@@ -249,7 +257,11 @@ namespace JSON.GTA.Shopee.API
                 timer = timer.ToString("yyyy-MM-dd HH:mm")
             };
             var msg = OfflineApiHelper.Post(OfflineApiHelper.ShopeeRetryByTimerUrl, JsonConvert.SerializeObject(request));
-            if (OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            if (!OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            {
+                return false;
+            }
+            else
             {
                 if (!(bool)(resObj["Data"]))
                 {
@@ -275,7 +287,11 @@ namespace JSON.GTA.Shopee.API
             // The ids are serialised the same way as in Retry, as a bare JSON array.
             ArrayList idsAl = new ArrayList(ids);
             var msg = OfflineApiHelper.Post(OfflineApiHelper.ShopeeCancelUrl, JsonConvert.SerializeObject(idsAl));
-            if (OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            if (!OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            {
+                return false;
+            }
+            else
             {
                 if (!(bool)(resObj["Data"]))
                 {
@@ -304,7 +320,11 @@ namespace JSON.GTA.Shopee.API
                 timer = timer.ToString("yyyy-MM-dd HH:mm")
             };
             var msg = OfflineApiHelper.Post(OfflineApiHelper.ShopeeUpdateScheduledTime, JsonConvert.SerializeObject(request));
-            if (OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            if (!OfflineApiHelper.CheckIsSuccess(msg, out JObject resObj))
+            {
+                return false;
+            }
+            else
             {
                 if (!(bool)(resObj["Data"]))
                 {
