@@ -213,7 +213,7 @@ namespace JSON.GTA.Shopee.BLL {
                             // null here.
                             if ((o.Images.Length <= 2))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[2] == null))
                                 return null;
                             return o.Images[2].ImageUri;
                     })
@@ -222,7 +222,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 2))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[2] == null))
                                 return null;
                             return o.Images[2].ImageUri;
                     })
@@ -231,7 +231,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 3))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[3] == null))
                                 return null;
                             return o.Images[3].ImageUri;
                     })
@@ -240,7 +240,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 3))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[3] == null))
                                 return null;
                             return o.Images[3].ImageUri;
                     })
@@ -249,7 +249,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 4))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[4] == null))
                                 return null;
                             return o.Images[4].ImageUri;
                     })
@@ -258,7 +258,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 4))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[4] == null))
                                 return null;
                             return o.Images[4].ImageUri;
                     })
@@ -267,7 +267,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 5))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[5] == null))
                                 return null;
                             return o.Images[5].ImageUri;
                     })
@@ -276,7 +276,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 5))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[5] == null))
                                 return null;
                             return o.Images[5].ImageUri;
                     })
@@ -285,7 +285,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 6))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[6] == null))
                                 return null;
                             return o.Images[6].ImageUri;
                     })
@@ -294,7 +294,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 6))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[6] == null))
                                 return null;
                             return o.Images[6].ImageUri;
                     })
@@ -303,7 +303,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 7))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[7] == null))
                                 return null;
                             return o.Images[7].ImageUri;
                     })
@@ -312,7 +312,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 7))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[7] == null))
                                 return null;
                             return o.Images[7].ImageUri;
                     })
@@ -321,7 +321,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 8))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[8] == null))
                                 return null;
                             return o.Images[8].ImageUri;
                     })
@@ -330,7 +330,7 @@ namespace JSON.GTA.Shopee.BLL {
                     return new JSON.GTA.Excel.ExcelColumn<JSON.GTA.Shopee.Entity.ShopeeProduct>(column,  delegate(JSON.GTA.Shopee.Entity.ShopeeProduct o) {
                             if ((o.Images.Length <= 8))
                                 return null;
-                            if ((o.Images[1] == null))
+                            if ((o.Images[8] == null))
                                 return null;
                             return o.Images[8].ImageUri;
                     })
