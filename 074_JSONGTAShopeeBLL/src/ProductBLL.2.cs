@@ -115,9 +115,9 @@ namespace JSON.GTA.Shopee.BLL
                     if (!string.IsNullOrWhiteSpace(entity.SizeChart))
                     {
                         // The size-chart file name takes its index from the image count, so with 5
-                        // product images it becomes "SImg6_". This dereferences entity.Images,
-                        // which the image branch above allowed to be null.
-                        entity.SizeChart = SaveImageFrom(entity.SizeChart, string.Format("SImg{0}_", entity.Images.Length + 1), path, setting, entity.GetMinPrice());
+                        // product images it becomes "SImg6_". A null entity.Images counts as
+                        // zero images.
+                        entity.SizeChart = SaveImageFrom(entity.SizeChart, string.Format("SImg{0}_", (entity.Images?.Length ?? 0) + 1), path, setting, entity.GetMinPrice());
                     }
                 }
                 if (downLoads.Contains(DownLoadWatermark.VariationImg)) //如果包含变体图片
