@@ -174,6 +174,8 @@ namespace JSON.GTA.Shopee.BLL
                 {
                     foreach (var simple in items)
                     {
+                        try
+                        {
                         task.Message = $"正在刷新产品:【{ simple.ProductId}】货源..";
                         if (simple.SourceList != null && simple.SourceList.Any())
                         {
@@ -223,14 +225,19 @@ namespace JSON.GTA.Shopee.BLL
                             _productDAL.SaveProductSourceList(simple.ProLocalId, simple.SourceList);
                             successCount++;
                         }
+                        }
+                        catch (Exception)
+                        {
+                            // A failing product counts as one error and the refresh goes on
+                            // with the next product.
+                            errorCount++;
+                        }
                     }
                 }
             }
             catch (Exception)
             {
-                // The catch sits outside the loop, so the first failure ends the whole refresh and
-                // counts as a single error; the remaining products are then reported as having no
-                // source.
+                // Failures outside the per-product work count as a single error.
                 errorCount++;
             }
             // Products with no sources are counted neither as success nor as error, so they are
@@ -611,7 +618,7 @@ namespace JSON.GTA.Shopee.BLL
             // The file name comes from the prefix, eight random characters and the source
             // extension, so repeated downloads into one folder never overwrite an existing file;
             // only the returned path records which file belongs to which image.
-            string storeName = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl));
+            string storeName = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl.Split('?')[0]));
             // Only an absolute URI is handled here; a relative string that CompletionUri cannot
             // turn into one falls through and is returned unchanged, so the caller keeps the
             // original address.
