@@ -767,7 +767,7 @@ namespace JSON.GTA.Shopee.BLL
         /// </summary>
         public void SaveImage(DownLoadWatermark downLoad, string productPath, int index, string imagePath)
         {
-            string extention = System.IO.Path.GetExtension(imagePath);
+            string extention = System.IO.Path.GetExtension(imagePath.Split('?')[0]);
             if (string.IsNullOrWhiteSpace(extention))
             {
                 extention = ".jpg";
