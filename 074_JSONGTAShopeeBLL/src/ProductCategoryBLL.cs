@@ -291,7 +291,7 @@ namespace JSON.GTA.Shopee.BLL
             {
                 // When no site is set yet, it is looked up from the shop info and kept for later
                 // calls.
-                if (string.IsNullOrWhiteSpace(CountriesCode))
+                if (string.IsNullOrWhiteSpace(CountriesCode) || CountriesCode == "None")
                 {
                     string countryCode = GetShopInfo()?.CountryCode;
                     CountriesCode = countryCode;
@@ -357,7 +357,7 @@ namespace JSON.GTA.Shopee.BLL
             List<ProductCategory> childrenCategory = null;
             if (ShopeeStoreType != JSON.GTA.API.Contract.StoreType.ShopeeGlobal)
             {
-                // Unlike GetCategoryList, the literal "None" also counts as unset here.
+                // As in GetCategoryList, the literal "None" also counts as unset here.
                 if (string.IsNullOrWhiteSpace(this.CountriesCode) || this.CountriesCode == "None")
                 {
                     string countryCode = GetShopInfo()?.CountryCode;
