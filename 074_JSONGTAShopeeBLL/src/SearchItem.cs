@@ -28,10 +28,9 @@ namespace JSON.GTA.Shopee.BLL
 
         public SearchItem()
         {
-            this.ChildNodes = new ObservableCollection<SearchItem>();
-            // Only this initial collection is subscribed. Adding or removing items in it
+            // The setter subscribes to the assigned collection. Adding or removing items in it
             // re-parents them and pushes this node's shop down.
-            this.ChildNodes.CollectionChanged += ChildNodes_CollectionChanged;
+            this.ChildNodes = new ObservableCollection<SearchItem>();
         }
 
         void ChildNodes_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -80,6 +79,7 @@ namespace JSON.GTA.Shopee.BLL
                 {
                     if (this._childNodes != null)
                     {
+                        this._childNodes.CollectionChanged -= ChildNodes_CollectionChanged;
                         foreach (SearchItem item in this._childNodes)
                         {
                             item.Parent = null;
@@ -92,6 +92,7 @@ namespace JSON.GTA.Shopee.BLL
                     OnPropertyChanged("ChildNodes");
                     if (this._childNodes != null)
                     {
+                        this._childNodes.CollectionChanged += ChildNodes_CollectionChanged;
                         foreach (SearchItem item in this._childNodes)
                         {
                             item.Parent = this;
