@@ -46,9 +46,10 @@ namespace JSON.GTA.Shopee.DAL
                     }
                     catch
                     {
-                        // Any failure, including a missing table or a duplicate key, is swallowed
-                        // after rollback, so callers cannot tell whether the save happened.
+                        // Any failure, including a missing table or a duplicate key, is rethrown
+                        // after rollback, so callers can tell that the save did not happen.
                         sqliteTrans.Rollback();
+                        throw;
                     }
                 }
             }
