@@ -208,7 +208,7 @@ namespace JSON.GTA.Shopee.Entity.Marketing {
         /// <param name="originalPrice">原价</param>
         /// <returns>折扣后商品价格</returns>
         public static double GetPromotionPrice(int discountPrice, double originalPrice) {
-            return Math.Ceiling((100 - discountPrice) * originalPrice) / 100;
+            return (double)(Math.Ceiling((100 - discountPrice) * (decimal)originalPrice) / 100);
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace JSON.GTA.Shopee.Entity.Marketing {
         public static int GetDiscount(double promotionPrice, double originalPrice) {
             // The percentage is truncated toward zero before subtracting. With promotion 18 and
             // original 20: 18 / 20 × 100 = 90, so the result is 10.
-            return 100 - (int)(promotionPrice / originalPrice * 100);
+            return 100 - (int)((decimal)promotionPrice / (decimal)originalPrice * 100);
         }
     }
 }
