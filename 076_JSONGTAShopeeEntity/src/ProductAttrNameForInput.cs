@@ -105,8 +105,8 @@ namespace JSON.GTA.Shopee.Entity
             get => _selectedDateTime;
             set
             {
-                // Setting null stores the null but raises no notification and leaves Value as it
-                // was. Only a non-null date rewrites Value as a timestamp string.
+                // Setting null stores the null and clears Value, but raises no notification for
+                // SelectedDateTime. A non-null date rewrites Value as a timestamp string.
                 if (_selectedDateTime != value)
                 {
                     _selectedDateTime = value;
@@ -114,6 +114,10 @@ namespace JSON.GTA.Shopee.Entity
                     {
                         this.OnPropertyChanged("SelectedDateTime");
                         Value = GetTimeStamp(SelectedDateTime ?? DateTime.Now);
+                    }
+                    else
+                    {
+                        Value = null;
                     }
 
                 }
