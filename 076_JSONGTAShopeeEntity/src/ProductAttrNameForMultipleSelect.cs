@@ -64,9 +64,9 @@ namespace JSON.GTA.Shopee.Entity
                             {
                                 var pAttr = this.Children
                              .FirstOrDefault(s => s.ValueName == item.TargeAttrValueName);
-                                // If no child has that name, a null entry is still added.
-                                // GetProperties would then fail on it when reading its Id.
-                                pAttrValues.Add(pAttr);
+                                // If no child has that name, nothing is added for this mapping.
+                                if (pAttr != null)
+                                    pAttrValues.Add(pAttr);
                             }
                         }
                         this.SelectedItems = pAttrValues;
