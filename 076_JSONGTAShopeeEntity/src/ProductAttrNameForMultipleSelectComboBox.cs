@@ -53,7 +53,7 @@ namespace JSON.GTA.Shopee.Entity
                     _valuesMapping = value;
                     OnPropertyChanged("ValuesMapping");
                     // Same mapping rule as the plain multi-select. A name with no matching child
-                    // adds a null entry to the selection.
+                    // is skipped.
                     if (value.IsEmptyAndGreaterThanZero())
                     {
                         List<ProductAttrValue> pAttrValues = new List<ProductAttrValue>();
@@ -63,7 +63,8 @@ namespace JSON.GTA.Shopee.Entity
                             {
                                 var pAttr = this.Children
                              .FirstOrDefault(s => s.ValueName == item.TargeAttrValueName);
-                                pAttrValues.Add(pAttr);
+                                if (pAttr != null)
+                                    pAttrValues.Add(pAttr);
                             }
                         }
                         this.SelectedItems = pAttrValues;
