@@ -146,10 +146,11 @@ namespace JSON.GTA.Shopee.Entity
                     {
                         switch (this.AttributeType)
                         {
-                            // An attribute of type unknown is held to the integer pattern.
+                            // An attribute of type unknown or INT_TYPE is held to the integer pattern.
                             // FLOAT_TYPE accepts decimals. Any other type gets only the
                             // 40-character limit.
                             case AttributeType.unknown:
+                            case AttributeType.INT_TYPE:
                                 if (!RegexHelper.IsMatch(RegexKinds.IsNum, this.Value))
                                     return "请输入数字";
                                 break;

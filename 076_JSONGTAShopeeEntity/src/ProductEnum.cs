@@ -65,12 +65,11 @@ namespace JSON.GTA.Shopee.Entity
     public enum AttributeType
     {
         /// <summary>
-        /// unknown and INT_TYPE share the value 0, so the two cannot be told apart when converted
-        /// or parsed from a number, and listing names by value shows only one of them; the members
-        /// after it count on from 0, so STRING_TYPE is 1.
+        /// unknown is -1, kept apart from INT_TYPE at 0; the members after INT_TYPE
+        /// count on from 0, so STRING_TYPE is 1.
         /// </summary>
         [System.ComponentModel.DataAnnotations.Display(Name = "未知")]
-        unknown = 0,
+        unknown = -1,
         /// <summary>
         /// int类型
         /// </summary>
@@ -156,11 +155,11 @@ namespace JSON.GTA.Shopee.Entity
     public enum FeeType
     {
         /// <summary>
-        /// unknown and SIZE_SELECTION are both 0, so SIZE_INPUT becomes 1 and the remaining members
+        /// unknown is -1 and SIZE_SELECTION is 0, so SIZE_INPUT becomes 1 and the remaining members
         /// follow in order.
         /// </summary>
         [System.ComponentModel.DataAnnotations.Display(Name = "未知")]
-        unknown = 0,
+        unknown = -1,
         SIZE_SELECTION = 0,
         SIZE_INPUT,
       [System.ComponentModel.DataAnnotations.Display(Name = "固定的默认价格") ]
