@@ -126,7 +126,7 @@ namespace JSON.GTA.Shopee.Entity
                         ShopeeMaxImageCount = 20;
                     }
                     // The slot list is rebuilt only for two or more images, so a single image or
-                    // null keeps the slots already there. Slot count is the image count plus one
+                    // null keeps the slots already there, emptied first. Slot count is the image count plus one
                     // empty slot, capped at the site limit: for example, 5 images give 6 slots and
                     // 25 images on a 20-image site give 20.
                     if (value != null && value.Length > 1)
@@ -141,6 +141,14 @@ namespace JSON.GTA.Shopee.Entity
                             }
                         }
                         BindingPictureControl = imageControlList.ToArray();
+                    }
+                    else if (BindingPictureControl != null)
+                    {
+                        foreach (var slot in BindingPictureControl)
+                        {
+                            slot.ImageUri = null;
+                            slot.IsWatermark = false;
+                        }
                     }
                     // Slots are filled in index order, so slot 0, the cover, always takes
                     // Images[0]. Null entries leave their slot's previous URI and watermark in
