@@ -239,7 +239,7 @@ namespace JSON.GTA.Shopee.Entity {
             set {
                 if(_discountprice != value) {
                     _discountprice = value;
-                    OnPropertyChanged("Price");
+                    OnPropertyChanged("DiscountPrice");
                 }
             }
         }
