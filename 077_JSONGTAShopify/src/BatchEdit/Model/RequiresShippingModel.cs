@@ -6,7 +6,7 @@ namespace JSON.GTA.Shopify.BatchEdit.Model
     {
 
         /// <summary>
-        /// The title reads as "no shipping needed", but the chosen bool is written directly to
+        /// The title reads as "no shipping needed", so the chosen bool is written inverted to
         /// RequiresShipping.
         /// </summary>
         public override string Title => "价格与规格:不需要运输";
@@ -20,7 +20,7 @@ namespace JSON.GTA.Shopify.BatchEdit.Model
             {
                 foreach (ShopifyVariantInfo item in product.Variants)
                 {
-                    item.RequiresShipping = value;
+                    item.RequiresShipping = !value;
                 }
             }
         }
