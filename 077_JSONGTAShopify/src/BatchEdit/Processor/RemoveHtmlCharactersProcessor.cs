@@ -57,9 +57,9 @@ namespace JSON.GTA.Shopify.BatchEdit.Processor
             // Removes every double-quoted style attribute whose value is non-empty; an empty
             // style="" is left in place.
             value = Regex.Replace(value, "style=\"[^\"]+\"","",RegexOptions.IgnoreCase);
-            // Without RegexOptions.Singleline the dot stops at a newline, so only script blocks
-            // written on one line are removed.
-            value = Regex.Replace(value, @"<script[^>]*?>.*?</script>", "",RegexOptions.IgnoreCase);
+            // RegexOptions.Singleline lets the dot match a newline, so script blocks spanning
+            // several lines are removed as well.
+            value = Regex.Replace(value, @"<script[^>]*?>.*?</script>", "",RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
             return value;
         }
