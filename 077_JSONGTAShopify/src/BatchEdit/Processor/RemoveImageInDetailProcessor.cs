@@ -71,7 +71,7 @@ namespace JSON.GTA.Shopify.BatchEdit.Processor
         {
             var current = node;
             var parent = current.ParentNode;
-            while (parent is object && parent.InnerHtml.Trim() == current.OuterHtml)
+            while (parent is object && parent.NodeType != HtmlAgilityPack.HtmlNodeType.Document && parent.InnerHtml.Trim() == current.OuterHtml)
             {
                 current = parent;
                 parent = current.ParentNode;
