@@ -490,7 +490,10 @@ namespace JSON.GTA.Shopify.CustomControls
             }
             finally
             {
-                image.IsWatermark = checkbox.IsChecked == true;
+                if (image != null)
+                {
+                    image.IsWatermark = checkbox.IsChecked == true;
+                }
             }
         }
 
