@@ -52,7 +52,10 @@ namespace JSON.GTA.Shopify.DataPacket
             {
                 // Runs after the return value is computed, so the temp folder is removed on both
                 // success and failure paths.
-                Directory.Delete(tempPath, true);
+                if (Directory.Exists(tempPath))
+                {
+                    Directory.Delete(tempPath, true);
+                }
             }
         }
         /// <summary>
