@@ -321,6 +321,7 @@ namespace JSON.GTA.Shopify.ViewModel
                     // report that they cannot execute.
                     obj.SelectedItem.Clear();
                 }
+                obj.OnValuesChanged();
                 
             }
         }
