@@ -64,6 +64,8 @@ namespace JSON.GTA.Shopify.Views
             // Calc changes the product's variant objects in place. DialogResult = true tells the
             // caller to read the edited variants back from the product it passed in.
             _viewModel.Calc();
+            if (!_viewModel.Changed)
+                return;
             DialogResult = true;
             MessageBoxHelper.ShowMessage("修改成功");
         }
@@ -217,6 +219,8 @@ namespace JSON.GTA.Shopify.Views
 
             public ShopifyProduct Product { get; private set; }
 
+            public bool Changed { get; private set; }
+
             public EditType SelectEditType
             {
                 get
@@ -366,6 +370,7 @@ namespace JSON.GTA.Shopify.Views
             /// </summary>
             public void Calc()
             {
+                Changed = SelectEditType != EditType.Batch;
                 switch (SelectEditType)
                 {
                     case EditType.ALL:
@@ -427,6 +432,7 @@ namespace JSON.GTA.Shopify.Views
                     bool isDiscount = double.TryParse(DiscountPrice, out var d);
                     if (MessageBoxHelper.Confirm(string.Format("确定按勾选属性修改<B>{0}</B>项的价格和库存？", items.Count)))
                     {
+                        Changed = true;
                         foreach (ShopifyVariantInfo item in items)
                         {
                             if(isPrice)
@@ -488,6 +494,8 @@ namespace JSON.GTA.Shopify.Views
             /// </summary>
             void EditAttr()
             {
+                if (SelectAttrInfo == null)
+                    return;
                 foreach (AttrValueInfo item in SelectAttrInfo.Values)
                 {
                     bool isPrice = double.TryParse(item.Price, out var p);
