@@ -22,6 +22,8 @@ namespace JSON.GTA.Shopify.Views
         private CaptureProduct[] captureProduct;
         private ShopifyProduct[] shopifyProduct;
         private ProductBLL bll;
+        private readonly HashSet<ShopifyProduct> convertedProducts = new HashSet<ShopifyProduct>();
+        private readonly HashSet<ShopifyProduct> savedProducts = new HashSet<ShopifyProduct>();
         public CollectASingleViewModel(OnlineShop currentShop, CaptureProduct[] captureProduct)
         {
             // The logic instance is created for the shop passed in, so every draft is saved
@@ -158,26 +160,32 @@ namespace JSON.GTA.Shopify.Views
         /// </summary>
         public void Save()
         {
-            // Prices are converted in place; calling Save twice would convert values that were
-            // already converted.
+            // Prices are converted in place, once per product; a repeated Save skips products
+            // already saved and does not convert prices again.
             foreach (var item in shopifyProduct)
             {
-                //价格换算
-                item.MaxPrice = RateHelper.Current.GetRateConverPrice(item.MaxPrice, "USD", currentShop.ToCurrency(), false).ToRound(2);
-                item.MinPrice = RateHelper.Current.GetRateConverPrice(item.MinPrice, "USD", currentShop.ToCurrency(), false).ToRound(2);
-                // Variant prices and compare prices are converted with the same rate and rounding
-                // as the product price, to 2 decimals.
-                if (item.Variants.IsEmptyAndGreaterThanZero())
+                if (savedProducts.Contains(item)) continue;
+                if (!convertedProducts.Contains(item))
                 {
-                    foreach (var i in item.Variants)
+                    //价格换算
+                    item.MaxPrice = RateHelper.Current.GetRateConverPrice(item.MaxPrice, "USD", currentShop.ToCurrency(), false).ToRound(2);
+                    item.MinPrice = RateHelper.Current.GetRateConverPrice(item.MinPrice, "USD", currentShop.ToCurrency(), false).ToRound(2);
+                    // Variant prices and compare prices are converted with the same rate and rounding
+                    // as the product price, to 2 decimals.
+                    if (item.Variants.IsEmptyAndGreaterThanZero())
                     {
-                        i.Price = RateHelper.Current.GetRateConverPrice(i.Price, "USD", currentShop.ToCurrency(), false).ToRound(2);
-                        i.ComparePrice = RateHelper.Current.GetRateConverPrice(i.ComparePrice, "USD", currentShop.ToCurrency(), false).ToRound(2);
+                        foreach (var i in item.Variants)
+                        {
+                            i.Price = RateHelper.Current.GetRateConverPrice(i.Price, "USD", currentShop.ToCurrency(), false).ToRound(2);
+                            i.ComparePrice = RateHelper.Current.GetRateConverPrice(i.ComparePrice, "USD", currentShop.ToCurrency(), false).ToRound(2);
+                        }
                     }
+                    convertedProducts.Add(item);
                 }
                 // Each product is saved as soon as its prices are converted, so a failure partway
                 // leaves the earlier products saved.
                 bll.SaveDraftBox(item);
+                savedProducts.Add(item);
             }
         }
         private bool _isWaiting;
