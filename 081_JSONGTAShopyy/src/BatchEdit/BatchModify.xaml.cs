@@ -441,7 +441,7 @@ namespace JSON.GTA.Shopyy.BatchEdit
                             foreach (var processor in value?.Processors)
                             {
                                 var argProcessor = processor?.GetArgument() as Processor.ISelectedCategoryIdArgument;
-                                if (argProcessor != null && ProductCategories != null)
+                                if (argProcessor != null && ProductCategories != null && ProductCategories.Length > 0)
                                 {
                                     // Only the first category is used. This runs only when
                                     // SelectedModel changes, so categories that load later are not
