@@ -33,7 +33,7 @@ namespace GTA.Collect.BatchEdit.Processor
 
         {
 
-            Regex imgReg = new Regex(@"<img.*?src=(['""])(.*?)\1.*?>");
+            Regex imgReg = new Regex(@"<img.*?src=(['""])(.*?)\1.*?>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
 
             MatchCollection imgMatches = imgReg.Matches(value);
