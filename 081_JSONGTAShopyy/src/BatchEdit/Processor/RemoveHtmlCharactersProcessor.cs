@@ -34,7 +34,7 @@ namespace GTA.Collect.BatchEdit.Processor
             //删除样式
             Htmlstring = System.Text.RegularExpressions.Regex.Replace(Htmlstring, "style=\"[^\"]+\"", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             //删除脚本   
-            Htmlstring = System.Text.RegularExpressions.Regex.Replace(Htmlstring, "<script[^>]*?>.*?</script>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            Htmlstring = System.Text.RegularExpressions.Regex.Replace(Htmlstring, "<script[^>]*?>.*?</script>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
             return Htmlstring;
         }
     }
