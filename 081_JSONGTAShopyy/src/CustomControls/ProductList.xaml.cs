@@ -245,8 +245,8 @@ namespace JSON.GTA.Shopyy.CustomControls
             if (this.IsSelected)
             {
                 List<long> data = new List<long>();
-                // ProductId is nullable; .Value throws if any selected product has no product ID.
-                data.AddRange(this.SelectedItems.Select(p => p.ProductId.Value));
+                // ProductId is nullable; selected products without a product ID are skipped.
+                data.AddRange(this.SelectedItems.Where(p => p.ProductId.HasValue).Select(p => p.ProductId.Value));
                 // One value per line, in the order returned by SelectedItems.
                 ClipboardUtility.SetText(string.Join(Environment.NewLine, data));
             }
