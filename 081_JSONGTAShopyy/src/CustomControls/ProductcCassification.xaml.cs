@@ -60,7 +60,7 @@ namespace JSON.GTA.Shopyy.CustomControls
 
         public object SelectedCategoryPath
         {
-            get { return (string)GetValue(SelectedCategoryPathProperty); }
+            get { return GetValue(SelectedCategoryPathProperty); }
             set { SetValue(SelectedCategoryPathProperty, value); }
         }
         #endregion
