@@ -82,6 +82,7 @@ namespace JSON.GTA.Shopyy.ViewModel
                 else
                 {
                     product = _productBLL.ProductConvers(products, shop);
+                    var countBefore = _productBLL.Datas.Count;
                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         // The dialog is shown on the UI thread through the dispatcher, and the
@@ -96,8 +97,8 @@ namespace JSON.GTA.Shopyy.ViewModel
                         // the same order as the input. Example: 10 rows and 3 imported map inputs
                         // 0..2 to rows 7..9.
                         var source_index = count - products.Length + i; ;
-                        // If fewer rows exist than were imported, the earlier inputs get no pair.
-                        if (source_index >= 0)
+                        // Pairs are made only when the dialog added exactly one row per input.
+                        if (source_index >= 0 && count - countBefore == products.Length)
                         {
                             newProId = _productBLL.Datas[source_index].ProductIdentity;
                         }
