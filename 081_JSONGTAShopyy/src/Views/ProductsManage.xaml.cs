@@ -183,7 +183,7 @@ namespace JSON.GTA.Shopyy.Views
             if (CheckIsSelect())
             {
                 var bat = new JSON.GTA.Shopyy.BatchEdit.BatchEditHelper();
-                bat.Run(AppContext.CurrentShop, Window.GetWindow(this), GetSeletctProducts);
+                bat.Run(_productBLL.CurrentShop, Window.GetWindow(this), GetSeletctProducts);
             }
         } 
         #endregion
