@@ -71,7 +71,7 @@ namespace JSON.GTA.Shopyy.API
                     foreach (var t in entity.data)
                     {
                         var shopyyMutiSpecImageses = new List<ShopyyMutiSpecImages>();
-                        if (t.images_album.spec_image != null && t.images_album.spec_image.Any())
+                        if (t.images_album?.spec_image != null && t.images_album.spec_image.Any())
                         {
                             foreach (var spec in t.images_album.spec_image)
                             {
