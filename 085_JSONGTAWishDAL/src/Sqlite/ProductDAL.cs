@@ -1229,7 +1229,7 @@ namespace JSON.GTA.Wish.DAL.Sqlite
                 {
                     using (SQLiteCommand cmd = con.CreateCommand())
                     {
-                        string sql = string.Format("select * from [WishSDeclare] where 1=1");
+                        string sql = string.Format("select * from [WishSDeclare] where 1=0");
                         cmd.CommandText = sql;
                         int i = 1;
                         foreach (string item in listSku)
