@@ -38,7 +38,7 @@ namespace Ms.Lazada.API.DataMoat
                 request.AddApiParameter("tid", "seller@shop.example");
                 request.AddApiParameter("userIp", "203.0.113.10");
                 request.AddApiParameter("ati", login.ati);
-                request.AddApiParameter("loginResult", "success");
+                request.AddApiParameter("loginResult", login.IsSuccess ? "success" : "fail");
                 request.AddApiParameter("loginMessage", login.LoginMessage);
 
                 // The response body is parsed before the error check so the error message can be
