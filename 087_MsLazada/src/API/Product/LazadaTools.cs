@@ -257,9 +257,13 @@ namespace Ms.Lazada.API.Product
                     try
                     {
                         System.IO.File.WriteAllBytes(ntmppath, bytes);
-                        // ExtractAssociatedIcon reads the icon from the file just written, and the
-                        // bitmap is then re-encoded as JPEG.
-                        var img = System.Drawing.Icon.ExtractAssociatedIcon(ntmppath).ToBitmap();
+                        // The image is decoded from the file just written and copied into a
+                        // bitmap, which is then re-encoded as JPEG.
+                        Bitmap img;
+                        using (var src = Image.FromFile(ntmppath))
+                        {
+                            img = new Bitmap(src);
+                        }
                         using (var ms = new System.IO.MemoryStream())
                         {
                             img.Save(ms, ImageFormat.Jpeg);
