@@ -31,7 +31,7 @@ namespace Ms.Lazada.Sdk.Converter
         /// </summary>
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            // A null or empty value writes nothing, which can leave a property without a value.
+            // A null value writes null and an empty value writes an empty string.
             if (value is IEnumerable<TItem> vals && vals.Any())
             {
                 string result = string.Empty;
@@ -42,6 +42,14 @@ namespace Ms.Lazada.Sdk.Converter
                     result += item.ToString() + ",";
                 }
                 writer.WriteValue(result.TrimEnd(','));
+            }
+            else if (value == null)
+            {
+                writer.WriteNull();
+            }
+            else
+            {
+                writer.WriteValue(string.Empty);
             }
         }
     }
