@@ -12,6 +12,7 @@ namespace Ms.Lazada.Sdk.Model.IMResponse {
             get; set;        
         }
         public class datas {
+            [JsonProperty("order_number")]
             public Int64 OrderNorder_numberumber {
                 get; set;
             }
