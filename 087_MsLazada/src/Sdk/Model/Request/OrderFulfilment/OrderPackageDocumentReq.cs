@@ -25,6 +25,7 @@ namespace Ms.Lazada.Sdk.Model.Request.OrderFulfilment
         /// 单据类型
         /// </summary>
         [JsonProperty("doc_type")]
+        [JsonConverter(typeof(StringEnumConverter))]
         public DocTypeEnum DocType { get; set; }
 
         /// <summary>
