@@ -23,7 +23,7 @@ namespace Ms.Lazada.Sdk.Model.Request.OrderFulfilment
         /// <summary>
         /// 包裹
         /// </summary>
-        [JsonProperty("Packages")]
+        [JsonProperty("packages")]
         public OrderFulfillPackages[] Packages { get; set; }
     }
 }
