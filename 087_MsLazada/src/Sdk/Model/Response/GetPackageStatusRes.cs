@@ -8,7 +8,7 @@ namespace Ms.Lazada.Sdk.Model.Response
     /// </summary>
     public class GetPackageStatusRes
     {
-        [JsonProperty("successs")]
+        [JsonProperty("success")]
         public bool Success { get; set; }
         [JsonProperty("data")]
         public GetPackageStatusData[] Data { get; set; }
