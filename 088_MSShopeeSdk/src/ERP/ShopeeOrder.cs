@@ -20,11 +20,11 @@ namespace MS.Shopee.Sdk.ERP
         /// <returns></returns>
         public GetPullOrderModel PullOrders(PullOrdersRequest model)
         {
-            // The create-time filter is filled from the update-time fields of the request model.
+            // The update-time filter is filled from the update-time fields of the request model.
             object request = new
             {
-                create_time_from = Common.GetDateTimeStampUnix(model.UpdateTimeFrom),
-                create_time_to = Common.GetDateTimeStampUnix(model.UpdateTimeTo),
+                update_time_from = Common.GetDateTimeStampUnix(model.UpdateTimeFrom),
+                update_time_to = Common.GetDateTimeStampUnix(model.UpdateTimeTo),
                 pagination_offset = model.Page,
                 pagination_entries_per_page = model.PageIndex
             };

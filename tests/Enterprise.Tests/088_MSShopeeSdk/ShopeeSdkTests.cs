@@ -168,7 +168,7 @@ namespace Enterprise.Tests.MSShopeeSdk
 
                 var basics = shopee.Single("/api/v1/orders/basics");
                 AssertSignedV1(basics, 7);
-                Assert.Equal(1609459200, basics.Body.Value<long>("create_time_from"));
+                Assert.Equal(1609459200, basics.Body.Value<long>("update_time_from"));
                 Assert.Equal(50, basics.Body.Value<int>("pagination_entries_per_page"));
                 Assert.Equal("O1", shopee.Single("/api/v1/orders/detail").Body["ordersn_list"].Single().ToString());
                 var order = pulled.OrderList.Single();
