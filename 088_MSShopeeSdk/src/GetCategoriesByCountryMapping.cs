@@ -27,13 +27,13 @@ namespace MS.Shopee.Sdk
             var msg = jsonObject.Value<string>("msg");
             var error = jsonObject.Value<string>("error");
             var requestId = jsonObject.Value<string>("request_id");
-            // A reply with an error but no msg throws on msg.Contains.
+            // A reply with an error but no msg is treated as a failure.
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
-                    response.Msg = msg.GetErrorCn();
+                    response.Msg = msg != null ? msg.GetErrorCn() : error;
                     response.RequestId = requestId;
                     response.Success = false;
                     return response;
