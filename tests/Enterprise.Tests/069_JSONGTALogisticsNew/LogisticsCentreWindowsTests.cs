@@ -82,6 +82,24 @@ namespace Enterprise.Tests.LogisticsNew
         }
 
         [Fact]
+        public void EditingARulesConditionWithoutSavingLeavesTheListedRulesCondition()
+        {
+            var rule = new LogisticsChannelRuleViewModel(null, ShopType.Wish, null);
+            rule.RuleInfo.Name = "Europe";
+            rule.Data = new[] { _channel };
+            rule.ConditionValues = "GB,FR";
+            rule.SetCondition();
+            Assert.True(rule.Save());
+            var listed = OrderLogisticsRuleBLL.CreateInstances().ChannelRules.Single();
+
+            var edit = new LogisticsChannelRuleViewModel(listed, ShopType.Wish, null);
+            edit.ConditionValues = "DE";
+            edit.SetCondition();
+
+            Assert.Equal(new[] { "GB", "FR" }, listed.OrderFilter.OrderFilterItems.Single().ToFilterTypeModel<ContainsTypeModel>().Datas);
+        }
+
+        [Fact]
         public void AMappedShippingWayIsKeptAsARuleOfItsChannel()
         {
             var way = new LogisticsMappingModel { ShopType = ShopType.Wish, SourceLogisticsCode = "EPacket", SourceLogisticsName = "EPacket", SelectedLogistics = _channel };
