@@ -468,7 +468,7 @@ namespace JSON.GTA.Shopee.Entity
         public double DiscountPrice
         {
             get { return _discountprice; }
-            set { if (_discountprice != value) { _discountprice = value; OnPropertyChanged("Price"); } }
+            set { if (_discountprice != value) { _discountprice = value; OnPropertyChanged("DiscountPrice"); } }
         }
 
         private double _price;
