@@ -23,7 +23,7 @@ namespace MS.Shopee.Sdk
             var requestId = jsonObject.Value<string>("request_id");
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
                     response.Msg = msg.GetErrorCn();
