@@ -20,10 +20,10 @@ namespace MS.Shopee.Sdk
             var error = jsonObject.Value<string>("error");            
             var requestId = jsonObject.Value<string>("request_id");
             // The reply fails when msg lacks "success" while error or msg is present. A null msg
-            // alongside an error throws.
+            // alongside an error is a failure too.
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
                     response.Msg = msg.GetErrorCn();
