@@ -19,10 +19,10 @@ namespace MS.Shopee.Sdk
             var msg = jsonObject.Value<string>("msg");
             var error = jsonObject.Value<string>("error");
             var requestId = jsonObject.Value<string>("request_id");
-            // When error is set but msg is null, msg.Contains throws before any field is read.
+            // When error is set but msg is null, the reply is a failure before any field is read.
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
                     response.Msg = msg.GetErrorCn();
