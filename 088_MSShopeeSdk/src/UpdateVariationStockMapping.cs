@@ -20,10 +20,10 @@ namespace MS.Shopee.Sdk
             var msg = jsonObject.Value<string>("msg");
             var error = jsonObject.Value<string>("error");
             var requestId = jsonObject.Value<string>("request_id");
-            // If error is present and msg is null, msg.Contains throws.
+            // If error is present and msg is null, the reply is a failure.
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
                     response.Msg = msg.GetErrorCn();
