@@ -24,10 +24,10 @@ namespace MS.Shopee.Sdk
             var error = jsonObject.Value<string>("error");
             var requestId = jsonObject.Value<string>("request_id");
             // A reply counts as failed only when error or msg is present and msg lacks "success".
-            // If error is set but msg is null, msg.Contains throws.
+            // If error is set but msg is null, the reply is a failure.
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
                     response.Msg = msg.GetErrorCn();
