@@ -23,10 +23,10 @@ namespace MS.Shopee.Sdk
             var error = jsonObject.Value<string>("error");
             var requestId = jsonObject.Value<string>("request_id");
             // The same failure rule applies as in the other mappers. A reply with an error but no
-            // msg throws on msg.Contains.
+            // msg is a failure.
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
                     response.Msg = msg.GetErrorCn();
