@@ -22,11 +22,11 @@ namespace MS.Shopee.Sdk
             var msg = jsonObject.Value<string>("msg");
             var error = jsonObject.Value<string>("error");
             var requestId = jsonObject.Value<string>("request_id");
-            // An error with a null msg throws on msg.Contains. Any msg without "success" returns a
+            // An error with a null msg is a failure. Any msg without "success" returns a
             // failure carrying the translated message.
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
                     response.Msg = msg.GetErrorCn();
