@@ -22,11 +22,11 @@ namespace MS.Shopee.Sdk
             var msg = jsonObject.Value<string>("msg");
             var error = jsonObject.Value<string>("error");
             var requestId = jsonObject.Value<string>("request_id");
-            // A reply with an error but no msg throws here. Otherwise any msg lacking "success"
+            // A reply with an error but no msg is a failure. Otherwise any msg lacking "success"
             // means failure.
             if(!string.IsNullOrWhiteSpace(error) || !string.IsNullOrWhiteSpace(msg))
             {
-                if(!msg.Contains("success"))
+                if(msg == null || !msg.Contains("success"))
                 {
                     response.ErrorCode = error;
                     response.Msg = msg.GetErrorCn();
