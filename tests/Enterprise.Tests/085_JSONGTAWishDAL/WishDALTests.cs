@@ -36,6 +36,16 @@ namespace Enterprise.Tests.WishDAL
         }
 
         [Fact]
+        public void LoadProductDeclareReturnsOnlyTheRequestedSkus()
+        {
+            var dal = DALFactory.CreateProductDAL(NewShop(85003));
+            dal.SaveProductDeclare(new[] { new ProductDeclare { SKU = "D-85003-a", DeclarePrice = 2 }, new ProductDeclare { SKU = "D-85003-b", DeclarePrice = 3 } });
+
+            var read = dal.LoadProductDeclare(new System.Collections.Generic.List<string> { "D-85003-a" });
+            Assert.Equal("D-85003-a", read.Single().SKU);
+        }
+
+        [Fact]
         public void SavedInvoiceReadsBackByShopAndMark()
         {
             var dal = DALFactory.CreateOrderDAL(NewShop(85002));
