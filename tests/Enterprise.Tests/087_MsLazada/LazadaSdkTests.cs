@@ -116,6 +116,18 @@ namespace Enterprise.Tests.MsLazada
         }
 
         [Fact]
+        public void Logistics_PrintAWB_SendsTheDocTypeByName()
+        {
+            using (var gateway = new Gateway("{\"code\":\"0\",\"result\":{\"success\":true,\"data\":{\"file\":\"F\"}}}"))
+            {
+                new LazadaFulfillment("tok", CountryEnum.TH).PrintAWB(new OrderPackageDocumentReq { GetDocumentReq = new OrderDocumentReq { DocType = DocTypeEnum.PDF } });
+
+                var request = JObject.Parse(gateway.Request.Params["getDocumentReq"]);
+                Assert.Equal("PDF", (string)request["doc_type"]);
+            }
+        }
+
+        [Fact]
         public void Marketing_DeactivateFlexiCombo_PostsThePromotionId()
         {
             using (var gateway = new Gateway("{\"code\":\"0\",\"success\":true}"))
