@@ -365,12 +365,12 @@ namespace JSON.GTA.Arise.Controls
         private void UpdateVeiwColumns(bool isRefresh)
         {
             // ErrorMessageColumn is removed first so it never sits in the grid twice; it is
-            // re-inserted at index 4 only for the SendFail view, which assumes at least four
-            // columns already precede it.
+            // re-inserted at index 4 only for the SendFail view, or at the end with fewer
+            // columns present.
             gridView.Columns.Remove(ErrorMessageColumn);
             if (View == ProductListView.PublicFail)
             {
-                gridView.Columns.Insert(4, ErrorMessageColumn);
+                gridView.Columns.Insert(Math.Min(4, gridView.Columns.Count), ErrorMessageColumn);
             }
             // A saved column layout is kept on a plain View change; only an explicit refresh or
             // the default layout rebuilds the columns, and rebuilding clears the insert above.
@@ -464,9 +464,8 @@ namespace JSON.GTA.Arise.Controls
             if (IsSelected)
             {
                 List<long> names = new List<long>();
-                // ProductId is nullable and read with .Value, so a selected product without an id
-                // throws here.
-                names.AddRange(SelectedItems.Select(p => p.ProductId.Value));
+                // ProductId is nullable; selected products without an id are skipped.
+                names.AddRange(SelectedItems.Where(p => p.ProductId.HasValue).Select(p => p.ProductId.Value));
                 ClipboardUtility.SetText(string.Join(Environment.NewLine, names));
                 MessageBoxHelper.ShowMessage("复制成功");
             }
