@@ -267,9 +267,8 @@ namespace JSON.GTA.Choice.Controls
             if (IsSelected)
             {
                 List<long> list = new List<long>();
-                // ProductId is nullable; Value throws for any selected item whose id is null, so
-                // the copy assumes every selected product has an id.
-                list.AddRange(SelectedItems.Select(p => p.ProductId.Value));
+                // ProductId is nullable; selected items whose id is null are skipped.
+                list.AddRange(SelectedItems.Where(p => p.ProductId.HasValue).Select(p => p.ProductId.Value));
                 ClipboardUtility.SetText(string.Join(Environment.NewLine, list));
                 MessageBoxHelper.ShowMessage("复制成功");
             }
@@ -392,7 +391,7 @@ namespace JSON.GTA.Choice.Controls
             gridView.Columns.Remove(ErrorMessageColumn);
             if (View == ProductListView.AuditFailure)
             {
-                gridView.Columns.Insert(4, ErrorMessageColumn);
+                gridView.Columns.Insert(Math.Min(4, gridView.Columns.Count), ErrorMessageColumn);
             }
             // When neither a refresh is asked for nor a saved layout exists, the columns are
             // rebuilt from GetDisplayColumns, which drops the ErrorMessageColumn inserted just
