@@ -18,7 +18,7 @@ namespace JSON.GTA.TikTok.Controls
         DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(ProductSource), new PropertyMetadata(false));
 
         public static readonly DependencyProperty ItemsSourceProperty =
-            DependencyProperty.Register("ItemsSource", typeof(IEnumerable<ShopProductSource>), typeof(ProductSource), new PropertyMetadata(null, _onItemsSourceChanged));
+            DependencyProperty.Register("ItemsSource", typeof(IEnumerable<ShopProductSource>), typeof(ProductSource), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, _onItemsSourceChanged));
 
         private readonly GtaWebClient _webClient;
         private ObservableCollection<ShopProductSource> _items;
@@ -82,7 +82,7 @@ namespace JSON.GTA.TikTok.Controls
         {
             // Every add or remove writes a new array back to ItemsSource so bindings get a new
             // value. This re-enters ReInitItemsSource and rebuilds _items from that array.
-            ItemsSource = _items.ToArray();
+            this.SetCurrentValue(ItemsSourceProperty, _items.ToArray());
         }
 
         private void Delete_Click(object sender, RoutedEventArgs e)
