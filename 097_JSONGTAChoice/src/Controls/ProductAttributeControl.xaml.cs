@@ -190,7 +190,7 @@ namespace JSON.GTA.Choice.Controls
 
         public static readonly DependencyProperty IsBasicAttributeProperty
             = DependencyProperty.Register(
-                "IsBasicAttribute", typeof(bool), typeof(ProductAttributeControl), new PropertyMetadata(null));
+                "IsBasicAttribute", typeof(bool), typeof(ProductAttributeControl), new PropertyMetadata(false));
 
         public bool IsBasicAttribute
         {
