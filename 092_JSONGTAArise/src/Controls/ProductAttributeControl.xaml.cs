@@ -127,6 +127,11 @@ namespace JSON.GTA.Arise.Controls
                 OnIsShowProgressBar(false);
                 OnProgressMessage("");
             }
+            // A result for a category that is no longer current is ignored.
+            if (_curCategoryId != this.CategoryId)
+            {
+                return;
+            }
             if (obj.HasError)
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
             else
