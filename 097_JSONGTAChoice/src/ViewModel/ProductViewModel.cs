@@ -1039,7 +1039,7 @@ namespace JSON.GTA.Choice.ViewModel
                                     // Select-type attributes collapse every source value into one
                                     // mapping entry. The source value names are sorted and
                                     // comma-joined, for example "blue,red".
-                                    SourceAttrValueName= string.Join(",", item.CaptureMappingInfo.CaptureAttrMapping.CaptureAttrValueMappings?.OrderBy(s=>s.SourceAttrValueName)?.Select(s=>s.SourceAttrValueName)),
+                                    SourceAttrValueName= string.Join(",", item.CaptureMappingInfo.CaptureAttrMapping.CaptureAttrValueMappings?.OrderBy(s=>s.SourceAttrValueName)?.Select(s=>s.SourceAttrValueName) ?? Enumerable.Empty<string>()),
                                     } }
                                 });
                             }
