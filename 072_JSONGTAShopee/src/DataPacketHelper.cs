@@ -8,6 +8,7 @@ namespace JSON.GTA.Shopee
     using System;
     using System.Collections.Generic;
     using System.Data;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Text;
@@ -247,7 +248,7 @@ namespace JSON.GTA.Shopee
                         priceValueInfo.Append("\"价格\":");
                         // Price and stock are written as JSON strings; Analysis converts them back
                         // with Value<Double> and Value<Int32>.
-                        priceValueInfo.Append($"\"{item.Price}\",");
+                        priceValueInfo.Append($"\"{item.Price.ToString(CultureInfo.InvariantCulture)}\",");
                         priceValueInfo.Append("\"商品数量\":");
                         priceValueInfo.Append($"\"{item.Stock}\",");
                         priceValueInfo.Append("\"商品规格号\":");
@@ -272,27 +273,27 @@ namespace JSON.GTA.Shopee
                             priceValueInfo.Append("{");
 
                             priceValueInfo.Append("\"" + $"规格1({HttpUtility.JavaScriptStringEncode(product.VariationAttr.First().Name)})" + "\":");
-                            priceValueInfo.Append("\"" + HttpUtility.JavaScriptStringEncode(item.VariationValue1) + "\",");
+                            priceValueInfo.Append("\"" + HttpUtility.JavaScriptStringEncode(value.Value) + "\",");
 
-                            // Values are trimmed before lookup here but not in the one-attribute
-                            // branch or for value 2.
-                            var picUri = product.VariationAttr.First().Values.FirstOrDefault(o => o.Value == item.VariationValue1.Trim()).CustomImage?.ImageUri;
+                            // Values and images come from the matched attribute values, so the
+                            // stored order of the variation's values does not matter here.
+                            var picUri = value.CustomImage?.ImageUri;
                             var targetUri = MovePic(picUri, path);
 
                             priceValueInfo.Append("\"规格1图片\":" + $"\"{HttpUtility.JavaScriptStringEncode(targetUri)}\",");
                             if (item.HasValue2)
                             {
                                 priceValueInfo.Append("\"规格2(" + HttpUtility.JavaScriptStringEncode(product.VariationAttr[1].Name) + ")\":");
-                                priceValueInfo.Append("\"" + HttpUtility.JavaScriptStringEncode(item.VariationValue2) + "\",");
+                                priceValueInfo.Append("\"" + HttpUtility.JavaScriptStringEncode(value2.Value) + "\",");
 
-                                var picUri2 = product.VariationAttr[1].Values.FirstOrDefault(o => o.Value == item.VariationValue2).CustomImage?.ImageUri;
+                                var picUri2 = value2.CustomImage?.ImageUri;
                                 var targetUri2 = MovePic(picUri2, path);
 
                                 priceValueInfo.Append("\"规格2图片\":" + $"\"{HttpUtility.JavaScriptStringEncode(targetUri2)}\",");
                             }
 
                             priceValueInfo.Append("\"价格\":");
-                            priceValueInfo.Append($"\"{item.Price}\",");
+                            priceValueInfo.Append($"\"{item.Price.ToString(CultureInfo.InvariantCulture)}\",");
                             priceValueInfo.Append("\"商品数量\":");
                             priceValueInfo.Append($"\"{item.Stock}\",");
                             priceValueInfo.Append("\"商品规格号\":");
@@ -303,9 +304,8 @@ namespace JSON.GTA.Shopee
                 }
                 priceValueInfo.Append("]");
                 // Every object ends with "},", so the text ends "},]"; dropping the last two
-                // characters and re-adding "]" gives "}]". With no objects written, "[]" becomes
-                // "]".
-                priceValue = (priceValueInfo.ToString().Substring(0, priceValueInfo.ToString().Length - 2) + "]");
+                // characters and re-adding "]" gives "}]". With no objects written, "[]" is kept.
+                priceValue = priceValueInfo.ToString().EndsWith(",]") ? (priceValueInfo.ToString().Substring(0, priceValueInfo.ToString().Length - 2) + "]") : priceValueInfo.ToString();
             }
             return priceValue;
         }
@@ -473,14 +473,14 @@ namespace JSON.GTA.Shopee
                 var match = Regex.Matches(json, "规格1\\(([^\\\"]+)\\)");
                 if (match.Count > 0)
                 {
-                    key1 = match[0].Groups[1].Value;
+                    key1 = JsonConvert.DeserializeObject<string>("\"" + match[0].Groups[1].Value + "\"");
                     hasValue1 = true;
                 }
 
                 var match2 = Regex.Matches(json, "规格2\\(([^\\\"]+)\\)");
                 if (match2.Count > 0)
                 {
-                    key2 = match2[0].Groups[1].Value;
+                    key2 = JsonConvert.DeserializeObject<string>("\"" + match2[0].Groups[1].Value + "\"");
                     hasValue2 = true;
                 }
 
