@@ -32,5 +32,37 @@ namespace JSON.GTA.Shopee.Tests
                     System.IO.Directory.Delete(shop.GetShopDBPath(true), true);
             }
         }
+
+        /// <summary>
+        /// The data packet's variant cell is read back into the same variants when an attribute name holds an apostrophe.
+        /// </summary>
+        [Fact]
+        public void DataPacket_VariantCellWithApostropheInAttributeName_ReadsBackItsVariants()
+        {
+            var helperType = typeof(JSON.GTA.Shopee.ViewModel.ProductImport).Assembly.GetType("JSON.GTA.Shopee.DataPacketHelper");
+            var helper = Activator.CreateInstance(helperType);
+            var product = new JSON.GTA.Shopee.Entity.ShopeeProduct
+            {
+                VariationAttr = new System.Collections.ObjectModel.ReadOnlyCollection<JSON.GTA.Shopee.Entity.ShopeeVariationAttr>(new[]
+                {
+                    new JSON.GTA.Shopee.Entity.ShopeeVariationAttr { Name = "Men's Color", Values = new System.Collections.ObjectModel.ReadOnlyCollection<JSON.GTA.Shopee.Entity.VariationValue>(new[] { new JSON.GTA.Shopee.Entity.VariationValue { Value = "Red" } }) },
+                    new JSON.GTA.Shopee.Entity.ShopeeVariationAttr { Name = "Size", Values = new System.Collections.ObjectModel.ReadOnlyCollection<JSON.GTA.Shopee.Entity.VariationValue>(new[] { new JSON.GTA.Shopee.Entity.VariationValue { Value = "M" } }) },
+                }),
+                Variations = new System.Collections.ObjectModel.ReadOnlyCollection<JSON.GTA.Shopee.Entity.ShopeeVariation>(new[]
+                {
+                    new JSON.GTA.Shopee.Entity.ShopeeVariation { VariationValue1 = "Red", VariationValue2 = "M", Price = 12.5, Stock = 3, Sku = "R-M" },
+                }),
+            };
+            var cell = (string)helperType.GetMethod("GenreatePriceValue").Invoke(helper, new object[] { product, System.IO.Path.GetTempPath() });
+
+            var imported = new JSON.GTA.Shopee.Entity.ShopeeProduct();
+            helperType.GetMethod("Analysis", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(helper, new object[] { imported, cell, System.IO.Path.GetTempPath() });
+
+            var variation = Assert.Single(imported.Variations);
+            Assert.Equal("Red", variation.VariationValue1);
+            Assert.Equal("M", variation.VariationValue2);
+            Assert.Equal("Men's Color", imported.VariationAttr[0].Name);
+        }
     }
 }
