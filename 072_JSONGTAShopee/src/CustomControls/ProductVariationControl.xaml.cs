@@ -972,10 +972,10 @@ namespace JSON.GTA.Shopee.CustomControls
             {
                 foreach (var item in VariationAttrs[0].Values)
                 {
-                    if (!string.IsNullOrWhiteSpace(item.CustomImage?.ImageUri))
+                    if (!string.IsNullOrWhiteSpace(item.CustomImage?.ImageUri) && !string.IsNullOrWhiteSpace(batchEditImage.ImgResult[item.CustomImage.ImageUri]))
                     {
                         // The lookup uses the original URI as the key, so every image sent to the
-                        // editor must come back in ImgResult.
+                        // editor must come back in ImgResult; an empty result keeps the image.
                         item.CustomImage = new ShopeeProImage(batchEditImage.ImgResult[item.CustomImage.ImageUri]);
                     }
                 }
