@@ -119,6 +119,17 @@ namespace JSON.GTA.TikTok.Controls
                 case SelectionMode.Multiple:
                     if (((IEnumerable<TikTokAttributesValue>)e.NewValue).IsEmptyAndGreaterThanZero())
                     {
+                        // Selections absent from the new value are removed, so a smaller set
+                        // narrows the list box selection.
+                        foreach (var old in thisObj.PART_ListBox.SelectedItems.OfType<TikTokAttributesValue>().ToList())
+                        {
+                            if (!((IEnumerable<TikTokAttributesValue>)e.NewValue).Contains(o => o.Name == old.Name && o.Id == old.Id))
+                            {
+                                thisObj.IsRemove = true;
+                                thisObj.PART_ListBox.SelectedItems.Remove(old);
+                                thisObj.IsRemove = false;
+                            }
+                        }
                         foreach (var item in (IEnumerable<TikTokAttributesValue>)e.NewValue)
                         {
                             // Items count as duplicates when both Name and Id match. This lets an
