@@ -60,13 +60,20 @@ namespace JSON.GTA.TikTok.Controls
                 if (datas.IsEmptyAndGreaterThanZero())
                 {
                     // This needs Items to be set first. With a non-empty selection and a null
-                    // Items, it throws.
+                    // Items, it throws. Selections absent from the new value are removed first.
+                    foreach (var old in thisObj.PART_ListBox.SelectedItems.OfType<TikTokDeliveryService>().ToList())
+                    {
+                        if (!datas.Contains(o => o.DeliveryServiceId == old.DeliveryServiceId))
+                        {
+                            thisObj.IsRemove = true;
+                            thisObj.PART_ListBox.SelectedItems.Remove(old);
+                            thisObj.IsRemove = false;
+                        }
+                    }
                     foreach (var item in thisObj.Items)
                     {
                         if (datas.Contains(o => o.DeliveryServiceId == item.DeliveryServiceId))
                         {
-                            // Items are only added here and never removed. A smaller non-empty
-                            // selection leaves the earlier ListBox selections in place.
                             thisObj.PART_ListBox.SelectedItems.Add(item);
 
                             datas.FirstOrDefault(o => o.DeliveryServiceId == item.DeliveryServiceId).DeliveryOptionName = item.DeliveryOptionName;
