@@ -390,7 +390,7 @@ namespace JSON.GTA.Logistics.SyveDor
                     string path = GetPostAreaExcel();
                     if (File.Exists(path))
                     {
-                        using (Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
+                        using (Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                         {
                             HSSFWorkbook hssfworkbook = new HSSFWorkbook(stream);
                             ISheet sheet1 = hssfworkbook.GetSheetAt(0);
