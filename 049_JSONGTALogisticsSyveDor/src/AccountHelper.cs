@@ -188,7 +188,7 @@ namespace JSON.GTA.Logistics.SyveDor
                 var path = GetPostAreaExcel();
                 if (File.Exists(path))
                 {
-                    using (Stream input = new FileStream(path, FileMode.Open, FileAccess.Read))
+                    using (Stream input = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         var hssfworkbook = new HSSFWorkbook(input);
                         // The first four sheets are zones 1 to 4; a postcode keeps the first zone
