@@ -36,7 +36,7 @@ namespace JSON.GTA.Logistics.YWSJ
                 // and the window stays open so nothing typed is lost.
                 if (Common.WriteAddess(_viewModel))
                 {
-                    this.Close();
+                    this.DialogResult = true;
                 }
             }
             catch (Exception ex)
