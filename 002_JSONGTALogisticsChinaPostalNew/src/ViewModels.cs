@@ -466,14 +466,13 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                         // becomes the error message.
                         if (j["success"].Value<bool>())
                         {
-                            // Unit price and unit weight are summed once per line here, with
-                            // quantity not applied. These totals go into the stored logistics
-                            // result, not the request.
+                            // Unit price and unit weight are multiplied by quantity, as in the
+                            // request. These totals go into the stored logistics result.
                             double? OrderPrice = 0; double? OderWeight = 0;
                             foreach (var item in order.ContainProduct)
                             {
-                                OrderPrice += item.ProductPrice;
-                                OderWeight += item.ProductWeight;
+                                OrderPrice += item.ProductPrice * item.ProductQuantity;
+                                OderWeight += item.ProductWeight * item.ProductQuantity;
                             }
                             var postNo = string.Empty;
                             postNo = j["waybillNo"].Value<string>();
