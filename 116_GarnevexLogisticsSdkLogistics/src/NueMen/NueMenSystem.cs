@@ -867,9 +867,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
                 if (!string.IsNullOrWhiteSpace(item.HsCode))
                 {
                     reqPostJsonDatas.Append("\"fxPrice\":" + item.DeclareValue.ToString() + ",");
-                    // The HS code is appended without quotes, so it is sent as a JSON number and
-                    // must be purely numeric.
-                    reqPostJsonDatas.Append("\"cxGCodeA\":" + item.HsCode + "");
+                    reqPostJsonDatas.Append("\"cxGCodeA\":\"" + JsonText(item.HsCode) + "\"");
                 }
                 else
                 {
