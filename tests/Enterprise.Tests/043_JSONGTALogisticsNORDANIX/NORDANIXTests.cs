@@ -66,6 +66,28 @@ namespace Enterprise.Tests.NORDANIX
         }
 
         [Fact]
+        public void Waybill_KeepsAnAmpersandInTheAddress()
+        {
+            var source = new LogisticsOrder2
+            {
+                Number = "SO-44",
+                Receiver = new Receiver { Name = "Ann", Street = "Flat 2 & 3 Main St", City = "Berlin", Postcode = "10115", Mobile = "0170", Country = new Country2 { Code = "DE" } },
+                Products = new List<LogisticsProduct2> { new LogisticsProduct2 { TradeNameEn = "cup", TradeNameCn = "杯子", SkuCode = "SKU1", Quantity = 1, DeclareValue = 3, DeclareWeight = 0.25 } },
+            };
+            var order = new Order(source) { OrderChannel = new Channel("欧洲小包", "HUB7") };
+            var model = (ViewModels)FormatterServices.GetUninitializedObject(typeof(ViewModels));
+            model.RefreAddress();
+            using (var server = new LocalServer(18043, request => (200, request.Path == "/auth/token" ? Token : "{\"result_code\":\"0\",\"body\":{\"refno\":\"NX44DE\",\"orderId\":\"O44\"}}")))
+            {
+                var submit = typeof(ViewModels).GetMethod("Submit", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Order) }, null);
+                Assert.True((bool)submit.Invoke(model, new object[] { order }));
+
+                var sent = JObject.Parse(server.Received(2).Form["body1"]);
+                Assert.Equal("Flat 2 & 3 Main St", (string)sent["reAddr"]);
+            }
+        }
+
+        [Fact]
         public void Label_AsksForTheOrders_AndReadsTheLabelAddress()
         {
             using (var server = new LocalServer(18043, request => (200, request.Path == "/auth/token" ? Token : "{\"result_code\":\"0\",\"body\":{\"labelUrl\":\"http://labels/O43.pdf\"}}")))
