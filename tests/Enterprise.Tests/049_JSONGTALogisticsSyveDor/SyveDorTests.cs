@@ -58,6 +58,22 @@ namespace Enterprise.Tests.SyveDor
         }
 
         [Fact]
+        public void AnOrderWithoutAMobile_IsBuiltWithTheTelephone()
+        {
+            var source = new LogisticsOrder2
+            {
+                Number = "SO-50",
+                CurrentShop = new JSON.GTA.Entity.OnlineShop { ShopId = 4949 },
+                Receiver = new Receiver { Name = "Ann", Street1 = "1 Main St", City = "Moscow", Postcode = "101000", Tel = "4951234567", Country = new Country2 { Code = "RU", NameEN = "Russia", NameCN = "俄罗斯" } },
+                OldLogistics = new LogisticsResult2("", "Standard"),
+                Products = new List<LogisticsProduct2> { new LogisticsProduct2 { TradeNameCn = "杯子", TradeNameEn = "cup", SkuCode = "SKU1", Quantity = 1, DeclareValue = 3, DeclareWeight = 0.2 } },
+                AlreadyTaxedType = JSON.GTA.Entity.EUOrderType.None,
+            };
+
+            Assert.Equal("4951234567", source.ConverterToNiumenLDO(LogisticsCompany.KuaYue, "无分区").Mobile);
+        }
+
+        [Fact]
         public void QueryLogisticsInfo_AsksByPackageCodeWithTheDefaultAccount()
         {
             using (var server = LocalServer.InTurn(18049, Time, "{\"ReturnValue\":1,\"cNo\":\"KY002\"}"))
