@@ -49,7 +49,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                     try
                     {
                         //将相应的信息post到wc
-                        var reponseData = wc.UploadData(string.Format("{0}{1}", Helper.GetUrl(this.Company), "action=getBillidByCorpBillid"), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", postData)));
+                        var reponseData = wc.UploadData(string.Format("{0}{1}", Helper.GetUrl(this.Company), "action=getBillidByCorpBillid"), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", HttpUtility.UrlEncode(postData))));
 
                         string rdata = Encoding.UTF8.GetString(reponseData); //返回即时跟踪的结果数据
                         if (!string.IsNullOrWhiteSpace(rdata))
