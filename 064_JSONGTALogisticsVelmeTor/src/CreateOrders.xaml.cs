@@ -324,10 +324,10 @@ namespace JSON.GTA.Logistics.VelmeTor
                                 }
                             }
                             webclient.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                            // The XML is posted as the form field "xml" without URL encoding,
-                            // unlike the order submit. The URL returned by Helper.GetUrl is
-                            // expected to end where "action=" can follow directly.
-                            result =Encoding.UTF8.GetString(webclient.UploadData(string.Format("{0}action=getChannel", Helper.GetUrl(Company)), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", sb.ToString()))));
+                            // The XML is posted URL-encoded as the form field "xml". The URL
+                            // returned by Helper.GetUrl is expected to end where "action=" can
+                            // follow directly.
+                            result =Encoding.UTF8.GetString(webclient.UploadData(string.Format("{0}action=getChannel", Helper.GetUrl(Company)), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", System.Web.HttpUtility.UrlEncode(sb.ToString())))));
                             var channels = new List<FenrozaChannel>();
                             if (!string.IsNullOrWhiteSpace(result))
                             {
@@ -605,8 +605,8 @@ namespace JSON.GTA.Logistics.VelmeTor
                                 string result = null;
                                 string data = BuildDataForCreateOrder(order);
                                 webclient.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                                // Unlike the channel query, the payload is URL-encoded here, so
-                                // characters such as & and + in names or addresses arrive intact.
+                                // The payload is URL-encoded, so characters such as & and + in
+                                // names or addresses arrive intact.
                                 result =Encoding.UTF8.GetString(webclient.UploadData(string.Format("{0}action=addYBCorder", Helper.GetUrl(Company)), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", System.Web.HttpUtility.UrlEncode(data)))));
                                 // "<br>" tags are stripped before parsing, because LoadXml would
                                 // reject an unclosed br element.
