@@ -250,7 +250,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                             //设置http请求头
                             wc.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
                             //将相应的信息post到wc
-                            rdata = Encoding.UTF8.GetString(wc.UploadData(Helper.getPriceUrl(Company), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", postData))));
+                            rdata = Encoding.UTF8.GetString(wc.UploadData(Helper.getPriceUrl(Company), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", System.Web.HttpUtility.UrlEncode(postData)))));
 
 
                             if (!string.IsNullOrWhiteSpace(rdata))
