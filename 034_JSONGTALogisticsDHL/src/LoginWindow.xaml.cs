@@ -117,7 +117,7 @@ namespace JSON.GTA.Logistics.DHL
                 {
                     wc.Headers[HttpRequestHeader.ContentType] = "application/json; charset=utf-8";
 
-                    jsonResult = System.Text.Encoding.UTF8.GetString(wc.DownloadData($"{Helper.GetSubUri()}rest/v1/OAuth/AccessToken?clientId={clientId}" + "==" + $"&password={password}&returnFormat=json"));
+                    jsonResult = System.Text.Encoding.UTF8.GetString(wc.DownloadData($"{Helper.GetSubUri()}rest/v1/OAuth/AccessToken?clientId={Uri.EscapeDataString(clientId ?? string.Empty)}" + "==" + $"&password={Uri.EscapeDataString(password ?? string.Empty)}&returnFormat=json"));
                 }
 
                 JObject jdata = JObject.Parse(jsonResult)["accessTokenResponse"].Value<JObject>();
