@@ -54,9 +54,12 @@ namespace JSON.GTA.Logistics.SYBERIX
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
                 return;
             }
-            // The dialog closes with true even if the user cancelled the save dialog, since
-            // GetBuildLable returns false without error in that case.
-            DialogResult = true;
+            // The dialog closes with true only when GetBuildLable wrote a label file; a cancelled
+            // save dialog or a reply with no label leaves it open.
+            if ((bool)obj.Result)
+            {
+                DialogResult = true;
+            }
         }
 
 
@@ -117,6 +120,7 @@ namespace JSON.GTA.Logistics.SYBERIX
                             {
                                 JSON.GTA.ControlLibrary.ProcessHelper.OpenFile(dlg.FileName);
                             }
+                            return true;
                         }
                     }
                 }
