@@ -30,5 +30,21 @@ namespace Enterprise.Tests.SYBERIX
                 Assert.Equal("SY-7", (string)label["identity"]);
             }
         }
+
+        [Fact]
+        public void QueryLogisticsInfo_UsesItsOwnCompanyAccount_AfterACarrierForAnotherCompanyIsMade()
+        {
+            LogisticsClientHelper.Save(LogisticsCompany.EIK, new[] { "nick-1", "secret-1" });
+            LogisticsClientHelper.Save(LogisticsCompany.EXPEDM, new[] { "nick-2", "secret-2" });
+            var carrier = new SYBERIXLogistics(LogisticsCompany.EIK);
+            new SYBERIXLogistics(LogisticsCompany.EXPEDM);
+            using (var server = LocalServer.InTurn(18068, "{\"ret\":\"0\",\"data\":\"tok-1\"}", "{\"ret\":\"1\",\"msg\":\"no label yet\"}"))
+            {
+                Assert.Throws<Exception>(() => carrier.QueryLogisticsInfo(new LogisticsPackage { PostAccountId = "SY-8" }, ShopType.Lazada));
+
+                Assert.Equal("nick-1", (string)JObject.Parse(server.Received(1).Body)["name"]);
+                Assert.Equal("nick-1", (string)JObject.Parse(server.Received(2).Body)["taobao_user_nick"]);
+            }
+        }
     }
 }
