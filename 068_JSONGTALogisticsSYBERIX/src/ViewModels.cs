@@ -494,16 +494,15 @@ namespace JSON.GTA.Logistics.SYBERIX
                                 // labels and tracking numbers.
                                 if (obj["ret"].Value<string>().ToString() == "0")
                                 {
-                                    // These totals add ProductPrice and ProductWeight once per
-                                    // product line without multiplying by quantity, unlike the
-                                    // total_weight sent in JsonDatas. For example, 2 × 0.5 kg
-                                    // gives 0.5 here but 1.0 in the request.
+                                    // The price total adds ProductPrice once per product line
+                                    // without multiplying by quantity; the weight is multiplied
+                                    // by quantity, as in the total_weight sent in JsonDatas.
                                     var freight = (double?)0;
                                     var weight = (double?)0;
                                     foreach (var item in order.ContainProduct)
                                     {
                                         freight = freight + item.ProductPrice;
-                                        weight = weight + item.ProductWeight;
+                                        weight = weight + item.ProductWeight * item.ProductQuantity;
                                     }
                                     var PostAccountId = obj["data"].Value<string>();
 
