@@ -45,7 +45,7 @@ namespace JSON.GTA.Logistics.BeiE
                     if (wayBills.Length == 2)
                         return new LogisticsResult2(wayBills[0], null, null, null, package.PostAccountId, null, null, null, package.ActualCarrier);
                     else
-                        return new LogisticsResult2(wayBills[1], null, null, null, null, null, null, null, package.ActualCarrier);
+                        return new LogisticsResult2(wayBills.Length == 1 ? wayBills[0] : wayBills[1], null, null, null, null, null, null, null, package.ActualCarrier);
                 }
                 else
                     throw new Exception(wayBill);
