@@ -51,7 +51,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                 //弹出异常信息
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
             }
-            else
+            else if ((bool)obj.Result)
             {
                 //让出窗口
                 this.DialogResult = true;
@@ -90,6 +90,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                {
                    // Only the first shipment item's label is decoded, even when several bill codes
                    // were sent.
+                   bool saved = false;
                    byte[] Label = Convert.FromBase64String(result["shipmentItems"].Value<JArray>()[0]["content"].Value<string>());
                    if (Label == null || Label.Length == 0)
                    {
@@ -113,6 +114,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                            {
                                // SaveFile
                                File.WriteAllBytes(dialog.FileName, Label);
+                               saved = true;
 
                                if (MessageBoxHelper.ConfirmYesNo(Lang.IsOpenFileName))
                                {
@@ -129,7 +131,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                        #endregion
                    }
 
-                   return true;
+                   return saved;
                }
                // Any status other than "200" fails, using the server's message and details joined
                // with no separator.
