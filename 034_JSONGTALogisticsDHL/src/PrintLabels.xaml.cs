@@ -64,13 +64,16 @@ namespace JSON.GTA.Logistics.DHL
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
                 return;
             }
-            this.DialogResult = true;
+            if ((bool)obj.Result)
+            {
+                this.DialogResult = true;
+            }
         }
 
         /// <summary>
-        /// Returns true whenever the service reports success, even if the PDF is empty or the user
-        /// cancels saving. Only a non-success status or an exception reaches the callback as an
-        /// error.
+        /// Returns true only when the label file was saved; the save dialog and its message boxes
+        /// are shown on the UI thread. Only a non-success status or an exception reaches the
+        /// callback as an error.
         /// </summary>
         private bool GetBuildLable(string jsonData)
         {
@@ -91,6 +94,7 @@ namespace JSON.GTA.Logistics.DHL
                 {
                     // Only the first returned shipment item's content is decoded and saved.
                     // Several ids still produce a single file.
+                    bool saved = false;
                     byte[] b = Convert.FromBase64String(jdata["shipmentItems"].Value<JArray>()[0]["content"].Value<string>());
                     if (b == null || b.Length == 0)
                     {
@@ -98,6 +102,8 @@ namespace JSON.GTA.Logistics.DHL
                     }
                     else
                     {
+                        this.Dispatcher.Invoke(new Action(() =>
+                        {
                         try
                         {
                             SaveFileDialog saveFileDialog1 = new SaveFileDialog();
@@ -109,6 +115,7 @@ namespace JSON.GTA.Logistics.DHL
                             if (saveFileDialog1.ShowDialog() == true)
                             {
                                 File.WriteAllBytes(saveFileDialog1.FileName, b);
+                                saved = true;
                                 if (MessageBoxHelper.ConfirmYesNo(Lang.IsOpenFileName))
                                 {
                                     ProcessHelper.OpenFile(saveFileDialog1.FileName);
@@ -121,9 +128,10 @@ namespace JSON.GTA.Logistics.DHL
                             // result.
                             MessageBoxHelper.ShowDialogMessage(ex.ToString());
                         }
+                        }));
                     }
 
-                    return true;
+                    return saved;
                 }
                 else
                 {
