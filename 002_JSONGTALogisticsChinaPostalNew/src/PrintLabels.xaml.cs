@@ -54,9 +54,12 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                 return;
             }
 
-            // Setting DialogResult closes the window. This also happens when the save dialog was
-            // cancelled, because GetBuildLable still returns true in that case.
-            DialogResult = true;
+            // Setting DialogResult closes the window. GetBuildLable returns true only when a label
+            // file was written, so a cancelled save dialog leaves the window open.
+            if ((bool)obj.Result)
+            {
+                DialogResult = true;
+            }
         }
 
         /// <summary>
@@ -74,7 +77,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     FileName = DateTime.Now.ToString(string.Format("'{0}'yyyyMMdd_HHmmss", Helper.Company))
                 };
 
-                if (dialog.ShowDialog() == true)
+                if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => dialog.ShowDialog())) == true)
                 {
                     var list = new List<Byte[]>();
                     var errorMessageList = new List<string>();
@@ -102,7 +105,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
 
                     if (errorMessageList.Count > 0)
                     {
-                        MessageBoxHelper.ShowMessage(string.Join("\r\n", errorMessageList));
+                        Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage(string.Join("\r\n", errorMessageList))));
                     }
 
                     // The file is written only when this check on the collected labels passes.
@@ -114,10 +117,11 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                         // save dialog.
                         LogisticsClientHelper.JointBytes(list, fileName);
 
-                        if (!string.IsNullOrWhiteSpace(fileName) && UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
+                        if (!string.IsNullOrWhiteSpace(fileName) && (bool)Dispatcher.Invoke(new Func<bool>(() => UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))))
                         {
                             ProcessHelper.OpenFile(fileName);
                         }
+                        return true;
                     }
                 }
             }
@@ -128,7 +132,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                 throw new Exception(ex.Message);
             }
 
-            return true;
+            return false;
         }
     }
 }
