@@ -55,8 +55,8 @@ namespace JSON.GTA.Logistics.EbayCL
         }
 
         /// <summary>
-        /// Runs on a worker thread yet shows the save dialog itself; cancelling returns false with
-        /// no request made.
+        /// Runs on a worker thread and shows the save dialog on the UI thread; cancelling returns
+        /// false with no request made.
         /// </summary>
         private bool OnBuildLabel(string postData)
         {
@@ -66,7 +66,7 @@ namespace JSON.GTA.Logistics.EbayCL
             dlg.RestoreDirectory = true;
             // The default name is the carrier name plus a 12-hour clock timestamp.
             dlg.FileName = LogisticsCompany.Pass.ToString() + DateTime.Now.ToString("yyyyMMddhhmmss");
-            if (dlg.ShowDialog() == true)
+            if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => dlg.ShowDialog())) == true)
             {
                 try
                 {
@@ -89,7 +89,7 @@ namespace JSON.GTA.Logistics.EbayCL
                         // All decoded PDFs are joined into the chosen file in response order,
                         // which is then opened.
                         buffArray.JointBytes(dlg.FileName);
-                        Helper.Open(dlg.FileName);
+                        Dispatcher.Invoke(new Action(() => Helper.Open(dlg.FileName)));
                         return true;
                     }
                     else
@@ -100,7 +100,7 @@ namespace JSON.GTA.Logistics.EbayCL
                 }
                 catch (Exception ex)
                 {
-                    MessageBoxHelper.ShowMessage(ex.Message);
+                    Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage(ex.Message)));
                     return false;
                 }
             }
