@@ -68,7 +68,7 @@ namespace JSON.GTA.Logistics.FourPXNew
             // The courier value is quoted so it is written as literal text, followed by a
             // yyyyMMdd_HHmmss timestamp.
             sfd.FileName = DateTime.Now.ToString("'" + LogisticsCompany.FourPX + "'yyyyMMdd_HHmmss");
-            if (sfd.ShowDialog() == true)
+            if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => sfd.ShowDialog())) == true)
             {
                 var readPath = new List<string>();
                 foreach (var tt in str)
@@ -100,7 +100,7 @@ namespace JSON.GTA.Logistics.FourPXNew
                         {
                             reply.Add(item["error_code"].Value<string>() + "：" + item["error_msg"].Value<string>());
                         }
-                        MessageBoxHelper.ShowMessage("订单" + tt + "获取标签失败", string.Join("\r\n", reply));
+                        Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage("订单" + tt + "获取标签失败", string.Join("\r\n", reply))));
                     }
                 }
 
@@ -109,7 +109,7 @@ namespace JSON.GTA.Logistics.FourPXNew
                 LogisticsClientHelper.JointPdfs(readPath, savePath);
                 if (!string.IsNullOrWhiteSpace(savePath))
                 {
-                    if (MessageBoxHelper.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
+                    if ((bool)Dispatcher.Invoke(new Func<bool>(() => MessageBoxHelper.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))))
                     {
                         ProcessHelper.OpenFile(savePath);
                     }
