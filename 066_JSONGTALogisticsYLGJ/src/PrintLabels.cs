@@ -60,7 +60,10 @@ namespace JSON.GTA.Logistics.YLGJ
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
                 return;
             }
-            this.DialogResult = true;
+            if ((bool)obj.Result)
+            {
+                this.DialogResult = true;
+            }
         }
         /// <summary>
         /// 生成标签
@@ -89,6 +92,7 @@ namespace JSON.GTA.Logistics.YLGJ
                     {
                         // The label PDF arrives as a hex string. For example, "255044" decodes to
                         // the three bytes 0x25 0x50 0x44.
+                        bool saved = false;
                         byte[] pdfByte = hexToByte(obj.Value<string>("data"));
                         if (pdfByte == null || pdfByte.Length == 0)
                         {
@@ -97,6 +101,8 @@ namespace JSON.GTA.Logistics.YLGJ
                         }
                         else
                         {
+                            this.Dispatcher.Invoke(new Action(() =>
+                            {
                             try
                             {
                                 Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
@@ -109,6 +115,7 @@ namespace JSON.GTA.Logistics.YLGJ
                                     if (pdfByte.Length > 0)
                                     {
                                         File.WriteAllBytes(saveFileDialog.FileName, pdfByte);
+                                        saved = true;
                                         try
                                         {
                                             if (MessageBoxHelper.ConfirmYesNo(JSON.GTA.Lang.IsOpenFileName))
@@ -129,11 +136,11 @@ namespace JSON.GTA.Logistics.YLGJ
                             {
                                 MessageBoxHelper.ShowDialogMessage(Err.ToString());
                             }
+                            }));
 
                         }
-                        // Returns true once the service reports success, even when the user
-                        // cancels the save dialog or the PDF is empty.
-                        return true;
+                        // Returns true only when the PDF was saved.
+                        return saved;
                     }
                     else
                     {
