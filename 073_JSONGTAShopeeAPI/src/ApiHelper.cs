@@ -240,9 +240,9 @@ namespace JSON.GTA.Shopee.API
                     {
                         shopee = new ShopeeMerchant(0, currentShop.AccessToken, long.Parse(currentShop.ShopIdentity));
                     }
-                    // On this cached path a login is always raised, and a failed login throws even
-                    // when the token is present.
-                    if (!currentShop.RaiseLoginEvent(false))
+                    // On this cached path a login is raised only when the token is still missing,
+                    // and a failed login throws.
+                    if (string.IsNullOrWhiteSpace(currentShop.AccessToken) && !currentShop.RaiseLoginEvent(false))
                     {
                         throw new UnauthorizedException();
                     }
@@ -326,12 +326,13 @@ namespace JSON.GTA.Shopee.API
                     ShopId = online.ShopId,
                     UpdateType = TokenUpdateType.Renew //续期
                 });
-                // The shop's tokens change only after the server accepts the update, so local and
-                // server copies stay the same.
-                if (success)
+                // The shop keeps the renewed tokens even when the server does not accept the
+                // update, because the previous refresh token is no longer valid.
+                online.RefreshToken = result.RefreshToken;
+                online.AccessToken = result.AccessToken;
+                if (!success)
                 {
-                    online.RefreshToken = result.RefreshToken;
-                    online.AccessToken = result.AccessToken;
+                    Logger.Info(string.Format("Shopee token update not accepted by server for shop {0}", online.ShopId));
                 }
             }
             else
