@@ -259,7 +259,7 @@ namespace JSON.GTA.Shopee.DAL
             if (dr["VideoUrl"].ToString() != null)
                 product.VideoUrl = dr["VideoUrl"].ToString();
             if (dr["VideoUploadId"].ToString() != null)
-                product.VideoUrl = dr["VideoUploadId"].ToString();
+                product.VideoUploadId = dr["VideoUploadId"].ToString();
 
             return product;
         }
@@ -324,6 +324,7 @@ namespace JSON.GTA.Shopee.DAL
                         }
                         catch (Exception)
                         {
+                            throw;
                         }
 
                         // Products are returned in the row order of the product query, and the
@@ -831,7 +832,7 @@ namespace JSON.GTA.Shopee.DAL
             #region PFuilter兼容旧的数据表
             // AttrValues holds the JSON array of selected values. The AttrValue branch turns a
             // single plain value from an older table layout into one entry with id 0.
-            if (dr["AttrValues"].ToString() != null)
+            if (!string.IsNullOrEmpty(dr["AttrValues"].ToString()))
             {
                 attribute.SelectValues = JsonConvert.DeserializeObject<ReadOnlyCollection<ShopeeAttributeValue>>(dr["AttrValues"].ToString());
             }
@@ -974,7 +975,7 @@ namespace JSON.GTA.Shopee.DAL
                             new SQLiteParameter("@Sales",DbType.Int64){Value=product.Sales},
                             new SQLiteParameter("@Views",DbType.Int64){Value=product.Views},
                             new SQLiteParameter("@Likes",DbType.Int64){Value=product.Likes},
-                            new SQLiteParameter("@RatingStar",DbType.Int64){Value=product.RatingStar},
+                            new SQLiteParameter("@RatingStar",DbType.Double){Value=product.RatingStar},
                             new SQLiteParameter("@CmtCount",DbType.Int64){Value=product.CmtCount},
                             new SQLiteParameter("@DiscountId",DbType.Int64){Value=product.DiscountId},
                             new SQLiteParameter("@OnlineCreateTime",DbType.DateTime){Value=product.OnlineCreateTime},
@@ -1079,7 +1080,7 @@ namespace JSON.GTA.Shopee.DAL
                     command.Parameters.Add(new SQLiteParameter("@Sales", DbType.Int64) { Value = product.Sales });
                     command.Parameters.Add(new SQLiteParameter("@Views", DbType.Int64) { Value = product.Views });
                     command.Parameters.Add(new SQLiteParameter("@Likes", DbType.Int64) { Value = product.Likes });
-                    command.Parameters.Add(new SQLiteParameter("@RatingStar", DbType.Int64) { Value = product.RatingStar });
+                    command.Parameters.Add(new SQLiteParameter("@RatingStar", DbType.Double) { Value = product.RatingStar });
                     command.Parameters.Add(new SQLiteParameter("@CmtCount", DbType.Int64) { Value = product.CmtCount });
                     command.Parameters.Add(new SQLiteParameter("@DiscountId", DbType.Int64) { Value = product.DiscountId });
                     command.Parameters.Add(new SQLiteParameter("@OnlineCreateTime", DbType.DateTime) { Value = product.OnlineCreateTime });
