@@ -35,7 +35,7 @@ namespace JSON.GTA.Shopee.BLL
             }
 
             // The new file name keeps the extension of the source address.
-            var newfilename = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl));
+            var newfilename = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl.Split('?')[0]));
             Uri uri;
             if (Uri.TryCreate(imgUrl.CompletionUri(), UriKind.Absolute, out uri))
             {
