@@ -993,7 +993,7 @@ namespace JSON.GTA.Shopify.BLL
                 throw new Exception("未指定新保存图片名称!");
             }
             //文件后缀名
-            string newFilePath = GetNewFileName(saveUrl, fileName, System.IO.Path.GetExtension(imgUrl));
+            string newFilePath = GetNewFileName(saveUrl, fileName, System.IO.Path.GetExtension(imgUrl.Split('?')[0]));
             #endregion
 
             Uri uri;
