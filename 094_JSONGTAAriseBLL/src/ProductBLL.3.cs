@@ -474,7 +474,7 @@ namespace JSON.GTA.Arise.BLL
 
             // A free file name is chosen before it is known whether anything will be written. If
             // nothing is written, no file is created.
-            var newFileName = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl));
+            var newFileName = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl.Split('?')[0]));
 
             Uri fileUri;
             // CompletionUri is applied before parsing, so a URL without a scheme can still become
