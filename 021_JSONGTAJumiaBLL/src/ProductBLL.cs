@@ -1177,7 +1177,7 @@ namespace JSON.GTA.Jumia.BLL
                 throw new Exception("未指定新保存图片名称!");
             }
 
-            string newFilename = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl));
+            string newFilename = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl.Split('?')[0]));
             Uri r;
             // A local file is watermarked into a new file when a watermark setting exists and
             // either this image asks for it or the auto setting does for a file not already
