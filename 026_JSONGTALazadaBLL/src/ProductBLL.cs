@@ -2879,7 +2879,7 @@ namespace JSON.GTA.Lazada.BLL
                 throw new Exception("未指定新保存图片名称!");
             }
 
-            var newFileName = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl));
+            var newFileName = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl.Split('?')[0]));
 
             Uri imageUri;
             if (Uri.TryCreate(imgUrl.CompletionUri(), UriKind.Absolute, out imageUri))
