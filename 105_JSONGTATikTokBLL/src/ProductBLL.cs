@@ -650,7 +650,7 @@ namespace JSON.GTA.TikTok.BLL
             {
                 throw new Exception("未指定新保存文件名称!");
             }
-            var newFileName = GetNewFileName(saveUrl, fileName, Path.GetExtension(fileUrl));
+            var newFileName = GetNewFileName(saveUrl, fileName, Path.GetExtension(fileUrl.Split('?')[0]));
             if (Uri.TryCreate(fileUrl.CompletionUri(), UriKind.Absolute, out Uri uri))
             {
                 if (uri.IsFile)
@@ -685,7 +685,7 @@ namespace JSON.GTA.TikTok.BLL
             {
                 throw new Exception("未指定新保存图片名称!");
             }
-            var newFileName = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl));
+            var newFileName = GetNewFileName(saveUrl, fileName, Path.GetExtension(imgUrl.Split('?')[0]));
             if (Uri.TryCreate(imgUrl.CompletionUri(), UriKind.Absolute, out Uri uri))
             {
                 if (uri.IsFile)
