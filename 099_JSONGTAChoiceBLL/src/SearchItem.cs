@@ -21,10 +21,9 @@ namespace JSON.GTA.Choice.BLL
         /// </summary>
         public SearchItem()
         {
-            // The collection created here already carries the handler that keeps Parent and
+            // The setter gives the collection created here the handler that keeps Parent and
             // CurrentShop in step with Add and Remove calls.
             ChildNodes = new ObservableCollection<SearchItem>();
-            ChildNodes.CollectionChanged += ChildNodes_CollectionChanged;
         }
         private void ChildNodes_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
@@ -67,8 +66,7 @@ namespace JSON.GTA.Choice.BLL
         /// </summary>
         public ObservableCollection<SearchItem> ChildNodes
         {
-            // Replacing the whole collection does not attach the change handler, so later Add
-            // calls on a replaced list set neither Parent nor CurrentShop.
+            // Replacing the whole collection moves the change handler to the new list.
             get { return this._childNodes; }
             protected set
             {
@@ -78,6 +76,7 @@ namespace JSON.GTA.Choice.BLL
                     // on to their own children.
                     if (this._childNodes != null)
                     {
+                        this._childNodes.CollectionChanged -= ChildNodes_CollectionChanged;
                         foreach (var item in this._childNodes)
                         {
                             item.Parent = null;
@@ -90,6 +89,7 @@ namespace JSON.GTA.Choice.BLL
                     // CurrentShop setter loops over ChildNodes without a null check.
                     if (this._childNodes != null)
                     {
+                        this._childNodes.CollectionChanged += ChildNodes_CollectionChanged;
                         foreach (var item in this._childNodes)
                         {
                             item.Parent = this;
