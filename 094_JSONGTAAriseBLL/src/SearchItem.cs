@@ -19,7 +19,6 @@ namespace JSON.GTA.Arise.BLL
         public SearchItem()
         {
             ChildNodes = new ObservableCollection<SearchItem>();
-            ChildNodes.CollectionChanged += ChildNodes_CollectionChanged;
         }
 
         /// <summary>
@@ -68,6 +67,7 @@ namespace JSON.GTA.Arise.BLL
                 {
                     if (_childNodes != null)
                     {
+                        _childNodes.CollectionChanged -= ChildNodes_CollectionChanged;
                         foreach (SearchItem item in _childNodes)
                         {
                             item.Parent = null;
@@ -78,6 +78,7 @@ namespace JSON.GTA.Arise.BLL
                     OnPropertyChanged("ChildNodes");
                     if (_childNodes != null)
                     {
+                        _childNodes.CollectionChanged += ChildNodes_CollectionChanged;
                         foreach (SearchItem item in _childNodes)
                         {
                             item.Parent = this;
