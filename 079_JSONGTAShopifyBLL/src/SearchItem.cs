@@ -19,7 +19,6 @@ namespace JSON.GTA.Shopify.BLL
         public SearchItem()
         {
             ChildNodes = new ObservableCollection<SearchItem>();
-            ChildNodes.CollectionChanged += ChildNodes_CollectionChanged;
         }
 
         private void ChildNodes_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -67,6 +66,7 @@ namespace JSON.GTA.Shopify.BLL
                 {
                     if (this._childNodes != null)
                     {
+                        this._childNodes.CollectionChanged -= ChildNodes_CollectionChanged;
                         foreach (var item in _childNodes)
                         {
                             item.Parent = null;
@@ -79,6 +79,7 @@ namespace JSON.GTA.Shopify.BLL
                     OnPropertyChanged("ChildNodes");
                     if (this._childNodes != null)
                     {
+                        this._childNodes.CollectionChanged += ChildNodes_CollectionChanged;
                         foreach (var item in _childNodes)
                         {
                             item.Parent = this;
