@@ -28,7 +28,6 @@ namespace JSON.GTA.Lazada.BLL
         public SearchItem()
         {
             ChildNodes = new ObservableCollection<SearchItem>();
-            ChildNodes.CollectionChanged += ChildNodes_CollectionChanged;
         }
         /// <summary>
         /// Keeps each child's Parent and shop in step with membership: removed children lose their
@@ -74,6 +73,7 @@ namespace JSON.GTA.Lazada.BLL
                 {
                     if (_childNodes != null)
                     {
+                        _childNodes.CollectionChanged -= ChildNodes_CollectionChanged;
                         foreach (var item in _childNodes)
                         {
                             item.Parent = null;
@@ -84,6 +84,7 @@ namespace JSON.GTA.Lazada.BLL
                     OnPropertyChanged("ChildNodes");
                     if (_childNodes != null)
                     {
+                        _childNodes.CollectionChanged += ChildNodes_CollectionChanged;
                         foreach (var item in _childNodes)
                         {
                             item.Parent = this;
