@@ -30,7 +30,6 @@ namespace JSON.GTA.TikTok.BLL
         public SearchItem()
         {
             this.ChildNodes = new ObservableCollection<SearchItem>();
-            this.ChildNodes.CollectionChanged += ChildNodes_CollectionChanged;
         }
 
         /// <summary>
@@ -82,14 +81,14 @@ namespace JSON.GTA.TikTok.BLL
         public ObservableCollection<SearchItem> ChildNodes
         {
             get { return _childNodes; }
-            // Replacing the collection does not move the CollectionChanged handler, so items added
-            // to the new collection later do not get Parent or CurrentShop set.
+            // Replacing the collection moves the CollectionChanged handler to the new collection.
             protected set
             {
                 if (_childNodes != value)
                 {
                     if (_childNodes != null)
                     {
+                        _childNodes.CollectionChanged -= ChildNodes_CollectionChanged;
                         foreach (SearchItem item in _childNodes)
                         {
                             item.Parent = null;
@@ -102,6 +101,7 @@ namespace JSON.GTA.TikTok.BLL
                     OnPropertyChanged("ChildNodes");
                     if (_childNodes != null)
                     {
+                        _childNodes.CollectionChanged += ChildNodes_CollectionChanged;
                         foreach (SearchItem item in _childNodes)
                         {
                             item.Parent = this;
