@@ -61,6 +61,15 @@ namespace Enterprise.Tests.PMS
         }
 
         [Fact]
+        public void LazadaProductWithoutVariationInfo_CanBeExportedAgain()
+        {
+            var back = ((LazadaProduct)Captured().Convert(ShopType.Lazada)).ConvertToPMS();
+
+            var again = (LazadaProduct)back.Convert(ShopType.Lazada);
+            Assert.Equal("B-RED", again.SkuPrices.Single().SellerSku);
+        }
+
+        [Fact]
         public void Conversion_RefusesPlatformsWithoutAProvider()
         {
             var error = Assert.ThrowsAny<Exception>(() => Captured().Convert(ShopType.TikTok));
