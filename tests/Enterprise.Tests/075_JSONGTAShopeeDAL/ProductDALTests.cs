@@ -60,6 +60,15 @@ namespace Enterprise.Tests.ShopeeDAL
         }
 
         [Fact]
+        public void ProductListKeepsTheVideoAddress()
+        {
+            var dal = DALFactory.EnsureInstance.CreateProductDAL(NewShop(75004));
+            Assert.True(dal.SaveProduct(new ShopeeProduct { Subject = "Video shirt", Sku = "V-1", VideoUrl = "http://video/1.mp4" }));
+
+            Assert.Equal("http://video/1.mp4", dal.GetAllProductSimplys(new MemberMark[0]).Single().VideoUrl);
+        }
+
+        [Fact]
         public void CategoryCacheIsKeptPerCountryAndWalksUpToTheRoot()
         {
             var shop = NewShop(75002);
