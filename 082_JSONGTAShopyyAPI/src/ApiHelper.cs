@@ -46,20 +46,20 @@ namespace JSON.GTA.Shopyy.API
                         throw new JSON.GTA.Exceptions.UnauthorizedException();
                     }
                 }
-                // A cached entry wins over the shop's current tokens: once a shop is cached, later
-                // token changes on the OnlineShop are not used here.
-                if (_shopeeDic.ContainsKey(currentShop.ShopIdentity))
+                // A cached entry is used only while it matches the shop's current tokens; changed
+                // tokens on the OnlineShop replace the cached entry below.
+                if (_shopeeDic.ContainsKey(currentShop.ShopIdentity) && _shopeeDic[currentShop.ShopIdentity] == $"{currentShop.AccessToken},{currentShop.RefreshToken}")
                 {
                     // Tokens are stored as "access,refresh"; a token containing a comma would
-                    // split into more than two parts, fail the length check and reach Add below,
-                    // which throws on the existing key.
+                    // split into more than two parts, fail the length check and reach the store
+                    // below, which overwrites the existing entry.
                     var toks = _shopeeDic[currentShop.ShopIdentity]?.Split(',');
                     if (toks != null && toks.Length == 2)
                         return new ShopyyTools(currentShop.ShopIdentity, toks[0], toks[1]);
 
                 }
                 var shopee = new ShopyyTools(currentShop.ShopIdentity, currentShop.AccessToken, currentShop.RefreshToken);
-                _shopeeDic.Add(currentShop.ShopIdentity, $"{currentShop.AccessToken},{currentShop.RefreshToken}");
+                _shopeeDic[currentShop.ShopIdentity] = $"{currentShop.AccessToken},{currentShop.RefreshToken}";
                 return shopee;
             }
         }
