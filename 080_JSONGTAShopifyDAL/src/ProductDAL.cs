@@ -895,7 +895,7 @@ namespace JSON.GTA.Shopify.DAL
             using (SQLiteCommand cmd = new SQLiteCommand(string.Format("Delete from ShopifyImage where [PId]={0}", product.LocalId), transaction.Connection, transaction))
             {
                 cmd.ExecuteNonQuery();
-                if (product != null && product.Images != null && product.Images?.Count() > 0)
+                if (product != null && (product.Images?.Count() > 0 || product.Variants?.Count > 0))
                 {
                     cmd.CommandText = "insert into ShopifyImage (PId,VLocalId,ImageUrl,Position,Width,Height,CreateTime,UpdateTime,Alt,AdminGraphqlApiId) values (@PId,@VLocalId,@ImageUrl,@Position,@Width,@Height,@CreateTime,@UpdateTime,@Alt,@AdminGraphqlApiId);";
                     SQLiteParameter[] cmdParameters = new SQLiteParameter[]{    
@@ -914,7 +914,7 @@ namespace JSON.GTA.Shopify.DAL
                     // @VLocalId is never set in this loop, so it stays null and these rows load
                     // back as product images. This loop must run before the variant loop, because
                     // that loop leaves @VLocalId holding the last variant's id.
-                    for (int i = 0; i < product.Images.Count(); i++)
+                    for (int i = 0; i < product.Images?.Count(); i++)
                     {
                         cmd.Parameters["@PId"].Value = product.LocalId;
                         cmd.Parameters["@ImageUrl"].Value = product.Images[i].ImageUrl;
