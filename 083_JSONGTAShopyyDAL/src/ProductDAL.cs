@@ -919,7 +919,7 @@ namespace JSON.GTA.Shopyy.DAL
                     cmd.Parameters.Add(new SQLiteParameter("@ContactType", DbType.Byte));
                     cmd.Parameters.Add(new SQLiteParameter("@StoreSku", DbType.String));
                     cmd.Parameters.Add(new SQLiteParameter("@ProductName", DbType.String));
-                    cmd.Parameters.Add(new SQLiteParameter("@ProductId", DbType.Int32));
+                    cmd.Parameters.Add(new SQLiteParameter("@ProductId", DbType.Int64));
                     cmd.Parameters.Add(new SQLiteParameter("@Image", DbType.String));
                     foreach (ShopyyContactProduct contact in contactProducts)
                     {
