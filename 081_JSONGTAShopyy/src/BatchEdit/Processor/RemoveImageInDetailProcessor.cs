@@ -54,7 +54,7 @@ namespace GTA.Collect.BatchEdit.Processor
         {
             var current = node;
             var parent = current.ParentNode;
-            while(parent != null && parent.InnerHtml.Trim() == current.OuterHtml)
+            while(parent != null && parent.NodeType != HtmlNodeType.Document && parent.InnerHtml.Trim() == current.OuterHtml)
             {
                 current = parent;
                 parent = current.ParentNode;
