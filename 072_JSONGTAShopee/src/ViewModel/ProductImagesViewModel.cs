@@ -189,6 +189,7 @@ namespace JSON.GTA.Shopee.ViewModel
             if (MessageBoxHelper.Confirm("确定移除所有图片？"))
             {
                 ThreadCollectionExt.ClearForThread(obj.Items);
+                obj.OnValuesChanged();
             }
         }
 
