@@ -46,8 +46,8 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
 
             // Removes double-quoted style attributes only. Single-quoted styles are kept.
             Htmlstring = Regex.Replace(Htmlstring, "style=\"[^\"]+\"", "", RegexOptions.IgnoreCase);
-            // Without Singleline, a script whose body crosses a line break does not match.
-            Htmlstring = Regex.Replace(Htmlstring, @"<script[^>]*?>.*?</script>", "", RegexOptions.IgnoreCase);
+            // Singleline lets a script whose body crosses a line break match as well.
+            Htmlstring = Regex.Replace(Htmlstring, @"<script[^>]*?>.*?</script>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
             return Htmlstring;
         }
