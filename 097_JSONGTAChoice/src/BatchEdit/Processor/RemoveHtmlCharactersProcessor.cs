@@ -131,7 +131,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             (oriStr as ProductDetailNewForHtml).Contents = Regex.Replace((oriStr as ProductDetailNewForHtml).Contents, "style=\"[^\"]+\"", "",
                                                                                     RegexOptions.IgnoreCase);
                             (oriStr as ProductDetailNewForHtml).Contents = Regex.Replace((oriStr as ProductDetailNewForHtml).Contents, @"<script[^>] *?>.*?</script>", "",
-                                                                                         RegexOptions.IgnoreCase);
+                                                                                         RegexOptions.IgnoreCase | RegexOptions.Singleline);
                         }
                     }
                 }
