@@ -193,7 +193,7 @@ namespace JSON.GTA.Shopify.Views
 			#endregion
 			if (CheckIsSelect())
 			{
-				new BatchEditHelper().Run(AppContext.CurrentShop, System.Windows.Window.GetWindow(this), GetSeletctProducts);
+				new BatchEditHelper().Run(_productBLL.CurrentShop, System.Windows.Window.GetWindow(this), GetSeletctProducts);
 			}
 		}
 
