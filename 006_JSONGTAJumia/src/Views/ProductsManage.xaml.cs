@@ -145,7 +145,7 @@ namespace JSON.GTA.Jumia.Views
 
             if (CheckIsSelect())
             {
-                new BatchEditHelper().Run(AppContext.CurrentShop, Window.GetWindow(this), GetSeletctProducts);
+                new BatchEditHelper().Run(_productBLL.CurrentShop, Window.GetWindow(this), GetSeletctProducts);
             }
         }
         /// <summary>
