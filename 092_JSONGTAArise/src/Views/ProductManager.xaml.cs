@@ -597,7 +597,7 @@ namespace JSON.GTA.Arise.Views
         {
             if (productList.CheckIsSelected())
             {
-                new BatchEditHelper().Run(AppContext.CurrentShop, Window.GetWindow(this), productList.GetSelectedItems());
+                new BatchEditHelper().Run(_productBLL.CurrentShop, Window.GetWindow(this), productList.GetSelectedItems());
             }
         }
 
