@@ -362,7 +362,7 @@ namespace JSON.GTA.Lazada.Views
             }
 
             var ins = new BatchEditHelper();
-            ins.Run(AppContext.CurrentShop, Window.GetWindow(this), GetSeletctProducts);
+            ins.Run(_productBLL.CurrentShop, Window.GetWindow(this), GetSeletctProducts);
         }
 
         #endregion
