@@ -34,7 +34,7 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
         /// </summary>
         protected override string Process(string value, string argument)
         {
-            Regex regex = new Regex("<img.*?src=([\'\"])(.*?)\\1.*?>");
+            Regex regex = new Regex("<img.*?src=([\'\"])(.*?)\\1.*?>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             foreach (Match m in regex.Matches(value))
             {
                 // Replace removes every copy of the matched tag, including copies that appear more
