@@ -97,7 +97,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                         var productDetailNewForHtml = item as ProductDetailNewForHtml;
                         // Matches img tags with a single- or double-quoted src. The backreference
                         // \1 requires the closing quote to be the same as the opening one.
-                        var reg = new Regex("<img.*?src=(['\"])(.*?)\\1.*?>");
+                        var reg = new Regex("<img.*?src=(['\"])(.*?)\\1.*?>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                         var arr = reg.Matches(productDetailNewForHtml.Contents);
                         foreach (Match item2 in arr)
                         {
