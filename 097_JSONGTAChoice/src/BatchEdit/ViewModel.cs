@@ -326,7 +326,7 @@ namespace JSON.GTA.Choice.BatchEdit
                         foreach (var processor in value.Processors)
                         {
                             var argument = processor?.GetArgument() as ISelectedCategoryIdArgument;
-                            if (argument != null && ProductCategories != null)
+                            if (argument != null && ProductCategories != null && ProductCategories.Length > 0)
                             {
                                 argument.SelectedCategoryId = ProductCategories[0]?.ID;
                             }
