@@ -362,7 +362,7 @@ namespace JSON.GTA.Shopify.DAL
             }
             if (dr["InventoryItemId"].ToString() != null && dr["InventoryItemId"].ToString() != "")
             {
-                varinfo.InventoryItemId = Convert.ToInt32(dr["InventoryItemId"].ToString());
+                varinfo.InventoryItemId = Convert.ToInt64(dr["InventoryItemId"].ToString());
             }
             if (dr["Position"].ToString() != null && dr["Position"].ToString() != "")
             {
@@ -987,7 +987,7 @@ namespace JSON.GTA.Shopify.DAL
                                     new SQLiteParameter("@WeightUnit",DbType.Byte),
                                     new SQLiteParameter("@Sku",DbType.String),
                                     new SQLiteParameter("@Barcode",DbType.String),
-                                    new SQLiteParameter("@InventoryItemId",DbType.Int32),
+                                    new SQLiteParameter("@InventoryItemId",DbType.Int64),
                                     new SQLiteParameter("@Position",DbType.Int32)
                                 };
                     cmd.Parameters.AddRange(cmdParameters);
