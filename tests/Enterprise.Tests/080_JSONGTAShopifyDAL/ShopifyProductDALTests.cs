@@ -74,5 +74,21 @@ namespace Enterprise.Tests.ShopifyDAL
             Assert.Empty(dal.GetAllProducts());
             Assert.False(dal.DeleteProduct());
         }
+
+        [Fact]
+        public void Variant_images_are_kept_when_the_product_has_no_images_of_its_own()
+        {
+            var dal = DALFactory.EnsureInstance.CreateProductDAL(_shop);
+            var product = new ShopifyProduct
+            {
+                Subject = "Mug",
+                Variants = new ReadOnlyCollection<ShopifyVariantInfo>(new[] { new ShopifyVariantInfo { VariantName = "Red", Price = 9.5, Image = new ShopifyImage("http://img.example/red.jpg") } }),
+            };
+
+            Assert.True(dal.SaveProduct(product));
+
+            Assert.Equal("http://img.example/red.jpg", dal.GetOneProductByLocalId(product.LocalId).Variants.Single().Image.ImageUrl);
+        }
+
     }
 }
