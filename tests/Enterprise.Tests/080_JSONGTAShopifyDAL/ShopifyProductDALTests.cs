@@ -90,5 +90,19 @@ namespace Enterprise.Tests.ShopifyDAL
             Assert.Equal("http://img.example/red.jpg", dal.GetOneProductByLocalId(product.LocalId).Variants.Single().Image.ImageUrl);
         }
 
+        [Fact]
+        public void A_variant_keeps_an_inventory_item_id_beyond_the_Int32_range()
+        {
+            var dal = DALFactory.EnsureInstance.CreateProductDAL(_shop);
+            var product = new ShopifyProduct
+            {
+                Subject = "Mug",
+                Variants = new ReadOnlyCollection<ShopifyVariantInfo>(new[] { new ShopifyVariantInfo { VariantName = "Red", Price = 9.5, InventoryItemId = 45000000000001L } }),
+            };
+
+            Assert.True(dal.SaveProduct(product));
+
+            Assert.Equal(45000000000001L, dal.GetOneProductByLocalId(product.LocalId).Variants.Single().InventoryItemId);
+        }
     }
 }
