@@ -127,5 +127,20 @@ namespace Enterprise.Tests.ShopyyAPI
                 Assert.Equal("C-1\r\n产品商家编码重复,请修改重新提交!", error.Message);
             }
         }
+
+        [Fact]
+        public void Renewed_shop_tokens_are_sent_instead_of_the_first_ones()
+        {
+            using (var server = LocalServer.InTurn(Port, Goods("7", "Mug"), Goods("7", "Mug")))
+            {
+                ProductAPI.Current.GetShopyyProductInfo(Shop(), new ShopyyProductList(), out List<long> failed);
+                var shop = Shop();
+                shop.RefreshToken = "renewed";
+                ProductAPI.Current.GetShopyyProductInfo(shop, new ShopyyProductList(), out failed);
+
+                Assert.Equal("common", server.Received(1).Form["token"]);
+                Assert.Equal("renewed", server.Received(2).Form["token"]);
+            }
+        }
     }
 }
