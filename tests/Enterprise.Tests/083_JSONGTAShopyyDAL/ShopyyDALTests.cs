@@ -89,6 +89,21 @@ namespace Enterprise.Tests.ShopyyDAL
         }
 
         [Fact]
+        public void A_linked_product_keeps_a_product_id_beyond_the_Int32_range()
+        {
+            var dal = DALFactory.EnsureInstance.CreateProductDAL(_shop);
+            var product = new ShopyyProduct
+            {
+                Subject = "Cup", SpecType = ProductSpecStatus.Single, SingleSkuName = "Cup", SingleSkuCode = "C-1",
+                ContactProducts = new ReadOnlyCollection<ShopyyContactProduct>(new[] { new ShopyyContactProduct { ContactType = ContactTypeEnum.OneWay, StoreSku = "C-9", ProductId = 5000000001 } }),
+            };
+
+            Assert.True(dal.SaveProduct(product));
+
+            Assert.Equal(5000000001, dal.GetOneProductByLocalId(product.ProLocalId).ContactProducts.Single().ProductId);
+        }
+
+        [Fact]
         public void Categories_and_common_properties_are_kept_per_shop()
         {
             var dal = DALFactory.EnsureInstance.CreateProductCategoryDAL(_shop);
