@@ -657,7 +657,10 @@ namespace JSON.GTA.Choice.Controls
             {
                 // Always runs, so the flag matches the checkbox even after it has been unchecked
                 // for a network or invalid address.
-                imageInfo.IsWatermark = checkBox.IsChecked == true;
+                if (imageInfo != null)
+                {
+                    imageInfo.IsWatermark = checkBox.IsChecked == true;
+                }
             }
         }
 
