@@ -456,6 +456,8 @@ namespace JSON.GTA.Shopee.Views
             /// </summary>
             private void EditAttr()
             {
+                if (SelectAttrInfo == null)
+                    return;
                 foreach(var item in SelectAttrInfo.Values)
                 {
                     double price;
@@ -542,7 +544,7 @@ namespace JSON.GTA.Shopee.Views
                 _viewModel.Price = string.Empty;
                 _viewModel.Stock = string.Empty;
 
-                if (_viewModel.SelectEditType == EditType.Attr)
+                if (_viewModel.SelectEditType == EditType.Attr && _viewModel.SelectAttrInfo != null)
                 {
                     foreach (var item in _viewModel.SelectAttrInfo.Values)
                     {
