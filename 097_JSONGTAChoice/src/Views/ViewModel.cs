@@ -428,7 +428,9 @@ namespace JSON.GTA.Choice.Views
         {
             // Each value of the selected attribute carries its own price and stock. They are
             // applied to every variant whose properties include this attribute with this value.
-            // This throws if SelectAttrInfo is null.
+            // Nothing is changed when no attribute is selected.
+            if (this.SelectAttrInfo == null)
+                return;
             foreach (var item in this.SelectAttrInfo.Children)
             {
                 double price;
