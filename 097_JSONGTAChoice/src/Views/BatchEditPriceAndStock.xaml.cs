@@ -58,7 +58,7 @@ namespace JSON.GTA.Choice.Views
                 _viewModel.Price = string.Empty;
                 _viewModel.Stock = string.Empty;
 
-                if (this._viewModel.SelectEditType == EditType.Attr)
+                if (this._viewModel.SelectEditType == EditType.Attr && this._viewModel.SelectAttrInfo != null)
                 {
                     // In attribute mode each value holds its own price and stock, so those are
                     // cleared as well.
