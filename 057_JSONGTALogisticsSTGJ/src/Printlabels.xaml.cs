@@ -17,6 +17,7 @@ namespace JSON.GTA.Logistics.STGJ
     public partial class PrintLabels : BaseWindow
     {
         string[] Ids;
+        private bool labelsBuilt;
         
         
         
@@ -33,6 +34,7 @@ namespace JSON.GTA.Logistics.STGJ
         {
             this.IsShowProgressBar = true;
             this.ProgressMessage = "正在生成打印标签……";
+            labelsBuilt = false;
             // GetPrintJsoData runs on the UI thread before the worker starts.
             ThreadProxy.Execute<string, bool>(GetBuildLable, GetPrintJsoData(), GetBuildLableCallback);
         }
@@ -44,13 +46,17 @@ namespace JSON.GTA.Logistics.STGJ
                 MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
                 return;
             }
+            if (!labelsBuilt)
+            {
+                return;
+            }
             this.DialogResult = true;
         }
 
         /// <summary>
-        /// This runs on the worker thread started by Build_Click, yet it opens a SaveFileDialog and
-        /// message boxes. It always returns false, and on success the callback sets DialogResult
-        /// regardless.
+        /// This runs on the worker thread started by Build_Click; the SaveFileDialog and message
+        /// boxes are shown on the UI thread through the Dispatcher. It always returns false, and
+        /// the callback sets DialogResult only when a label file was produced.
         /// </summary>
         private bool GetBuildLable(string jsonData)
         {
@@ -64,7 +70,7 @@ namespace JSON.GTA.Logistics.STGJ
                     FileName = DateTime.Now.ToString(string.Format("'{0}'yyyyMMdd_HHmmss", Helper.Company))
                 };
                 
-                var result = sfd.ShowDialog();
+                var result = (bool?)this.Dispatcher.Invoke(new Func<bool?>(() => sfd.ShowDialog()));
 
 
                 if (result == true)
@@ -104,12 +110,13 @@ namespace JSON.GTA.Logistics.STGJ
                     }
                     if (errorMsg.Count > 0)
                     {
-                        MessageBoxHelper.ShowMessage("错误", string.Join("\r\n", errorMsg));
+                        this.Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage("错误", string.Join("\r\n", errorMsg))));
                     }
                     if (ls_Url.IsEmptyAndGreaterThanZero())
                     {
                         LogisticsClientHelper.JointPdfs(ls_Url, sfd.FileName);
-                        if (string.IsNullOrWhiteSpace(sfd.FileName) == false && GTA.UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
+                        labelsBuilt = true;
+                        if (string.IsNullOrWhiteSpace(sfd.FileName) == false && (bool)this.Dispatcher.Invoke(new Func<bool>(() => GTA.UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))))
                         {
                             ControlLibrary.ProcessHelper.OpenFile(sfd.FileName);
                         }

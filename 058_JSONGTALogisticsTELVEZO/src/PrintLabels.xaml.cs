@@ -51,7 +51,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                 //弹出异常信息
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
             }
-            else
+            else if ((bool)obj.Result)
             {
                 //让出窗口
                 this.DialogResult = true;
@@ -90,6 +90,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                {
                    // Only the first shipment item's label is decoded, even when several bill codes
                    // were sent.
+                   bool saved = false;
                    byte[] Label = Convert.FromBase64String(result["shipmentItems"].Value<JArray>()[0]["content"].Value<string>());
                    if (Label == null || Label.Length == 0)
                    {
@@ -97,6 +98,8 @@ namespace JSON.GTA.Logistics.TELVEZO
                    }
                    else
                    {
+                       this.Dispatcher.Invoke(new Action(() =>
+                       {
 
                        #region "下载打印"                          
                        try
@@ -106,11 +109,12 @@ namespace JSON.GTA.Logistics.TELVEZO
                            dialog.FilterIndex = 0;
                            dialog.FileName = DateTime.Now.ToString("'TELVEZO_'yyyyMMdd_HHmmss");
 
-                           // The save dialog opens on the worker thread that runs this method.
+                           // The save dialog opens on the UI thread through the Dispatcher.
                            if (dialog.ShowDialog() == true)
                            {
                                // SaveFile
                                File.WriteAllBytes(dialog.FileName, Label);
+                               saved = true;
 
                                if (MessageBoxHelper.ConfirmYesNo(Lang.IsOpenFileName))
                                {
@@ -123,10 +127,11 @@ namespace JSON.GTA.Logistics.TELVEZO
                        {
                            MessageBoxHelper.ShowDialogMessage(ex.ToString(), null);
                        }
+                       }));
                        #endregion
                    }
 
-                   return true;
+                   return saved;
                }
                // Any status other than "200" fails, using the server's message and details joined
                // with no separator.

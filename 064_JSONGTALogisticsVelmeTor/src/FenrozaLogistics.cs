@@ -49,7 +49,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                     try
                     {
                         //将相应的信息post到wc
-                        var reponseData = wc.UploadData(string.Format("{0}{1}", Helper.GetUrl(this.Company), "action=getBillidByCorpBillid"), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", postData)));
+                        var reponseData = wc.UploadData(string.Format("{0}{1}", Helper.GetUrl(this.Company), "action=getBillidByCorpBillid"), "POST", Encoding.UTF8.GetBytes(string.Format("xml={0}", HttpUtility.UrlEncode(postData))));
 
                         string rdata = Encoding.UTF8.GetString(reponseData); //返回即时跟踪的结果数据
                         if (!string.IsNullOrWhiteSpace(rdata))
@@ -98,10 +98,9 @@ namespace JSON.GTA.Logistics.VelmeTor
                 WriteElement(writer, "authtoken", strs.AccountPassword);
                 WriteElement(writer, "clientid", strs.AccountId);
                 writer.WriteStartElement("GetBillidArray");
-                // A non-null PostAccountId is sent even when it is empty or whitespace, and
-                // WriteElement then writes no corpbillid at all. GetPrintLabels instead falls back
-                // to PackageCode in that case.
-                if (package.PostAccountId != null)
+                // PostAccountId is sent when it has text, otherwise PackageCode, as in
+                // GetPrintLabels.
+                if (!string.IsNullOrWhiteSpace(package.PostAccountId))
                     WriteElement(writer, "corpbillid", package.PostAccountId);
                 else
                     WriteElement(writer, "corpbillid", package.PackageCode);

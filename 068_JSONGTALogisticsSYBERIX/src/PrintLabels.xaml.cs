@@ -54,9 +54,12 @@ namespace JSON.GTA.Logistics.SYBERIX
                 MessageBoxHelper.ShowMessage(obj.Error.Message);
                 return;
             }
-            // The dialog closes with true even if the user cancelled the save dialog, since
-            // GetBuildLable returns false without error in that case.
-            DialogResult = true;
+            // The dialog closes with true only when GetBuildLable wrote a label file; a cancelled
+            // save dialog or a reply with no label leaves it open.
+            if ((bool)obj.Result)
+            {
+                DialogResult = true;
+            }
         }
 
 
@@ -83,15 +86,15 @@ namespace JSON.GTA.Logistics.SYBERIX
                 // and the err_arr entries.
                 if (jobject["ret"].Value<string>().ToString() == "0")
                 {
-                    // This dialog and the message boxes below are shown from within the
-                    // ThreadProxy worker call.
+                    // This dialog and the message boxes below are shown on the UI thread through
+                    // the Dispatcher, from within the ThreadProxy worker call.
                     SaveFileDialog dlg = new SaveFileDialog
                     {
                         Filter = "PDF文件|*.pdf",
                         FilterIndex = 0,
                         FileName = DateTime.Now.ToString(string.Format("'{0}'yyyyMMdd_HHmmss", Helper.Company))
                     };
-                    if (dlg.ShowDialog() == true)
+                    if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => dlg.ShowDialog())) == true)
                     {
                         List<byte[]> bytesList = new List<byte[]>();
                         var data = jobject["data"].Value<JObject>();
@@ -106,17 +109,18 @@ namespace JSON.GTA.Logistics.SYBERIX
                             catch (Exception)
                             {
                                 var tipMsg = jobject["fail"].Value<JObject>()[item].Value<string>();
-                                MessageBoxHelper.ShowMessage("错误", string.Join("\r\n", item, tipMsg));
+                                Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage("错误", string.Join("\r\n", item, tipMsg))));
                             }
                         }
 
                         if (bytesList.IsEmptyAndGreaterThanZero())
                         {
                             LogisticsClientHelper.JointBytes(bytesList, dlg.FileName);
-                            if (!string.IsNullOrWhiteSpace(dlg.FileName) && UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
+                            if (!string.IsNullOrWhiteSpace(dlg.FileName) && (bool)Dispatcher.Invoke(new Func<bool>(() => UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))))
                             {
                                 JSON.GTA.ControlLibrary.ProcessHelper.OpenFile(dlg.FileName);
                             }
+                            return true;
                         }
                     }
                 }

@@ -105,8 +105,8 @@ namespace JSON.GTA.Shopee.Entity
             get => _selectedDateTime;
             set
             {
-                // Setting null stores the null but raises no notification and leaves Value as it
-                // was. Only a non-null date rewrites Value as a timestamp string.
+                // Setting null stores the null and clears Value, but raises no notification for
+                // SelectedDateTime. A non-null date rewrites Value as a timestamp string.
                 if (_selectedDateTime != value)
                 {
                     _selectedDateTime = value;
@@ -114,6 +114,10 @@ namespace JSON.GTA.Shopee.Entity
                     {
                         this.OnPropertyChanged("SelectedDateTime");
                         Value = GetTimeStamp(SelectedDateTime ?? DateTime.Now);
+                    }
+                    else
+                    {
+                        Value = null;
                     }
 
                 }
@@ -142,10 +146,11 @@ namespace JSON.GTA.Shopee.Entity
                     {
                         switch (this.AttributeType)
                         {
-                            // An attribute of type unknown is held to the integer pattern.
+                            // An attribute of type unknown or INT_TYPE is held to the integer pattern.
                             // FLOAT_TYPE accepts decimals. Any other type gets only the
                             // 40-character limit.
                             case AttributeType.unknown:
+                            case AttributeType.INT_TYPE:
                                 if (!RegexHelper.IsMatch(RegexKinds.IsNum, this.Value))
                                     return "请输入数字";
                                 break;

@@ -49,7 +49,7 @@ namespace Enterprise.Tests.NORDANIX
                 Assert.Equal("appKey=key43&appSecret=secret43", server.Received(1).QueryString);
                 var request = server.Received(2);
                 Assert.Equal("/api/order/createOrder", request.Path);
-                var body1 = request.Body.Substring("body1=".Length);
+                var body1 = request.Form["body1"];
                 var sent = JObject.Parse(body1);
                 Assert.Equal("SO-43", (string)sent["referenceno"]);
                 Assert.Equal("HUB7", (string)sent["hubInCode"]);
@@ -62,6 +62,28 @@ namespace Enterprise.Tests.NORDANIX
                 Assert.Equal(BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(signed))).Replace("-", ""), request.Headers["sign"]);
                 Assert.Equal("NX43DE", source.NewLogistics.TrackingNumber);
                 Assert.Equal("O43", source.NewLogistics.PostAccountId);
+            }
+        }
+
+        [Fact]
+        public void Waybill_KeepsAnAmpersandInTheAddress()
+        {
+            var source = new LogisticsOrder2
+            {
+                Number = "SO-44",
+                Receiver = new Receiver { Name = "Ann", Street = "Flat 2 & 3 Main St", City = "Berlin", Postcode = "10115", Mobile = "0170", Country = new Country2 { Code = "DE" } },
+                Products = new List<LogisticsProduct2> { new LogisticsProduct2 { TradeNameEn = "cup", TradeNameCn = "杯子", SkuCode = "SKU1", Quantity = 1, DeclareValue = 3, DeclareWeight = 0.25 } },
+            };
+            var order = new Order(source) { OrderChannel = new Channel("欧洲小包", "HUB7") };
+            var model = (ViewModels)FormatterServices.GetUninitializedObject(typeof(ViewModels));
+            model.RefreAddress();
+            using (var server = new LocalServer(18043, request => (200, request.Path == "/auth/token" ? Token : "{\"result_code\":\"0\",\"body\":{\"refno\":\"NX44DE\",\"orderId\":\"O44\"}}")))
+            {
+                var submit = typeof(ViewModels).GetMethod("Submit", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Order) }, null);
+                Assert.True((bool)submit.Invoke(model, new object[] { order }));
+
+                var sent = JObject.Parse(server.Received(2).Form["body1"]);
+                Assert.Equal("Flat 2 & 3 Main St", (string)sent["reAddr"]);
             }
         }
 
