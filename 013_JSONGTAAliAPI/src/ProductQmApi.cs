@@ -1055,23 +1055,14 @@ namespace JSON.GTA.Ali.API
             List<AliProduct> aliProducts = new List<AliProduct>();
             if (productIds != null && productIds.Any())
             {
-                // Details are fetched with five concurrent workers. Each successful product is
-                // appended to the shared list, so the order of the result follows completion, not
-                // the order of ids.
+                // Details are fetched with five concurrent workers. The task manager keeps each
+                // successful product, so the order of the result follows completion, not the
+                // order of ids.
                 using (var tasksManager = new Multitask<long, AliProduct>(5, productIds, proId =>
                 {
                     try
                     {
-                        var aliProduct = this.GetProductInfo(proId);
-                        if (aliProduct != null)
-                        {
-                            lock (aliProducts)
-                            {
-                                aliProducts.Add(aliProduct);
-                            }
-                        }
-
-                        return aliProduct;
+                        return this.GetProductInfo(proId);
                     }
                     catch (Exception ex)
                     {
@@ -1088,6 +1079,7 @@ namespace JSON.GTA.Ali.API
                 }))
                 {
                     tasksManager.WaitAll();
+                    aliProducts.AddRange(tasksManager.FinishDatas);
                 }
             }
 
@@ -1263,15 +1255,11 @@ namespace JSON.GTA.Ali.API
                 // follows completion order.
                 using (var tasksManager = new Multitask<long, AliProduct>(5, productIds, proId =>
                 {
-                    var aliProduct = this.GetDraftProductDetail(proId);
-                    lock (aliProducts)
-                    {
-                        aliProducts.Add(aliProduct);
-                    }
-                    return aliProduct;
+                    return this.GetDraftProductDetail(proId);
                 }))
                 {
                     tasksManager.WaitAll();
+                    aliProducts.AddRange(tasksManager.FinishDatas);
                 }
             }
 
