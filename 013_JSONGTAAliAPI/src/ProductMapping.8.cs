@@ -78,18 +78,10 @@ namespace JSON.GTA.Ali.API
                                 return;
                             }
                         }
-
-                        retryCount = 9999;//其他种类错误了 放弃了
                     }
                     catch (Exception)
-                    {
-                        retryCount = 9999;//其他种类错误了 放弃了
-                    }
+                    { }
 
-                }
-                else
-                {
-                    retryCount = 9999;//其他种类错误了 放弃了
                 }
             }
             else if (errorCode == "isv.13CHK_SKU_PROPS_DUPLICATE" || errorCode == "isv.7CHK_SKU_PROPS_DUPLICATE")
@@ -144,18 +136,12 @@ namespace JSON.GTA.Ali.API
                             return;
                         }
                     }
-
-                    retryCount = 9999;//其他种类错误了 放弃了
                 }
                 catch (Exception)
-                {
-                    retryCount = 9999;//其他种类错误了 放弃了
-                }
+                { }
             }
-            else
-            {
-                retryCount = 9999;//其他种类错误了 放弃了
-            }
+            // Every path that did not return above gives up.
+            retryCount = 9999;//其他种类错误了 放弃了
         }
 
         private static List<Locale> GetLanguages(SettingKeys settingKey)
