@@ -176,14 +176,14 @@ namespace JSON.GTA.Ali.DAL
                                     // deleted by OrderID. The children
                                     // deleted are only those in ChildOrders, as GetOrderArchive
                                     // fills them.
+                                    using (SQLiteCommand cmd = new SQLiteCommand("delete from ALI_ORDER_Archive where OrderId=" + order.OrderID, tran.Connection, tran))
+                                    {
+                                        cmd.CommandType = CommandType.Text;
+                                        cmd.ExecuteNonQuery();
+                                    }
+
                                     if (order.MergeFlag)
                                     {
-                                        using (SQLiteCommand cmd = new SQLiteCommand("delete from ALI_ORDER_Archive where OrderId=" + order.OrderID, tran.Connection, tran))
-                                        {
-                                            cmd.CommandType = CommandType.Text;
-                                            cmd.ExecuteNonQuery();
-                                        }
-
                                         foreach (var childOrder in order.ChildOrders)
                                         {
                                             using (SQLiteCommand cmd = new SQLiteCommand("delete from ALI_ORDER_Archive where OrderId=" + childOrder.OrderID, tran.Connection, tran))
@@ -191,14 +191,6 @@ namespace JSON.GTA.Ali.DAL
                                                 cmd.CommandType = CommandType.Text;
                                                 cmd.ExecuteNonQuery();
                                             }
-                                        }
-                                    }
-                                    else
-                                    {
-                                        using (SQLiteCommand cmd = new SQLiteCommand("delete from ALI_ORDER_Archive where OrderId=" + order.OrderID, tran.Connection, tran))
-                                        {
-                                            cmd.CommandType = CommandType.Text;
-                                            cmd.ExecuteNonQuery();
                                         }
                                     }
                                 }
