@@ -59,9 +59,9 @@ namespace JSON.GTA.Ali.API
                 strings["endDate"] = endDate.ToString("yyyy-MM-dd");
                 strings["pageSize"] = pageSize1.ToString();
 
-                // The loop counter only counts requests while currentPage1 tracks the page number.
+                // Pages are requested from currentPage1 on, at least once, up to totalPage.
                 // Starting at page 3 with 5 total pages therefore requests pages 3 to 5.
-                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
+                do
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -99,7 +99,7 @@ namespace JSON.GTA.Ali.API
                     }
                     // Runs only after a page succeeds, so a failure never skips a page silently.
                     currentPage1++;
-                }
+                } while (currentPage1 <= totalPage);
                 return dateviewerList;
             }
             catch (AliApiException ex)
@@ -147,7 +147,7 @@ namespace JSON.GTA.Ali.API
                 // Sent as the parameter value, while pageSize1 is used for the page count; the two
                 // always hold the same number.
                 strings["pageSize"] = pageSize.ToString();
-                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
+                do
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -176,7 +176,7 @@ namespace JSON.GTA.Ali.API
                         throw new AliApiException(apiName, string.Empty, result);
                     }
                     currentPage1++;
-                }
+                } while (currentPage1 <= totalPage);
                 return dateviewerList;
             }
             catch (AliApiException ex)
@@ -221,7 +221,7 @@ namespace JSON.GTA.Ali.API
                 strings["startDate"] = startDate.ToString("yyyy-MM-dd");
                 strings["endDate"] = endDate.ToString("yyyy-MM-dd");
                 strings["pageSize"] = pageSize1.ToString();
-                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
+                do
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -248,7 +248,7 @@ namespace JSON.GTA.Ali.API
                         throw new AliApiException(apiName, string.Empty, result);
                     }
                     currentPage1++;
-                }
+                } while (currentPage1 <= totalPage);
 
                 return dateviewerList;
             }
@@ -294,7 +294,7 @@ namespace JSON.GTA.Ali.API
                 strings["endDate"] = endDate.ToString("yyyy-MM-dd");
                 strings["pageSize"] = pageSize1.ToString();
 
-                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
+                do
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -318,7 +318,7 @@ namespace JSON.GTA.Ali.API
                         throw new AliApiException(apiName, string.Empty, result);
                     }
                     currentPage1++;
-                }
+                } while (currentPage1 <= totalPage);
 
                 return dateviewerList;
             }
@@ -364,7 +364,7 @@ namespace JSON.GTA.Ali.API
                 strings["endDate"] = endDate.ToString("yyyy-MM-dd");
                 strings["pageSize"] = pageSize1.ToString();
 
-                for (int i = 0; i == 0 || currentPage1 <= totalPage; i++)
+                do
                 {
                     strings["currentPage"] = currentPage1.ToString();
                     string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
@@ -388,7 +388,7 @@ namespace JSON.GTA.Ali.API
                         throw new AliApiException(apiName, string.Empty, result);
                     }
                     currentPage1++;
-                }
+                } while (currentPage1 <= totalPage);
 
                 return dateviewerList;
             }
