@@ -168,14 +168,12 @@ namespace JSON.GTA.Shopee.BLL
         public void RefreshProductSupplyState(ShopeeProductSimply[] items, GTATask task)
         {
             int successCount = 0, errorCount = 0, noSrcCount;
-            try
+            if (items != null && items.Any())
             {
-                if (items != null && items.Any())
+                foreach (var simple in items)
                 {
-                    foreach (var simple in items)
+                    try
                     {
-                        try
-                        {
                         task.Message = $"正在刷新产品:【{ simple.ProductId}】货源..";
                         if (simple.SourceList != null && simple.SourceList.Any())
                         {
@@ -225,20 +223,14 @@ namespace JSON.GTA.Shopee.BLL
                             _productDAL.SaveProductSourceList(simple.ProLocalId, simple.SourceList);
                             successCount++;
                         }
-                        }
-                        catch (Exception)
-                        {
-                            // A failing product counts as one error and the refresh goes on
-                            // with the next product.
-                            errorCount++;
-                        }
+                    }
+                    catch (Exception)
+                    {
+                        // A failing product counts as one error and the refresh goes on
+                        // with the next product.
+                        errorCount++;
                     }
                 }
-            }
-            catch (Exception)
-            {
-                // Failures outside the per-product work count as a single error.
-                errorCount++;
             }
             // Products with no sources are counted neither as success nor as error, so they are
             // worked out by subtraction. For example, 10 items with 6 successes and 1 error leave
