@@ -315,16 +315,9 @@ namespace JSON.GTA.Shopee.DAL
                     using (DataTable dtWholesale = ds.Tables[4])
                     {
                         List<ShopeeProduct> items = new List<ShopeeProduct>();
-                        try
+                        foreach (DataRow dr in dtItem.Rows)
                         {
-                            foreach (DataRow dr in dtItem.Rows)
-                            {
-                                items.Add(GetProudcts(dr, dtVariation, dtAttribute, dtLogistics, dtWholesale));
-                            }
-                        }
-                        catch (Exception)
-                        {
-                            throw;
+                            items.Add(GetProudcts(dr, dtVariation, dtAttribute, dtLogistics, dtWholesale));
                         }
 
                         // Products are returned in the row order of the product query, and the
