@@ -1030,13 +1030,8 @@ namespace JSON.GTA.Shopify.BLL
                         byte[] data = webClient.DownloadData(uri);
                         if (!string.IsNullOrWhiteSpace(newFilePath))
                         {
-                            // IndexOf returns -1 when there is no '?', and then the full path is
-                            // kept. For example, "...\PImg1_ab12cd34.png?v=2" is written as
-                            // "...\PImg1_ab12cd34.png".
-                            int len = newFilePath?.IndexOf("?") ?? 0;
-                            string path = len >= 0 ? newFilePath.Substring(0, len) : newFilePath;
-                            File.WriteAllBytes(path, data);
-                            return path;
+                            File.WriteAllBytes(newFilePath, data);
+                            return newFilePath;
                         }
                     }
                 }
