@@ -243,9 +243,8 @@ namespace Ms.Lazada.API.Product
 
                 if (sb == "5249") //ico 格式
                 {
-                    // Icon extraction needs a file on disk, so the bytes are written to a
-                    // temporary folder under the application base directory, which is created on
-                    // first use.
+                    // The bytes are written to a temporary folder under the application base
+                    // directory, which is created on first use, and decoded from there.
                     var savep = AppDomain.CurrentDomain.BaseDirectory + "/timg/";
                     if (!System.IO.Directory.Exists(savep))
                     {
