@@ -31,9 +31,8 @@ namespace JSON.GTA.Shopyy.API
         /// <returns>The Shopee API.</returns>
         public static ShopyyTools GetShopyyApi(OnlineShop currentShop)
         {
-            // The lock covers both the token check and the cache read/add, so two threads asking
-            // for the same shop cannot both miss and then both call Add, which would throw on the
-            // duplicate key.
+            // The lock covers the token check, so two threads asking for the same shop do not both
+            // raise a login.
             lock (_shopeeDic)
             {
                 if (string.IsNullOrWhiteSpace(currentShop.AccessToken) || string.IsNullOrWhiteSpace(currentShop.RefreshToken)
@@ -46,21 +45,9 @@ namespace JSON.GTA.Shopyy.API
                         throw new JSON.GTA.Exceptions.UnauthorizedException();
                     }
                 }
-                // A cached entry is used only while it matches the shop's current tokens; changed
-                // tokens on the OnlineShop replace the cached entry below.
-                if (_shopeeDic.ContainsKey(currentShop.ShopIdentity) && _shopeeDic[currentShop.ShopIdentity] == $"{currentShop.AccessToken},{currentShop.RefreshToken}")
-                {
-                    // Tokens are stored as "access,refresh"; a token containing a comma would
-                    // split into more than two parts, fail the length check and reach the store
-                    // below, which overwrites the existing entry.
-                    var toks = _shopeeDic[currentShop.ShopIdentity]?.Split(',');
-                    if (toks != null && toks.Length == 2)
-                        return new ShopyyTools(currentShop.ShopIdentity, toks[0], toks[1]);
-
-                }
-                var shopee = new ShopyyTools(currentShop.ShopIdentity, currentShop.AccessToken, currentShop.RefreshToken);
-                _shopeeDic[currentShop.ShopIdentity] = $"{currentShop.AccessToken},{currentShop.RefreshToken}";
-                return shopee;
+                // The client is built from the shop's current tokens, so renewed tokens are used
+                // at once.
+                return new ShopyyTools(currentShop.ShopIdentity, currentShop.AccessToken, currentShop.RefreshToken);
             }
         }
         /// <summary>
