@@ -508,9 +508,9 @@ namespace JSON.GTA.Shopee.API
 
         private static string GetImgeUrlNew(string key)
         {
-            long TimeStagUnix = GetDateTimeStampUnix(DateTime.Now);
+            long TimeStagUnix = Common.GetDateTimeStampUnix(DateTime.Now);
 
-            long TimeStampUnixEnd = GetDateTimeStampUnix(DateTime.Now.AddDays(3));
+            long TimeStampUnixEnd = Common.GetDateTimeStampUnix(DateTime.Now.AddDays(3));
 
             // The string is "start;end" in whole seconds, and end is always 3 days after start.
             // Example: 1700000000;1700259200, which is 259200 seconds apart. The same string is
@@ -571,23 +571,6 @@ namespace JSON.GTA.Shopee.API
             {
                 throw new Exception("SHA1加密出错：" + ex.Message);
             }
-        }
-
-        /// <summary>
-        /// 获取时间戳（秒）
-        /// </summary>
-        /// <param name="dt">时间，为空时返回0</param>
-        /// <returns></returns>
-        private static long GetDateTimeStampUnix(DateTime? dt)
-        {
-            if (dt == null)
-            {
-                return 0;
-            }
-
-            // Seconds since 1970-01-01 UTC (dt that is not Utc-kind is taken as local), truncated
-            // through int. One day after that epoch gives 86400.
-            return (int)(dt.Value.ToUniversalTime() - new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
         }
     }
 }
