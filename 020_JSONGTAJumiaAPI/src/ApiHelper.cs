@@ -34,8 +34,8 @@ namespace JSON.GTA.Jumia.API
 
         public static ProductApi GetJumiaApi(JSON.GTA.Entity.OnlineShop currentShop)
         {
-            // Login, lookup and insert happen under one lock so two callers for the same shop
-            // cannot both Add the key.
+            // The login check happens under one lock, so two callers for the same shop do not
+            // both raise a login.
             lock (_shopJumiaDic)
             {
                 if (string.IsNullOrWhiteSpace(currentShop.AccessToken))
@@ -45,24 +45,10 @@ namespace JSON.GTA.Jumia.API
                 }
 
 
-                string key = currentShop.ShopAccount + "_" + currentShop.ShopSite.ToString();
-
-                // Once a key is cached, its stored token is replaced on each call by the shop's
-                // current AccessToken.
-                if (_shopJumiaDic.ContainsKey(key))
-                {
-                    _shopJumiaDic[key] = currentShop.AccessToken;
-                    // A site name that does not parse falls back to CountryCodeEnum.Unknown.
-                    return new ProductApi(currentShop.ShopAccount, _shopJumiaDic[key],
-                        currentShop.ShopSite.ToString().ToEmun(CountryCodeEnum.Unknown));
-                }
-                else
-                {
-                    var prApi = new ProductApi(currentShop.ShopAccount, currentShop.AccessToken,
-                        currentShop.ShopSite.ToString().ToEmun(CountryCodeEnum.Unknown));
-                    _shopJumiaDic.Add(key, currentShop.AccessToken);
-                    return prApi;
-                }
+                // The client is built from the shop's current AccessToken.
+                // A site name that does not parse falls back to CountryCodeEnum.Unknown.
+                return new ProductApi(currentShop.ShopAccount, currentShop.AccessToken,
+                    currentShop.ShopSite.ToString().ToEmun(CountryCodeEnum.Unknown));
             }
 
 
