@@ -105,7 +105,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
 
                     if (errorMessageList.Count > 0)
                     {
-                        Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage(string.Join("\r\n", errorMessageList))));
+                        MessageBoxHelper.ShowMessage(string.Join("\r\n", errorMessageList));
                     }
 
                     // The file is written only when this check on the collected labels passes.
@@ -117,7 +117,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                         // save dialog.
                         LogisticsClientHelper.JointBytes(list, fileName);
 
-                        if (!string.IsNullOrWhiteSpace(fileName) && (bool)Dispatcher.Invoke(new Func<bool>(() => UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))))
+                        if (!string.IsNullOrWhiteSpace(fileName) && UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
                         {
                             ProcessHelper.OpenFile(fileName);
                         }

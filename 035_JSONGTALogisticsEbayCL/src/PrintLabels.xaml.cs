@@ -89,7 +89,7 @@ namespace JSON.GTA.Logistics.EbayCL
                         // All decoded PDFs are joined into the chosen file in response order,
                         // which is then opened.
                         buffArray.JointBytes(dlg.FileName);
-                        Dispatcher.Invoke(new Action(() => Helper.Open(dlg.FileName)));
+                        Helper.Open(dlg.FileName);
                         return true;
                     }
                     else
@@ -100,7 +100,7 @@ namespace JSON.GTA.Logistics.EbayCL
                 }
                 catch (Exception ex)
                 {
-                    Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage(ex.Message)));
+                    MessageBoxHelper.ShowMessage(ex.Message);
                     return false;
                 }
             }

@@ -100,7 +100,7 @@ namespace JSON.GTA.Logistics.FourPXNew
                         {
                             reply.Add(item["error_code"].Value<string>() + "：" + item["error_msg"].Value<string>());
                         }
-                        Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage("订单" + tt + "获取标签失败", string.Join("\r\n", reply))));
+                        MessageBoxHelper.ShowMessage("订单" + tt + "获取标签失败", string.Join("\r\n", reply));
                     }
                 }
 
@@ -109,7 +109,7 @@ namespace JSON.GTA.Logistics.FourPXNew
                 LogisticsClientHelper.JointPdfs(readPath, savePath);
                 if (!string.IsNullOrWhiteSpace(savePath))
                 {
-                    if ((bool)Dispatcher.Invoke(new Func<bool>(() => MessageBoxHelper.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))))
+                    if (MessageBoxHelper.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
                     {
                         ProcessHelper.OpenFile(savePath);
                     }

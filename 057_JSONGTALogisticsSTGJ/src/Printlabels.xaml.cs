@@ -54,8 +54,8 @@ namespace JSON.GTA.Logistics.STGJ
         }
 
         /// <summary>
-        /// This runs on the worker thread started by Build_Click; the SaveFileDialog and message
-        /// boxes are shown on the UI thread through the Dispatcher. It always returns false, and
+        /// This runs on the worker thread started by Build_Click; the SaveFileDialog is shown on
+        /// the UI thread through the Dispatcher. It always returns false, and
         /// the callback sets DialogResult only when a label file was produced.
         /// </summary>
         private bool GetBuildLable(string jsonData)
@@ -110,13 +110,13 @@ namespace JSON.GTA.Logistics.STGJ
                     }
                     if (errorMsg.Count > 0)
                     {
-                        this.Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage("错误", string.Join("\r\n", errorMsg))));
+                        MessageBoxHelper.ShowMessage("错误", string.Join("\r\n", errorMsg));
                     }
                     if (ls_Url.IsEmptyAndGreaterThanZero())
                     {
                         LogisticsClientHelper.JointPdfs(ls_Url, sfd.FileName);
                         labelsBuilt = true;
-                        if (string.IsNullOrWhiteSpace(sfd.FileName) == false && (bool)this.Dispatcher.Invoke(new Func<bool>(() => GTA.UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))))
+                        if (string.IsNullOrWhiteSpace(sfd.FileName) == false && GTA.UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
                         {
                             ControlLibrary.ProcessHelper.OpenFile(sfd.FileName);
                         }

@@ -86,8 +86,8 @@ namespace JSON.GTA.Logistics.SYBERIX
                 // and the err_arr entries.
                 if (jobject["ret"].Value<string>().ToString() == "0")
                 {
-                    // This dialog and the message boxes below are shown on the UI thread through
-                    // the Dispatcher, from within the ThreadProxy worker call.
+                    // This dialog is shown on the UI thread through the Dispatcher, from within the
+                    // ThreadProxy worker call.
                     SaveFileDialog dlg = new SaveFileDialog
                     {
                         Filter = "PDF文件|*.pdf",
@@ -109,14 +109,14 @@ namespace JSON.GTA.Logistics.SYBERIX
                             catch (Exception)
                             {
                                 var tipMsg = jobject["fail"].Value<JObject>()[item].Value<string>();
-                                Dispatcher.Invoke(new Action(() => MessageBoxHelper.ShowMessage("错误", string.Join("\r\n", item, tipMsg))));
+                                MessageBoxHelper.ShowMessage("错误", string.Join("\r\n", item, tipMsg));
                             }
                         }
 
                         if (bytesList.IsEmptyAndGreaterThanZero())
                         {
                             LogisticsClientHelper.JointBytes(bytesList, dlg.FileName);
-                            if (!string.IsNullOrWhiteSpace(dlg.FileName) && (bool)Dispatcher.Invoke(new Func<bool>(() => UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))))
+                            if (!string.IsNullOrWhiteSpace(dlg.FileName) && UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
                             {
                                 JSON.GTA.ControlLibrary.ProcessHelper.OpenFile(dlg.FileName);
                             }
