@@ -316,8 +316,7 @@ namespace JSON.GTA.Lazada.Views
                 get
                 {
                     // 用 索引名称 来表示此 对象的某个属性的状态。  
-                    double parsedPrice;
-                    if ((columnName == "Price" || columnName == "SpecialPrice") && !string.IsNullOrWhiteSpace(Price) && !double.TryParse(Price, out parsedPrice))
+                    if ((columnName == "Price" || columnName == "SpecialPrice") && !string.IsNullOrWhiteSpace(Price) && Price.ToDouble() == null)
                     {
                         return "单价必须是数字";
                     }
