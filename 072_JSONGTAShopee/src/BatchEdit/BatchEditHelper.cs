@@ -63,13 +63,6 @@ namespace JSON.GTA.Shopee.BatchEdit
                         countError++;
                     }
                 }
-                catch (SaveProductImagesErrorException ex)
-                {
-                    errorUload.Add(((item.ProductId) ?? item.ProLocalId).ToString());
-                    saveImageErroMes.AppendLine(ex.Message);
-                    countError++;
-                   
-                }
                 catch (Exception ex)
                 {
                     errorUload.Add(((item.ProductId) ?? item.ProLocalId).ToString());
