@@ -1015,10 +1015,7 @@ namespace JSON.GTA.LogisticsNew.Views
                         // this is run again. A null CategoryEnDesc would make Contains throw.
                         if (!String.IsNullOrWhiteSpace(product.StoreCode) && !product.CategoryEnDesc.Contains(product.StoreCode))
                         {
-                            if (!String.IsNullOrWhiteSpace(product.StoreCode))
-                                product.CategoryEnDesc = product.CategoryEnDesc + "(" + product.StoreCode + ")";
-                            else
-                                product.CategoryEnDesc = product.CategoryEnDesc;
+                            product.CategoryEnDesc = product.CategoryEnDesc + "(" + product.StoreCode + ")";
                         }
                     }
                 }
