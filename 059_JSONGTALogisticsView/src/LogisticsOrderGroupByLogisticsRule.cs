@@ -582,9 +582,6 @@ namespace JSON.GTA.Logistics.View
                 {
 
                     int i = 0;
-                    // The flag is already set before BeginInvoke, so a second command that runs
-                    // before the worker starts is stopped by the check above.
-                    this._isSubmitting = true;
                     // Orders already submitted are left out of the total and are skipped below, so
                     // resubmitting a batch only sends the remaining orders.
                     int total = selectedLogisticsOrders.Where(p => !p.IsSubmited).Count();
