@@ -17,7 +17,6 @@ namespace JSON.GTA.Logistics.STGJ
     public partial class PrintLabels : BaseWindow
     {
         string[] Ids;
-        private bool labelsBuilt;
         
         
         
@@ -34,7 +33,6 @@ namespace JSON.GTA.Logistics.STGJ
         {
             this.IsShowProgressBar = true;
             this.ProgressMessage = "正在生成打印标签……";
-            labelsBuilt = false;
             // GetPrintJsoData runs on the UI thread before the worker starts.
             ThreadProxy.Execute<string, bool>(GetBuildLable, GetPrintJsoData(), GetBuildLableCallback);
         }
@@ -46,7 +44,7 @@ namespace JSON.GTA.Logistics.STGJ
                 MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
                 return;
             }
-            if (!labelsBuilt)
+            if (!(bool)obj.Result)
             {
                 return;
             }
@@ -55,8 +53,8 @@ namespace JSON.GTA.Logistics.STGJ
 
         /// <summary>
         /// This runs on the worker thread started by Build_Click; the SaveFileDialog is shown on
-        /// the UI thread through the Dispatcher. It always returns false, and
-        /// the callback sets DialogResult only when a label file was produced.
+        /// the UI thread through the Dispatcher. It returns true only when a label file was
+        /// produced, and only then does the callback set DialogResult.
         /// </summary>
         private bool GetBuildLable(string jsonData)
         {
@@ -115,11 +113,11 @@ namespace JSON.GTA.Logistics.STGJ
                     if (ls_Url.IsEmptyAndGreaterThanZero())
                     {
                         LogisticsClientHelper.JointPdfs(ls_Url, sfd.FileName);
-                        labelsBuilt = true;
                         if (string.IsNullOrWhiteSpace(sfd.FileName) == false && GTA.UserInterfaceFactory.Message.ConfirmYesNo("是否打开当前文档？(建议使用PDF阅读器打印文档)"))
                         {
                             ControlLibrary.ProcessHelper.OpenFile(sfd.FileName);
                         }
+                        return true;
                     }
                 };
                 return false;
