@@ -102,8 +102,6 @@ namespace JSON.GTA.Logistics.DHL
                     }
                     else
                     {
-                        this.Dispatcher.Invoke(new Action(() =>
-                        {
                         try
                         {
                             SaveFileDialog saveFileDialog1 = new SaveFileDialog();
@@ -112,7 +110,7 @@ namespace JSON.GTA.Logistics.DHL
                             // The default file name is "DHL_" followed by the current time to the
                             // second, so repeated saves suggest different names.
                             saveFileDialog1.FileName = DateTime.Now.ToString("'DHL_'yyyyMMdd_HHmmss");
-                            if (saveFileDialog1.ShowDialog() == true)
+                            if ((bool?)this.Dispatcher.Invoke(new Func<bool?>(() => saveFileDialog1.ShowDialog())) == true)
                             {
                                 File.WriteAllBytes(saveFileDialog1.FileName, b);
                                 saved = true;
@@ -128,7 +126,6 @@ namespace JSON.GTA.Logistics.DHL
                             // result.
                             MessageBoxHelper.ShowDialogMessage(ex.ToString());
                         }
-                        }));
                     }
 
                     return saved;

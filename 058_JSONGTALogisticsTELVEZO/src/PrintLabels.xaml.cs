@@ -98,9 +98,6 @@ namespace JSON.GTA.Logistics.TELVEZO
                    }
                    else
                    {
-                       this.Dispatcher.Invoke(new Action(() =>
-                       {
-
                        #region "下载打印"                          
                        try
                        {                         
@@ -110,7 +107,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                            dialog.FileName = DateTime.Now.ToString("'TELVEZO_'yyyyMMdd_HHmmss");
 
                            // The save dialog opens on the UI thread through the Dispatcher.
-                           if (dialog.ShowDialog() == true)
+                           if ((bool?)this.Dispatcher.Invoke(new Func<bool?>(() => dialog.ShowDialog())) == true)
                            {
                                // SaveFile
                                File.WriteAllBytes(dialog.FileName, Label);
@@ -127,7 +124,6 @@ namespace JSON.GTA.Logistics.TELVEZO
                        {
                            MessageBoxHelper.ShowDialogMessage(ex.ToString(), null);
                        }
-                       }));
                        #endregion
                    }
 

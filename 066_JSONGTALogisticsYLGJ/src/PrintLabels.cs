@@ -101,8 +101,6 @@ namespace JSON.GTA.Logistics.YLGJ
                         }
                         else
                         {
-                            this.Dispatcher.Invoke(new Action(() =>
-                            {
                             try
                             {
                                 Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
@@ -110,7 +108,7 @@ namespace JSON.GTA.Logistics.YLGJ
                                 saveFileDialog.FilterIndex = 0;
                                 saveFileDialog.FileName = DateTime.Now.ToString("'YL_'yyyyMMdd_HHmmss");
 
-                                if (saveFileDialog.ShowDialog() == true)
+                                if ((bool?)this.Dispatcher.Invoke(new Func<bool?>(() => saveFileDialog.ShowDialog())) == true)
                                 {
                                     if (pdfByte.Length > 0)
                                     {
@@ -136,7 +134,6 @@ namespace JSON.GTA.Logistics.YLGJ
                             {
                                 MessageBoxHelper.ShowDialogMessage(Err.ToString());
                             }
-                            }));
 
                         }
                         // Returns true only when the PDF was saved.
