@@ -33,14 +33,7 @@ namespace JSON.GTA.Shopee.Views
             // DataContext must be assigned before CurrentShop is read for the store type.
             DataContext = SelectTemplateViewMode = new BatchImportSelectTemplateViewMode(product, toShops);
             _detailTemplates = detailTemplates;
-            isCommon = SelectTemplateViewMode.CurrentShop.StoreType == StoreType.Common;
-            cmbReatin.ItemsSource = Enum.GetValues(typeof(DescRetainType));
-            // The logistics panels are collapsed in the markup and shown only for Common stores.
-            if (isCommon)
-            {
-                logistics.Visibility = Visibility.Visible;
-                logistics1.Visibility = Visibility.Visible;
-            }
+            ShowShopOptions();
         }
         /// <summary>
         /// 构造函数
@@ -55,8 +48,14 @@ namespace JSON.GTA.Shopee.Views
             // product starts selected.
             SelectTemplateViewMode.CaptureDataSelect = SelectTemplateViewMode.CaptureDatas[0];
             _detailTemplates = detailTemplates;
+            ShowShopOptions();
+        }
+
+        private void ShowShopOptions()
+        {
             isCommon = SelectTemplateViewMode.CurrentShop.StoreType == StoreType.Common;
             cmbReatin.ItemsSource = Enum.GetValues(typeof(DescRetainType));
+            // The logistics panels are collapsed in the markup and shown only for Common stores.
             if (isCommon)
             {
                 logistics.Visibility = Visibility.Visible;
