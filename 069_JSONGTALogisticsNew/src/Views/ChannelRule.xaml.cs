@@ -243,6 +243,17 @@ namespace JSON.GTA.LogisticsNew.Views
         {
             // Shallow copy except OrderFilter, which gets its own object: other reference-typed
             // properties such as LogisticsIds end up shared between source and target.
+            CopyProperties(source, target);
+            if (source.OrderFilter != null)
+            {
+                var filter = new Entity.Filter.OrderFilterModel();
+                CopyProperties(source.OrderFilter, filter);
+                target.OrderFilter = filter;
+            }
+        }
+
+        private static void CopyProperties(object source, object target)
+        {
             var props = source.GetType().GetProperties();
             var t_type = target.GetType();
             foreach (var p in props)
@@ -253,18 +264,6 @@ namespace JSON.GTA.LogisticsNew.Views
                 {
                     p2.SetValue(target, p.GetValue(source, null), null);
                 }
-            }
-            if (source.OrderFilter != null)
-            {
-                var filter = new Entity.Filter.OrderFilterModel();
-                foreach (var fp in filter.GetType().GetProperties())
-                {
-                    if (fp.CanRead && fp.GetSetMethod() != null && fp.GetIndexParameters().Length == 0)
-                    {
-                        fp.SetValue(filter, fp.GetValue(source.OrderFilter, null), null);
-                    }
-                }
-                target.OrderFilter = filter;
             }
         }
 
