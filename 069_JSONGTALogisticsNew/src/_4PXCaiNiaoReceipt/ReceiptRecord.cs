@@ -111,19 +111,10 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
                 // items still notifies and recomputes the weight.
                 if (_packages != value)
                 {
-                    if (_packages != null)
-                    {
-                        _packages.CollectionChanged -= Packages_CollectionChanged;
-                        foreach (var item in _packages.OfType<INotifyPropertyChanged>())
-                            item.PropertyChanged -= Package_PropertyChanged;
-                    }
                     _packages = value;
-                    if (_packages != null)
-                    {
-                        _packages.CollectionChanged += Packages_CollectionChanged;
-                        foreach (var item in _packages.OfType<INotifyPropertyChanged>())
-                            item.PropertyChanged += Package_PropertyChanged;
-                    }
+                    _packages.CollectionChanged += Packages_CollectionChanged;
+                    foreach (var item in _packages)
+                        item.PropertyChanged += Package_PropertyChanged;
                     OnPropertyChanged(nameof(Packages));
 
                     // The weight is summed when the collection is replaced, and again when items
@@ -147,8 +138,7 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
 
         private void Package_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (_packages != null)
-                TotalWeight = _packages.Sum(p => p.Weight);
+            TotalWeight = _packages.Sum(p => p.Weight);
         }
 
         /// <summary>
