@@ -305,7 +305,8 @@ namespace JSON.GTA.Shopee
                 priceValueInfo.Append("]");
                 // Every object ends with "},", so the text ends "},]"; dropping the last two
                 // characters and re-adding "]" gives "}]". With no objects written, "[]" is kept.
-                priceValue = priceValueInfo.ToString().EndsWith(",]") ? (priceValueInfo.ToString().Substring(0, priceValueInfo.ToString().Length - 2) + "]") : priceValueInfo.ToString();
+                var priceText = priceValueInfo.ToString();
+                priceValue = priceText.EndsWith(",]") ? (priceText.Substring(0, priceText.Length - 2) + "]") : priceText;
             }
             return priceValue;
         }
