@@ -71,7 +71,7 @@ namespace JSON.GTA.LogisticsNew.Views
                 viewModel.IsWaiting = false;
                 if (result.HasError)
                 {
-                    MessageBox.Show(this, result.Error.Message);
+                    JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
                 this.DialogResult = true;
