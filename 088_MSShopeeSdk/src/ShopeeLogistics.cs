@@ -6,6 +6,8 @@ using MS.Shopee.Sdk.Response.Logistics;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using System.Web.Script.Serialization;
 
 namespace MS.Shopee.Sdk
@@ -172,13 +174,17 @@ namespace MS.Shopee.Sdk
                 }
                 else
                 {
-                    // Otherwise the order details are fetched again and again. The method returns
-                    // only after the first order shows a tracking number, which is then copied
-                    // into the reply.
+                    // Otherwise the order details are fetched a limited number of times, with a
+                    // pause between tries. When the first order shows a tracking number, it is
+                    // copied into the reply.
                     int i = 0;
-                    while (true)
+                    while (i < 10)
                     {
                         GetOrderDetailsResponse orderDetail = shopeeOrder.GetOrderDetails(model.ordersn);
+                        if (orderDetail == null || orderDetail.orders == null || !orderDetail.orders.Any())
+                        {
+                            return logisticsInit;
+                        }
                         // This reads only the first order in the details reply, since the request
                         // names a single ordersn.
                         if (!string.IsNullOrWhiteSpace(orderDetail.orders[0].tracking_no))
@@ -188,6 +194,7 @@ namespace MS.Shopee.Sdk
                             return logisticsInit;
                         }
                         i++;
+                        Thread.Sleep(1000);
                     }
                 }
                 return logisticsInit;
