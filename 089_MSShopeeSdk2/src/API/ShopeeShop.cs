@@ -31,23 +31,23 @@ namespace MS.Shopee.Sdk2.API
             object obj = null;
             if (mainAccountId.HasValue)
             {
-                // The key is serialised as "mainAccountId" and not in snake case, unlike the
+                // The key is serialised as "main_account_id" in snake case, like the
                 // refresh request.
                 obj = new
                 {
                     _config.PartnerId,
                     code,
-                    mainAccountId
+                    main_account_id = mainAccountId
                 };
             }
             else
             {
-                // Here the key is serialised as "_shopId", taken from the field name.
+                // Here the key is serialised as "shop_id".
                 obj = new
                 {
                     _config.PartnerId,
                     code,
-                    _shopId
+                    shop_id = _shopId
                 };
             }
 

@@ -123,6 +123,18 @@ namespace Enterprise.Tests.MSShopeeSdk2
         }
 
         [Fact]
+        public void Auth_ShopTokenExchangeSendsShopIdOrMainAccountIdInSnakeCase()
+        {
+            var shop = new ShopeeShop(8003);
+            var seen = Serve("{\"access_token\":\"tok-6\"}", () => shop.GetAccessToken("code-6"));
+            Assert.Equal("/api/v2/auth/token/get", seen.Path);
+            Assert.Equal(8003, (long)JObject.Parse(seen.Body)["shop_id"]);
+
+            seen = Serve("{\"access_token\":\"tok-7\"}", () => shop.GetAccessToken("code-7", 9001));
+            Assert.Equal(9001, (long)JObject.Parse(seen.Body)["main_account_id"]);
+        }
+
+        [Fact]
         public void Products_ItemListIsASignedGetWithRepeatedStatus()
         {
             var product = new MS.Shopee.Sdk2.ERP.ShopeeProduct(7002, "tok-2");
