@@ -44,13 +44,16 @@ namespace MS.Shopee.Sdk2.Converter
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
             T[] jsonStr = value as T[];
-            // A null or empty array writes nothing, which leaves the property without a value in
-            // the output.
+            // An empty array is written as an empty string, and a null array as null.
             if (jsonStr != null && jsonStr.Length > 0)
             {
                 // Example: an int array of 1, 2, 3 is written as the single string "1,2,3".
                 string text = string.Join(",", jsonStr);
                 writer.WriteValue(text);
+            }
+            else
+            {
+                writer.WriteValue(jsonStr != null ? string.Empty : null);
             }
         }
     }

@@ -231,6 +231,16 @@ namespace Enterprise.Tests.MSShopeeSdk2
         }
 
         [Fact]
+        public void Logistics_TrackingNumberWithNoOptionalFieldsIsSent()
+        {
+            var seen = Serve("{\"response\":{\"tracking_number\":\"T9\"}}",
+                () => new ShopeeLogistics(8004, "tok-b4").GetTrackingNumber(new GetTrackingNumberRequest { order_sn = "S9", response_optional_fields = new string[0] }));
+
+            Assert.Equal("/api/v2/logistics/get_tracking_number", seen.Path);
+            Assert.Equal("S9", seen.Query["order_sn"]);
+        }
+
+        [Fact]
         public void Logistics_DocumentDownloadGivesPdfAsBase64OrTheError()
         {
             var logistics = new ShopeeLogistics(8002, "tok-b2");
