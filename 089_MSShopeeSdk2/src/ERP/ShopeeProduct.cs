@@ -41,10 +41,12 @@ namespace MS.Shopee.Sdk2.ERP
                 sb.Append("&item_status=" + item);
             });
             string status = sb.ToString();
-            // Cleared so GetUrlString does not serialize the list a second time; this changes the
-            // caller's model.
+            // Cleared so GetUrlString does not serialize the list a second time; the caller's
+            // list is put back afterwards.
+            var statusList = model.item_status;
             model.item_status = null;
             string urlParams = HttpHelper.GetUrlString(model, status);
+            model.item_status = statusList;
             return HttpHelper.Request<BaseResponseModel<ItemListResponseModel>>("/product/get_item_list", urlParams, RequestMethodEnum.GET);
         }
         /// <summary>
