@@ -29,8 +29,9 @@ namespace MS.Shopee.Sdk2
 
         /// <summary>
         /// Set only by the string-returning HttpRequest, then read by Request&lt;T&gt; for logging.
-        /// It holds the URL of the most recent such call.
+        /// It holds the URL of the most recent such call on the current thread.
         /// </summary>
+        [ThreadStatic]
         public static string requestUrl = "";
         /// <summary>
         /// 将对象换成url请求字符串拼接形式
@@ -142,11 +143,15 @@ namespace MS.Shopee.Sdk2
                 request.AddParameter("video_upload_id", info.video_upload_id);
                 request.AddFile("part_content",info.part_content,fileName);
                 IRestResponse response = client.Execute(request);
+                if (response.ErrorException != null)
+                {
+                    throw new Exception(response.ErrorMessage, response.ErrorException);
+                }
                 result = response.Content;
             }
             catch (WebException ex)
             {
-                result = ex.Message;
+                throw new Exception(ex.Message, ex);
             }
             return JsonConvert.DeserializeObject<T>(result);
         }
@@ -254,6 +259,10 @@ namespace MS.Shopee.Sdk2
             {
                 // Error status codes arrive as WebException. The error body is returned like a
                 // normal reply so that Request<T> can parse error and message.
+                if (ex.Response == null)
+                {
+                    throw;
+                }
                 using (Stream stream = ex.Response.GetResponseStream())
                 {
                     using (StreamReader sr = new StreamReader(stream))
@@ -326,6 +335,10 @@ namespace MS.Shopee.Sdk2
             }
             catch (WebException ex)
             {
+                if (ex.Response == null)
+                {
+                    throw;
+                }
                 using (Stream stream = ex.Response.GetResponseStream())
                 {
                     using (StreamReader sr = new StreamReader(stream))
