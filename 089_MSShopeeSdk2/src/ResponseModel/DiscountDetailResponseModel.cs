@@ -23,7 +23,7 @@ namespace MS.Shopee.Sdk2.ResponseModel
         public double item_promotion_price { get; set; }
         public string item_name { get; set; }
         public List<string> model_list { get; set; }
-        public int item_id { get; set; }
+        public long item_id { get; set; }
         public int purchase_limit { get; set; }
         public int item_original_price { get; set; }
         public int normal_stock { get; set; }
