@@ -42,7 +42,6 @@ namespace MS.Shopee.Sdk2
                 _partnerId = 0;
                 _key = "YOUR_CHAT_PARTNER_KEY";
             }
-            _redirectUrl = "https://www.baidu.com";
         }
     }
 }
