@@ -30,8 +30,8 @@ namespace MS.Wish
             JObject obj = JObject.Parse(Helper.DownloadString(Helper.WishNewTokenGetUrl, nameValue, shop));
             JToken token;
             
-            // When the response has no usable data, the shop comes back unchanged, so Success
-            // keeps its earlier value rather than being set to false.
+            // When the response has no usable data, the shop comes back with Success set to
+            // false.
             if (obj.TryGetValue("data",out token)&&token!=null && token.HasValues)
             {
                 shop.Success = true;
@@ -44,6 +44,7 @@ namespace MS.Wish
                 }
                 return shop;
             }
+            shop.Success = false;
             return shop;
         }
         #endregion

@@ -59,6 +59,18 @@ namespace Enterprise.Tests.Wish
         }
 
         [Fact]
+        public void LegacyRefreshToken_WithoutDataMarksTheShopFailed()
+        {
+            using (var server = new LocalServer(Port, r => (200, "{\"code\":1016,\"message\":\"revoked\",\"data\":{}}")))
+            {
+                var shop = LoginApi.RefreshToken(new ShopInfoModel { RefreshToken = "RT", Success = true });
+
+                Assert.Equal("/api/v2/oauth/refresh_token", server.Requests.Single().Path);
+                Assert.False(shop.Success);
+            }
+        }
+
+        [Fact]
         public void LegacyAddProduct_CreatesProductThenVariantsThenShipping()
         {
             using (var server = new LocalServer(Port, r =>
