@@ -33,6 +33,10 @@ namespace MS.Wish
             // gives start 100. A pageIndex of 0 yields a negative offset.
             nameValue.Add("start", ((pageIndex - 1) * pageSize).ToString());
             nameValue.Add("limit", pageSize.ToString());
+            if (!String.IsNullOrWhiteSpace(StartTime.ToString()))
+            {
+                nameValue.Add("since", Convert.ToDateTime(StartTime).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss"));
+            }
             nameValue.Add("access_token", shop.ShopToken);
  
             JObject orderJsonStr = JObject.Parse(Helper.DownloadString(Helper.GetAllFulfill, nameValue, shop));

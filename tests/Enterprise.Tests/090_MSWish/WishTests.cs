@@ -71,6 +71,19 @@ namespace Enterprise.Tests.Wish
         }
 
         [Fact]
+        public void LegacyGetAllFulfillOrder_SendsTheStartTime()
+        {
+            using (var server = new LocalServer(Port, r => (200, "{\"code\":0,\"data\":[]}")))
+            {
+                OrderAPI.GetALLFulfillOrder(new DateTime(2020, 1, 2, 8, 0, 0, DateTimeKind.Utc), 1, 50, new ShopInfoModel { ShopToken = "tok" });
+
+                var req = server.Requests.Single();
+                Assert.Equal("/api/v2/order/get-fulfill", req.Path);
+                Assert.Equal("2020-01-02T08:00:00", req.Query["since"]);
+            }
+        }
+
+        [Fact]
         public void LegacyAddProduct_CreatesProductThenVariantsThenShipping()
         {
             using (var server = new LocalServer(Port, r =>
