@@ -120,18 +120,18 @@ namespace MS.Wish
             }
         }
         /// <summary>
-        /// The IsDisable getter returns the negation of this field, so the field and the property
-        /// read opposite values.
+        /// The IsDisable getter returns this field as stored, so the field and the property
+        /// read the same value.
         /// </summary>
         private bool _isDisable;
 
         /// <summary>
-        /// The setter stores the value as given but the getter returns its negation. Setting true
-        /// therefore reads back false.
+        /// The setter stores the value as given and the getter returns it. Setting true
+        /// therefore reads back true.
         /// </summary>
         public bool IsDisable
         {
-            get { return !_isDisable; }
+            get { return _isDisable; }
             set
             {
                 if (_isDisable != value)
@@ -167,8 +167,8 @@ namespace MS.Wish
         }
 
         /// <summary>
-        /// Assigns _isDisable directly rather than through IsDisable. Going through the negating
-        /// getter would invert the flag on every copy. PropertyChanged handlers are not carried
+        /// Assigns _isDisable directly rather than through IsDisable. The flag is copied exactly
+        /// as stored. PropertyChanged handlers are not carried
         /// over to the copy.
         /// </summary>
         public static ProductAttrValue Copy(ProductAttribute attr, ProductAttrValue value)
