@@ -218,14 +218,17 @@ namespace MS.Wish
                         }
                     }
                 }
-                else if (value != this.Inventory)
+                else
                 {
                     this._targetInventory = value;
-                    this.IsChanged = true;
+                    if (value != this.Inventory)
+                    {
+                        this.IsChanged = true;
+                    }
                 }
 
-                // Raised on every assignment, even when nothing was stored, so views always
-                // re-read the target.
+                // Raised on every assignment, even when the stored target is unchanged, so views
+                // always re-read the target.
                 this.OnPropertyChanged("TargetInventory");
 
             }
