@@ -89,9 +89,18 @@ namespace JSON.GTA.Arise.BatchEdit
             }
             else
             {
-                // Any element with no children is written self-closed, so an empty <p></p> becomes
-                // <p/>.
-                builder.Append("/>");
+                // A void element with no children is written self-closed; any other empty element,
+                // such as <p></p>, keeps an explicit end tag.
+                if (HtmlNode.IsEmptyElement(node.Name))
+                {
+                    builder.Append("/>");
+                }
+                else
+                {
+                    builder.Append("></");
+                    builder.Append(node.Name);
+                    builder.Append(">");
+                }
             }
 
             return builder.ToString();

@@ -138,5 +138,13 @@ namespace Enterprise.Tests.AriseJobs
                 Assert.Equal(4, gateway.Requests.Count);
             }
         }
+
+        [Fact]
+        public void Html_batch_edit_keeps_the_end_tag_of_an_empty_paragraph()
+        {
+            var format = typeof(IModel).Assembly.GetType("JSON.GTA.Arise.BatchEdit.HtmlHelper").GetMethod("Format", new[] { typeof(string) });
+
+            Assert.Equal("<p>kettle</p><p></p><br/>", format.Invoke(null, new object[] { "<p>kettle</p><p></p><br>" }));
+        }
     }
 }
