@@ -53,12 +53,13 @@ namespace JSON.GTA.Arise.BatchEdit.Model
         }
 
         /// <summary>
-        /// Unlike DescriptionModel there is no emptiness check here, so a product with no details
-        /// makes FirstOrDefault return null and this line throws.
+        /// A product with no details makes FirstOrDefault return null, and then nothing is set.
         /// </summary>
         protected override void SetValue(ref AriseProduct product, string value)
         {
-            product.Details.FirstOrDefault().WebDetail = value;
+            var detail = product.Details.FirstOrDefault();
+            if (detail != null)
+                detail.WebDetail = value;
         }
     }
 }
