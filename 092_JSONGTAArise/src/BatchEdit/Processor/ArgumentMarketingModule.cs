@@ -58,17 +58,17 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
 
         public override string ToString()
         {
-            // All three branches read MarketingModule.ModuleName, so ToString throws
-            // NullReferenceException while no module is selected.
+            // All three branches use the module name, which is empty while no module is selected.
+            string moduleName = this.MarketingModule == null ? string.Empty : this.MarketingModule.ModuleName;
             switch (this.ProcessorType)
             {
                 case ProcessorType.Front: 
                 case ProcessorType.Behind:
-                    return DisplayHelper.GetDisplayName(this.ProcessorType) + "添加 " + this.MarketingModule.ModuleName;
+                    return DisplayHelper.GetDisplayName(this.ProcessorType) + "添加 " + moduleName;
                 case ProcessorType.Remove:
-                    return DisplayHelper.GetDisplayName(this.ProcessorType) + "指定 " + this.MarketingModule.ModuleName;
+                    return DisplayHelper.GetDisplayName(this.ProcessorType) + "指定 " + moduleName;
                 default:
-                    return DisplayHelper.GetDisplayName(this.ProcessorType) + this.MarketingModule.ModuleName;
+                    return DisplayHelper.GetDisplayName(this.ProcessorType) + moduleName;
             }
         }
     }
