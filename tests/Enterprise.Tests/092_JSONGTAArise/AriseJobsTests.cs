@@ -146,5 +146,19 @@ namespace Enterprise.Tests.AriseJobs
 
             Assert.Equal("<p>kettle</p><p></p><br/>", format.Invoke(null, new object[] { "<p>kettle</p><p></p><br>" }));
         }
+
+        [Fact]
+        public void Hs_code_batch_edit_is_refused_while_no_code_is_chosen()
+        {
+            var model = (IModel)Activator.CreateInstance(typeof(IModel).Assembly.GetType("JSON.GTA.Arise.BatchEdit.Model.HsCodeModel"), true);
+            model.SelectedProcessorIndex = 0;
+            var processor = model.GetSelectedProcessor();
+            var argument = processor.GetArgument();
+            argument.GetType().GetProperty("CategoryId").SetValue(argument, 501L);
+
+            Assert.True(processor.HasError);
+            argument.GetType().GetProperty("HsCode").SetValue(argument, new ProductHsCodeInfo { HsCode = "7323930000" });
+            Assert.False(processor.HasError);
+        }
     }
 }

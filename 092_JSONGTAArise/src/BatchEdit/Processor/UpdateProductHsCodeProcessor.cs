@@ -24,7 +24,9 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
 
         protected override string VerifyArgument(ProductHsCodeArgument argument)
         {
-            return argument.CategoryId > 0 ? string.Empty : "请选择需要修改的类目";
+            if (argument.CategoryId <= 0)
+                return "请选择需要修改的类目";
+            return argument.HsCode != null ? string.Empty : "请选择海关编码";
 
         }
 
