@@ -1225,7 +1225,7 @@ namespace JSON.GTA.Arise.Controls
                 matchs = regex.Matches(_viewModel.Product.Details[0].WebDetail);
                 foreach (Match m in matchs)
                 {
-                    string HtmlImgSrc = m.Groups["imgsrc"].Value;
+                    string HtmlImgSrc = m.Groups[1].Value;
                     if (!string.IsNullOrWhiteSpace(HtmlImgSrc))
                     {
                         var uri = new Uri(HtmlImgSrc);
@@ -1280,17 +1280,22 @@ namespace JSON.GTA.Arise.Controls
                         if (selectTranslateImages.ShowDialog() == true)
                         {
                             // The matches still hold the source URLs taken before any upload
-                            // replacement. Only images the dialog returns a translated URL for are
-                            // swapped.
+                            // replacement, so local ones are mapped to their uploaded URLs. Only
+                            // images the dialog returns a translated URL for are swapped.
                             foreach (Match m in matchs)
                             {
                                 //原始图片
-                                if (!string.IsNullOrWhiteSpace(m.Groups[1].Value))
+                                string srcUrl = m.Groups[1].Value;
+                                if (srcUrl != null && keyValuePairs.ContainsKey(srcUrl))
+                                {
+                                    srcUrl = keyValuePairs[srcUrl];
+                                }
+                                if (!string.IsNullOrWhiteSpace(srcUrl))
                                 {
                                     //翻译后图片不为空
-                                    if (!string.IsNullOrWhiteSpace(selectTranslateImages.datas.FirstOrDefault(o => o.TargetLang == TargetLang).SelectChecked.FirstOrDefault(o => o.InitialImagesUrl == m.Groups[1].Value)?.TranslatedImagesUrl))
+                                    if (!string.IsNullOrWhiteSpace(selectTranslateImages.datas.FirstOrDefault(o => o.TargetLang == TargetLang).SelectChecked.FirstOrDefault(o => o.InitialImagesUrl == srcUrl)?.TranslatedImagesUrl))
                                     {
-                                        _viewModel.Product.Details[0].WebDetail = _viewModel.Product.Details[0].WebDetail.Replace(m.Groups[1].Value, selectTranslateImages.datas.FirstOrDefault(o => o.TargetLang == TargetLang).SelectChecked.FirstOrDefault(o => o.InitialImagesUrl == m.Groups[1].Value)?.TranslatedImagesUrl);
+                                        _viewModel.Product.Details[0].WebDetail = _viewModel.Product.Details[0].WebDetail.Replace(srcUrl, selectTranslateImages.datas.FirstOrDefault(o => o.TargetLang == TargetLang).SelectChecked.FirstOrDefault(o => o.InitialImagesUrl == srcUrl)?.TranslatedImagesUrl);
                                     }
                                 }
                             }
