@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Windows;
 using System.Windows.Controls;
 using JSON.GTA.Arise.Entity;
@@ -155,11 +156,11 @@ namespace JSON.GTA.Arise.Controls
                 if (categoryId != 0 && this.Product != null && !string.IsNullOrWhiteSpace(this.Product.Image) && !string.IsNullOrWhiteSpace(this.Product.Subject))
                 {
                     // The category id is passed as the call's tag, and the callback compares it
-                    // with the id captured here. A reply for a category the user has since left is
+                    // with the control's current id. A reply for a category the user has since left is
                     // dropped, so it cannot overwrite the list for the current one.
                     ThreadProxy.Execute(ProductBLL.HscodeForecastQuery, this.Product.Image, this.Product.Subject, this.Product.ProductPropertys?.ToArray(), this.Product.CategoryId, (obj) =>
                    {
-                       if (categoryId == obj.Tag.ToInt64())
+                       if (this.CategoryId == obj.Tag.ToInt64())
                        {
                            if (obj.HasError)
                            {
@@ -291,6 +292,20 @@ namespace JSON.GTA.Arise.Controls
             }
         }
 
+        private bool _isDeserializing;
+
+        [OnDeserializing]
+        private void OnDeserializingSetting(StreamingContext context)
+        {
+            _isDeserializing = true;
+        }
+
+        [OnDeserialized]
+        private void OnDeserializedSetting(StreamingContext context)
+        {
+            _isDeserializing = false;
+        }
+
         private string _selectHsCodeManner = "平台推荐";
         /// <summary>
         /// Hscode,"平台推荐"
@@ -298,15 +313,18 @@ namespace JSON.GTA.Arise.Controls
         public string SelectHsCodeManner
         {
             get { return _selectHsCodeManner; }
-            // Every change of manner is saved straight away under the same key the control loads
-            // from.
+            // Every change of manner made after loading is saved straight away under the same key
+            // the control loads from.
             set
             {
                 if (_selectHsCodeManner != value)
                 {
                     _selectHsCodeManner = value;
                     OnPropertyChanged("SelectHsCodeManner");
-                    SettingBLL.CreateInstance().SaveSetting(SettingKeys.HsCodeSetting, this.ToJsonData());
+                    if (!_isDeserializing)
+                    {
+                        SettingBLL.CreateInstance().SaveSetting(SettingKeys.HsCodeSetting, this.ToJsonData());
+                    }
                 }
             }
         }

@@ -6,11 +6,13 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using JSON.GTA.API.Contract;
+using JSON.GTA.Arise.Controls;
 using JSON.GTA.Arise.BatchEdit;
 using JSON.GTA.Arise.BatchEdit.Model;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.DAL;
 using JSON.GTA.Arise.Entity;
+using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
@@ -159,6 +161,18 @@ namespace Enterprise.Tests.AriseJobs
             Assert.True(processor.HasError);
             argument.GetType().GetProperty("HsCode").SetValue(argument, new ProductHsCodeInfo { HsCode = "7323930000" });
             Assert.False(processor.HasError);
+        }
+
+        [Fact]
+        public void Loading_the_hs_code_setting_keeps_the_stored_codes()
+        {
+            var stored = "{\"SelectHsCodeManner\":\"常用\",\"CommonHsCode\":{\"501\":[{\"HsCode\":\"7323930000\"}]}}";
+            SettingBLL.CreateInstance().SaveSetting(SettingKeys.HsCodeSetting, stored);
+
+            var setting = JSON.GTA.LinqExtension.ToJsonData<HsCodeSetting>(SettingBLL.CreateInstance().GetSetting(SettingKeys.HsCodeSetting));
+
+            Assert.Equal("7323930000", setting.CommonHsCode[501].Single().HsCode);
+            Assert.Contains("7323930000", SettingBLL.CreateInstance().GetSetting(SettingKeys.HsCodeSetting));
         }
     }
 }
