@@ -75,8 +75,8 @@ namespace JSON.GTA.Arise.Controls
         {
             ProductImages productImages = sender as ProductImages;
             productImages._isInteriorChanged = true;
-            // Only an array is passed on. Any other IEnumerable reaches the view model as null.
-            productImages._viewModel.Values = e.NewValue as AriseProductImage[];
+            // Any IEnumerable is passed on to the view model as an array.
+            productImages._viewModel.Values = (e.NewValue as IEnumerable<AriseProductImage>)?.ToArray();
             productImages._isInteriorChanged = false;
         }
 
