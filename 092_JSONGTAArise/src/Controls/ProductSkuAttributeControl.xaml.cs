@@ -151,6 +151,8 @@ namespace JSON.GTA.Arise.Controls
             }
             catch (Exception ex)
             {
+                this.IsSelecedItemsChage = false;
+                MessageBoxHelper.ShowMessage(ex.Message);
             }
 
         }
