@@ -118,6 +118,7 @@ namespace JSON.GTA.Arise.Controls
                 // Setting SelectedItem raises categoryList_SelectionChanged, which writes the same
                 // id back through SetCurrentValue; since the value is unchanged, no further
                 // callback follows.
+                this.categoryList.DataContext = _productBLL;
                 this.categoryList.SelectedItem = c;
                 this.categoryList.SearchText = "";
             }
