@@ -350,22 +350,22 @@ namespace JSON.GTA.Arise.ViewModel
                     }
             }
             // In this mode only the <img> tags of the source description are kept, one per centred
-            // div, and all other text is dropped. The whole matched tag text is put into both the
-            // alt and the src attributes.
+            // div, and all other text is dropped. The src value of each matched tag is put into
+            // both the alt and the src attributes.
             if (Setting.IsRetainDetailsImage)
             {
                 StringBuilder sb = new StringBuilder();
                 // The pattern matches whole tags such as <img src="a.jpg"> up to the first ">". A
                 // description with no images gives only header + tail.
-                MatchCollection mc = Regex.Matches(describe, "<img[^>]+>");
+                MatchCollection mc = Regex.Matches(describe, "<img[^>]*?\\ssrc\\s*=\\s*[\"']([^\"']*)[\"'][^>]*>", RegexOptions.IgnoreCase);
                 if (mc.Count > 0)
                 {
-                    foreach (var item in mc)
+                    foreach (Match item in mc)
                     {
-                        if (!string.IsNullOrWhiteSpace(item?.ToString()))
+                        if (!string.IsNullOrWhiteSpace(item.Groups[1].Value))
                         {
-                            sb.Append("<div style=\"text-align:center;\"><img  alt=\"" + item.ToString() + "\" src=\"");
-                            sb.Append(item.ToString() + "\"");
+                            sb.Append("<div style=\"text-align:center;\"><img  alt=\"" + item.Groups[1].Value + "\" src=\"");
+                            sb.Append(item.Groups[1].Value + "\"");
                             if (width > 0)
                             {
                                 sb.Append(" Width=\"" + width.ToString() + "\"");
@@ -1151,9 +1151,9 @@ namespace JSON.GTA.Arise.ViewModel
 
                 var cutWidth = 0;
                 var cutHeigh = 0;
-                // A wide or square image keeps its full height, and its width becomes height * 3 /
+                // An image wider than 3:4 keeps its full height, and its width becomes height * 3 /
                 // 4. For example, 1200×1000 is cut to 750×1000.
-                if (imageSize.Width > imageSize.Height || imageSize.Height == imageSize.Width)
+                if (imageSize.Width * 4 > imageSize.Height * 3)
                 {
                     cutHeigh = imageSize.Height;
                     cutWidth = cutHeigh * 3 / 4;
