@@ -227,10 +227,8 @@ namespace JSON.GTA.Arise.ViewModel
                     }
                     using (WebClient client = new WebClient())
                     {
-                        // The file name is the sum of the current minute, the current millisecond
-                        // and a random number from 1000 to 9999, so it is not guaranteed to be
-                        // unique. For example, minute 5 + millisecond 300 + 4000 gives "4305.jpg".
-                        string newUri = System.IO.Path.Combine(imageTemporaryPath, (DateTime.Now.Minute + DateTime.Now.Millisecond + rand.Next(1000, 10000)).ToString() + ".jpg");
+                        // The file name is a new GUID, so each download gets its own file.
+                        string newUri = System.IO.Path.Combine(imageTemporaryPath, Guid.NewGuid().ToString("N") + ".jpg");
                         client.DownloadFile(image.ImageUri, newUri);
                         image.CreateNew(newUri);
                     }
