@@ -71,7 +71,7 @@ namespace JSON.GTA.Arise.ViewModel
                         string id = lastCount - startCount + i >= 0 ?
                             (lastCount == 0 ? null : ProductBLL.Datas[lastCount - startCount + i].ProductIdentity) : "";
                         var productId = (string.IsNullOrWhiteSpace(products[i].OnlineProductId) ? products[i].ProductIdentity : products[i].OnlineProductId);
-                        if (!string.IsNullOrWhiteSpace(productId) && !string.IsNullOrWhiteSpace(id))
+                        if (!string.IsNullOrWhiteSpace(productId) && !string.IsNullOrWhiteSpace(id) && !mapping.ContainsKey(productId))
                         {
                             mapping.Add(productId, id);
                         }
@@ -377,14 +377,14 @@ namespace JSON.GTA.Arise.ViewModel
                             var productVaSId = CaptureBLL.ProductPropertyConvert(attrProper);
                             lists.Insert(0, productVaSId.Key);
                             listss.Insert(0, productVaSId.Value);
-                        }
 
-                        captureSkuMappings.Insert(0, new CaptureAttrMapping
-                        {
-                            SourceAttrName = attrProper.PropertyName,
-                            TargeAttrId = skuColor.Id,
-                            TargeAttrName = skuColor.Name
-                        });
+                            captureSkuMappings.Insert(0, new CaptureAttrMapping
+                            {
+                                SourceAttrName = attrProper.PropertyName,
+                                TargeAttrId = skuColor.Id,
+                                TargeAttrName = skuColor.Name
+                            });
+                        }
                     }
                 }
             }
