@@ -179,8 +179,8 @@ namespace JSON.GTA.Arise.Views
                                 }
 
                                 // Each value appears once per attribute. The AriseProductProperty
-                                // kept is the first SKU's instance, which CheckIsChanged relies on
-                                // by identity.
+                                // kept is the first SKU's instance; CheckIsChanged compares by
+                                // value and id.
                                 if (!attr.Children.Contains(o => o.SkuProperty.AttrValue == vitem.AttrValue && o.SkuProperty.AttrValueId == vitem.AttrValueId))
                                     attr.Children.Add(new AttrValueInfo(vitem));
                             }
@@ -432,6 +432,7 @@ namespace JSON.GTA.Arise.Views
                 double price;
                 bool isPriceSuccess = double.TryParse(this.Price, out price);
                 var discount = this.DiscountPrice.ToDouble();
+                bool isDicSuccess = !string.IsNullOrWhiteSpace(this.DiscountPrice);
 
                 int stock;
                 bool isStockSuccess = int.TryParse(this.Stock, out stock);
@@ -457,9 +458,11 @@ namespace JSON.GTA.Arise.Views
                         skuInfo.SkuPrice = price;
                     }
 
-                    // Unlike price and stock, the promotional price is written to every SKU even
-                    // when its text did not parse as a number.
-                    skuInfo.SkuDiscountPrice = discount;
+                    // A blank promotional price leaves the existing value as it is.
+                    if (isDicSuccess)
+                    {
+                        skuInfo.SkuDiscountPrice = discount;
+                    }
 
                     if (isStockSuccess)
                     {
@@ -545,11 +548,9 @@ namespace JSON.GTA.Arise.Views
                         // A SKU without this attribute gets null here. No child holds null, so
                         // such a SKU is excluded whenever that attribute has ticked values.
                         var product = skuPropertyList.ProductPropertys.FirstOrDefault(i => i.AttrNameId == item.Attr.AttrNameId && i.AttrName == item.Attr.AttrName);
-                        // Compares object identity, not AttrValue/AttrValueId. A SKU matches only
-                        // when its property is the very instance held by a ticked child. That is
-                        // the instance of the first SKU seen with that value (see the duplicate
-                        // check in the constructor).
-                        if (!item.Children.Where(c => c.IsSelected).Contains(i => (object)i.SkuProperty == (object)product))
+                        // Compares AttrValue/AttrValueId, so every SKU holding a ticked value
+                        // matches, not only the one whose instance the child holds.
+                        if (!item.Children.Where(c => c.IsSelected).Contains(i => product != null && i.SkuProperty.AttrValue == product.AttrValue && i.SkuProperty.AttrValueId == product.AttrValueId))
                         {
                             return false;
                         }
