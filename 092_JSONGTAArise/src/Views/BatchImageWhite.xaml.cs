@@ -69,13 +69,13 @@ namespace JSON.GTA.Arise.Views
         /// <param name="e"></param>
         private void listBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Selected types are combined as flags with a bitwise OR, starting from One, so One is
-            // always part of the result.
-            MarketImageType type = MarketImageType.One;
+            // Selected types are combined as flags with a bitwise OR; with nothing selected the
+            // result stays null.
+            MarketImageType? type = null;
 
             foreach (MarketImageType item in listBox.SelectedItems)
             {
-                type = type | item;
+                type = (type ?? item) | item;
             }
 
             SelectType = type;
