@@ -121,7 +121,7 @@ namespace JSON.GTA.Arise.Views
                 wins.Owner = Window.GetWindow(this);
                 // Records which category the edit dialog was opened for. SKUs are generated only
                 // when the dialog is accepted with a non-blank format.
-                _viewModel.RecordCategoryId = _viewModel.SelectedCategory.Category.CategoryId;
+                _viewModel.RecordCategoryId = _viewModel.SelectedCategory.Category?.CategoryId ?? 0;
                 if (wins.ShowDialog() == true && !string.IsNullOrWhiteSpace(_viewModel.SkuFormat))
                 {
                     _viewModel.IsWaiting = true;
@@ -749,7 +749,7 @@ namespace JSON.GTA.Arise.Views
                 SkuPropertyValueOption skuValue = null;
                 if (skuProperty != null)
                 {
-                    skuValue = skuProperty.SkuPropertyValues.FirstOrDefault(v => v.OldPropertyName == attributeValue);
+                    skuValue = skuProperty.SkuPropertyValues?.FirstOrDefault(v => v.OldPropertyName == attributeValue);
                 }
                 if (skuValue != null)
                 {
@@ -855,16 +855,16 @@ namespace JSON.GTA.Arise.Views
             string _mainSku;
 
             /// <summary>
-            /// SkuCode is assigned before SouceSkuCode. The comparison in SetSkuEditStatus
-            /// therefore runs while the source is still null.
+            /// SouceSkuCode is assigned before SkuCode. The comparison in SetSkuEditStatus
+            /// therefore sees the original code.
             /// </summary>
             public ProductSku(AriseProduct ariseProduct, AriseProductSkuInfo skuInfo)
             {
                 this.Product = ariseProduct;
                 this.SkuInfo = skuInfo;
                 var souceSkuCode = SkuInfo?.SkuCode;
-                this.SkuCode = souceSkuCode;
                 this.SouceSkuCode = souceSkuCode;
+                this.SkuCode = souceSkuCode;
             }
 
             public SkuCodeEditStatus Status
