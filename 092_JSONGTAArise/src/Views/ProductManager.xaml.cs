@@ -1104,6 +1104,8 @@ namespace JSON.GTA.Arise.Views
 
         private bool BatchTranslateProducts(AriseProductSimply[] products, GTATask task)
         {
+            try
+            {
             task.Total = (uint)products.Length;
             task.PercentProgress = 0;
             task.Title = Lang.BatchTranslateTaskTitle;
@@ -1149,8 +1151,12 @@ namespace JSON.GTA.Arise.Views
             {
                 task.Message = Lang.BatchTranslateTaskFinishMessage;
             }
-            _batchTranslate = false;
             return true;
+            }
+            finally
+            {
+                _batchTranslate = false;
+            }
         }
 
         public static bool PayForTranslationSetting()
