@@ -285,7 +285,7 @@ namespace JSON.GTA.Arise.Views
                     if (this.SetSelectedCategoryById(item.Children.ToArray(), categoryId, level))
                     {
                         // The deeper level is set first and ancestors are set while the recursion
-                        // unwinds. Levels below the matched depth are not touched here.
+                        // unwinds. Levels below the matched depth are cleared where it is found.
                         this.SetSelectedCategory(item, level);
                         return true;
                     }
@@ -293,6 +293,8 @@ namespace JSON.GTA.Arise.Views
                 else if (item.CategoryId == categoryId)
                 {
                     this.SetSelectedCategory(item, level);
+                    for (int deeper = level + 1; deeper <= 5; deeper++)
+                        this.SetSelectedCategory(null, deeper);
                     return true;
                 }
             }
