@@ -87,12 +87,13 @@ namespace JSON.GTA.Arise.API
             using (Multitask<MS.Miravia.SDK.Model.Category.MiraviaCategoryInfo, string> mulTask = new Multitask<MS.Miravia.SDK.Model.Category.MiraviaCategoryInfo, string>(aliRes.Body.children_category_list.Length, aliRes.Body.children_category_list, item =>
             {
 
+                var itemCategories = new List<AriseProductCategory>();
                 if (!item.leaf)
                 {
                     //获取子分类
-                    GetCategoryTree(categories, item.category_id);
+                    GetCategoryTree(itemCategories, item.category_id);
                 }
-                categories.Add(new AriseProductCategory
+                itemCategories.Add(new AriseProductCategory
                 {
                     CategoryName = item.category_name,
                     Leaf = item.leaf,
@@ -100,6 +101,10 @@ namespace JSON.GTA.Arise.API
                     CategoryId = item.category_id,
                     ParentId = 0
                 });
+                lock (categories)
+                {
+                    categories.AddRange(itemCategories);
+                }
                 return "";
             }))
             {
@@ -136,15 +141,16 @@ namespace JSON.GTA.Arise.API
                 try
                 {
                     ApiHelper.HandleError(aliRes);
+                    var levelCategories = new List<AriseProductCategory>();
                     foreach (var item in aliRes.Body.children_category_list)
                     {
 
                         if (!item.leaf)
                         {
                             //获取子分类
-                            GetCategoryTree(ariseProductCategories, item.category_id);
+                            GetCategoryTree(levelCategories, item.category_id);
                         }
-                        ariseProductCategories.Add(new AriseProductCategory
+                        levelCategories.Add(new AriseProductCategory
                         {
                             CategoryName = item.category_name,
                             Leaf = item.leaf,
@@ -153,14 +159,14 @@ namespace JSON.GTA.Arise.API
                             ParentId = categoryId ?? 0
                         });
                     }
+                    ariseProductCategories.AddRange(levelCategories);
                     break;
                 }
                 catch (Exception ex)
                 {
                     // A failed level is requeried up to 3 more times (4 calls in all) before
-                    // failing. Because the list is filled as the loop goes, entries already added
-                    // from a failed attempt stay in the list and are added again when the level is
-                    // retried.
+                    // failing. Entries gathered during a failed attempt are discarded; the list is
+                    // filled only after a level succeeds.
                     if (count < 3)
                     {
                         count++;
@@ -232,15 +238,17 @@ namespace JSON.GTA.Arise.API
                     // to HandleError below.
                     if (result != null && string.IsNullOrWhiteSpace(result.Message))
                     {
-                        // Same write pattern as the forecast cache; the stream is left undisposed
-                        // and opened with shared access.
-                        FileStream fs = new FileStream(dataName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                        // Same write pattern as the forecast cache; the stream is opened with
+                        // shared access.
+                        using (FileStream fs = new FileStream(dataName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                        {
                         var buffer = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(result));
                         // SetLength trims the old content first, so a shorter response does not
                         // leave trailing bytes from the previous file.
                         fs.SetLength(buffer.Length);
                         fs.Write(buffer, 0, buffer.Length);
                         fs.Flush();
+                        }
                     }
                 }
                 else
@@ -451,15 +459,16 @@ namespace JSON.GTA.Arise.API
                 ApiHelper.HandleError(aliRes);
                 if (aliRes != null)
                 {
-                    // The stream is not disposed here, so the file handle stays open until the
-                    // object is collected; opening it with shared read and write access lets other
-                    // readers open the file meanwhile.
-                    FileStream fs = new FileStream(cachePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    // Opening the stream with shared read and write access lets other readers open
+                    // the file meanwhile.
+                    using (FileStream fs = new FileStream(cachePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    {
 
                     var buffer = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(aliRes));
                     fs.SetLength(buffer.Length);
                     fs.Write(buffer, 0, buffer.Length);
                     fs.Flush();
+                    }
                 }
                 return ProductCategoryAPIMapping.Mapping(aliRes.Body);
             }

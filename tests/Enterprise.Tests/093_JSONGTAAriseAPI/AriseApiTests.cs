@@ -50,6 +50,23 @@ namespace Enterprise.Tests.Arise
         }
 
         [Fact]
+        public void CategoryTree_ALevelAskedAgainAfterAFailedChildLevel_ListsEachCategoryOnce()
+        {
+            var shop = new OnlineShop(9304, ShopType.Arise, "34") { AccessToken = "tok-c" };
+            const string top = "{\"code\":\"0\",\"children_category_list\":[{\"category_id\":1,\"category_name\":\"Toys\",\"leaf\":false,\"level\":1}]}";
+            const string toys = "{\"code\":\"0\",\"children_category_list\":[{\"category_id\":2,\"category_name\":\"Dolls\",\"leaf\":true,\"level\":2},{\"category_id\":3,\"category_name\":\"Cars\",\"leaf\":false,\"level\":2}]}";
+            const string busy = "{\"code\":\"ServiceUnavailable\",\"message\":\"busy\"}";
+            const string cars = "{\"code\":\"0\",\"children_category_list\":[{\"category_id\":4,\"category_name\":\"Trucks\",\"leaf\":true,\"level\":3}]}";
+            // the cars level fails all four of its calls, so the toys level is asked again
+            using (new IopGateway(Port, top, toys, busy, busy, busy, busy, toys, cars))
+            {
+                var names = ProductCategoryAPI.EnsureInstance(shop).GetCategoryTree().Select(c => c.CategoryName).OrderBy(n => n).ToArray();
+
+                Assert.Equal(new[] { "Cars", "Dolls", "Toys", "Trucks" }, names);
+            }
+        }
+
+        [Fact]
         public void LoginVerify_RefusesAShopWithoutTokenWhenNoLoginAnswers()
         {
             var shop = new OnlineShop(9302, ShopType.Arise, "32");
