@@ -29,7 +29,11 @@ namespace JSON.GTA.Arise.API
             var r = new MemberTool(string.Empty, false).GetAliAuthrize(AppContext.AccountId + IdPuls);
             var dts = new Dictionary<string, string>();
             var key = r?.Data?.AuthrizeCode;
-            // A null AuthrizeCode throws here, because a Dictionary does not accept a null key.
+            // A null AuthrizeCode is reported before use, because a Dictionary does not accept a null key.
+            if (key == null)
+            {
+                throw new Exception($"获取授权信息失败，请稍后重新操作");
+            }
             dts[key] = r?.Data?.AuthrizeUrl;
             return dts;
         }
