@@ -96,9 +96,8 @@ namespace JSON.GTA.Arise.BLL
                     var pro = _productAPI.GetProductInfo(marketing.ProductID);
                     if (pro != null)
                     {
-                        // Images?[0] guards only against null; an empty image array still throws
-                        // here.
-                        marketing.ImageUrl = pro.Images?[0].ImageUri;
+                        // A missing or empty image array leaves the image address null.
+                        marketing.ImageUrl = pro.Images?.FirstOrDefault()?.ImageUri;
                         marketing.Price = pro.ProductSkuInfos.Max(o => o.SkuPrice);
                         if (pro.CurrencyCode != "USD")
                         {
@@ -232,11 +231,10 @@ namespace JSON.GTA.Arise.BLL
                     else
                     {
                         product.Details = value.Item2;
-                        item.UpdateStatus = ProductRelationStatus.Success;
-                        IsSucceed = true;
-                        // IsSucceed is already true before Publish; if Publish throws, the catch
-                        // sets the status, but the method still returns true.
-                        _productAPI.Publish(product, _shop);
+                        // IsSucceed follows the Publish result; if Publish throws, the catch
+                        // sets the status and the method returns false.
+                        IsSucceed = _productAPI.Publish(product, _shop);
+                        item.UpdateStatus = IsSucceed ? ProductRelationStatus.Success : ProductRelationStatus.RelationErr;
                     }
                 }
             }
