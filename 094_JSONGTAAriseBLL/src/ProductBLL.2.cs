@@ -628,7 +628,7 @@ namespace JSON.GTA.Arise.BLL
                             Url = SaveImageFrom(ariseMarketImageInfos[i].Url, $"MImg{i + 1}_", mImgPath, false, _imageWaterMark, "营销图", minPrice)
                         });
                     else
-                        marketImageInfos.Add(new AriseMarketImageInfo
+                        marketImageInfos.Add(ariseMarketImageInfos[i] == null ? new AriseMarketImageInfo() : new AriseMarketImageInfo
                         {
                             ImageType = ariseMarketImageInfos[i].ImageType
                         });
