@@ -298,9 +298,9 @@ namespace JSON.GTA.Arise.BLL
 
                     if (!marks.ContainsKey(item.ProductId.GetValueOrDefault()))
                     {
-                        // The returned list holds all of the product's marks from before removal,
-                        // including types that were kept.
-                        marks.Add(item.ProductId.GetValueOrDefault(), new List<JSON.GTA.API.Contract.MemberMark>(item.Marks));
+                        // The returned list holds only the product's marks that were removed;
+                        // types that were kept are not included.
+                        marks.Add(item.ProductId.GetValueOrDefault(), new List<JSON.GTA.API.Contract.MemberMark>(item.Marks.Where(tmp => tmp.MType == mark)));
                     }
                 }
             }
@@ -423,7 +423,7 @@ namespace JSON.GTA.Arise.BLL
 
             if (!dict.ContainsKey(item.ProductId.GetValueOrDefault()))
             {
-                dict.Add(item.ProLocalId, new List<JSON.GTA.API.Contract.MemberMark>(item.Marks));
+                dict.Add(item.ProLocalId, new List<JSON.GTA.API.Contract.MemberMark>((IEnumerable<JSON.GTA.API.Contract.MemberMark>)item.Marks ?? new JSON.GTA.API.Contract.MemberMark[0]));
             }
 
             // Datas is updated only after the local store accepts the marks. The item replaces the
