@@ -142,9 +142,8 @@ namespace JSON.GTA.Arise.BLL
             {
                 foreach (var detail in product.Details)
                 {
-                    // UploadDetailImg adds its error message to errorMsgs and then rethrows. A
-                    // description image failure therefore leaves this method straight away, with
-                    // that exception.
+                    // UploadDetailImg adds its error message to errorMsgs and carries on with the
+                    // remaining images, so the marked description is still saved here.
                     detail.WebDetail = UploadDetailImg(detail.WebDetail, errorMsgs);
                 }
             }
@@ -213,13 +212,12 @@ namespace JSON.GTA.Arise.BLL
                                 }
                             }
                             // This marks the node as failed, puts the error text in its tooltip
-                            // and restores the decoded source URL, before the exception goes on to
-                            // the caller.
+                            // and restores the decoded source URL, then moves on to the next image.
                             node.SetAttributeValue("class", DetailUploadFailClassName);
                             node.SetAttributeValue("title", HttpUtility.HtmlEncode(ex.Message));
                             node.SetAttributeValue("src", src);
                             errorList.Add("描述图片上传失败，链接：" + src + "；原因：" + ex.Message);
-                            throw;
+                            continue;
                         }
                     }
                 }
@@ -490,7 +488,7 @@ namespace JSON.GTA.Arise.BLL
                     {
                         ClearWord(product, ex);
                         product.ErrorMessage = string.Empty;
-                        break;
+                        continue;
                     }
                     else
                     {
@@ -582,11 +580,11 @@ namespace JSON.GTA.Arise.BLL
                             foreach (var s in product.ProductPropertys)
                             {
                                 // Only free-text values (AttrValueId <= 0) are edited, because
-                                // valued ids refer to fixed options. PrimaryWord is used as a
-                                // regex pattern here.
-                                if (!string.IsNullOrWhiteSpace(s.AttrValue) && s.AttrValueId <= 0 && Regex.IsMatch(s.AttrValue, item.PrimaryWord, RegexOptions.IgnoreCase))
+                                // valued ids refer to fixed options. PrimaryWord is matched
+                                // literally here.
+                                if (!string.IsNullOrWhiteSpace(s.AttrValue) && s.AttrValueId <= 0 && Regex.IsMatch(s.AttrValue, Regex.Escape(item.PrimaryWord), RegexOptions.IgnoreCase))
                                 {
-                                    string atrr = Regex.Replace(s.AttrValue, item.PrimaryWord, "", RegexOptions.IgnoreCase);
+                                    string atrr = Regex.Replace(s.AttrValue, Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
                                     //移除所有 大写小写都试试
                                     if (!string.IsNullOrWhiteSpace(atrr))
                                     {
@@ -605,9 +603,9 @@ namespace JSON.GTA.Arise.BLL
                                 {
                                     foreach (var pro in sku.ProductPropertys)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(pro.AttrValue) && pro.AttrValueId <= 0 && Regex.IsMatch(pro.AttrValue, item.PrimaryWord, RegexOptions.IgnoreCase))
+                                        if (!string.IsNullOrWhiteSpace(pro.AttrValue) && pro.AttrValueId <= 0 && Regex.IsMatch(pro.AttrValue, Regex.Escape(item.PrimaryWord), RegexOptions.IgnoreCase))
                                         {
-                                            pro.AttrValue = Regex.Replace(pro.AttrValue, item.PrimaryWord, "", RegexOptions.IgnoreCase);
+                                            pro.AttrValue = Regex.Replace(pro.AttrValue, Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
                                         }
 
                                     }
@@ -687,10 +685,10 @@ namespace JSON.GTA.Arise.BLL
             {
                 try
                 {
-                    // This is a case-insensitive regex replace followed by a literal replace. If
-                    // the word is not a valid regex, the catch falls back to a literal,
+                    // This is a case-insensitive replace of the word as literal text followed by a
+                    // literal replace. If it fails, the catch falls back to a literal,
                     // case-sensitive replace.
-                    reString = Regex.Replace(Content, input, pattern, RegexOptions.IgnoreCase)?.Replace(input, pattern);
+                    reString = Regex.Replace(Content, Regex.Escape(input), pattern, RegexOptions.IgnoreCase)?.Replace(input, pattern);
                 }
                 catch (Exception ex)
                 {
