@@ -124,7 +124,7 @@ namespace JSON.GTA.Arise.BLL
             return ConvterToMarketingProduct(list.ToArray(), MarketingProduct).ToList();
         }
 
-        static MarketingProductNew[] ConvterToMarketingProduct(AriseProductSimply[] items, MarketingProductNew[] MarketingProduct)
+        MarketingProductNew[] ConvterToMarketingProduct(AriseProductSimply[] items, MarketingProductNew[] MarketingProduct)
         {
             List<MarketingProductNew> marketings = new List<MarketingProductNew>();
 
@@ -145,7 +145,7 @@ namespace JSON.GTA.Arise.BLL
                     // defaults.
                     if (item.MinDiscountPrice != null)
                     {
-                        ProductDAL productDal = new ProductDAL(AppContext.CurrentShop);
+                        ProductDAL productDal = new ProductDAL(this.CurrentShop);
                         var pro = productDal.GetOneProduct(item.ProLocalId, MarkBLL.Instance.Items.ToArray());
                         if (pro.ProductSkuInfos.IsEmptyAndGreaterThanZero())
                         {
@@ -211,10 +211,10 @@ namespace JSON.GTA.Arise.BLL
                     marketing.Title = item.Subject;
                     if(item.MinDiscountPrice!=null)
                     {
-                        // Each discounted product opens its own DAL for the application's current
-                        // shop and reads the product again, so the cost grows with the number of
+                        // Each discounted product opens its own DAL for this instance's shop and
+                        // reads the product again, so the cost grows with the number of
                         // discounted items.
-                        ProductDAL productDal = new ProductDAL(AppContext.CurrentShop);
+                        ProductDAL productDal = new ProductDAL(this.CurrentShop);
                         var pro = productDal.GetOneProduct(item.ProLocalId, MarkBLL.Instance.Items.ToArray());
                         if (pro.ProductSkuInfos.IsEmptyAndGreaterThanZero())
                         {
@@ -228,7 +228,7 @@ namespace JSON.GTA.Arise.BLL
                         marketing.DiscountPrice = item.MinPrice;
                     }
                     marketing.CategoryName = item.CategoryName;
-                    // Same formula as the static overload: Price 20 and DiscountPrice 15 give
+                    // Same formula as the other overload: Price 20 and DiscountPrice 15 give
                     // Discount 25, and a fractional result such as 33.3 is cut to 33.
                     marketing.Discount = (int)(100 - (100 * marketing.DiscountPrice / marketing.Price));
                     marketing.ImageUrl = item.Image;
