@@ -32,7 +32,7 @@ namespace JSON.GTA.Arise.DAL
                            values(@CategoryId,@ParentId,@CategoryName,@CategoryCnName,@Leaf,@CategoryLevel)";
             ExcuteSqlWithTran<bool>((connection, tran) =>
             {
-                connection.Execute(delCmd, tran);
+                connection.Execute(delCmd, null, tran);
                 connection.Execute(cmd, categoryList, tran);
                 return true;
             });
