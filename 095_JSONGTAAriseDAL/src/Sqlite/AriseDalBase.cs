@@ -112,9 +112,11 @@ namespace JSON.GTA.Arise.DAL.Sqlite
             DBLock.WaitOne();
             using (SQLiteConnection connection = this.CreateSQLiteConnection())
             {
+                SQLiteTransaction tran;
                 try
                 {
                     connection.Open();
+                    tran = connection.BeginTransaction();
                 }
                 catch
                 {
@@ -122,7 +124,7 @@ namespace JSON.GTA.Arise.DAL.Sqlite
                     throw;
                 }
 
-                using (SQLiteTransaction tran = connection.BeginTransaction())
+                using (tran)
                 {
                     try
                     {
