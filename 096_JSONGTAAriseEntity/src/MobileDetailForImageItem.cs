@@ -203,6 +203,11 @@ namespace JSON.GTA.Arise.Entity
                 item.Height = image.Height;
             }
             catch { }
+            finally
+            {
+                if (image != null)
+                    image.Dispose();
+            }
             return item;
         }
         #endregion
