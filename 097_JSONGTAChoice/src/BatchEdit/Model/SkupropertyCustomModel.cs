@@ -49,7 +49,8 @@ namespace JSON.GTA.Choice.BatchEdit.Model
                             // Matches on AttrId and AttrValueId together. The first matching
                             // property wins.
                             var cvalue = value.FirstOrDefault(s => s.AttrId == attr.AttrId && s.AttrValueId == attr.AttrValueId);
-                            attr.CustomAttrValue = cvalue.CustomAttrValue;
+                            if (cvalue != null)
+                                attr.CustomAttrValue = cvalue.CustomAttrValue;
                         }
                     }
                 }
