@@ -55,15 +55,18 @@ namespace JSON.GTA.Choice.BatchEdit
 
         private void CreateCollection()
         {
-            // When EndIndex is not greater than StartIndex, Collection keeps its previous array,
-            // or stays null if none was built.
-            if (EndIndex > StartIndex)
+            // When EndIndex is below StartIndex, Collection is empty.
+            if (EndIndex >= StartIndex)
             {
                 Collection = new int[EndIndex - StartIndex + 1];
                 for (int i = 0; i < Collection.Length; i++)
                 {
                     Collection[i] = StartIndex + i;
                 }
+            }
+            else
+            {
+                Collection = new int[0];
             }
         }
     }
