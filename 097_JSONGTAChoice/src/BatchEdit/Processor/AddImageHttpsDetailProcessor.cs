@@ -183,9 +183,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                         else
                         {
                             var xpath = node.XPath;
-                            // The new <a> is given the same attributes; the new img copies only
-                            // its name, id and src, and its other attributes such as width or alt
-                            // are not copied.
+                            // The new <a> is given the same attributes; the new img copies the
+                            // name, id and all attributes of the original image.
                             HtmlNode parent = new HtmlNode(HtmlNodeType.Element, html, i + 1);
                             HtmlNode newnode = new HtmlNode(HtmlNodeType.Element, html, i + 2);
                             parent.Name = "a";
@@ -201,8 +200,10 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             newnode.InnerHtml = node.InnerHtml;
                             newnode.Name = node.Name;
                             newnode.Id = node.Id;
-                            // This throws when a matching img has no src attribute.
-                            newnode.SetAttributeValue("src", node.Attributes["src"].Value);
+                            foreach (var attribute in node.Attributes)
+                            {
+                                newnode.SetAttributeValue(attribute.Name, attribute.Value);
+                            }
                             parent.AppendChild(newnode);
                             node.ParentNode.ReplaceChild(parent, node);
                             parent = null;
