@@ -98,7 +98,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             if (result)
             {
                 // Base Argument is assumed non-null here, unlike in the detail processor.
-                base.Argument.Uri = imagepath.LocalPath;
+                base.Argument.Uri = imagepath.IsFile ? imagepath.LocalPath : imagepath.AbsoluteUri;
             }
             else
             {
