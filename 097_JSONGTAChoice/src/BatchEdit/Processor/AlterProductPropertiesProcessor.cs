@@ -51,6 +51,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             if (argument != null && value.CategoryId == argument.SelectedCategoryId)
             {
                 var attribute = argument.SelectedAttribute as AliProductAttribute2ForInput;
+                var blankValue = attribute?.Value;
                 // A unit-based input with an empty number keeps the product's own number. The
                 // stored text is split on one space, so "12 cm" gives "12". Any other shape leaves
                 // the value blank.
@@ -62,14 +63,18 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                         var ls = prop.AttrValue?.Split(' ');
                         if (ls != null && ls.Length == 2)
                         {
-                            // This writes to the shared argument object, so the number taken from
-                            // one product stays in place for the products processed after it.
+                            // This writes to the shared argument object, so the original value is
+                            // put back once this product's properties have been read.
                             attribute.Value = ls[0];
                         }
                     }
                     argument.SelectedAttribute = attribute;
                 }
                 var newproperties = argument.SelectedAttribute.Read();
+                if (attribute != null)
+                {
+                    attribute.Value = blankValue;
+                }
                 var ps = new List<AliProductProperty>();
                 if (value.ProductProperties != null)
                 {
@@ -402,7 +407,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 }
             }
             this.SelectedAttribute = AttributeList.FirstOrDefault(o => o.Id == SelectedAttributeId);
-            if (SelectedAttribute.AttributeShowTypeValue == AliProductAttributeShowTypes.SelectSingle)
+            if (SelectedAttribute != null && SelectedAttribute.AttributeShowTypeValue == AliProductAttributeShowTypes.SelectSingle)
             {
                 var attrForListBox = (AliProductAttribute2ForListBox)SelectedAttribute;
                 if (attrForListBox != null && attrForListBox.SelectedItem != null)
