@@ -69,7 +69,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         /// </summary>
         public string Error
         {
-            get { return string.Join("\r\n", this["IsMobileDetail"], this["IsWebDetail"]); }
+            get { return string.Join("\r\n", this["IsMobileDetail"], this["IsWebDetail"]).Trim(); }
         }
 
         public string this[string columnName]
