@@ -385,8 +385,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             };
             foreach (var item in data)
             {
-                // Json.NET writes these anonymous members with their C# names; the restore reads
-                // camel-case keys, so the serializer settings in the base class must match.
+                // Json.NET writes these anonymous members with their C# names, which are the keys
+                // the restore reads.
                 info.AliProductPropertylist.Add(new { item.AttrId, item.AttrValueId, item.AttrValueEnd, item.AttrValueStart, item.AttrValueUnit});
             }
             return base.SerializeObject(info);        
@@ -402,6 +402,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             // The flag stops property setters from starting a background load or resetting the
             // selection while values are restored.
             IsDeserializeObject = true;
+            try
+            {
             var obj = JObject.Parse(Data);
             this.SelectedCategoryId = obj.Value<long>("SelectedCategoryId");
             var SelectedAttributeId = obj.Value<long>("SelectedAttributeId");
@@ -432,11 +434,11 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 foreach (var item in AliProductPropertylist)
                 {
                     // A missing attribute value id is read as zero.
-                    AliProductPropertylist2.Add(new AliProductProperty(item.Value<long>("attrId"), item.Value<long?>("attrValueId") ?? 0)
+                    AliProductPropertylist2.Add(new AliProductProperty(item.Value<long>("AttrId"), item.Value<long?>("AttrValueId") ?? 0)
                     {
-                        AttrValueEnd = item.Value<string>("attrValueEnd"),
-                        AttrValueStart = item.Value<string>("attrValueStart"),
-                        AttrValueUnit = item.Value<string>("attrValueUnit"),
+                        AttrValueEnd = item.Value<string>("AttrValueEnd"),
+                        AttrValueStart = item.Value<string>("AttrValueStart"),
+                        AttrValueUnit = item.Value<string>("AttrValueUnit"),
                     });
                 }
                 foreach (var item in this.AttributeList)
@@ -451,13 +453,17 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 // Setting the attribute fills SkuAttribute, which the next line searches, so this
                 // order must stay.
                 this.SelectedAttribute = this.AttributeList.FirstOrDefault(o => o.Id == SelectedAttributeId);
-                // If the saved attribute is no longer offered, SkuAttribute is null and this line
-                // throws.
-                this.SelectedSkuAttribute = this.SkuAttribute.FirstOrDefault(o => o.Id == SelectedSkuAttributeId);
+                // If the saved attribute is no longer offered, SkuAttribute is null and no value is
+                // selected.
+                this.SelectedSkuAttribute = this.SkuAttribute != null ? this.SkuAttribute.FirstOrDefault(o => o.Id == SelectedSkuAttributeId) : null;
             }
-            // If an exception is thrown above, the flag stays set and later category changes will
-            // not load attributes.
-            this.IsDeserializeObject = false;
+            }
+            finally
+            {
+                // The flag is cleared even if an exception is thrown above, so later category
+                // changes still load attributes.
+                this.IsDeserializeObject = false;
+            }
         }
     }
 }
