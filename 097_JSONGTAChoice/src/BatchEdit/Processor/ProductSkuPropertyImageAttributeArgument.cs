@@ -360,7 +360,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
                 // SkuAttribute comes from the attribute selected on the line above; the stored ids
                 // are matched again, and an id that is no longer present gives null.
-                this.SelectedSkuAttribute =  this.SkuAttribute.FirstOrDefault(o=>o.Id==SelectedSkuAttributeId);
+                this.SelectedSkuAttribute = this.SkuAttribute == null ? null : this.SkuAttribute.FirstOrDefault(o=>o.Id==SelectedSkuAttributeId);
             }
         }
     }
