@@ -76,6 +76,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             // A null result clears every qualification on the product.
             if (Index == 1)
                 return null;
+            if (argument.Qualifications == null)
+                return value;
             // Only ticked entries are kept, so unticked qualifications are dropped from the
             // product.
             return argument.Qualifications.Where(i=>i.IsCheckBox).ToArray();
