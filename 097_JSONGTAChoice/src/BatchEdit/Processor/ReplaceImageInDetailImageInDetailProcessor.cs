@@ -103,9 +103,10 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 }
                 if (columnName == nameof(imageUrls) || columnName == nameof(ReplaceImageUrls))
                 {
-                    // This only fails when more than two replacements are blank, so one or two
-                    // blank replacements still pass and would insert empty URLs.
-                    if (ReplaceImageUrls.Where(o => string.IsNullOrWhiteSpace(o?.Images)).Count() > 2)
+                    // This fails when a replacement paired with a chosen image is blank, since it
+                    // would insert an empty URL. A spare slot left after fewer images are chosen
+                    // is never used, so it is not checked.
+                    if (ReplaceImageUrls.Take(imageUrls.Count(o => o != null)).Where(o => string.IsNullOrWhiteSpace(o?.Images)).Count() > 0)
                     {
                         return "替换项不能为空";
                     }
