@@ -136,9 +136,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             {
                                 var imgUri = new Uri(item.ImgUrl);
                                 // Local files compare by local path. Remote images compare by full
-                                // URI against the merge list but only by path against Src, so a
-                                // Src given as a full URL will not match here.
-                                var index = sourceImageUrl.IndexOf(o => o.ImageMergeList?.Contains(imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri) == true || o.Src == (imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsolutePath));
+                                // URI against both the merge list and Src.
+                                var index = sourceImageUrl.IndexOf(o => o.ImageMergeList?.Contains(imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri) == true || o.Src == (imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri));
                                 if (index >= 0)
                                 {
                                     item.ImgUrl = argument.ReplaceImageUrls[index].Images;
@@ -158,7 +157,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             foreach (var item in result)
                             {
                                 var imgUri = new Uri(item.ImgUrl);
-                                var index = sourceImageUrl.IndexOf(o => o.ImageMergeList?.Contains(imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri) == true || o.Src == (imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsolutePath));
+                                var index = sourceImageUrl.IndexOf(o => o.ImageMergeList?.Contains(imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri) == true || o.Src == (imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri));
                                 if (index >= 0)
                                 {
                                     item.ImgUrl = argument.ReplaceImageUrls[index].Images;
