@@ -55,9 +55,12 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         }
         protected override ChoiceProductInfo Process(ChoiceProductInfo product, Int32 argument)
         {
-            // Every branch below reads images.Length, so a product with no images throws here
-            // instead of being skipped.
+            // Every branch below reads images.Length, so a product with no images is skipped here.
             string[] images = product.Images != null ? product.Images.Select(i => i.ImageUri).ToArray() : null;
+            if (images == null)
+            {
+                return product;
+            }
             if (_editType == ProductImageBatchEdit.RemoveImages)
             {
                 //保留图片设置
