@@ -229,9 +229,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             newSkuPropertyList.Add(attrTemp);
                         }
                     }
-                    // Only the price and code are carried into the result; the stock is not
-                    // copied.
-                    result = new ChoiceProductSkuPrice(newSkuPropertyList) { SupplyPrice = item.SupplyPrice, SkuCode = item.SkuCode };
+                    // The price, code and warehouse stock are carried into the result.
+                    result = new ChoiceProductSkuPrice(newSkuPropertyList) { SupplyPrice = item.SupplyPrice, SkuCode = item.SkuCode, SkuWarehouseStocks = item.SkuWarehouseStocks };
                     return true;
                 }
             }
