@@ -17,9 +17,10 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         protected KeyValuePair<List<ChoiceProductSubject>, Locale> ConvertString(KeyValuePair<List<ChoiceProductSubject>, Locale> value, Arg argument)
         {
             var list = value.Key.ToList();
-            // A Locale.none entry is always appended to the copy, so the returned list is one item
-            // longer than the input.
-            list.Add(new ChoiceProductSubject() { Locale = JSON.GTA.Ali.Entity.Locale.none });
+            // A Locale.none placeholder is appended to the copy and removed again before returning,
+            // so the returned list has the same length as the input.
+            var placeholder = new ChoiceProductSubject() { Locale = JSON.GTA.Ali.Entity.Locale.none };
+            list.Add(placeholder);
 
             foreach (var item in list)
             {
@@ -30,6 +31,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                     break;
                 }
             }
+            list.Remove(placeholder);
             return new KeyValuePair<List<ChoiceProductSubject>, Locale>(new List<ChoiceProductSubject>(list), value.Value);
         }
     }
