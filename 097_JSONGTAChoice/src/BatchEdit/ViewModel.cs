@@ -1071,6 +1071,7 @@ namespace JSON.GTA.Choice.BatchEdit
                                 DisplayArgumnet = item.DisplayArgumnet,
                                 ProcessorTitle = item.ProcessorTitle,
                                 ArgumentName = item.ArgumentName,
+                                NameData = GetNameData(item.Model),
                                 ShopSite = CurrentShop.ShopSite,
                                 shopId = CurrentShop.ShopId
                             });
@@ -1161,6 +1162,23 @@ namespace JSON.GTA.Choice.BatchEdit
                 return ((ProcessorConvert)Argument).SerializeObject();
             }
             return JsonConvert.SerializeObject(Argument);
+        }
+
+        /// <summary>
+        /// Locale choices of a title or detail model as JSON, read back by ConvertNameData.
+        /// </summary>
+        private string GetNameData(IModel model)
+        {
+            List<Locale> locales = null;
+            if (model is Model.Subject)
+            {
+                locales = ((Model.Subject)model).LocaleTypes;
+            }
+            else if (model is Model.Detail)
+            {
+                locales = ((Model.Detail)model).LocaleTypes;
+            }
+            return locales == null ? null : JsonConvert.SerializeObject(locales);
         }
 
         /// <summary>
