@@ -410,8 +410,8 @@ namespace JSON.GTA.Choice.Controls
                 foreach (var item in Datas.FirstOrDefault(o => o.LocaleType == Locales).WebDetail)
                 {
                     // Related-product modules are dropped and rich-text modules are parsed into
-                    // mobile modules. Every other module is added as the same instance that sits
-                    // in the PC list.
+                    // mobile modules. Every other module is added as a copy of the one in the
+                    // PC list.
                     if (item is ProductDetailNewForDynamic || item is ProductDetailNewForHtml)
                     {
                         if (item is ProductDetailNewForHtml)
@@ -444,7 +444,7 @@ namespace JSON.GTA.Choice.Controls
                     }
                     else
                     {
-                        datas.Add(item);
+                        datas.Add(item.Copy());
                     }
                 }
 
@@ -965,8 +965,8 @@ namespace JSON.GTA.Choice.Controls
                 List<ProductDetailNew> datas = new List<ProductDetailNew>();
                 foreach (var item in Datas.FirstOrDefault(o => o.LocaleType == Locales)?.MobileDetail)
                 {
-                    // Each module goes through Copy(), unlike PcConvertWeb, which adds
-                    // non-rich-text modules as the same instances.
+                    // Each module goes through Copy(), as in PcConvertWeb for non-rich-text
+                    // modules.
                     datas.Add(item.Copy());
                 }
                 return datas;
