@@ -1262,7 +1262,7 @@ namespace JSON.GTA.Choice.Controls
 					var toLanguages = LanguagesEnum.English;//默认目标语言为英文
 					if (aliProduct != null)
 					{
-						JSON.GTA.Ali.Entity.LocaleTransitionMethod.Convert(toLanguages, aliProduct.SelectSubjectLang);
+						toLanguages = JSON.GTA.Ali.Entity.LocaleTransitionMethod.Convert(toLanguages, aliProduct.SelectSubjectLang);
 					}
 					if (Tag == "High")
 					{
