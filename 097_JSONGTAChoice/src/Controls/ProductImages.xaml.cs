@@ -2,6 +2,7 @@ namespace JSON.GTA.Choice.Controls
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
@@ -190,9 +191,9 @@ namespace JSON.GTA.Choice.Controls
             // model may raise in response is not written back into Values, which would re-enter
             // this callback.
             control._isInteriorChanged = true;
-            // Only an AliProductImage[] reaches the view model; any other IEnumerable, such as a
-            // List, arrives there as null.
-            control._viewModel.Values = e.NewValue as AliProductImage[];
+            // An AliProductImage[] reaches the view model as is; any other IEnumerable, such as a
+            // List, is copied into an array first.
+            control._viewModel.Values = e.NewValue as AliProductImage[] ?? (e.NewValue is IEnumerable<AliProductImage> ? ((IEnumerable<AliProductImage>)e.NewValue).ToArray() : null);
             control._isInteriorChanged = false;
         }
         #endregion
