@@ -175,7 +175,7 @@ typeof(long), typeof(ProductSizeChartControl), new PropertyMetadata(0L, OnCatego
                     // Keeps a chart id that the service did not return, so an existing product's
                     // choice is not lost; it is listed as a custom chart showing its id, for
                     // example "自定义尺码表(123)".
-                    if (detail.IndexOf(item => item.SizeChartId == this.SizeChartId) == -1 && SizeChartId > 0)
+                    if (sizeChartList.IndexOf(item => item.SizeChartId == this.SizeChartId) == -1 && SizeChartId > 0)
                     {//添加自定义的尺码表
                         sizeChartList.Add(new ProductSizeChart() { Name = "自定义尺码表(" + SizeChartId.ToString()+")", SizeChartId = SizeChartId });
                     }
@@ -209,8 +209,8 @@ typeof(long), typeof(ProductSizeChartControl), new PropertyMetadata(0L, OnCatego
         }
 
         /// <summary>
-        /// Selects the item matching SizeChartId, or index 0 (the placeholder) when there is no
-        /// match, which also covers an id of 0.
+        /// Selects the item matching SizeChartId. An id above 0 that is not listed is added as a
+        /// custom chart; otherwise index 0 (the placeholder) is the fallback.
         /// </summary>
         private void BindSizeChartId()
         {
@@ -219,6 +219,12 @@ typeof(long), typeof(ProductSizeChartControl), new PropertyMetadata(0L, OnCatego
             {
                 long sizeChartId = this.SizeChartId;
                 int index = sizeChartList.IndexOf(item => item.SizeChartId == sizeChartId);
+                if (index == -1 && sizeChartId > 0)
+                {//添加自定义的尺码表
+                    sizeChartList.Add(new ProductSizeChart() { Name = "自定义尺码表(" + sizeChartId.ToString() + ")", SizeChartId = sizeChartId });
+                    this.comboBox.Items.Refresh();
+                    index = sizeChartList.Count - 1;
+                }
                 if (index == -1)
                     index = 0;
 
