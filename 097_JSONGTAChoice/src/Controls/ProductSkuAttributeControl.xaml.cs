@@ -400,11 +400,11 @@ namespace JSON.GTA.Choice.Controls
                         newPrice.Add(new ChoiceProductSkuPrice(new AliProductSkuProperty[] { })
                         {
                             SupplyPrice = oldPriceList.IsEmptyAndGreaterThanZero() ? oldPriceList.Max(s => s.SupplyPrice) : 0,
-                            SkuCode = oldPriceList.FirstOrDefault()?.SkuCode,
-                            PackagWeight = oldPriceList.FirstOrDefault()?.PackagWeight ?? 0,
-                            PackageHeight = oldPriceList.FirstOrDefault()?.PackageHeight ?? 0,
-                            PackageWidth = oldPriceList.FirstOrDefault()?.PackageWidth ?? 0,
-                            PackageLength = oldPriceList.FirstOrDefault()?.PackageLength ?? 0
+                            SkuCode = oldPriceList?.FirstOrDefault()?.SkuCode,
+                            PackagWeight = oldPriceList?.FirstOrDefault()?.PackagWeight ?? 0,
+                            PackageHeight = oldPriceList?.FirstOrDefault()?.PackageHeight ?? 0,
+                            PackageWidth = oldPriceList?.FirstOrDefault()?.PackageWidth ?? 0,
+                            PackageLength = oldPriceList?.FirstOrDefault()?.PackageLength ?? 0
                         });
                     }
 
@@ -910,7 +910,7 @@ namespace JSON.GTA.Choice.Controls
         {
             var dict = new Dictionary<LanguagesEnum, string[]>();
             var imagelist = new List<string>();
-            foreach (var item in SkuPropertyList)
+            foreach (var item in SkuPropertyList ?? Enumerable.Empty<AliProductSkuProperty>())
             {
                 var image = item.CustomImage;
                 if (image != null && image.ImageUri != null)
@@ -1197,6 +1197,10 @@ namespace JSON.GTA.Choice.Controls
 
         private void EditImage_Click(object sender, RoutedEventArgs e)
         {
+            if (SkuPropertyList == null)
+            {
+                return;
+            }
             var imageList = new List<EditImageInfoModel>();
             foreach (var item in SkuPropertyList)
             {
