@@ -86,6 +86,8 @@ namespace SpeechLib {
     [TypeIdentifier()]
     public interface ISpeechObjectTokens : IEnumerable {
         
+        void _VtblGap1_1();
+        
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(0)]
         [return: MarshalAs(UnmanagedType.Interface)]
