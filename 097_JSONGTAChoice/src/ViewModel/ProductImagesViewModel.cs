@@ -404,6 +404,7 @@ namespace JSON.GTA.Choice.ViewModel
                         PrettyPictures window = new PrettyPictures((callbackMethod.Result as AliProductImage[]).Select(o => o.ImageUri).ToArray());
                         if (window.ShowDialog() == true)
                         {
+                            Products.Images = callbackMethod.Result as AliProductImage[];
                             ImageConvert(window.Data);
                         }
                     }
@@ -885,7 +886,7 @@ namespace JSON.GTA.Choice.ViewModel
             {
                 if (Product.Images[i] != null)
                 {
-                    images.Add(choiceImagesBLL.UploadTempImageForSdk(Product.Images[i].ImageUri, false, null));
+                    images.Add(Product.Images[i].ImageUri);
                 }
             }
             var keyValuePairs = new Dictionary<LanguagesEnum, string[]>();
