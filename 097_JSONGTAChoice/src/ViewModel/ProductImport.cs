@@ -545,7 +545,7 @@ namespace JSON.GTA.Choice.ViewModel
                     var index = indexArr[i];
                     // Collects the source value names behind each chosen target value.
                     // Comma-joined names are split so they can be compared one by one.
-                    pvalues.AddRange(mapping.CaptureSkuMappings.FirstOrDefault(o => o.TargeAttrId == lstAttrs[i][index].AttrId)?.CaptureAttrValueMappings.FirstOrDefault(o => o.TargeAttrValueId == lstAttrs[i][index].AttrValueId)?.SourceAttrValueName.Split(','));
+                    pvalues.AddRange(mapping.CaptureSkuMappings.FirstOrDefault(o => o.TargeAttrId == lstAttrs[i][index].AttrId)?.CaptureAttrValueMappings.FirstOrDefault(o => o.TargeAttrValueId == lstAttrs[i][index].AttrValueId)?.SourceAttrValueName.Split(',') ?? new string[0]);
                     pattrs.Add(lstAttrs[i][index]);
                 }
                 var choiceSku = new Entity.ChoiceProductSkuPrice(pattrs);
