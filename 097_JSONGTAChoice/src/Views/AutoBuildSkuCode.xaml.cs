@@ -140,7 +140,7 @@ namespace JSON.GTA.Choice.Views
                         foreach (AliProductSkuProperty property in item.SkuPropertyList)
                         {
                             var attribute = Attributes.FirstOrDefault(a => a.Attribute.Id == property.AttrId);
-                            if (attribute.AttributeValues.Contains(av=>av.AttrValueId == property.AttrValueId)==false)
+                            if (attribute != null && attribute.AttributeValues.Contains(av=>av.AttrValueId == property.AttrValueId)==false)
                             {
                                attribute.AttributeValues.Add(new AttributeValueItem(property));
                             }
@@ -196,7 +196,7 @@ namespace JSON.GTA.Choice.Views
 
                 // The first attribute is preselected so the value list on the right is filled when
                 // the dialog opens.
-                Attribute = Attributes.FirstOrDefault();
+                Attribute = Attributes?.FirstOrDefault();
 
                 ExampleCtion();
 
@@ -209,6 +209,8 @@ namespace JSON.GTA.Choice.Views
             public void ExampleCtion()
             {
                 Example = BuildFormat;
+                if (Example == null)
+                    return;
 
                 int i; string j;
                 GrowId(Example, out i, out j);
@@ -217,7 +219,7 @@ namespace JSON.GTA.Choice.Views
                 // gives format "000".
                 Example = Regex.Replace(Example, @"\[\d+,\d+\]", string.Format("{0:" + j + "}", i - 1));
 
-                foreach (var item in Attributes)
+                foreach (var item in Attributes ?? Enumerable.Empty<AttributeItem>())
                 {
                     Example = Example.Replace(string.Format("[{0}]", item.Attribute.Names.NameCn), item.AttributeValues.FirstOrDefault().Value);
                 }
@@ -238,7 +240,7 @@ namespace JSON.GTA.Choice.Views
                 StringBuilder sb = new StringBuilder();
                 sb.Append("Code");
 
-                foreach (var attri in Attributes)
+                foreach (var attri in Attributes ?? Enumerable.Empty<AttributeItem>())
                 {
                     sb.Append("-");
                     sb.Append("[");
@@ -377,9 +379,11 @@ namespace JSON.GTA.Choice.Views
                     var c = true;
                     foreach (AliProductSkuProperty property in item.SkuPropertyList)
                     {
-                        // First throws if a property's attribute or value is not in the collected
-                        // lists. The constructor collected them from these same SKUs.
-                        var attribute = Attributes.First(a => a.Attribute.Id == property.AttrId);
+                        // A property whose attribute the constructor did not collect (absent from
+                        // the first SKU) is skipped; values were collected from these same SKUs.
+                        var attribute = Attributes.FirstOrDefault(a => a.Attribute.Id == property.AttrId);
+                        if (attribute == null)
+                            continue;
                         var attributevalue = attribute.AttributeValues.First(av => av.AttrValueId == property.AttrValueId);
                         if (attributevalue.IsSelectItem == false)
                         {
@@ -396,7 +400,9 @@ namespace JSON.GTA.Choice.Views
                         saveBuildFormats();
                         foreach (AliProductSkuProperty property in item.SkuPropertyList)
                         {
-                            var attribute = Attributes.First(a => a.Attribute.Id == property.AttrId);
+                            var attribute = Attributes.FirstOrDefault(a => a.Attribute.Id == property.AttrId);
+                            if (attribute == null)
+                                continue;
                             var attributevalue = attribute.AttributeValues.First(av => av.AttrValueId == property.AttrValueId);
 
                             if (IsTrim == true)
