@@ -216,7 +216,7 @@ namespace JSON.GTA.Choice.Views
                 {
                     var newItem = skuProduct.Clone();
                     newItem.WarehouseProduct = matching(newItem);
-                    this.Datas.Add(newItem);
+                    Application.Current.Dispatcher.Invoke(() => this.Datas.Add(newItem));
                 }
             }
 
