@@ -846,8 +846,9 @@ namespace JSON.GTA.Choice.Views
                         {
                             if (!string.IsNullOrWhiteSpace(item?.ToString()))
                             {
-                                imageBuilder.Append("<div style=\"text-align:center;\"><img  alt=\"" + item.ToString() + "\" src=\"");
-                                imageBuilder.Append(item.ToString() + "\"");
+                                var imgSrc = Regex.Match(item.ToString(), "\\ssrc\\s*=\\s*[\"']([^\"']*)[\"']", RegexOptions.IgnoreCase).Groups[1].Value;
+                                imageBuilder.Append("<div style=\"text-align:center;\"><img  alt=\"" + imgSrc + "\" src=\"");
+                                imageBuilder.Append(imgSrc + "\"");
                                 if (imageWidth > 0)
                                     imageBuilder.Append(" Width=\"" + imageWidth.ToString() + "\"");
                                 imageBuilder.Append(" /></div></br>");
@@ -1759,7 +1760,7 @@ namespace JSON.GTA.Choice.Views
                             #region 记录采集值
                             var capatureAttrMapping = new CaptureAttrMapping()
                             {
-                                SourceAttrName = string.Join(",", product.FilterSkuPropertys.Where(o => item.SelectedValues.Contains(o.PropertyName)).OrderBy(o => o.PropertyName).Select(p => p.PropertyName)),
+                                SourceAttrName = string.Join(",", (product.FilterSkuPropertys ?? new ProductProperty[0]).Where(o => item.SelectedValues.Contains(o.PropertyName)).OrderBy(o => o.PropertyName).Select(p => p.PropertyName)),
                                 TargeAttrName = item.Attribute2ForSku.DisplayName,
                                 TargeAttrId = item.Attribute2ForSku.Id,
                                 CaptureAttrValueMappings = new List<CaptureAttrValueMapping>()
@@ -1785,7 +1786,7 @@ namespace JSON.GTA.Choice.Views
                                             // Takes the image of the first captured price row that
                                             // has a value from this combination with a non-blank
                                             // value image. It stays null when there is none.
-                                            var proproperty = product.PriceSkuList.FirstOrDefault(o => o.SkuPropertyList.FirstOrDefault(p => vals.Contains(p.PropertyValueName) && !string.IsNullOrWhiteSpace(p.AttrValueImage)) != null)?.SkuPropertyList?.FirstOrDefault(p => vals.Contains(p.PropertyValueName) && !string.IsNullOrWhiteSpace(p.AttrValueImage))?.AttrValueImage;
+                                            var proproperty = product.PriceSkuList?.FirstOrDefault(o => o.SkuPropertyList.FirstOrDefault(p => vals.Contains(p.PropertyValueName) && !string.IsNullOrWhiteSpace(p.AttrValueImage)) != null)?.SkuPropertyList?.FirstOrDefault(p => vals.Contains(p.PropertyValueName) && !string.IsNullOrWhiteSpace(p.AttrValueImage))?.AttrValueImage;
                                             aliProductSkuProperty.CustomAttrValue = matchAttributeValue.SelectPropertyName;
                                             aliProductSkuProperty.CustomImage = AliProductImage.Create(proproperty);
                                             aliProductSkupropertyList.Add(aliProductSkuProperty);
@@ -1874,7 +1875,7 @@ namespace JSON.GTA.Choice.Views
                             var skulist = new List<string>();
                             foreach (var skuAttribute in choiceProductSkuPrice.SkuPropertyList)
                             {
-                                skulist.AddRange(chooseMatchDatas.FirstOrDefault(o => o.Key.AttrId == skuAttribute.AttrId && o.Key.AttrValueId == skuAttribute.AttrValueId).Value);
+                                skulist.AddRange(chooseMatchDatas.FirstOrDefault(o => o.Key.AttrId == skuAttribute.AttrId && o.Key.AttrValueId == skuAttribute.AttrValueId).Value.SelectMany(v => v.Split(',')));
                             }
 
                             //判断是否存在价格
