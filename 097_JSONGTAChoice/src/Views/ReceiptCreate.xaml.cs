@@ -901,6 +901,12 @@ namespace JSON.GTA.Choice.Views
                     throw new ArgumentNullException(nameof(removePackages));
                 }
 
+                // The detail window works on a copy, so the confirmed removals are applied here.
+                foreach (var package in removePackages)
+                {
+                    receipt.OrderNoList.Remove(package);
+                }
+
                 // A receipt left with no packages is hidden by the list filter. Refresh reruns the
                 // filter so it disappears now.
                 if (receipt.OrderNoList.Count == 0)

@@ -322,9 +322,9 @@ namespace JSON.GTA.Choice.Views.CaiNiaoReceipt
                 this.Owner = owner;
                 this.OwnerShop = ownerShop;
                  this.Status = receipt.Status;
-                // The pickup order's own collection is used directly, not a copy, so removals
-                // change receipt.OrderNoList even if the dialog is cancelled.
-                this.OrderNoList = receipt.OrderNoList;
+                // A copy of the pickup order's collection is used, so removals do not
+                // change receipt.OrderNoList; the caller applies GetRemovePackages on OK.
+                this.OrderNoList = new ObservableCollection<string>(receipt.OrderNoList);
             }
         }
         #endregion
