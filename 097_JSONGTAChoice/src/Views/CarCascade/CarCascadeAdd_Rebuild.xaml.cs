@@ -924,23 +924,23 @@ namespace JSON.GTA.Choice.Views.CarCascade
                                 switch (SelectedItemSearchType)
                                 {
                                     case "模糊搜索":
-                                        // Unlike the vehicle filter, these fields are read without
+                                        // As in the vehicle filter, these fields are read with
                                         // "?.", so a part with a null description, number, brand
-                                        // or OE number makes ToLower throw.
-                                        flag = i.GenericArticleDescription.ToLower().Contains(searchText.ToLower()) || i.ArticleNumber.ToLower().Contains(searchText.ToLower()) || i.MfrName.ToLower().Contains(searchText.ToLower()) || i.OemNumber.ToLower().Contains(searchText.ToLower());
+                                        // or OE number counts as no match.
+                                        flag = i.GenericArticleDescription?.ToLower().Contains(searchText.ToLower()) == true || i.ArticleNumber?.ToLower().Contains(searchText.ToLower()) == true || i.MfrName?.ToLower().Contains(searchText.ToLower()) == true || i.OemNumber?.ToLower().Contains(searchText.ToLower()) == true;
                                         break;
                                     case "商品编号":
-                                        flag = i.ArticleNumber.ToLower() == searchText.ToLower();
+                                        flag = i.ArticleNumber?.ToLower() == searchText.ToLower();
                                         break;
                                     case "名称":
                                         // The "名称" choice compares against OemNumber.
-                                        flag = i.OemNumber.ToLower() == searchText.ToLower();
+                                        flag = i.OemNumber?.ToLower() == searchText.ToLower();
                                         break;
                                     case "品牌":
-                                        flag = i.MfrName.ToLower() == searchText.ToLower();
+                                        flag = i.MfrName?.ToLower() == searchText.ToLower();
                                         break;
                                     case "分组":
-                                        flag = i.GenericArticleDescription.ToLower() == searchText.ToLower();
+                                        flag = i.GenericArticleDescription?.ToLower() == searchText.ToLower();
                                         break;
                                 }
                                 if (flag)
@@ -1074,10 +1074,9 @@ namespace JSON.GTA.Choice.Views.CarCascade
                     item.IsSelected = false;
                     if (viewModel.SelectedItemDatas.FirstOrDefault(i => i.LegacyArticleId == item.LegacyArticleId) != null)
                     {
-                        // The current row object is removed, not the entry matched by id. An entry
-                        // added from another search result with the same id therefore stays in the
-                        // list.
-                        viewModel.SelectedItemDatas.Remove(item);
+                        // The entry matched by id is removed, so an entry added from another
+                        // search result with the same id leaves the list too.
+                        viewModel.SelectedItemDatas.Remove(viewModel.SelectedItemDatas.FirstOrDefault(i => i.LegacyArticleId == item.LegacyArticleId));
                     }
                 }
             }
@@ -1196,6 +1195,13 @@ namespace JSON.GTA.Choice.Views.CarCascade
             foreach (CarmodelArticleDataSource Item in viewModel.SelectedItemDatas)
             {
                 Item.IsSelected = false;
+            }
+            if (viewModel.Datas != null)
+            {
+                foreach (CarmodelArticleDataSource row in viewModel.Datas)
+                {
+                    row.IsSelected = false;
+                }
             }
 
             viewModel.SelectedItemDatas = new ObservableCollection<CarmodelArticleDataSource>();
