@@ -496,6 +496,7 @@ namespace JSON.GTA.Choice.Views.CarCascade
                             model.IsSelected = true;
                         }
                     }
+                    viewModel.YearNavigationsSelectedCountconvert();
                 }
             }
             else if (e.Parameter is NewNavigation)
@@ -521,6 +522,7 @@ namespace JSON.GTA.Choice.Views.CarCascade
                             model.IsSelected = !model.IsSelected;
                         }
                     }
+                    viewModel.YearNavigationsSelectedCountconvert();
                 }
             }
             else if (e.Parameter is NewNavigation)
