@@ -676,10 +676,10 @@ namespace JSON.GTA.Choice.Views
                         string savePath = Path.Combine(imagePath(), Guid.NewGuid().ToString() + ".jpg");
                         int width = 0;
                         int height = 0;
-                        // A wider or square image keeps its height with width = height * 3 / 4;
-                        // for example, 1500×1200 becomes 900×1200. A taller one keeps its width
+                        // An image wider than 3:4 keeps its height with width = height * 3 / 4;
+                        // for example, 1500×1200 becomes 900×1200. A narrower one keeps its width
                         // with height = width * 4 / 3; for example, 750×1200 becomes 750×1000.
-                        if (imagecSize.Width > imagecSize.Height || imagecSize.Height == imagecSize.Width)
+                        if (imagecSize.Width * 4 > imagecSize.Height * 3)
                         {
                             height = imagecSize.Height;
                             width = height * 3 / 4;
@@ -865,12 +865,13 @@ namespace JSON.GTA.Choice.Views
                 if (OnlineShops.Length > 1)
                 {
 
+                    var saved = true;
                     var usds = OnlineShops.Where(o => o.Currency == "USD");
                     if (usds.IsEmptyAndGreaterThanZero())
                     {
                         foreach (var item in usds)
                         {
-                            productBLL.SaveProduct(this.AliProductConvert, item);
+                            saved &= productBLL.SaveProduct(this.AliProductConvert, item);
                         }
 
                     }
@@ -880,8 +881,13 @@ namespace JSON.GTA.Choice.Views
                     {
                         if (!(usds?.Contains(item) ?? false))
                         {
-                          productBLL.SaveProduct(this.AliProductConvert, item);
+                          saved &= productBLL.SaveProduct(this.AliProductConvert, item);
                         }
+                    }
+                    if (saved)
+                    {
+                        CaptureBLL.CreateInstance(CurrentShop).UploadImportRecord(new int[] { productLocalId });
+                        return true;
                     }
                 }
                 else
@@ -1297,15 +1303,15 @@ namespace JSON.GTA.Choice.Views
                         {
                             // Values chosen as custom information are merged per name; for
                             // example, Material=Cotton and Material=Silk become one custom
-                            // property "Cotton,Silk". The first pair of a name is the object kept
-                            // in the list, and its Value is the one extended.
+                            // property "Cotton,Silk". The first pair of a name is copied into the
+                            // list and the copy's Value is extended, so a second run starts anew.
                             if (customPropertys.FirstOrDefault(i => i.Name == customProperty.Name) != null)
                             {
                                 customPropertys.FirstOrDefault(i => i.Name == customProperty.Name).Value = customPropertys.FirstOrDefault(i => i.Name == customProperty.Name).Value + "," + customProperty.Value;
                             }
                             else
                             {
-                                customPropertys.Add(customProperty);
+                                customPropertys.Add(new AliProductCustomProperty { Name = customProperty.Name, Value = customProperty.Value });
                             }
                         }
                         else if (model.SelectedAttributeOption.OptionType == AttributeOptionType.Ignored)
@@ -2854,6 +2860,7 @@ namespace JSON.GTA.Choice.Views
             if (string.IsNullOrWhiteSpace(_captureViewModels.EditorHtml))
             {
                 this._captureViewModels.LoadDetails();
+            }
                 if (_captureViewModels.AliProductConvert.Images?.Length > 6)
                 {
 
@@ -2866,11 +2873,10 @@ namespace JSON.GTA.Choice.Views
                         {
                             imageBuilder.AppendFormat("<img class=\"detail-desc-decorate-image\" src=\"{0}\" />", item.ImageUri);
                         }
-                        _captureViewModels.EditorHtml = imageBuilder.ToString() + _captureViewModels.EditorHtml;
+                        _captureViewModels.CentreHtml = imageBuilder.ToString() + _captureViewModels.CentreHtml;
                     }
                     _captureViewModels.AliProductConvert.Images = _captureViewModels.AliProductConvert.Images.Take(6).ToArray();
                 }
-            }
             // Header and tail are always replaced from the selected template, even when EditorHtml
             // already existed.
             _captureViewModels.SelectTemplateChange();
@@ -3051,7 +3057,7 @@ namespace JSON.GTA.Choice.Views
             {
                 imageUrl = args.Images.FirstOrDefault();
             }
-            if (imageUrl != null)
+            if (!string.IsNullOrWhiteSpace(imageUrl))
             {
                 (((ImageButton)sender).Tag as CaptureValues).CustomImage = AliProductImage.Create(imageUrl);
             }
