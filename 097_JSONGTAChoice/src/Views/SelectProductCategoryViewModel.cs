@@ -261,6 +261,10 @@ namespace JSON.GTA.Choice.Views
                 }
                 else if (category.ID == categoryId)
                 {
+                    for (var i = level + 1; i <= 4; i++)
+                    {
+                        SetSelectedCategory(null, i);
+                    }
                     SetSelectedCategory(category, level);
                     return true;
                 }
