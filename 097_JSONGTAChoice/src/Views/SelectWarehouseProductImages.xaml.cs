@@ -58,7 +58,6 @@ namespace JSON.GTA.Choice.Views
 
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
-            _ChoiceOrderProductFirstImage.IsChecked = !_ChoiceOrderProductFirstImage.IsChecked;
             // The setting is saved as soon as the box is clicked, so Save or Cancel does not
             // affect it.
             SettingBLL.CreateInstance().SaveSetting(SettingKeys, _ChoiceOrderProductFirstImage .IsChecked.ToString());
