@@ -421,8 +421,9 @@ namespace JSON.GTA.Choice.API
             }
             catch
             {
-                // A cached forecast that cannot be read or is null leads to running the whole
-                // method again with the same arguments.
+                // A cached forecast that cannot be read or is null is deleted, and the whole
+                // method runs again with the same arguments, which fetches it anew.
+                File.Delete(path);
                 return CategoryForecast(subject, imageUrl);
             }
         }

@@ -83,5 +83,26 @@ namespace Enterprise.Tests.Choice
                 Assert.Equal("IllegalAccessToken", ex.ErrorCode);
             }
         }
+
+        [Fact]
+        public void CategoryForecast_WithAnEmptyCachedFile_AsksTheServiceAgain()
+        {
+            var shop = Shop(9805);
+            var cache = System.IO.Path.Combine(shop.GetShopDBPath(true), "CategoryForecast");
+            if (System.IO.Directory.Exists(cache))
+                System.IO.Directory.Delete(cache, true);
+            const string answer = "{\"aliexpress_postproduct_redefining_categoryforecast_response\":{\"result\":{\"category_suitability_list\":[]}}}";
+            using (var gateway = new LocalServer(18013, r => LocalServer.Json(answer)))
+            {
+                var api = ProductCategoryQmApi.CreaceInstance(shop);
+                api.CategoryForecast("Desk lamp", "https://ae01.alicdn.com/kf/lamp.jpg");
+                // the cached answer is left empty, as an interrupted write leaves it
+                foreach (var file in System.IO.Directory.GetFiles(cache, "*", System.IO.SearchOption.AllDirectories))
+                    System.IO.File.WriteAllText(file, "");
+
+                Assert.Empty(api.CategoryForecast("Desk lamp", "https://ae01.alicdn.com/kf/lamp.jpg"));
+                Assert.Equal(2, gateway.Requests.Count);
+            }
+        }
     }
 }
