@@ -24,11 +24,13 @@ namespace JSON.GTA.Choice.BLL
         {
             // Requesting shop B after shop A discards A's instance, so a later request for A
             // builds a new one.
-            if (_instances == null || shop.ShopId != _instances._shop.ShopId)
+            var instance = _instances;
+            if (instance == null || shop.ShopId != instance._shop.ShopId)
             {
-                _instances = new MarketingModuleBLL(shop);
+                instance = new MarketingModuleBLL(shop);
+                _instances = instance;
             }
-            return _instances;
+            return instance;
         }
 
         /// <summary>
