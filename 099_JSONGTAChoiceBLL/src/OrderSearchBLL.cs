@@ -973,7 +973,7 @@ namespace JSON.GTA.Choice.BLL
         }
 
         /// <summary>
-        /// Assumes OrderProducts is not null for every option except AllProduct. One product line
+        /// An order without a product list passes only AllProduct and unknown options. One product line
         /// with quantity 1 counts as one item, one line with a higher quantity as one kind, and
         /// more than one line as many kinds; an order with no product lines fits none of these.
         /// </summary>
@@ -985,13 +985,13 @@ namespace JSON.GTA.Choice.BLL
                     return true;
 
                 case AliOrderProductType.OnlyOneProduct://只有一件商品
-                    return value.OrderProducts.Length == 1 && value.OrderProducts[0].Quantity == 1;
+                    return value.OrderProducts != null && value.OrderProducts.Length == 1 && value.OrderProducts[0].Quantity == 1;
 
                 case AliOrderProductType.OnlyOneKindProduct://只有一种产品,可以多个
-                    return value.OrderProducts.Length == 1 && value.OrderProducts[0].Quantity > 1;
+                    return value.OrderProducts != null && value.OrderProducts.Length == 1 && value.OrderProducts[0].Quantity > 1;
 
                 case AliOrderProductType.ManyKindProduct://多种产品
-                    return value.OrderProducts.Length > 1;
+                    return value.OrderProducts != null && value.OrderProducts.Length > 1;
 
                 default://默认通过
                     return true;
