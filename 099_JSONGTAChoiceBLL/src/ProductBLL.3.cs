@@ -335,7 +335,7 @@ namespace JSON.GTA.Choice.BLL
                         string sourceImageUri = tryImageSave(item.ImgUrl, true, watermark, detailImagePath, string.Format("DImgNew{0}_", i + 1), isDownloadImage, "描述图片", keyValuePairs, minPrice, isBatchSave);
                         // Temp source files are removed once their copy exists. A delete failure
                         // is ignored, because the saved copy is already usable.
-                        if (item.ImgUrl.Contains(AppUtility.Temp_Images))
+                        if (item.ImgUrl.Contains(AppUtility.Temp_Images) && !isBatchSave && sourceImageUri != item.ImgUrl)
                         {
                             try
                             {
