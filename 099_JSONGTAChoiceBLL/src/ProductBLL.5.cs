@@ -173,9 +173,8 @@ namespace JSON.GTA.Choice.BLL
                     {
                         ClearWord(product, ex);
                         product.ErrorMessage = string.Empty;
-                        // Ends the loop, so the products after this one are not checked in this
-                        // call.
-                        break;
+                        // Moves on to the next product.
+                        continue;
                     }
                     else
                     {
@@ -223,8 +222,8 @@ namespace JSON.GTA.Choice.BLL
                             }
                         }
                         // Subject is re-read from the zh entry of SubjectList. If no zh entry
-                        // exists, FirstOrDefault returns null and this line throws.
-                        product.Subject = product.SubjectList.FirstOrDefault(f => f.Locale == Locale.zh).Subject;
+                        // exists, Subject is kept as it is.
+                        product.Subject = product.SubjectList?.FirstOrDefault(f => f.Locale == Locale.zh)?.Subject ?? product.Subject;
 
                         #endregion
                         break;
@@ -241,12 +240,11 @@ namespace JSON.GTA.Choice.BLL
                             foreach (AliProductProperty prop in product.PropertyList)
                             {
                                 // 只处理attrvalue，其他属性不处理
-                                if (!string.IsNullOrWhiteSpace(prop.AttrValue) && Regex.IsMatch(prop.AttrValue, item.PrimaryWord, RegexOptions.IgnoreCase))
+                                if (!string.IsNullOrWhiteSpace(prop.AttrValue) && Regex.IsMatch(prop.AttrValue, Regex.Escape(item.PrimaryWord), RegexOptions.IgnoreCase))
                                 {
                                     props.Remove(prop);
-                                    // PrimaryWord is used as a regex pattern, so any regex
-                                    // metacharacters in a word act as pattern syntax.
-                                    string temp = Regex.Replace(prop.AttrValue, item.PrimaryWord, "", RegexOptions.IgnoreCase);
+                                    // PrimaryWord is escaped, so it is matched as literal text.
+                                    string temp = Regex.Replace(prop.AttrValue, Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
                                     if (!string.IsNullOrWhiteSpace(temp))
                                     {
                                         temp = StringUtility.Replace(temp, item.PrimaryWord, "", true);
@@ -263,13 +261,13 @@ namespace JSON.GTA.Choice.BLL
                             List<AliProductCustomProperty> customPropertys = new List<AliProductCustomProperty>();
                             foreach (AliProductCustomProperty prop in product.CustomPropertyList)
                             {
-                                if (!string.IsNullOrWhiteSpace(prop.Name) && Regex.IsMatch(prop.Name, item.PrimaryWord, RegexOptions.IgnoreCase))
+                                if (!string.IsNullOrWhiteSpace(prop.Name) && Regex.IsMatch(prop.Name, Regex.Escape(item.PrimaryWord), RegexOptions.IgnoreCase))
                                 {
-                                    prop.Name = Regex.Replace(prop.Name, item.PrimaryWord, "", RegexOptions.IgnoreCase);
+                                    prop.Name = Regex.Replace(prop.Name, Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
                                 }
-                                if (!string.IsNullOrWhiteSpace(prop.Value) && Regex.IsMatch(prop.Value, item.PrimaryWord, RegexOptions.IgnoreCase))
+                                if (!string.IsNullOrWhiteSpace(prop.Value) && Regex.IsMatch(prop.Value, Regex.Escape(item.PrimaryWord), RegexOptions.IgnoreCase))
                                 {
-                                    prop.Value = Regex.Replace(prop.Value, item.PrimaryWord, "", RegexOptions.IgnoreCase);
+                                    prop.Value = Regex.Replace(prop.Value, Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
                                 }
 
                                 customPropertys.Add(prop);
@@ -283,10 +281,10 @@ namespace JSON.GTA.Choice.BLL
                             List<AliProductSkuProperty> skuPropertys = product.SkuPropertyList.ToList();
                             foreach (AliProductSkuProperty prop in product.SkuPropertyList)
                             {
-                                if (!string.IsNullOrWhiteSpace(prop.CustomAttrValue) && Regex.IsMatch(prop.CustomAttrValue, item.PrimaryWord, RegexOptions.IgnoreCase))
+                                if (!string.IsNullOrWhiteSpace(prop.CustomAttrValue) && Regex.IsMatch(prop.CustomAttrValue, Regex.Escape(item.PrimaryWord), RegexOptions.IgnoreCase))
                                 {
                                     skuPropertys.Remove(prop);
-                                    prop.CustomAttrValue = Regex.Replace(prop.CustomAttrValue, item.PrimaryWord, "", RegexOptions.IgnoreCase);
+                                    prop.CustomAttrValue = Regex.Replace(prop.CustomAttrValue, Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
                                     skuPropertys.Add(prop);
                                 }
                             }
@@ -299,7 +297,7 @@ namespace JSON.GTA.Choice.BLL
                         // The description is cleaned in every locale of DetailSourceList.
                         // DisplayDatas is then rebuilt from the entry matching the product's
                         // LocaleType, so the display reflects the cleaned text.
-                        product.DetailSourceList.Replace(item.PrimaryWord, "", RegexOptions.IgnoreCase);
+                        product.DetailSourceList.Replace(Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
                         product.DisplayDatas = DeTailLocale.DisplayDatasConvert(product.DetailSourceList?.FirstOrDefault(o => o.LocaleType == product.LocaleType)?.WebDetail);
                         #endregion
                         break;
@@ -561,9 +559,9 @@ namespace JSON.GTA.Choice.BLL
                         //品牌的属性值
                         AliProductAttribute2WithChildren brandAttribute2 = brandAttribute as AliProductAttribute2WithChildren;
                         // The brand is taken from the Chinese name of the value whose id matches
-                        // the first brand property. The cast and both lookups throw if the
-                        // attribute has no children or no value matches.
-                        productSelect.Brand = brandAttribute2.Values.FirstOrDefault(o => o.Id == productSelect.PropertyList.FirstOrDefault(i => i.AttrId == 2).AttrValueId).Names.NameCn;
+                        // the first brand property. The cast throws if the attribute has no
+                        // children; if no value matches, Brand becomes null.
+                        productSelect.Brand = brandAttribute2.Values.FirstOrDefault(o => o.Id == productSelect.PropertyList.FirstOrDefault(i => i.AttrId == 2).AttrValueId)?.Names.NameCn;
                     }
                 }
             }

@@ -220,6 +220,45 @@ namespace Enterprise.Tests.ChoiceBll
         }
 
         [Fact]
+        public void Batch_prohibited_word_filtering_cleans_every_product_titled_in_english_only()
+        {
+            _shop.Setting = new ChoiceShopSetting { DetectionTypes = new[] { DetectionType.Line }, SelectTortActionType = TortActionType.Filtration };
+            const string answer = "{\"aliexpress_postproduct_findproductprohibitedwords_response\":{\"result\":{"
+                + "\"title_prohibited_words\":[{\"primary_word\":\"acme\",\"types\":[\"BRAND_TYPE\"]}]}}}";
+            using (new LocalServer(18013, r => LocalServer.Json(answer)))
+            {
+                var bll = ProductBLL.CreateInstance(_shop);
+                for (int i = 0; i < 200 && bll.IsWaiting; i++) System.Threading.Thread.Sleep(50);
+                var products = new[] { "Acme style bag", "Acme style belt" }.Select(title => new ChoiceProductInfo
+                {
+                    CategoryId = 200001,
+                    Subject = title,
+                    LocaleType = Locale.en_US,
+                    SubjectList = new System.Collections.Generic.List<ChoiceProductSubject> { new ChoiceProductSubject { Locale = Locale.en_US, Subject = title } }
+                }).ToArray();
+
+                bll.CheckProhibitedProcess(products);
+
+                Assert.Equal(new[] { "style bag", "style belt" }, products.Select(p => p.SubjectList.Single().Subject).ToArray());
+            }
+        }
+
+        [Fact]
+        public void Clearing_a_prohibited_word_removes_it_as_written_from_the_custom_properties()
+        {
+            var bll = ProductBLL.CreateInstance(_shop);
+            for (int i = 0; i < 200 && bll.IsWaiting; i++) System.Threading.Thread.Sleep(50);
+            var product = new ChoiceProductInfo
+            {
+                CustomPropertyList = new System.Collections.ObjectModel.ReadOnlyCollection<AliProductCustomProperty>(new[] { new AliProductCustomProperty { Name = "Style", Value = "Acme+ style case" } })
+            };
+
+            bll.ClearWord(product, new ProhibitedException(new[] { new ProhibitedInfo(ProhibitedKind.ExtendedField, "Acme+", new[] { ProhibitedType.BRAND_TYPE }) }));
+
+            Assert.Equal(" style case", product.CustomPropertyList.Single().Value);
+        }
+
+        [Fact]
         public void Product_sync_stops_with_the_gateways_error_after_its_retries()
         {
             using (var gateway = Gateway((method, r) => "{\"code\":\"IllegalAccessToken\",\"message\":\"The specified access token is invalid\"}"))
