@@ -122,7 +122,7 @@ namespace JSON.GTA.Choice.BLL
                                             // The name suffix here is never blank, because count
                                             // is always appended. These files therefore never get
                                             // the random suffix that SaveImage otherwise adds.
-                                            SaveImage(JSON.GTA.Entity.DownLoadWatermark.Description, productPath, count, skuImages.ImageUri, item.CustomAttrValue + count.ToString() + item.AttrValueId.ToString());
+                                            SaveImage(JSON.GTA.Entity.DownLoadWatermark.AttrImage, productPath, count, skuImages.ImageUri, item.CustomAttrValue + count.ToString() + item.AttrValueId.ToString());
                                             count++;
                                         }
                                     }
@@ -141,7 +141,7 @@ namespace JSON.GTA.Choice.BLL
                                 {
                                     // AttrValueId.ToString() is never empty, so this suffix is
                                     // never blank either, even when CustomAttrValue is null.
-                                    SaveImage(JSON.GTA.Entity.DownLoadWatermark.Description, productPath, count, item.CustomImage.ImageUri, item.CustomAttrValue + item.AttrValueId.ToString());
+                                    SaveImage(JSON.GTA.Entity.DownLoadWatermark.AttrImage, productPath, count, item.CustomImage.ImageUri, item.CustomAttrValue + item.AttrValueId.ToString());
                                     count++;
                                 }
                             }
