@@ -69,7 +69,7 @@ namespace JSON.GTA.Choice.BLL
 
             if (topCategories != null)
             {
-                // The worker bodies call categories.Add on a shared List concurrently; the list is
+                // The worker bodies add to a shared List under a lock on that list; the list is
                 // read only after WaitAll, and the order of the top-level entries follows task
                 // completion, not API order.
                 using (Multitask<AliProductCategory, string> task = new Multitask<AliProductCategory, string>(topCategories.Length, topCategories, item =>
@@ -87,7 +87,10 @@ namespace JSON.GTA.Choice.BLL
                     // is dropped from the result.
                     if (item.Level != 1 || item.ChildCategories.IsEmptyAndGreaterThanZero())
                     {
-                        categories.Add(item);
+                        lock (categories)
+                        {
+                            categories.Add(item);
+                        }
                     }
                     return "";
                 }))
@@ -298,9 +301,9 @@ namespace JSON.GTA.Choice.BLL
                             }
                         }
                     }
-                    // Note the condition: a true result from the update call reaches the throw,
+                    // Note the condition: a false result from the update call reaches the throw,
                     // and the empty message then gets recorded as a failure.
-                    if (this.CarmodelUpdateProductCarInfo(product.ProductId, addAfids.ToArray(), deleteAfids.ToArray()))
+                    if (!this.CarmodelUpdateProductCarInfo(product.ProductId, addAfids.ToArray(), deleteAfids.ToArray()))
                     {
                         throw new Exception("");
                     }
