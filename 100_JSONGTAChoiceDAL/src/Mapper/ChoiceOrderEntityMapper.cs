@@ -297,7 +297,7 @@ namespace JSON.GTA.Choice.DAL.Mapper
         {
             // Converts a pickup order to its record. OwnerShop must be set, because its ShopId is
             // read directly. WhcOrderNoList is stored as null when it has no entries, while
-            // OrderNoList is always joined.
+            // OrderNoList is joined unless it is null.
             if (order != null)
             {
                 return new ChoicePickUpOrderEntity()
@@ -338,7 +338,7 @@ namespace JSON.GTA.Choice.DAL.Mapper
                     EstimatedVolume = order.EstimatedVolume,
                     EstimatedWeight = order.EstimatedWeight,
                     GoodsType = order.GoodsType,
-                    OrderNoList = string.Join(",", order.OrderNoList),
+                    OrderNoList = order.OrderNoList == null ? null : string.Join(",", order.OrderNoList),
                     OrderType = order.OrderType,
                     PickupData = order.PickupData.ToJsonData(),
                 };
