@@ -746,16 +746,18 @@ namespace JSON.GTA.Choice.Entity
             // Accesses details directly, so passing a null collection is not guarded here.
             if (details.IsEmptyAndGreaterThanZero())
             {
-                // Every item overwrites the same two flags, so the last locale in the list decides
-                // the result. For example, with [web, none] followed by [none, mobile], the result
-                // is Web=false and Phone=true.
+                // The flags are combined across all locales. For example, with [web, none]
+                // followed by [none, mobile], the result is Web=true and Phone=true.
+                bool hasWeb = false, hasMobile = false;
                 foreach (DeTailLocale item in details)
                 {
-                    // Relies on DetailSources keeping Web at [0] and Phone at [1]. A replaced,
-                    // shorter list would throw here.
-                    pro.DetailSources[0].IsHave = item.WebDetail.IsEmptyAndGreaterThanZero();
-                    pro.DetailSources[1].IsHave = item.MobileDetail.IsEmptyAndGreaterThanZero();
+                    hasWeb |= item.WebDetail.IsEmptyAndGreaterThanZero();
+                    hasMobile |= item.MobileDetail.IsEmptyAndGreaterThanZero();
                 }
+                // Relies on DetailSources keeping Web at [0] and Phone at [1]. A replaced,
+                // shorter list would throw here.
+                pro.DetailSources[0].IsHave = hasWeb;
+                pro.DetailSources[1].IsHave = hasMobile;
             }
         }
         /// <summary>
