@@ -99,18 +99,20 @@ namespace JSON.GTA.DAL.Dapper
 			DBLock.WaitOne();
 			using (var connection = new ParameterNameConnection(CreateSQLiteConnection()))
 			{
-				// If Open fails, the finally below is never reached, so the lock is released here
-				// before rethrowing.
+				// If Open or BeginTransaction fails, the finally below is never reached, so the lock
+				// is released here before rethrowing.
+				IDbTransaction transaction;
 				try
 				{
 					connection.Open();
+					transaction = connection.BeginTransaction();
 				}
 				catch
 				{
 					DBLock.Set();
 					throw;
 				}
-				using (var tran = connection.BeginTransaction())
+				using (var tran = transaction)
 				{
 					try
 					{
