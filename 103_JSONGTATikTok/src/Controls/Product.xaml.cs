@@ -182,6 +182,8 @@ namespace JSON.GTA.TikTok.Controls
                         // Only HTTP and file URLs are accepted; a local path stored by the
                         // local-upload handler is read through the file branch, and any other
                         // scheme shows an error and writes nothing.
+                        try
+                        {
                         if (WebRequest.Create(strurl) is HttpWebRequest)
                         {
                             var webRequest = (HttpWebRequest)WebRequest.Create(strurl);
@@ -195,6 +197,12 @@ namespace JSON.GTA.TikTok.Controls
                             stream = WebRequest.Create(strurl).GetResponse().GetResponseStream();
                         }
                         else
+                        {
+                            MessageBoxHelper.ShowMessage("下载失败，请联系客服");
+                            return;
+                        }
+                        }
+                        catch (WebException)
                         {
                             MessageBoxHelper.ShowMessage("下载失败，请联系客服");
                             return;
