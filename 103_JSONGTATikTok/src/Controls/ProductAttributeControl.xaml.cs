@@ -379,6 +379,10 @@ namespace JSON.GTA.TikTok.Controls
             }
             else
             {
+                // A load still running is dropped by the new version, so its flag is turned off
+                // here.
+                _currentVersion = Guid.NewGuid();
+                this.SetCurrentValue(IsLoadAttributeListProperty, false);
                 _brand.Visibility = Visibility.Collapsed;
                 this.SetCurrentValue(BasicAttributesProperty, null);
                 this.SetCurrentValue(SkuAttributesProperty, null);
@@ -514,7 +518,7 @@ namespace JSON.GTA.TikTok.Controls
                         {
                             skuAttributes.FirstOrDefault(o=>o.Name.ToLower().Contains("colo"))
                         };
-                        result.AddRange(skuAttributes.Where(o => !o.Name.ToLower().Contains("colo")));
+                        result.AddRange(skuAttributes.Where(o => !ReferenceEquals(o, result[0])));
                         this.SkuAttributes = result.ToReadOnlyCollection();
                     }
                     else
