@@ -65,6 +65,11 @@ namespace JSON.GTA.TikTok.Controls
             // UsedProductCategoryList binding follows the current shop and goes empty when the
             // shop is cleared.
             categoryList.DataContext = _productBLL;
+
+            if (_productBLL != null)
+            {
+                OnSelectedCategoryIdChanged();
+            }
         }
 
         public static readonly DependencyProperty SelectedCategoryNameProperty = DependencyProperty.Register("SelectedCategoryName", typeof(String), typeof(ProductCategoryControl), new PropertyMetadata());
@@ -134,6 +139,9 @@ namespace JSON.GTA.TikTok.Controls
                     this.AddOrReplaceUsedCategory(category);
                 }
 
+                // The search box is cleared so the filter cannot hide the item that is about to
+                // be selected.
+                searchTxt.Text = "";
                 // Selecting the item raises categoryList_SelectionChanged, which writes
                 // SelectedCategoryId back; the id is already equal then, so this handler does not
                 // run again.
@@ -141,9 +149,6 @@ namespace JSON.GTA.TikTok.Controls
                 // SetCurrentValue is used so a binding on SelectedCategoryName stays in place
                 // instead of being replaced by a local value.
                 this.SetCurrentValue(SelectedCategoryNameProperty, category?.DisplayName);
-                // The search box is cleared so the filter cannot hide the item that was just
-                // selected.
-                searchTxt.Text = "";
             }
             else
             {
