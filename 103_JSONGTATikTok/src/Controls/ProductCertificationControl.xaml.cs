@@ -289,6 +289,7 @@ namespace JSON.GTA.TikTok.Controls
             object[] p = ((sender as Hyperlink).Tag as object[]);
 
             (p[0] as CertificationFiles).Path = (p[1] as string[])[0].ToString();
+            (p[0] as CertificationFiles).Id = null;
 
         }
 
@@ -404,7 +405,11 @@ namespace JSON.GTA.TikTok.Controls
                     if (!string.IsNullOrWhiteSpace(img.Value))
                     {
                         // Each non-blank result overwrites Path, so with several results the last
-                        // one wins. Id is not touched here.
+                        // one wins. Id is cleared when the path changes.
+                        if (obj.Path != img.Value)
+                        {
+                            obj.Id = null;
+                        }
                         obj.Path = img.Value;
                     }
                 }
@@ -477,8 +482,12 @@ namespace JSON.GTA.TikTok.Controls
                         {
                             if (data.Type == ImagesDataType.ProdVideo)
                             {
-                                // Path is replaced but Id is kept, so the slot keeps the Id from
-                                // the upload done before the edit.
+                                // Path is replaced and Id is cleared when the path changes, so
+                                // the edited image is uploaded again.
+                                if (obj.Path != data.TranslatedImagesUrl)
+                                {
+                                    obj.Id = null;
+                                }
                                 obj.Path = data.TranslatedImagesUrl;
                             }
                         }
