@@ -141,9 +141,10 @@ namespace JSON.GTA.TikTok.Controls {
             // Raised while the host's list is pushed into the view model, so the view model's
             // ValuesChnaged does not write the same list back into Values and loop.
             objControl._isInteriorChanged = true;
-            // Only an array is accepted; any other sequence, or null, reaches the view model as
-            // null.
-            objControl._viewModel.Values = e.NewValue as TikTokImageInfo[];
+            // An array is passed on as is; any other sequence is copied into an array, and null
+            // reaches the view model as null.
+            var objValues = e.NewValue as IEnumerable<TikTokImageInfo>;
+            objControl._viewModel.Values = e.NewValue as TikTokImageInfo[] ?? (objValues == null ? null : new List<TikTokImageInfo>(objValues).ToArray());
             objControl._isInteriorChanged = false;
         }
 
