@@ -256,6 +256,7 @@ namespace JSON.GTA.TikTok.Controls
                         {
                             // ImageConvert writes back to the static Products, which was set above
                             // when this command started.
+                            obj.Product.Images = callbackMethod.Result as TikTokImageInfo[];
                             ImageConvert(prettyPictures.Data);
                         }
                     }
@@ -387,7 +388,7 @@ namespace JSON.GTA.TikTok.Controls
                 {
                     // The uploaded images replace the product's images before translation starts.
                     // Translation then works on the uploaded URLs.
-                    Products.Images = (obj.Result as TikTokImageInfo[]);
+                    ProductImageModel.Product.Images = (obj.Result as TikTokImageInfo[]);
                     Isexecute = true;
                     // The original callback result is passed as the tag. CallbackMethod does not
                     // read it.
