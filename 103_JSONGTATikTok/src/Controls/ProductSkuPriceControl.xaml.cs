@@ -220,9 +220,10 @@ namespace JSON.GTA.TikTok.Controls
                                 item.OriginalPrice = 0;
                                 break;
                             case "BatchEditSkuStock":
-                                // This assumes a stock entry exists; a variant without one throws
-                                // here and in the parse branch below.
-                                item.StockInfo.FirstOrDefault().AvailableStock = 0;
+                                // A variant without a stock entry is left as it is, here and in
+                                // the parse branch below.
+                                if (item.StockInfo?.FirstOrDefault() != null)
+                                    item.StockInfo.FirstOrDefault().AvailableStock = 0;
                                 break;
                             case "BatchEditSkuCode":
                                 item.SellerSku = null;
@@ -244,7 +245,8 @@ namespace JSON.GTA.TikTok.Controls
                             item.OriginalPrice = (strings[pars].ToDecimal(0));
                             break;
                         case "BatchEditSkuStock":
-                            item.StockInfo.FirstOrDefault().AvailableStock = (strings[pars].ToInt32(0));
+                            if (item.StockInfo?.FirstOrDefault() != null)
+                                item.StockInfo.FirstOrDefault().AvailableStock = (strings[pars].ToInt32(0));
                             break;
                         case "BatchEditSkuCode":
                             item.SellerSku = strings[pars];
