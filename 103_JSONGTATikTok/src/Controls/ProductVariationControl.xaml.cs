@@ -854,6 +854,7 @@ namespace JSON.GTA.TikTok.Controls
                             item.SkuImg = TikTokImageInfo.Create(batchEditImage.ImgResult.FirstOrDefault(s => item.SkuImg?.ImgUrl == s.Key).Value);
                         }
                     }
+                    this.UpdateSukAttribute();
                 }
             }
             else
