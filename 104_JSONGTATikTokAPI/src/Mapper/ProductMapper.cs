@@ -38,7 +38,7 @@ public static class ProductMapper
             data.Iscodopen = getProductDetailResponse.IsCodOpen;
             data.Brandid = getProductDetailResponse.Brand?.Id;
             data.Exemptionofidentifiercode = ((Ms.TikTok.Sdk.Standard.Model.Request.Product.ExemptionOfIdentifierCode)getProductDetailResponse.ProductExemptionOfIdentifierCode)
-                .ExemptionReason;
+                ?.ExemptionReason;
             data.OnlineId = getProductDetailResponse.ProductId;
             // The category id is that of the first leaf entry in the category list. It is null
             // when there is no leaf or no list.
