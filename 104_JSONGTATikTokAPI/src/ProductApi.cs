@@ -93,7 +93,10 @@ namespace JSON.GTA.TikTok.API
                     {
                         // The failure is recorded for the caller before rethrowing, so one
                         // product's error is still visible if the batch fails.
-                        detailsEntities?.Add(new FailureDetailsEntity(product.Id, ex.Message,CurrentShop));
+                        lock (productInfos)
+                        {
+                            detailsEntities?.Add(new FailureDetailsEntity(product.Id, ex.Message,CurrentShop));
+                        }
                         throw ex;
                     }
                 }))
