@@ -85,9 +85,10 @@ namespace JSON.GTA.TikTok.API
 		public static List<TikTokShopInfo> GetAuthorizedShop(string accessToken)
 		{
 			//重新创建api
-			_shopApi = new TikTokShop("", accessToken);
+			var shopApi = new TikTokShop("", accessToken);
+			_shopApi = shopApi;
 			// This call runs on the client just rebuilt with the given access token.
-			var res = ExcuteHelper.Excute(() => _shopApi.GetAuthorizedShop(), "获取授权店铺");
+			var res = ExcuteHelper.Excute(() => shopApi.GetAuthorizedShop(), "获取授权店铺");
 			// Null when the call returned no data or no shop list; an empty list from the server
 			// still gives an empty result.
 			if (res?.Data?.ShopList == null)
