@@ -62,7 +62,7 @@ namespace JSON.GTA.TikTok.DAL.Impl
                            values(@Id,@ParentId,@Displayname,@IsLeaf)";
 
             this.ExcuteSqlWithTran(( connection,  tran) =>{
-                connection.Execute(delCmd, tran);
+                connection.Execute(delCmd, transaction: tran);
 
                 // Dapper runs the insert once for each mapped entity in the sequence.
                 connection.Execute(cmd, CategoryMapper.ToEntity(categoryList), transaction: tran);
