@@ -134,7 +134,7 @@ namespace JSON.GTA.TikTok.DAL.Impl
                 // Each SKU must receive the product Id before its insert, because the Id exists
                 // only after the product row is written.
                 sku.ForEach((x) => { x.Prolocalid = id; });
-                con.Execute(skuSql, sku);
+                con.Execute(skuSql, sku, tran);
 
                 tikTokProduct.Id = id;
                 return true;
