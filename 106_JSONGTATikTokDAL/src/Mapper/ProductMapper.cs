@@ -328,7 +328,7 @@ namespace JSON.GTA.TikTok.DAL.Mapper
                 UpdateTime = DateTime.Now,
                 MaxPrice=productInfo.SkuInfo.IsEmptyAndGreaterThanZero()?productInfo?.SkuInfo?.Max(x=>x.OriginalPrice)??0:0,
                 MinPrice=productInfo.SkuInfo.IsEmptyAndGreaterThanZero()?productInfo?.SkuInfo?.Min(x => x.OriginalPrice)??0:0,
-                Skus=string.Join(",",productInfo?.SkuInfo?.Where(i=>!string.IsNullOrWhiteSpace(i.SellerSku)).Select(x=>x.SellerSku)),
+                Skus=string.Join(",",productInfo?.SkuInfo?.Where(i=>!string.IsNullOrWhiteSpace(i.SellerSku)).Select(x=>x.SellerSku) ?? Enumerable.Empty<string>()),
                 Stock=productInfo?.SkuInfo?.Sum(x=>x?.StockInfo?.Sum(y=>y.AvailableStock))??0,
             };
             return entity;
@@ -346,8 +346,8 @@ namespace JSON.GTA.TikTok.DAL.Mapper
                 return null;
             }
             // Every SKU is tied to the product's local Id. For a product that has not been saved
-            // yet, that Id may not be assigned. A null SkuInfo is not guarded here.
-            return productInfo.SkuInfo.Select(x => x.ToSkuEntity(productInfo.Id)).ToList();
+            // yet, that Id may not be assigned. A null SkuInfo gives an empty list.
+            return productInfo.SkuInfo?.Select(x => x.ToSkuEntity(productInfo.Id)).ToList() ?? new List<TikTokProductSkuEntity>();
         }
 
         /// <summary>

@@ -81,6 +81,16 @@ namespace Enterprise.Tests.TikTokDal
         }
 
         [Fact]
+        public void A_product_without_skus_is_saved_with_an_empty_sku_code()
+        {
+            var dal = new TikTokProductDal(_shop);
+            var product = Product("A1", "B2");
+            product.SkuInfo = null;
+            Assert.True(dal.Save(product));
+            Assert.Equal("", dal.GetList(null).Single().SkuCode);
+        }
+
+        [Fact]
         public void Marks_are_stored_by_number_and_a_seller_sku_is_unique_across_products()
         {
             var dal = new TikTokProductDal(_shop);
