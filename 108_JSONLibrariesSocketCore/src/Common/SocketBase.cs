@@ -31,7 +31,13 @@ namespace JSON.Libraries.Socket.Core.Common
         public void Dispose()
         {
             IsRunning = false;
-            SocketInfo.Shutdown(SocketShutdown.Both);
+            try
+            {
+                SocketInfo.Shutdown(SocketShutdown.Both);
+            }
+            catch (SocketException)
+            {
+            }
             SocketInfo.Close();
         }
     }

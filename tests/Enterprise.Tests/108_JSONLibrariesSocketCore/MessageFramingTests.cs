@@ -34,5 +34,21 @@ namespace Enterprise.Tests.Socket
                 Assert.Equal(expected, received.Sign);
             }
         }
+
+        private class PlainSocket : SocketBase
+        {
+            public PlainSocket(System.Net.Sockets.Socket socket) : base(socket) { }
+        }
+
+        [Fact]
+        public void Dispose_ClosesAnUnconnectedUdpSocket()
+        {
+            var socket = new System.Net.Sockets.Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+
+            new PlainSocket(socket).Dispose();
+
+            Assert.Throws<ObjectDisposedException>(() => socket.Available);
+        }
     }
 }
