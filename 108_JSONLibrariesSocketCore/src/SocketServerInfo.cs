@@ -14,6 +14,8 @@ namespace JSON.Libraries.Socket.Core
     {
         private ServerCacheConfig _serverCacheConfig;
 
+        private static readonly object _clientsLock = new object();
+
         public static List<OnlineClientInfo> OnlineClients { get; private set; }
 
         private Action<EndPoint, SocketMessageInfo> ReceiveMessageEvent;
@@ -38,13 +40,20 @@ namespace JSON.Libraries.Socket.Core
             {
                 System.Threading.Thread.Sleep(1000 * 60 * _serverCacheConfig.CleanInterval);
 
-                OnlineClients = OnlineClients.Where(x => x.LastMessageTime.AddMinutes(_serverCacheConfig.CacheTime) >= DateTime.Now).ToList();
+                lock (_clientsLock)
+                {
+                    OnlineClients = OnlineClients.Where(x => x.LastMessageTime.AddMinutes(_serverCacheConfig.CacheTime) >= DateTime.Now).ToList();
+                }
             }
         }
 
         private void CacheOnlineClient(EndPoint endPoint, SocketMessageInfo clientMsg)
         {
-            if (clientMsg.MessageType == MessageType.HealthCheck)
+            if (clientMsg.MessageType != MessageType.HealthCheck)
+            {
+                return;
+            }
+            lock (_clientsLock)
             {
                 var onlineClient = OnlineClients.FirstOrDefault(x => x.UserId == clientMsg.ClientIndentity.UserId && x.ComputerIdentity == clientMsg.ClientIndentity.ComputerIdentity);
                 if (onlineClient != null)
@@ -74,6 +83,10 @@ namespace JSON.Libraries.Socket.Core
                     var message = Encoding.UTF8.GetString(buffer, 0, length);
 
                     SocketMessageInfo msgInfo = JsonConvert.DeserializeObject<SocketMessageInfo>(message);
+                    if (msgInfo?.ClientIndentity == null)
+                    {
+                        continue;
+                    }
 
                     var sign = msgInfo.ClientIndentity.GetSign(msgInfo.Content);
                     if (sign == msgInfo.Sign)
@@ -83,6 +96,9 @@ namespace JSON.Libraries.Socket.Core
                     }
                 }
                 catch (SocketException)
+                {
+                }
+                catch (JsonException)
                 {
                 }
             }
