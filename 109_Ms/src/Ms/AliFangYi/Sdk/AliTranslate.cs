@@ -248,10 +248,9 @@ namespace Ms.AliFangYi.Sdk
                 aliConfigModel.para["extra"] = request.extra;
             }
             var resultStr = ToolBase.GetRequestData(aliConfigModel);
-            // Every occurrence of "string" in the raw reply is renamed to "_string" so the
-            // word-list arrays bind to the _string properties; a key or value containing "string"
-            // elsewhere is rewritten too. A null reply stays null.
-            resultStr = resultStr?.Replace("string", "_string");
+            // Keys named exactly "string" in the raw reply are renamed to "_string" so the
+            // word-list arrays bind to the _string properties. A null reply stays null.
+            resultStr = resultStr?.Replace("\"string\":", "\"_string\":");
             return JsonConvert.DeserializeObject<DiagnosistitleResponse>(resultStr);
         }
 
