@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Ms.AliFangYi.Sdk;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Enterprise.Tests.AliFangYi
@@ -40,6 +44,29 @@ namespace Enterprise.Tests.AliFangYi
                 Assert.Equal(27, response.error_response.code);
                 Assert.Null(response.alibaba_seaking_translate_response);
             }
+        }
+
+        [Fact]
+        public void Translate_SendsTheTimestampInGmtPlus8()
+        {
+            using (var server = new LocalServer(18109, "{\"alibaba_seaking_translate_response\":{\"result\":\"bonjour\"}}"))
+            {
+                new AliTranslate().Translate(new TranslateRequest { identifier = 1, source_text = "x" });
+
+                var sent = DateTime.ParseExact(server.Received().Form["timestamp"], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                Assert.InRange((sent - DateTime.UtcNow.AddHours(8)).TotalMinutes, -5, 5);
+            }
+        }
+
+        [Fact]
+        public void TaskReport_DetailsAreOneJsonArray()
+        {
+            var request = new TaskReportRequest { report_detail = new List<ReportDetail> { new ReportDetail { idx = 1, platform = "ebay", product_id = 5, task_id = 9 }, new ReportDetail { platform = "ebay", product_id = 6, task_id = 9 } } };
+
+            var details = JArray.Parse(request.GetReportDetailSerialize());
+
+            Assert.Equal(2, details.Count);
+            Assert.Equal("6", (string)details[1]["product_id"]);
         }
     }
 }

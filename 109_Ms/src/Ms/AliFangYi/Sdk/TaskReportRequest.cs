@@ -40,6 +40,8 @@ namespace Ms.AliFangYi.Sdk
                 sb.Append("[");
                 foreach (var item in report_detail)
                 {
+                    if (sb.Length > 1)
+                        sb.Append(",");
                     // An idx of 0 or less omits the idx field altogether. platform is not escaped,
                     // so a quote in it yields invalid JSON.
                     if (item.idx > 0)
