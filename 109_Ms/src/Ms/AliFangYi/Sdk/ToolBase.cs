@@ -49,8 +49,8 @@ namespace Ms.AliFangYi.Sdk
             postData.Add("method", config.ApiMethod);//API名
             postData.Add("app_key", _appKey);//appkey
             postData.Add("sign_method", SIGN_METHOD_MD5);//加密方式
-            // Uses the UTC clock, formatted without an offset.
-            postData.Add("timestamp", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"));//时间戳
+            // Uses GMT+8 time derived from the UTC clock, formatted without an offset.
+            postData.Add("timestamp", DateTime.UtcNow.AddHours(8).ToString("yyyy-MM-dd HH:mm:ss"));//时间戳
             postData.Add("format", "json");//JSON格式
             postData.Add("v", "2.0");//API版本号
             // Empty placeholder. SignTopRequest skips empty values, so "sign" never becomes part
