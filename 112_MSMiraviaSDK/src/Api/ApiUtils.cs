@@ -35,8 +35,8 @@ namespace MS.Miravia.SDK.Api
             _client.SetSignMethod("sha256");
 
             _iopRequest = new IopRequest(apiMethodName);
-            // Asks the gateway for the simplified response shape. SetApiMethodName does not
-            // reapply this flag.
+            // Asks the gateway for the simplified response shape. SetApiMethodName also
+            // reapplies this flag.
             _iopRequest.SetSimplify("true");
             _accessToken = accessToken;
         }
@@ -55,12 +55,13 @@ namespace MS.Miravia.SDK.Api
         }
 
         /// <summary>
-        /// Starts a new request, so all earlier parameters and headers are lost, and so is the
-        /// simplify flag.
+        /// Starts a new request, so all earlier parameters and headers are lost. The simplify
+        /// flag is set again.
         /// </summary>
         public void SetApiMethodName(string apiMethodName)
         {
             _iopRequest = new IopRequest(apiMethodName);
+            _iopRequest.SetSimplify("true");
         }
 
         /// <summary>
