@@ -60,6 +60,10 @@ namespace MS.Shopify.Sdk.GraphQL
             {
                 foreach (var token in json.Values())
                 {
+                    if (token.Type == JTokenType.Null)
+                    {
+                        continue;
+                    }
                     // Only the first edge is taken, to match first: 1. Orders with no extension
                     // are skipped, so the output can be shorter than orderIds.
                     var str = token.Value<JObject>("localizationExtensions")?.Value<JArray>("edges")?.FirstOrDefault()?.Value<JObject>("node")?.ToString();

@@ -1,5 +1,6 @@
 using System.Linq;
 using MS.Shopify.Sdk;
+using MS.Shopify.Sdk.GraphQL;
 using MS.Shopify.Sdk.Request;
 using MS.Shopify.Sdk.Request.Fulfillment;
 using Newtonsoft.Json.Linq;
@@ -126,6 +127,30 @@ namespace Enterprise.Tests.ShopifySdk
                 var failed = api.CreateFulfillments(request);
                 Assert.False(failed.IsSuccess);
                 Assert.Contains("closed", failed.Errors.ToString());
+            }
+        }
+
+        [Fact]
+        public void Product_title_filter_is_sent_url_encoded()
+        {
+            using (var server = new LocalServer(Port, r => LocalServer.Json("{\"products\":[]}")))
+            {
+                new ShopifyTools("shop.example").GetProductInfoList(new ProductsListRequest { title = "Salt & Pepper" });
+
+                Assert.Equal("title=Salt%20%26%20Pepper", server.Requests[0].QueryString);
+            }
+        }
+
+        [Fact]
+        public void Localization_lookup_skips_an_order_the_store_does_not_find()
+        {
+            using (var server = new LocalServer(Port, r => LocalServer.Json("{\"data\":{\"order1\":null,\"order2\":{\"id\":\"gid://shopify/Order/22\",\"localizationExtensions\":{\"edges\":[{\"node\":{\"countryCode\":\"BR\",\"value\":\"123\"}}]}}}}")))
+            {
+                var found = new GraphqlOrder("shop.example", "tok-5").GetLocalizationExtensionsValue(new long[] { 21, 22 });
+
+                var order = Assert.Single(found);
+                Assert.Equal("22", order.OrderId);
+                Assert.Equal("123", order.value);
             }
         }
     }
