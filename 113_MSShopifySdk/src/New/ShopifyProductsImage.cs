@@ -14,9 +14,9 @@ namespace MS.Shopify.Sdk.New
 
         public ProductImageRes GetProductsImage(long productId, ProductImageReq data)
         {
-            // The query string is built from data's fields and appended after "images.json? ";
-            // that literal includes a space after the question mark.
-            var url = $"{_storeApiUrl}products/{productId}/images.json? " + QueryParameterFormatting(data);
+            // The query string is built from data's fields and appended after "images.json?";
+            // that literal has no space after the question mark.
+            var url = $"{_storeApiUrl}products/{productId}/images.json?" + QueryParameterFormatting(data);
             return Get<ProductImageRes>(url);
         }
     }
