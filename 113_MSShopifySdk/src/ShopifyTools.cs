@@ -354,9 +354,9 @@ namespace MS.Shopify.Sdk
         {
             string RequestUrl = string.Format("{0}/admin/api/{1}/products/{2}/variants.json", StoreDomainUrl, ApiVersion, productId);
             var postContent = JsonConvert.SerializeObject(data);
-            // The request model cannot use namespace as a property name, so it serializes as
-            // namespace2 and is renamed in the JSON text; every occurrence of "namespace2" in the
-            // body is replaced, including any inside values.
+            // The request model cannot use namespace as a property name; Metafields already
+            // writes namespace2 as "namespace", and any "namespace2" left in the body is replaced,
+            // including any inside values.
             return JsonConvert.DeserializeObject<CreateProductVariantResponse>(Http.DownloadPost(RequestUrl, postContent?.Replace("namespace2", "namespace")));
         }
 

@@ -12,7 +12,7 @@ namespace MS.Shopify.Sdk.Request
 
 	/// <summary>
 	/// A metafield is matched by namespace plus key: an existing pair is updated, a new pair is
-	/// created. The property here is named namespace2, and that name is what gets serialized.
+	/// created. The property here is named namespace2, and it is serialized as "namespace".
 	/// </summary>
 	public class Metafields
     {
@@ -31,6 +31,7 @@ namespace MS.Shopify.Sdk.Request
 		/// <summary>
 		/// 自定义属性的命名空间（最多包含 20 个字符）（根据namespace，key来替换，编辑，修改，新增）---专属子字段（可选）需保持唯一，存在的话则更新，不存在则创建
 		/// </summary>
+		[JsonProperty("namespace")]
 		public string namespace2 { get; set; }
 	}
 }
