@@ -11,7 +11,7 @@ namespace MS.Shopify.Sdk
     {
         /// <summary>
         /// This cache holds each shop's credential JSON by id for the life of the process; it is
-        /// never cleared and has no lock.
+        /// never cleared; GetInfo reads and writes it under a lock on itself.
         /// </summary>
         public static Dictionary<long, string> dics = new Dictionary<long, string>();
 
@@ -57,9 +57,12 @@ namespace MS.Shopify.Sdk
         {
             // A cached shop skips the member-service call, so credentials updated there are not
             // seen until restart.
-            if (dics.ContainsKey(id))
+            string cached;
+            bool found;
+            lock (dics) { found = dics.TryGetValue(id, out cached); }
+            if (found)
             {
-                var data = JsonConvert.DeserializeObject<ShopifyShopDAL>(dics[id]);
+                var data = JsonConvert.DeserializeObject<ShopifyShopDAL>(cached);
                 StoreDomain = data.DomainUrl;
                 AccessToken = data.Token;
             }
@@ -85,8 +88,8 @@ namespace MS.Shopify.Sdk
                                 StoreDomain = data.DomainUrl;
                                 AccessToken = data.Token;
                             }
-                            // Dictionary.Add throws if two threads fetch the same id at once.
-                            dics.Add(id, result.Data?.AccessToken);
+                            // The entry is stored under a lock; a later fetch of the same id overwrites it.
+                            lock (dics) { dics[id] = result.Data?.AccessToken; }
                         }
                     }
                 }
