@@ -134,7 +134,7 @@ namespace MS.Shopify.Sdk
             TimeZoneInfo TzInfo = TimeZoneInfo.FindSystemTimeZoneById("Atlantic Standard Time");
             // The local time is converted to Atlantic time and written with its offset ("o"
             // format), so the server sees the correct moment.
-            DateTime AST2 = TimeZoneInfo.ConvertTime(date.Value, TimeZoneInfo.Local, TzInfo);
+            DateTimeOffset AST2 = TimeZoneInfo.ConvertTime(new DateTimeOffset(date.Value), TzInfo);
             return "&" + filed + "=" + AST2.ToString("o");
         }
     }
