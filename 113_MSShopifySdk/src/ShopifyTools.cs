@@ -97,13 +97,13 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         public bool ConfirmShopAuthorize(string authorizationCode,string nonce)
         {
-            // The signed message puts RedirectUri in the shop field and takes one timestamp, while
+            // The signed message puts StoreDomain in the shop field and takes one timestamp, while
             // the URL below takes a second timestamp; if the two calls fall in different seconds,
             // the signed timestamp and the sent timestamp differ.
             string message = Common.GetAuthorization(string.Format("code={0}&shop={1}&state={2}&timestamp={3}", new object[]
 			{
 				authorizationCode,
-				RedirectUri,
+				StoreDomain,
 				nonce,
 				Common.GetDateTimeStampUnix()
             }));
@@ -202,8 +202,7 @@ namespace MS.Shopify.Sdk
                 url += "?";
                 if (!string.IsNullOrWhiteSpace(data.ids))
                 {
-                    // Values are appended without URL encoding, so a title or vendor containing &
-                    // or spaces alters the query.
+                    // Text filters are URL encoded; ids and limit are appended as given.
                     url += "&ids=" + data.ids;
                 }
                 if (data.limit>0)
@@ -212,15 +211,15 @@ namespace MS.Shopify.Sdk
                 }
                 if (!string.IsNullOrWhiteSpace(data.product_type))
                 {
-                    url += "&product_type=" + data.product_type;
+                    url += "&product_type=" + Uri.EscapeDataString(data.product_type);
                 }
                 if (!string.IsNullOrWhiteSpace(data.title))
                 {
-                    url += "&title=" + data.title;
+                    url += "&title=" + Uri.EscapeDataString(data.title);
                 }
                 if (!string.IsNullOrWhiteSpace(data.vendor))
                 {
-                    url += "&vendor=" + data.vendor;
+                    url += "&vendor=" + Uri.EscapeDataString(data.vendor);
                 }
                 string responseHeaders;
 
