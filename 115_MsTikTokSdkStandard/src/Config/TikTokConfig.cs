@@ -88,7 +88,8 @@ namespace Ms.TikTok.Sdk.Standard.Config
         {
             AppKey = ConfigurationManager.AppSettings["TikTok:AppKey"];
             AppSecret = ConfigurationManager.AppSettings["TikTok:AppSecret"];
-            // RedirectUrl is never read from settings here, so this default always applies.
+            RedirectUrl = ConfigurationManager.AppSettings["TikTok:RedirectUrl"];
+            // This default applies only when RedirectUrl is not set in settings.
             if (string.IsNullOrWhiteSpace(RedirectUrl)) RedirectUrl = "https://erp.example/static/platform/auth/tiktok.html";
             if (string.IsNullOrWhiteSpace(AppKey)) AppKey = "YOUR_APP_KEY";
             if (string.IsNullOrWhiteSpace(AppSecret)) AppSecret = "YOUR_APP_SECRET";
