@@ -9,8 +9,8 @@ namespace Ms.TikTok.Sdk.Standard.Model.Response.GlobalProduct
     public class CreateGlobalProductRes
 	{        
 		    /// <summary>
-		    /// Held as long here, while the SKU id below is int; values beyond the int range fail
-		    /// there.
+		    /// Held as long here, as is the SKU id below, so values beyond the int range are
+		    /// kept.
 		    /// </summary>
 		    [JsonProperty("global_product_id")]
             public long GlobalProductId { get; set; }
@@ -39,7 +39,7 @@ namespace Ms.TikTok.Sdk.Standard.Model.Response.GlobalProduct
     public class CreateSkusItemRes
 	{        
 		    [JsonProperty("global_sku_id")]
-            public int GlobalSkuId { get; set; }
+            public long GlobalSkuId { get; set; }
     
 		    [JsonProperty("sales_attributes")]
             public List<SalesAttributesItem> SalesAttributes { get; set; }
