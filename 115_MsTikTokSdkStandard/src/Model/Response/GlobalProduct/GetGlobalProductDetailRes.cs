@@ -64,10 +64,10 @@ namespace Ms.TikTok.Sdk.Standard.Model.Response.GlobalProduct
             public List<SkuItemDetail> Skus { get; set; }
     
 		    /// <summary>
-		    /// The JSON key read here is "iwarranty_periodd", so a reply using another key leaves
+		    /// The JSON key read here is "warranty_period", so a reply using another key leaves
 		    /// this null.
 		    /// </summary>
-		    [JsonProperty("iwarranty_periodd")]
+		    [JsonProperty("warranty_period")]
             public WarrantyPeriodEnum?   WarrantyPeriod { get; set; }
     
 		    [JsonProperty("warranty_policy")]
