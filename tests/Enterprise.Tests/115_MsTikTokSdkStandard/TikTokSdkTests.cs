@@ -130,5 +130,17 @@ namespace Enterprise.Tests.TikTokSdk
                 Assert.Equal("http://doc.example/label.pdf", doc.Data.DocUrl);
             }
         }
+
+        [Fact]
+        public void Shipping_info_keeps_the_tracking_list_it_is_sent()
+        {
+            using (var server = new LocalServer(Port, r => LocalServer.Json("{\"code\":0,\"data\":{\"tracking_info_list\":[{\"tracking_info\":[{\"update_time\":1700000000,\"description\":\"Picked up\"}]}]}}")))
+            {
+                var info = new LogisticsAPI("shop-9", "at-4").GetShippingInfo(new GetShippingInfoReq { OrderId = "o9" });
+
+                Assert.Equal("/api/logistics/ship/get", server.Requests[0].Path);
+                Assert.Equal("Picked up", (string)JArray.Parse(info.Data.TrackingInfoList)[0]["tracking_info"][0]["description"]);
+            }
+        }
     }
 }
