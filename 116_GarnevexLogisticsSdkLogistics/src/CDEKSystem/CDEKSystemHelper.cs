@@ -150,8 +150,16 @@ namespace Garnevex.Logistics.Sdk.Logistics.CDEKSystem
                     using (var sr = new StreamReader(webEx.Response.GetResponseStream()))
                     {
                         // Expects an HTTP error body in JSON with error_description; a non-JSON
-                        // body or a missing field throws again from inside this catch.
-                        error = JObject.Parse(sr.ReadToEnd())["error_description"].Value<string>();
+                        // body or a missing field leaves the raw body as the error text.
+                        var body = sr.ReadToEnd();
+                        try
+                        {
+                            error = JObject.Parse(body)["error_description"].Value<string>();
+                        }
+                        catch (Exception)
+                        {
+                            error = body;
+                        }
                     }
                 }
 
