@@ -156,7 +156,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.DBang
                 pieces = 1,
                 reprint = 0,
                 package_type = CompanyInfoConfig.TryGetValue(data.ConfigInfo, "PackageType"),
-                reference_no = orderInfo.IossNumber,
+                reference_no = orderInfo.PackageNumber,
                 sender =
                 new
                 {
