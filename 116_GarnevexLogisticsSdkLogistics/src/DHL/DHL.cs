@@ -64,12 +64,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.DHL
         /// <returns></returns>
         public override IResponseRefreshAuthResult RefreshAuth()
         {
-            // Success is always reported even if Auth failed; then ResultData carries whatever the
-            // failed result holds.
+            // Success and the error text follow the Auth outcome; ResultData carries whatever the
+            // Auth result holds.
             var authRes = Auth();
             return new ResponseRefreshAuthResult()
             {
-                IsSuccess = true,
+                IsSuccess = authRes.IsSuccess,
+                ErrorMessages = authRes.ErrorMessages,
                 ResultData = authRes.ResultData
             };
         }
