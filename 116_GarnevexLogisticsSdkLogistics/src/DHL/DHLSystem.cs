@@ -33,8 +33,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.DHL
             // expected to leave it out.
             string Url = service.VerifyUri + string.Format("?clientId={0}==&password={1}&returnFormat=json", accountCompanyId, accountPassWord);
             string tokenResult = Encoding.UTF8.GetString(Common.Common.HTTP.RequestLogisticsInfo.HttpWebClient(Url, null));
-            // The full URL, password included, is passed to the log together with the response.
-            CompanyInfoHelper.LogAsyncObjData(null, Url, tokenResult);
+            // The URL is passed to the log with the password masked, together with the response.
+            CompanyInfoHelper.LogAsyncObjData(null, service.VerifyUri + string.Format("?clientId={0}==&password=******&returnFormat=json", accountCompanyId), tokenResult);
             // If the body is not JSON or has no accessTokenResponse object, the parse or the next
             // access throws. That exception reaches the caller as it is.
             var jobj = JObject.Parse(tokenResult).Value<JObject>("accessTokenResponse");
@@ -102,8 +102,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.DHL
                 {
                     content_indicator = ContentIndicator,
                     country_of_origin = orderInfo.CountryCode,
-                    description_cn = item.TradeNameEn,
-                    description_en = item.TradeNameCn,
+                    description_cn = item.TradeNameCn,
+                    description_en = item.TradeNameEn,
                     description_local_language = item.TradeNameEn,
                     net_weight = (int)item.DeclareWeight,
                     net_weight_unit = "G",
