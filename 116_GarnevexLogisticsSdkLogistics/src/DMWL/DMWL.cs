@@ -275,10 +275,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.DMWL
             string appSecret = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "appSecret");
             var timestamp = DataConvert.GetTimeStamp();//时间戳
 
-            // Every whitespace character is stripped before both signing and sending, so the
-            // signed text and the sent body are identical; this also removes spaces inside JSON
-            // string values such as addresses.
-            string content = System.Text.RegularExpressions.Regex.Replace(body, @"\s", "");//过滤掉正文所有的换行符
+            // Line breaks are stripped before both signing and sending, so the signed text and
+            // the sent body are identical; spaces inside JSON string values are kept.
+            string content = System.Text.RegularExpressions.Regex.Replace(body, @"[\r\n]", "");//过滤掉正文所有的换行符
 
             // The signature is the lowercase MD5 of the sorted query-style header fields followed
             // directly by the body and the secret, so any header change must also change this
