@@ -119,9 +119,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
                     // The reply has already been parsed above, so an empty reply throws there
                     // before this check runs. A missing data or trackNo throws as well, and the
                     // catch reports it with the 【异常】 prefix.
-                    if (!string.IsNullOrWhiteSpace(data))
+                    string trackingNo = m1["data"]["trackNo"].ToString();
+                    if (!string.IsNullOrWhiteSpace(trackingNo))
                     {
-                        string trackingNo = m1["data"]["trackNo"].ToString();
                         res.TrackingNo = trackingNo;
                         res.IsSuccess = true;
                         return res;
