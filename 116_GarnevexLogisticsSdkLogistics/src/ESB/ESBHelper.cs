@@ -385,9 +385,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.ESB
             data.PrintDatas.ForEach(t =>
             {
 
-                // Each entry's PrintNos collection is added whole, so order_num serializes as an
-                // array of arrays.
-                jsons.order_num.Add(t.PrintNos);
+                // Each number in the entry's PrintNos is added on its own, so order_num serializes
+                // as a flat array.
+                foreach (var printNo in t.PrintNos)
+                {
+                    jsons.order_num.Add(printNo);
+                }
 
             });
 
