@@ -93,7 +93,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.EcExpress
                             responseResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode)
                             {
                                 ErrorMessages = "接口未知异常！",
-                                IsSuccess = true
+                                IsSuccess = false
 
                             };
                         }
