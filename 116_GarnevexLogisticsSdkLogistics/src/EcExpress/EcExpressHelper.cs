@@ -97,7 +97,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.EcExpress
                 CreateXmlElement(writer, "shipperName", requestSubLogisticsData.OrderInfo.SenderAddress.Name);
                 CreateXmlElement(writer, "shipperAddress", requestSubLogisticsData.OrderInfo.SenderAddress.FullAddress);
                 CreateXmlElement(writer, "shipperTel", requestSubLogisticsData.OrderInfo.SenderAddress.Tel);
-                CreateXmlElement(writer, "shipperProvince", requestSubLogisticsData.OrderInfo.SenderAddress.Phone);
+                CreateXmlElement(writer, "shipperProvince", requestSubLogisticsData.OrderInfo.SenderAddress.Province);
                 CreateXmlElement(writer, "shipperCity", requestSubLogisticsData.OrderInfo.SenderAddress.City);
                 CreateXmlElement(writer, "ctName", requestSubLogisticsData.OrderInfo.CountryEn);
                 CreateXmlElement(writer, "consigneeAddress_state", requestSubLogisticsData.OrderInfo.Province);
