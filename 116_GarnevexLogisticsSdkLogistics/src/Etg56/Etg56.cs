@@ -120,6 +120,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.Etg56
                 Etg56Helper.returnObject[] ForecastReturnObject = client.forecastByRefNoService(
                 CompanyInfoConfig.TryGetValue(_logisticsAuthInfo.AuthInfo, "CustomerId"), CompanyInfoConfig.TryGetValue(_logisticsAuthInfo.AuthInfo, "Password"),
                 new string[] { requestSubLogisticsData.OrderInfo.PackageNumber });
+                if (ForecastReturnObject == null || ForecastReturnObject.Length == 0)
+                {
+                    var forecastResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode);
+                    forecastResult.ErrorMessages = "请求异常,请重试或联系货代!";
+                    forecastResult.IsSuccess = false;
+                    return forecastResult;
+                }
                 // Only the first result is read, because exactly one reference number was sent.
                 if (ForecastReturnObject[0].success == true)
                 {
