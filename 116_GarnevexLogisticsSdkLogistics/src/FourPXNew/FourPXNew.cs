@@ -14,14 +14,18 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
     class FourPXNew : LogisticsProviderBase
     {
         readonly ILogisticsCompanyInfo _companyInfo;
+        static readonly object CompanyInfoLock = new object();
 
         public FourPXNew(Properties.ILogisticsAuthInfo logisticsAuthInfo)
             : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            // This sets a static on FourPXNewSystem, so each construction overwrites the company
-            // info seen by every other instance.
-            FourPXNewSystem.CompanyInfo = _companyInfo;
+            // This sets a static on FourPXNewSystem, so calls that rely on it set it again under a
+            // shared lock before running.
+            lock (CompanyInfoLock)
+            {
+                FourPXNewSystem.CompanyInfo = _companyInfo;
+            }
         }
 
         public override IResponseAuthResult Auth()
@@ -51,7 +55,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             {
                 throw new RequestParamException("SubData_NULL", "请求数据不能为空!");
             }
-            return FourPXNewSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            lock (CompanyInfoLock)
+            {
+                FourPXNewSystem.CompanyInfo = _companyInfo;
+                return FourPXNewSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            }
         }
 
         public override IResponseRefreshResult RefreshLogisticsNo(IRequestRefreshData requestRefreshData)
@@ -65,7 +73,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             {
                 throw new RequestParamException("RefreshNo_NULL", "刷新单号不能为空!");
             }
-            return FourPXNewSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            lock (CompanyInfoLock)
+            {
+                FourPXNewSystem.CompanyInfo = _companyInfo;
+                return FourPXNewSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            }
         }
 
         public override IResponsePrintResult Print(IRequestPrintData requestPrintData)
@@ -79,7 +91,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             {
                 throw new RequestParamException("PrintNo_Null", "打印单号不能为空!");
             }
-            return FourPXNewSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            lock (CompanyInfoLock)
+            {
+                FourPXNewSystem.CompanyInfo = _companyInfo;
+                return FourPXNewSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            }
         }
 
         public override List<JsonChannel> GetLogisticsChannels()
