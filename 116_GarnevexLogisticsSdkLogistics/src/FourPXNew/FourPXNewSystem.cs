@@ -373,6 +373,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             {
                 // Only WebException is caught; other failures, such as a missing field in a
                 // success body, propagate to the caller.
+                if (ex.Response == null)
+                    return new ResponseAuthResult() { IsSuccess = false, ErrorMessages = ex.Message };
                 using (var reader = new StreamReader(ex.Response.GetResponseStream()))
                 {
                     string responseData = reader.ReadToEnd();
@@ -438,6 +440,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             }
             catch (System.Net.WebException ex)
             {
+                if (ex.Response == null)
+                    return new Garnevex.Logistics.Sdk.Common.Model.ResponseData.ResponseRefreshAuthResult() { IsSuccess = false, ErrorMessages = ex.Message };
                 using (var reader = new StreamReader(ex.Response.GetResponseStream()))
                 {
                     string responseData = reader.ReadToEnd();
