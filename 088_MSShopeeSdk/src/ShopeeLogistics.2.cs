@@ -149,8 +149,12 @@ namespace MS.Shopee.Sdk
                 while (count-- > 0)
                 {
                     var orderInfo = shopeeOrder.GetOrderDetails(ordernoList);
-                    // Assumes the detail call returns the order at index 0; an empty orders array
-                    // throws here.
+                    // The detail call names a single order, so only index 0 is read; a reply with
+                    // no orders ends the lookups and the result goes back without a number.
+                    if (orderInfo.orders == null || orderInfo.orders.Length == 0)
+                    {
+                        break;
+                    }
                     if (!string.IsNullOrWhiteSpace(orderInfo.orders[0].tracking_no))
                     {
                         result.tracking_number = orderInfo.orders[0].tracking_no;

@@ -197,6 +197,22 @@ namespace Enterprise.Tests.MSShopeeSdk
         }
 
         [Fact]
+        public void LogisticsInit_ReturnsTheReplyWhenTheOrderDetailsHoldNoOrder()
+        {
+            using (var shopee = new Shopee(new Dictionary<string, string>
+            {
+                ["/api/v1/logistics/init"] = @"{""tracking_number"":"""",""request_id"":""r4""}",
+                ["/api/v1/orders/detail"] = @"{""orders"":[]}"
+            }))
+            {
+                var result = new ShopeeLogistics(7).LogisticsInit(new LogisticsInitRequest { ordersn = "O2", PickupModle = new Pickup { address_id = 5, pickup_time_id = "t1" } });
+
+                Assert.Equal("r4", result.request_id);
+                Assert.Equal("", result.tracking_number);
+            }
+        }
+
+        [Fact]
         public void GenerateFirstMileNumbers_SendsTheDeclareDateAsADay()
         {
             using (var shopee = new Shopee(new Dictionary<string, string> { ["/api/v1/fm_tn/generate"] = @"{""fm_tn_list"":[""FM1"",""FM2""]}" }))
