@@ -193,11 +193,15 @@ namespace MS.Shopee.Sdk2
                     request.AddFile("image", img,string.Format("{0}.jpg",Guid.NewGuid()));
                 }
                 IRestResponse response = client.Execute(request);
+                if (response.ErrorException != null)
+                {
+                    throw new Exception(response.ErrorMessage, response.ErrorException);
+                }
                 result = response.Content;
             }
             catch (WebException ex)
             {
-                result = ex.Message;
+                throw new Exception(ex.Message, ex);
             }
             return JsonConvert.DeserializeObject<T>(result);
         }
