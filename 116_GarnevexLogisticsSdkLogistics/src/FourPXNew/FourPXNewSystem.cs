@@ -339,7 +339,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             try
             {
                 RequestHeadData request = new RequestHeadData { ContentType = "application/x-www-form-urlencoded" };
-                var authUrl = CompanyInfo.Service.VerifyUri;
+                var authUrl = info.Service.VerifyUri;
                 var developer = DeveloperConfig.Create(authUrl);
                 // redirect_uri has to match the callback registered for the app key, so it comes
                 // from the same config as the key.
@@ -408,7 +408,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             try
             {
                 RequestHeadData request = new RequestHeadData { ContentType = "application/x-www-form-urlencoded" };
-                var authUrl = CompanyInfo.Service.VerifyUri;
+                var authUrl = info.Service.VerifyUri;
                 var developer = DeveloperConfig.Create(authUrl);
                 // Uses the same endpoint and key pair as the code exchange; only the grant type
                 // and token field differ.
@@ -580,7 +580,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             var JsonData = new ProductQueryData("1");
             var jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(JsonData);
             var method = "ds.xms.logistics_product.getlist";
-            string responseLabelData = Request(AuthInfo, CompanyInfo.Service.PrintUri, method, jsonData);
+            string responseLabelData = Request(AuthInfo, info.Service.PrintUri, method, jsonData);
             var json = Newtonsoft.Json.Linq.JObject.Parse(responseLabelData);
             var message = json.Value<string>("error_description");
             if (!string.IsNullOrWhiteSpace(message))
