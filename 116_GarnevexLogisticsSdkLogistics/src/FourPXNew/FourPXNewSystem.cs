@@ -123,7 +123,15 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
                         var responsePickupData = reader.ReadToEnd();
                         CompanyInfoHelper.LogAsyncObjData(data, jsonData, responsePickupData);
 
-                        errorMessage = Newtonsoft.Json.Linq.JObject.Parse(responsePickupData)["error_description"].Value<string>();
+                        // A body that is not JSON or lacks the field is kept whole as the error text.
+                        try
+                        {
+                            errorMessage = Newtonsoft.Json.Linq.JObject.Parse(responsePickupData)["error_description"].Value<string>();
+                        }
+                        catch (Exception)
+                        {
+                            errorMessage = responsePickupData;
+                        }
                     }
                 }
 
