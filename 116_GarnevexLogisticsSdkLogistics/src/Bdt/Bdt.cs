@@ -117,13 +117,19 @@ namespace Garnevex.Logistics.Sdk.Logistics.Bdt
             CompanyInfoHelper.LogAsyncObjData(requestSubLogisticsData, parcelcs, returnObjectSubmit);
 
             // Only the first element of each returned array is read, because exactly one parcel is
-            // submitted and one reference number is queried; an empty array from the service would
-            // throw here.
+            // submitted and one reference number is queried; an empty add reply from the service
+            // would throw here, while an empty lookup reply gives a failed result.
             if (returnObjectSubmit[0].success)
             {
                 // 获取跟踪号
                 BdtHelper.returnObject[] returnObjectForecastByRefNoService = service.forecastByRefNoService(_logisticsAuthInfo.AuthInfo.TryGetValue("CustomerId"), _logisticsAuthInfo.AuthInfo.TryGetValue("Password"), new string[] { requestSubLogisticsData.OrderInfo.PackageNumber });
 
+                if (returnObjectForecastByRefNoService == null || returnObjectForecastByRefNoService.Length == 0)
+                {
+                    responseSubResult.ErrorMessages = "请求异常,请重试或联系货代!";
+                    responseSubResult.IsSuccess = false;
+                    return responseSubResult;
+                }
                 if (returnObjectForecastByRefNoService[0].success)
                 {
                     string trackingNo = returnObjectForecastByRefNoService[0].trackingNo;

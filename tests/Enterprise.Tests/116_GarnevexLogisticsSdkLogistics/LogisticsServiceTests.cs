@@ -316,6 +316,31 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
 
 
         [Fact]
+        public void BdtSubmitFailsWhenTheLookupAnswersNoParcel()
+        {
+            using (var server = LocalServer.InTurn(18616,
+                ParcelAnswer("addParcelService", "<return><success>true</success><errorCode>0</errorCode></return>"),
+                ParcelAnswer("forecastByRefNoService", "")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.Bdt,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CustomerId", ConfigValue = "U9" }, new ConfigInfo { Identity = "Password", ConfigValue = "W9" } }
+                });
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH9",
+                    CompanyCode = LogisticsCompanyEnum.Bdt,
+                    OrderInfo = new OrderInfo { PackageNumber = "P9", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S9", Quantity = 1 } } }
+                });
+
+                Assert.Contains("forecastByRefNoService", server.Received(2).Body);
+                Assert.False(result.IsSuccess);
+                Assert.Equal("请求异常,请重试或联系货代!", result.ErrorMessages);
+            }
+        }
+
+        [Fact]
         public void BdtListsShipTypesAndRefusesUnknownAccount()
         {
             using (var server = LocalServer.InTurn(18616,
