@@ -15,13 +15,17 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
         /// 物流接口公司信息
         /// </summary>
         private readonly ILogisticsCompanyInfo _companyInfo;
+        static readonly object CompanyInfoLock = new object();
 
         public NueMen(ILogisticsAuthInfo logisticsAuthInfo) : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            // This is a static assignment, so the most recently constructed NueMen instance sets
-            // the company info used by every NueMenSystem call.
-            NueMenSystem.CompanyInfo = _companyInfo;
+            // NueMenSystem holds the company info in a static shared by every carrier on this
+            // system, so each call sets it again under a shared lock before running.
+            lock (CompanyInfoLock)
+            {
+                NueMenSystem.CompanyInfo = _companyInfo;
+            }
         }
 
         public override IResponseSubResult SubMit(Common.Common.IRequestSubData requestSubLogisticsData)
@@ -32,7 +36,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
             {
                 throw new RequestParamException("SubData_NULL", "请求数据不能为空!");
             }
-            return NueMenSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            lock (CompanyInfoLock)
+            {
+                NueMenSystem.CompanyInfo = _companyInfo;
+                return NueMenSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            }
         }
 
         public override Common.Common.IResponseSubResult LogisticsForecast(IRequestSubData requestSubLogisticsData)
@@ -47,7 +55,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
                 throw new RequestParamException("TrackingNoa_NullOrEmpty", "运单号不能为空!");
             }
 
-            return NueMenSystem.LogisticsForecast(LogisticsAuthInfo, requestSubLogisticsData);
+            lock (CompanyInfoLock)
+            {
+                NueMenSystem.CompanyInfo = _companyInfo;
+                return NueMenSystem.LogisticsForecast(LogisticsAuthInfo, requestSubLogisticsData);
+            }
         }
 
         public override IResponseRefreshResult RefreshLogisticsNo(IRequestRefreshData requestRefreshData)
@@ -62,7 +74,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
             {
                 throw new RequestParamException("RefreshNo_NULL", "刷新单号不能为空!");
             }
-            return NueMenSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            lock (CompanyInfoLock)
+            {
+                NueMenSystem.CompanyInfo = _companyInfo;
+                return NueMenSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            }
         }
 
         public override Common.Common.IResponsePrintResult Print(Common.Common.IRequestPrintData requestPrintData)
@@ -95,12 +111,20 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
 
             }
 
-            return NueMenSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            lock (CompanyInfoLock)
+            {
+                NueMenSystem.CompanyInfo = _companyInfo;
+                return NueMenSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            }
         }
 
         public override List<JsonChannel> GetLogisticsChannels()
         {
-            return NueMenSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            lock (CompanyInfoLock)
+            {
+                NueMenSystem.CompanyInfo = _companyInfo;
+                return NueMenSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            }
         }
     }
 }
