@@ -14,17 +14,25 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
     internal class SuDi : LogisticsProviderBase
     {
         private readonly ILogisticsCompanyInfo _companyInfo;
+        static readonly object CompanyInfoLock = new object();
         public SuDi(ILogisticsAuthInfo logisticsAuthInfo) : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            // The static CompanyInfo is overwritten by each new instance, so all SuDi instances
-            // use the most recently constructed company info.
-            SuDiSystem.CompanyInfo = _companyInfo;
+            // SuDiSystem holds the company info in a static shared by every SuDi instance, so
+            // each call sets it again under a shared lock before running.
+            lock (CompanyInfoLock)
+            {
+                SuDiSystem.CompanyInfo = _companyInfo;
+            }
         }
 
         public override IResponseSubResult SubMit(IRequestSubData requestSubLogisticsData)
         {
-            return SuDiSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            lock (CompanyInfoLock)
+            {
+                SuDiSystem.CompanyInfo = _companyInfo;
+                return SuDiSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            }
         }
 
         public override IResponseRefreshResult RefreshLogisticsNo(IRequestRefreshData requestRefreshData)
@@ -35,12 +43,20 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
                 throw new RequestParamException("SubData_NULL", "请求数据不能为空!");
             if (string.IsNullOrWhiteSpace(requestRefreshData.RefreshNo))
                 throw new RequestParamException("RefreshNo_NULL", "刷新单号不能为空!");
-            return SuDiSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            lock (CompanyInfoLock)
+            {
+                SuDiSystem.CompanyInfo = _companyInfo;
+                return SuDiSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            }
         }
 
         public override IResponsePrintResult Print(IRequestPrintData requestPrintData)
         {
-            return SuDiSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            lock (CompanyInfoLock)
+            {
+                SuDiSystem.CompanyInfo = _companyInfo;
+                return SuDiSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            }
         }
 
         /// <summary>
@@ -49,7 +65,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
         /// <returns></returns>
         public override List<JsonChannel> GetLogisticsChannels()
         {
-            return SuDiSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            lock (CompanyInfoLock)
+            {
+                SuDiSystem.CompanyInfo = _companyInfo;
+                return SuDiSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            }
         }
     }
 }
