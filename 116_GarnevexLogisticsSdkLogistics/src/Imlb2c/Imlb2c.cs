@@ -12,13 +12,17 @@ namespace Garnevex.Logistics.Sdk.Logistics.Imlb2c
     class Imlb2c : LogisticsProviderBase
     {
         private readonly ILogisticsCompanyInfo _companyInfo;
+        static readonly object CompanyInfoLock = new object();
 
         public Imlb2c(Properties.ILogisticsAuthInfo logisticsAuthInfo) : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            // This is stored in a static member, so the last constructed instance decides the
-            // company info that Imlb2cSystem uses for all instances.
-            Imlb2cSystem.CompanyInfo = _companyInfo;
+            // This is stored in a static member shared by all instances, so each call sets it
+            // again under a shared lock before running.
+            lock (CompanyInfoLock)
+            {
+                Imlb2cSystem.CompanyInfo = _companyInfo;
+            }
         }
 
         public override IResponseSubResult SubMit(IRequestSubData requestSubLogisticsData)
@@ -27,7 +31,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.Imlb2c
             // "request data cannot be empty" error.
             if (requestSubLogisticsData?.OrderInfo == null)
                 throw new RequestParamException("SubData_NULL", "请求数据不能为空!");
-            return Imlb2cSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            lock (CompanyInfoLock)
+            {
+                Imlb2cSystem.CompanyInfo = _companyInfo;
+                return Imlb2cSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            }
         }
 
         public override IResponseRefreshResult RefreshLogisticsNo(IRequestRefreshData requestRefreshData)
@@ -37,13 +45,21 @@ namespace Garnevex.Logistics.Sdk.Logistics.Imlb2c
             // A whitespace-only refresh number is rejected before any call to the helper.
             if (string.IsNullOrWhiteSpace(requestRefreshData.RefreshNo))
                 throw new RequestParamException("RefreshNo_NULL", "刷新单号不能为空!");
-            return Imlb2cSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            lock (CompanyInfoLock)
+            {
+                Imlb2cSystem.CompanyInfo = _companyInfo;
+                return Imlb2cSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            }
         }
 
 
         public override System.Collections.Generic.List<Model.JsonChannel> GetLogisticsChannels()
         {
-            return Imlb2cSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            lock (CompanyInfoLock)
+            {
+                Imlb2cSystem.CompanyInfo = _companyInfo;
+                return Imlb2cSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            }
         }
 
     }
