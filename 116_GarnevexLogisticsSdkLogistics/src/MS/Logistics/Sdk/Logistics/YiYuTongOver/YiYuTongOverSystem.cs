@@ -22,6 +22,11 @@ namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
         /// otherwise the Service and Code lookups fail.
         /// </summary>
         public static ILogisticsCompanyInfo CompanyInfo;
+        /// <summary>
+        /// Held by the providers while they set CompanyInfo and run a call, so one provider's
+        /// company info is not swapped for another's in between.
+        /// </summary>
+        public static readonly object CompanyInfoLock = new object();
         public static IResponseSubResult GetSubmitData(
             ILogisticsAuthInfo AuthInfo, IRequestSubData data)
         {
