@@ -21,9 +21,12 @@ namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
         public YiYuTongOver(ILogisticsAuthInfo logisticsAuthInfo) : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            // The static CompanyInfo is shared by every instance, so the most recently constructed
-            // provider decides which service URIs and company code all calls use.
-            YiYuTongOverSystem.CompanyInfo = _companyInfo;
+            // The static CompanyInfo is shared by every instance, so each call sets it again under
+            // the system's lock before running.
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+            }
         }
 
         public override IResponseSubResult SubMit(IRequestSubData requestSubLogisticsData)
@@ -37,7 +40,11 @@ namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
                 throw new RequestParamException("SubData_NULL", "提交订单数据不能为空!");
             }
             
-            return YiYuTongOverSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            }
         }
 
         public override IResponseRefreshResult RefreshLogisticsNo(IRequestRefreshData requestRefreshData)
@@ -50,7 +57,11 @@ namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
             {
                 throw new RequestParamException("RefreshNo_NULL", "刷新单号不能为空!");
             }
-            return YiYuTongOverSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            }
         }
 
         public override IResponsePrintResult Print(IRequestPrintData requestPrintData)
@@ -65,12 +76,20 @@ namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
             {
                 throw new RequestParamException("PrintNo_Null", "打印单号不能为空!");
             }
-            return YiYuTongOverSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            }
         }
 
         public override List<JsonChannel> GetLogisticsChannels()
         {
-            return YiYuTongOverSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            }
         }
     }
 }
