@@ -20,10 +20,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
         public YiYuTong(ILogisticsAuthInfo logisticsAuthInfo) : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            // YiYuTongOverSystem.CompanyInfo is a static value, so each new instance overwrites it for
-            // every other instance as well; it is set here so the static helpers below can read
-            // this carrier's company info.
-            YiYuTongOverSystem.CompanyInfo = _companyInfo;
+            // YiYuTongOverSystem.CompanyInfo is a static value shared with the YiYuTongOver
+            // carriers, so each call below sets it again under the system's lock before running.
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+            }
         }
 
         #region 提交订单接口（下单接口）
@@ -46,7 +48,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
                 throw new RequestParamException("SubOrderData_NULL", "提交订单数据不能为空!");
             }
 
-            return YiYuTongOverSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            }
         }
         #endregion
 
@@ -69,7 +75,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
                 throw new RequestParamException("RefreshNo_NULL", "刷新单号不能为空!");
             }
 
-            return YiYuTongOverSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            }
         }
         #endregion
 
@@ -92,7 +102,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
                 throw new RequestParamException("PrintNo_Null", "打印单号不能为空!");
             }
 
-            return YiYuTongOverSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.GetPrintResult(LogisticsAuthInfo, requestPrintData);
+            }
         }
         #endregion
 
@@ -116,7 +130,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
                 throw new RequestParamException("TrackingNoa_NullOrEmpty", "运单号不能为空!");
             }
 
-            return YiYuTongOverSystem.LogisticsForecast(LogisticsAuthInfo, requestSubLogisticsData);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.LogisticsForecast(LogisticsAuthInfo, requestSubLogisticsData);
+            }
         }
         #endregion
 
@@ -127,7 +145,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.YiYuTong
         public override System.Collections.Generic.List<JsonChannel> GetLogisticsChannels()
         {
             // No input to check, so this goes straight to the carrier service.
-            return YiYuTongOverSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            lock (YiYuTongOverSystem.CompanyInfoLock)
+            {
+                YiYuTongOverSystem.CompanyInfo = _companyInfo;
+                return YiYuTongOverSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            }
         }
     }
 }
