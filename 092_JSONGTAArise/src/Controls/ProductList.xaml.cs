@@ -373,7 +373,7 @@ namespace JSON.GTA.Arise.Controls
                 gridView.Columns.Insert(Math.Min(4, gridView.Columns.Count), ErrorMessageColumn);
             }
             // A saved column layout is kept on a plain View change; only an explicit refresh or
-            // the default layout rebuilds the columns, and rebuilding clears the insert above.
+            // the default layout rebuilds the columns, and the PublicFail column is restored after.
             if (isRefresh || !_isCustomDislpayColumn)
             {
                 // Clearing and re-adding keeps SelectColumn at index 0 ahead of every configured
@@ -383,6 +383,10 @@ namespace JSON.GTA.Arise.Controls
                 foreach (MultiFonctionGridViewColumn item in GetDisplayColumns())
                 {
                     gridView.Columns.Add(item);
+                }
+                if (View == ProductListView.PublicFail && !gridView.Columns.Contains(ErrorMessageColumn))
+                {
+                    gridView.Columns.Insert(Math.Min(4, gridView.Columns.Count), ErrorMessageColumn);
                 }
             }
         }
