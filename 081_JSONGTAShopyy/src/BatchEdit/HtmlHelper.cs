@@ -76,9 +76,18 @@ namespace JSON.GTA.Shopyy.BatchEdit
                 }
                 else
                 {
-                    // Every element without children is written self-closing, for example
-                    // <div></div> becomes <div/>.
-                    buffer.Append("/>");
+                    // A void element without children is written self-closing; any other, for
+                    // example <div></div>, keeps its end tag.
+                    if (HtmlNode.IsEmptyElement(node.Name))
+                    {
+                        buffer.Append("/>");
+                    }
+                    else
+                    {
+                        buffer.Append("></");
+                        buffer.Append(node.Name);
+                        buffer.Append(">");
+                    }
                 }
             }
             return buffer.ToString();
