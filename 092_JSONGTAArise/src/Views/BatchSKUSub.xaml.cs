@@ -445,9 +445,11 @@ namespace JSON.GTA.Arise.Views
             /// </summary>
             public void InitEditMainSkuData()
             {
-                if (EditMainSkuRecordCategoryId != SelectedCategory.Category.CategoryId)
+                // A category the lookup did not return has no Category; its products' id is used.
+                var categoryId = SelectedCategory.Category?.CategoryId ?? SelectedCategory.ProductSkus[0].Product.CategoryId;
+                if (EditMainSkuRecordCategoryId != categoryId)
                 {
-                    EditMainSkuRecordCategoryId = SelectedCategory.Category.CategoryId;
+                    EditMainSkuRecordCategoryId = categoryId;
                     MainSkuFormat = string.Empty;
                     List<ProductSku> products = SelectedCategory.ProductSkus.ToList();
                     List<ProductSku> productSkus = new List<ProductSku>();
