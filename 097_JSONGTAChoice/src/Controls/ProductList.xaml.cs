@@ -251,7 +251,7 @@ namespace JSON.GTA.Choice.Controls
             }
             else if (listView.SelectedItems.Count == 0 && SelectedLocalId > 0)
             {
-                prductsss(null, EventArgs.Empty);
+                if (prductsss != null) prductsss(null, EventArgs.Empty);
             }
         }
         /// <summary>
