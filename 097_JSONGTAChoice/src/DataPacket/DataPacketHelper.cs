@@ -387,20 +387,17 @@ namespace JSON.GTA.Choice.DataPacket
                                             }
                                             pairs[uri.LocalPath] = fileName;
                                         }
-                                        if (String.IsNullOrWhiteSpace(fileName))
+                                        if (!String.IsNullOrWhiteSpace(fileName))
                                         {
-                                            img = String.Empty;
-                                        }
-                                        else
-                                        {
-                                            img = String.Format(temp, "大图" + prtyValue.AttrId.ToString(), fileName);
+                                            img += String.Format(temp, "大图" + prtyValue.AttrId.ToString(), fileName);
                                         }
                                     }
                                     else
-                                        img = String.Format(temp, "大图" + prtyValue.AttrId.ToString(), prtyValue.CustomImage.ImageUri);
+                                        img += String.Format(temp, "大图" + prtyValue.AttrId.ToString(), prtyValue.CustomImage.ImageUri);
                                 }
                                 if (prtyValue.SkuImages.IsEmptyAndGreaterThanZero())
                                 {
+                                    string setImgs = String.Empty;
                                     foreach (var iteSkuImages in prtyValue.SkuImages)
                                     {
                                         Uri uri = new Uri(iteSkuImages.ImageUri);
@@ -427,22 +424,18 @@ namespace JSON.GTA.Choice.DataPacket
                                                 }
                                                 pairs[uri.LocalPath] = fileName;
                                             }
-                                            if (String.IsNullOrWhiteSpace(fileName))
+                                            if (!String.IsNullOrWhiteSpace(fileName))
                                             {
-                                                imgs = String.Empty;
-                                            }
-                                            else
-                                            {
-                                                imgs = String.Format("{0},{1}", imgs, fileName);
+                                                setImgs = String.Format("{0},{1}", setImgs, fileName);
                                             }
                                         }
                                         else
                                         {
-                                            imgs = String.Format("{0},{1}", imgs, iteSkuImages.ImageUri);
+                                            setImgs = String.Format("{0},{1}", setImgs, iteSkuImages.ImageUri);
                                         }
 
                                     }
-                                    imgs = String.Format(temp, "套图" + prtyValue.AttrId.ToString(), imgs);
+                                    imgs += String.Format(temp, "套图" + prtyValue.AttrId.ToString(), setImgs);
                                 }
 
                             }
@@ -776,24 +769,20 @@ namespace JSON.GTA.Choice.DataPacket
                             if (!string.IsNullOrEmpty(imgValues))
                             {
                                 Regex Remote = new Regex(@"(http|https)://([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?");
-                                if (!Remote.IsMatch(imgValues))
+                                string[] imgUrls = imgValues.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                List<AliProductImage> imgs = new List<AliProductImage>();
+                                foreach (string imgurl in imgUrls)
                                 {
-                                    string[] imgUrls = imgValues.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                                    List<AliProductImage> imgs = new List<AliProductImage>();
-                                    foreach (string imgurl in imgUrls)
+                                    if (Remote.IsMatch(imgurl))
                                     {
-                                        string imgs2 = Path.Combine(path, imgurl);
-                                        if (File.Exists(imgs2))
-                                        {
-                                            imgs.Add(AliProductImage.Create(imgs2));
-                                        }
+                                        imgs.Add(AliProductImage.Create(imgurl));
                                     }
-                                    productSku.SkuImages = imgs.ToArray();
+                                    else if (File.Exists(Path.Combine(path, imgurl)))
+                                    {
+                                        imgs.Add(AliProductImage.Create(Path.Combine(path, imgurl)));
+                                    }
                                 }
-                                else
-                                {
-                                    productSku.CustomImage = AliProductImage.Create(imgValue);
-                                }
+                                productSku.SkuImages = imgs.ToArray();
                             }
 
                             productSkuPropertyList.Add(productSku);
