@@ -569,7 +569,7 @@ namespace JSON.GTA.TikTok.BLL
                         {
                             bool isWater = node.GetAttributeValue("watermark", false);
                             i++;
-                            srcUrl = this.SaveImageFrom(srcUrl, string.Format("DImg{0}_", i), savePath, isDownload, false, waterMark, product.GetMinPrice());
+                            srcUrl = this.SaveImageFrom(srcUrl, string.Format("DImg{0}_", i), savePath, isDownload, isWater, waterMark, product.GetMinPrice());
                             node.SetAttributeValue("src", HttpUtility.HtmlEncode(srcUrl));
                             // The watermark attribute only marks the node during this pass and is
                             // removed once the image is saved.
@@ -1356,10 +1356,12 @@ namespace JSON.GTA.TikTok.BLL
                     }
                     catch (Exception e)
                     {
-                        // Upload failure is reported only through errorList, and ResultUrl keeps
-                        // the original URL. ReleaseProduct throws after all uploads have run, so
-                        // one message lists every failure.
+                        // Upload failure is reported through errorList and IsSuccess, and
+                        // ResultUrl keeps the original URL. ReleaseProduct throws after all
+                        // uploads have run, so one message lists every failure.
                         errorList.Add(imgType.GetDisplayName() + "上传失败：链接：" + imgUrl + ",原因：" + e.Message);
+                        result.IsSuccess = false;
+                        result.ErrorMessage = e.Message;
                     }
                 }
             }
