@@ -473,7 +473,7 @@ namespace JSON.GTA.TikTok.Entity
                 Subject = product.Subject,
                 SourceList = product.SourceList,
                 Warrantyperiod = product.Warrantyperiod,
-                TotalStock = product.SkuInfo.Sum(s => s.StockInfo.Sum(k => k.AvailableStock)),
+                TotalStock = product.SkuInfo?.Sum(s => s.StockInfo.Sum(k => k.AvailableStock)) ?? 0,
                 HasIdentityCode = product.HasIdentityCode,
             };
             // The price range and SKU codes are filled only when this check passes. Otherwise
