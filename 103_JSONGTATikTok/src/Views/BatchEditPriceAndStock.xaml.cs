@@ -429,9 +429,10 @@ namespace JSON.GTA.TikTok.Views
                     {
                         sku.OriginalPrice = price;
                     }
-                    if (flag2)
+                    if (flag2 && sku.StockInfo?.FirstOrDefault() != null)
                     {
-                        // Stock is written to the first StockInfo entry of each SKU only.
+                        // Stock is written to the first StockInfo entry of each SKU only; a SKU
+                        // without one is left as it is.
                         sku.StockInfo.FirstOrDefault().AvailableStock = stock;
                     }
                 }
@@ -470,7 +471,7 @@ namespace JSON.GTA.TikTok.Views
                                 // 20 is passed as (20, Add, 5).
                                 sku.OriginalPrice = CalcHelper.Calc(sku.OriginalPrice.ToDouble(0), this.SelectPriceCalcMode, price, 2).ToDecimal(0);
                             }
-                            if (flag2)
+                            if (flag2 && sku.StockInfo?.FirstOrDefault() != null)
                             {
                                 sku.StockInfo.FirstOrDefault().AvailableStock = CalcHelper.Calc(sku.StockInfo.FirstOrDefault().AvailableStock, this.SelectStockCalcMode, stock);
                             }
@@ -530,7 +531,7 @@ namespace JSON.GTA.TikTok.Views
                         {
                             sku.OriginalPrice = price;
                         }
-                        if (flag2)
+                        if (flag2 && sku.StockInfo?.FirstOrDefault() != null)
                         {
                             sku.StockInfo.FirstOrDefault().AvailableStock = stock;
                         }
