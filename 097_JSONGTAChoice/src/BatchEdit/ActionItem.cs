@@ -208,6 +208,7 @@ namespace JSON.GTA.Choice.BatchEdit
                     processorConvert = new JSON.GTA.Choice.BatchEdit.Processor.ProductAttributeArgument(currentShop);
                     break;
                 case "JSON.GTA.Choice.BatchEdit.Processor.AlterCustomPropertiesProcessor.Info":
+                case "JSON.GTA.Choice.BatchEdit.Processor.AlterCustomPropertiesProcessor+Info":
                     processorConvert = new JSON.GTA.Choice.BatchEdit.Processor.AlterCustomPropertiesProcessor.Info();
                     break;
                 case "JSON.GTA.Choice.BatchEdit.Processor.AddCustomPropertiesProcessor.Info":
