@@ -20,18 +20,22 @@ namespace JSON.GTA.Jumia.BatchEdit
         }
 
         /// <summary>
-        /// The array is rebuilt only when EndIndex is greater than StartIndex; otherwise the
-        /// previous array is kept. Example: 3 to 6 gives {3,4,5,6}.
+        /// The array is rebuilt each time a bound is set; it is empty while EndIndex is below
+        /// StartIndex. Example: 3 to 6 gives {3,4,5,6}.
         /// </summary>
         private void CreateCollection()
         {
-            if (EndIndex > StartIndex)
+            if (EndIndex >= StartIndex)
             {
                 Collection = new int[EndIndex - StartIndex + 1];
                 for (int i = 0; i < Collection.Length; i++)
                 {
                     Collection[i] = StartIndex + i;
                 }
+            }
+            else
+            {
+                Collection = new int[0];
             }
         }
     }
