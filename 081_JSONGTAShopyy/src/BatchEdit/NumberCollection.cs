@@ -32,13 +32,17 @@ namespace GTA.Collect.BatchEdit
         }
         private void CreateCollection()
         {
-            if (EndIndex > StartIndex)
+            if (EndIndex >= StartIndex)
             {
                 Collection = new int[EndIndex - StartIndex + 1];
                 for (int i = 0; i < Collection.Length; i++)
                 {
                     Collection[i] = StartIndex + i;
                 }
+            }
+            else
+            {
+                Collection = new int[0];
             }
         }
     }
