@@ -90,7 +90,10 @@ namespace GTA.Collect.BatchEdit.Processor
                             imageNode.InnerHtml = node.InnerHtml;
                             imageNode.Name = node.Name;
                             imageNode.Id = node.Id;
-                            imageNode.SetAttributeValue("src", node.Attributes["src"].Value);
+                            foreach (var attribute in node.Attributes)
+                            {
+                                imageNode.SetAttributeValue(attribute.Name, attribute.Value);
+                            }
                             linkNode.AppendChild(imageNode);
                             node.ParentNode.ReplaceChild(linkNode, node);
                             linkNode = null;
