@@ -80,7 +80,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             // reuse the placeholder set by the first replace.
                             if (!string.IsNullOrWhiteSpace(m.Groups[2].Value) && !strList.Contains(m.Groups[2].Value))
                             {
-                                oriStr.Contents = oriStr.Contents.Replace(m.Groups[2].Value, @"[@#$%]" + i);
+                                oriStr.Contents = oriStr.Contents.Replace(m.Groups[2].Value, @"[@#$%]" + i + "]");
                                 strList.Add(m.Groups[2].Value);
                                 i ++;
                             }
@@ -107,10 +107,10 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             var ttff = 0;
                             foreach (var strItem in strList)
                             {
-                                // The \b stops placeholder 1 from matching the start of
+                                // The closing bracket stops placeholder 1 from matching the start of
                                 // placeholder 10. Placeholders are restored in the order they were
                                 // made.
-                                var rxtmj = new Regex(@"\[@#\$%\]"+ttff+@"\b");
+                                var rxtmj = new Regex(@"\[@#\$%\]"+ttff+@"\]");
                                 oriStr.Contents = rxtmj.Replace(oriStr.Contents, strItem);
                                 ttff ++;
                             }
@@ -126,11 +126,11 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                     foreach (var oriStr in value)
                     {
                         // Entries that are not HTML descriptions are skipped in both modes.
-                        if (oriStr is ProductDetailNewForHtml)
+                        if (oriStr is ProductDetailNewForHtml && (oriStr as ProductDetailNewForHtml).Contents != null)
                         {
                             (oriStr as ProductDetailNewForHtml).Contents = Regex.Replace((oriStr as ProductDetailNewForHtml).Contents, "style=\"[^\"]+\"", "",
                                                                                     RegexOptions.IgnoreCase);
-                            (oriStr as ProductDetailNewForHtml).Contents = Regex.Replace((oriStr as ProductDetailNewForHtml).Contents, @"<script[^>] *?>.*?</script>", "",
+                            (oriStr as ProductDetailNewForHtml).Contents = Regex.Replace((oriStr as ProductDetailNewForHtml).Contents, @"<script[^>]*?>.*?</script>", "",
                                                                                          RegexOptions.IgnoreCase | RegexOptions.Singleline);
                         }
                     }
