@@ -67,7 +67,7 @@ namespace JSON.GTA.Shopify.BatchEdit.Processor
                 {
                     // Replaces every occurrence of the source in the whole text, not just in the
                     // tag; duplicate sources are stored only once.
-                    value = value.Replace(match.Groups[2].Value, @"[@#$%]" +index);
+                    value = value.Replace(match.Groups[2].Value, @"[@#$%]" +index + "]");
                     srcs.Add(match.Groups[2].Value);
                     index++;
                 }
@@ -99,9 +99,9 @@ namespace JSON.GTA.Shopify.BatchEdit.Processor
                 var i = 0;
                 foreach (var item in srcs)
                 {
-                    // The word boundary after the index stops placeholder 1 from matching the
+                    // The closing bracket after the index stops placeholder 1 from matching the
                     // start of placeholder 10.
-                    var regi = new Regex(@"\[@#\$%\]" + i+@"\b");
+                    var regi = new Regex(@"\[@#\$%\]" + i+@"\]");
                     value = regi.Replace(value, item);
                     i++;
                 }
