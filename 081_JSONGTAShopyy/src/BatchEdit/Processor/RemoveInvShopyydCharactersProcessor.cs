@@ -43,7 +43,7 @@ namespace GTA.Collect.BatchEdit.Processor
             {
                 if (string.IsNullOrWhiteSpace(img.Groups[2].Value) == false && matchCollection.Contains(img.Groups[2].Value) == false)
                 {
-                    value = value.Replace(img.Groups[2].Value, "[@#$%]" + i);
+                    value = value.Replace(img.Groups[2].Value, "[@#$%]" + i + "]");
                     matchCollection.Add(img.Groups[2].Value);
                     i++;
                 }
@@ -69,7 +69,7 @@ namespace GTA.Collect.BatchEdit.Processor
                 i = 0;
                 foreach (var item in matchCollection)
                 {
-                    Regex imgSrcReg = new Regex(@"\[@#\$%\]" + i + @"\b");
+                    Regex imgSrcReg = new Regex(@"\[@#\$%\]" + i + @"\]");
                     value = imgSrcReg.Replace(value, item);
                     i++;
                 }
