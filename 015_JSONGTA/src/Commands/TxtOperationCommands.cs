@@ -316,7 +316,7 @@ namespace JSON.GTA.Commands
                             // string, not only inside the tag. Index i follows the order of first
                             // appearance. Duplicate src values reuse the placeholder already
                             // assigned to them.
-                            oldStr = oldStr.Replace(word.Groups[2].Value, "[@#$%]" + i);
+                            oldStr = oldStr.Replace(word.Groups[2].Value, "[@#$%]" + i + "]");
                             oldWords.Add(word.Groups[2].Value);
                             i++;
                         }
@@ -345,10 +345,10 @@ namespace JSON.GTA.Commands
                         i = 0;
                         foreach (var item in oldWords)
                         {
-                            // \b makes sure placeholder 1 does not match the first part of
-                            // placeholder 10. Without it, "[@#$%]10" would be restored as item 1
-                            // followed by "0".
-                            var reg2 = new Regex(@"\[@#\$%\]" + i + @"\b");
+                            // The closing bracket makes sure placeholder 1 does not match the
+                            // first part of placeholder 10. Without it, "[@#$%]10]" would be
+                            // restored as item 1 followed by "0]".
+                            var reg2 = new Regex(@"\[@#\$%\]" + i + @"\]");
                             oldStr = reg2.Replace(oldStr, item);
                             i++;
                         }
