@@ -43,6 +43,9 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
         }
         protected override string[] Process(string[] value, int argument)
         {
+            // A product with no images is skipped.
+            if (value == null)
+                return value;
             if (_editType == ProductImageBatchEdit.RemoveImages)
             {
                 // Keeps the first argument images. For example, 3 on five images keeps the first
