@@ -53,6 +53,7 @@ namespace MS.Shopify.Sdk
                         //限制了每秒只能请求2次
                         if (response != null && response.StatusCode == (HttpStatusCode)429 )
                         {
+                            response.Close();
                             Thread.Sleep(500);
                             continue;
                         }
