@@ -39,11 +39,12 @@ namespace MS.Arise.SDK.Api
             return Sumit<T>("GET");
         }
         /// <summary>
-        /// Replaces the request, so parameters added earlier are dropped.
+        /// Replaces the request, so parameters added earlier are dropped; the simplify flag is set again.
         /// </summary>
         public void SetApiMethodName(string apiMethodName)
         {
             _iopRequest = new IopRequest(apiMethodName);
+            _iopRequest.SetSimplify("true");
         }
         private AriseResponse<T> Sumit<T>(string httpMethod)
         {
