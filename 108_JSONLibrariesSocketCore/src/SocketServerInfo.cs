@@ -74,7 +74,7 @@ namespace JSON.Libraries.Socket.Core
             {
                 EndPoint clientPoint = new IPEndPoint(IPAddress.Any, 0);
 
-                byte[] buffer = new byte[1024];
+                byte[] buffer = new byte[65536];
 
                 try
                 {
