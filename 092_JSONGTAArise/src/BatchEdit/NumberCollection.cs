@@ -6,8 +6,8 @@ namespace JSON.GTA.Arise.BatchEdit
     class NumberCollection
     {
         /// <summary>
-        /// Collection is rebuilt each time either bound is set; it stays null until EndIndex is
-        /// greater than StartIndex.
+        /// Collection is rebuilt each time either bound is set; it is empty while EndIndex is
+        /// below StartIndex.
         /// </summary>
         private int _startIndex;
         private int _endIndex;
@@ -29,9 +29,8 @@ namespace JSON.GTA.Arise.BatchEdit
 
         private void CreateCollection()
         {
-            // When EndIndex is not greater than StartIndex, the previous Collection is kept as it
-            // was and not cleared.
-            if (EndIndex > StartIndex)
+            // When EndIndex is below StartIndex, Collection is empty.
+            if (EndIndex >= StartIndex)
             {
                 // 注意：数量从1开始算起，所以个数加1
                 Collection = new int[EndIndex - StartIndex + 1];
@@ -41,6 +40,10 @@ namespace JSON.GTA.Arise.BatchEdit
                 {
                     Collection[i] = StartIndex + i;
                 }
+            }
+            else
+            {
+                Collection = new int[0];
             }
         }
     }
