@@ -94,9 +94,8 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
                         }
                         else
                         {
-                            // A new <a> with a new <img> inside replaces the original node. Only
-                            // the id and src are copied, so other img attributes such as alt,
-                            // width and style are lost.
+                            // A new <a> with a new <img> inside replaces the original node. The
+                            // new img copies the id and all attributes of the original image.
                             HtmlNode hrefNode = new HtmlNode(HtmlNodeType.Element, html, index + 1);
                             HtmlNode imgNode = new HtmlNode(HtmlNodeType.Element, html, index + 2);
                             hrefNode.Name = "a";
@@ -113,7 +112,10 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
                             imgNode.InnerHtml = item.InnerHtml;
                             imgNode.Name = item.Name;
                             imgNode.Id = item.Id;
-                            imgNode.SetAttributeValue("src", item.Attributes["src"].Value);
+                            foreach (var attribute in item.Attributes)
+                            {
+                                imgNode.SetAttributeValue(attribute.Name, attribute.Value);
+                            }
                             hrefNode.AppendChild(imgNode);
                             item.ParentNode.ReplaceChild(hrefNode, item);
                         }
