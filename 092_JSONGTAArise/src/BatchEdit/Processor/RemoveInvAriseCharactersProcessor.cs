@@ -50,7 +50,7 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
                 // the first String.Replace, which changes every occurrence.
                 if (!string.IsNullOrWhiteSpace(match.Groups[2].Value) && !srcs.Contains(match.Groups[2].Value))
                 {
-                    value = value.Replace(match.Groups[2].Value, "[@#$%]" + i);
+                    value = value.Replace(match.Groups[2].Value, "[@#$%]" + i + "]");
                     srcs.Add(match.Groups[2].Value);
                     i++;
                 }
@@ -76,9 +76,9 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
                 i = 0;
                 foreach (string src in srcs)
                 {
-                    // The \b after the index keeps placeholder 1 from matching the front of
+                    // The closing bracket after the index keeps placeholder 1 from matching the front of
                     // placeholder 10, 11 and so on.
-                    Regex regSrc = new Regex(@"\[@#\$%\]" + i + @"\b");
+                    Regex regSrc = new Regex(@"\[@#\$%\]" + i + @"\]");
                     value = regSrc.Replace(value, src);
                     i++;
                 }
