@@ -52,6 +52,11 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
         protected override AriseProduct Process(AriseProduct product, int argument)
         {
             string[] OldImages = product.Images != null ? product.Images.Select(i => i.ImageUri).ToArray() : null;
+            // A product with no images is skipped.
+            if (OldImages == null)
+            {
+                return product;
+            }
             if (_editType == ProductImageBatchEdit.RemoveImages)
             {
                 // A count of zero keeps all images, as VerifyArgument allows 0.
