@@ -503,7 +503,16 @@ namespace JSON.GTA.Arise.Controls
                     // The 5000 ms timeout covers the request and response; the copy loop after it
                     // reads 1 KB at a time until the stream ends.
                     webRequest.Timeout = 5000;
-                    System.IO.Stream input = ((HttpWebResponse)webRequest.GetResponse()).GetResponseStream();
+                    System.IO.Stream input;
+                    try
+                    {
+                        input = ((HttpWebResponse)webRequest.GetResponse()).GetResponseStream();
+                    }
+                    catch (WebException)
+                    {
+                        MessageBoxHelper.ShowMessage("下载失败，请联系客服");
+                        return;
+                    }
                     System.IO.Stream output = new System.IO.FileStream(fileName, FileMode.Create);
                     byte[] bytes = new byte[1024];
                     int n = input.Read(bytes, 0, bytes.Length);
