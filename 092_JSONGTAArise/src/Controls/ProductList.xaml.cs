@@ -294,11 +294,11 @@ namespace JSON.GTA.Arise.Controls
             }
             else if (listView.SelectedItems.Count == 0)
             {
-                // prductsss fires only when the previous single selection had a positive id; it is
-                // raised without a null check, so a subscriber must exist by then.
+                // prductsss fires only when the previous single selection had a positive id, and
+                // only when a handler is attached.
                 if (SelectedLocalId > 0)
                 {
-                    prductsss(null, EventArgs.Empty);
+                    if (prductsss != null) prductsss(null, EventArgs.Empty);
                 }
             }
         }
