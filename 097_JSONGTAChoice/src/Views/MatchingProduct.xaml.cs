@@ -1034,9 +1034,8 @@ namespace JSON.GTA.Choice.Views
             private void DownOneImage(ImageInfo image)
             {
                 // Only WebException is retried, up to 3 times (4 attempts in all); other
-                // exceptions leave at once. The file name is a sum; for example, minute 12 +
-                // millisecond 345 + random 5000 gives "5357.jpg".
-                Random random = new Random();
+                // exceptions leave at once. The file name is a new GUID, so each download gets
+                // its own file.
                 int downTime = 0;
                 while (true)
                 {
@@ -1045,7 +1044,7 @@ namespace JSON.GTA.Choice.Views
 
                         using (WebClient webClient = new WebClient())
                         {
-                            string filepath = Path.Combine(imageTemporaryPath, (DateTime.Now.Minute + DateTime.Now.Millisecond + random.Next(1000, 10000)) + ".jpg");
+                            string filepath = Path.Combine(imageTemporaryPath, Guid.NewGuid().ToString("N") + ".jpg");
                             webClient.DownloadFile(image.ImageUri, filepath);
                             image.ImageUri = filepath;
                             image.IsDownloadSuccess = true;
