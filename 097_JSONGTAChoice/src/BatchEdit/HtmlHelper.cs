@@ -90,9 +90,18 @@ namespace JSON.GTA.Choice.BatchEdit
             }
             else
             {
-                // Any element without children, even an empty div, is written self-closing, for
-                // example <div/>.
-                stb.Append("/>");
+                // A void element without children is written self-closing; any other, even an
+                // empty div, keeps its end tag, for example <div></div>.
+                if (HtmlNode.IsEmptyElement(node.Name))
+                {
+                    stb.Append("/>");
+                }
+                else
+                {
+                    stb.Append("></");
+                    stb.Append(node.Name);
+                    stb.Append(">");
+                }
             }
             return stb.ToString();
         }
