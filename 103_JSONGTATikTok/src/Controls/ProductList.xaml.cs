@@ -267,9 +267,9 @@ namespace JSON.GTA.TikTok.Controls
             }
             else if ((this.listView.SelectedItems.Count == 0) && (this.SelectedLocalId > 0))
             {
-                // This raises prductsss without a null check, and only when an Id above 0 was
+                // This raises prductsss, when a handler is attached, only when an Id above 0 was
                 // selected before. A selection that goes from -1 to empty does not raise it.
-                prductsss(null, EventArgs.Empty);
+                if (prductsss != null) prductsss(null, EventArgs.Empty);
 
             }
         }
