@@ -124,7 +124,8 @@ namespace JSON.GTA.Choice.API
                             {
                                 // The cache is written only when a response object came back. The
                                 // mapping below still receives the response either way.
-                                FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                                using (FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                                {
                                 var buffer = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(response));
                                 // The file is opened with OpenOrCreate and not truncated, so
                                 // setting the length first makes sure no tail of an older, longer
@@ -132,6 +133,7 @@ namespace JSON.GTA.Choice.API
                                 fileStream.SetLength(buffer.Length);
                                 fileStream.Write(buffer, 0, buffer.Length);
                                 fileStream.Flush();
+                                }
                             }
 
 
@@ -286,11 +288,13 @@ namespace JSON.GTA.Choice.API
                 ApiHelper.HandleError(response, CurrentShop);
                 if (response != null)
                 {
-                    FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    using (FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    {
                     var buffer = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(response));
                     fileStream.SetLength(buffer.Length);
                     fileStream.Write(buffer, 0, buffer.Length);
                     fileStream.Flush();
+                    }
                 }
                 return CategoryMapping.Mapping(response, categoryId);
             }
@@ -397,11 +401,13 @@ namespace JSON.GTA.Choice.API
                 ApiHelper.HandleError(response, CurrentShop);
                 if (response != null)
                 {
-                    FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    using (FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    {
                     var buffer = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(response));
                     fileStream.SetLength(buffer.Length);
                     fileStream.Write(buffer, 0, buffer.Length);
                     fileStream.Flush();
+                    }
                 }
                 return CategoryMapping.Mapping(response);
             }
