@@ -30,11 +30,15 @@ namespace JSON.GTA.Arise.API
 
         public static Dictionary<string, string> GetShopAuthrize()
         {
-            // A null response gives a null key, and indexing a Dictionary with a null key throws
-            // ArgumentNullException.
+            // A null response gives a null key, which is reported before use, because a
+            // Dictionary does not accept a null key.
             var r = new MemberTool(string.Empty, false).GetAliAuthrize(AppContext.AccountId + IdPuls);
             var dts = new Dictionary<string, string>();
             var key = r?.Data?.AuthrizeCode;
+            if (key == null)
+            {
+                throw new Exception("获取授权信息失败，请稍后重新操作");
+            }
             dts[key] = r?.Data?.AuthrizeUrl;
             return dts;
         }
