@@ -191,8 +191,12 @@ namespace JSON.GTA.Choice.API
             AuthrizeInfo result = new MemberTool(string.Empty, false).GetAliAuthrize(AppContext.AccountId + IdPuls);
             Dictionary<string, string> dict = new();
             string code = result?.Data?.AuthrizeCode;
-            // The authorization code is the key and the URL the value; a missing code would make
-            // the key null and throw.
+            // The authorization code is the key and the URL the value; a missing code is reported
+            // before use, because a Dictionary does not accept a null key.
+            if (code == null)
+            {
+                throw new System.Exception("获取授权信息失败，请稍后重新操作");
+            }
             dict[code] = result?.Data?.AuthrizeUrl;
             return dict;
         }
