@@ -28,12 +28,14 @@ namespace JSON.GTA.Arise.BLL
         {
             // One cached instance is kept, and it is replaced whenever a different shop is
             // requested, so switching shops discards the previous instance.
-            if (_instances == null || shop.ShopId != _instances._shop.ShopId)
+            var instance = _instances;
+            if (instance == null || shop.ShopId != instance._shop.ShopId)
             {
-                _instances = new MarketingModuleBLL(shop);
+                instance = new MarketingModuleBLL(shop);
+                _instances = instance;
             }
 
-            return _instances;
+            return instance;
         }
         public MarketingModuleBLL(OnlineShop shop) : base(shop)
         {
