@@ -88,14 +88,14 @@ namespace JSON.GTA.Arise.BLL
                         return true;
                     }
                     // In this branch the stored record is kept and only ProductStatus is copied.
-                    // The list entry, however, is still rebuilt from the incoming product.
+                    // The list entry is rebuilt from the stored record.
                     var productDb = this._productDAL.GetOneProduct(productSimply.ProLocalId, MarkBLL.Instance.Items.ToArray());
                     productDb.ProductStatus = product.ProductStatus;
                     this._productDAL.UpdateProduct(productDb);
 
                     this.SaveMappingFile(product);
 
-                    var productSimpp1 = AriseProductSimply.ProductConverSimply(product);
+                    var productSimpp1 = AriseProductSimply.ProductConverSimply(productDb);
                     this.Datas.InsertOrReplaceForThread(productSimpp1, (x, y) => { return x.ProLocalId == y.ProLocalId; });
                     return true;
                 }
