@@ -425,8 +425,8 @@ namespace JSON.GTA.Choice.BLL
         }
 
         /// <summary>
-        /// Removes only Custom-type marks. The out dictionary receives each product's full original
-        /// mark list, including non-custom marks, keyed by ProductId (0 when null).
+        /// Removes only Custom-type marks. The out dictionary receives each product's removed
+        /// marks, without the kept non-custom ones, keyed by ProductId (0 when null).
         /// </summary>
         public bool RemoveAllMark(ChoiceProductSimply[] products, out Dictionary<long, IList<MemberMark>> marks)
         {
@@ -443,7 +443,7 @@ namespace JSON.GTA.Choice.BLL
 
                     if (!marks.ContainsKey(item.ProductId.GetValueOrDefault()))
                     {
-                        marks.Add(item.ProductId.GetValueOrDefault(), new List<MemberMark>(item.Marks));
+                        marks.Add(item.ProductId.GetValueOrDefault(), new List<MemberMark>(item.Marks.Where(tmp => tmp.MType == type)));
                     }
                 }
             }
