@@ -15,6 +15,7 @@ using JSON.GTA.Choice.BatchEdit;
 using JSON.GTA.Choice.BLL;
 using JSON.GTA.Choice.DAL.Impl;
 using JSON.GTA.Choice.Entity;
+using JSON.GTA.Choice.ViewModel;
 using JSON.GTA.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
@@ -209,6 +210,98 @@ namespace Enterprise.Tests.ChoiceJobs
             }
         }
 
+        [Fact]
+        public void Batch_removal_of_invalid_characters_keeps_a_picture_whose_address_begins_with_another_pictures_address()
+        {
+            using (new LocalServer(18015, r => (200, "[]")))
+            {
+                var bll = LoadedBLL();
+                var product = Saved(bll, "lamp");
+                ((ProductDetailNewForHtml)product.DetailSourceList.Single().WebDetail.Single()).Contents = "<p>Warm light灯</p><img src=\"http://img.test/lamp.jpg\"/><img src=\"http://img.test/lamp.jpg_50x50.jpg\"/>";
+                Assert.True(bll.EnsureLocalLatest(product, true, false));
+                var detailModel = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.Detail");
+                var description = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(detailModel, _shop);
+                ((List<Locale>)detailModel.GetProperty("LocaleTypes").GetValue(description)).Add(Locale.en_MY);
+                // 去除无效字符
+                description.SelectedProcessorIndex = 4;
+                var edit = typeof(BatchEditHelper).GetMethod("EditAndSaveData", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                Assert.True((bool)edit.Invoke(new BatchEditHelper(), new object[] { bll, product.ProLocalId, new[] { new ActionItem(description) }, false }));
+
+                var saved = bll.QureyLocalProductById(product.ProLocalId);
+                Assert.Equal("<p>Warm light</p><img src=\"http://img.test/lamp.jpg\"/><img src=\"http://img.test/lamp.jpg_50x50.jpg\"/>",
+                    ((ProductDetailNewForHtml)saved.DetailSourceList.Single(d => d.LocaleType == Locale.en_MY).WebDetail.Single()).Contents);
+            }
+        }
+
+        [Fact]
+        public void A_batch_edit_of_the_title_adds_no_title_entry_to_the_product()
+        {
+            using (new LocalServer(18015, r => (200, "[]")))
+            {
+                var bll = LoadedBLL();
+                var product = Saved(bll, "Desk lamp");
+                var subjectModel = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.Subject");
+                var title = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(subjectModel, true);
+                ((List<Locale>)subjectModel.GetProperty("LocaleTypes").GetValue(title)).Add(Locale.Default);
+                title.SelectedProcessorIndex = 0;
+                title.GetSelectedProcessor().SetArgument("New ");
+                var edit = typeof(BatchEditHelper).GetMethod("EditAndSaveData", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                Assert.True((bool)edit.Invoke(new BatchEditHelper(), new object[] { bll, product.ProLocalId, new[] { new ActionItem(title) }, false }));
+
+                var saved = bll.QureyLocalProductById(product.ProLocalId).SubjectList;
+                Assert.Equal(product.SubjectList.Count, saved.Count);
+                Assert.Equal("New Desk lamp", saved.Single(s => s.Locale == Locale.Default).Subject);
+            }
+        }
+
+        [Fact]
+        public void Batch_removal_of_pictures_passes_over_a_product_with_no_pictures()
+        {
+            var product = new ChoiceProductInfo { Subject = "bare lamp", Images = null };
+            var images = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.Images"), _shop);
+            // 移除 图片, keeping the first picture
+            images.SelectedProcessorIndex = 1;
+
+            new ActionItem(images).Process(product);
+
+            Assert.Null(product.Images);
+        }
+
+        [Fact]
+        public void A_saved_action_that_changes_a_custom_property_by_name_is_rebuilt_with_its_value()
+        {
+            var customs = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.CustomProperties"), true);
+            // 根据属性名修改值, as the batch window adds it and a template stores it
+            var live = new ActionItem(customs);
+            var product = new ChoiceProductInfo { CustomPropertyList = new System.Collections.ObjectModel.ReadOnlyCollection<AliProductCustomProperty>(new[] { new AliProductCustomProperty { Name = "Colour", Value = "Blue" } }) };
+
+            var rebuilt = new ActionItem(customs, "{\"Name\":\"Colour\",\"Value\":\"Red\"}", live.ArgumentName, 0, live.ProcessorTitle, "", _shop, null, null);
+            rebuilt.Process(product);
+
+            Assert.Equal("Red", product.CustomPropertyList.Single().Value);
+        }
+
+        [Fact]
+        public void Batch_replacement_of_a_description_picture_reaches_the_picture_modules()
+        {
+            var detailModel = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.DetailForImage");
+            var description = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(detailModel, _shop);
+            ((List<Locale>)detailModel.GetProperty("LocaleTypes").GetValue(description)).Add(Locale.en_MY);
+            // 替换指定图片: the picture found in the descriptions and the one put in its place
+            description.SelectedProcessorIndex = 3;
+            var argument = description.GetSelectedProcessor().GetArgument();
+            ((System.Collections.ObjectModel.ObservableCollection<DetailImageInfo>)argument.GetType().GetProperty("imageUrls").GetValue(argument)).Add(new DetailImageInfo("http://img.test/old.jpg", 1, 0));
+            ((System.Collections.ObjectModel.ObservableCollection<JSON.GTA.Choice.BatchEdit.Processor.images>)argument.GetType().GetProperty("ReplaceImageUrls").GetValue(argument)).Add(new JSON.GTA.Choice.BatchEdit.Processor.images { Images = "http://img.test/new.jpg" });
+            var picture = new ProductDetailNewForImge { Images = new[] { new MobileDetailForImageItem { ImgUrl = "http://img.test/old.jpg" } } };
+            var product = new ChoiceProductInfo { DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<DeTailLocale>(new[] { new DeTailLocale { LocaleType = Locale.en_MY, MobileDetail = new List<ProductDetailNew> { picture } } }) };
+
+            new ActionItem(description).Process(product);
+
+            Assert.Equal("http://img.test/new.jpg", picture.Images.Single().ImgUrl);
+        }
+
         /// <summary>
         /// Moving products into the shop (ProductImport, which opens WPF windows and does not load here) strips each
         /// description of the source shop's marketing modules through the shop's marketing layer, as here.
@@ -275,6 +368,51 @@ namespace Enterprise.Tests.ChoiceJobs
                 Assert.Equal("台灯 802", saved[1].SubjectList.Single(s => s.Locale == Locale.zh_CN).Subject);
                 Assert.Equal("<p>Sale</p>", ((ProductDetailNewForHtml)saved[0].DetailSourceList.Single(d => d.LocaleType == Locale.en_US).WebDetail.Last()).Contents);
             }
+        }
+
+        /// <summary>
+        /// Moving a captured product into the shop builds its SKUs from the capture mapping (ProductImport.SetProductAttr):
+        /// a value the mapping holds no value entry for still gives a SKU, and the mapped one keeps its captured price.
+        /// </summary>
+        [Fact]
+        public void Moved_skus_keep_a_value_the_mapping_has_no_entry_for()
+        {
+            var mapping = new MappingModel
+            {
+                SourceProductInfo = new CaptureProduct { PriceSkuList = new[] { new SkuPriceProperty { Price = 9.9, StoreCode = "CUP-RED", SkuPropertyList = new[] { new ProductProperty { PropertyValueName = "Red" } } } } },
+                CaptureSkuMappings = new List<CaptureAttrMapping>
+                {
+                    new CaptureAttrMapping { TargeAttrId = 14, CaptureAttrValueMappings = new List<CaptureAttrValueMapping> { new CaptureAttrValueMapping { SourceAttrValueName = "Red", TargeAttrValueId = 29 } } }
+                }
+            };
+
+            var skus = ProductImport.SetSkuPriceInfo(mapping, new List<AliProductSkuProperty> { new AliProductSkuProperty(14, 29), new AliProductSkuProperty(14, 175) });
+
+            Assert.Equal(new[] { "CUP-RED", null }, skus.Select(s => s.SkuCode).ToArray());
+            Assert.Equal(9.9, skus[0].SupplyPrice);
+        }
+
+        /// <summary>
+        /// The category window's tree (its view model, without the window): picking a leaf on level 2 after one on
+        /// level 4 leaves no deeper level of the earlier pick.
+        /// </summary>
+        [Fact]
+        public void A_leaf_picked_higher_up_clears_the_deeper_levels_of_the_earlier_pick()
+        {
+            var deep = new AliProductCategory { ID = 4 };
+            var shallow = new AliProductCategory { ID = 5 };
+            var tree = new[] { new AliProductCategory { ID = 1, ChildCategories = new[]
+            {
+                new AliProductCategory { ID = 2, ChildCategories = new[] { new AliProductCategory { ID = 3, ChildCategories = new[] { deep } } } }, shallow
+            } } };
+            var model = (JSON.GTA.Choice.Views.SelectProductCategoryViewModel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(JSON.GTA.Choice.Views.SelectProductCategoryViewModel));
+
+            model.SetSelectedCategoryById(tree, 4, 0);
+            model.SetSelectedCategoryById(tree, 5, 0);
+
+            Assert.Same(shallow, model.SelectedItem2);
+            Assert.Null(model.SelectedItem3);
+            Assert.Null(model.SelectedItem4);
         }
     }
 }
