@@ -254,7 +254,7 @@ namespace JSON.GTA.Shopee.BLL
 
                     if (!marks.ContainsKey(tmp.ProductId.GetValueOrDefault()))
                     {
-                        marks.Add(tmp.ProductId.GetValueOrDefault(), new List<MemberMark>(tmp.Marks));
+                        marks.Add(tmp.ProductId.GetValueOrDefault(), new List<MemberMark>(tmp.Marks.Where(tmp1 => tmp1.MType == type)));
                     }
                 }
             }
