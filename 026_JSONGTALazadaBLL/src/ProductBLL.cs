@@ -1994,15 +1994,15 @@ namespace JSON.GTA.Lazada.BLL
                 {
                     const MarkType type = MarkType.ManualMark;
                     var list = new List<MemberMark>(item.Marks);
-                    // Only manual marks are removed locally. The server dictionary receives every
-                    // original mark of the product.
+                    // Only manual marks are removed locally. The server dictionary receives the
+                    // product's marks that were removed.
                     if (list.RemoveAll(tmp => tmp.MType == type) > 0)
                     {
                         dict[item.ProLocalId] = list;
                     }
                     //上传服务端时,需要标记
                     if (!marks.ContainsKey(item.ProductId??0))
-                        marks.Add(item.ProductId ?? 0, new List<MemberMark>(item.Marks));
+                        marks.Add(item.ProductId ?? 0, new List<MemberMark>(item.Marks.Where(tmp => tmp.MType == type)));
                 }
             }
             if (_productDAL.SetMark(dict))
