@@ -48,7 +48,7 @@ namespace JSON.GTA.Wish.DAL
             // leaves the previous tree in place.
             this.ExcuteSqlWithTran<bool>((connection, tran) =>
             {
-                connection.Execute(delCmd, tran);
+                connection.Execute(delCmd, null, tran);
                 connection.Execute(cmd, categoryList.ToEntity(), tran);
                 // The top level is inserted in one batch and then each non-empty Child array is
                 // written depth-first, so the whole tree ends up as flat rows linked by ParentId.
