@@ -185,13 +185,15 @@ namespace JSON.GTA.Arise.API
                     {
                         var ali = this.GetProductInfo(proId);
                         if (ali != null)
-                            aliProducts.Add(ali);
+                            lock (aliProducts)
+                                aliProducts.Add(ali);
                         return ali;
                     }
                     catch (Exception ex)
                     {
                         if (detailsEntities != null)
-                            detailsEntities.Add(new FailureDetailsEntity(proId, ex.Message, this.CurrentShop));
+                            lock (aliProducts)
+                                detailsEntities.Add(new FailureDetailsEntity(proId, ex.Message, this.CurrentShop));
                         // Rethrown after recording so the task is still marked as failed.
                         throw ex;
                     }
