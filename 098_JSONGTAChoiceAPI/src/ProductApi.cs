@@ -240,7 +240,10 @@ namespace JSON.GTA.Choice.API
                             // short.
                             if (detailsEntities != null)
                             {
-                                detailsEntities.Add(new FailureDetailsEntity(product.product_id, ex.Message, this.CurrentShop));
+                                lock (choiceProducts)
+                                {
+                                    detailsEntities.Add(new FailureDetailsEntity(product.product_id, ex.Message, this.CurrentShop));
+                                }
                             }
                             // Writing "throw ex" resets the stack trace to this point.
                             throw ex;
