@@ -28,12 +28,14 @@ namespace JSON.GTA.Arise.BLL
         {
             // One cached instance is kept, and it is replaced whenever a different shop is
             // requested, so switching shops discards the previous instance.
-            if (_instances == null || shop.ShopId != _instances._shop.ShopId)
+            var instance = _instances;
+            if (instance == null || shop.ShopId != instance._shop.ShopId)
             {
-                _instances = new MarketingModuleBLL(shop);
+                instance = new MarketingModuleBLL(shop);
+                _instances = instance;
             }
 
-            return _instances;
+            return instance;
         }
         public MarketingModuleBLL(OnlineShop shop) : base(shop)
         {
@@ -96,9 +98,8 @@ namespace JSON.GTA.Arise.BLL
                     var pro = _productAPI.GetProductInfo(marketing.ProductID);
                     if (pro != null)
                     {
-                        // Images?[0] guards only against null; an empty image array still throws
-                        // here.
-                        marketing.ImageUrl = pro.Images?[0].ImageUri;
+                        // A missing or empty image array leaves the image address null.
+                        marketing.ImageUrl = pro.Images?.FirstOrDefault()?.ImageUri;
                         marketing.Price = pro.ProductSkuInfos.Max(o => o.SkuPrice);
                         if (pro.CurrencyCode != "USD")
                         {
@@ -232,11 +233,10 @@ namespace JSON.GTA.Arise.BLL
                     else
                     {
                         product.Details = value.Item2;
-                        item.UpdateStatus = ProductRelationStatus.Success;
-                        IsSucceed = true;
-                        // IsSucceed is already true before Publish; if Publish throws, the catch
-                        // sets the status, but the method still returns true.
-                        _productAPI.Publish(product, _shop);
+                        // IsSucceed follows the Publish result; if Publish throws, the catch
+                        // sets the status and the method returns false.
+                        IsSucceed = _productAPI.Publish(product, _shop);
+                        item.UpdateStatus = IsSucceed ? ProductRelationStatus.Success : ProductRelationStatus.RelationErr;
                     }
                 }
             }

@@ -121,7 +121,7 @@ namespace JSON.GTA.Arise.Views
                 wins.Owner = Window.GetWindow(this);
                 // Records which category the edit dialog was opened for. SKUs are generated only
                 // when the dialog is accepted with a non-blank format.
-                _viewModel.RecordCategoryId = _viewModel.SelectedCategory.Category.CategoryId;
+                _viewModel.RecordCategoryId = _viewModel.SelectedCategory.Category?.CategoryId ?? 0;
                 if (wins.ShowDialog() == true && !string.IsNullOrWhiteSpace(_viewModel.SkuFormat))
                 {
                     _viewModel.IsWaiting = true;
@@ -445,9 +445,11 @@ namespace JSON.GTA.Arise.Views
             /// </summary>
             public void InitEditMainSkuData()
             {
-                if (EditMainSkuRecordCategoryId != SelectedCategory.Category.CategoryId)
+                // A category the lookup did not return has no Category; its products' id is used.
+                var categoryId = SelectedCategory.Category?.CategoryId ?? SelectedCategory.ProductSkus[0].Product.CategoryId;
+                if (EditMainSkuRecordCategoryId != categoryId)
                 {
-                    EditMainSkuRecordCategoryId = SelectedCategory.Category.CategoryId;
+                    EditMainSkuRecordCategoryId = categoryId;
                     MainSkuFormat = string.Empty;
                     List<ProductSku> products = SelectedCategory.ProductSkus.ToList();
                     List<ProductSku> productSkus = new List<ProductSku>();
@@ -749,7 +751,7 @@ namespace JSON.GTA.Arise.Views
                 SkuPropertyValueOption skuValue = null;
                 if (skuProperty != null)
                 {
-                    skuValue = skuProperty.SkuPropertyValues.FirstOrDefault(v => v.OldPropertyName == attributeValue);
+                    skuValue = skuProperty.SkuPropertyValues?.FirstOrDefault(v => v.OldPropertyName == attributeValue);
                 }
                 if (skuValue != null)
                 {
@@ -855,16 +857,16 @@ namespace JSON.GTA.Arise.Views
             string _mainSku;
 
             /// <summary>
-            /// SkuCode is assigned before SouceSkuCode. The comparison in SetSkuEditStatus
-            /// therefore runs while the source is still null.
+            /// SouceSkuCode is assigned before SkuCode. The comparison in SetSkuEditStatus
+            /// therefore sees the original code.
             /// </summary>
             public ProductSku(AriseProduct ariseProduct, AriseProductSkuInfo skuInfo)
             {
                 this.Product = ariseProduct;
                 this.SkuInfo = skuInfo;
                 var souceSkuCode = SkuInfo?.SkuCode;
-                this.SkuCode = souceSkuCode;
                 this.SouceSkuCode = souceSkuCode;
+                this.SkuCode = souceSkuCode;
             }
 
             public SkuCodeEditStatus Status

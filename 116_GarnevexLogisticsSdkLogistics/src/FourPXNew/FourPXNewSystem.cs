@@ -123,7 +123,15 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
                         var responsePickupData = reader.ReadToEnd();
                         CompanyInfoHelper.LogAsyncObjData(data, jsonData, responsePickupData);
 
-                        errorMessage = Newtonsoft.Json.Linq.JObject.Parse(responsePickupData)["error_description"].Value<string>();
+                        // A body that is not JSON or lacks the field is kept whole as the error text.
+                        try
+                        {
+                            errorMessage = Newtonsoft.Json.Linq.JObject.Parse(responsePickupData)["error_description"].Value<string>();
+                        }
+                        catch (Exception)
+                        {
+                            errorMessage = responsePickupData;
+                        }
                     }
                 }
 
@@ -339,7 +347,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             try
             {
                 RequestHeadData request = new RequestHeadData { ContentType = "application/x-www-form-urlencoded" };
-                var authUrl = CompanyInfo.Service.VerifyUri;
+                var authUrl = info.Service.VerifyUri;
                 var developer = DeveloperConfig.Create(authUrl);
                 // redirect_uri has to match the callback registered for the app key, so it comes
                 // from the same config as the key.
@@ -373,6 +381,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             {
                 // Only WebException is caught; other failures, such as a missing field in a
                 // success body, propagate to the caller.
+                if (ex.Response == null)
+                    return new ResponseAuthResult() { IsSuccess = false, ErrorMessages = ex.Message };
                 using (var reader = new StreamReader(ex.Response.GetResponseStream()))
                 {
                     string responseData = reader.ReadToEnd();
@@ -406,7 +416,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             try
             {
                 RequestHeadData request = new RequestHeadData { ContentType = "application/x-www-form-urlencoded" };
-                var authUrl = CompanyInfo.Service.VerifyUri;
+                var authUrl = info.Service.VerifyUri;
                 var developer = DeveloperConfig.Create(authUrl);
                 // Uses the same endpoint and key pair as the code exchange; only the grant type
                 // and token field differ.
@@ -438,6 +448,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             }
             catch (System.Net.WebException ex)
             {
+                if (ex.Response == null)
+                    return new Garnevex.Logistics.Sdk.Common.Model.ResponseData.ResponseRefreshAuthResult() { IsSuccess = false, ErrorMessages = ex.Message };
                 using (var reader = new StreamReader(ex.Response.GetResponseStream()))
                 {
                     string responseData = reader.ReadToEnd();
@@ -576,7 +588,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXNew
             var JsonData = new ProductQueryData("1");
             var jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(JsonData);
             var method = "ds.xms.logistics_product.getlist";
-            string responseLabelData = Request(AuthInfo, CompanyInfo.Service.PrintUri, method, jsonData);
+            string responseLabelData = Request(AuthInfo, info.Service.PrintUri, method, jsonData);
             var json = Newtonsoft.Json.Linq.JObject.Parse(responseLabelData);
             var message = json.Value<string>("error_description");
             if (!string.IsNullOrWhiteSpace(message))

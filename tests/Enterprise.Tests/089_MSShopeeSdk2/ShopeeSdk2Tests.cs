@@ -123,6 +123,18 @@ namespace Enterprise.Tests.MSShopeeSdk2
         }
 
         [Fact]
+        public void Auth_ShopTokenExchangeSendsShopIdOrMainAccountIdInSnakeCase()
+        {
+            var shop = new ShopeeShop(8003);
+            var seen = Serve("{\"access_token\":\"tok-6\"}", () => shop.GetAccessToken("code-6"));
+            Assert.Equal("/api/v2/auth/token/get", seen.Path);
+            Assert.Equal(8003, (long)JObject.Parse(seen.Body)["shop_id"]);
+
+            seen = Serve("{\"access_token\":\"tok-7\"}", () => shop.GetAccessToken("code-7", 9001));
+            Assert.Equal(9001, (long)JObject.Parse(seen.Body)["main_account_id"]);
+        }
+
+        [Fact]
         public void Products_ItemListIsASignedGetWithRepeatedStatus()
         {
             var product = new MS.Shopee.Sdk2.ERP.ShopeeProduct(7002, "tok-2");
@@ -216,6 +228,16 @@ namespace Enterprise.Tests.MSShopeeSdk2
             Assert.True(res.IsSuccess);
             Assert.Equal("READY_TO_SHIP", res.response.order_list[0].order_status);
             Assert.Equal(12.5m, res.response.order_list[0].total_amount);
+        }
+
+        [Fact]
+        public void Logistics_TrackingNumberWithNoOptionalFieldsIsSent()
+        {
+            var seen = Serve("{\"response\":{\"tracking_number\":\"T9\"}}",
+                () => new ShopeeLogistics(8004, "tok-b4").GetTrackingNumber(new GetTrackingNumberRequest { order_sn = "S9", response_optional_fields = new string[0] }));
+
+            Assert.Equal("/api/v2/logistics/get_tracking_number", seen.Path);
+            Assert.Equal("S9", seen.Query["order_sn"]);
         }
 
         [Fact]

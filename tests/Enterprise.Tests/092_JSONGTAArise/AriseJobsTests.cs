@@ -6,11 +6,13 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using JSON.GTA.API.Contract;
+using JSON.GTA.Arise.Controls;
 using JSON.GTA.Arise.BatchEdit;
 using JSON.GTA.Arise.BatchEdit.Model;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.DAL;
 using JSON.GTA.Arise.Entity;
+using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Tasks;
 using JSON.GTA.Utilities;
@@ -137,6 +139,40 @@ namespace Enterprise.Tests.AriseJobs
                 Assert.Contains("The specified access token is invalid", ex.InnerException.Message);
                 Assert.Equal(4, gateway.Requests.Count);
             }
+        }
+
+        [Fact]
+        public void Html_batch_edit_keeps_the_end_tag_of_an_empty_paragraph()
+        {
+            var format = typeof(IModel).Assembly.GetType("JSON.GTA.Arise.BatchEdit.HtmlHelper").GetMethod("Format", new[] { typeof(string) });
+
+            Assert.Equal("<p>kettle</p><p></p><br/>", format.Invoke(null, new object[] { "<p>kettle</p><p></p><br>" }));
+        }
+
+        [Fact]
+        public void Hs_code_batch_edit_is_refused_while_no_code_is_chosen()
+        {
+            var model = (IModel)Activator.CreateInstance(typeof(IModel).Assembly.GetType("JSON.GTA.Arise.BatchEdit.Model.HsCodeModel"), true);
+            model.SelectedProcessorIndex = 0;
+            var processor = model.GetSelectedProcessor();
+            var argument = processor.GetArgument();
+            argument.GetType().GetProperty("CategoryId").SetValue(argument, 501L);
+
+            Assert.True(processor.HasError);
+            argument.GetType().GetProperty("HsCode").SetValue(argument, new ProductHsCodeInfo { HsCode = "7323930000" });
+            Assert.False(processor.HasError);
+        }
+
+        [Fact]
+        public void Loading_the_hs_code_setting_keeps_the_stored_codes()
+        {
+            var stored = "{\"SelectHsCodeManner\":\"常用\",\"CommonHsCode\":{\"501\":[{\"HsCode\":\"7323930000\"}]}}";
+            SettingBLL.CreateInstance().SaveSetting(SettingKeys.HsCodeSetting, stored);
+
+            var setting = JSON.GTA.LinqExtension.ToJsonData<HsCodeSetting>(SettingBLL.CreateInstance().GetSetting(SettingKeys.HsCodeSetting));
+
+            Assert.Equal("7323930000", setting.CommonHsCode[501].Single().HsCode);
+            Assert.Contains("7323930000", SettingBLL.CreateInstance().GetSetting(SettingKeys.HsCodeSetting));
         }
     }
 }
