@@ -183,16 +183,12 @@ namespace JSON.GTA.Arise.API
                 {
                     try
                     {
-                        var ali = this.GetProductInfo(proId);
-                        if (ali != null)
-                            lock (aliProducts)
-                                aliProducts.Add(ali);
-                        return ali;
+                        return this.GetProductInfo(proId);
                     }
                     catch (Exception ex)
                     {
                         if (detailsEntities != null)
-                            lock (aliProducts)
+                            lock (detailsEntities)
                                 detailsEntities.Add(new FailureDetailsEntity(proId, ex.Message, this.CurrentShop));
                         // Rethrown after recording so the task is still marked as failed.
                         throw ex;
@@ -200,6 +196,7 @@ namespace JSON.GTA.Arise.API
                 }))
                 {
                     tasker.WaitAll();
+                    aliProducts.AddRange(tasker.FinishDatas);
                 }
             }
             return aliProducts.Where(p => p != null).ToArray();

@@ -240,7 +240,7 @@ namespace JSON.GTA.Choice.API
                             // short.
                             if (detailsEntities != null)
                             {
-                                lock (choiceProducts)
+                                lock (detailsEntities)
                                 {
                                     detailsEntities.Add(new FailureDetailsEntity(product.product_id, ex.Message, this.CurrentShop));
                                 }
