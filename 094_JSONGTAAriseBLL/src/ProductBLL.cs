@@ -145,8 +145,7 @@ namespace JSON.GTA.Arise.BLL
                     // defaults.
                     if (item.MinDiscountPrice != null)
                     {
-                        ProductDAL productDal = new ProductDAL(this.CurrentShop);
-                        var pro = productDal.GetOneProduct(item.ProLocalId, MarkBLL.Instance.Items.ToArray());
+                        var pro = _productDAL.GetOneProduct(item.ProLocalId, MarkBLL.Instance.Items.ToArray());
                         if (pro.ProductSkuInfos.IsEmptyAndGreaterThanZero())
                         {
                             marketing.DiscountPrice = pro.ProductSkuInfos.Min(o => o.SkuDiscountPrice);
@@ -211,11 +210,9 @@ namespace JSON.GTA.Arise.BLL
                     marketing.Title = item.Subject;
                     if(item.MinDiscountPrice!=null)
                     {
-                        // Each discounted product opens its own DAL for this instance's shop and
-                        // reads the product again, so the cost grows with the number of
-                        // discounted items.
-                        ProductDAL productDal = new ProductDAL(this.CurrentShop);
-                        var pro = productDal.GetOneProduct(item.ProLocalId, MarkBLL.Instance.Items.ToArray());
+                        // Each discounted product is read again through this instance's DAL, so
+                        // the cost grows with the number of discounted items.
+                        var pro = _productDAL.GetOneProduct(item.ProLocalId, MarkBLL.Instance.Items.ToArray());
                         if (pro.ProductSkuInfos.IsEmptyAndGreaterThanZero())
                         {
                             marketing.DiscountPrice = pro.ProductSkuInfos.Min(o => o.SkuDiscountPrice);
