@@ -70,11 +70,10 @@ namespace JSON.Libraries.Socket.Core
 
         private void ReviceMsg()
         {
+            byte[] buffer = new byte[65536];
             while (IsRunning)
             {
                 EndPoint clientPoint = new IPEndPoint(IPAddress.Any, 0);
-
-                byte[] buffer = new byte[65536];
 
                 try
                 {
