@@ -222,8 +222,9 @@ namespace JSON.GTA.TikTok.Controls
                             case "BatchEditSkuStock":
                                 // A variant without a stock entry is left as it is, here and in
                                 // the parse branch below.
-                                if (item.StockInfo?.FirstOrDefault() != null)
-                                    item.StockInfo.FirstOrDefault().AvailableStock = 0;
+                                var stock = item.StockInfo?.FirstOrDefault();
+                                if (stock != null)
+                                    stock.AvailableStock = 0;
                                 break;
                             case "BatchEditSkuCode":
                                 item.SellerSku = null;
@@ -245,8 +246,9 @@ namespace JSON.GTA.TikTok.Controls
                             item.OriginalPrice = (strings[pars].ToDecimal(0));
                             break;
                         case "BatchEditSkuStock":
-                            if (item.StockInfo?.FirstOrDefault() != null)
-                                item.StockInfo.FirstOrDefault().AvailableStock = (strings[pars].ToInt32(0));
+                            var stock = item.StockInfo?.FirstOrDefault();
+                            if (stock != null)
+                                stock.AvailableStock = (strings[pars].ToInt32(0));
                             break;
                         case "BatchEditSkuCode":
                             item.SellerSku = strings[pars];

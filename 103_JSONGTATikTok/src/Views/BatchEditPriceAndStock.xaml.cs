@@ -429,11 +429,12 @@ namespace JSON.GTA.TikTok.Views
                     {
                         sku.OriginalPrice = price;
                     }
-                    if (flag2 && sku.StockInfo?.FirstOrDefault() != null)
+                    var stockEntry = sku.StockInfo?.FirstOrDefault();
+                    if (flag2 && stockEntry != null)
                     {
                         // Stock is written to the first StockInfo entry of each SKU only; a SKU
                         // without one is left as it is.
-                        sku.StockInfo.FirstOrDefault().AvailableStock = stock;
+                        stockEntry.AvailableStock = stock;
                     }
                 }
             }
@@ -471,9 +472,10 @@ namespace JSON.GTA.TikTok.Views
                                 // 20 is passed as (20, Add, 5).
                                 sku.OriginalPrice = CalcHelper.Calc(sku.OriginalPrice.ToDouble(0), this.SelectPriceCalcMode, price, 2).ToDecimal(0);
                             }
-                            if (flag2 && sku.StockInfo?.FirstOrDefault() != null)
+                            var stockEntry = sku.StockInfo?.FirstOrDefault();
+                            if (flag2 && stockEntry != null)
                             {
-                                sku.StockInfo.FirstOrDefault().AvailableStock = CalcHelper.Calc(sku.StockInfo.FirstOrDefault().AvailableStock, this.SelectStockCalcMode, stock);
+                                stockEntry.AvailableStock = CalcHelper.Calc(stockEntry.AvailableStock, this.SelectStockCalcMode, stock);
                             }
                         }
                     }
@@ -531,9 +533,10 @@ namespace JSON.GTA.TikTok.Views
                         {
                             sku.OriginalPrice = price;
                         }
-                        if (flag2 && sku.StockInfo?.FirstOrDefault() != null)
+                        var stockEntry = sku.StockInfo?.FirstOrDefault();
+                        if (flag2 && stockEntry != null)
                         {
-                            sku.StockInfo.FirstOrDefault().AvailableStock = stock;
+                            stockEntry.AvailableStock = stock;
                         }
                     }
                 }
