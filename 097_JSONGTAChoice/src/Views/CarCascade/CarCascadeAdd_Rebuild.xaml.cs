@@ -1072,11 +1072,12 @@ namespace JSON.GTA.Choice.Views.CarCascade
                 foreach (var item in viewModel.DisplayDatas)
                 {
                     item.IsSelected = false;
-                    if (viewModel.SelectedItemDatas.FirstOrDefault(i => i.LegacyArticleId == item.LegacyArticleId) != null)
+                    var selected = viewModel.SelectedItemDatas.FirstOrDefault(i => i.LegacyArticleId == item.LegacyArticleId);
+                    if (selected != null)
                     {
                         // The entry matched by id is removed, so an entry added from another
                         // search result with the same id leaves the list too.
-                        viewModel.SelectedItemDatas.Remove(viewModel.SelectedItemDatas.FirstOrDefault(i => i.LegacyArticleId == item.LegacyArticleId));
+                        viewModel.SelectedItemDatas.Remove(selected);
                     }
                 }
             }
