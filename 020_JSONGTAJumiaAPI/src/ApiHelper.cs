@@ -26,9 +26,9 @@ namespace JSON.GTA.Jumia.API
         }
 
         /// <summary>
-        /// Keyed by shop account and site, so one account on two sites keeps two separate tokens.
+        /// Held while a shop's login is checked.
         /// </summary>
-        private static readonly Dictionary<string, string> _shopJumiaDic = new Dictionary<string, string>();// key:店铺账号_站点 ,value: AccessToken
+        private static readonly object _loginLock = new object();
 
         private static Dictionary<string, string> _errormsg = new Dictionary<string, string>();
 
@@ -36,7 +36,7 @@ namespace JSON.GTA.Jumia.API
         {
             // The login check happens under one lock, so two callers for the same shop do not
             // both raise a login.
-            lock (_shopJumiaDic)
+            lock (_loginLock)
             {
                 if (string.IsNullOrWhiteSpace(currentShop.AccessToken))
                 {
