@@ -310,7 +310,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                 {
                     // Postion is 1-based. With 5 images and Postion 5, index 4 is removed; with
                     // Postion 6 nothing changes. A product with no images is skipped.
-                    if (argument.Postion > 0 && action.Value != null && action.Value.Length >= argument.Postion)
+                    if (argument.Postion > 0 && pllist.Count >= argument.Postion)
                     {
                         // List.Remove deletes the first element equal to that string, so if the
                         // same URL appears earlier in the list, that earlier copy is removed
@@ -320,7 +320,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                 }
                 if (this._editType == ProductImageBatchEdit.RemoveImages)
                 {
-                    if (argument.Postion > 0 && action.Value != null && action.Value.Length >= argument.Postion)
+                    if (argument.Postion > 0 && pllist.Count >= argument.Postion)
                     {
                         // Keeps the first Postion images: with 7 images and Postion 3, images 1 to
                         // 3 remain. The length check means a list shorter than Postion is left as
