@@ -18,7 +18,6 @@ namespace JSON.GTA.Logistics.ZENMEREL
     public partial class PrintLabels : BaseWindow
     {
         string[] Ids;
-        bool labelResultSet;
       /// <summary>
       /// Captured once when the window is built, so every label request from this window sends the
       /// same timestamp, and the token in GetBuildLable is derived from it.
@@ -50,8 +49,8 @@ namespace JSON.GTA.Logistics.ZENMEREL
                 JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
                 return;
             }
-            if (labelResultSet) return;
-            labelResultSet = true;
+            // The first label closes the window; a later callback finds it already closed.
+            if (this.DialogResult == true) return;
             this.DialogResult = true;
         }
 
