@@ -108,21 +108,16 @@ namespace JSON.GTA.LogisticsNew.Views
             // Nothing is copied if the name input dialog is cancelled.
             if (InputDialog.ShowInputDialog("模版名称", ref text))
             {
-                // SeqId 0 makes the save create a new template; the row's own object is changed
-                // for the save and its id and name are restored once the save has finished.
-                var originalSeqId = freight.SeqId;
-                var originalName = freight.Name;
-                freight.SeqId = 0;
-                freight.Name = text;
+                // SeqId 0 makes the save create a new template; a copy is saved, so the row's own
+                // object keeps its id and name.
+                var copy = new LogisticsFreightModel { LogisticsFreightItems = freight.LogisticsFreightItems, Name = text, SeqId = 0 };
                 _logisticsBLL.IsWaiting = true;
                 _logisticsBLL.WaitMessage = "正在加载，请稍后...";
                 ThreadProxy.Execute(() =>
                 {
-                    _logisticsBLL.SaveFreightData(freight);
+                    _logisticsBLL.SaveFreightData(copy);
                 }, result =>
                 {
-                    freight.SeqId = originalSeqId;
-                    freight.Name = originalName;
                     _logisticsBLL.IsWaiting = false;
                     _logisticsBLL.WaitMessage = string.Empty;
                     if (result.HasError)
