@@ -903,7 +903,8 @@ namespace JSON.GTA.Logistics.View
                 catch (Exception ex)
                 {
                     this.IsWaitting = false;
-                    this._dispatcher.Invoke(new Action(() => { MessageBoxHelper.ShowDialogMessage(ex.ToString()); }));
+                    // The message box moves itself onto the UI thread.
+                    MessageBoxHelper.ShowDialogMessage(ex.ToString());
                     return;
                 }
                 // The list is refilled through the dispatcher, because ObservableCollection bound
