@@ -128,11 +128,9 @@ namespace JSON.GTA.Shopee.ViewModel
                         // count 10 and 3 products, products 0, 1 and 2 map to Datas[7], [8] and
                         // [9]. Drafts are paired only when the dialog appended exactly one draft
                         // per product, so a cancelled dialog pairs nothing.
-                        if (count - length + i >=0 && count - countBefore == length)
+                        if (count - countBefore == length)
                         {
-                            // When Datas is empty, the draft id is null, so no entry is recorded
-                            // for that product.
-                            draftboxId = count == 0 ? null : _productBLL.Datas[count - length + i].ProductIdentity;
+                            draftboxId = _productBLL.Datas[count - length + i].ProductIdentity;
                         }
                         string onlineProductId = string.IsNullOrWhiteSpace(products[i].OnlineProductId) ? products[i].ProductIdentity : products[i].OnlineProductId;
                         if (!string.IsNullOrWhiteSpace(onlineProductId) && !string.IsNullOrWhiteSpace(draftboxId))

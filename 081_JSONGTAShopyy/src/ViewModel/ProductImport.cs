@@ -98,7 +98,7 @@ namespace JSON.GTA.Shopyy.ViewModel
                         // 0..2 to rows 7..9.
                         var source_index = count - products.Length + i; ;
                         // Pairs are made only when the dialog added exactly one row per input.
-                        if (source_index >= 0 && count - countBefore == products.Length)
+                        if (count - countBefore == products.Length)
                         {
                             newProId = _productBLL.Datas[source_index].ProductIdentity;
                         }
