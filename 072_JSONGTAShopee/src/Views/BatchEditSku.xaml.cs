@@ -22,7 +22,6 @@ namespace JSON.GTA.Shopee.Views
         /// The variations whose Price and Stock are changed in place when the dialog is confirmed.
         /// </summary>
         readonly ReadOnlyCollection<ShopeeVariation> proVariation;
-        readonly List<AttrItem> _attrItems;
         readonly List<AttrItem> _attrByIndex;
 
         public BatchEditSku(ReadOnlyCollection<ShopeeVariationAttr> shopeeVariations, ReadOnlyCollection<ShopeeVariation> variations)
@@ -38,7 +37,6 @@ namespace JSON.GTA.Shopee.Views
             this.cbInventoryMode.ItemsSource = Enum.GetValues(typeof(CalcMode));
             this.cbInventoryMode.SelectedIndex = 0;
 
-            _attrItems = new List<AttrItem>();
             _attrByIndex = new List<AttrItem>();
             if (shopeeVariations != null)
             {
@@ -59,12 +57,11 @@ namespace JSON.GTA.Shopee.Views
                             AttrName = item.Name,
                             Children = attrValueItems,
                         };
-                        _attrItems.Add(group);
                     }
                     _attrByIndex.Add(group);
                 }
             }
-            attrItems.ItemsSource = _attrItems;
+            attrItems.ItemsSource = _attrByIndex.Where(g => g != null).ToList();
         }
 
         private class AttrItem
