@@ -19,8 +19,6 @@ namespace JSON.GTA.Shopee.Views
     {
         private BatchImportSelectTemplateViewMode _selectTemplateViewMode;
 
-        private CallBackDetailTemplates CallBackDetailTemplates;
-
         /// <summary>
         /// 选择模板的操作
         /// </summary>
