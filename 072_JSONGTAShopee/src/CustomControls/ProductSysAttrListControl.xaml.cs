@@ -205,10 +205,10 @@ namespace JSON.GTA.Shopee.CustomControls
                 {
                     this.progressBar.IsShow = false;
                 }
-            }
-            if (param != null && (param[0] != this.Product?.ProLocalId.ToString() || param[1] != this.Product?.CategoryId.ToString()))
-            {
-                return;
+                if (param[0] != this.Product?.ProLocalId.ToString() || param[1] != this.Product?.CategoryId.ToString())
+                {
+                    return;
+                }
             }
             if (obj.HasError)
             {
