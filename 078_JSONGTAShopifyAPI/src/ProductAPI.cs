@@ -921,7 +921,7 @@ namespace JSON.GTA.Shopify.API
                             {
                                 AdminGraphqlApiId = result.product.variants[i].admin_graphql_api_id,
                                 Barcode = result.product.variants[i].barcode?.ToString(),
-                                ComparePrice = result.product.variants[i].compare_at_price != null && !string.IsNullOrWhiteSpace(result.product.variants[i].compare_at_price.ToString()) ? double.Parse(result.product.variants[i].compare_at_price.ToString()) : 0,
+                                ComparePrice = result.product.variants[i].compare_at_price.HasValue ? double.Parse(result.product.variants[i].compare_at_price.Value.ToString()) : 0,
                                 FulfillmentService = result.product.variants[i].fulfillment_service,
                                 Grams = result.product.variants[i].grams,
                                 InventoryItemId = result.product.variants[i].inventory_item_id,
@@ -1077,7 +1077,7 @@ namespace JSON.GTA.Shopify.API
                             {
                                 AdminGraphqlApiId = result.product.variants[i].admin_graphql_api_id,
                                 Barcode = result.product.variants[i].barcode?.ToString(),
-                                ComparePrice = result.product.variants[i].compare_at_price != null && !string.IsNullOrWhiteSpace(result.product.variants[i].compare_at_price.ToString()) ? double.Parse(result.product.variants[i].compare_at_price.ToString()) : 0,
+                                ComparePrice = result.product.variants[i].compare_at_price.HasValue ? double.Parse(result.product.variants[i].compare_at_price.Value.ToString()) : 0,
                                 FulfillmentService = result.product.variants[i].fulfillment_service,
                                 Grams = result.product.variants[i].grams,
                                 InventoryItemId = result.product.variants[i].inventory_item_id,
