@@ -21,7 +21,7 @@ namespace JSON.GTA.Shopyy.API
             Logger.Info($"Shopyy请求参数：{apiName} => {dictParam} ---> Shopyy返回结果：{reponse}");
         }
 
-        private static readonly Dictionary<string, string> _shopeeDic = new Dictionary<string, string>();
+        private static readonly object _loginLock = new object();
 
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace JSON.GTA.Shopyy.API
         {
             // The lock covers the token check, so two threads asking for the same shop do not both
             // raise a login.
-            lock (_shopeeDic)
+            lock (_loginLock)
             {
                 if (string.IsNullOrWhiteSpace(currentShop.AccessToken) || string.IsNullOrWhiteSpace(currentShop.RefreshToken)
                     )
