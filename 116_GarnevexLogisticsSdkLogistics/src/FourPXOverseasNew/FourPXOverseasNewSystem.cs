@@ -444,7 +444,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXOverseasNew
                 {
                     title += "-";
                 }
-                var json = JsonConvert.SerializeObject(new { warehouse_code = "F", region_code = "end", upstream_service = code });
+                var json = JsonConvert.SerializeObject(new { warehouse_code = code, region_code = "end", upstream_service = "F" });
                 string result = Request(AuthInfo, CompanyInfo.Service.QueryChannelUri, LogisticsChannel_Method, json);
                 var jsonArray = JObject.Parse(result);
 
