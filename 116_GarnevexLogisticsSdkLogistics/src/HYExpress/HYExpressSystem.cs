@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Web;
 using System.Xml;
@@ -33,7 +34,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.HYExpress
             };
             var token = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "AccountToken");
             var apiKey = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "appKey");
-            string param2 = "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><ServiceEntrance xmlns=\"http://tempuri.org/\" xmlns:i=\"http://www.w3.org/2001/XMLSchema-instance\"><appToken>" + token + "</appToken><appKey>" + apiKey + "</appKey><serviceMethod>" + method + "</serviceMethod><paramsJson>" + param + "</paramsJson></ServiceEntrance></s:Body></s:Envelope>";
+            string param2 = "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><ServiceEntrance xmlns=\"http://tempuri.org/\" xmlns:i=\"http://www.w3.org/2001/XMLSchema-instance\"><appToken>" + token + "</appToken><appKey>" + apiKey + "</appKey><serviceMethod>" + method + "</serviceMethod><paramsJson>" + SecurityElement.Escape(param) + "</paramsJson></ServiceEntrance></s:Body></s:Envelope>";
             byte[] returnData = RequestLogisticsInfo.HttpWebClient(url, reqheadData, param2);
             var result = Encoding.UTF8.GetString(returnData);
             XmlDocument doc = new XmlDocument();
@@ -177,7 +178,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.HYExpress
                 items.Add(new
                 {
                     sku = detailTemp.SkuCode,
-                    shipping_method_no = detailTemp.TradeNameEn,
+                    product_enname = detailTemp.TradeNameEn,
                     product_cnname = detailTemp.TradeNameCn,
                     qty = detailTemp.Quantity.ToString(),
                     sales_value = detailTemp.DeclareValue.ToString(),
