@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Garnevex.Logistics.Sdk.Common;
@@ -12,14 +13,28 @@ namespace Garnevex.Logistics.Sdk.Logistics.HualeiWMS
     {
         private readonly ILogisticsCompanyInfo _companyInfo;
 
+        private static readonly object CompanyInfoLock = new object();
+
+        private T WithCompanyInfo<T>(Func<T> call)
+        {
+            lock (CompanyInfoLock)
+            {
+                HualeiWMSSystem.CompanyInfo = _companyInfo;
+                return call();
+            }
+        }
+
         /// <summary>
-        /// Sets the shared static CompanyInfo, so the last constructed instance decides the
-        /// endpoint for every HualeiWMS call in the process.
+        /// Sets the shared static CompanyInfo; each call re-applies this instance's CompanyInfo
+        /// under a lock before reaching HualeiWMSSystem.
         /// </summary>
         public HualeiWMS(ILogisticsAuthInfo logisticsAuthInfo) : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            HualeiWMSSystem.CompanyInfo = _companyInfo;
+            lock (CompanyInfoLock)
+            {
+                HualeiWMSSystem.CompanyInfo = _companyInfo;
+            }
         }
 
         /// <summary>
@@ -36,7 +51,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.HualeiWMS
             }
             // On success this returns null rather than a result object; failures surface as
             // exceptions.
-            return HualeiWMSSystem.GetAuthResult(LogisticsAuthInfo);
+            return WithCompanyInfo(() => HualeiWMSSystem.GetAuthResult(LogisticsAuthInfo));
         }
 
         /// <summary>
@@ -50,7 +65,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.HualeiWMS
             {
                 throw new RequestParamException("SubData_NULL", "请求数据不能为空!");
             }
-            return HualeiWMSSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData);
+            return WithCompanyInfo(() => HualeiWMSSystem.GetSubmitData(LogisticsAuthInfo, requestSubLogisticsData));
         }
 
         /// <summary>
@@ -69,7 +84,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.HualeiWMS
             {
                 throw new RequestParamException("RefreshNo_NULL", "刷新单号不能为空!");
             }
-            return HualeiWMSSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData);
+            return WithCompanyInfo(() => HualeiWMSSystem.GetRefreshData(LogisticsAuthInfo, requestRefreshData));
         }
 
         /// <summary>
@@ -78,7 +93,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.HualeiWMS
         /// <returns></returns>
         public override List<JsonChannel> GetLogisticsChannels()
         {
-            return HualeiWMSSystem.GetLogisticsChannels(LogisticsAuthInfo);
+            return WithCompanyInfo(() => HualeiWMSSystem.GetLogisticsChannels(LogisticsAuthInfo));
         }
     }
 }
