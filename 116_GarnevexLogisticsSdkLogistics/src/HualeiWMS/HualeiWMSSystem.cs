@@ -95,14 +95,14 @@ namespace Garnevex.Logistics.Sdk.Logistics.HualeiWMS
                     code = retObj["data"].Value<string>("trackingNo");
                 }
 
-                // The warehouse order number serves as both refresh and print number, and the
-                // refresh step then queries by it as a reference number.
+                // The warehouse order number serves as print number; the package number sent as
+                // referenceNo serves as refresh number, since the refresh step queries by reference number.
                 var no = retObj["data"].Value<string>("orderNo");
                 return new ResponseSubResult(data.CompanyCode, data.ChannelCode)
                 {
                     IsSuccess = true,
                     TrackingNo = code,
-                    RefreshNo = no,
+                    RefreshNo = data.OrderInfo.PackageNumber,
                     PrintNo = no
                 };
             }
