@@ -366,7 +366,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.Imlb2c
                 // Translates the stock shortage message, then strips the listed HTML tags and
                 // &nbsp; so plain text reaches the user.
                 message = message.Replace("insufficient inventory(available)", "库存不足");
-                message = new Regex("(\\<(span|p|div|br|strong|img)[\\s\\S]+?\\>)|(<\\/(span|p|div|strong|img)>)|&nbsp;").Replace(message, "");
+                message = new Regex("(\\<(span|p|div|br|strong|img)[\\s\\S]*?\\>)|(<\\/(span|p|div|strong|img)>)|&nbsp;").Replace(message, "");
             }
 
         }
