@@ -47,8 +47,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.JLGJ
             : base(logisticsAuthInfo)
         {
             _companyInfo = CompanyInfoHelper.GetCompanyInfo(logisticsAuthInfo.LogisticsCompany);
-            // Stored in a static field shared by every JLGJ instance; the most recently built
-            // instance sets the URIs all calls use.
+            // Stored in a static field shared by every JLGJ instance; requests resolve their URIs
+            // from the auth info they are given.
             JLGJSystem.CompanyInfo = _companyInfo;
         }
         public override IResponseSubResult SubMit(IRequestSubData requestSubLogisticsData)
@@ -104,7 +104,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.JLGJ
             string JsonData = JsonDatas(data.ChannelCode, data.OrderInfo, data.ConfigInfo);//订单请求数据
             try
             {
-                string result = RequestClient(AuthInfo, CompanyInfo.Service.SubmitUri, "singlePushOrder", JsonData);
+                string result = RequestClient(AuthInfo, CompanyInfoHelper.GetCompanyInfo(AuthInfo.LogisticsCompany).Service.SubmitUri, "singlePushOrder", JsonData);
                 CompanyInfoHelper.LogAsyncObjData(data, JsonData, result);//日志
                 var resultJobj = JObject.Parse(result);
                 // result_code "0" means success; the body is a JSON string inside the JSON and is
@@ -219,7 +219,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.JLGJ
         {
             // The appId credential is also sent as the facility value in the query body.
             var p = JsonConvert.SerializeObject(new { facility = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "appId") });
-            string result = RequestClient(AuthInfo, CompanyInfo.Service.QueryChannelUri, "transType", p);
+            string result = RequestClient(AuthInfo, CompanyInfoHelper.GetCompanyInfo(AuthInfo.LogisticsCompany).Service.QueryChannelUri, "transType", p);
             var list = new List<JsonChannel>();
             var resultJobj = JObject.Parse(result);
             // Unlike submit, a failed channel query throws, reading solution and message from the
