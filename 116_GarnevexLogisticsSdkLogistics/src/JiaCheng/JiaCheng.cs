@@ -32,7 +32,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                 var sendData = JiaChenegHelper.CreateData(requestSubLogisticsData, _logisticsAuthInfo);
                 using (var webClient = new WebClient())
                 {
-                    str = Encoding.UTF8.GetString(webClient.DownloadData(string.Format(JiaChenegHelper.GetSubmitUri(_companyInfo.Service.ApiUri), "orders", Convert.ToBase64String(Encoding.UTF8.GetBytes(sendData)))));
+                    str = Encoding.UTF8.GetString(webClient.DownloadData(string.Format(JiaChenegHelper.GetSubmitUri(_companyInfo.Service.ApiUri), "orders", Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(sendData))))));
                     CompanyInfoHelper.LogAsyncObjData(requestSubLogisticsData, sendData, str);
                     var jObject2 = JObject.Parse(str);
                     var str3 = jObject2.Value<string>("error");
@@ -106,10 +106,10 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                         isdisplaydetail = "true"
                     };
                     var base64String = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(obj)));
-                    str = Encoding.UTF8.GetString(webClient.DownloadData(string.Format(JiaChenegHelper.GetSubmitUri(_companyInfo.Service.ApiUri), "track", base64String)));
+                    str = Encoding.UTF8.GetString(webClient.DownloadData(string.Format(JiaChenegHelper.GetSubmitUri(_companyInfo.Service.ApiUri), "track", Uri.EscapeDataString(base64String))));
                     CompanyInfoHelper.LogAsyncObjData(requestRefreshData, base64String, str);
                     jObject = JObject.Parse(str);
-                    if (str.Contains("error"))
+                    if (!string.IsNullOrWhiteSpace(jObject.Value<string>("error")))
                     {
                         return new ResponseRefreshResult(_companyInfo.Code, requestRefreshData.ChannelCode)
                         {
@@ -317,7 +317,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
             {
                 using (var webClient = new WebClient())
                 {
-                    var str = Encoding.UTF8.GetString(webClient.DownloadData(string.Format(JiaChenegHelper.GetSubmitUri(companyInfo.Service.ApiUri), "login", Convert.ToBase64String(Encoding.UTF8.GetBytes(JiaChenegHelper.GetLogin(info))))));
+                    var str = Encoding.UTF8.GetString(webClient.DownloadData(string.Format(JiaChenegHelper.GetSubmitUri(companyInfo.Service.ApiUri), "login", Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(JiaChenegHelper.GetLogin(info)))))));
                     CompanyInfoHelper.LogAsyncObjData(info, url, str);
                     if (!string.IsNullOrWhiteSpace(str))
                     {
