@@ -49,10 +49,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                     WebClient.Headers[HttpRequestHeader.ContentType] = "text/json; charset=utf-8";
                     var data = XiaPuHelper.CreateData(requestSubLogisticsData, token);
 
-                    // The response is read as a single object with Status, TrackingNo and OrderId
-                    // at the top level. LogisticsForecast posts to the same operation but reads
-                    // them from the first entry of "Result".
-                    var array = JObject.Parse(Encoding.UTF8.GetString(WebClient.UploadData(string.Format(XiaPuHelper.GetSubmitUri(), "addOrUpdateOrder"), "POST", Encoding.UTF8.GetBytes(data))));
+                    // The response carries Status, TrackingNo and OrderId in the first entry of
+                    // "Result", read the same way as LogisticsForecast, which posts to the same
+                    // operation. A reply without entries (a token error, as the channel list reads
+                    // it) is read at its top level.
+                    var reply = JObject.Parse(Encoding.UTF8.GetString(WebClient.UploadData(string.Format(XiaPuHelper.GetSubmitUri(), "addOrUpdateOrder"), "POST", Encoding.UTF8.GetBytes(data))));
+                    var array = reply["Result"]?.FirstOrDefault() ?? reply;
                     if (array.Value<string>("Status") == "success")
                     {
                         string trackingNo = array.Value<string>("TrackingNo");
