@@ -156,7 +156,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.Miravia
                 // The label link is taken from the src of the first iframe in Content. If nothing
                 // matches, Value is an empty string. The URL is computed before Success is checked
                 // but only returned on success.
-                string url = _imageRegex.Match(body.Content)?.Groups["Url"].Value;
+                string url = _imageRegex.Match(body.Content ?? string.Empty)?.Groups["Url"].Value;
 
                 if (body.Success)
                 {
