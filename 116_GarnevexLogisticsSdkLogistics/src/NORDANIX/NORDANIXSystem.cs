@@ -13,9 +13,9 @@ using Garnevex.Logistics.Sdk.Properties;
 namespace Garnevex.Logistics.Sdk.Logistics.NORDANIX
 {
     /// <summary>
-    /// Client for one carrier's API: every signed request first re-authenticates and overwrites
-    /// AuthInfo.AuthInfo with the returned config list, so callers see coId and token change after
-    /// any call.
+    /// Client for one carrier's API: every signed request first re-authenticates and, when that
+    /// succeeds, overwrites AuthInfo.AuthInfo with the returned config list, so callers see coId
+    /// and token change after the call.
     /// </summary>
     public class NORDANIXSystem
     {
@@ -254,9 +254,10 @@ namespace Garnevex.Logistics.Sdk.Logistics.NORDANIX
         private string Request(string url, Dictionary<string, string> dict)
         {
             // Re-auth on every call so the token used below is always fresh; this replaces the
-            // shared AuthInfo list, and if Auth fails ResultData is null and the token lookups
-            // below receive a null list.
-            AuthInfo.AuthInfo = Auth().ResultData;
+            // shared AuthInfo list only when Auth succeeds, so a failed Auth keeps the earlier list.
+            var authResult = Auth();
+            if (authResult.IsSuccess)
+                AuthInfo.AuthInfo = authResult.ResultData;
 
             var t = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "token");
             var timestamp = DataConvert.GetTimeStamp();
@@ -283,7 +284,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.NORDANIX
 
         private string RequestByGet(string url, Dictionary<string, string> dict)
         {
-            AuthInfo.AuthInfo = Auth().ResultData;
+            var authResult = Auth();
+            if (authResult.IsSuccess)
+                AuthInfo.AuthInfo = authResult.ResultData;
 
             var t = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "token");
             var timestamp = DataConvert.GetTimeStamp();
