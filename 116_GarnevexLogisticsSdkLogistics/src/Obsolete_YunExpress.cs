@@ -110,14 +110,14 @@ namespace Garnevex.Logistics.Sdk.Logistics
                         string OrderId = jsonObject["Item"].Value<JArray>()[0]["CustomerOrderId"].Value<string>();
                         if (status == 1)
                         {
-                            // PackageNumber is echoed back as RefreshNo, because
+                            // CustomerOrderId is echoed back as RefreshNo, because
                             // RefreshLogisticsNo later queries by it.
                             return new ResponseSubResult(_companyInfo.Code,data.ChannelCode)
                             {
                                 IsSuccess = true,
                                 TrackingNo = trackingNumber,
                                 PrintNo = WayBillNumber,
-                                RefreshNo = data.OrderInfo.PackageNumber
+                                RefreshNo = OrderId
                             };
                         }
                     }
