@@ -88,11 +88,11 @@ class OneWorld : LogisticsProviderBase
                 {
                     using (var responseStream = webEx.Response.GetResponseStream())
                     {
-                        // The buffer is sized from the stream Length, which only works for a
-                        // seekable error stream; a stream without a known length throws here and
-                        // lands in the outer generic catch.
-                        byte[] errBytes = new byte[responseStream.Length];
-                        responseStream.Read(errBytes, 0, errBytes.Length);
+                        // The error stream is copied into memory, so streams without a known
+                        // length are read as well.
+                        var errBuffer = new System.IO.MemoryStream();
+                        responseStream.CopyTo(errBuffer);
+                        byte[] errBytes = errBuffer.ToArray();
                         string errMsgJson = Encoding.UTF8.GetString(errBytes);
                         CompanyInfoHelper.LogAsyncObjData(requestSubLogisticsData, jsonData, errMsgJson);
                         try
@@ -204,7 +204,8 @@ class OneWorld : LogisticsProviderBase
                         return logisticsChannels;
                     }
 
-                    throw new Exception(jResult.Value<string>("Error"));
+                    var error = jResult.Value<Newtonsoft.Json.Linq.JObject>("Error");
+                    throw new Exception(error.Value<string>("Message") + "(" + error.Value<string>("Code") + ")");
                 }
                 else
                 {
