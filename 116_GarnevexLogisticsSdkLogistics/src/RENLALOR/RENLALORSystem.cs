@@ -50,7 +50,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.RENLALOR
                     // next line then throws into the catch.
                     var orderinfo = JsonObj.Value<JArray>("data").FirstOrDefault();
                     var waybillNo = orderinfo.Value<string>("TrackingNumber");
-                    var externOrderNo = orderinfo.Value<string>("FreightNumber");
+                    var externOrderNo = data.OrderInfo.PackageNumber;
                     return new ResponseSubResult(data.CompanyCode, data.ChannelCode)
                     {
                         IsSuccess = true,

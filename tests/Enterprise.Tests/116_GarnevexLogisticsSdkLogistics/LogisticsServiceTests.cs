@@ -88,7 +88,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             Assert.Contains("CH1", pair.Request);
             Assert.True(pair.Result.IsSuccess);
             Assert.Equal("TN1", pair.Result.TrackingNo);
-            Assert.Equal("F1", pair.Result.RefreshNo);
+            Assert.Equal("P100", pair.Result.RefreshNo);
         }
 
         [Fact]
