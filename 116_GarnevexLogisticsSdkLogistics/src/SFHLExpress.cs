@@ -262,7 +262,7 @@ namespace Garnevex.Logistics.Sdk.Logistics
                 CompanyInfoConfig.CreateArrtibuteString(writer, "dealtype", "1");//确认下单
 
                 writer.WriteStartElement("OrderConfirmOption");
-                CompanyInfoConfig.CreateArrtibuteString(writer, "weight", weight.ToString("0.00"));
+                CompanyInfoConfig.CreateArrtibuteString(writer, "weight", (weight / 1000).ToString("0.00"));
                 writer.WriteEndElement();//OrderConfirmOption
 
                 writer.WriteEndElement();//OrderConfirm
