@@ -82,9 +82,17 @@ namespace Garnevex.Logistics.Sdk.Logistics.SFHaiWai
                             return new ResponseSubResult(data.CompanyCode, data.ChannelCode)
                             {
                                 IsSuccess = false,
-                                ErrorMessages = GetErrorMessage(document)
+                                ErrorMessages = GetErrorMessage(queryDocument)
                             };
                         }
+                    }
+                    else
+                    {
+                        return new ResponseSubResult(data.CompanyCode, data.ChannelCode)
+                        {
+                            IsSuccess = false,
+                            ErrorMessages = GetErrorMessage(conrifmDocument)
+                        };
                     }
                 }
             }
