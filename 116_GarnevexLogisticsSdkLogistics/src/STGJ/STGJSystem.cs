@@ -122,7 +122,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.STGJ
         {
             try
             {
-                var apiResult = RequestClient(AuthInfo, "findOrder", "{\"orderNo\":\"" + data.RefreshNo + "\"}");
+                var apiResult = RequestClient(AuthInfo, CompanyInfo.Service.SubmitUri + "findOrder", "{\"orderNo\":\"" + data.RefreshNo + "\"}");
                 var jsonObject = JObject.Parse(apiResult);
                 // Success needs code "0" and an empty or absent message. Only the first element of
                 // the data array is read, so an empty array throws and lands in the catch.
