@@ -223,9 +223,10 @@ namespace Garnevex.Logistics.Sdk.Logistics.Shwise
                 writer.WriteElementString("printlang", requestPrintData.GetConfig("PrintLanguage", "2"));
                 writer.WriteElementString("printcode", requestPrintData.GetConfig("PrintType", "2"));
                 writer.WriteStartElement("barcodes");
-                // Only the first print number of the first print item is sent. An empty PrintDatas
-                // makes FirstOrDefault return null, which throws here.
-                writer.WriteElementString("barcode", requestPrintData.PrintDatas.FirstOrDefault().PrintNos.FirstOrDefault());
+                // Every print number of every print item is sent as its own barcode element.
+                foreach (var printData in requestPrintData.PrintDatas)
+                    foreach (var printNo in printData.PrintNos)
+                        writer.WriteElementString("barcode", printNo);
                 writer.WriteEndElement();
                 writer.WriteEndElement();
             }
