@@ -329,9 +329,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.Smt
                     long pId = string.IsNullOrWhiteSpace(detail.ProductId) ? 0 : long.Parse(detail.ProductId);
                     if (detail.OwerOrder != info.OnlineOrderNo)
                         pId = 0;
-                    // For Turkish receivers, lines whose raw ProductId parses to 0 are left out of
-                    // the declaration.
-                    if (info.CountryCode == "TR" && long.Parse(detail.ProductId) == 0)
+                    // For Turkish receivers, lines whose raw ProductId is blank or parses to 0 are
+                    // left out of the declaration.
+                    if (info.CountryCode == "TR" && (string.IsNullOrWhiteSpace(detail.ProductId) || long.Parse(detail.ProductId) == 0))
                         continue;
                     long? childOrderId = null;
                     if (!string.IsNullOrWhiteSpace(detail.ChildId))
