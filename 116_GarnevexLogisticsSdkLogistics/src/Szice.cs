@@ -139,7 +139,18 @@ namespace Garnevex.Logistics.Sdk.Logistics
 					{
 						string xml = reader.ReadToEnd();
 						XmlDocument doc = new XmlDocument();
-						doc.LoadXml(xml);
+						try
+						{
+							doc.LoadXml(xml);
+						}
+						catch (XmlException)
+						{
+							return new ResponseSubResult(_companyInfo.Code, data.ChannelCode)
+							{
+								IsSuccess = false,
+								ErrorMessages = wex.Message
+							};
+						}
 						string str1 = (CompanyInfoConfig.GetElementInnerText(doc, "faultcode"));
 						string str2 = (CompanyInfoConfig.GetElementInnerText(doc, "faultstring"));
 						ResponseSubResult returnResult = new ResponseSubResult(_companyInfo.Code, data.ChannelCode)
