@@ -122,14 +122,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.TLWL
                                 if(info["success"].Value<String>().Equals("True")) {
                                     string TrackingNumber = info["waybillNum"].Value<String>();
                                     string RefreshNo = info["transferNum"].Value<String>();
-                                    // The returned PrintNo is set from transferNum, not from this
-                                    // id.
+                                    // The returned PrintNo is set from this id.
                                     string PrintNo = info["id"].Value<String>();
                                     return new ResponseSubResult(data.CompanyCode, data.ChannelCode) {
                                         IsSuccess = true,
                                         TrackingNo = TrackingNumber,
                                         RefreshNo = RefreshNo,
-                                        PrintNo = RefreshNo
+                                        PrintNo = PrintNo
                                     };
                                 } else {
                                     return new ResponseSubResult(data.CompanyCode, data.ChannelCode) {
