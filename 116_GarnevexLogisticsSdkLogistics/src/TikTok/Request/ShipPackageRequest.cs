@@ -50,8 +50,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.TikTok.Request
     }
 
     /// <summary>
-    /// Pick-up slot bounds. The start is a number and the end is a string, so each serializes as a
-    /// different JSON type.
+    /// Pick-up slot bounds, both numeric timestamps.
     /// </summary>
     public class PickUp
     {
@@ -65,7 +64,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.TikTok.Request
         ///  上门揽件时间段 , 当 pick_up_type 为 PICK_UP 时此参数必填 , 通过 获取揽件时间段 (获取揽件时间段)接口 获取最新揽件时间段 ,出参中 pickup_slot_end_time
         /// </summary>
         [JsonProperty("pick_up_end_time")]
-        public string PickUpEndTime { get; set; }
+        public long PickUpEndTime { get; set; }
 
     }
 }
