@@ -115,18 +115,18 @@ namespace Garnevex.Logistics.Sdk.Logistics.WELVIRIO
                         CompanyInfoHelper.LogAsyncObjData("立派国际提交物流请求接口失败", string.Empty, ex.ToString());
                     }
                     // ex.Response is null when no HTTP response arrived, for example on a DNS or
-                    // connect failure, so this path throws instead of returning.
+                    // connect failure, so the exception message is returned instead.
+                    if (ex.Response == null)
+                    {
+                        return ex.Message;
+                    }
                     using (WebResponse response = ex.Response)
                     {
 
                         using (Stream stream = response.GetResponseStream())
                         {
-                            // This relies on stream.Length, and a single Read may return fewer
-                            // bytes than asked for.
-                            byte[] bytes = new byte[stream.Length];
-                            stream.Read(bytes, 0, bytes.Length);
-
-                            var errInfo =  Encoding.UTF8.GetString(bytes);
+                            // The whole body is read to the end of the stream.
+                            var errInfo = new StreamReader(stream, Encoding.UTF8).ReadToEnd();
                             if (action == "PreOrder")
                             {
                                 CompanyInfoHelper.LogAsyncObjData("WELVIRIO_Helper", data, errInfo);
