@@ -13,12 +13,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.WishMail.BagModel
     public class CancelOrdersSingle
     {
         /// <summary>
-        /// Every field is an int, so a non-numeric value in the response fails deserialization.
+        /// Tracking ids and the result message are strings; the remaining fields are ints.
         /// </summary>
-        public int wish_standard_tracking_id { get; set; }
-        public int tracking_id { get; set; }
+        public string wish_standard_tracking_id { get; set; }
+        public string tracking_id { get; set; }
         public int cancel_result_code { get; set; }
-        public int cancel_result_message { get; set; }
+        public string cancel_result_message { get; set; }
         public int user_id { get; set; }
     }
 }
