@@ -144,12 +144,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.WishMail
                 {
                     using (System.IO.Stream stream = ex.Response.GetResponseStream())
                     {
-                        // The buffer is sized from stream.Length, which only works for streams
-                        // that report a length. A single Read call may return fewer bytes than
-                        // asked for.
-                        byte[] bytes = new byte[stream.Length];
-                        stream.Read(bytes, 0, bytes.Length);
-                        return Encoding.UTF8.GetString(bytes);
+                        // The whole body is read to the end, whether or not the stream reports
+                        // a length.
+                        return new System.IO.StreamReader(stream, Encoding.UTF8).ReadToEnd();
                     }
                 }
                 else
