@@ -51,25 +51,25 @@ namespace Garnevex.Logistics.Sdk.Logistics.WishMail
                 return res;
             }
             res.tracks = new List<TrackingInfo>();
-            // Each XPath starting with "//" searches the whole document, not the current node. So
-            // every entry gets the first track, date and status found anywhere in the response.
+            // The XPaths inside each entry are relative to that entry, so every entry gets its own
+            // track, date and status.
             foreach (XmlNode item in xmlDoc.SelectNodes("//tracks"))
             {
                 var error_message = item.Attributes["error_message"]?.InnerText;
                 var barcode = item.Attributes["barcode"]?.InnerText;
                 if (string.IsNullOrWhiteSpace(error_message))
                 {
-                    var track = item.SelectSingleNode("//track");
+                    var track = item.SelectSingleNode(".//track");
                     var trackMsg = new TrackingInfo
                     {
                         barcode = barcode,
-                        date = track.SelectSingleNode("//date")?.InnerText,
-                        status_number = int.Parse(track.SelectSingleNode("//status_number")?.InnerText ?? "-1"),
-                        status_desc = track.SelectSingleNode("//status_desc")?.InnerText,
-                        city = track.SelectSingleNode("//city")?.InnerText,
-                        state = track.SelectSingleNode("//state")?.InnerText,
-                        country_code = track.SelectSingleNode("//country_code")?.InnerText,
-                        remark = track.SelectSingleNode("//remark")?.InnerText
+                        date = track.SelectSingleNode(".//date")?.InnerText,
+                        status_number = int.Parse(track.SelectSingleNode(".//status_number")?.InnerText ?? "-1"),
+                        status_desc = track.SelectSingleNode(".//status_desc")?.InnerText,
+                        city = track.SelectSingleNode(".//city")?.InnerText,
+                        state = track.SelectSingleNode(".//state")?.InnerText,
+                        country_code = track.SelectSingleNode(".//country_code")?.InnerText,
+                        remark = track.SelectSingleNode(".//remark")?.InnerText
                     };
                     res.tracks.Add(trackMsg);
                 }
@@ -194,9 +194,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.WishMail
                 {
                     using (Stream stream = ex.Response.GetResponseStream())
                     {
-                        byte[] bytes = new byte[stream.Length];
-                        stream.Read(bytes, 0, bytes.Length);
-                        return Encoding.UTF8.GetString(bytes);
+                        return new StreamReader(stream, Encoding.UTF8).ReadToEnd();
                     }
                 }
                 else
