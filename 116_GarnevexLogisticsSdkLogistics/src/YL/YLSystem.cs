@@ -80,15 +80,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.YL
             ArrayList arr = new ArrayList();
             foreach (var item in order.OrderDetails)
             {
-                // The cast applies before the multiplication, so fractional weights are dropped
-                // per unit: 1.8 x 3 gives 3, not 5.4.
-                weight += (int)item.DeclareWeight * item.Quantity;
+                // Fractional weights are kept per unit: 1.8 x 3 gives 5.4.
+                weight += (double)item.DeclareWeight * item.Quantity;
                 count += item.Quantity;
 
 
-                // The cast applies before scaling, so a declared value of 12.99 is sent as 1200,
-                // not 1299.
-                DeclareItem childJObj = (item.TradeNameEn, item.TradeNameCn, item.Quantity, (int)item.DeclareValue * 100, (int)item.DeclareWeight, "USD", item.SkuCode);
+                // The value is scaled before the cast, so a declared value of 12.99 is sent as 1299.
+                DeclareItem childJObj = (item.TradeNameEn, item.TradeNameCn, item.Quantity, (int)(item.DeclareValue * 100), (int)item.DeclareWeight, "USD", item.SkuCode);
                 arr.Add(childJObj);
             }
 
