@@ -432,10 +432,9 @@ namespace Garnevex.Logistics.Sdk.Common.Common
 
         public static decimal GetDecimalConfig(this IRequestSubData requestSubLogisticsData, string Identity, decimal defaultValue = 0)
         {
-            // TryParse overwrites the out value, so defaultValue is effectively ignored: a missing
-            // or unparsable value returns 0.
-            decimal.TryParse(requestSubLogisticsData.ConfigInfo.SingleOrDefault(c => c.Identity == Identity)?.ConfigValue?.ToString() ?? "", out defaultValue);
-            return defaultValue;
+            // A missing or unparsable value returns defaultValue.
+            decimal value;
+            return decimal.TryParse(requestSubLogisticsData.ConfigInfo.SingleOrDefault(c => c.Identity == Identity)?.ConfigValue?.ToString() ?? "", out value) ? value : defaultValue;
         }
 
         public static string GetConfig(this IRequestPrintData requestPrintData, string Identity, string defaultValue = "")
