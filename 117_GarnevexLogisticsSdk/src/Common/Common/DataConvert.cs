@@ -97,9 +97,9 @@ namespace Garnevex.Logistics.Sdk.Common.Common
         /// <returns></returns>
         public static string GetTimeStamp()
         {
-            // Local time minus the 1970 epoch in milliseconds; it is not UTC, so the value shifts
-            // by the machine's time-zone offset.
-            var ts = DateTime.Now.Ticks;
+            // UTC time minus the 1970 epoch in milliseconds, independent of the machine's time
+            // zone.
+            var ts = DateTime.UtcNow.Ticks;
             var dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             return Convert.ToInt64((ts - dt.Ticks) / 10000).ToString();
         }
