@@ -33,7 +33,7 @@ namespace Garnevex.Logistics.Sdk.Common.Common.HTTP {
 
         private static void SetSsl() {
             if (ServicePointManager.ServerCertificateValidationCallback == null) {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls12;
                 ServicePointManager.CheckCertificateRevocationList = true;
                 ServicePointManager.DefaultConnectionLimit = 100;
                 ServicePointManager.Expect100Continue = false;
