@@ -31,7 +31,7 @@ namespace Garnevex.Logistics.Sdk.Model
         /// <summary>
         /// 联系人信息
         /// </summary>
-        public JsonCompanyContact Contact { get; }
+        public JsonCompanyContact Contact { get; set; }
         /// <summary>
         /// 是否支持大客户
         /// </summary>
