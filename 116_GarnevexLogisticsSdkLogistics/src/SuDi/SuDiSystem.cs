@@ -41,9 +41,10 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
                 // The order JSON is built first and then wrapped, either as form fields or as a
                 // SOAP envelope, depending on the company.
                 string xmldata = GetSubmitData(AuthInfo, CreateData(data.ChannelCode, data.OrderInfo, data.ConfigInfo), data.CompanyCode);
-                // Every ampersand is blanked out, in credentials and JSON values too. For the
-                // form-encoded SuDiJFK body an ampersand inside a value would otherwise start a
-                // new parameter, and in the SOAP body a bare ampersand is not well-formed XML.
+                // Every ampersand is blanked out, in credentials too (the order JSON writes its own
+                // as escapes). For the form-encoded SuDiJFK body an ampersand inside a value would
+                // otherwise start a new parameter, and in the SOAP body a bare ampersand is not
+                // well-formed XML.
                 xmldata = xmldata.Replace("&", " ");
 
                 // SuDiJFK answers with bare JSON to a form post; the other companies answer with a
@@ -175,8 +176,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
                 sb.AppendFormat("<appToken>{0}</appToken>", AuthInfo.AuthInfo.TryGetValue("AccountId"));
                 sb.AppendFormat("<appKey>{0}</appKey>", AuthInfo.AuthInfo.TryGetValue("AccountPwd"));
                 sb.AppendFormat("<serviceMethod>{0}</serviceMethod>", "createorder");
-                // The JSON goes into the element text without XML escaping, so a less-than sign in
-                // the order data would break the envelope.
+                // The JSON goes into the element text as it is; CreateData writes the order's <, >
+                // and & as JSON escapes, so the order data cannot break the envelope.
                 sb.AppendFormat("<paramsJson>{0}</paramsJson>", jsondata);
                 sb.Append("</ServiceEntrance>");
                 sb.Append("</s:Body>");
@@ -250,7 +251,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
             }
 
             //序列化
-            return JsonConvert.SerializeObject(request);
+            return JsonConvert.SerializeObject(request, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
 
         }
 
