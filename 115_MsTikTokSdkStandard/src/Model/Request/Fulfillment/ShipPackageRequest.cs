@@ -31,11 +31,17 @@ namespace Ms.TikTok.Sdk.Standard.Model.Request.Fulfillment
     public class PickUp
     {
         /// <summary>
-        /// Start is a long timestamp while end is a string; both go out as they are.
+        /// Start is a long timestamp while end is held as a string; both go out as JSON numbers.
         /// </summary>
         [JsonProperty("pick_up_start_time")]
         public long PickUpStartTime { get; set; }
-        [JsonProperty("pick_up_end_time")]
+        [JsonIgnore]
         public string PickUpEndTime { get; set; }
+        [JsonProperty("pick_up_end_time")]
+        private long? PickUpEndTimeValue
+        {
+            get { long v; return long.TryParse(PickUpEndTime, out v) ? v : (long?)null; }
+            set { PickUpEndTime = value?.ToString(); }
+        }
     }
 }
