@@ -73,11 +73,11 @@ namespace JSON.GTA.Logistics.NORDANIX
         }
 
         /// <summary>
-        /// Milliseconds since 1970 on the local clock, as the carrier takes them.
+        /// Milliseconds since 1970 in UTC, independent of the machine's time zone.
         /// </summary>
         public static string GetTimeStamp()
         {
-            return ((DateTime.Now.Ticks - new DateTime(1970, 1, 1).Ticks) / 10000).ToString();
+            return ((DateTime.UtcNow.Ticks - new DateTime(1970, 1, 1).Ticks) / 10000).ToString();
         }
 
         /// <summary>
