@@ -29,7 +29,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             foreach (var (code, host, local) in new[] { ("RENLALOR", "http://renlalor.example/api/", Host), ("GYYT", "http://gyyt.example/", Host),
                 ("WSYOverseas", "http://wsyoverseas.example/", Host), ("YiYuTong", "http://yiyutong.example/", SecondHost),
                 ("Etg56", "http://sys.etg56.com:8880/", SecondHost), ("Bdt", "http://post.8dt.com/", SecondHost),
-                ("振华", "http://振华.example/", "http://127.0.0.1:19500/") })
+                ("振华", "http://振华.example/", "http://127.0.0.1:19500/"),
+                ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -360,6 +361,42 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal(new[] { "E1:Express", "P1:Post" }, channels.ConvertAll(c => c.Code + ":" + c.Title));
 
                 Assert.Equal("用户名或者密码错误！", Assert.Throws<Exception>(() => service.GetLogisticsChannels()).Message);
+            }
+        }
+
+        [Fact]
+        public void JiaChengSubmitsOrderIntactAndReadsTrackingReply()
+        {
+            using (var server = new LocalServer(18771, r => (200, r.Query["service"] == "orders"
+                ? "{\"error\":\"\",\"data\":[{\"Label\":[{\"transfernumber\":\"J1\"}]},{\"jcexwaybillurl\":\"http://label/J1\"},{\"resultcode\":\"success\"}]}"
+                : "{\"error\":\"\",\"displaydetail\":[{\"transfernumber\":\"J2\"}]}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.JiaCheng,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A8" }, new ConfigInfo { Identity = "AccountToken", ConfigValue = "K8" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "CH8",
+                    CompanyCode = LogisticsCompanyEnum.JiaCheng,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P8", CountryCode = "US", Contact = "Ann", Address1 = "1 Main St", SenderAddress = new AddressInfo { Name = "Li" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S8", TradeNameEn = "Cup", Quantity = 1 } } }
+                };
+
+                var result = service.SubMit(data);
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(server.Received().Query["data_body"])));
+                Assert.Equal("/JcexJson/api/notify/sendmsg", server.Requests[0].Path);
+                Assert.Equal("P8", (string)sent["Data"]["packages"][0]["orderid"]);
+                Assert.Equal("Ann", (string)sent["Data"]["packages"][0]["recipientinformation"][0]["recipientname"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("J1", result.TrackingNo);
+
+                var found = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.JiaCheng, RefreshNo = "R8" });
+                Assert.Equal("track", server.Received(2).Query["service"]);
+                Assert.True(found.IsSuccess);
+                Assert.Equal("J2", found.TrackingNo);
             }
         }
 
