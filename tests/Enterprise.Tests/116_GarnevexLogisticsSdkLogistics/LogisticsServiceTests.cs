@@ -30,7 +30,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("WSYOverseas", "http://wsyoverseas.example/", Host), ("YiYuTong", "http://yiyutong.example/", SecondHost),
                 ("Etg56", "http://sys.etg56.com:8880/", SecondHost), ("Bdt", "http://post.8dt.com/", SecondHost),
                 ("振华", "http://振华.example/", "http://127.0.0.1:19500/"),
-                ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771") })
+                ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771"),
+                ("HualeiWMS", "http://hualeiwms.example/", "http://127.0.0.1:18772/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -397,6 +398,43 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("track", server.Received(2).Query["service"]);
                 Assert.True(found.IsSuccess);
                 Assert.Equal("J2", found.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void HualeiWmsRefreshFindsTheSubmittedOrder()
+        {
+            using (var server = new LocalServer(18772, r =>
+            {
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(r.Body);
+                if ((string)sent["method"] == "createAuditOrder")
+                    return (200, "{\"code\":\"200\",\"data\":{\"orderNo\":\"W9\",\"trackingNo\":\"\"}}");
+                return (200, (string)sent["reqBody"]["referenceNos"][0] == "P9"
+                    ? "{\"code\":\"200\",\"data\":[{\"success\":true,\"trackingNo\":\"TN9\"}]}"
+                    : "{\"code\":\"200\",\"data\":[{\"success\":false,\"errorMessage\":\"no order\"}]}");
+            }))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.HualeiWMS,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "partnercode", ConfigValue = "C9" }, new ConfigInfo { Identity = "token", ConfigValue = "T9" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "WH9&EXP",
+                    CompanyCode = LogisticsCompanyEnum.HualeiWMS,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P9", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S9", Quantity = 1 } } }
+                };
+
+                var submitted = service.SubMit(data);
+                Assert.True(submitted.IsSuccess);
+                Assert.Equal("W9", submitted.PrintNo);
+
+                var found = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.HualeiWMS, RefreshNo = submitted.RefreshNo, ConfigInfo = new List<ConfigInfo>() });
+                Assert.Equal("/api", server.Received(2).Path);
+                Assert.True(found.IsSuccess);
+                Assert.Equal("TN9", found.TrackingNo);
             }
         }
 
