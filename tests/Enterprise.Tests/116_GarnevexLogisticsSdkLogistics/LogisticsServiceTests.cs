@@ -31,7 +31,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("Etg56", "http://sys.etg56.com:8880/", SecondHost), ("Bdt", "http://post.8dt.com/", SecondHost),
                 ("振华", "http://振华.example/", "http://127.0.0.1:19500/"),
                 ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771"),
-                ("HualeiWMS", "http://hualeiwms.example/", "http://127.0.0.1:18772/") })
+                ("HualeiWMS", "http://hualeiwms.example/", "http://127.0.0.1:18772/"),
+                ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -435,6 +436,26 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("/api", server.Received(2).Path);
                 Assert.True(found.IsSuccess);
                 Assert.Equal("TN9", found.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void StgjRefreshAsksTheServiceForTheOrder()
+        {
+            using (var server = new LocalServer(18781, r => (200, "{\"code\":\"0\",\"data\":[{\"transportNo\":\"ST1\"}]}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.STGJ,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "UserToken", ConfigValue = "U1" } }
+                });
+
+                var found = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.STGJ, RefreshNo = "O1" });
+
+                Assert.True(found.IsSuccess, found.ErrorMessages);
+                Assert.Equal("ST1", found.TrackingNo);
+                Assert.Equal("/findOrder", server.Received().Path);
+                Assert.Equal("{\"orderNo\":\"O1\"}", server.Requests[0].Body);
             }
         }
 
