@@ -32,7 +32,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("振华", "http://振华.example/", "http://127.0.0.1:19500/"),
                 ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771"),
                 ("HualeiWMS", "http://hualeiwms.example/", "http://127.0.0.1:18772/"),
-                ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/") })
+                ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/"),
+                ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -246,6 +247,41 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 var refused = service.LogisticsForecast(data);
                 Assert.False(refused.IsSuccess);
                 Assert.Equal("bad check;no channel;", refused.ErrorMessages);
+            }
+        }
+
+        [Fact]
+        public void TlwlLabelIsFetchedByTheIdTheSubmitReturns()
+        {
+            using (var server = LocalServer.InTurn(18791,
+                "{\"status\":\"success\",\"data\":[{\"success\":\"True\",\"waybillNum\":\"W4\",\"transferNum\":\"T4\",\"id\":\"904\"}]}",
+                "{\"data\":\"JVBERg==\"}"))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.TLWL,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A4" }, new ConfigInfo { Identity = "AccountPwd", ConfigValue = "K4" } }
+                });
+                var submitted = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH4",
+                    CompanyCode = LogisticsCompanyEnum.TLWL,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P4", CountryCode = "US", SenderAddress = new AddressInfo(), OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S4", Quantity = 1 } } }
+                });
+                Assert.True(submitted.IsSuccess);
+                Assert.Equal("W4", submitted.TrackingNo);
+                Assert.Equal("T4", submitted.RefreshNo);
+
+                var label = service.Print(new RequestPrintData
+                {
+                    CompanyCode = LogisticsCompanyEnum.TLWL,
+                    ConfigInfos = new List<ConfigInfo>(),
+                    PrintDatas = new List<PrintModel> { new PrintModel { PrintNos = new List<string> { submitted.PrintNo } } }
+                });
+                Assert.Equal("/label", server.Received(2).Path);
+                Assert.Equal("904", (string)Newtonsoft.Json.Linq.JObject.Parse(server.Requests[1].Body)["id"]);
+                Assert.True(label.IsSuccess);
             }
         }
 
