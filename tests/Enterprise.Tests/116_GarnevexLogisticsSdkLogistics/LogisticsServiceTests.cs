@@ -33,7 +33,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771"),
                 ("HualeiWMS", "http://hualeiwms.example/", "http://127.0.0.1:18772/"),
                 ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/"),
-                ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/") })
+                ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/"),
+                ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -492,6 +493,23 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("ST1", found.TrackingNo);
                 Assert.Equal("/findOrder", server.Received().Path);
                 Assert.Equal("{\"orderNo\":\"O1\"}", server.Requests[0].Body);
+            }
+        }
+
+        [Fact]
+        public void WishMailAuthReportsTheCarrierErrorSentWithAnErrorStatus()
+        {
+            using (var server = new LocalServer(18801, r => (400, "<root><status>1009</status><error_message>code expired</error_message></root>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.WishMail,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "Code", ConfigValue = "A1" } }
+                });
+
+                var error = Assert.Throws<Exception>(() => service.Auth());
+                Assert.Equal("/api/v2/oauth/access_token", server.Received().Path);
+                Assert.Equal("错误代码：1009,错误信息：授权码已过期", error.Message);
             }
         }
 
