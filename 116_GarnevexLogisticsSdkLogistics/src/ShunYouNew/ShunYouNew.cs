@@ -186,7 +186,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.ShunYouNew
                 apiLogUserToken = CompanyInfoConfig.TryGetValue(_logisticsAuthInfo.AuthInfo, "UserToken"),
                 data = new
                 {
-                    orderNoList = new ArrayList() { requestPrintData.PrintDatas.FirstOrDefault().PrintNos.FirstOrDefault() },
+                    orderNoList = new ArrayList(requestPrintData.PrintDatas.SelectMany(p => p.PrintNos).ToList()),
                     printType = 0,
                     labelType = 1
                 }
