@@ -29,7 +29,12 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             foreach (var (code, host, local) in new[] { ("RENLALOR", "http://renlalor.example/api/", Host), ("GYYT", "http://gyyt.example/", Host),
                 ("WSYOverseas", "http://wsyoverseas.example/", Host), ("YiYuTong", "http://yiyutong.example/", SecondHost),
                 ("Etg56", "http://sys.etg56.com:8880/", SecondHost), ("Bdt", "http://post.8dt.com/", SecondHost),
-                ("振华", "http://振华.example/", "http://127.0.0.1:19500/") })
+                ("振华", "http://振华.example/", "http://127.0.0.1:19500/"),
+                ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771"),
+                ("HualeiWMS", "http://hualeiwms.example/", "http://127.0.0.1:18772/"),
+                ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/"),
+                ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/"),
+                ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -88,7 +93,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             Assert.Contains("CH1", pair.Request);
             Assert.True(pair.Result.IsSuccess);
             Assert.Equal("TN1", pair.Result.TrackingNo);
-            Assert.Equal("F1", pair.Result.RefreshNo);
+            Assert.Equal("P100", pair.Result.RefreshNo);
         }
 
         [Fact]
@@ -246,6 +251,41 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             }
         }
 
+        [Fact]
+        public void TlwlLabelIsFetchedByTheIdTheSubmitReturns()
+        {
+            using (var server = LocalServer.InTurn(18791,
+                "{\"status\":\"success\",\"data\":[{\"success\":\"True\",\"waybillNum\":\"W4\",\"transferNum\":\"T4\",\"id\":\"904\"}]}",
+                "{\"data\":\"JVBERg==\"}"))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.TLWL,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A4" }, new ConfigInfo { Identity = "AccountPwd", ConfigValue = "K4" } }
+                });
+                var submitted = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH4",
+                    CompanyCode = LogisticsCompanyEnum.TLWL,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P4", CountryCode = "US", SenderAddress = new AddressInfo(), OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S4", Quantity = 1 } } }
+                });
+                Assert.True(submitted.IsSuccess);
+                Assert.Equal("W4", submitted.TrackingNo);
+                Assert.Equal("T4", submitted.RefreshNo);
+
+                var label = service.Print(new RequestPrintData
+                {
+                    CompanyCode = LogisticsCompanyEnum.TLWL,
+                    ConfigInfos = new List<ConfigInfo>(),
+                    PrintDatas = new List<PrintModel> { new PrintModel { PrintNos = new List<string> { submitted.PrintNo } } }
+                });
+                Assert.Equal("/label", server.Received(2).Path);
+                Assert.Equal("904", (string)Newtonsoft.Json.Linq.JObject.Parse(server.Requests[1].Body)["id"]);
+                Assert.True(label.IsSuccess);
+            }
+        }
+
         private static string ParcelAnswer(string operation, string returns) => "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><ns2:"
             + operation + "Response xmlns:ns2=\"http://service.parcel.webservice/\">" + returns + "</ns2:" + operation + "Response></soap:Body></soap:Envelope>";
 
@@ -360,6 +400,116 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal(new[] { "E1:Express", "P1:Post" }, channels.ConvertAll(c => c.Code + ":" + c.Title));
 
                 Assert.Equal("用户名或者密码错误！", Assert.Throws<Exception>(() => service.GetLogisticsChannels()).Message);
+            }
+        }
+
+        [Fact]
+        public void JiaChengSubmitsOrderIntactAndReadsTrackingReply()
+        {
+            using (var server = new LocalServer(18771, r => (200, r.Query["service"] == "orders"
+                ? "{\"error\":\"\",\"data\":[{\"Label\":[{\"transfernumber\":\"J1\"}]},{\"jcexwaybillurl\":\"http://label/J1\"},{\"resultcode\":\"success\"}]}"
+                : "{\"error\":\"\",\"displaydetail\":[{\"transfernumber\":\"J2\"}]}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.JiaCheng,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A8" }, new ConfigInfo { Identity = "AccountToken", ConfigValue = "K8" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "CH8",
+                    CompanyCode = LogisticsCompanyEnum.JiaCheng,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P8", CountryCode = "US", Contact = "Ann", Address1 = "1 Main St", SenderAddress = new AddressInfo { Name = "Li" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S8", TradeNameEn = "Cup", Quantity = 1 } } }
+                };
+
+                var result = service.SubMit(data);
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(server.Received().Query["data_body"])));
+                Assert.Equal("/JcexJson/api/notify/sendmsg", server.Requests[0].Path);
+                Assert.Equal("P8", (string)sent["Data"]["packages"][0]["orderid"]);
+                Assert.Equal("Ann", (string)sent["Data"]["packages"][0]["recipientinformation"][0]["recipientname"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("J1", result.TrackingNo);
+
+                var found = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.JiaCheng, RefreshNo = "R8" });
+                Assert.Equal("track", server.Received(2).Query["service"]);
+                Assert.True(found.IsSuccess);
+                Assert.Equal("J2", found.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void HualeiWmsRefreshFindsTheSubmittedOrder()
+        {
+            using (var server = new LocalServer(18772, r =>
+            {
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(r.Body);
+                if ((string)sent["method"] == "createAuditOrder")
+                    return (200, "{\"code\":\"200\",\"data\":{\"orderNo\":\"W9\",\"trackingNo\":\"\"}}");
+                return (200, (string)sent["reqBody"]["referenceNos"][0] == "P9"
+                    ? "{\"code\":\"200\",\"data\":[{\"success\":true,\"trackingNo\":\"TN9\"}]}"
+                    : "{\"code\":\"200\",\"data\":[{\"success\":false,\"errorMessage\":\"no order\"}]}");
+            }))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.HualeiWMS,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "partnercode", ConfigValue = "C9" }, new ConfigInfo { Identity = "token", ConfigValue = "T9" } }
+                });
+                var data = new RequestSubData
+                {
+                    ChannelCode = "WH9&EXP",
+                    CompanyCode = LogisticsCompanyEnum.HualeiWMS,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P9", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S9", Quantity = 1 } } }
+                };
+
+                var submitted = service.SubMit(data);
+                Assert.True(submitted.IsSuccess);
+                Assert.Equal("W9", submitted.PrintNo);
+
+                var found = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.HualeiWMS, RefreshNo = submitted.RefreshNo, ConfigInfo = new List<ConfigInfo>() });
+                Assert.Equal("/api", server.Received(2).Path);
+                Assert.True(found.IsSuccess);
+                Assert.Equal("TN9", found.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void StgjRefreshAsksTheServiceForTheOrder()
+        {
+            using (var server = new LocalServer(18781, r => (200, "{\"code\":\"0\",\"data\":[{\"transportNo\":\"ST1\"}]}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.STGJ,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "UserToken", ConfigValue = "U1" } }
+                });
+
+                var found = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.STGJ, RefreshNo = "O1" });
+
+                Assert.True(found.IsSuccess, found.ErrorMessages);
+                Assert.Equal("ST1", found.TrackingNo);
+                Assert.Equal("/findOrder", server.Received().Path);
+                Assert.Equal("{\"orderNo\":\"O1\"}", server.Requests[0].Body);
+            }
+        }
+
+        [Fact]
+        public void WishMailAuthReportsTheCarrierErrorSentWithAnErrorStatus()
+        {
+            using (var server = new LocalServer(18801, r => (400, "<root><status>1009</status><error_message>code expired</error_message></root>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.WishMail,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "Code", ConfigValue = "A1" } }
+                });
+
+                var error = Assert.Throws<Exception>(() => service.Auth());
+                Assert.Equal("/api/v2/oauth/access_token", server.Received().Path);
+                Assert.Equal("错误代码：1009,错误信息：授权码已过期", error.Message);
             }
         }
 
