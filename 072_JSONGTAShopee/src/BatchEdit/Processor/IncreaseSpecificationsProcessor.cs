@@ -62,26 +62,22 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                             var variationValues = new List<VariationValue>();
                             // When the dimension has no values, it is filled with the entered
                             // values.
-                            if (variation[0].Values.Any() || argument.OptionValues.Any())
+                            //去掉空值添加到当前规格记录
+                            variationValues.AddRange(variation[0].Values.Where(s=>!string.IsNullOrWhiteSpace(s.Value)));
+
+                            foreach (VariationValue item in argument.OptionValues)
                             {
-                                //去掉空值添加到当前规格记录
-                                variationValues.AddRange(variation[0].Values.Where(s=>!string.IsNullOrWhiteSpace(s.Value)));
-
-                                foreach (VariationValue item in argument.OptionValues)
+                                // Case-insensitive check against the existing values,
+                                // including blank ones. Input values are not checked against
+                                // each other, so a value entered twice is added twice. A null
+                                // input value throws here.
+                                if (!variation[0].Values.Contains(s => s.Value?.ToUpper() == item.Value.ToUpper()))
                                 {
-                                    // Case-insensitive check against the existing values,
-                                    // including blank ones. Input values are not checked against
-                                    // each other, so a value entered twice is added twice. A null
-                                    // input value throws here.
-                                    if (!variation[0].Values.Contains(s => s.Value?.ToUpper() == item.Value.ToUpper()))
+                                    variationValues.Add(new VariationValue()
                                     {
-                                        variationValues.Add(new VariationValue()
-                                        {
-                                            Value = item.Value,
-                                        });
-                                    }
+                                        Value = item.Value,
+                                    });
                                 }
-
                             }
                             value.ShopeeProduct.VariationAttr[0].Values = new ReadOnlyCollection<VariationValue>(variationValues);
                             value.ShopeeProduct.Variations = OnSkuAttrChanged(value.ShopeeProduct);
@@ -89,9 +85,8 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                         }
                         else if (argument.ItemType == "规格2")
                         {
-                            // With a single dimension, a second one is added with one empty value.
-                            // The empty value makes Values.Any() true, so the new values are
-                            // merged in below and the empty one is dropped.
+                            // With a single dimension, a second one is added with one empty value;
+                            // the new values are merged in below and the empty one is dropped.
                             if (variation.Count < 2)
                             {
                                 value.ShopeeProduct.VariationAttr = new ReadOnlyCollection<ShopeeVariationAttr>(new List<ShopeeVariationAttr>(value.ShopeeProduct.VariationAttr)
@@ -127,23 +122,19 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                                 variation[1].Name = argument.Name;
                             }
                             var variationValues = new List<VariationValue>();
-                            if (variation[1].Values.Any() || argument.OptionValues.Any())
+                            //去掉空值添加到当前规格记录
+                            variationValues.AddRange(variation[1].Values.Where(s => !string.IsNullOrWhiteSpace(s.Value)));
+
+                            foreach (VariationValue item in argument.OptionValues)
                             {
-                                //去掉空值添加到当前规格记录
-                                variationValues.AddRange(variation[1].Values.Where(s => !string.IsNullOrWhiteSpace(s.Value)));
-
-                                foreach (VariationValue item in argument.OptionValues)
+                                if (!variation[1].Values.Contains(s => s.Value?.ToUpper() == item.Value.ToUpper()))
                                 {
-                                    if (!variation[1].Values.Contains(s => s.Value?.ToUpper() == item.Value.ToUpper()))
+                                    variationValues.Add(new VariationValue()
                                     {
-                                        variationValues.Add(new VariationValue()
-                                        {
-                                            Value = item.Value,
-                                            CustomImage = null,
-                                        });
-                                    }
+                                        Value = item.Value,
+                                        CustomImage = null,
+                                    });
                                 }
-
                             }
                             value.ShopeeProduct.VariationAttr[1].Name = variation[1].Name;
                             value.ShopeeProduct.VariationAttr[1].Values = new ReadOnlyCollection<VariationValue>(variationValues);
