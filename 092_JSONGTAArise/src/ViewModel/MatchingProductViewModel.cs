@@ -214,7 +214,6 @@ namespace JSON.GTA.Arise.ViewModel
         /// <param name="image"></param>
         private void DownOneImage(AriseProductImage image)
         {
-            Random rand = new Random();
             //重复三次
             int count = 0;
             do

@@ -881,7 +881,6 @@ namespace JSON.GTA.Choice.ViewModel
         public static void AlitranslateAllImage(ChoiceProductInfo Product, OnlineShop CurrentShop)
         {
             var images = new List<string>();
-            var choiceImagesBLL = new ChoiceImagesBLL(CurrentShop);
             for (int i = 0; i < Product.Images.Length; i++)
             {
                 if (Product.Images[i] != null)
