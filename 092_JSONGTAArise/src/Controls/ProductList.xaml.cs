@@ -365,15 +365,11 @@ namespace JSON.GTA.Arise.Controls
         private void UpdateVeiwColumns(bool isRefresh)
         {
             // ErrorMessageColumn is removed first so it never sits in the grid twice; it is
-            // re-inserted at index 4 only for the SendFail view, or at the end with fewer
+            // re-inserted below at index 4 only for the SendFail view, or at the end with fewer
             // columns present.
             gridView.Columns.Remove(ErrorMessageColumn);
-            if (View == ProductListView.PublicFail)
-            {
-                gridView.Columns.Insert(Math.Min(4, gridView.Columns.Count), ErrorMessageColumn);
-            }
             // A saved column layout is kept on a plain View change; only an explicit refresh or
-            // the default layout rebuilds the columns, and the PublicFail column is restored after.
+            // the default layout rebuilds the columns.
             if (isRefresh || !_isCustomDislpayColumn)
             {
                 // Clearing and re-adding keeps SelectColumn at index 0 ahead of every configured
@@ -384,10 +380,10 @@ namespace JSON.GTA.Arise.Controls
                 {
                     gridView.Columns.Add(item);
                 }
-                if (View == ProductListView.PublicFail && !gridView.Columns.Contains(ErrorMessageColumn))
-                {
-                    gridView.Columns.Insert(Math.Min(4, gridView.Columns.Count), ErrorMessageColumn);
-                }
+            }
+            if (View == ProductListView.PublicFail && !gridView.Columns.Contains(ErrorMessageColumn))
+            {
+                gridView.Columns.Insert(Math.Min(4, gridView.Columns.Count), ErrorMessageColumn);
             }
         }
 
