@@ -146,9 +146,9 @@ namespace JSON.GTA.Arise.Views
 				string path = Path.Combine(directoryName, Guid.NewGuid().ToString() + ".jpg");
 				var width = 0;
 				var height = 0;
-				// Images wider than 3:4, wide or square ones too, keep their full height. E.g. 1200x1000
-				// becomes 750x1000.
-				if (imgSize.Width > imgSize.Height || imgSize.Height == imgSize.Width || imgSize.Width * 4 > imgSize.Height * 3)
+				// Images wider than 3:4 keep their full height. For example, 1200x1000 becomes
+				// 750x1000.
+				if (imgSize.Width * 4 > imgSize.Height * 3)
 				{
 					height = imgSize.Height;
 					width = height * 3 / 4;
