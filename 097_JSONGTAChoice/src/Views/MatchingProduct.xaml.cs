@@ -862,10 +862,10 @@ namespace JSON.GTA.Choice.Views
                 // USD shops receive the prices as they are. The product is then converted from USD
                 // to CNY once and saved to every remaining shop, so all non-USD shops get CNY
                 // prices. The USD saves must come before the conversion.
+                bool saved = true;
                 if (OnlineShops.Length > 1)
                 {
 
-                    var saved = true;
                     var usds = OnlineShops.Where(o => o.Currency == "USD");
                     if (usds.IsEmptyAndGreaterThanZero())
                     {
@@ -884,11 +884,6 @@ namespace JSON.GTA.Choice.Views
                           saved &= productBLL.SaveProduct(this.AliProductConvert, item);
                         }
                     }
-                    if (saved)
-                    {
-                        CaptureBLL.CreateInstance(CurrentShop).UploadImportRecord(new int[] { productLocalId });
-                        return true;
-                    }
                 }
                 else
                 {
@@ -899,13 +894,13 @@ namespace JSON.GTA.Choice.Views
                     {
                         ProductBLL.CreateInstance(CurrentShop).UpdateCurrency(this.AliProductConvert, "USD", CurrentShop.Currency);
                     }
-                    if (productBLL.EnsureLocalLatest(this.AliProductConvert, false, false, false, null))
-                    {
-                        // The import is reported against the original captured id kept above.
-                        CaptureBLL.CreateInstance(CurrentShop).UploadImportRecord(new int[] { productLocalId });
-                        return true;
-                    }
-                   
+                    saved = productBLL.EnsureLocalLatest(this.AliProductConvert, false, false, false, null);
+                }
+                if (saved)
+                {
+                    // The import is reported against the original captured id kept above.
+                    CaptureBLL.CreateInstance(CurrentShop).UploadImportRecord(new int[] { productLocalId });
+                    return true;
                 }
                 return false;
             }
