@@ -1302,9 +1302,10 @@ namespace JSON.GTA.Arise.Controls
                                 if (!string.IsNullOrWhiteSpace(srcUrl))
                                 {
                                     //翻译后图片不为空
-                                    if (!string.IsNullOrWhiteSpace(selectTranslateImages.datas.FirstOrDefault(o => o.TargetLang == TargetLang).SelectChecked.FirstOrDefault(o => o.InitialImagesUrl == srcUrl)?.TranslatedImagesUrl))
+                                    string translatedUrl = selectTranslateImages.datas.FirstOrDefault(o => o.TargetLang == TargetLang).SelectChecked.FirstOrDefault(o => o.InitialImagesUrl == srcUrl)?.TranslatedImagesUrl;
+                                    if (!string.IsNullOrWhiteSpace(translatedUrl))
                                     {
-                                        _viewModel.Product.Details[0].WebDetail = _viewModel.Product.Details[0].WebDetail.Replace(srcUrl, selectTranslateImages.datas.FirstOrDefault(o => o.TargetLang == TargetLang).SelectChecked.FirstOrDefault(o => o.InitialImagesUrl == srcUrl)?.TranslatedImagesUrl);
+                                        _viewModel.Product.Details[0].WebDetail = _viewModel.Product.Details[0].WebDetail.Replace(srcUrl, translatedUrl);
                                     }
                                 }
                             }

@@ -137,7 +137,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                                 var imgUri = new Uri(item.ImgUrl);
                                 // Local files compare by local path. Remote images compare by full
                                 // URI against both the merge list and Src.
-                                var index = sourceImageUrl.IndexOf(o => o.ImageMergeList?.Contains(imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri) == true || o.Src == (imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri));
+                                var imgKey = imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri;
+                                var index = sourceImageUrl.IndexOf(o => o.ImageMergeList?.Contains(imgKey) == true || o.Src == imgKey);
                                 if (index >= 0)
                                 {
                                     item.ImgUrl = argument.ReplaceImageUrls[index].Images;
@@ -157,7 +158,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             foreach (var item in result)
                             {
                                 var imgUri = new Uri(item.ImgUrl);
-                                var index = sourceImageUrl.IndexOf(o => o.ImageMergeList?.Contains(imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri) == true || o.Src == (imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri));
+                                var imgKey = imgUri.IsLoopback ? imgUri.LocalPath : imgUri.AbsoluteUri;
+                                var index = sourceImageUrl.IndexOf(o => o.ImageMergeList?.Contains(imgKey) == true || o.Src == imgKey);
                                 if (index >= 0)
                                 {
                                     item.ImgUrl = argument.ReplaceImageUrls[index].Images;
