@@ -193,7 +193,7 @@ namespace JSON.GTA.Choice.Controls
             control._isInteriorChanged = true;
             // An AliProductImage[] reaches the view model as is; any other IEnumerable, such as a
             // List, is copied into an array first.
-            control._viewModel.Values = e.NewValue as AliProductImage[] ?? (e.NewValue is IEnumerable<AliProductImage> ? ((IEnumerable<AliProductImage>)e.NewValue).ToArray() : null);
+            control._viewModel.Values = e.NewValue as AliProductImage[] ?? (e.NewValue as IEnumerable<AliProductImage>)?.ToArray();
             control._isInteriorChanged = false;
         }
         #endregion
