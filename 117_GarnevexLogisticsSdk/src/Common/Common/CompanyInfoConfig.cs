@@ -434,7 +434,7 @@ namespace Garnevex.Logistics.Sdk.Common.Common
         {
             // A missing or unparsable value returns defaultValue.
             decimal value;
-            return decimal.TryParse(requestSubLogisticsData.ConfigInfo.SingleOrDefault(c => c.Identity == Identity)?.ConfigValue?.ToString() ?? "", out value) ? value : defaultValue;
+            return decimal.TryParse(requestSubLogisticsData.GetConfig(Identity), out value) ? value : defaultValue;
         }
 
         public static string GetConfig(this IRequestPrintData requestPrintData, string Identity, string defaultValue = "")
