@@ -332,31 +332,17 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
         [Fact]
         public void Etg56SubmitFailsWhenTheLookupAnswersNoParcel()
         {
-            using (var server = LocalServer.InTurn(18616,
-                ParcelAnswer("addParcelService", "<return><success>true</success><errorCode>0</errorCode></return>"),
-                ParcelAnswer("forecastByRefNoService", "")))
-            {
-                var service = new LogisticsService(new LogisticsAuthInfo
-                {
-                    LogisticsCompany = LogisticsCompanyEnum.Etg56,
-                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CustomerId", ConfigValue = "U9" }, new ConfigInfo { Identity = "Password", ConfigValue = "W9" } }
-                });
-                var result = service.SubMit(new RequestSubData
-                {
-                    ChannelCode = "CH9",
-                    CompanyCode = LogisticsCompanyEnum.Etg56,
-                    OrderInfo = new OrderInfo { PackageNumber = "P9", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S9", Quantity = 1 } } }
-                });
-
-                Assert.Contains("forecastByRefNoService", server.Received(2).Body);
-                Assert.False(result.IsSuccess);
-                Assert.Equal("请求异常,请重试或联系货代!", result.ErrorMessages);
-            }
+            SubmitFailsWhenTheLookupAnswersNoParcel(LogisticsCompanyEnum.Etg56);
         }
-
 
         [Fact]
         public void BdtSubmitFailsWhenTheLookupAnswersNoParcel()
+        {
+            SubmitFailsWhenTheLookupAnswersNoParcel(LogisticsCompanyEnum.Bdt);
+        }
+
+        // Etg56 and Bdt share the parcel web service (SecondHost): the parcel is added, then its lookup answers nothing.
+        private static void SubmitFailsWhenTheLookupAnswersNoParcel(LogisticsCompanyEnum company)
         {
             using (var server = LocalServer.InTurn(18616,
                 ParcelAnswer("addParcelService", "<return><success>true</success><errorCode>0</errorCode></return>"),
@@ -364,13 +350,13 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             {
                 var service = new LogisticsService(new LogisticsAuthInfo
                 {
-                    LogisticsCompany = LogisticsCompanyEnum.Bdt,
+                    LogisticsCompany = company,
                     AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "CustomerId", ConfigValue = "U9" }, new ConfigInfo { Identity = "Password", ConfigValue = "W9" } }
                 });
                 var result = service.SubMit(new RequestSubData
                 {
                     ChannelCode = "CH9",
-                    CompanyCode = LogisticsCompanyEnum.Bdt,
+                    CompanyCode = company,
                     OrderInfo = new OrderInfo { PackageNumber = "P9", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S9", Quantity = 1 } } }
                 });
 
