@@ -268,16 +268,16 @@ namespace Garnevex.Logistics.Sdk.Logistics
             }
             if (!string.IsNullOrWhiteSpace(result))
             {
-                JObject obj = null;
+                JObject reply = null;
                 try
                 {
-                    obj = JObject.Parse(result);
+                    reply = JObject.Parse(result);
                 }
                 catch
                 {
                     throw new Exception("服务器返回的格式不正确，请联系云途物流！");
                 }
-                var Item = obj["Item"].Value<JArray>();
+                var Item = reply["Item"].Value<JArray>();
                 // An empty Item array means nothing could be printed; ResultDesc, when present, is
                 // returned as the error.
                 if ((Item == null ? null : Item.ToString()) == "[]")
@@ -285,7 +285,7 @@ namespace Garnevex.Logistics.Sdk.Logistics
                     return new ResponsePrintResult
                     {
                         IsSuccess = false,
-                        ErrorMessages = string.Join("-", new[] { (obj["ResultDesc"]?.ToString() ?? "") }.Where(t => !string.IsNullOrWhiteSpace(t)))
+                        ErrorMessages = string.Join("-", new[] { (reply["ResultDesc"]?.ToString() ?? "") }.Where(t => !string.IsNullOrWhiteSpace(t)))
                     };
                 }
 

@@ -121,12 +121,12 @@ namespace Garnevex.Logistics.Sdk.Logistics
 				}
 				else
 				{
-					string str1 = (CompanyInfoConfig.GetElementInnerText(doc, "errorCode"));
-					string str2 = (CompanyInfoConfig.GetElementInnerText(doc, "errorInfo"));
+					string errorCode = (CompanyInfoConfig.GetElementInnerText(doc, "errorCode"));
+					string errorInfo = (CompanyInfoConfig.GetElementInnerText(doc, "errorInfo"));
 					ResponseSubResult returnResult = new ResponseSubResult(_companyInfo.Code, data.ChannelCode)
 					{
 						IsSuccess = false,
-						ErrorMessages = string.Join("-", new string[] { str1, str2 }.Where<string>(t => !string.IsNullOrWhiteSpace(t)))
+						ErrorMessages = string.Join("-", new string[] { errorCode, errorInfo }.Where<string>(t => !string.IsNullOrWhiteSpace(t)))
 					};
 					return returnResult;
 				}
@@ -151,12 +151,12 @@ namespace Garnevex.Logistics.Sdk.Logistics
 								ErrorMessages = wex.Message
 							};
 						}
-						string str1 = (CompanyInfoConfig.GetElementInnerText(doc, "faultcode"));
-						string str2 = (CompanyInfoConfig.GetElementInnerText(doc, "faultstring"));
+						string faultCode = (CompanyInfoConfig.GetElementInnerText(doc, "faultcode"));
+						string faultString = (CompanyInfoConfig.GetElementInnerText(doc, "faultstring"));
 						ResponseSubResult returnResult = new ResponseSubResult(_companyInfo.Code, data.ChannelCode)
 						{
 							IsSuccess = false,
-							ErrorMessages = string.Join("-", new string[] { str1, str2 }.Where<string>(t => !string.IsNullOrWhiteSpace(t)))
+							ErrorMessages = string.Join("-", new string[] { faultCode, faultString }.Where<string>(t => !string.IsNullOrWhiteSpace(t)))
 						};
 						return returnResult;
 					}

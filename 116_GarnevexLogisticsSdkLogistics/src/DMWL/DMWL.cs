@@ -133,8 +133,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.DMWL
 
             double totalWeight = 0;
             int totalGoodsQty = 0;
-            ArrayList list1 = new ArrayList();//订单详情
-            ArrayList list2 = new ArrayList();//订单详情
+            ArrayList declareItemList = new ArrayList();//订单详情
+            ArrayList skuItemList = new ArrayList();//订单详情
 
             foreach (var orderDetai in order.OrderDetails)
             {
@@ -159,8 +159,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.DMWL
                     hsCode = orderDetai.HsCode,
                     originCountry = orderDetai.ImageUrl,
                 };
-                list1.Add(declareItems);
-                list2.Add(itemList);
+                declareItemList.Add(declareItems);
+                skuItemList.Add(itemList);
             }
 
             var p = JsonConvert.SerializeObject(new
@@ -191,8 +191,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.DMWL
                     phoneNumber = order.Phone,
                     email = order.Email,
                 },
-                items = list1,
-                skuItems = list2
+                items = declareItemList,
+                skuItems = skuItemList
             });
             return p;
         }
@@ -246,10 +246,10 @@ namespace Garnevex.Logistics.Sdk.Logistics.DMWL
                 if (resultJobj.Value<bool>("success"))
                 {
                     var bodydata = resultJobj["data"].Value<JObject>();
-                    ResponsePrintResult result1 = new ResponsePrintResult();
-                    result1.IsSuccess = true;
-                    result1.Url = bodydata.Value<string>("pdfPath");
-                    return result1;
+                    ResponsePrintResult successResult = new ResponsePrintResult();
+                    successResult.IsSuccess = true;
+                    successResult.Url = bodydata.Value<string>("pdfPath");
+                    return successResult;
                 }
                 else
                 {

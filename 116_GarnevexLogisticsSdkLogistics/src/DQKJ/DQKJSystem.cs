@@ -173,8 +173,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.DQKJ
             var jsonObject = JObject.Parse(apiResult);
             if (jsonObject.Value<string>("status").Equals("success"))
             {
-                var ss = jsonObject.Value<JArray>("data");
-                foreach (var item in ss)
+                var channels = jsonObject.Value<JArray>("data");
+                foreach (var item in channels)
                 {
                     var jc = new JsonChannel { Code = item.Value<string>("ship_channel_code"), Title = item.Value<string>("ship_channel_name") };
                     jcs.Add(jc);

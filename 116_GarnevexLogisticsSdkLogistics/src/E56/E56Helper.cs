@@ -91,9 +91,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.E56
             // given.
             foreach (var item in printData.PrintDatas)
             {
-                foreach (var item1 in item.PrintNos)
+                foreach (var printNo in item.PrintNos)
                 {
-                    var refresh = new { OrderId = item1 };
+                    var refresh = new { OrderId = printNo };
                     printModel.OrdersList.Add(refresh);
                 }
             }

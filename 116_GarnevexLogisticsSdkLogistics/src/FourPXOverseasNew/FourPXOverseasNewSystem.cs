@@ -271,8 +271,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXOverseasNew
                 var jJson = JObject.Parse(result);
                 // A "result" of 1 means success. Any other value, including a missing key read as
                 // 0, goes to the error resolver.
-                int flag = jJson.Value<int>("result");
-                if (flag.Equals(1))
+                int resultCode = jJson.Value<int>("result");
+                if (resultCode.Equals(1))
                 {
                     string trackingNo = jJson["data"]["4px_tracking_no"].Value<string>();
                     return new ResponseSubResult(data.CompanyCode, data.ChannelCode)
@@ -394,8 +394,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXOverseasNew
 
             string result = Request(AuthInfo, CompanyInfo.Service.QueryUri, Refresh_Method, json);
             var resultJson = JObject.Parse(result);
-            int flag = resultJson.Value<int>("result");
-            if (flag.Equals(1))
+            int resultCode = resultJson.Value<int>("result");
+            if (resultCode.Equals(1))
             {
                 // Only the first matching outbound record is read. A successful call with an empty
                 // list still falls through to the failure result below.
@@ -446,12 +446,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXOverseasNew
                 }
                 var json = JsonConvert.SerializeObject(new { warehouse_code = code, region_code = "end", upstream_service = "F" });
                 string result = Request(AuthInfo, CompanyInfo.Service.QueryChannelUri, LogisticsChannel_Method, json);
-                var jsonArray = JObject.Parse(result);
+                var resultJson = JObject.Parse(result);
 
-                var flag = jsonArray.Value<int>("result");
-                if (flag.Equals(1))
+                var resultCode = resultJson.Value<int>("result");
+                if (resultCode.Equals(1))
                 {
-                    var ja = jsonArray["data"].Value<JArray>();
+                    var ja = resultJson["data"].Value<JArray>();
                     foreach (var jt in ja)
                     {
                         var model = new JsonChannel()
@@ -464,7 +464,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXOverseasNew
                 }
                 else
                 {
-                    throw new Exception(FourPXOverseasNewErrorResolver.ErrorResolver(jsonArray)?.ErrorMessages);
+                    throw new Exception(FourPXOverseasNewErrorResolver.ErrorResolver(resultJson)?.ErrorMessages);
                 }
             }
 
@@ -482,8 +482,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.FourPXOverseasNew
             string result = Request(AuthInfo, CompanyInfo.Service.QueryChannelUri, WareHouse_Method, json);
             var resultJson = JObject.Parse(result);
 
-            var flag = resultJson.Value<int>("result");
-            if (flag.Equals(1))
+            var resultCode = resultJson.Value<int>("result");
+            if (resultCode.Equals(1))
             {
                 var warehouseList = new List<JsonChannel>();
                 var list = resultJson["data"].Value<JArray>();

@@ -34,34 +34,34 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                 {
                     str = Encoding.UTF8.GetString(webClient.DownloadData(string.Format(JiaChenegHelper.GetSubmitUri(_companyInfo.Service.ApiUri), "orders", Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(sendData))))));
                     CompanyInfoHelper.LogAsyncObjData(requestSubLogisticsData, sendData, str);
-                    var jObject2 = JObject.Parse(str);
-                    var str3 = jObject2.Value<string>("error");
-                    if (!string.IsNullOrWhiteSpace(str3)) 
+                    var reply = JObject.Parse(str);
+                    var error = reply.Value<string>("error");
+                    if (!string.IsNullOrWhiteSpace(error)) 
                         return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode)
                         {
-                            ErrorMessages = str3, 
+                            ErrorMessages = error, 
                             IsSuccess = false
                         }; 
-                    var jArray = jObject2["data"] as JArray;
+                    var jArray = reply["data"] as JArray;
                     if (jArray.Count == 3 && jArray[2].Value<string>("resultcode") != "failure")
                     {
-                        var str5 = jArray[0]["Label"].Value<JArray>()[0].Value<string>("transfernumber"); 
-                        var str6 = jArray[1].Value<string>("jcexwaybillurl"); 
+                        var trackingNo = jArray[0]["Label"].Value<JArray>()[0].Value<string>("transfernumber"); 
+                        var waybillUrl = jArray[1].Value<string>("jcexwaybillurl"); 
                         return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode)
                         {
-                            TrackingNo = str5, 
+                            TrackingNo = trackingNo, 
                             IsSuccess = true, 
-                            PrintNo = str6
+                            PrintNo = waybillUrl
                         }; 
                     }
-                    var str8 = jArray[0].Value<string>("outputs")?.Replace("无此服务商", "无此服务商,请联系佳成国际!");
-                    if (string.IsNullOrWhiteSpace(str8) || str8 == "null")
+                    var errorMessage = jArray[0].Value<string>("outputs")?.Replace("无此服务商", "无此服务商,请联系佳成国际!");
+                    if (string.IsNullOrWhiteSpace(errorMessage) || errorMessage == "null")
                     {
-                        str8 = jArray[2].Value<string>("msg");
+                        errorMessage = jArray[2].Value<string>("msg");
                     }
                     return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode)
                     {
-                        ErrorMessages = str8, 
+                        ErrorMessages = errorMessage, 
                         IsSuccess = false
                     }; 
                 }
@@ -99,13 +99,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                 string str = string.Empty;
                 using (WebClient webClient = new WebClient())
                 {
-                    var obj = new
+                    var trackRequest = new
                     {
                         token = JiaChenegHelper.Token,
                         waybillnumber = requestRefreshData.RefreshNo,
                         isdisplaydetail = "true"
                     };
-                    var base64String = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(obj)));
+                    var base64String = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(trackRequest)));
                     str = Encoding.UTF8.GetString(webClient.DownloadData(string.Format(JiaChenegHelper.GetSubmitUri(_companyInfo.Service.ApiUri), "track", Uri.EscapeDataString(base64String))));
                     CompanyInfoHelper.LogAsyncObjData(requestRefreshData, base64String, str);
                     jObject = JObject.Parse(str);
@@ -324,11 +324,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                         var jObject = JObject.Parse(str);
                         if (jObject["error"].Value<string>() == "succcess")
                         {
-                            var str3 = jObject["customerid"].Value<string>();
+                            var customerId = jObject["customerid"].Value<string>();
                             return new ResponseAuthResult
                             {
                                 IsSuccess = true,
-                                ResultData = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountToken", ConfigValue = str3 },
+                                ResultData = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountToken", ConfigValue = customerId },
                                 new ConfigInfo
                                 {
                                     Identity = "AccountId",

@@ -54,12 +54,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                     // operation. A reply without entries (a token error, as the channel list reads
                     // it) is read at its top level.
                     var reply = JObject.Parse(Encoding.UTF8.GetString(WebClient.UploadData(string.Format(XiaPuHelper.GetSubmitUri(), "addOrUpdateOrder"), "POST", Encoding.UTF8.GetBytes(data))));
-                    var array = reply["Result"]?.FirstOrDefault() ?? reply;
-                    if (array.Value<string>("Status") == "success")
+                    var entry = reply["Result"]?.FirstOrDefault() ?? reply;
+                    if (entry.Value<string>("Status") == "success")
                     {
-                        string trackingNo = array.Value<string>("TrackingNo");
-                        string parcelId = array.Value<string>("ParcelId");
-                        var orderId = array.Value<string>("OrderId");
+                        string trackingNo = entry.Value<string>("TrackingNo");
+                        string parcelId = entry.Value<string>("ParcelId");
+                        var orderId = entry.Value<string>("OrderId");
                         // The carrier's OrderId is kept as both the refresh number and the print
                         // number, because later tracking-number and label calls look the order up
                         // by OrderId.
@@ -76,7 +76,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                     // through unchanged, and a missing message stays null.
                     return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode)
                     {
-                        ErrorMessages = array.Value<string>("ErrorMessage")?.Replace("口令环错误", "账号有误,请核对账号重启提交!"),
+                        ErrorMessages = entry.Value<string>("ErrorMessage")?.Replace("口令环错误", "账号有误,请核对账号重启提交!"),
                         IsSuccess = false
                     };
                 }
@@ -253,16 +253,16 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                 var list = new List<JsonChannel>();
                 WebClient.Headers[HttpRequestHeader.ContentType] = "text/json; charset=utf-8";
                 var data = XiaPuHelper.GetPostType(token);
-                var array = JObject.Parse(Encoding.UTF8.GetString(WebClient.UploadData(string.Format(XiaPuHelper.GetSubmitUri(), "listShipwayCodes"), Encoding.UTF8.GetBytes(data))));
+                var reply = JObject.Parse(Encoding.UTF8.GetString(WebClient.UploadData(string.Format(XiaPuHelper.GetSubmitUri(), "listShipwayCodes"), Encoding.UTF8.GetBytes(data))));
 
                 // A "fail" status becomes an exception carrying the carrier's message, with the
                 // same token-error substitution as SubMit. Any other status is treated as a
                 // channel list.
-                if (array.Value<string>("Status").Equals("fail", StringComparison.CurrentCultureIgnoreCase))
-                    throw new Exception(array.Value<string>("ErrorMessage").Replace("口令环错误", "账号有误,请核对账号重启提交!"));
+                if (reply.Value<string>("Status").Equals("fail", StringComparison.CurrentCultureIgnoreCase))
+                    throw new Exception(reply.Value<string>("ErrorMessage").Replace("口令环错误", "账号有误,请核对账号重启提交!"));
 
-                var arr1 = array["Result"].Value<JArray>();
-                foreach (var postArr in arr1)
+                var channels = reply["Result"].Value<JArray>();
+                foreach (var postArr in channels)
                 {
 
                     list.Add(new JsonChannel()

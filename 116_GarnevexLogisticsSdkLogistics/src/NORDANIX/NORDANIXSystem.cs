@@ -141,7 +141,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.NORDANIX
             // A missing or unparsable Charge leaves postage at 0 instead of failing.
             decimal.TryParse(CompanyInfoConfig.TryGetValue(configValues, "Charge"), out charge);
 
-            var obj = new
+            var request = new
             {
                 bizType = "QQZS",
                 referenceNo = orderInfo.PackageNumber,
@@ -184,7 +184,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.NORDANIX
                 postageCurrency = CompanyInfoConfig.TryGetValue(configValues, "Currency")
             };
 
-            return JsonConvert.SerializeObject(obj);
+            return JsonConvert.SerializeObject(request);
         }
 
         /// <summary>

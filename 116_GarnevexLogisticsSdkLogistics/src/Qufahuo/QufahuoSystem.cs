@@ -319,12 +319,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.Qufahuo
                 var result = new List<JsonChannel>();
                 foreach (var t in jo["channelInfos"].Value<JArray>())
                 {
-                    var temp = new JsonChannel()
+                    var channel = new JsonChannel()
                     {
                         Code = t.Value<string>("code"),
                         Title = t.Value<string>("cnName")
                     };
-                    result.Add(temp);
+                    result.Add(channel);
                 }
                 return result;
             }

@@ -110,14 +110,14 @@ namespace Garnevex.Logistics.Sdk.Logistics.RENLALOR
                 {
                     // Only the first element of "data" is read; an empty array throws and ends up
                     // in the catch.
-                    var obj = JsonObj["data"].Value<JArray>()[0];
-                    var jsondata = obj.Value<string>("transportNo");
+                    var entry = JsonObj["data"].Value<JArray>()[0];
+                    var transportNo = entry.Value<string>("transportNo");
                     // A blank transportNo means no tracking number exists yet. The order status is
                     // returned as the error text so the caller can tell that it should retry
                     // later.
-                    if (string.IsNullOrWhiteSpace(jsondata))
+                    if (string.IsNullOrWhiteSpace(transportNo))
                     {
-                        var status = obj.Value<string>("orderStatus");
+                        var status = entry.Value<string>("orderStatus");
                         // Codes not listed here pass through unchanged, so the message then shows
                         // the raw code.
                         switch (status)
@@ -171,7 +171,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.RENLALOR
                     return new ResponseRefreshResult(CompanyInfo.Code, data.ChannelCode)
                     {
                         RefreshNo =data.RefreshNo,
-                        TrackingNo =jsondata,
+                        TrackingNo =transportNo,
                         IsSuccess=true,
                     };
                 }

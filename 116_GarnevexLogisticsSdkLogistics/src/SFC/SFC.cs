@@ -60,16 +60,16 @@ namespace Garnevex.Logistics.Sdk.Logistics.SFC
                         return data;
                     }
 
-                    var ss = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = CompanyInfoConfig.GetElementInnerText(xn, "note"), IsSuccess = false };
+                    var failResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = CompanyInfoConfig.GetElementInnerText(xn, "note"), IsSuccess = false };
 
-                    return ss;
+                    return failResult;
 
                 }
             }
             catch (WebException ex)
             {
-                var ss = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = ex.Message, IsSuccess = false };
-                return ss;
+                var failResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = ex.Message, IsSuccess = false };
+                return failResult;
             }
         }
 
@@ -145,16 +145,16 @@ namespace Garnevex.Logistics.Sdk.Logistics.SFC
                         return data;
                     }
 
-                    var ss = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = CompanyInfoConfig.GetElementInnerText(xn, "note"), IsSuccess = false };
+                    var failResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = CompanyInfoConfig.GetElementInnerText(xn, "note"), IsSuccess = false };
 
-                    return ss;
+                    return failResult;
 
                 }
             }
             catch (WebException ex)
             {
-                var ss = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = ex.Message, IsSuccess = false };
-                return ss;
+                var failResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = ex.Message, IsSuccess = false };
+                return failResult;
             }
         }
     }

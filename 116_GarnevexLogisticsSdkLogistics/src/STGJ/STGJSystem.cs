@@ -148,8 +148,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.STGJ
             // to the caller because this method has no catch.
             if (((JToken)jsonObject).Value<string>("code").Equals("0") && string.IsNullOrWhiteSpace(((JToken)jsonObject).Value<string>("message")))
             {
-                var ss = ((JToken)jsonObject).Value<JArray>("data");
-                foreach (var item in ss)
+                var channels = ((JToken)jsonObject).Value<JArray>("data");
+                foreach (var item in channels)
                 {
                     var jc = new JsonChannel { Code = item.Value<string>("channelCode"), Title = item.Value<string>("channelName") };
                     jcs.Add(jc);

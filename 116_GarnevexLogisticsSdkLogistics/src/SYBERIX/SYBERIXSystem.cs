@@ -99,8 +99,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.SYBERIX
             }
 
             byte[] bytes = encoding.GetBytes(str);
-            int num = 0;
-            int num2 = 0;
+            int spaceCount = 0;
+            int unsafeCount = 0;
             for (int i = 0; i < bytes.Length; i++)
             {
                 // Each byte is treated as a char, so multi-byte UTF-8 sequences are escaped byte
@@ -108,42 +108,42 @@ namespace Garnevex.Logistics.Sdk.Logistics.SYBERIX
                 var ch = (char)bytes[i];
                 if (ch == ' ')
                 {
-                    num++;
+                    spaceCount++;
                 }
                 else if (!IsUrlSafeChar(ch))
                 {
-                    num2++;
+                    unsafeCount++;
                 }
             }
             // Nothing to escape, so the input is returned unchanged without allocating.
-            if ((num == 0) && (num2 == 0))
+            if ((spaceCount == 0) && (unsafeCount == 0))
             {
                 return str;
             }
             // Each unsafe byte grows from one byte to three ("%XY"), hence two extra slots per
             // byte; spaces stay one byte as '+'.
-            byte[] buffer = new byte[bytes.Length + (num2 * 2)];
-            int num4 = 0;
+            byte[] buffer = new byte[bytes.Length + (unsafeCount * 2)];
+            int position = 0;
             for (int j = 0; j < bytes.Length; j++)
             {
-                byte num6 = bytes[j];
-                char ch2 = (char)num6;
-                if (IsUrlSafeChar(ch2))
+                byte current = bytes[j];
+                char currentChar = (char)current;
+                if (IsUrlSafeChar(currentChar))
                 {
-                    buffer[num4++] = num6;
+                    buffer[position++] = current;
                 }
-                else if (ch2 == ' ')
+                else if (currentChar == ' ')
                 {
                     // Space is written as '+', form-encoding style.
-                    buffer[num4++] = 0x2b;
+                    buffer[position++] = 0x2b;
                 }
                 else
                 {
-                    buffer[num4++] = 0x25;
+                    buffer[position++] = 0x25;
                     // High nibble first, then low nibble, giving uppercase hex, e.g. 0x2F becomes
                     // "%2F".
-                    buffer[num4++] = (byte)IntToHex((num6 >> 4) & 15);
-                    buffer[num4++] = (byte)IntToHex(num6 & 15);
+                    buffer[position++] = (byte)IntToHex((current >> 4) & 15);
+                    buffer[position++] = (byte)IntToHex(current & 15);
                 }
             }
             return encoding.GetString(buffer);
@@ -219,14 +219,14 @@ namespace Garnevex.Logistics.Sdk.Logistics.SYBERIX
                             {
                                 errmessgae += item;
                             }
-                        var result1 = new ResponseSubResult(data.CompanyCode, data.ChannelCode)
+                        var failResult = new ResponseSubResult(data.CompanyCode, data.ChannelCode)
                         {
                             IsSuccess = false,
                             ErrorMessages =  string.Format("{0}:{1}", jobj["msg"].Value<string>(), errmessgae)
                         };
 
 
-                        return result1;
+                        return failResult;
                     }
                 }
                 catch (Exception ex)
@@ -459,12 +459,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.SYBERIX
                     }
 
                 }
-                var result1 = new ResponsePrintResult();
-                result1.IsSuccess = false;
+                var failResult = new ResponsePrintResult();
+                failResult.IsSuccess = false;
 
-                result1.ErrorMessages = "请求错误，请重试";
+                failResult.ErrorMessages = "请求错误，请重试";
 
-                return result1;
+                return failResult;
             }
             catch (Exception ex)
             {

@@ -22,9 +22,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.Winit
             var timestamp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             // The data must be serialized the same way here and in the body below, or the
             // signature will not match. local_lang is not part of the signature.
-            var waitcc = token + "action" + method + "app_key" + appKey + "data" + JsonConvert.SerializeObject(data) + "format" + Format + "platform" + Platform + "sign_method" + SignMethod + "timestamp" + timestamp + "version" + Version + token;
+            var signSource = token + "action" + method + "app_key" + appKey + "data" + JsonConvert.SerializeObject(data) + "format" + Format + "platform" + Platform + "sign_method" + SignMethod + "timestamp" + timestamp + "version" + Version + token;
             // Returns an uppercase hex MD5 digest.
-            var cc = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(waitcc, "MD5");
+            var sign = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(signSource, "MD5");
 
             return JsonConvert.SerializeObject(new
             {
@@ -34,7 +34,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.Winit
                 format = Format,
                 local_lang = "zh_CN",
                 platform = Platform,
-                sign = cc,
+                sign = sign,
                 sign_method = SignMethod,
                 timestamp = timestamp,
                 version = Version,

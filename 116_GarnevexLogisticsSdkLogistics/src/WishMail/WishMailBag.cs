@@ -77,15 +77,15 @@ namespace Garnevex.Logistics.Sdk.Logistics.WishMail
         {
             // Only one filter is sent: when both lists are given, the logistics order codes
             // overwrite the bag numbers. When both are null, only the access token is sent.
-            string num = "";
+            string filter = "";
             if (bag_numbers != null)
-                num = "&bag_numbers[]=" + string.Join(",", bag_numbers);
+                filter = "&bag_numbers[]=" + string.Join(",", bag_numbers);
             if (logistics_order_codes != null)
-                num = "&logistics_order_codes[]=" + string.Join(",", logistics_order_codes);
+                filter = "&logistics_order_codes[]=" + string.Join(",", logistics_order_codes);
             // Query values are concatenated without URL encoding, so a token or code with '&', '#'
             // or spaces changes the query string. With no body this goes out as a GET, but still
             // with a JSON content type.
-            return Request<QueryOrderBagRes>(_companyInfo.Service.ApiUri + "/api/v3/orders_bag?access_token=" + accessToken + num);
+            return Request<QueryOrderBagRes>(_companyInfo.Service.ApiUri + "/api/v3/orders_bag?access_token=" + accessToken + filter);
         }
 
         /// <summary>
