@@ -38,15 +38,15 @@ namespace Garnevex.Logistics.Sdk.Logistics.DHL
             // If the body is not JSON or has no accessTokenResponse object, the parse or the next
             // access throws. That exception reaches the caller as it is.
             var jobj = JObject.Parse(tokenResult).Value<JObject>("accessTokenResponse");
-            var jobj2 = jobj.Value<JObject>("responseStatus");
-            if (jobj2["code"].Value<string>().Equals("100000"))
+            var responseStatus = jobj.Value<JObject>("responseStatus");
+            if (responseStatus["code"].Value<string>().Equals("100000"))
             {
                 return jobj.Value<string>("token");
             }
             else
             {
                 // The error text is "message:messageDetails" from the response status.
-                throw new Exception(string.Format("{0}:{1}", jobj2.Value<string>("message"), jobj2.Value<string>("messageDetails")));
+                throw new Exception(string.Format("{0}:{1}", responseStatus.Value<string>("message"), responseStatus.Value<string>("messageDetails")));
             }
         }
         /// <summary>

@@ -79,13 +79,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.EKT
                         {
                             string Err = "";
                             // A text search for "Error" anywhere in the reply picks the Error
-                            // object branch; if "Error" turns up only inside another value, data2
+                            // object branch; if "Error" turns up only inside another value, error
                             // is null and the resulting exception is caught.
                             if (datas.ToString().Contains("Error"))
                             {
                                 //错误信息
-                                var data2 = datas.Value<JObject>("Error");
-                                Err = $"errorCode:{data2.Value<string>("errCode")}；errMessage:{data2.Value<string>("errMessage")}";
+                                var error = datas.Value<JObject>("Error");
+                                Err = $"errorCode:{error.Value<string>("errCode")}；errMessage:{error.Value<string>("errMessage")}";
                             }
                             else
                             {
@@ -193,8 +193,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.EKT
                         if (datas.ToString().Contains("Error"))
                         {
                             //错误信息
-                            var data2 = datas.Value<JObject>("Error");
-                            Err = $"errorCode:{data2.Value<string>("errCode")}；errMessage:{data2.Value<string>("errMessage")}";
+                            var error = datas.Value<JObject>("Error");
+                            Err = $"errorCode:{error.Value<string>("errCode")}；errMessage:{error.Value<string>("errMessage")}";
                         }
                         else
                         {

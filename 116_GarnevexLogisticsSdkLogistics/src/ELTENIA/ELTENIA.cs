@@ -40,21 +40,21 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
 
                     string dt = ELTENIAHelper.CreateData(requestSubLogisticsData, _logisticsAuthInfo);
                     var JsonObj = Encoding.UTF8.GetString(wc.UploadData(_companyInfo.Service.SubmitUri, "POST", Encoding.UTF8.GetBytes(dt)));
-                    var m1 = JObject.Parse(JsonObj);
+                    var reply = JObject.Parse(JsonObj);
 
                     // A success check based on "OK" appearing anywhere in the message. On success,
                     // data.guid, which is the package number that was sent, is stored as RefreshNo
                     // and no tracking number is set yet.
-                    if (m1["message"].Value<string>().Contains("OK"))
+                    if (reply["message"].Value<string>().Contains("OK"))
                     {
-                        string trackingNo = m1["data"]["guid"].Value<string>();
+                        string trackingNo = reply["data"]["guid"].Value<string>();
                         res.RefreshNo = trackingNo;
                         res.IsSuccess = true;
                         return res;
                     }
                     else
                     {
-                        res.ErrorMessages = m1["message"].Value<string>();
+                        res.ErrorMessages = reply["message"].Value<string>();
                         return res;
                     }
                 }
@@ -76,12 +76,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
                 var postdata = new { };
                 string dt = JsonConvert.SerializeObject(postdata);
                 var JsonObj = Encoding.UTF8.GetString(wc.UploadData(_companyInfo.Service.QueryChannelUri, "POST", Encoding.UTF8.GetBytes(dt)));
-                var m1 = JObject.Parse(JsonObj);
+                var reply = JObject.Parse(JsonObj);
                 // Unlike SubMit, this needs the message to equal "OK" exactly. Any other message
                 // is thrown to the caller and is not returned as an empty list.
-                if (m1["message"].Value<string>() == "OK")
+                if (reply["message"].Value<string>() == "OK")
                 {
-                    foreach (JObject data in m1["data"].Value<JArray>())
+                    foreach (JObject data in reply["data"].Value<JArray>())
                     {
                         list.Add(new JsonChannel()
                         {
@@ -92,7 +92,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
                     }
                 }
                 else
-                    throw new Exception(m1["message"].Value<string>());
+                    throw new Exception(reply["message"].Value<string>());
             }
 
             return list;
@@ -115,11 +115,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
                     string JsonData = JsonConvert.SerializeObject(dt);
                     var datrr = wc.UploadData(_companyInfo.Service.QueryUri, "POST", Encoding.UTF8.GetBytes(JsonData));
                     var data = Encoding.UTF8.GetString(datrr);
-                    var m1 = JObject.Parse(data);
+                    var reply = JObject.Parse(data);
                     // The reply has already been parsed above, so an empty reply throws there
                     // before this check runs. A missing data or trackNo throws as well, and the
                     // catch reports it with the 【异常】 prefix.
-                    string trackingNo = m1["data"]["trackNo"].ToString();
+                    string trackingNo = reply["data"]["trackNo"].ToString();
                     if (!string.IsNullOrWhiteSpace(trackingNo))
                     {
                         res.TrackingNo = trackingNo;

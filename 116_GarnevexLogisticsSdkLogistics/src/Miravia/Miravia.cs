@@ -160,22 +160,22 @@ namespace Garnevex.Logistics.Sdk.Logistics.Miravia
 
                 if (body.Success)
                 {
-                    var response2 = new ResponsePrintResult()
+                    var printResult = new ResponsePrintResult()
                     {
                         IsSuccess = true,
                         Url = url,
                     };
-                    return response2;
+                    return printResult;
                 }
                 else
                 {
-                    var response2 = new ResponsePrintResult()
+                    var printResult = new ResponsePrintResult()
                     {
                         IsSuccess = false,
                         ErrorCode = body.ErrorCode,
                         ErrorMessages = body.ErrorMessage,
                     };
-                    return response2;
+                    return printResult;
                 }
             }
 

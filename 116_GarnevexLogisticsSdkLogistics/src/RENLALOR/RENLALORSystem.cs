@@ -268,16 +268,16 @@ namespace Garnevex.Logistics.Sdk.Logistics.RENLALOR
             var returnList = new List<JsonChannel>();
             // The response is parsed as a bare JSON array; an error object or an exception from
             // the HTTP call is not caught here and reaches the caller.
-            foreach (var token2 in JArray.Parse(httpresult))
+            foreach (var channel in JArray.Parse(httpresult))
             {                
-                var channelName = token2.Value<string>("Name");
+                var channelName = channel.Value<string>("Name");
                 //将仓库对应渠道查询，关联查询出渠道，并以此作为仓库渠道名，匹配不到的通过编码匹配出来的显示
-                var wareHouse = wareHouseChannelsList.FirstOrDefault(p => p.Code == token2.Value<string>("warehouseId"));
+                var wareHouse = wareHouseChannelsList.FirstOrDefault(p => p.Code == channel.Value<string>("warehouseId"));
                 if (!string.IsNullOrWhiteSpace(wareHouse?.Title))
                     channelName = channelName + "(" + wareHouse.Title + ")";
                 returnList.Add(new JsonChannel()
                 {
-                    Code = token2.Value<string>("Code"),
+                    Code = channel.Value<string>("Code"),
                     Title = channelName
                 });
             }

@@ -285,13 +285,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.SYBERIX
                 }
                 else
                 {
-                    var responseRefreshResult1 = new ResponseRefreshResult(CompanyInfo.Code, data.ChannelCode)
+                    var failResult = new ResponseRefreshResult(CompanyInfo.Code, data.ChannelCode)
                     {
                         IsSuccess = false,
                         ErrorMessages = jobj["msg"].Value<string>()
                     };
 
-                    return responseRefreshResult1;
+                    return failResult;
                 }
             }
             catch (Exception ex)

@@ -89,10 +89,10 @@ namespace Garnevex.Logistics.Sdk.Logistics.ShunYouNew
                             foreach (var eachError in errorsArr)
                             {
                                 var errorCode = eachError["errorCode"].Value<string>();
-                                var errorMsg1 = eachError["errorMsg"].Value<string>();
+                                var message = eachError["errorMsg"].Value<string>();
                                 // Each error becomes "code:message;", so two errors read as
                                 // "E1:a;E2:b;".
-                                errorMsg += errorCode + ":" + errorMsg1 + ";";
+                                errorMsg += errorCode + ":" + message + ";";
                             }
                             return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = errorMsg, IsSuccess = false };
                         }

@@ -63,11 +63,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
                     // takes the failure branch.
                     if ((string)resultdata["success"] == "1")
                     {
-                        JObject rest1 = (JObject)resultdata["data"];
-                        string trackingNo = (string)rest1["shipping_method_no"];
+                        JObject orderData = (JObject)resultdata["data"];
+                        string trackingNo = (string)orderData["shipping_method_no"];
                         // The reference number is returned as both RefreshNo and PrintNo, so later
                         // tracking and label calls send this value as order_id.
-                        string cargoCode = (string)rest1["refrence_no"];
+                        string cargoCode = (string)orderData["refrence_no"];
                         return new ResponseSubResult(data.CompanyCode, data.ChannelCode)
                         {
                             IsSuccess = true,

@@ -477,12 +477,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.WishMail
                 // "code" is compared as a string. A numeric 0 in the JSON also reads back as "0".
                 if (json.Value<string>("code") == "0")
                 {
-                    var data2 = json.Value<JArray>("orders");
+                    var orders = json.Value<JArray>("orders");
                     // Only the first returned order is read, which matches the single number sent.
-                    var wish_standard_tracking_id = data2[0].Value<string>("wish_standard_tracking_id");
-                    var state_code = data2[0].Value<string>("state_code");
-                    var logistics_order_code = data2[0].Value<string>("logistics_order_code");
-                    var state_name = data2[0].Value<string>("state_name");
+                    var wish_standard_tracking_id = orders[0].Value<string>("wish_standard_tracking_id");
+                    var state_code = orders[0].Value<string>("state_code");
+                    var logistics_order_code = orders[0].Value<string>("logistics_order_code");
+                    var state_name = orders[0].Value<string>("state_name");
                     // A missing logistics_order_code throws with the current state. The carrier
                     // only assigns that code after the order is accepted.
                     if (string.IsNullOrWhiteSpace(logistics_order_code))
@@ -506,27 +506,27 @@ namespace Garnevex.Logistics.Sdk.Logistics.WishMail
         public override List<JsonChannel> GetLogisticsChannels()
         {
             this.LogisticsAuthInfo.AuthInfo = GetGetTokenByRefrsh(this.LogisticsAuthInfo.AuthInfo);
-            var lst01 = new List<JsonChannel>();
+            var channelList = new List<JsonChannel>();
             // An empty otype list together with useWarehouseCode is sent as the request body for
             // the full channel list.
             var data = JsonConvert.SerializeObject(new { access_token = CompanyInfoConfig.TryGetValue(LogisticsAuthInfo.AuthInfo, ACCESS_TOKEN_KEY), otype = new string[] { }, useWarehouseCode = true });
-            var heads1 = new RequestHeadData
+            var heads = new RequestHeadData
             {
                 ContentType = "application/x-www-form-urlencoded; charset=UTF-8",
             };
             // The response bytes are decoded as UTF-8 before parsing.
-            var query = Encoding.UTF8.GetString(RequestLogisticsInfo.HttpWebClient(CompanyInfo.Service.QueryChannelUri, heads1, data));
+            var query = Encoding.UTF8.GetString(RequestLogisticsInfo.HttpWebClient(CompanyInfo.Service.QueryChannelUri, heads, data));
             var json = JObject.Parse(query);
             // Channels are read only when the message is exactly "Success". Otherwise an empty
             // list is returned.
             if (json["message"].Value<string>() == "Success")
             {
-                var data2 = json["channels"].Value<JArray>();
-                foreach (var item in data2)
+                var channelItems = json["channels"].Value<JArray>();
+                foreach (var item in channelItems)
                 {
-                    var d1 = JObject.Parse(item.ToString());
-                    var otype = d1["otype"].Value<string>();
-                    var channel_name = d1["channel_name"].Value<string>();
+                    var channelJson = JObject.Parse(item.ToString());
+                    var otype = channelJson["otype"].Value<string>();
+                    var channel_name = channelJson["channel_name"].Value<string>();
                     // For otypes "0" and "1", fixed local names replace the names the carrier
                     // returns.
                     if (otype == "0")
@@ -542,11 +542,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.WishMail
                         Code = otype,
                         Title = channel_name,
                     };
-                    lst01.Add(model);
+                    channelList.Add(model);
                 }
             }
 
-            return lst01;
+            return channelList;
         }
         /// <summary>
         /// Maps a numeric warehouse code to its warehouse name.

@@ -245,11 +245,11 @@ namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
                     CorpBillidDatas = new ArrayList(),
                     orderType = CompanyInfoConfig.TryGetValue(data.ConfigInfo, "OrderType"),
                 };
-                var headData1 = new
+                var corpBillidData = new
                 {
                     corpBillid = data.RefreshNo
                 };
-                reqArray.CorpBillidDatas.Add(headData1);
+                reqArray.CorpBillidDatas.Add(corpBillidData);
                 var requestData = JsonConvert.SerializeObject(reqArray);
                 var result = Encoding.UTF8.GetString(RequestLogisticsInfo.HttpWebClient(CompanyInfo.Service.QueryUri + "searchOrderTracknumber", headData, requestData));
                 
@@ -401,11 +401,11 @@ namespace MS.Logistics.Sdk.Logistics.YiYuTongOver
             foreach (var s in str)
             {
                 // Only the text before the first comma is sent, so "A1,xyz" is sent as "A1".
-                var headData1 = new
+                var corpBillidData = new
                 {
                     corpBillid = s.Split(',')[0]
                 };
-                reqArray.CorpBillidDatas.Add(headData1);
+                reqArray.CorpBillidDatas.Add(corpBillidData);
             }
             
             var requestData = JsonConvert.SerializeObject(reqArray);
