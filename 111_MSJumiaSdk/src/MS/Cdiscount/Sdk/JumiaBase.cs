@@ -78,9 +78,9 @@ namespace MS.Cdiscount.Sdk
 
             var sign = Tools.HMACSHA256(_apikey, querStr);
 
-            string querStr2 = querStr + "&Signature=" + sign;
+            string signedQuery = querStr + "&Signature=" + sign;
 
-            return _jumiaHost + "?" + querStr2;
+            return _jumiaHost + "?" + signedQuery;
         }
 
         /// <summary>
@@ -109,11 +109,11 @@ namespace MS.Cdiscount.Sdk
 
             foreach (var prop in GetPropertys(request.GetType()))
             {
-                object obj = prop.GetValue(request, null);
+                object value = prop.GetValue(request, null);
 
-                if (obj != null)
+                if (value != null)
                 {
-                    parameterList.Add(prop.Name + "=" + ToValue(obj));
+                    parameterList.Add(prop.Name + "=" + ToValue(value));
                 }
             }
 
@@ -121,10 +121,10 @@ namespace MS.Cdiscount.Sdk
             {
                 foreach (var prop in GetPropertys(objParameter.GetType()))
                 {
-                    object obj = prop.GetValue(objParameter, null);
-                    if (obj != null)
+                    object value = prop.GetValue(objParameter, null);
+                    if (value != null)
                     {
-                        parameterList.Add(prop.Name + "=" + ToValue(obj));
+                        parameterList.Add(prop.Name + "=" + ToValue(value));
                     }
                 }
             }
@@ -146,19 +146,19 @@ namespace MS.Cdiscount.Sdk
 
             foreach (var prop in GetPropertys(request.GetType()))
             {
-                object obj = prop.GetValue(request, null);
+                object value = prop.GetValue(request, null);
 
-                if (obj != null)
+                if (value != null)
                 {
                     // Timestamp and UserID skip the second HttpUtility.UrlEncode and pass only
                     // through ToValue's own encoding. The other values are encoded twice.
                     if (prop.Name == "Timestamp" || prop.Name == "UserID")
                     {
-                        parameterDic.Add(prop.Name, ToValue(obj));
+                        parameterDic.Add(prop.Name, ToValue(value));
                     }
                     else
                     {
-                        parameterDic.Add(prop.Name, HttpUtility.UrlEncode(ToValue(obj)));
+                        parameterDic.Add(prop.Name, HttpUtility.UrlEncode(ToValue(value)));
                     }
                 }
             }
@@ -167,18 +167,18 @@ namespace MS.Cdiscount.Sdk
             {
                 foreach (var prop in GetPropertys(objParameter.GetType()))
                 {
-                    object obj = prop.GetValue(objParameter, null);
-                    if (obj != null)
+                    object value = prop.GetValue(objParameter, null);
+                    if (value != null)
                     {
                         // Date filter names (CreatedAfter and the like) also skip the second
                         // encoding, so they are encoded once, as Timestamp is.
                         if (filters.Count(c => c == prop.Name) == 1)
                         {
-                            parameterDic.Add(prop.Name, ToValue(obj));
+                            parameterDic.Add(prop.Name, ToValue(value));
                         }
                         else
                         {
-                            parameterDic.Add(prop.Name, HttpUtility.UrlEncode(ToValue(obj)));
+                            parameterDic.Add(prop.Name, HttpUtility.UrlEncode(ToValue(value)));
                         }
                     }
                 }
