@@ -25,24 +25,24 @@ namespace Ms.TikTok.Sdk.Standard.Common
             string allChar = "a,b,c,d,e,f,g,h,i,j,k,l,m,n,o,p,q,r,s,t,u,v,w,x,y,z";
             string[] allCharArray = allChar.Split(',');
             string RandomCode = "";
-            int temp = -1;
+            int lastIndex = -1;
             Random rand = new Random();
             for (int i = 0; i < CodeCount; i++)
             {
-                if (temp != -1)
+                if (lastIndex != -1)
                 {
                     // From the second letter on, a fresh Random is seeded from the last pick, the
                     // index and the clock.
-                    rand = new Random(temp * i * (int)DateTime.Now.Ticks);
+                    rand = new Random(lastIndex * i * (int)DateTime.Now.Ticks);
                 }
                 // Next's bound is exclusive, so with Length - 1 'z' is never picked.
                 int t = rand.Next(allCharArray.Length - 1);
                 // Draws again until the letter differs from the previous one.
-                while (temp == t)
+                while (lastIndex == t)
                 {
                     t = rand.Next(allCharArray.Length - 1);
                 }
-                temp = t;
+                lastIndex = t;
                 RandomCode += allCharArray[t];
             }
             return RandomCode;
