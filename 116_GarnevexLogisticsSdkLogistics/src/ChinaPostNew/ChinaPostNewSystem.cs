@@ -81,20 +81,16 @@ namespace Garnevex.Logistics.Sdk.Logistics.ChinaPostNew
                     // The waybill number is used as both the tracking number and the print number.
                     // GetPrintResult later sends PrintNos as the barCode list.
                     string trackingno = res["waybillNo"].Value<string>();
-                    var result = new ResponseSubResult(data.CompanyCode, data.ChannelCode) { IsSuccess = true, TrackingNo = trackingno, PrintNo = trackingno };
-
-                    return result;
+                    return new ResponseSubResult(data.CompanyCode, data.ChannelCode) { IsSuccess = true, TrackingNo = trackingno, PrintNo = trackingno };
                 }
                 else
                 {
-                    var result = new ResponseSubResult(data.CompanyCode, data.ChannelCode) { IsSuccess = false, ErrorMessages = string.Format("{0}:{1}", res["reason"].Value<string>(), res["msg"].Value<string>()) };
-                    return result;
+                    return new ResponseSubResult(data.CompanyCode, data.ChannelCode) { IsSuccess = false, ErrorMessages = string.Format("{0}:{1}", res["reason"].Value<string>(), res["msg"].Value<string>()) };
                 }
             }
             catch (Exception ex)
             {
-                var result = new ResponseSubResult(data.CompanyCode, data.ChannelCode) { IsSuccess = false, ErrorMessages = ex.Message };
-                return result;
+                return new ResponseSubResult(data.CompanyCode, data.ChannelCode) { IsSuccess = false, ErrorMessages = ex.Message };
             }
         }
 
@@ -146,16 +142,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.ChinaPostNew
             // raw bytes.
             if (res["success"].Value<bool>())
             {
-                var result = new ResponsePrintResult() { IsSuccess = true, ByteBuffer = HexStringToByteArray(res["data"].Value<string>()) };
-
-                return result;
+                return new ResponsePrintResult() { IsSuccess = true, ByteBuffer = HexStringToByteArray(res["data"].Value<string>()) };
             }
             else
             {
                 // The error code here comes from err_code, whereas submission reads reason.
-                var result = new ResponsePrintResult() { IsSuccess = false, ErrorMessages = string.Format("{0}:{1}", res["err_code"].Value<string>(), res["msg"].Value<string>()) };
-
-                return result;
+                return new ResponsePrintResult() { IsSuccess = false, ErrorMessages = string.Format("{0}:{1}", res["err_code"].Value<string>(), res["msg"].Value<string>()) };
             }
         }
 

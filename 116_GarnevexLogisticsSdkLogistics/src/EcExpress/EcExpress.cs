@@ -75,7 +75,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.EcExpress
                         double totalvalue = 0;
                         foreach (var d in requestSubLogisticsData.OrderInfo.OrderDetails)
                         {
-                            totalvalue += (double)((double)d.DeclareValue * d.Quantity);
+                            totalvalue += (double)d.DeclareValue * d.Quantity;
                         }
                         var TrackingNo = CompanyInfoConfig.GetElementInnerText(dom, "trackingNumber");
                         if (!string.IsNullOrWhiteSpace(TrackingNo))

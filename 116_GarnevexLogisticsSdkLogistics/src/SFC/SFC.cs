@@ -60,16 +60,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.SFC
                         return data;
                     }
 
-                    var failResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = CompanyInfoConfig.GetElementInnerText(xn, "note"), IsSuccess = false };
-
-                    return failResult;
+                    return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = CompanyInfoConfig.GetElementInnerText(xn, "note"), IsSuccess = false };
 
                 }
             }
             catch (WebException ex)
             {
-                var failResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = ex.Message, IsSuccess = false };
-                return failResult;
+                return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = ex.Message, IsSuccess = false };
             }
         }
 
@@ -145,16 +142,13 @@ namespace Garnevex.Logistics.Sdk.Logistics.SFC
                         return data;
                     }
 
-                    var failResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = CompanyInfoConfig.GetElementInnerText(xn, "note"), IsSuccess = false };
-
-                    return failResult;
+                    return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = CompanyInfoConfig.GetElementInnerText(xn, "note"), IsSuccess = false };
 
                 }
             }
             catch (WebException ex)
             {
-                var failResult = new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = ex.Message, IsSuccess = false };
-                return failResult;
+                return new ResponseSubResult(_companyInfo.Code, requestSubLogisticsData.ChannelCode) { ErrorMessages = ex.Message, IsSuccess = false };
             }
         }
     }

@@ -49,7 +49,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.STGJ
                     // returning, and its reply is ignored. If the cancel call throws, the catch
                     // below reports that exception's message instead of the create error.
                     RequestClient(AuthInfo, CompanyInfo.Service.SubmitUri + "cancelOrder", "{\"orderNo\":\"" + data.OrderInfo.PackageNumber + "\"}");
-                    return new ResponseSubResult(data.CompanyCode, data.ChannelCode) { IsSuccess = false, ErrorMessages = string.Format("{0}:{1}", jsonObject["code"].Value<string>(), ((JToken)jsonObject).Value<string>("message")) };
+                    return new ResponseSubResult(data.CompanyCode, data.ChannelCode) { IsSuccess = false, ErrorMessages = string.Format("{0}:{1}", jsonObject["code"].Value<string>(), jsonObject.Value<string>("message")) };
                 }
             }
             catch (Exception ex)
@@ -126,12 +126,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.STGJ
                 var jsonObject = JObject.Parse(apiResult);
                 // Success needs code "0" and an empty or absent message. Only the first element of
                 // the data array is read, so an empty array throws and lands in the catch.
-                if (jsonObject["code"].Value<string>().Equals("0") && string.IsNullOrWhiteSpace(((JToken)jsonObject).Value<string>("message")))
+                if (jsonObject["code"].Value<string>().Equals("0") && string.IsNullOrWhiteSpace(jsonObject.Value<string>("message")))
                 {
                     var trackingNo = jsonObject["data"].Value<JArray>()[0].Value<string>("transportNo");
                     return new ResponseRefreshResult(data.CompanyCode, data.ChannelCode) { IsSuccess = true, TrackingNo = trackingNo, RefreshNo = data.RefreshNo }; ;
                 }
-                return new ResponseRefreshResult(data.CompanyCode, data.ChannelCode) { IsSuccess = false, ErrorMessages = string.Format("{0}:{1}", jsonObject["code"].Value<string>(), ((JToken)jsonObject).Value<string>("message")) };
+                return new ResponseRefreshResult(data.CompanyCode, data.ChannelCode) { IsSuccess = false, ErrorMessages = string.Format("{0}:{1}", jsonObject["code"].Value<string>(), jsonObject.Value<string>("message")) };
             }
             catch (Exception ex)
             {
@@ -146,9 +146,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.STGJ
             var jsonObject = JObject.Parse(apiResult);
             // A missing code field makes Equals throw a NullReferenceException, which propagates
             // to the caller because this method has no catch.
-            if (((JToken)jsonObject).Value<string>("code").Equals("0") && string.IsNullOrWhiteSpace(((JToken)jsonObject).Value<string>("message")))
+            if (jsonObject.Value<string>("code").Equals("0") && string.IsNullOrWhiteSpace(jsonObject.Value<string>("message")))
             {
-                var channels = ((JToken)jsonObject).Value<JArray>("data");
+                var channels = jsonObject.Value<JArray>("data");
                 foreach (var item in channels)
                 {
                     var jc = new JsonChannel { Code = item.Value<string>("channelCode"), Title = item.Value<string>("channelName") };
@@ -158,7 +158,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.STGJ
             }
             else
             {
-                throw new Exception(((JToken)jsonObject).Value<string>("code") + ":" + ((JToken)jsonObject).Value<string>("message"));
+                throw new Exception(jsonObject.Value<string>("code") + ":" + jsonObject.Value<string>("message"));
             }
         }
         public static IResponsePrintResult GetPrintResult(ILogisticsAuthInfo AuthInfo, IRequestPrintData data)

@@ -55,9 +55,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.WSWL
             // reads by position.
             string json = JsonConvert.SerializeObject((
 
-                (string)CompanyInfoConfig.TryGetValue(_logisticsAuthInfo.AuthInfo, "AppToken")
-                , (string)CompanyInfoConfig.TryGetValue(_logisticsAuthInfo.AuthInfo, "AppKey")
-                , (string)"getShippingMethod"
+                CompanyInfoConfig.TryGetValue(_logisticsAuthInfo.AuthInfo, "AppToken")
+                , CompanyInfoConfig.TryGetValue(_logisticsAuthInfo.AuthInfo, "AppKey")
+                , "getShippingMethod"
                 ));
 
             var httpResult = WSWLHelper.Post(_companyInfo.Service.QueryChannelUri, json);

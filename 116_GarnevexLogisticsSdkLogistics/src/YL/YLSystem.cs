@@ -93,22 +93,21 @@ namespace Garnevex.Logistics.Sdk.Logistics.YL
             // A value tuple serializes as Item1..ItemN, so the carrier reads the fields by
             // position; changing the order or arity changes the request.
             string json = JsonConvert.SerializeObject(
-                ((string) "ZZ01",
-                    (string) order.PackageNumber,
-                    (string) CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "customerCode"),
-                    (string) channelCode,
-                    (string) CompanyInfoConfig.TryGetValue(configs, "length"),
-                    (string) CompanyInfoConfig.TryGetValue(configs, "width"),
-                    (string) CompanyInfoConfig.TryGetValue(configs, "height"),
-                    (double) weight,
-                    (int) 1,
-                    (string) "04",
-                    (string) (returnOption == "" ? "00" : returnOption),
-                    (string) (tariffPrePay == "" ? "00" : tariffPrePay),
-                    (string) (insuranceOption == "" ? "00" : insuranceOption),
-                    (string) CompanyInfoConfig.TryGetValue(configs, "coverage"),
-                    (string) "PC",
-                    ((string, string, string, string, string, string, string, string, string, string, string))
+                ("ZZ01",
+                    order.PackageNumber,
+                    CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "customerCode"),
+                    channelCode,
+                    CompanyInfoConfig.TryGetValue(configs, "length"),
+                    CompanyInfoConfig.TryGetValue(configs, "width"),
+                    CompanyInfoConfig.TryGetValue(configs, "height"),
+                    weight,
+                    1,
+                    "04",
+                    (returnOption == "" ? "00" : returnOption),
+                    (tariffPrePay == "" ? "00" : tariffPrePay),
+                    (insuranceOption == "" ? "00" : insuranceOption),
+                    CompanyInfoConfig.TryGetValue(configs, "coverage"),
+                    "PC",
                     (order.CountryCode,
                         order.TaxId,
                         order.Contact,
@@ -122,15 +121,15 @@ namespace Garnevex.Logistics.Sdk.Logistics.YL
                         order.PhoneOrTel
                     ),
                     (
-                        (string) order.CountryCode,
-                        (string) order.Contact,
-                        (string) order.Contact,
-                        (string) order.Address1,
-                        (string) order.Address2,
-                        (string) order.City,
-                        (string) order.Province,
-                        (string) order.PostCode,
-                        (string) order.PhoneOrTel
+                        order.CountryCode,
+                        order.Contact,
+                        order.Contact,
+                        order.Address1,
+                        order.Address2,
+                        order.City,
+                        order.Province,
+                        order.PostCode,
+                        order.PhoneOrTel
                     ),
                 arr)
             );
@@ -143,7 +142,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.YL
 
         public static List<JsonChannel> GetLogisticsChannels(ILogisticsAuthInfo AuthInfo)
         {
-            string json = JsonConvert.SerializeObject(new ValueTuple<string>((string)CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "customerCode")));
+            string json = JsonConvert.SerializeObject(new ValueTuple<string>(CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "customerCode")));
             string res = RequestClient(CompanyInfo.Service.QueryChannelUri, "spl.line.query", json);
             List<JsonChannel> logisticsChannels = new List<JsonChannel>();
             JObject retObj = JObject.Parse(res)
