@@ -37,10 +37,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
             // whatever the other checks below would match.
             if (IsEub(CompanyInfo.Code) == false)
             {
-                // Routing here uses the raw numeric code 136 rather than an enum name. The same
-                // test appears in LogisticsForecast and GetPrintResult, so all three must change
-                // together.
-                if((int)CompanyInfo.Code == 136)
+                // The same COSEX test appears in LogisticsForecast and GetPrintResult, so all three
+                // must change together.
+                if(CompanyInfo.Code == LogisticsCompanyEnum.COSEX)
                 {
                     reqPostJsonDatas = GetSubmitDataCosek(AuthInfo, data.ChannelCode, GetTimestamp(), data.OrderInfo, data.ConfigInfo);
                 }
@@ -202,7 +201,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
             {
                 reqPostJsonDatas = GetValteTixLianJieForecastData(AuthInfo, data.ChannelCode, GetTimestamp(), data.OrderInfo, data.ConfigInfo);
             }
-            else if ((int)CompanyInfo.Code == 136)
+            else if (CompanyInfo.Code == LogisticsCompanyEnum.COSEX)
             {
                 reqPostJsonDatas = GetCOSEXForecastData(AuthInfo, data.ChannelCode, GetTimestamp(), data.OrderInfo, data.ConfigInfo);
             }
@@ -335,7 +334,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.NueMen
 
             RequestHeadData head = new RequestHeadData { ContentType = "application/json" };
 
-            if (((int)CompanyInfo.Code == 136) && (CompanyInfoConfig.TryGetValue(data.ConfigInfos, "PrintType") == "一键打印"))
+            if ((CompanyInfo.Code == LogisticsCompanyEnum.COSEX) && (CompanyInfoConfig.TryGetValue(data.ConfigInfos, "PrintType") == "一键打印"))
             {
                 head = new RequestHeadData { ContentType = "application/x-www-form-urlencoded;charset=utf-8" };
                 // One-click printing uses a different endpoint. It is built by swapping the API
