@@ -50,8 +50,7 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         public string GetShopInfo(string token)
         {
-            string text = NetworkRequest.Get(StoreDomainUrl + "/admin/api/2021-07/shop.json", token);
-            return text;
+            return NetworkRequest.Get(StoreDomainUrl + "/admin/api/2021-07/shop.json", token);
         }
         #endregion
         #region 使用ERP使用的方法
