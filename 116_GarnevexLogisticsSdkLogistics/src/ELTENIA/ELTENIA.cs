@@ -38,8 +38,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
                     wc.Headers["Content-Type"] = "application/json";
                     wc.Headers["AuthToken"] = _logisticsAuthInfo.AuthInfo.TryGetValue("Token");
 
-                    string dt = ELTENIAHelper.CreateData(requestSubLogisticsData, _logisticsAuthInfo);
-                    var JsonObj = Encoding.UTF8.GetString(wc.UploadData(_companyInfo.Service.SubmitUri, "POST", Encoding.UTF8.GetBytes(dt)));
+                    string requestBody = ELTENIAHelper.CreateData(requestSubLogisticsData, _logisticsAuthInfo);
+                    var JsonObj = Encoding.UTF8.GetString(wc.UploadData(_companyInfo.Service.SubmitUri, "POST", Encoding.UTF8.GetBytes(requestBody)));
                     var reply = JObject.Parse(JsonObj);
 
                     // A success check based on "OK" appearing anywhere in the message. On success,
@@ -74,8 +74,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
                 wc.Headers["Content-Type"] = "application/json";
                 wc.Headers["AuthToken"] = _logisticsAuthInfo.AuthInfo.TryGetValue("Token");
                 var postdata = new { };
-                string dt = JsonConvert.SerializeObject(postdata);
-                var JsonObj = Encoding.UTF8.GetString(wc.UploadData(_companyInfo.Service.QueryChannelUri, "POST", Encoding.UTF8.GetBytes(dt)));
+                string requestBody = JsonConvert.SerializeObject(postdata);
+                var JsonObj = Encoding.UTF8.GetString(wc.UploadData(_companyInfo.Service.QueryChannelUri, "POST", Encoding.UTF8.GetBytes(requestBody)));
                 var reply = JObject.Parse(JsonObj);
                 // Unlike SubMit, this needs the message to equal "OK" exactly. Any other message
                 // is thrown to the caller and is not returned as an empty list.
@@ -104,7 +104,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
             IResponseRefreshResult res = new ResponseRefreshResult(requestRefreshData.CompanyCode, requestRefreshData.ChannelCode);
             try
             {
-                var dt = new
+                var trackRequest = new
                 {
                     reference_no = requestRefreshData.OrderInfo.RefreshNo
                 };
@@ -112,7 +112,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
                 {
                     wc.Headers["Content-Type"] = "application/json";
                     wc.Headers["AuthToken"] = _logisticsAuthInfo.AuthInfo.TryGetValue("Token");
-                    string JsonData = JsonConvert.SerializeObject(dt);
+                    string JsonData = JsonConvert.SerializeObject(trackRequest);
                     var datrr = wc.UploadData(_companyInfo.Service.QueryUri, "POST", Encoding.UTF8.GetBytes(JsonData));
                     var data = Encoding.UTF8.GetString(datrr);
                     var reply = JObject.Parse(data);

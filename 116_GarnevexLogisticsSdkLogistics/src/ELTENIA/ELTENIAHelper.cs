@@ -45,7 +45,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
 
 
 
-            var dt = new
+            var request = new
             {
                 guid = requestSubLogisticsData.OrderInfo.PackageNumber, //这个一定要唯一。
                 createAwbDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
@@ -70,7 +70,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
 
             };
 
-            return JsonConvert.SerializeObject(dt);
+            return JsonConvert.SerializeObject(request);
         }
     }
 }

@@ -201,20 +201,20 @@ namespace Garnevex.Logistics.Sdk.Logistics.NORDANIX
 
         private string GetSign(string timestamp, Dictionary<string, string> dict)
         {
-            var t = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "token");
-            var a = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "appSecret");
+            var token = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "token");
+            var appSecret = CompanyInfoConfig.TryGetValue(AuthInfo.AuthInfo, "appSecret");
             // The nonce and version here must equal the ones in the token header and the version
             // header, or the signature will not match.
-            var list = new Dictionary<string, string> { { "nonce", "slnkda" }, { "timestamp", timestamp }, { "token", t }, { "version", "1.0" } };
+            var list = new Dictionary<string, string> { { "nonce", "slnkda" }, { "timestamp", timestamp }, { "token", token }, { "version", "1.0" } };
             foreach (var d in dict)
             {
                 // Add throws if a request parameter is named nonce, timestamp, token or version.
                 list.Add(d.Key, d.Value);
             }
 
-            var s = ConvertString(list);
+            var sortedQuery = ConvertString(list);
             // Sign = uppercase MD5 of (Base64 of the sorted query string + appSecret).
-            return (Convert.ToBase64String(Encoding.UTF8.GetBytes(s)) + a).StringToMD5(Encoding.UTF8).ToUpper();
+            return (Convert.ToBase64String(Encoding.UTF8.GetBytes(sortedQuery)) + appSecret).StringToMD5(Encoding.UTF8).ToUpper();
         }
 
         private static string ConvertString(Dictionary<string, string> dict)

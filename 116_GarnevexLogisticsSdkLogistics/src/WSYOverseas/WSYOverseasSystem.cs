@@ -98,12 +98,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.WSYOverseas
                     }
                     else
                     {
-                        var asd = new ResponseSubResult(data.CompanyCode, data.ChannelCode)
+                        var failResult = new ResponseSubResult(data.CompanyCode, data.ChannelCode)
                         {
                             IsSuccess = false,
                             ErrorMessages = "订单预报异常异常"
                         };
-                        return asd;
+                        return failResult;
                     }
                 }
                 catch (Exception exx)
@@ -208,12 +208,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.WSYOverseas
                 }
                 else
                 {
-                    var asd = new ResponseRefreshResult(data.CompanyCode, data.ChannelCode)
+                    var failResult = new ResponseRefreshResult(data.CompanyCode, data.ChannelCode)
                     {
                         IsSuccess = false,
                         ErrorMessages = "订单预报异常异常"
                     };
-                    return asd;
+                    return failResult;
                 }
             }
             catch (Exception ex)
