@@ -41,11 +41,11 @@ namespace Garnevex.Logistics.Sdk.Common.Common
         {
             var bytes = encoding.GetBytes(source);
             var md5 = new MD5CryptoServiceProvider();
-            var op = md5.ComputeHash(bytes);
+            var hash = md5.ComputeHash(bytes);
             var retString = new StringBuilder();
-            var op2 = op.Length;
-            for (var i = 0; i < op2; i++)
-                retString.Append(op[i].ToString("x").PadLeft(2, '0'));
+            var hashLength = hash.Length;
+            for (var i = 0; i < hashLength; i++)
+                retString.Append(hash[i].ToString("x").PadLeft(2, '0'));
 
             return retString.ToString();
         }
