@@ -43,12 +43,12 @@ namespace JSON.GTA.ControlLibrary
             if (!CanSubmit())
                 return;
             ShowWaiting("正在提交……");
-            ThreadProxy.Execute(() => Submit(orders), obj =>
+            ThreadProxy.Execute(() => Submit(orders), result =>
             {
                 ShowWaiting(string.Empty);
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
                 var submitted = Orders.Cast<object>().Where(IsSubmitted).ToArray();
