@@ -125,11 +125,11 @@ namespace JSON.GTA.BatchEditBase
 
             public override void DeserializeObject(string Data)
             {
-                var obj = JObject.Parse(Data);
-                FindText = obj.Value<string>("FindText");
-                ReplaceText = obj.Value<string>("ReplaceText");
-                IgnoreCase = obj.Value<bool>("IgnoreCase");
-                FullWord = obj.Value<bool?>("FullWord") ?? false;
+                var saved = JObject.Parse(Data);
+                FindText = saved.Value<string>("FindText");
+                ReplaceText = saved.Value<string>("ReplaceText");
+                IgnoreCase = saved.Value<bool>("IgnoreCase");
+                FullWord = saved.Value<bool?>("FullWord") ?? false;
             }
         }
     }

@@ -76,9 +76,9 @@ namespace JSON.GTA.BatchEditBase
 
             public override void DeserializeObject(string Data)
             {
-                var obj = JObject.Parse(Data);
-                Text = obj.Value<string>("Text");
-                IgnoreCase = obj.Value<bool>("IgnoreCase");
+                var saved = JObject.Parse(Data);
+                Text = saved.Value<string>("Text");
+                IgnoreCase = saved.Value<bool>("IgnoreCase");
             }
         }
     }
