@@ -42,10 +42,10 @@ namespace Enterprise.Tests.JSONLogisticsDock
         [Fact]
         public void SubmitOrder_SignsWithServerTimeAndReadsTheNumber()
         {
-            using (var s = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":1,\"OK\":1,\"ErrList\":[{\"cNo\":\"LP001\"}]}"))
+            using (var server = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":1,\"OK\":1,\"ErrList\":[{\"cNo\":\"LP001\"}]}"))
             {
                 var result = Api.SubmitOrder(Account, Order());
-                var request = s.Received(2);
+                var request = server.Received(2);
                 var body = JObject.Parse(request.Body);
                 Assert.Equal("POST /cgi-bin/EmsData.dll?DoApp", request.Method + " " + request.RawUrl);
                 Assert.Equal("application/json", request.Headers["Content-Type"]);
@@ -64,7 +64,7 @@ namespace Enterprise.Tests.JSONLogisticsDock
         [Fact]
         public void SubmitOrder_ReportsTheServiceError()
         {
-            using (var s = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":-731,\"cMess\":\"sign\"}"))
+            using (var server = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":-731,\"cMess\":\"sign\"}"))
             {
                 var e = Assert.Throws<Exception>(() => Api.SubmitOrder(Account, Order()));
                 Assert.Equal("MD5 错误，不匹配sign", e.Message);
@@ -74,10 +74,10 @@ namespace Enterprise.Tests.JSONLogisticsDock
         [Fact]
         public void GetChannels_ListsNameAndCode()
         {
-            using (var s = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":2,\"List\":[{\"cName\":\"俄罗斯专线\",\"oName\":\"RU01\"}]}"))
+            using (var server = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":2,\"List\":[{\"cName\":\"俄罗斯专线\",\"oName\":\"RU01\"}]}"))
             {
                 var channel = Api.GetChannels(Account).Single();
-                var request = s.Received(2);
+                var request = server.Received(2);
                 var body = JObject.Parse(request.Body);
                 Assert.Equal("EmsKindList", (string)body["cCmd"]);
                 Assert.Equal(Sign(), (string)body["aMD5"]);
@@ -88,10 +88,10 @@ namespace Enterprise.Tests.JSONLogisticsDock
         [Fact]
         public void QueryLogisticsInfo_ReturnsTheTrackingNumber()
         {
-            using (var s = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":1,\"cNo\":\"LP001\"}"))
+            using (var server = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":1,\"cNo\":\"LP001\"}"))
             {
                 var result = Api.QueryLogisticsInfo(Account, "SO1");
-                var request = s.Received(2);
+                var request = server.Received(2);
                 var body = JObject.Parse(request.Body);
                 Assert.Equal("QueryTrackNo", (string)body["cCmd"]);
                 Assert.Equal("SO1", (string)body["cNo"]);
@@ -103,17 +103,17 @@ namespace Enterprise.Tests.JSONLogisticsDock
         [Fact]
         public void Labels_ListFormatsAndReturnTheLabelLink()
         {
-            using (var s = new LocalServer(Port, "{\"ReturnValue\":1,\"RecList\":[{\"cName\":\"10x10\",\"iID\":\"7\"}]}"))
+            using (var server = new LocalServer(Port, "{\"ReturnValue\":1,\"RecList\":[{\"cName\":\"10x10\",\"iID\":\"7\"}]}"))
             {
                 var type = Api.GetLabelType(Account).Single();
-                var request = s.Received();
+                var request = server.Received();
                 Assert.StartsWith("GET /cgi-bin/GInfo.dll?ajxEmsQueryPDFLabel&r=", request.Method + " " + request.RawUrl);
                 Assert.Equal("10x10|7", type.Name + "|" + type.Value);
             }
-            using (var s = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":1,\"cMess\":\"http://127.0.0.1/l.pdf\"}"))
+            using (var server = LocalServer.InTurn(Port, Time, "{\"ReturnValue\":1,\"cMess\":\"http://127.0.0.1/l.pdf\"}"))
             {
                 var label = Api.PrintLabelByte(Account, new PrintParameterLDO { Label = "10x10" }, new List<string> { "LP001" }, LogisticsCompanyLDO.SyveDor);
-                var request = s.Received(2);
+                var request = server.Received(2);
                 var body = JObject.Parse(request.Body);
                 Assert.Equal("POST /cgi-bin/GInfo.dll?DoApi", request.Method + " " + request.RawUrl);
                 Assert.Equal("sGetLabel", (string)body["cCmd"]);
@@ -126,10 +126,10 @@ namespace Enterprise.Tests.JSONLogisticsDock
         [Fact]
         public void VerifyAccount_SendsTheKeyAndAcceptsAPositiveAnswer()
         {
-            using (var s = LocalServer.InTurn(Port, Time, Time, "{\"ReturnValue\":1}"))
+            using (var server = LocalServer.InTurn(Port, Time, Time, "{\"ReturnValue\":1}"))
             {
                 Assert.True(Api.VerifyAccount(Account));
-                var request = s.Received(3);
+                var request = server.Received(3);
                 var body = JObject.Parse(request.Body);
                 Assert.Equal("C1|K1", (string)body["iCID"] + "|" + (string)body["SKey"]);
             }
