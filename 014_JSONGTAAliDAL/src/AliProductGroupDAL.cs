@@ -41,7 +41,7 @@ namespace JSON.GTA.Ali.DAL
                         cmd.CommandText = "select GroupId,GroupName,ParentGroupId from AliProductGroup order by ParentGroupId,Sort"; //按父类、排序名称为先后进行排序
                         using (SQLiteDataAdapter da = new SQLiteDataAdapter(cmd))
                         {
-                            List<AliProductGroup> pg = new List<AliProductGroup>();   //首先构建顶级分组
+                            List<AliProductGroup> groups = new List<AliProductGroup>();   //首先构建顶级分组
                             DataTable dt = new DataTable();
                             da.Fill(dt);  //不存在关联，直接用DataTable序列化构建
                             string filterStrFormat = "ParentGroupId = {0}";
@@ -50,29 +50,29 @@ namespace JSON.GTA.Ali.DAL
                             // read but dropped.
                             foreach (DataRow dr in dt.Select(string.Format(filterStrFormat, 0)))
                             {
-                                long gid = (long)dr["GroupId"];
+                                long groupId = (long)dr["GroupId"];
                                 // Direct casts assume GroupId comes back as long and GroupName as
                                 // a non-null string; a NULL name throws.
-                                string gname = (string)dr["GroupName"];
-                                List<AliProductGroup> cgs;  //构建子分组
-                                DataRow[] childRows = dt.Select(string.Format(filterStrFormat, gid));
+                                string groupName = (string)dr["GroupName"];
+                                List<AliProductGroup> childGroups;  //构建子分组
+                                DataRow[] childRows = dt.Select(string.Format(filterStrFormat, groupId));
                                 if (childRows.Length > 0)
                                 {
-                                    cgs = new List<AliProductGroup>(childRows.Length);
-                                    foreach (DataRow cdr in childRows)
+                                    childGroups = new List<AliProductGroup>(childRows.Length);
+                                    foreach (DataRow childRow in childRows)
                                     {
-                                        cgs.Add(new AliProductGroup((long)cdr["GroupId"], (string)cdr["GroupName"], null));
+                                        childGroups.Add(new AliProductGroup((long)childRow["GroupId"], (string)childRow["GroupName"], null));
                                     }
                                 }
                                 else
                                 {
                                     // A group with no children gets null, not an empty list, which
                                     // is what InsertGroups expects to skip.
-                                    cgs = null;
+                                    childGroups = null;
                                 }
-                                pg.Add(new AliProductGroup(gid, gname, cgs));
+                                groups.Add(new AliProductGroup(groupId, groupName, childGroups));
                             }
-                            return pg.ToArray();
+                            return groups.ToArray();
                         }
                     }
                 }

@@ -487,12 +487,12 @@ namespace JSON.GTA.Ali.DAL
                 if (AddOrderArchiveRecord(dbPath, item))
                 {
                     var dbOrderPath = Create(year, ArchiveDbType.Order, CreateOrderTable());
-                    var flag = AddOrderArchive(dbOrderPath, aliOrder);
-                    if (!flag)
+                    var added = AddOrderArchive(dbOrderPath, aliOrder);
+                    if (!added)
                     {
                         deleteArchiveRecord(dbPath, item);
                     }
-                    return flag;
+                    return added;
                 }
             }
             else

@@ -211,7 +211,7 @@ namespace JSON.GTA.Ali.DAL
                 totalCount = int.Parse(SqliteHelper.ExecuteScalar(CurrentShop.ProductConnectionString, CommandType.Text, strSqlCount, null).ToString());
 
                 //限制选择的范围
-                int temp = 0;
+                int offset = 0;
                 string strSql = null;
 
                 // The default order is by the Sort column, ascending. The offset is (page - 1) *
@@ -220,9 +220,9 @@ namespace JSON.GTA.Ali.DAL
                 {
                     if (currentPage != 1)
                     {
-                        temp = (currentPage - 1) * pageSize;
+                        offset = (currentPage - 1) * pageSize;
                     }
-                    strSql = "select * from AliImage2 " + strWhere + " order by Sort asc limit " + pageSize + " Offset " + temp + " ";
+                    strSql = "select * from AliImage2 " + strWhere + " order by Sort asc limit " + pageSize + " Offset " + offset + " ";
                     return GetImagesByDataTable(SqliteHelper.ExecuteDataTable(CurrentShop.ProductConnectionString, CommandType.Text, strSql, null));
                 }
 
@@ -246,9 +246,9 @@ namespace JSON.GTA.Ali.DAL
                 }
                 if (currentPage != 1)
                 {
-                    temp = (currentPage - 1) * pageSize;
+                    offset = (currentPage - 1) * pageSize;
                 }
-                strSql = "select * from AliImage2 " + strWhere + " order by " + sort + " " + order + " limit " + pageSize + " Offset " + temp + " ";
+                strSql = "select * from AliImage2 " + strWhere + " order by " + sort + " " + order + " limit " + pageSize + " Offset " + offset + " ";
                 return GetImagesByDataTable(SqliteHelper.ExecuteDataTable(CurrentShop.ProductConnectionString, CommandType.Text, strSql, null));
             }
             catch (Exception ex)

@@ -117,13 +117,13 @@ namespace JSON.GTA.Ali.DAL
         {
             LoggerInfo("添加包裹产品", packet.OwnPacket.ShipOrder.ID,
                     packet.OwnPacket.PackageCode, packet.OwnPacket.ShipOrder.OrderProducts, packet.OwnPacket.PacketOrderProductList);
-            using (SQLiteCommand dida = new SQLiteCommand(
+            using (SQLiteCommand command = new SQLiteCommand(
                 string.Format("INSERT INTO ALI_PACKET_PRODUCT (PACKET_ID ,ORDER_ID ,PRODUCTID ,STORECODE ,SKU,QUANTITY,IsSubmitSuccess)" +
                 " VALUES ({0},{1},{2},@STORECODE,@SKU,{3},{4});select last_insert_rowid() from ALI_PACKET_PRODUCT;", packet.OwnPacket.PackageID, packet.OrderID, packet.ProductID, packet.Quantity, packet.IsSubmitSuccess ? 1 : 0), transaction.Connection, transaction))
             {
-                dida.Parameters.Add(new SQLiteParameter("@STORECODE", DbType.String) { Value = packet.StoreCode ?? string.Empty });
-                dida.Parameters.Add(new SQLiteParameter("@SKU", DbType.String) { Value = packet.SKU ?? string.Empty });
-                packet.ID = Convert.ToInt32(dida.ExecuteScalar());
+                command.Parameters.Add(new SQLiteParameter("@STORECODE", DbType.String) { Value = packet.StoreCode ?? string.Empty });
+                command.Parameters.Add(new SQLiteParameter("@SKU", DbType.String) { Value = packet.SKU ?? string.Empty });
+                packet.ID = Convert.ToInt32(command.ExecuteScalar());
             }
         }
 
@@ -429,7 +429,7 @@ namespace JSON.GTA.Ali.DAL
                         {
                             Logger.Info( string.Format( "添加产品到包裹中；订单序号：{0}",addedOrder.ID));
                     //添加产品阿里订单
-                    int backval = addOrderProduct(oproduct, transaction);
+                    int orderProductId = addOrderProduct(oproduct, transaction);
                     //如果订单没有添加到包裹中
                     if (destpkinfo.PackageID == 0)
                     {
@@ -440,7 +440,7 @@ namespace JSON.GTA.Ali.DAL
                     
                         //存储事务提交
                             transaction.Commit();
-                    return backval;
+                    return orderProductId;
                         }
                         catch
                         {

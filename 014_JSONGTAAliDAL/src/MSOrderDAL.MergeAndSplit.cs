@@ -615,10 +615,10 @@ namespace JSON.GTA.Ali.DAL
             Monitor.Enter(currentShop);
             try
             {
-                var obj = SqliteHelper.ExecuteScalar(currentShop.OrderConnectionString + "Read Only=True;", CommandType.Text, "select order_id from ali_order_info where order_id = " + orderId);
+                var storedOrderId = SqliteHelper.ExecuteScalar(currentShop.OrderConnectionString + "Read Only=True;", CommandType.Text, "select order_id from ali_order_info where order_id = " + orderId);
                 // ExecuteScalar gives null when the query finds no row, so a null result means the
                 // order is not stored.
-                return obj != null;
+                return storedOrderId != null;
             }
             catch (Exception ex)
             {

@@ -29,7 +29,7 @@ namespace JSON.GTA.Ali.DAL
             lock (currentShop)
             {
 
-                MemberMark[] markArrayw = markArray;
+                MemberMark[] marks = markArray;
                 string where = string.Format(" where ID={0}", aliOrder.ID);
 
                 string sqlOrder = "SELECT  person.LOGINID,person.FIRSTNAME,person.LASTNAME,person.COUNTRY,person.EMAIL,person.GroupId,person.BlackListCount,person.AccountLevel,info.* FROM ALI_ORDER_INFO info LEFT JOIN ali_buyer_personinfo person on info.BUYER_LOGINID == person.LOGINID " + where;
@@ -46,7 +46,7 @@ namespace JSON.GTA.Ali.DAL
                                 // and the catch below reports the error and rethrows it. From here
                                 // on the code uses the instance returned by getEntity, not the one
                                 // passed in.
-                                aliOrder = getEntity(currentShop, orderDT.Rows[0], aliOrder, markArrayw);
+                                aliOrder = getEntity(currentShop, orderDT.Rows[0], aliOrder, marks);
                             }
                         }
                     }
@@ -90,8 +90,8 @@ namespace JSON.GTA.Ali.DAL
                     // loop below reads the list straight after setOrderPacketInfoList, so that
                     // call must leave it non-null.
                     aliOrder.OrderPacketInfoList = null;
-                    var getOrderModelListSql = string.Format("select * from ali_order_packet where order_autoID={0}", aliOrder.ID);
-                    using (DataSet orderPacketDS = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, getOrderModelListSql))
+                    var packetSql = string.Format("select * from ali_order_packet where order_autoID={0}", aliOrder.ID);
+                    using (DataSet orderPacketDS = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, packetSql))
                     {
                         DataTable orderPacketDT = orderPacketDS.Tables[0];
                         setOrderPacketInfoList(aliOrder, orderPacketDT.Select(), allDescLogistics);
@@ -106,10 +106,10 @@ namespace JSON.GTA.Ali.DAL
                             packageIds.Add(item.PackageID);
                         }
                     }
-                    var getOrderModelListSql2 = string.Format("select * from ali_packet_product where packet_id in ({0})", string.Join(",", packageIds));
-                    using (DataSet orderPacketDS2 = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, getOrderModelListSql2))
+                    var packetProductSql = string.Format("select * from ali_packet_product where packet_id in ({0})", string.Join(",", packageIds));
+                    using (DataSet packetProductDS = SqliteHelper.ExecuteDataSet(currentShop.OrderConnectionString, CommandType.Text, packetProductSql))
                     {
-                        DataTable orderPacketDT = orderPacketDS2.Tables[0];
+                        DataTable orderPacketDT = packetProductDS.Tables[0];
                         foreach (var item in aliOrder.OrderPacketInfoList)
                         {
                             // This filters in memory on the rows already read, so the database is
@@ -175,11 +175,11 @@ namespace JSON.GTA.Ali.DAL
                     // The product library is keyed by ProductID and the order product by its row
                     // ID, so one link applies to every row with that ProductID in the product
                     // library.
-                    SQLiteParameter[] prams5 = new SQLiteParameter[]{
+                    SQLiteParameter[] parameters = new SQLiteParameter[]{
                         new SQLiteParameter("@source",DbType.String,500){Value=sourceUrl},
                         new SQLiteParameter("@product_id",DbType.Int64,8){Value=pop.ProductID}
                     };
-                    SqliteHelper.ExecuteNonQuery(currentShop.ProductConnectionString, CommandType.Text, sqlProdctUrl, prams5);
+                    SqliteHelper.ExecuteNonQuery(currentShop.ProductConnectionString, CommandType.Text, sqlProdctUrl, parameters);
                 }
                 catch (Exception ex)
                 {

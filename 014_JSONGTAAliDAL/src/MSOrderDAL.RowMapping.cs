@@ -248,17 +248,17 @@ namespace JSON.GTA.Ali.DAL
                     markId = Convert.ToInt32(mark);
                 }
                 // The parsed id is copied into a local so the lambdas below capture a fixed value.
-                var t = markId;
+                var fixedMarkId = markId;
                 MemberMark entityMark;
                 // Online marks are matched on SeqId and local marks on LocalSeqId. Both kinds
                 // share the same numeric token format.
                 if (isOnline)
                 {
-                    entityMark = marks.FirstOrDefault(s => s.SeqId == t);
+                    entityMark = marks.FirstOrDefault(s => s.SeqId == fixedMarkId);
                 }
                 else
                 {
-                    entityMark = marks.FirstOrDefault(s => s.LocalSeqId == t);
+                    entityMark = marks.FirstOrDefault(s => s.LocalSeqId == fixedMarkId);
                 }
 
                 if (entityMark != null)
@@ -551,13 +551,13 @@ namespace JSON.GTA.Ali.DAL
                 entity.CountryCode = (dr["COUNTRY"].ToString());//买家国家简码     
                 entity.Email = (dr["EMAIL"].ToString());
                 entity.AccountLevel = dr["AccountLevel"].ToString();
-                int tmpint = 0;
+                int blackListCount = 0;
                 // The parse result is ignored. A blank count leaves BlackListCount at its default,
                 // while non-blank text that is not numeric sets it to 0.
-                Int32.TryParse(dr["BlackListCount"].ToString(), out tmpint);
+                Int32.TryParse(dr["BlackListCount"].ToString(), out blackListCount);
                 if (!string.IsNullOrWhiteSpace(dr["BlackListCount"].ToString()))
                 {
-                    entity.BlackListCount = tmpint;
+                    entity.BlackListCount = blackListCount;
                 }
                 // The group is looked up from the shop's BuyerGroupDAL data on every row. An empty
                 // or unparsable GroupId, or an id with no group, falls back to Ungrouped, so Group

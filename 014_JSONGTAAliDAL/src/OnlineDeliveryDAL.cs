@@ -306,29 +306,29 @@ namespace JSON.GTA.Ali.DAL
                         {
                             if ((double) PacketData.DeclareValue != 0)
                             {
-                                var m = DeclareProduct.Deserialize(SqliteHelper.GetString(reader, "DeclareDetails"));
+                                var declareProducts = DeclareProduct.Deserialize(SqliteHelper.GetString(reader, "DeclareDetails"));
                                 reader.Close();
                                 // Example: a declared value of 10.00 over products whose counts
                                 // are 2 and 1 gives sum 3 and a per-unit amount of 3.33. A sum of
                                 // 0 makes the division produce Infinity or NaN rather than throw
                                 // if DeclareValue is a double.
                                 int sum = 0;
-                                foreach (var s in m)
+                                foreach (var declareProduct in declareProducts)
                                 {
-                                    sum += s.ProductNum;
+                                    sum += declareProduct.ProductNum;
                                 }
                                 // Rounding through the "0.00" format and double.Parse depends on
                                 // the current culture using the same decimal separator for both
                                 // steps.
-                                string oc = (PacketData.DeclareValue/sum).ToString("0.00");
-                                for (int i = m.Count() - 1; i >= 0; i--)
+                                string unitAmountText = (PacketData.DeclareValue/sum).ToString("0.00");
+                                for (int i = declareProducts.Count() - 1; i >= 0; i--)
                                 {
                                     // Each product gets the per-unit amount times its count.
-                                    m[i].ProductDeclareAmount = double.Parse(oc) * m[i].ProductNum;
+                                    declareProducts[i].ProductDeclareAmount = double.Parse(unitAmountText) * declareProducts[i].ProductNum;
                                 }
                                 SQLiteParameter[] parameters =
                                 {
-                                    new SQLiteParameter("@DeclareDetails", DbType.String){Value=SqliteHelper.ToSqlParamterValue(DeclareProduct.Serialize(m)).ToString()}, 
+                                    new SQLiteParameter("@DeclareDetails", DbType.String){Value=SqliteHelper.ToSqlParamterValue(DeclareProduct.Serialize(declareProducts)).ToString()}, 
                                     new SQLiteParameter("@PackerId",DbType.Int64){Value=PacketData.PackageID},
                                 };
                                 cmd.Parameters.AddRange(parameters);

@@ -501,11 +501,11 @@ category.ID, parentCategoryId, category.OrderNum);
                 {
                     try
                     {
-                        StringBuilder costB = new StringBuilder();
+                        StringBuilder sqlBuilder = new StringBuilder();
                         // Renames only within one category. A name that does not match updates
                         // nothing and still returns true.
-                        costB.AppendFormat("update  ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE  set  TEMPLATENAME=@newName where TEMPLATENAME=@oldName and CATEGORYID={0}", cateGoryId);
-                        using (SQLiteCommand cmd = new SQLiteCommand(costB.ToString(), connection, transaction))
+                        sqlBuilder.AppendFormat("update  ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE  set  TEMPLATENAME=@newName where TEMPLATENAME=@oldName and CATEGORYID={0}", cateGoryId);
+                        using (SQLiteCommand cmd = new SQLiteCommand(sqlBuilder.ToString(), connection, transaction))
                         {
                             cmd.Parameters.AddWithValue("@newName", newName);
                             cmd.Parameters.AddWithValue("@oldName", oldName);
@@ -538,10 +538,10 @@ category.ID, parentCategoryId, category.OrderNum);
                 {
                     try
                     {
-                        StringBuilder costB = new StringBuilder();
+                        StringBuilder sqlBuilder = new StringBuilder();
                         // Renames across all categories for the given template type.
-                        costB.AppendFormat("update  ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE  set  TEMPLATENAME=@newName where TEMPLATENAME=@oldName and TEMPLATE_TYPE={0}", templatetype);
-                        using (SQLiteCommand cmd = new SQLiteCommand(costB.ToString(), connection, transaction))
+                        sqlBuilder.AppendFormat("update  ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE  set  TEMPLATENAME=@newName where TEMPLATENAME=@oldName and TEMPLATE_TYPE={0}", templatetype);
+                        using (SQLiteCommand cmd = new SQLiteCommand(sqlBuilder.ToString(), connection, transaction))
                         {
                             cmd.Parameters.AddWithValue("@newName", newName);
                             cmd.Parameters.AddWithValue("@oldName", oldName);
@@ -584,11 +584,11 @@ category.ID, parentCategoryId, category.OrderNum);
                         {
                             categoryAttrJson = SerializeHelper.Serialize(template.CustomProperties.ToList());
                         }
-                        StringBuilder costB = new StringBuilder();
+                        StringBuilder sqlBuilder = new StringBuilder();
                         // Rows are matched by the old name and type only, not by category, so
                         // every category's template with that name and type is changed.
-                        costB.AppendFormat("update  ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE  set  TEMPLATENAME=@TEMPLATENAME,CATEGORYATTRIBUTE= @CATEGORYATTRIBUTE  where TEMPLATENAME=@oldTEMPLATENAME and TEMPLATE_TYPE=@TEMPLATE_TYPE");
-                        using (SQLiteCommand cmd = new SQLiteCommand(costB.ToString(), connection, transaction))
+                        sqlBuilder.AppendFormat("update  ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE  set  TEMPLATENAME=@TEMPLATENAME,CATEGORYATTRIBUTE= @CATEGORYATTRIBUTE  where TEMPLATENAME=@oldTEMPLATENAME and TEMPLATE_TYPE=@TEMPLATE_TYPE");
+                        using (SQLiteCommand cmd = new SQLiteCommand(sqlBuilder.ToString(), connection, transaction))
                         {
                             cmd.Parameters.AddWithValue("@TEMPLATENAME", template.TemplateName);
                             cmd.Parameters.AddWithValue("@oldTEMPLATENAME", oldName);
@@ -623,9 +623,9 @@ category.ID, parentCategoryId, category.OrderNum);
                 {
                     try
                     {
-                        StringBuilder costB = new StringBuilder();
-                        costB.AppendFormat("delete from   ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE where CATEGORYID={0} and TEMPLATENAME=@TemplateName", CategoryId);
-                        using (SQLiteCommand cmd = new SQLiteCommand(costB.ToString(), connection, transaction))
+                        StringBuilder sqlBuilder = new StringBuilder();
+                        sqlBuilder.AppendFormat("delete from   ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE where CATEGORYID={0} and TEMPLATENAME=@TemplateName", CategoryId);
+                        using (SQLiteCommand cmd = new SQLiteCommand(sqlBuilder.ToString(), connection, transaction))
                         {
                             cmd.Parameters.AddWithValue("@TemplateName", TemplateName);
                             cmd.ExecuteNonQuery();
@@ -659,10 +659,10 @@ category.ID, parentCategoryId, category.OrderNum);
                 {
                     try
                     {
-                        StringBuilder costB = new StringBuilder();
+                        StringBuilder sqlBuilder = new StringBuilder();
                         // Deletes by name and type in every category.
-                        costB.AppendFormat("delete from   ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE where TEMPLATE_TYPE={0} and TEMPLATENAME=@TemplateName", (int)templateType);
-                        using (SQLiteCommand cmd = new SQLiteCommand(costB.ToString(), connection, transaction))
+                        sqlBuilder.AppendFormat("delete from   ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE where TEMPLATE_TYPE={0} and TEMPLATENAME=@TemplateName", (int)templateType);
+                        using (SQLiteCommand cmd = new SQLiteCommand(sqlBuilder.ToString(), connection, transaction))
                         {
                             cmd.Parameters.AddWithValue("@TemplateName", TemplateName);
                             cmd.ExecuteNonQuery();
@@ -694,14 +694,14 @@ category.ID, parentCategoryId, category.OrderNum);
                 {
                     try
                     {
-                        StringBuilder costB = new StringBuilder();
+                        StringBuilder sqlBuilder = new StringBuilder();
                         // REPLACE lets an existing row give way whenever the table's keys clash,
                         // so saving again overwrites it instead of failing.
-                        costB.Append("REPLACE into ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE(");
-                        costB.Append("CATEGORYID,TEMPLATENAME,CATEGORYATTRIBUTE,UPDATETIME,TEMPLATE_TYPE");
-                        costB.Append(")values(");
-                        costB.Append("@CATEGORYID,@TEMPLATENAME,@CATEGORYATTRIBUTE,@UPDATETIME,@TEMPLATE_TYPE");
-                        costB.Append(")");
+                        sqlBuilder.Append("REPLACE into ALI_PRODUCT_CATEGORYATTRIBUTE_TEMPLATE(");
+                        sqlBuilder.Append("CATEGORYID,TEMPLATENAME,CATEGORYATTRIBUTE,UPDATETIME,TEMPLATE_TYPE");
+                        sqlBuilder.Append(")values(");
+                        sqlBuilder.Append("@CATEGORYID,@TEMPLATENAME,@CATEGORYATTRIBUTE,@UPDATETIME,@TEMPLATE_TYPE");
+                        sqlBuilder.Append(")");
                         StringBuilder proAttrJson = new StringBuilder();
                         // Uses the same choice between attributes and custom properties as
                         // UpdateTemplate, so a template saved here can be updated there without
@@ -722,7 +722,7 @@ category.ID, parentCategoryId, category.OrderNum);
                               new SQLiteParameter("@TEMPLATE_TYPE",DbType.Byte){ Value=template.TemplateType.ToString()},
                               new SQLiteParameter("@UPDATETIME",DbType.DateTime){ Value=template.UpdateTime}
                         };
-                        using (SQLiteCommand cmd = new SQLiteCommand(costB.ToString(), connection, transaction))
+                        using (SQLiteCommand cmd = new SQLiteCommand(sqlBuilder.ToString(), connection, transaction))
                         {
                             cmd.Parameters.AddRange(sqlParameters);
                             cmd.ExecuteNonQuery();
@@ -759,20 +759,20 @@ category.ID, parentCategoryId, category.OrderNum);
                 {
                     try
                     {
-                        StringBuilder costB = new StringBuilder();
+                        StringBuilder sqlBuilder = new StringBuilder();
                         // One SKU pattern per category: REPLACE overwrites the earlier pattern
                         // when CATEGORYID is the key.
-                        costB.Append("REPLACE into ALI_PRODUCT_CATEGORYSKU(");
-                        costB.Append("CATEGORYID,SKU");
-                        costB.Append(")values(");
-                        costB.Append("@CATEGORYID,@SKU");
-                        costB.Append(")");
+                        sqlBuilder.Append("REPLACE into ALI_PRODUCT_CATEGORYSKU(");
+                        sqlBuilder.Append("CATEGORYID,SKU");
+                        sqlBuilder.Append(")values(");
+                        sqlBuilder.Append("@CATEGORYID,@SKU");
+                        sqlBuilder.Append(")");
 
                         SQLiteParameter[] sqlParameters = {
                                 new SQLiteParameter("@CATEGORYID",DbType.Int64){ Value=categoryID},
                               new SQLiteParameter("@SKU",DbType.String){ Value=Sku},
                     };
-                        using (SQLiteCommand cmd = new SQLiteCommand(costB.ToString(), connection, transaction))
+                        using (SQLiteCommand cmd = new SQLiteCommand(sqlBuilder.ToString(), connection, transaction))
                         {
                             cmd.Parameters.AddRange(sqlParameters);
                             cmd.ExecuteNonQuery();
@@ -959,11 +959,11 @@ category.ID, parentCategoryId, category.OrderNum);
         //删除本地模板或者转移的模板数据
         private bool delete(int seqId, SQLiteConnection connection)
         {
-            var costB = new StringBuilder();
+            var sqlBuilder = new StringBuilder();
             // seqId is an int, so formatting it into the SQL needs no quoting. It runs outside any
             // transaction and commits right away.
-            costB.AppendFormat("delete from   [AliNationalQuoteTemplate] where [SeqId]={0} ", seqId);
-            using (SQLiteCommand cmd = new SQLiteCommand(costB.ToString(), connection))
+            sqlBuilder.AppendFormat("delete from   [AliNationalQuoteTemplate] where [SeqId]={0} ", seqId);
+            using (SQLiteCommand cmd = new SQLiteCommand(sqlBuilder.ToString(), connection))
             {
                 cmd.ExecuteNonQuery();
             }
@@ -1048,11 +1048,11 @@ category.ID, parentCategoryId, category.OrderNum);
 
 
             command.CommandText = String.Format("select CATEGORY_PARENTID from ALI_PRODUCT_CATEGORY_LEVEL where CATEGORY_ID={0}", categoryid);
-            var tempid = long.Parse(command.ExecuteScalar().ToString());
+            var parentId = long.Parse(command.ExecuteScalar().ToString());
 
-            if (tempid != 0)
+            if (parentId != 0)
             {
-                return getInitialCategoryID(command, tempid);
+                return getInitialCategoryID(command, parentId);
             }
             else
             {

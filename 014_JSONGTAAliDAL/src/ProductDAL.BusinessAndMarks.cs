@@ -442,8 +442,8 @@ namespace JSON.GTA.Ali.DAL
                                 // definitions. With null marks, item.Marks is left unset.
                                 if (!string.IsNullOrWhiteSpace(dr.GetString("Mark")) && marks != null)
                                 {
-                                    string m = dr.GetString("Mark").ToString();
-                                    item.Marks = new MarkCollection(ContractHelper.GetMarks(m, marks));
+                                    string markText = dr.GetString("Mark").ToString();
+                                    item.Marks = new MarkCollection(ContractHelper.GetMarks(markText, marks));
                                 }
                                 // The stored delivery time is clamped to the byte range before
                                 // assignment, for example 300 becomes 255 and -5 becomes 0.
@@ -465,27 +465,27 @@ namespace JSON.GTA.Ali.DAL
                                 {
                                     try
                                     {
-                                        var obj = Newtonsoft.Json.Linq.JObject.Parse(NationalQuoteConfigJson);
+                                        var quoteJson = Newtonsoft.Json.Linq.JObject.Parse(NationalQuoteConfigJson);
                                         // IsQuote is true whenever configurationData is anything
                                         // other than the literal "[]", which includes the key
                                         // being absent. Invalid JSON is ignored and leaves IsQuote
                                         // unchanged.
-                                        item.IsQuote = obj.Value<string>("configurationData") != "[]";
+                                        item.IsQuote = quoteJson.Value<string>("configurationData") != "[]";
                                     }
                                     catch (Exception) { }
                                 }
-                                string videoUrl = dr.GetString("VideoInfos");
+                                string videoInfosJson = dr.GetString("VideoInfos");
                                 string videoUrlOfMain = dr.GetString("VideoUrl");
-                                if (videoUrl != "null")
+                                if (videoInfosJson != "null")
                                 {
                                     try
                                     {
-                                        var array = Newtonsoft.Json.Linq.JArray.Parse(videoUrl);
+                                        var videoInfos = Newtonsoft.Json.Linq.JArray.Parse(videoInfosJson);
                                         // Each element overwrites IsVideo, so the value after the
                                         // loop comes from the last element's MediaId.
-                                        foreach (var item1 in array)
+                                        foreach (var videoInfo in videoInfos)
                                         {
-                                            item.IsVideo = item1.Value<string>("MediaId") != null;
+                                            item.IsVideo = videoInfo.Value<string>("MediaId") != null;
                                         }
                                     }
                                     catch (Exception) { }

@@ -154,7 +154,7 @@ namespace JSON.GTA.Ali.DAL
 
         private ProductSizeChart GetEntitySizeChart(System.Data.DataRow dr)
         {
-            ProductSizeChart obj = new ProductSizeChart();
+            ProductSizeChart sizeChart = new ProductSizeChart();
             if (dr != null)
             {
                 // DBNull reads back as an empty string, so a missing SizeChartId leaves the
@@ -162,9 +162,9 @@ namespace JSON.GTA.Ali.DAL
                 // below.
                 if (dr["SizeChartId"].ToString() != "")
                 {
-                    obj.SizeChartId = long.Parse(dr["SizeChartId"].ToString());
+                    sizeChart.SizeChartId = long.Parse(dr["SizeChartId"].ToString());
                 }
-                return obj;
+                return sizeChart;
             }
             else
             {

@@ -359,8 +359,8 @@ namespace JSON.GTA.Ali.DAL
                                 {
                                     product.SkuPriceList =
                                         new ReadOnlyCollection<AliProductSkuPrice>(priceList);
-                                    var prevObj = JObject.Parse(product.NationalQuoteConfiguration.ToJsonString(product.SelectNationalQuoteType));
-                                    product.NationalQuoteConfiguration = NationalQuoteConfiguration.Create(prevObj, product);
+                                    var quoteJson = JObject.Parse(product.NationalQuoteConfiguration.ToJsonString(product.SelectNationalQuoteType));
+                                    product.NationalQuoteConfiguration = NationalQuoteConfiguration.Create(quoteJson, product);
                                 }
                                 product = productList.FirstOrDefault(p => p.ID == localId);
                                 priceList = new List<AliProductSkuPrice>();
@@ -414,8 +414,8 @@ namespace JSON.GTA.Ali.DAL
                         // This rebuilds NationalQuoteConfiguration by round-tripping it through
                         // JSON, so it is recreated against the product and its new SKU prices. Here
                         // it runs for the product whose rows came last.
-                        var obj = JObject.Parse(product.NationalQuoteConfiguration.ToJsonString(product.SelectNationalQuoteType));
-                        product.NationalQuoteConfiguration = NationalQuoteConfiguration.Create(obj, product);
+                        var quoteJson = JObject.Parse(product.NationalQuoteConfiguration.ToJsonString(product.SelectNationalQuoteType));
+                        product.NationalQuoteConfiguration = NationalQuoteConfiguration.Create(quoteJson, product);
                     }
                 }
             }

@@ -214,18 +214,18 @@ namespace JSON.GTA.Ali.DAL
 
             string nationalQuoteJson = reader.GetString("NationalQuoteJson");
 
-            string buff = reader.GetString("VideoInfos");
+            string videoInfosJson = reader.GetString("VideoInfos");
             string videoUrl = reader.GetString("VideoUrl");
             // Only the literal text "null" is skipped here. An empty or malformed value makes
             // JArray.Parse throw, and the catch leaves IsVideo unchanged.
-            if (buff != "null")
+            if (videoInfosJson != "null")
             {
               try
               {
-                JArray array = JArray.Parse(buff);
+                JArray videoInfos = JArray.Parse(videoInfosJson);
                 // IsVideo is overwritten on every element, so only the last entry in the array
                 // decides the result. A non-empty VideoUrl below sets it to true regardless.
-                foreach (var item in array)
+                foreach (var item in videoInfos)
                 {
                   product.IsVideo = item.Value<string>("MediaId") != null;
                 }

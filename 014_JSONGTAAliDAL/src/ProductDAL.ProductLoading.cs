@@ -95,17 +95,17 @@ namespace JSON.GTA.Ali.DAL
                         // title. Any other text is used as both title and URI.
                         if (!item.ProductId.HasValue)
                         {
-                            string str3 = SqliteHelper.GetString(reader, "SOURCE");
-                            if (!string.IsNullOrWhiteSpace(str3))
+                            string sourceText = SqliteHelper.GetString(reader, "SOURCE");
+                            if (!string.IsNullOrWhiteSpace(sourceText))
                             {
                                 Uri uri;
-                                if (Uri.TryCreate(StringUtility.CompletionUri(str3), UriKind.Absolute, out uri))
+                                if (Uri.TryCreate(StringUtility.CompletionUri(sourceText), UriKind.Absolute, out uri))
                                 {
                                     item.SourceList = new AliProductSource[] { new AliProductSource { Title = uri.Host, Uri = uri.AbsoluteUri } };
                                 }
                                 else
                                 {
-                                    item.SourceList = new AliProductSource[] { new AliProductSource { Title = str3, Uri = str3 } };
+                                    item.SourceList = new AliProductSource[] { new AliProductSource { Title = sourceText, Uri = sourceText } };
                                 }
                             }
                         }
@@ -146,17 +146,17 @@ namespace JSON.GTA.Ali.DAL
                             // entries {"2":"a","5":"b"} become {"1":null,"2":"a"}.
                             if (item.MarketImages.IsEmptyAndGreaterThanZero<CommonModel>())
                             {
-                                List<CommonModel> list2 = new List<CommonModel>();
+                                List<CommonModel> marketImages = new List<CommonModel>();
                                 for (int i = 1; i < 3; i++)
                                 {
-                                    string str5 = null;
+                                    string imageValue = null;
                                     if ((item.MarketImages.FirstOrDefault<CommonModel>(o => o.Name == i.ToString()) != null) && !string.IsNullOrWhiteSpace(item.MarketImages.FirstOrDefault<CommonModel>(o => o.Name == i.ToString()).Value))
                                     {
-                                        str5 = item.MarketImages.FirstOrDefault<CommonModel>(o => o.Name == i.ToString()).Value;
+                                        imageValue = item.MarketImages.FirstOrDefault<CommonModel>(o => o.Name == i.ToString()).Value;
                                     }
-                                    list2.Add(new CommonModel(i.ToString(), str5));
+                                    marketImages.Add(new CommonModel(i.ToString(), imageValue));
                                 }
-                                item.MarketImages = new ReadOnlyCollection<CommonModel>(list2);
+                                item.MarketImages = new ReadOnlyCollection<CommonModel>(marketImages);
                             }
                         }
                         if (!string.IsNullOrWhiteSpace(SqliteHelper.GetString(reader, "ReportDictionary")))
@@ -182,16 +182,16 @@ namespace JSON.GTA.Ali.DAL
                         {
                             item.CarCascadeDatas = JsonConvert.DeserializeObject<ReadOnlyCollection<CarCascadeData>>(SqliteHelper.GetString(reader, "CarCascadeDatas"));
                         }
-                        string str = SqliteHelper.GetString(reader, "Diagnosis");
+                        string diagnosisJson = SqliteHelper.GetString(reader, "Diagnosis");
                         item.UnitID = (int)SqliteHelper.GetInt64(reader, "PRODUCT_UNIT", -1L);
                         // Diagnosis that fails to parse is swallowed and left null, so one bad row
                         // does not stop the whole list from loading.
                         item.Diagnosis = null;
-                        if (!string.IsNullOrEmpty(str))
+                        if (!string.IsNullOrEmpty(diagnosisJson))
                         {
                             try
                             {
-                                item.Diagnosis = SerializeHelper.DeserializeString<AliDiagnosis>(str, SerializeType.Json);
+                                item.Diagnosis = SerializeHelper.DeserializeString<AliDiagnosis>(diagnosisJson, SerializeType.Json);
                             }
                             catch (Exception)
                             {
@@ -201,23 +201,23 @@ namespace JSON.GTA.Ali.DAL
                         // Otherwise item.Marks keeps its default.
                         if (!string.IsNullOrWhiteSpace(SqliteHelper.GetString(reader, "Mark")) && (marks != null))
                         {
-                            string str2 = SqliteHelper.GetString(reader, "Mark").ToString();
-                            item.Marks = new MarkCollection(ContractHelper.GetMarks(str2, marks));
+                            string markText = SqliteHelper.GetString(reader, "Mark").ToString();
+                            item.Marks = new MarkCollection(ContractHelper.GetMarks(markText, marks));
                         }
-                        long num = SqliteHelper.GetInt64(reader, "DELIVERY_TIME", 0L);
+                        long deliveryTime = SqliteHelper.GetInt64(reader, "DELIVERY_TIME", 0L);
                         // DeliveryTime is a byte, so the stored value is clamped into 0..255
                         // instead of wrapping. For example, 300 becomes 255 and -5 becomes 0.
-                        if (num > 0xffL)
+                        if (deliveryTime > 0xffL)
                         {
                             item.DeliveryTime = 0xff;
                         }
-                        else if (num < 0L)
+                        else if (deliveryTime < 0L)
                         {
                             item.DeliveryTime = 0;
                         }
                         else
                         {
-                            item.DeliveryTime = (byte)num;
+                            item.DeliveryTime = (byte)deliveryTime;
                         }
                         // Everything below reads columns selected only by the full query.
                         if (!isSummary)
@@ -246,7 +246,7 @@ namespace JSON.GTA.Ali.DAL
                             item.SizeChartId = SqliteHelper.GetInt64(reader, "SizeChartId", 0L);
                             // When ReduceStrategy is NULL, the stored default is 2.
                             item.ReduceStrategy = (AliReduceStrategy)SqliteHelper.GetByte(reader, "ReduceStrategy", (byte)2);
-                            string str4 = SqliteHelper.GetString(reader, "MediaId");
+                            string mediaIdText = SqliteHelper.GetString(reader, "MediaId");
                             // NULL, the literal text "null", blank text or unparsable JSON all
                             // become a single empty VideoInfo. The check after the try also
                             // replaces a result that fails the extension check.
@@ -269,25 +269,25 @@ namespace JSON.GTA.Ali.DAL
                             {
                                 item.VideoInfos = new VideoInfo[] { new VideoInfo() };
                             }
-                            if (!string.IsNullOrWhiteSpace(str4))
+                            if (!string.IsNullOrWhiteSpace(mediaIdText))
                             {
                                 // MediaId is stored as a comma-separated list, and each part is
                                 // kept as a string.
-                                item.MediaId = str4.Split(new char[] { ',' });
+                                item.MediaId = mediaIdText.Split(new char[] { ',' });
                                 if ((item.VideoInfos == null) || !item.VideoInfos.Any<VideoInfo>())
                                 {
-                                    List<VideoInfo> list3 = new List<VideoInfo>();
-                                    foreach (string str6 in item.MediaId)
+                                    List<VideoInfo> videoInfos = new List<VideoInfo>();
+                                    foreach (string mediaIdPart in item.MediaId)
                                     {
-                                        long num2;
+                                        long mediaId;
                                         // Only parts that parse as long become VideoInfo entries.
                                         // Non-numeric parts are skipped.
-                                        if (long.TryParse(str6, out num2))
+                                        if (long.TryParse(mediaIdPart, out mediaId))
                                         {
-                                            list3.Add(new VideoInfo { MediaId = num2.ToString() });
+                                            videoInfos.Add(new VideoInfo { MediaId = mediaId.ToString() });
                                         }
                                     }
-                                    item.VideoInfos = list3.ToArray();
+                                    item.VideoInfos = videoInfos.ToArray();
                                 }
                             }
                             item.MobileDetail = JSON.GTA.Ali.Entity.MobileDetail.CreateInstance(SqliteHelper.GetString(reader, "MobileDetail"));
@@ -313,19 +313,19 @@ namespace JSON.GTA.Ali.DAL
                             // null.
                             if ((item.SubjectList == null) || !item.SubjectList.Any<CommonModel>())
                             {
-                                List<CommonModel> list4 = new List<CommonModel>();
+                                List<CommonModel> subjects = new List<CommonModel>();
                                 foreach (Locale locale in item.Locales)
                                 {
                                     if (locale == 0)
                                     {
-                                        list4.Add(new CommonModel(locale.ToString(), item.Subject));
+                                        subjects.Add(new CommonModel(locale.ToString(), item.Subject));
                                     }
                                     else
                                     {
-                                        list4.Add(new CommonModel(locale.ToString(), null));
+                                        subjects.Add(new CommonModel(locale.ToString(), null));
                                     }
                                 }
-                                item.SubjectList = new ReadOnlyCollection<CommonModel>(list4);
+                                item.SubjectList = new ReadOnlyCollection<CommonModel>(subjects);
                             }
                             // A NULL column makes .Value throw. The exception is swallowed, so
                             // SelectNationalQuoteType keeps its default.
@@ -338,12 +338,12 @@ namespace JSON.GTA.Ali.DAL
                             }
                             // Quote JSON that is malformed, or rejected by Create, leaves
                             // NationalQuoteConfiguration unset. It does not fail the row.
-                            string s = SqliteHelper.GetString(reader, "NationalQuoteJson");
-                            if (!string.IsNullOrWhiteSpace(s))
+                            string nationalQuoteJson = SqliteHelper.GetString(reader, "NationalQuoteJson");
+                            if (!string.IsNullOrWhiteSpace(nationalQuoteJson))
                             {
                                 try
                                 {
-                                    JObject value = JObject.Parse(s);
+                                    JObject value = JObject.Parse(nationalQuoteJson);
                                     // The configuration is built against the item, so it runs
                                     // after the prices and the other fields it may read have been
                                     // filled.
@@ -427,30 +427,30 @@ namespace JSON.GTA.Ali.DAL
                     {
                         // A value of 0 means no group is open yet. Local IDs at or below zero are
                         // skipped, so 0 can never be a real key.
-                        int num = 0;
+                        int currentLocalId = 0;
                         List<AliProductProperty> list = null;
                         while (reader.Read())
                         {
-                            long num2 = SqliteHelper.GetInt64(reader, "ProductLocalId", 0L);
-                            if (num2 > 0L)
+                            long localId = SqliteHelper.GetInt64(reader, "ProductLocalId", 0L);
+                            if (localId > 0L)
                             {
                                 // A new local ID closes the previous group. The previous group is
                                 // stored before a fresh list is started.
-                                if (num != num2)
+                                if (currentLocalId != localId)
                                 {
-                                    if (num > 0)
+                                    if (currentLocalId > 0)
                                     {
-                                        dictionary.Add(num, new ReadOnlyCollection<AliProductProperty>(list));
+                                        dictionary.Add(currentLocalId, new ReadOnlyCollection<AliProductProperty>(list));
                                     }
                                     list = new List<AliProductProperty>();
                                     // Local IDs must fit in int because the dictionary is keyed by
                                     // int. Any value from 2147483647 upward aborts the whole read
                                     // rather than being truncated.
-                                    if (num2 >= 0x7fffffffL)
+                                    if (localId >= 0x7fffffffL)
                                     {
                                         throw new Exception("产品 本地ID 超过整形最大值");
                                     }
-                                    num = (int)num2;
+                                    currentLocalId = (int)localId;
                                 }
                                 // Rows without a positive AttrNameId are ignored. A product whose
                                 // rows are all like this still gets an entry, holding an empty
@@ -461,10 +461,10 @@ namespace JSON.GTA.Ali.DAL
                                     AliProductProperty item;
                                     // A positive AttrValueId selects the ID-based constructor.
                                     // Otherwise the free-text AttrValue column is used.
-                                    long num4 = SqliteHelper.GetInt64(reader, "AttrValueId", 0L);
-                                    if (num4 > 0L)
+                                    long attrValueId = SqliteHelper.GetInt64(reader, "AttrValueId", 0L);
+                                    if (attrValueId > 0L)
                                     {
-                                        item = new AliProductProperty(attrNameId, num4);
+                                        item = new AliProductProperty(attrNameId, attrValueId);
                                     }
                                     else
                                     {
@@ -480,9 +480,9 @@ namespace JSON.GTA.Ali.DAL
                         }
                         // The last group is never followed by a change of ID, so it is flushed
                         // here once the reader is exhausted.
-                        if (num > 0)
+                        if (currentLocalId > 0)
                         {
-                            dictionary.Add(num, new ReadOnlyCollection<AliProductProperty>(list));
+                            dictionary.Add(currentLocalId, new ReadOnlyCollection<AliProductProperty>(list));
                         }
                     }
                 }

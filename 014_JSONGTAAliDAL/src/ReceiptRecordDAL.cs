@@ -102,7 +102,7 @@ namespace JSON.GTA.Ali.DAL
 						}
 						totalCount = idList.Count();
 					}
-					using (SQLiteCommand thisCommand1 = conn.CreateCommand())
+					using (SQLiteCommand pageCommand = conn.CreateCommand())
 					{
 						StringBuilder sb = new StringBuilder();
 						// The IDs are ints read back from the database, so they are inlined into
@@ -112,7 +112,7 @@ namespace JSON.GTA.Ali.DAL
 						sb.Append(
 							$"select * from ReceiptRecord where ID in ({string.Join(",", idList)}) order by ID desc LIMIT {pageSize} OFFSET {(pageIndex - 1) * pageSize};");
 						sb.AppendFormat($"select * from PackageRecord ;");
-						using (DataSet ds = GetDataSet(sb.ToString(), thisCommand1, null, CommandType.Text))
+						using (DataSet ds = GetDataSet(sb.ToString(), pageCommand, null, CommandType.Text))
 						{
 							using (DataTable dt = ds.Tables[0])
 							{
@@ -164,15 +164,15 @@ namespace JSON.GTA.Ali.DAL
 		{
 			// Filters the full package table in memory by receipt ID. The loop leaves number at 1,
 			// so every package gets Number 1.
-			DataRow[] dataRows1 = itemTable.Select("ReceiptRecordID='" + item.Id + "'", "ReceiptRecordID");
-			List<PackageRecord> packages1 = new List<PackageRecord>();
+			DataRow[] dataRows = itemTable.Select("ReceiptRecordID='" + item.Id + "'", "ReceiptRecordID");
+			List<PackageRecord> packages = new List<PackageRecord>();
 			int number = 1;
-			foreach (DataRow dr in dataRows1)
+			foreach (DataRow dr in dataRows)
 			{
-				packages1.Add(GetPackageRecord(dr, number, shopid));
+				packages.Add(GetPackageRecord(dr, number, shopid));
 			}
 
-			item.PackageRecords = packages1.ToArray();
+			item.PackageRecords = packages.ToArray();
 		}
 
 		/// <summary>
@@ -236,12 +236,12 @@ namespace JSON.GTA.Ali.DAL
 
 			// A missing or non-positive ShopID falls back to the receipt's CurrentID. The shop
 			// object is then resolved through AppContext.
-			int smopid = dr["ShopID"].ToInt32(0);
-			if (smopid <= 0)
+			int rowShopId = dr["ShopID"].ToInt32(0);
+			if (rowShopId <= 0)
 			{
-				smopid = shopId;
+				rowShopId = shopId;
 			}
-			item.CurrentShop = AppContext.FindShop(smopid);
+			item.CurrentShop = AppContext.FindShop(rowShopId);
 			return item;
 		}
 
@@ -540,7 +540,7 @@ namespace JSON.GTA.Ali.DAL
 						try
 						{
 							string update = "Update ReceiptRecord set EstimateWeight=@EstimateWeight,Quantity=@Quantity,PracticalWeight=@PracticalWeight,PracticalPrice=@PracticalPrice,EstimatePrice=@EstimatePrice,State=@State,TrackingNumber=@TrackingNumber where ID=@ID;";
-							var parametersr = new[]
+							var parameters = new[]
 							{
 								new SQLiteParameter("@EstimateWeight", DbType.Double) {Value = aliReceiptRecord.EstimateWeight},
 								new SQLiteParameter("@PracticalWeight", DbType.Double) {Value = aliReceiptRecord.PracticalWeight},
@@ -554,7 +554,7 @@ namespace JSON.GTA.Ali.DAL
 								new SQLiteParameter("@ExceptionCode", DbType.Int32)
 							};
 							cmd.CommandText = update;
-							cmd.Parameters.AddRange(parametersr);
+							cmd.Parameters.AddRange(parameters);
 							cmd.ExecuteNonQuery();
 						    // The receipt-level parameters stay attached to the command. @State
 						    // carries the receipt state into each package row.
