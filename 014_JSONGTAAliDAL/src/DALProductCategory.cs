@@ -51,8 +51,7 @@ namespace JSON.GTA.Ali.DAL
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     DataRow dr = ds.Tables[0].Rows[0];
-                    AliProductCategory category = GetEntity(dr);
-                    return category;
+                    return GetEntity(dr);
                 }
                 return null;
             }

@@ -304,7 +304,7 @@ namespace JSON.GTA.Ali.DAL
                         // update.
                         if (reader.Read())
                         {
-                            if ((double) PacketData.DeclareValue != 0)
+                            if (PacketData.DeclareValue != 0)
                             {
                                 var declareProducts = DeclareProduct.Deserialize(SqliteHelper.GetString(reader, "DeclareDetails"));
                                 reader.Close();

@@ -23,8 +23,7 @@ namespace JSON.GTA.Ali.DAL
 		/// </summary>
 		private SQLiteConnection createSQLiteConnection()
 		{
-			SQLiteConnection conn = new SQLiteConnection($"{DatabaseInfo.ReceiptRecordDB.ConnectionString}");
-			return conn;
+			return new SQLiteConnection($"{DatabaseInfo.ReceiptRecordDB.ConnectionString}");
 		}
 		
 		/// <summary>
