@@ -576,7 +576,7 @@ category.ID, parentCategoryId, category.OrderNum);
                         string categoryAttrJson = "";
                         // Type 0 with attributes stores CategoryAttribute. Every other case stores
                         // CustomProperties, which throws when that is null.
-                        if (template.CategoryAttribute != null && template.TemplateType == 0)
+                        if (template.CategoryAttribute != null && template.TemplateType == (int)T.TemplateType.Product)
                         {
                             categoryAttrJson = SerializeHelper.Serialize(template.CategoryAttribute.ToList());
                         }
@@ -706,7 +706,7 @@ category.ID, parentCategoryId, category.OrderNum);
                         // Uses the same choice between attributes and custom properties as
                         // UpdateTemplate, so a template saved here can be updated there without
                         // changing its stored shape.
-                        if (template.CategoryAttribute != null && template.TemplateType == 0)
+                        if (template.CategoryAttribute != null && template.TemplateType == (int)T.TemplateType.Product)
                         {
                             proAttrJson.Append(SerializeHelper.Serialize(template.CategoryAttribute.ToList()));
                         }
