@@ -18,13 +18,13 @@ namespace JSON.GTA
 
             else
             {
-                T[] neww = new T[source.Length + 1];
+                T[] extended = new T[source.Length + 1];
 
-                source.CopyTo(neww, 0);
+                source.CopyTo(extended, 0);
 
-                neww[source.Length] = item;
+                extended[source.Length] = item;
 
-                return neww;
+                return extended;
             }
         }
 

@@ -11,11 +11,11 @@ namespace JSON.GTA
     {
         public static int? ToInt32(this DataRow row, string name)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (!IsNullOrEmpty(obj))
+            if (!IsNullOrEmpty(cellValue))
             {
-                return obj.ToInt32();
+                return cellValue.ToInt32();
             }
 
             return null;
@@ -23,11 +23,11 @@ namespace JSON.GTA
 
         public static int ToInt32(this DataRow row, string name, int defaultValue)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (!IsNullOrEmpty(obj))
+            if (!IsNullOrEmpty(cellValue))
             {
-                return obj.ToInt32(defaultValue);
+                return cellValue.ToInt32(defaultValue);
             }
 
             return defaultValue;
@@ -35,11 +35,11 @@ namespace JSON.GTA
 
         public static long? ToInt64(this DataRow row, string name)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (!IsNullOrEmpty(obj))
+            if (!IsNullOrEmpty(cellValue))
             {
-                return obj.ToInt64();
+                return cellValue.ToInt64();
             }
 
             return null;
@@ -47,11 +47,11 @@ namespace JSON.GTA
 
         public static long ToInt64(this DataRow row, string name, long defaultValue)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (!IsNullOrEmpty(obj))
+            if (!IsNullOrEmpty(cellValue))
             {
-                return obj.ToInt64(defaultValue);
+                return cellValue.ToInt64(defaultValue);
             }
 
             return defaultValue;
@@ -59,11 +59,11 @@ namespace JSON.GTA
 
         public static DateTime? ToDateTime(this DataRow row, string name)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (!IsNullOrEmpty(obj))
+            if (!IsNullOrEmpty(cellValue))
             {
-                return obj.ToDateTime();
+                return cellValue.ToDateTime();
             }
 
             return null;
@@ -71,33 +71,33 @@ namespace JSON.GTA
 
         public static double? ToDouble(this DataRow row, string name)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (!IsNullOrEmpty(obj))
+            if (!IsNullOrEmpty(cellValue))
             {
-                return obj.ToDouble();
+                return cellValue.ToDouble();
             }
 
             return null;
         }
         public static bool ToBoolean(this DataRow row, string name,bool defaultValue)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (!IsNullOrEmpty(obj))
+            if (!IsNullOrEmpty(cellValue))
             {
-                return obj.ToBoolean(defaultValue);
+                return cellValue.ToBoolean(defaultValue);
             }
 
             return defaultValue;
         }
         public static byte? ToByte(this DataRow row, string name)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (!IsNullOrEmpty(obj))
+            if (!IsNullOrEmpty(cellValue))
             {
-                return obj.ToByte();
+                return cellValue.ToByte();
             }
 
             return null;
@@ -109,23 +109,23 @@ namespace JSON.GTA
         /// </summary>
         public static T? GetValue<T>(this DataRow dr, string name) where T : struct
         {
-            object obj = null;
+            object cellValue = null;
             try
             {
-                obj = dr[name];
+                cellValue = dr[name];
 
-                if (obj == DBNull.Value)
+                if (cellValue == DBNull.Value)
                 {
                     return null;
                 }
 
-                if (obj is T)
+                if (cellValue is T)
                 {
-                    return (T)obj;
+                    return (T)cellValue;
                 }
                 else
                 {
-                    T result = (T)Convert.ChangeType(obj, typeof(T));
+                    T result = (T)Convert.ChangeType(cellValue, typeof(T));
 
                    return result;
                 }
@@ -148,11 +148,11 @@ namespace JSON.GTA
         /// </summary>
         public static string GetString(this DataRow row, string name)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (obj != null && obj != DBNull.Value)
+            if (cellValue != null && cellValue != DBNull.Value)
             {
-                var value = obj.ToString();
+                var value = cellValue.ToString();
 
                 return value;
             }
@@ -162,13 +162,13 @@ namespace JSON.GTA
 
         public static string[] GetArray(this DataRow row, string name, char separator)
         {
-            var obj = row[name];
+            var cellValue = row[name];
 
-            if (obj != null && obj != DBNull.Value)
+            if (cellValue != null && cellValue != DBNull.Value)
             {
                 // Empty parts are dropped, so "a,,b" with ',' gives {"a", "b"}. An empty string
                 // gives an empty array rather than null.
-                return obj.ToString().Split(new char[] { separator }, StringSplitOptions.RemoveEmptyEntries);
+                return cellValue.ToString().Split(new char[] { separator }, StringSplitOptions.RemoveEmptyEntries);
             }
 
             return null;

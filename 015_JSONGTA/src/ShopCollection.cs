@@ -57,7 +57,7 @@ namespace JSON.GTA
             }
             set
             {
-                var oes = this.Contain(userType, username);
+                var shop = this.Contain(userType, username);
             }
         }
 

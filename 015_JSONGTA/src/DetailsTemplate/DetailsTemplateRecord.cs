@@ -255,38 +255,38 @@ namespace JSON.GTA.DetailsTemplate
                 Newtonsoft.Json.Linq.JArray jar = Newtonsoft.Json.Linq.JArray.Parse(context);
                 foreach (var item in jar)
                 {
-                    Template temp = null;
+                    Template template = null;
                     switch ((TemplateType)item.Value<int>("Type"))
                     {
                         case TemplateType.ProductAttribute:
-                            temp = item.ToString().ToJsonData<TemplateProductAttribute>();
+                            template = item.ToString().ToJsonData<TemplateProductAttribute>();
                             break;
                         case TemplateType.MarketingCampaign:
-                            temp = item.ToString().ToJsonData<TemplateMarketingCampaign>();
+                            template = item.ToString().ToJsonData<TemplateMarketingCampaign>();
                             break;
                         case TemplateType.SizeImage:
-                            temp = item.ToString().ToJsonData<TemplateSizeImage>();
+                            template = item.ToString().ToJsonData<TemplateSizeImage>();
                             break;
                         case TemplateType.Html:
-                            temp = item.ToString().ToJsonData<TemplateHtml>();
+                            template = item.ToString().ToJsonData<TemplateHtml>();
                             break;
                         case TemplateType.Text:
-                            temp = item.ToString().ToJsonData<TemplateText>();
+                            template = item.ToString().ToJsonData<TemplateText>();
                             break;
                         case TemplateType.Image:
-                            temp = item.ToString().ToJsonData<TemplateImage>();
+                            template = item.ToString().ToJsonData<TemplateImage>();
                             break;
                         case TemplateType.TextImage:
-                            temp = item.ToString().ToJsonData<TemplateTextImage>();
+                            template = item.ToString().ToJsonData<TemplateTextImage>();
                             break;
                         case TemplateType.MasterImage:
-                            temp = item.ToString().ToJsonData<TemplateMasterImage>();
+                            template = item.ToString().ToJsonData<TemplateMasterImage>();
                             break;
                         case TemplateType.SpecificationsFigure:
-                            temp = item.ToString().ToJsonData<TemplateSpecificationsFigure>();
+                            template = item.ToString().ToJsonData<TemplateSpecificationsFigure>();
                             break;
                     }
-                    templates.Add(temp);
+                    templates.Add(template);
                 }
             }
             return templates;

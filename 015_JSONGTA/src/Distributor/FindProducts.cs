@@ -153,11 +153,11 @@ namespace JSON.GTA.Distributor
                     if (!string.IsNullOrEmpty(content))
                     {
                         // Splits on CRLF only and drops blank lines. A file with a single
-                        // non-empty line throws on cs[1] and is swallowed, so apiPath is set and
+                        // non-empty line throws on lines[1] and is swallowed, so apiPath is set and
                         // codePath stays "".
-                        var cs = content.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-                        apiPath = cs[0];
-                        codePath = cs[1];
+                        var lines = content.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                        apiPath = lines[0];
+                        codePath = lines[1];
                     }
                 }
                 else
@@ -443,39 +443,39 @@ namespace JSON.GTA.Distributor
                     foreach (var jToken in jarray)
                     {
                         var jobject = jToken.Value<JObject>("Data");
-                        var m = new DRPProductModel { ProductId = jToken.Value<string>("ID"), ErrorCode = jToken.Value<string>("ErrorCode"), ErrorMessage = jToken.Value<string>("Message") };
+                        var productModel = new DRPProductModel { ProductId = jToken.Value<string>("ID"), ErrorCode = jToken.Value<string>("ErrorCode"), ErrorMessage = jToken.Value<string>("Message") };
                         if (jobject != null)
                         {
                             var brands = jobject.Value<JObject>("Brands");
                             var place = jobject.Value<JObject>("ProductPlace");
-                            m.IsDRP = true;
-                            m.BrandName = brands == null ? "" : brands.Value<string>("Name");
-                            m.ProductPlaceName = place == null ? "" : place.Value<string>("Name");
-                            m.Subject = jobject.Value<string>("Name");
+                            productModel.IsDRP = true;
+                            productModel.BrandName = brands == null ? "" : brands.Value<string>("Name");
+                            productModel.ProductPlaceName = place == null ? "" : place.Value<string>("Name");
+                            productModel.Subject = jobject.Value<string>("Name");
                             // A missing category becomes 0. Package dimensions are decimals
                             // rounded to whole numbers by Convert.ToInt32 (banker's rounding, e.g.
                             // 2.5 becomes 2 and 3.5 becomes 4).
-                            m.CategoryId = jobject.Value<long?>("CategoryPlatformId") ?? 0;
-                            m.GrossWeight = jobject.Value<decimal>("Weight");
-                            m.PackageLength = Convert.ToInt32(jobject.Value<decimal?>("Length") ?? 0);
-                            m.PackageWidth = Convert.ToInt32(jobject.Value<decimal?>("Width") ?? 0);
-                            m.PackageHeight = Convert.ToInt32(jobject.Value<decimal?>("Height") ?? 0);
+                            productModel.CategoryId = jobject.Value<long?>("CategoryPlatformId") ?? 0;
+                            productModel.GrossWeight = jobject.Value<decimal>("Weight");
+                            productModel.PackageLength = Convert.ToInt32(jobject.Value<decimal?>("Length") ?? 0);
+                            productModel.PackageWidth = Convert.ToInt32(jobject.Value<decimal?>("Width") ?? 0);
+                            productModel.PackageHeight = Convert.ToInt32(jobject.Value<decimal?>("Height") ?? 0);
 
                             var singleJson = jobject.Value<JObject>("Unit");
                             // Unit is read as a JSON object and must be present. Its Code has to
                             // be numeric text for Convert.ToInt32.
                             if (singleJson.HasValues)
                             {
-                                m.Unit = Convert.ToInt32(singleJson.Value<string>("Code"));
+                                productModel.Unit = Convert.ToInt32(singleJson.Value<string>("Code"));
                             }
                             var jArray = jobject.Value<JArray>("ImageUrl");
                             if (jArray != null && jArray.Count > 0)
                             {
                                 // Image URLs are joined with "丨" (U+4E28, not the ASCII pipe).
                                 // Consumers must split on the same character.
-                                m.Image = string.Join("丨", jArray);
+                                productModel.Image = string.Join("丨", jArray);
                             }
-                            m.detail = jobject.Value<string>("DescriptionEn");
+                            productModel.detail = jobject.Value<string>("DescriptionEn");
                             //产品属性
                             var jArrayPropertys = jobject.Value<JArray>("ProductPropertyList");
                             if (jArrayPropertys != null)
@@ -488,12 +488,12 @@ namespace JSON.GTA.Distributor
                                     // yields a property with no values rather than skipping it.
                                     if (item.Value<JArray>("Values").HasValues)
                                     {
-                                        foreach (var item2 in item.Value<JArray>("Values"))
+                                        foreach (var propertyValue in item.Value<JArray>("Values"))
                                         {
                                             values.Add(new ProductPropertyValue
                                             {
-                                                Id = item2.Value<string>("Id"),
-                                                Value = item2.Value<string>("Value"),
+                                                Id = propertyValue.Value<string>("Id"),
+                                                Value = propertyValue.Value<string>("Value"),
                                             });
                                         }
                                     }
@@ -503,7 +503,7 @@ namespace JSON.GTA.Distributor
                                         Values = values.ToArray()
                                     });
                                 }
-                                m.ProductPropertyList = propertys.ToArray();
+                                productModel.ProductPropertyList = propertys.ToArray();
                             }
 
                             var jArrayCustom = jobject.Value<JArray>("CustomPropertyList");
@@ -518,7 +518,7 @@ namespace JSON.GTA.Distributor
                                         Value = item.Value<string>("Value")
                                     });
                                 }
-                                m.CustomProperties = customProps.ToArray();
+                                productModel.CustomProperties = customProps.ToArray();
                             }
 
 
@@ -541,22 +541,22 @@ namespace JSON.GTA.Distributor
                                         foreach (var jSpecificationProperty in jSpecPropertys)
                                         {
                                             var values = jSpecificationProperty.Value<JArray>("Values");
-                                            List<SpecificationPropertyValue> jzs = new List<SpecificationPropertyValue>();
+                                            List<SpecificationPropertyValue> specValues = new List<SpecificationPropertyValue>();
                                             if (values.HasValues)
                                             {
-                                                foreach (var xx in values)
+                                                foreach (var specValue in values)
                                                 {
-                                                    jzs.Add(new SpecificationPropertyValue
+                                                    specValues.Add(new SpecificationPropertyValue
                                                     {
-                                                        Id = xx.Value<string>("Id"),
-                                                        CustomName = xx.Value<string>("CustomName")
+                                                        Id = specValue.Value<string>("Id"),
+                                                        CustomName = specValue.Value<string>("CustomName")
                                                     });
                                                 }
                                             }
                                             specProperty.Add(new SpecificationProperty
                                             {
                                                 Id = jSpecificationProperty.Value<string>("Id"),
-                                                Values = jzs.ToArray(),
+                                                Values = specValues.ToArray(),
                                             });
                                         }
                                     }
@@ -579,10 +579,10 @@ namespace JSON.GTA.Distributor
                                     if (specProperty.Count == 0)
                                         break;
                                 }
-                                m.ProductSpecifications = specs.ToArray();
+                                productModel.ProductSpecifications = specs.ToArray();
                             }
                         }
-                        models.Add(m);
+                        models.Add(productModel);
                     }
                 }
                 return models.ToArray();
@@ -750,17 +750,17 @@ namespace JSON.GTA.Distributor
                     }
                     throw;
                 }
-                var jProttude = JsonConvert.DeserializeObject<JObject>(content);
-                var m = jProttude.Value<string>("Message");
-                var code = jProttude.Value<string>("ErrorCode");
-                model.ErrorMessage = m;
-                if (jProttude.Value<bool>("Success"))
+                var responseJson = JsonConvert.DeserializeObject<JObject>(content);
+                var message = responseJson.Value<string>("Message");
+                var code = responseJson.Value<string>("ErrorCode");
+                model.ErrorMessage = message;
+                if (responseJson.Value<bool>("Success"))
                 {
                     return true;
                 }
                 else
                 {
-                    throw new DRPException(false, code, m);
+                    throw new DRPException(false, code, message);
                 }
             }
         }
@@ -805,9 +805,9 @@ namespace JSON.GTA.Distributor
             });
             // Signs the full serialized order, including SODtls as serialized by Json.NET.
             // Changing a property name or type in DRPOrder changes the signature input.
-            var serignal = FindProducts.GetSignature(new System.Uri(this.addOrderUrl).PathAndQuery, json);
+            var signature = FindProducts.GetSignature(new System.Uri(this.addOrderUrl).PathAndQuery, json);
             JObject jsonObj = JsonConvert.DeserializeObject<JObject>(json);
-            jsonObj.First.AddAfterSelf(new JProperty(FindProducts.AopSignatureKey, serignal));
+            jsonObj.First.AddAfterSelf(new JProperty(FindProducts.AopSignatureKey, signature));
             json = JsonConvert.SerializeObject(jsonObj);
             using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
             {
@@ -836,7 +836,7 @@ namespace JSON.GTA.Distributor
                 var jsonResults = JsonConvert.DeserializeObject<JObject>(content);
                 if (jsonResults != null)
                 {
-                    var m = jsonResults.Value<string>("Message");
+                    var message = jsonResults.Value<string>("Message");
                     var code = jsonResults.Value<string>("ErrorCode");
                     var issuccess = jsonResults.Value<bool?>("Success");
                     // A missing Success counts as failure, the same as false.
@@ -846,7 +846,7 @@ namespace JSON.GTA.Distributor
                     }
                     else
                     {
-                        throw new DRPException(false, code, m);
+                        throw new DRPException(false, code, message);
                     }
                 }
             }
@@ -861,7 +861,7 @@ namespace JSON.GTA.Distributor
         /// <returns></returns>
         public DRPLogisics[] FindLogistics(string orderId, bool isRefresh = false)
         {
-            var json2 = new
+            var requestParameters = new
             {
                 _aop_timestamp = DateTime.Now.Ticks.ToString(),
                 access_token = AppContext.ProductToken.Access_token,
@@ -870,7 +870,7 @@ namespace JSON.GTA.Distributor
             // orderId is concatenated unescaped. Characters such as & or # change the query, and
             // with it the signed text.
             var url = findLogistics + "?OriginalNo=" + orderId;
-            var json = JsonConvert.SerializeObject(json2);
+            var json = JsonConvert.SerializeObject(requestParameters);
             var signaure = GetSignature(new Uri(url).PathAndQuery, json);
             JObject jsonObj = JsonConvert.DeserializeObject<JObject>(json);
             jsonObj.First.AddAfterSelf(new JProperty(AopSignatureKey, signaure));
@@ -905,10 +905,10 @@ namespace JSON.GTA.Distributor
                 List<DRPLogisics> logisics = new List<DRPLogisics>();
                 if (objects != null)
                 {
-                    var m = objects.Value<string>("Message");
+                    var message = objects.Value<string>("Message");
                     // An error reply becomes one record with status Error, so callers can show the
                     // message in the same list.
-                    logisics.Add(new DRPLogisics() { ErrorMessage = m, DeliveryStatus = DeliveryStatu.Error });
+                    logisics.Add(new DRPLogisics() { ErrorMessage = message, DeliveryStatus = DeliveryStatu.Error });
                 }
                 else if (arrays != null)
                 {
@@ -930,17 +930,17 @@ namespace JSON.GTA.Distributor
                             var skus = new List<DRPLogisicsSku>();
                             if (skulist != null && skulist.Count > 0)
                             {
-                                foreach (var jxx in skulist)
+                                foreach (var sku in skulist)
                                 {
                                     skus.Add(new DRPLogisicsSku
                                     {
-                                        SkuCode = jxx.Value<string>("SkuCode"),
-                                        Number = jxx.Value<int>("Quantity"),
-                                        ProductImage = jxx.Value<string>("ProductImage"),
+                                        SkuCode = sku.Value<string>("SkuCode"),
+                                        Number = sku.Value<int>("Quantity"),
+                                        ProductImage = sku.Value<string>("ProductImage"),
                                     });
                                 }
                             }
-                            var obj = new DRPLogisics
+                            var logisticsInfo = new DRPLogisics
                             {
                                 DRPNo = item.Value<string>("OrderNumber"),
                                 ChannelCode = item.Value<string>("ChannelName"),
@@ -953,7 +953,7 @@ namespace JSON.GTA.Distributor
                                 SkuList = skus.ToArray(),
                                 DeliveryStatus = status
                             };
-                            logisics.Add(obj);
+                            logisics.Add(logisticsInfo);
                         }
                     }
                 }
@@ -970,14 +970,14 @@ namespace JSON.GTA.Distributor
         /// <returns></returns>
         public DRPLogisics FindLogisticsByDRP(string orderId, bool isRefresh = false)
         {
-            var json2 = new
+            var requestParameters = new
             {
                 _aop_timestamp = DateTime.Now.Ticks.ToString(),
                 access_token = AppContext.ProductToken.Access_token,
                 ExceptionType = "access_token"
             };
             var url = findLogisticsByDRP + "?OrderNumber=" + orderId;
-            var json = JsonConvert.SerializeObject(json2);
+            var json = JsonConvert.SerializeObject(requestParameters);
             var signaure = GetSignature(new Uri(url).PathAndQuery, json);
             JObject jsonObj = JsonConvert.DeserializeObject<JObject>(json);
             jsonObj.First.AddAfterSelf(new JProperty(AopSignatureKey, signaure));
@@ -1013,10 +1013,10 @@ namespace JSON.GTA.Distributor
                 Entity.DRPLogisics drp = new Entity.DRPLogisics();
                 if (jsonResults != null)
                 {
-                    var m = jsonResults.Value<string>("Message");
-                    if (m != null)
+                    var message = jsonResults.Value<string>("Message");
+                    if (message != null)
                     {
-                        drp.ErrorMessage = m;
+                        drp.ErrorMessage = message;
                         drp.DeliveryStatus = DeliveryStatu.Error;
                     }
                     else
@@ -1026,13 +1026,13 @@ namespace JSON.GTA.Distributor
                         var skus = new List<DRPLogisicsSku>();
                         if (skulist != null && skulist.Count > 0)
                         {
-                            foreach (var jxx in skulist)
+                            foreach (var sku in skulist)
                             {
                                 skus.Add(new DRPLogisicsSku
                                 {
-                                    SkuCode = jxx.Value<string>("SkuCode"),
-                                    Number = jxx.Value<int>("Quantity"),
-                                    ProductImage = jxx.Value<string>("ProductImage"),
+                                    SkuCode = sku.Value<string>("SkuCode"),
+                                    Number = sku.Value<int>("Quantity"),
+                                    ProductImage = sku.Value<string>("ProductImage"),
                                 });
                             }
                         }

@@ -113,7 +113,7 @@ namespace JSON.GTA.Entity
 
         public static bool ImageVerify(string imgUri, ref string errorMsg, API.Contract.ShopType shopType = API.Contract.ShopType.Taobao, int index = 0)
         {
-            var flag = true;
+            var isValid = true;
             if (!String.IsNullOrEmpty(imgUri))
             {
                 var item = new ImageItem();
@@ -148,11 +148,11 @@ namespace JSON.GTA.Entity
                             }
                             if (proportion > 1.3)
                             {
-                                flag = false;
+                                isValid = false;
                             }
                             if (bitmap.Width < 800 || bitmap.Height < 800)
                             {
-                                flag = false;
+                                isValid = false;
                             }
                         }
                         else
@@ -160,11 +160,11 @@ namespace JSON.GTA.Entity
                             ///阿里国际图片检测规则
                             if (bitmap.Width < 600 || bitmap.Height < 600)
                             {
-                                flag = false;
+                                isValid = false;
                             }
                             if (item.Picture.Length / 1024 / 1024 > 2)
                             {
-                                flag = false;
+                                isValid = false;
                             }
                             if (index == 1)
                             {
@@ -172,23 +172,23 @@ namespace JSON.GTA.Entity
                                 {
                                     if ((((double)bitmap.Width) / bitmap.Height) != (4 / 3.0))
                                     {
-                                        flag = false;
+                                        isValid = false;
                                     }
                                 }
                                 else
                                 {
                                     if ((((double)bitmap.Width) / bitmap.Height) != (3 / 4.0))
                                     {
-                                        flag = false;
+                                        isValid = false;
                                     }
                                 }
                             }
                         }
                     }
                 }
-                catch { flag = false; }
+                catch { isValid = false; }
             }
-            return flag;
+            return isValid;
         }
 
         private static void DownloadCompletedCallback(Caching.ImageDownlaodResult result)

@@ -32,10 +32,10 @@ namespace JSON.GTA.Entity
                 // 从数据文件读取配置
                 var result = wc.DownloadString(string.Format("{0}Data/InsureJson.txt", Utilities.WebUtility.GetApiUri()));
                 // URL解码
-                string temp = HttpUtility.UrlDecode(result, Encoding.UTF8);
+                string decodedJson = HttpUtility.UrlDecode(result, Encoding.UTF8);
                 // A body that deserializes to null leaves _datas null, so every later read of
                 // Datas downloads again.
-                return JsonConvert.DeserializeObject<List<InsureConfiguration>>(temp);
+                return JsonConvert.DeserializeObject<List<InsureConfiguration>>(decodedJson);
 
             }
         }

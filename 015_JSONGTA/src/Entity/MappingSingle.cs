@@ -129,10 +129,10 @@ namespace JSON.GTA.Entity
                     #region 取消直接引用造成的记录清空问题
                     if (_captureAttrMapping != null && SourceCategroyAttrs.IsEmptyAndGreaterThanZero())
                     {
-                        var obj = SourceCategroyAttrs.FirstOrDefault(s => s.SourceAttrName == _captureAttrMapping.SourceAttrName);
-                        if (obj != null)
+                        var previousAttr = SourceCategroyAttrs.FirstOrDefault(s => s.SourceAttrName == _captureAttrMapping.SourceAttrName);
+                        if (previousAttr != null)
                         {
-                            obj.HasSelect = false;
+                            previousAttr.HasSelect = false;
                         }
                     }
                     #endregion

@@ -107,9 +107,9 @@ namespace JSON.GTA.Excel
             // A RowHeight of 0 falls back to 1500, the same units NPOI uses for row.Height.
             var height = RowHeight == 0 ? (short)1500 : (short)RowHeight;
             var ir = 1;
-            // flag lives outside the item loop. Once one child type is seen, every later item must
+            // childType lives outside the item loop. Once one child type is seen, every later item must
             // use that same type.
-            var flag = ChildType.None;
+            var childType = ChildType.None;
             foreach (var data in datas)
             {
                 row = sheet.CreateRow(ir);
@@ -139,11 +139,11 @@ namespace JSON.GTA.Excel
                         }
                         else
                         {
-                            if (flag == ChildType.None)
+                            if (childType == ChildType.None)
                             {
-                                flag = Columns[ic].Property.ChildObj;
+                                childType = Columns[ic].Property.ChildObj;
                             }
-                            else if (flag != Columns[ic].Property.ChildObj)
+                            else if (childType != Columns[ic].Property.ChildObj)
                             {
                                 throw new Exception("目前不支持同时导出多个子对象数据！");
                             }

@@ -88,8 +88,8 @@ namespace JSON.GTA.Excel
                         // Attributes are read by position, not name. Attribute 1 is the sheet
                         // name, and attribute 2 is the row height applied to every column of that
                         // sheet.
-                        var str = nodeattribute[1].Value;
-                        switch (str)
+                        var sheetName = nodeattribute[1].Value;
+                        switch (sheetName)
                         {
                             case "OrderPackage": i = 1; break;
                             case "OrderProduct": i = 2; break;
@@ -100,7 +100,7 @@ namespace JSON.GTA.Excel
                         {
                             var childattributes = childnodelist[j].Attributes;
                             // Any bad entry is skipped on its own. This covers a title with no
-                            // matching column (re is null), a non-numeric width, or an unknown
+                            // matching column (column is null), a non-numeric width, or an unknown
                             // alignment name, and the remaining columns still apply.
                             try
                             {
@@ -109,27 +109,27 @@ namespace JSON.GTA.Excel
                                     // Columns are matched by title, attribute 1. Positions 2 to 7
                                     // are tooltip, format, width, horizontal alignment, vertical
                                     // alignment and wrap flag.
-                                    var re = sheets[i].Columns.FirstOrDefaultForThread(s => s.Title == childattributes[1].Value);
+                                    var column = sheets[i].Columns.FirstOrDefaultForThread(s => s.Title == childattributes[1].Value);
 
-                                    re.Title = childattributes[1].Value;
-                                    re.Tooltip = childattributes[2].Value;
-                                    re.Format = childattributes[3].Value;
-                                    re.Width = int.Parse(childattributes[4].Value);
-                                    re.Height = int.Parse(nodeattribute[2].Value);
-                                    re.Alignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), childattributes[5].Value);
-                                    re.VerticalAlignment = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), childattributes[6].Value);
-                                    re.WrapText = bool.Parse(childattributes[7].Value);
-                                    re.IsSelected = true;
+                                    column.Title = childattributes[1].Value;
+                                    column.Tooltip = childattributes[2].Value;
+                                    column.Format = childattributes[3].Value;
+                                    column.Width = int.Parse(childattributes[4].Value);
+                                    column.Height = int.Parse(nodeattribute[2].Value);
+                                    column.Alignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), childattributes[5].Value);
+                                    column.VerticalAlignment = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), childattributes[6].Value);
+                                    column.WrapText = bool.Parse(childattributes[7].Value);
+                                    column.IsSelected = true;
                                     // The column moves to position j of the saved order. If it
                                     // currently sits after j, the target becomes j+1.
-                                    var k = sheets[i].Columns.IndexOf(re);
-                                    var m = j;
-                                    if (k > m)
+                                    var currentIndex = sheets[i].Columns.IndexOf(column);
+                                    var targetIndex = j;
+                                    if (currentIndex > targetIndex)
                                     {
-                                        m = m + 1;
+                                        targetIndex = targetIndex + 1;
                                     }
 
-                                    sheets[i].Columns.Move(k, m);
+                                    sheets[i].Columns.Move(currentIndex, targetIndex);
                                 }
                             }
                             catch (Exception ex)
@@ -146,8 +146,8 @@ namespace JSON.GTA.Excel
                         var nodeattribute = node.Attributes;
                         int i = 0;
 
-                        var str = nodeattribute[1].Value.ToString();
-                        switch (str)
+                        var sheetName = nodeattribute[1].Value.ToString();
+                        switch (sheetName)
                         {
                             case "OrderPackage": i = 1; break;
                             case "OrderProduct": i = 2; break;
@@ -168,19 +168,19 @@ namespace JSON.GTA.Excel
                         {
                             // 这不做判断，那些不存在的导不出来
                             var childattributes = ((XmlNode)item).Attributes;
-                            foreach (var re in sheets[i].Columns)
+                            foreach (var column in sheets[i].Columns)
                             {
-                                if (re.Title == childattributes[1].Value)
+                                if (column.Title == childattributes[1].Value)
                                 {
-                                    re.Title = childattributes[1].Value;
-                                    re.Tooltip = childattributes[2].Value;
-                                    re.Format = childattributes[3].Value;
-                                    re.Width = int.Parse(childattributes[4].Value);
-                                    re.Height = int.Parse(nodeattribute[2].Value);
-                                    re.Alignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), childattributes[5].Value);
-                                    re.VerticalAlignment = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), childattributes[6].Value);
-                                    re.WrapText = bool.Parse(childattributes[7].Value);
-                                    re.IsSelected = true;
+                                    column.Title = childattributes[1].Value;
+                                    column.Tooltip = childattributes[2].Value;
+                                    column.Format = childattributes[3].Value;
+                                    column.Width = int.Parse(childattributes[4].Value);
+                                    column.Height = int.Parse(nodeattribute[2].Value);
+                                    column.Alignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), childattributes[5].Value);
+                                    column.VerticalAlignment = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), childattributes[6].Value);
+                                    column.WrapText = bool.Parse(childattributes[7].Value);
+                                    column.IsSelected = true;
                                     // A new collection is created when the check on
                                     // ExcelManageDatas fails; otherwise entries are appended to
                                     // the existing one.
@@ -189,7 +189,7 @@ namespace JSON.GTA.Excel
                                         sheets[i].ExcelManageDatas = new System.Collections.ObjectModel.ObservableCollection<ExcelManageData>();
                                     }
 
-                                    sheets[i].ExcelManageDatas.Add(new ExcelManageData() { Sheet = re });
+                                    sheets[i].ExcelManageDatas.Add(new ExcelManageData() { Sheet = column });
                                 }
                             }
                         }

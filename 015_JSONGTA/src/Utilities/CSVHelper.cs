@@ -143,13 +143,13 @@ namespace JSON.GTA.Utilities
         //倒序
         private static string Reverse(string str)
         {
-            string s = string.Empty;
-            string temp = str;
-            for (int i = 0; i < temp.Length; i++)
+            string reversed = string.Empty;
+            string input = str;
+            for (int i = 0; i < input.Length; i++)
             {
-                s = temp[i] + s;
+                reversed = input[i] + reversed;
             }
-            return s;
+            return reversed;
         }
 
         //将csv中的""替换成"
@@ -175,41 +175,41 @@ namespace JSON.GTA.Utilities
         private static List<string> GetColum(string[] list)
         {
             List<string> arr = new List<string>();
-            string messy = "";
-            bool flag = false;
+            string quotedField = "";
+            bool inQuotedField = false;
             foreach (string content in list)
             {
                 // 如果不是以引号开头 || 以引号开头但是无内容（2个"）（ 又或者标志位false表示不是截取）
                 if (!content.StartsWith("\"") || content.Replace(" ", "") == "\"\"" )
                 {
-                    if (!flag)
+                    if (!inQuotedField)
                     {
                         arr.Add(content);
                         continue;
                     }
                 }
                 //标志位开启时  不管怎么
-                flag = true;
-                if (flag)
+                inQuotedField = true;
+                if (inQuotedField)
                 {
                     //前边会包含"  所以要加上
-                    messy += content;
+                    quotedField += content;
                 }
-                string str;
+                string secondLastChar;
                 if (content.Length > 3)
                 {
-                    str = content.Substring(content.Length - 2, 1);
+                    secondLastChar = content.Substring(content.Length - 2, 1);
                 }
                 else
                 {
-                    str = string.Empty;
+                    secondLastChar = string.Empty;
                 }
                 //引号结束 并且不是两个引号 
-                if (content.EndsWith("\"") && str != "\"")
+                if (content.EndsWith("\"") && secondLastChar != "\"")
                 {
-                    flag = false;
-                    arr.Add(messy);
-                    messy = "";
+                    inQuotedField = false;
+                    arr.Add(quotedField);
+                    quotedField = "";
                 }
 
             }

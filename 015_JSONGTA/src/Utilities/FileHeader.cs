@@ -41,8 +41,8 @@ namespace JSON.GTA.Utilities
             {
                 foreach (string item in otherInfos)
                 {
-                    byte[] buff = System.Text.Encoding.Unicode.GetBytes(item);
-                    fs.Write(buff, 0, buff.Length);
+                    byte[] bytes = System.Text.Encoding.Unicode.GetBytes(item);
+                    fs.Write(bytes, 0, bytes.Length);
                 }
             }
         }

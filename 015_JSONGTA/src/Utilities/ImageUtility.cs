@@ -93,9 +93,9 @@ namespace JSON.GTA.Utilities
                                     // The picture is drawn onto a white canvas first, so
                                     // transparent areas become white instead of black when saved
                                     // in a format without alpha.
-                                    using (Image timg = bitmap.SetImageBackground(Color.White))
+                                    using (Image whiteImage = bitmap.SetImageBackground(Color.White))
                                     {
-                                        timg.Save(ms, imgFormat);
+                                        whiteImage.Save(ms, imgFormat);
                                         return ms.ToArray();
                                     }
                                 }
@@ -107,9 +107,9 @@ namespace JSON.GTA.Utilities
                             {
                                 using (MemoryStream ms = new MemoryStream())
                                 {
-                                    using (Image timg = bitmap.SetImageBackground(Color.White))
+                                    using (Image whiteImage = bitmap.SetImageBackground(Color.White))
                                     {
-                                        timg.Save(ms, imgFormat);
+                                        whiteImage.Save(ms, imgFormat);
                                         return ms.ToArray();
                                     }
                                 }
@@ -679,9 +679,9 @@ namespace JSON.GTA.Utilities
                     {
                         using (MemoryStream ms = new MemoryStream())
                         {
-                            using (System.Drawing.Image timg = img.SetImageBackground(Color.White))
+                            using (System.Drawing.Image whiteImage = img.SetImageBackground(Color.White))
                             {
-                                timg.Save(ms, ImageFormat.Jpeg);
+                                whiteImage.Save(ms, ImageFormat.Jpeg);
                                 return ms.ToArray();
                             }
                         }

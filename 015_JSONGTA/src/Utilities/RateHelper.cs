@@ -123,23 +123,23 @@ namespace JSON.GTA.Utilities
                 // gives 1 / 7.0963 ≈ 0.1409.
                 if (currencyCode == "CNY")
                 {
-                    var firsd = AllRates.FirstOrDefault(t => t.EnName == "USD");
-                    if (firsd != null)
+                    var usdRate = AllRates.FirstOrDefault(t => t.EnName == "USD");
+                    if (usdRate != null)
                     {
-                        var rate = firsd.Rate;
+                        var rate = usdRate.Rate;
                         // A zero Rate falls back to the live RealTimeCurrency.
-                        if (rate == 0) rate = firsd.RealTimeCurrency;
+                        if (rate == 0) rate = usdRate.RealTimeCurrency;
                         return decimal.Round(1 / (rate / 100), 4);
                     }
                 }
                 else
                 {
-                    var firss = AllRates.FirstOrDefault(t => t.EnName == currencyCode);
-                    if (firss != null)
+                    var currencyRate = AllRates.FirstOrDefault(t => t.EnName == currencyCode);
+                    if (currencyRate != null)
                     {
                         // Other codes give CNY per one unit, so GBP 878.91 gives 8.7891.
-                        var rate = firss.Rate;
-                        if (rate == 0) rate = firss.RealTimeCurrency;
+                        var rate = currencyRate.Rate;
+                        if (rate == 0) rate = currencyRate.RealTimeCurrency;
                         return rate / 100;
                     }
                 }
@@ -173,12 +173,12 @@ namespace JSON.GTA.Utilities
             var rTo = Current.AllRates.FirstOrDefault(s => s.EnName == "USD");
             if (rFrom != null)
             {
-                double tmpPrice = 0;
+                double convertedPrice = 0;
                 if (currency.ToUpper() == "CNY")
                 { //如果源货币为人民币，则目标货币为美元
                     var rateUSD = rTo.Rate == 0 ? rTo.RealTimeCurrency : rTo.Rate;
                     // 709.63 CNY / 709.63 * 100 = 100 USD.
-                    tmpPrice = Convert.ToDouble(price.ToDecimal() / rateUSD * 100);
+                    convertedPrice = Convert.ToDouble(price.ToDecimal() / rateUSD * 100);
                 }
                 else
                 {
@@ -187,9 +187,9 @@ namespace JSON.GTA.Utilities
                     // * 100 ≈ 123.85 USD.
                     var usdPrice = (price.ToDecimal()) * rateOne / 100;
                     var rateTwo = rTo.Rate == 0 ? rTo.RealTimeCurrency : rTo.Rate;
-                    tmpPrice = Convert.ToDouble(usdPrice / rateTwo * 100);
+                    convertedPrice = Convert.ToDouble(usdPrice / rateTwo * 100);
                 }
-                return Math.Round(tmpPrice, 2);
+                return Math.Round(convertedPrice, 2);
             }
             return price;
         }
@@ -347,12 +347,12 @@ namespace JSON.GTA.Utilities
             var rates = new List<RealTimeRate>();
             try
             {
-                foreach (var iii in ExchangeRateHelper.ExchangeRate)
+                foreach (var exchangeRate in ExchangeRateHelper.ExchangeRate)
                 {
                     rates.Add(new RealTimeRate()
                     {
-                        currency = iii.CnName,
-                        para2 = iii.Rate
+                        currency = exchangeRate.CnName,
+                        para2 = exchangeRate.Rate
                     });
                 }
                 return rates;
@@ -398,8 +398,8 @@ namespace JSON.GTA.Utilities
                         {
                             // The binary file holds USD per CNY, so 0.1456 becomes 1 / 0.1456 ≈
                             // 6.8681, stored as 686.81 per 100 USD.
-                            var rate1 = (decimal)Math.Round(1 / rate.Rate, 4);
-                            rates.Add(new ExchangeRate("美元", "USD", rate1 * 100, 0));
+                            var cnyPerUsd = (decimal)Math.Round(1 / rate.Rate, 4);
+                            rates.Add(new ExchangeRate("美元", "USD", cnyPerUsd * 100, 0));
                         }
                     }
                     catch

@@ -25,11 +25,11 @@ namespace JSON.GTA.WatermarkTemplate
         {
             // Post is used for a GET here, with an empty body. The shop id travels only in the
             // query string.
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkGetTaskInfoUrl + string.Format("?shopId={0}", ShopId), "", "GET");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkGetTaskInfoUrl + string.Format("?shopId={0}", ShopId), "", "GET");
             JObject jsonObject;
 
             var result = new List<WatermarkTaskInfo>();
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 // If "Data" is not an array, Value<JArray> can yield null, which the next check
                 // guards against.
@@ -74,9 +74,9 @@ namespace JSON.GTA.WatermarkTemplate
             var result = new List<WatermarkTaskDetail>();
             JObject jsonObject;
 
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkGetTaskDetailsUrl + string.Format("?taskId={0}", taskId), "", "GET");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkGetTaskDetailsUrl + string.Format("?taskId={0}", taskId), "", "GET");
 
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 var data = jsonObject["Data"].Value<JArray>();
                 foreach (var item in data ?? new JArray())
@@ -108,8 +108,8 @@ namespace JSON.GTA.WatermarkTemplate
 
             // The literal "1" is appended straight after the base URL, ahead of the query string,
             // so GetWatermarkUrl must end where that suffix belongs.
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.GetWatermarkUrl + string.Format("1?watermarkTemplateId={0}&watermarkType={1}", watermarkTemplateId, watermarkType), "", "GET");
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.GetWatermarkUrl + string.Format("1?watermarkTemplateId={0}&watermarkType={1}", watermarkTemplateId, watermarkType), "", "GET");
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
                 return jsonObject["Data"].Value<bool>();
             return false;
         }
@@ -122,11 +122,11 @@ namespace JSON.GTA.WatermarkTemplate
         {
             JObject jsonObject;
 
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.ImmediatelyRestoreUrl + string.Format("?taskId={0}", taskId), "", "GET");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.ImmediatelyRestoreUrl + string.Format("?taskId={0}", taskId), "", "GET");
 
             // CheckIsSuccess throws with the server's message when the call fails, so true is
             // returned only for a success.
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
 
@@ -148,9 +148,9 @@ namespace JSON.GTA.WatermarkTemplate
         {
             JObject jsonObject;
 
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.RetryPublishErrorUrl + string.Format("?taskId={0}&status={1}", taskId, status), "", "GET");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.RetryPublishErrorUrl + string.Format("?taskId={0}&status={1}", taskId, status), "", "GET");
 
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
 
@@ -168,9 +168,9 @@ namespace JSON.GTA.WatermarkTemplate
         {
             JObject jsonObject;
 
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.RetryRestoreErroreUrl + string.Format("?taskId={0}&status={1}", taskId, status), "", "GET");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.RetryRestoreErroreUrl + string.Format("?taskId={0}&status={1}", taskId, status), "", "GET");
 
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
 
@@ -217,9 +217,9 @@ namespace JSON.GTA.WatermarkTemplate
 
             JObject jsonObject;
 
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkAddUrl, JsonConvert.SerializeObject(model), "POST");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkAddUrl, JsonConvert.SerializeObject(model), "POST");
 
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
                 if (!data)
@@ -239,9 +239,9 @@ namespace JSON.GTA.WatermarkTemplate
         {
             JObject jsonObject;
 
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkAddProductUrl + string.Format("?taskId={0}", taskId), JsonConvert.SerializeObject(taskDetails), "POST");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkAddProductUrl + string.Format("?taskId={0}", taskId), JsonConvert.SerializeObject(taskDetails), "POST");
 
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
                 if (!data)
@@ -262,9 +262,9 @@ namespace JSON.GTA.WatermarkTemplate
         {
             JObject jsonObject;
 
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkDeleteUrl + string.Format("?taskId={0}", taskId), JsonConvert.SerializeObject(taskDetailIds), "POST");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkDeleteUrl + string.Format("?taskId={0}", taskId), JsonConvert.SerializeObject(taskDetailIds), "POST");
 
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
                 if (!data)
@@ -312,9 +312,9 @@ namespace JSON.GTA.WatermarkTemplate
 
             JObject jsonObject;
 
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkUpdateUrl, JsonConvert.SerializeObject(model), "POST");
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkUpdateUrl, JsonConvert.SerializeObject(model), "POST");
 
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
                 if (!data)
@@ -330,8 +330,8 @@ namespace JSON.GTA.WatermarkTemplate
         public bool Cancel(int taskId)
         {
             JObject jsonObject;
-            string str = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkCancelUrl + string.Format("?taskId={0}", taskId), "", "GET");
-            if (WatermarkTemplateApiHelper.CheckIsSuccess(str, out jsonObject))
+            string response = WatermarkTemplateApiHelper.Post(WatermarkTemplateApiHelper.TimeWatermarkCancelUrl + string.Format("?taskId={0}", taskId), "", "GET");
+            if (WatermarkTemplateApiHelper.CheckIsSuccess(response, out jsonObject))
             {
                 bool data = jsonObject["Data"].Value<bool>();
                 if (!data)

@@ -46,18 +46,18 @@ namespace JSON.GTA.Entity.FourPXBig
             }
         }
 
-        private int _myVar;
+        private int _number;
         /// <summary>
-        /// Backed by _myVar. Raises change notification under the name "Number".
+        /// Backed by _number. Raises change notification under the name "Number".
         /// </summary>
         public int Number
         {
-            get { return this._myVar; }
+            get { return this._number; }
             set
             {
-                if (this._myVar != value)
+                if (this._number != value)
                 {
-                    this._myVar = value;
+                    this._number = value;
                     this.OnPropertyChanged("Number");
                 }
             }

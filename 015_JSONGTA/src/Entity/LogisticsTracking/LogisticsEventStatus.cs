@@ -108,8 +108,8 @@ namespace JSON.GTA.Entity.LogisticsTracking
         {
             if (RelyDays != null)
             {
-                var rday = RelyDays == null ? 0 : (int?)RelyDays;
-                return rday < intervalDays;
+                var relyDays = RelyDays == null ? 0 : (int?)RelyDays;
+                return relyDays < intervalDays;
             }
             return true;
         }

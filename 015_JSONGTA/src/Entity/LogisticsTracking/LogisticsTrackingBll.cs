@@ -108,19 +108,19 @@ namespace JSON.GTA.Entity.LogisticsTracking
                 }
 
                 //最终状态ID只存储最后的ID不重复的语句
-                List<byte> eventStatusList1 = new List<byte>();
+                List<byte> seenEventStatuses = new List<byte>();
                 // Walks from the end so the last event keeps its status and earlier duplicates are
                 // set to 0. Example: statuses 30,40,30 become 0,40,30. Zero is also added to the
                 // seen list, but zero entries are left unchanged.
                 for (int i = track.Events.Length - 1; i >= 0; i--)
                 {
-                    if (track.Events[i].EventStatus > 0 && eventStatusList1.Contains(track.Events[i].EventStatus))
+                    if (track.Events[i].EventStatus > 0 && seenEventStatuses.Contains(track.Events[i].EventStatus))
                     {
                         track.Events[i].EventStatus = 0;
                     }
                     else
                     {
-                        eventStatusList1.Add(track.Events[i].EventStatus);
+                        seenEventStatuses.Add(track.Events[i].EventStatus);
                     }
                 }
 

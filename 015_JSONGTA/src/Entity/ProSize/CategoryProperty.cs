@@ -141,8 +141,8 @@ namespace JSON.GTA.Entity.ProSize
                         // Does not check that MinValue is at most MaxValue.
                         if (!IsRange && !string.IsNullOrWhiteSpace(Value))//不是范围
                         {
-                            double vv;
-                            if (!double.TryParse(Value, out vv))
+                            double number;
+                            if (!double.TryParse(Value, out number))
                                 return "请输入正确的数值！";
                         }
                         break;
@@ -151,8 +151,8 @@ namespace JSON.GTA.Entity.ProSize
                         {
                             if (!string.IsNullOrWhiteSpace(MinValue))
                             {
-                                double vv;
-                                if (!double.TryParse(MinValue, out vv))
+                                double number;
+                                if (!double.TryParse(MinValue, out number))
                                     return "请输入正确的数值！";
                             }
                         }
@@ -162,8 +162,8 @@ namespace JSON.GTA.Entity.ProSize
                         {
                             if (!string.IsNullOrWhiteSpace(MaxValue))
                             {
-                                double vv;
-                                if (!double.TryParse(MaxValue, out vv))
+                                double number;
+                                if (!double.TryParse(MaxValue, out number))
                                     return "请输入正确的数值！";
                             }
                         }

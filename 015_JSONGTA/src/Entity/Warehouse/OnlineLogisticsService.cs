@@ -171,14 +171,14 @@ namespace JSON.GTA.Entity.Warehouse
                 this.Warehouse = warehouse;
                 foreach (var item in new string[] { "北京仓", "上海仓", "深圳仓", "广州仓", "佛山仓", "中山仓", "汕头仓", "东莞仓", "杭州仓", "金华仓", "宁波仓", "义乌仓", "温州仓", "南京仓", "苏州仓", "无锡仓", "南通仓", "泰州仓", "福州仓", "厦门仓", "泉州仓", "漳州仓", "合肥仓", "南昌仓", "武汉仓", "成都仓", "郑州仓", "长沙仓", "重庆仓", "青岛仓", "天津仓", "晋江仓", "石狮仓", "龙岩仓", "莆田仓", "烟台仓", "威海仓", "江门仓", "保定仓", "葫芦岛仓", "许昌仓", "南宁仓", "昆明仓", "香港仓", "珠海仓", "镇海仓", "新余仓", "襄阳仓", "衢州仓", "浦江仓", "平顶山仓", "漯河仓", "开封仓", "焦作仓", "淮安仓", "慈溪仓", "惠州仓", "昆山仓", "安阳仓", "蚌埠仓", "沧州仓", "常德仓", "常熟仓", "常州仓", "郴州仓", "池州仓", "滁州仓", "大连仓", "赣州仓", "贵阳仓", "衡水仓", "衡阳仓", "侯马仓", "湖州仓", "济南仓", "嘉兴仓", "江阴仓", "荆州仓", "景德镇仓", "景洪仓", "丽水仓", "连云港仓", "临沂仓", "六安仓", "洛阳仓", "绵阳仓", "南充仓", "南平仓", "南阳仓", "宁德仓", "萍乡仓", "三明仓", "商丘仓", "上饶仓", "邵东仓", "绍兴仓", "沈阳仓", "石家庄仓", "台州仓", "潍坊仓", "芜湖仓", "吴江仓", "梧州仓", "西安仓", "咸宁仓", "新乡仓", "信阳仓", "邢台仓", "宿迁仓", "徐州仓", "盐城仓", "扬州仓", "宜昌仓", "宜春仓", "宜兴仓", "余姚仓", "岳阳仓", "漳浦仓", "长春仓", "镇江仓", "周口仓", "株洲仓" })
                 {
-                    var ss = warehouse.IndexOf(item);
-                    // A match at index 0 is skipped (ss > 0), so a warehouse string that starts
+                    var cityIndex = warehouse.IndexOf(item);
+                    // A match at index 0 is skipped (cityIndex > 0), so a warehouse string that starts
                     // with the city name keeps its full text and gets no prefix from this loop.
-                    if (ss > 0)
+                    if (cityIndex > 0)
                     {
-                        if (ss > 1)
+                        if (cityIndex > 1)
                             LogisticsServiceName = "[" + this.Warehouse.Substring(0, 1) + "]" + LogisticsServiceName;
-                        this.Warehouse = warehouse.Substring(ss);
+                        this.Warehouse = warehouse.Substring(cityIndex);
                         break;
                     }
                 }
@@ -437,7 +437,7 @@ namespace JSON.GTA.Entity.Warehouse
             {
                 return true;
             }
-            bool ss = true;
+            bool allWordsFound = true;
             // Every space-separated word must appear in ToString(). An empty word from double
             // spaces always matches.
             var seachs = searchText.Split(' ');
@@ -445,10 +445,10 @@ namespace JSON.GTA.Entity.Warehouse
             {
                 if (!ToString().Contains(item))
                 {
-                    ss = false;
+                    allWordsFound = false;
                 }
             }
-            return ss;
+            return allWordsFound;
         }
         #endregion
     }
