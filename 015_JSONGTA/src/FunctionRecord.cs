@@ -268,12 +268,12 @@ namespace JSON.GTA
                 con.Open();
                 try
                 {
-                    String str = "select * from GtaFunctionRecord;";
+                    String sql = "select * from GtaFunctionRecord;";
 
                     using (SQLiteCommand cmd = con.CreateCommand())
                     {
                         List<GtaFuncationRecord> listFunctionRecord = new List<GtaFuncationRecord>();
-                        using (var ds = GetDataSet(str, cmd, null, CommandType.Text))
+                        using (var ds = GetDataSet(sql, cmd, null, CommandType.Text))
                         {
                             using (var table = ds.Tables[0])
                             {

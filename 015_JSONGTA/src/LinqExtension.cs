@@ -131,10 +131,10 @@ namespace JSON.GTA
         /// <returns></returns>
         public static string GetMD5Hash(this string strHash_)
         {
-            MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
+            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             // 将字符串转换成字节数组   
             byte[] bytValue = Encoding.UTF8.GetBytes(strHash_);
-            byte[] bytHash = x.ComputeHash(bytValue);
+            byte[] bytHash = md5.ComputeHash(bytValue);
 
             StringBuilder sOutput = new StringBuilder();
             for (int i = 0; i < bytHash.Length; i++)

@@ -128,20 +128,20 @@ namespace JSON.GTA
         /// </summary>
         public CountryShipping Copy()
         {
-            CountryShipping csp = new CountryShipping();
-            csp.MaxDeliveryDays = MaxDeliveryDays;
-            csp.Price = Price;
-            csp.CountryName = CountryName;
-            csp.IsEnabled = IsEnabled;
-            csp.CountryCode = CountryCode;
-            csp.RegionalCode = RegionalCode;
-            csp.ApiCode = ApiCode;
+            CountryShipping copy = new CountryShipping();
+            copy.MaxDeliveryDays = MaxDeliveryDays;
+            copy.Price = Price;
+            copy.CountryName = CountryName;
+            copy.IsEnabled = IsEnabled;
+            copy.CountryCode = CountryCode;
+            copy.RegionalCode = RegionalCode;
+            copy.ApiCode = ApiCode;
             // When the source Warehouses list fails this check, the copy keeps Warehouses null.
             if (Warehouses.IsEmptyAndGreaterThanZero())
             {
-                csp.Warehouses = Warehouses.Select(o => o.Copy()).ToList();
+                copy.Warehouses = Warehouses.Select(o => o.Copy()).ToList();
             }
-            return csp;
+            return copy;
         }
     }
 }

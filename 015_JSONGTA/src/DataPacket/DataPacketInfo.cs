@@ -19,11 +19,11 @@ namespace JSON.GTA.DataPacket
         public void GenerateHead(ISheet sheet, List<string> sourceData)
         {
             var rowcn = sheet.CreateRow(0);
-            var ci = 0;
+            var columnIndex = 0;
             foreach (var item in sourceData)
             {
-                rowcn.CreateCell(ci).SetCellValue(item);
-                ci++;
+                rowcn.CreateCell(columnIndex).SetCellValue(item);
+                columnIndex++;
             }
         }
 

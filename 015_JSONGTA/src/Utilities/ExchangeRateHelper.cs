@@ -34,8 +34,8 @@ namespace JSON.GTA.Utilities
         {
             if (_exchangeRate.IsEmptyAndGreaterThanZero())
             {
-                var r = _exchangeRate.FirstOrDefault(o => o.EnName == "USD");
-                if (r == null)
+                var usdRate = _exchangeRate.FirstOrDefault(o => o.EnName == "USD");
+                if (usdRate == null)
                     _exchangeRate.Add(new ExchangeRate()
                     {
                         EnName = "USD",

@@ -190,14 +190,14 @@ namespace JSON.GTA.WatermarkTemplate
 
                     // The object is named by the MD5 of its bytes. Saving the same image again
                     // maps to the same name, which skips a repeat upload.
-                    string f = $"{ossdir}/" + ImageUtility.GetMD5HashFromFile(img);
+                    string objectName = $"{ossdir}/" + ImageUtility.GetMD5HashFromFile(img);
                     var ext = Path.GetExtension(new Uri(watermark.LogoImg).AbsolutePath);
                     if (string.IsNullOrEmpty(ext))
                     {
                         // With no extension on the source path, ".jpg" is assumed.
                         ext = ".jpg";
                     }
-                    var fileName = f + ext;
+                    var fileName = objectName + ext;
 
                     // Upload only when the object is not already in the bucket. An upload that
                     // fails throws instead of returning false.

@@ -133,13 +133,13 @@ namespace JSON.GTA.Entity.Filter
                     // true.
                     if (index != -1 && index > 0 && index < name.Length)
                     {
-                        var p = name.Substring(0, index).Trim();
-                        var v = name.Substring(index + 1).Trim();
+                        var propertyName = name.Substring(0, index).Trim();
+                        var propertyValue = name.Substring(index + 1).Trim();
                         // A pair with a blank name or value is silently dropped, not treated as an
                         // error.
-                        if (!String.IsNullOrEmpty(p) && !string.IsNullOrEmpty(v))
+                        if (!String.IsNullOrEmpty(propertyName) && !string.IsNullOrEmpty(propertyValue))
                         {
-                            items.Add(new OrderProductProperty() { Name = p, Value = v });
+                            items.Add(new OrderProductProperty() { Name = propertyName, Value = propertyValue });
                         }
                     }
                 }
