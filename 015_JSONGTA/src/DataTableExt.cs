@@ -125,9 +125,7 @@ namespace JSON.GTA
                 }
                 else
                 {
-                    T result = (T)Convert.ChangeType(cellValue, typeof(T));
-
-                   return result;
+                    return (T)Convert.ChangeType(cellValue, typeof(T));
                 }
             }
             catch
@@ -152,9 +150,7 @@ namespace JSON.GTA
 
             if (cellValue != null && cellValue != DBNull.Value)
             {
-                var value = cellValue.ToString();
-
-                return value;
+                return cellValue.ToString();
             }
 
             return null;

@@ -162,8 +162,7 @@ namespace JSON.GTA
                         functionRecord.RecordTime = item.RecordTime;
                         data.Add(functionRecord);
                     }
-                    var success = ApiClient.GetMemberClient().UploadFunctionRecords(data.ToArray());
-                    return success;
+                    return ApiClient.GetMemberClient().UploadFunctionRecords(data.ToArray());
                 }
                 catch
                 {

@@ -60,8 +60,7 @@ namespace JSON.GTA.BasicLibrary
         /// </summary>
         public static AliTranslate GetHwApi()
         {
-            AliTranslate aliTranslate = new AliTranslate();
-            return aliTranslate;
+            return new AliTranslate();
         }
 
         /// <summary>

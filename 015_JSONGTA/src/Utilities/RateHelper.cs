@@ -305,8 +305,7 @@ namespace JSON.GTA.Utilities
                 // This returns null when the file is missing or cannot be read.
                 if (AppUtility.IsFileExist(key))
                 {
-                    var rate = SerializeHelper.Deserialize<List<ExchangeRate>>(AppUtility.GetSettingFileName(key), serializeType);
-                    return rate;
+                    return SerializeHelper.Deserialize<List<ExchangeRate>>(AppUtility.GetSettingFileName(key), serializeType);
                 }
             }
             catch
