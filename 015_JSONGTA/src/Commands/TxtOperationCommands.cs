@@ -302,13 +302,13 @@ namespace JSON.GTA.Commands
                 {
                     var oldStr = txt.Text;
 
-                    var reg4 = new Regex(@"<img.*?src=(['""])(.*?)\1.*?>", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
-                    var reg3 = new Regex(@"[\u4e00-\u9fa5]+", RegexOptions.Multiline | RegexOptions.Singleline);
+                    var imgTagRegex = new Regex(@"<img.*?src=(['""])(.*?)\1.*?>", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
+                    var cjkRegex = new Regex(@"[\u4e00-\u9fa5]+", RegexOptions.Multiline | RegexOptions.Singleline);
 
-                    var mc = reg4.Matches(oldStr);
+                    var imgTags = imgTagRegex.Matches(oldStr);
                     int i = 0;
                     var oldWords = new List<string>();
-                    foreach (Match word in mc)
+                    foreach (Match word in imgTags)
                     {
                         if (!string.IsNullOrWhiteSpace(word.Groups[2].Value) && !oldWords.Contains(word.Groups[2].Value))
                         {
@@ -323,7 +323,7 @@ namespace JSON.GTA.Commands
                     }
                     // Runs of CJK ideographs in the range 4E00 to 9FA5 are removed. Full-width
                     // punctuation is kept at this point so the step below can map it to ASCII.
-                    oldStr = reg3.Replace(oldStr, "");
+                    oldStr = cjkRegex.Replace(oldStr, "");
                     // If nothing but whitespace is left, the placeholders are never restored. In
                     // that case the text box gets the reduced string as it stands.
                     if (!string.IsNullOrWhiteSpace(oldStr))
@@ -336,20 +336,20 @@ namespace JSON.GTA.Commands
                         oldStr = oldStr.Replace("–", "-");
                         oldStr = oldStr.Replace("：", ":");
                         // This maps the ideographic space to an ASCII space. It has to happen
-                        // before reg5, which would otherwise delete it.
+                        // before nonLatin1Regex, which would otherwise delete it.
                         oldStr = oldStr.Replace("　", " ");
                         // Drops every character above 0xFF. Latin-1 characters such as accented
                         // letters are kept.
-                        var reg5 = new Regex(@"[^\x00-\xff]");
-                        oldStr = reg5.Replace(oldStr, "");
+                        var nonLatin1Regex = new Regex(@"[^\x00-\xff]");
+                        oldStr = nonLatin1Regex.Replace(oldStr, "");
                         i = 0;
                         foreach (var item in oldWords)
                         {
                             // The closing bracket makes sure placeholder 1 does not match the
                             // first part of placeholder 10. Without it, "[@#$%]10]" would be
                             // restored as item 1 followed by "0]".
-                            var reg2 = new Regex(@"\[@#\$%\]" + i + @"\]");
-                            oldStr = reg2.Replace(oldStr, item);
+                            var placeholderRegex = new Regex(@"\[@#\$%\]" + i + @"\]");
+                            oldStr = placeholderRegex.Replace(oldStr, item);
                             i++;
                         }
                     }

@@ -94,33 +94,33 @@ namespace JSON.GTA.Exceptions
                             }
                             else
                             {
-                                foreach (var his in errorHelps)
+                                foreach (var errorHelp in errorHelps)
                                 {
-                                    foreach (var eh in his.PlatformErrors)
+                                    foreach (var platformError in errorHelp.PlatformErrors)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(eh.VerifyRule))
+                                        if (!string.IsNullOrWhiteSpace(platformError.VerifyRule))
                                         {
-                                            if (ErrorMessage == eh.VerifyRule || Regex.IsMatch(ErrorMessage, eh.VerifyRule, RegexOptions.IgnoreCase))
+                                            if (ErrorMessage == platformError.VerifyRule || Regex.IsMatch(ErrorMessage, platformError.VerifyRule, RegexOptions.IgnoreCase))
                                             {
-                                                if (!string.IsNullOrWhiteSpace(his.ErrorMessage))
+                                                if (!string.IsNullOrWhiteSpace(errorHelp.ErrorMessage))
                                                 {
-                                                    ErrorMessage = Regex.Replace(ErrorMessage, eh.VerifyRule, his.ErrorMessage, RegexOptions.IgnoreCase);
+                                                    ErrorMessage = Regex.Replace(ErrorMessage, platformError.VerifyRule, errorHelp.ErrorMessage, RegexOptions.IgnoreCase);
                                                 }
-                                                if (!string.IsNullOrWhiteSpace(his.HelpUrl))
+                                                if (!string.IsNullOrWhiteSpace(errorHelp.HelpUrl))
                                                 {
-                                                    ErrorMessage = DisplayHelper.GetDisplayName(this.ShopType) + "错误：" + ErrorMessage + " <a href=\"" + his.HelpUrl + "\">解决方法</a>";
+                                                    ErrorMessage = DisplayHelper.GetDisplayName(this.ShopType) + "错误：" + ErrorMessage + " <a href=\"" + errorHelp.HelpUrl + "\">解决方法</a>";
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            if (!string.IsNullOrWhiteSpace(his.ErrorMessage))
+                                            if (!string.IsNullOrWhiteSpace(errorHelp.ErrorMessage))
                                             {
-                                                ErrorMessage = his.ErrorMessage;
+                                                ErrorMessage = errorHelp.ErrorMessage;
                                             }
-                                            if (!string.IsNullOrWhiteSpace(his.HelpUrl))
+                                            if (!string.IsNullOrWhiteSpace(errorHelp.HelpUrl))
                                             {
-                                                ErrorMessage = DisplayHelper.GetDisplayName(this.ShopType) + "错误：" + ErrorMessage + " <a href=\"" + his.HelpUrl + "\">解决方法</a>";
+                                                ErrorMessage = DisplayHelper.GetDisplayName(this.ShopType) + "错误：" + ErrorMessage + " <a href=\"" + errorHelp.HelpUrl + "\">解决方法</a>";
                                             }
                                         }
                                     }
