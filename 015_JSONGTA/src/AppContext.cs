@@ -62,9 +62,9 @@ namespace JSON.GTA
             if (AssociatedShops.IsEmptyAndGreaterThanZero())
             {
                 var NoAuthor = AssociatedShops.FirstOrDefaultForThread(s => s.ShopId == WishLocalParentId);
-                foreach (var k in AssociatedShops)
+                foreach (var shop in AssociatedShops)
                 {
-                    k.ChildShops = new ObservableCollection<OnlineShop>();
+                    shop.ChildShops = new ObservableCollection<OnlineShop>();
                 }
                 foreach (var associatedShop in AssociatedShops)
                 {

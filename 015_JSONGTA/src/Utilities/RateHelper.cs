@@ -436,17 +436,17 @@ namespace JSON.GTA.Utilities
             // keep theirs. The CNY entry copies its own Rate because it is the base.
             if (ExchangeRateHelper.ExchangeRate.IsEmptyAndGreaterThanZero())
             {
-                foreach (var t in rates)
+                foreach (var exchangeRate in rates)
                 {
-                    if(t.CnName=="人民币")
+                    if(exchangeRate.CnName=="人民币")
                     {
-                        t.RealTimeCurrency = t.Rate;
+                        exchangeRate.RealTimeCurrency = exchangeRate.Rate;
                         continue;
                     }
-                    var ex = ExchangeRateHelper.ExchangeRate.FirstOrDefault(w=>w.EnName==t.EnName);
-                    if (ex != null)
+                    var liveRate = ExchangeRateHelper.ExchangeRate.FirstOrDefault(w=>w.EnName==exchangeRate.EnName);
+                    if (liveRate != null)
                     {
-                        t.RealTimeCurrency = ex.Rate;
+                        exchangeRate.RealTimeCurrency = liveRate.Rate;
                     }
                 }
             }
