@@ -121,12 +121,12 @@ namespace JSON.GTA.Commands
                 var txt = ((o as MenuItem).Parent as ContextMenu).PlacementTarget as TextBox;
                 if (txt != null)
                 {
-                    string str = txt.SelectedText;
+                    string selectedText = txt.SelectedText;
                     int length = txt.SelectionStart;
                     // The clipboard is written before the text is removed. If SetText throws, the
                     // catch skips the removal, so the text is never lost without also being
                     // copied.
-                    Clipboard.SetText(str);
+                    Clipboard.SetText(selectedText);
                     txt.Text = txt.Text.Remove(txt.SelectionStart, txt.SelectionLength);
                     txt.SelectionStart = length;
                 }
@@ -245,22 +245,22 @@ namespace JSON.GTA.Commands
                 var txt = ((o as MenuItem).Parent as ContextMenu).PlacementTarget as TextBox;
                 if (txt != null)
                 {
-                    string str = txt.Text;
+                    string text = txt.Text;
                     string firstLetter = string.Empty;
                     bool isFirst = true;
-                    for (int i = 0; i < str.Length; i++)
+                    for (int i = 0; i < text.Length; i++)
                     {
-                        if (str[i] == ' ')
+                        if (text[i] == ' ')
                         {
                             isFirst = true;
                         }
                         else if (isFirst)
                         {
                             isFirst = false;
-                            firstLetter += str[i].ToString().ToUpper();
+                            firstLetter += text[i].ToString().ToUpper();
                             continue;
                         }
-                        firstLetter += str[i].ToString();
+                        firstLetter += text[i].ToString();
                     }
                     txt.Text = firstLetter;
                 }
@@ -280,8 +280,8 @@ namespace JSON.GTA.Commands
                 var txt = ((o as MenuItem).Parent as ContextMenu).PlacementTarget as TextBox;
                 if (txt != null)
                 {
-                    var str = txt.Text;
-                    txt.Text = str.TrimStart().Substring(0, 1).ToUpper() + str.TrimStart().Remove(0, 1);
+                    var text = txt.Text;
+                    txt.Text = text.TrimStart().Substring(0, 1).ToUpper() + text.TrimStart().Remove(0, 1);
                 }
             }
             catch
