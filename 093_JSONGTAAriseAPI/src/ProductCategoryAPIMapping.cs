@@ -29,12 +29,12 @@ namespace JSON.GTA.Arise.API
                     // codes follow after that.
                     if (item.leaf_hs_code_list.IsEmptyAndGreaterThanZero())
                     {
-                        foreach (var item2 in item.leaf_hs_code_list)
+                        foreach (var hsCode in item.leaf_hs_code_list)
                         {
                             list.Add(new ProductHsCodeInfo()
                             {
-                                HsCode = item2.hs_code,
-                                Text = item2.hs_code_desc
+                                HsCode = hsCode.hs_code,
+                                Text = hsCode.hs_code_desc
                             });
                         }
                     }
@@ -44,12 +44,12 @@ namespace JSON.GTA.Arise.API
                     // de-duplication.
                     if (item.parent_hs_code_list.IsEmptyAndGreaterThanZero())
                     {
-                        foreach (var item2 in item.parent_hs_code_list)
+                        foreach (var hsCode in item.parent_hs_code_list)
                         {
                             list.Add(new ProductHsCodeInfo()
                             {
-                                HsCode = item2.hs_code,
-                                Text = item2.hs_code_desc
+                                HsCode = hsCode.hs_code,
+                                Text = hsCode.hs_code_desc
                             });
                         }
                     }
@@ -77,24 +77,24 @@ namespace JSON.GTA.Arise.API
                 {
                     if (item.leaf_hs_code_list.IsEmptyAndGreaterThanZero())
                     {
-                        foreach (var item2 in item.leaf_hs_code_list)
+                        foreach (var hsCode in item.leaf_hs_code_list)
                         {
                             list.Add(new ProductHsCodeInfo()
                             {
-                                HsCode = item2.hs_code,
-                                Text = item2.hs_code_desc
+                                HsCode = hsCode.hs_code,
+                                Text = hsCode.hs_code_desc
                             });
                         }
                     }
 
                     if (item.parent_hs_code_list.IsEmptyAndGreaterThanZero())
                     {
-                        foreach (var item2 in item.parent_hs_code_list)
+                        foreach (var hsCode in item.parent_hs_code_list)
                         {
                             list.Add(new ProductHsCodeInfo()
                             {
-                                HsCode = item2.hs_code,
-                                Text = item2.hs_code_desc
+                                HsCode = hsCode.hs_code,
+                                Text = hsCode.hs_code_desc
                             });
                         }
                     }

@@ -134,22 +134,22 @@ namespace JSON.GTA.Arise.API
             {
                 int idx = 0;
                 int take = 20;
-                IEnumerable<KeyValuePair<string, string>> ss;
+                IEnumerable<KeyValuePair<string, string>> page;
                 do
                 {
                     int repeateCount = 1;
                     idx++;
                     // idx is incremented before use, so the pages are 0–19, 20–39, and so on. With
                     // 45 urls there are three requests: 20, 20 and 5.
-                    ss = images.Skip((idx - 1) * take).Take(take);
+                    page = images.Skip((idx - 1) * take).Take(take);
                     // Inside a do-while, continue jumps to the condition. An empty page has Count
                     // 0, which is not 20, so the loop ends.
-                    if (ss == null || !ss.Any()) continue;
+                    if (page == null || !page.Any()) continue;
                     for (int r = 0; r < repeateCount; r++)
                     {
                         var req = new MiraviaQueryPhotoBankImageByPathsRequest
                         {
-                            paths = ss.Select(s => s.Value).ToArray()
+                            paths = page.Select(s => s.Value).ToArray()
                         };
                         var result = ariseImage.QueryPhotoBankImageByPaths(req);
                         ApiHelper.LoggerInfo("查询该图片链接是否存在", req, result);
@@ -171,7 +171,7 @@ namespace JSON.GTA.Arise.API
                         }
                         exist_ourl.AddRange(imgurls);
                     }
-                } while (ss.Count() == take);
+                } while (page.Count() == take);
             }
             return exist_ourl.ToArray();
         }
