@@ -95,8 +95,8 @@ namespace JSON.GTA.Arise.BLL
 
                     this.SaveMappingFile(product);
 
-                    var productSimpp1 = AriseProductSimply.ProductConverSimply(productDb);
-                    this.Datas.InsertOrReplaceForThread(productSimpp1, (x, y) => { return x.ProLocalId == y.ProLocalId; });
+                    var storedProductSimp = AriseProductSimply.ProductConverSimply(productDb);
+                    this.Datas.InsertOrReplaceForThread(storedProductSimp, (x, y) => { return x.ProLocalId == y.ProLocalId; });
                     return true;
                 }
 
@@ -565,11 +565,11 @@ namespace JSON.GTA.Arise.BLL
                 if (Directory.Exists(item))
                 {
                     var files = Directory.GetFiles(item)?.ToList();
-                    foreach (var temp in files)
+                    foreach (var file in files)
                     {
                         // Files are deleted first because Directory.Delete without recursion
                         // requires an empty folder.
-                        File.Delete(temp);
+                        File.Delete(file);
                     }
                     Directory.Delete(item);
                 }

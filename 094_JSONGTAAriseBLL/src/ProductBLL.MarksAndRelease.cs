@@ -56,9 +56,9 @@ namespace JSON.GTA.Arise.BLL
                         if (pps.Select(s => s.ProductId.HasValue).Distinct().Count() > 1)
                         {
                             // 找出被替换过的
-                            var temp = pps.Where(s => s.ProductId.HasValue);
-                            if (temp.Count() >= 1)
-                                pps.Remove(temp.ElementAt(0));  // 移除第一个替换过的
+                            var replacedProducts = pps.Where(s => s.ProductId.HasValue);
+                            if (replacedProducts.Count() >= 1)
+                                pps.Remove(replacedProducts.ElementAt(0));  // 移除第一个替换过的
                         }
                         else
                         {

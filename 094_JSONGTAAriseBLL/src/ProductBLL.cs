@@ -91,7 +91,7 @@ namespace JSON.GTA.Arise.BLL
             // picked.
             var items = this.Datas.Where(m => { return m.ProductId > 0; }).ToList(); ;
             List<AriseProductSimply> list = new List<AriseProductSimply>();
-            List<int> list1 = new List<int>();
+            List<int> pickedIndexes = new List<int>();
 
             // A request for zero products leaves the list empty and returns no entries. When the
             // request is at least the number of uploaded products, every one of them is returned
@@ -104,12 +104,12 @@ namespace JSON.GTA.Arise.BLL
                     // Indices are drawn until enough distinct ones are collected; this loop always
                     // ends because number is below items.Count here. Draws grow slower as number
                     // nears the count, since repeats are thrown away.
-                    while (list1.Count < number)
+                    while (pickedIndexes.Count < number)
                     {
                         int indx = r.Next(0, items.Count);
-                        if (!list1.Contains(indx))
+                        if (!pickedIndexes.Contains(indx))
                         {
-                            list1.Add(indx);
+                            pickedIndexes.Add(indx);
                             list.Add(items[indx]);
                         }
                     }
