@@ -217,19 +217,19 @@ namespace JSON.GTA.Choice.API
                         // Every forecast category is marked as a leaf, and its level is the length
                         // of categoryIdPath; a path of [2, 509, 5090301] gives Level 3. A missing
                         // categoryIdPath makes Count throw.
-                        var temp = JObject.Parse(item);
+                        var categoryJson = JObject.Parse(item);
                         var cate = new AliProductCategory()
                         {
-                            ID = temp.Value<long>("categoryId"),
+                            ID = categoryJson.Value<long>("categoryId"),
                             Isleaf = true,
-                            Level = temp.Value<JArray>("categoryIdPath").Count,
+                            Level = categoryJson.Value<JArray>("categoryIdPath").Count,
                         };
                         // Forecast names use the keys "cn" and "en", while attribute names use
                         // "zh" and "en"; code that reads names has to know which source it is
                         // looking at.
                         cate.Names = new Dictionary<string, string>();
-                        cate.Names.Add("cn", temp.Value<string>("cnName"));
-                        cate.Names.Add("en", temp.Value<string>("name"));
+                        cate.Names.Add("cn", categoryJson.Value<string>("cnName"));
+                        cate.Names.Add("en", categoryJson.Value<string>("name"));
                         list.Add(cate);
                     }
                 }

@@ -191,26 +191,26 @@ namespace JSON.GTA.Choice.API
                     product => {
                         try
                         {
-                            var product1 = GetProductInfo(product.product_id);
-                            if (product1 != null)
+                            var productInfo = GetProductInfo(product.product_id);
+                            if (productInfo != null)
                             {
                                 // An audit failure type that is empty or whitespace leaves
                                 // AuditFailure untouched. Any text the enum does not recognise
                                 // becomes Unknown.
                                 if (!string.IsNullOrWhiteSpace(product.audit_failure_type))
                                 {
-                                    product1.AuditFailure = product.audit_failure_type.ToEmun(ChoiceAuditFailureType.Unknown);
+                                    productInfo.AuditFailure = product.audit_failure_type.ToEmun(ChoiceAuditFailureType.Unknown);
                                 }
                                 // Only an audit status of 1 counts as passed. Every other value,
                                 // including 0, reads as false.
-                                product1.AuditStatus = product.product_audit_status == 1;
+                                productInfo.AuditStatus = product.product_audit_status == 1;
                                 // Warehouse stock is filled in only for IVP products. It is
                                 // matched from the list result by SKU id, and a SKU with no match
                                 // keeps the stock it had.
-                                if (product1.ProductType == ProductStockType.warehouse
+                                if (productInfo.ProductType == ProductStockType.warehouse
                                 && product.search_sku_info_list.IsEmptyAndGreaterThanZero())
                                 {
-                                    foreach (var item in product1.SkuPriceList)
+                                    foreach (var item in productInfo.SkuPriceList)
                                     {
                                         var search_Sku_Info_List = product.search_sku_info_list.FirstOrDefault(o => o.sku_id == item.SkuId);
                                         if (search_Sku_Info_List != null && search_Sku_Info_List.sku_warehouse_stock_list.IsEmptyAndGreaterThanZero())
@@ -231,7 +231,7 @@ namespace JSON.GTA.Choice.API
                                     }
                                 }
                             }
-                            return product1;
+                            return productInfo;
                         }
                         catch (Exception ex)
                         {

@@ -393,24 +393,24 @@ namespace JSON.GTA.Choice.API
 
                 // Marketplace image_type 1 is mapped to rectangular and image_type 2 to square. Only
                 // the first entry of each type is used.
-                var list0 = response.multimedia.market_image_list.FirstOrDefault(o => o.image_type == 1);
+                var rectangularImage = response.multimedia.market_image_list.FirstOrDefault(o => o.image_type == 1);
 
-                var list1 = response.multimedia.market_image_list.FirstOrDefault(o => o.image_type == 2);
+                var squareImage = response.multimedia.market_image_list.FirstOrDefault(o => o.image_type == 2);
 
                 // Both entries are always added once any market image exists. A type missing from
                 // the response leaves Url null.
-                ChoiceMarketImageInfo market2 = new ChoiceMarketImageInfo { ImageType = ChoiceMarketImageType.square };
-                ChoiceMarketImageInfo market1 = new ChoiceMarketImageInfo { ImageType = ChoiceMarketImageType.rectangular };
-                if ((list1 != null))
+                ChoiceMarketImageInfo squareInfo = new ChoiceMarketImageInfo { ImageType = ChoiceMarketImageType.square };
+                ChoiceMarketImageInfo rectangularInfo = new ChoiceMarketImageInfo { ImageType = ChoiceMarketImageType.rectangular };
+                if ((squareImage != null))
                 {
-                    market2.Url = list1.url;
+                    squareInfo.Url = squareImage.url;
                 }
-                marketConverImageInfos.Add(market2);
-                if ((list0 != null))
+                marketConverImageInfos.Add(squareInfo);
+                if ((rectangularImage != null))
                 {
-                    market1.Url = list0.url;
+                    rectangularInfo.Url = rectangularImage.url;
                 }
-                marketConverImageInfos.Add(market1);
+                marketConverImageInfos.Add(rectangularInfo);
                 choiceProduct.MarketImageList = marketConverImageInfos.ToArray();
             }
 
