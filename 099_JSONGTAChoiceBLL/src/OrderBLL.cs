@@ -871,10 +871,10 @@ namespace JSON.GTA.Choice.BLL
                     {
                         // Products are matched by ProductId. Each incoming product is expected to
                         // already exist on the stored order.
-                        var item2 = oldValue.OrderProducts.FirstOrDefault(s => s.ProductId == item.ProductId);
-                        item2.ReceivedDefectiveQty = item.ReceivedDefectiveQty;
-                        item2.ReceivedNormalQty = item.ReceivedNormalQty;
-                        item2.ChoiceSkuProducts = item.ChoiceSkuProducts;
+                        var storedProduct = oldValue.OrderProducts.FirstOrDefault(s => s.ProductId == item.ProductId);
+                        storedProduct.ReceivedDefectiveQty = item.ReceivedDefectiveQty;
+                        storedProduct.ReceivedNormalQty = item.ReceivedNormalQty;
+                        storedProduct.ChoiceSkuProducts = item.ChoiceSkuProducts;
                     }
                     this._orderDAL.UpdateOrder(oldValue);
                     findOrder = oldValue;
@@ -1261,12 +1261,12 @@ namespace JSON.GTA.Choice.BLL
                          group o by o.CurrentShop into x
                          select new { Key = x.Key, Value = x.ToArray() };
 
-            var dict2 = groups.ToDictionary(x => x.Key, x => x.Value);
+            var ordersByShop = groups.ToDictionary(x => x.Key, x => x.Value);
 
-            foreach (var item2 in dict2)
+            foreach (var shopOrders in ordersByShop)
             {
                 var dict = new Dictionary<int, IList<MemberMark>>();
-                foreach (var item in item2.Value)
+                foreach (var item in shopOrders.Value)
                 {
                     if (item.Marks != null)
                     {
@@ -1290,7 +1290,7 @@ namespace JSON.GTA.Choice.BLL
                 // The mark is removed only when every order in the shop already had it.
                 if (dict.Keys.Count == 0)
                 {
-                    foreach (var item in item2.Value)
+                    foreach (var item in shopOrders.Value)
                     {
                         if (item.Marks != null)
                         {
@@ -1306,7 +1306,7 @@ namespace JSON.GTA.Choice.BLL
 
                 if (_orderDAL.SetMark(dict))
                 {
-                    UpdateMemoryDatas(item2.Value, dict);
+                    UpdateMemoryDatas(shopOrders.Value, dict);
                 }
                 else if (re)
                 {

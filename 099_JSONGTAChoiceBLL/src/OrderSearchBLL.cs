@@ -165,11 +165,11 @@ namespace JSON.GTA.Choice.BLL
                 // Entries that do not parse as long are dropped, so "12,ab,34" gives {12, 34}; if
                 // none parse the result is null, not an empty array, and callers treat null as no
                 // filter.
-                var array = GetStringArray(keyword);
-                if (array != null)
+                var keywordParts = GetStringArray(keyword);
+                if (keywordParts != null)
                 {
                     List<long> list = new List<long>();
-                    foreach (var i in array)
+                    foreach (var i in keywordParts)
                     {
                         long lo;
                         if (long.TryParse(i, out lo))
@@ -567,10 +567,10 @@ namespace JSON.GTA.Choice.BLL
             /// </summary>
             public static bool Filter(JSON.GTA.Choice.Entity.ChoiceOrder order, string keyword)
             {
-                long num;
-                if (long.TryParse(keyword, out num))
+                long supplierId;
+                if (long.TryParse(keyword, out supplierId))
                 {
-                    return order.SupplierId == num;
+                    return order.SupplierId == supplierId;
                 }
                 else
                 {

@@ -105,9 +105,9 @@ namespace JSON.GTA.Choice.BLL
                                 {
                                     // The failure flag is kept before the element is replaced,
                                     // because Create returns a new object.
-                                    var temp = skuimagequery[i].IsUploadFail;
+                                    var wasUploadFail = skuimagequery[i].IsUploadFail;
                                     skuimagequery[i] = AliProductImage.Create(SaveImage(skuimagequery[i].ImageUri, true, watermark, skuImagePath, skuProperty.CustomAttrValue + "_", isDownloadImage, "SKU图片", product.GetMinPrice(), isBatchSave));
-                                    skuimagequery[i].IsUploadFail = temp;
+                                    skuimagequery[i].IsUploadFail = wasUploadFail;
                                 }
                             }
                             skuProperty.SkuImages = skuimagequery.ToArray();
@@ -291,22 +291,22 @@ namespace JSON.GTA.Choice.BLL
                     {
                         // Mobile details are saved without the existence check that the web
                         // details use.
-                        foreach (var detail1 in item.MobileDetail)
+                        foreach (var mobileDetail in item.MobileDetail)
                         {
-                            if ( detail1 is ProductDetailNewForImge)
+                            if ( mobileDetail is ProductDetailNewForImge)
                             {
-                                ProductDetailNewForImge item1 = detail1 as ProductDetailNewForImge;
-                                if (item1 != null)
+                                ProductDetailNewForImge imageDetail = mobileDetail as ProductDetailNewForImge;
+                                if (imageDetail != null)
                                 {
-                                    DescribeImagesSave(item1.Images, imgDisImageNum, isDownloadImage, watermark, disDesImagePath, keyValuePairs, true, product.GetMinPrice(), isBatchSave);
+                                    DescribeImagesSave(imageDetail.Images, imgDisImageNum, isDownloadImage, watermark, disDesImagePath, keyValuePairs, true, product.GetMinPrice(), isBatchSave);
                                 }
                             }
-                            else if (detail1 is ProductDetailNewFroTextImage)
+                            else if (mobileDetail is ProductDetailNewFroTextImage)
                             {
-                                ProductDetailNewFroTextImage item2 = detail1 as ProductDetailNewFroTextImage;
-                                if (item2 != null)
+                                ProductDetailNewFroTextImage textImageDetail = mobileDetail as ProductDetailNewFroTextImage;
+                                if (textImageDetail != null)
                                 {
-                                    DescribeImagesSave(item2.Images, imgDisImageNum, isDownloadImage, watermark, disDesImagePath, keyValuePairs, true, product.GetMinPrice(), isBatchSave);
+                                    DescribeImagesSave(textImageDetail.Images, imgDisImageNum, isDownloadImage, watermark, disDesImagePath, keyValuePairs, true, product.GetMinPrice(), isBatchSave);
                                 }
                             }
                         }

@@ -207,17 +207,17 @@ namespace JSON.GTA.Choice.BLL
                             {
                                 if (!string.IsNullOrWhiteSpace(s.Subject))
                                 {
-                                    string temp = s.Subject.Trim();
+                                    string trimmedSubject = s.Subject.Trim();
                                     // The subject is padded with spaces so the word also matches
                                     // at the very start or end of the subject. The result is
                                     // trimmed so the padding never stays.
-                                    s.Subject = StringUtility.Replace(" " + temp + " ", " " + item.PrimaryWord + " ", " ", true, true)?.Trim();
+                                    s.Subject = StringUtility.Replace(" " + trimmedSubject + " ", " " + item.PrimaryWord + " ", " ", true, true)?.Trim();
                                 }
                                 // The same replacement runs again on the result of the first pass.
                                 if (!string.IsNullOrWhiteSpace(s.Subject))
                                 {
-                                    string temp = s.Subject.Trim();
-                                    s.Subject = StringUtility.Replace(" " + temp + " ", " " + item.PrimaryWord + " ", " ", true, true)?.Trim();
+                                    string trimmedSubject = s.Subject.Trim();
+                                    s.Subject = StringUtility.Replace(" " + trimmedSubject + " ", " " + item.PrimaryWord + " ", " ", true, true)?.Trim();
                                 }
                             }
                         }
@@ -244,12 +244,12 @@ namespace JSON.GTA.Choice.BLL
                                 {
                                     props.Remove(prop);
                                     // PrimaryWord is escaped, so it is matched as literal text.
-                                    string temp = Regex.Replace(prop.AttrValue, Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
-                                    if (!string.IsNullOrWhiteSpace(temp))
+                                    string cleanedValue = Regex.Replace(prop.AttrValue, Regex.Escape(item.PrimaryWord), "", RegexOptions.IgnoreCase);
+                                    if (!string.IsNullOrWhiteSpace(cleanedValue))
                                     {
-                                        temp = StringUtility.Replace(temp, item.PrimaryWord, "", true);
+                                        cleanedValue = StringUtility.Replace(cleanedValue, item.PrimaryWord, "", true);
                                     }
-                                    props.Add(new AliProductProperty(prop.AttrId, temp));
+                                    props.Add(new AliProductProperty(prop.AttrId, cleanedValue));
                                 }
                             }
                             product.PropertyList = new ReadOnlyCollection<AliProductProperty>(props);

@@ -373,12 +373,12 @@ namespace JSON.GTA.Choice.BLL
                     {
                         task.Message = $"第1/2步，正在获取“{os.GetDisplayName()}”状态下的产品……";
                     }
-                    var temp = _productAPI.ProductList(i, out recordCount, ProductBLL.PageSize, os, detailsEntities: errors);
+                    var pageProducts = _productAPI.ProductList(i, out recordCount, ProductBLL.PageSize, os, detailsEntities: errors);
 
 
-                    if (temp.Any())
+                    if (pageProducts.Any())
                     {
-                        foreach (var item in temp)
+                        foreach (var item in pageProducts)
                         {
                             // A product already returned under an earlier status in this run gets
                             // that status OR-ed in, so one listed under several states ends with

@@ -127,8 +127,8 @@ namespace JSON.GTA.Choice.BLL
                         // below finds the existing entry.
                         product.ProLocalId = existsProduct.ProLocalId;
                         //更新后更新当前内容
-                        var item2 = ChoiceProductSimply.ProductConverSimply(product);
-                        Datas.InsertOrReplaceForThread(item2, (x, y) => { return x.ProLocalId == y.ProLocalId; });
+                        var productSimply = ChoiceProductSimply.ProductConverSimply(product);
+                        Datas.InsertOrReplaceForThread(productSimply, (x, y) => { return x.ProLocalId == y.ProLocalId; });
                         return true;
                     }
 

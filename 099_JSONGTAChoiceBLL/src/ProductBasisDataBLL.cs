@@ -77,9 +77,9 @@ namespace JSON.GTA.Choice.BLL
                         // supplies the ID.
                         if (Guid.TryParse(Path.GetFileNameWithoutExtension(filepath), out id))
                         {
-                            ProductBasisData temp = ProductBasisData.GetJson(filepath);
-                            temp.ID = id;
-                            filterDatas.Add(temp);
+                            ProductBasisData basisData = ProductBasisData.GetJson(filepath);
+                            basisData.ID = id;
+                            filterDatas.Add(basisData);
                         }
                     }
                     catch (Exception ex)

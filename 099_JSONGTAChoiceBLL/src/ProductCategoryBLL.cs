@@ -381,28 +381,28 @@ namespace JSON.GTA.Choice.BLL
         /// </summary>
         public bool containKeyword(CategorySearch cateSearch, AliProductCategory cate)
         {
-            int num = -1;
+            int matchIndex = -1;
             if (cateSearch.languageSwitcher == LanguageSwitcher.cn)
             {
-                num = cate.CnName.IndexOf(cateSearch.keyWrord);
+                matchIndex = cate.CnName.IndexOf(cateSearch.keyWrord);
             }
             if (cateSearch.languageSwitcher == LanguageSwitcher.en && cate.EnName != null)
             {
-                num = cate.EnName.ToLower().IndexOf(cateSearch.keyWrord.ToLower());
+                matchIndex = cate.EnName.ToLower().IndexOf(cateSearch.keyWrord.ToLower());
             }
             if (cateSearch.languageSwitcher == LanguageSwitcher.All)
             {
-                num = cate.CnName.IndexOf(cateSearch.keyWrord);
-                if (num < 0 && cate.EnName != null)
+                matchIndex = cate.CnName.IndexOf(cateSearch.keyWrord);
+                if (matchIndex < 0 && cate.EnName != null)
                 {
-                    num = cate.EnName.ToLower().IndexOf(cateSearch.keyWrord.ToLower());
+                    matchIndex = cate.EnName.ToLower().IndexOf(cateSearch.keyWrord.ToLower());
                 }
             }
-            if (num < 0)
+            if (matchIndex < 0)
             {
-                num = cate.ID.ToString().ToLower().IndexOf(cateSearch.keyWrord.ToLower());
+                matchIndex = cate.ID.ToString().ToLower().IndexOf(cateSearch.keyWrord.ToLower());
             }
-            if (num >= 0)
+            if (matchIndex >= 0)
             {
                 return true;
             }

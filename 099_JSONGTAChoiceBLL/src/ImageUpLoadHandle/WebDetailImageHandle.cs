@@ -75,9 +75,9 @@ namespace JSON.GTA.Choice.BLL.ImageUpLoadHandle
                                     {
                                         // src values are HTML-decoded so the upload and the bank
                                         // lookup use the real URL, and an empty src is skipped.
-                                        var array = (from c in imgs
+                                        var imageUris = (from c in imgs
                                                      select HttpUtility.HtmlDecode(c.GetAttributeValue("src", string.Empty))).ToArray<string>().Where<string>(i => !string.IsNullOrWhiteSpace(i)).ToArray<string>();
-                                        getExistImage(array);
+                                        getExistImage(imageUris);
                                         foreach (HtmlNode img in imgs)
                                         {
                                             string imgUri = HttpUtility.HtmlDecode(img.GetAttributeValue("src", string.Empty));
