@@ -29,8 +29,8 @@ namespace JSON.GTA.TikTok.API
                 // Keyed by shop id and type name, e.g. shop 42 with ProductApi gives
                 // "42-ProductApi"; entries are never removed.
                 var key = string.Format("{0}-{1}", shop.ShopId, typeof(T).Name);
-                object obj;
-                if (!Dict.TryGetValue(key, out obj))
+                object cachedApi;
+                if (!Dict.TryGetValue(key, out cachedApi))
                 {
                     // T must have a public constructor taking one OnlineShop, otherwise Activator
                     // throws.
@@ -39,7 +39,7 @@ namespace JSON.GTA.TikTok.API
                 }
                 else
                 {
-                    api = obj as T;
+                    api = cachedApi as T;
                 }
 
                 return api;

@@ -14,7 +14,7 @@ namespace JSON.GTA.TikTok.API.Common
         /// </summary>
         public static BaseResponseModel<T> RetryExcute<T, Param>(Func<Param, BaseResponseModel<T>> func, Param requestData, string title, OnlineShop shop)
         {
-            int num = 0;
+            int retryCount = 0;
             BaseResponseModel<T> rspModel;
             while (true)
             {
@@ -30,11 +30,11 @@ namespace JSON.GTA.TikTok.API.Common
                 }
                 catch (Exception ex)
                 {
-                    // num starts at 0, so the call runs at most four times: the first attempt plus
+                    // retryCount starts at 0, so the call runs at most four times: the first attempt plus
                     // three retries.
-                    if (num < 3)
+                    if (retryCount < 3)
                     {
-                        num++;
+                        retryCount++;
                         continue;
                     }
                     // The last failure is kept as the inner exception; the message names the
