@@ -78,13 +78,13 @@ namespace JSON.GTA.TikTok.BLL
             ThreadProxy.Execute(this.BeginLoad, this.DefaultCallBack, null);
         }
 
-        private void DefaultCallBack(ThreadProxyCallbackResult obj)
+        private void DefaultCallBack(ThreadProxyCallbackResult result)
         {
             this.IsWaiting = false;
             this.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                UserInterfaceFactory.Message.ShowMessage(obj.Error);
+                UserInterfaceFactory.Message.ShowMessage(result.Error);
             }
         }
 

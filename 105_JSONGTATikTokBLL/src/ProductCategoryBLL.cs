@@ -102,7 +102,7 @@ namespace JSON.GTA.TikTok.BLL
         {
             // Each call scans the whole list once per non-leaf node, so building the tree costs
             // about nodes times list length.
-            List<TikTokCategoryInfo> array = new List<TikTokCategoryInfo>();
+            List<TikTokCategoryInfo> children = new List<TikTokCategoryInfo>();
 
             foreach (TikTokCategoryInfo item in source)
             {
@@ -118,10 +118,10 @@ namespace JSON.GTA.TikTok.BLL
                     {
                         item.ChildCategories = this.FindChildCategoryList(source, item.Id);
                     }
-                    array.Add(item);
+                    children.Add(item);
                 }
             }
-            return array.ToArray();
+            return children.ToArray();
         }
         /// <summary>
         /// 是否存在类别记录
