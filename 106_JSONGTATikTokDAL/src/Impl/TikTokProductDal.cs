@@ -210,8 +210,8 @@ namespace JSON.GTA.TikTok.DAL.Impl
         {
             string sql = "select count(*) from ProductSkus where SellerSku=@SellerSku and ProLocalId<>@ProLocalId";
 
-            var num = this.QueryFirstOrDefault<int>(sql, new { SellerSku = sku, ProLocalId = localId });
-            return num > 0;
+            var count = this.QueryFirstOrDefault<int>(sql, new { SellerSku = sku, ProLocalId = localId });
+            return count > 0;
         }
     }
 }
