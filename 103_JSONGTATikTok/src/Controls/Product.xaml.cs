@@ -312,12 +312,12 @@ namespace JSON.GTA.TikTok.Controls
             // The callback reads the product after the refresh; product and warehouseid remember
             // which product and warehouse were current so a later selection change can restore the
             // warehouse if the refreshed list cleared it.
-            ThreadProxy.Execute(_viewModel._productBLL.GetWarehouseList, (obj) =>
+            ThreadProxy.Execute(_viewModel._productBLL.GetWarehouseList, (result) =>
               {
                   _viewModel._productBLL.IsWaiting = false;
-                  if (obj.HasError)
+                  if (result.HasError)
                   {
-                      MessageBoxHelper.ShowMessage(obj.Error.Message);
+                      MessageBoxHelper.ShowMessage(result.Error.Message);
                   }
                   else
                   {
@@ -353,12 +353,12 @@ namespace JSON.GTA.TikTok.Controls
         {
             _viewModel._productBLL.IsWaiting = true;
             _viewModel._productBLL.WaitMessage = "正在刷新数据...";
-            ThreadProxy.Execute(_viewModel._productBLL.GetShippingProvider, (obj) =>
+            ThreadProxy.Execute(_viewModel._productBLL.GetShippingProvider, (result) =>
             {
                 _viewModel._productBLL.IsWaiting = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
@@ -476,9 +476,9 @@ namespace JSON.GTA.TikTok.Controls
                                 // SKU, replacing any per-SKU warehouse.
                                 foreach (var item in _viewModel.Product.SkuInfo)
                                 {
-                                    foreach (var item2 in item.StockInfo)
+                                    foreach (var stock in item.StockInfo)
                                     {
-                                        item2.WarehouseId = data.WarehouseId;
+                                        stock.WarehouseId = data.WarehouseId;
                                     }
                                 }
                             }

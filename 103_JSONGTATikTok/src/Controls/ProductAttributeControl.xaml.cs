@@ -332,14 +332,14 @@ namespace JSON.GTA.TikTok.Controls
                 // GetAttributes receives the version, category id and current Properties as
                 // arguments. This lets the background work carry its own snapshot and tag its
                 // result with the version it started under.
-                ThreadProxy.Execute(GetAttributes, _currentVersion, SelectedCategoryId, Properties, new Action<ThreadProxyCallbackResult>(obj =>
+                ThreadProxy.Execute(GetAttributes, _currentVersion, SelectedCategoryId, Properties, new Action<ThreadProxyCallbackResult>(result =>
                 {
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                         return;
                     }
-                    var returnData = obj.Result as ReturnData;
+                    var returnData = result.Result as ReturnData;
                     // Results from an older request are ignored completely, including the loading
                     // flag. Only the newest request turns the flag off.
                     if (returnData != null && CompareVersion(returnData.Version))
@@ -394,17 +394,17 @@ namespace JSON.GTA.TikTok.Controls
             // The loading flag is turned off before checking for an error, so a failed brand
             // refresh does not leave the panel marked as loading.
             IsLoadAttributeList = true;
-            ThreadProxy.Execute<string, List<TikTokCategoryBrand>>(_categoryBLL.GetBrands, SelectedCategoryId, delegate (ThreadProxyCallbackResult obj)
+            ThreadProxy.Execute<string, List<TikTokCategoryBrand>>(_categoryBLL.GetBrands, SelectedCategoryId, delegate (ThreadProxyCallbackResult result)
             {
                 SetCurrentValue(IsLoadAttributeListProperty, false);
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
                 // The result is cast directly to List<TikTokCategoryBrand>. The callback relies on
                 // GetBrands returning exactly that type.
-                var brands = ((List<TikTokCategoryBrand>)obj.Result).ToReadOnlyCollection();
+                var brands = ((List<TikTokCategoryBrand>)result.Result).ToReadOnlyCollection();
                 // This uses the same save-and-restore of Brandid around the Brands swap as the
                 // full load does.
                 var brandid = Brandid;

@@ -308,22 +308,22 @@ namespace JSON.GTA.TikTok.Controls
 
         private void TranslationImage_Click(object sender, RoutedEventArgs e)
         {
-            var obj = (sender as Hyperlink).DataContext as CertificationFiles;
+            var certificationFile = (sender as Hyperlink).DataContext as CertificationFiles;
 
-            ThreadProxy.Execute((Func<CertificationFiles, OnlineShop, CertificationFiles>)ProductImageItemsConvert, obj, CurrentShop, obj1 =>
+            ThreadProxy.Execute((Func<CertificationFiles, OnlineShop, CertificationFiles>)ProductImageItemsConvert, certificationFile, CurrentShop, result =>
             {
 
-                if (obj1.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj1.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    var _obj = obj1.Result as CertificationFiles;
+                    var convertedFile = result.Result as CertificationFiles;
                     // Copies both Path and Id back so that a slot uploaded during translation is
                     // not uploaded again next time.
-                    obj.Path = _obj.Path;
-                    obj.Id = _obj.Id;
+                    certificationFile.Path = convertedFile.Path;
+                    certificationFile.Id = convertedFile.Id;
 
                 }
             });
@@ -388,12 +388,12 @@ namespace JSON.GTA.TikTok.Controls
 
         private void BatchEditImages_Click(object sender, RoutedEventArgs e)
         {
-            var obj = (sender as Hyperlink).DataContext as CertificationFiles;
+            var certificationFile = (sender as Hyperlink).DataContext as CertificationFiles;
             List<EditImageInfoModel> modle = new List<EditImageInfoModel>();
-            if (!string.IsNullOrWhiteSpace(obj.Path))
+            if (!string.IsNullOrWhiteSpace(certificationFile.Path))
             {
                 // A slot with an empty path opens the editor with an empty list.
-                modle.Add(new EditImageInfoModel(obj.Path, false));
+                modle.Add(new EditImageInfoModel(certificationFile.Path, false));
             }
             var batch = new BatchEditImage(modle, false);
             var dialog = batch.ShowDialog();
@@ -406,11 +406,11 @@ namespace JSON.GTA.TikTok.Controls
                     {
                         // Each non-blank result overwrites Path, so with several results the last
                         // one wins. Id is cleared when the path changes.
-                        if (obj.Path != img.Value)
+                        if (certificationFile.Path != img.Value)
                         {
-                            obj.Id = null;
+                            certificationFile.Id = null;
                         }
-                        obj.Path = img.Value;
+                        certificationFile.Path = img.Value;
                     }
                 }
             }
@@ -421,20 +421,20 @@ namespace JSON.GTA.TikTok.Controls
         private void PicturesOfWhiteImage_Click(object sender, RoutedEventArgs e)
         {
 
-            var obj = (sender as Hyperlink).DataContext as CertificationFiles;
+            var certificationFile = (sender as Hyperlink).DataContext as CertificationFiles;
 
-            ThreadProxy.Execute((Func<CertificationFiles, OnlineShop, CertificationFiles>)ProductImageItemsConvert1, obj, CurrentShop, obj1 =>
+            ThreadProxy.Execute((Func<CertificationFiles, OnlineShop, CertificationFiles>)ProductImageItemsConvert1, certificationFile, CurrentShop, result =>
             {
 
-                if (obj1.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj1.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    var _obj = obj1.Result as CertificationFiles;
+                    var convertedFile = result.Result as CertificationFiles;
 
-                    string[] Datas = new string[] { _obj.Path };
+                    string[] Datas = new string[] { convertedFile.Path };
                     var win = new SelectPicturesOfWhite(Datas, imagesList =>
                     {
                         for (int i = 0; i < imagesList.Count; i++)
@@ -443,10 +443,10 @@ namespace JSON.GTA.TikTok.Controls
                             // and an OpaqueUrl; the OpaqueUrl then replaces the path.
                             if (!string.IsNullOrWhiteSpace(imagesList[i].ImageUrl) && imagesList[i] != null && !string.IsNullOrWhiteSpace(imagesList[i].OpaqueUrl) && imagesList[i].Type == ImageTpye.OriginalImage)
                             {
-                                obj.Path = imagesList[i].OpaqueUrl;
+                                certificationFile.Path = imagesList[i].OpaqueUrl;
                                 // The whitened image is a new URL, so Id is cleared to make it
                                 // count as not yet uploaded.
-                                obj.Id = null;
+                                certificationFile.Id = null;
                             }
                         }
                     });
@@ -461,20 +461,20 @@ namespace JSON.GTA.TikTok.Controls
         {
 
 
-            var obj = (sender as Hyperlink).DataContext as CertificationFiles;
+            var certificationFile = (sender as Hyperlink).DataContext as CertificationFiles;
 
-            ThreadProxy.Execute((Func<CertificationFiles, OnlineShop, CertificationFiles>)ProductImageItemsConvert1, obj, CurrentShop, obj1 =>
+            ThreadProxy.Execute((Func<CertificationFiles, OnlineShop, CertificationFiles>)ProductImageItemsConvert1, certificationFile, CurrentShop, result =>
             {
 
-                if (obj1.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj1.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    var _obj = obj1.Result as CertificationFiles;
+                    var convertedFile = result.Result as CertificationFiles;
 
-                    PrettyPictures pretty = new PrettyPictures(new[] { _obj.Path });
+                    PrettyPictures pretty = new PrettyPictures(new[] { convertedFile.Path });
                     var image = pretty.ShowDialog();
                     if (image == true)
                     {
@@ -484,11 +484,11 @@ namespace JSON.GTA.TikTok.Controls
                             {
                                 // Path is replaced and Id is cleared when the path changes, so
                                 // the edited image is uploaded again.
-                                if (obj.Path != data.TranslatedImagesUrl)
+                                if (certificationFile.Path != data.TranslatedImagesUrl)
                                 {
-                                    obj.Id = null;
+                                    certificationFile.Id = null;
                                 }
-                                obj.Path = data.TranslatedImagesUrl;
+                                certificationFile.Path = data.TranslatedImagesUrl;
                             }
                         }
                     }

@@ -221,9 +221,9 @@ namespace JSON.GTA.TikTok.Controls
         public static RelayCommand<ProductImagesViewModel> TranslationImage = new RelayCommand<ProductImagesViewModel>(TranslationImage_Executed, TranslationImage_CanExecuted);
 
 
-        private static void SelectProductImage_Executed(ProductImagesViewModel obj)
+        private static void SelectProductImage_Executed(ProductImagesViewModel viewModel)
         {
-            AddImages(obj, obj.OnSelectImages(SelectImageType.ProductImage, obj.Product));
+            AddImages(viewModel, viewModel.OnSelectImages(SelectImageType.ProductImage, viewModel.Product));
         }
 
 
@@ -231,17 +231,17 @@ namespace JSON.GTA.TikTok.Controls
 
         //一键美图业务
         private static bool IsPrettyPicturesImage = false;
-        private static void PrettyPicturesImage_Executed(ProductImagesViewModel obj)
+        private static void PrettyPicturesImage_Executed(ProductImagesViewModel viewModel)
         {
             if (!IsPrettyPicturesImage)
             {
                 IsPrettyPicturesImage = true;
-                Products = obj.Product;
+                Products = viewModel.Product;
                 // The image conversion runs through ThreadProxy, and the callback reads its
                 // result. IsPrettyPicturesImage is a static flag, so only one run is allowed
                 // across all view models at a time. The flag is reset in the callback before any
                 // dialog shows.
-                ThreadProxy.Execute<TikTokImageInfo[], OnlineShop, TikTokImageInfo[] >(ProductImageItemsConvert, obj.Product.Images, obj.CurrentShop, (callbackMethod) =>
+                ThreadProxy.Execute<TikTokImageInfo[], OnlineShop, TikTokImageInfo[] >(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, (callbackMethod) =>
                 {
 
                     IsPrettyPicturesImage = false;
@@ -256,11 +256,11 @@ namespace JSON.GTA.TikTok.Controls
                         {
                             // ImageConvert writes back to the static Products, which was set above
                             // when this command started.
-                            obj.Product.Images = callbackMethod.Result as TikTokImageInfo[];
+                            viewModel.Product.Images = callbackMethod.Result as TikTokImageInfo[];
                             ImageConvert(prettyPictures.Data);
                         }
                     }
-                }, obj);
+                }, viewModel);
             }
             else
             {
@@ -307,8 +307,8 @@ namespace JSON.GTA.TikTok.Controls
         /// <summary>
         /// 图片翻译
         /// </summary>
-        /// <param name="obj"></param>
-        private static void TranslationImage_Executed(ProductImagesViewModel obj)
+        /// <param name="viewModel"></param>
+        private static void TranslationImage_Executed(ProductImagesViewModel viewModel)
         {
             // Isexecute guards the whole two-step chain, which is upload and then translate. It is
             // cleared in ProductImageItemsConvertCallbackMethod and set again before the second
@@ -316,10 +316,10 @@ namespace JSON.GTA.TikTok.Controls
             if (!Isexecute)
             {
                 Isexecute = true;
-                obj.ProgressMessage("正在加载图片....");
-                obj.IsShowProgressBar(true);
-                Products = obj.Product;
-                ThreadProxy.Execute<TikTokImageInfo[], OnlineShop, TikTokImageInfo[] >(ProductImageItemsConvert, obj.Product.Images, obj.CurrentShop, ProductImageItemsConvertCallbackMethod, obj);
+                viewModel.ProgressMessage("正在加载图片....");
+                viewModel.IsShowProgressBar(true);
+                Products = viewModel.Product;
+                ThreadProxy.Execute<TikTokImageInfo[], OnlineShop, TikTokImageInfo[] >(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, ProductImageItemsConvertCallbackMethod, viewModel);
             }
             else
             {
@@ -368,31 +368,31 @@ namespace JSON.GTA.TikTok.Controls
 
         }
 
-        private static void ProductImageItemsConvertCallbackMethod(ThreadProxyCallbackResult obj)
+        private static void ProductImageItemsConvertCallbackMethod(ThreadProxyCallbackResult result)
         {
-            ProductImagesViewModel ProductImageModel = obj.Tag as ProductImagesViewModel;
+            ProductImagesViewModel ProductImageModel = result.Tag as ProductImagesViewModel;
             // ProgressMessage and IsShowProgressBar are invoked without a null check. The view
             // must assign both before the command runs.
             ProductImageModel.ProgressMessage("");
             ProductImageModel.IsShowProgressBar(false);
             Isexecute = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                var datas = (obj.Result as TikTokImageInfo[])?.Select(o=>o.ImgUrl).ToArray();
+                var datas = (result.Result as TikTokImageInfo[])?.Select(o=>o.ImgUrl).ToArray();
 
                 if (datas.IsEmptyAndGreaterThanZero())
                 {
                     // The uploaded images replace the product's images before translation starts.
                     // Translation then works on the uploaded URLs.
-                    ProductImageModel.Product.Images = (obj.Result as TikTokImageInfo[]);
+                    ProductImageModel.Product.Images = (result.Result as TikTokImageInfo[]);
                     Isexecute = true;
                     // The original callback result is passed as the tag. CallbackMethod does not
                     // read it.
-                    ThreadProxy.Execute<TikTokProductInfo, OnlineShop>(AlitranslateAllImage, ProductImageModel.Product, ProductImageModel.CurrentShop, CallbackMethod, obj);
+                    ThreadProxy.Execute<TikTokProductInfo, OnlineShop>(AlitranslateAllImage, ProductImageModel.Product, ProductImageModel.CurrentShop, CallbackMethod, result);
                 }
                 else
                 {
@@ -461,21 +461,21 @@ namespace JSON.GTA.TikTok.Controls
             }
         }
 
-        private static void CallbackMethod(ThreadProxyCallbackResult obj)
+        private static void CallbackMethod(ThreadProxyCallbackResult result)
         {
             Isexecute = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
         }
 
 
 
         //矫正白底图
-        private static void PicturesOfWhiteImage_Executed(ProductImagesViewModel obj)
+        private static void PicturesOfWhiteImage_Executed(ProductImagesViewModel viewModel)
         {
-            Products = obj.Product;
+            Products = viewModel.Product;
             if (Products.Images.IsEmptyAndGreaterThanZero())
             {
                 SelectPicturesOfWhite selectPicturesOfWhite = new SelectPicturesOfWhite(Products.Images.Select(o => o.ImgUrl).ToArray(), picturesOfWhiteKu);
@@ -492,12 +492,12 @@ namespace JSON.GTA.TikTok.Controls
                 {
                     if (!string.IsNullOrWhiteSpace(imagesList[i].ImgUrl))
                     {
-                        var ss = datas.FirstOrDefault(o => o.ImageUrl == imagesList[i].ImgUrl);
+                        var matchedImage = datas.FirstOrDefault(o => o.ImageUrl == imagesList[i].ImgUrl);
                         // Only the Master entries with an OpaqueUrl replace an image. Other images
                         // stay as they are.
-                        if (ss != null && !string.IsNullOrWhiteSpace(ss.OpaqueUrl) && ss.Type == ImageTpye.Master)
+                        if (matchedImage != null && !string.IsNullOrWhiteSpace(matchedImage.OpaqueUrl) && matchedImage.Type == ImageTpye.Master)
                         {
-                            imagesList[i] = TikTokImageInfo.Create(ss.OpaqueUrl);
+                            imagesList[i] = TikTokImageInfo.Create(matchedImage.OpaqueUrl);
                         }
                     }
                 }
@@ -509,10 +509,10 @@ namespace JSON.GTA.TikTok.Controls
         /// <summary>
         /// 批量编辑图片
         /// </summary>
-        /// <param name="obj"></param>
-        private static void BatchEditImages_Executed(ProductImagesViewModel obj)
+        /// <param name="viewModel"></param>
+        private static void BatchEditImages_Executed(ProductImagesViewModel viewModel)
         {
-            Products = obj.Product;
+            Products = viewModel.Product;
             if (Products.Images.IsEmptyAndGreaterThanZero())
             {
                 List<EditImageInfoModel> imgResults = new List<EditImageInfoModel>();
@@ -547,52 +547,52 @@ namespace JSON.GTA.TikTok.Controls
             }
         }
 
-        private static void FirstAddWatermark_Executed(ProductImagesViewModel obj)
+        private static void FirstAddWatermark_Executed(ProductImagesViewModel viewModel)
         {
 
-            if (IsSetting(obj))
+            if (IsSetting(viewModel))
             {
-                obj.ProgressMessage("正在添加水印");
-                obj.IsShowProgressBar(true);
+                viewModel.ProgressMessage("正在添加水印");
+                viewModel.IsShowProgressBar(true);
             }
 
         }
-        private static void AllAddWatermark_Executed(ProductImagesViewModel obj)
+        private static void AllAddWatermark_Executed(ProductImagesViewModel viewModel)
         {
 
-            if (IsSetting(obj))
+            if (IsSetting(viewModel))
             {
-                obj.ProgressMessage("正在添加水印");
-                obj.IsShowProgressBar(true);
+                viewModel.ProgressMessage("正在添加水印");
+                viewModel.IsShowProgressBar(true);
             }
         }
 
-        private static void SpecifiedAddWatermark_Executed(ProductImagesViewModel obj)
+        private static void SpecifiedAddWatermark_Executed(ProductImagesViewModel viewModel)
         {
-            if (IsSetting(obj))
+            if (IsSetting(viewModel))
             {
-                MainFigureAddWatermark addWatermark = new MainFigureAddWatermark(obj.Items.Where(i => !string.IsNullOrWhiteSpace(i?.Value?.ImgUrl)).Select(o => o.Value.ImgUrl).ToArray());
+                MainFigureAddWatermark addWatermark = new MainFigureAddWatermark(viewModel.Items.Where(i => !string.IsNullOrWhiteSpace(i?.Value?.ImgUrl)).Select(o => o.Value.ImgUrl).ToArray());
                 if (addWatermark.ShowDialog() == true)
                 {
-                    obj.ProgressMessage("正在添加水印");
-                    obj.IsShowProgressBar(true);
+                    viewModel.ProgressMessage("正在添加水印");
+                    viewModel.IsShowProgressBar(true);
                 }
                     
             }
         }
 
-        private static void AddWatermarkCallbackMethod(ThreadProxyCallbackResult obj)
+        private static void AddWatermarkCallbackMethod(ThreadProxyCallbackResult result)
         {
-            ProductImagesViewModel ProductModel = obj.Tag as ProductImagesViewModel;
+            ProductImagesViewModel ProductModel = result.Tag as ProductImagesViewModel;
             ProductModel.ProgressMessage("");
             ProductModel.IsShowProgressBar(false);
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                foreach (var item in (obj.Result as Dictionary<string, string>))
+                foreach (var item in (result.Result as Dictionary<string, string>))
                 {
                     // Slots are matched by their current ImgUrl, and the null-conditional check
                     // skips empty slots. For duplicate URLs, only the first slot is replaced.
@@ -618,18 +618,18 @@ namespace JSON.GTA.TikTok.Controls
 
         public OnlineShop CurrentShop { get; private set; }
 
-        private static bool IsSetting(ProductImagesViewModel obj)
+        private static bool IsSetting(ProductImagesViewModel viewModel)
         {
             // The check runs before the setting is read. Watermarking also needs at least one slot
             // with an image URL.
-            WatermarkSetting.CheckIsSetting(obj.CurrentShop, null);
-            if (ImageWaterMark.EnsureInstance(obj.CurrentShop).Setting == null)
+            WatermarkSetting.CheckIsSetting(viewModel.CurrentShop, null);
+            if (ImageWaterMark.EnsureInstance(viewModel.CurrentShop).Setting == null)
             {
                 MessageBoxHelper.ShowMessage("默认水印为空");
                 return false;
             }
             // Blank-URL slots are filtered out before checking whether any remain.
-            if (!obj.Items.Where(i => !string.IsNullOrWhiteSpace(i?.Value?.ImgUrl)).IsEmptyAndGreaterThanZero())
+            if (!viewModel.Items.Where(i => !string.IsNullOrWhiteSpace(i?.Value?.ImgUrl)).IsEmptyAndGreaterThanZero())
             {
                 MessageBoxHelper.ShowMessage("主图为空");
                 return false;
@@ -642,13 +642,13 @@ namespace JSON.GTA.TikTok.Controls
             AddImages(param, param.OnSelectImages(SelectImageType.Local, param.Product));
         }
 
-        private static void RemoveAllImage_Executed(ProductImagesViewModel obj)
+        private static void RemoveAllImage_Executed(ProductImagesViewModel viewModel)
         {
             FunctionRecord.Current.Record(GtaFunctions.Tiktok_Product_RemoveAllImage, default(DateTime?));
             // Slots that are already empty are skipped, so Clear runs only on filled slots.
             if (MessageBoxHelper.Confirm("确定移除所有图片？"))
             {
-                foreach (var i in obj.Items)
+                foreach (var i in viewModel.Items)
                 {
                     if (!i.HasEmpty)
                     {

@@ -322,10 +322,10 @@ namespace JSON.GTA.TikTok.Controls
             // With no old SKUs or no new attributes, nothing can match and the result is null.
             if ((skuPriceList != null) && (skuPriceList.Length != 0) && (skuPropertyList != null) && (skuPropertyList.Count > 0))
             {
-                TikTokProductSku[] arrItem2 = skuPriceList;
-                for (int i = 0; i < arrItem2.Length; i++)
+                TikTokProductSku[] oldSkus = skuPriceList;
+                for (int i = 0; i < oldSkus.Length; i++)
                 {
-                    TikTokProductSku item = arrItem2[i];
+                    TikTokProductSku item = oldSkus[i];
                     if (item.SalesAttributes != null)
                     {
                         // An old SKU is accepted at once only when it has fewer attributes than
@@ -716,17 +716,17 @@ namespace JSON.GTA.TikTok.Controls
             {
                 this.IsLoadAttributeList = true;
                 this._progressBar.Message = "正在加载图片....";
-                ThreadProxy.Execute(ProductImageItemsConvert, images, this.OnlineShop, obj =>
+                ThreadProxy.Execute(ProductImageItemsConvert, images, this.OnlineShop, result =>
                 {
                     this.IsLoadAttributeList = false;
                     this._progressBar.Message = "";
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                     else
                     {
-                        List<TikTokImageInfo> Images = obj.Result as List<TikTokImageInfo>;
+                        List<TikTokImageInfo> Images = result.Result as List<TikTokImageInfo>;
 
                         Dictionary<LanguagesEnum, string[]> keyValuePairs = new Dictionary<LanguagesEnum, string[]>();
                         // Images whose upload failed are left out of translation. The source
@@ -896,9 +896,9 @@ namespace JSON.GTA.TikTok.Controls
                     // equals the processed URL gets the new image, then the SKUs are rebuilt.
                     if (!string.IsNullOrWhiteSpace(item.ImageUrl) && item.Type == ImageTpye.White)
                     {
-                        foreach (var item3 in saleVariant.Values.Where(o => o.SkuImg?.ImgUrl == item.ImageUrl))
+                        foreach (var value in saleVariant.Values.Where(o => o.SkuImg?.ImgUrl == item.ImageUrl))
                         {
-                            item3.SkuImg = TikTokImageInfo.Create(item.OpaqueUrl);
+                            value.SkuImg = TikTokImageInfo.Create(item.OpaqueUrl);
                         }
                     }
                 }

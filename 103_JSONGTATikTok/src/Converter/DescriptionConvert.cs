@@ -20,13 +20,13 @@ namespace JSON.GTA.TikTok.Converter
 		    CultureInfo culture)
         {
             string description = value as string;
-            int text = 0;
+            int textLength = 0;
             int image = 0;
 
             if (!string.IsNullOrWhiteSpace(description))
             {
                 // This counts every character, including HTML markup, not only the visible text.
-                text = description.Length;
+                textLength = description.Length;
 
                 Regex imgRegex = new Regex(StaticConfiguration.HtmlImgSrc);
                 // Each match of the configured img-src pattern counts as one image. Null, empty or
@@ -39,7 +39,7 @@ namespace JSON.GTA.TikTok.Converter
                     }
                 }
             }
-            return string.Format("限制10000字符，当前{0} 字符，限制30 张图片，当前{1}张", text, image);
+            return string.Format("限制10000字符，当前{0} 字符，限制30 张图片，当前{1}张", textLength, image);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter,

@@ -31,28 +31,28 @@ namespace JSON.GTA.TikTok.Converter
                 // of USD with prices 5 and 12.5 gives "USD$ 5.00 - 12.50".
                 if (data.MaxPrice != data.MinPrice)
                 {
-                    StringBuilder value1 = new StringBuilder();
+                    StringBuilder priceText = new StringBuilder();
                     // The text always starts with the shop's currency code followed directly by
                     // its symbol. An unmapped code gets no symbol, so the output is just the code
                     // and a space before the price.
-                    value1.Append(AppContext.CurrentShop.Currency);
-                    value1.Append(this.Symbol(AppContext.CurrentShop.Currency));
-                    value1.Append(" ");
-                    value1.Append(data.MinPrice.ToString("0.00"));
-                    value1.Append(" - ");
-                    value1.Append(data.MaxPrice.ToString("0.00"));
-                    return value1.ToString();
+                    priceText.Append(AppContext.CurrentShop.Currency);
+                    priceText.Append(this.Symbol(AppContext.CurrentShop.Currency));
+                    priceText.Append(" ");
+                    priceText.Append(data.MinPrice.ToString("0.00"));
+                    priceText.Append(" - ");
+                    priceText.Append(data.MaxPrice.ToString("0.00"));
+                    return priceText.ToString();
                 }
                 else
                 {
-                    StringBuilder value1 = new StringBuilder();
-                    value1.Append(AppContext.CurrentShop.Currency);
-                    value1.Append(this.Symbol(AppContext.CurrentShop.Currency));
-                    value1.Append(" ");
+                    StringBuilder priceText = new StringBuilder();
+                    priceText.Append(AppContext.CurrentShop.Currency);
+                    priceText.Append(this.Symbol(AppContext.CurrentShop.Currency));
+                    priceText.Append(" ");
                     // When both prices are equal, only one price is printed, so MaxPrice and
                     // MinPrice give the same text here.
-                    value1.Append(data.MaxPrice.ToString("0.00"));
-                    return value1.ToString();
+                    priceText.Append(data.MaxPrice.ToString("0.00"));
+                    return priceText.ToString();
                 }
             }
             return null;

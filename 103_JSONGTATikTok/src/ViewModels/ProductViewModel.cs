@@ -505,17 +505,17 @@ namespace JSON.GTA.TikTok.ViewModels
 
         #region 新增检索产品
 
-        private void QueryCallback(ThreadProxyCallbackResult obj)
+        private void QueryCallback(ThreadProxyCallbackResult result)
         {
             try
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 }
                 else
                 {
-                    var AppModules = new List<ModuleInfo>(obj.Result as ModuleInfo[]);
+                    var AppModules = new List<ModuleInfo>(result.Result as ModuleInfo[]);
 
                     ModuleInfo current = AppModules.FirstOrDefault(x => x.Title == "高级翻译");
 

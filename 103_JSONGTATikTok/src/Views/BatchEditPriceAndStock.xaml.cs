@@ -420,17 +420,17 @@ namespace JSON.GTA.TikTok.Views
                 // If a field is empty or cannot be parsed, that field is left unchanged on every
                 // SKU. Only the field that parses is written, so a price alone can be set without
                 // touching stock.
-                bool flag = decimal.TryParse(Price, out price);
+                bool hasPrice = decimal.TryParse(Price, out price);
                 int stock;
-                bool flag2 = int.TryParse(Stock, out stock);
+                bool hasStock = int.TryParse(Stock, out stock);
                 foreach (var sku in this.Product.SkuInfo)
                 {
-                    if (flag)
+                    if (hasPrice)
                     {
                         sku.OriginalPrice = price;
                     }
                     var stockEntry = sku.StockInfo?.FirstOrDefault();
-                    if (flag2 && stockEntry != null)
+                    if (hasStock && stockEntry != null)
                     {
                         // Stock is written to the first StockInfo entry of each SKU only; a SKU
                         // without one is left as it is.
@@ -457,15 +457,15 @@ namespace JSON.GTA.TikTok.Views
                     // Here the price is parsed as double, not decimal as in the other modes. It
                     // passes through CalcHelper.Calc with the extra argument 2, and the result is
                     // converted back to decimal.
-                    bool flag = double.TryParse(this.Price, out price);
+                    bool hasPrice = double.TryParse(this.Price, out price);
                     int stock;
-                    bool flag2 = int.TryParse(this.Stock, out stock);
+                    bool hasStock = int.TryParse(this.Stock, out stock);
                     // When the user declines, no SKU is modified.
                     if (MessageBoxHelper.Confirm($"确定按勾选属性修改<B>{list.Count}</B>项的价格和库存？"))
                     {
                         foreach (var sku in list)
                         {
-                            if (flag)
+                            if (hasPrice)
                             {
                                 // The current price is combined with the typed value using the
                                 // chosen mode. For example, with mode Add and input 5, a price of
@@ -473,7 +473,7 @@ namespace JSON.GTA.TikTok.Views
                                 sku.OriginalPrice = CalcHelper.Calc(sku.OriginalPrice.ToDouble(0), this.SelectPriceCalcMode, price, 2).ToDecimal(0);
                             }
                             var stockEntry = sku.StockInfo?.FirstOrDefault();
-                            if (flag2 && stockEntry != null)
+                            if (hasStock && stockEntry != null)
                             {
                                 stockEntry.AvailableStock = CalcHelper.Calc(stockEntry.AvailableStock, this.SelectStockCalcMode, stock);
                             }
@@ -522,19 +522,19 @@ namespace JSON.GTA.TikTok.Views
                 foreach (var item in this.SelectAttrInfo.Children)
                 {
                     decimal price;
-                    bool flag = decimal.TryParse(item.Price, out price);
+                    bool hasPrice = decimal.TryParse(item.Price, out price);
                     int stock;
-                    bool flag2 = int.TryParse(item.Stock, out stock);
+                    bool hasStock = int.TryParse(item.Stock, out stock);
                     // Selects the SKUs that carry this value of the chosen attribute. For example,
                     // with Color chosen and row Red, every Red SKU gets Red's price and stock.
                     foreach (var sku in this.Product.SkuInfo.Where(s=>s.SalesAttributes.Contains(k => k.Name == this.SelectAttrInfo.Attr.Name && k.Id == this.SelectAttrInfo.Attr.Id && k.ValueName == item.SkuProperty.ValueName && k.Id == item.SkuProperty.Id)))
                     {
-                        if (flag)
+                        if (hasPrice)
                         {
                             sku.OriginalPrice = price;
                         }
                         var stockEntry = sku.StockInfo?.FirstOrDefault();
-                        if (flag2 && stockEntry != null)
+                        if (hasStock && stockEntry != null)
                         {
                             stockEntry.AvailableStock = stock;
                         }

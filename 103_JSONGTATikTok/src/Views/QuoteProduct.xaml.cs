@@ -78,17 +78,17 @@ namespace JSON.GTA.TikTok.Views
         /// <summary>
         /// The waiting overlay is cleared first, so it is hidden on the error path too.
         /// </summary>
-        private void GetSelectedItemsForDatailCallbcak(ThreadProxyCallbackResult obj)
+        private void GetSelectedItemsForDatailCallbcak(ThreadProxyCallbackResult result)
         {
             waiting.IsShow = false;
             waiting.Message = "";
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // Only the first selected product is kept; any further selection is dropped.
-            SelectedItems = (obj.Result as ICrossPlatform[]).FirstOrDefault();
+            SelectedItems = (result.Result as ICrossPlatform[]).FirstOrDefault();
             if (SelectedItems != null)
             {
                 // A true DialogResult closes the dialog, and the caller then reads SelectedItems.

@@ -227,18 +227,18 @@ namespace JSON.GTA.TikTok.Views
             /// The wait state is cleared first, so an error does not leave the window stuck in
             /// waiting mode. On error, the previous Categories are kept.
             /// </summary>
-            private void LoadDatasCallback(ThreadProxyCallbackResult obj)
+            private void LoadDatasCallback(ThreadProxyCallbackResult result)
             {
                 this.IsWaiting = false;
                 this.WaitMessage = string.Empty;
 
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
 
-                this.Categories = obj.Result as TikTokCategoryInfo[];
+                this.Categories = result.Result as TikTokCategoryInfo[];
 
 
                 // Reapplies the stored selection after the list is replaced. A preselected
