@@ -136,12 +136,12 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             }
             public override void DeserializeObject(string Data)
             {
-                var obj = JObject.Parse(Data);
+                var json = JObject.Parse(Data);
                 // Value<long> reads a missing key as 0, which then fails validation instead of
                 // throwing here.
-                this.CategoryId = obj.Value<long>("CategoryId");
-                this.MsrEuName = obj.Value<string>("MsrEuName");
-                this.MsrEuId = obj.Value<string>("MsrEuId");
+                this.CategoryId = json.Value<long>("CategoryId");
+                this.MsrEuName = json.Value<string>("MsrEuName");
+                this.MsrEuId = json.Value<string>("MsrEuId");
             }
         }
     }

@@ -167,22 +167,22 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 this.AttributeList = null;
             }
         }
-        private void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        private void EndLoadAttribute(ThreadProxyCallbackResult result)
         {
             // The category id goes out with the request as its tag. A reply for a category that
             // has since changed is ignored, so a slow old load cannot overwrite the newer list.
-            var sID = (long)obj.Tag;
+            var sID = (long)result.Tag;
             if (sID == this.SelectedCategoryId)
             {
                 this.IsLoadAttributeList = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
                     this.AttributeList = null;
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    if (obj.Result is AliProductAttribute2[] attrlist)
+                    if (result.Result is AliProductAttribute2[] attrlist)
                         this.AttributeList = new ReadOnlyCollection<AliProductAttribute2>(attrlist.Where(attr => !(attr is AliProductAttribute2ForSku)).ToArray());
                     else
                         this.AttributeList = null;
@@ -350,7 +350,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             {
                 ps.AddRange(item.Read());
             }
-            var obj = new
+            var state = new
             {
                 SelectedCategoryId,
                 AliProductPropertylist = new System.Collections.ArrayList(),
@@ -358,7 +358,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             };
             foreach (var item in ps)
             {
-                obj.AliProductPropertylist.Add(new
+                state.AliProductPropertylist.Add(new
                 {
                     attrId = item.AttrId,
                     attrValueId = item.AttrValueId,
@@ -368,7 +368,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                     attrValueUnit = item.AttrValueUnit
                 });
             }
-            return base.SerializeObject(obj);
+            return base.SerializeObject(state);
         }
 
         public override void DeserializeObject(string Data)
@@ -376,15 +376,15 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             // Refresh is turned off first, so setting the category does not start a background
             // load that would race with the synchronous load below.
             this.IsRefresh = false;
-            var obj = Newtonsoft.Json.Linq.JObject.Parse(Data);
-            SelectedCategoryId = obj.Value<long>("SelectedCategoryId");
-            var SelectedAttributeId = obj.Value<long>("SelectedAttributeId");
+            var json = Newtonsoft.Json.Linq.JObject.Parse(Data);
+            SelectedCategoryId = json.Value<long>("SelectedCategoryId");
+            var SelectedAttributeId = json.Value<long>("SelectedAttributeId");
             // This load is synchronous, because the attributes must exist before the saved values
             // can be bound to them.
             var attrList = ProductCategoryBLL.CreateInstance(CurrentShop).GetProductAttributes(SelectedCategoryId.Value, false, true);
             this.AttributeList = new ReadOnlyCollection<AliProductAttribute2>(attrList.Where(attr => !(attr is AliProductAttribute2ForSku)).ToArray());
 
-            var ps = obj.Value<Newtonsoft.Json.Linq.JArray>("AliProductPropertylist");
+            var ps = json.Value<Newtonsoft.Json.Linq.JArray>("AliProductPropertylist");
             var lstProperties = new List<AliProductProperty>();
             foreach (var item in ps)
             {

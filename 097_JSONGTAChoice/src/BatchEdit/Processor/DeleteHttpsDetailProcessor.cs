@@ -99,11 +99,11 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                         // \1 requires the closing quote to be the same as the opening one.
                         var reg = new Regex("<img.*?src=(['\"])(.*?)\\1.*?>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                         var arr = reg.Matches(productDetailNewForHtml.Contents);
-                        foreach (Match item2 in arr)
+                        foreach (Match match in arr)
                         {
                             // Each match is replaced by its exact text, so identical img tags are
                             // all removed on the first pass and later passes find nothing.
-                            productDetailNewForHtml.Contents = productDetailNewForHtml.Contents.Replace(item2.Value, "");
+                            productDetailNewForHtml.Contents = productDetailNewForHtml.Contents.Replace(match.Value, "");
                         }
                         productDetailNews.Add(productDetailNewForHtml);
                     }

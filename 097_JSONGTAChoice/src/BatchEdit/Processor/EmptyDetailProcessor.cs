@@ -108,8 +108,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
         public override string SerializeObject()
         {
-            var obj = new { DetailType = DetailType };
-            return base.SerializeObject(obj);
+            var state = new { DetailType = DetailType };
+            return base.SerializeObject(state);
         }
 
         public override void DeserializeObject(string Data)

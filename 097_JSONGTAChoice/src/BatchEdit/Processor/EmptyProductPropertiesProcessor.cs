@@ -143,24 +143,24 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             }
         }
 
-        private void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        private void EndLoadAttribute(ThreadProxyCallbackResult result)
         {
             // If the category changed while this load was running, the result is for an old
             // category and is dropped; the busy flag stays as the newer load set it.
-            var id = (long)obj.Tag;
+            var id = (long)result.Tag;
             if (id == this.SelectedCategoryId)
             {
                 IsLoadAttributeList = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
                     AttributeList = null;
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
-                else if (obj.Result is AliProductAttribute2[])
+                else if (result.Result is AliProductAttribute2[])
                 {
                     // SKU attributes are filtered out, so only plain product attributes can be
                     // chosen for removal.
-                    AttributeList = new ReadOnlyCollection<AliProductAttribute2>((obj.Result as AliProductAttribute2[]).Where(attr => !(attr is AliProductAttribute2ForSku))
+                    AttributeList = new ReadOnlyCollection<AliProductAttribute2>((result.Result as AliProductAttribute2[]).Where(attr => !(attr is AliProductAttribute2ForSku))
                         .ToArray());
                 }
                 else

@@ -42,11 +42,11 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 }
                 else
                 {
-                    ProductDetailNewForImge temp = new ProductDetailNewForImge();
+                    ProductDetailNewForImge imageDetail = new ProductDetailNewForImge();
                     List<MobileDetailForImageItem> images = new List<MobileDetailForImageItem>();
                     images.Add(new MobileDetailForImageItem() { ImgUrl = argument });
-                    temp.Images = images.ToArray();
-                    List<ProductDetailNew> result = new List<ProductDetailNew>() { temp };
+                    imageDetail.Images = images.ToArray();
+                    List<ProductDetailNew> result = new List<ProductDetailNew>() { imageDetail };
                     result.AddRange(value);
                     value = result;
                 }
@@ -56,11 +56,11 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 // An empty or null description becomes a single image block holding only the new
                 // image.
                 value = new List<ProductDetailNew>();
-                ProductDetailNewForImge temp = new ProductDetailNewForImge();
+                ProductDetailNewForImge imageDetail = new ProductDetailNewForImge();
                 List<MobileDetailForImageItem> images = new List<MobileDetailForImageItem>();
                 images.Add(new MobileDetailForImageItem() { ImgUrl = argument });
-                temp.Images = images.ToArray();
-                value.Add(temp);
+                imageDetail.Images = images.ToArray();
+                value.Add(imageDetail);
             }
             return value;
         }

@@ -110,12 +110,12 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
         public override void DeserializeObject(string Data)
         {
-            JObject obj;
-            obj = JObject.Parse(Data);
-            IsMobileDetail = obj.Value<bool>("IsMobileDetail");
-            IsWebDetail = obj.Value<bool>("IsWebDetail");
+            JObject json;
+            json = JObject.Parse(Data);
+            IsMobileDetail = json.Value<bool>("IsMobileDetail");
+            IsWebDetail = json.Value<bool>("IsWebDetail");
             // Because of that nesting, it is read as a string first and then parsed a second time.
-            var imageUrl = obj.Value<string>("imageUrl");
+            var imageUrl = json.Value<string>("imageUrl");
             this.imageUrl = JsonConvert.DeserializeObject<ImageHttpsInDetail>(imageUrl);
         }
 

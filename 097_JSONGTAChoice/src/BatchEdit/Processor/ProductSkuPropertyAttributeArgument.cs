@@ -90,22 +90,22 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             }
         }
 
-        private void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        private void EndLoadAttribute(ThreadProxyCallbackResult result)
         {
-            long categoryId = (long)obj.Tag;
+            long categoryId = (long)result.Tag;
             // A late result for a category that is no longer selected is dropped, so a slow
             // earlier load never overwrites a newer one.
             if (categoryId == this.SelectedCategoryId)
             {
                 this.IsLoadAttributeList = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
                     this.AttributeList = null;
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    AliProductAttribute2[] list = obj.Result as AliProductAttribute2[];
+                    AliProductAttribute2[] list = result.Result as AliProductAttribute2[];
                     if (list != null)
                     {
                         // Only SKU-capable attributes are kept, ordered by Spec; the same filter
@@ -299,7 +299,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 AliProductPropertylist.AddRange(item.Read());
             }
 
-            var obj = new
+            var state = new
             {
                 SelectedCategoryId = this.SelectedCategoryId,
                 AliProductPropertylist = new System.Collections.ArrayList(),
@@ -307,7 +307,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             };
             foreach (var pro in AliProductPropertylist)
             {
-                obj.AliProductPropertylist.Add(new
+                state.AliProductPropertylist.Add(new
                 {
                     attrId = pro.AttrId,
                     attrValueId = pro.AttrValueId,
@@ -316,7 +316,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                     attrValueUnit = pro.AttrValueUnit
                 });
             }
-            return base.SerializeObject(obj);
+            return base.SerializeObject(state);
 
         }
 

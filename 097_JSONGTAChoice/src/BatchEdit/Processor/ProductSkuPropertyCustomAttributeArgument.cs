@@ -85,21 +85,21 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 this.AttributeList = null;
             }
         }
-        void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        void EndLoadAttribute(ThreadProxyCallbackResult result)
         {
             // Loads run in the background and can finish out of order; a result for a category no
             // longer selected is dropped, leaving the loading flag to the newer request.
-            var categoryId = (long)obj.Tag;
+            var categoryId = (long)result.Tag;
             if (categoryId == this.SelectedCategoryId)
             {
                 this.IsLoadAttributeList = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
                     this.AttributeList = null;
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                var attributes = obj.Result as AliProductAttribute2[];
+                var attributes = result.Result as AliProductAttribute2[];
                 var temps = new List<AliProductAttribute2ForSku>();
                 if (attributes != null)
                 {
@@ -404,11 +404,11 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             IsDeserializeObject = true;
             try
             {
-            var obj = JObject.Parse(Data);
-            this.SelectedCategoryId = obj.Value<long>("SelectedCategoryId");
-            var SelectedAttributeId = obj.Value<long>("SelectedAttributeId");
-            var SelectedSkuAttributeId = obj.Value<long>("SelectedSkuAttributeId");
-            this.SkuCustomVal = obj.Value<string>("SkuCustomVal");
+            var json = JObject.Parse(Data);
+            this.SelectedCategoryId = json.Value<long>("SelectedCategoryId");
+            var SelectedAttributeId = json.Value<long>("SelectedAttributeId");
+            var SelectedSkuAttributeId = json.Value<long>("SelectedSkuAttributeId");
+            this.SkuCustomVal = json.Value<string>("SkuCustomVal");
             // This call blocks until the attributes arrive, since the saved ids must be matched
             // against them before returning.
             var attributes = ProductCategoryBLL.CreateInstance(CurrentShop).GetProductAttributes(this.SelectedCategoryId.Value, false, true);
@@ -429,7 +429,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 select att;
                 this.AttributeList = new ReadOnlyCollection<AliProductAttribute2>(skuAtts.ToArray());
                 // 获取属性序列列表。 
-                var AliProductPropertylist = obj.Value<JArray>("AliProductPropertylist");
+                var AliProductPropertylist = json.Value<JArray>("AliProductPropertylist");
                 var AliProductPropertylist2 = new List<AliProductProperty>();
                 foreach (var item in AliProductPropertylist)
                 {

@@ -85,15 +85,15 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         /// <summary>
         /// 结束加载属性名。
         /// </summary>
-        private void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        private void EndLoadAttribute(ThreadProxyCallbackResult result)
         {
             // The category id travels as the callback tag so that a reply for a category that has
             // since been replaced is dropped; only the newest request updates the list.
-            long categoryId = (long)obj.Tag;
+            long categoryId = (long)result.Tag;
             if (categoryId == this.SelectedCategoryId) {
                 this.IsLoadAttributeList = false;
-                if (!obj.HasError) {
-                    AliProductAttribute2[] attributes = obj.Result as AliProductAttribute2[];
+                if (!result.HasError) {
+                    AliProductAttribute2[] attributes = result.Result as AliProductAttribute2[];
                     List<AliProductAttribute2ForSku> attrList = new List<AliProductAttribute2ForSku>();
 
                     if (attributes != null) {
@@ -114,7 +114,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                     this.AttributeList = null;
                     // On failure the list is cleared before the message is shown, so no stale
                     // attributes stay selectable.
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
             }
         }
@@ -284,8 +284,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             // Every attribute's current property values are stored alongside the selections so
             // that DeserializeObject can bind them again.
             var attrList = new List<AliProductProperty>();
-            foreach (AliProductAttribute2 temp in this.AttributeList) {
-                attrList.AddRange(temp.Read());
+            foreach (AliProductAttribute2 attribute in this.AttributeList) {
+                attrList.AddRange(attribute.Read());
             }
 
             var query = new {

@@ -162,18 +162,18 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             // Fetches the category's qualifications off the UI thread and shows
                             // the wait state until the callback runs.
                             ThreadProxy.Execute(ProductCategoryBLL.CreateInstance(AppContext.CurrentShop).CategoryQualificationsList, CategoryID,
-                                                obj =>
+                                                result =>
                                                     {
                                                         IsWaiting = false;
                                                         WaitMessage = "";
-                                                        if (obj.HasError)
+                                                        if (result.HasError)
                                                         {
                                                             // On an error, the earlier Qualifications are kept
                                                             // and only the message is shown.
-                                                            UserInterfaceFactory.Message.ShowMessage(obj.Error.Message);
+                                                            UserInterfaceFactory.Message.ShowMessage(result.Error.Message);
                                                             return;
                                                         }
-                                                        Qualifications = obj.Result as CategoryQualification[];
+                                                        Qualifications = result.Result as CategoryQualification[];
                                                     }, null);
                         }
                     }

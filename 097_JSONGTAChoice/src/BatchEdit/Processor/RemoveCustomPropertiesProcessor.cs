@@ -55,9 +55,9 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 {
                     // The input is read-only, so a copy is edited and returned as a new
                     // collection.
-                    var temp=new System.Collections.Generic.List<AliProductCustomProperty>(value);
-                    temp.Remove(item);
-                    return new ReadOnlyCollection<AliProductCustomProperty>(temp);
+                    var remaining=new System.Collections.Generic.List<AliProductCustomProperty>(value);
+                    remaining.Remove(item);
+                    return new ReadOnlyCollection<AliProductCustomProperty>(remaining);
                 }
             }
             // With no match or no properties, the original collection is returned unchanged.
@@ -149,10 +149,10 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
             public override void DeserializeObject(string Data)
             {
-                JObject obj;
-                obj = JObject.Parse(Data);
-                IsAll = obj.Value<bool>("IsAll");
-                AttrName=obj.Value<string>("AttrName");
+                JObject json;
+                json = JObject.Parse(Data);
+                IsAll = json.Value<bool>("IsAll");
+                AttrName=json.Value<string>("AttrName");
             }
         }
 

@@ -177,18 +177,18 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         /// </summary>
         private static void RemoeNode(HtmlNode node)
         {
-            HtmlNode tmp = node;
-            HtmlNode p = tmp.ParentNode;
-            while (p != null && p.InnerHtml.Trim() == tmp.OuterHtml)
+            HtmlNode outermost = node;
+            HtmlNode p = outermost.ParentNode;
+            while (p != null && p.InnerHtml.Trim() == outermost.OuterHtml)
             {
-                tmp = p;
-                p = tmp.ParentNode;
+                outermost = p;
+                p = outermost.ParentNode;
             }
-            tmp.Remove();
+            outermost.Remove();
             // Also clears the detached node's content.
-            if (!string.IsNullOrWhiteSpace(tmp.InnerHtml))
+            if (!string.IsNullOrWhiteSpace(outermost.InnerHtml))
             {
-                tmp.InnerHtml = "";
+                outermost.InnerHtml = "";
             }
         }
 

@@ -194,13 +194,13 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         /// <param name="Data">字符串。</param>
         public override void DeserializeObject(string Data)
         {
-            var obj = JObject.Parse(Data);
-            this.FindText = obj.Value<string>(FindTextColumnName);
-            this.ReplaceText = obj.Value<string>("ReplaceText");
+            var json = JObject.Parse(Data);
+            this.FindText = json.Value<string>(FindTextColumnName);
+            this.ReplaceText = json.Value<string>("ReplaceText");
             // A missing key reads as false, so older saved data without these flags turns
             // case-insensitive matching off.
-            this.IgnoreCase = obj.Value<bool>("IgnoreCase");
-            this.FullWord = obj.Value<bool>("FullWord");
+            this.IgnoreCase = json.Value<bool>("IgnoreCase");
+            this.FullWord = json.Value<bool>("FullWord");
         }
     }
 }

@@ -110,14 +110,14 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             // values.
                             foreach (var attrValue in attr.Values) {
                                 if (selectAttrList.Contains(attrValue.Id)) {
-                                    AliProductSkuProperty temp = new AliProductSkuProperty(attr, attrValue);
+                                    AliProductSkuProperty skuProperty = new AliProductSkuProperty(attr, attrValue);
                                     //- 若存在，则赋予原来的数据
                                     var oldSkuPropertyValue = skuPropertyList == null ? null : skuPropertyList.FirstOrDefault(prop => prop.AttrId == attr.Id && prop.AttrValueId == attrValue.Id);
                                     if (oldSkuPropertyValue != null) {
-                                        temp.CustomAttrValue = oldSkuPropertyValue.CustomAttrValue;
-                                        temp.CustomImage = oldSkuPropertyValue.CustomImage;
+                                        skuProperty.CustomAttrValue = oldSkuPropertyValue.CustomAttrValue;
+                                        skuProperty.CustomImage = oldSkuPropertyValue.CustomImage;
                                     }
-                                    curResult.Add(temp);
+                                    curResult.Add(skuProperty);
                                 }
                             }
 
