@@ -461,9 +461,9 @@ namespace JSON.GTA.Choice.BatchEdit
             // Assigning Filter again makes the view refresh with the new text.
             _viewModel.ModelsGroupList.Filter = Filter;
         }
-        bool Filter(object obj)
+        bool Filter(object item)
         {
-            var model = (IModel)obj;
+            var model = (IModel)item;
             if (String.IsNullOrWhiteSpace(search))
                 return true;
             else
@@ -607,33 +607,33 @@ namespace JSON.GTA.Choice.BatchEdit
         /// <param name="e"></param>
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            var text = (TextBox)sender;
+            var nameBox = (TextBox)sender;
             // A blank name is ignored and the editor stays open.
-            if (!string.IsNullOrWhiteSpace(text.Text))
+            if (!string.IsNullOrWhiteSpace(nameBox.Text))
             {
-                string text1 = text.Text;
-                var BatchEdit = text.Tag as BatchEditTemplateInfo;
+                string newName = nameBox.Text;
+                var BatchEdit = nameBox.Tag as BatchEditTemplateInfo;
                 BatchEdit.IsEdit = false;
-                if (BatchEdit.Name != text1)
+                if (BatchEdit.Name != newName)
                 {
                     ThreadProxy.Execute(() =>
                     {
                         // The name check and the rename run through ThreadProxy. A duplicate
                         // within ShopType.Choice reloads the list so the old name shows again.
-                        if (ApiClient.GetBatchEditTempClient().ExistNameByShopType(text1, ShopType.Choice))
+                        if (ApiClient.GetBatchEditTempClient().ExistNameByShopType(newName, ShopType.Choice))
                         {
                             _viewModel.QueryTemplate();
                             MessageBoxHelper.ShowMessage("保存异常", "模板名重复", false);
                         }
                         else
                         {
-                            if (ApiClient.GetBatchEditTempClient().UpdateName(BatchEdit.Id, text1))
+                            if (ApiClient.GetBatchEditTempClient().UpdateName(BatchEdit.Id, newName))
                             {
                                 // Shown templates are kept as a list of names, so the new name is
                                 // added to that list before reloading.
-                                var text2 = _viewModel.BatchEditTemplateDataShow.Select(m => m.Name).ToList();
-                                text2.Add(text1);
-                                _viewModel.SaveSelectedTemplate(text2);
+                                var shownNames = _viewModel.BatchEditTemplateDataShow.Select(m => m.Name).ToList();
+                                shownNames.Add(newName);
+                                _viewModel.SaveSelectedTemplate(shownNames);
                                 _viewModel.QueryTemplate();
                             }
                         }

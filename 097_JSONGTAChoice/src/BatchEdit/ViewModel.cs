@@ -231,30 +231,30 @@ namespace JSON.GTA.Choice.BatchEdit
                 foreach (IModel item in models.Where(m => commonDatas.Contains(p => p == m.Title)).ToArray())
                 {
                     Type type = item.GetType();
-                    System.Reflection.ConstructorInfo[] temp = type.GetConstructors();
-                    object[] temps = null;
+                    System.Reflection.ConstructorInfo[] constructors = type.GetConstructors();
+                    object[] constructorArgs = null;
                     // Only the first constructor is used. Only OnlineShop and
                     // ChoiceProductSimply[] parameters get values, and every other parameter is
                     // passed as null.
-                    if (temp.IsEmptyAndGreaterThanZero())
+                    if (constructors.IsEmptyAndGreaterThanZero())
                     {
-                        System.Reflection.ParameterInfo[] parameterInfos = temp[0].GetParameters();
-                        temps = new object[parameterInfos.Length];
+                        System.Reflection.ParameterInfo[] parameterInfos = constructors[0].GetParameters();
+                        constructorArgs = new object[parameterInfos.Length];
                         for (int i = 0; i < parameterInfos.Length; i++)
                         {
                             if (parameterInfos[i].ParameterType == typeof(GTA.Entity.OnlineShop))
                             {
-                                temps[i] = CurrentShop;
+                                constructorArgs[i] = CurrentShop;
                             }
                             else if (parameterInfos[i].ParameterType == typeof(ChoiceProductSimply[]))
                             {
-                                temps[i] = Products;
+                                constructorArgs[i] = Products;
                             }
                         }
                     }
                     // The new instance is created from JSON.GTA.Choice.dll in the executable
                     // folder, so model types must live in that assembly.
-                    IModel model = AssemblyUtility.CreateInstance<IModel>(GetFullPath("JSON.GTA.Choice.dll"), type.FullName, temps);
+                    IModel model = AssemblyUtility.CreateInstance<IModel>(GetFullPath("JSON.GTA.Choice.dll"), type.FullName, constructorArgs);
                     model.Category = "常用功能";
                     model.IsCommon = true;
                     item.IsCommon = true;
@@ -505,13 +505,13 @@ namespace JSON.GTA.Choice.BatchEdit
             // detail types, ahead of each DetailType name.
             get
             {
-                Dictionary<string, string> temp = new Dictionary<string, string>();
-                temp.Add("全部", "-1");
+                Dictionary<string, string> detailTypes = new Dictionary<string, string>();
+                detailTypes.Add("全部", "-1");
                 foreach (var item in Enum.GetValues(typeof(DetailType)).OfType<DetailType>().ToList())
                 {
-                    temp.Add(item.GetDisplayName(), item.ToString());
+                    detailTypes.Add(item.GetDisplayName(), item.ToString());
                 }
-                return temp;
+                return detailTypes;
             }
         }
 
@@ -687,16 +687,16 @@ namespace JSON.GTA.Choice.BatchEdit
         {
             if (dragData != targetData)
             {
-                List<int> temp = new List<int>(this.Indexs);
-                var targetIndex = temp.IndexOf(targetData);
+                List<int> indexes = new List<int>(this.Indexs);
+                var targetIndex = indexes.IndexOf(targetData);
                 if (targetIndex >= 0)
                 {
-                    if (temp.Remove(dragData))
+                    if (indexes.Remove(dragData))
                     {
-                        temp.Insert(targetIndex, dragData);
+                        indexes.Insert(targetIndex, dragData);
                     }
                 }
-                this.Indexs = temp.ToArray();
+                this.Indexs = indexes.ToArray();
             }
         }
         public void IndexsLoad()
@@ -941,9 +941,9 @@ namespace JSON.GTA.Choice.BatchEdit
             // Rebuilds the action list from a stored template. Each element is resolved by full
             // type name to the matching ModelDatas instance. An element that fails to resolve or
             // build is skipped.
-            var array = JArray.Parse(temp.Context);
+            var templateItems = JArray.Parse(temp.Context);
             List<ActionItem> datas = new List<ActionItem>();
-            foreach (JObject item in array)
+            foreach (JObject item in templateItems)
             {
                 try
                 {
@@ -1054,16 +1054,16 @@ namespace JSON.GTA.Choice.BatchEdit
                 if (ActionItems.IsEmptyAndGreaterThanZero())
                 {
                     tempName = "";
-                    AddBatchEditTemp temp = new AddBatchEditTemp(ShopType.Choice);
-                    if (temp.ShowDialog() == true)
+                    AddBatchEditTemp addDialog = new AddBatchEditTemp(ShopType.Choice);
+                    if (addDialog.ShowDialog() == true)
                     {
-                        tempName = temp.TempName;//模板名称
+                        tempName = addDialog.TempName;//模板名称
 
                         #region 数据判断转化
-                        System.Collections.ArrayList array = new System.Collections.ArrayList();
+                        System.Collections.ArrayList templateItems = new System.Collections.ArrayList();
                         foreach (ActionItem item in ActionItems)
                         {
-                            array.Add(new
+                            templateItems.Add(new
                             {
                                 Name = item.Model.GetType().FullName,
                                 SelectedProcessorIndex = item.SelectedProcessorIndex,
@@ -1085,7 +1085,7 @@ namespace JSON.GTA.Choice.BatchEdit
                             var save = ApiClient.GetBatchEditTempClient().Save(new BatchEditTemplateInfo()
                             {
                                 Name = tempName,
-                                Context = JsonConvert.SerializeObject(array),
+                                Context = JsonConvert.SerializeObject(templateItems),
                                 ShopType = ShopType.Choice
                             });
                             if (save)

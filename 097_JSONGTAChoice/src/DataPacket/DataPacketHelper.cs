@@ -326,7 +326,7 @@ namespace JSON.GTA.Choice.DataPacket
                     productSkuPrice = product.SkuPriceList;
                 }
             }
-            string temp = "\"{0}\":\"{1}\",";
+            string pairFormat = "\"{0}\":\"{1}\",";
             bool isFirst = true;
 
             Dictionary<string, string> pairs = new Dictionary<string, string>();
@@ -343,7 +343,7 @@ namespace JSON.GTA.Choice.DataPacket
                         sb.Append(",\r\n");
                     }
                     sb.Append("{");
-                    sb.Append(String.Format(temp, "供货价", item.SupplyPrice));
+                    sb.Append(String.Format(pairFormat, "供货价", item.SupplyPrice));
                     if (item.SkuPropertyList.Count > 0)
                     {
                         sb.Append("\"属性\":{");
@@ -355,11 +355,11 @@ namespace JSON.GTA.Choice.DataPacket
                             {
                                 if (!string.IsNullOrWhiteSpace(prtyValue.CustomAttrValue))
                                 {
-                                    sb.Append(String.Format(temp, prtyValue.AttrId, prtyValue.AttrValueId.ToString() + "#" + prtyValue.CustomAttrValue));
+                                    sb.Append(String.Format(pairFormat, prtyValue.AttrId, prtyValue.AttrValueId.ToString() + "#" + prtyValue.CustomAttrValue));
                                 }
                                 else
                                 {
-                                    sb.Append(String.Format(temp, prtyValue.AttrId, prtyValue.AttrValueId));
+                                    sb.Append(String.Format(pairFormat, prtyValue.AttrId, prtyValue.AttrValueId));
                                 }
                                 if (prtyValue.CustomImage != null)
                                 {
@@ -389,11 +389,11 @@ namespace JSON.GTA.Choice.DataPacket
                                         }
                                         if (!String.IsNullOrWhiteSpace(fileName))
                                         {
-                                            img += String.Format(temp, "大图" + prtyValue.AttrId.ToString(), fileName);
+                                            img += String.Format(pairFormat, "大图" + prtyValue.AttrId.ToString(), fileName);
                                         }
                                     }
                                     else
-                                        img += String.Format(temp, "大图" + prtyValue.AttrId.ToString(), prtyValue.CustomImage.ImageUri);
+                                        img += String.Format(pairFormat, "大图" + prtyValue.AttrId.ToString(), prtyValue.CustomImage.ImageUri);
                                 }
                                 if (prtyValue.SkuImages.IsEmptyAndGreaterThanZero())
                                 {
@@ -435,7 +435,7 @@ namespace JSON.GTA.Choice.DataPacket
                                         }
 
                                     }
-                                    imgs += String.Format(temp, "套图" + prtyValue.AttrId.ToString(), setImgs);
+                                    imgs += String.Format(pairFormat, "套图" + prtyValue.AttrId.ToString(), setImgs);
                                 }
 
                             }
@@ -445,10 +445,10 @@ namespace JSON.GTA.Choice.DataPacket
                         sb.Append(img);
                         sb.Append(imgs);
                     }
-                    sb.Append(String.Format(temp, "重量", item.PackagWeight));
-                    sb.Append(String.Format(temp, "体积长", item.PackageLength));
-                    sb.Append(String.Format(temp, "体积宽", item.PackageWidth));
-                    sb.Append(String.Format(temp, "体积高", item.PackageHeight));
+                    sb.Append(String.Format(pairFormat, "重量", item.PackagWeight));
+                    sb.Append(String.Format(pairFormat, "体积长", item.PackageLength));
+                    sb.Append(String.Format(pairFormat, "体积宽", item.PackageWidth));
+                    sb.Append(String.Format(pairFormat, "体积高", item.PackageHeight));
                     sb.Append(String.Format("\"{0}\":\"{1}\"", "商家编码", HttpUtility.JavaScriptStringEncode(item.SkuCode)));
                     sb.Append("}");
                 }
@@ -571,11 +571,11 @@ namespace JSON.GTA.Choice.DataPacket
         {
             if (!string.IsNullOrWhiteSpace(item))
             {
-                string tmp = item.Trim();
+                string trimmed = item.Trim();
                 Uri uri = null;
-                if (!Uri.TryCreate(tmp.CompletionUri(), UriKind.Absolute, out uri))
+                if (!Uri.TryCreate(trimmed.CompletionUri(), UriKind.Absolute, out uri))
                 {
-                    string path = Path.Combine(targetPath, tmp);
+                    string path = Path.Combine(targetPath, trimmed);
                     if (File.Exists(path))
                     {
                         return path;
@@ -804,18 +804,18 @@ namespace JSON.GTA.Choice.DataPacket
                     {
                         productSkuPrice.PackageLength = double.Parse(str);
                     }
-                    string str1 = GetValueByXpathForJSON(list, "体积宽");
-                    if (!string.IsNullOrEmpty(str1))
+                    string widthText = GetValueByXpathForJSON(list, "体积宽");
+                    if (!string.IsNullOrEmpty(widthText))
                     {
-                        productSkuPrice.PackageWidth = double.Parse(str1);
+                        productSkuPrice.PackageWidth = double.Parse(widthText);
                     }
-                    string str2 = GetValueByXpathForJSON(list, "体积高");
-                    if (!string.IsNullOrEmpty(str2))
+                    string heightText = GetValueByXpathForJSON(list, "体积高");
+                    if (!string.IsNullOrEmpty(heightText))
                     {
-                        productSkuPrice.PackageHeight = double.Parse(str2);
+                        productSkuPrice.PackageHeight = double.Parse(heightText);
                     }
-                    string str3 = GetValueByXpathForJSON(list, "商家编码");
-                    productSkuPrice.SkuCode = str3;
+                    string skuCode = GetValueByXpathForJSON(list, "商家编码");
+                    productSkuPrice.SkuCode = skuCode;
                     skuprice.Add(productSkuPrice);
                 }
 
@@ -932,16 +932,16 @@ namespace JSON.GTA.Choice.DataPacket
             if (!string.IsNullOrEmpty(content))
             {
                 string[] values = content.Split(new char[] { ',', ';', '，', '；' });
-                string tmp;
+                string trimmed;
                 Uri uri;
                 foreach (string item in values)
                 {
                     if (!string.IsNullOrWhiteSpace(item))
                     {
-                        tmp = item.Trim();
-                        if (!Uri.TryCreate(tmp.CompletionUri(), UriKind.Absolute, out uri))
+                        trimmed = item.Trim();
+                        if (!Uri.TryCreate(trimmed.CompletionUri(), UriKind.Absolute, out uri))
                         {
-                            string imgPath = Path.Combine(path, tmp);
+                            string imgPath = Path.Combine(path, trimmed);
                             if (File.Exists(imgPath))
                             {
                                 photos.Add(imgPath);
@@ -949,7 +949,7 @@ namespace JSON.GTA.Choice.DataPacket
                         }
                       else
                         {
-                            photos.Add(tmp);
+                            photos.Add(trimmed);
                         }
                     }
                 }

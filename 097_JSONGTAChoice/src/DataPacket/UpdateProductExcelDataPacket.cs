@@ -23,11 +23,11 @@ namespace JSON.GTA.Choice.DataPacket
             }
             try
             {
-                using (System.IO.StreamReader str2 = new System.IO.StreamReader(str))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(str))
                 {
                     // A file counts as importable when its raw content is non-empty; the content
                     // itself is not parsed here.
-                    if (!string.IsNullOrEmpty(str2.ReadToEnd()))
+                    if (!string.IsNullOrEmpty(reader.ReadToEnd()))
                     {
                         return true;
                     }
