@@ -384,15 +384,15 @@ namespace JSON.GTA.Choice.ViewModel
         /// cleared only in the completion callback, whether or not the task succeeded.
         /// </summary>
         private static bool IsPrettyPicturesImage = false;
-        private static void PrettyPicturesImage_Executed(ProductImagesViewModel obj)
+        private static void PrettyPicturesImage_Executed(ProductImagesViewModel viewModel)
         {
             if (!IsPrettyPicturesImage)
             {
                 IsPrettyPicturesImage = true;
-                Products = obj.Product;
+                Products = viewModel.Product;
                 // The images are first uploaded through ProductImageItemsConvert on a worker
                 // thread. The dialog is then shown in the callback with the returned URLs.
-                ThreadProxy.Execute(ProductImageItemsConvert, obj.Product.Images, obj.CurrentShop, delegate(ThreadProxyCallbackResult callbackMethod)
+                ThreadProxy.Execute(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, delegate(ThreadProxyCallbackResult callbackMethod)
                 {
                     IsPrettyPicturesImage = false;
                     if (callbackMethod.HasError)
@@ -408,7 +408,7 @@ namespace JSON.GTA.Choice.ViewModel
                             ImageConvert(window.Data);
                         }
                     }
-                }, obj);
+                }, viewModel);
             }
             else
             {
@@ -470,19 +470,19 @@ namespace JSON.GTA.Choice.ViewModel
                         }
                     }
                     return imagesList.ToArray();
-                }, arg.Product, arg.CurrentShop, select.Data.Id, delegate (ThreadProxyCallbackResult obj)
+                }, arg.Product, arg.CurrentShop, select.Data.Id, delegate (ThreadProxyCallbackResult result)
                 {
                     // The callback runs after the worker finishes, on success or failure. The
                     // progress bar is always hidden before any message is shown.
                     arg.ProgressMessage("");//提示添加完成
                     arg.IsShowProgressBar(false);//隐藏添加水印进度条
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                     else
                     {
-                        arg.Product.Images = obj.Result as AliProductImage[];
+                        arg.Product.Images = result.Result as AliProductImage[];
                         MessageBoxHelper.ShowMessage("添加水印成功");
                     }
                 });
@@ -491,36 +491,36 @@ namespace JSON.GTA.Choice.ViewModel
         /// <summary>
         /// 主图添加水印
         /// </summary>
-        /// <param name="obj"></param>
-        private static void SpecifiedAddWatermark_Executed(ProductImagesViewModel obj)
+        /// <param name="viewModel"></param>
+        private static void SpecifiedAddWatermark_Executed(ProductImagesViewModel viewModel)
         {
             // The default watermark setting is checked before the dialog opens, so the user is not
             // asked to pick images when no watermark can be applied.
-            JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(obj.CurrentShop);
-            if (ImageWaterMark.EnsureInstance(obj.CurrentShop).Setting == null)
+            JSON.GTA.ControlLibrary.WatermarkSetting.CheckIsSetting(viewModel.CurrentShop);
+            if (ImageWaterMark.EnsureInstance(viewModel.CurrentShop).Setting == null)
             {
                 MessageBoxHelper.ShowMessage("默认水印为空");
                 return;
             }
 
-            if (obj.Product.Images.IsEmptyAndGreaterThanZero())
+            if (viewModel.Product.Images.IsEmptyAndGreaterThanZero())
             {
-                MainFigureAddWatermark dialog = new MainFigureAddWatermark(obj.Product.Images.Select(o => o.ImageUri).ToArray());
+                MainFigureAddWatermark dialog = new MainFigureAddWatermark(viewModel.Product.Images.Select(o => o.ImageUri).ToArray());
                 if (dialog.ShowDialog() == true)
                 {
-                    obj.ProgressMessage("正在添加水印");
-                    obj.IsShowProgressBar(true);//显示添加水印进度条
-                    ThreadProxy.Execute(SpecifiedAddWatermarkExecuted, obj.CurrentShop, obj.Product, dialog.Datas, delegate (ThreadProxyCallbackResult obj1)
+                    viewModel.ProgressMessage("正在添加水印");
+                    viewModel.IsShowProgressBar(true);//显示添加水印进度条
+                    ThreadProxy.Execute(SpecifiedAddWatermarkExecuted, viewModel.CurrentShop, viewModel.Product, dialog.Datas, delegate (ThreadProxyCallbackResult result)
                     {
-                        obj.ProgressMessage("");//提示添加完成
-                        obj.IsShowProgressBar(false);//隐藏添加水印进度条
-                        if (obj1.HasError)
+                        viewModel.ProgressMessage("");//提示添加完成
+                        viewModel.IsShowProgressBar(false);//隐藏添加水印进度条
+                        if (result.HasError)
                         {
-                            MessageBoxHelper.ShowMessage(obj1.Error.Message);
+                            MessageBoxHelper.ShowMessage(result.Error.Message);
                         }
                         else
                         {
-                            obj.Product.Images = obj1.Result as AliProductImage[];
+                            viewModel.Product.Images = result.Result as AliProductImage[];
                             MessageBoxHelper.ShowMessage("添加水印成功");
                         }
                     });
@@ -559,10 +559,10 @@ namespace JSON.GTA.Choice.ViewModel
         /// <summary>
         /// 制作Gif图
         /// </summary>
-        /// <param name="obj"></param>
-        private static void CreateGifImage_Executed(ProductImagesViewModel obj)
+        /// <param name="viewModel"></param>
+        private static void CreateGifImage_Executed(ProductImagesViewModel viewModel)
         {
-            Products = obj.Product;
+            Products = viewModel.Product;
             if (Products.Images.IsEmptyAndGreaterThanZero())
             {
                 var gifimages = new CreateGifImage(Products.Images.Select(s => s.ImageUri).ToArray());
@@ -579,10 +579,10 @@ namespace JSON.GTA.Choice.ViewModel
         /// <summary>
         /// 制作水印批量编辑
         /// </summary>
-        /// <param name="obj"></param>
-        private static void BatchEditImages_Executed(ProductImagesViewModel obj)
+        /// <param name="viewModel"></param>
+        private static void BatchEditImages_Executed(ProductImagesViewModel viewModel)
         {
-            Products = obj.Product;
+            Products = viewModel.Product;
             if (Products.Images.IsEmptyAndGreaterThanZero())
             {
                 List<EditImageInfoModel> listtemp = new List<EditImageInfoModel>();
@@ -625,17 +625,17 @@ namespace JSON.GTA.Choice.ViewModel
             ThreadProxy.Execute((shop, product, first) =>
             {
                 return AddWatermarkProduct(shop, product, first);
-            }, arg.CurrentShop, arg.Product, true, delegate (ThreadProxyCallbackResult obj)
+            }, arg.CurrentShop, arg.Product, true, delegate (ThreadProxyCallbackResult result)
             {
                 arg.ProgressMessage("");//提示添加完成
                 arg.IsShowProgressBar(false);//隐藏添加水印进度条
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    arg.Product.Images = obj.Result as AliProductImage[];
+                    arg.Product.Images = result.Result as AliProductImage[];
                     MessageBoxHelper.ShowMessage("添加水印成功");
                 }
             });
@@ -652,17 +652,17 @@ namespace JSON.GTA.Choice.ViewModel
             ThreadProxy.Execute((shop, product, first) =>
             {
                 return AddWatermarkProduct(shop, product, first);
-            }, arg.CurrentShop, arg.Product, false, delegate (ThreadProxyCallbackResult obj)
+            }, arg.CurrentShop, arg.Product, false, delegate (ThreadProxyCallbackResult result)
             {
                 arg.ProgressMessage("");//提示添加完成
                 arg.IsShowProgressBar(false);//隐藏添加水印进度条
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    arg.Product.Images = obj.Result as AliProductImage[];
+                    arg.Product.Images = result.Result as AliProductImage[];
                     MessageBoxHelper.ShowMessage("添加水印成功");
                 }
             });
@@ -737,9 +737,9 @@ namespace JSON.GTA.Choice.ViewModel
             }
         }
 
-        private static void PicturesOfWhiteImage_Executed(ProductImagesViewModel obj)
+        private static void PicturesOfWhiteImage_Executed(ProductImagesViewModel viewModel)
         {
-            Products = obj.Product;
+            Products = viewModel.Product;
             if (Products.Images.IsEmptyAndGreaterThanZero())
             {
                 // The dialog calls picturesOfWhiteKu with its results, and that callback writes to
@@ -767,15 +767,15 @@ namespace JSON.GTA.Choice.ViewModel
         /// <summary>
         /// 翻译异步代理
         /// </summary>
-        /// <param name="obj"></param>
+        /// <param name="viewModel"></param>
         private static bool Isexecute = false;
-        private static void TranslationImage_Executed(ProductImagesViewModel obj)
+        private static void TranslationImage_Executed(ProductImagesViewModel viewModel)
         {
             if (!Isexecute)
             {
                 Isexecute = true;
-                Products = obj.Product;
-                ThreadProxy.Execute(ProductImageItemsConvert, obj.Product.Images, obj.CurrentShop, new Action<ThreadProxyCallbackResult>(ProductImageItemsConvertCallbackMethod), obj);
+                Products = viewModel.Product;
+                ThreadProxy.Execute(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, new Action<ThreadProxyCallbackResult>(ProductImageItemsConvertCallbackMethod), viewModel);
 
             }
             else
@@ -792,7 +792,7 @@ namespace JSON.GTA.Choice.ViewModel
         /// <returns></returns>
         private static AliProductImage[] ProductImageItemsConvert(AliProductImage[] productImage, OnlineShop CurrentShop)
         {
-            var array = new List<AliProductImage>();
+            var uploaded = new List<AliProductImage>();
             var choiceImagesBLL = new ChoiceImagesBLL(CurrentShop);
             if (productImage.IsEmptyAndGreaterThanZero())
             {
@@ -800,26 +800,26 @@ namespace JSON.GTA.Choice.ViewModel
                 {
                     // Each image is uploaded in order, so the result has the same length and order
                     // as the input. An empty input gives an empty array.
-                    array.Add(AliProductImage.Create(choiceImagesBLL.UploadTempImageForSdk(item.ImageUri, false, null)));
+                    uploaded.Add(AliProductImage.Create(choiceImagesBLL.UploadTempImageForSdk(item.ImageUri, false, null)));
                 }
             }
-            return array.ToArray();
+            return uploaded.ToArray();
         }
 
-        private static void ProductImageItemsConvertCallbackMethod(ThreadProxyCallbackResult obj)
+        private static void ProductImageItemsConvertCallbackMethod(ThreadProxyCallbackResult result)
         {
             // This is cleared before the result is checked, so a failed upload lets the user start
             // again. It is set again just before the translation step is queued, so a second
             // request cannot start in between.
             Isexecute = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                var AliProductImages = obj.Result as AliProductImage[];
-                var productImagesViewModel = obj.Tag as ProductImagesViewModel;
+                var AliProductImages = result.Result as AliProductImage[];
+                var productImagesViewModel = result.Tag as ProductImagesViewModel;
                 // An empty upload result ends the chain here and releases the Isexecute flag that
                 // was cleared above.
                 if (AliProductImages.IsEmptyAndGreaterThanZero())
@@ -828,7 +828,7 @@ namespace JSON.GTA.Choice.ViewModel
                     // ku later matches translated results against these URLs.
                     Products.Images = AliProductImages;
                     Isexecute = true;
-                    ThreadProxy.Execute(AlitranslateAllImage, productImagesViewModel.Product, productImagesViewModel.CurrentShop, new Action<ThreadProxyCallbackResult>(CallbackMethod), obj);
+                    ThreadProxy.Execute(AlitranslateAllImage, productImagesViewModel.Product, productImagesViewModel.CurrentShop, new Action<ThreadProxyCallbackResult>(CallbackMethod), result);
                 }
                 else
                 {
@@ -836,12 +836,12 @@ namespace JSON.GTA.Choice.ViewModel
                 }
             }
         }
-        private static void CallbackMethod(ThreadProxyCallbackResult obj)
+        private static void CallbackMethod(ThreadProxyCallbackResult result)
         {
             Isexecute = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
         }
 
@@ -1070,14 +1070,14 @@ namespace JSON.GTA.Choice.ViewModel
             return false;
         }
 
-        private static void RemoveAllImage_Executed(ProductImagesViewModel obj)
+        private static void RemoveAllImage_Executed(ProductImagesViewModel viewModel)
         {
             FunctionRecord.Current.Record(GtaFunctions.清除所有图片, null);
             // Slots are cleared only after the user confirms. Empty slots are left as they are.
             bool confirm = MessageBoxHelper.Confirm("确定移除所有图片？");
             if (confirm)
             {
-                foreach (ProductImageItem item in obj.Items)
+                foreach (ProductImageItem item in viewModel.Items)
                 {
                     if (!item.HasEmpty)
                     {

@@ -226,15 +226,15 @@ namespace JSON.GTA.Choice.ViewModel
             ThreadProxy.Execute(GetKeywordsTrendingsearchs, null, null);
         }
 
-        private void QualificationsCallback(ThreadProxyCallbackResult obj)
+        private void QualificationsCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                var catQualification = obj.Result as CategoryQualification[];
+                var catQualification = result.Result as CategoryQualification[];
                 if (catQualification.IsEmptyAndGreaterThanZero())
                 {
                     QualificationDatas = catQualification;
@@ -246,7 +246,7 @@ namespace JSON.GTA.Choice.ViewModel
                 // Values are merged only when the result belongs to the product still shown. A
                 // result for a product that was replaced meanwhile only refreshes
                 // QualificationDatas.
-                if (obj.Tag == Product && QualificationDatas.IsEmptyAndGreaterThanZero())
+                if (result.Tag == Product && QualificationDatas.IsEmptyAndGreaterThanZero())
                 {
                     // If the product already holds filled values, they are copied onto the freshly
                     // loaded qualification objects by Key. The product then takes over these
@@ -344,16 +344,16 @@ namespace JSON.GTA.Choice.ViewModel
             if (LocalId > 0)
             {
                 this.OnIsWaiting(isWaiting: true);
-                ThreadProxy.Execute(_productBLL.QureyLocalProductById, LocalId, (obj) =>
+                ThreadProxy.Execute(_productBLL.QureyLocalProductById, LocalId, (result) =>
                 {
                     this.OnIsWaiting(isWaiting: false);
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                     else
                     {
-                        Product = obj.Result as ChoiceProductInfo;
+                        Product = result.Result as ChoiceProductInfo;
                     }
                 }, null);
             }
@@ -945,9 +945,9 @@ namespace JSON.GTA.Choice.ViewModel
                                         Regex regex = new Regex(@"<kse:widget[^>]+type=""([^""]+)""></kse:widget>");
                                         if (regex.IsMatch(widget.Contents))
                                         {
-                                            foreach (Match item1 in regex.Matches(widget.Contents))
+                                            foreach (Match match in regex.Matches(widget.Contents))
                                             {
-                                                switch (item1.Groups[1].Value)
+                                                switch (match.Groups[1].Value)
                                                 {
                                                     case "relation":
                                                         relationCount++;
@@ -1321,25 +1321,25 @@ namespace JSON.GTA.Choice.ViewModel
                         {
                             if (detail is ProductDetailNewForHtml)
                             {
-                                var temp = detail as ProductDetailNewForHtml;
-                                temp.Contents = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(temp.Contents, LanguagesEnum.未知, localeType, Isprofessional);
+                                var htmlDetail = detail as ProductDetailNewForHtml;
+                                htmlDetail.Contents = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(htmlDetail.Contents, LanguagesEnum.未知, localeType, Isprofessional);
                             }
                             else if (detail is ProductDetailNewForText)
                             {
-                                var temp = detail as ProductDetailNewForText;
+                                var textDetail = detail as ProductDetailNewForText;
                                 // Content and title are translated in one call, and the results
                                 // come back in the same order: index 0 is the content, index 1 the
                                 // title.
-                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
-                                temp.Content = trams[0];
-                                temp.ContentTitle = trams[1];
+                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { textDetail.Content, textDetail.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
+                                textDetail.Content = trams[0];
+                                textDetail.ContentTitle = trams[1];
                             }
                             else if (detail is ProductDetailNewFroTextImage)
                             {
-                                var temp = detail as ProductDetailNewFroTextImage;
-                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
-                                temp.Content = trams[0];
-                                temp.ContentTitle = trams[1];
+                                var textImageDetail = detail as ProductDetailNewFroTextImage;
+                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { textImageDetail.Content, textImageDetail.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
+                                textImageDetail.Content = trams[0];
+                                textImageDetail.ContentTitle = trams[1];
                             }
                         }
                     }
@@ -1350,22 +1350,22 @@ namespace JSON.GTA.Choice.ViewModel
                         {
                             if (detail is ProductDetailNewForHtml)
                             {
-                                var temp = detail as ProductDetailNewForHtml;
-                                temp.Contents = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(temp.Contents, LanguagesEnum.未知, localeType, Isprofessional);
+                                var htmlDetail = detail as ProductDetailNewForHtml;
+                                htmlDetail.Contents = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).TranslateForHtml(htmlDetail.Contents, LanguagesEnum.未知, localeType, Isprofessional);
                             }
                             else if (detail is ProductDetailNewForText)
                             {
-                                var temp = detail as ProductDetailNewForText;
-                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
-                                temp.Content = trams[0];
-                                temp.ContentTitle = trams[1];
+                                var textDetail = detail as ProductDetailNewForText;
+                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { textDetail.Content, textDetail.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
+                                textDetail.Content = trams[0];
+                                textDetail.ContentTitle = trams[1];
                             }
                             else if (detail is ProductDetailNewFroTextImage)
                             {
-                                var temp = detail as ProductDetailNewFroTextImage;
-                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { temp.Content, temp.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
-                                temp.Content = trams[0];
-                                temp.ContentTitle = trams[1];
+                                var textImageDetail = detail as ProductDetailNewFroTextImage;
+                                var trams = new TranslatorBLL(AppContext.CurrentShop, product.ProductId).Translate(new[] { textImageDetail.Content, textImageDetail.ContentTitle }, LanguagesEnum.未知, localeType, Isprofessional);
+                                textImageDetail.Content = trams[0];
+                                textImageDetail.ContentTitle = trams[1];
                             }
                         }
                     }
@@ -1380,16 +1380,16 @@ namespace JSON.GTA.Choice.ViewModel
         /// <summary>
         /// 查询模块回调，打开高级翻译订购窗口
         /// </summary>
-        /// <param name="obj">线程代理回调结果</param>
-        private void QueryCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result">线程代理回调结果</param>
+        private void QueryCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                MessageBoxHelper.ShowDialogMessage(result.Error.Message, null);
             }
             else
             {
-                var modules = new List<ModuleInfo>(obj.Result as ModuleInfo[]);
+                var modules = new List<ModuleInfo>(result.Result as ModuleInfo[]);
                 // Opens the paid module whose title is "高级翻译" from the queried module list.
                 var module = modules.FirstOrDefault(x => x.Title == "高级翻译");
                 new ModuleByPay(module.Id, false).ShowDialog();
