@@ -593,14 +593,14 @@ namespace JSON.GTA.Choice.Controls
                 // at the value level.
                 if (attr is AliProductAttribute2ForCheckBox)
                 {
-                    var temp = (AliProductAttribute2ForCheckBox)attr;
-                    if (temp.CaptureMappingInfo != null)
+                    var checkBoxAttr = (AliProductAttribute2ForCheckBox)attr;
+                    if (checkBoxAttr.CaptureMappingInfo != null)
                     {
-                        temp.CaptureMappingInfo.TargeAttrs = new CaptureAttrMapping()
+                        checkBoxAttr.CaptureMappingInfo.TargeAttrs = new CaptureAttrMapping()
                         {
-                            TargeAttrId = temp.Id,
-                            TargeAttrName = temp.DisplayName,
-                            CaptureAttrValueMappings = temp.Values?.Select(s => { return new CaptureAttrValueMapping() { TargeAttrValueId = s.Id, TargeAttrValueName = s.Names.ToString() }; })?.ToList()
+                            TargeAttrId = checkBoxAttr.Id,
+                            TargeAttrName = checkBoxAttr.DisplayName,
+                            CaptureAttrValueMappings = checkBoxAttr.Values?.Select(s => { return new CaptureAttrValueMapping() { TargeAttrValueId = s.Id, TargeAttrValueName = s.Names.ToString() }; })?.ToList()
                         };
                     }
                 }

@@ -870,16 +870,16 @@ namespace JSON.GTA.Choice.Controls
             var tag = editor.Tag as AliProductAttribute2ForSku;
             if (tag != null)
             {
-                List<string> ss = new List<string>();
+                List<string> customValues = new List<string>();
                 List<string> name = new List<string>();
                 var i = 0;
                 foreach (AliProductSkuProperty item in SkuPropertyList.Where(s => s.AttrId == tag.Id))
                 {
-                    ss.Add(item.CustomAttrValue);
+                    customValues.Add(item.CustomAttrValue);
                     name.Add(item.GetAttrValueNameCn());
                     i++;
                 }
-                BatchUpdate bt = new BatchUpdate(name, ss, false);
+                BatchUpdate bt = new BatchUpdate(name, customValues, false);
                 bool? nullable = bt.ShowDialog();
                 bool value = true;
                 if (nullable.GetValueOrDefault() == value & nullable.HasValue)
@@ -1410,8 +1410,8 @@ namespace JSON.GTA.Choice.Controls
             var alias = (sender as Hyperlink).Tag.ToString();
             var skuAttribute = SkuAttributes.FirstOrDefault(o => o.DisplayName == alias);
             var count = 0;
-            var ss = SkuAttributes.AsEnumerable().Where(o => o.DisplayName != alias);
-            foreach (var item in ss)
+            var otherAttributes = SkuAttributes.AsEnumerable().Where(o => o.DisplayName != alias);
+            foreach (var item in otherAttributes)
             {
                 count = (item.SelectedCount == 0 ? 1 : item.SelectedCount) * (count == 0 ? 1 : count);
             }
@@ -1470,9 +1470,9 @@ namespace JSON.GTA.Choice.Controls
                         {
                             value = value.Where(o => o.Id != t.Id).ToList();
                         }
-                        foreach (var temp in value)
+                        foreach (var attrValue in value)
                         {
-                            temp.IsEnabled = false;
+                            attrValue.IsEnabled = false;
                         }
                     }
                 }
@@ -1485,9 +1485,9 @@ namespace JSON.GTA.Choice.Controls
             {
                 foreach (var item in SkuAttributes)
                 {
-                    foreach (var temp in item.Values)
+                    foreach (var attrValue in item.Values)
                     {
-                        temp.IsEnabled = true;
+                        attrValue.IsEnabled = true;
                     }
                 }
                 UpdateSukAttribute();

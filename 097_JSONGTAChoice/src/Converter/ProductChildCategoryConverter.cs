@@ -16,13 +16,13 @@ namespace JSON.GTA.Choice.Converter
     {
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var value0 = values[0] as long?;
-            var value1 = values[1] as ProductBLL;
+            var categoryId = values[0] as long?;
+            var productBLL = values[1] as ProductBLL;
 
-            if (value1 != null && value0.HasValue)
+            if (productBLL != null && categoryId.HasValue)
             {
                 // The lookup is scoped to the product's current shop.
-                var category = ProductCategoryBLL.CreateInstance(value1.CurrentShop).GetCategoryPaths(value0.Value);
+                var category = ProductCategoryBLL.CreateInstance(productBLL.CurrentShop).GetCategoryPaths(categoryId.Value);
                 if (category != null)
                 {
                     return getCagegoryName(category);

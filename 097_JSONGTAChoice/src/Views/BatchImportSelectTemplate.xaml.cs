@@ -1889,16 +1889,16 @@ namespace JSON.GTA.Choice.Views
                                     // row wins.
                                     if (skulist.Count == item.SkuPropertyList.Count())
                                     {
-                                        bool flag = true;
+                                        bool allMatch = true;
                                         foreach (var sku in item.SkuPropertyList)
                                         {
                                             if (!skulist.Contains(sku.PropertyValueName))
                                             {
-                                                flag = false;
+                                                allMatch = false;
                                                 break;
                                             }
                                         }
-                                        if (flag)
+                                        if (allMatch)
                                         {
                                             // A zero regular price falls back to the activity
                                             // price.
@@ -2751,10 +2751,10 @@ namespace JSON.GTA.Choice.Views
 
                         if (attributeID > 0)
                         {
-                            var temp = this.AttributeOptions.FirstOrDefault(o => o.OptionType == AttributeOptionType.System && o.ProductAttribute.Id == attributeID);
-                            if (temp != null)
+                            var systemOption = this.AttributeOptions.FirstOrDefault(o => o.OptionType == AttributeOptionType.System && o.ProductAttribute.Id == attributeID);
+                            if (systemOption != null)
                             {
-                                attributeOption = temp;
+                                attributeOption = systemOption;
                             }
                         }
                         else if (attributeID == -1)

@@ -1557,7 +1557,7 @@ namespace JSON.GTA.Choice.Views
                     // A captured property may feed only one SKU attribute. Each time a name is
                     // chosen again under another attribute, a repeat entry is added.
                     List<string> repeatlist = new List<string>();
-                    List<string> list1 = new List<string>();
+                    List<string> chosenNames = new List<string>();
                     foreach (MatchSkuPropertyData data in MatchPropertys)
                     {
                         if (data.SelectProperty.IsEmptyAndGreaterThanZero())
@@ -1566,9 +1566,9 @@ namespace JSON.GTA.Choice.Views
                             {
                                 if (item.PropertyValueName != null)
                                 {
-                                    if (list1.FirstOrDefault(o => o == item.PropertyName) == null)
+                                    if (chosenNames.FirstOrDefault(o => o == item.PropertyName) == null)
                                     {
-                                        list1.Add(item.PropertyName);
+                                        chosenNames.Add(item.PropertyName);
                                     }
                                     else
                                     {
@@ -2363,13 +2363,13 @@ namespace JSON.GTA.Choice.Views
             if (editor.ShowDialog() == true)
             {
                 bool isRepeat = false;
-                foreach (var temp in editor.SelectImage)
+                foreach (var imageUri in editor.SelectImage)
                 {
                     // Addresses already in DetailsImages are skipped and reported once after the
                     // loop.
-                    if (this._captureViewModels.DetailsImages.FirstOrDefault(p => p.ImageUri == temp) == null)
+                    if (this._captureViewModels.DetailsImages.FirstOrDefault(p => p.ImageUri == imageUri) == null)
                     {
-                        this._captureViewModels.DetailsImages.Add(new ImageInfo { ImageUri = temp });
+                        this._captureViewModels.DetailsImages.Add(new ImageInfo { ImageUri = imageUri });
                     }
                     else
                     {

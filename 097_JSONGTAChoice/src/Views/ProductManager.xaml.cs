@@ -452,8 +452,8 @@ namespace JSON.GTA.Choice.Views
                 // dialog closes, so the return value reflects the user's choice.
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    bool? flag = new ProductProhibitedList(_productBLL.CurrentShop, products.ToArray()).ShowDialog();
-                    if (flag != true)
+                    bool? dialogResult = new ProductProhibitedList(_productBLL.CurrentShop, products.ToArray()).ShowDialog();
+                    if (dialogResult != true)
                     {
                         // Closing the review dialog without confirming drops every product, clean
                         // ones included, so nothing is published.
@@ -578,8 +578,8 @@ namespace JSON.GTA.Choice.Views
                                      if (_mark.Type == MarkItemType.AddMark)
                                      {
                                          //加标记
-                                         var tmp = new object[] { _productBLL.AddMark(_items, new MemberMark[] { _mark.Parent.Value }), _items };
-                                         if (tmp != null && tmp.Any())
+                                         var markResult = new object[] { _productBLL.AddMark(_items, new MemberMark[] { _mark.Parent.Value }), _items };
+                                         if (markResult != null && markResult.Any())
                                          {
                                              //上传标记
                                              var ids = _productBLL.AddMarkService(_items, new MemberMark[] { _mark.Parent.Value });
@@ -590,7 +590,7 @@ namespace JSON.GTA.Choice.Views
                                                  MessageBoxHelper.ShowMessage("部分产品上传添加产品标记信息失败，产品Ids如下:" + string.Join(",", ids));
                                              }
                                          }
-                                         return tmp;
+                                         return markResult;
                                      }
                                      else if (_mark.Type == MarkItemType.SubMark)
                                      {
@@ -897,9 +897,9 @@ namespace JSON.GTA.Choice.Views
         private void prductsss(object sender, EventArgs e)
         {
             var product = _productBLL.Datas.FirstOrDefault(o => o.ProLocalId == productControl.LocalId);
-            if (product != null && productControl.Content is ProductViewModel ss)
+            if (product != null && productControl.Content is ProductViewModel viewModel)
             {
-                if (product != null && ss.Product != null && ss.Product.UpdateTime != product.UpdateTime)
+                if (product != null && viewModel.Product != null && viewModel.Product.UpdateTime != product.UpdateTime)
                 {
                     productControl.IsUpdate = true;
                     productControl.UpdateTime = product.UpdateTime;
@@ -1097,9 +1097,9 @@ namespace JSON.GTA.Choice.Views
                 // The last line may carry a ",n,m" suffix. Example: "url,3,5" leaves "url" as the
                 // last URL and sets itemSets to {3, 5}; with fewer than three parts, itemSets is
                 // null.
-                var temp = input.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                var value = temp[temp.Length - 1].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                temp[temp.Length - 1] = value[0];
+                var lines = input.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                var value = lines[lines.Length - 1].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                lines[lines.Length - 1] = value[0];
                 int[] itemSets = value.Length < 3 ? null : new int[] { int.Parse(value[value.Length - 2]), int.Parse(value[value.Length - 1]) };
             }
         }
@@ -1307,9 +1307,9 @@ namespace JSON.GTA.Choice.Views
             foreach (XmlNode item in xmldoc.GetElementsByTagName("Sheet"))
             {
                 XmlAttributeCollection attrsize = item.Attributes;
-                foreach (XmlNode item2 in item)
+                foreach (XmlNode columnNode in item)
                 {
-                    XmlAttributeCollection attrs = item2.Attributes;
+                    XmlAttributeCollection attrs = columnNode.Attributes;
                     foreach (ExportColumn child in sheets[0].Columns)
                     {
                         // Only columns whose Id appears in the file are changed and marked
@@ -1474,9 +1474,9 @@ namespace JSON.GTA.Choice.Views
                 var attributes2 = _productBLL.ProductCategoryBLL.GetProductAttributes(product.CategoryId, false, true);
                 if (product.PropertyList != null && product.PropertyList.Any())
                 {
-                    foreach (var item3 in product.PropertyList)
+                    foreach (var property in product.PropertyList)
                     {
-                        item3.Attribute = attributes2?.FirstOrDefault(t => t.Id == item3.AttrId);
+                        property.Attribute = attributes2?.FirstOrDefault(t => t.Id == property.AttrId);
                     }
                 }
                 // SKU attribute definitions come from the category layer, and only the
@@ -1484,18 +1484,18 @@ namespace JSON.GTA.Choice.Views
                 var skuattributes2 = ProductCategoryBLL.CreateInstance(_productBLL.CurrentShop).GetProductAttributes(product.CategoryId, false, true).OfType<AliProductAttribute2ForSku>().ToArray();
                 if (product.SkuPropertyList != null && product.SkuPropertyList.Any())
                 {
-                    foreach (var item3 in product.SkuPropertyList)
+                    foreach (var skuProperty in product.SkuPropertyList)
                     {
-                        item3.Attr = skuattributes2?.FirstOrDefault(t => t.Id == item3.AttrId);
+                        skuProperty.Attr = skuattributes2?.FirstOrDefault(t => t.Id == skuProperty.AttrId);
                     }
                 }
                 if (product.SkuPriceList.IsEmptyAndGreaterThanZero())
                 {
-                    foreach (var item3 in product.SkuPriceList)
+                    foreach (var skuPrice in product.SkuPriceList)
                     {
-                        foreach (var item2 in item3.SkuPropertyList)
+                        foreach (var skuProperty in skuPrice.SkuPropertyList)
                         {
-                            item2.Attr = skuattributes2?.FirstOrDefault(t => t.Id == item2.AttrId);
+                            skuProperty.Attr = skuattributes2?.FirstOrDefault(t => t.Id == skuProperty.AttrId);
                         }
                     }
                 }

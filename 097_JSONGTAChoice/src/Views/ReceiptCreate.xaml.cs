@@ -658,7 +658,7 @@ namespace JSON.GTA.Choice.Views
             /// <summary>
             /// Asynchronous speaking by default, so a message never blocks the UI thread.
             /// </summary>
-            private SpeechVoiceSpeakFlags flag = SpeechVoiceSpeakFlags.SVSFlagsAsync;
+            private SpeechVoiceSpeakFlags speakFlags = SpeechVoiceSpeakFlags.SVSFlagsAsync;
 
             #endregion 构造函数
 
@@ -757,7 +757,7 @@ namespace JSON.GTA.Choice.Views
                                 voice.Speak("", SpeechVoiceSpeakFlags.SVSFPurgeBeforeSpeak);
                                 // The async flag returns at once, so the scan loop is not held up
                                 // while the message is spoken.
-                                voice.Speak(message, flag);
+                                voice.Speak(message, speakFlags);
                             }
                             catch
                             {

@@ -779,20 +779,20 @@ namespace JSON.GTA.Choice.Views.CarCascade
                             // follow are combined with AND.
                             if (searchTexts.IsEmptyAndGreaterThanZero() && !string.IsNullOrWhiteSpace(VehicleSearchText))
                             {
-                                bool flag = false;
+                                bool matched = false;
                                 foreach (string searchText in searchTexts)
                                 {
                                     // The index order follows the combo box items in the XAML: 0
                                     // is fuzzy search across all columns, and 1 to 7 are exact,
                                     // case-insensitive matches on country, make, model, year,
-                                    // Afid, engine and trim. An index outside 0 to 7 leaves flag
+                                    // Afid, engine and trim. An index outside 0 to 7 leaves matched
                                     // false and rejects every vehicle.
                                     switch (VehicleSelectedIndex)
                                     {
                                         case 0:
                                             // A null field counts as no match because "?." gives
                                             // null, and null == true is false.
-                                            flag = u.Country?.ToLower().ToLower().Contains(searchText.ToLower()) == true ||
+                                            matched = u.Country?.ToLower().ToLower().Contains(searchText.ToLower()) == true ||
                                                    u.Make?.ToLower().Contains(searchText.ToLower()) == true ||
                                                    u.Model?.ToLower().Contains(searchText.ToLower()) == true ||
                                                    u.Year?.ToLower().Contains(searchText.ToLower()) == true ||
@@ -801,35 +801,35 @@ namespace JSON.GTA.Choice.Views.CarCascade
                                                    u.Trim?.ToLower()?.Contains(searchText.ToLower()) == true;
                                             break;
                                         case 1:
-                                            flag = u.Country?.ToLower() == searchText.ToLower();
+                                            matched = u.Country?.ToLower() == searchText.ToLower();
                                             break;
                                         case 2:
-                                            flag = u.Make?.ToLower() == searchText.ToLower();
+                                            matched = u.Make?.ToLower() == searchText.ToLower();
                                             break;
                                         case 3:
-                                            flag = u.Model?.ToLower() == searchText.ToLower();
+                                            matched = u.Model?.ToLower() == searchText.ToLower();
                                             break;
                                         case 4:
-                                            flag = u.Year?.ToLower() == searchText.ToLower();
+                                            matched = u.Year?.ToLower() == searchText.ToLower();
                                             break;
                                         case 5:
-                                            flag = u.Afid?.ToLower() == searchText.ToLower();
+                                            matched = u.Afid?.ToLower() == searchText.ToLower();
                                             break;
                                         case 6:
-                                            flag = u.Engine?.ToLower() == searchText.ToLower();
+                                            matched = u.Engine?.ToLower() == searchText.ToLower();
                                             break;
                                         case 7:
-                                            flag = u.Trim?.ToLower() == searchText.ToLower();
+                                            matched = u.Trim?.ToLower() == searchText.ToLower();
                                             break;
                                     }
 
-                                    if (flag)
+                                    if (matched)
                                     {
                                         break;
                                     }
                                 }
 
-                                if (!flag)
+                                if (!matched)
                                 {
                                     return false;
                                 }
@@ -918,7 +918,7 @@ namespace JSON.GTA.Choice.Views.CarCascade
                         // group and brand filters below are then applied with AND.
                         if (searchTexts.IsEmptyAndGreaterThanZero() && !string.IsNullOrWhiteSpace(SeachText))
                         {
-                            bool flag = false;
+                            bool matched = false;
                             foreach (string searchText in searchTexts)
                             {
                                 switch (SelectedItemSearchType)
@@ -927,28 +927,28 @@ namespace JSON.GTA.Choice.Views.CarCascade
                                         // As in the vehicle filter, these fields are read with
                                         // "?.", so a part with a null description, number, brand
                                         // or OE number counts as no match.
-                                        flag = i.GenericArticleDescription?.ToLower().Contains(searchText.ToLower()) == true || i.ArticleNumber?.ToLower().Contains(searchText.ToLower()) == true || i.MfrName?.ToLower().Contains(searchText.ToLower()) == true || i.OemNumber?.ToLower().Contains(searchText.ToLower()) == true;
+                                        matched = i.GenericArticleDescription?.ToLower().Contains(searchText.ToLower()) == true || i.ArticleNumber?.ToLower().Contains(searchText.ToLower()) == true || i.MfrName?.ToLower().Contains(searchText.ToLower()) == true || i.OemNumber?.ToLower().Contains(searchText.ToLower()) == true;
                                         break;
                                     case "商品编号":
-                                        flag = i.ArticleNumber?.ToLower() == searchText.ToLower();
+                                        matched = i.ArticleNumber?.ToLower() == searchText.ToLower();
                                         break;
                                     case "名称":
                                         // The "名称" choice compares against OemNumber.
-                                        flag = i.OemNumber?.ToLower() == searchText.ToLower();
+                                        matched = i.OemNumber?.ToLower() == searchText.ToLower();
                                         break;
                                     case "品牌":
-                                        flag = i.MfrName?.ToLower() == searchText.ToLower();
+                                        matched = i.MfrName?.ToLower() == searchText.ToLower();
                                         break;
                                     case "分组":
-                                        flag = i.GenericArticleDescription?.ToLower() == searchText.ToLower();
+                                        matched = i.GenericArticleDescription?.ToLower() == searchText.ToLower();
                                         break;
                                 }
-                                if (flag)
+                                if (matched)
                                 {
                                     break;
                                 }
                             }
-                            if (!flag)
+                            if (!matched)
                             {
                                 return false;
                             }

@@ -385,12 +385,12 @@ namespace JSON.GTA.Choice.Views.CarCascade
                         // Convert rebuilds every column from SelectModelDatas. It marks every
                         // entry selected again, including ones the user had unticked before adding
                         // more.
-                        ThreadProxy.Execute(Convert, (obj1) =>
+                        ThreadProxy.Execute(Convert, (convertResult) =>
                         {
                             IsWaiting = false;
-                            if (obj1.HasError)
+                            if (convertResult.HasError)
                             {
-                                MessageBoxHelper.ShowMessage(obj1.Error.Message);
+                                MessageBoxHelper.ShowMessage(convertResult.Error.Message);
                             }
                         });
                     }
@@ -696,8 +696,8 @@ namespace JSON.GTA.Choice.Views.CarCascade
         {
             if (viewModel.YearNavigations.IsEmptyAndGreaterThanZero())
             {
-                var cc = new CarCascadePublishProduct(viewModel.IsDelete, viewModel.AliProductItems, viewModel.YearNavigations, viewModel.Shop);
-                cc.ShowDialog();
+                var publishWindow = new CarCascadePublishProduct(viewModel.IsDelete, viewModel.AliProductItems, viewModel.YearNavigations, viewModel.Shop);
+                publishWindow.ShowDialog();
             }
             else
             {
@@ -731,12 +731,12 @@ namespace JSON.GTA.Choice.Views.CarCascade
 
                     // Saving runs off the UI thread while the wait overlay covers the window. The
                     // callback clears it before reporting the outcome.
-                    ThreadProxy.Execute(viewModel.SaveTemplate, viewModel.SelectModelDatas.Where(i => i.IsSelected).ToArray(), templateName, obj1 =>
+                    ThreadProxy.Execute(viewModel.SaveTemplate, viewModel.SelectModelDatas.Where(i => i.IsSelected).ToArray(), templateName, result =>
                     {
                         viewModel.IsWaiting = false;
-                        if (obj1.HasError)
+                        if (result.HasError)
                         {
-                            MessageBoxHelper.ShowMessage(obj1.Error.Message);
+                            MessageBoxHelper.ShowMessage(result.Error.Message);
                         }
                         else
                         {
