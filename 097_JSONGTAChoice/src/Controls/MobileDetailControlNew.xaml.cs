@@ -371,16 +371,16 @@ namespace JSON.GTA.Choice.Controls
         /// Hides the progress indicator first, so it is cleared on both the error path and the
         /// success path.
         /// </summary>
-        private void PcCallbackMethod(ThreadProxyCallbackResult obj)
+        private void PcCallbackMethod(ThreadProxyCallbackResult result)
         {
             OnProgressMessage("");
             OnIsShowProgressBar(false);
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            List<ProductDetailNew> newdatas = (List<ProductDetailNew>)obj.Result;
+            List<ProductDetailNew> newdatas = (List<ProductDetailNew>)result.Result;
             // The whole list is replaced only when the check on the converted result passes;
             // otherwise the current modules stay. Each Add raises CollectionChanged and writes the
             // list back into Datas.

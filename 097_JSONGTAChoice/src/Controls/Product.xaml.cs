@@ -246,16 +246,16 @@ namespace JSON.GTA.Choice.Controls
         /// Runs when the upload finishes. It always clears the waiting state first so the screen is
         /// not left blocked after an error.
         /// </summary>
-        private void VideoCallbackMethod(ThreadProxyCallbackResult obj)
+        private void VideoCallbackMethod(ThreadProxyCallbackResult result)
         {
 			_viewModel.OnIsWaiting(false);
-			if (obj.HasError)
+			if (result.HasError)
 			{
-				MessageBoxHelper.ShowMessage(obj.Error.Message);
+				MessageBoxHelper.ShowMessage(result.Error.Message);
 				return;
 			}
-			if ((bool)obj.Result)
-				_viewModel.Product.VideoInfos = new ChoiceProductVideoInfo[] { new ChoiceProductVideoInfo() { VideoUrl = obj.Tag.ToString() } };
+			if ((bool)result.Result)
+				_viewModel.Product.VideoInfos = new ChoiceProductVideoInfo[] { new ChoiceProductVideoInfo() { VideoUrl = result.Tag.ToString() } };
 			else
 				MessageBoxHelper.ShowMessage("上传本地视频失败,请重试");
 		}
@@ -383,12 +383,12 @@ namespace JSON.GTA.Choice.Controls
 		private void CheckProhibitedWordss_Click(object sender, RoutedEventArgs e)
 		{
 			_viewModel.OnIsWaiting(true, "正在查询违禁词...");
-			ThreadProxy.Execute(_viewModel._productBLL.FindAeProductProhibitedWordss, _viewModel.Product, (obj) =>
+			ThreadProxy.Execute(_viewModel._productBLL.FindAeProductProhibitedWordss, _viewModel.Product, (result) =>
 			{
 				_viewModel.OnIsWaiting(false);
-				if (obj.HasError)
+				if (result.HasError)
 				{
-					MessageBoxHelper.ShowMessage(obj.Error.Message);
+					MessageBoxHelper.ShowMessage(result.Error.Message);
 					return;
 				}
 			});
@@ -663,16 +663,16 @@ namespace JSON.GTA.Choice.Controls
 					count = count + 1;
 				}
 				return title;
-			}, (obj) =>
+			}, (result) =>
 			{
 				_viewModel.OnIsWaiting(false);
-				if (obj.HasError)
+				if (result.HasError)
 				{
-					MessageBoxHelper.ShowMessage(obj.Error.Message);
+					MessageBoxHelper.ShowMessage(result.Error.Message);
 					return;
 				}
 				// Set in the completion callback, which runs after the background work ends.
-				this._viewModel.Product.Subject = obj.Result.ToString();
+				this._viewModel.Product.Subject = result.Result.ToString();
 			});
 
 		}
@@ -1315,7 +1315,7 @@ namespace JSON.GTA.Choice.Controls
 		{
 			_viewModel.KeywordsIsLoadingData = true;
 			_viewModel.KeywordsWaitMessage = "正在刷新....";
-			ThreadProxy.Execute(_viewModel.KeywordsSoaringWordsTake, (obj) =>
+			ThreadProxy.Execute(_viewModel.KeywordsSoaringWordsTake, (result) =>
 			{
 				_viewModel.KeywordsIsLoadingData = false;
 				_viewModel.KeywordsWaitMessage ="";
@@ -1327,7 +1327,7 @@ namespace JSON.GTA.Choice.Controls
 		{
 			_viewModel.KeywordsIsLoadingData = true;
 			_viewModel.KeywordsWaitMessage = "正在刷新....";
-			ThreadProxy.Execute(_viewModel.KeywordsTrendingsearchsTake, (obj) =>
+			ThreadProxy.Execute(_viewModel.KeywordsTrendingsearchsTake, (result) =>
 			{
 				_viewModel.KeywordsIsLoadingData = false;
 				_viewModel.KeywordsWaitMessage = "";

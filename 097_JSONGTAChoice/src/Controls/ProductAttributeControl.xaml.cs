@@ -346,16 +346,16 @@ namespace JSON.GTA.Choice.Controls
                     //如果商品已创建，且没有车型列表数据，则加载车型列表数据
                     if (ProductId > 0 && CarCascadeDatas == null)
                     {
-                        ThreadProxy.Execute(_categoryBLL.CarmodelFindListByProductId, ProductId.Value, obj =>
+                        ThreadProxy.Execute(_categoryBLL.CarmodelFindListByProductId, ProductId.Value, result =>
                         {
                             this.SetCurrentValue(IsLoadAttributeListProperty, false);
-                            if (obj.HasError)
+                            if (result.HasError)
                             {
-                                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                                MessageBoxHelper.ShowMessage(result.Error.Message);
                             }
                             else if (CarCascadeDatas == null)
                             {
-                                this.SetCurrentValue(CarCascadeDatasProperty, obj.Result as ReadOnlyCollection<CarCascadeData>);
+                                this.SetCurrentValue(CarCascadeDatasProperty, result.Result as ReadOnlyCollection<CarCascadeData>);
                             }
                         });
                     }
@@ -607,17 +607,17 @@ namespace JSON.GTA.Choice.Controls
             }
         }
 
-        private void BindDatasCallback(ThreadProxyCallbackResult obj)
+        private void BindDatasCallback(ThreadProxyCallbackResult result)
         {
             // This error comes from outside BindDatas, because BindDatas returns its own
             // exceptions as data.
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error);
+                MessageBoxHelper.ShowMessage(result.Error);
             }
             else
             {
-                ReturnData data = (ReturnData)obj.Result;
+                ReturnData data = (ReturnData)result.Result;
                 // The data is null when the load was superseded before it fetched.
                 if (data != null && this.CompareVersion(data.Version))
                 {
@@ -728,18 +728,18 @@ namespace JSON.GTA.Choice.Controls
             }
         }
 
-        private void LoadChildAttributesCallback(ThreadProxyCallbackResult obj)
+        private void LoadChildAttributesCallback(ThreadProxyCallbackResult result)
         {
 
-            AliProductAttributeValue2 value = (AliProductAttributeValue2)obj.Tag;
+            AliProductAttributeValue2 value = (AliProductAttributeValue2)result.Tag;
 
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                value.ChildAttributes = new ReadOnlyCollection<AliProductAttribute2>((AliProductAttribute2[])obj.Result);
+                value.ChildAttributes = new ReadOnlyCollection<AliProductAttribute2>((AliProductAttribute2[])result.Result);
             }
             // The loading state is cleared on success and on failure alike.
             value.IsAttributesLoading = false;
@@ -773,16 +773,16 @@ namespace JSON.GTA.Choice.Controls
             control.AsyncBindDatas(true);
         }
 
-        private void CarCascadeDatasCallback(ThreadProxyCallbackResult obj)
+        private void CarCascadeDatasCallback(ThreadProxyCallbackResult result)
         {
             this.SetCurrentValue(IsLoadAttributeListProperty, false);
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else if (CarCascadeDatas == null)
             {
-                this.SetCurrentValue(CarCascadeDatasProperty, obj.Result as ReadOnlyCollection<CarCascadeData>);
+                this.SetCurrentValue(CarCascadeDatasProperty, result.Result as ReadOnlyCollection<CarCascadeData>);
             }
         }
 

@@ -1270,16 +1270,16 @@ namespace JSON.GTA.Choice.Controls
             OnIsShowProgressBar(true);
             // Runs on a worker thread. The callback clears progress and then applies the new image
             // or shows the error.
-            ThreadProxy.Execute(AddWatermark, skuProperty, this.Product, _currentShop, delegate (ThreadProxyCallbackResult obj)
+            ThreadProxy.Execute(AddWatermark, skuProperty, this.Product, _currentShop, delegate (ThreadProxyCallbackResult result)
             {
                 OnProgressMessage("");
                 OnIsShowProgressBar(false);
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage("添加水印失败", obj.Error.Message);
+                    MessageBoxHelper.ShowMessage("添加水印失败", result.Error.Message);
                     return;
                 }
-                skuProperty.CustomImage = AliProductImage.Create(obj.Result.ToString());
+                skuProperty.CustomImage = AliProductImage.Create(result.Result.ToString());
                 MessageBoxHelper.ShowMessage("添加水印成功");
             });
         }
@@ -1306,16 +1306,16 @@ namespace JSON.GTA.Choice.Controls
         {
             OnProgressMessage("正在添加水印");
             OnIsShowProgressBar(true);
-            ThreadProxy.Execute(AddWatermarks, this.Product, _currentShop, IsColourAtla, delegate (ThreadProxyCallbackResult obj)
+            ThreadProxy.Execute(AddWatermarks, this.Product, _currentShop, IsColourAtla, delegate (ThreadProxyCallbackResult result)
             {
                 OnProgressMessage("");
                 OnIsShowProgressBar(false);
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                this.Product.SkuPropertyList = new ReadOnlyCollection<AliProductSkuProperty>(obj.Result as AliProductSkuProperty[]);
+                this.Product.SkuPropertyList = new ReadOnlyCollection<AliProductSkuProperty>(result.Result as AliProductSkuProperty[]);
                 MessageBoxHelper.ShowMessage("添加水印成功");
             });
         }

@@ -45,13 +45,13 @@ namespace JSON.GTA.Choice.Views
         /// with no log entry. On success the change is logged against the warehouse item, and
         /// setting DialogResult closes the window reporting true.
         /// </summary>
-        private void UnbindCompleted(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void UnbindCompleted(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
             base.IsShowProgressBar = false;
             base.ProgressMessage = "";
-            if (obj.HasError)
+            if (result.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage("解绑成功");

@@ -47,17 +47,17 @@ namespace JSON.GTA.Choice.Views
             }
             viewModel.IsWaiting = true;
             viewModel.WaitMessage = "正在提交数据....";
-            ThreadProxy.Execute(viewModel.submit, obj =>
+            ThreadProxy.Execute(viewModel.submit, submitResult =>
             {
                 viewModel.IsWaiting = false;
-                if (obj.HasError)
+                if (submitResult.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(submitResult.Error.Message);
                     return;
                 }
                 // submit returns { successNum, errorNum }; only the success count is shown here,
                 // while failures show up as the red Error text on each row.
-                var result = obj.Result as int[];
+                var result = submitResult.Result as int[];
                 if (result[0] > 0)
                 {
                     MessageBoxHelper.ShowMessage($"成功绑定{result[0]}个");
@@ -194,13 +194,13 @@ namespace JSON.GTA.Choice.Views
                 ChoiceWarehouseProducts = warehouseProductBLL.Datas;
                 this.IsWaiting = true;
                 this.WaitMessage = "正在匹配...";
-                ThreadProxy.Execute(Load, obj =>
+                ThreadProxy.Execute(Load, result =>
                 {
                     this.IsWaiting = false;
                     this.WaitMessage = "";
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                 });
             }

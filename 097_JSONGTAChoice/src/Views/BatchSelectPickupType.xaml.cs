@@ -36,12 +36,12 @@ namespace JSON.GTA.Choice.Views
                 this.ProgressMessage = "正在提交修改....";
                 ThreadProxy.Execute(ReceiptRecordBLL.CreateInstance().AscpPoUpdateSelfdelivery, this.ChoicePickupOrder.OwnerShop
                     , this.ChoicePickupOrder, this.SelectPickupType, estimategoodsvolume.Text.ToDouble(),
-                     (obj) =>
+                     (result) =>
                      {
                          this.IsShowProgressBar = false;
-                         if (obj.HasError)
+                         if (result.HasError)
                          {
-                             MessageBoxHelper.ShowMessage(obj.Error.Message);
+                             MessageBoxHelper.ShowMessage(result.Error.Message);
                          }
                          else
                          {

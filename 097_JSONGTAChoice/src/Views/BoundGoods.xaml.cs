@@ -67,13 +67,13 @@ namespace JSON.GTA.Choice.Views
                 // Bind runs through ThreadProxy. The window closes with DialogResult true only
                 // after the callback reports success. ScitemId is set and the log entry is written
                 // only on that path.
-                ThreadProxy.Execute(this.warehouseProductBLL.Bind, this.ChoiceSkuProduct.ProductId, this.ChoiceSkuProduct.SkuId, selectedItem.ScitemId, (ThreadProxyCallbackResult obj) =>
+                ThreadProxy.Execute(this.warehouseProductBLL.Bind, this.ChoiceSkuProduct.ProductId, this.ChoiceSkuProduct.SkuId, selectedItem.ScitemId, (ThreadProxyCallbackResult result) =>
                 {
                     this.IsShowProgressBar = false;
                     this.ProgressMessage = "";
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                         return;
                     }
                     this.ScitemId = selectedItem.ScitemId;

@@ -52,13 +52,13 @@ namespace JSON.GTA.Choice.Views
                 ProgressMessage = "正在提交数据....";
                 // Update runs off the UI thread; the callback clears the progress state before
                 // checking for failure, so it clears either way.
-                ThreadProxy.Execute<ChoiceWarehouseProduct, bool>(warehouseProductBLL.Update, Product, (obj) =>
+                ThreadProxy.Execute<ChoiceWarehouseProduct, bool>(warehouseProductBLL.Update, Product, (result) =>
                     {
                         IsShowProgressBar = false;
                         ProgressMessage = "";
-                        if (obj.HasError)
+                        if (result.HasError)
                         {
-                            MessageBoxHelper.ShowMessage(obj.Error.Message);
+                            MessageBoxHelper.ShowMessage(result.Error.Message);
                             return;
                         }
                         // Setting DialogResult closes the dialog, only when the save reported no

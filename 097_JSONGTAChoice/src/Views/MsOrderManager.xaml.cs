@@ -733,13 +733,13 @@ namespace JSON.GTA.Choice.Views
             }
         }
 
-        private void PrintDefaultCallback(ThreadProxyCallbackResult obj)
+        private void PrintDefaultCallback(ThreadProxyCallbackResult result)
         {
             _orderBLL.IsWaiting = false;
             _orderBLL.WaitMessage = "";
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
 
             }
             else
@@ -749,7 +749,7 @@ namespace JSON.GTA.Choice.Views
                 var pdfFileName = Guid.NewGuid();
                 // Each key maps to a PDF path, or to null when that entry failed. Failed keys are
                 // listed and can be copied.
-                var dic = obj.Result as Dictionary<string, string>;
+                var dic = result.Result as Dictionary<string, string>;
 
                 var file = System.IO.Path.Combine(AppUtility.Temp_Pdfs, string.Format("{0}.pdf", pdfFileName));
 
@@ -765,7 +765,7 @@ namespace JSON.GTA.Choice.Views
                 }
                 if (dic.Where(u => u.Value != null).IsEmptyAndGreaterThanZero())
                 {
-                    this.SelectMarksShowDialog(obj.Tag as ChoiceOrder[], file);
+                    this.SelectMarksShowDialog(result.Tag as ChoiceOrder[], file);
                 }
             }
         }

@@ -767,11 +767,11 @@ namespace JSON.GTA.Choice.Views
                 }
             }
 
-            private void GetMerchantAddressListCallbackMethod(ThreadProxyCallbackResult obj)
+            private void GetMerchantAddressListCallbackMethod(ThreadProxyCallbackResult result)
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
@@ -987,18 +987,18 @@ namespace JSON.GTA.Choice.Views
             /// The wait cover is cleared whether or not the job failed. On success, the merged file
             /// named by the result is opened.
             /// </summary>
-            private void PrintCallback(ThreadProxyCallbackResult obj)
+            private void PrintCallback(ThreadProxyCallbackResult result)
             {
                 this.IsWaiting = false;
                 this.WaitMessage = string.Empty;
 
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    ProcessHelper.OpenFile(obj.Result as string);
+                    ProcessHelper.OpenFile(result.Result as string);
                 }
             }
 

@@ -53,13 +53,13 @@ namespace JSON.GTA.Choice.Views
                 // QueryPickupOrder runs on a worker thread. Rows it refreshes reach the grid
                 // through InsertOrReplaceForThread, so this callback only hides the progress bar
                 // and reports an error.
-                Utilities.ThreadProxy.Execute<ChoicePickupOrder[], List<ChoicePickupOrder>>(viewModel.QueryPickupOrder, choicePickupOrders, obj =>
+                Utilities.ThreadProxy.Execute<ChoicePickupOrder[], List<ChoicePickupOrder>>(viewModel.QueryPickupOrder, choicePickupOrders, result =>
                 {
                     IsShowProgressBar = false;
                     ProgressMessage = "";
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                 });
             }
@@ -165,13 +165,13 @@ namespace JSON.GTA.Choice.Views
                 IsShowProgressBar = true;
                 ProgressMessage = "正在同步揽收单....";
 
-                Utilities.ThreadProxy.Execute<ChoicePickupOrder[], List<ChoicePickupOrder>>(viewModel.QueryPickupOrder, new ChoicePickupOrder[] { choicePickupOrder }, obj =>
+                Utilities.ThreadProxy.Execute<ChoicePickupOrder[], List<ChoicePickupOrder>>(viewModel.QueryPickupOrder, new ChoicePickupOrder[] { choicePickupOrder }, result =>
                 {
                     IsShowProgressBar = false;
                     ProgressMessage = "";
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                 });
             }
@@ -489,17 +489,17 @@ namespace JSON.GTA.Choice.Views
                 Utilities.ThreadProxy.Execute<int, int, PickupOrderFilter, ListResult<ChoicePickupOrder>>(load, PageIndex, PageSize, Filter, CallbackMethod);
             }
 
-            private void CallbackMethod(ThreadProxyCallbackResult obj)
+            private void CallbackMethod(ThreadProxyCallbackResult result)
             {
                 IsWaiting = false;
                 WaitMessage = "";
                 // On error the previous Datas and PageCount stay shown.
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                ListResult<ChoicePickupOrder> listResult = obj.Result as ListResult<ChoicePickupOrder>;
+                ListResult<ChoicePickupOrder> listResult = result.Result as ListResult<ChoicePickupOrder>;
                 PageCount = listResult.PageCount;
                 // A new collection replaces the old one, so the current row selection is lost
                 // after every load.

@@ -49,21 +49,21 @@ namespace JSON.GTA.Choice.Views
             return _categoryBLL.GetLocalShopCategoryList(isRefresh);
         }
 
-        private void LoadDatasCallback(ThreadProxyCallbackResult obj)
+        private void LoadDatasCallback(ThreadProxyCallbackResult result)
         {
             IsWaiting = false;
             WaitMessage = string.Empty;
             // The wait state is cleared before this check, so it never stays on after a failure.
             // On error the previous Categories remain unchanged.
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // Categories must be assigned before the selection is re-applied, because
             // SetSelectedCategory does nothing while Categories is null. This lets a selection
             // made before loading, or kept across a refresh, be restored.
-            Categories = obj.Result as AliProductCategory[];
+            Categories = result.Result as AliProductCategory[];
             SetSelectedCategory(_selectedCategory);
         }
 

@@ -60,15 +60,15 @@ namespace JSON.GTA.Choice.Views
             ThreadProxy.Execute<JSON.GTA.Entity.OnlineShop, ChoiceOrderProduct, ChoiceOrderProduct>(OrderBLL.CreateInstance().GetProductImage, ChoiceOrderProduct.CurrenctShop, ChoiceOrderProduct, ps, null);
         }
 
-        void ps(ThreadProxyCallbackResult obj)
+        void ps(ThreadProxyCallbackResult result)
         {
             // The progress bar is hidden before the error check, so it also goes away on failure.
             this.IsShowProgressBar = false;
             this.ProgressMessage = "";
-            if (obj.HasError)
+            if (result.HasError)
             {
 
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // After a refresh, both the pending and the displayed choice reset to the first

@@ -145,13 +145,13 @@ namespace JSON.GTA.Choice.Views.CarCascade
                                     // The vehicle query runs off the UI thread, and the callback
                                     // clears the waiting overlay before it checks for an error, so
                                     // the overlay never stays up after a failure.
-                                    ThreadProxy.Execute(() => QueryVehicleModel(), (obj) =>
+                                    ThreadProxy.Execute(() => QueryVehicleModel(), (result) =>
                                     {
                                         IsWaiting = false;
                                         WaitMessage = string.Empty;
-                                        if (obj.HasError)
+                                        if (result.HasError)
                                         {
-                                            MessageBoxHelper.ShowMessage(obj.Error.Message);
+                                            MessageBoxHelper.ShowMessage(result.Error.Message);
                                             // On a failed query the level moves back one step, to
                                             // the part list, so the vehicle page is not shown
                                             // without data. IsCurrentLevel is false here, but the
@@ -1111,13 +1111,13 @@ namespace JSON.GTA.Choice.Views.CarCascade
                 Utilities.ThreadProxy.Execute(() =>
                 {
                     return viewModel.Search();
-                }, (obj) =>
+                }, (result) =>
                 {
                     viewModel.IsWaiting = false;
                     viewModel.WaitMessage = string.Empty;
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                         // On error both lists are replaced with an empty array. The Datas setter
                         // reloads groups and brands from it.
                         viewModel.Datas = viewModel.DisplayDatas = new CarmodelArticleDataSource[] { };
@@ -1128,7 +1128,7 @@ namespace JSON.GTA.Choice.Views.CarCascade
                         
                         // Datas is set to the same array as DisplayDatas, so the two start as one
                         // reference until a filter runs.
-                        viewModel.Datas = viewModel.DisplayDatas = obj.Result as CarmodelArticleDataSource[];
+                        viewModel.Datas = viewModel.DisplayDatas = result.Result as CarmodelArticleDataSource[];
                         // Rows whose id is already among the chosen parts are checked again, so
                         // the choice is kept across searches.
                         foreach (var item in viewModel.Datas)

@@ -366,15 +366,15 @@ namespace JSON.GTA.Choice.Views.CarCascade
 
             public void AddCarCascade_Click()
             {
-                ThreadProxy.Execute<bool, List<CarmodelFindbytecidsDataSourceList>>(AddCarCascadeClick, false, obj =>
+                ThreadProxy.Execute<bool, List<CarmodelFindbytecidsDataSourceList>>(AddCarCascadeClick, false, addResult =>
                 {
-                    if (obj.HasError)
+                    if (addResult.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(addResult.Error.Message);
                         return;
                     }
 
-                    var result = obj.Result as List<CarmodelFindbytecidsDataSourceList>;
+                    var result = addResult.Result as List<CarmodelFindbytecidsDataSourceList>;
                     if (result.IsEmptyAndGreaterThanZero())
                     {
                         SelectModelDatas.AddRange(result);
@@ -449,12 +449,12 @@ namespace JSON.GTA.Choice.Views.CarCascade
                     SelectModelDatas = selectModelDatas;
 
                     IsWaiting = true;
-                    ThreadProxy.Execute(Convert, (obj) =>
+                    ThreadProxy.Execute(Convert, (result) =>
                     {
                         IsWaiting = false;
-                        if (obj.HasError)
+                        if (result.HasError)
                         {
-                            MessageBoxHelper.ShowMessage(obj.Error.Message);
+                            MessageBoxHelper.ShowMessage(result.Error.Message);
                         }
                     });
                 }

@@ -82,15 +82,15 @@ namespace JSON.GTA.Choice.Views.CarCascade
 
             // Passing true makes UpdateProduct retry only the products whose message is not the
             // success text, and successful rows keep their result.
-            ThreadProxy.Execute(viewModel.UpdateProduct, true, obj =>
+            ThreadProxy.Execute(viewModel.UpdateProduct, true, result =>
             {
                 viewModel.IsWaiting = false;
                 // The counts and the retry button's visibility are recalculated only after the
                 // background work is done.
                 viewModel.OnPublishResult();
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
             });
         }
@@ -263,13 +263,13 @@ namespace JSON.GTA.Choice.Views.CarCascade
 
                 this.IsWaiting = true;
                 // The first pass is not a retry, so every product is sent.
-                ThreadProxy.Execute(UpdateProduct, false, obj =>
+                ThreadProxy.Execute(UpdateProduct, false, result =>
                 {
                     IsWaiting = false;
                     OnPublishResult();
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                 });
             }
