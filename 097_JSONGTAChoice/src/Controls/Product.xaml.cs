@@ -855,21 +855,21 @@ namespace JSON.GTA.Choice.Controls
 		/// </summary>
 		private void weight_Click(object sender, RoutedEventArgs e)
 		{
-			List<string> data1 = new List<string>();
-			List<string> data2 = new List<string>();
+			List<string> skuLabels = new List<string>();
+			List<string> weights = new List<string>();
 			foreach (var item in this._viewModel.Product.SkuPriceList)
 			{
 				if (item.SkuPropertyList.IsEmptyAndGreaterThanZero())
 				{
-					data1.Add(string.Join("-", item.SkuPropertyList.Select(o => o.AttrValue)));
+					skuLabels.Add(string.Join("-", item.SkuPropertyList.Select(o => o.AttrValue)));
 				}
 				else
 				{
-					data1.Add("");
+					skuLabels.Add("");
 				}
-				data2.Add(item.PackagWeight.ToString());
+				weights.Add(item.PackagWeight.ToString());
 			}
-			var batchUpdate = new BatchUpdate(data1.ToList(), data2.ToList(), true);
+			var batchUpdate = new BatchUpdate(skuLabels.ToList(), weights.ToList(), true);
 			if (batchUpdate.ShowDialog() == true)
 			{
 				var newData = batchUpdate.ContentText;
@@ -905,21 +905,21 @@ namespace JSON.GTA.Choice.Controls
 		}
 		private void supplyPrice_Click(object sender, RoutedEventArgs e)
 		{
-			List<string> data1 = new List<string>();
-			List<string> data2 = new List<string>();
+			List<string> skuLabels = new List<string>();
+			List<string> supplyPrices = new List<string>();
 			foreach (var item in this._viewModel.Product.SkuPriceList)
 			{
 				if (item.SkuPropertyList.IsEmptyAndGreaterThanZero())
 				{
-					data1.Add(string.Join("-", item.SkuPropertyList.Select(o => o.AttrValue)));
+					skuLabels.Add(string.Join("-", item.SkuPropertyList.Select(o => o.AttrValue)));
 				}
 				else
 				{
-					data1.Add("");
+					skuLabels.Add("");
 				}
-				data2.Add(item.SupplyPrice.ToString());
+				supplyPrices.Add(item.SupplyPrice.ToString());
 			}
-			var batchUpdate = new BatchUpdate(data1.ToList(), data2.ToList(), true);
+			var batchUpdate = new BatchUpdate(skuLabels.ToList(), supplyPrices.ToList(), true);
 			if (batchUpdate.ShowDialog() == true)
 			{
 				var newData = batchUpdate.ContentText;
@@ -943,21 +943,21 @@ namespace JSON.GTA.Choice.Controls
 		}
 		private void sku_Click(object sender, RoutedEventArgs e)
 		{
-			List<string> data1 = new List<string>();
-			List<string> data2 = new List<string>();
+			List<string> skuLabels = new List<string>();
+			List<string> skuCodes = new List<string>();
 			foreach (var item in this._viewModel.Product.SkuPriceList)
 			{
 				if (item.SkuPropertyList.IsEmptyAndGreaterThanZero())
 				{
-					data1.Add(string.Join("-", item.SkuPropertyList.Select(o => o.AttrValue)));
+					skuLabels.Add(string.Join("-", item.SkuPropertyList.Select(o => o.AttrValue)));
 				}
 				else
 				{
-					data1.Add("");
+					skuLabels.Add("");
 				}
-				data2.Add(item.SkuCode);
+				skuCodes.Add(item.SkuCode);
 			}
-			var batchUpdate = new BatchUpdate(data1.ToList(), data2.ToList(), true);
+			var batchUpdate = new BatchUpdate(skuLabels.ToList(), skuCodes.ToList(), true);
 			if (batchUpdate.ShowDialog() == true)
 			{
 				var newData = batchUpdate.ContentText;

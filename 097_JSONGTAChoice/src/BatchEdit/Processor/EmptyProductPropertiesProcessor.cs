@@ -284,7 +284,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 {
                     string name = string.Empty;
 
-                    List<string> data2 = new List<string>();
+                    List<string> attrValues = new List<string>();
                     foreach (AliProductProperty prop in arr)
                     {
                         if (string.IsNullOrEmpty(name))
@@ -305,15 +305,15 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             // attribute value uses its raw AttrValue text.
                             if (!prop.AttributeValue.IsOther)
                             {
-                                data2.Add(prop.AttributeValue.ToString());
+                                attrValues.Add(prop.AttributeValue.ToString());
                             }
                         }
                         else
                         {
-                            data2.Add(prop.AttrValue);
+                            attrValues.Add(prop.AttrValue);
                         }
                     }
-                    data.Add(name + split + string.Join(",", data2));
+                    data.Add(name + split + string.Join(",", attrValues));
                 }
                 return string.Join("; ", data);
             }

@@ -37,41 +37,41 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             if (argument.Rectangle)
             {
                 // Models holds one rectangle and one square entry by default. If a replaced Models
-                // lacks a rectangle entry, data1 is null and the Url read below throws.
-                var data1 = argument.Models.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.rectangular);
+                // lacks a rectangle entry, newImage is null and the Url read below throws.
+                var newImage = argument.Models.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.rectangular);
                 if (value != null)
                 {
-                    var model1 = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.rectangular);
-                    if (model1 != null)
+                    var existingImage = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.rectangular);
+                    if (existingImage != null)
                     {
-                        model1.Url = data1.Url;
+                        existingImage.Url = newImage.Url;
                     }
                     else
                     {
                         // The argument's own object is added, not a copy, so every product missing
                         // this type shares that same instance.
-                        value.Add(data1);
+                        value.Add(newImage);
                     }
                 }
                 else
                 {
                     // A null list becomes a new list holding only the rectangle entry.
-                    value = new List<ChoiceMarketImageInfo> { data1 };
+                    value = new List<ChoiceMarketImageInfo> { newImage };
                 }
             }
             if (argument.Square)
             {
-                var data1 = argument.Models.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.square);
+                var newImage = argument.Models.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.square);
                 if (value != null)
                 {
-                    var model1 = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.square);
-                    if (model1 != null)
+                    var existingImage = value.FirstOrDefault(s => s.ImageType == ChoiceMarketImageType.square);
+                    if (existingImage != null)
                     {
-                        model1.Url = data1.Url;
+                        existingImage.Url = newImage.Url;
                     }
                     else
                     {
-                        value.Add(data1);
+                        value.Add(newImage);
                     }
                 }
                 else
@@ -80,7 +80,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                     // square one. If the rectangle step already ran, this branch is skipped
                     // because value is no longer null.
                     value = new List<ChoiceMarketImageInfo>() { 
-                    new ChoiceMarketImageInfo{ImageType=ChoiceMarketImageType.rectangular},data1
+                    new ChoiceMarketImageInfo{ImageType=ChoiceMarketImageType.rectangular},newImage
                     };
                 }
             }
