@@ -68,11 +68,11 @@ namespace JSON.GTA.TikTok.BLL
         {
             var searchItems = new ProductSearchItem();
 
-            ObservableCollection<SearchItem> c1 = new ObservableCollection<SearchItem>();
-            c1.Add(new ProductLocalStateSearchItem(SearchLocalType.ToBeAnnounced));
+            ObservableCollection<SearchItem> toPublishNodes = new ObservableCollection<SearchItem>();
+            toPublishNodes.Add(new ProductLocalStateSearchItem(SearchLocalType.ToBeAnnounced));
 
             searchItems.CurrentShop = currentShop;
-            searchItems.ChildNodes.Add(new ProductSearchItem() { Tag = "待发布产品", ChildNodes = c1 });
+            searchItems.ChildNodes.Add(new ProductSearchItem() { Tag = "待发布产品", ChildNodes = toPublishNodes });
             // IsLoadDatas is false on this node, while the other items keep the default of true.
             searchItems.ChildNodes.Add(new ProductSearchItem() { Tag = "线上产品", ChildNodes = new ObservableCollection<SearchItem> { new ProductOnlineStatusSearchItem() { IsLoadDatas = false } } });
             searchItems.ChildNodes.Add(new ProductSearchItem() { Tag = "已删除产品", ChildNodes = new ObservableCollection<SearchItem> { new ProductLocalStateSearchItem(SearchLocalType.Delete) } });
