@@ -613,8 +613,7 @@ namespace JSON.GTA.Arise.BLL
         {
             var length = proSimply.Length;
             //delete from db
-            var boolc = _productDAL.DeleteProduct(proSimply.Select(s => s.ProLocalId).ToArray());
-            if (boolc)
+            if (_productDAL.DeleteProduct(proSimply.Select(s => s.ProLocalId).ToArray()))
             {
                 for (int i = 0; i < proSimply.Length; i++)
                 {
