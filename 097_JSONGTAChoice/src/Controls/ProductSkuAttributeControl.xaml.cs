@@ -490,9 +490,7 @@ namespace JSON.GTA.Choice.Controls
                 else
                 {
                     var added = new JSON.GTA.ControlLibrary.NewAddImages(GetProductImages, _currentShop, 1, type, false);
-                    bool? nullable = added.ShowDialog();
-                    bool value = true;
-                    if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                    if (added.ShowDialog() == true)
                     {
                         result = added.ImageUrls.FirstOrDefault();
                         return result;
@@ -880,9 +878,7 @@ namespace JSON.GTA.Choice.Controls
                     i++;
                 }
                 BatchUpdate bt = new BatchUpdate(name, customValues, false);
-                bool? nullable = bt.ShowDialog();
-                bool value = true;
-                if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                if (bt.ShowDialog() == true)
                 {
                     var contents = bt.ContentText;
                     var k = 0;
@@ -944,9 +940,7 @@ namespace JSON.GTA.Choice.Controls
             if (imagelist.IsEmptyAndGreaterThanZero())
             {
                 var win = new SelectTranslateImages(dict, ShopType.Ali);
-                bool? nullable = win.ShowDialog();
-                bool value = true;
-                if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                if (win.ShowDialog() == true)
                 {
                     // Only main-type results are applied. Every property or extra image holding
                     // the original URL is replaced with the translated one.
@@ -1227,9 +1221,7 @@ namespace JSON.GTA.Choice.Controls
                 }
             }
             var win = new JSON.GTA.ControlLibrary.BatchEditImage(imageList, false, null);
-            bool? nullable = win.ShowDialog();
-            bool value = true;
-            if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+            if (win.ShowDialog() == true)
             {
                 foreach (KeyValuePair<string, string> item in win.ImgResult)
                 {
@@ -1745,9 +1737,7 @@ namespace JSON.GTA.Choice.Controls
             if (imageList.IsEmptyAndGreaterThanZero())
             {
                 var win = new PrettyPictures(imageList.ToArray());
-                bool? nullable = win.ShowDialog();
-                bool value = true;
-                if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                if (win.ShowDialog() == true)
                 {
                     foreach (var item in win.Data)
                     {
@@ -1809,9 +1799,7 @@ namespace JSON.GTA.Choice.Controls
                 }
                 var win = new CaptureSkuMappingWindow(datas.ToArray(), this.Product.CaptureMappingInfo);
 
-                bool? nullable = win.ShowDialog();
-                bool value = true;
-                if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                if (win.ShowDialog() == true)
                 {
                     var captureValues = new List<CaptureValues>();
                     foreach (var item in win.Datas)

@@ -69,8 +69,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
                         var rx2 = new Regex(@"[一-龥]+", RegexOptions.Multiline | RegexOptions.Singleline);
                         //再用正则筛选图片地址
-                        var temp = oriStr.Contents;
-                        var mc = rx.Matches(temp);
+                        var mc = rx.Matches(oriStr.Contents);
 
                         var i = 0;
                         var strList = new List<string>();
