@@ -73,8 +73,7 @@ namespace JSON.GTA.Choice.API
                 try
                 {
                     SdkAriseLogin.HandleError(MiraviaResponse);
-                    var product = ProductMapping.Mapping(MiraviaResponse);
-                    return product;
+                    return ProductMapping.Mapping(MiraviaResponse);
                 }
                 catch (UnauthorizedException)
                 {
