@@ -942,8 +942,7 @@ namespace JSON.GTA.Choice.BLL
             {
                 try
                 {
-                    bool re = this._orderApi.ConfirmPurchaseOrder(item.CurrentShop, item.PurchaseOrderNo, true);
-                    if (re)
+                    if (this._orderApi.ConfirmPurchaseOrder(item.CurrentShop, item.PurchaseOrderNo, true))
                     {
                         // After a successful confirm the state is set locally to match
                         // PlaceOrder_Succ rather than read back. Only the local state is written

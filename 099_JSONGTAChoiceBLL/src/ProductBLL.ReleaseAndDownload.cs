@@ -188,8 +188,7 @@ namespace JSON.GTA.Choice.BLL
         public bool ReleaseProduct(ChoiceProductInfo Value)
         {
             // Passing a null task means the image upload step gets no task to report progress to.
-            var result = releaseProduct(Value, null);
-            return result;
+            return releaseProduct(Value, null);
         }
 
         /// <summary>
@@ -534,8 +533,7 @@ namespace JSON.GTA.Choice.BLL
             {
                 // A marketing image list that contains any entry that is null or has an empty Url
                 // fails validation. An empty list passes.
-                var result = info.MarketImageList.Contains(o => string.IsNullOrWhiteSpace(o?.Url));
-                if (result)
+                if (info.MarketImageList.Contains(o => string.IsNullOrWhiteSpace(o?.Url)))
                 {
                     errors.Add("营销图片不能为空");
                 }

@@ -541,8 +541,7 @@ namespace JSON.GTA.Choice.BLL
                         try
                         {
                             var client = ApiClient.GetProductClient();
-                            var ra = client.DeleteProductMark(CurrentShop.ShopId, item.Key, item.Value.Select(t => t.SeqId).ToList());
-                            if (!ra)
+                            if (!client.DeleteProductMark(CurrentShop.ShopId, item.Key, item.Value.Select(t => t.SeqId).ToList()))
                             {
                                 errorList.Add(item.Key);
                             }
