@@ -185,8 +185,7 @@ namespace Ms.AliFangYi.Sdk
                 {
                     using (var reader = new StreamReader(responsestream, Encoding.UTF8))
                     {
-                        var result = reader.ReadToEnd();
-                        return result;
+                        return reader.ReadToEnd();
                     }
                 }
             }
