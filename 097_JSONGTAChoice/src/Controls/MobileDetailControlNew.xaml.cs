@@ -236,27 +236,27 @@ namespace JSON.GTA.Choice.Controls
 
         static void OnDatasDetailType(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            MobileDetailControlNew obj = d as MobileDetailControlNew;
+            MobileDetailControlNew control = d as MobileDetailControlNew;
             // The mobile description has no rich-text or related-product modules and can only
             // import from the PC description. The PC description shows those counters and the
             // import-from-mobile button instead.
             if ((DetailType)e.NewValue == DetailType.MobileDetail)
             {
-                obj.Dynamic_buttonB.Visibility = Visibility.Collapsed;
-                obj.Html_buttonB.Visibility = Visibility.Collapsed;
-                obj.Html.Visibility = Visibility.Collapsed;
-                obj.WebAutomatical.Visibility = Visibility.Visible;
-                obj.PcAutomatical.Visibility = Visibility.Collapsed;
+                control.Dynamic_buttonB.Visibility = Visibility.Collapsed;
+                control.Html_buttonB.Visibility = Visibility.Collapsed;
+                control.Html.Visibility = Visibility.Collapsed;
+                control.WebAutomatical.Visibility = Visibility.Visible;
+                control.PcAutomatical.Visibility = Visibility.Collapsed;
             }
             else
             {
-                obj.Dynamic_buttonB.Visibility = Visibility.Visible;
-                obj.Html_buttonB.Visibility = Visibility.Visible;
-                obj.Html.Visibility = Visibility.Visible;
-                obj.WebAutomatical.Visibility = Visibility.Collapsed;
-                obj.PcAutomatical.Visibility = Visibility.Visible;
+                control.Dynamic_buttonB.Visibility = Visibility.Visible;
+                control.Html_buttonB.Visibility = Visibility.Visible;
+                control.Html.Visibility = Visibility.Visible;
+                control.WebAutomatical.Visibility = Visibility.Collapsed;
+                control.PcAutomatical.Visibility = Visibility.Visible;
             }
-            obj.OnDatasDetailType((DetailType)e.NewValue);
+            control.OnDatasDetailType((DetailType)e.NewValue);
         }
 
         /// <summary>
@@ -431,10 +431,10 @@ namespace JSON.GTA.Choice.Controls
                                     var newDatas = DeTailLocale.mobileDescribeConvert(mobileDetails, isSpilt);
                                     if (newDatas.IsEmptyAndGreaterThanZero())
                                     {
-                                        foreach (var obj in newDatas)
+                                        foreach (var detail in newDatas)
                                         {
 
-                                            datas.Add(obj);
+                                            datas.Add(detail);
                                         }
                                     }
                                 }
