@@ -577,47 +577,47 @@ namespace JSON.GTA.Arise.Entity
         /// </summary>
         public static AriseProductSimply ProductConverSimply(AriseProduct product)
         {
-            var ra = new AriseProductSimply();
+            var simply = new AriseProductSimply();
             // Runs on the fresh instance, so both flags start false and reflect only this
             // product's images.
-            SetMartetImages(product.MarketImageList, ra);
-            ra.Brand = product.Brand;
-            ra.CategoryId = product.CategoryId;
-            ra.CategoryName = product.CategoryName;
-            ra.ErrorMessage = product.ErrorMessage;
+            SetMartetImages(product.MarketImageList, simply);
+            simply.Brand = product.Brand;
+            simply.CategoryId = product.CategoryId;
+            simply.CategoryName = product.CategoryName;
+            simply.ErrorMessage = product.ErrorMessage;
             // First image's address, or null when there are no images.
-            ra.Image = product.Images?.FirstOrDefault()?.ImageUri;
-            ra.LocalStatu = product.LocalState;
-            ra.Model = product.Model;
-            ra.ProductStatus = product.ProductStatus;
-            ra.ProLocalId = product.ProLocalId;
-            ra.ProductId = product.ProductId;
-            ra.LocaleType = product.LocaleType;
-            ra.Subject = product.Subject;
+            simply.Image = product.Images?.FirstOrDefault()?.ImageUri;
+            simply.LocalStatu = product.LocalState;
+            simply.Model = product.Model;
+            simply.ProductStatus = product.ProductStatus;
+            simply.ProLocalId = product.ProLocalId;
+            simply.ProductId = product.ProductId;
+            simply.LocaleType = product.LocaleType;
+            simply.Subject = product.Subject;
             // Stamps the time of conversion, not a time taken from the product.
-            ra.UpdateTime = DateTime.Now;
-            ra.ProductIdentity = product.ProductIdentity;
-            ra.Marks = product.Marks;
-            ra.GmtCreate = product.GmtCreate;
-            ra.GmtModified = product.GmtModified;
+            simply.UpdateTime = DateTime.Now;
+            simply.ProductIdentity = product.ProductIdentity;
+            simply.Marks = product.Marks;
+            simply.GmtCreate = product.GmtCreate;
+            simply.GmtModified = product.GmtModified;
             // True only when the first video entry has a non-blank URL; later videos are not
             // checked.
-            ra.IsVideo = !string.IsNullOrWhiteSpace(product.VideoInfos?.FirstOrDefault()?.VideoUrl);
+            simply.IsVideo = !string.IsNullOrWhiteSpace(product.VideoInfos?.FirstOrDefault()?.VideoUrl);
             // With no SKUs, stock stays 0, codes null and prices 0 or null.
             if (product.ProductSkuInfos.IsEmptyAndGreaterThanZero())
             {
                 // Sum over all SKUs, e.g. stocks 5, 0 and 12 give 17.
-                ra.SkuTotalStock = product.ProductSkuInfos.Sum(t => t.SkuStock);
+                simply.SkuTotalStock = product.ProductSkuInfos.Sum(t => t.SkuStock);
                 // Blank codes are dropped, e.g. "A1", "" and "B2" give "A1;B2".
-                ra.SkuCodes = string.Join(";", product.ProductSkuInfos.Where(s => !string.IsNullOrWhiteSpace(s.SkuCode))?.Select(t => t.SkuCode));
-                ra.MaxPrice = product.ProductSkuInfos.Max(t => t.SkuPrice);
-                ra.MinPrice = product.ProductSkuInfos.Min(t => t.SkuPrice);
+                simply.SkuCodes = string.Join(";", product.ProductSkuInfos.Where(s => !string.IsNullOrWhiteSpace(s.SkuCode))?.Select(t => t.SkuCode));
+                simply.MaxPrice = product.ProductSkuInfos.Max(t => t.SkuPrice);
+                simply.MinPrice = product.ProductSkuInfos.Min(t => t.SkuPrice);
                 // Max and Min over nullable values skip nulls, so SKUs without a discount are
                 // ignored, and if none has one both stay null.
-                ra.MaxDiscountPrice = product.ProductSkuInfos.Max(t => t.SkuDiscountPrice);
-                ra.MinDiscountPrice = product.ProductSkuInfos.Min(t => t.SkuDiscountPrice);
+                simply.MaxDiscountPrice = product.ProductSkuInfos.Max(t => t.SkuDiscountPrice);
+                simply.MinDiscountPrice = product.ProductSkuInfos.Min(t => t.SkuDiscountPrice);
             }
-            return ra;
+            return simply;
         }
 
     }
