@@ -74,14 +74,14 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
                 var reEx = new Regex(@"[^\x00-\xff]");
                 value = reEx.Replace(value, "");
-                int jj = 0;
+                int markerIndex = 0;
                 foreach (var item in hasl)
                 {
                     // The trailing word boundary keeps marker 1 from matching the start of marker
                     // 10.
-                    var reExA = new Regex(@"\[@#\$%\]" + jj + @"\b");
+                    var reExA = new Regex(@"\[@#\$%\]" + markerIndex + @"\b");
                     value = reExA.Replace(value, item);
-                    jj++;
+                    markerIndex++;
                 }
             }
             return value;
