@@ -1101,18 +1101,18 @@ namespace JSON.GTA.Choice.BLL
             {
                 if (item.Marks != null)
                 {
-                    var rr = new List<MemberMark>(item.Marks);
+                    var orderMarks = new List<MemberMark>(item.Marks);
                     foreach (var mark in list)
                     {
                         // A mark with the same SeqId replaces the existing one, so a mark is never
                         // duplicated on an order.
-                        var idx = rr.IndexOf(tmp => tmp.SeqId == mark.SeqId);
+                        var idx = orderMarks.IndexOf(tmp => tmp.SeqId == mark.SeqId);
                         if (idx == -1)
-                            rr.Add(mark);
+                            orderMarks.Add(mark);
                         else
-                            rr[idx] = mark;
+                            orderMarks[idx] = mark;
                     }
-                    dict[item.LocalId] = rr;
+                    dict[item.LocalId] = orderMarks;
                 }
                 else
                 {
@@ -1253,7 +1253,7 @@ namespace JSON.GTA.Choice.BLL
                 return true;
             }
 
-            bool re = true;
+            bool allSaved = true;
 
             // Orders are processed per shop, and each shop gets its own store call.
             var groups = from o in orders
@@ -1307,15 +1307,15 @@ namespace JSON.GTA.Choice.BLL
                 {
                     UpdateMemoryDatas(shopOrders.Value, dict);
                 }
-                else if (re)
+                else if (allSaved)
                 {
                     // A failing shop makes the result false, but the remaining shops are still
                     // processed.
-                    re = false;
+                    allSaved = false;
                 }
             }
 
-            return re;
+            return allSaved;
 
         }
 
