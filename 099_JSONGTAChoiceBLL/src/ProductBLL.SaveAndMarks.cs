@@ -502,8 +502,7 @@ namespace JSON.GTA.Choice.BLL
                             // A failure on one product is recorded and the loop continues with the
                             // rest.
                             var client = ApiClient.GetProductClient();
-                            var ra = client.AddOrUpdateProductMark(CurrentShop.ShopId, item.ProductId.GetValueOrDefault(), mark.Select(s => s.SeqId).ToList());
-                            if (!ra)
+                            if (!client.AddOrUpdateProductMark(CurrentShop.ShopId, item.ProductId.GetValueOrDefault(), mark.Select(s => s.SeqId).ToList()))
                             {
                                 errorList.Add(item.ProductId.GetValueOrDefault());
                             }
