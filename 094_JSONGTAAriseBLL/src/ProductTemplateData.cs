@@ -83,12 +83,12 @@ namespace JSON.GTA.Arise.BLL
             }
             set
             {
-                double? nullable = this._packageLength;
-                double? nullable2 = value;
+                double? oldValue = this._packageLength;
+                double? newValue = value;
                 // A change is reported when either the value or its presence differs. Going from
                 // null to 0 raises the event because HasValue differs. NaN never equals itself, so
                 // setting NaN again raises it every time.
-                if (((nullable.GetValueOrDefault() != nullable2.GetValueOrDefault()) || (nullable.HasValue != nullable2.HasValue)))
+                if (((oldValue.GetValueOrDefault() != newValue.GetValueOrDefault()) || (oldValue.HasValue != newValue.HasValue)))
                 {
                     this._packageLength = value;
                     this.OnPropertyChanged("PackageLength");
@@ -107,9 +107,9 @@ namespace JSON.GTA.Arise.BLL
             }
             set
             {
-                double? nullable = this._packageWidth;
-                double? nullable2 = value;
-                if (((nullable.GetValueOrDefault() != nullable2.GetValueOrDefault()) || (nullable.HasValue != nullable2.HasValue)))
+                double? oldValue = this._packageWidth;
+                double? newValue = value;
+                if (((oldValue.GetValueOrDefault() != newValue.GetValueOrDefault()) || (oldValue.HasValue != newValue.HasValue)))
                 {
                     this._packageWidth = value;
                     this.OnPropertyChanged("PackageWidth");
@@ -128,9 +128,9 @@ namespace JSON.GTA.Arise.BLL
             }
             set
             {
-                double? nullable = this._packageHeight;
-                double? nullable2 = value;
-                if (((nullable.GetValueOrDefault() != nullable2.GetValueOrDefault()) || (nullable.HasValue != nullable2.HasValue)))
+                double? oldValue = this._packageHeight;
+                double? newValue = value;
+                if (((oldValue.GetValueOrDefault() != newValue.GetValueOrDefault()) || (oldValue.HasValue != newValue.HasValue)))
                 {
                     this._packageHeight = value;
                     this.OnPropertyChanged("PackageHeight");
@@ -149,9 +149,9 @@ namespace JSON.GTA.Arise.BLL
             }
             set
             {
-                double? nullable = this._packageWeight;
-                double? nullable2 = value;
-                if (((nullable.GetValueOrDefault() != nullable2.GetValueOrDefault()) || (nullable.HasValue != nullable2.HasValue)))
+                double? oldValue = this._packageWeight;
+                double? newValue = value;
+                if (((oldValue.GetValueOrDefault() != newValue.GetValueOrDefault()) || (oldValue.HasValue != newValue.HasValue)))
                 {
                     this._packageWeight = value;
                     // The notified name must match the property name exactly, spelling included,
@@ -172,9 +172,9 @@ namespace JSON.GTA.Arise.BLL
             }
             set
             {
-                DeliverySelfType? nullable = this._deliverySelf;
-                DeliverySelfType? nullable2 = value;
-                if (((nullable.GetValueOrDefault() != nullable2.GetValueOrDefault()) || (nullable.HasValue != nullable2.HasValue)))
+                DeliverySelfType? oldValue = this._deliverySelf;
+                DeliverySelfType? newValue = value;
+                if (((oldValue.GetValueOrDefault() != newValue.GetValueOrDefault()) || (oldValue.HasValue != newValue.HasValue)))
                 {
                     this._deliverySelf = value;
                     this.OnPropertyChanged("DeliverySelf");
@@ -191,37 +191,37 @@ namespace JSON.GTA.Arise.BLL
             {
                 // The volume is null if length, width or height is missing. For example, 10 × 20 ×
                 // 30 gives 6000, which is passed to ConvertExt.ToRound with 2 decimal places.
-                double? nullable2;
-                double? nullable4;
-                double? nullable = this.PackageLength;
-                double? nullable3 = this.PackageWidth;
-                if ((nullable.HasValue && nullable3.HasValue))
+                double? area;
+                double? volume;
+                double? left = this.PackageLength;
+                double? right = this.PackageWidth;
+                if ((left.HasValue && right.HasValue))
                 {
-                    nullable2 = new double?(nullable.GetValueOrDefault() * nullable3.GetValueOrDefault());
+                    area = new double?(left.GetValueOrDefault() * right.GetValueOrDefault());
                 }
                 else
                 {
-                    nullable4 = null;
-                    nullable2 = nullable4;
+                    volume = null;
+                    area = volume;
                 }
-                nullable = nullable2;
-                nullable3 = this.PackageHeight;
-                if ((nullable.HasValue && nullable3.HasValue))
+                left = area;
+                right = this.PackageHeight;
+                if ((left.HasValue && right.HasValue))
                 {
-                    nullable4 = new double?(nullable.GetValueOrDefault() * nullable3.GetValueOrDefault());
+                    volume = new double?(left.GetValueOrDefault() * right.GetValueOrDefault());
                 }
                 else
                 {
-                    nullable4 = null;
-                    nullable2 = nullable4;
-                    nullable4 = nullable2;
+                    volume = null;
+                    area = volume;
+                    volume = area;
                 }
-                if (!nullable4.HasValue)
+                if (!volume.HasValue)
                 {
-                    nullable3 = null;
-                    return nullable3;
+                    right = null;
+                    return right;
                 }
-                return new double?(ConvertExt.ToRound(nullable4.GetValueOrDefault(), 2));
+                return new double?(ConvertExt.ToRound(volume.GetValueOrDefault(), 2));
             }
         }
 
