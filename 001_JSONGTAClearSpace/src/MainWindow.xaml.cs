@@ -94,12 +94,12 @@ namespace JSON.GTA.ClearSpace
                 // node is missing, the list is empty.
                 XmlNode suffixs = rootNode.SelectSingleNode("Suffixs");
                 string xmlSuffixs = suffixs?.InnerText;
-                List<string> vs = new List<string>();
+                List<string> suffixList = new List<string>();
                 if (xmlSuffixs != null)
                 {
                     foreach (var suffix in xmlSuffixs.Split(','))
                     {
-                        vs.Add(suffix);
+                        suffixList.Add(suffix);
                     }
                 }
                 var item = new FileModel
@@ -109,7 +109,7 @@ namespace JSON.GTA.ClearSpace
                     Name = name,
                     OptionAl = new List<KeyValuePair<string, int>>(optionAl),
                     SelectItem = selectItem ?? 0,
-                    Suffixs = vs,
+                    Suffixs = suffixList,
                     IsOption = optionAl.Count > 0
                 };
                 _viewModel.Datas.InsertOrReplaceForThread(item);
@@ -175,10 +175,10 @@ namespace JSON.GTA.ClearSpace
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
-            var hy = sender as Hyperlink;
-            if (hy != null && hy.Tag != null && !string.IsNullOrWhiteSpace(hy.Tag.ToString()))
+            var hyperlink = sender as Hyperlink;
+            if (hyperlink != null && hyperlink.Tag != null && !string.IsNullOrWhiteSpace(hyperlink.Tag.ToString()))
             {
-                var path = Path.Combine(_viewModel.Path, hy.Tag.ToString().TrimStart(Path.DirectorySeparatorChar));
+                var path = Path.Combine(_viewModel.Path, hyperlink.Tag.ToString().TrimStart(Path.DirectorySeparatorChar));
                 openDirectory(path);
             }
         }
