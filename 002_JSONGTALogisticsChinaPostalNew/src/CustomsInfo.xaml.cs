@@ -100,11 +100,11 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             string SearchText = tb.Text;
 
             // Contains is ordinal and case-sensitive. An empty search text matches every entry.
-            var co = OnlineHsCodeBLL.OnlineHsCodeData.Where(o => o.Name.Contains(SearchText) || o.Value.Contains(SearchText)).ToList();
-            if (co.IsEmptyAndGreaterThanZero())
+            var matches = OnlineHsCodeBLL.OnlineHsCodeData.Where(o => o.Name.Contains(SearchText) || o.Value.Contains(SearchText)).ToList();
+            if (matches.IsEmptyAndGreaterThanZero())
             {
                 // SetCurrentValue keeps any binding on HsCodeData, which SetValue would replace.
-                SetCurrentValue(HsCodeDataProperty, co);
+                SetCurrentValue(HsCodeDataProperty, matches);
             }
             else
             {
@@ -121,10 +121,10 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
 
             string SearchText = tb.Text;
 
-            var co = OnlineHsCodeBLL.OnlineHsCodeData.Where(o => o.Name.Contains(SearchText) || o.Value.Contains(SearchText)).ToList();
-            if (co.IsEmptyAndGreaterThanZero())
+            var matches = OnlineHsCodeBLL.OnlineHsCodeData.Where(o => o.Name.Contains(SearchText) || o.Value.Contains(SearchText)).ToList();
+            if (matches.IsEmptyAndGreaterThanZero())
             {
-                SetCurrentValue(HsCodeDataProperty, co);
+                SetCurrentValue(HsCodeDataProperty, matches);
             }
             else
             {

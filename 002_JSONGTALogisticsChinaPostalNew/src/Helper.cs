@@ -56,9 +56,9 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     for (int rowIndex = 1; rowIndex <= sheet.LastRowNum; rowIndex++)
                     {
                         var row = sheet.GetRow(rowIndex);
-                        var ds = new Channel(row.GetCell(0).StringCellValue,
+                        var channel = new Channel(row.GetCell(0).StringCellValue,
                         row.GetCell(1).StringCellValue, row.GetCell(2).StringCellValue, row.GetCell(3).StringCellValue);
-                        list.Add(ds);
+                        list.Add(channel);
                     }
                 }
 
@@ -241,11 +241,11 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
         public static string GetStrMd5(string json, string key)
         {
 
-            var m5 = new MD5CryptoServiceProvider();
+            var md5 = new MD5CryptoServiceProvider();
 
-            var s = m5.ComputeHash(Encoding.UTF8.GetBytes(json + key));
+            var hash = md5.ComputeHash(Encoding.UTF8.GetBytes(json + key));
 
-            return Convert.ToBase64String(s, 0, s.Length);
+            return Convert.ToBase64String(hash, 0, hash.Length);
         }
         public static string[] GetCusPas()
         {
@@ -331,9 +331,9 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
 
             if (newAccounts != null && newAccounts.Any())
             {
-                var ss = newAccounts.Select(s => new LogisticsAccount() { AccountId = s.Name, AccountPassword = s.Key, LogistCompany = (int)LogisticsCompany.ChinaPostalNew, Extend1 = s.WhCode, Extend2 = s.CustomName, IsDefault = s.IsSelected });
-                var r = SettingBLL.CreateInstance().SaveLogistiAccount(ss.ToArray());
-                if (r)
+                var accountsToSave = newAccounts.Select(s => new LogisticsAccount() { AccountId = s.Name, AccountPassword = s.Key, LogistCompany = (int)LogisticsCompany.ChinaPostalNew, Extend1 = s.WhCode, Extend2 = s.CustomName, IsDefault = s.IsSelected });
+                var saved = SettingBLL.CreateInstance().SaveLogistiAccount(accountsToSave.ToArray());
+                if (saved)
                 {
                     File.Delete(Helper.GetConfigPath(Helper.Company));
                 }

@@ -201,9 +201,9 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             {
                 // The indexer has no "OrderChannel" case, so that entry always yields an empty
                 // string and is filtered out.
-                var q = new string[] { this["WhCode" ], this["OrderChannel"], this["Forecastshut"],this["MailSign"], this["IdNo"] };
+                var errors = new string[] { this["WhCode" ], this["OrderChannel"], this["Forecastshut"],this["MailSign"], this["IdNo"] };
                 // Blank entries are dropped; the result is empty when all checks pass.
-                return string.Join(System.Environment.NewLine, q.Where(e => !string.IsNullOrWhiteSpace(e)));
+                return string.Join(System.Environment.NewLine, errors.Where(e => !string.IsNullOrWhiteSpace(e)));
             }
         }
 

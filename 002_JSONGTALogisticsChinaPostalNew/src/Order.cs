@@ -108,9 +108,9 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             // build.
             if (File.Exists(Helper.GetAddressFileName()))
             {
-                var add = JsonConvert.DeserializeObject<Information>(Helper.GetFileString(Helper.GetAddressFileName(), true));
-                Forecastshut = add.Forecastshut;
-                BatteryFlag = add.BatteryFlag;
+                var savedAddress = JsonConvert.DeserializeObject<Information>(Helper.GetFileString(Helper.GetAddressFileName(), true));
+                Forecastshut = savedAddress.Forecastshut;
+                BatteryFlag = savedAddress.BatteryFlag;
             }
             
             OrderNumber = Source.Number;

@@ -163,15 +163,15 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
         {
             get
             {
-                var q = new List<string>();
-                q.Add(this["Sname"]);
-                q.Add(this["Sprovince"]);
-                q.Add(this["Scity"]);
-                q.Add(this["Saddress"]);
-                q.Add(this["Sphone"]);
-                q.Add(this["Spostcode"]);
+                var errors = new List<string>();
+                errors.Add(this["Sname"]);
+                errors.Add(this["Sprovince"]);
+                errors.Add(this["Scity"]);
+                errors.Add(this["Saddress"]);
+                errors.Add(this["Sphone"]);
+                errors.Add(this["Spostcode"]);
                 // Blank entries are dropped so a valid field adds no empty line.
-                return string.Join(System.Environment.NewLine, q.Where(e => !string.IsNullOrWhiteSpace(e)));
+                return string.Join(System.Environment.NewLine, errors.Where(e => !string.IsNullOrWhiteSpace(e)));
             }
         }
 

@@ -181,16 +181,16 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             }
 
             this.createOrder = createOrder;
-            List<Order> temp = new List<Order>();
+            List<Order> orders = new List<Order>();
             foreach (var item in datas)
             {
-                temp.Add(new Order(item));
+                orders.Add(new Order(item));
             }
             // configUrl must be set before ReadConfig runs. The Loaded handler is attached last,
             // so channel loading starts only after Orders exists.
             configUrl = Path.Combine(OnlineShop.GetPlatformSettingPath(ShopType), "IsMatchingCustomsCode.txt");
             ReadConfig();
-            this.Orders = new ObservableCollection<Order>(temp);
+            this.Orders = new ObservableCollection<Order>(orders);
             // Channel loading waits for the window's Loaded event, so the wait message can bind to
             // a shown window.
             this.createOrder.Loaded += createOrder_Loaded;
@@ -271,8 +271,8 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                 if (Account != null)
                 {
                     var getresult = Helper.GetPostData();
-                    JObject j = JObject.Parse(getresult);
-                    var jarray = j["data"].Value<JArray>();
+                    JObject response = JObject.Parse(getresult);
+                    var jarray = response["data"].Value<JArray>();
                     List<Channel> channels = new List<Channel>();
                     List<Channel> countryChannels = Helper.GetCountries();
                     foreach (var item in jarray)
@@ -304,12 +304,12 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
         public void MappingWays()
         {
             LogisticsHelper helper = new LogisticsHelper();
-            var dic = helper.Mapping(ShopType, Helper.Company, this.Source.Select(s => s.OldLogistics.ShippingWay).Distinct().ToArray(), this.OrderChannels.Select(c => c.ChannelCn).ToArray(), true);
-            if (dic != null)
+            var mappings = helper.Mapping(ShopType, Helper.Company, this.Source.Select(s => s.OldLogistics.ShippingWay).Distinct().ToArray(), this.OrderChannels.Select(c => c.ChannelCn).ToArray(), true);
+            if (mappings != null)
             {
                 foreach (var item in this.Orders)
                 {
-                    item.OrderChannel = this.OrderChannels.First(p => p.ChannelCn == dic[item.Source.OldLogistics.ShippingWay]);
+                    item.OrderChannel = this.OrderChannels.First(p => p.ChannelCn == mappings[item.Source.OldLogistics.ShippingWay]);
                 }
             }
         }
@@ -440,8 +440,8 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     order.ErrorMessage = "发件人地址不能为空";
                     return false;
                 }
-                string eror = address?.Error;
-                if (string.IsNullOrWhiteSpace(error) && string.IsNullOrWhiteSpace(eror))
+                string addressError = address?.Error;
+                if (string.IsNullOrWhiteSpace(error) && string.IsNullOrWhiteSpace(addressError))
                 {
                     foreach (var item in order.ContainProduct)
                     {
@@ -453,18 +453,18 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     }
                 }
 
-                if (string.IsNullOrWhiteSpace(error) && string.IsNullOrWhiteSpace(eror))
+                if (string.IsNullOrWhiteSpace(error) && string.IsNullOrWhiteSpace(addressError))
                 {
                     // Every '&' is stripped from the serialized request, including any inside
                     // names, addresses or URLs, before it is posted.
                     try
                     {
                         var json = JsonDatas(order).Replace("&", "");
-                        JObject j = JObject.Parse(Helper.GetPostData(json, Account, order.OrderChannel.ChannelCode));
+                        JObject response = JObject.Parse(Helper.GetPostData(json, Account, order.OrderChannel.ChannelCode));
                         // On success the response must carry waybillNo. On failure, reason and msg
                         // are joined as "reason:msg". A missing key throws, and the exception text
                         // becomes the error message.
-                        if (j["success"].Value<bool>())
+                        if (response["success"].Value<bool>())
                         {
                             // Unit price and unit weight are multiplied by quantity, as in the
                             // request. These totals go into the stored logistics result.
@@ -475,7 +475,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                                 OderWeight += item.ProductWeight * item.ProductQuantity;
                             }
                             var postNo = string.Empty;
-                            postNo = j["waybillNo"].Value<string>();
+                            postNo = response["waybillNo"].Value<string>();
                             order.Source.NewLogistics = new LogisticsResult2(postNo, order.OrderChannel.ChannelCn, OrderPrice, OderWeight);
                             order.IsSubmitted = true;
                             order.ErrorMessage = string.Empty;
@@ -483,7 +483,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                         }
                         else
                         {
-                            order.ErrorMessage = string.Format("{0}:{1}", j["reason"].Value<string>(), j["msg"].Value<string>());
+                            order.ErrorMessage = string.Format("{0}:{1}", response["reason"].Value<string>(), response["msg"].Value<string>());
                         }
                     }
                     catch (Exception ex)
@@ -505,7 +505,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             double OrderRPice = 0;
             double Orderqut = 0;
             ArrayList datas = new ArrayList();
-            int pppid = 0;
+            int lineIndex = 0;
             foreach (var item in order.ContainProduct)
             {
                 // Weight is scaled by 1000 per unit and multiplied by quantity, e.g. 0.25 × 1000 ×
@@ -521,13 +521,13 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                 // characters are sent as an empty string.
                 var pdata = new
                 {
-                    PID = order.OrderNumber.Length > 15 ? order.OrderNumber.Substring(14) + pppid : order.OrderNumber + pppid,
+                    PID = order.OrderNumber.Length > 15 ? order.OrderNumber.Substring(14) + lineIndex : order.OrderNumber + lineIndex,
                     productWeight = item.ProductWeight * 1000,
                     UnitCode = "USD",
                     ProductPrice = item.ProductPrice,
                     ProductTotalPrice = item.ProductPrice * item.ProductQuantity,
                     productNun = item.ProductQuantity,
-                    productSku = order.OrderNumber + pppid,
+                    productSku = order.OrderNumber + lineIndex,
                     productNameEn = item.ProductNameEn,
                     productCnName = item.ProductNameCn,
                     productEnName = item.ProductNameEn,
@@ -541,7 +541,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
 
                 };
                 datas.Add(pdata);
-                pppid++;
+                lineIndex++;
             }
             // Business type "0". packNumber and orderPrice both carry the scaled weight, and
             // totalPrice carries the summed price.
@@ -879,14 +879,14 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
         /// </summary>
         internal bool Submit(Order[] orders)
         {
-            bool bo = false;
+            bool submitted = false;
             this.IsWaiting = true;
             foreach (var item in orders)
             {
-                bo = submit(item);
+                submitted = submit(item);
             }
             this.IsWaiting = false;
-            return bo;
+            return submitted;
         }
         #endregion
         #endregion PropertyChanged
