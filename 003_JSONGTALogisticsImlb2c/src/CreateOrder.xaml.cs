@@ -344,7 +344,7 @@ namespace JSON.GTA.Logistics.Imlb2c
         {
             try
             {
-                double decValue;
+                double declaredValue;
                 JObject jObject = JObject.Parse(Helper.GetPostData("getProductInventory", GetProductJson(order.ContainProduct)));
                 if (Helper.IsAskSuccess(jObject) && jObject.Value<int>("count") > 0)
                 {
@@ -353,20 +353,20 @@ namespace JSON.GTA.Logistics.Imlb2c
                     if (jObject.Value<JArray>("data").All(t => t.Value<int>("sellable") > 0))
                     {
 
-                        JObject jOb = JObject.Parse(Helper.GetPostData("createorder", CreateSubmitJsonString(order, out decValue)));
-                        if (Helper.IsAskSuccess(jOb))
+                        JObject createResult = JObject.Parse(Helper.GetPostData("createorder", CreateSubmitJsonString(order, out declaredValue)));
+                        if (Helper.IsAskSuccess(createResult))
                         {
-                            var Employeeld = jOb.Value<string>("order_code");
-                            var EmployeeCode = jOb.Value<string>("tracking_no");
+                            var orderCode = createResult.Value<string>("order_code");
+                            var trackingNo = createResult.Value<string>("tracking_no");
                             // The service order_code and tracking_no are stored together with the
                             // summed declared value from CreateSubmitJsonString.
-                            order.Source.NewLogistics = new LogisticsResult2(EmployeeCode, order.Shipping_method.Name, decValue, null, Employeeld, null, null, null, order.Shipping_method.Code);
+                            order.Source.NewLogistics = new LogisticsResult2(trackingNo, order.Shipping_method.Name, declaredValue, null, orderCode, null, null, null, order.Shipping_method.Code);
                             order.IsSubmitted = true;
                             return true;
                         }
                         else
                         {
-                            order.ErrorMessage = Helper.GetErrorMessage(jOb);
+                            order.ErrorMessage = Helper.GetErrorMessage(createResult);
                         }
                     }
                     else
@@ -374,16 +374,16 @@ namespace JSON.GTA.Logistics.Imlb2c
                         // The out-of-stock message lists the trimmed order SKUs. The loop below
                         // only removes entries that are not in the list, so every SKU stays
                         // listed.
-                        List<string> NotCode = order.ContainProduct.Select(o => o.Sku.Trim()).ToList();
+                        List<string> orderSkus = order.ContainProduct.Select(o => o.Sku.Trim()).ToList();
                         foreach (JToken jToken in jObject.Value<JArray>("data"))
                         {
                             string sku = jToken.Value<string>("product_sku");
-                            if (NotCode.FirstOrDefault(o => o == sku) == null)
+                            if (orderSkus.FirstOrDefault(o => o == sku) == null)
                             {
-                                NotCode.Remove(NotCode.FirstOrDefault(o => o == sku));
+                                orderSkus.Remove(orderSkus.FirstOrDefault(o => o == sku));
                             }
                         }
-                        order.ErrorMessage = string.Join("\r\n", from o in NotCode select "商家编码为" + o + "库存不足");
+                        order.ErrorMessage = string.Join("\r\n", from o in orderSkus select "商家编码为" + o + "库存不足");
                     }
                 }
                 else
