@@ -50,10 +50,10 @@ namespace JSON.GTA.Logistics.HY_express
                 bool confirm = MessageBoxHelper.Confirm(Confirms.SubmitCurrentItem);
                 if (confirm)
                 {
-                    var t = (HYOrder)((Button)sender).Tag;
+                    var order = (HYOrder)((Button)sender).Tag;
                     // Submission runs on a worker thread, and DefaultCallback decides afterwards
                     // whether to prune submitted orders.
-                    ThreadProxy.Execute<HYOrder, bool>(_viewModels.Submit, t, DefaultCallback);
+                    ThreadProxy.Execute<HYOrder, bool>(_viewModels.Submit, order, DefaultCallback);
                 }
             }
         }

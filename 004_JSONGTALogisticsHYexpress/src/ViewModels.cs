@@ -170,24 +170,24 @@ namespace JSON.GTA.Logistics.HY_express
         private List<MyType> GetLogisticsWays()
         {
             var cusPas = Helper.GetCusPas();
-            string ss = Helper.ExecMethod(cusPas[0], cusPas[1], "getshippingmethod", "");
-            var res = JObject.Parse(ss);
+            string response = Helper.ExecMethod(cusPas[0], cusPas[1], "getshippingmethod", "");
+            var res = JObject.Parse(response);
             if (string.Compare(res["success"].Value<string>(), "1") == 0)
             {
-                List<MyType> Channelss = new List<MyType>();
+                List<MyType> logisticsWays = new List<MyType>();
                 foreach (JObject Channel in res["data"].Value<JArray>())
                 {
-                    Channelss.Add(new MyType
+                    logisticsWays.Add(new MyType
                     {
                         Name = Channel["cnname"].Value<string>(),
                         Value = Channel["code"].Value<string>()
                     });
                 }
-                return Channelss;
+                return logisticsWays;
             }
             // Falls back to the raw response text when the service gives no cnmessage, so the
             // callback always has something to show.
-            throw new Exception(res.Value<string>("cnmessage") ?? ss);
+            throw new Exception(res.Value<string>("cnmessage") ?? response);
         }
 
         public Dictionary<int, string> Mail_cargo_types
@@ -214,20 +214,20 @@ namespace JSON.GTA.Logistics.HY_express
 
         public void GetAddress()
         {
-            var p = BLL.AddresserBLL.EnsureInstance().GetShopDefaultAddress(AppContext.CurrentShop);
+            var defaultAddress = BLL.AddresserBLL.EnsureInstance().GetShopDefaultAddress(AppContext.CurrentShop);
             // A fresh instance is always assigned, so Address is never null after this call, even
             // when the shop has no default address. Company and county are never filled from it.
             Address = new SendAddressInfo();
-            if (p != null)
+            if (defaultAddress != null)
             {
-                Address.SendCity = p.City;
-                Address.SendAddress = p.Address;
-                Address.SendContact = p.Name;
-                Address.SendCountry = p.Country;
-                Address.SendPostCode = p.Zip;
-                Address.SendProvince = p.Province;
-                Address.SendTel = p.Tel;
-                Address.SendMobile = p.Mobile;
+                Address.SendCity = defaultAddress.City;
+                Address.SendAddress = defaultAddress.Address;
+                Address.SendContact = defaultAddress.Name;
+                Address.SendCountry = defaultAddress.Country;
+                Address.SendPostCode = defaultAddress.Zip;
+                Address.SendProvince = defaultAddress.Province;
+                Address.SendTel = defaultAddress.Tel;
+                Address.SendMobile = defaultAddress.Mobile;
             }
 
         }
@@ -237,9 +237,9 @@ namespace JSON.GTA.Logistics.HY_express
             // The single-order path sets IsWaiting around the call so the UI can show a busy state
             // during the synchronous web calls.
             IsWaiting = true;
-            var r = this.submit(order);
+            var submitted = this.submit(order);
             IsWaiting = false;
-            return r;
+            return submitted;
         }
 
         private bool submit(HYOrder order)
@@ -259,23 +259,23 @@ namespace JSON.GTA.Logistics.HY_express
             var cusPas = Helper.GetCusPas();
 
             var invoices = new List<InvoiceInfo>();
-            var dd = 0.0;
-            foreach (var p in order.ContainProduct)
+            var goodsValue = 0.0;
+            foreach (var product in order.ContainProduct)
             {
                 // This accumulates the order's goods value for the logistics result, not the
                 // customs value. An order with no products yields 0.0.
-                dd += (p.UnitPrice * p.Quantity);
+                goodsValue += (product.UnitPrice * product.Quantity);
                 invoices.Add(new InvoiceInfo
                 {
-                    sku = p.SkuCode,
-                    invoice_enname = p.CustomsTitleEn,
-                    invoice_cnname = p.CustomsTitleCn,
-                    invoice_quantity = p.Quantity.ToString(),
-                    invoice_unitcharge = p.DeclareValue.ToString(),
-                    invoice_material = p.Material,
-                    unit_code = p.Unit.Value,
-                    hs_code = p.CustomsHsCode,
-                    invoice_note = p.Remark,
+                    sku = product.SkuCode,
+                    invoice_enname = product.CustomsTitleEn,
+                    invoice_cnname = product.CustomsTitleCn,
+                    invoice_quantity = product.Quantity.ToString(),
+                    invoice_unitcharge = product.DeclareValue.ToString(),
+                    invoice_material = product.Material,
+                    unit_code = product.Unit.Value,
+                    hs_code = product.CustomsHsCode,
+                    invoice_note = product.Remark,
                     invoice_url = ""
                 });
             }
@@ -360,7 +360,7 @@ namespace JSON.GTA.Logistics.HY_express
                         // The declared total passed here is the sum of UnitPrice × Quantity over
                         // all products, for example 2 × 3.5 + 1 × 10 = 17.0. The invoice lines,
                         // however, send DeclareValue as the unit charge.
-                        order.Source.NewLogistics = new LogisticsResult2(TrackNum, order.Shipping_method.Name, dd, (double)order.Order_weight);
+                        order.Source.NewLogistics = new LogisticsResult2(TrackNum, order.Shipping_method.Name, goodsValue, (double)order.Order_weight);
                         order.IsSubmitted = true;
                         return true;
                     }
@@ -386,16 +386,16 @@ namespace JSON.GTA.Logistics.HY_express
         /// </summary>
         internal bool Submit(HYOrder[] orders)
         {
-            bool rs = false;
+            bool submitted = false;
             IsWaiting = true;
-            foreach (var p in orders)
+            foreach (var order in orders)
             {
-                // Every order is attempted even after a failure, and rs keeps only the last
+                // Every order is attempted even after a failure, and submitted keeps only the last
                 // order's result. Per-order outcomes are kept in IsSubmitted and ErrorMessage.
-                rs = this.submit(p);
+                submitted = this.submit(order);
             }
             IsWaiting = false;
-            return rs;
+            return submitted;
         }
 
         public void CustomsCodeMatching()
