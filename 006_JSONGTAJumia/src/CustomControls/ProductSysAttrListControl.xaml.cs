@@ -81,8 +81,8 @@ namespace JSON.GTA.Jumia.CustomControls
         /// </summary>
         private void GetAttrsCallback(ThreadProxyCallbackResult obj)
         {
-            var m = obj.Tag as long?;
-            if (m != CategoryId)
+            var requestedCategoryId = obj.Tag as long?;
+            if (requestedCategoryId != CategoryId)
             {
                 return;
             }

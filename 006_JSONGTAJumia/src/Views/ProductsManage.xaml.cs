@@ -202,8 +202,8 @@ namespace JSON.GTA.Jumia.Views
         {
             if (Application.Current.IsUIThread())
             {
-                bool? b = new CollectASingle(capturePros, toShop, detailTemplates).ShowDialog();
-                return b != null && (bool)b;
+                bool? dialogResult = new CollectASingle(capturePros, toShop, detailTemplates).ShowDialog();
+                return dialogResult != null && (bool)dialogResult;
             }
             else
             {
@@ -342,12 +342,12 @@ namespace JSON.GTA.Jumia.Views
         }
         private void productList_ItemDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            Control sd = sender as Control;
+            Control control = sender as Control;
             // Opens the editor only when the clicked row holds a product; clicks on other rows are
             // left unhandled.
-            if (sd.DataContext is JumiaProductSimply)
+            if (control.DataContext is JumiaProductSimply)
             {
-                JumiaProductSimply currentSelect = sd.DataContext as JumiaProductSimply;
+                JumiaProductSimply currentSelect = control.DataContext as JumiaProductSimply;
                 Window window = new EditProduct(false, currentSelect.ProLocalId);
                 window.Show();
                 e.Handled = true;

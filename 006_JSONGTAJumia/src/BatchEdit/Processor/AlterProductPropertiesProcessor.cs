@@ -55,20 +55,20 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
                 if (value.CategoryId == argument.SelectedCategoryId && argument.SelectedAttribute != null)
                 {
                     IList<JumiaAttribute> list = argument.SelectedAttribute.GetProperties().ToList();
-                    List<JumiaAttribute> t2 = new List<JumiaAttribute>();
+                    List<JumiaAttribute> properties = new List<JumiaAttribute>();
                     // A product with no properties ends up holding just the chosen attribute's
                     // entries.
                     if (value.ProductProperties != null)
                     {
-                        t2.AddRange(value.ProductProperties);
+                        properties.AddRange(value.ProductProperties);
                         // Drops every old entry whose name appears in the new list, so no name
                         // ends up with both old and new values.
-                        t2.RemoveAll(p => list.Contains(p2 => p2.Name == p.Name));
+                        properties.RemoveAll(p => list.Contains(p2 => p2.Name == p.Name));
                     }
                     // Kept entries come first and the new entries go at the end. For example, old
                     // [A, B] with new [B'] gives [A, B'].
-                    t2.AddRange(list);
-                    value.ProductProperties = t2.ToArray();
+                    properties.AddRange(list);
+                    value.ProductProperties = properties.ToArray();
                 }
             }
             return value;
@@ -265,7 +265,7 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
             if (SelectedAttribute != null)
             {
                 var props = SelectedAttribute.GetProperties().ToList();
-                List<string> r = new List<string>();
+                List<string> groups = new List<string>();
 
                 string split = ":";
                 foreach (var propsProp in props.GroupBy(prop => prop.Name))
@@ -281,9 +281,9 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
                         else
                             value.Add(p.AttrValue);
                     }
-                    r.Add(name + split + string.Join(",", value));
+                    groups.Add(name + split + string.Join(",", value));
                 }
-                return string.Join("; ", r);
+                return string.Join("; ", groups);
             }
             return string.Empty;
         }

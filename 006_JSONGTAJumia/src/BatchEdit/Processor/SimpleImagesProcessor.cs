@@ -56,12 +56,12 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
             }
             if (_editType == ProductImageBatchEdit.RemoveAppointImages)
             {
-                var tmp = value.ToList();
+                var images = value.ToList();
                 // Removes the image at the 1-based position, so 2 drops the second. Remove takes
                 // the first equal string, so with duplicate URIs an earlier copy goes.
                 if (argument > 0 && value.Length >= argument)
-                    tmp.Remove(value[argument - 1]);
-                return tmp.ToArray();
+                    images.Remove(value[argument - 1]);
+                return images.ToArray();
             }
             return value;
         }
