@@ -41,16 +41,16 @@ namespace GTA.Alitranslate.Http.SDK
 
 				HttpWebResponse response;
 				response = (HttpWebResponse)request.GetResponse();
-				System.IO.Stream s;
-				s = response.GetResponseStream();
-				string StrDate = "";
+				System.IO.Stream responseStream;
+				responseStream = response.GetResponseStream();
+				string line = "";
 				string strValue = "";
-				StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+				StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
 				// Lines are rejoined with CRLF, so the body gains a trailing line break, which
 				// JSON parsing ignores.
-				while((StrDate = Reader.ReadLine()) != null)
+				while((line = Reader.ReadLine()) != null)
 				{
-					strValue += StrDate + "\r\n";
+					strValue += line + "\r\n";
 				}
 				Reader.Close();
 				response.Close();
@@ -87,14 +87,14 @@ namespace GTA.Alitranslate.Http.SDK
 
 			HttpWebResponse response;
 			response = (HttpWebResponse)request.GetResponse();
-			System.IO.Stream s;
-			s = response.GetResponseStream();
-			string StrDate = "";
+			System.IO.Stream responseStream;
+			responseStream = response.GetResponseStream();
+			string line = "";
 			string strValue = "";
-			StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-			while((StrDate = Reader.ReadLine()) != null)
+			StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+			while((line = Reader.ReadLine()) != null)
 			{
-				strValue += StrDate + "\r\n";
+				strValue += line + "\r\n";
 			}
 			Reader.Close();
 			response.Close();
