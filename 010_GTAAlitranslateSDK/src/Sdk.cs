@@ -45,16 +45,16 @@ namespace GTA.Alitranslate.SDK
             // GetResponse throws WebException on a 4xx or 5xx status, so only success bodies reach
             // the parser below.
             response = (System.Net.HttpWebResponse)request2.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
             // Reading line by line appends "\r\n" after every line, so the text always ends with a
             // line break; the JSON parsers used here ignore that trailing whitespace.
-            while ((StrDate = Reader.ReadLine()) != null)
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
             Reader.Close();
             response.Close();
@@ -89,14 +89,14 @@ namespace GTA.Alitranslate.SDK
             writer.Close();
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request2.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
             Reader.Close();
             response.Close();
@@ -125,14 +125,14 @@ namespace GTA.Alitranslate.SDK
             writer.Close();
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
             Reader.Close();
             response.Close();
@@ -152,22 +152,22 @@ namespace GTA.Alitranslate.SDK
             request.Headers.Add("auth", token);
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
             Reader.Close();
             response.Close();
             // JavaScriptSerializer rather than Newtonsoft is used here; its errors propagate
             // instead of yielding null.
-            JavaScriptSerializer obj = new JavaScriptSerializer();
-            UserDepositModel rm = obj.Deserialize<UserDepositModel>(strValue);
-            return rm;
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
+            UserDepositModel deposit = serializer.Deserialize<UserDepositModel>(strValue);
+            return deposit;
         }
         /// <summary>
         /// 获取总金额
@@ -185,20 +185,20 @@ namespace GTA.Alitranslate.SDK
             request.Headers.Add("auth", token);
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
-            JavaScriptSerializer obj = new JavaScriptSerializer();
-            var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
+            var details = serializer.Deserialize<List<SummaryModel>>(strValue);
             Reader.Close();
             response.Close();
-            return rm;
+            return details;
         }
         /// <summary>
         /// 根据当前月获取金额明细
@@ -216,20 +216,20 @@ namespace GTA.Alitranslate.SDK
             request.Headers.Add("auth", token);
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
-            JavaScriptSerializer obj = new JavaScriptSerializer();
-            var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
+            var details = serializer.Deserialize<List<SummaryModel>>(strValue);
             Reader.Close();
             response.Close();
-            return rm;
+            return details;
         }
     }
 
