@@ -53,8 +53,8 @@ namespace GTA.Collect.Model.Enum
 
             foreach (var item in fieldInfos)
             {
-                T v = (T)item.GetValue(null);
-                ListData.Add(v);
+                T member = (T)item.GetValue(null);
+                ListData.Add(member);
             }
             return ListData;
         }
