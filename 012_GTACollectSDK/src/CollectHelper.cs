@@ -24,34 +24,34 @@ namespace GTA.Collect.SDK
             if (token != null)
                 request.Headers.Add("GtaToken", token);
             string strSend = jsonStr;
-            byte[] bs = Encoding.UTF8.GetBytes(strSend);
+            byte[] payload = Encoding.UTF8.GetBytes(strSend);
             // ContentLength counts UTF-8 bytes, not characters: "中" is one char but three bytes.
-            request.ContentLength = bs.Length;       
+            request.ContentLength = payload.Length;       
             using (Stream reqStream = request.GetRequestStream())
             {
-                reqStream.Write(bs, 0, bs.Length);
+                reqStream.Write(payload, 0, payload.Length);
                 reqStream.Close();
             }
             // GetResponse throws WebException on a non-success HTTP status, before any envelope is
             // read.
             HttpWebResponse myResponse = (HttpWebResponse)request.GetResponse();
             Stream ReceiveStream = myResponse.GetResponseStream();
-            string strResult = "";
+            string line = "";
             string jsonString = "";
             StreamReader sr = new StreamReader(ReceiveStream, Encoding.UTF8);
-            while ((strResult = sr.ReadLine()) != null)
+            while ((line = sr.ReadLine()) != null)
             {
-                jsonString = jsonString + strResult + "\r\n";
+                jsonString = jsonString + line + "\r\n";
             }
-            JObject data1 = JObject.Parse(jsonString);
-            if (data1.Value<bool>("IsSuccess"))
+            JObject envelope = JObject.Parse(jsonString);
+            if (envelope.Value<bool>("IsSuccess"))
             {
                 // Data must be present whenever IsSuccess is true.
-                return data1.Value<JToken>("Data").ToString();
+                return envelope.Value<JToken>("Data").ToString();
             }
             else
             {
-                throw new Exception(data1.Value<string>("ErrorMessage"));
+                throw new Exception(envelope.Value<string>("ErrorMessage"));
             }
         }
     }
