@@ -52,36 +52,36 @@ namespace JSON.GTA.Ali.API
                     throw new ArgumentOutOfRangeException("pageSize");
                 }
 
-                Dictionary<string, string> strings = new Dictionary<string, string>();
+                Dictionary<string, string> parameters = new Dictionary<string, string>();
                 Dictionary<DateTime, int> dateviewerList = new Dictionary<DateTime, int>();
-                strings["productId"] = productId.ToString();
-                strings["startDate"] = startDate.ToString("yyyy-MM-dd");
-                strings["endDate"] = endDate.ToString("yyyy-MM-dd");
-                strings["pageSize"] = pageSize1.ToString();
+                parameters["productId"] = productId.ToString();
+                parameters["startDate"] = startDate.ToString("yyyy-MM-dd");
+                parameters["endDate"] = endDate.ToString("yyyy-MM-dd");
+                parameters["pageSize"] = pageSize1.ToString();
 
                 // Pages are requested from currentPage1 on, at least once, up to totalPage.
                 // Starting at page 3 with 5 total pages therefore requests pages 3 to 5.
                 do
                 {
-                    strings["currentPage"] = currentPage1.ToString();
-                    string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
+                    parameters["currentPage"] = currentPage1.ToString();
+                    string result = ApiHelper.DownloadString(CurrentShop, apiName, parameters, 3);
                     // The response is a JSON string that itself holds JSON, so it is unwrapped
                     // once as a JValue and then parsed as an object.
-                    var obj = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
-                    if (obj.IsSuccess())
+                    var response = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
+                    if (response.IsSuccess())
                     {
-                        if (obj["totalItem"] != null)
+                        if (response["totalItem"] != null)
                         {
                             // Page count is the ceiling of totalItem / pageSize: 101 items at 50
                             // per page give 2 + 1 = 3 pages.
-                            int totaltimes = Convert.ToInt32(obj["totalItem"].ToString());
+                            int totalItems = Convert.ToInt32(response["totalItem"].ToString());
                             // With no items, the loop stops before itemList is read and an empty
                             // dictionary is returned.
-                            if (totaltimes == 0) break;
-                            totalPage = totaltimes / pageSize1;
-                            totalPage = totaltimes % pageSize1 > 0 ? totalPage + 1 : totalPage;
+                            if (totalItems == 0) break;
+                            totalPage = totalItems / pageSize1;
+                            totalPage = totalItems % pageSize1 > 0 ? totalPage + 1 : totalPage;
                         }
-                        foreach (JToken item in (JArray)obj["itemList"])
+                        foreach (JToken item in (JArray)response["itemList"])
                         {
                             if (item != null)
                             {
@@ -139,31 +139,31 @@ namespace JSON.GTA.Ali.API
                     throw new ArgumentOutOfRangeException("pageSize");
                 }
 
-                Dictionary<string, string> strings = new Dictionary<string, string>();
+                Dictionary<string, string> parameters = new Dictionary<string, string>();
                 Dictionary<DateTime, int> dateviewerList = new Dictionary<DateTime, int>();
-                strings["productId"] = productId.ToString();
-                strings["startDate"] = startDate.ToString("yyyy-MM-dd");
-                strings["endDate"] = endDate.ToString("yyyy-MM-dd");
+                parameters["productId"] = productId.ToString();
+                parameters["startDate"] = startDate.ToString("yyyy-MM-dd");
+                parameters["endDate"] = endDate.ToString("yyyy-MM-dd");
                 // Sent as the parameter value, while pageSize1 is used for the page count; the two
                 // always hold the same number.
-                strings["pageSize"] = pageSize.ToString();
+                parameters["pageSize"] = pageSize.ToString();
                 do
                 {
-                    strings["currentPage"] = currentPage1.ToString();
-                    string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
-                    var obj = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
-                    if (obj.IsSuccess())
+                    parameters["currentPage"] = currentPage1.ToString();
+                    string result = ApiHelper.DownloadString(CurrentShop, apiName, parameters, 3);
+                    var response = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
+                    if (response.IsSuccess())
                     {
-                        if (obj["totalItem"] != null)
+                        if (response["totalItem"] != null)
                         {
-                            int totaltimes = Convert.ToInt32(obj["totalItem"].ToString());
+                            int totalItems = Convert.ToInt32(response["totalItem"].ToString());
                             // When totalItem is absent, the page count stays at 1 and only the
                             // first page is read.
-                            if (totaltimes == 0) break;
-                            totalPage = totaltimes / pageSize1;
-                            totalPage = totaltimes % pageSize1 > 0 ? totalPage + 1 : totalPage;
+                            if (totalItems == 0) break;
+                            totalPage = totalItems / pageSize1;
+                            totalPage = totalItems % pageSize1 > 0 ? totalPage + 1 : totalPage;
                         }
-                        foreach (JToken item in (JArray)obj["itemList"])
+                        foreach (JToken item in (JArray)response["itemList"])
                         {
                             if (item != null)
                             {
@@ -215,30 +215,30 @@ namespace JSON.GTA.Ali.API
                     throw new ArgumentOutOfRangeException("pageSize");
                 }
 
-                Dictionary<string, string> strings = new Dictionary<string, string>();
+                Dictionary<string, string> parameters = new Dictionary<string, string>();
                 Dictionary<DateTime, int> dateviewerList = new Dictionary<DateTime, int>();
-                strings["productId"] = productId.ToString();
-                strings["startDate"] = startDate.ToString("yyyy-MM-dd");
-                strings["endDate"] = endDate.ToString("yyyy-MM-dd");
-                strings["pageSize"] = pageSize1.ToString();
+                parameters["productId"] = productId.ToString();
+                parameters["startDate"] = startDate.ToString("yyyy-MM-dd");
+                parameters["endDate"] = endDate.ToString("yyyy-MM-dd");
+                parameters["pageSize"] = pageSize1.ToString();
                 do
                 {
-                    strings["currentPage"] = currentPage1.ToString();
-                    string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
-                    var obj = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
-                    if (obj.IsSuccess())
+                    parameters["currentPage"] = currentPage1.ToString();
+                    string result = ApiHelper.DownloadString(CurrentShop, apiName, parameters, 3);
+                    var response = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
+                    if (response.IsSuccess())
                     {
-                        if (obj["itemList"] != null)
+                        if (response["itemList"] != null)
                         {
                             // Throws a NullReferenceException if itemList is present but totalItem
                             // is missing.
-                            int totaltimes = Convert.ToInt32(obj["totalItem"].ToString());
-                            if (totaltimes == 0) break;
-                            totalPage = totaltimes / pageSize1;
-                            totalPage = totaltimes % pageSize1 > 0 ? totalPage + 1 : totalPage;
+                            int totalItems = Convert.ToInt32(response["totalItem"].ToString());
+                            if (totalItems == 0) break;
+                            totalPage = totalItems / pageSize1;
+                            totalPage = totalItems % pageSize1 > 0 ? totalPage + 1 : totalPage;
                         }
                         // Items are not null-checked here, unlike the view and cart-add queries.
-                        foreach (JToken item in (JArray)obj["itemList"])
+                        foreach (JToken item in (JArray)response["itemList"])
                         {
                             dateviewerList.Add(DateTime.Parse(item["date"].ToString()), int.Parse(item["count"].ToString()));
                         }
@@ -287,28 +287,28 @@ namespace JSON.GTA.Ali.API
                     throw new ArgumentOutOfRangeException("pageSize");
                 }
 
-                Dictionary<string, string> strings = new Dictionary<string, string>();
+                Dictionary<string, string> parameters = new Dictionary<string, string>();
                 Dictionary<DateTime, int> dateviewerList = new Dictionary<DateTime, int>();
-                strings["productId"] = productId.ToString();
-                strings["startDate"] = startDate.ToString("yyyy-MM-dd");
-                strings["endDate"] = endDate.ToString("yyyy-MM-dd");
-                strings["pageSize"] = pageSize1.ToString();
+                parameters["productId"] = productId.ToString();
+                parameters["startDate"] = startDate.ToString("yyyy-MM-dd");
+                parameters["endDate"] = endDate.ToString("yyyy-MM-dd");
+                parameters["pageSize"] = pageSize1.ToString();
 
                 do
                 {
-                    strings["currentPage"] = currentPage1.ToString();
-                    string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
-                    var obj = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
-                    if (obj.IsSuccess())
+                    parameters["currentPage"] = currentPage1.ToString();
+                    string result = ApiHelper.DownloadString(CurrentShop, apiName, parameters, 3);
+                    var response = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
+                    if (response.IsSuccess())
                     {
-                        if (obj["itemList"] != null)
+                        if (response["itemList"] != null)
                         {
-                            int totaltimes = Convert.ToInt32(obj["totalItem"].ToString());
-                            if (totaltimes == 0) break;
-                            totalPage = totaltimes / pageSize1;
-                            totalPage = totaltimes % pageSize1 > 0 ? totalPage + 1 : totalPage;
+                            int totalItems = Convert.ToInt32(response["totalItem"].ToString());
+                            if (totalItems == 0) break;
+                            totalPage = totalItems / pageSize1;
+                            totalPage = totalItems % pageSize1 > 0 ? totalPage + 1 : totalPage;
                         }
-                        foreach (JToken item in (JArray)obj["itemList"])
+                        foreach (JToken item in (JArray)response["itemList"])
                         {
                             dateviewerList.Add(DateTime.Parse(item["date"].ToString()), int.Parse(item["count"].ToString()));
                         }
@@ -357,28 +357,28 @@ namespace JSON.GTA.Ali.API
                     throw new ArgumentOutOfRangeException("pageSize");
                 }
 
-                Dictionary<string, string> strings = new Dictionary<string, string>();
+                Dictionary<string, string> parameters = new Dictionary<string, string>();
                 Dictionary<DateTime, int> dateviewerList = new Dictionary<DateTime, int>();
-                strings["productId"] = productId.ToString();
-                strings["startDate"] = startDate.ToString("yyyy-MM-dd");
-                strings["endDate"] = endDate.ToString("yyyy-MM-dd");
-                strings["pageSize"] = pageSize1.ToString();
+                parameters["productId"] = productId.ToString();
+                parameters["startDate"] = startDate.ToString("yyyy-MM-dd");
+                parameters["endDate"] = endDate.ToString("yyyy-MM-dd");
+                parameters["pageSize"] = pageSize1.ToString();
 
                 do
                 {
-                    strings["currentPage"] = currentPage1.ToString();
-                    string result = ApiHelper.DownloadString(CurrentShop, apiName, strings, 3);
-                    var obj = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
-                    if (obj.IsSuccess())
+                    parameters["currentPage"] = currentPage1.ToString();
+                    string result = ApiHelper.DownloadString(CurrentShop, apiName, parameters, 3);
+                    var response = JsonConvert.DeserializeObject<JObject>(JsonConvert.DeserializeObject<JValue>(result).ToString());
+                    if (response.IsSuccess())
                     {
-                        if (obj["itemList"] != null)
+                        if (response["itemList"] != null)
                         {
-                            int totaltimes = Convert.ToInt32(obj["totalItem"].ToString());
-                            if (totaltimes == 0) break;
-                            totalPage = totaltimes / pageSize1;
-                            totalPage = totaltimes % pageSize1 > 0 ? totalPage + 1 : totalPage;
+                            int totalItems = Convert.ToInt32(response["totalItem"].ToString());
+                            if (totalItems == 0) break;
+                            totalPage = totalItems / pageSize1;
+                            totalPage = totalItems % pageSize1 > 0 ? totalPage + 1 : totalPage;
                         }
-                        foreach (JToken item in (JArray)obj["itemList"])
+                        foreach (JToken item in (JArray)response["itemList"])
                         {
                             dateviewerList.Add(DateTime.Parse(item["date"].ToString()), int.Parse(item["count"].ToString()));
                         }

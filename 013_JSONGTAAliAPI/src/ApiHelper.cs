@@ -334,8 +334,8 @@ namespace JSON.GTA.Ali.API
         /// <returns>是否上传成功</returns>
         public static bool UploadFileByGtaProduct(byte[] file, string key, OssBucketName bucketName)
         {
-            int num = 0;
-            bool num2;
+            int failures = 0;
+            bool uploaded;
             while (true)
             {
                 try
@@ -344,12 +344,12 @@ namespace JSON.GTA.Ali.API
                     clientConfiguration.ConnectionTimeout = 30000;
                     OssClient ossClient = new OssClient(new Uri(OcsUrl), OcsAccessKeyId, OcsAccessKeySecret, clientConfiguration);
                     MemoryStream input = new MemoryStream(file);
-                    num2 = (ossClient.PutObject(bucketName.GetDisplayName(), key, input).HttpStatusCode == System.Net.HttpStatusCode.OK);
+                    uploaded = (ossClient.PutObject(bucketName.GetDisplayName(), key, input).HttpStatusCode == System.Net.HttpStatusCode.OK);
                 }
                 catch (Exception ex)
                 {
-                    num++;
-                    if (num < 2)
+                    failures++;
+                    if (failures < 2)
                     {
                         continue;
                     }
@@ -360,7 +360,7 @@ namespace JSON.GTA.Ali.API
                 break;
             }
 
-            return num2;
+            return uploaded;
         }
         /// <summary>
         /// 上传文件流至OSS
@@ -370,8 +370,8 @@ namespace JSON.GTA.Ali.API
         /// <returns>是否上传成功</returns>
         public static bool UploadFileByVideo(byte[] file, string key)
         {
-            int num = 0;
-            bool num2;
+            int failures = 0;
+            bool uploaded;
             while (true)
             {
                 try
@@ -380,12 +380,12 @@ namespace JSON.GTA.Ali.API
                     clientConfiguration.ConnectionTimeout = 600000;
                     OssClient ossClient = new OssClient(new Uri(OcsUrl), OcsAccessKeyId, OcsAccessKeySecret, clientConfiguration);
                     MemoryStream input = new MemoryStream(file);
-                    num2 = (ossClient.PutObject(VideoFile, key, input).HttpStatusCode == System.Net.HttpStatusCode.OK);
+                    uploaded = (ossClient.PutObject(VideoFile, key, input).HttpStatusCode == System.Net.HttpStatusCode.OK);
                 }
                 catch (Exception ex)
                 {
-                    num++;
-                    if (num < 2)
+                    failures++;
+                    if (failures < 2)
                     {
                         continue;
                     }
@@ -396,7 +396,7 @@ namespace JSON.GTA.Ali.API
                 break;
             }
 
-            return num2;
+            return uploaded;
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace JSON.GTA.Ali.API
         /// <returns>是否成功</returns>
         private static bool UploadFile(string key, string fileToUpload, string bucketName = "gta-zhangjiakou", int hostIndex = 0, bool isOssServer = false)
         {
-            int num = 0;
+            int failures = 0;
             Uri uri = new Uri(fileToUpload);
             string host = uri.Host;
             if (hostIndex > 0 && Regex.IsMatch(host, "ae[\\d]+.alicdn.com"))
@@ -415,7 +415,7 @@ namespace JSON.GTA.Ali.API
                 fileToUpload = fileToUpload.Replace(host, string.Format("ae0{0}.alicdn.com", hostIndex));
             }
 
-            bool num2;
+            bool uploaded;
             while (true)
             {
                 try
@@ -424,7 +424,7 @@ namespace JSON.GTA.Ali.API
                     {
                         using (WebClient wc = new WebClient())
                         {
-                            num2 = (Encoding.UTF8.GetString(wc.UploadData(string.Format(ServerOssUrl, key), ProcessImage(ImageUtility.DownloadImage(fileToUpload)))).Equals("true", StringComparison.CurrentCultureIgnoreCase));
+                            uploaded = (Encoding.UTF8.GetString(wc.UploadData(string.Format(ServerOssUrl, key), ProcessImage(ImageUtility.DownloadImage(fileToUpload)))).Equals("true", StringComparison.CurrentCultureIgnoreCase));
 
                         } 
                     }
@@ -434,7 +434,7 @@ namespace JSON.GTA.Ali.API
                         clientConfiguration.ConnectionTimeout = 30000;
                         OssClient ossClient = new OssClient(new Uri(OcsUrl), OcsAccessKeyId, OcsAccessKeySecret, clientConfiguration);
                         MemoryStream input = new MemoryStream(ProcessImage(ImageUtility.DownloadImage(fileToUpload)));
-                        num2 = (ossClient.PutObject(OssbucketName, key, input).HttpStatusCode == System.Net.HttpStatusCode.OK);
+                        uploaded = (ossClient.PutObject(OssbucketName, key, input).HttpStatusCode == System.Net.HttpStatusCode.OK);
                     }
                 }
                 catch (ImageDownloadException)
@@ -445,17 +445,17 @@ namespace JSON.GTA.Ali.API
                     }
                     if (hostIndex == 0)
                     {
-                        num2 = UploadFile(key, fileToUpload, OssbucketName, 2);
+                        uploaded = UploadFile(key, fileToUpload, OssbucketName, 2);
                     }
                     else
                     {
-                        num2 = UploadFile(key, fileToUpload, OssbucketName, hostIndex + 1);
+                        uploaded = UploadFile(key, fileToUpload, OssbucketName, hostIndex + 1);
                     }
                 }
                 catch (Exception ex)
                 {
-                    num++;
-                    if (num < 2)
+                    failures++;
+                    if (failures < 2)
                     {
                         isOssServer = true;
                         continue;
@@ -467,7 +467,7 @@ namespace JSON.GTA.Ali.API
                 break;
             }
 
-            return num2;
+            return uploaded;
         }
 
         /// <summary>
@@ -589,7 +589,7 @@ namespace JSON.GTA.Ali.API
         /// <returns>返回结果。</returns>
         static string DownloadString(string url, int retryCount = 3)
         {
-            int num = 0;
+            int failures = 0;
             string text;
             while (true)
             {
@@ -607,8 +607,8 @@ namespace JSON.GTA.Ali.API
                 }
                 catch (HijackedException)
                 {
-                    num++;
-                    if (num < 3)
+                    failures++;
+                    if (failures < 3)
                     {
                         continue;
                     }
@@ -616,8 +616,8 @@ namespace JSON.GTA.Ali.API
                 }
                 catch (Exception ex)
                 {
-                    num++;
-                    if (num < retryCount)
+                    failures++;
+                    if (failures < retryCount)
                     {
                         continue;
                     }
@@ -740,7 +740,7 @@ namespace JSON.GTA.Ali.API
         /// <returns>返回结果。</returns>
         static string UploadData(string url, byte[] datas, string contentType, int retryCount)
         {
-            int num = 0;
+            int failures = 0;
             string responseContent;
             while (true)
             {
@@ -771,8 +771,8 @@ namespace JSON.GTA.Ali.API
                 }
                 catch (HijackedException)
                 {
-                    num++;
-                    if (num < 3)
+                    failures++;
+                    if (failures < 3)
                     {
                         continue;
                     }
@@ -780,8 +780,8 @@ namespace JSON.GTA.Ali.API
                 }
                 catch (Exception ex)
                 {
-                    num++;
-                    if (num < retryCount)
+                    failures++;
+                    if (failures < retryCount)
                     {
                         continue;
                     }
@@ -927,7 +927,7 @@ namespace JSON.GTA.Ali.API
 
         private static void GetOssUrl()
         {
-            var num = 0;
+            var failures = 0;
             while (true)
             {
                 try
@@ -943,13 +943,13 @@ namespace JSON.GTA.Ali.API
                             {
                                 break;
                             }
-                            var sip = GetServerIP();
+                            var serverIp = GetServerIP();
                             foreach (var item in result)
                             {
-                                var list = item.Value<string>("IP");
-                                if (!string.IsNullOrWhiteSpace((list)))
+                                var ips = item.Value<string>("IP");
+                                if (!string.IsNullOrWhiteSpace((ips)))
                                 {
-                                    if (list.Split(',').Contains(t => t == sip))
+                                    if (ips.Split(',').Contains(t => t == serverIp))
                                     {
                                         OcsUrl = "http://" + item.Value<string>("DomainUrl");
                                         OssbucketName = item.Value<string>("Name");
@@ -963,8 +963,8 @@ namespace JSON.GTA.Ali.API
                 }
                 catch (Exception ex)
                 {
-                    num++;
-                    if (num < 3)
+                    failures++;
+                    if (failures < 3)
                     {
                         continue;
                     }
@@ -979,8 +979,8 @@ namespace JSON.GTA.Ali.API
         private static string GetServerIP()
         {
             var hostEntry = Dns.GetHostEntry("qm-image.example");
-            IPEndPoint sip = new IPEndPoint(hostEntry.AddressList[0], 0);
-            return sip.Address.ToString();
+            IPEndPoint endPoint = new IPEndPoint(hostEntry.AddressList[0], 0);
+            return endPoint.Address.ToString();
         }
     }
 }

@@ -51,11 +51,11 @@ namespace JSON.GTA.Ali.API
                             var content = jObject.Value<string>("content");
                             if (!string.IsNullOrWhiteSpace(content))
                             {
-                                int h = content.LastIndexOf("http");
-                                if (h != -1)
+                                int urlStart = content.LastIndexOf("http");
+                                if (urlStart != -1)
                                 {
-                                    item.Content = content.Substring(0, h).Trim();
-                                    item.Uri = content.Substring(h).Trim();
+                                    item.Content = content.Substring(0, urlStart).Trim();
+                                    item.Uri = content.Substring(urlStart).Trim();
                                 }
                                 else
                                 {

@@ -55,8 +55,8 @@ namespace JSON.GTA.Ali.API
                 DateTime date;
                 // The result keeps Kind Unspecified; no zone conversion is applied. Example:
                 // "20240101123045123-0800" gives 12:30:45.123.
-                var flag = DateTime.TryParseExact(value.Substring(0, 17), "yyyyMMddHHmmssfff", null, System.Globalization.DateTimeStyles.None, out date);
-                if (flag)
+                var parsed = DateTime.TryParseExact(value.Substring(0, 17), "yyyyMMddHHmmssfff", null, System.Globalization.DateTimeStyles.None, out date);
+                if (parsed)
                 {
                     return date;
                 }

@@ -146,7 +146,7 @@ namespace JSON.GTA.Ali.API
         /// </summary>
         internal Dictionary<string, string> GetAeImageBrankPaths(string[] imageUri)
         {
-            var d = new Dictionary<string, string>();
+            var paths = new Dictionary<string, string>();
             if (imageUri != null)
             {
                 foreach (var image in imageUri.Distinct())
@@ -155,12 +155,12 @@ namespace JSON.GTA.Ali.API
                     {
                         if (Regex.IsMatch(image, @"https?://.*?alicdn.com/kf/.*?(jpg|jpeg|gif)", RegexOptions.IgnoreCase))
                         {
-                            d[image] = Path.GetFileName(uri.LocalPath);
+                            paths[image] = Path.GetFileName(uri.LocalPath);
                         }
                     }
                 }
             }
-            return d;
+            return paths;
         }
 
         /// <summary>

@@ -241,13 +241,13 @@ namespace JSON.GTA.Ali.API
                 double sum = aliOrder.OrderProducts.Sum(s => s.TotalAmount);
                 // The total discount is the product total plus shipping, minus what was paid. It
                 // is shared among the products in proportion to their TotalAmount. Example:
-                // products 60 and 40, shipping 10, paid 100. Then m = 10, and the shares are 6 and
-                // 4. At 5% each, the fee is 0.5 + 54×0.05 + 36×0.05 = 5.00.
-                double m = (sum + aliOrder.ShippingCost) - aliOrder.PayAmount; //总优惠金额
+                // products 60 and 40, shipping 10, paid 100. Then totalDiscount = 10, and the shares are
+                // 6 and 4. At 5% each, the fee is 0.5 + 54×0.05 + 36×0.05 = 5.00.
+                double totalDiscount = (sum + aliOrder.ShippingCost) - aliOrder.PayAmount; //总优惠金额
                 foreach (var item in aliOrder.OrderProducts)
                 {
-                    var temp = m * item.TotalAmount / sum;
-                    ShipingFee += (item.TotalAmount - temp) * item.EscrowFeeRate;
+                    var discountShare = totalDiscount * item.TotalAmount / sum;
+                    ShipingFee += (item.TotalAmount - discountShare) * item.EscrowFeeRate;
                 }
 
                 // The fee is never reported below 0.01, even when discounts push the theoretical

@@ -183,38 +183,38 @@ namespace JSON.GTA.Ali.API
             var matchAE = new Regex(@"([^_]+)_([^_]+)");//匹配AE_US格式数据
             if (result.Body.seller_relation_list.IsEmptyAndGreaterThanZero())
             {
-                foreach (var r in result.Body.seller_relation_list)
+                foreach (var relation in result.Body.seller_relation_list)
                 {
                     // One relation with any other business type throws away every shop collected
                     // so far, and an empty list is returned.
-                    if (r.business_type != "ONE_STOP_SERVICE")
+                    if (relation.business_type != "ONE_STOP_SERVICE")
                         return new List<JSON.GTA.Entity.OnlineShop>();
                     else
                     {
                         ShopSite site = ShopSite.Default;
                         // A channel with no underscore keeps the Default site and is still added.
-                        if (matchAE.IsMatch(r.channel))
+                        if (matchAE.IsMatch(relation.channel))
                         {
                             // "GLOBAL" maps to ALIGLOBAL. Any other suffix is parsed as a ShopSite
                             // name, and Default is used when parsing fails.
-                            if (matchAE.Match(r.channel).Groups[2].Value == "GLOBAL")
+                            if (matchAE.Match(relation.channel).Groups[2].Value == "GLOBAL")
                                 site = ShopSite.ALIGLOBAL;
                             else
-                                site = ConvertExt.ToEmun<ShopSite>(matchAE.Match(r.channel).Groups[2].Value, ShopSite.Default);
+                                site = ConvertExt.ToEmun<ShopSite>(matchAE.Match(relation.channel).Groups[2].Value, ShopSite.Default);
 
                             // Channels whose prefix is not "AE" are skipped after their site has
                             // been worked out.
-                            if (matchAE.Match(r.channel).Groups[1].Value != "AE")
+                            if (matchAE.Match(relation.channel).Groups[1].Value != "AE")
                                 continue;
                         }
                         // The shop key is cn, a dash, and the channel seller id. For example, cn
                         // "a1" and seller id 42 give "a1-42".
-                        shops.Add(new JSON.GTA.Entity.OnlineShop(0, ShopType.AliInternational, cn + "-" + r.channel_seller_id)
+                        shops.Add(new JSON.GTA.Entity.OnlineShop(0, ShopType.AliInternational, cn + "-" + relation.channel_seller_id)
                         {
                             AccessToken = accessToken,
                             ShopSite = site,
-                            Currency = r.channel_currency,
-                            Nickname = r.channel_shop_name
+                            Currency = relation.channel_currency,
+                            Nickname = relation.channel_shop_name
                         });
                     }
 
