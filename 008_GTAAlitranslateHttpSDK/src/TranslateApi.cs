@@ -32,79 +32,68 @@ namespace GTA.Alitranslate.Http.SDK
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/AiTitleGenerate", tokendata);
 			// A null result means the reply could not be parsed; check it before use.
-			var temp=JsonToObject.FromJSON<AiTitleGenerateResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<AiTitleGenerateResponse>(result);
 
 		}
 
 		public AuthMachineapiResponse AuthMachineapi(AuthMachineapiRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort+ "/api/AliTransltate/AuthMachineapi", tokendata);
-			var temp = JsonToObject.FromJSON<AuthMachineapiResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<AuthMachineapiResponse>(result);
 		}
 
 		public DiagnosistitleResponse Diagnosistitle(DiagnosistitleRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/Diagnosistitle", tokendata);
-			var temp = JsonToObject.FromJSON<DiagnosistitleResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<DiagnosistitleResponse>(result);
 		}
 
 		public FeedbackResponse Feedback(FeedbackRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/Feedback", tokendata);
-			var temp = JsonToObject.FromJSON<FeedbackResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<FeedbackResponse>(result);
 		}
 
 		public ImagerecognizeResponse Imagerecognize(ImagerecognizeRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/Imagerecognize", tokendata);
-			var temp = JsonToObject.FromJSON<ImagerecognizeResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<ImagerecognizeResponse>(result);
 		}
 
 		public ImagetranslateResponse Imagetranslate(ImagetranslateRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/Imagetranslate", tokendata);
-			var temp = JsonToObject.FromJSON<ImagetranslateResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<ImagetranslateResponse>(result);
 		}
 
 		public ImagetranslateResultResponse ImagetranslateResult(ImagetranslateResultRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/ImagetranslateResult", tokendata);
-			var temp = JsonToObject.FromJSON<ImagetranslateResultResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<ImagetranslateResultResponse>(result);
 		}
 
 		public ImagetranslateSubmitResponse ImagetranslateSubmit(ImagetranslateSubmitRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/ImagetranslateSubmit", tokendata);
-			var temp = JsonToObject.FromJSON<ImagetranslateSubmitResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<ImagetranslateSubmitResponse>(result);
 		}
 
 		public TaskReportResponse TaskReport(TaskReportRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/TaskReport", tokendata);
-			var temp = JsonToObject.FromJSON<TaskReportResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<TaskReportResponse>(result);
 		}
 
 		public TitlerewriteResultResponse TitlerewriteResult(TitlerewriteResultRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/TitlerewriteResult", tokendata);
-			var temp = JsonToObject.FromJSON<TitlerewriteResultResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<TitlerewriteResultResponse>(result);
 		}
 
 		public TitleRewriteSubmitResponse TitleRewriteSubmit(TitleRewriteSubmitRequest request)
 		{
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/TitleRewriteSubmit", tokendata);
-			var temp = JsonToObject.FromJSON<TitleRewriteSubmitResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<TitleRewriteSubmitResponse>(result);
 		}
 
 		public TranslateResponse Translate(TranslateRequest request)
@@ -112,8 +101,7 @@ namespace GTA.Alitranslate.Http.SDK
 			// Calls the generic helper on aliTranslateApi, not this method, so there is no
 			// recursion.
 			var result = aliTranslateApi.Translate(request, urlByIpAndPort + "/api/AliTransltate/Translate", tokendata);
-			var temp = JsonToObject.FromJSON<TranslateResponse>(result);
-			return temp;
+			return JsonToObject.FromJSON<TranslateResponse>(result);
 		}
 	}
 }
