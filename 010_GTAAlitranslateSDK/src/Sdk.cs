@@ -59,8 +59,7 @@ namespace GTA.Alitranslate.SDK
             Reader.Close();
             response.Close();
             var result = Newtonsoft.Json.Linq.JObject.Parse(strValue);
-            var Token = result["Token"].ToString();
-            return Token;
+            return result["Token"].ToString();
         }
 
         /// <summary>
@@ -69,8 +68,7 @@ namespace GTA.Alitranslate.SDK
         /// </summary>
         public string Translate<T>(T data, string url,string token,string version)
         {
-            T request = data;
-            string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(request);
+            string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(data);
              System.Net.HttpWebRequest request2;
             request2 = (System.Net.HttpWebRequest)WebRequest.Create(url);
 
@@ -166,8 +164,7 @@ namespace GTA.Alitranslate.SDK
             // JavaScriptSerializer rather than Newtonsoft is used here; its errors propagate
             // instead of yielding null.
             JavaScriptSerializer serializer = new JavaScriptSerializer();
-            UserDepositModel deposit = serializer.Deserialize<UserDepositModel>(strValue);
-            return deposit;
+            return serializer.Deserialize<UserDepositModel>(strValue);
         }
         /// <summary>
         /// 获取总金额
