@@ -125,8 +125,7 @@ namespace GTA.Collect.SDK
         {
             // A JSON string value's ToString yields its text without quotes, so the returned URL
             // needs no further parsing.
-            string json = CollectHelper.Post(new { Status = status }, _serverUrl + "/Collect/GetAuthorizationUrl", _token, _userName);
-            return json;
+            return CollectHelper.Post(new { Status = status }, _serverUrl + "/Collect/GetAuthorizationUrl", _token, _userName);
         }
 
         /// <summary>
@@ -219,8 +218,7 @@ namespace GTA.Collect.SDK
         {
             // Returns Data as text: a string value arrives unquoted, while an object or array
             // arrives as formatted JSON.
-            string json = CollectHelper.Post(new { Code = code, AliId = aliId }, _serverUrl + "/Collect/AlibabaAuthorization", _token, _userName);
-            return json;
+            return CollectHelper.Post(new { Code = code, AliId = aliId }, _serverUrl + "/Collect/AlibabaAuthorization", _token, _userName);
         }
 
         /// <summary>
@@ -263,8 +261,7 @@ namespace GTA.Collect.SDK
         /// <returns></returns>
         public string GetTaobaoGlobalAuthorizationUrl()
         {
-            string json = CollectHelper.Post(new { }, _serverUrl + "/Collect/GetTaobaoGlobalAuthorizationUrl", _token, _userName);
-            return json;
+            return CollectHelper.Post(new { }, _serverUrl + "/Collect/GetTaobaoGlobalAuthorizationUrl", _token, _userName);
         }
         /// <summary>
         /// 保存淘宝Global授权账号信息

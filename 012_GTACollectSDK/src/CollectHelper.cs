@@ -15,16 +15,14 @@ namespace GTA.Collect.SDK
         /// </summary>
         public static string Post<T>(T data, string url,string token=null,string userName=null)
         {
-            var sendData = data;
-            string jsonStr = JsonConvert.SerializeObject(sendData);
+            string jsonStr = JsonConvert.SerializeObject(data);
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = "POST";
             request.ContentType = "application/json;charset=UTF-8";
             // TokenClient.GetToken posts with no token, so no GtaToken header is sent for it.
             if (token != null)
                 request.Headers.Add("GtaToken", token);
-            string strSend = jsonStr;
-            byte[] payload = Encoding.UTF8.GetBytes(strSend);
+            byte[] payload = Encoding.UTF8.GetBytes(jsonStr);
             // ContentLength counts UTF-8 bytes, not characters: "中" is one char but three bytes.
             request.ContentLength = payload.Length;       
             using (Stream reqStream = request.GetRequestStream())

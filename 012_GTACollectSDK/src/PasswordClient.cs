@@ -15,8 +15,7 @@ namespace GTA.Collect.SDK
         {
             // The ID array is the whole body, e.g. [1,2,3], not wrapped in an object. The
             // generated code comes back as the Data text.
-            string json = CollectHelper.Post(productIds, _serverUrl + "/Password/GeneratePassword", _token, _userName);
-            return json;
+            return CollectHelper.Post(productIds, _serverUrl + "/Password/GeneratePassword", _token, _userName);
         }
 
         /// <summary>
