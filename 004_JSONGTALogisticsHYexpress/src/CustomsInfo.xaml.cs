@@ -77,12 +77,12 @@ namespace JSON.GTA.Logistics.HY_express
             var SearchText = txt.Text;
             // Matches on either name or code, so typing part of a code or part of a description
             // both produce suggestions.
-            var Result = OnlineHsCodeBLL.OnlineHsCodeData.Where(o => o.Name.Contains(SearchText) || o.Value.Contains(SearchText)).ToList();
-            if (Result.IsEmptyAndGreaterThanZero())
+            var matches = OnlineHsCodeBLL.OnlineHsCodeData.Where(o => o.Name.Contains(SearchText) || o.Value.Contains(SearchText)).ToList();
+            if (matches.IsEmptyAndGreaterThanZero())
             {
                 // The suggestion list is set only when there are matches, and cleared to null
                 // otherwise, so the dropdown has nothing to show.
-                this.SetCurrentValue(HsCodeDataProperty, Result);
+                this.SetCurrentValue(HsCodeDataProperty, matches);
             }
             else
             {
@@ -100,10 +100,10 @@ namespace JSON.GTA.Logistics.HY_express
         {
             var txt = sender as TextBox;
             var SearchText = txt.Text;
-            var Result = OnlineHsCodeBLL.OnlineHsCodeData.Where(o => o.Name.Contains(SearchText) || o.Value.Contains(SearchText)).ToList();
-            if (Result.IsEmptyAndGreaterThanZero())
+            var matches = OnlineHsCodeBLL.OnlineHsCodeData.Where(o => o.Name.Contains(SearchText) || o.Value.Contains(SearchText)).ToList();
+            if (matches.IsEmptyAndGreaterThanZero())
             {
-                this.SetCurrentValue(HsCodeDataProperty, Result);
+                this.SetCurrentValue(HsCodeDataProperty, matches);
             }
             else
             {
