@@ -263,13 +263,13 @@ namespace JSON.GTA.Jumia
             //类目
             var dal = DALFactory.EnsureInstance.CreateProductCategoryDAL(shop);
             //获取类目集合实体
-            var List = dal.SelectProductCategory().ToList();
+            var categories = dal.SelectProductCategory().ToList();
 
             //如果有类目
-            if (List.IsEmptyAndGreaterThanZero())
+            if (categories.IsEmptyAndGreaterThanZero())
             {
                 //传入类目的查询条件 ，类目集合实体  父级Id
-                return FindChildCategoryList(List, 0);
+                return FindChildCategoryList(categories, 0);
             }
             else
             {
@@ -314,7 +314,7 @@ namespace JSON.GTA.Jumia
 
         public List<Attributes> GetAttributes(string categoryId, OnlineShop shop)
         {
-            List<Attributes> CollectionClass = new List<Attributes>();
+            List<Attributes> attributes = new List<Attributes>();
             // categoryId must be a numeric string; Convert.ToInt64 throws otherwise.
             var list = ProductCategoryBLL.CreateInstance(shop).GetAttrs(Convert.ToInt64(categoryId));
 
@@ -324,26 +324,26 @@ namespace JSON.GTA.Jumia
                 // default.
                 if (item.Children != null && item.Children.Count() > 0)
                 {
-                    var Attr = new Attributes()
+                    var attribute = new Attributes()
                     {
                         AttributesValue = item.Children.Select(o => new Values(o.ToString())).ToArray(),
                         AttributesyName = item.Name,
                         IsSku = item.IsSku
                     };
-                    CollectionClass.Add(Attr);
+                    attributes.Add(attribute);
                 }
                 else
                 {
-                    var Attr = new Attributes()
+                    var attribute = new Attributes()
                     {
                         AttributesyName = item.Name,
                         IsSku = item.IsSku,
                     };
-                    CollectionClass.Add(Attr);
+                    attributes.Add(attribute);
                 }
 
             }
-            return CollectionClass;
+            return attributes;
         }
 
         /// <summary>
