@@ -28,23 +28,23 @@ namespace GTA.Alitranslate.SDK
             string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(request);
             // As for the translate calls, this path has no leading slash, so url must end with "/".
             string strURL = url+ "api/Token/Login";
-            System.Net.HttpWebRequest request2;
-            request2 = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
-            request2.Method = "POST";
-            request2.ContentType = "application/json;charset=UTF-8";
+            System.Net.HttpWebRequest webRequest;
+            webRequest = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
+            webRequest.Method = "POST";
+            webRequest.ContentType = "application/json;charset=UTF-8";
             string paraUrlCoded = JsonString;
             byte[] payload;
             payload = System.Text.Encoding.UTF8.GetBytes(paraUrlCoded);
             // ContentLength is the UTF-8 byte count, not the character count; for "é" the string
             // length is 1 but two bytes are sent.
-            request2.ContentLength = payload.Length;
-            Stream writer = request2.GetRequestStream();
+            webRequest.ContentLength = payload.Length;
+            Stream writer = webRequest.GetRequestStream();
             writer.Write(payload, 0, payload.Length);
             writer.Close();
             System.Net.HttpWebResponse response;
             // GetResponse throws WebException on a 4xx or 5xx status, so only success bodies reach
             // the parser below.
-            response = (System.Net.HttpWebResponse)request2.GetResponse();
+            response = (System.Net.HttpWebResponse)webRequest.GetResponse();
             System.IO.Stream responseStream;
             responseStream = response.GetResponseStream();
             string line = "";
@@ -69,24 +69,24 @@ namespace GTA.Alitranslate.SDK
         public string Translate<T>(T data, string url,string token,string version)
         {
             string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(data);
-             System.Net.HttpWebRequest request2;
-            request2 = (System.Net.HttpWebRequest)WebRequest.Create(url);
+             System.Net.HttpWebRequest webRequest;
+            webRequest = (System.Net.HttpWebRequest)WebRequest.Create(url);
 
-            request2.Method = "POST";
-            request2.ContentType = "application/json;charset=UTF-8";
+            webRequest.Method = "POST";
+            webRequest.ContentType = "application/json;charset=UTF-8";
             // Headers.Add throws if token or version is null, so callers must pass non-null
             // strings.
-            request2.Headers.Add("auth",token);
-            request2.Headers.Add("version", version);
+            webRequest.Headers.Add("auth",token);
+            webRequest.Headers.Add("version", version);
             string paraUrlCoded = JsonString;
             byte[] payload;
             payload = System.Text.Encoding.UTF8.GetBytes(paraUrlCoded);
-            request2.ContentLength = payload.Length;
-            Stream writer = request2.GetRequestStream();
+            webRequest.ContentLength = payload.Length;
+            Stream writer = webRequest.GetRequestStream();
             writer.Write(payload, 0, payload.Length);
             writer.Close();
             System.Net.HttpWebResponse response;
-            response = (System.Net.HttpWebResponse)request2.GetResponse();
+            response = (System.Net.HttpWebResponse)webRequest.GetResponse();
             System.IO.Stream responseStream;
             responseStream = response.GetResponseStream();
             string line = "";
