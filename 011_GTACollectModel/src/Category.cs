@@ -119,7 +119,7 @@ namespace GTA.Collect.Model
                     {
                         Category cat = new Category();
                         long id = GetInt64(stream);
-                        long Fid = GetInt64(stream);
+                        long parentId = GetInt64(stream);
                         bool isleaf = GetBoolean(stream);
                         string cnname = GetString(stream);
                         string enname = GetString(stream);
@@ -128,7 +128,7 @@ namespace GTA.Collect.Model
                         cat.EnName = enname;
                         cat.Isleaf = isleaf;
                         cat.ID = id;
-                        cat.ParentCategoryId = Fid;
+                        cat.ParentCategoryId = parentId;
                         source.Add(cat);
                     }
                 }
