@@ -856,13 +856,13 @@ namespace JSON.GTA.Ali.API
                             if (errorCode == "500" && !string.IsNullOrWhiteSpace(errorMessage))
                             {
                                 // API_EXCEPTION: %s| %s (%s)
-                                int index1 = errorMessage.IndexOf(':');
-                                int index2 = errorMessage.IndexOf('|');
-                                if (index1 > 0 && index2 > index1 && string.Compare(errorMessage.Substring(0, index1), "API_EXCEPTION", true) == 0)
+                                int colonIndex = errorMessage.IndexOf(':');
+                                int pipeIndex = errorMessage.IndexOf('|');
+                                if (colonIndex > 0 && pipeIndex > colonIndex && string.Compare(errorMessage.Substring(0, colonIndex), "API_EXCEPTION", true) == 0)
                                 {
-                                    index1++;
-                                    errorCode = errorMessage.Substring(index1, index2 - index1);
-                                    errorMessage = errorMessage.Substring(index2 + 1);
+                                    colonIndex++;
+                                    errorCode = errorMessage.Substring(colonIndex, pipeIndex - colonIndex);
+                                    errorMessage = errorMessage.Substring(pipeIndex + 1);
                                 }
                             }
                         }

@@ -294,8 +294,8 @@ namespace JSON.GTA.Ali.API
                 var imageUri = new Uri(imageUrl);
                 // The object key is the shop identity, a hyphen and a fresh GUID, so repeated
                 // uploads never share a key.
-                var uri = $"{CurrentShop.ShopIdentity}-{Guid.NewGuid().ToString()}";
-                if (ApiHelper.UploadImageToOss(uri, imageUrl))
+                var ossFileKey = $"{CurrentShop.ShopIdentity}-{Guid.NewGuid().ToString()}";
+                if (ApiHelper.UploadImageToOss(ossFileKey, imageUrl))
                 {
                     while (true)
                     {
@@ -304,7 +304,7 @@ namespace JSON.GTA.Ali.API
                             Id = CurrentShop.ShopIdentity,
                             FileName = imageName ?? "",
                             GroupId = groupId?.ToString(),
-                            ImageFile = uri
+                            ImageFile = ossFileKey
                         };
                         var response = ApiHelper.GetQmApi(CurrentShop).PhotobankUploadimageforsdk(request);
                         ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(), response);
@@ -490,8 +490,8 @@ namespace JSON.GTA.Ali.API
                         return response?.Result?.Url;
                     }
                 }
-                var uri2 = $"{CurrentShop.ShopIdentity}-{Guid.NewGuid().ToString()}";
-                if (ApiHelper.UploadImageToOss(uri2, imageUrl))
+                var ossFileKey = $"{CurrentShop.ShopIdentity}-{Guid.NewGuid().ToString()}";
+                if (ApiHelper.UploadImageToOss(ossFileKey, imageUrl))
                 {
                     AliexpressImageUploadtempimageforsdkRequest request;
                     AliexpressImageUploadtempimageforsdkResponse response;
@@ -500,7 +500,7 @@ namespace JSON.GTA.Ali.API
                         request = new AliexpressImageUploadtempimageforsdkRequest()
                         {
                             Id = CurrentShop.ShopIdentity,
-                            ImageFile = uri2,
+                            ImageFile = ossFileKey,
                             SrcFileName = imageName + DefaultImageExtensionName
                         };
                         response = ApiHelper.GetQmApi(CurrentShop).ImageUploadtempimageforsdk(request);

@@ -174,7 +174,7 @@ namespace JSON.GTA.Ali.API
             List<LogisticsInfo> list = new List<LogisticsInfo>();
             if (response?.Result?.ResultList?.Any() == true)
             {
-                foreach (var obj in response.Result.ResultList)
+                foreach (var logisticsOrder in response.Result.ResultList)
                 {
                     // Fee selection rules. A CNY fee wins. A negative CNY fee is replaced by the
                     // USD fee if there is one, otherwise by 0. With no CNY fee at all, the USD fee
@@ -182,15 +182,15 @@ namespace JSON.GTA.Ali.API
                     double logisticsFeeTemp = 0d;
                     // The currency stays CNY unless a USD amount was taken.
                     string currencyTemp = "CNY";
-                    if (obj.LogisticsFeeList != null && obj.LogisticsFeeList.Any())
+                    if (logisticsOrder.LogisticsFeeList != null && logisticsOrder.LogisticsFeeList.Any())
                     {
-                        var logisticsFeeCNY = obj.LogisticsFeeList.FirstOrDefault(f => f.CurrencyCode == "CNY");
+                        var logisticsFeeCNY = logisticsOrder.LogisticsFeeList.FirstOrDefault(f => f.CurrencyCode == "CNY");
                         if (logisticsFeeCNY != null)
                         {
                             logisticsFeeTemp = double.Parse(logisticsFeeCNY.Amount);
                             if (logisticsFeeTemp < 0)
                             {
-                                var logisticsFeeUSD = obj.LogisticsFeeList.FirstOrDefault(f => f.CurrencyCode == "USD");
+                                var logisticsFeeUSD = logisticsOrder.LogisticsFeeList.FirstOrDefault(f => f.CurrencyCode == "USD");
                                 if (logisticsFeeUSD != null)
                                 {
                                     logisticsFeeTemp = double.Parse(logisticsFeeUSD.Amount);
@@ -204,7 +204,7 @@ namespace JSON.GTA.Ali.API
                         }
                         else
                         {
-                            var logisticsFeeUSD = obj.LogisticsFeeList.FirstOrDefault(f => f.CurrencyCode == "USD");
+                            var logisticsFeeUSD = logisticsOrder.LogisticsFeeList.FirstOrDefault(f => f.CurrencyCode == "USD");
                             if (logisticsFeeUSD != null)
                             {
                                 logisticsFeeTemp = double.Parse(logisticsFeeUSD.Amount);
@@ -218,14 +218,14 @@ namespace JSON.GTA.Ali.API
                     // Its currency code, when that field is present, replaces the one above.
                     if (logisticsFeeTemp == 0)
                     {
-                        logisticsFeeTemp = AmountConver(obj.LogisticsFee);
-                        if (obj.LogisticsFee != null)
-                            currencyTemp = obj.LogisticsFee.CurrencyCode;
+                        logisticsFeeTemp = AmountConver(logisticsOrder.LogisticsFee);
+                        if (logisticsOrder.LogisticsFee != null)
+                            currencyTemp = logisticsOrder.LogisticsFee.CurrencyCode;
                     }
 
-                    var model = new LogisticsInfo(obj.LogisticsOrderId, obj.TradeOrderId,
-                        obj.LogisticsStatus.ToEmun<LogisticsInfoStatus>(), obj.InternationalLogisticsType
-                        , obj.InternationalLogisticsNum, obj.OutOrderCode, obj.ChannelCode, logisticsFeeTemp, obj.TradeOrderId, false, "", "", currencyTemp);
+                    var model = new LogisticsInfo(logisticsOrder.LogisticsOrderId, logisticsOrder.TradeOrderId,
+                        logisticsOrder.LogisticsStatus.ToEmun<LogisticsInfoStatus>(), logisticsOrder.InternationalLogisticsType
+                        , logisticsOrder.InternationalLogisticsNum, logisticsOrder.OutOrderCode, logisticsOrder.ChannelCode, logisticsFeeTemp, logisticsOrder.TradeOrderId, false, "", "", currencyTemp);
                     list.Add(model);
                 }
             }
@@ -243,21 +243,21 @@ namespace JSON.GTA.Ali.API
             var result = new List<GtaNotice>();
             foreach (var item in response.Resultdata.ResultList)
             {
-                var notie = new GtaNotice();
-                notie.Title = item.Title;
-                notie.Url = item.Url;
-                notie.Content = item.Description;
+                var notice = new GtaNotice();
+                notice.Title = item.Title;
+                notice.Url = item.Url;
+                notice.Content = item.Description;
                 if (!string.IsNullOrWhiteSpace(item.Url))
                 {
-                    notie.Content += "<br/><p style=\"color:#1296db;font-weight:bold;margin-bottom:1px;white-space:pre-wrap;word-wrap:break-word;text-overflow:ellipsis;\">具体可点右下方“查看详情”或复制链接打开查看页面：</p>" + item.Url;
+                    notice.Content += "<br/><p style=\"color:#1296db;font-weight:bold;margin-bottom:1px;white-space:pre-wrap;word-wrap:break-word;text-overflow:ellipsis;\">具体可点右下方“查看详情”或复制链接打开查看页面：</p>" + item.Url;
                 }
                 if (!string.IsNullOrWhiteSpace(item.Cover))
                 {
-                    notie.Content += "<br/>" + $"<img src=\"{item.Cover}\" />";
+                    notice.Content += "<br/>" + $"<img src=\"{item.Cover}\" />";
                 }
                 // A publish time that cannot be parsed becomes DateTime's default value.
-                notie.CreateTime = item.PublishTime.ToDateTime().GetValueOrDefault();
-                result.Add(notie);
+                notice.CreateTime = item.PublishTime.ToDateTime().GetValueOrDefault();
+                result.Add(notice);
             }
             // Newest first. Notices with an unparsed time end up last.
             return result.OrderByDescending(s => s.CreateTime).ToArray();
@@ -317,8 +317,8 @@ namespace JSON.GTA.Ali.API
                     var StatusID = new LogisticsTrackingBll().GetStatusID(aeTrace);
                     // The result stores the converted event time, not the raw date, together with
                     // the status computed above.
-                    LogisticsTrackingResult lgtrk = new LogisticsTrackingResult(ConvertExt.CnTimeToUsTimeConverter(System.Convert.ToDateTime(result.EventDate)), result.EventDesc, StatusID);
-                    list.Add(lgtrk);
+                    LogisticsTrackingResult trackingResult = new LogisticsTrackingResult(ConvertExt.CnTimeToUsTimeConverter(System.Convert.ToDateTime(result.EventDate)), result.EventDesc, StatusID);
+                    list.Add(trackingResult);
                 }
             }
             return list.ToArray();

@@ -127,7 +127,7 @@ namespace JSON.GTA.Ali.API
                 // A null ProductObjects, ProductDiscountList or SkuInventoryList throws while the
                 // request is built. Inside this try, that failure is reported as a failure to add
                 // products.
-                var req = new AliexpressMarketingLimiteddiscountpromotionRequest.AeopLimitedDiscProductInputDtoDomain
+                var productInput = new AliexpressMarketingLimiteddiscountpromotionRequest.AeopLimitedDiscProductInputDtoDomain
                 {
                     ExistStoreFansDiscount = product.ExistStoreFansDiscount.ToString(),
                     PromotionId = promotionId,
@@ -149,15 +149,15 @@ namespace JSON.GTA.Ali.API
                         }).ToList()
                     }).ToList(),
                 };
-                var req1 = new AliexpressMarketingLimiteddiscountpromotionRequest
+                var request = new AliexpressMarketingLimiteddiscountpromotionRequest
                 {
                     Id = shop.ShopIdentity,
-                    LimitedDiscProductInputDto_ = req
+                    LimitedDiscProductInputDto_ = productInput
                 };
 
-                var response = ApiHelper.GetQmApi(shop).MarketingLimiteddiscountpromotion(req1);
+                var response = ApiHelper.GetQmApi(shop).MarketingLimiteddiscountpromotion(request);
 
-                ApiHelper.LoggerInfo(req1.GetApiName(), req1.GetParameters(), response);
+                ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(), response);
                 ApiHelper.HandleError(response, shop);
 
                 // The response is dereferenced without a null check, so a null response throws
@@ -180,7 +180,7 @@ namespace JSON.GTA.Ali.API
         {
             // Builds the same payload as AddPromotionProduct, but uses the edit request's own
             // nested types. A field added to one method needs adding to the other as well.
-            var req = new AliexpressMarketingLimitdiscountpromotioneditRequest.AeopLimitedDiscProductInputDtoDomain
+            var productInput = new AliexpressMarketingLimitdiscountpromotioneditRequest.AeopLimitedDiscProductInputDtoDomain
             {
                 ExistStoreFansDiscount = product.ExistStoreFansDiscount.ToString(),
                 PromotionId = promotionId,
@@ -202,15 +202,15 @@ namespace JSON.GTA.Ali.API
                     }).ToList()
                 }).ToList()
             };
-            var req1 = new AliexpressMarketingLimitdiscountpromotioneditRequest
+            var request = new AliexpressMarketingLimitdiscountpromotioneditRequest
             {
                 Id = shop.ShopIdentity,
-                ParamLimitedDiscProductInputDto_ = req
+                ParamLimitedDiscProductInputDto_ = productInput
             };
 
-            var response = ApiHelper.GetQmApi(shop).MarketingLimitdiscountpromotionedit(req1);
+            var response = ApiHelper.GetQmApi(shop).MarketingLimitdiscountpromotionedit(request);
 
-            ApiHelper.LoggerInfo(req1.GetApiName(), req1.GetParameters(), response);
+            ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(), response);
             ApiHelper.HandleError(response, shop);
 
             // There is no try/catch here, unlike the add method, so errors reach the caller with
