@@ -68,9 +68,9 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     if (MessageBoxHelper.Confirm("是否删除该项报关信息?"))
                     {
                         // The delete button's Tag carries the OrderProduct of its row.
-                        var p = btn.Tag as OrderProduct;
+                        var product = btn.Tag as OrderProduct;
 
-                        values.Remove(p);
+                        values.Remove(product);
                     }
                 }
                 else

@@ -158,7 +158,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             PrepaymentOfVat = PrepaymentOfVats.FirstOrDefault(o => o.ChannelCode == "0").ChannelCode;
             // The company tax number is fetched for every order, even though only the supplier
             // cases use it. Source.CurrentShop must therefore be non-null.
-            string Company = BLL.SettingBLL.CreateInstance().GetTax(Source.CurrentShop.ShopId);
+            string companyTaxNumber = BLL.SettingBLL.CreateInstance().GetTax(Source.CurrentShop.ShopId);
             // Tax types not listed in this switch leave StaxId at its previous value.
             switch (Source.AlreadyTaxedType)
             {
@@ -168,11 +168,11 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     break;
                 //3:供应商代扣;
                 case EUOrderType.SUPPLIER:
-                    StaxId = Company;
+                    StaxId = companyTaxNumber;
                     break;
                 //4:供应商申报;
                 case EUOrderType.SUPPLIERDECLARATION:
-                    StaxId = Company;
+                    StaxId = companyTaxNumber;
                     break;
                 //1:未申报;
                 case EUOrderType.NOT_DECLARE:
