@@ -38,7 +38,7 @@ namespace JSON.GTA.Logistics.HY_express
 
         private void DeleteItem_Click(object sender, RoutedEventArgs e)
         {
-            var _this = (ImageButton)sender;
+            var button = (ImageButton)sender;
             var datas = Datas;
             if (datas != null)
             {
@@ -49,7 +49,7 @@ namespace JSON.GTA.Logistics.HY_express
                     var confirm = MessageBoxHelper.Confirm(Properties.Resources.ConfirmTheRemovalTheCurrentCustomsProducts);
                     if (confirm)
                     {
-                        var product = _this.Tag as OrderProduct;
+                        var product = button.Tag as OrderProduct;
                         datas.Remove(product);
                     }
                 }

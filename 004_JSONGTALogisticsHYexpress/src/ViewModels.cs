@@ -407,14 +407,14 @@ namespace JSON.GTA.Logistics.HY_express
                 // customs title is matched once.
                 productNames.AddRange(item.ContainProduct.Select(o => o.CustomsTitleCn));
             }
-            var path = new CustomsCodeMatching(productNames.Distinct().ToArray(), ShopType);
-            if (path.ShowDialog() == true)
+            var customsCodeMatching = new CustomsCodeMatching(productNames.Distinct().ToArray(), ShopType);
+            if (customsCodeMatching.ShowDialog() == true)
             {
                 // The config is re-read after the dialog closes, because the dialog may have
                 // changed the reminder setting saved in the file.
                 ReadConfig();
 
-                var datacontext = path.DataContext as CustomsCodeMatchingViewModels;
+                var datacontext = customsCodeMatching.DataContext as CustomsCodeMatchingViewModels;
                 // Codes are copied only when the dialog returned data. A product with no matching
                 // name gets a null HsCode, which overwrites any earlier code.
                 if (datacontext.Data.IsEmptyAndGreaterThanZero())
