@@ -103,10 +103,10 @@ namespace JSON.GTA.Jumia.CustomControls
         /// </summary>
         private static void OnSelectedLocalIdChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var owerWindow = d as ProductList;
-            if (owerWindow.SelectedLocalIdChanged != null)
+            var control = d as ProductList;
+            if (control.SelectedLocalIdChanged != null)
             {
-                owerWindow.SelectedLocalIdChanged(owerWindow, EventArgs.Empty);
+                control.SelectedLocalIdChanged(control, EventArgs.Empty);
             }
         }
         /// <summary>

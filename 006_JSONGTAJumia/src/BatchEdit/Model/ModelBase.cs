@@ -90,8 +90,8 @@ namespace JSON.GTA.Jumia.BatchEdit.Model
         /// </summary>
         public void Process(ref JumiaProduct product, int selectedProcessorIndex, object argument)
         {
-            var p = this.Process(GetValue(product), GetSelectedProcessor(selectedProcessorIndex), argument);
-            SetValue(ref product, p);
+            var processed = this.Process(GetValue(product), GetSelectedProcessor(selectedProcessorIndex), argument);
+            SetValue(ref product, processed);
         }
     }
 }

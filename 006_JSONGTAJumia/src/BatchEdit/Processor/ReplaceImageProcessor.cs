@@ -44,23 +44,23 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
 
         protected override string[] Process(string[] value, AddImageProcessor.Info argument)
         {
-            List<string> lst = new List<string>();
+            List<string> images = new List<string>();
             if (value != null)
-                lst.AddRange(value);
+                images.AddRange(value);
 
             // Postion is 1-based. A position past the end replaces nothing. For example, Postion 2
             // on [a, b, c] gives [a, Uri, c], while Postion 5 on three images leaves them
             // unchanged.
             int index = argument.Postion - 1;
-            if (index < lst.Count)
+            if (index < images.Count)
             {
-                lst.RemoveAt(index);
-                lst.Insert(index, argument.Uri);
+                images.RemoveAt(index);
+                images.Insert(index, argument.Uri);
             }
             // Caps the list at eight images by dropping the extras from the end.
-            while (lst.Count > 8)
-                lst.RemoveAt(8);
-            return lst.ToArray();
+            while (images.Count > 8)
+                images.RemoveAt(8);
+            return images.ToArray();
         }
 
         /// <summary>
