@@ -123,8 +123,7 @@ namespace JSON.GTA.Logistics.HY_express
 
         public static byte[] DecodeBase64(string code)
         {
-            var bytes = Convert.FromBase64String(code);
-            return bytes;
+            return Convert.FromBase64String(code);
         }
 
         /// <summary>
