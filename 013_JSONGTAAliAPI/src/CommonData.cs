@@ -55,8 +55,7 @@ namespace JSON.GTA.Ali.API
                 DateTime date;
                 // The result keeps Kind Unspecified; no zone conversion is applied. Example:
                 // "20240101123045123-0800" gives 12:30:45.123.
-                var parsed = DateTime.TryParseExact(value.Substring(0, 17), "yyyyMMddHHmmssfff", null, System.Globalization.DateTimeStyles.None, out date);
-                if (parsed)
+                if (DateTime.TryParseExact(value.Substring(0, 17), "yyyyMMddHHmmssfff", null, System.Globalization.DateTimeStyles.None, out date))
                 {
                     return date;
                 }
