@@ -38,8 +38,8 @@ namespace JSON.GTA.Ali.API
                     // One entry is added per Locale enum value, in enum order, whether or not the
                     // response has a title for that locale. Missing locales carry a null value, so
                     // the list length always equals the number of Locale members.
-                    var array = System.Enum.GetValues(typeof(Entity.Locale)).OfType<Entity.Locale>().ToArray();
-                    foreach (var locale in array)
+                    var locales = System.Enum.GetValues(typeof(Entity.Locale)).OfType<Entity.Locale>().ToArray();
+                    foreach (var locale in locales)
                     {
                         var value = product.SubjectList.FirstOrDefault(t => t.Locale == locale.ToString())?.Value;
                         tempSubjects.Add(new Entity.CommonModel(locale.ToString(), value));
@@ -55,41 +55,41 @@ namespace JSON.GTA.Ali.API
                 aliProduct.CategoryId = product.CategoryId;
                 if (product.AeopQualificationStructList.IsEmptyAndGreaterThanZero())
                 {
-                    var lis = new List<Entity.CategoryQualification>();
-                    foreach (var temp in product.AeopQualificationStructList)
+                    var qualifications = new List<Entity.CategoryQualification>();
+                    foreach (var qualification in product.AeopQualificationStructList)
                     {
                         // Qualifications with a blank value are dropped. The array can end up
                         // empty even though the source list had entries.
-                        if (!string.IsNullOrWhiteSpace(temp.Value))
+                        if (!string.IsNullOrWhiteSpace(qualification.Value))
                         {
-                            lis.Add(new Entity.CategoryQualification
+                            qualifications.Add(new Entity.CategoryQualification
                             {
-                                Key = temp.Key,
-                                Type = (Entity.CategoryQualificationsType)ConvertExt.ToEmun<Entity.CategoryQualificationsType>(temp.Type),
-                                Value = temp.Value
+                                Key = qualification.Key,
+                                Type = (Entity.CategoryQualificationsType)ConvertExt.ToEmun<Entity.CategoryQualificationsType>(qualification.Type),
+                                Value = qualification.Value
                             });
                         }
                     }
-                    aliProduct.QualificationStruct = lis.ToArray();
+                    aliProduct.QualificationStruct = qualifications.ToArray();
                 }
                 aliProduct.DeliveryTime = ConvertExt.ToByte(product.DeliveryTime);
                 if (product.DetailSourceList != null && product.DetailSourceList.Any())
                 {
-                    var lit = new List<GTA.Ali.Entity.DeTailLocale>();
-                    foreach (var temp in product.DetailSourceList)
+                    var detailLocales = new List<GTA.Ali.Entity.DeTailLocale>();
+                    foreach (var detailSource in product.DetailSourceList)
                     {
-                        if (temp != null)
+                        if (detailSource != null)
                         {
-                            lit.Add(new GTA.Ali.Entity.DeTailLocale
+                            detailLocales.Add(new GTA.Ali.Entity.DeTailLocale
                             {
-                                LocaleType = ConvertExt.ToEmun<Entity.Locale>(temp.Locale),
-                                WebDetail = Entity.ProductDetailNew.CreateInstance(temp.WebDetail),
-                                MobileDetail = Entity.ProductDetailNew.CreateInstance(temp.MobileDetail)
+                                LocaleType = ConvertExt.ToEmun<Entity.Locale>(detailSource.Locale),
+                                WebDetail = Entity.ProductDetailNew.CreateInstance(detailSource.WebDetail),
+                                MobileDetail = Entity.ProductDetailNew.CreateInstance(detailSource.MobileDetail)
                             });
                             // The read-only wrapper is rebuilt on every pass and shares the same
                             // list, so the final assignment covers all non-null entries. If every
                             // entry is null, DetailSourceList is left unset.
-                            aliProduct.DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<Entity.DeTailLocale>(lit);
+                            aliProduct.DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<Entity.DeTailLocale>(detailLocales);
                         }
                     }
                 }
@@ -111,17 +111,17 @@ namespace JSON.GTA.Ali.API
                 aliProduct.MediaId = product.AeopAEMultimedia?.AeopAEVideos?.Select(s => s.MediaId.ToString()).ToArray();
                 if ((product.AeopAEMultimedia?.AeopAEVideos != null) && product.AeopAEMultimedia.AeopAEVideos.Any())
                 {
-                    var vieos = new List<JSON.GTA.Ali.Entity.VideoInfo>();
-                    foreach (var temp in product.AeopAEMultimedia.AeopAEVideos)
+                    var videos = new List<JSON.GTA.Ali.Entity.VideoInfo>();
+                    foreach (var video in product.AeopAEMultimedia.AeopAEVideos)
                     {
-                        vieos.Add(new GTA.Ali.Entity.VideoInfo
+                        videos.Add(new GTA.Ali.Entity.VideoInfo
                             {
-                                MediaId = temp.MediaId.ToString(),
-                                MediaType = temp.MediaType,
-                                PosterUrl = temp.PosterUrl
+                                MediaId = video.MediaId.ToString(),
+                                MediaType = video.MediaType,
+                                PosterUrl = video.PosterUrl
                             });
                     }
-                    aliProduct.VideoInfos = vieos?.ToArray();
+                    aliProduct.VideoInfos = videos?.ToArray();
                 }
                 aliProduct.OfflineReason = WsDisplayConveter(product.WsDisplay);
                 aliProduct.WsOfflineDate = ConvertExt.ToDateTime(product.WsOfflineDate);
@@ -145,24 +145,24 @@ namespace JSON.GTA.Ali.API
                     // Market images always get exactly two slots, keyed "1" and "2" by image type,
                     // in that order. A type that is absent gets a null URL, so a slot is never
                     // omitted. Only the first image of each type is used.
-                    var tem2s = new List<Entity.CommonModel>();
+                    var marketImages = new List<Entity.CommonModel>();
                     if (product.MarketImages.FirstOrDefault(o => o.ImageType == 1) != null)
                     {
-                        tem2s.Add(new Entity.CommonModel(((int)1).ToString(), product.MarketImages.FirstOrDefault(o => o.ImageType == 1).Url));
+                        marketImages.Add(new Entity.CommonModel(((int)1).ToString(), product.MarketImages.FirstOrDefault(o => o.ImageType == 1).Url));
                     }
                     else
                     {
-                        tem2s.Add(new Entity.CommonModel(((int)1).ToString(), null));
+                        marketImages.Add(new Entity.CommonModel(((int)1).ToString(), null));
                     }
                     if (product.MarketImages.FirstOrDefault(o => o.ImageType == 2) != null)
                     {
-                        tem2s.Add(new Entity.CommonModel(((int)2).ToString(), product.MarketImages.FirstOrDefault(o => o.ImageType == 2).Url));
+                        marketImages.Add(new Entity.CommonModel(((int)2).ToString(), product.MarketImages.FirstOrDefault(o => o.ImageType == 2).Url));
                     }
                     else
                     {
-                        tem2s.Add(new Entity.CommonModel(((int)2).ToString(), null));
+                        marketImages.Add(new Entity.CommonModel(((int)2).ToString(), null));
                     }
-                    aliProduct.MarketImages = new System.Collections.ObjectModel.ReadOnlyCollection<GTA.Ali.Entity.CommonModel>(tem2s);
+                    aliProduct.MarketImages = new System.Collections.ObjectModel.ReadOnlyCollection<GTA.Ali.Entity.CommonModel>(marketImages);
                 }
 
                 if (product.AeopAeProductSKUs != null && product.AeopAeProductSKUs.Any())
@@ -199,16 +199,16 @@ namespace JSON.GTA.Ali.API
                     {
                         var aliSkuAttr = new List<Entity.AliProductSkuProperty>();
                         var aliSkuPrice = new List<Entity.AliProductSkuPrice>();
-                        foreach (var temp in product.AeopAeProductSKUs)
+                        foreach (var sku in product.AeopAeProductSKUs)
                         {
                             var saliSkuAttr = new List<Entity.AliProductSkuProperty>();
                             Entity.AliProductSkuPrice priceAttr;
-                            if (temp.AeopSKUPropertyList != null)
+                            if (sku.AeopSKUPropertyList != null)
                             {
-                                foreach (var temp2 in temp.AeopSKUPropertyList)
+                                foreach (var skuProperty in sku.AeopSKUPropertyList)
                                 {
-                                    var attvaluevalid = temp2.PropertyValueId;
-                                    var sku_id = temp2.SkuPropertyId;
+                                    var attvaluevalid = skuProperty.PropertyValueId;
+                                    var sku_id = skuProperty.SkuPropertyId;
                                     // Properties are de-duplicated across SKUs by (property id,
                                     // value id). SKUs with the same value share one instance, so
                                     // the global list has each pair once while each SKU's list
@@ -226,14 +226,14 @@ namespace JSON.GTA.Ali.API
                                     }
                                     // The name and image are written on every occurrence, so for a
                                     // shared property the last SKU that uses it wins.
-                                    check.CustomAttrValue = temp2.PropertyValueDefinitionName;
-                                    check.CustomImage = Entity.AliProductImage.Create(RemoveUrlQueryString(temp2.SkuImage));
+                                    check.CustomAttrValue = skuProperty.PropertyValueDefinitionName;
+                                    check.CustomImage = Entity.AliProductImage.Create(RemoveUrlQueryString(skuProperty.SkuImage));
 
                                     // SkuImages is only replaced when the list has entries. An
                                     // earlier SKU's images stay if a later one sends none.
-                                    if (temp2.ImageUrlList.IsEmptyAndGreaterThanZero())
+                                    if (skuProperty.ImageUrlList.IsEmptyAndGreaterThanZero())
                                     {
-                                        check.SkuImages = Entity.AliProductImage.Create(temp2.ImageUrlList);
+                                        check.SkuImages = Entity.AliProductImage.Create(skuProperty.ImageUrlList);
                                     }
 
                                 }
@@ -242,12 +242,12 @@ namespace JSON.GTA.Ali.API
                             // property list.
                             priceAttr = new Entity.AliProductSkuPrice(saliSkuAttr);
                             aliSkuPrice.Add(priceAttr);
-                            priceAttr.SkuPrice = ConvertExt.ToDouble(temp.SkuPrice);
-                            priceAttr.SkuDiscountPrice = ConvertExt.ToDouble(temp.SkuDiscountPrice);
+                            priceAttr.SkuPrice = ConvertExt.ToDouble(sku.SkuPrice);
+                            priceAttr.SkuDiscountPrice = ConvertExt.ToDouble(sku.SkuDiscountPrice);
                             // Stock is cast directly here, while the single-SKU path above uses
                             // ConvertExt.ToInt32.
-                            priceAttr.IpmSkuStock = (int)temp.IpmSkuStock;
-                            priceAttr.SkuCode = temp.SkuCode;
+                            priceAttr.IpmSkuStock = (int)sku.IpmSkuStock;
+                            priceAttr.SkuCode = sku.SkuCode;
                         }
                         aliProduct.SkuPropertyList = new System.Collections.ObjectModel.ReadOnlyCollection<Entity.AliProductSkuProperty>(aliSkuAttr);
                         aliProduct.SkuPriceList = new System.Collections.ObjectModel.ReadOnlyCollection<Entity.AliProductSkuPrice>(aliSkuPrice);
@@ -257,55 +257,55 @@ namespace JSON.GTA.Ali.API
                 //自定义属性
                 if (product.AeopAeProductPropertys != null)
                 {
-                    var lis = new List<GTA.Ali.Entity.AliProductProperty>();
-                    var lis2 = new List<Entity.AliProductCustomProperty>();
-                    foreach (var temp in product.AeopAeProductPropertys)
+                    var properties = new List<GTA.Ali.Entity.AliProductProperty>();
+                    var customProperties = new List<Entity.AliProductCustomProperty>();
+                    foreach (var property in product.AeopAeProductPropertys)
                     {
                         // Attributes with a positive name id are catalogue properties. The rest,
                         // with a zero or negative name id, become free-form custom name/value
                         // pairs.
-                        if (temp.AttrNameId > 0)
+                        if (property.AttrNameId > 0)
                         {
                             // A positive value id selects a predefined value. Otherwise the text
                             // value is kept.
-                            if (temp.AttrValueId > 0)
+                            if (property.AttrValueId > 0)
                             {
-                                var attr = new Entity.AliProductProperty(temp.AttrNameId, ID: temp.AttrValueId);
-                                attr.AttrName = temp.AttrName;
-                                attr.AttrValueStart = temp.AttrValueStart;
-                                attr.AttrValueEnd = temp.AttrValueEnd;
-                                attr.AttrValueUnit = temp.AttrValueUnit;
-                                lis.Add(attr);
+                                var attr = new Entity.AliProductProperty(property.AttrNameId, ID: property.AttrValueId);
+                                attr.AttrName = property.AttrName;
+                                attr.AttrValueStart = property.AttrValueStart;
+                                attr.AttrValueEnd = property.AttrValueEnd;
+                                attr.AttrValueUnit = property.AttrValueUnit;
+                                properties.Add(attr);
                             }
                             else
                             {
-                                var attr = new Entity.AliProductProperty(temp.AttrNameId, Value: temp.AttrValue);
-                                attr.AttrName = temp.AttrName;
-                                attr.AttrValueStart = temp.AttrValueStart;
+                                var attr = new Entity.AliProductProperty(property.AttrNameId, Value: property.AttrValue);
+                                attr.AttrName = property.AttrName;
+                                attr.AttrValueStart = property.AttrValueStart;
                                 // For text values the unit is removed from the end value. For
                                 // example, an end value "10cm" with unit "cm" becomes "10". Every
                                 // occurrence of the unit text is removed, not only a trailing one.
-                                attr.AttrValueEnd = string.IsNullOrWhiteSpace(temp.AttrValueUnit) ? temp.AttrValueEnd : temp.AttrValueEnd?.Replace(temp.AttrValueUnit, "");
-                                attr.AttrValueUnit = temp.AttrValueUnit;
-                                lis.Add(attr);
+                                attr.AttrValueEnd = string.IsNullOrWhiteSpace(property.AttrValueUnit) ? property.AttrValueEnd : property.AttrValueEnd?.Replace(property.AttrValueUnit, "");
+                                attr.AttrValueUnit = property.AttrValueUnit;
+                                properties.Add(attr);
                             }
                         }
                         else
                         {
                             var attr = new Entity.AliProductCustomProperty();
-                            if (temp.AttrName != null)
+                            if (property.AttrName != null)
                             {
-                                attr.Name = temp.AttrName;
+                                attr.Name = property.AttrName;
                             }
-                            if (temp.AttrValue != null)
+                            if (property.AttrValue != null)
                             {
-                                attr.Value = temp.AttrValue;
+                                attr.Value = property.AttrValue;
                             }
-                            lis2.Add(attr);
+                            customProperties.Add(attr);
                         }
                     }
-                    aliProduct.PropertyList = new System.Collections.ObjectModel.ReadOnlyCollection<GTA.Ali.Entity.AliProductProperty>(lis);
-                    aliProduct.CustomPropertyList = new System.Collections.ObjectModel.ReadOnlyCollection<GTA.Ali.Entity.AliProductCustomProperty>(lis2);
+                    aliProduct.PropertyList = new System.Collections.ObjectModel.ReadOnlyCollection<GTA.Ali.Entity.AliProductProperty>(properties);
+                    aliProduct.CustomPropertyList = new System.Collections.ObjectModel.ReadOnlyCollection<GTA.Ali.Entity.AliProductCustomProperty>(customProperties);
                 }
 
                 // Per-country pricing is only mapped when the configuration, its data and its type
