@@ -148,19 +148,19 @@ namespace JSON.GTA.Ali.API
                     var marketImages = new List<Entity.CommonModel>();
                     if (product.MarketImages.FirstOrDefault(o => o.ImageType == 1) != null)
                     {
-                        marketImages.Add(new Entity.CommonModel(((int)1).ToString(), product.MarketImages.FirstOrDefault(o => o.ImageType == 1).Url));
+                        marketImages.Add(new Entity.CommonModel(1.ToString(), product.MarketImages.FirstOrDefault(o => o.ImageType == 1).Url));
                     }
                     else
                     {
-                        marketImages.Add(new Entity.CommonModel(((int)1).ToString(), null));
+                        marketImages.Add(new Entity.CommonModel(1.ToString(), null));
                     }
                     if (product.MarketImages.FirstOrDefault(o => o.ImageType == 2) != null)
                     {
-                        marketImages.Add(new Entity.CommonModel(((int)2).ToString(), product.MarketImages.FirstOrDefault(o => o.ImageType == 2).Url));
+                        marketImages.Add(new Entity.CommonModel(2.ToString(), product.MarketImages.FirstOrDefault(o => o.ImageType == 2).Url));
                     }
                     else
                     {
-                        marketImages.Add(new Entity.CommonModel(((int)2).ToString(), null));
+                        marketImages.Add(new Entity.CommonModel(2.ToString(), null));
                     }
                     aliProduct.MarketImages = new System.Collections.ObjectModel.ReadOnlyCollection<GTA.Ali.Entity.CommonModel>(marketImages);
                 }
