@@ -555,7 +555,7 @@ namespace JSON.GTA.Ali.API
             {
                 if (order != null)
                 {
-                    int x = 0;
+                    int oaidRetries = 0;
                     while (true)
                     {
                         var request = GetCreatewarehouseorder_Single(order);
@@ -566,9 +566,9 @@ namespace JSON.GTA.Ali.API
                         if (response.Result != null) {
                             // A "decryptPrivacy parameter failed" error triggers one lookup of the
                             // receiver's Oaid; when one comes back it is stored on the order and
-                            // the create call is rebuilt and sent again. x caps this at a single
+                            // the create call is rebuilt and sent again. oaidRetries caps this at a single
                             // retry, so a second failure of the same kind is returned as a result.
-                            if (response?.Result?.ErrorDesc?.Contains("decryptPrivacy parameter failed") == true && x < 1)
+                            if (response?.Result?.ErrorDesc?.Contains("decryptPrivacy parameter failed") == true && oaidRetries < 1)
                             {
                                 var orderSearchRequest = new AliexpressTradeRedefiningFindorderreceiptinfoRequest
                                 {
@@ -583,7 +583,7 @@ namespace JSON.GTA.Ali.API
                                 if (!string.IsNullOrWhiteSpace(orderSearchResponse?.Result?.Oaid))
                                 {
                                     order.Receiver.Oaid = orderSearchResponse?.Result?.Oaid;
-                                    x++;
+                                    oaidRetries++;
                                     continue;
                                 }
                             }
@@ -935,7 +935,7 @@ namespace JSON.GTA.Ali.API
         public bool NewUpdateShipment(OnlineShop currentShop, long orderId, string oldServiceName, string oldLogisticsNo, string serviceName, string logisticsNo,
             SendType sendType, string description, string packageType, string actualCarrier, AliOrderProduct[] ChildIds, string trackingWebsite = null)
         {
-            List<AliexpressLogisticsOrderModifyshipmentRequest.AeopSellerShipmentSubTradeOrderDtoDomain> lisASSTODD = new List<AliexpressLogisticsOrderModifyshipmentRequest.AeopSellerShipmentSubTradeOrderDtoDomain>();
+            List<AliexpressLogisticsOrderModifyshipmentRequest.AeopSellerShipmentSubTradeOrderDtoDomain> subTradeOrders = new List<AliexpressLogisticsOrderModifyshipmentRequest.AeopSellerShipmentSubTradeOrderDtoDomain>();
             foreach (var item in ChildIds)
             {
                 // Only products with a positive sort index become sub-orders, and each one is sent
@@ -945,16 +945,16 @@ namespace JSON.GTA.Ali.API
                     AliexpressLogisticsOrderModifyshipmentRequest.AeopSellerShipmentSubTradeOrderDtoDomain subTrade = new AliexpressLogisticsOrderModifyshipmentRequest.AeopSellerShipmentSubTradeOrderDtoDomain();
                     subTrade.SubTradeOrderIndex = item.OrderSortId;
                     subTrade.SendType = sendType.ToString().ToLower();
-                    List<AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain> lisASD = new List<AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain>();
-                    AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain aD = new AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain();
-                    aD.ServiceName = serviceName;
-                    aD.LogisticsNo = logisticsNo;
-                    aD.TrackingWebSite = trackingWebsite;
-                    aD.ActualCarrier = actualCarrier;
-                    aD.PackageType = packageType;
-                    lisASD.Add(aD);
-                    subTrade.ShipmentList = lisASD;
-                    lisASSTODD.Add(subTrade);
+                    List<AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain> shipments = new List<AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain>();
+                    AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain shipment = new AliexpressLogisticsOrderModifyshipmentRequest.AeopShipmentDtoDomain();
+                    shipment.ServiceName = serviceName;
+                    shipment.LogisticsNo = logisticsNo;
+                    shipment.TrackingWebSite = trackingWebsite;
+                    shipment.ActualCarrier = actualCarrier;
+                    shipment.PackageType = packageType;
+                    shipments.Add(shipment);
+                    subTrade.ShipmentList = shipments;
+                    subTradeOrders.Add(subTrade);
                 }
             }
             var request = new AliexpressLogisticsOrderModifyshipmentRequest
@@ -963,7 +963,7 @@ namespace JSON.GTA.Ali.API
                 OldLogisticsNo = oldLogisticsNo,
                 OldServiceName = oldServiceName,
                 TradeOrderId = orderId,
-                SubTradeOrderList_ = lisASSTODD
+                SubTradeOrderList_ = subTradeOrders
             };
             var targetApi = ApiHelper.GetQmApi(currentShop);
             var response = targetApi.AliexpressLogisticsOrderModifyshipment(request);

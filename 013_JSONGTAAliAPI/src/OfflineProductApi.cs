@@ -266,7 +266,7 @@ namespace JSON.GTA.Ali.API
                         // Each record must contain every field read here. A missing key throws.
                         // Enum.Parse throws on a PlatFormType, ReleaseTaskStatus or TaskType name
                         // the enum does not define.
-                        var temp = new OfflineProduct()
+                        var offlineProduct = new OfflineProduct()
                         {
                             CreateTime = item["CreateTime"].Value<DateTime>(),
                             ErrorCode = item["ErrorCode"].Value<string>(),
@@ -289,15 +289,15 @@ namespace JSON.GTA.Ali.API
                             ReleaseTime = item["UpdateTime"].Value<DateTime>(),
                             TaskType =  (OssBucketName)(Enum.Parse(typeof(OssBucketName), item["TaskType"].Value<string>()))
                         };
-                        temp.Image = item["ImgUrl"].Value<string>();
+                        offlineProduct.Image = item["ImgUrl"].Value<string>();
                         // Images already on alicdn as jpg, jpeg or gif are kept as they are. Any
                         // other value is treated as a storage path and put back into the bucket
                         // URL chosen by TaskType. A null ImgUrl makes Regex.IsMatch throw.
-                        if (!Regex.IsMatch(temp.Image, @"https?://.*?alicdn.com/kf/.*?(jpg|jpeg|gif)", RegexOptions.IgnoreCase))
+                        if (!Regex.IsMatch(offlineProduct.Image, @"https?://.*?alicdn.com/kf/.*?(jpg|jpeg|gif)", RegexOptions.IgnoreCase))
                         {
-                            temp.Image = string.Format(OfflineApiHelper.OssImageUrl,((byte)temp.TaskType), temp.Image);
+                            offlineProduct.Image = string.Format(OfflineApiHelper.OssImageUrl,((byte)offlineProduct.TaskType), offlineProduct.Image);
                         }
-                        data.Add(temp);
+                        data.Add(offlineProduct);
                     }
                 }
 

@@ -984,10 +984,10 @@ namespace JSON.GTA.Ali.API
                 ApiHelper.LoggerInfo(req.GetApiName(), req.GetParameters(), rsp);
                 if (rsp != null && rsp.SubMessage?.Contains("aid does not exist") == true && trynum < 1)
                 {
-                    var oaid2 = TradeRedefiningFindorderreceiptinfo(currentShop, orderId)?.Oaid;
-                    if (!string.IsNullOrWhiteSpace(oaid2))
+                    var queriedOaid = TradeRedefiningFindorderreceiptinfo(currentShop, orderId)?.Oaid;
+                    if (!string.IsNullOrWhiteSpace(queriedOaid))
                     {
-                        oaid = oaid2;
+                        oaid = queriedOaid;
                         trynum++;
                         continue;
                     }
@@ -1276,17 +1276,17 @@ namespace JSON.GTA.Ali.API
 
         public AliOrderReceiveInfo GetOrderAddress(OnlineShop shop, long orderId)
         {
-            var dress = TradeRedefiningFindorderreceiptinfo(shop, orderId);
-            if (dress != null)
+            var receiptInfo = TradeRedefiningFindorderreceiptinfo(shop, orderId);
+            if (receiptInfo != null)
             {
                 return new AliOrderReceiveInfo()
                 {
-                    Address2 = dress.Address2,
-                    DetailAddress = dress.DetailAddress,
-                    ContactPerson = dress.ContactPerson,
-                    MobileNo = dress.MobileNo,
-                    Oaid = dress.Oaid,
-                    PhoneNumber = dress.PhoneNumber,
+                    Address2 = receiptInfo.Address2,
+                    DetailAddress = receiptInfo.DetailAddress,
+                    ContactPerson = receiptInfo.ContactPerson,
+                    MobileNo = receiptInfo.MobileNo,
+                    Oaid = receiptInfo.Oaid,
+                    PhoneNumber = receiptInfo.PhoneNumber,
                     OrderId = orderId
                 };
             }

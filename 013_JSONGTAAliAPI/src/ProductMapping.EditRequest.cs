@@ -307,7 +307,7 @@ namespace JSON.GTA.Ali.API
 
             if (product.VideoInfos != null && product.VideoInfos.Any())
             {
-                var list2 = new List<AliexpressOfferProductEditRequest.AeopAeVideoDomain>();
+                var videos = new List<AliexpressOfferProductEditRequest.AeopAeVideoDomain>();
 
                 foreach (VideoInfo info in product.VideoInfos)
                 {
@@ -316,7 +316,7 @@ namespace JSON.GTA.Ali.API
                     // OverflowException when it is beyond the range of long.
                     if (!string.IsNullOrWhiteSpace(info.MediaId) && Regex.IsMatch(info.MediaId, "[0-9]"))
                     {
-                        list2.Add(new AliexpressOfferProductEditRequest.AeopAeVideoDomain
+                        videos.Add(new AliexpressOfferProductEditRequest.AeopAeVideoDomain
                         {
                             MediaId = long.Parse(info.MediaId),
                             PosterUrl = info.PosterUrl
@@ -326,7 +326,7 @@ namespace JSON.GTA.Ali.API
 
                 entity.AeopAEMultimedia = new AliexpressOfferProductEditRequest.AeopAeMultimediaDomain
                 {
-                    AeopAEVideos = list2
+                    AeopAEVideos = videos
                 };
             }
             else if (product.MediaId != null && product.MediaId.Any())

@@ -54,19 +54,19 @@ namespace JSON.GTA.Ali.API
                     _categroyApi = ProductCategoryQmApi.CreaceInstance(currentShop);
                 }
 
-                var findD = _categroyList.FirstOrDefault(c => c.ID == categroyId);
+                var category = _categroyList.FirstOrDefault(c => c.ID == categroyId);
                 // Only found categories are cached. A null result is looked up again on every
                 // call, and the list is never trimmed or expired.
-                if (findD == null)
+                if (category == null)
                 {
-                    findD = _categroyApi.GetPostCategoryById(categroyId);
-                    if (findD != null)
+                    category = _categroyApi.GetPostCategoryById(categroyId);
+                    if (category != null)
                     {
-                        _categroyList.Add(findD);
+                        _categroyList.Add(category);
                     }
                 }
 
-                return findD;
+                return category;
             }
             finally
             {

@@ -125,7 +125,7 @@ namespace JSON.GTA.Ali.API
                 List<TradeLogistics> logistics = new List<TradeLogistics>();
                 foreach (var c in order.OrderPacketInfoList)
                 {
-                    TradeLogistics ld = new TradeLogistics(orderId)
+                    TradeLogistics packetLogistics = new TradeLogistics(orderId)
                     {
                         LogisticsNo = c.TrackingNumber,
                         LogisticsType = c.Logistics.ServiceName,
@@ -133,7 +133,7 @@ namespace JSON.GTA.Ali.API
                         GmtSend = c.GoodsSendTime,
                         GmtReceived = c.GmtReceived
                     };
-                    logistics.Add(ld);
+                    logistics.Add(packetLogistics);
                 }
                 //获取国内物流信息
                 getOnlineLogisticsInfo(orderId, ref logistics);

@@ -55,10 +55,10 @@ namespace JSON.GTA.Ali.API.Qm
             {
                 try
                 {
-                    BackgroundSetting[] myArray = LinqExtension.ToJsonData<BackgroundSetting[]>(data);
-                    if (myArray.FirstOrDefault(o => o.ShopId == AppContext.AccountId) != null)
+                    BackgroundSetting[] settings = LinqExtension.ToJsonData<BackgroundSetting[]>(data);
+                    if (settings.FirstOrDefault(o => o.ShopId == AppContext.AccountId) != null)
                     {
-                        Setting = myArray.FirstOrDefault(o => o.ShopId == AppContext.AccountId);
+                        Setting = settings.FirstOrDefault(o => o.ShopId == AppContext.AccountId);
                     }
                 }
                 catch (Exception) { }
@@ -76,22 +76,22 @@ namespace JSON.GTA.Ali.API.Qm
         /// </summary>
         public void SaveSetting()
         {
-            List<BackgroundSetting> mylist = new List<BackgroundSetting>();
+            List<BackgroundSetting> settings = new List<BackgroundSetting>();
             try
             {
-                BackgroundSetting[] myArray = LinqExtension.ToJsonData<BackgroundSetting[]>(BLL.SettingBLL.CreateInstance().GetSetting(settingKey));
-                if (myArray != null)
+                BackgroundSetting[] savedSettings = LinqExtension.ToJsonData<BackgroundSetting[]>(BLL.SettingBLL.CreateInstance().GetSetting(settingKey));
+                if (savedSettings != null)
                 {
-                    foreach (var item in myArray)
+                    foreach (var item in savedSettings)
                     {
                         if (item.ShopId != AppContext.AccountId)
-                            mylist.Add(item);
+                            settings.Add(item);
                     }
                 }
             }
             catch (Exception) { }
-            mylist.Add(Setting);
-            BLL.SettingBLL.CreateInstance().SaveSetting(settingKey, LinqExtension.ToJsonData(mylist));
+            settings.Add(Setting);
+            BLL.SettingBLL.CreateInstance().SaveSetting(settingKey, LinqExtension.ToJsonData(settings));
         }
         /// <summary>
         /// 获取URL路径
@@ -173,9 +173,9 @@ namespace JSON.GTA.Ali.API.Qm
         /// </summary>
         public OrderBackground[] OrderGetMessage()
         {
-            List<OrderBackground> mylist = new List<OrderBackground>();
+            List<OrderBackground> messages = new List<OrderBackground>();
             string result;
-            JArray myArray;
+            JArray batch;
             do
             {
                 // Asks for messages after the stored Id; each batch moves the position to the
@@ -183,14 +183,14 @@ namespace JSON.GTA.Ali.API.Qm
                 result = GetWebClient(GetUrl() + "api/Order/GetMessage", LinqExtension.ToJsonData(new { Id = Setting.OrderMessageId }));
                 ApiHelper.LoggerInfo("api/Order/GetMessage", Setting.OrderMessageId.ToString(), result);
                 JObject jResult = Newtonsoft.Json.Linq.JObject.Parse(result);
-                myArray = jResult.Value<JArray>("Data");
+                batch = jResult.Value<JArray>("Data");
                 // An empty or missing Data array ends the loop without moving the position.
-                if (!myArray.IsEmptyAndGreaterThanZero()) break;
-                foreach (JToken item in myArray)
+                if (!batch.IsEmptyAndGreaterThanZero()) break;
+                foreach (JToken item in batch)
                 {
                     try
                     {
-                        mylist.Add(new OrderBackground()
+                        messages.Add(new OrderBackground()
                         {
                             Id = item.Value<int>("Id"),
                             OrderID = item.Value<long>("OrderID"),
@@ -206,23 +206,23 @@ namespace JSON.GTA.Ali.API.Qm
                 }
                 // The position moves to the highest Id in the batch, including rows that were
                 // skipped above.
-                Setting.OrderMessageId = Math.Max(Setting.OrderMessageId, myArray.Max(i => i.Value<int?>("Id") ?? 0));
-            } while (myArray.Count == 1000);//如果小于1000 不循环获取
+                Setting.OrderMessageId = Math.Max(Setting.OrderMessageId, batch.Max(i => i.Value<int?>("Id") ?? 0));
+            } while (batch.Count == 1000);//如果小于1000 不循环获取
             // The position is saved before filtering, so messages filtered out below are never
             // fetched again.
             SaveSetting();
             //排除待付款及已关闭订单，按订单去重取最近1个
-            mylist = mylist.Where(o => o.OrderStatus != Entity.AliOrderState.WAIT_BUYER_PAY && o.OrderStatus != Entity.AliOrderState.TRADE_CLOSED).GroupBy(o => o.OrderID).Select(o => (o.FirstOrDefault(i => i.StatusUpdateTime == o.Max(u => u.StatusUpdateTime)))).ToList();
-            return mylist.ToArray();
+            messages = messages.Where(o => o.OrderStatus != Entity.AliOrderState.WAIT_BUYER_PAY && o.OrderStatus != Entity.AliOrderState.TRADE_CLOSED).GroupBy(o => o.OrderID).Select(o => (o.FirstOrDefault(i => i.StatusUpdateTime == o.Max(u => u.StatusUpdateTime)))).ToList();
+            return messages.ToArray();
         }
         /// <summary>
         /// 获取物流单后台信息
         /// </summary>
         public LogisticsBackground[] LogisticsGetMessage()
         {
-            List<LogisticsBackground> mylist = new List<LogisticsBackground>();
+            List<LogisticsBackground> messages = new List<LogisticsBackground>();
             string result;
-            JArray myArray;
+            JArray batch;
             do
             {
                 // Same batching and position rules as the order messages, but without per-row
@@ -230,11 +230,11 @@ namespace JSON.GTA.Ali.API.Qm
                 result = GetWebClient(GetUrl() + "api/Logistics/GetMessage", LinqExtension.ToJsonData(new { Id = Setting.LogisticsMessageId }));
                 ApiHelper.LoggerInfo("api/Logistics/GetMessage", Setting.LogisticsMessageId.ToString(), result);
                 JObject jResult = Newtonsoft.Json.Linq.JObject.Parse(result);
-                myArray = jResult.Value<JArray>("Data");
-                if (!myArray.IsEmptyAndGreaterThanZero()) break;
-                foreach (JToken item in myArray)
+                batch = jResult.Value<JArray>("Data");
+                if (!batch.IsEmptyAndGreaterThanZero()) break;
+                foreach (JToken item in batch)
                 {
-                    mylist.Add(new LogisticsBackground()
+                    messages.Add(new LogisticsBackground()
                     {
                         Id = item.Value<int>("Id"),
                         ShopIdentity = item.Value<string>("ShopIdentity"),
@@ -244,10 +244,10 @@ namespace JSON.GTA.Ali.API.Qm
                         CreateTime = item.Value<DateTime>("CreateTime"),
                     });
                 }
-                Setting.LogisticsMessageId = mylist.Max(i => i.Id);
-            } while (myArray.Count == 1000);//如果小于1000 不循环获取
+                Setting.LogisticsMessageId = messages.Max(i => i.Id);
+            } while (batch.Count == 1000);//如果小于1000 不循环获取
             SaveSetting();
-            return mylist.ToArray();
+            return messages.ToArray();
         }
         /// <summary>
         /// 获取短信设置
