@@ -1,3 +1,0 @@
-namespace JSON.GTA.Logistics.HY_express
-{
-}
