@@ -155,11 +155,11 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
         /// <summary>
         /// 默认的多线程回调。
         /// </summary>
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // The cast assumes Submit produced a bool. Only true offers to remove submitted
             // orders.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }

@@ -42,21 +42,21 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             ThreadProxy.Execute<string[], string, bool>(this.GetBuildLable, Ids,(labelSize.SelectedItem as Channel).ChannelCode, this.GetBuildLableCallback, null);
         }
 
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
 
             // Any exception from GetBuildLable reaches this point. Only its message is shown, and
             // the window stays open.
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                MessageBoxHelper.ShowDialogMessage(result.Error.Message, null);
                 return;
             }
 
             // Setting DialogResult closes the window. GetBuildLable returns true only when a label
             // file was written, so a cancelled save dialog leaves the window open.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 DialogResult = true;
             }
