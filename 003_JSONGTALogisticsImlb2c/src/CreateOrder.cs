@@ -43,11 +43,11 @@ namespace JSON.GTA.Logistics.Imlb2c
                 ThreadProxy.Execute<Imlb2cOrder[], bool>(_viewModels.Submit, _viewModels.Orders.ToArray(), DefaultCallback);
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
-                MessageBoxHelper.ShowMessage(obj.Error);
-            else if (obj.Result is true)
+            if (result.HasError)
+                MessageBoxHelper.ShowMessage(result.Error);
+            else if (result.Result is true)
                 RemoveSubmitted_Click(null, null);
         }
 

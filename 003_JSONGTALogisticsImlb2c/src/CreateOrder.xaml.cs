@@ -134,18 +134,18 @@ namespace JSON.GTA.Logistics.Imlb2c
             }
             return null;
         }
-        void GetWareHousesCallback(ThreadProxyCallbackResult obj)
+        void GetWareHousesCallback(ThreadProxyCallbackResult result)
         {
             // Cleared here as well, because the finally block in GetWareHouses ran on the worker
             // thread before the callback.
             IsWaiting = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowDialogMessage(result.Error.Message);
             }
             else
             {
-                var warehouses = obj.Result as Imlb2cWareHouse[];
+                var warehouses = result.Result as Imlb2cWareHouse[];
                 if (warehouses == null)
                 {
                     if (createOrder.IsOpen())
@@ -206,18 +206,18 @@ namespace JSON.GTA.Logistics.Imlb2c
             }
             return null;
         }
-        void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+        void GetLogisticsWayCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 // A channel load failure closes the whole dialog, because orders cannot be created
                 // without a channel.
                 createOrder.DialogResult = false;
             }
             else
             {
-                var channels = obj.Result as List<Imlb2cChannel>;
+                var channels = result.Result as List<Imlb2cChannel>;
                 if (channels == null)
                 {
                     if (createOrder.IsOpen())

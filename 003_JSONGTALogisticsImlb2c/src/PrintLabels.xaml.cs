@@ -53,12 +53,12 @@ namespace JSON.GTA.Logistics.Imlb2c
             ThreadProxy.Execute<string, bool>(GetBuildLable, GetPrintJsoData(), GetBuildLableCallback);
         }
 
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowDialogMessage(result.Error.Message);
             }
             else
             {
