@@ -91,10 +91,10 @@ namespace JSON.GTA.Logistics.HY_express
             return GetAddress();
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Result is cast to bool directly, so the submit delegate must always produce a bool.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }
