@@ -196,10 +196,10 @@ namespace GTA.Alitranslate.SDK
             string result = aliTranslateApi.Translate(request, urlByIpAndPort + "api/NewTranslate/PicturesOfWhite", tokendata, versionApi);
             // A successful reply is a bare number, which fails to deserialize as ErrorBase and
             // gives null; any JSON object deserializes to non-null and is treated as an error.
-            var table = result.FromJSON<ErrorBase>();
-            if (table!=null)
+            var error = result.FromJSON<ErrorBase>();
+            if (error!=null)
             {
-                throw new Exception(string.Format("{0}:{1}", table.error_response.code, table.error_response.msg));
+                throw new Exception(string.Format("{0}:{1}", error.error_response.code, error.error_response.msg));
             }
             // If the body is not a number either, FromJSON gives default(long), so 0 is returned
             // rather than an exception.
@@ -216,10 +216,10 @@ namespace GTA.Alitranslate.SDK
             string result = aliTranslateApi.Translate(request, urlByIpAndPort + "api/NewTranslate/SelectPicturesOfWhites", tokendata, versionApi);
             // A success body is a JSON array, which fails as ErrorBase and gives null, so only an
             // object reply is treated as an error.
-            var table = result.FromJSON<ErrorBase>();
-            if (table != null)
+            var error = result.FromJSON<ErrorBase>();
+            if (error != null)
             {
-                throw new Exception(string.Format("{0}:{1}", table.error_response.code, table.error_response.msg));
+                throw new Exception(string.Format("{0}:{1}", error.error_response.code, error.error_response.msg));
             }
             return result.FromJSON<List<PicturesOfWhiteTask>>();
         }
