@@ -138,8 +138,7 @@ namespace GTA.Alitranslate.SDK
         {
             // The identifier string is serialized as a JSON string literal, quotes included, and
             // the raw body is returned unparsed.
-            string result = aliTranslateApi.Translate(Identification, urlByIpAndPort + "api/ErpTranslate/GetImagesTranslateResult", tokendata, versionApi);
-            return result;
+            return aliTranslateApi.Translate(Identification, urlByIpAndPort + "api/ErpTranslate/GetImagesTranslateResult", tokendata, versionApi);
         }
         public GetImageTranslateResponse GetImageTranslate(GetImageTranslateRequest request)
         {
