@@ -19,7 +19,7 @@ namespace JSON.GTA.Ali.API
         public Dictionary<long, string> QueryOrderRemarks(OnlineShop shop, long[] orderIds)
         {
             //订单备注：0（订单备注）1（清关备注）
-            var requ = new QimenCloud.Api.scene6h9hgk3463.Request.AliexpressMerchantQueryremarksRequest()
+            var request = new QimenCloud.Api.scene6h9hgk3463.Request.AliexpressMerchantQueryremarksRequest()
             {
               
                 Id = shop.ShopIdentity,
@@ -27,13 +27,13 @@ namespace JSON.GTA.Ali.API
                 RemarkIds = string.Join(",",orderIds),
             };
             // The call is logged before HandleError, so failed responses are recorded too.
-            var respo = ApiHelper.GetQmApi(shop).MerchantQueryremarks(requ);
-            ApiHelper.LoggerInfo(requ.GetApiName(), requ.GetParameters(),respo);
-            ApiHelper.HandleError(respo, shop);
+            var response = ApiHelper.GetQmApi(shop).MerchantQueryremarks(request);
+            ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(),response);
+            ApiHelper.HandleError(response, shop);
             var dict = new Dictionary<long, string>();
             // Notes with blank content are left out, so a missing key means either no note or an
             // empty note. Duplicate RemarkIds keep the last content.
-            foreach (var item in respo.Result.Datas)
+            foreach (var item in response.Result.Datas)
             {
                 if (!string.IsNullOrWhiteSpace(item.Content))
                 {
@@ -46,16 +46,16 @@ namespace JSON.GTA.Ali.API
         public string QueryOrderRemark(OnlineShop shop, long orderId)
         {
             //订单备注：0（订单备注）1（清关备注）
-            var requ = new QimenCloud.Api.scene6h9hgk3463.Request.AliexpressMerchantQueryremarkRequest()
+            var request = new QimenCloud.Api.scene6h9hgk3463.Request.AliexpressMerchantQueryremarkRequest()
             {
                 Id = shop.ShopIdentity,
                 BizType = 0,
                 RemarkId = orderId,
             };
-            var respo = ApiHelper.GetQmApi(shop).MerchantQueryremark(requ);
-            ApiHelper.LoggerInfo(requ.GetApiName(), requ.GetParameters(),respo);
-            ApiHelper.HandleError(respo, shop);
-            return respo?.Result?.Data?.Content;
+            var response = ApiHelper.GetQmApi(shop).MerchantQueryremark(request);
+            ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(),response);
+            ApiHelper.HandleError(response, shop);
+            return response?.Result?.Data?.Content;
         }
 
         /// <summary>
@@ -71,19 +71,19 @@ namespace JSON.GTA.Ali.API
                 try
                 {
                     //订单备注：0（订单备注）1（清关备注）
-                    var requ = new QimenCloud.Api.scene6h9hgk3463.Request.AliexpressMerchantSaveremarkRequest()
+                    var request = new QimenCloud.Api.scene6h9hgk3463.Request.AliexpressMerchantSaveremarkRequest()
                     {
                         Id = shop.ShopIdentity,
                         BizType =0,
                         Content = content,
                         RemarkId = orderId,
                     };
-                    var respo = ApiHelper.GetQmApi(shop).MerchantSaveremark(requ);
-                    ApiHelper.LoggerInfo(requ.GetApiName(), requ.GetParameters(), respo);
-                    ApiHelper.HandleError(respo, shop);
+                    var response = ApiHelper.GetQmApi(shop).MerchantSaveremark(request);
+                    ApiHelper.LoggerInfo(request.GetApiName(), request.GetParameters(), response);
+                    ApiHelper.HandleError(response, shop);
                     // A response that does not throw returns false unless the gateway ErrorCode is
                     // "0". A false result is not retried.
-                    return respo.Result.ErrorCode == "0";
+                    return response.Result.ErrorCode == "0";
                 }
                 catch (Exception)
                 {
