@@ -143,19 +143,19 @@ namespace JSON.GTA.Shopify.CustomControls
                     // Existing blank values are dropped. Picked values already present
                     // (case-insensitive) are skipped, so no duplicate is added.
                     valueList.AddRange(item.OptionValues.Where(s => !String.IsNullOrWhiteSpace(s.OptionValue)));
-                    foreach (var item2 in window.Values)
+                    foreach (var pickedValue in window.Values)
                     {
-                        if (!item.OptionValues.Contains(s => s.OptionValue.ToUpper() == item2.ToUpper()))
+                        if (!item.OptionValues.Contains(s => s.OptionValue.ToUpper() == pickedValue.ToUpper()))
                         {
-                            valueList.Add(new ShopifyVariantOptionValue() { OptionValue = item2 });
+                            valueList.Add(new ShopifyVariantOptionValue() { OptionValue = pickedValue });
                         }
                     }
                 }
                 else
                 {
-                    foreach (var item2 in window.Values)
+                    foreach (var pickedValue in window.Values)
                     {
-                        valueList.Add(new ShopifyVariantOptionValue() { OptionValue = item2 });
+                        valueList.Add(new ShopifyVariantOptionValue() { OptionValue = pickedValue });
                     }
                 }
                 item.OptionValues = new ReadOnlyCollection<ShopifyVariantOptionValue>(valueList);

@@ -102,13 +102,13 @@ namespace JSON.GTA.Shopify.DataPacket
                 //创建默认表头
                 _dataHelper.GenerateHead(sheet1);
                 int total = 0;
-                int num = 1;
-                // Row 0 holds the header, so product rows start at 1 and num doubles as both row
+                int rowIndex = 1;
+                // Row 0 holds the header, so product rows start at 1 and rowIndex doubles as both row
                 // index and progress counter.
                 foreach (var p in prdolds)
                 {
                     task.CheckIsPause();
-                    task.Message = string.Format("第2/3步，正在导出第{0}/{1}个产品……", num, prdolds.Length);
+                    task.Message = string.Format("第2/3步，正在导出第{0}/{1}个产品……", rowIndex, prdolds.Length);
                     currentProductId = p.LocalId;
                     if (!string.IsNullOrWhiteSpace(p.Detail))
                     {
@@ -122,10 +122,10 @@ namespace JSON.GTA.Shopify.DataPacket
                             p.Detail = relationFile;//txt
                         }
                     }
-                    var row = sheet1.CreateRow(num);
+                    var row = sheet1.CreateRow(rowIndex);
                     //导出产品所有数据  包括变体
                     _dataHelper.InsertValue(p, row, _dataHelper.GenreateProductImages(p.Images, imgPath));
-                    num++;
+                    rowIndex++;
                     total++;
                 }
                 // The packet and config.inf are only written when at least one product was

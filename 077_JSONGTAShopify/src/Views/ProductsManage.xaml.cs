@@ -128,18 +128,18 @@ namespace JSON.GTA.Shopify.Views
 				// line breaks yield no blank ids. Non-numeric, zero or negative entries are
 				// skipped without notice; the error message appears only when nothing valid is
 				// left.
-				string[] array = text.Split(new char[]
+				string[] lines = text.Split(new char[]
 				{
 					'\r',
 					'\n'
 				}, StringSplitOptions.RemoveEmptyEntries);
 				List<long> list = new List<long>();
-				foreach (string s in array)
+				foreach (string line in lines)
 				{
-					long num;
-					if (long.TryParse(s, out num) && num > 0L)
+					long productId;
+					if (long.TryParse(line, out productId) && productId > 0L)
 					{
-						list.Add(num);
+						list.Add(productId);
 					}
 				}
 				if (list.Count > 0)

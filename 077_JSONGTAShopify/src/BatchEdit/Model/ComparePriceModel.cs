@@ -27,32 +27,32 @@ namespace JSON.GTA.Shopify.BatchEdit.Model
 
         protected override Info Process(Info value, IProcessor processor, dynamic argument)
         {
-            int ii = 0;
+            int decimalPlaces = 0;
             // Runs the same two-decimal check as PriceModel: "9.990" counts as 2 places and
             // passes, while "9.999" counts as 3 and is rejected with a message.
-            double aa = Convert.ToDouble(argument);
-            string[] bb = aa.ToString().Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+            double amount = Convert.ToDouble(argument);
+            string[] parts = amount.ToString().Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
             // The exponent guard keeps "E" notation from being counted as fractional digits.
-            if (bb.Length == 2 && bb[1].Length > 0 && !bb[1].ToUpper().Contains("E"))
+            if (parts.Length == 2 && parts[1].Length > 0 && !parts[1].ToUpper().Contains("E"))
             {
-                int yy = bb[1].Length - 1;
+                int lastIndex = parts[1].Length - 1;
                 while (true)
                 {
-                    if (bb[1][yy] == '0')
+                    if (parts[1][lastIndex] == '0')
                     {
-                        int ee = yy - 1;
-                        yy = ee;
-                        if (!(ee >= 0))
+                        int previousIndex = lastIndex - 1;
+                        lastIndex = previousIndex;
+                        if (!(previousIndex >= 0))
                             break;
                     }
                     else
                         break;
                 }
-                ii = yy + 1;
+                decimalPlaces = lastIndex + 1;
             }
             // Returns before any variant is touched, so on rejection none of the compare-at prices
             // change.
-            if (ii>2)
+            if (decimalPlaces>2)
             {
                 MessageBoxHelper.ShowMessage("价格只支持修改两位小数");
                 return value;

@@ -27,25 +27,25 @@ namespace JSON.GTA.Shopify.BatchEdit.Model
 
         protected override Info Process(Info value, IProcessor processor, dynamic argument)
         {
-            int ii = 0;
-            double aa = Convert.ToDouble(argument);
+            int decimalPlaces = 0;
+            double amount = Convert.ToDouble(argument);
             // Decimal places are counted from the double's default string form. For example, 12.50
             // gives "12.5", which splits to ["12","5"] and counts as 1 place. The split assumes
             // the current culture's decimal separator is '.'.
-            string[] bb = aa.ToString().Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = amount.ToString().Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
             // Exponent forms such as "1E-05" are skipped and count as 0 places.
-            if (bb.Length == 2 && bb[1].Length > 0 && !bb[1].ToUpper().Contains("E"))
+            if (parts.Length == 2 && parts[1].Length > 0 && !parts[1].ToUpper().Contains("E"))
             {
                 // Walks back from the end of the fractional digits, passing over trailing zeros,
                 // to find the last significant digit.
-                int yy = bb[1].Length - 1;
+                int lastIndex = parts[1].Length - 1;
                 while (true)
                 {
-                    if (bb[1][yy] == '0')
+                    if (parts[1][lastIndex] == '0')
                     {
-                        int ee = yy - 1;
-                        yy = ee;
-                        if (!(ee >= 0))
+                        int previousIndex = lastIndex - 1;
+                        lastIndex = previousIndex;
+                        if (!(previousIndex >= 0))
                             break;
                     }
                     else
@@ -53,14 +53,14 @@ namespace JSON.GTA.Shopify.BatchEdit.Model
                         break;
                     }
                 }
-                 // ii is the number of significant fractional digits: "1230" gives 3, and "000"
+                 // decimalPlaces is the number of significant fractional digits: "1230" gives 3, and "000"
                  // gives 0.
-                 ii = yy+1;
+                 decimalPlaces = lastIndex+1;
             }
             // An argument with more than two significant decimals is rejected for this product, a
             // message is shown, and no variant price is changed. Because the check runs once per
             // product, the message can appear once for each product in a batch.
-            if (ii > 2)
+            if (decimalPlaces > 2)
             {
                 MessageBoxHelper.ShowMessage("价格只支持修改两位小数");                
                 return value;
