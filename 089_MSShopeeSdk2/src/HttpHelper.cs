@@ -83,11 +83,11 @@ namespace MS.Shopee.Sdk2
             // An exception is thrown only when the body deserializes to null, or when T derives
             // from BaseResponseDto and IsSuccess is false. The message is then "error:message".
             string result = HttpRequest(apiPath, paramData, requestMethod, isCN);
-            var obj = JsonConvert.DeserializeObject<T>(result);
+            var response = JsonConvert.DeserializeObject<T>(result);
             string resultError = null;
-            if (obj != null)
+            if (response != null)
             {
-                var data = obj as Sdk2.ResponseModel.BaseResponseDto;
+                var data = response as Sdk2.ResponseModel.BaseResponseDto;
                 if (data != null)
                 {
                     if (data.IsSuccess == false)
@@ -114,7 +114,7 @@ namespace MS.Shopee.Sdk2
                 WriteLog(requestUrl, paramData, result, successFileName);
             }
 
-            return obj;
+            return response;
         }
 
         /// <summary>

@@ -43,25 +43,25 @@ namespace MS.Shopee.Sdk2
 
         private static void WriteLog(string fileName, string url, string parm, string result)
         {
-            string text = null;
+            string logFolder = null;
             // When the base directory ends in "bin", every "bin" in the path is replaced with
             // "Log" to form the log folder; otherwise "Log" is a subfolder of the base directory.
             if (AppDomain.CurrentDomain.BaseDirectory.EndsWith("bin"))
             {
-                text = AppDomain.CurrentDomain.BaseDirectory.Replace("bin", "Log");
+                logFolder = AppDomain.CurrentDomain.BaseDirectory.Replace("bin", "Log");
             }
             else
             {
-                text = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
+                logFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
             }
-            if (!Directory.Exists(text))
+            if (!Directory.Exists(logFolder))
             {
-                Directory.CreateDirectory(text);
+                Directory.CreateDirectory(logFolder);
             }
-            string path = Path.Combine(text, fileName);
+            string path = Path.Combine(logFolder, fileName);
             // Each entry is a single JSON object holding a UTC-style "u" timestamp, the URL, the
             // request and the response.
-            string text2 = JsonConvert.SerializeObject(new
+            string entry = JsonConvert.SerializeObject(new
             {
                 WriteDate = DateTime.Now.ToString("u"),
                 Url = url,
@@ -69,8 +69,8 @@ namespace MS.Shopee.Sdk2
                 Response = result
             });
             // The newline keeps exactly one entry per line, so the file can be read line by line.
-            text2 += Environment.NewLine;
-            File.AppendAllText(path, text2);
+            entry += Environment.NewLine;
+            File.AppendAllText(path, entry);
         }
     }
 }

@@ -25,36 +25,36 @@ namespace MS.Shopee.Sdk2
 
             public RegexConfig[] Generate()
             {
-                RegexConfig[] array = null;
+                RegexConfig[] configs = null;
                 if (HttpRuntime.Cache != null)
                 {
                     // A cached empty array counts as a miss, so the file is read again.
-                    array = (HttpRuntime.Cache[Key] as RegexConfig[]);
-                    if (array == null || array.Length < 1)
+                    configs = (HttpRuntime.Cache[Key] as RegexConfig[]);
+                    if (configs == null || configs.Length < 1)
                     {
-                        array = GetRegexConfigs(_file);
+                        configs = GetRegexConfigs(_file);
                         // Only non-empty results are cached. A missing or blank file is retried on
                         // every call.
-                        if (array != null && array.Length != 0)
+                        if (configs != null && configs.Length != 0)
                         {
                             // The file dependency evicts the cached rules when the JSON file
                             // changes. The sliding expiration drops them after 8 idle hours.
-                            HttpRuntime.Cache.Insert(Key, array, new System.Web.Caching.CacheDependency(_file), System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromHours(8.0));
+                            HttpRuntime.Cache.Insert(Key, configs, new System.Web.Caching.CacheDependency(_file), System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromHours(8.0));
                         }
                     }
                 }
                 // Callers always get an array, empty when there are no rules.
-                return array ?? new RegexConfig[0];
+                return configs ?? new RegexConfig[0];
             }
 
             private static RegexConfig[] GetRegexConfigs(string file)
             {
                 if (File.Exists(file))
                 {
-                    string text = File.ReadAllText(file);
-                    if (!string.IsNullOrWhiteSpace(text))
+                    string json = File.ReadAllText(file);
+                    if (!string.IsNullOrWhiteSpace(json))
                     {
-                        return JsonConvert.DeserializeObject<RegexConfig[]>(text);
+                        return JsonConvert.DeserializeObject<RegexConfig[]>(json);
                     }
                 }
                 // A missing or whitespace-only file yields null rather than an empty array.
@@ -80,10 +80,10 @@ namespace MS.Shopee.Sdk2
             {
                 try
                 {
-                    RegexConfig[] array = (RegexConfigGenerator ?? DefaultRegexConfigGenerator.Default).Generate();
-                    if (array != null)
+                    RegexConfig[] configs = (RegexConfigGenerator ?? DefaultRegexConfigGenerator.Default).Generate();
+                    if (configs != null)
                     {
-                        RegexConfig[] array2 = array;
+                        RegexConfig[] array2 = configs;
                         foreach (RegexConfig item in array2)
                         {
                             if (Validity(item))

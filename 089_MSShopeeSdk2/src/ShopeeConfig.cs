@@ -114,12 +114,12 @@ namespace MS.Shopee.Sdk2
         /// </summary>
         private ShopeeConfig()
         {
-            string text = ConfigurationManager.AppSettings["Shopee:PartnerId"];
+            string partnerId = ConfigurationManager.AppSettings["Shopee:PartnerId"];
             Key = ConfigurationManager.AppSettings["Shopee:Key"];
             RedirectUri = ConfigurationManager.AppSettings["Shopee:RedirectUri"];
             Host = ConfigurationManager.AppSettings["Shopee:Host"];
 
-            if (string.IsNullOrWhiteSpace(text))
+            if (string.IsNullOrWhiteSpace(partnerId))
             {
                 throw new ArgumentNullException("partnerId");
             }
@@ -137,7 +137,7 @@ namespace MS.Shopee.Sdk2
             }
             // The parse happens last, so the blank checks report missing settings before any
             // format error.
-            PartnerId = long.Parse(text);
+            PartnerId = long.Parse(partnerId);
         }
 
         /// <summary>
@@ -172,13 +172,13 @@ namespace MS.Shopee.Sdk2
         public string GetAuthorizeUrl()
         {
             ShopeeConfig _this = this;
-            string text = "/api/v2/shop/auth_partner";
-            string text2 = "{Host}{path}?partner_id={PartnerId}&redirect={RedirectUri}&timestamp={timestamp}&sign={sign}";
-            long num = Common.GetDateTimeStampUnix(DateTime.Now);
-            string sign = UrlBuilder.GetSign(string.Format("{0}{1}{2}", _this.PartnerId, text, num), _this.Key);
-            return text2.Replace("{Host}", _this.Host).Replace("{path}", text).Replace("{PartnerId}", _this.PartnerId.ToString())
+            string path = "/api/v2/shop/auth_partner";
+            string urlTemplate = "{Host}{path}?partner_id={PartnerId}&redirect={RedirectUri}&timestamp={timestamp}&sign={sign}";
+            long timestamp = Common.GetDateTimeStampUnix(DateTime.Now);
+            string sign = UrlBuilder.GetSign(string.Format("{0}{1}{2}", _this.PartnerId, path, timestamp), _this.Key);
+            return urlTemplate.Replace("{Host}", _this.Host).Replace("{path}", path).Replace("{PartnerId}", _this.PartnerId.ToString())
                 .Replace("{RedirectUri}", HttpUtility.UrlEncode(_this.RedirectUri))
-                .Replace("{timestamp}", num.ToString())
+                .Replace("{timestamp}", timestamp.ToString())
                 .Replace("{sign}", sign);
         }
 

@@ -28,12 +28,12 @@ namespace MS.Shopee.Sdk2.API
         {
             string path = "/api/v2/auth/token/get";
 
-            object obj = null;
+            object request = null;
             if (mainAccountId.HasValue)
             {
                 // The key is serialised as "main_account_id" in snake case, like the
                 // refresh request.
-                obj = new
+                request = new
                 {
                     _config.PartnerId,
                     code,
@@ -43,7 +43,7 @@ namespace MS.Shopee.Sdk2.API
             else
             {
                 // Here the key is serialised as "shop_id".
-                obj = new
+                request = new
                 {
                     _config.PartnerId,
                     code,
@@ -51,7 +51,7 @@ namespace MS.Shopee.Sdk2.API
                 };
             }
 
-            var response = PostByNoToken<GetAccessTokenResponse>(path, obj);
+            var response = PostByNoToken<GetAccessTokenResponse>(path, request);
 
             return response;
         }
@@ -66,11 +66,11 @@ namespace MS.Shopee.Sdk2.API
         {
             string path = "/api/v2/auth/access_token/get";
 
-            object obj = null;
+            object request = null;
             if (merchantId.HasValue)
             {
                 // merchant_id is sent instead of shop_id, and only when a value is given.
-                obj = new
+                request = new
                 {
                     _config.PartnerId,
                     refresh_token = refreshAcessToken,
@@ -79,7 +79,7 @@ namespace MS.Shopee.Sdk2.API
             }
             else
             {
-                obj = new
+                request = new
                 {
                     _config.PartnerId,
                     refresh_token = refreshAcessToken,
@@ -87,7 +87,7 @@ namespace MS.Shopee.Sdk2.API
                 };
             }
 
-            var response = PostByNoToken<GetAccessTokenResponse>(path, obj);
+            var response = PostByNoToken<GetAccessTokenResponse>(path, request);
 
             return response;
         }
@@ -108,11 +108,11 @@ namespace MS.Shopee.Sdk2.API
         /// straight to the built URL; the response is deserialised with no success check, and a
         /// null or malformed body surfaces as null or as an exception.
         /// </summary>
-        private TResponse PostByNoToken<TResponse>(string path, object obj)
+        private TResponse PostByNoToken<TResponse>(string path, object request)
         {
             string url = UrlBuilder.GetHttpUrl(path);
 
-            string body = Newtonsoft.Json.JsonConvert.SerializeObject(obj);
+            string body = Newtonsoft.Json.JsonConvert.SerializeObject(request);
 
             var json = Clients.Http.Post(url, body, true);
 
