@@ -273,18 +273,18 @@ namespace JSON.LogisticsDock
 
                 if (result != null)
                 {
-                    JObject obj1 = JObject.Parse(result);
-                    int flag = obj1["ReturnValue"].Value<int>();
+                    JObject reply = JObject.Parse(result);
+                    int returnValue = reply["ReturnValue"].Value<int>();
 
                     // A positive ReturnValue means success. Anything else is reported as a wrong
                     // user id or secret key, whatever the code was.
-                    if (flag > 0)
+                    if (returnValue > 0)
                     {
-                        var array = obj1["List"].Value<JArray>();
+                        var channels = reply["List"].Value<JArray>();
                         var list = new List<LogisticsChannelLDO>();
-                        foreach (var a in array)
+                        foreach (var channel in channels)
                         {
-                            list.Add(new LogisticsChannelLDO(a["cName"].Value<string>(), a["oName"].Value<string>()));
+                            list.Add(new LogisticsChannelLDO(channel["cName"].Value<string>(), channel["oName"].Value<string>()));
                         }
 
                         return list.ToArray();
@@ -337,14 +337,14 @@ namespace JSON.LogisticsDock
                 using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                 {
                     var str = reader.ReadToEnd();
-                    var o = JObject.Parse(str);
-                    var returnValue = o.Value<int>("ReturnValue");
+                    var reply = JObject.Parse(str);
+                    var returnValue = reply.Value<int>("ReturnValue");
 
                     // Only a ReturnValue of 1 fills the list. Any other value returns an empty
                     // list, not an error.
                     if (returnValue == 1)
                     {
-                        var list = o["RecList"].Value<JArray>();
+                        var list = reply["RecList"].Value<JArray>();
                         foreach (var t in list.Cast<JObject>())
                         {
                             labelTypes.Add(new LabelTypeLDO(t.Value<string>("cName"), t.Value<string>("iID")));
@@ -415,17 +415,17 @@ namespace JSON.LogisticsDock
                         return result;
                     }
 
-                    var obj = JObject.Parse(Encoding.UTF8.GetString(result));
-                    var flag = obj.Value<int>("ReturnValue");
-                    var str = obj.Value<string>("cMess");
+                    var reply = JObject.Parse(Encoding.UTF8.GetString(result));
+                    var returnValue = reply.Value<int>("ReturnValue");
+                    var message = reply.Value<string>("cMess");
 
                     // Success is a positive ReturnValue whose cMess holds a link. The link text is
                     // returned as UTF-8 bytes, not as a PDF.
-                    if (flag > 0 && str.Contains("http"))
+                    if (returnValue > 0 && message.Contains("http"))
                     {
-                        return Encoding.UTF8.GetBytes(str);
+                        return Encoding.UTF8.GetBytes(message);
                     }
-                    throw new Exception(flag + ":" + str);
+                    throw new Exception(returnValue + ":" + message);
                 }
             }
             catch (Exception e)
@@ -463,15 +463,15 @@ namespace JSON.LogisticsDock
                         return Encoding.UTF8.GetString(result);
                     }
 
-                    var obj = JObject.Parse(Encoding.UTF8.GetString(result));
-                    var flag = obj.Value<int>("ReturnValue");
-                    var str = obj.Value<string>("cMess");
+                    var reply = JObject.Parse(Encoding.UTF8.GetString(result));
+                    var returnValue = reply.Value<int>("ReturnValue");
+                    var message = reply.Value<string>("cMess");
 
-                    if (flag > 0 && str.Contains("http"))
+                    if (returnValue > 0 && message.Contains("http"))
                     {
-                        return str;
+                        return message;
                     }
-                    throw new Exception(flag + ":" + str);
+                    throw new Exception(returnValue + ":" + message);
                 }
             }
             catch (Exception e)
@@ -542,16 +542,16 @@ namespace JSON.LogisticsDock
             {
                 // For other COSEX labels, the last comma-separated field of each argument is kept.
                 // For example, "A,B,C" becomes "C".
-                var argss = new List<string>();
-                foreach (string a in args)
+                var lastFields = new List<string>();
+                foreach (string arg in args)
                 {
-                    var ext = a.Split(',');
-                    if (ext.Length > 0)
+                    var fields = arg.Split(',');
+                    if (fields.Length > 0)
                     {
-                        argss.Add(ext[ext.Length - 1]);
+                        lastFields.Add(fields[fields.Length - 1]);
                     }
                 }
-                args = argss;
+                args = lastFields;
                 var printParams = new
                 {
                     cCmd = "sGetLabel",
@@ -664,17 +664,17 @@ namespace JSON.LogisticsDock
                     cNo = number //客户的单号
                 };
 
-                var obj =
+                var reply =
                 JObject.Parse(Encoding.UTF8.GetString(webClient.UploadData(ServiceUrl + SumbitUri,
                     Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(queryData)))));
                 // A missing ReturnValue field would make this line throw a null reference error.
-                var flag = obj["ReturnValue"].Value<int>();
+                var returnValue = reply["ReturnValue"].Value<int>();
 
                 // Success requires a non-blank cNo. A positive ReturnValue with no number is still
                 // treated as a failure.
-                if (flag > 0)
+                if (returnValue > 0)
                 {
-                    var cNo = obj.Value<string>("cNo");
+                    var cNo = reply.Value<string>("cNo");
                     if (string.IsNullOrWhiteSpace(cNo))
                     {
                         throw new Exception("获取失败,没有返回转单号");
@@ -682,7 +682,7 @@ namespace JSON.LogisticsDock
                     return new SubmitResultLDO(cNo);
                 }
 
-                throw new Exception(GetErrorMessage(flag.ToString()));
+                throw new Exception(GetErrorMessage(returnValue.ToString()));
             }
         }
 
@@ -699,17 +699,17 @@ namespace JSON.LogisticsDock
             {
                 webClient.Headers[HttpRequestHeader.ContentType] = "application/json";
 
-                var obj =
+                var reply =
                     JObject.Parse(Encoding.UTF8.GetString(webClient.UploadData(ServiceUrl + SumbitUri,
                         Encoding.UTF8.GetBytes(submitData))));
-                var flag = obj["ReturnValue"].Value<int>();
+                var returnValue = reply["ReturnValue"].Value<int>();
 
-                if (flag > 0)
+                if (returnValue > 0)
                 {
                     // OK equal to 1 is success even when ErrList is missing. In that case the
                     // returned number is empty.
-                    var ok = obj["OK"].Value<int>();
-                    var errList = obj.Value<JArray>("ErrList");
+                    var ok = reply["OK"].Value<int>();
+                    var errList = reply.Value<JArray>("ErrList");
                     if (ok == 1)
                     {
                         var number = string.Empty;
@@ -725,7 +725,7 @@ namespace JSON.LogisticsDock
                 }
                 // The message is built from the string-keyed overload of GetErrorMessage plus the
                 // server's cMess text.
-                throw new Exception(GetErrorMessage(flag.ToString()) + obj["cMess"].Value<string>());
+                throw new Exception(GetErrorMessage(returnValue.ToString()) + reply["cMess"].Value<string>());
             }
         }
 
@@ -830,21 +830,21 @@ namespace JSON.LogisticsDock
                     iSP_Type = 0
                 };
 
-                var obj = JObject.Parse(Encoding.UTF8.GetString(webClient.UploadData(ServiceUrl + SumbitUri, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(getCNoData)))));
-                var flag = obj["ReturnValue"].Value<int>();
+                var reply = JObject.Parse(Encoding.UTF8.GetString(webClient.UploadData(ServiceUrl + SumbitUri, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(getCNoData)))));
+                var returnValue = reply["ReturnValue"].Value<int>();
 
                 // 1 returns the new number. 0 means the channel has no numbers left or is not
                 // defined. Every other code goes to the int-keyed overload of GetErrorMessage.
-                if (flag == 1)
+                if (returnValue == 1)
                 {
-                    return obj["cNo"].Value<string>();
+                    return reply["cNo"].Value<string>();
                 }
-                else if (flag == 0)
+                else if (returnValue == 0)
                 {
                     throw new Exception("获取转单号失败，有可能该渠道没有资源或未定义，请联系物流公司！");
                 }
 
-                throw new Exception(GetErrorMessage(flag));
+                throw new Exception(GetErrorMessage(returnValue));
             }
         }
 
@@ -1003,16 +1003,16 @@ namespace JSON.LogisticsDock
 
                     if (result != null)
                     {
-                        var o1 = JObject.Parse(result);
-                        int flag = o1["ReturnValue"].Value<int>();
-                        if (flag > 0)
+                        var reply = JObject.Parse(result);
+                        int returnValue = reply["ReturnValue"].Value<int>();
+                        if (returnValue > 0)
                         {
                             return true;
                         }
 
                         // On failure, the server's errMsg appears in parentheses, followed by
                         // errCode.
-                        throw new Exception($"({o1.Value<string>("errMsg")}){o1.Value<string>("errCode")}");
+                        throw new Exception($"({reply.Value<string>("errMsg")}){reply.Value<string>("errCode")}");
                     }
                     throw new Exception("用户Id或授权密钥不正确！");
                 }
