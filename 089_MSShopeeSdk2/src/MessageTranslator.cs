@@ -83,8 +83,7 @@ namespace MS.Shopee.Sdk2
                     RegexConfig[] configs = (RegexConfigGenerator ?? DefaultRegexConfigGenerator.Default).Generate();
                     if (configs != null)
                     {
-                        RegexConfig[] array2 = configs;
-                        foreach (RegexConfig item in array2)
+                        foreach (RegexConfig item in configs)
                         {
                             if (Validity(item))
                             {
