@@ -157,7 +157,7 @@ namespace JSON.GTA.Shopee.BLL
                         // here and in the branch below.
                         if (result.Count != 0)
                         {
-                            var flag = false;
+                            var found = false;
 
                             if (skuProp != null)
                             {
@@ -172,14 +172,14 @@ namespace JSON.GTA.Shopee.BLL
                                         {
                                             productProperty.PropertyValueName += skuProp.PropertyValueName + ",";
                                         }
-                                        // The flag is set whether or not the value was new, so a
+                                        // found is set whether or not the value was new, so a
                                         // repeated value never adds a second entry for the same
                                         // name.
-                                        flag = true;
+                                        found = true;
                                     }
 
                                 }
-                                if (!flag)
+                                if (!found)
                                 {
                                     result.Add(new ProductProperty()
                                     {

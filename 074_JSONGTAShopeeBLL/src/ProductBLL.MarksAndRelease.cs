@@ -110,14 +110,14 @@ namespace JSON.GTA.Shopee.BLL
                 sendMarks[i].MarkDateTime = DateTime.Now;
             }
 
-            foreach (var tmp in products)
+            foreach (var product in products)
             {
-                if (tmp.Marks != null)
+                if (product.Marks != null)
                 {
-                    var tempMarks = new List<MemberMark>(tmp.Marks);
+                    var tempMarks = new List<MemberMark>(product.Marks);
                     foreach (var mark in sendMarks)
                     {
-                        var index = tempMarks.IndexOf(tmp1 => tmp1.SeqId == mark.SeqId);
+                        var index = tempMarks.IndexOf(m => m.SeqId == mark.SeqId);
                         if (index == -1)
                         {
                             tempMarks.Add(mark);
@@ -128,11 +128,11 @@ namespace JSON.GTA.Shopee.BLL
                         }
                     }
 
-                    productMarks[tmp.ProLocalId] = tempMarks;
+                    productMarks[product.ProLocalId] = tempMarks;
                 }
                 else
                 {
-                    productMarks[tmp.ProLocalId] = new List<MemberMark>(sendMarks);
+                    productMarks[product.ProLocalId] = new List<MemberMark>(sendMarks);
                 }
             }
 
@@ -155,21 +155,21 @@ namespace JSON.GTA.Shopee.BLL
         {
             var productMarks = new Dictionary<long, IList<MemberMark>>();
             marks = new Dictionary<long, IList<MemberMark>>();
-            foreach (var tmp in products)
+            foreach (var product in products)
             {
-                if (tmp.Marks != null)
+                if (product.Marks != null)
                 {
-                    var tempMarks = new List<MemberMark>(tmp.Marks);
-                    if (tempMarks.RemoveAll(tmp1 => tmp1.SeqId == mark.SeqId) > 0)
+                    var tempMarks = new List<MemberMark>(product.Marks);
+                    if (tempMarks.RemoveAll(m => m.SeqId == mark.SeqId) > 0)
                     {
-                        productMarks[tmp.ProLocalId] = tempMarks;
+                        productMarks[product.ProLocalId] = tempMarks;
                     }
 
                     // Products without an online id share key 0, so only the first of them is
                     // kept; DeleteMarkService skips key 0.
-                    if (!marks.ContainsKey(tmp.ProductId.GetValueOrDefault()))
+                    if (!marks.ContainsKey(product.ProductId.GetValueOrDefault()))
                     {
-                        marks.Add(tmp.ProductId.GetValueOrDefault(), new List<MemberMark>() { mark });
+                        marks.Add(product.ProductId.GetValueOrDefault(), new List<MemberMark>() { mark });
                     }
                 }
             }
@@ -190,35 +190,35 @@ namespace JSON.GTA.Shopee.BLL
         public bool ModifyMark(ShopeeProductSimply[] products, MemberMark mark)
         {
             var productMarks = new Dictionary<long, IList<MemberMark>>();
-            foreach (var tmp in products)
+            foreach (var product in products)
             {
-                if (tmp.Marks != null)
+                if (product.Marks != null)
                 {
-                    if (!tmp.Marks.Contains(m => m.SeqId == mark.SeqId))
+                    if (!product.Marks.Contains(m => m.SeqId == mark.SeqId))
                     {
-                        var tempMarks = new List<MemberMark>(tmp.Marks);
+                        var tempMarks = new List<MemberMark>(product.Marks);
                         tempMarks.Add(mark);
-                        productMarks[tmp.ProLocalId] = tempMarks;
+                        productMarks[product.ProLocalId] = tempMarks;
                     }
                 }
                 else
                 {
                     List<MemberMark> marks = new List<MemberMark>();
                     marks.Add(mark);
-                    productMarks[tmp.ProLocalId] = marks;
+                    productMarks[product.ProLocalId] = marks;
                 }
             }
 
             if (productMarks.Keys.Count == 0)
             {
-                foreach (var tmp in products)
+                foreach (var product in products)
                 {
-                    if (tmp.Marks != null)
+                    if (product.Marks != null)
                     {
-                        var tempMarks = new List<MemberMark>(tmp.Marks);
-                        if (tempMarks.RemoveAll(tmp1 => tmp1.SeqId == mark.SeqId) > 0)
+                        var tempMarks = new List<MemberMark>(product.Marks);
+                        if (tempMarks.RemoveAll(m => m.SeqId == mark.SeqId) > 0)
                         {
-                            productMarks[tmp.ProLocalId] = tempMarks;
+                            productMarks[product.ProLocalId] = tempMarks;
                         }
                     }
                 }
@@ -241,20 +241,20 @@ namespace JSON.GTA.Shopee.BLL
         {
             var productMarks = new Dictionary<long, IList<MemberMark>>();
             marks = new Dictionary<long, IList<MemberMark>>();
-            foreach (var tmp in products)
+            foreach (var product in products)
             {
-                if (tmp.Marks != null)
+                if (product.Marks != null)
                 {
                     const MarkType type = MarkType.Server;
-                    var tempMarks = new List<MemberMark>(tmp.Marks);
-                    if (tempMarks.RemoveAll(tmp1 => tmp1.MType == type) > 0)
+                    var tempMarks = new List<MemberMark>(product.Marks);
+                    if (tempMarks.RemoveAll(m => m.MType == type) > 0)
                     {
-                        productMarks[tmp.ProLocalId] = tempMarks;
+                        productMarks[product.ProLocalId] = tempMarks;
                     }
 
-                    if (!marks.ContainsKey(tmp.ProductId.GetValueOrDefault()))
+                    if (!marks.ContainsKey(product.ProductId.GetValueOrDefault()))
                     {
-                        marks.Add(tmp.ProductId.GetValueOrDefault(), new List<MemberMark>(tmp.Marks.Where(tmp1 => tmp1.MType == type)));
+                        marks.Add(product.ProductId.GetValueOrDefault(), new List<MemberMark>(product.Marks.Where(m => m.MType == type)));
                     }
                 }
             }
@@ -433,21 +433,21 @@ namespace JSON.GTA.Shopee.BLL
 
         private bool uploadProduct(ShopeeProduct product)
         {
-            bool flag = false;
+            bool added = false;
             if (ShopeeStoreType != StoreType.ShopeeCnsc)
             {
-                flag = _productAPI.ReleaseProduct(CurrentShop, product);
+                added = _productAPI.ReleaseProduct(CurrentShop, product);
             }
             else
             {
-                flag = _productCnscApi.AddGlobalProduct(CurrentShop, product);
+                added = _productCnscApi.AddGlobalProduct(CurrentShop, product);
             }
             // Capture mapping is saved only after a successful add.
-            if (flag)
+            if (added)
             {
                 MappingManager.SaveMapping(product.CaptureMappingInfo);
             }
-            return flag;
+            return added;
         }
 
         private bool uploadSizeChart(long itemId, string sizeImageUrl)

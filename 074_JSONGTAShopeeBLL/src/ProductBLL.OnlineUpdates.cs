@@ -157,13 +157,13 @@ namespace JSON.GTA.Shopee.BLL
             {
                 task.CheckIsPause();
                 task.Message = $@"正在批量{tag}产品...成功：{success} 失败：{fail} 总共：{total}";
-                bool flag = false;
+                bool changed = false;
                 var pro = QureyLocalProductById(t.ProLocalId);
                 try
                 {
                     // Any exception from the API, including a missing ProductId, is caught here
                     // and counted as a failure.
-                    flag = _productAPI.UnlistItem(this.CurrentShop, t.ProductId.Value, isOffline);
+                    changed = _productAPI.UnlistItem(this.CurrentShop, t.ProductId.Value, isOffline);
                 }
                 catch (Exception e)
                 {
@@ -174,7 +174,7 @@ namespace JSON.GTA.Shopee.BLL
                         pro.ErrorMessage += e.Message;
                     }
                 }
-                if (flag)
+                if (changed)
                 {
                     // 批量上架时 通过接口传入isHide 成功时则代表此产品为下架状态
                     pro.OnlineStatus = isOffline ? ProductOnlineStatus.Reject : ProductOnlineStatus.Normal;

@@ -559,15 +559,15 @@ namespace JSON.GTA.Shopee.BLL
             // 处理图片
             if (product.Images != null && product.Images.Any())
             {
-                ShopeeProImage[] obj = product.Images;
+                ShopeeProImage[] images = product.Images;
                 for (int i = 0; i < product.Images.Length; i++)
                 {
                     // Image file names carry a 1-based position, for example PImg1_ for the first
                     // image, so files can be matched to their slot when the folder is listed.
-                    obj[i].ImageUri = SaveImageFrom(product.Images[i].ImageUri, $"PImg{i + 1}_", fileList, isDownload,
+                    images[i].ImageUri = SaveImageFrom(product.Images[i].ImageUri, $"PImg{i + 1}_", fileList, isDownload,
                         product.Images[i].IsWatermark, watermark, product.GetMinPrice());
                 }
-                product.Images = obj;
+                product.Images = images;
             }
 
             // 处理尺码
