@@ -522,8 +522,8 @@ namespace JSON.GTA.Shopee.API
             string signKey = SignHMACSHA1(timeStag, TSecretKey);
             // The request text covers the GET method and the path only. Its empty header and
             // parameter sections match the empty q-header-list and q-url-param-list below.
-            string s = "get\n/" + key + "\n\n\n";
-            string sign = SignHMACSHA1("sha1\n" + timeStag + "\n" + SignSHA1(s, Encoding.UTF8) + "\n", signKey);
+            string requestText = "get\n/" + key + "\n\n\n";
+            string sign = SignHMACSHA1("sha1\n" + timeStag + "\n" + SignSHA1(requestText, Encoding.UTF8) + "\n", signKey);
             var Q = string.Format("q-sign-algorithm=sha1&q-ak={0}&q-sign-time={1}&q-key-time={1}&q-header-list=&q-url-param-list=&q-signature={2}", TSecretId, timeStag, sign);
             return string.Format("https://bucket.example/{0}?{1}", key, Q);
         }

@@ -1134,12 +1134,12 @@ namespace JSON.GTA.Shopee.API
 
             };
             var result = OfflineApiHelper.Post(OfflineApiHelper.AddProduct, JsonConvert.SerializeObject(para));
-            JObject obj;
-            if (OfflineApiHelper.CheckIsSuccess(result, out obj))
+            JObject reply;
+            if (OfflineApiHelper.CheckIsSuccess(result, out reply))
             {
                 // Returns the value of the Data field as an int, or 0 when the call does not
                 // succeed.
-                return obj["Data"].Value<int>();
+                return reply["Data"].Value<int>();
             }
             return 0;
         }
@@ -1154,10 +1154,10 @@ namespace JSON.GTA.Shopee.API
             // The request body is just the shop id as text, not JSON.
             var result = OfflineApiHelper.Post(OfflineApiHelper.GetList, shop.ShopId.ToString());
             var list = new List<BoostedInfo>();
-            JObject obj;
-            if (OfflineApiHelper.CheckIsSuccess(result, out obj))
+            JObject reply;
+            if (OfflineApiHelper.CheckIsSuccess(result, out reply))
             {
-                var jarr = obj["Data"].Value<JArray>();
+                var jarr = reply["Data"].Value<JArray>();
                 // Entries are read by field name from the Data array. An empty array, or a failed
                 // call, gives an empty list.
                 if (jarr.IsEmptyAndGreaterThanZero())
@@ -1195,10 +1195,10 @@ namespace JSON.GTA.Shopee.API
 
             };
             var result = OfflineApiHelper.Post(OfflineApiHelper.UpdateSort, JsonConvert.SerializeObject(para));
-            JObject obj;
-            if (OfflineApiHelper.CheckIsSuccess(result, out obj))
+            JObject reply;
+            if (OfflineApiHelper.CheckIsSuccess(result, out reply))
             {
-                return obj["Data"].Value<bool>();
+                return reply["Data"].Value<bool>();
             }
             return false;
         }
@@ -1212,10 +1212,10 @@ namespace JSON.GTA.Shopee.API
         {
             // Deletes by record id alone, without a shop. The body is the id as text.
             var result = OfflineApiHelper.Post(OfflineApiHelper.DeleteProduct, id.ToString());
-            JObject obj;
-            if (OfflineApiHelper.CheckIsSuccess(result, out obj))
+            JObject reply;
+            if (OfflineApiHelper.CheckIsSuccess(result, out reply))
             {
-                return obj["Data"].Value<bool>();
+                return reply["Data"].Value<bool>();
             }
             return false;
         }
@@ -1230,10 +1230,10 @@ namespace JSON.GTA.Shopee.API
             // A failed call returns false, which cannot be told apart from there being no add task
             // in progress.
             var result = OfflineApiHelper.Post(OfflineApiHelper.QueryIsAdd, shopid.ToString());
-            JObject obj;
-            if (OfflineApiHelper.CheckIsSuccess(result, out obj))
+            JObject reply;
+            if (OfflineApiHelper.CheckIsSuccess(result, out reply))
             {
-                return obj["Data"].Value<bool>();
+                return reply["Data"].Value<bool>();
             }
             return false;
         }
@@ -1255,12 +1255,12 @@ namespace JSON.GTA.Shopee.API
                 startTime = startTime
             };
             var result = OfflineApiHelper.Post(OfflineApiHelper.SaveTask, JsonConvert.SerializeObject(para));
-            JObject obj;
-            if (OfflineApiHelper.CheckIsSuccess(result, out obj))
+            JObject reply;
+            if (OfflineApiHelper.CheckIsSuccess(result, out reply))
             {
                 // Returns the service's boolean Data value, and false when the call does not
                 // succeed.
-                return obj["Data"].Value<bool>();
+                return reply["Data"].Value<bool>();
             }
             return false;
         }

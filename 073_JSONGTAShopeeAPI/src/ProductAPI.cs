@@ -380,8 +380,8 @@ namespace JSON.GTA.Shopee.API
                     // ".../file/abc123" gives "abc123". A relative or invalid URI throws
                     // UriFormatException.
                     Uri uri = new Uri(img.ImageUri);
-                    var s = uri.Segments.Length;
-                    images.Add(uri.Segments[s - 1]);
+                    var segmentCount = uri.Segments.Length;
+                    images.Add(uri.Segments[segmentCount - 1]);
                 }
 
                 List<Attribute_list> attributeLists = new List<Attribute_list>();
@@ -451,8 +451,8 @@ namespace JSON.GTA.Shopee.API
                             else
                             {
                                 Uri imgdesc = new Uri(item.ImageUrl);
-                                var s = imgdesc.Segments.Length;
-                                var descImage = imgdesc.Segments[s - 1];
+                                var segmentCount = imgdesc.Segments.Length;
+                                var descImage = imgdesc.Segments[segmentCount - 1];
 
                                 fieldList.Add(new Field_List() { field_type = item.FieldType.ToString(), image_info = new Image_Info { image_id = descImage } });
                             }
@@ -514,8 +514,8 @@ namespace JSON.GTA.Shopee.API
                 if (!string.IsNullOrWhiteSpace(imageUrl))
                 {
                     Uri uri = new Uri(imageUrl);
-                    var s = uri.Segments.Length;
-                    imageId = uri.Segments[s - 1];
+                    var segmentCount = uri.Segments.Length;
+                    imageId = uri.Segments[segmentCount - 1];
                 }
                 res = ApiHelper.GetShopeeProApi2(shop).UpdateSizeChart(productId, imageId);
                 ApiHelper.LoggerInfo("UpdateSizeChart", "dataInfo:" + JsonConvert.SerializeObject(string.Format("{0}-{1}",productId,imageId)) + ",shopId:" + shop.ShopIdentity, JsonConvert.SerializeObject(res));
@@ -591,8 +591,8 @@ namespace JSON.GTA.Shopee.API
                 foreach (var img in info.Images)
                 {
                     Uri uri = new Uri(img.ImageUri);
-                    var s = uri.Segments.Length;
-                    images.Add(uri.Segments[s - 1]);
+                    var segmentCount = uri.Segments.Length;
+                    images.Add(uri.Segments[segmentCount - 1]);
                 }
 
                 List<Attribute> attributes = new List<Attribute>();
@@ -654,8 +654,8 @@ namespace JSON.GTA.Shopee.API
                             else
                             {
                                 Uri imgdesc = new Uri(item.ImageUrl);
-                                var s = imgdesc.Segments.Length;
-                                var descImage = imgdesc.Segments[s - 1];
+                                var segmentCount = imgdesc.Segments.Length;
+                                var descImage = imgdesc.Segments[segmentCount - 1];
 
                                 fieldList.Add(new Field_List() { field_type = item.FieldType.ToString(), image_info = new Image_Info { image_id = descImage } });
                             }
@@ -894,8 +894,8 @@ namespace JSON.GTA.Shopee.API
                     foreach (var url in imageUrls)
                     {
                         Uri imgdesc = new Uri(url);
-                        var s = imgdesc.Segments.Length;
-                        images.Add(imgdesc.Segments[s - 1]);
+                        var segmentCount = imgdesc.Segments.Length;
+                        images.Add(imgdesc.Segments[segmentCount - 1]);
                     }
 
                     // Only item_id and the image list are sent, so this edit changes images alone.
@@ -1326,8 +1326,8 @@ namespace JSON.GTA.Shopee.API
                             if (value.CustomImage != null && !string.IsNullOrWhiteSpace(value.CustomImage.ImageUri))
                             {
                                 Uri imgdesc = new Uri(value.CustomImage?.ImageUri);
-                                var s = imgdesc.Segments.Length;
-                                picname = imgdesc.Segments[s - 1];
+                                var segmentCount = imgdesc.Segments.Length;
+                                picname = imgdesc.Segments[segmentCount - 1];
                             }
 
                             ImageInfo imgInfo = null;
@@ -1442,8 +1442,8 @@ namespace JSON.GTA.Shopee.API
                             if (value.CustomImage != null && !string.IsNullOrWhiteSpace(value.CustomImage.ImageUri))
                             {
                                 Uri imgdesc = new Uri(value.CustomImage?.ImageUri);
-                                var s = imgdesc.Segments.Length;
-                                picname = imgdesc.Segments[s - 1];
+                                var segmentCount = imgdesc.Segments.Length;
+                                picname = imgdesc.Segments[segmentCount - 1];
                             }
 
                             ImageInfo imgInfo = null;

@@ -104,14 +104,14 @@ namespace JSON.GTA.Shopee.API
 
                 if (result.IsSuccess)
                 {
-                    List<ProductCategory> temp = new List<ProductCategory>();
+                    List<ProductCategory> categories = new List<ProductCategory>();
                     foreach (var item in result.response.category_list)
                     {
                         // Size chart support is not fetched per category here, so every category
                         // returned by this method reports false. SupportSizeChart answers it per
                         // category.
                         bool supportSizeChart = false;
-                        temp.Add(new ProductCategory()
+                        categories.Add(new ProductCategory()
                         {
                             CategoryId = item.category_id,
                             CatetoryCnName = item.display_category_name,
@@ -122,7 +122,7 @@ namespace JSON.GTA.Shopee.API
                             IsSuppSizechart = supportSizeChart
                         });
                     }
-                    return temp;
+                    return categories;
                 }
             } while (ApiHelper.HandAuth(shop, result.error, result.message));
             throw new AliApiException(ShopType.Shopee, "GetCategory", result.error, result.message);
