@@ -903,11 +903,11 @@ namespace JSON.GTA.Arise.BatchEdit
 		private void Set_Click(object sender, RoutedEventArgs e)
 		{
 			var img = (ImageButton)sender;
-			var obj = img.Tag as IModel;
+			var model = img.Tag as IModel;
 			// The Tag may be the copy shown under "常用功能", so the original in Models is looked up
 			// by Title and toggled instead.
-			obj = _viewModel.Models.FirstOrDefault(s => s.Title == obj.Title);
-			if (obj != null) obj.IsCommon = !obj.IsCommon;
+			model = _viewModel.Models.FirstOrDefault(s => s.Title == model.Title);
+			if (model != null) model.IsCommon = !model.IsCommon;
 
 			var data = _viewModel.Models?.Where(m => m.IsCommon)?.Select(s => s.Title)?.Distinct()?.ToArray();
 			if (data != null)

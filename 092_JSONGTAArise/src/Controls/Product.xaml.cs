@@ -672,41 +672,41 @@ namespace JSON.GTA.Arise.Controls
 
             // Each SKU gives one row label made of its attribute values joined by "-", e.g.
             // "Red-XL", or an empty label if it has none.
-            List<string> text = new List<string>();
-            List<string> conten1 = new List<string>();
+            List<string> titles = new List<string>();
+            List<string> contents = new List<string>();
             foreach (var item in _viewModel.Product.ProductSkuInfos)
             {
                 if (item.ProductPropertys.IsEmptyAndGreaterThanZero())
                 {
-                    text.Add(string.Join("-", item.ProductPropertys.Select(o => o.AttrValue)));
+                    titles.Add(string.Join("-", item.ProductPropertys.Select(o => o.AttrValue)));
                 }
                 else
                 {
-                    text.Add("");
+                    titles.Add("");
                 }
 
 
                 switch (Hyperlink.Tag.ToString())
                 {
                     case "BatchEditSkuPrice":
-                        conten1.Add(item.SkuPrice.ToString()); break;
+                        contents.Add(item.SkuPrice.ToString()); break;
                     case "BatchEditSkuDiscountPrice":
-                        conten1.Add(item.SkuDiscountPrice?.ToString()); break;
+                        contents.Add(item.SkuDiscountPrice?.ToString()); break;
                     case "BatchEditSkuStock":
-                        conten1.Add(item.SkuStock.ToString()); break;
+                        contents.Add(item.SkuStock.ToString()); break;
                     case "BatchEditPackagWeight":
-                        conten1.Add(item.PackagWeight.ToString()); break;
+                        contents.Add(item.PackagWeight.ToString()); break;
                     case "BatchEditSkuCode":
-                        conten1.Add(item.SkuCode?.ToString()); break;
+                        contents.Add(item.SkuCode?.ToString()); break;
                     case "BatchEditEanCode":
-                        conten1.Add(item.EanCode?.ToString()); break;
+                        contents.Add(item.EanCode?.ToString()); break;
                     default: break;
                 }
 
             }
 
 
-            var win = new BatchUpdate(text.ToList(), conten1.ToList(), true);
+            var win = new BatchUpdate(titles.ToList(), contents.ToList(), true);
             if (win.ShowDialog() == true)
             {
                 var result = win.ContentText;

@@ -353,33 +353,33 @@ namespace JSON.GTA.Arise.Controls
                             ProductSkuInfo oldSkuProduct = newproductSkuInfos.FirstOrDefault(i => i.Id == item.Id);
 
                             List<AriseProductProperty> oldOrNew = new List<AriseProductProperty>();
-                            foreach (var item2 in item.Values)
+                            foreach (var value in item.Values)
                             {
-                                if (oldSkuProduct.Values.Contains(u => u?.AttrValueId == item2?.AttrValueId && u?.AttrValueId > 0))
+                                if (oldSkuProduct.Values.Contains(u => u?.AttrValueId == value?.AttrValueId && u?.AttrValueId > 0))
                                 {
-                                    var UpdatedValue = oldSkuProduct.Values.FirstOrDefault(u => u?.AttrValueId == item2?.AttrValueId && u?.AttrValueId > 0);
+                                    var UpdatedValue = oldSkuProduct.Values.FirstOrDefault(u => u?.AttrValueId == value?.AttrValueId && u?.AttrValueId > 0);
                                     // Images are cleared to a single empty slot unless the group
                                     // allows custom pictures and the value already has images.
                                     // Without this, pictures from an old variant would remain on a
                                     // value whose attribute does not take pictures.
-                                    if (!((oldSkuProduct.CustomizedPic || item2 == null)
-                                        && (item2?.Images?.IsEmptyAndGreaterThanZero() == true || item2 == null)))
+                                    if (!((oldSkuProduct.CustomizedPic || value == null)
+                                        && (value?.Images?.IsEmptyAndGreaterThanZero() == true || value == null)))
                                     {
-                                        item2.Images = new AriseProductImage[1];
+                                        value.Images = new AriseProductImage[1];
                                     }
-                                    item2.AttrName = UpdatedValue.AttrName;
-                                    item2.AttrValue = UpdatedValue.AttrValue;
-                                    oldSkuProduct.Values[oldSkuProduct.Values.IndexOf(u => u?.AttrValueId == item2?.AttrValueId && u?.AttrValueId > 0)] = item2;
-                                    oldOrNew.Add(item2);
+                                    value.AttrName = UpdatedValue.AttrName;
+                                    value.AttrValue = UpdatedValue.AttrValue;
+                                    oldSkuProduct.Values[oldSkuProduct.Values.IndexOf(u => u?.AttrValueId == value?.AttrValueId && u?.AttrValueId > 0)] = value;
+                                    oldOrNew.Add(value);
                                 }
                                 else
                                 {
-                                    if (item2?.Images?.IsEmptyAndGreaterThanZero() != true && item2 != null)
+                                    if (value?.Images?.IsEmptyAndGreaterThanZero() != true && value != null)
                                     {
-                                        item2.Images = new AriseProductImage[1];
+                                        value.Images = new AriseProductImage[1];
                                     }
-                                    oldSkuProduct.Values.Add(item2);
-                                    oldOrNew.Add(item2);
+                                    oldSkuProduct.Values.Add(value);
+                                    oldOrNew.Add(value);
                                 }
                             }
                             oldSkuProduct.SelecedItems = oldOrNew.Where(i => i != null).ToArray();
@@ -1032,19 +1032,19 @@ namespace JSON.GTA.Arise.Controls
                 List<AriseProductImage> productImages = new List<AriseProductImage>();
                 if (item.Images.IsEmptyAndGreaterThanZero())
                 {
-                    foreach (var item1 in item.Images)
+                    foreach (var image in item.Images)
                     {
-                        if (!string.IsNullOrWhiteSpace(item1?.ImageUri))
+                        if (!string.IsNullOrWhiteSpace(image?.ImageUri))
                         {
-                            productImages.Add(AriseProductImage.Create(item1.ImageUri));
+                            productImages.Add(AriseProductImage.Create(image.ImageUri));
                         }
                     }
                 }
-                foreach (var item1 in filePath)
+                foreach (var fileUri in filePath)
                 {
                     if (productImages.Count != 8)
                     {
-                        productImages.Add(AriseProductImage.Create(item1.AbsoluteUri));
+                        productImages.Add(AriseProductImage.Create(fileUri.AbsoluteUri));
                     }
                 }
                 if (productImages.Count != 8)
@@ -1364,14 +1364,14 @@ namespace JSON.GTA.Arise.Controls
                 {
                     var imageWaterMarkBLL = ImageWaterMark.EnsureInstance(AppContext.CurrentShop);
                     string localPath = imageWaterMarkBLL.GetProductImagePath(skuProduct.ProLocalId);
-                    int num = 0;
+                    int imageIndex = 0;
                     if (skuInfo.Images.Where(t => !string.IsNullOrWhiteSpace(t?.ImageUri)).IsEmptyAndGreaterThanZero())
                     {
                         foreach (var image in skuInfo.Images)
                         {
                             if (!string.IsNullOrWhiteSpace(image?.ImageUri))
                             {
-                                String strPath = imageWaterMarkBLL.SaveImage(image.ImageUri, imageWaterMarkBLL, localPath, string.Format("SkuImg{0}_", num + 1), skuProduct.GetMinPrice());
+                                String strPath = imageWaterMarkBLL.SaveImage(image.ImageUri, imageWaterMarkBLL, localPath, string.Format("SkuImg{0}_", imageIndex + 1), skuProduct.GetMinPrice());
                                 Dicimage.Add(image.ImageUri, strPath);
                             }
                         }
@@ -1400,7 +1400,7 @@ namespace JSON.GTA.Arise.Controls
                 {
                     var imageWaterMarkBLL = ImageWaterMark.EnsureInstance(AppContext.CurrentShop);
                     string localPath = imageWaterMarkBLL.GetProductImagePath(skuProduct.ProLocalId);
-                    int num = 0;
+                    int imageIndex = 0;
                     foreach (var item in skuInfo.SelecedItems.OfType<AriseProductProperty>())
                     {
                         if (item.Images.Where(t => !string.IsNullOrWhiteSpace(t?.ImageUri)).IsEmptyAndGreaterThanZero())
@@ -1409,7 +1409,7 @@ namespace JSON.GTA.Arise.Controls
                             {
                                 if (!string.IsNullOrWhiteSpace(image?.ImageUri))
                                 {
-                                    String strPath = imageWaterMarkBLL.SaveImage(image.ImageUri, imageWaterMarkBLL, localPath, string.Format("SkuImg{0}_", num + 1), skuProduct.GetMinPrice());
+                                    String strPath = imageWaterMarkBLL.SaveImage(image.ImageUri, imageWaterMarkBLL, localPath, string.Format("SkuImg{0}_", imageIndex + 1), skuProduct.GetMinPrice());
                                     Dicimage.Add(image.ImageUri, strPath);
                                 }
                             }

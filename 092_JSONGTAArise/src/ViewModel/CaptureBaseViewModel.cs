@@ -258,16 +258,16 @@ namespace JSON.GTA.Arise.ViewModel
                         // The current selection is kept only when its Guid still exists in the
                         // file. It is then swapped for the newly built entry, so the selected item
                         // is the same instance that sits in the list.
-                        bool flag = false;
+                        bool selectionExists = false;
                         foreach (XmlNode xn in root.ChildNodes)
                         {
                             XmlElement xes = (XmlElement)xn;
                             if (xes.GetElementsByTagName("Guid")[0].InnerText == SelectDetailMoudlName.Guid)
                             {
-                                flag = true;
+                                selectionExists = true;
                             }
                         }
-                        if (flag == true)
+                        if (selectionExists == true)
                         {
                             foreach (XmlNode xn in root.ChildNodes)
                             {

@@ -531,13 +531,13 @@ namespace JSON.GTA.Arise.Views
                 doc.XmlResolver = null;
                 doc.Load(name);
                 XmlNodeList nodeList = doc.GetElementsByTagName("Sheet");
-                foreach (XmlNode ss in nodeList)
+                foreach (XmlNode sheetNode in nodeList)
                 {
-                    XmlAttributeCollection item = ss.Attributes;
+                    XmlAttributeCollection item = sheetNode.Attributes;
 
-                    foreach (var s in ss.ChildNodes)
+                    foreach (var columnNode in sheetNode.ChildNodes)
                     {
-                        XmlAttributeCollection node = ((XmlNode)s).Attributes;
+                        XmlAttributeCollection node = ((XmlNode)columnNode).Attributes;
                         foreach (var t in sheet.Columns)
                         {
                             // Every attribute is read by position, not by name. The order is: 0

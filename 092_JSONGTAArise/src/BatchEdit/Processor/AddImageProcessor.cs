@@ -45,11 +45,11 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
         {
             List<string> images = new List<string>();
 
-            var tmp = product.Images?.Select(i => i.ImageUri).ToArray();
+            var existingImages = product.Images?.Select(i => i.ImageUri).ToArray();
 
-            if (tmp != null)
+            if (existingImages != null)
             {
-                images.AddRange(tmp);
+                images.AddRange(existingImages);
             }
 
             // Postion is 1-based (1 to 8), so it becomes a 0-based index. Example: Postion 3 with

@@ -81,9 +81,9 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
         {
             // The reset starts from a fresh argument but keeps the selected category, so the user
             // does not have to choose the category again.
-            var tmp = new ProductAttributeArgument(_currentShop);
-            tmp.SelectedCategoryId = this.Argument.SelectedCategoryId;
-            this.Argument = tmp;
+            var argument = new ProductAttributeArgument(_currentShop);
+            argument.SelectedCategoryId = this.Argument.SelectedCategoryId;
+            this.Argument = argument;
         }
     }
 }

@@ -41,12 +41,12 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
             var imageUrls = argument.imageUrls.Where(o => o != null);
             if (imageUrls.IsEmptyAndGreaterThanZero())
             {
-                foreach (var ii in imageUrls)
+                foreach (var imageUrl in imageUrls)
                 {
                     // Src must be an absolute URI or the Uri constructor throws. For loopback URLs
                     // the local path is matched, otherwise the absolute path, so the host is
                     // ignored.
-                    var imgUrl = new Uri(ii.Src);
+                    var imgUrl = new Uri(imageUrl.Src);
                     // A quick case-insensitive check skips parsing when the path does not appear.
                     // The check inside the loop is case-sensitive.
                     if (!string.IsNullOrEmpty(value) && value.IndexOf(imgUrl.IsLoopback ? imgUrl.LocalPath : imgUrl.AbsolutePath, StringComparison.OrdinalIgnoreCase) != -1)
