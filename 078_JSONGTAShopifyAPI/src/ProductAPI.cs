@@ -45,12 +45,12 @@ namespace JSON.GTA.Shopify.API
         {
             try
             {
-                string obj = ApiHelper.GetShopeeApi(shopInfo).GetShopInfo(shopInfo.AccessToken);
-                ApiHelper.LoggerInfo("GetShopInfo", "shopId:" + shopInfo.ShopIdentity, JsonConvert.SerializeObject(obj));
+                string json = ApiHelper.GetShopeeApi(shopInfo).GetShopInfo(shopInfo.AccessToken);
+                ApiHelper.LoggerInfo("GetShopInfo", "shopId:" + shopInfo.ShopIdentity, JsonConvert.SerializeObject(json));
                 // The raw JSON text is logged through SerializeObject, so it is logged as a quoted
                 // string. The currency is read from shop.currency, and a response without a shop
                 // object fails here.
-                return JObject.Parse(obj).Value<JObject>("shop").Value<string>("currency");
+                return JObject.Parse(json).Value<JObject>("shop").Value<string>("currency");
             }
             catch (DataException ex)
             {
