@@ -235,7 +235,7 @@ namespace CollectSdk.PlatForms.Taobao
         {
             try
             {
-                var temp = new Dictionary<string, string>();
+                var attributes = new Dictionary<string, string>();
                 // Expects list items one level down under ul. "a:b:c" keeps "b", and a duplicate
                 // key makes the method return null.
                 var lilist = hn.SelectNodes("ul/li");
@@ -248,9 +248,9 @@ namespace CollectSdk.PlatForms.Taobao
                     {
                         continue;
                     }
-                    temp.Add(defvals[0], defvals[1]);
+                    attributes.Add(defvals[0], defvals[1]);
                 }
-                return temp;
+                return attributes;
 
             }
             catch

@@ -103,7 +103,7 @@ namespace CollectSdk.PlatForms.Tmall
         {
             try
             {
-                var temp = new Dictionary<string, string>();
+                var attributes = new Dictionary<string, string>();
                 // Only the key and the first value segment are kept, so "a:b:c" stores "b". A
                 // duplicate key throws inside the try and the whole method returns null.
                 var lilist = hn.SelectNodes("li");
@@ -116,9 +116,9 @@ namespace CollectSdk.PlatForms.Tmall
                     {
                         continue;
                     }
-                    temp.Add(defvals[0], defvals[1]);
+                    attributes.Add(defvals[0], defvals[1]);
                 }
-                return temp;
+                return attributes;
 
             }
             catch
