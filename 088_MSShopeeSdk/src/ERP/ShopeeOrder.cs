@@ -290,20 +290,20 @@ namespace MS.Shopee.Sdk.ERP
         /// <returns></returns>
         public ItemTierVarGetResponseDto GetVarProductInfo(Int64 productId)
         {
-            object obj = new
+            object request = new
             {
                 item_id = productId
             };
-            return PostRequest<ItemTierVarGetResponseDto>("/item/tier_var/get", obj, true);
+            return PostRequest<ItemTierVarGetResponseDto>("/item/tier_var/get", request, true);
         }
 
         public ItemGetResponseDto GetProductInfo(Int64 productId)
         {
-            object obj = new
+            object request = new
             {
                 item_id = productId
             };
-            return PostRequest<ItemGetResponseDto>("/item/get", obj, true);
+            return PostRequest<ItemGetResponseDto>("/item/get", request, true);
         }
     }
 }
