@@ -27,12 +27,12 @@ namespace MS.Wish
 
             // The refresh goes through DownloadString with the credentials as parameters, while
             // GetToken posts its request instead.
-            JObject obj = JObject.Parse(Helper.DownloadString(Helper.WishNewTokenGetUrl, nameValue, shop));
+            JObject reply = JObject.Parse(Helper.DownloadString(Helper.WishNewTokenGetUrl, nameValue, shop));
             JToken token;
             
             // When the response has no usable data, the shop comes back with Success set to
             // false.
-            if (obj.TryGetValue("data",out token)&&token!=null && token.HasValues)
+            if (reply.TryGetValue("data",out token)&&token!=null && token.HasValues)
             {
                 shop.Success = true;
                 shop.ShopToken = token.Value<string>("access_token");
@@ -66,9 +66,9 @@ namespace MS.Wish
             JToken token;
             // The form is posted with Encoding.Default, so the bytes depend on the machine's ANSI
             // code page.
-            JObject obj = JObject.Parse(Helper.PostWebRequest(Helper.WishTokenGetUrl, nameValue, Encoding.Default, shop));
+            JObject reply = JObject.Parse(Helper.PostWebRequest(Helper.WishTokenGetUrl, nameValue, Encoding.Default, shop));
              
-            if (obj.TryGetValue("data", out token) && token!=null && token.HasValues)
+            if (reply.TryGetValue("data", out token) && token!=null && token.HasValues)
             {
                 shop.ShopToken = token.Value<string>("access_token");
                 shop.RefreshToken= token.Value<string>("refresh_token");
@@ -98,8 +98,8 @@ namespace MS.Wish
             nameValue.Add("access_token", shop.ShopToken);
             JToken token;
 
-            JObject obj = JObject.Parse(Helper.DownloadString(Helper.WishTokenValidationUrl, nameValue,shop));
-            if (obj.TryGetValue("data",out token) && token!=null && token.HasValues)
+            JObject reply = JObject.Parse(Helper.DownloadString(Helper.WishTokenValidationUrl, nameValue,shop));
+            if (reply.TryGetValue("data",out token) && token!=null && token.HasValues)
             {
                 // The success value is compared case-insensitively with "true". A missing success
                 // field makes ToString throw on null.

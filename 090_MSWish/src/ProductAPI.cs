@@ -566,20 +566,21 @@ namespace MS.Wish
         private static List<CountryShipping> GetAllCountryShipping()
         {
             List<CountryShipping> countrys = new List<CountryShipping>();
-            foreach (var s in Enum.GetValues(typeof(ShippingCountryCode)))
+            foreach (var code in Enum.GetValues(typeof(ShippingCountryCode)))
             {
-                countrys.Add(new CountryShipping() { CountryCode = (ShippingCountryCode)s, SelectShippingType = ShippingType.DisabledCountry });
+                countrys.Add(new CountryShipping() { CountryCode = (ShippingCountryCode)code, SelectShippingType = ShippingType.DisabledCountry });
             }
             return countrys;
         }
         /// <summary>
-        /// Keeps list1's order and length. For each code it takes the first matching entry from
-        /// list2, or otherwise the list1 default. A null list2 leaves every list1 entry in place.
+        /// Keeps the order and length of allCountries. For each code it takes the first matching
+        /// entry from shippings, or otherwise the allCountries default. A null shippings leaves
+        /// every allCountries entry in place.
         /// </summary>
-        private static List<CountryShipping> ExceptCountryShipping(List<CountryShipping> list1,List<CountryShipping> list2)
+        private static List<CountryShipping> ExceptCountryShipping(List<CountryShipping> allCountries,List<CountryShipping> shippings)
         {
             List<CountryShipping> ret = new List<CountryShipping>();
-            list1.ForEach(c => ret.Add(list2?.FirstOrDefault(d=> d.CountryCode == c.CountryCode) ?? c));
+            allCountries.ForEach(c => ret.Add(shippings?.FirstOrDefault(d=> d.CountryCode == c.CountryCode) ?? c));
             return ret;
         }
         /// <summary>
