@@ -930,8 +930,8 @@ namespace JSON.GTA.Shopee.DAL
                         {
                             // Marks with SeqId 8 are never written to the Mark column, so they do
                             // not come back when the product is loaded.
-                            MemberMark[] tmp = product.Marks.Where(m => m.SeqId != 8).ToArray();
-                            jmark = ContractHelper.marksJion(tmp);
+                            MemberMark[] keptMarks = product.Marks.Where(m => m.SeqId != 8).ToArray();
+                            jmark = ContractHelper.marksJion(keptMarks);
                         }
                         SQLiteParameter[] parms = new SQLiteParameter[]{
                             new SQLiteParameter("@Mark", DbType.String){ Value = jmark },                           
@@ -1036,8 +1036,8 @@ namespace JSON.GTA.Shopee.DAL
                     string jmark = string.Empty;
                     if (product.Marks != null)
                     {
-                        MemberMark[] tmp = product.Marks.Where(m => m.SeqId != 8).ToArray();
-                        jmark = ContractHelper.marksJion(tmp);
+                        MemberMark[] keptMarks = product.Marks.Where(m => m.SeqId != 8).ToArray();
+                        jmark = ContractHelper.marksJion(keptMarks);
                     }
                     command.Parameters.Add(new SQLiteParameter("@Mark", DbType.String) { Value = jmark });
 
@@ -1365,8 +1365,8 @@ namespace JSON.GTA.Shopee.DAL
             {
                 // The same SeqId 8 exclusion as in the save paths applies here. A null list clears
                 // the product's marks by writing an empty string.
-                MemberMark[] tmp = markList.Where(m => m.SeqId != 8).ToArray();
-                jmark = ContractHelper.marksJion(tmp);
+                MemberMark[] keptMarks = markList.Where(m => m.SeqId != 8).ToArray();
+                jmark = ContractHelper.marksJion(keptMarks);
             }
 
             // The id is a long, so the inline value is always numeric. An id with no row updates
