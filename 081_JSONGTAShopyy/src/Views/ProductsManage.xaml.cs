@@ -125,9 +125,9 @@ namespace JSON.GTA.Shopyy.Views
                 string[] splitStr = input.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 List<long> proIds = new List<long>();
                 long lpid;
-                foreach (var s in splitStr)
+                foreach (var line in splitStr)
                 {
-                    if (Int64.TryParse(s, out lpid) && lpid > 0)
+                    if (Int64.TryParse(line, out lpid) && lpid > 0)
                         proIds.Add(lpid);
                 }
                 // The task runs only if at least one valid id remains; otherwise the user is asked
