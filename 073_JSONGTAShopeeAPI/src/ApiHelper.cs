@@ -390,8 +390,8 @@ namespace JSON.GTA.Shopee.API
                 {
                     var url = "";
                     var image = Image.FromStream(dataStream);
-                    int imageWidth = (int)image.Width;
-                    int imageHeight = (int)image.Height;
+                    int imageWidth = image.Width;
+                    int imageHeight = image.Height;
                     image.Dispose();
 
                     // Length is in KB, so the limit is 2 MB. Wider than 1024 px is zoomed to fit

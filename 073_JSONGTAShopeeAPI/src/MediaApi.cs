@@ -187,7 +187,7 @@ namespace JSON.GTA.Shopee.API
                 {
                     // Files of 30 MB or more are rejected, where 1 MB is 1024². For example,
                     // 31,457,280 bytes is exactly 30 MB and is refused.
-                    if ((double)fileInfo.Length / Math.Pow(1024, 2) >= 30) //视频最大只能30MB
+                    if (fileInfo.Length / Math.Pow(1024, 2) >= 30) //视频最大只能30MB
                     {
                         throw new AliApiException(ShopType.ShopeeV2, "UploadVideo", "上传失败", "视频最大只能30MB");
                     }

@@ -1253,7 +1253,7 @@ namespace JSON.GTA.Shopee.API
                             {
                                 IsCod = model.cod_enabled,
                                 IsEnabled = model.enabled,
-                                LogisticsId = (long)model.logistics_channel_id,
+                                LogisticsId = model.logistics_channel_id,
                                 LogisticName = model.logistics_channel_name,
                                 FeeType= ApiHelper.ToEnum<FeeType>(model.fee_type.ToString()),
                                 ItemMaxDimension = model.item_max_dimension != null ? new JSON.GTA.Shopee.Entity.Dimension()
@@ -1618,7 +1618,7 @@ namespace JSON.GTA.Shopee.API
                                     {
                                         CatetoryName = item.original_category_name,
                                         CatetoryCnName = item.display_category_name,
-                                        CategoryId = (long)item.category_id,
+                                        CategoryId = item.category_id,
                                         CountriesCode = countryCode,
                                         ParentId = item.parent_category_id,
                                         IsSuppSizechart = IsSuppSizechart,
@@ -1656,7 +1656,7 @@ namespace JSON.GTA.Shopee.API
                                     {
                                         CatetoryName = item.original_category_name,
                                         CatetoryCnName = item.display_category_name,
-                                        CategoryId = (long)item.category_id,
+                                        CategoryId = item.category_id,
                                         CountriesCode = shopInfo.ShopSite.ToString(),
                                         ParentId = item.parent_category_id,
                                         IsSuppSizechart = IsSuppSizechart,

@@ -872,7 +872,7 @@ namespace JSON.GTA.Shopee.API
                         // still returned, with PushSites left null.
                         try
                         {
-                            shopeeProduct.PushSites = GetPublishedList(shop, (long)item.global_item_id)?.ToArray();
+                            shopeeProduct.PushSites = GetPublishedList(shop, item.global_item_id)?.ToArray();
                         }
                         catch
                         {
