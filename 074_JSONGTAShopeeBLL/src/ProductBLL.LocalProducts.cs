@@ -294,7 +294,7 @@ namespace JSON.GTA.Shopee.BLL
         public void DowmloadProductMarkTasks()
         {
             if (productInfos != null && productInfos.Any())
-                TaskEngine.AddTask(new GTATask(@"同步产品云服务器标记...", (Delegate)new Action<GTATask>(DowmloadProductMarks), true));
+                TaskEngine.AddTask(new GTATask(@"同步产品云服务器标记...", new Action<GTATask>(DowmloadProductMarks), true));
         }
 
         private void DowmloadProductMarks(GTATask task)
