@@ -328,10 +328,10 @@ namespace JSON.GTA.Shopee.Entity
         private long? _productId;
         public long? ProductId
         {
-            get { return (long?)_productId; }
+            get { return _productId; }
             set
             {
-                if ((long?)_productId != value)
+                if (_productId != value)
                 {
                     _productId = value;
                     OnPropertyChanged("ProductId");
@@ -342,10 +342,10 @@ namespace JSON.GTA.Shopee.Entity
         private ProductOnlineStatus? _onlineStatus;
         public ProductOnlineStatus? OnlineStatus
         {
-            get { return (ProductOnlineStatus?)_onlineStatus; }
+            get { return _onlineStatus; }
             set
             {
-                if ((ProductOnlineStatus?)_onlineStatus != value)
+                if (_onlineStatus != value)
                 {
                     _onlineStatus = value;
                     OnPropertyChanged("OnlineStatus");
