@@ -28,15 +28,14 @@ namespace JSON.GTA.Shopify.DataPacket
             var tempPath = Path.Combine(Path.GetDirectoryName(packetFile), g);
             try
             {
-                var bl = FileUtility.UnpackSpecifiedFiles(packetFile, tempPath, "config.inf");
-                if (bl)
+                if (FileUtility.UnpackSpecifiedFiles(packetFile, tempPath, "config.inf"))
                 {
                     using (var sw = new StreamReader(Path.Combine(tempPath, "config.inf")))
                     {
                         var str = sw.ReadToEnd();
                         if (!string.IsNullOrEmpty(str))
                         {
-                            return Convert.ToInt32(str.Replace(Environment.NewLine, "")) == (byte)(int)ShopType.Shopify;
+                            return Convert.ToInt32(str.Replace(Environment.NewLine, "")) == (int)ShopType.Shopify;
                         }
                     }
                 }

@@ -83,7 +83,7 @@ namespace JSON.GTA.Shopify.Views
 		/// selection changes in between; callers that need a count and the array read it more than
 		/// once.
 		/// </summary>
-		ShopifyProductSimply[] GetSeletctProducts => ((IEnumerable)productsControls.OwnerListView.SelectedItems).Cast<ShopifyProductSimply>().ToArray();
+		ShopifyProductSimply[] GetSeletctProducts => productsControls.OwnerListView.SelectedItems.Cast<ShopifyProductSimply>().ToArray();
 
 		private void DownloadProducts_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
@@ -174,7 +174,7 @@ namespace JSON.GTA.Shopify.Views
 			var r = ApiVersionManageUtil.ConfirmBeforeTask(AppContext.CurrentShop, TaskType.BatchAddProduct);
 			if (!r)
 				return;
-			if (this.CheckIsSelect() && MessageBoxHelper.ConfirmYesNo(string.Format("确定发布选中的{0}个产品？", ((IEnumerable<ShopifyProductSimply>)GetSeletctProducts).Count<ShopifyProductSimply>())))
+			if (this.CheckIsSelect() && MessageBoxHelper.ConfirmYesNo(string.Format("确定发布选中的{0}个产品？", GetSeletctProducts.Count<ShopifyProductSimply>())))
 			{
 				JSON.GTA.Tasks.TaskEngine.AddTask(new JSON.GTA.Tasks.GTATask(string.Format("{0}批量发布{1}个产品", this._productBLL.CurrentShop.Nickname, GetSeletctProducts.Length), new System.Action<JSON.GTA.Shopify.Entity.ShopifyProductSimply[], JSON.GTA.Tasks.GTATask>(this._productBLL.ReleaseProductBatch), true, true, new object[]
 				{
