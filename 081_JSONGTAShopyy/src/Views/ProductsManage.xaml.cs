@@ -119,8 +119,7 @@ namespace JSON.GTA.Shopyy.Views
         private void DwonLoadByProductIds()
         {
             string input = string.Empty;
-            var resultBool = InputDialog.ShowInputDialog("请输入您要同步的产品Id(多个请换行)", true, ref input);
-            if (resultBool)
+            if (InputDialog.ShowInputDialog("请输入您要同步的产品Id(多个请换行)", true, ref input))
             {
                 string[] splitStr = input.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 List<long> proIds = new List<long>();

@@ -20,7 +20,7 @@ namespace JSON.GTA.Shopyy.BatchEdit.Model
         {
             // Dynamic conversion casts the processor's result back to T at run time. A result of
             // another type throws RuntimeBinderException.
-            return (dynamic)processor.Process(value, argument);
+            return processor.Process(value, argument);
         }
 
     }
