@@ -186,7 +186,7 @@ namespace Ms.Lazada.API.Product
             // never fed into the signature; moving this above the sign line changes what is
             // signed.
             dic.Add("image", connection.GetImageBys(imageUrl));
-            var resultImage = connection.MultipartFormDataPost(_apiUrl + url, dic as Dictionary<string, object>);
+            var resultImage = connection.MultipartFormDataPost(_apiUrl + url, dic);
             return JsonConvert.DeserializeObject<UploadImageResponse>(resultImage);
         }
 
@@ -208,7 +208,7 @@ namespace Ms.Lazada.API.Product
             dic.Add("sign", Common.SignTopRequest(dic, null, _appSecret, dic["sign_method"]?.ToString(), url));
             // The bytes are sent as given; this overload does no format check or conversion.
             dic.Add("image", mby);
-            var resultImage = connection.MultipartFormDataPost(_apiUrl + url, dic as Dictionary<string, object>);
+            var resultImage = connection.MultipartFormDataPost(_apiUrl + url, dic);
             return JsonConvert.DeserializeObject<UploadImageResponse>(resultImage);
         }
 

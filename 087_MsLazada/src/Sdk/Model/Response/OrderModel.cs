@@ -389,8 +389,7 @@ namespace Ms.Lazada.Sdk.Model.Response
         /// </summary>
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            var rs = serializer.Deserialize<Status[]>(reader);
-            return rs;
+            return serializer.Deserialize<Status[]>(reader);
         }
 
         /// <summary>
