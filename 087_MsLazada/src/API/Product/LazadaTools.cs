@@ -285,10 +285,10 @@ namespace Ms.Lazada.API.Product
                         ms.Write(bytes, 0, bytes.Length);
                         // Copying into a new Bitmap lets the image be saved as JPEG independent of
                         // its source format.
-                        var b = new Bitmap(Image.FromStream(ms));
+                        var bitmap = new Bitmap(Image.FromStream(ms));
                         using (var output = new System.IO.MemoryStream())
                         {
-                            b.Save(output, ImageFormat.Jpeg);
+                            bitmap.Save(output, ImageFormat.Jpeg);
                             bytes = output.ToArray();
                         }
                     }
