@@ -736,8 +736,8 @@ namespace JSON.GTA.Arise.ViewModel
                     indexLists.Add(CaptureBLL.Conversion(item.Values.Count()));
                     captureAttrMappings.Add(new CaptureAttrMapping()
                     {
-                        TargeAttrId = ((ProductAttr)item.AttrName).Id,
-                        TargeAttrName = ((ProductAttr)item.AttrName).Name,
+                        TargeAttrId = item.AttrName.Id,
+                        TargeAttrName = item.AttrName.Name,
                         SourceAttrName = string.Join(",", item.SelectProperty.OrderBy(o => o.PropertyName).Select(p => p.PropertyName))
                     });
                 }

@@ -276,7 +276,7 @@ namespace JSON.GTA.Arise.ViewModel
                         matchSkus[i] = new MatchSku()
                         {
                             AttrName = this.SkuAttributes[i],
-                            Name = ((ProductAttr)this.SkuAttributes[i]).Name,
+                            Name = this.SkuAttributes[i].Name,
                             ProductPropertys = this.CapturePro.FilterSkuPropertys,
                             PriceSkuList=this.CapturePro.PriceSkuList
                         };

@@ -143,7 +143,7 @@ namespace JSON.GTA.Arise.ViewModel
                         }
                         else
                         {
-                            ((IProductDAL)new ProductDAL(shop)).SaveProduct(item.Value);
+                            new ProductDAL(shop).SaveProduct(item.Value);
                         }
 
                         if (result)
@@ -219,7 +219,7 @@ namespace JSON.GTA.Arise.ViewModel
 
         public void DetailTemplatesCallBack(bool isAdd, List<DetailTemplateEntity> listExistTemplates = null, DetailTemplateEntity template = null)
         {
-            ((BaseWindow)new Templates(isAdd, listExistTemplates, template)).ShowDialog();
+            new Templates(isAdd, listExistTemplates, template).ShowDialog();
         }
 
         public static void SetProductAttr(AriseProduct product, MappingModel mapping, ProductBLL productBLL)

@@ -159,7 +159,7 @@ namespace JSON.GTA.Arise.Views
             {
                 _viewModel.MarketImages.FirstOrDefault(u => u.ImageType == MarketImageType.SquareCard).Url = absoluteUri;
             }
-            else if (ImageType == "1" && (double)img.Width / (double)img.Height == 0.75 && img.Width >= 750)
+            else if (ImageType == "1" && (double)img.Width / img.Height == 0.75 && img.Width >= 750)
             {
                 _viewModel.MarketImages.FirstOrDefault(u => u.ImageType == MarketImageType.RectangWithProducts).Url = absoluteUri;
             }
