@@ -218,7 +218,7 @@ namespace JSON.GTA.Arise.Views
             if (string.IsNullOrWhiteSpace(_viewModel.Error))
             {
                 // These required-image checks apply only in Update mode. Remove needs no image.
-                if((int)_viewModel.SelectUpdateType == 0 && _viewModel.Rectangle)
+                if(_viewModel.SelectUpdateType == UpdateType.Update && _viewModel.Rectangle)
                 {
                     if (_viewModel.MarketImages == null 
                         || string.IsNullOrWhiteSpace(_viewModel?.MarketImages?[0]?.Url))
@@ -227,7 +227,7 @@ namespace JSON.GTA.Arise.Views
                         return;
                     }
                 }
-                if ((int)_viewModel.SelectUpdateType == 0 && _viewModel.Square)
+                if (_viewModel.SelectUpdateType == UpdateType.Update && _viewModel.Square)
                 {
                     if (_viewModel.MarketImages == null 
                         || string.IsNullOrWhiteSpace(_viewModel?.MarketImages?[1]?.Url))
