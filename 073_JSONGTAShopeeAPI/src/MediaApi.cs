@@ -214,14 +214,14 @@ namespace JSON.GTA.Shopee.API
                             // Parts are at most 4 MB each. A 10 MB file goes up as parts 0, 1 and
                             // 2 of 4, 4 and 2 MB. Each part's sequence number is recorded so
                             // CompleteVideoUpload receives the full ordered list.
-                            byte[] temp = new byte[fileLength - fileIndex > 4 * 1024 * 1024 ? 4 * 1024 * 1024 : fileLength - fileIndex];
-                            Buffer.BlockCopy(fileBytes, fileIndex, temp, 0, temp.Length);
-                            fileIndex += temp.Length;
-                            string tempMD5 = Common.GetMD5Hash(temp);
+                            byte[] part = new byte[fileLength - fileIndex > 4 * 1024 * 1024 ? 4 * 1024 * 1024 : fileLength - fileIndex];
+                            Buffer.BlockCopy(fileBytes, fileIndex, part, 0, part.Length);
+                            fileIndex += part.Length;
+                            string partMD5 = Common.GetMD5Hash(part);
                             var rssp = api.UploadVideoPart(new UploadVideoPartRequestModel()
                             {
-                                content_md5 = tempMD5,
-                                part_content = temp,
+                                content_md5 = partMD5,
+                                part_content = part,
                                 video_upload_id = upLoadID,
                                 part_seq = videoPartIndex,
                             }, fileInfo.Name);
