@@ -124,12 +124,12 @@ namespace JSON.GTA.Shopify.CustomControls
         }
         private void ListBoxItem_Drop(object sender, DragEventArgs e)//放下时添加事件
         {
-            var obj = e.Data.GetData(typeof(ProductImageItem)) as ProductImageItem;
+            var dragged = e.Data.GetData(typeof(ProductImageItem)) as ProductImageItem;
             var target = ((ListBoxItem)sender).DataContext as ProductImageItem;
             // Drops from any other data type or onto a non-image item are ignored.
-            if (obj != null && target != null)
+            if (dragged != null && target != null)
             {
-                _viewModel.Drag(obj, target);
+                _viewModel.Drag(dragged, target);
             }
         }
 
