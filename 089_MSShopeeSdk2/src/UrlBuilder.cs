@@ -57,10 +57,10 @@ namespace MS.Shopee.Sdk2
             StringBuilder stringBuilder = new StringBuilder();
             using (HMACSHA256 hMACSHA = new HMACSHA256(Encoding.UTF8.GetBytes(key)))
             {
-                byte[] array = hMACSHA.ComputeHash(Encoding.UTF8.GetBytes(baseSign));
-                for (int i = 0; i < array.Length; i++)
+                byte[] hash = hMACSHA.ComputeHash(Encoding.UTF8.GetBytes(baseSign));
+                for (int i = 0; i < hash.Length; i++)
                 {
-                    byte b = array[i];
+                    byte b = hash[i];
                     // "x2" keeps leading zeros, so byte 0x0A becomes "0a" and the length stays
                     // fixed.
                     stringBuilder.Append(b.ToString("x2"));
@@ -92,10 +92,10 @@ namespace MS.Shopee.Sdk2
                             JArray jArray = item.Value as JArray;
                             if (jArray != null && jArray.Count() > 0)
                             {
-                                foreach (JValue item2 in from x in jArray
+                                foreach (JValue element in from x in jArray
                                                          select (JValue)x)
                                 {
-                                    stringBuilder.Append($"&{item.Name}={item2.Value}");
+                                    stringBuilder.Append($"&{item.Name}={element.Value}");
                                 }
                             }
                             else
