@@ -309,19 +309,19 @@ namespace JSON.GTA.Shopify.ViewModel
             return false;
         }
 
-        private static void RemoveAllImage_Executed(ProductImagesViewModel obj)
+        private static void RemoveAllImage_Executed(ProductImagesViewModel viewModel)
         {
             if (MessageBoxHelper.Confirm("确定移除所有图片？"))
             {
-                obj.Items.ClearForThread();
-                if (obj.SelectedItem!=null)
+                viewModel.Items.ClearForThread();
+                if (viewModel.SelectedItem!=null)
                 {
                     // After the list is cleared, the old selection still points at its item.
                     // Clearing that item's Value makes HasEmpty true, so Remove and Translate
                     // report that they cannot execute.
-                    obj.SelectedItem.Clear();
+                    viewModel.SelectedItem.Clear();
                 }
-                obj.OnValuesChanged();
+                viewModel.OnValuesChanged();
                 
             }
         }
@@ -342,16 +342,16 @@ namespace JSON.GTA.Shopify.ViewModel
 
         public static ShopifyProduct Products { get; set; }
 
-        private static void TranslationImage_Executed(ProductImagesViewModel obj)
+        private static void TranslationImage_Executed(ProductImagesViewModel viewModel)
         {
             if (!Isexecute)
             {
                 Isexecute = true;
                 // Products is static and the later stages write into it, so it must stay on this
                 // product until the run ends.
-                Products = obj.Product;
+                Products = viewModel.Product;
                 // A missing ProductId is passed as 0.
-                ThreadProxy.Execute(ProductImageItemsConvert, obj.Product.Images, obj.CurrentShop, obj.Product.ProductId ?? 0, ProductImageItemsConvertCallbackMethod, obj);
+                ThreadProxy.Execute(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, viewModel.Product.ProductId ?? 0, ProductImageItemsConvertCallbackMethod, viewModel);
             }
             else
             {
