@@ -457,12 +457,12 @@ namespace JSON.GTA.Shopify.ViewModel
             }
         }
 
-        private static void CallbackMethod(ThreadProxyCallbackResult obj)
+        private static void CallbackMethod(ThreadProxyCallbackResult result)
         {
             Isexecute = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
 
                 return;
             }
