@@ -306,14 +306,14 @@ namespace JSON.GTA.Shopify.BLL
         /// The wait flag is cleared and LoadedProducts is raised before any load error is shown.
         /// This means listeners run even when loading failed.
         /// </summary>
-        private void DefaultCallBack(ThreadProxyCallbackResult obj)
+        private void DefaultCallBack(ThreadProxyCallbackResult result)
         {
             IsWait = false;
             WaitMessage = string.Empty;
             OnLoadedProducts();
-            if (obj.HasError)
+            if (result.HasError)
             {
-                UserInterfaceFactory.Message.ShowMessage(obj.Error.Message);
+                UserInterfaceFactory.Message.ShowMessage(result.Error.Message);
             }
         }
 
