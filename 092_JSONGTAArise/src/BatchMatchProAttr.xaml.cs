@@ -159,14 +159,14 @@ namespace JSON.GTA.Arise
         /// <summary>
         /// 默认处理
         /// </summary>
-        /// <param name="obj"></param>
-        private void DefaultCallBack(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void DefaultCallBack(ThreadProxyCallbackResult result)
         {
             this._viewModels.IsWaiting = false;
             this._viewModels.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBox.ShowMessage(obj.Error.Message);
+                MessageBox.ShowMessage(result.Error.Message);
             }
             else
             {

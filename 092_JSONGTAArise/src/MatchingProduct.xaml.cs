@@ -242,13 +242,13 @@ namespace JSON.GTA.Arise
             }
         }
 
-        private void InitDatasCallbackMethod(ThreadProxyCallbackResult obj)
+        private void InitDatasCallbackMethod(ThreadProxyCallbackResult result)
         {
             this._viewModels.IsWaiting = false;
             // On error the layer is left as it is, so the same step can be run again.
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
 

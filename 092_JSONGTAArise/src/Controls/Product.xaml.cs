@@ -390,19 +390,19 @@ namespace JSON.GTA.Arise.Controls
 
         }
 
-        private void VideoCallbackMethod(ThreadProxyCallbackResult obj)
+        private void VideoCallbackMethod(ThreadProxyCallbackResult result)
         {
             _viewModel.IsWaiting = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // Result is cast straight to bool, so the upload routine must return a boolean when it
             // does not fail.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
-                var uri = obj.Tag.ToString();
+                var uri = result.Tag.ToString();
                 // A bare upload key with no "http" in it is turned into a playable URL by
                 // prefixing the media service address. Play and Download apply the same rule.
                 if (!uri.Contains("http"))

@@ -751,19 +751,19 @@ namespace JSON.GTA.Arise.ViewModel
         {
             _productBLL.SanycVideo();
         }
-        private void QueryCallback(ThreadProxyCallbackResult obj)
+        private void QueryCallback(ThreadProxyCallbackResult result)
         {
             try
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                    MessageBoxHelper.ShowDialogMessage(result.Error.Message, null);
                 }
                 else
                 {
                     // Opens the payment module for the first module titled "高级翻译" in the returned
                     // list.
-                    new ModuleByPay(new List<ModuleInfo>(obj.Result as ModuleInfo[]).FirstOrDefault(x => x.Title == "高级翻译").Id, false).ShowDialog();
+                    new ModuleByPay(new List<ModuleInfo>(result.Result as ModuleInfo[]).FirstOrDefault(x => x.Title == "高级翻译").Id, false).ShowDialog();
                 }
             }
             catch (Exception)

@@ -252,15 +252,15 @@ namespace JSON.GTA.Arise.Views
             }
         }
         
-        private void CallbackMethod(Utilities.ThreadProxyCallbackResult obj)
+        private void CallbackMethod(Utilities.ThreadProxyCallbackResult result)
         {
             _viewModel.IsWaiting = false;
             _viewModel.WaitMessage = "";
             // On error the dialog stays open so the user can retry. Only success sets
             // DialogResult, which closes the window.
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error);
+                MessageBoxHelper.ShowMessage(result.Error);
 
                 return;
             }

@@ -398,13 +398,13 @@ namespace JSON.GTA.Arise.Views
                 }
             }
 
-            private void SubmitCallback(ThreadProxyCallbackResult obj)
+            private void SubmitCallback(ThreadProxyCallbackResult result)
             {
                 this.WaitMessage = string.Empty;
                 IsWaiting = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {

@@ -590,19 +590,19 @@ namespace JSON.GTA.Arise.Views
                 }
             }
 
-            private void SubmitCallback(ThreadProxyCallbackResult obj)
+            private void SubmitCallback(ThreadProxyCallbackResult result)
             {
                 this.WaitMessage = String.Empty;
                 this.IsWaiting = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
                     // Result is the failed-product count returned by SubmitCurrent; zero means
                     // every group's call returned without throwing.
-                    Int32 errCount = (Int32)obj.Result;
+                    Int32 errCount = (Int32)result.Result;
                     if (errCount == 0)
                     {
                         MessageBoxHelper.ShowMessage(string.Format("库存已经全部修改成功"));

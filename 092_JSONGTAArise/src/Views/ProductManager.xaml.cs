@@ -1263,17 +1263,17 @@ namespace JSON.GTA.Arise.Views
             }
         }
 
-        private void BatchSKUCallback(ThreadProxyCallbackResult obj)
+        private void BatchSKUCallback(ThreadProxyCallbackResult result)
         {
             // The progress bar is hidden before the error check, so it never stays visible after a
             // failure.
             ProgressBarHelper.SetIsShowProgressBar(false, Window.GetWindow(this));
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            new BatchSKUSub(_productBLL.CurrentShop, (AriseProduct[])obj.Result) { Owner = Window.GetWindow(this) }.ShowDialog();
+            new BatchSKUSub(_productBLL.CurrentShop, (AriseProduct[])result.Result) { Owner = Window.GetWindow(this) }.ShowDialog();
         }
         #endregion 批量SKU采集
 

@@ -237,20 +237,20 @@ namespace JSON.GTA.Arise.Views
             return _categoryBLL.GetLocalCategoryList();
         }
 
-        private void LoadDatasCallback(ThreadProxyCallbackResult obj)
+        private void LoadDatasCallback(ThreadProxyCallbackResult result)
         {
             // The wait state is cleared before the error check, so it is turned off on failure
             // too.
             IsWaiting = false;
             WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 // On error Categories keeps its previous array and the selection is left
                 // unchanged.
                 return;
             }
-            Categories = obj.Result as AriseProductCategory[];
+            Categories = result.Result as AriseProductCategory[];
             // The requested category is re-resolved against the new tree, so a refresh keeps the
             // user's pick when its id still exists.
             SetSelectedCategory(_selectedCategory);

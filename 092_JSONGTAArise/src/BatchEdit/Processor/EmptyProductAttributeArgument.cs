@@ -62,21 +62,21 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
                 this.AttributeList = null;
             }
         }
-        private void EndLoadAttribute(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void EndLoadAttribute(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
             // A reply for a category that is no longer selected is ignored, so a slow earlier load
             // cannot replace the current list.
-            if ((long)obj.Tag == this.SelectedCategoryId)
+            if ((long)result.Tag == this.SelectedCategoryId)
             {
                 this.IsLoadAttributeList = false;
-                if (obj.HasError == true)
+                if (result.HasError == true)
                 {
                     this.AttributeList = null;
-                    JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    JSON.GTA.Arise.Entity.ProductAttr[] arr = obj.Result as JSON.GTA.Arise.Entity.ProductAttr[];
+                    JSON.GTA.Arise.Entity.ProductAttr[] arr = result.Result as JSON.GTA.Arise.Entity.ProductAttr[];
                     if (arr != null)
                     {
                         this.AttributeList = new ReadOnlyCollection<JSON.GTA.Arise.Entity.ProductAttr>(arr.Where((JSON.GTA.Arise.Entity.ProductAttr attr) =>

@@ -65,21 +65,21 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
                 this.AttributeList = null;
             }
         }
-        private void EndLoadAttribute(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void EndLoadAttribute(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
             // Results from an older category are dropped. Without this, a slow earlier load could
             // overwrite the list for the category picked now.
-            if ((long)obj.Tag == this.SelectedCategoryId)
+            if ((long)result.Tag == this.SelectedCategoryId)
             {
                 this.IsLoadAttributeList = false;
-                if (obj.HasError == true)
+                if (result.HasError == true)
                 {
                     this.AttributeList = null;
-                    JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
-                    JSON.GTA.Arise.Entity.ProductAttr[] arr = obj.Result as JSON.GTA.Arise.Entity.ProductAttr[];
+                    JSON.GTA.Arise.Entity.ProductAttr[] arr = result.Result as JSON.GTA.Arise.Entity.ProductAttr[];
                     if (arr != null)
                     {
                         this.AttributeList = new ReadOnlyCollection<JSON.GTA.Arise.Entity.ProductAttr>(arr.Where((JSON.GTA.Arise.Entity.ProductAttr o) =>
