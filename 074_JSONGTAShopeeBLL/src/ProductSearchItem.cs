@@ -70,18 +70,18 @@ namespace JSON.GTA.Shopee.BLL
             {
                 // The dialog result is a nullable bool. Yes gives true, No gives false, and Cancel
                 // gives null.
-                var b = MessageBoxHelper.ConfirmYesNoCancel(
+                var answer = MessageBoxHelper.ConfirmYesNoCancel(
                     string.Format(Confirms.DownloadAssignStatusProduct,
                     _state.HasValue ? DisplayHelper.GetDisplayName(_state.Value) : Keywords.All));
                 // On Cancel nothing is downloaded and null is returned, so the Refresh command
                 // sets the node's Task to null.
-                if (b.HasValue)
+                if (answer.HasValue)
                 {
                     //下载我的产品记录
                     FunctionRecord.Current.Record(GtaFunctions.GetMyProduct);
-                    // b.ToString() yields "True" or "False", which is parsed back into the flag
+                    // answer.ToString() yields "True" or "False", which is parsed back into the flag
                     // passed to DownloadProduct.
-                    return ProductBLL.CreateInstance(this.CurrentShop).DownloadProduct(bool.Parse(b.ToString()), this._state);
+                    return ProductBLL.CreateInstance(this.CurrentShop).DownloadProduct(bool.Parse(answer.ToString()), this._state);
                 }
             }
             return null;
