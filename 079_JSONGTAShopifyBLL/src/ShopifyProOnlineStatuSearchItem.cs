@@ -53,13 +53,13 @@ namespace JSON.GTA.Shopify.BLL
         {
             if (isRefresh)
             {
-                var r = MessageBoxHelper.ConfirmYesNoCancel(string.Format(Confirms.DownloadAssignStatusProduct, (_state.HasValue ? DisplayHelper.GetDisplayName(_state.Value) : Keywords.All)));
+                var answer = MessageBoxHelper.ConfirmYesNoCancel(string.Format(Confirms.DownloadAssignStatusProduct, (_state.HasValue ? DisplayHelper.GetDisplayName(_state.Value) : Keywords.All)));
                 // Cancel gives no value and nothing is downloaded. Yes or No reaches
                 // DownloadProduct as true or false, parsed from its string form.
-                if (r.HasValue)
+                if (answer.HasValue)
                 {
                     FunctionRecord.Current.Record(GtaFunctions.Shopify_Product_DownloadProducts);
-                    return ProductBLL.CreateInstance(CurrentShop).DownloadProduct(bool.Parse(r.ToString()));
+                    return ProductBLL.CreateInstance(CurrentShop).DownloadProduct(bool.Parse(answer.ToString()));
                 }
             
             }
