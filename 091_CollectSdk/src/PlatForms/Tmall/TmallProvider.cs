@@ -21,13 +21,13 @@ namespace CollectSdk.PlatForms.Tmall
         public IEnumerable<ProductInfo> Collect(string url, Dictionary<string, string> data)
         {
 
-            var r = new List<ProductInfo>();
+            var products = new List<ProductInfo>();
             if (url.Contains(".tmall.com/item"))
             {
 
             }
 
-            return r;
+            return products;
 
         }
 
