@@ -458,11 +458,11 @@ namespace JSON.GTA.Arise.Views
             }
 
             DirectoryInfo TheFolder = new DirectoryInfo(fileInfo);
-            var f = TheFolder.GetFiles("*.xml", SearchOption.TopDirectoryOnly);
+            var files = TheFolder.GetFiles("*.xml", SearchOption.TopDirectoryOnly);
             // The collection is rebuilt from disk on each call, so templates added or deleted by
             // the template dialogs appear after the next refresh.
             _productBLL.ExportSheet = new ObservableCollection<ExcelTemplateInfo>();
-            foreach (FileInfo NextFile in f)
+            foreach (FileInfo NextFile in files)
             {
                 // The menu header is the file name without ".xml"; ExportExcel2_Click appends
                 // ".xml" to the header to find the file again. Example: "Shoes.xml" is listed as
