@@ -171,13 +171,12 @@ namespace MS.Shopee.Sdk2
         /// </summary>
         public string GetAuthorizeUrl()
         {
-            ShopeeConfig _this = this;
             string path = "/api/v2/shop/auth_partner";
             string urlTemplate = "{Host}{path}?partner_id={PartnerId}&redirect={RedirectUri}&timestamp={timestamp}&sign={sign}";
             long timestamp = Common.GetDateTimeStampUnix(DateTime.Now);
-            string sign = UrlBuilder.GetSign(string.Format("{0}{1}{2}", _this.PartnerId, path, timestamp), _this.Key);
-            return urlTemplate.Replace("{Host}", _this.Host).Replace("{path}", path).Replace("{PartnerId}", _this.PartnerId.ToString())
-                .Replace("{RedirectUri}", HttpUtility.UrlEncode(_this.RedirectUri))
+            string sign = UrlBuilder.GetSign(string.Format("{0}{1}{2}", PartnerId, path, timestamp), Key);
+            return urlTemplate.Replace("{Host}", Host).Replace("{path}", path).Replace("{PartnerId}", PartnerId.ToString())
+                .Replace("{RedirectUri}", HttpUtility.UrlEncode(RedirectUri))
                 .Replace("{timestamp}", timestamp.ToString())
                 .Replace("{sign}", sign);
         }
