@@ -984,9 +984,9 @@ namespace JSON.GTA.Shopee.Entity
             // The class covers the basic CJK range U+4E00 to U+9FA5 only, so other CJK characters
             // are counted as one each.
             Regex mReg = new Regex("[\u4e00-\u9fa5]");//判断是不是中文
-            StringBuilder zhbd = new StringBuilder();//存储中文
-            StringBuilder ywbd = new StringBuilder();//存储英文
-            int hsz = 0;
+            StringBuilder chineseChars = new StringBuilder();//存储中文
+            StringBuilder otherChars = new StringBuilder();//存储英文
+            int length = 0;
             // Counting Chinese characters by weight applies only when the word contains at least
             // one and the site is not ShopeeVN; Vietnam and pure non-Chinese text count one per
             // character. A null word throws here.
@@ -996,25 +996,25 @@ namespace JSON.GTA.Shopee.Entity
                 {
                     if (mReg.IsMatch(word[i].ToString()))
                     {
-                        zhbd.Append(word[i]);
+                        chineseChars.Append(word[i]);
                     }
                     else
                     {
-                        ywbd.Append(word[i]);
+                        otherChars.Append(word[i]);
                     }
                 }
                 // Each Chinese character counts as 1.43 and the total is rounded up, while every
                 // other character counts as 1. Example: "abc" plus 10 Chinese characters gives 3 +
                 // ceil(14.3) = 3 + 15 = 18.
-                hsz = ywbd.Length + (int)Math.Ceiling(zhbd.Length * 1.43);//英文数量加上中文数量X1.43后取最大整数
+                length = otherChars.Length + (int)Math.Ceiling(chineseChars.Length * 1.43);//英文数量加上中文数量X1.43后取最大整数
 
             }
             else
             {
-               hsz = word.Length;
+               length = word.Length;
             }
 
-            return hsz;
+            return length;
         }
 
         public string Error

@@ -107,7 +107,7 @@ namespace JSON.GTA.Shopee.Entity {
             var regexcn = new System.Text.RegularExpressions.Regex(@"[\u4e00-\u9fa5]");
             var sbcn = new System.Text.StringBuilder();
             var sben = new System.Text.StringBuilder();
-            int i = 0;
+            int length = 0;
             // Strings with no CJK character skip the per-character pass and count as plain Length.
             if(regexcn.IsMatch(word))
             {
@@ -121,13 +121,13 @@ namespace JSON.GTA.Shopee.Entity {
                         sbcn.Append(word[j]); //中文
                     }
                 }
-                i = sben.Length + (int)Math.Ceiling(sbcn.Length * 1.43);
+                length = sben.Length + (int)Math.Ceiling(sbcn.Length * 1.43);
             }
             else {
-                i = word.Length;
+                length = word.Length;
             }
 
-            return i;
+            return length;
         }
 
         public string Error {
@@ -281,7 +281,7 @@ namespace JSON.GTA.Shopee.Entity {
             var regexCn = new System.Text.RegularExpressions.Regex(@"[\u4e00-\u9fa5]");
             var sbCn = new System.Text.StringBuilder();
             var sbEn = new System.Text.StringBuilder();
-            var i = 0;
+            var length = 0;
             if(regexCn.IsMatch(word))
             {
                 for(var j = 0;j < word.Length;j++)
@@ -294,13 +294,13 @@ namespace JSON.GTA.Shopee.Entity {
                         sbCn.Append(word[j]); //中文
                     }
                 }
-                i = sbEn.Length + (int)Math.Ceiling(sbCn.Length * 1.43);
+                length = sbEn.Length + (int)Math.Ceiling(sbCn.Length * 1.43);
             }
             else {
-                i = word.Length;
+                length = word.Length;
             }
 
-            return i;
+            return length;
         }
 
         #endregion
