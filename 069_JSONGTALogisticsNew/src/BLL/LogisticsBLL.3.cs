@@ -1,9 +1,0 @@
-    using System.ComponentModel;
-
-namespace JSON.GTA.LogisticsNew.BLL
-
-{
-    public partial class LogisticsBLL : INotifyPropertyChanged
-    {
-    }
-}
