@@ -59,8 +59,8 @@ namespace JSON.GTA.Logistics.SyveDor
             {
                 // Compares the stored Id with AccountPassword, while the new entry below takes its
                 // AccountId from Id.
-                var obj = accounts.FirstOrDefault(o => o.AccountPassword == account.Id);
-                if (obj == null)
+                var existing = accounts.FirstOrDefault(o => o.AccountPassword == account.Id);
+                if (existing == null)
                 {
                     var paccount = new JSON.GTA.API.Contract.Entity.LogisticsAccount();
                     paccount.AccountPassword = account.SecretKey;

@@ -71,10 +71,10 @@ namespace JSON.GTA.Logistics.SyveDor
                 ldo.TradeNameCn = product.TradeNameCn?.Replace("\"", " ");
                 ldo.TradeNameEn = product.TradeNameEn?.Replace("\"", " ");
 
-                var temp = AccountHelper.GetConfigPath();
-                if (temp != null)
+                var units = AccountHelper.GetConfigPath();
+                if (units != null)
                 {
-                    ldo.Units = new ObservableCollection<string>(temp);
+                    ldo.Units = new ObservableCollection<string>(units);
                     // Defaults to the seventh entry of the unit sheet, so that sheet needs at
                     // least seven data rows or this throws.
                     ldo.Unit = ldo.Units[6];
