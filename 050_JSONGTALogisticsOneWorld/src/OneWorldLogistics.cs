@@ -49,10 +49,10 @@ namespace JSON.GTA.Logistics.OneWorld
 
 					if (!string.IsNullOrWhiteSpace(downStr))
 					{
-						var obj = JObject.Parse(downStr);
-						if (obj.Value<bool>("Succeeded"))
+						var response = JObject.Parse(downStr);
+						if (response.Value<bool>("Succeeded"))
 						{
-							var data = obj.Value<JObject>("Data");
+							var data = response.Value<JObject>("Data");
 							var code = data.Value<JObject>("TrackingNoProcessResult").Value<string>("Code");
 
 							// 当入库订单状态为运单号再分配中时
@@ -72,8 +72,8 @@ namespace JSON.GTA.Logistics.OneWorld
 						{
 							// When Succeeded is false the Error object's code and message are
 							// folded into one message.
-							var errorCode = obj.Value<JObject>("Error").Value<string>("Code");
-							var message = obj.Value<JObject>("Error").Value<string>("Message");
+							var errorCode = response.Value<JObject>("Error").Value<string>("Code");
+							var message = response.Value<JObject>("Error").Value<string>("Message");
 							throw new Exception($"Code:{errorCode},Message:{message}");
 						}
 					}
