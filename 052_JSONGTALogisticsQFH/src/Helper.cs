@@ -34,14 +34,14 @@ namespace JSON.GTA.Logistics.QFH
         }
         public static string[] GetAccountPwd()
         {
-            var tmp = LogisticsClientHelper.Read(LogisticsCompany.QFH);
-            if (tmp == null) { return null; }
-            return tmp.Select(o => { return o.Trim(); }).ToArray();
+            var credentials = LogisticsClientHelper.Read(LogisticsCompany.QFH);
+            if (credentials == null) { return null; }
+            return credentials.Select(o => { return o.Trim(); }).ToArray();
         }
         public static bool ValidationLogin()
         {
-            var tmp = LogisticsClientHelper.Read(LogisticsCompany.QFH);
-            if (tmp != null && tmp.Length == 1 && !string.IsNullOrWhiteSpace(tmp[0])) { return true; }
+            var credentials = LogisticsClientHelper.Read(LogisticsCompany.QFH);
+            if (credentials != null && credentials.Length == 1 && !string.IsNullOrWhiteSpace(credentials[0])) { return true; }
             return LoginWindow.ShowWindow();
         }
 

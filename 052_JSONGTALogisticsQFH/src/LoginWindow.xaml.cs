@@ -12,10 +12,10 @@ namespace JSON.GTA.Logistics.QFH
         public LoginWindow()
         {
             InitializeComponent();
-            var tmp = Helper.GetAccountPwd();
-            if (tmp != null && tmp.Length == 1)
+            var credentials = Helper.GetAccountPwd();
+            if (credentials != null && credentials.Length == 1)
             {
-                txtAccountName.Text = tmp[0];
+                txtAccountName.Text = credentials[0];
             }
             if (string.IsNullOrWhiteSpace(txtAccountName.Text))
             {

@@ -84,9 +84,9 @@ namespace JSON.GTA.Logistics.QFH
                     {
                         using (WebClient wc = new WebClient())
                         {
-                            var tmp = Helper.GetAccountPwd();
-                            wc.Headers["userToken"] = tmp[0];
-                            wc.Headers["sign"] = Helper.GetStrMd5(tmp[0] + item.PostAccountId.Split('-')[0] + item.PackageCode + item.TrackingNumber);
+                            var credentials = Helper.GetAccountPwd();
+                            wc.Headers["userToken"] = credentials[0];
+                            wc.Headers["sign"] = Helper.GetStrMd5(credentials[0] + item.PostAccountId.Split('-')[0] + item.PackageCode + item.TrackingNumber);
                             wc.Headers["Content-Type"] = "application/json;charset=utf-8";
 
                             var result = JObject.Parse(Encoding.UTF8.GetString(wc.UploadData(Helper.Url + "/order/printOrder", "post", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(json)))));
