@@ -404,10 +404,10 @@ namespace JSON.GTA.Logistics.BelbeDex {
         }
 
         private void TotalWeightSetAs_Click(object sender, RoutedEventArgs e) {
-            double text = 0;
-            if (InputDialog.ShowInputDialog("统一设置总重量为：", ref text)) {
+            double weight = 0;
+            if (InputDialog.ShowInputDialog("统一设置总重量为：", ref weight)) {
                 foreach (var item in _viewModel.OrderList) {
-                    item.TotalWeight = text;
+                    item.TotalWeight = weight;
                 }
             }
         }
