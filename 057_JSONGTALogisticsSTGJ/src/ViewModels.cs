@@ -337,22 +337,22 @@ namespace JSON.GTA.Logistics.STGJ
 
 
         /// <summary>
-        /// The flag holds only the last order's result, so earlier failures are hidden by a later
+        /// Returns only the last order's result, so earlier failures are hidden by a later
         /// success.
         /// </summary>
         internal bool Submit(Order[] orders)
         {
 
-            bool flag = false;
+            bool submitted = false;
             this.IsWaiting = true;
             foreach (var order in orders)
             {
-                flag = submit(order);
+                submitted = submit(order);
 
             }
 
             this.IsWaiting = false;
-            return flag;
+            return submitted;
         }
         #endregion
 

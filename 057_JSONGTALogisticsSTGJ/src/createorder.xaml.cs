@@ -321,10 +321,10 @@ namespace JSON.GTA.Logistics.STGJ
                     {
                         // Quantity is kept at least 1: any result below 1, such as 3 Subtract 5,
                         // is stored as 1.
-                        var num = Calc(product.ProductQuantity, value, type);
+                        var quantity = Calc(product.ProductQuantity, value, type);
 
-                        if (num < 1) product.ProductQuantity = 1;
-                        else product.ProductQuantity = num;
+                        if (quantity < 1) product.ProductQuantity = 1;
+                        else product.ProductQuantity = quantity;
                     }
                 }
             }
