@@ -291,16 +291,16 @@ namespace JSON.GTA.Logistics.WangJiOverseas
                 {
                     foreach (var product in order.ContainProduct)
                     {
-                        var num = Calc(product.Count, value, type);
+                        var count = Calc(product.Count, value, type);
                         // Piece counts are clamped to at least 1, so subtracting or dividing never
                         // leaves a zero or negative count.
-                        if (num < 1)
+                        if (count < 1)
                         {
                             product.Count = 1;
                         }
                         else
                         {
-                            product.Count = num;
+                            product.Count = count;
                         }
                     }
                 }
@@ -314,13 +314,13 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         private void Template_Click(object sender, RoutedEventArgs e)
         {
             MenuItem mtm = (MenuItem)e.OriginalSource;
-            var temp = mtm.DataContext as PartitionTemplate;
+            var template = mtm.DataContext as PartitionTemplate;
 
-            if (temp != null)
+            if (template != null)
             {
                 foreach (var item in _viewModels.Orders)
                 {
-                    item.PartitionTemplate = _viewModels.PartitionTemplates.First(t => t.CnName == temp.CnName);
+                    item.PartitionTemplate = _viewModels.PartitionTemplates.First(t => t.CnName == template.CnName);
                 }
             }
         }
