@@ -411,7 +411,7 @@ namespace JSON.GTA.Logistics.Winit
 
             // Field values must match the constants in GetSign exactly, or the server will reject
             // the signature.
-            var obj = new
+            var request = new
             {
                 action = method,
                 app_key = auths[0],
@@ -424,7 +424,7 @@ namespace JSON.GTA.Logistics.Winit
                 timestamp = timestramp,
                 version = "1.0"
             };
-            return JsonConvert.SerializeObject(obj);
+            return JsonConvert.SerializeObject(request);
         }
 
         /// <summary>
@@ -466,7 +466,7 @@ namespace JSON.GTA.Logistics.Winit
 
                 }
 
-                var obj = new
+                var product = new
                 {
                     productSku = item.SkuCode,
                     amount = item.DeclareQuantity,
@@ -476,7 +476,7 @@ namespace JSON.GTA.Logistics.Winit
 
                 };
 
-                list.Add(obj);
+                list.Add(product);
 
             }
             var data = new

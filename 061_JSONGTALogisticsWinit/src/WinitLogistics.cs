@@ -94,7 +94,7 @@ namespace JSON.GTA.Logistics.Winit
             var timestramp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             var sign = GetSign(data, method, timestramp, auths);
 
-            var obj = new
+            var request = new
             {
                 action = method,
                 app_key = auths[0],
@@ -107,7 +107,7 @@ namespace JSON.GTA.Logistics.Winit
                 timestamp = timestramp,
                 version = "1.0"
             };
-            return JsonConvert.SerializeObject(obj);
+            return JsonConvert.SerializeObject(request);
         }
 
         private string GetSign(object data, string method, string timestamp, string[] auths)
