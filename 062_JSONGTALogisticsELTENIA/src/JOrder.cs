@@ -53,22 +53,22 @@ namespace JSON.GTA.Logistics.ELTENIA
 
             if (order.Products != null && order.Products.Count > 0)
             {
-                List<JOrderProduct> tmp = new List<JOrderProduct>();
+                List<JOrderProduct> products = new List<JOrderProduct>();
 
                 foreach (var item in order.Products)
                 {
                     JOrderProduct data;
-                    if (TryGetValue(tmp, item.SkuCode, out data))
+                    if (TryGetValue(products, item.SkuCode, out data))
                     {
                         data.Quantity += item.Quantity;
                     }
                     else
                     {
-                        tmp.Add(new JOrderProduct(item));
+                        products.Add(new JOrderProduct(item));
                     }
                 }
 
-                OrderProduct = new ObservableCollection<JOrderProduct>(tmp);
+                OrderProduct = new ObservableCollection<JOrderProduct>(products);
             }
 
             Reset();
