@@ -166,10 +166,10 @@ namespace JSON.GTA.Logistics.YDQQ
 			{
 				// The matches are copied to an array before removal, because removing from the
 				// collection while enumerating it would throw.
-				YwOrder[] array = (from o in _viewModel.Orders
+				YwOrder[] inputted = (from o in _viewModel.Orders
 					where !string.IsNullOrWhiteSpace(o.Epcode)
 					select o).ToArray();
-				foreach (YwOrder item in array)
+				foreach (YwOrder item in inputted)
 				{
 					_viewModel.Orders.Remove(item);
 				}
@@ -184,10 +184,10 @@ namespace JSON.GTA.Logistics.YDQQ
 		{
 			if (MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
 			{
-				YwOrder[] array = (from o in _viewModel.Orders
+				YwOrder[] submitted = (from o in _viewModel.Orders
 					where o.IsSubmitted
 					select o).ToArray();
-				foreach (YwOrder item in array)
+				foreach (YwOrder item in submitted)
 				{
 					_viewModel.Orders.Remove(item);
 				}
@@ -353,21 +353,21 @@ namespace JSON.GTA.Logistics.YDQQ
 				bool? flag = warehouseOrderFilterDialog.ShowDialog();
 				if (flag == true)
 				{
-					List<YwChannel> list2 = warehouseOrderFilterDialog.SelectedItems.ToList();
-					if (list2.Count > 0)
+					List<YwChannel> selectedChannels = warehouseOrderFilterDialog.SelectedItems.ToList();
+					if (selectedChannels.Count > 0)
 					{
-						// Toggles each listed channel in list2: selected items are dropped and
-						// unselected ones added. list2 is not used afterwards; what gets saved is
+						// Toggles each listed channel in selectedChannels: selected items are dropped and
+						// unselected ones added. selectedChannels is not used afterwards; what gets saved is
 						// computed from list minus the selected Ids.
 						foreach (YwChannel item in list)
 						{
-							if (list2.Contains(item))
+							if (selectedChannels.Contains(item))
 							{
-								list2.Remove(item);
+								selectedChannels.Remove(item);
 							}
 							else
 							{
-								list2.Add(item);
+								selectedChannels.Add(item);
 							}
 						}
 						_viewModel.SaveShipWayHidden((from s in list

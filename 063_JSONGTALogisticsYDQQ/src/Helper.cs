@@ -41,12 +41,12 @@ namespace JSON.GTA.Logistics.YDQQ
 		/// </summary>
 		internal static string Token()
 		{
-			string text = GetAccounts().FirstOrDefault((YWType o) => o.IsOpen)?.AccountToken.Trim();
-			if (string.IsNullOrWhiteSpace(text))
+			string token = GetAccounts().FirstOrDefault((YWType o) => o.IsOpen)?.AccountToken.Trim();
+			if (string.IsNullOrWhiteSpace(token))
 			{
 				throw new Exception("请填写账号");
 			}
-			return text;
+			return token;
 		}
 
 		/// <summary>
@@ -57,28 +57,28 @@ namespace JSON.GTA.Logistics.YDQQ
 		/// </summary>
 		public static ObservableCollection<YWType> GetAccounts()
 		{
-			string[] array = LogisticsClientHelper.Read(LogisticsCompany.YDQQ);
+			string[] lines = LogisticsClientHelper.Read(LogisticsCompany.YDQQ);
 			List<YWType> list = new List<YWType>();
-			if (array != null && array.Length >= 2)
+			if (lines != null && lines.Length >= 2)
 			{
-				for (int i = 0; i < array.Length / 4; i++)
+				for (int i = 0; i < lines.Length / 4; i++)
 				{
-					list.Add(new YWType(array[i * 4], array[i * 4 + 1], array[i * 4 + 2], bool.Parse(array[i * 4 + 3])));
+					list.Add(new YWType(lines[i * 4], lines[i * 4 + 1], lines[i * 4 + 2], bool.Parse(lines[i * 4 + 3])));
 				}
 			}
-			List<YWType> list2 = new List<YWType>();
+			List<YWType> distinct = new List<YWType>();
 			foreach (YWType item in list)
 			{
-				if (list2 == null || list2.Count == 0)
+				if (distinct == null || distinct.Count == 0)
 				{
-					list2.Add(item);
+					distinct.Add(item);
 				}
-				else if (list2.FirstOrDefault((YWType t) => t.AccountName == item.AccountName && t.AccountPwd == item.AccountPwd) == null)
+				else if (distinct.FirstOrDefault((YWType t) => t.AccountName == item.AccountName && t.AccountPwd == item.AccountPwd) == null)
 				{
-					list2.Add(item);
+					distinct.Add(item);
 				}
 			}
-			return new ObservableCollection<YWType>(list2);
+			return new ObservableCollection<YWType>(distinct);
 		}
 
 		/// <summary>
@@ -159,12 +159,12 @@ namespace JSON.GTA.Logistics.YDQQ
 		/// </summary>
 		public static string GetConfigPath(LogisticsCompany company)
 		{
-			string text = Path.Combine(AppUtility.ExecPath, "Logistics", "Config");
-			if (!Directory.Exists(text))
+			string folder = Path.Combine(AppUtility.ExecPath, "Logistics", "Config");
+			if (!Directory.Exists(folder))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(folder);
 			}
-			return Path.Combine(text, string.Concat(company, ".config"));
+			return Path.Combine(folder, string.Concat(company, ".config"));
 		}
 	}
 }

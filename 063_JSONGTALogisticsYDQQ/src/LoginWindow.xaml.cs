@@ -140,8 +140,8 @@ namespace JSON.GTA.Logistics.YDQQ
                     else
                     {
                         //当前账户
-                        var tmp = acc.FirstOrDefault(p => p.AccountName == v.Account.AccountName && p.AccountPwd == v.Account.AccountPwd);
-                        acc.Remove(tmp);
+                        var current = acc.FirstOrDefault(p => p.AccountName == v.Account.AccountName && p.AccountPwd == v.Account.AccountPwd);
+                        acc.Remove(current);
                         bool anyOpen = acc.Any(a => a.IsOpen);
                         List<string> lst = new List<string>();
                         for (int i = 0; i < acc.Count; i++)
