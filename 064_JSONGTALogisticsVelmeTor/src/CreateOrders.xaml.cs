@@ -227,14 +227,14 @@ namespace JSON.GTA.Logistics.VelmeTor
                 Source = datas;
                 ShopType = type;
                 ItemsTypes = GetItemsTypes();
-                var tmp = new List<FenrozaOrder>();
+                var orders = new List<FenrozaOrder>();
                 foreach (var order in datas)
                 {
                     // Every order starts on the first item type in the list built by
                     // GetItemsTypes; ItemsTypes must be filled before this loop runs.
-                    tmp.Add(new FenrozaOrder(order) { ItemsType = ItemsTypes[0] });
+                    orders.Add(new FenrozaOrder(order) { ItemsType = ItemsTypes[0] });
                 }
-                Orders = new ObservableCollection<FenrozaOrder>(tmp);
+                Orders = new ObservableCollection<FenrozaOrder>(orders);
                 Accounts = Helper.GetAccountLDO(Company);
                 // The account flagged IsDefault wins; without one, the first account is used so a
                 // single stored account is picked without user action.

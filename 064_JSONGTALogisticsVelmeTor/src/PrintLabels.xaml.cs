@@ -103,8 +103,8 @@ namespace JSON.GTA.Logistics.VelmeTor
                     // Raw "&" in the returned link would make the XML invalid. It is swapped for a
                     // placeholder and restored when printurl is read.
                     reponseDoc.LoadXml(template.Replace("&", "%json%"));
-                    var result2 = reponseDoc.GetElementInnerText("Ack").ToLower();
-                    if (result2 == "true")
+                    var ack = reponseDoc.GetElementInnerText("Ack").ToLower();
+                    if (ack == "true")
                     {
                         var printUrl = reponseDoc.GetElementInnerText("printurl").Replace("%json%", "&");
                         if (IsWebUri(printUrl))
@@ -117,7 +117,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                             JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage("打印标签出现未知错误，请检查！");
                         }
                     }
-                    else if (result2 == "false")
+                    else if (ack == "false")
                     {
                         // The element name "Errror" is the one read from the reply.
                         JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(reponseDoc.GetElementInnerText("Errror"));
