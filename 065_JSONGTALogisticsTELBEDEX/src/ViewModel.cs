@@ -178,12 +178,12 @@ namespace JSON.GTA.Logistics.TELBEDEX
                 string str = Encoding.UTF8.GetString(jsonclient.DownloadData(url));
                 if (str != null)
                 {
-                    var obj = JObject.Parse(str);
+                    var response = JObject.Parse(str);
                     // A response without success is treated like an empty one: null, so the city
                     // is left out.
-                    if (obj.Value<bool>("success"))
+                    if (response.Value<bool>("success"))
                     {
-                        var datas = obj.Value<JArray>("data");
+                        var datas = response.Value<JArray>("data");
                         if (datas == null || datas.Count < 1)
                         {
                             return null;
@@ -218,8 +218,8 @@ namespace JSON.GTA.Logistics.TELBEDEX
                                 {
                                     //配送点详细信息
                                     JObject json = JObject.Parse(tmpVal.Substring(tmpVal.IndexOf("{")));
-                                    Place tmp = new Place();
-                                    tmp.DeliveryId = json.Value<int>("delivery_id");
+                                    Place place = new Place();
+                                    place.DeliveryId = json.Value<int>("delivery_id");
                                     string dataString = json.Value<string>("delivery_date");
                                     if (!string.IsNullOrWhiteSpace(dataString))
                                     {
@@ -232,15 +232,15 @@ namespace JSON.GTA.Logistics.TELBEDEX
                                             // string it rejects throws, and the catch below drops
                                             // this place.
                                             dataString = string.Format("{0}.{1}.{2}", Dates[1], Dates[0], Dates[2]);
-                                            tmp.DeliveryDate = DateTime.Parse(dataString, CultureInfo.InvariantCulture);
+                                            place.DeliveryDate = DateTime.Parse(dataString, CultureInfo.InvariantCulture);
                                         }
                                     }
-                                    tmp.PlaceID = json.Value<int>("place_id");
-                                    tmp.PlaceName = json.Value<string>("name");
-                                    tmp.Address = json.Value<string>("address");
-                                    tmp.Schedule = json.Value<string>("schedule");
-                                    tmp.CityId = cityid;
-                                    listdelivery.Add(tmp);
+                                    place.PlaceID = json.Value<int>("place_id");
+                                    place.PlaceName = json.Value<string>("name");
+                                    place.Address = json.Value<string>("address");
+                                    place.Schedule = json.Value<string>("schedule");
+                                    place.CityId = cityid;
+                                    listdelivery.Add(place);
                                 }
                                 catch
                                 {
@@ -466,11 +466,11 @@ namespace JSON.GTA.Logistics.TELBEDEX
                         }
                         if (result != null)
                         {
-                            JObject obj = JObject.Parse(result);
-                            if (obj.Value<bool>("success"))
+                            JObject response = JObject.Parse(result);
+                            if (response.Value<bool>("success"))
                             {
-                                string orderId = obj.Value<string>("order_id");
-                                string docId = obj.Value<string>("doc_id");
+                                string orderId = response.Value<string>("order_id");
+                                string docId = response.Value<string>("doc_id");
                                 // Sum of Price times Quantity of each declaration line: lines priced
                                 // 100 and 50 with quantities 2 and 1 give 250.
                                 double? totalMoney = 0;
@@ -486,15 +486,15 @@ namespace JSON.GTA.Logistics.TELBEDEX
                             }
                             else
                             {
-                                int code = obj.Value<int>("code");
+                                int code = response.Value<int>("code");
                                 string tmpStr = "";
                                 // For code 106 the response's object field is put before the
                                 // comment text.
                                 if (code == 106)
                                 {
-                                    tmpStr += obj.Value<object>("object");
+                                    tmpStr += response.Value<object>("object");
                                 }
-                                tmpStr += obj.Value<string>("comment");
+                                tmpStr += response.Value<string>("comment");
                                 // Carrier comments are Russian; the user sees them in Simplified
                                 // Chinese.
                                 order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.ru, LanguagesEnum.zh, null);
@@ -529,21 +529,21 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     if (result != null)
                     {
                         //返回数据格式化
-                        JObject obj = JObject.Parse(result);
-                        if (obj.Value<bool>("success"))
+                        JObject response = JObject.Parse(result);
+                        if (response.Value<bool>("success"))
                         {
-                            string docId = obj.Value<string>("doc_id");
+                            string docId = response.Value<string>("doc_id");
                             return true;
                         }
                         else
                         {
-                            int code = obj.Value<int>("code");
+                            int code = response.Value<int>("code");
                             string tmpStr = "";
                             if (code == 106)
                             {
-                                tmpStr += obj.Value<object>("object");
+                                tmpStr += response.Value<object>("object");
                             }
-                            tmpStr += obj.Value<string>("comment");
+                            tmpStr += response.Value<string>("comment");
                             order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.ru, LanguagesEnum.zh, null);
                         }
                     }
@@ -577,7 +577,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
             {
                 // For Price 10, Nds 2, Quantity 3: unit_cost_amount_six 12, line_price 30,
                 // line_price_amount_six 36, nds_amount_six_price 6.
-                var tmp = new
+                var item = new
                 {
                     item_id = c.ItemId,
                     name = c.Name,
@@ -592,7 +592,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     country_of_origin = c.Comment,//生产国家
                     description = c.Comment,//商品备注
                 };
-                root.items.Add(tmp);
+                root.items.Add(item);
             }
             return JsonConvert.SerializeObject(root);
         }
@@ -657,7 +657,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
             };
             foreach (var c in order.DeclareInvoices)
             {
-                var tmp = new
+                var item = new
                 {
                     item_id = c.ItemId,
                     name = c.Name,
@@ -667,7 +667,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     park_comment = "",
                     quantity = c.Quantity,                                          //数量
                 };
-                root.items.Add(tmp);
+                root.items.Add(item);
             }
             return JsonConvert.SerializeObject(root);
         }
@@ -734,7 +734,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
             };
             foreach (var c in order.DeclareInvoices)
             {
-                var tmp = new
+                var item = new
                 {
                     item_id = c.ItemId,
                     name = c.Name,
@@ -744,7 +744,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     park_comment = "",
                     quantity = c.Quantity,                                          //数量
                 };
-                root.items.Add(tmp);
+                root.items.Add(item);
             }
             return JsonConvert.SerializeObject(root);
         }
