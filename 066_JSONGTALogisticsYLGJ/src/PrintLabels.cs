@@ -84,16 +84,16 @@ namespace JSON.GTA.Logistics.YLGJ
                     var buffer = System.Text.Encoding.UTF8.GetBytes(jsonData);
                     var response = http.UploadData(string.Format("{0}{1}", Helper.GetSubUri(), "getOrderBarData"), buffer);
                     var responseString = System.Text.Encoding.UTF8.GetString(response);
-                    var obj = Newtonsoft.Json.Linq.JObject.Parse(responseString);
+                    var json = Newtonsoft.Json.Linq.JObject.Parse(responseString);
 
                     // The service reports success as a string, compared with "True" in that exact
                     // case.
-                    if (obj.Value<string>("success").Equals("True"))
+                    if (json.Value<string>("success").Equals("True"))
                     {
                         // The label PDF arrives as a hex string. For example, "255044" decodes to
                         // the three bytes 0x25 0x50 0x44.
                         bool saved = false;
-                        byte[] pdfByte = hexToByte(obj.Value<string>("data"));
+                        byte[] pdfByte = hexToByte(json.Value<string>("data"));
                         if (pdfByte == null || pdfByte.Length == 0)
                         {
 
@@ -141,7 +141,7 @@ namespace JSON.GTA.Logistics.YLGJ
                     }
                     else
                     {
-                        throw new Exception(obj.Value<string>("msg"));
+                        throw new Exception(json.Value<string>("msg"));
                     }
                 }
             }

@@ -408,12 +408,12 @@ namespace JSON.GTA.Logistics.YLGJ
                             http.Headers["token"] = Account.AccountPassword;
                             responseString = System.Text.Encoding.UTF8.GetString(http.UploadData(string.Format("{0}{1}", Helper.GetSubUri(), "createOrder"), System.Text.Encoding.UTF8.GetBytes(string.Format("{0}{1}{2}", "{\"orders\":", data, "}"))));
                         }
-                        var obj = JObject.Parse(responseString);
-                        if (obj["success"].Value<string>().Equals("True"))
+                        var json = JObject.Parse(responseString);
+                        if (json["success"].Value<string>().Equals("True"))
                         {
                             // Only the first entry of barCodeList is read, matching the one order
                             // sent.
-                            JObject data2 = (JObject)((JObject)obj.Value<JArray>("barCodeList")[0]);
+                            JObject data2 = (JObject)((JObject)json.Value<JArray>("barCodeList")[0]);
 
                             // The outer success flag covers the request; this inner flag covers
                             // the order itself. Each failure level stores its own msg.
@@ -451,7 +451,7 @@ namespace JSON.GTA.Logistics.YLGJ
                         }
                         else
                         {
-                            order.ErrorMessage = obj["msg"].Value<string>();
+                            order.ErrorMessage = json["msg"].Value<string>();
                         }
                     }
                     catch (Exception ex)
