@@ -247,20 +247,20 @@ namespace JSON.GTA.Logistics.SYBERIX
             }
             else
             {
-                FindAndReplace obj = new FindAndReplace();
-                obj.Owner = this;
-                if (obj.ShowDialog() == true)
+                FindAndReplace window = new FindAndReplace();
+                window.Owner = this;
+                if (window.ShowDialog() == true)
                 {
                     foreach (Order item in _viewModels.Orders)
                     {
                         foreach (OrderProduct child in item.ContainProduct)
                         {
-                            child.MerchantCode = obj.Executed(child.MerchantCode);
+                            child.MerchantCode = window.Executed(child.MerchantCode);
                         }
                     }
                 }
                 
-                obj = null;
+                window = null;
             }
         }
 

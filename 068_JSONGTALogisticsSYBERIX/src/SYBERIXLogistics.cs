@@ -52,18 +52,18 @@ namespace JSON.GTA.Logistics.SYBERIX
                     webClient.Headers[HttpRequestHeader.ContentType] = "application/json";
                     s = System.Text.Encoding.UTF8.GetString(webClient.UploadData(string.Format("{0}default/api/rto-do", Helper.GetSubUri()), "post", System.Text.Encoding.UTF8.GetBytes(Json)));
                 }
-                var obj = JObject.Parse(s);
+                var response = JObject.Parse(s);
                 // Success shows a message box from inside the query, so when this is called for
                 // many packages the user sees one box per package.
-                if (obj["ret"].Value<string>().ToString() == "0")
+                if (response["ret"].Value<string>().ToString() == "0")
                 {
-                    string NewWaybillCodes = obj["TrackingNumber"].Value<string>();
+                    string NewWaybillCodes = response["TrackingNumber"].Value<string>();
                     MessageBoxHelper.ShowMessage("获取成功");
                     return new LogisticsResult2(NewWaybillCodes, null, null, null, package.PostAccountId, null, null, null);
                 }
                 else
                 {
-                    throw new Exception(obj["msg"].Value<string>());
+                    throw new Exception(response["msg"].Value<string>());
                 }
             }
             catch (Exception e)

@@ -488,11 +488,11 @@ namespace JSON.GTA.Logistics.SYBERIX
                                     s = System.Text.Encoding.UTF8.GetString(webClient.UploadData(string.Format("{0}api/rto-do", Helper.GetSubUri()), "post", System.Text.Encoding.UTF8.GetBytes(json)));
 
                                 }
-                                var obj = JObject.Parse(s);
+                                var response = JObject.Parse(s);
                                 // A ret of "0" means success; in that case data carries the
                                 // identifier stored as PostAccountId and later used to fetch
                                 // labels and tracking numbers.
-                                if (obj["ret"].Value<string>().ToString() == "0")
+                                if (response["ret"].Value<string>().ToString() == "0")
                                 {
                                     // The price total adds ProductPrice once per product line
                                     // without multiplying by quantity; the weight is multiplied
@@ -504,7 +504,7 @@ namespace JSON.GTA.Logistics.SYBERIX
                                         freight = freight + item.ProductPrice;
                                         weight = weight + item.ProductWeight * item.ProductQuantity;
                                     }
-                                    var PostAccountId = obj["data"].Value<string>();
+                                    var PostAccountId = response["data"].Value<string>();
 
                                     order.Source.NewLogistics = new LogisticsResult2(null, order.OrderChannel.Name, freight, weight, PostAccountId, null, null, null);
                                     order.IsSubmitted = true;
@@ -516,13 +516,13 @@ namespace JSON.GTA.Logistics.SYBERIX
                                     var msg = string.Empty;
                                     // The err_arr items are concatenated with no separator and
                                     // appended after msg.
-                                    var array = obj.Value<JArray>("err_arr");
-                                    if (array != null)
-                                        foreach (var item in array)
+                                    var errors = response.Value<JArray>("err_arr");
+                                    if (errors != null)
+                                        foreach (var item in errors)
                                         {
                                             msg = msg + item?.ToString();
                                         }
-                                    order.ErrorMessage = string.Format("{0}:{1}", obj["msg"].Value<string>(), msg);
+                                    order.ErrorMessage = string.Format("{0}:{1}", response["msg"].Value<string>(), msg);
                                 }
                             }
                             catch (Exception e)
