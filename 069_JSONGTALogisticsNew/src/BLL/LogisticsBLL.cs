@@ -163,11 +163,11 @@ namespace JSON.GTA.LogisticsNew.BLL
                         {
                             // Each print job gets its own directory under _temp/PDF, named by a
                             // new GUID, so concurrent jobs never share a file.
-                            var temp = Path.Combine(AppUtility.ExecPath, "_temp", "PDF", Guid.NewGuid().ToString());
-                            Directory.CreateDirectory(temp);
+                            var folder = Path.Combine(AppUtility.ExecPath, "_temp", "PDF", Guid.NewGuid().ToString());
+                            Directory.CreateDirectory(folder);
                             var printSocket = CaiNiaoPrintSocket.Create();
                             var instanseid = Guid.NewGuid().ToString();
-                            var filename = Path.Combine(temp, Guid.NewGuid() + ".pdf");
+                            var filename = Path.Combine(folder, Guid.NewGuid() + ".pdf");
                             // The result slot must be registered under instanseid before
                             // PrintOrder is sent, so the socket has somewhere to store the
                             // returned bytes.

@@ -71,16 +71,16 @@ DependencyProperty.Register("Configs",
 
             // The two undeliverable-parcel options stay in Configs and still take part in
             // SetProperties and GetProperties, but they are kept out of the generic item list.
-            List<LogisticsChannelConfigBase> tmpList = new List<LogisticsChannelConfigBase>();
+            List<LogisticsChannelConfigBase> listedConfigs = new List<LogisticsChannelConfigBase>();
             if (newValue != null)
             {
                 foreach (var config in newValue)
                 {
                     if (config.Code != "undeliverableDecision" && config.Code != "CustomUndeliverablePrice")
-                        tmpList.Add(config);
+                        listedConfigs.Add(config);
                 }
             }
-            itemsControl.ItemsSource = tmpList;
+            itemsControl.ItemsSource = listedConfigs;
             // Pushes the current LogisticsConfigs into the new items, so they show stored values
             // right after the list is swapped.
             SetProperties();

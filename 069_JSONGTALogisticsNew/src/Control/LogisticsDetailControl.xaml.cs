@@ -365,14 +365,14 @@ namespace JSON.GTA.LogisticsNew.Control
             // With no saved file, or an empty one, every courier counts as shown.
             List<WlbDomesticLogistics> itemsSources = (ids != null && ids.Length > 0) ? dataTems.Where(m => ids.Contains(m.Name)).ToList() : dataTems.ToList();
 
-            var array = JSON.GTA.ControlLibrary.ShowHideConfig.ShowDialog<WlbDomesticLogistics>("显示或隐藏国内快递",
+            var shownCouriers = JSON.GTA.ControlLibrary.ShowHideConfig.ShowDialog<WlbDomesticLogistics>("显示或隐藏国内快递",
                 new System.Collections.ObjectModel.ObservableCollection<WlbDomesticLogistics>(dataTems),
                 new System.Collections.ObjectModel.ObservableCollection<WlbDomesticLogistics>(itemsSources), Window.GetWindow(this), false);
             // Null means the dialog was cancelled; the file is left as it was, but the list is
             // still refreshed.
-            if (array != null) //保存修改
+            if (shownCouriers != null) //保存修改
             {
-                AppUtility.SaveFileForTxt(_fileDomesticLogisticsName, array.Select(m => m.Name).ToArray());
+                AppUtility.SaveFileForTxt(_fileDomesticLogisticsName, shownCouriers.Select(m => m.Name).ToArray());
 
             }
             SetShowOnlineDomesticLogistics();

@@ -58,8 +58,8 @@ DependencyProperty.Register("ViewModel",
         {
             // The account list is reloaded only when the dialog returns true; cancel or close
             // leaves it as it is.
-            var flag = new EditAccount(ViewModel.CompanyInfo.AuthorizationConfig, ViewModel.CompanyInfo.LogisticsSystem, ViewModel.SelectCompany).ShowDialog();
-            if (flag.HasValue && flag.Value)
+            var dialogResult = new EditAccount(ViewModel.CompanyInfo.AuthorizationConfig, ViewModel.CompanyInfo.LogisticsSystem, ViewModel.SelectCompany).ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 ViewModel.RefreshAccounts();
             }
@@ -123,8 +123,8 @@ DependencyProperty.Register("ViewModel",
         /// </summary>
         private void Add_Click(object sender, RoutedEventArgs e)
         {
-            var flag = new EditAddress().ShowDialog();
-            if (flag.HasValue && flag.Value && ViewModel != null)
+            var dialogResult = new EditAddress().ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value && ViewModel != null)
             {
                 foreach (var item in ViewModel.AddressDatas)
                 {
@@ -153,8 +153,8 @@ DependencyProperty.Register("ViewModel",
         private void Edit_Click(object sender, RoutedEventArgs e)
         {
             var data = ((Hyperlink)sender).Tag as Addresser;
-            var flag = new EditAddress(data).ShowDialog();
-            if (flag.HasValue && flag.Value && ViewModel != null)
+            var dialogResult = new EditAddress(data).ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value && ViewModel != null)
             {
                 foreach (var item in ViewModel.AddressDatas)
                 {
@@ -174,8 +174,8 @@ DependencyProperty.Register("ViewModel",
         /// </summary>
         private void AddPick_Click(object sender, RoutedEventArgs e)
         {
-            var flag = new PrintLabelsEdit().ShowDialog();
-            if (flag.HasValue && flag.Value)
+            var dialogResult = new PrintLabelsEdit().ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 setOldLabel();
             }
@@ -185,8 +185,8 @@ DependencyProperty.Register("ViewModel",
         {
             var data = ((Hyperlink)sender).Tag as PrintTemplate;
 
-            var flag = new PrintLabelsEdit(data).ShowDialog();
-            if (flag.HasValue && flag.Value)
+            var dialogResult = new PrintLabelsEdit(data).ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 setOldLabel();
             }
@@ -203,8 +203,8 @@ DependencyProperty.Register("ViewModel",
 
         private void AddShippingPick_Click(object sender, RoutedEventArgs e)
         {
-            var flag = new ShippingLabelEdit().ShowDialog();
-            if (flag.HasValue && flag.Value)
+            var dialogResult = new ShippingLabelEdit().ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 setOldLabel();
             }
@@ -214,8 +214,8 @@ DependencyProperty.Register("ViewModel",
         {
             var data = ((Hyperlink)sender).Tag as PrintStamp;
 
-            var flag = new ShippingLabelEdit(data).ShowDialog();
-            if (flag.HasValue && flag.Value)
+            var dialogResult = new ShippingLabelEdit(data).ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 setOldLabel();
             }

@@ -86,10 +86,10 @@ namespace JSON.GTA.LogisticsNew.Model
             if (properties != null)
             {
                 // Only the first entry with a matching code is used; duplicates are ignored.
-                var temp = properties.FirstOrDefault(p => p.Code == this.Code);
-                if (temp != null)
+                var property = properties.FirstOrDefault(p => p.Code == this.Code);
+                if (property != null)
                 {
-                    string v = temp.Value;
+                    string v = property.Value;
                     if (!string.IsNullOrEmpty(v))
                         this.Value = v.ToDateTime();
                 }

@@ -78,8 +78,8 @@ namespace JSON.GTA.LogisticsNew.Model
 
         public override void SetProperties(IEnumerable<LogisticsConfig> properties)
         {
-            var temp = properties?.FirstOrDefault(p => p.Code == this.Code);
-            this.Value = temp != null ? temp.Value : this.DefaultValue;
+            var property = properties?.FirstOrDefault(p => p.Code == this.Code);
+            this.Value = property != null ? property.Value : this.DefaultValue;
         }
     }
 }

@@ -55,9 +55,9 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                 {
                     if (LinqExtension.IsEmptyAndGreaterThanZero<JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase>(this.CompanyInfo.SubmitConfig))
                     {
-                        foreach (JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase base2 in this.CompanyInfo.SubmitConfig)
+                        foreach (JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase config in this.CompanyInfo.SubmitConfig)
                         {
-                            this.Onwm.batchList.Items.Add(this.Creath(base2));
+                            this.Onwm.batchList.Items.Add(this.Creath(config));
                         }
                     }
                     this.Mapping();
@@ -158,30 +158,30 @@ namespace JSON.GTA.LogisticsNew.ViewModel
                 // carrier returns nothing that passes this check.
                 if (LinqExtension.IsEmptyAndGreaterThanZero<JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase>(this.CompanyInfo.SubmitConfig))
                 {
-                    System.Collections.Generic.List<JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase> list2 = new System.Collections.Generic.List<JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase>();
-                    foreach (JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase base3 in this.CompanyInfo.SubmitConfig)
+                    System.Collections.Generic.List<JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase> configs = new System.Collections.Generic.List<JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase>();
+                    foreach (JSON.GTA.LogisticsNew.Model.LogisticsChannelConfigBase config in this.CompanyInfo.SubmitConfig)
                     {
                         // Each order gets its own clone of every submit config. Edits made to one
                         // order's settings then stay out of the shared CompanyInfo and out of
                         // other orders.
-                        list2.Add(base3.Clone());
+                        configs.Add(config.Clone());
                     }
-                    item.Configs = list2;
+                    item.Configs = configs;
                 }
                 if (LinqExtension.IsEmptyAndGreaterThanZero<JSON.GTA.LogisticsNew.Model.AddressConfig>(this.CompanyInfo.AddressConfigs))
                 {
-                    System.Collections.Generic.List<JSON.GTA.LogisticsNew.Model.AddressConfig> list3 = new System.Collections.Generic.List<JSON.GTA.LogisticsNew.Model.AddressConfig>();
+                    System.Collections.Generic.List<JSON.GTA.LogisticsNew.Model.AddressConfig> addressConfigs = new System.Collections.Generic.List<JSON.GTA.LogisticsNew.Model.AddressConfig>();
                     foreach (JSON.GTA.LogisticsNew.Model.AddressConfig config in this.CompanyInfo.AddressConfigs)
                     {
                         // Only Name and Type are copied into fresh AddressConfig objects, so each
                         // order starts with its own address entries built from the carrier's
                         // template.
-                        list3.Add(new JSON.GTA.LogisticsNew.Model.AddressConfig {
+                        addressConfigs.Add(new JSON.GTA.LogisticsNew.Model.AddressConfig {
                             Name = config.Name,
                             Type = config.Type
                         });
                     }
-                    item.AddressConfigs = list3;
+                    item.AddressConfigs = addressConfigs;
                 }
                 list.Add(item);
             }
@@ -363,11 +363,11 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             }
             // After removal, the remaining orders are renumbered from 1 with no gaps. For example,
             // removing the 2nd of 5 orders leaves indexes 1 to 4.
-            int num = 0;
-            foreach (JSON.GTA.LogisticsNew.Model.NewLogisticsOrderInfo info2 in this.Datas)
+            int index = 0;
+            foreach (JSON.GTA.LogisticsNew.Model.NewLogisticsOrderInfo order in this.Datas)
             {
-                num++;
-                info2.Index = num;
+                index++;
+                order.Index = index;
             }
         }
 

@@ -101,51 +101,51 @@ namespace JSON.GTA.LogisticsNew.Views
             // Mapping errors are ignored for Better.
             if (_viewModel.LogisticsMappings != null && _viewModel.LogisticsMappings.Any() && _viewModel.SelectCompany != LogisticsCompanyEnum.Better)
             {
-                var s2 = string.Join(Environment.NewLine, _viewModel.LogisticsMappings.Where(s => !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
-                if (!string.IsNullOrWhiteSpace(s2))
+                var mappingErrors = string.Join(Environment.NewLine, _viewModel.LogisticsMappings.Where(s => !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
+                if (!string.IsNullOrWhiteSpace(mappingErrors))
                 {
-                    MessageBoxHelper.ShowMessage(s2);
+                    MessageBoxHelper.ShowMessage(mappingErrors);
                     return;
                 }
             }
             if (_viewModel.CompanyInfo.PrintConfig != null && _viewModel.CompanyInfo.PrintConfig.Any())
             {
-                var s3 = string.Join(Environment.NewLine, _viewModel.CompanyInfo.PrintConfig.Where(s => !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
-                if (!string.IsNullOrWhiteSpace(s3))
+                var printErrors = string.Join(Environment.NewLine, _viewModel.CompanyInfo.PrintConfig.Where(s => !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
+                if (!string.IsNullOrWhiteSpace(printErrors))
                 {
-                    MessageBoxHelper.ShowMessage(s3);
+                    MessageBoxHelper.ShowMessage(printErrors);
                     return;
                 }
             }
             if (_viewModel.CompanyInfo.SubmitConfig != null && _viewModel.CompanyInfo.SubmitConfig.Any())
             {
-                var s4 = string.Empty;
+                var submitErrors = string.Empty;
 
                 // Better places orders with two fields, so errors on undeliverableDecision and
                 // CustomUndeliverablePrice are skipped for it.
                 if (this._viewModel.SelectCompany == LogisticsCompanyEnum.Better)
                 {
                     //因为better使用两个字段下单
-                    s4 = string.Join(Environment.NewLine, _viewModel.CompanyInfo.SubmitConfig.Where(s => s.Code != "undeliverableDecision" && s.Code != "CustomUndeliverablePrice" && !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
+                    submitErrors = string.Join(Environment.NewLine, _viewModel.CompanyInfo.SubmitConfig.Where(s => s.Code != "undeliverableDecision" && s.Code != "CustomUndeliverablePrice" && !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
                 }
                 else
                 {
-                    s4 = string.Join(Environment.NewLine, _viewModel.CompanyInfo.SubmitConfig.Where(s =>  !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
+                    submitErrors = string.Join(Environment.NewLine, _viewModel.CompanyInfo.SubmitConfig.Where(s =>  !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
                 }
 
-                if (!string.IsNullOrWhiteSpace(s4))
+                if (!string.IsNullOrWhiteSpace(submitErrors))
                 {
-                    MessageBoxHelper.ShowMessage(s4);
+                    MessageBoxHelper.ShowMessage(submitErrors);
                     return;
                 }
             }
 
             if (_viewModel.AddressDatas != null && _viewModel.AddressDatas.Any())
             {
-                var s4 = string.Join(Environment.NewLine, _viewModel.AddressDatas.Where(s => !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
-                if (!string.IsNullOrWhiteSpace(s4))
+                var addressErrors = string.Join(Environment.NewLine, _viewModel.AddressDatas.Where(s => !string.IsNullOrWhiteSpace(s.Error)).Select(s => s.Error));
+                if (!string.IsNullOrWhiteSpace(addressErrors))
                 {
-                    MessageBoxHelper.ShowMessage(s4);
+                    MessageBoxHelper.ShowMessage(addressErrors);
                     return;
                 }
             }

@@ -142,20 +142,20 @@ namespace JSON.GTA.LogisticsNew.Views
                     {
                         xwork2007 = JSON.GTA.Utilities.ExcelHelper.ReadTemplateWorkbookTall(openFile.FileName);
                     }
-                    var ss = new List<LogisticsFreightItemModel>();
+                    var items = new List<LogisticsFreightItemModel>();
                     if (xwork2003 != null)
                     {
-                        ss = GetSheet(xwork2003.GetSheetAt(0));
+                        items = GetSheet(xwork2003.GetSheetAt(0));
                     }
                     else if (xwork2007 != null)
                     {
-                        ss = GetSheet(xwork2007.GetSheetAt(0));
+                        items = GetSheet(xwork2007.GetSheetAt(0));
                     }
                     // One yes/no answer applies to every duplicate row in the file.
-                    if (ss.Any())
+                    if (items.Any())
                     {
                         var repeleHandle = MessageBoxHelper.ConfirmYesNo("导入数据中,国家、开始重量、结束重量 一致时是否覆盖");
-                        foreach (var d in ss)
+                        foreach (var d in items)
                         {
                             FreightDataConvetr(d, repeleHandle);
                         }
@@ -196,77 +196,77 @@ namespace JSON.GTA.LogisticsNew.Views
                 // Null rows and rows with at most one cell are skipped as blank.
                 if (row != null && row.Cells.Count > 1)
                 {
-                    var obj = new LogisticsFreightItemModel();
+                    var item = new LogisticsFreightItemModel();
                     if (templateHead[0].Contains("国家"))
                     {
-                        obj.CountryCode = GetCellValue(row.GetCell(0));
+                        item.CountryCode = GetCellValue(row.GetCell(0));
                     }
                     if (templateHead[1].Contains("开始重量"))
                     {
                         if (row.GetCell(1) != null && row.GetCell(1).CellType == NPOI.SS.UserModel.CellType.Numeric)
                         {
                             // Weights are truncated to whole numbers; for example 1.9 becomes 1.
-                            obj.StartWeight = (int)row.GetCell(1).NumericCellValue;
+                            item.StartWeight = (int)row.GetCell(1).NumericCellValue;
                         }
                     }
                     if (templateHead[2].Contains("结束重量"))
                     {
                         if (row.GetCell(2) != null && row.GetCell(2).CellType == NPOI.SS.UserModel.CellType.Numeric)
                         {
-                            obj.EndWeight = (int)row.GetCell(2).NumericCellValue;
+                            item.EndWeight = (int)row.GetCell(2).NumericCellValue;
                         }
                     }
                     if (templateHead[3].Contains("首重"))
                     {
                         if (row.GetCell(3) != null && row.GetCell(3).CellType == NPOI.SS.UserModel.CellType.Numeric)
                         {
-                            obj.OneWeight = (int)row.GetCell(3).NumericCellValue;
+                            item.OneWeight = (int)row.GetCell(3).NumericCellValue;
                         }
                     }
                     if (templateHead[4].Contains("运费"))
                     {
                         if (row.GetCell(4) != null && row.GetCell(4).CellType == NPOI.SS.UserModel.CellType.Numeric)
                         {
-                            obj.OneWeightFreight = row.GetCell(4).NumericCellValue;
+                            item.OneWeightFreight = row.GetCell(4).NumericCellValue;
                         }
                         else if (row.GetCell(4) != null && row.GetCell(4).CellType == NPOI.SS.UserModel.CellType.Formula)
                         {
-                            obj.OneWeightFreight = row.GetCell(4).NumericCellValue;
+                            item.OneWeightFreight = row.GetCell(4).NumericCellValue;
                         }
                     }
                     if (templateHead[5].Contains("续重"))
                     {
                         if (row.GetCell(5) != null && row.GetCell(5).CellType == NPOI.SS.UserModel.CellType.Numeric)
                         {
-                            obj.ContinueWeight = (int)row.GetCell(5).NumericCellValue;
+                            item.ContinueWeight = (int)row.GetCell(5).NumericCellValue;
                         }
                         else if (row.GetCell(5) != null && row.GetCell(5).CellType == NPOI.SS.UserModel.CellType.Formula)
                         {
-                            obj.ContinueWeight = (int)row.GetCell(5).NumericCellValue;
+                            item.ContinueWeight = (int)row.GetCell(5).NumericCellValue;
                         }
                     }
                     if (templateHead[6].Contains("单价"))
                     {
                         if (row.GetCell(6) != null && row.GetCell(6).CellType == NPOI.SS.UserModel.CellType.Numeric)
                         {
-                            obj.ContinueWeightFreight = row.GetCell(6).NumericCellValue;
+                            item.ContinueWeightFreight = row.GetCell(6).NumericCellValue;
                         }
                         else if (row.GetCell(6) != null && row.GetCell(6).CellType == NPOI.SS.UserModel.CellType.Formula)
                         {
-                            obj.ContinueWeightFreight = row.GetCell(6).NumericCellValue;
+                            item.ContinueWeightFreight = row.GetCell(6).NumericCellValue;
                         }
                     }
                     if (templateHead[7].Contains("挂号费"))
                     {
                         if (row.GetCell(7) != null && row.GetCell(7).CellType == NPOI.SS.UserModel.CellType.Numeric)
                         {
-                            obj.RegisteredFreight = row.GetCell(7).NumericCellValue;
+                            item.RegisteredFreight = row.GetCell(7).NumericCellValue;
                         }
                     }
                     // Rows without a country are dropped, so a row holding only prices is ignored.
-                    if (!string.IsNullOrWhiteSpace(obj.CountryCode))
+                    if (!string.IsNullOrWhiteSpace(item.CountryCode))
                     {
-                        list.Add(obj);
+                        list.Add(item);
                     }
                 }
             }

@@ -691,8 +691,8 @@ namespace JSON.GTA.LogisticsNew.Views
             {
                 // Only a menu whose Header is a LogisticsChannel applies; any other header leaves
                 // the orders unchanged.
-                var temp = (e.OriginalSource as MenuItem).Header;
-                if (temp is LogisticsChannel channel)
+                var header = (e.OriginalSource as MenuItem).Header;
+                if (header is LogisticsChannel channel)
                 {
                     foreach (var item in SelectDatas)
                     {

@@ -202,15 +202,15 @@ namespace JSON.GTA.LogisticsNew.Views
         /// </summary>
         internal bool AddMark(IEnumerable<PrintManagerModel> items, params MemberMark[] marks)
         {
-            var array = new MemberMark[marks.Length];
+            var stamped = new MemberMark[marks.Length];
             for (var i = 0; i < marks.Length; i++)
             {
-                array[i] = marks[i].Clone(false);
-                array[i].MarkDateTime = DateTime.Now;
+                stamped[i] = marks[i].Clone(false);
+                stamped[i].MarkDateTime = DateTime.Now;
             }
             foreach (var order in items)
             {
-                addMark(array, order);
+                addMark(stamped, order);
             }
             // All the changed orders are handed to the save callback in a single call. The method
             // returns true whatever that callback does.
