@@ -163,11 +163,11 @@ namespace JSON.GTA.PMS.ProductConvert
                 }
                 else
                 {
-                    var list5 = JsonConvert.DeserializeObject<CommonModel[]>(pdmProduct.Expand7);
-                    if (list5.IsEmptyAndGreaterThanZero())
+                    var marketImages = JsonConvert.DeserializeObject<CommonModel[]>(pdmProduct.Expand7);
+                    if (marketImages.IsEmptyAndGreaterThanZero())
                     {
                         List<ChoiceMarketImageInfo> list = new List<ChoiceMarketImageInfo>();
-                        foreach (var item in list5)
+                        foreach (var item in marketImages)
                         {
                             // An image type name that does not map to the enum falls back to
                             // ShopMainImage.
@@ -176,11 +176,11 @@ namespace JSON.GTA.PMS.ProductConvert
 
                         platformProduct.MarketImageList = list.ToArray();
                     }
-                    var list6 = JsonConvert.DeserializeObject<List<CommonModel>>(pdmProduct.Expand8);
-                    if (list6.IsEmptyAndGreaterThanZero())
+                    var subjects = JsonConvert.DeserializeObject<List<CommonModel>>(pdmProduct.Expand8);
+                    if (subjects.IsEmptyAndGreaterThanZero())
                     {
                         List<ChoiceProductSubject> list = new List<ChoiceProductSubject>();
-                        foreach (var item in list6)
+                        foreach (var item in subjects)
                         {
                             // A locale name that does not map to the enum falls back to Chinese.
                             list.Add(new ChoiceProductSubject() { Locale = item.Name.ToEmun(Locale.Chinese), Subject = item.Value });
@@ -353,33 +353,33 @@ namespace JSON.GTA.PMS.ProductConvert
                 {
                     // Show types not handled in the switch, or a missing attribute, leave the
                     // value name as an empty string.
-                    string str = string.Empty;
+                    string attrValue = string.Empty;
                     if (aliProduct.PropertyList[i] != null && aliProduct.PropertyList[i].Attribute != null)
                     {
                         switch (aliProduct.PropertyList[i].Attribute.AttributeShowTypeValue)
                         {
                             case AliProductAttributeShowTypes.ListBox:
-                                str = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForListBox)?.Values?.FirstOrDefault(o => o.Id == aliProduct.PropertyList[i].AttrValueId)?.Names?.NameCn;
+                                attrValue = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForListBox)?.Values?.FirstOrDefault(o => o.Id == aliProduct.PropertyList[i].AttrValueId)?.Names?.NameCn;
                                 break;
                             case AliProductAttributeShowTypes.Text:
                             case AliProductAttributeShowTypes.Unit:
                             case AliProductAttributeShowTypes.TextArea:
-                                str = aliProduct.PropertyList[i].AttrValue;
+                                attrValue = aliProduct.PropertyList[i].AttrValue;
                                 break;
                             case AliProductAttributeShowTypes.CheckBox:
-                                str = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForCheckBox)?.Values?.FirstOrDefault(o => o.Id == aliProduct.PropertyList[i].AttrValueId)?.Names?.NameCn;
+                                attrValue = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForCheckBox)?.Values?.FirstOrDefault(o => o.Id == aliProduct.PropertyList[i].AttrValueId)?.Names?.NameCn;
                                 break;
                             case AliProductAttributeShowTypes.Interval:
                                 var attr = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForInterval);
                                 // Interval values render as "start-end unit", for example "10-20
                                 // cm".
-                                str = string.Join("-", attr?.StartValue, attr?.EndValue) + " " + attr?.SelectedUnit?.UnitName;
+                                attrValue = string.Join("-", attr?.StartValue, attr?.EndValue) + " " + attr?.SelectedUnit?.UnitName;
                                 break;
                             case AliProductAttributeShowTypes.GroupTable:
-                                str = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForGroupTable)?.Values?.FirstOrDefault(o => o.Id == aliProduct.PropertyList[i].AttrValueId)?.Names?.NameCn;
+                                attrValue = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForGroupTable)?.Values?.FirstOrDefault(o => o.Id == aliProduct.PropertyList[i].AttrValueId)?.Names?.NameCn;
                                 break;
                             case AliProductAttributeShowTypes.GroupItem:
-                                str = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForGroupItem)?.Values?.FirstOrDefault(o => o.Id == aliProduct.PropertyList[i].AttrValueId)?.Names?.NameCn;
+                                attrValue = (aliProduct.PropertyList[i].Attribute as AliProductAttribute2ForGroupItem)?.Values?.FirstOrDefault(o => o.Id == aliProduct.PropertyList[i].AttrValueId)?.Names?.NameCn;
                                 break;
                         }
                     }
@@ -389,7 +389,7 @@ namespace JSON.GTA.PMS.ProductConvert
                         PropertyName = aliProduct.PropertyList[i].Attribute?.DisplayName,
                         PropertyId = aliProduct.PropertyList[i].AttrId,
                         PropertyValueId = aliProduct.PropertyList[i].AttrValueId,
-                        PropertyValueName = str,
+                        PropertyValueName = attrValue,
                     };
                 }
             }

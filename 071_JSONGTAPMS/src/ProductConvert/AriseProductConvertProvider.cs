@@ -198,8 +198,8 @@ namespace JSON.GTA.PMS.ProductConvert
                     var marketImageList = new List<AriseMarketImageInfo>();
                     // Wish entries use Name 1 for main and 2 for additional images; other names
                     // are skipped, and any parse error leaves MarketImageList unset.
-                    Newtonsoft.Json.Linq.JArray array = Newtonsoft.Json.Linq.JArray.Parse(pdm.Expand7);
-                    foreach (Newtonsoft.Json.Linq.JObject m in array)
+                    Newtonsoft.Json.Linq.JArray imageEntries = Newtonsoft.Json.Linq.JArray.Parse(pdm.Expand7);
+                    foreach (Newtonsoft.Json.Linq.JObject m in imageEntries)
                     {
                         if (m.Value<string>("Name") == "1")
                         {
@@ -229,8 +229,8 @@ namespace JSON.GTA.PMS.ProductConvert
                 var marketImageList = new List<AriseMarketImageInfo>();
                 // Choice entries use ImageType and Url keys instead of Name and Value; there is no
                 // try block here, so malformed Expand7 makes the whole conversion throw.
-                Newtonsoft.Json.Linq.JArray array = Newtonsoft.Json.Linq.JArray.Parse(pdm.Expand7);
-                foreach (Newtonsoft.Json.Linq.JObject m in array)
+                Newtonsoft.Json.Linq.JArray imageEntries = Newtonsoft.Json.Linq.JArray.Parse(pdm.Expand7);
+                foreach (Newtonsoft.Json.Linq.JObject m in imageEntries)
                 {
                     if (m.Value<string>("ImageType") == "1")
                     {

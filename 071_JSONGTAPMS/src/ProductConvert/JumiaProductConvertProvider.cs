@@ -16,7 +16,7 @@ namespace JSON.GTA.PMS.ProductConvert
 	{
 		public override IPlatformProduct ConvertFromPMS(PMSProduct pdmProduct)
 		{
-			JumiaProduct icon = new JumiaProduct()
+			JumiaProduct jumiaProduct = new JumiaProduct()
 			{
 				ShopId = pdmProduct.ShopId,
 				Subject = pdmProduct.Subject,
@@ -28,13 +28,13 @@ namespace JSON.GTA.PMS.ProductConvert
 				string[] images = pdmProduct.Images;
 				for (int i = 0; i < images.Length; i++)
 				{
-					string str = images[i];
-					jumiaProImages.Add(new JumiaProImage(str));
+					string image = images[i];
+					jumiaProImages.Add(new JumiaProImage(image));
 				}
 			}
-			icon.Images = jumiaProImages?.ToArray();
-			icon.Model = pdmProduct.Model;
-			icon.Brand = pdmProduct.Brand;
+			jumiaProduct.Images = jumiaProImages?.ToArray();
+			jumiaProduct.Model = pdmProduct.Model;
+			jumiaProduct.Brand = pdmProduct.Brand;
 			List<JumiaAttribute> jumiaAttributes = new List<JumiaAttribute>();
 			if (pdmProduct.CagegoryProperty != null && ((IEnumerable<PMSProperty>)pdmProduct.CagegoryProperty).Any<PMSProperty>())
 			{
@@ -49,7 +49,7 @@ namespace JSON.GTA.PMS.ProductConvert
 					});
 				}
 			}
-			icon.ProductAttrs = jumiaAttributes?.ToArray();
+			jumiaProduct.ProductAttrs = jumiaAttributes?.ToArray();
 			List<JumiaProductVariant> jumiaProductVariants = new List<JumiaProductVariant>();
 			if (pdmProduct.PriceSkuList != null && ((IEnumerable<PMSSkuPriceProperty>)pdmProduct.PriceSkuList).Any<PMSSkuPriceProperty>())
 			{
@@ -59,18 +59,18 @@ namespace JSON.GTA.PMS.ProductConvert
 					PMSSkuPriceProperty price = priceSkuList[i];
 					if (price.SkuPropertyList != null && ((IEnumerable<PMSProperty>)price.SkuPropertyList).Any<PMSProperty>())
 					{
-						List<string> strs = new List<string>();
+						List<string> values = new List<string>();
 						PMSProperty[] skuPropertyList = price.SkuPropertyList;
 						for (int j = 0; j < skuPropertyList.Length; j++)
 						{
-							PMSProperty property1 = skuPropertyList[j];
-							strs.Add(property1.PropertyValueName);
+							PMSProperty skuProperty = skuPropertyList[j];
+							values.Add(skuProperty.PropertyValueName);
 						}
 						// This writes the joined value back onto the source SKU entry, so the
 						// caller's PMS product is changed too. Values join with "-", so "Red" and
 						// "XL" give "Red-XL". With no SKU properties, the entry's existing
 						// Variation is used as it stands.
-						price.Variation = string.Join("-", strs);
+						price.Variation = string.Join("-", values);
 					}
 					jumiaProductVariants.Add(new JumiaProductVariant()
 					{
@@ -85,7 +85,7 @@ namespace JSON.GTA.PMS.ProductConvert
 					});
 				}
 			}
-			icon.ProductVariant = new ReadOnlyCollection<JumiaProductVariant>(jumiaProductVariants);
+			jumiaProduct.ProductVariant = new ReadOnlyCollection<JumiaProductVariant>(jumiaProductVariants);
 			// Category id, primary category and short description are copied only for products
 			// imported from this marketplace, because other platforms' category ids mean nothing
 			// here.
@@ -95,15 +95,15 @@ namespace JSON.GTA.PMS.ProductConvert
 				{
 					// An id that is not a number is ignored, so CategoryId keeps whatever value
 					// the new JumiaProduct already had.
-					icon.CategoryId = long.Parse(pdmProduct.CategoryId);
+					jumiaProduct.CategoryId = long.Parse(pdmProduct.CategoryId);
 				}
 				catch (Exception)
 				{
 				}
-				icon.PrimaryCategory = pdmProduct.CategoryNameEn;
-				icon.ShortDescription = pdmProduct.Expand1;
+				jumiaProduct.PrimaryCategory = pdmProduct.CategoryNameEn;
+				jumiaProduct.ShortDescription = pdmProduct.Expand1;
 			}
-			return icon;
+			return jumiaProduct;
 		}
 
 		public override PMSProduct ConvertToPMS(IPlatformProduct fromProduct)
@@ -132,57 +132,57 @@ namespace JSON.GTA.PMS.ProductConvert
 			pMSProduct.Detail = jumiaProduct.Description;
 			PMSProduct pMSProduct1 = pMSProduct;
 			JumiaProImage[] images = jumiaProduct.Images;
-			string[] array;
+			string[] imageUris;
 			if (images == null)
 			{
-				array = null;
+				imageUris = null;
 			}
 			else
 			{
-				IEnumerable<string> strs = ((IEnumerable<JumiaProImage>)images).Select<JumiaProImage, string>((JumiaProImage t) => t.ImageUri);
-				array = (strs != null ? strs.ToArray<string>() : null);
+				IEnumerable<string> uris = ((IEnumerable<JumiaProImage>)images).Select<JumiaProImage, string>((JumiaProImage t) => t.ImageUri);
+				imageUris = (uris != null ? uris.ToArray<string>() : null);
 			}
-			pMSProduct1.Images = array;
+			pMSProduct1.Images = imageUris;
 			PMSProduct pMSProduct2 = pMSProduct;
-			double? nullable;
+			double? lowestPrice;
 			// Min throws on an empty sequence, so a product with no variants gets a price of 0
 			// instead. Otherwise it takes the lowest variant price: variants at 12.5 and 9.9 give
 			// 9.9.
 			if (jumiaProduct.ProductVariant == null || !((IEnumerable<JumiaProductVariant>)jumiaProduct.ProductVariant).Any<JumiaProductVariant>())
 			{
-				nullable = new double?(0);
+				lowestPrice = new double?(0);
 			}
 			else
 			{
 				ReadOnlyCollection<JumiaProductVariant> productVariant = jumiaProduct.ProductVariant;
-				nullable = (productVariant != null ? new double?(((IEnumerable<JumiaProductVariant>)productVariant).Min<JumiaProductVariant>((JumiaProductVariant t) => t.Price)) : null);
+				lowestPrice = (productVariant != null ? new double?(((IEnumerable<JumiaProductVariant>)productVariant).Min<JumiaProductVariant>((JumiaProductVariant t) => t.Price)) : null);
 			}
-			pMSProduct2.Price = nullable;
+			pMSProduct2.Price = lowestPrice;
 			pMSProduct.Model = jumiaProduct.Model;
 			pMSProduct.ProductIdentity = jumiaProduct.ProductIdentity;
 			PMSProduct pMSProduct3 = pMSProduct;
 			ReadOnlyCollection<JumiaProductVariant> productVariants = jumiaProduct.ProductVariant;
 			// Seller SKUs join with ";", so "A1" and "B2" give "A1;B2". A null SKU leaves an empty
 			// segment.
-			IEnumerable<string> strs1 = (productVariants != null ? ((IEnumerable<JumiaProductVariant>)productVariants).Select<JumiaProductVariant, string>((JumiaProductVariant t) => t.SellerSku) : null);
-			pMSProduct3.Sku = (strs1 != null ? string.Join(";", strs1) : null);
+			IEnumerable<string> sellerSkus = (productVariants != null ? ((IEnumerable<JumiaProductVariant>)productVariants).Select<JumiaProductVariant, string>((JumiaProductVariant t) => t.SellerSku) : null);
+			pMSProduct3.Sku = (sellerSkus != null ? string.Join(";", sellerSkus) : null);
 			PMSProduct pMSProduct4 = pMSProduct;
 			ReadOnlyCollection<JumiaProductVariant> productVariants1 = jumiaProduct.ProductVariant;
 			// Stock is the total over all variants, so quantities 3 and 4 give 7.
-			int? nullable1 = (productVariants1 != null ? new int?(((IEnumerable<JumiaProductVariant>)productVariants1).Sum<JumiaProductVariant>((JumiaProductVariant t) => t.Quantity)) : null);
-			pMSProduct4.Stock = nullable1;
+			int? totalStock = (productVariants1 != null ? new int?(((IEnumerable<JumiaProductVariant>)productVariants1).Sum<JumiaProductVariant>((JumiaProductVariant t) => t.Quantity)) : null);
+			pMSProduct4.Stock = totalStock;
 			pMSProduct.Subject = jumiaProduct.Subject;
 			pMSProduct.OnlineProductId = jumiaProduct.ProductId;
 			pMSProduct.MutualCount = jumiaProduct.MutualCount;
 			pMSProduct.IsImport = jumiaProduct.IsImport;
-			List<PMSProperty> array1 = new List<PMSProperty>();
+			List<PMSProperty> properties = new List<PMSProperty>();
 			if (jumiaProduct.ProductAttrs != null && ((IEnumerable<JumiaAttribute>)jumiaProduct.ProductAttrs).Any<JumiaAttribute>())
 			{
 				JumiaAttribute[] productAttrs = jumiaProduct.ProductAttrs;
 				for (int i = 0; i < productAttrs.Length; i++)
 				{
 					JumiaAttribute attribute = productAttrs[i];
-					array1.Add(new PMSProperty()
+					properties.Add(new PMSProperty()
 					{
 						PropertyName = attribute.Name,
 						PropertyValueName = attribute.AttrValue
@@ -190,7 +190,7 @@ namespace JSON.GTA.PMS.ProductConvert
 				}
 				// CagegoryProperty is set only when attributes exist, so otherwise it keeps the
 				// value the constructor gave it.
-				pMSProduct.CagegoryProperty = array1?.ToArray();
+				pMSProduct.CagegoryProperty = properties?.ToArray();
 			}
 			List<PMSSkuPriceProperty> propertyValueName = new List<PMSSkuPriceProperty>();
 			if (jumiaProduct.ProductVariant != null && ((IEnumerable<JumiaProductVariant>)jumiaProduct.ProductVariant).Any<JumiaProductVariant>())

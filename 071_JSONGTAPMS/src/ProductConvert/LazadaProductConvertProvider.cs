@@ -16,21 +16,21 @@ namespace JSON.GTA.PMS.ProductConvert
 	{
 		public override IPlatformProduct ConvertFromPMS(PMSProduct pdmProduct)
 		{
-			var obj = new LazadaProduct()
+			var lazadaProduct = new LazadaProduct()
 			{
 				ShopId = pdmProduct.ShopId,
 				Subject = pdmProduct.Subject
 			};
-			obj.ShopId = pdmProduct.ShopId;
-			obj.Brand = pdmProduct.Brand;
-			obj.Description = pdmProduct.Detail;
-			obj.Model = pdmProduct.Model;
+			lazadaProduct.ShopId = pdmProduct.ShopId;
+			lazadaProduct.Brand = pdmProduct.Brand;
+			lazadaProduct.Description = pdmProduct.Detail;
+			lazadaProduct.Model = pdmProduct.Model;
 			try
 			{
 				// A product id that does not parse as a long is silently ignored, so ProductId
 				// stays unset and is left for Lazada to assign.
 				if (!string.IsNullOrWhiteSpace(pdmProduct.OnlineProductId))
-					obj.ProductId = long.Parse(pdmProduct.OnlineProductId);
+					lazadaProduct.ProductId = long.Parse(pdmProduct.OnlineProductId);
 			}
 			catch (Exception)
 			{
@@ -38,15 +38,15 @@ namespace JSON.GTA.PMS.ProductConvert
 			if (pdmProduct.Images.IsEmptyAndGreaterThanZero())
 			{
 				// At most the first 8 product images are sent.
-				obj.Images = LazadaProImage.Create(pdmProduct.Images?.Take(8).ToArray());
+				lazadaProduct.Images = LazadaProImage.Create(pdmProduct.Images?.Take(8).ToArray());
 			}
-			obj.PackageHeight = pdmProduct.PackageHeight;
-			obj.PackageWidth = pdmProduct.PackageWidth;
-			obj.PackageLength = pdmProduct.PackageLength;
-			obj.PackageWeight = pdmProduct.PackageWeight;
-			obj.ProductIdentity = pdmProduct.ProductIdentity;
+			lazadaProduct.PackageHeight = pdmProduct.PackageHeight;
+			lazadaProduct.PackageWidth = pdmProduct.PackageWidth;
+			lazadaProduct.PackageLength = pdmProduct.PackageLength;
+			lazadaProduct.PackageWeight = pdmProduct.PackageWeight;
+			lazadaProduct.ProductIdentity = pdmProduct.ProductIdentity;
 
-			obj.Subject = pdmProduct.Subject;
+			lazadaProduct.Subject = pdmProduct.Subject;
 			// Only products first imported from Lazada carry Lazada variants, category, sites and
 			// the Expand1–Expand7 extras. Products from other sources keep only the shared fields
 			// set above.
@@ -106,14 +106,14 @@ namespace JSON.GTA.PMS.ProductConvert
 							Taxes = priceProp.Expand1,
 						});
 					}
-					obj.SkuPrices = new ReadOnlyCollection<LazadaSkuPrice>(skuPriceList);
+					lazadaProduct.SkuPrices = new ReadOnlyCollection<LazadaSkuPrice>(skuPriceList);
 					// Expand7 holds the variation info as JSON, written by ConvertToPMS with
 					// JsonConvert.SerializeObject.
 					if (!pdmProduct.Expand7.IsEmpty())
 					{
 						var variationInfo = JsonConvert.DeserializeObject<List<LazadaVariationInfo>>(pdmProduct.Expand7);
 						if (variationInfo != null)
-							obj.SkuVariationInfo = new ReadOnlyCollection<LazadaVariationInfo>(variationInfo);
+							lazadaProduct.SkuVariationInfo = new ReadOnlyCollection<LazadaVariationInfo>(variationInfo);
 					}
 				}
 				#region 类目属性
@@ -128,36 +128,36 @@ namespace JSON.GTA.PMS.ProductConvert
 							AttrValue = prop.PropertyValueName
 						});
 					}
-					obj.LazadaAttributes = atts?.ToArray();
+					lazadaProduct.LazadaAttributes = atts?.ToArray();
 				}
 				#endregion
 				// A non-numeric or missing category id is swallowed and CategoryId stays unset.
 				try
 				{
-					obj.CategoryId = long.Parse(pdmProduct.CategoryId);
+					lazadaProduct.CategoryId = long.Parse(pdmProduct.CategoryId);
 				}
 				catch
 				{
 
 				}
-				obj.CategoryName = pdmProduct.CategoryNameEn;
+				lazadaProduct.CategoryName = pdmProduct.CategoryNameEn;
 				// Expand1 holds the selected sites as a JSON list of LazadaSiteTypes. An empty
 				// value means no sites were chosen.
-				obj.Ventures = string.IsNullOrWhiteSpace(pdmProduct.Expand1) ? null : JsonConvert.DeserializeObject<System.Collections.Generic.List<LazadaSiteTypes>>(pdmProduct.Expand1);
-				obj.VideoUrl = pdmProduct.Expand2;
+				lazadaProduct.Ventures = string.IsNullOrWhiteSpace(pdmProduct.Expand1) ? null : JsonConvert.DeserializeObject<System.Collections.Generic.List<LazadaSiteTypes>>(pdmProduct.Expand1);
+				lazadaProduct.VideoUrl = pdmProduct.Expand2;
 				// Expand3 holds the auto-allocate flag as text; only the exact string "1" means
 				// true, and ConvertToPMS writes "1" or "0" back.
-				obj.AutoAllocateStock = pdmProduct.Expand3 == "1";
-				obj.ShortDescription = pdmProduct.Expand4;
-				obj.PackageContent = pdmProduct.Expand5;
+				lazadaProduct.AutoAllocateStock = pdmProduct.Expand3 == "1";
+				lazadaProduct.ShortDescription = pdmProduct.Expand4;
+				lazadaProduct.PackageContent = pdmProduct.Expand5;
 				// Expand6 holds the full description written by ConvertToPMS. When present it
 				// replaces Detail, which on import was built as Description plus a line break plus
 				// ShortDescription.
 				if (!string.IsNullOrWhiteSpace(pdmProduct.Expand6))
-					obj.Description = pdmProduct.Expand6;
+					lazadaProduct.Description = pdmProduct.Expand6;
 			}
 
-			return obj;
+			return lazadaProduct;
 
 
 		}

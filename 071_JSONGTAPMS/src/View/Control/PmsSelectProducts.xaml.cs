@@ -295,14 +295,14 @@ namespace JSON.GTA.PMS.View.Control
 
         private void Content_TextChanged(object sender, TextChangedEventArgs e)
         {
-            string[] array = Content.Text.Split(new char[] { ' ', ',', '，' }, StringSplitOptions.RemoveEmptyEntries);
-            _textBox.Text = string.Join(Environment.NewLine, array);
+            string[] terms = Content.Text.Split(new char[] { ' ', ',', '，' }, StringSplitOptions.RemoveEmptyEntries);
+            _textBox.Text = string.Join(Environment.NewLine, terms);
         }
 
         private void _textBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            string[] array = _textBox.Text.SplitExt(Environment.NewLine);
-            Content.Text = string.Join(",", array.Where(o => !string.IsNullOrWhiteSpace(o)));
+            string[] lines = _textBox.Text.SplitExt(Environment.NewLine);
+            Content.Text = string.Join(",", lines.Where(o => !string.IsNullOrWhiteSpace(o)));
         }
 
         private void _combobox_SelectionChanged(object sender, SelectionChangedEventArgs e)
