@@ -56,17 +56,17 @@ namespace JSON.GTA.Shopee.CustomControls
             string text = string.Empty;
             if (InputDialog.ShowInputDialog("添加文本模块", true, ref text))
             {
-                List<ExtendedDescriptionMode> ls = new List<ExtendedDescriptionMode>();
+                List<ExtendedDescriptionMode> blocks = new List<ExtendedDescriptionMode>();
                 // The existing blocks are copied only when this check passes. The new block is
                 // then appended at the end.
                 if (this.ViewModel.Product.DescriptionInfo.IsEmptyAndGreaterThanZero())
                 {
-                    ls.AddRange(this.ViewModel.Product.DescriptionInfo);
+                    blocks.AddRange(this.ViewModel.Product.DescriptionInfo);
                 }
-                ls.Add(new ExtendedDescriptionMode { FieldType = DescrFieldType.Text, Text = text });
+                blocks.Add(new ExtendedDescriptionMode { FieldType = DescrFieldType.Text, Text = text });
                 // A new collection is assigned instead of changing the list in place, so the
                 // property setter runs and the bindings update.
-                this.ViewModel.Product.DescriptionInfo = new ReadOnlyCollection<ExtendedDescriptionMode>(ls);
+                this.ViewModel.Product.DescriptionInfo = new ReadOnlyCollection<ExtendedDescriptionMode>(blocks);
                 this.ViewModel.Product.DescriptionType = ProductDescriptionType.normal;
             }
         }
@@ -85,16 +85,16 @@ namespace JSON.GTA.Shopee.CustomControls
                 // block, in order.
                 if (urlWin.Value.IsEmptyAndGreaterThanZero())
                 {
-                    List<ExtendedDescriptionMode> ls = new List<ExtendedDescriptionMode>();
+                    List<ExtendedDescriptionMode> blocks = new List<ExtendedDescriptionMode>();
                     if (this.ViewModel.Product.DescriptionInfo.IsEmptyAndGreaterThanZero())
                     {
-                        ls.AddRange(this.ViewModel.Product.DescriptionInfo);
+                        blocks.AddRange(this.ViewModel.Product.DescriptionInfo);
                     }
                     foreach (var item in urlWin.Value)
                     {
-                        ls.Add(new ExtendedDescriptionMode { FieldType = DescrFieldType.Image, ImageUrl = item });
+                        blocks.Add(new ExtendedDescriptionMode { FieldType = DescrFieldType.Image, ImageUrl = item });
                     }
-                    this.ViewModel.Product.DescriptionInfo = new ReadOnlyCollection<ExtendedDescriptionMode>(ls);
+                    this.ViewModel.Product.DescriptionInfo = new ReadOnlyCollection<ExtendedDescriptionMode>(blocks);
                     this.ViewModel.Product.DescriptionType = ProductDescriptionType.normal;
                 }
             }

@@ -111,11 +111,11 @@ namespace JSON.GTA.Shopee.CustomControls
         {
             // Drops that carry anything other than a ProductImageItem, such as files from outside,
             // are ignored.
-            ProductImageItem item1 = e.Data.GetData(typeof(ProductImageItem)) as ProductImageItem;
-            ProductImageItem item2 = ((ListBoxItem)sender).DataContext as ProductImageItem;
-            if (item1 != null && item2 != null)
+            ProductImageItem dragged = e.Data.GetData(typeof(ProductImageItem)) as ProductImageItem;
+            ProductImageItem target = ((ListBoxItem)sender).DataContext as ProductImageItem;
+            if (dragged != null && target != null)
             {
-                _viewModel.Drag(item1, item2);
+                _viewModel.Drag(dragged, target);
             }
         }
 

@@ -187,24 +187,24 @@ namespace JSON.GTA.Shopee.CustomControls
             // click.
             if (e.ChangedButton == MouseButton.Left && ItemDoubleClick != null)
             {
-                DependencyObject obj = e.OriginalSource as DependencyObject;
+                DependencyObject element = e.OriginalSource as DependencyObject;
 
-                while (obj != null && obj != e.Source)
+                while (element != null && element != e.Source)
                 {
-                    if (obj is CheckBox)
+                    if (element is CheckBox)
                     {
                         return;
                     }
 
                     // Content elements such as a Hyperlink are not visual-tree nodes, so their
                     // logical Parent is followed instead of VisualTreeHelper.
-                    if (obj is FrameworkContentElement)
+                    if (element is FrameworkContentElement)
                     {
-                        obj = ((FrameworkContentElement)obj).Parent;
+                        element = ((FrameworkContentElement)element).Parent;
                     }
                     else
                     {
-                        obj = VisualTreeHelper.GetParent(obj);
+                        element = VisualTreeHelper.GetParent(element);
                     }
                 }
                 ItemDoubleClick(sender, e);

@@ -704,11 +704,11 @@ namespace JSON.GTA.Shopee.ViewModel
             }
         }
 
-        public void SetMianImage(ShopeeProImage[] obj)
+        public void SetMianImage(ShopeeProImage[] images)
         {
             try
             {
-                foreach (var img in obj)
+                foreach (var img in images)
                 {
                     if (!this.MainImages.Contains(m => m.ImageUri == img.ImageUri))
                     {

@@ -184,12 +184,12 @@ namespace JSON.GTA.Shopee.ViewModel
             return false;
         }
 
-        private static void RemoveAllImage_Executed(ProductImagesViewModel obj)
+        private static void RemoveAllImage_Executed(ProductImagesViewModel viewModel)
         {
             if (MessageBoxHelper.Confirm("确定移除所有图片？"))
             {
-                ThreadCollectionExt.ClearForThread(obj.Items);
-                obj.OnValuesChanged();
+                ThreadCollectionExt.ClearForThread(viewModel.Items);
+                viewModel.OnValuesChanged();
             }
         }
 

@@ -416,38 +416,38 @@ namespace JSON.GTA.Shopee.Views
             /// </summary>
             private bool CheckIsChanged(string variation1, string variation2)
             {
-                // A variation whose first value is blank leaves flag false, so the second value is
+                // A variation whose first value is blank leaves the result false, so the second value is
                 // never checked and the variation never matches.
-                bool flag = false;
+                bool matches = false;
                 if (!string.IsNullOrWhiteSpace(variation1))
                 {
                     var selectedValues = AttrInfos[0].Values.Where(c => c.IsSelected).ToArray();
                     if (selectedValues.Length == 0 || selectedValues.Contains(v => v.Value == variation1))
                     {
-                        flag = true;
+                        matches = true;
                     }
                     else
                     {
-                        flag = false;
+                        matches = false;
                     }
                 }
 
                 // The second value is only checked when the first already matched, so the two
                 // filters combine with AND.
-                if (!string.IsNullOrWhiteSpace(variation2) && flag)
+                if (!string.IsNullOrWhiteSpace(variation2) && matches)
                 {
                     var selectedValues = AttrInfos[1].Values.Where(c => c.IsSelected).ToArray();
                     if (selectedValues.Length == 0 || selectedValues.Contains(v => v.Value == variation2))
                     {
-                        flag = true;
+                        matches = true;
                     }
                     else
                     {
-                        flag = false;
+                        matches = false;
                     }
                 }
 
-                return flag;
+                return matches;
             }
 
             /// <summary>

@@ -230,7 +230,7 @@ namespace JSON.GTA.Shopee.Views
                 // UploadFailMessage, which the fail-reason column shows, and the upload is skipped
                 // if any error exists.
                 ThreadProxy.Execute(() => {
-                    bool flag = false;
+                    bool hasError = false;
                     foreach (var item in _viewModel.Discount.ItemList)
                     {
                         if (item.HasMode)
@@ -240,7 +240,7 @@ namespace JSON.GTA.Shopee.Views
                                 if (!string.IsNullOrWhiteSpace(m.Error))
                                 {
                                     m.UploadFailMessage = m.Error;
-                                    flag = true;
+                                    hasError = true;
                                 }
                                 else
                                 {
@@ -254,7 +254,7 @@ namespace JSON.GTA.Shopee.Views
                             if (!string.IsNullOrWhiteSpace(item.Error))
                             {
                                 item.UploadFailMessage = item.Error;
-                                flag = true;
+                                hasError = true;
                             }
                             else
                             {
@@ -279,7 +279,7 @@ namespace JSON.GTA.Shopee.Views
                             if (!string.IsNullOrWhiteSpace(item.Error))
                             {
                                 item.UploadFailMessage = item.Error;
-                                flag = true;
+                                hasError = true;
                             }
                             else
                             {
@@ -289,7 +289,7 @@ namespace JSON.GTA.Shopee.Views
                     }
                     // Returning false here makes the callback show the generic failure message and
                     // point to the per-item reasons.
-                    if (flag)
+                    if (hasError)
                     {
                         return false;
                     }
@@ -305,11 +305,11 @@ namespace JSON.GTA.Shopee.Views
                         MessageBoxHelper.ShowMessage(result.Error.Message);
                         return;
                     }
-                    var flag = result.Result;
+                    var outcome = result.Result;
                     // Results that are not a bool are ignored without a message.
-                    if (flag is bool)
+                    if (outcome is bool)
                     {
-                        var isSuccess = (bool)flag;
+                        var isSuccess = (bool)outcome;
                         if (isSuccess)
                         {
                             MessageBoxHelper.ShowMessage("发布成功");

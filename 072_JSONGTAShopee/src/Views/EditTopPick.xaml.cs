@@ -153,10 +153,10 @@ namespace JSON.GTA.Shopee.Views
         }
         private void Open_Click(object sender, RoutedEventArgs e)
         {
-            Hyperlink obj = (Hyperlink)sender;
+            Hyperlink link = (Hyperlink)sender;
             // The URL is built from the current shop's identity and site plus the item ID held in
             // the link's Tag; a null result means no link is opened.
-            var url = WebUtility.GetHref(HrefFormats.Product, _viewModel.MarketingBLL.CurrentShop.ShopIdentity.ToString(), obj.Tag.ToString(), _viewModel.MarketingBLL.CurrentShop.ShopSite.ToString());
+            var url = WebUtility.GetHref(HrefFormats.Product, _viewModel.MarketingBLL.CurrentShop.ShopIdentity.ToString(), link.Tag.ToString(), _viewModel.MarketingBLL.CurrentShop.ShopSite.ToString());
             if (url != null)
             {
                 WebUtility.OpenUrl(url);

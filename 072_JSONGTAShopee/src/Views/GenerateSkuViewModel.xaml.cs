@@ -19,7 +19,7 @@ namespace JSON.GTA.Shopee.Views
 
         private ReadOnlyCollection<ShopeeVariation> variations;
 
-        private string text;
+        private string mainSkuCode;
 
 		#region INotifyPropertyChanged
 		[NonSerialized()]
@@ -100,7 +100,7 @@ namespace JSON.GTA.Shopee.Views
         #endregion
         public GenerateSkuViewModel(ReadOnlyCollection<ShopeeVariation> variations, ReadOnlyCollection<ShopeeVariationAttr> variationAttrs, string Text)
         {
-            this.text = Text;
+            this.mainSkuCode = Text;
             this.variations = variations;
             this.variationAttrs = variationAttrs;
             conversionMyClass(variationAttrs);
@@ -118,40 +118,40 @@ namespace JSON.GTA.Shopee.Views
         /// </summary>
         public void conversionMyClass(ReadOnlyCollection<ShopeeVariationAttr> variationAttrs)
         {
-            var valuedict = new List<MyClass>();
+            var attrs = new List<MyClass>();
             if (variationAttrs.IsEmptyAndGreaterThanZero())
                 foreach (var item in variationAttrs)
                 {
-                    var temp = new MyClass();
-                    temp.Names = item.Name;
-                    var valuedict2 = new List<MyClasss>();
+                    var attr = new MyClass();
+                    attr.Names = item.Name;
+                    var options = new List<MyClasss>();
 
-                    foreach (var values in item.Values)
+                    foreach (var value in item.Values)
                     {
                         // Repeated option values are kept once, and Name and Value both hold the
                         // value text.
-                        if (valuedict2.FirstOrDefault(o => o.Value == values.Value) == null)
-                            valuedict2.Add(new MyClasss
+                        if (options.FirstOrDefault(o => o.Value == value.Value) == null)
+                            options.Add(new MyClasss
                             {
-                                Name = values.Value,
-                                Value = values.Value
+                                Name = value.Value,
+                                Value = value.Value
                             });
                     }
-                    temp.Values = valuedict2?.ToArray();
-                    valuedict.Add(temp);
+                    attr.Values = options?.ToArray();
+                    attrs.Add(attr);
                 }
             // With no values Myclass keeps its previous value.
-            if (valuedict.Count() > 0)
-                Myclass = new ReadOnlyCollection<MyClass>(valuedict);
+            if (attrs.Count() > 0)
+                Myclass = new ReadOnlyCollection<MyClass>(attrs);
         }
 
         public void OK()
         {
-            var zz = new List<MyClasss>();
+            var allValues = new List<MyClasss>();
             if (Myclass.IsEmptyAndGreaterThanZero())
                 foreach (var item in Myclass)
                 {
-                    zz.AddRange(item.Values);
+                    allValues.AddRange(item.Values);
                 }
             int start;
             string format;
@@ -161,22 +161,22 @@ namespace JSON.GTA.Shopee.Views
                 // A blank template leaves each variation's existing Sku unchanged.
                 if (!string.IsNullOrWhiteSpace(BuildFormat))
                 {
-                    string sk = BuildFormat;
+                    string sku = BuildFormat;
 					// An option value that is not found gives null, and Replace with null removes
 					// the placeholder.
-					sk = sk.Replace("[规格一]", zz.FirstOrDefault(o => o.Name == item.VariationValue1)?.Value);
-                    sk = sk.Replace("[规格二]", zz.FirstOrDefault(o => o.Name == item.VariationValue2)?.Value);
-                    sk = sk.Replace("[主商品规格货号]", text);
+					sku = sku.Replace("[规格一]", allValues.FirstOrDefault(o => o.Name == item.VariationValue1)?.Value);
+                    sku = sku.Replace("[规格二]", allValues.FirstOrDefault(o => o.Name == item.VariationValue2)?.Value);
+                    sku = sku.Replace("[主商品规格货号]", mainSkuCode);
                     // The counter is incremented before use and formatted as start - 1, so the
                     // first variation gets the start number itself. For example, "[5,3]" yields
                     // 005, 006, 007.
                     start++;
                     // Every counter token in the template gets the same number, even if the tokens
                     // give different starts or widths.
-                    sk = Regex.Replace(sk, @"\[\d+,\d+\]", String.Format("{0:" + format + "}", start - 1));
+                    sku = Regex.Replace(sku, @"\[\d+,\d+\]", String.Format("{0:" + format + "}", start - 1));
                     // Any bracketed token still left is dropped, except one containing a hyphen.
                     // All spaces are then removed from the result.
-                    item.Sku= Regex.Replace(sk, @"\[[^\]-]+\]", "").Replace(" ", "");
+                    item.Sku= Regex.Replace(sku, @"\[[^\]-]+\]", "").Replace(" ", "");
                 }
             }
         }

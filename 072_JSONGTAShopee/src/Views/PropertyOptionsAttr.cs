@@ -176,53 +176,53 @@ namespace JSON.GTA.Shopee.Views
                         // ProductAttr of any other type is dropped silently from the row.
                         if (item is ProductAttrNameForDropDown)
                         {
-                            var temp = item as ProductAttrNameForDropDown;
-                            var newTemp = new ProductAttrNameForDropDown(item.Id, item.Name, temp.IsRequired)
+                            var attr = item as ProductAttrNameForDropDown;
+                            var copy = new ProductAttrNameForDropDown(item.Id, item.Name, attr.IsRequired)
                             {
-                                Children = temp.Children,
-                                AttributeUnit = temp.AttributeUnit
+                                Children = attr.Children,
+                                AttributeUnit = attr.AttributeUnit
                             };
-                            attrList.Add(newTemp);
+                            attrList.Add(copy);
                         }
                         else if (item is ProductAttrNameForInput)
                         {
-                            var temp = item as ProductAttrNameForInput;
-                            var newTemp = new ProductAttrNameForInput(item.Id, item.Name, temp.IsRequired, temp.AttributeType)
+                            var attr = item as ProductAttrNameForInput;
+                            var copy = new ProductAttrNameForInput(item.Id, item.Name, attr.IsRequired, attr.AttributeType)
                             {
-                                Children = temp.Children,
-                                AttributeUnit = temp.AttributeUnit
+                                Children = attr.Children,
+                                AttributeUnit = attr.AttributeUnit
                             };
-                            attrList.Add(newTemp);
+                            attrList.Add(copy);
                         }
                         else if (item is ProductAttrNameForListBox)
                         {
-                            var temp = item as ProductAttrNameForListBox;
-                            var newTemp = new ProductAttrNameForListBox(item.Id, item.Name, temp.IsRequired)
+                            var attr = item as ProductAttrNameForListBox;
+                            var copy = new ProductAttrNameForListBox(item.Id, item.Name, attr.IsRequired)
                             {
-                                Children = temp.Children,
-                                AttributeUnit = temp.AttributeUnit
+                                Children = attr.Children,
+                                AttributeUnit = attr.AttributeUnit
                             };
-                            attrList.Add(newTemp);
+                            attrList.Add(copy);
                         }
                         else if (item is ProductAttrNameForMultipleSelect)
                         {
-                            var temp = item as ProductAttrNameForMultipleSelect;
-                            var newTemp = new ProductAttrNameForMultipleSelect(item.Id, item.Name, temp.IsRequired)
+                            var attr = item as ProductAttrNameForMultipleSelect;
+                            var copy = new ProductAttrNameForMultipleSelect(item.Id, item.Name, attr.IsRequired)
                             {
-                                Children = temp.Children,
-                                AttributeUnit = temp.AttributeUnit
+                                Children = attr.Children,
+                                AttributeUnit = attr.AttributeUnit
                             };
-                            attrList.Add(newTemp);
+                            attrList.Add(copy);
                         }
                         else if (item is ProductAttrNameForMultipleSelectComboBox)
                         {
-                            var temp = item as ProductAttrNameForMultipleSelectComboBox;
-                            var newTemp = new ProductAttrNameForMultipleSelectComboBox(item.Id, item.Name, temp.IsRequired)
+                            var attr = item as ProductAttrNameForMultipleSelectComboBox;
+                            var copy = new ProductAttrNameForMultipleSelectComboBox(item.Id, item.Name, attr.IsRequired)
                             {
-                                Children = temp.Children,
-                                AttributeUnit = temp.AttributeUnit
+                                Children = attr.Children,
+                                AttributeUnit = attr.AttributeUnit
                             };
-                            attrList.Add(newTemp);
+                            attrList.Add(copy);
                         }
                     }
                 }
@@ -341,28 +341,28 @@ namespace JSON.GTA.Shopee.Views
             {
                 if (item is ProductAttrNameForDropDown)
                 {
-                    var temp = item as ProductAttrNameForDropDown;
-                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, temp.IsRequired,item));
+                    var attr = item as ProductAttrNameForDropDown;
+                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, attr.IsRequired,item));
                 }
                 else if (item is ProductAttrNameForInput)
                 {
-                    var temp = item as ProductAttrNameForInput;
-                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, temp.IsRequired, item));
+                    var attr = item as ProductAttrNameForInput;
+                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, attr.IsRequired, item));
                 }
                 else if (item is ProductAttrNameForListBox)
                 {
-                    var temp = item as ProductAttrNameForListBox;
-                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, temp.IsRequired, item));
+                    var attr = item as ProductAttrNameForListBox;
+                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, attr.IsRequired, item));
                 }
                 else if (item is ProductAttrNameForMultipleSelect)
                 {
-                    var temp = item as ProductAttrNameForMultipleSelect;
-                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, temp.IsRequired, item));
+                    var attr = item as ProductAttrNameForMultipleSelect;
+                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, attr.IsRequired, item));
                 }
                 else if (item is ProductAttrNameForMultipleSelectComboBox)
                 {
-                    var temp = item as ProductAttrNameForMultipleSelectComboBox;
-                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, temp.IsRequired, item));
+                    var attr = item as ProductAttrNameForMultipleSelectComboBox;
+                    attrOptionsList.Add(new AttributeOption(item.Name, item.Id, item.InputType, attr.IsRequired, item));
                 }
             }
             return attrOptionsList;

@@ -45,11 +45,11 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         {
             List<string> images = new List<string>();
 
-            var tmp = product.Images?.Select(i => i.ImageUri).ToArray();
+            var imageUris = product.Images?.Select(i => i.ImageUri).ToArray();
 
-            if (tmp != null)
+            if (imageUris != null)
             {
-                images.AddRange(tmp);
+                images.AddRange(imageUris);
             }
 
             // Postion is 1-based (1 to 9), so it becomes a 0-based index. Example: Postion 3 with

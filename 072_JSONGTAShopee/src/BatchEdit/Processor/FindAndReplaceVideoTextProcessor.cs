@@ -209,10 +209,10 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// </summary>
         public override void DeserializeObject(string Data)
         {
-            var obj = JObject.Parse(Data);
-            this.VideoUrl = obj.Value<string>("VideoUrl");
-            this.ThumbnailUrl = obj.Value<string>("ThumbnailUrl");
-            this.VideoUploadId = obj.Value<string>("VideoUploadId");
+            var json = JObject.Parse(Data);
+            this.VideoUrl = json.Value<string>("VideoUrl");
+            this.ThumbnailUrl = json.Value<string>("ThumbnailUrl");
+            this.VideoUploadId = json.Value<string>("VideoUploadId");
         }
     }
 }

@@ -182,12 +182,12 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
 
             public override void DeserializeObject(string Data)
             {
-                var obj = JObject.Parse(Data);
-                this.FindText = obj.Value<string>(Info.FindTextColumnName);
-                this.ReplaceText = obj.Value<string>("ReplaceText");
+                var json = JObject.Parse(Data);
+                this.FindText = json.Value<string>(Info.FindTextColumnName);
+                this.ReplaceText = json.Value<string>("ReplaceText");
                 // Value<bool> on a missing key throws, so stored data must contain both flags.
-                this.IgnoreCase = obj.Value<bool>("IgnoreCase");
-                this.FullWord = obj.Value<bool>("FullWord");
+                this.IgnoreCase = json.Value<bool>("IgnoreCase");
+                this.FullWord = json.Value<bool>("FullWord");
             }
         }
     }

@@ -253,11 +253,11 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <param name="Data">字符串</param>
         public override void DeserializeObject(string Data)
         {
-            JObject obj = JObject.Parse(Data);
+            JObject json = JObject.Parse(Data);
             // Setting the category starts a brand load; when the list arrives the restored brand
             // is kept only if its BrandId is in it.
-            this.SelectedCategoryId = obj.Value<long>("SelectedCategoryId");
-            string brandJson = obj.Value<string>("SelectBrand");
+            this.SelectedCategoryId = json.Value<long>("SelectedCategoryId");
+            string brandJson = json.Value<string>("SelectBrand");
             this.SelectBrand = JsonConvert.DeserializeObject<ProductBrandModel>(brandJson);
         }
     }

@@ -43,8 +43,8 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <param name="Data">字符串</param>
         public override void DeserializeObject(string Data)
         {
-            JObject obj = JObject.Parse(Data);
-            string ShopeeLogisticss = obj.Value<string>("ShopeeLogisticss");
+            JObject json = JObject.Parse(Data);
+            string ShopeeLogisticss = json.Value<string>("ShopeeLogisticss");
             // The array is read as a JSON string because SerializeObject stores it that way.
             this.ShopeeLogisticss = JsonConvert.DeserializeObject<ShopeeLogistics[]>(ShopeeLogisticss);
         }

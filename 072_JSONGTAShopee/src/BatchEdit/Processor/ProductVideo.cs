@@ -160,9 +160,9 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <param name="Data">字符串</param>
         public override void DeserializeObject(string Data)
         {
-            JObject obj = JObject.Parse(Data);
-            this.VideoUrl = obj.Value<string>("VideoUrl");
-            this.ThumbnailUrl = obj.Value<string>("ThumbnailUrl");
+            JObject json = JObject.Parse(Data);
+            this.VideoUrl = json.Value<string>("VideoUrl");
+            this.ThumbnailUrl = json.Value<string>("ThumbnailUrl");
         }
     }
 }
