@@ -161,10 +161,10 @@ namespace JSON.GTA.Logistics.WELVIRIO
             ThreadProxy.Execute(_viewModels.Submit, _viewModels.Orders.ToArray(), DefaultCallback);
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Result is unboxed directly, so the submit must always report a bool.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
                 this.RemoveSubmit();
         }
 

@@ -58,12 +58,12 @@ namespace JSON.GTA.Logistics.WELVIRIO
         /// <summary>
         /// 登陆回调
         /// </summary>
-        /// <param name="obj"></param>
-        private void loginCallback(Utilities.ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void loginCallback(Utilities.ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.IsShowProgressBar = false;
                 return;
             }

@@ -39,13 +39,13 @@ namespace JSON.GTA.Logistics.WELVIRIO
                 ThreadProxy.Execute<String, bool>(GetBuildLable, GetPrintJsoData(this.Ids[i]), GetBuildLableCallback);
             }
         }
-        void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             this.pendingCount--;
-            if (obj.HasError)
+            if (result.HasError)
             {
                 this.hasFailed = true;
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             if (this.pendingCount > 0)
                 return;

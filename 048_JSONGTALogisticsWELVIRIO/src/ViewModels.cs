@@ -262,16 +262,16 @@ namespace JSON.GTA.Logistics.WELVIRIO
                 }
             }
         }
-        void GetCallback(ThreadProxyCallbackResult obj)
+        void GetCallback(ThreadProxyCallbackResult callbackResult)
         {
             IsWaiting = false;
             WaitMessage = String.Empty;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
-            var result = obj.Result as List<Channel>;
+            var result = callbackResult.Result as List<Channel>;
             // Both properties receive the same collection instance, so any change to one also
             // shows through the other.
             this.OrderChannels = this.OrderChannelsT = new ObservableCollection<Channel>(result);
