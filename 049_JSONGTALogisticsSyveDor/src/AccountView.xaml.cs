@@ -59,11 +59,11 @@ namespace JSON.GTA.Logistics.SyveDor
             ThreadProxy.Execute(() => this.viewModels.Save(), loginCallback);
         }
 
-        private void loginCallback(ThreadProxyCallbackResult obj)
+        private void loginCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.IsShowProgressBar = false;
                 return;
             }

@@ -75,9 +75,9 @@ namespace JSON.GTA.Logistics.SyveDor
         /// The callback result is cast to bool. When it is true, the user is offered to drop orders
         /// that are now submitted.
         /// </summary>
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if ((bool) obj.Result)
+            if ((bool) result.Result)
             {
                 RemoveSubmit();
             }
@@ -540,14 +540,14 @@ namespace JSON.GTA.Logistics.SyveDor
             }
         }
 
-        private void DeleteCallback(ThreadProxyCallbackResult obj)
+        private void DeleteCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            _viewModels.Accounts.Remove((LogisticsAccount) obj.Result);
+            _viewModels.Accounts.Remove((LogisticsAccount) result.Result);
            MessageBoxHelper.ShowMessage("删除成功");
         }
 

@@ -209,16 +209,16 @@ namespace JSON.GTA.Logistics.SyveDor
         }
 
 
-        void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+        void GetLogisticsWayCallback(ThreadProxyCallbackResult callbackResult)
         {
             this.IsWaiting = false;
             this.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
-            var channels = (List<LogisticsChannelLDO>)obj.Result;
+            var channels = (List<LogisticsChannelLDO>)callbackResult.Result;
             // No channels, whether from a failed login or an empty reply, closes the dialog with a
             // false result.
             if (channels == null || channels.Count < 1)
