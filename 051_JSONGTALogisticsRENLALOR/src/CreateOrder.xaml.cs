@@ -119,9 +119,9 @@ namespace JSON.GTA.Logistics.RENLALOR
                 ThreadProxy.Execute(this._viewModels.Submit, this._viewModels.Orders.ToArray(), DefaultCallback);
             }
         }
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 this.RemoveSubmit();
             }

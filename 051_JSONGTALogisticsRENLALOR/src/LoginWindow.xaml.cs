@@ -88,11 +88,11 @@ namespace JSON.GTA.Logistics.RENLALOR
             // back.
             Utilities.ThreadProxy.Execute<string, string>(login, txtKEY.Text.Trim(), txtToken.Text.Trim(), loginCallback, null);
         }
-        private void loginCallback(Utilities.ThreadProxyCallbackResult obj)
+        private void loginCallback(Utilities.ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 // The dialog stays open on error so the user can correct the values and retry.
                 IsShowProgressBar = false;
             }
