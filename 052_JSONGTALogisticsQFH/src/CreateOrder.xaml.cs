@@ -176,10 +176,10 @@ namespace JSON.GTA.Logistics.QFH
             }
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Result is unboxed as bool, so the submit delegate must return a bool.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }

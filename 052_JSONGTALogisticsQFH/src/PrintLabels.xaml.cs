@@ -153,11 +153,11 @@ namespace JSON.GTA.Logistics.QFH
                    , cmbPeihuo.SelectedValue.ToString(), customMsg.SelectedValue.ToString(), labelSize.SelectedValue.ToString(), DefaultCallback, null);
             }
         }
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             base.IsShowProgressBar = false;
             base.DialogResult = true;
