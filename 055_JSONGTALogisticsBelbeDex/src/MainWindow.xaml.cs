@@ -535,16 +535,16 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 }, GetLogisticsWayCallback, null);
             }
 
-            private void GetLogisticsWayCallback(ThreadProxyCallbackResult obj) {
+            private void GetLogisticsWayCallback(ThreadProxyCallbackResult result) {
                 this.IsWaiting = false;
-                if (obj.HasError) {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                if (result.HasError) {
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
                 // ComboBoxes and the channel menu bind to PostTypeList, so it has to be replaced
                 // before MappingShippingWay runs, because mapping looks up channel names in this
                 // list.
-                this.PostTypeList = new ReadOnlyCollection<SXPostType>(obj.Result as List<SXPostType>);
+                this.PostTypeList = new ReadOnlyCollection<SXPostType>(result.Result as List<SXPostType>);
                 MappingShippingWay();
                 // Customs codes are matched only after the channels have loaded successfully, and
                 // only when the saved setting is on.
@@ -787,24 +787,24 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 }
             }
 
-            private void SubmitedCallback(ThreadProxyCallbackResult obj) {
-                if (obj.HasError) {
+            private void SubmitedCallback(ThreadProxyCallbackResult callbackResult) {
+                if (callbackResult.HasError) {
                     // When the error is an UnlicensedException, the user can log in again and the
                     // same batch is resubmitted. Answering no, or cancelling the login, simply
                     // ends the callback without any further message.
-                    if (obj.Error is UnlicensedException) {
+                    if (callbackResult.Error is UnlicensedException) {
                         if (MessageBoxHelper.ConfirmYesNo("用户Id或密码有误，是否请重新输入？", null) && Login.ShowDialog(this._owner)) {
-                            SubmitSelect(obj.Tag as SXOrder[]);
+                            SubmitSelect(callbackResult.Tag as SXOrder[]);
                             return;
                         }
                     } else {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                         return;
                     }
                 } else {
                     // The result is cast to bool, so the worker must return a bool. The prompt
                     // only appears when at least one order in the batch was accepted.
-                    if ((bool)obj.Result && MessageBoxHelper.ConfirmYesNo(Lang.IsRemoveSubmitted)) {//申报提交完毕，是否移除已提交的项目？
+                    if ((bool)callbackResult.Result && MessageBoxHelper.ConfirmYesNo(Lang.IsRemoveSubmitted)) {//申报提交完毕，是否移除已提交的项目？
                         RemoveSubmited();
                     }
                 }

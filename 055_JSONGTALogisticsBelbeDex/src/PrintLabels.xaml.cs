@@ -86,18 +86,18 @@ namespace JSON.GTA.Logistics.BelbeDex
         /// Runs when the background request ends; the window closes only when a link came back and
         /// was opened.
         /// </summary>
-        private void GetLableCallback(Utilities.ThreadProxyCallbackResult obj)
+        private void GetLableCallback(Utilities.ThreadProxyCallbackResult callbackResult)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                MessageBoxHelper.ShowDialogMessage(callbackResult.Error.Message, null);
             }
             else
             {
-                if (obj.Result != null)
+                if (callbackResult.Result != null)
                 {
-                    string result = obj.Result.ToString();
+                    string result = callbackResult.Result.ToString();
                     Uri uri;
                     if (Uri.TryCreate(result, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                     {
