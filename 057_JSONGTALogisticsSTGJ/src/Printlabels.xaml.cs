@@ -36,15 +36,15 @@ namespace JSON.GTA.Logistics.STGJ
             // GetPrintJsoData runs on the UI thread before the worker starts.
             ThreadProxy.Execute<string, bool>(GetBuildLable, GetPrintJsoData(), GetBuildLableCallback);
         }
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             this.IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 return;
             }
-            if (!(bool)obj.Result)
+            if (!(bool)result.Result)
             {
                 return;
             }

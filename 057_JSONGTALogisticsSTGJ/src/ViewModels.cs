@@ -141,16 +141,16 @@ namespace JSON.GTA.Logistics.STGJ
                 }
             }
         }
-        void GetCallback(ThreadProxyCallbackResult obj)
+        void GetCallback(ThreadProxyCallbackResult result)
         {
             this.IsWaiting = false;
             this.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            var channels = obj.Result as List<Channel>;
+            var channels = result.Result as List<Channel>;
             // Both collections share one instance, so a change through either one is seen through
             // the other.
             this.OrderChannels = this.OrderChannelsT = new ObservableCollection<Channel>(channels);

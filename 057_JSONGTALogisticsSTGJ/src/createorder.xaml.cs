@@ -148,9 +148,9 @@ namespace JSON.GTA.Logistics.STGJ
         /// <summary>
         /// Runs after the background submit; a false result leaves every order in the list.
         /// </summary>
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if ((Boolean)obj.Result)
+            if ((Boolean)result.Result)
             {
                 RemoveSubmit();
             }
