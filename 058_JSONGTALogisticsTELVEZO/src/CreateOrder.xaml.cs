@@ -232,14 +232,14 @@ namespace JSON.GTA.Logistics.TELVEZO
         /// <summary>
         /// The default callback.
         /// </summary>
-        /// <param name="obj">
-        /// The obj.
+        /// <param name="result">
+        /// The call's result.
         /// </param>
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Result is expected to be a bool; removal is offered only when the submit call
             // reported success.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 this.RemoveSubmit();
             }

@@ -40,18 +40,18 @@ namespace JSON.GTA.Logistics.TELVEZO
         /// <summary>
         /// 当标签生成完毕后进行后续处理
         /// </summary>
-        /// <param name="obj"></param>
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             //停止等待
             this.IsShowProgressBar = false;
             //判断是否有异常
-            if (obj.HasError)
+            if (result.HasError)
             {
                 //弹出异常信息
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
-            else if ((bool)obj.Result)
+            else if ((bool)result.Result)
             {
                 //让出窗口
                 this.DialogResult = true;
