@@ -60,9 +60,9 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         /// Result is unboxed as bool, so Submit must always yield a bool; a false result leaves the
         /// list unchanged.
         /// </summary>
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult callbackResult)
         {
-            var result = (bool)obj.Result;
+            var result = (bool)callbackResult.Result;
 
             if (result)
             {

@@ -77,17 +77,17 @@ namespace JSON.GTA.Logistics.WangJiOverseas
             ThreadProxy.Execute<string, string, Account>(GetToken, name.Text.Trim(), password.Password.Trim(), GetTokenCallback);
         }
 
-        private void GetTokenCallback(ThreadProxyCallbackResult obj)
+        private void GetTokenCallback(ThreadProxyCallbackResult result)
         {
             this.IsShowProgressBar = false;
 
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 return;
             }
 
-            Account info = obj.Result as Account;
+            Account info = result.Result as Account;
 
             if (info != null)
             {
