@@ -130,16 +130,16 @@ namespace JSON.GTA.Logistics.Winit
             }
         }
 
-        private void GetWareHousesCallback(ThreadProxyCallbackResult obj)
+        private void GetWareHousesCallback(ThreadProxyCallbackResult callbackResult)
         {
             IsWaiting = false;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
 
-            var result = obj.Result as List<MyTypes>;
+            var result = callbackResult.Result as List<MyTypes>;
             Warehouses = new ReadOnlyCollection<MyTypes>(result);
 
             // A cancelled dialog returns null; assigning it still triggers the channel fetch
@@ -204,15 +204,15 @@ namespace JSON.GTA.Logistics.Winit
                 }
             }
         }
-        private void GetChannelsCallback(ThreadProxyCallbackResult obj)
+        private void GetChannelsCallback(ThreadProxyCallbackResult callbackResult)
         {
             this.IsWaiting = false;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
-            var result = obj.Result as List<MyTypes>;
+            var result = callbackResult.Result as List<MyTypes>;
             Channels = new ReadOnlyCollection<MyTypes>(result);
             MappingWays();
         }
