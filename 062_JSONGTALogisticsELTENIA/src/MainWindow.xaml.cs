@@ -429,13 +429,13 @@ namespace JSON.GTA.Logistics.ELTENIA
             }
 
 
-             void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+             void GetLogisticsWayCallback(ThreadProxyCallbackResult result)
             {
                 IsWaiting = false;
 
-                if (obj.Result != null)
+                if (result.Result != null)
                 {
-                    StoreHouseList = new ObservableCollection<Entity.JType>(obj.Result as List<Entity.JType>);
+                    StoreHouseList = new ObservableCollection<Entity.JType>(result.Result as List<Entity.JType>);
                     if (StoreHouseList != null && StoreHouseList.Count > 0)
                     {
                         // The user must pick a warehouse before any channels are loaded. If the
@@ -672,30 +672,30 @@ namespace JSON.GTA.Logistics.ELTENIA
                     this.SubmitedCallback,orderList);
             }
 
-            void SubmitedCallback(ThreadProxyCallbackResult obj)
+            void SubmitedCallback(ThreadProxyCallbackResult result)
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
                     // An authorization failure offers a re-login, and the same batch is
                     // resubmitted only if the login dialog succeeds.
-                    if (obj.Error is UnlicensedException)
+                    if (result.Error is UnlicensedException)
                     {
                         if (MessageBoxHelper.ConfirmYesNo("用户Id或密码有误，是否请重新输入？")
                             && Login.ShowDialog(this._owner))
                         {
-                            this.SubmitSelect(obj.Tag as JOrder[]);
+                            this.SubmitSelect(result.Tag as JOrder[]);
                         }
                     }
                     else
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                 }
                 else
                 {
                     // Result is true when at least one order in the batch succeeded. Only then is
                     // the user offered removal of submitted orders.
-                    if ((bool)obj.Result == true && MessageBoxHelper.ConfirmYesNo(Lang.IsRemoveSubmitted))
+                    if ((bool)result.Result == true && MessageBoxHelper.ConfirmYesNo(Lang.IsRemoveSubmitted))
                     {
                         RemoveSubmited();
                     }
