@@ -212,9 +212,9 @@ namespace JSON.GTA.Logistics.YDQQ
 		/// The window may be closed while the submit is running, so IsOpen is checked first. Result
 		/// is cast to bool, so Submit must return a bool. Removal still asks the user to confirm.
 		/// </summary>
-		private void SubmitCallback(ThreadProxyCallbackResult obj)
+		private void SubmitCallback(ThreadProxyCallbackResult result)
 		{
-			if (IsOpen() && (bool)obj.Result)
+			if (IsOpen() && (bool)result.Result)
 			{
 				removeSubmited();
 			}

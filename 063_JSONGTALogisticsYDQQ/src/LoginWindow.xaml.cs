@@ -56,11 +56,11 @@ namespace JSON.GTA.Logistics.YDQQ
             ThreadProxy.Execute<string, string>(login, userId.Text.Trim(), userPassword.Password.Trim(), loginCallback, null); ;
         }
 
-        void loginCallback(ThreadProxyCallbackResult obj)
+        void loginCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.IsShowProgressBar = false;
             }
             else

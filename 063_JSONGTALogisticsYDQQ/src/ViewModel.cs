@@ -102,14 +102,14 @@ namespace JSON.GTA.Logistics.YDQQ
             }
         }
 
-        void GetChannelsCallback(ThreadProxyCallbackResult obj)
+        void GetChannelsCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            _channels = (List<YwChannel>)obj.Result;
+            _channels = (List<YwChannel>)result.Result;
             OnPropertyChanged("Channels");
             MappingWays();
         }
