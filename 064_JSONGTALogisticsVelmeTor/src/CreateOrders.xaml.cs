@@ -258,24 +258,24 @@ namespace JSON.GTA.Logistics.VelmeTor
                 ThreadProxy.Execute(getLogisticsWays, getLogisticsWayCallback);
             }
 
-            void getLogisticsWayCallback(ThreadProxyCallbackResult obj)
+            void getLogisticsWayCallback(ThreadProxyCallbackResult callbackResult)
             {
-                if (obj.HasError)
+                if (callbackResult.HasError)
                 {
                     // A WebException whose message contains "500" clears the stored login and
                     // retries. Each retry goes through VerifyLogin again, and nothing limits how
                     // many times this can repeat.
-                    if (obj.Error is System.Net.WebException && obj.Error.Message.IndexOf("500") != -1)
+                    if (callbackResult.Error is System.Net.WebException && callbackResult.Error.Message.IndexOf("500") != -1)
                     {
                         Helper.ClearLogin(Company);
                         ThreadProxy.Execute(getLogisticsWays, getLogisticsWayCallback);
                         return;
                     }
                     //如果连接报错，则提示并返回
-                    MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                    MessageBoxHelper.ShowDialogMessage(callbackResult.Error.Message, null);
                     return;
                 }
-                var channels = (FenrozaChannel[])obj.Result;
+                var channels = (FenrozaChannel[])callbackResult.Result;
                 // A null result means VerifyLogin failed; in that case Channels stays null and
                 // MappingWays_Click reports that no channels are loaded.
                 if (channels != null)
@@ -1158,13 +1158,13 @@ namespace JSON.GTA.Logistics.VelmeTor
             }
         }
 
-        private void SubmitCallback(ThreadProxyCallbackResult obj)
+        private void SubmitCallback(ThreadProxyCallbackResult result)
         {
             // The window may have been closed while the submit was running, and then the removal
             // prompt is skipped.
             if (IsOpen())
             {
-                if ((bool)obj.Result)
+                if ((bool)result.Result)
                 {
                     removeSubmited();
                 }

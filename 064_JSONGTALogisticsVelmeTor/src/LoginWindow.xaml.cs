@@ -66,11 +66,11 @@ namespace JSON.GTA.Logistics.VelmeTor
         /// On error the dialog stays open for another try. On success, a lone account is selected;
         /// otherwise the default one is chosen, which is null if none is marked default.
         /// </summary>
-        private void loginCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void loginCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                 IsShowProgressBar = false;
             }
             else

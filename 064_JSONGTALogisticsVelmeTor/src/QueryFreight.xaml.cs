@@ -63,13 +63,13 @@ namespace JSON.GTA.Logistics.VelmeTor
             }
         }
 
-        private void QueryCallback(ThreadProxyCallbackResult obj)
+        private void QueryCallback(ThreadProxyCallbackResult callbackResult)
         {
             // The progress bar is hidden whether the query succeeded or failed.
             this.IsShowProgressBar = false;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 // On error the list is emptied, so rows from an earlier query do not stay beside
                 // the new error message.
                 this.listView.ItemsSource = null;
@@ -77,9 +77,9 @@ namespace JSON.GTA.Logistics.VelmeTor
             else
             {
                 // A successful call with a null result leaves the previous rows in place.
-                if (obj.Result != null)
+                if (callbackResult.Result != null)
                 {
-                    this.listView.ItemsSource = obj.Result as ChannelDetails[];
+                    this.listView.ItemsSource = callbackResult.Result as ChannelDetails[];
                 }
             }
         }
