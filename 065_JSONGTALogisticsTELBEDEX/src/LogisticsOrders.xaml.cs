@@ -50,15 +50,15 @@ namespace JSON.GTA.Logistics.TELBEDEX
         /// <summary>
         /// Removes the placed orders once the user agrees; the window closes when none is left.
         /// </summary>
-        private void SubmitCallback(ThreadProxyCallbackResult obj)
+        private void SubmitCallback(ThreadProxyCallbackResult result)
         {
             _viewModel.IsWaitting = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            if ((bool)obj.Result && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
+            if ((bool)result.Result && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
             {
                 foreach (var order in _viewModel.Items.Where(o => o.IsSubmitted).ToArray())
                 {

@@ -174,7 +174,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                 jsonclient.Headers["Content-Type"] = "application/json";
                 string url = string.Format(Helper.FourPXSeasUri, accToken) + "/delivery_city?name=" + cityRu;
                 // Nothing here catches: a network or JSON error ends GetPlaceId for all cities and
-                // reaches GetPalceIdCallback as obj.HasError.
+                // reaches GetPalceIdCallback as result.HasError.
                 string str = Encoding.UTF8.GetString(jsonclient.DownloadData(url));
                 if (str != null)
                 {
@@ -259,18 +259,18 @@ namespace JSON.GTA.Logistics.TELBEDEX
         /// <summary>
         /// 获取地区城市地区等级列表回调
         /// </summary>
-        /// <param name="obj"></param>
-        private void GetPalceIdCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void GetPalceIdCallback(ThreadProxyCallbackResult result)
         {
             // Cleared before the error check so the wait overlay also closes on failure.
             IsWaitting = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // Replaces the shared place table on every load; MappingWays reads only this table.
-            Helper.PlaceDic = obj.Result as Dictionary<string, List<Place>>;
+            Helper.PlaceDic = result.Result as Dictionary<string, List<Place>>;
             MappingWays();
         }
 
