@@ -52,15 +52,15 @@ namespace JSON.GTA.Logistics.YLGJ
         /// Hides the progress bar in every case. A failure shows its message and leaves the window
         /// open; success closes it with DialogResult true.
         /// </summary>
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 this.DialogResult = true;
             }

@@ -300,18 +300,18 @@ namespace JSON.GTA.Logistics.YLGJ
         }
 
         //第二步页面获取渠道回调
-        private void GetCallback(ThreadProxyCallbackResult obj)
+        private void GetCallback(ThreadProxyCallbackResult result)
         {
             // The wait state is cleared before the error check, so the window is usable again even
             // when the fetch failed.
             IsWaiting = false;
             WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            List<Channel> list = obj.Result as List<Channel>;
+            List<Channel> list = result.Result as List<Channel>;
             // Both properties refer to the same collection instance, so a change made through one
             // is visible through the other.
             OrderChannels = OrderChannelsT = new ObservableCollection<Channel>(list);
