@@ -98,14 +98,14 @@ namespace JSON.GTA.Logistics.YWSJ
             return this._datas.All(o => o.IsSubmited);
         }
 
-        private void SubmitedCallback(ThreadProxyCallbackResult obj)
+        private void SubmitedCallback(ThreadProxyCallbackResult result)
         {
             this.orders.Items.Refresh();
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
-            else if ((bool)obj.Result && MessageBoxHelper.ConfirmYesNo(Lang.AllSubmittedIsCloseWindow))
+            else if ((bool)result.Result && MessageBoxHelper.ConfirmYesNo(Lang.AllSubmittedIsCloseWindow))
             {
                 this.DialogResult = true;
             }

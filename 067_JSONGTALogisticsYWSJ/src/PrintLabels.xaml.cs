@@ -46,17 +46,17 @@ namespace JSON.GTA.Logistics.YWSJ
             return fileName;
         }
 
-        private void GetLabelsCallback(ThreadProxyCallbackResult obj)
+        private void GetLabelsCallback(ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             if (MessageBoxHelper.ConfirmYesNo(Lang.IsOpenFileName))
             {
-                LogisticsClientHelper.OpenFile((string)obj.Result);
+                LogisticsClientHelper.OpenFile((string)result.Result);
             }
             this.DialogResult = true;
         }
