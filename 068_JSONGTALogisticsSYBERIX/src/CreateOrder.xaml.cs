@@ -121,9 +121,9 @@ namespace JSON.GTA.Logistics.SYBERIX
             ThreadProxy.Execute<Order[], bool>(_viewModels.Submit, orders, DefaultCallback, null);
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }

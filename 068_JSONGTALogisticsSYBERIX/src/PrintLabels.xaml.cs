@@ -45,18 +45,18 @@ namespace JSON.GTA.Logistics.SYBERIX
         /// <summary>
         /// 生成标签回调通知
         /// </summary>
-        /// <param name="obj"></param>
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // The dialog closes with true only when GetBuildLable wrote a label file; a cancelled
             // save dialog or a reply with no label leaves it open.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 DialogResult = true;
             }

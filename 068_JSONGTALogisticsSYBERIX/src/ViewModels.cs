@@ -244,7 +244,7 @@ namespace JSON.GTA.Logistics.SYBERIX
         private List<WarehouseChannel> AccessToLogisticsChannels()
         {
             // Both lists are fixed in code and are returned only when the login check passes.
-            // Otherwise the exception reaches the callback as obj.Error and is shown to the user.
+            // Otherwise the exception reaches the callback as result.Error and is shown to the user.
             try
             {
                 if (Helper.ValidationLogin())
@@ -318,19 +318,19 @@ namespace JSON.GTA.Logistics.SYBERIX
         /// <summary>
         ///  线程回调
         /// </summary>
-        /// <param name="obj"></param>
-        private void GetWareHousesCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void GetWareHousesCallback(ThreadProxyCallbackResult result)
         {
             IsWaiting = false;
             WaitMessage = string.Empty;
             // Warehouses failed, so the channel fetch is never started and the channel lists stay
             // null.
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            var list = obj.Result as List<WarehouseChannel>;
+            var list = result.Result as List<WarehouseChannel>;
             this.WarehouseChannels = new ObservableCollection<WarehouseChannel>(list);
 
             // Choosing the warehouse here runs the Warehousechannel setter, but OrderChannelsT is
@@ -346,17 +346,17 @@ namespace JSON.GTA.Logistics.SYBERIX
         /// <summary>
         /// 线程回调
         /// </summary>
-        /// <param name="obj"></param>
-        private void GetCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void GetCallback(ThreadProxyCallbackResult result)
         {
             IsWaiting = false;
             WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            var list = obj.Result as List<Channel>;
+            var list = result.Result as List<Channel>;
             // Both properties start out pointing to the same collection. OrderChannels is then
             // replaced with the warehouse's subset when a warehouse is selected.
             this.OrderChannels = this.OrderChannelsT = new ObservableCollection<Channel>(list);
