@@ -209,7 +209,7 @@ namespace JSON.GTA.LogisticsNew.Views
             // state.
             ThreadProxy.Execute(SetEnableRule, entity.IsEnable, entity.SeqId, CallbackMethod);
         }
-        private void CallbackMethod(ThreadProxyCallbackResult obj)
+        private void CallbackMethod(ThreadProxyCallbackResult result)
         {
             this.IsShowProgressBar = false;
 
@@ -220,9 +220,9 @@ namespace JSON.GTA.LogisticsNew.Views
                 item.ActionEvent += ColumnConvert;
             }
 
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
         }
 

@@ -45,16 +45,16 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
         /// <summary>
         /// Callbacks the methods.
         /// </summary>
-        /// <param name="obj">The object.</param>
-        private void CallbackMethods(ThreadProxyCallbackResult obj)
+        /// <param name="result">The object.</param>
+        private void CallbackMethods(ThreadProxyCallbackResult result)
         {
             // Clears the wait state before showing any error, so the wait display is gone when the
             // message box appears.
             this.viewModels.IsWaiting = false;
             this.viewModels.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
         }
 
@@ -74,7 +74,7 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
             if (saveFile.ShowDialog() == true)
             {
                 // The export runs through ThreadProxy; errors from it come back in CallbackMethods
-                // as obj.Error rather than being thrown here.
+                // as result.Error rather than being thrown here.
                 ThreadProxy.Execute<string, FourPXReceiptRecord>(this.viewModels.CreateExcel, saveFile.FileName, this.viewModels.ReceiptRecord, this.CallbackMethods);
             }
             else

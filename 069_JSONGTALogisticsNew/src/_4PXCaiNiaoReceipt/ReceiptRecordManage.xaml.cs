@@ -68,13 +68,13 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
             details.ShowDialog();
         }
 
-        private void CallbackMethod(ThreadProxyCallbackResult obj)
+        private void CallbackMethod(ThreadProxyCallbackResult result)
         {
             this.ViewModels.IsWaiting = false;
             this.ViewModels.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {

@@ -79,19 +79,19 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
             }
         }
 
-        private void CallbackMethod(ThreadProxyCallbackResult obj)
+        private void CallbackMethod(ThreadProxyCallbackResult result)
         {
             IsWaiting = false;
             this.WaitMessage = "";
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
 
             // Runs after the background load; the wait state is cleared first so the overlay is
             // dismissed even when the load fails.
-            ReceiptRecords = (List<FourPXReceiptRecord>)obj.Result;
+            ReceiptRecords = (List<FourPXReceiptRecord>)result.Result;
             List<OnlineShop> list = new List<OnlineShop>();
             foreach (var LstValue in ReceiptRecords)
             {
