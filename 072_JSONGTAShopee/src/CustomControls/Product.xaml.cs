@@ -798,12 +798,12 @@ namespace JSON.GTA.Shopee.CustomControls
                     break;
             }
         }
-        void AddWatermarkCallbackMethod(ThreadProxyCallbackResult obj)
+        void AddWatermarkCallbackMethod(ThreadProxyCallbackResult result)
         {
             _viewModel.IsWaiting = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {

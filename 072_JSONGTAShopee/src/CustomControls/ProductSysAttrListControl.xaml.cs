@@ -192,9 +192,9 @@ namespace JSON.GTA.Shopee.CustomControls
         /// <summary>
         /// 1. 获取属性，2. 获取品牌（在回调方法中触发）
         /// </summary>
-        private void GetAttrsCallback(ThreadProxyCallbackResult obj)
+        private void GetAttrsCallback(ThreadProxyCallbackResult callbackResult)
         {
-            string[] param = obj.Tag as string[];
+            string[] param = callbackResult.Tag as string[];
             if (param != null)
             {
                 // The tag carries the product's local id, the category id and the refresh flag as
@@ -210,13 +210,13 @@ namespace JSON.GTA.Shopee.CustomControls
                     return;
                 }
             }
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
             }
             else
             {
-                ProductAttr[] attrs = obj.Result as ProductAttr[];
+                ProductAttr[] attrs = callbackResult.Result as ProductAttr[];
                 if (attrs == null)
                     attrs = new ProductAttr[0];
                 //映射配置信息
@@ -318,9 +318,9 @@ namespace JSON.GTA.Shopee.CustomControls
         /// <summary>
         /// 获取品牌后回调方法
         /// </summary>
-        private void BrandCallbackMethod(ThreadProxyCallbackResult obj)
+        private void BrandCallbackMethod(ThreadProxyCallbackResult result)
         {
-            string[] param = obj.Tag as string[];
+            string[] param = result.Tag as string[];
             if (param != null)
             {
                 if (param[0] == this.Product?.ProLocalId.ToString())
@@ -328,13 +328,13 @@ namespace JSON.GTA.Shopee.CustomControls
                     this.progressBar.IsShow = false;
                 }
             }
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                List<ProductBrandModel> brands = obj.Result as List<ProductBrandModel>;
+                List<ProductBrandModel> brands = result.Result as List<ProductBrandModel>;
 
                 // The flag is off while the item list is swapped. Otherwise the combo box's
                 // selection change on reset would overwrite BrandId and BrandName with an empty or
@@ -367,9 +367,9 @@ namespace JSON.GTA.Shopee.CustomControls
         /// <summary>
         /// 获取是否支持尺码表后回调方法
         /// </summary>
-        private void SupportSizeChartCallbackMethod(ThreadProxyCallbackResult obj)
+        private void SupportSizeChartCallbackMethod(ThreadProxyCallbackResult callbackResult)
         {
-            string[] param = obj.Tag as string[];
+            string[] param = callbackResult.Tag as string[];
             if (param != null)
             {
                 if (param[0] == this.Product?.ProLocalId.ToString())
@@ -377,13 +377,13 @@ namespace JSON.GTA.Shopee.CustomControls
                     this.progressBar.IsShow = false;
                 }
             }
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
             }
             else
             {
-                bool? isSuppSixesChart = obj.Result as bool?;
+                bool? isSuppSixesChart = callbackResult.Result as bool?;
                 // A missing or non-boolean result counts as no size-chart support.
                 this.SetCurrentValue(IsSuppSizechartProperty, isSuppSixesChart.GetValueOrDefault());
             }

@@ -92,9 +92,9 @@ namespace JSON.GTA.Shopee.CustomControls
             _currentVersion = Guid.NewGuid();
             GetAttrs(true);
         }
-        private void GetAttrsCallback(ThreadProxyCallbackResult obj)
+        private void GetAttrsCallback(ThreadProxyCallbackResult callbackResult)
         {
-            var token = obj.Tag as long?;
+            var token = callbackResult.Tag as long?;
             // The busy indicator is hidden only for a result matching the current category. A
             // result from an earlier category is ignored.
             if (token == this.CategoryId)
@@ -105,12 +105,12 @@ namespace JSON.GTA.Shopee.CustomControls
             {
                 return;
             }
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
-            var attributes = obj.Result as ProductAttr[];
+            var attributes = callbackResult.Result as ProductAttr[];
             if (attributes == null) { attributes = new ProductAttr[0]; }
             // SetCurrentValue keeps any binding on BaseAttributes. A missing result becomes an
             // empty list, so OnAttrsChanged never gets null from this path.

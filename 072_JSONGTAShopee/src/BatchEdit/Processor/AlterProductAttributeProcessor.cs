@@ -220,24 +220,24 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <summary>
         /// 结束加载属性集
         /// </summary>
-        /// <param name="obj">线程代理执行结果</param>
-        private void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        /// <param name="callbackResult">线程代理执行结果</param>
+        private void EndLoadAttribute(ThreadProxyCallbackResult callbackResult)
         {
-            long categoryId = (long)obj.Tag;
+            long categoryId = (long)callbackResult.Tag;
             // A result for a category that is no longer chosen is ignored, so a slow load cannot
             // overwrite a newer list.
             if (categoryId == this.SelectedCategoryId)
             {
                 this.IsLoadAttributeList = false;
-                if (obj.HasError)
+                if (callbackResult.HasError)
                 {
                     this.AttributeList = null;
                     // On failure the list is cleared and the message shown; the loading flag was
                     // already reset above.
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                     return;
                 }
-                var list = obj.Result as ProductAttr[];
+                var list = callbackResult.Result as ProductAttr[];
                 if (list != null)
                 {
                     this.AttributeList = list;

@@ -117,22 +117,22 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <summary>
         /// 加载属性完成
         /// </summary>
-        /// <param name="obj">回调函数参数</param>
-        private void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        /// <param name="callbackResult">回调函数参数</param>
+        private void EndLoadAttribute(ThreadProxyCallbackResult callbackResult)
         {
             // Drops a result from an earlier category when the user has switched again before the
             // load finished; only the latest request updates the list.
-            if ((long)obj.Tag == this.SelectedCategoryId)
+            if ((long)callbackResult.Tag == this.SelectedCategoryId)
             {
                 this.IsLoadAttributeList = false;
-                if (obj.HasError)
+                if (callbackResult.HasError)
                 {
                     this.BrandList = null;
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 }
-                else if ((obj.Result as List<ProductBrandModel>) != null)
+                else if ((callbackResult.Result as List<ProductBrandModel>) != null)
                 {
-                    this.BrandList = (obj.Result as List<ProductBrandModel>).ToArray();
+                    this.BrandList = (callbackResult.Result as List<ProductBrandModel>).ToArray();
                 }
                 else
                 {
