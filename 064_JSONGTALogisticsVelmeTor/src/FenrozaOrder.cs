@@ -196,8 +196,8 @@ namespace JSON.GTA.Logistics.VelmeTor
         /// </summary>
         private bool GetAddress()
         {
-            string v = SettingBLL.CreateInstance().GetTax(this.Source.CurrentShop.ShopId);
-            if (string.IsNullOrWhiteSpace(v))
+            string taxNumber = SettingBLL.CreateInstance().GetTax(this.Source.CurrentShop.ShopId);
+            if (string.IsNullOrWhiteSpace(taxNumber))
             {
 
                 if (MessageBoxHelper.ConfirmYesNo("欧盟税号为空，是否编辑"))
