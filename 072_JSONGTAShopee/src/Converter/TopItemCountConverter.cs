@@ -16,8 +16,8 @@ namespace JSON.GTA.Shopee.Converter
         {
             if (value is int)
             {
-                int value2 = (int)value;
-                if (value2 >= 4)
+                int count = (int)value;
+                if (count >= 4)
                 {
                     return true;
                 }
