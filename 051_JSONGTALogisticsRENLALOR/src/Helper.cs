@@ -41,8 +41,7 @@ namespace JSON.GTA.Logistics.RENLALOR
                 // this will _not_ close the document!
                 writer.Flush();
                 writer.Close();
-                var result = sw.ToString();
-                return result;
+                return sw.ToString();
             }
         }
 
