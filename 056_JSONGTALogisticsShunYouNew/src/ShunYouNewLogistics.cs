@@ -32,8 +32,7 @@ namespace JSON.GTA.Logistics.ShunYouNew
             // Orders only go to the dialog when at least one has a receiver with a country; with
             // none, nothing is shown and false is returned.
             if (((datas.Where(d => d.Receiver != null && d.Receiver.Country != null)).ToArray()).Length == 0) return false;
-            var result = CreateOrder.ShowDialog(datas, type);
-            return result;
+            return CreateOrder.ShowDialog(datas, type);
         }
 
         public LogisticsResult2 QueryLogisticsInfo(LogisticsPackage package, ShopType type)
