@@ -66,8 +66,7 @@ namespace JSON.GTA.Logistics.Winit
                                 // An empty tracking number means the carrier has not assigned one
                                 // yet, so the caller is told to retry later.
                                 if (number == "") { throw new Exception("正在分配，请稍后重试"); }
-                                var result = new LogisticsResult2(number, null, default(double?), default(double?), package.PostAccountId, null, null, null, package.ActualCarrier);
-                                return result;
+                                return new LogisticsResult2(number, null, default(double?), default(double?), package.PostAccountId, null, null, null, package.ActualCarrier);
                             }
                         }
                         else
@@ -157,8 +156,7 @@ namespace JSON.GTA.Logistics.Winit
                 // With no packages nothing is opened and false is returned.
                 if (pkids.Count >= 1)
                 {
-                    var result = new PrintLabels(pkids.ToArray()).ShowDialog();
-                    return result == true;
+                    return new PrintLabels(pkids.ToArray()).ShowDialog() == true;
                 }
             }
             return false;
