@@ -92,8 +92,7 @@ namespace JSON.GTA.Logistics.YDQQ
 		{
 			if (Application.Current.IsUIThread())
 			{
-				bool? flag = new CreateOrders(datas, type).ShowDialog();
-				return flag == true;
+				return new CreateOrders(datas, type).ShowDialog() == true;
 			}
 			return (bool)Application.Current.Dispatcher.Invoke(new Func<ReadOnlyCollection<LogisticsOrder2>, ShopType, bool>(ShowDialog), datas, type);
 		}
@@ -350,8 +349,7 @@ namespace JSON.GTA.Logistics.YDQQ
 			{
 				WarehouseOrderFilterDialog warehouseOrderFilterDialog = new WarehouseOrderFilterDialog(list, showChannel: true, _viewModel.LogisticsService);
 				warehouseOrderFilterDialog.Owner = this;
-				bool? flag = warehouseOrderFilterDialog.ShowDialog();
-				if (flag == true)
+				if (warehouseOrderFilterDialog.ShowDialog() == true)
 				{
 					List<YwChannel> selectedChannels = warehouseOrderFilterDialog.SelectedItems.ToList();
 					if (selectedChannels.Count > 0)

@@ -101,8 +101,7 @@ namespace JSON.GTA.Logistics.YDQQ
                     string parameter = string.Format("<string>{0}</string>", string.Join(",", new string[] { numberList.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries)[0] }));
                     byte[] postData = Encoding.UTF8.GetBytes(parameter);
                     //上传数据并返回响应  
-                    byte[] responseData = (wc.UploadData(addressUri, postData));
-                    return responseData;
+                    return wc.UploadData(addressUri, postData);
                 }
                 catch
                 {
