@@ -163,9 +163,7 @@ namespace JSON.GTA.Logistics.VelmeTor
                 return true;
             }
 
-            var result = LoginWindow.Login(_viewModel, company);
-
-            return result;
+            return LoginWindow.Login(_viewModel, company);
         }
 
         /// <summary>
