@@ -413,7 +413,7 @@ namespace JSON.GTA.Logistics.YLGJ
                         {
                             // Only the first entry of barCodeList is read, matching the one order
                             // sent.
-                            JObject data2 = (JObject)((JObject)json.Value<JArray>("barCodeList")[0]);
+                            JObject data2 = (JObject)json.Value<JArray>("barCodeList")[0];
 
                             // The outer success flag covers the request; this inner flag covers
                             // the order itself. Each failure level stores its own msg.
