@@ -39,8 +39,7 @@ namespace JSON.GTA.Logistics.YWSJ
         {
             if (Application.Current.IsUIThread())
             {
-                var ret = new Login() { Owner = owner }.ShowDialog();
-                return ret == true;
+                return new Login() { Owner = owner }.ShowDialog() == true;
             }
             // Off the UI thread the call runs itself on the dispatcher and unboxes the bool it
             // returns.
