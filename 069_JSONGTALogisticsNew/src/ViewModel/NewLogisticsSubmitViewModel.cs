@@ -204,17 +204,15 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             {
                 foreach (JSON.GTA.LogisticsNew.Model.NewLogisticsOrderInfo info in this.Datas)
                 {
-                    bool flag;
                     info.SelectChannel = Enumerable.FirstOrDefault<JSON.GTA.LogisticsNew.Model.LogisticsChannel>(this.CompanyInfo.LogisticsChannels, delegate (JSON.GTA.LogisticsNew.Model.LogisticsChannel o) {
                         // The buyer's service name is looked up in the mapping, and the channel
                         // whose Title equals the mapped value is chosen.
                         string mapped;
                         return (info.BuyerLogisticsServiceName != null) && dictionary.TryGetValue(info.BuyerLogisticsServiceName, out mapped) && (o.Title == mapped);
                     });
-                    flag = null != info.SelectChannel;
                     // SelectChannelCode is written only when a channel matched. Otherwise the
                     // order keeps the code it already had.
-                    if (flag)
+                    if (null != info.SelectChannel)
                     {
                         info.SelectChannelCode = info.SelectChannel.Code;
                     }

@@ -285,8 +285,7 @@ namespace JSON.GTA.LogisticsNew.Views
                     switch (cell.CellType)
                     {
                         case NPOI.SS.UserModel.CellType.Boolean:
-                            bool v = cell.BooleanCellValue;
-                            return v.ToString();
+                            return cell.BooleanCellValue.ToString();
                         case NPOI.SS.UserModel.CellType.Numeric:
                             return cell.NumericCellValue.ToString();
                         case NPOI.SS.UserModel.CellType.String:
