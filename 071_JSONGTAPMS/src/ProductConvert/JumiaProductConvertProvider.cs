@@ -23,7 +23,7 @@ namespace JSON.GTA.PMS.ProductConvert
 				Description = pdmProduct.Detail
 			};
 			List<JumiaProImage> jumiaProImages = new List<JumiaProImage>();
-			if (pdmProduct.Images != null && ((IEnumerable<string>)pdmProduct.Images).Any<string>())
+			if (pdmProduct.Images != null && pdmProduct.Images.Any<string>())
 			{
 				string[] images = pdmProduct.Images;
 				for (int i = 0; i < images.Length; i++)
@@ -36,7 +36,7 @@ namespace JSON.GTA.PMS.ProductConvert
 			jumiaProduct.Model = pdmProduct.Model;
 			jumiaProduct.Brand = pdmProduct.Brand;
 			List<JumiaAttribute> jumiaAttributes = new List<JumiaAttribute>();
-			if (pdmProduct.CagegoryProperty != null && ((IEnumerable<PMSProperty>)pdmProduct.CagegoryProperty).Any<PMSProperty>())
+			if (pdmProduct.CagegoryProperty != null && pdmProduct.CagegoryProperty.Any<PMSProperty>())
 			{
 				PMSProperty[] cagegoryProperty = pdmProduct.CagegoryProperty;
 				for (int i = 0; i < cagegoryProperty.Length; i++)
@@ -51,13 +51,13 @@ namespace JSON.GTA.PMS.ProductConvert
 			}
 			jumiaProduct.ProductAttrs = jumiaAttributes?.ToArray();
 			List<JumiaProductVariant> jumiaProductVariants = new List<JumiaProductVariant>();
-			if (pdmProduct.PriceSkuList != null && ((IEnumerable<PMSSkuPriceProperty>)pdmProduct.PriceSkuList).Any<PMSSkuPriceProperty>())
+			if (pdmProduct.PriceSkuList != null && pdmProduct.PriceSkuList.Any<PMSSkuPriceProperty>())
 			{
 				PMSSkuPriceProperty[] priceSkuList = pdmProduct.PriceSkuList;
 				for (int i = 0; i < priceSkuList.Length; i++)
 				{
 					PMSSkuPriceProperty price = priceSkuList[i];
-					if (price.SkuPropertyList != null && ((IEnumerable<PMSProperty>)price.SkuPropertyList).Any<PMSProperty>())
+					if (price.SkuPropertyList != null && price.SkuPropertyList.Any<PMSProperty>())
 					{
 						List<string> values = new List<string>();
 						PMSProperty[] skuPropertyList = price.SkuPropertyList;
@@ -126,11 +126,9 @@ namespace JSON.GTA.PMS.ProductConvert
 			string primaryCategory = jumiaProduct.PrimaryCategory;
 			// Only an English category name is available, so both the English and Chinese name
 			// fields get it.
-			string str = primaryCategory;
 			pMSProduct.CategoryNameEn = primaryCategory;
-			pMSProduct.CategoryNameCn = str;
+			pMSProduct.CategoryNameCn = primaryCategory;
 			pMSProduct.Detail = jumiaProduct.Description;
-			PMSProduct pMSProduct1 = pMSProduct;
 			JumiaProImage[] images = jumiaProduct.Images;
 			string[] imageUris;
 			if (images == null)
@@ -139,44 +137,41 @@ namespace JSON.GTA.PMS.ProductConvert
 			}
 			else
 			{
-				IEnumerable<string> uris = ((IEnumerable<JumiaProImage>)images).Select<JumiaProImage, string>((JumiaProImage t) => t.ImageUri);
+				IEnumerable<string> uris = images.Select<JumiaProImage, string>((JumiaProImage t) => t.ImageUri);
 				imageUris = (uris != null ? uris.ToArray<string>() : null);
 			}
-			pMSProduct1.Images = imageUris;
-			PMSProduct pMSProduct2 = pMSProduct;
+			pMSProduct.Images = imageUris;
 			double? lowestPrice;
 			// Min throws on an empty sequence, so a product with no variants gets a price of 0
 			// instead. Otherwise it takes the lowest variant price: variants at 12.5 and 9.9 give
 			// 9.9.
-			if (jumiaProduct.ProductVariant == null || !((IEnumerable<JumiaProductVariant>)jumiaProduct.ProductVariant).Any<JumiaProductVariant>())
+			if (jumiaProduct.ProductVariant == null || !jumiaProduct.ProductVariant.Any<JumiaProductVariant>())
 			{
 				lowestPrice = new double?(0);
 			}
 			else
 			{
 				ReadOnlyCollection<JumiaProductVariant> productVariant = jumiaProduct.ProductVariant;
-				lowestPrice = (productVariant != null ? new double?(((IEnumerable<JumiaProductVariant>)productVariant).Min<JumiaProductVariant>((JumiaProductVariant t) => t.Price)) : null);
+				lowestPrice = (productVariant != null ? new double?(productVariant.Min<JumiaProductVariant>((JumiaProductVariant t) => t.Price)) : null);
 			}
-			pMSProduct2.Price = lowestPrice;
+			pMSProduct.Price = lowestPrice;
 			pMSProduct.Model = jumiaProduct.Model;
 			pMSProduct.ProductIdentity = jumiaProduct.ProductIdentity;
-			PMSProduct pMSProduct3 = pMSProduct;
 			ReadOnlyCollection<JumiaProductVariant> productVariants = jumiaProduct.ProductVariant;
 			// Seller SKUs join with ";", so "A1" and "B2" give "A1;B2". A null SKU leaves an empty
 			// segment.
-			IEnumerable<string> sellerSkus = (productVariants != null ? ((IEnumerable<JumiaProductVariant>)productVariants).Select<JumiaProductVariant, string>((JumiaProductVariant t) => t.SellerSku) : null);
-			pMSProduct3.Sku = (sellerSkus != null ? string.Join(";", sellerSkus) : null);
-			PMSProduct pMSProduct4 = pMSProduct;
+			IEnumerable<string> sellerSkus = (productVariants != null ? productVariants.Select<JumiaProductVariant, string>((JumiaProductVariant t) => t.SellerSku) : null);
+			pMSProduct.Sku = (sellerSkus != null ? string.Join(";", sellerSkus) : null);
 			ReadOnlyCollection<JumiaProductVariant> productVariants1 = jumiaProduct.ProductVariant;
 			// Stock is the total over all variants, so quantities 3 and 4 give 7.
-			int? totalStock = (productVariants1 != null ? new int?(((IEnumerable<JumiaProductVariant>)productVariants1).Sum<JumiaProductVariant>((JumiaProductVariant t) => t.Quantity)) : null);
-			pMSProduct4.Stock = totalStock;
+			int? totalStock = (productVariants1 != null ? new int?(productVariants1.Sum<JumiaProductVariant>((JumiaProductVariant t) => t.Quantity)) : null);
+			pMSProduct.Stock = totalStock;
 			pMSProduct.Subject = jumiaProduct.Subject;
 			pMSProduct.OnlineProductId = jumiaProduct.ProductId;
 			pMSProduct.MutualCount = jumiaProduct.MutualCount;
 			pMSProduct.IsImport = jumiaProduct.IsImport;
 			List<PMSProperty> properties = new List<PMSProperty>();
-			if (jumiaProduct.ProductAttrs != null && ((IEnumerable<JumiaAttribute>)jumiaProduct.ProductAttrs).Any<JumiaAttribute>())
+			if (jumiaProduct.ProductAttrs != null && jumiaProduct.ProductAttrs.Any<JumiaAttribute>())
 			{
 				JumiaAttribute[] productAttrs = jumiaProduct.ProductAttrs;
 				for (int i = 0; i < productAttrs.Length; i++)
@@ -193,7 +188,7 @@ namespace JSON.GTA.PMS.ProductConvert
 				pMSProduct.CagegoryProperty = properties?.ToArray();
 			}
 			List<PMSSkuPriceProperty> propertyValueName = new List<PMSSkuPriceProperty>();
-			if (jumiaProduct.ProductVariant != null && ((IEnumerable<JumiaProductVariant>)jumiaProduct.ProductVariant).Any<JumiaProductVariant>())
+			if (jumiaProduct.ProductVariant != null && jumiaProduct.ProductVariant.Any<JumiaProductVariant>())
 			{
 				ReadOnlyCollection<JumiaProductVariant> productVariant1 = jumiaProduct.ProductVariant;
 				for (int i = 0; i < productVariant1.Count; i++)
