@@ -504,8 +504,7 @@ namespace JSON.GTA.Shopee.Views
         private void Delete_Click(object sender, RoutedEventArgs e)
         {
             var data = (sender as Hyperlink).Tag as DiscountItem;
-            var flag = MessageBoxHelper.Confirm("确定删除选中的产品？");
-            if (flag)
+            if (MessageBoxHelper.Confirm("确定删除选中的产品？"))
             {
                 _viewModel.IsWait = true;
                 _viewModel.WaitMessage = "正在删除产品，请稍后...";

@@ -1190,8 +1190,7 @@ namespace JSON.GTA.Shopee.Views
                 ThreadProxy.Execute<ShopeeProductSimply[], JSON.GTA.API.Contract.MemberMark, object[]>((_items, _mark) =>
                 {
                     var dicResult = _productBLL.ModifyMark(_items, _mark);
-                    object[] obj = new object[] { dicResult, _items };
-                    return obj; ;
+                    return new object[] { dicResult, _items }; ;
 
                 }, GetSeletctProducts, mark, UpdateMarksCallback);
             }

@@ -65,8 +65,7 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                 VideoManage v = new VideoManage(AppContext.CurrentShop, true);
                 window.Content = v;
                 // Cancelling the dialog clears the argument instead of keeping the old value.
-                bool? b = window.ShowDialog();
-                if (b == true)
+                if (window.ShowDialog() == true)
                 {
                     JSON.GTA.Entity.VideoInfo images = v.videos as JSON.GTA.Entity.VideoInfo;
                     this.Argument = images.ThumbnailUrl;
