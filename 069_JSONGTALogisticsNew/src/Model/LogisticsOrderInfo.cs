@@ -194,7 +194,7 @@ namespace JSON.GTA.LogisticsNew.Model
                 // undeliverable handling and destruction worked out; for any other service, or for
                 // a value of zero or less, these fields keep what they held before.
                 var current = LogisticsBLL.CreateInstance().EnableLogistcsManagers.FirstOrDefaultForThread(s => s.SeqId == value);
-                if (current?.LogisticsCompany == 99)
+                if (current?.LogisticsCompany == LogisticAPIType.Warehouse)
                 {
                     #region IsInsure 是否保险
                     bool isshow;
