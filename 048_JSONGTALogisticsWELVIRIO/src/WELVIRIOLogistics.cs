@@ -104,8 +104,8 @@ namespace JSON.GTA.Logistics.WELVIRIO
         /// <returns></returns>
         private string GetTrackJsonStr(string postAccountId)
         {
-            ArrayList arr = new ArrayList() { postAccountId };
-            var jsonData = new { Number = arr };
+            ArrayList numbers = new ArrayList() { postAccountId };
+            var jsonData = new { Number = numbers };
             return JsonConvert.SerializeObject(jsonData);
         }
 
