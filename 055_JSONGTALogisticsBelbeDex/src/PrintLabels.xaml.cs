@@ -127,15 +127,15 @@ namespace JSON.GTA.Logistics.BelbeDex
         {
             // The submit address holds a {0} placeholder that takes the method name.
             string url = Common.GetSubmitUri(company);
-            ArrayList dd = new ArrayList();
+            ArrayList orders = new ArrayList();
             foreach (string orderid in orderIds)
             {
                 var order = new { orderid = orderid };
-                dd.Add(order);
+                orders.Add(order);
             }
             // strs holds the partner id at index 0 and the check word at index 1, so it needs at
             // least two items.
-            var printLable = new { type = "1", authinfo = new { partnerid = strs[0], checkword = strs[1] }, logisticsOrderInfo = dd, labelSize = labelSzie, printContent = content };
+            var printLable = new { type = "1", authinfo = new { partnerid = strs[0], checkword = strs[1] }, logisticsOrderInfo = orders, labelSize = labelSzie, printContent = content };
             using (WebClient wc = new WebClient())
             {
                 try
