@@ -143,16 +143,16 @@ namespace JSON.GTA.Logistics.YDQQ
                         var current = acc.FirstOrDefault(p => p.AccountName == v.Account.AccountName && p.AccountPwd == v.Account.AccountPwd);
                         acc.Remove(current);
                         bool anyOpen = acc.Any(a => a.IsOpen);
-                        List<string> lst = new List<string>();
+                        List<string> lines = new List<string>();
                         for (int i = 0; i < acc.Count; i++)
                         {
-                            lst.Add(acc[i].AccountName);
-                            lst.Add(acc[i].AccountPwd);
-                            lst.Add(acc[i].AccountToken);
-                            lst.Add((acc[i].IsOpen || (i == 0 && !anyOpen)).ToString());
+                            lines.Add(acc[i].AccountName);
+                            lines.Add(acc[i].AccountPwd);
+                            lines.Add(acc[i].AccountToken);
+                            lines.Add((acc[i].IsOpen || (i == 0 && !anyOpen)).ToString());
                         }
                         Helper.DeleteFile();
-                        Helper.WriteAccounts(LogisticsCompany.YDQQ, true, lst.ToArray());
+                        Helper.WriteAccounts(LogisticsCompany.YDQQ, true, lines.ToArray());
                         this.Close();
                         v.Accounts = new System.Collections.ObjectModel.ObservableCollection<YWType>(acc);
                         v.Account = v.Accounts[0];
