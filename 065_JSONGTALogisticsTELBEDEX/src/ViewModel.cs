@@ -209,15 +209,15 @@ namespace JSON.GTA.Logistics.TELBEDEX
                             }
                             foreach (var value in values.Children())
                             {
-                                string tmpVal = ApiHelper.ToValue(value, null);
-                                if (string.IsNullOrWhiteSpace(tmpVal))
+                                string placeText = ApiHelper.ToValue(value, null);
+                                if (string.IsNullOrWhiteSpace(placeText))
                                 {
                                     continue;
                                 }
                                 try
                                 {
                                     //配送点详细信息
-                                    JObject json = JObject.Parse(tmpVal.Substring(tmpVal.IndexOf("{")));
+                                    JObject json = JObject.Parse(placeText.Substring(placeText.IndexOf("{")));
                                     Place place = new Place();
                                     place.DeliveryId = json.Value<int>("delivery_id");
                                     string dataString = json.Value<string>("delivery_date");
@@ -316,34 +316,34 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     }
                     foreach (var order in Items)
                     {
-                        string tmpRuCNCity = string.Empty;
+                        string cityKey = string.Empty;
                         switch (order.State.ToUpper())
                         {
 
                             case "MOSCOW":
-                                tmpRuCNCity = order.State.ToUpper();
+                                cityKey = order.State.ToUpper();
                                 // For the three federal cities the order's City is overwritten
                                 // with its State, so later display and submission use the state
                                 // name.
                                 order.City = order.State;
                                 break;
                             case "SAINT PETERSBURG":
-                                tmpRuCNCity = order.State.ToUpper();
+                                cityKey = order.State.ToUpper();
                                 order.City = order.State;
                                 break;
                             case "SEVASTOPOL":
-                                tmpRuCNCity = order.State.ToUpper();
+                                cityKey = order.State.ToUpper();
                                 order.City = order.State;
                                 break;
                             default:
-                                tmpRuCNCity = order.City.ToUpper();
+                                cityKey = order.City.ToUpper();
                                 break;
                         }
 
                         // Requires order.Method to be set; a null throws and ends the mapping
                         // through the catch below.
                         List<Place> orderPlaces;
-                        if (!Helper.PlaceDic.TryGetValue(tmpRuCNCity, out orderPlaces))
+                        if (!Helper.PlaceDic.TryGetValue(cityKey, out orderPlaces))
                         {
                             continue;
                         }
@@ -487,17 +487,17 @@ namespace JSON.GTA.Logistics.TELBEDEX
                             else
                             {
                                 int code = response.Value<int>("code");
-                                string tmpStr = "";
+                                string message = "";
                                 // For code 106 the response's object field is put before the
                                 // comment text.
                                 if (code == 106)
                                 {
-                                    tmpStr += response.Value<object>("object");
+                                    message += response.Value<object>("object");
                                 }
-                                tmpStr += response.Value<string>("comment");
+                                message += response.Value<string>("comment");
                                 // Carrier comments are Russian; the user sees them in Simplified
                                 // Chinese.
-                                order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.ru, LanguagesEnum.zh, null);
+                                order.ErrorMessage = new TranslatorBLL().Translate(message, LanguagesEnum.ru, LanguagesEnum.zh, null);
                             }
                         }
                     }
@@ -538,13 +538,13 @@ namespace JSON.GTA.Logistics.TELBEDEX
                         else
                         {
                             int code = response.Value<int>("code");
-                            string tmpStr = "";
+                            string message = "";
                             if (code == 106)
                             {
-                                tmpStr += response.Value<object>("object");
+                                message += response.Value<object>("object");
                             }
-                            tmpStr += response.Value<string>("comment");
-                            order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.ru, LanguagesEnum.zh, null);
+                            message += response.Value<string>("comment");
+                            order.ErrorMessage = new TranslatorBLL().Translate(message, LanguagesEnum.ru, LanguagesEnum.zh, null);
                         }
                     }
                     return false;
@@ -619,10 +619,10 @@ namespace JSON.GTA.Logistics.TELBEDEX
             }
             else
             {
-                string tmpname = order.FullName;
-                fatherName = tmpname;
-                lastName = tmpname;
-                firstName = tmpname;
+                string fullName = order.FullName;
+                fatherName = fullName;
+                lastName = fullName;
+                firstName = fullName;
             }
             var root = new
             {
@@ -685,10 +685,10 @@ namespace JSON.GTA.Logistics.TELBEDEX
             }
             else
             {
-                string tmpname = order.FullName;
-                fatherName = tmpname;
-                lastName = tmpname;
-                firstName = tmpname;
+                string fullName = order.FullName;
+                fatherName = fullName;
+                lastName = fullName;
+                firstName = fullName;
             }
             // The same string is sent as timestamp and hashed into api_key, so both carry the same
             // second.
