@@ -133,15 +133,15 @@ DependencyProperty.Register("Configs",
         /// </summary>
         private void GetProperties()
         {
-            List<LogisticsConfig> tempList = new List<LogisticsConfig>();
+            List<LogisticsConfig> configs = new List<LogisticsConfig>();
             foreach (LogisticsChannelConfigBase item in this.Configs)
             {
-                tempList.AddRange(item.GetProperties());
+                configs.AddRange(item.GetProperties());
             }
 
             // SetCurrentValue keeps any binding on LogisticsConfigs in place, where SetValue would
             // replace it with a local value.
-            this.SetCurrentValue(LogisticsConfigsProperty, new ReadOnlyCollection<LogisticsConfig>(tempList));
+            this.SetCurrentValue(LogisticsConfigsProperty, new ReadOnlyCollection<LogisticsConfig>(configs));
         }
     }
 }

@@ -89,14 +89,14 @@ namespace JSON.GTA.LogisticsNew.Views
             /// </summary>
             public void SetText(int index)
             {
-                List<string> lst = new List<string>();
-                lst.Add("以下优选渠道配置有使用当前渠道：");
+                List<string> lines = new List<string>();
+                lines.Add("以下优选渠道配置有使用当前渠道：");
 
                 for (int i = 0; i < index; i++)
                 {
-                    lst.Add(string.Format("{0}：{1}", i + 1, ChannelRuleModels[i].Name));
+                    lines.Add(string.Format("{0}：{1}", i + 1, ChannelRuleModels[i].Name));
                 }
-                Context = string.Join(Environment.NewLine, lst);
+                Context = string.Join(Environment.NewLine, lines);
             }
         }
     }
