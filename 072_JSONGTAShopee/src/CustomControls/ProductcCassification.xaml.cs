@@ -68,8 +68,8 @@ namespace JSON.GTA.Shopee.CustomControls
 
         private static void OnSelectedCategoryIdChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var dd = (ProductcCassification)d;
-            dd.OnSelectedCategoryIdChanged();
+            var control = (ProductcCassification)d;
+            control.OnSelectedCategoryIdChanged();
         }
 
         /// <summary>

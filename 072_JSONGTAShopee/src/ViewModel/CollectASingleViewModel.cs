@@ -1255,7 +1255,7 @@ namespace JSON.GTA.Shopee.ViewModel
                     ShopeeProductConvert.CaptureMappingInfo.CaptureSkuMappings = CaptureSkuMappings;
                     ShopeeProductConvert.CaptureMappingInfo.CaptureAttrMappings = CaptureAttrMappings;
 
-                    var is1 = _productBLL.SaveDraftBoxByShop(ShopeeProductConvert, item);
+                    var saved = _productBLL.SaveDraftBoxByShop(ShopeeProductConvert, item);
 
                     // Restores the USD prices; valu lines up by index with Variations because both
                     // were walked in the same order above.
@@ -1296,9 +1296,9 @@ namespace JSON.GTA.Shopee.ViewModel
                     }
                 }
 
-                var is1 = _productBLL.SaveDraftBox(ShopeeProductConvert);
+                var saved = _productBLL.SaveDraftBox(ShopeeProductConvert);
                 // The import record is uploaded only when the draft save reports success.
-                if (is1)
+                if (saved)
                 {
                     CaptureBLL.CreateInstance(CurrentShop).UploadImportRecord(new int[] { OldProduct.ProductLocalId });
                 }

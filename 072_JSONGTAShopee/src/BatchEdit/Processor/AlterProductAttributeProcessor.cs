@@ -478,44 +478,44 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                     break;
                 case AttributeInputType.Input:
                     var productAttrNameForInput = attr as ProductAttrNameForInput;
-                    var jToken2 = JToken.Parse(attrValue);
-                    productAttrNameForInput.Value = jToken2.Value<string>("Value");
-                    productAttrNameForInput.SelectedItemUnit = jToken2.Value<string>("SelectedItemUnit");
-                    productAttrNameForInput.SelectedDateTime = jToken2.Value<DateTime?>("SelectedDateTime");
+                    var inputJson = JToken.Parse(attrValue);
+                    productAttrNameForInput.Value = inputJson.Value<string>("Value");
+                    productAttrNameForInput.SelectedItemUnit = inputJson.Value<string>("SelectedItemUnit");
+                    productAttrNameForInput.SelectedDateTime = inputJson.Value<DateTime?>("SelectedDateTime");
                     break;
                 case AttributeInputType.ListBox:
                     var productAttrNameForListBox = attr as ProductAttrNameForListBox;
-                    var jToken3 = JToken.Parse(attrValue);
-                    productAttrNameForListBox.SelectedItemValue = jToken3.Value<string>("SelectedItemValue");
-                    productAttrNameForListBox.SelectedItemUnit = jToken3.Value<string>("SelectedItemUnit");
+                    var listBoxJson = JToken.Parse(attrValue);
+                    productAttrNameForListBox.SelectedItemValue = listBoxJson.Value<string>("SelectedItemValue");
+                    productAttrNameForListBox.SelectedItemUnit = listBoxJson.Value<string>("SelectedItemUnit");
                     break;
                 case AttributeInputType.MultipleSelect:
                     var productAttrNameForMultipleSelect = attr as ProductAttrNameForMultipleSelect;
-                    var jToken4 = JToken.Parse(attrValue);
-                    var jArray = jToken4.Value<JArray>("SelectedItems");
+                    var multipleSelectJson = JToken.Parse(attrValue);
+                    var multipleSelectItems = multipleSelectJson.Value<JArray>("SelectedItems");
                     // Items are added only when the saved array has entries; items already in the
                     // list are kept.
-                    if (jArray.IsEmptyAndGreaterThanZero())
+                    if (multipleSelectItems.IsEmptyAndGreaterThanZero())
                     {
-                        foreach (var item in jArray)
+                        foreach (var item in multipleSelectItems)
                         {
                             productAttrNameForMultipleSelect.SelectedItems.Add(GetAttrValue(item));
                         }
                     }
-                    productAttrNameForMultipleSelect.SelectedItemUnit = jToken4.Value<string>("SelectedItemUnit");
+                    productAttrNameForMultipleSelect.SelectedItemUnit = multipleSelectJson.Value<string>("SelectedItemUnit");
                     break;
                 case AttributeInputType.MultipleSelectComboBox:
                     var productAttrNameForMultipleSelectComboBox = attr as ProductAttrNameForMultipleSelectComboBox;
-                    var jToken5 = JToken.Parse(attrValue);
-                    var jArray2 = jToken5.Value<JArray>("SelectedItems");
-                    if (jArray2.IsEmptyAndGreaterThanZero())
+                    var comboBoxJson = JToken.Parse(attrValue);
+                    var comboBoxItems = comboBoxJson.Value<JArray>("SelectedItems");
+                    if (comboBoxItems.IsEmptyAndGreaterThanZero())
                     {
-                        foreach (var item in jArray2)
+                        foreach (var item in comboBoxItems)
                         {
                             productAttrNameForMultipleSelectComboBox.SelectedItems.Add(GetAttrValue(item));
                         }
                     }
-                    productAttrNameForMultipleSelectComboBox.SelectedItemUnit = jToken5.Value<string>("SelectedItemUnit");
+                    productAttrNameForMultipleSelectComboBox.SelectedItemUnit = comboBoxJson.Value<string>("SelectedItemUnit");
                     break;
             }
             // The restored attribute becomes the choice only after its values are filled.

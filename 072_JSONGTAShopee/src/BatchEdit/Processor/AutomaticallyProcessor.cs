@@ -53,19 +53,19 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
 
             foreach (ShopeeVariation s in value.Variations)
             {
-                var tempstr = argument;
-                tempstr = tempstr.Replace("[规格一]",s.VariationValue1);
-                tempstr = tempstr.Replace("[规格二]", s.VariationValue2);
-                tempstr = tempstr.Replace("[主商品规格货号]", value.Sku);
+                var sku = argument;
+                sku = sku.Replace("[规格一]",s.VariationValue1);
+                sku = sku.Replace("[规格二]", s.VariationValue2);
+                sku = sku.Replace("[主商品规格货号]", value.Sku);
                 // The counter starts at start, rises by one per variant and restarts for every
                 // product.
                 _start = _start + 1;
                 // Every [n,m] block gets the same number. E.g. [5,3] gives 005, 006, 007 for three
                 // variants.
-                tempstr = Regex.Replace(tempstr, @"\[\d+,\d+\]", string.Format("{0:" + _format + "}", _start-1));
+                sku = Regex.Replace(sku, @"\[\d+,\d+\]", string.Format("{0:" + _format + "}", _start-1));
                 // Drops any other bracketed tag without a hyphen, then all spaces, from the
                 // generated code.
-                s.Sku = Regex.Replace(tempstr, @"\[[^\]-]+\]", "").Replace(" ", "");
+                s.Sku = Regex.Replace(sku, @"\[[^\]-]+\]", "").Replace(" ", "");
             }
 
             return value;

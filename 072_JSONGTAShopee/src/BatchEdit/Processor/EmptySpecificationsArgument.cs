@@ -135,9 +135,9 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         public override string ToString()
         {
             string separator = ":";
-            List<string> tempStr = new List<string>();
-            tempStr.Add(SelectedCategoryId + separator + ItemType);
-            return string.Join("; ", tempStr);
+            List<string> parts = new List<string>();
+            parts.Add(SelectedCategoryId + separator + ItemType);
+            return string.Join("; ", parts);
         }
 
         /// <summary>
