@@ -38,14 +38,14 @@ namespace JSON.GTA.Logistics.SyveDor
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            ThreadProxy.Execute<IList<LabelTypeLDO>>(() => _logisticsApi.GetLabelType(GetAccount()), obj =>
+            ThreadProxy.Execute<IList<LabelTypeLDO>>(() => _logisticsApi.GetLabelType(GetAccount()), result =>
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                LabelTypes.ItemsSource = (IList<LabelTypeLDO>)obj.Result;
+                LabelTypes.ItemsSource = (IList<LabelTypeLDO>)result.Result;
                 LabelTypes.SelectedIndex = 0;
             });
         }
@@ -62,14 +62,14 @@ namespace JSON.GTA.Logistics.SyveDor
                 var file = Path.Combine(Path.GetTempPath(), _company + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".pdf");
                 File.WriteAllBytes(file, label);
                 return file;
-            }, obj =>
+            }, result =>
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                LogisticsClientHelper.OpenFile((string)obj.Result);
+                LogisticsClientHelper.OpenFile((string)result.Result);
                 DialogResult = true;
             });
         }
