@@ -44,15 +44,15 @@ namespace JSON.GTA.Logistics.OneWorld
             if (!Helper.ValidationLogin())
                 return;
             WaitText.Text = "正在加载仓库和物流渠道……";
-            ThreadProxy.Execute<Tuple<List<MyTypes>, List<MyTypes>>>(() => Tuple.Create(Helper.GetWarehouses(), Helper.GetChannels()), obj =>
+            ThreadProxy.Execute<Tuple<List<MyTypes>, List<MyTypes>>>(() => Tuple.Create(Helper.GetWarehouses(), Helper.GetChannels()), result =>
             {
                 WaitText.Text = string.Empty;
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                var lists = (Tuple<List<MyTypes>, List<MyTypes>>)obj.Result;
+                var lists = (Tuple<List<MyTypes>, List<MyTypes>>)result.Result;
                 Warehouses = lists.Item1;
                 Channels = lists.Item2;
                 foreach (var order in _orders.Where(o => o.Warehouse == null))
@@ -72,14 +72,14 @@ namespace JSON.GTA.Logistics.OneWorld
         {
             if (!Helper.ValidationLogin())
                 return;
-            ThreadProxy.Execute<bool>(() => orders.Select(Helper.Submit).ToList().Any(r => r), obj =>
+            ThreadProxy.Execute<bool>(() => orders.Select(Helper.Submit).ToList().Any(r => r), result =>
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                if ((bool)obj.Result && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
+                if ((bool)result.Result && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
                 {
                     foreach (var item in _orders.Where(o => o.IsSubmitted).ToArray())
                         _orders.Remove(item);
