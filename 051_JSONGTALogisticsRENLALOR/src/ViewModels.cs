@@ -65,14 +65,14 @@ namespace JSON.GTA.Logistics.RENLALOR
             if (!Helper.ValidationLogin(this))
                 return;
             var account = Account;
-            ThreadProxy.Execute<List<Channel>>(() => Helper.GetChannels(account), obj =>
+            ThreadProxy.Execute<List<Channel>>(() => Helper.GetChannels(account), result =>
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                OrderChannels = new ObservableCollection<Channel>((List<Channel>)obj.Result);
+                OrderChannels = new ObservableCollection<Channel>((List<Channel>)result.Result);
                 MappingWays();
             });
         }
