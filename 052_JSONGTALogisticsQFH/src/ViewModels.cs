@@ -78,15 +78,15 @@ namespace JSON.GTA.Logistics.QFH
             if (!Helper.ValidationLogin())
                 return;
             WaitMessage = "正在加载物流渠道……";
-            ThreadProxy.Execute<List<MyTypes>>(Helper.GetChannels, obj =>
+            ThreadProxy.Execute<List<MyTypes>>(Helper.GetChannels, result =>
             {
                 WaitMessage = string.Empty;
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                _allChannels = (List<MyTypes>)obj.Result;
+                _allChannels = (List<MyTypes>)result.Result;
                 ShowChannels();
                 MappingWays();
             });
