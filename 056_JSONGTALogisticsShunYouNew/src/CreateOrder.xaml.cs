@@ -78,15 +78,15 @@ namespace JSON.GTA.Logistics.ShunYouNew
             if (!Helper.ValidationLogin())
                 return;
             WaitText.Text = "正在加载物流渠道……";
-            ThreadProxy.Execute<List<Channels>>(Helper.GetChannels, obj =>
+            ThreadProxy.Execute<List<Channels>>(Helper.GetChannels, result =>
             {
                 WaitText.Text = string.Empty;
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                Channels = (List<Channels>)obj.Result;
+                Channels = (List<Channels>)result.Result;
                 OrderList.ItemsSource = null;
                 OrderList.ItemsSource = _orders;
                 MappingWays();
