@@ -309,15 +309,15 @@ namespace JSON.GTA.LogisticsNew.Views
             // completion callback, whether it succeeds or fails.
             this.IsWaiting = true;
             this.WaitMessage = "正在加载数据....";
-            JSON.GTA.Utilities.ThreadProxy.Execute(init, (obj) =>
+            JSON.GTA.Utilities.ThreadProxy.Execute(init, (result) =>
             {
                 IsWaiting = false;
                 WaitMessage = "";
                 // Load errors are only shown; CompanyInfo stays null, so later uses of PrintConfig
                 // will fail and Save does nothing.
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
             });
         }

@@ -229,7 +229,7 @@ namespace JSON.GTA.LogisticsNew.Views
                 var list = new List<MemberMark>(model.Marks);
                 foreach (var mark in newMarks)
                 {
-                    var idx = list.IndexOf(tmp => tmp.SeqId == mark.SeqId);
+                    var idx = list.IndexOf(existing => existing.SeqId == mark.SeqId);
                     if (idx == -1)
                     {
                         list.Add(mark);
@@ -257,7 +257,7 @@ namespace JSON.GTA.LogisticsNew.Views
 
                     // The collection is replaced only when something was actually removed. Even
                     // so, every order is passed to OrderMarks.
-                    if (list.RemoveAll(tmp => tmp.SeqId == mark.SeqId) > 0)
+                    if (list.RemoveAll(existing => existing.SeqId == mark.SeqId) > 0)
                     {
                         order.Marks = new MarkCollection(list);
                     }
@@ -282,7 +282,7 @@ namespace JSON.GTA.LogisticsNew.Views
                     var list = new List<MemberMark>(order.Marks);
 
                     // Marks that are not cancelled are kept, even if they have the chosen type.
-                    if (list.RemoveAll(tmp => tmp.MType == type && tmp.IsCancel) > 0)
+                    if (list.RemoveAll(existing => existing.MType == type && existing.IsCancel) > 0)
                     {
                         order.Marks = new MarkCollection(list);
                     }
