@@ -1512,13 +1512,13 @@ namespace JSON.GTA.Shopee.Views
                         {
                             throw new Exception(Lang.TranslationImgEmpty);
                         }
-                    }, (obj) =>
+                    }, (result) =>
                         {
                             _productBLL.IsWait = false;
                             _productBLL.WaitMessage = "";
-                            if (obj.HasError)
+                            if (result.HasError)
                             {
-                                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                                MessageBoxHelper.ShowMessage(result.Error.Message);
                             }
                         });
                 }
@@ -1714,13 +1714,13 @@ namespace JSON.GTA.Shopee.Views
                         {
                             throw new Exception(Lang.TranslationImgEmpty);
                         }
-                    }, (obj) =>
+                    }, (result) =>
                     {
                         _productBLL.IsWait = false;
                         _productBLL.WaitMessage = "";
-                        if (obj.HasError)
+                        if (result.HasError)
                         {
-                            MessageBoxHelper.ShowMessage(obj.Error.Message);
+                            MessageBoxHelper.ShowMessage(result.Error.Message);
                         }
                     });
                 }
@@ -1859,13 +1859,13 @@ namespace JSON.GTA.Shopee.Views
                         {
                             throw new Exception(Lang.ImgisEmpty);
                         }
-                    }, (obj) =>
+                    }, (result) =>
                     {
                         _productBLL.IsWait = false;
                         _productBLL.WaitMessage = "";
-                        if (obj.HasError)
+                        if (result.HasError)
                         {
-                            MessageBoxHelper.ShowMessage(obj.Error.Message);
+                            MessageBoxHelper.ShowMessage(result.Error.Message);
                         }
                     });
                 }
