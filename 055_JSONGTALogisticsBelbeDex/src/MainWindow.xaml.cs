@@ -137,8 +137,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                     Owner = this
                 };
 
-                var finmrResult = window.ShowDialog();
-                if (finmrResult == true) {
+                if (window.ShowDialog() == true) {
                     foreach (var order in this._viewModel.OrderList) {
                         foreach (var item in order.ProductList) {
                             item.PkgCnName = window.Executed(item.PkgCnName);
@@ -164,8 +163,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                     Owner = this
                 };
 
-                var finmrResult = window.ShowDialog();
-                if (finmrResult == true) {
+                if (window.ShowDialog() == true) {
                     foreach (var order in this._viewModel.OrderList) {
                         foreach (var item in order.ProductList) {
                             item.PkgEnName = window.Executed(item.PkgEnName);
@@ -337,8 +335,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 FindAndReplace window = new FindAndReplace() {
                     Owner = this
                 };
-                var finmrResult = window.ShowDialog();
-                if (finmrResult == true) {
+                if (window.ShowDialog() == true) {
                     foreach (var order in this._viewModel.OrderList) {
                         foreach (var item in order.ProductList) {
                             item.ItemCode = window.Executed(item.ItemCode);
@@ -391,8 +388,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 FindAndReplace window = new FindAndReplace() {
                     Owner = this
                 };
-                var finmrResult = window.ShowDialog();
-                if (finmrResult == true) {
+                if (window.ShowDialog() == true) {
                     foreach (var order in this._viewModel.OrderList) {
                         foreach (var item in order.ProductList) {
                             item.Distribution = window.Executed(item.Distribution);
