@@ -583,8 +583,7 @@ namespace JSON.GTA.Shopee.CustomControls
             // and the same 9 or 20 limit as AddImage_Click; local loopback URIs are stored as
             // plain paths instead of URIs.
             SelectImageHelper.SelectOnlineImages(out IEnumerable<Uri> imageUris, allowsMultiple: false);
-            ProductImageModel[] objs = _viewModel.Product.BindingPictureControl;
-            var dataSource = objs;
+            var dataSource = _viewModel.Product.BindingPictureControl;
             var ImageArr = new List<ProductImageModel>();
             if (dataSource != null)
             {
