@@ -362,8 +362,8 @@ namespace JSON.GTA.Logistics.BelbeDex {
         }
 
         private void DeclarePeihuo_Click(object sender, RoutedEventArgs e) {
-            MenuItem menud = e.OriginalSource as MenuItem;
-            if (menud.Tag.ToString() == "Replace") {
+            MenuItem menuItem = e.OriginalSource as MenuItem;
+            if (menuItem.Tag.ToString() == "Replace") {
                 string text = string.Empty;
                 if (InputDialog.ShowInputDialog("统一设置配货信息：", ref text)) {
                     foreach (var item in _viewModel.OrderList) {
@@ -372,13 +372,13 @@ namespace JSON.GTA.Logistics.BelbeDex {
                         }
                     }
                 }
-            } else if (menud.Tag.ToString() == "Sku") {
+            } else if (menuItem.Tag.ToString() == "Sku") {
                 foreach (var item in _viewModel.OrderList) {
                     foreach (var newitem in item.ProductList) {
                         newitem.Distribution = newitem.ItemCode;
                     }
                 }
-            } else if (menud.Tag.ToString() == "Property") {
+            } else if (menuItem.Tag.ToString() == "Property") {
                 foreach (var item in _viewModel.OrderList) {
                     foreach (var newitem in item.ProductList) {
                         newitem.Distribution = newitem.Property;

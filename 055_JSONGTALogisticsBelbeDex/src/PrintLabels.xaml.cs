@@ -145,14 +145,14 @@ namespace JSON.GTA.Logistics.BelbeDex
                     wc.Headers["SOAPAction"] = string.Empty;
                     wc.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
                     byte[] returnByte = wc.UploadData(string.Format(url, "printOrderLabel"), Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(printLable)));
-                    var objs = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(returnByte));
-                    if (objs["statusCode"].Value<string>() == "success")
+                    var response = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(returnByte));
+                    if (response["statusCode"].Value<string>() == "success")
                     {
                         // The returned link carries "%json%" in place of each "&", so it is put
                         // back before use.
-                        string filePath = objs["url"].Value<string>().Replace("%json%", "&");
-                        string message = objs["message"].Value<string>();
-                        string notExistsCorpbillid = objs["notExistsCorpbillid"].Value<string>();
+                        string filePath = response["url"].Value<string>().Replace("%json%", "&");
+                        string message = response["message"].Value<string>();
+                        string notExistsCorpbillid = response["notExistsCorpbillid"].Value<string>();
                         // A non-empty message means some orders were not found; that text is
                         // returned in place of a link and the callback shows it as a message.
                         if (string.IsNullOrWhiteSpace(message))
@@ -175,7 +175,7 @@ namespace JSON.GTA.Logistics.BelbeDex
                     }
                     else
                     {
-                        throw new Exception(objs["message"].Value<string>());
+                        throw new Exception(response["message"].Value<string>());
                     }
                 }
                 catch (Exception)
