@@ -313,8 +313,8 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         /// </summary>
         private void Template_Click(object sender, RoutedEventArgs e)
         {
-            MenuItem mtm = (MenuItem)e.OriginalSource;
-            var template = mtm.DataContext as PartitionTemplate;
+            MenuItem menuItem = (MenuItem)e.OriginalSource;
+            var template = menuItem.DataContext as PartitionTemplate;
 
             if (template != null)
             {
@@ -331,8 +331,8 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         /// </summary>
         private void Insure_Click(object sender, RoutedEventArgs e)
         {
-            MenuItem mtm = (MenuItem)e.OriginalSource;
-            var insure = mtm.DataContext as MyTypes;
+            MenuItem menuItem = (MenuItem)e.OriginalSource;
+            var insure = menuItem.DataContext as MyTypes;
 
             if (insure != null)
             {
