@@ -356,17 +356,17 @@ namespace JSON.GTA.LogisticsNew.Control
         private void HiddenDomesticLogistics_Click(object sender, RoutedEventArgs e)
         {
             // Copied into a new list so the removal below does not change the shared server data.
-            List<WlbDomesticLogistics> dataTems = SMTOnlineServerDatas.EnsureInstance().WlbDomesticLogisticsDatas.ToArray().ToList();
+            List<WlbDomesticLogistics> couriers = SMTOnlineServerDatas.EnsureInstance().WlbDomesticLogisticsDatas.ToArray().ToList();
             //移除自取自寄
-            dataTems.RemoveAll(t => t.Id == -10000);
+            couriers.RemoveAll(t => t.Id == -10000);
             //ids需要显示的
             string[] ids = AppUtility.ReadFileForTxt(_fileDomesticLogisticsName);
 
             // With no saved file, or an empty one, every courier counts as shown.
-            List<WlbDomesticLogistics> itemsSources = (ids != null && ids.Length > 0) ? dataTems.Where(m => ids.Contains(m.Name)).ToList() : dataTems.ToList();
+            List<WlbDomesticLogistics> itemsSources = (ids != null && ids.Length > 0) ? couriers.Where(m => ids.Contains(m.Name)).ToList() : couriers.ToList();
 
             var shownCouriers = JSON.GTA.ControlLibrary.ShowHideConfig.ShowDialog<WlbDomesticLogistics>("显示或隐藏国内快递",
-                new System.Collections.ObjectModel.ObservableCollection<WlbDomesticLogistics>(dataTems),
+                new System.Collections.ObjectModel.ObservableCollection<WlbDomesticLogistics>(couriers),
                 new System.Collections.ObjectModel.ObservableCollection<WlbDomesticLogistics>(itemsSources), Window.GetWindow(this), false);
             // Null means the dialog was cancelled; the file is left as it was, but the list is
             // still refreshed.
