@@ -344,9 +344,9 @@ namespace JSON.GTA.Shopee.CustomControls
         //点击添加图片
         private void AddImage_Click(object sender, RoutedEventArgs e)
         {
-            object[] objs = ((Hyperlink)sender).Tag as object[];
-            var dataSource = objs[0] as ProductImageModel[];
-            var ImageArr = objs[1] as string[];
+            object[] tagValues = ((Hyperlink)sender).Tag as object[];
+            var dataSource = tagValues[0] as ProductImageModel[];
+            var ImageArr = tagValues[1] as string[];
             var NumOfImg = 9;
             if (AppContext.CurrentShop.ShopSite == ShopSite.TH || AppContext.CurrentShop.ShopSite == ShopSite.MY)
             {
@@ -392,9 +392,9 @@ namespace JSON.GTA.Shopee.CustomControls
         //点击变种添加图片
         private void AddImage2_Click(object sender, RoutedEventArgs e)
         {
-            object[] objs = ((Hyperlink)sender).Tag as object[];
-            var dataSource = objs[0] as IEnumerable<VariationValue>;
-            var ImageArr = objs[1] as string[];
+            object[] tagValues = ((Hyperlink)sender).Tag as object[];
+            var dataSource = tagValues[0] as IEnumerable<VariationValue>;
+            var ImageArr = tagValues[1] as string[];
             // Values with no custom image get an empty ShopeeProImage as a placeholder, so they
             // can be filled by the loop below; that placeholder is what gets written back when
             // nothing fills it.

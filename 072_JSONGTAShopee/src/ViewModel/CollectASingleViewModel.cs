@@ -1074,15 +1074,15 @@ namespace JSON.GTA.Shopee.ViewModel
                 {
                     inventoryCount = ShopeeSetting.InventoryCount;
                 }
-                List<VariationValue[]> dataValus = new List<VariationValue[]>();
+                List<VariationValue[]> valueGroups = new List<VariationValue[]>();
                 List<ShopeeVariationAttr> attrs = new List<ShopeeVariationAttr>();
                 // Blank values are dropped before building variations; a group whose values are
                 // all blank is skipped entirely and does not count toward the combination.
                 if (GatherShopeeVariationAttrss?.Values1?.Where(o => !string.IsNullOrWhiteSpace(o?.Value))?.IsEmptyAndGreaterThanZero() == true)
                 {
-                    VariationValue[] attry1 = this.GatherShopeeVariationAttrss.Values1.Where(o => !string.IsNullOrWhiteSpace(o?.Value)).ToArray();
+                    VariationValue[] groupValues = this.GatherShopeeVariationAttrss.Values1.Where(o => !string.IsNullOrWhiteSpace(o?.Value)).ToArray();
 
-                    dataValus.Add(attry1);
+                    valueGroups.Add(groupValues);
                     // Remembers which source names were chosen for spec one in this category and
                     // country site, so GatherShopeeVariationAttrs can preselect them next time.
                     _productCategoryBLL.SaveShopeeProductsMapping(new ShopeeProductMapping()
@@ -1094,14 +1094,14 @@ namespace JSON.GTA.Shopee.ViewModel
                     });
                     // The group name is the comma-joined source names, e.g. "Color,Style" when two
                     // source properties were merged into spec one.
-                    attrs.Add(new ShopeeVariationAttr() { Name = String.Join(",", this.GatherShopeeVariationAttrss.SelectItem1.Select(o => o.Name)), Values = new ReadOnlyCollection<VariationValue>(attry1) });
+                    attrs.Add(new ShopeeVariationAttr() { Name = String.Join(",", this.GatherShopeeVariationAttrss.SelectItem1.Select(o => o.Name)), Values = new ReadOnlyCollection<VariationValue>(groupValues) });
                 }
 
                 if (GatherShopeeVariationAttrss?.Values2?.Where((o) => !string.IsNullOrWhiteSpace(o?.Value)).IsEmptyAndGreaterThanZero() == true)
                 {
-                    VariationValue[] attry1 = this.GatherShopeeVariationAttrss.Values2.Where(o => !string.IsNullOrWhiteSpace(o?.Value)).ToArray();
+                    VariationValue[] groupValues = this.GatherShopeeVariationAttrss.Values2.Where(o => !string.IsNullOrWhiteSpace(o?.Value)).ToArray();
 
-                    dataValus.Add(attry1);
+                    valueGroups.Add(groupValues);
 
                     _productCategoryBLL.SaveShopeeProductsMapping(new ShopeeProductMapping()
                     {
@@ -1110,15 +1110,15 @@ namespace JSON.GTA.Shopee.ViewModel
                         CountrySite = this._productCategoryBLL.CountriesCode,
                         SourceAttrValue = String.Join(",", this.GatherShopeeVariationAttrss.SelectItem2.Select(o => o.Name))
                     });
-                    attrs.Add(new ShopeeVariationAttr() { Name = String.Join(",", this.GatherShopeeVariationAttrss.SelectItem2.Select(o => o.Name)), Values = new ReadOnlyCollection<VariationValue>(attry1) });
+                    attrs.Add(new ShopeeVariationAttr() { Name = String.Join(",", this.GatherShopeeVariationAttrss.SelectItem2.Select(o => o.Name)), Values = new ReadOnlyCollection<VariationValue>(groupValues) });
                 }
-                if (dataValus.IsEmptyAndGreaterThanZero())
+                if (valueGroups.IsEmptyAndGreaterThanZero())
                 {
                     // Each selected spec group becomes a list of indices into its values;
                     // combining those lists yields one variation per cell of the spec grid, e.g. 3
                     // colours by 2 sizes gives 6 variations.
                     List<List<int>> sets = new List<List<int>>();
-                    foreach (var item in dataValus)
+                    foreach (var item in valueGroups)
                     {
                         sets.Add(Conversion(item.Count()));
                     }
@@ -1137,15 +1137,15 @@ namespace JSON.GTA.Shopee.ViewModel
                             var index = item[i];
                             if (string.IsNullOrWhiteSpace(attryVlaue1))
                             {
-                                attryVlaue1 = dataValus[i][index].Value;
+                                attryVlaue1 = valueGroups[i][index].Value;
                             }
                             else if (string.IsNullOrWhiteSpace(attryVlaue2))
                             {
-                                attryVlaue2 = dataValus[i][index].Value;
+                                attryVlaue2 = valueGroups[i][index].Value;
                             }
                             // MatchValues of every chosen value are collected so the combination
                             // can be matched against the source SKU list below.
-                            skuNames1.AddRange(dataValus[i][index].MatchValues);
+                            skuNames1.AddRange(valueGroups[i][index].MatchValues);
                         }
 
                         // Default price for a combination with no matching source SKU: the
@@ -1223,7 +1223,7 @@ namespace JSON.GTA.Shopee.ViewModel
 
 
             // With several target shops the draft is saved once per shop. Prices are converted
-            // from USD into each shop's currency before saving and then restored from p and valu,
+            // from USD into each shop's currency before saving and then restored from usdPrice and usdPrices,
             // so each shop converts from the original USD amounts rather than from the previous
             // shop's result.
             if (OnlineShops.Length > 1)
@@ -1232,15 +1232,15 @@ namespace JSON.GTA.Shopee.ViewModel
                 {
                     // Holds the USD variation prices in order so they can be written back by index
                     // after this shop's save.
-                    List<Double> valu = new List<double>();
-                    var p = 0.0;
-                    p = ShopeeProductConvert.Price;
+                    List<Double> usdPrices = new List<double>();
+                    var usdPrice = 0.0;
+                    usdPrice = ShopeeProductConvert.Price;
                     ShopeeProductConvert.Price = RateHelper.Current.GetRateConverPrice(ShopeeProductConvert.Price, "USD", item.ToCurrency(), false).ToRound(2);
                     if (ShopeeProductConvert.Variations.IsEmptyAndGreaterThanZero())
                     {
                         foreach (var attr in ShopeeProductConvert.Variations)
                         {
-                            valu.Add(attr.Price);
+                            usdPrices.Add(attr.Price);
                             attr.Price = RateHelper.Current.GetRateConverPrice(attr.Price, "USD", item.ToCurrency(), false).ToRound(2);
                         }
                     }
@@ -1257,14 +1257,14 @@ namespace JSON.GTA.Shopee.ViewModel
 
                     var saved = _productBLL.SaveDraftBoxByShop(ShopeeProductConvert, item);
 
-                    // Restores the USD prices; valu lines up by index with Variations because both
+                    // Restores the USD prices; usdPrices lines up by index with Variations because both
                     // were walked in the same order above.
-                    ShopeeProductConvert.Price = p;
+                    ShopeeProductConvert.Price = usdPrice;
                     if (ShopeeProductConvert.Variations.IsEmptyAndGreaterThanZero())
                     {
                         for (int i = 0; i < ShopeeProductConvert.Variations.Count(); i++)
                         {
-                            ShopeeProductConvert.Variations[i].Price = valu[i];
+                            ShopeeProductConvert.Variations[i].Price = usdPrices[i];
                         }
                     }
                 }

@@ -1124,9 +1124,9 @@ namespace JSON.GTA.Shopee.Views
                         // The result pairs the local result with the products, for
                         // UpdateMarksCallback. The array is never null or empty, so the server
                         // sync always runs.
-                        object[] obj = new object[] { dicResult, _items };
+                        object[] markResult = new object[] { dicResult, _items };
                         //上传服务器失败。ProductIds
-                        if (obj != null && obj.Any())
+                        if (markResult != null && markResult.Any())
                         {
                             var failProduct = _productBLL.AddMarkService(_items, new[] { _mark.Parent.Value });
                             if (failProduct != null && failProduct.Any())
@@ -1134,7 +1134,7 @@ namespace JSON.GTA.Shopee.Views
                                 MessageBoxHelper.ShowMessage("部分产品上传添加产品标记信息失败，产品Ids如下:" + string.Join(",", failProduct));
                             }
                         }
-                        return obj;
+                        return markResult;
                     }
                     else if (_mark.Type == JSON.GTA.API.Contract.MarkItemType.DeleteItem)
                     {
@@ -1143,9 +1143,9 @@ namespace JSON.GTA.Shopee.Views
                         // the removed mark, is what gets sent to the server.
                         Dictionary<long, IList<JSON.GTA.API.Contract.MemberMark>> updatedMark = new Dictionary<long, IList<JSON.GTA.API.Contract.MemberMark>>();
                         var dicResult = _productBLL.RemoveMark(_items, _mark.Parent.Value, out updatedMark);
-                        object[] obj = new object[] { dicResult, _items };
+                        object[] markResult = new object[] { dicResult, _items };
                         //上传服务器失败。ProductIds
-                        if (obj != null && obj.Any())
+                        if (markResult != null && markResult.Any())
                         {
                             var failProduct = _productBLL.DeleteMarkService(updatedMark);
                             if (failProduct != null && failProduct.Any())
@@ -1153,16 +1153,16 @@ namespace JSON.GTA.Shopee.Views
                                 MessageBoxHelper.ShowMessage("部分产品上传取消产品标记信息失败，产品Ids如下:" + string.Join(",", failProduct));
                             }
                         }
-                        return obj;
+                        return markResult;
                     }
                     else if (_mark.Type == JSON.GTA.API.Contract.MarkItemType.DeleteAll)
                     {
                         FunctionRecord.Current.Record(GtaFunctions.产品取消类型标记);
                         Dictionary<long, IList<JSON.GTA.API.Contract.MemberMark>> removedResult = new Dictionary<long, IList<JSON.GTA.API.Contract.MemberMark>>();
                         var dicResult = _productBLL.RemoveAllMark(_items, out removedResult);
-                        object[] obj = new object[] { dicResult, _items };
+                        object[] markResult = new object[] { dicResult, _items };
                         //上传服务器失败。ProductIds
-                        if (obj != null && obj.Any())
+                        if (markResult != null && markResult.Any())
                         {
                             var failProduct = _productBLL.DeleteMarkService(removedResult);
                             if (failProduct != null && failProduct.Any())
@@ -1170,7 +1170,7 @@ namespace JSON.GTA.Shopee.Views
                                 MessageBoxHelper.ShowMessage("部分产品上传取消产品标记信息失败，产品Ids如下:" + string.Join(",", failProduct));
                             }
                         }
-                        return obj;
+                        return markResult;
                     }
                     else
                         return new object[] { false, _items };
