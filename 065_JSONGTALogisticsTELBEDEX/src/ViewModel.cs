@@ -438,11 +438,11 @@ namespace JSON.GTA.Logistics.TELBEDEX
                         order.ErrorMessage = order.Error;
                         return false;
                     }
-                    foreach (var temp in order.DeclareInvoices)
+                    foreach (var invoice in order.DeclareInvoices)
                     {
-                        if (!string.IsNullOrWhiteSpace(temp.Error))
+                        if (!string.IsNullOrWhiteSpace(invoice.Error))
                         {
-                            order.ErrorMessage = temp.Error;
+                            order.ErrorMessage = invoice.Error;
                             return false;
                         }
                     }
