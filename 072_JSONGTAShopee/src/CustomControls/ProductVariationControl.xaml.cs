@@ -537,9 +537,9 @@ namespace JSON.GTA.Shopee.CustomControls
             // are. Dropping a row onto itself does nothing.
             if (vmodel != null && old != null && vmodel != old)
             {
-                var temp = old.CustomImage;
+                var oldImage = old.CustomImage;
                 old.CustomImage = vmodel.CustomImage;
-                vmodel.CustomImage = temp;
+                vmodel.CustomImage = oldImage;
             }
         }
         private void waterMark_Checked(object sender, RoutedEventArgs e)
@@ -734,15 +734,15 @@ namespace JSON.GTA.Shopee.CustomControls
             {
                 IsDroping = true;
                 // Old's fields are kept in a throwaway copy before they are overwritten.
-                var temp = new VariationValue()
+                var oldCopy = new VariationValue()
                 {
                     CustomImage = old.CustomImage,
                     Value = old.Value
                 };
                 old.CustomImage = vmodel.CustomImage;
                 old.Value = vmodel.Value;
-                vmodel.Value = temp.Value;
-                vmodel.CustomImage = temp.CustomImage;
+                vmodel.Value = oldCopy.Value;
+                vmodel.CustomImage = oldCopy.CustomImage;
                 IsDroping = false;
 
             }

@@ -168,9 +168,9 @@ namespace JSON.GTA.Shopee.CustomControls
             }
             if (newdata != null && data != null && newdata != data)
             {
-                var temp = data.CustomImage;
+                var dataImage = data.CustomImage;
                 data.CustomImage = newdata.CustomImage;
-                newdata.CustomImage = temp;
+                newdata.CustomImage = dataImage;
             }
         }
         /// <summary>
