@@ -258,11 +258,11 @@ namespace JSON.GTA.LogisticsNew.Views
             var t_type = target.GetType();
             foreach (var p in props)
             {
-                var p2 = t_type.GetProperty(p.Name);
+                var targetProperty = t_type.GetProperty(p.Name);
                 // Read-only properties on the target are skipped.
-                if (p2 != null && p2.GetSetMethod() != null)
+                if (targetProperty != null && targetProperty.GetSetMethod() != null)
                 {
-                    p2.SetValue(target, p.GetValue(source, null), null);
+                    targetProperty.SetValue(target, p.GetValue(source, null), null);
                 }
             }
         }
