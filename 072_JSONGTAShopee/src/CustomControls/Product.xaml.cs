@@ -1125,7 +1125,7 @@ namespace JSON.GTA.Shopee.CustomControls
                         {
                             var Images = callbackMethod.Result as Dictionary<string, string>;
                             Application.Current.Dispatcher.Invoke(new Action(()=> {
-                                var w1 = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
+                                var window = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
                                 {
                                     //当前产品；翻译规格图，要是没有翻译图片，就不换
                                     //修改图片
@@ -1140,7 +1140,7 @@ namespace JSON.GTA.Shopee.CustomControls
                                         }
                                     }
                                 });
-                                if (w1.ShowDialog() == true)
+                                if (window.ShowDialog() == true)
                                 {
                                     MessageBoxHelper.ShowMessage("翻译完成");
                                     AppContext.ReadData();

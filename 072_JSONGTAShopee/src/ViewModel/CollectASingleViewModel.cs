@@ -1175,9 +1175,9 @@ namespace JSON.GTA.Shopee.ViewModel
                                 if (add.SkuPropertyList.Count() == skuNames1.Count())
                                 {
                                     bool iseuql = true;
-                                    foreach (var vies2 in add.SkuPropertyList)
+                                    foreach (var skuProperty in add.SkuPropertyList)
                                     {
-                                        if (!skuNames1.Contains(vies2.PropertyValueName))
+                                        if (!skuNames1.Contains(skuProperty.PropertyValueName))
                                         {
                                             iseuql = false;
                                             break;

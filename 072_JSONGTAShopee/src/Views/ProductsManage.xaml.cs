@@ -1040,11 +1040,11 @@ namespace JSON.GTA.Shopee.Views
                 // fetched while loading.
                 docu.XmlResolver = null;
                 docu.Load(name);
-                foreach (XmlNode node1 in docu.GetElementsByTagName("Sheet"))
+                foreach (XmlNode sheetNode in docu.GetElementsByTagName("Sheet"))
                 {
-                    var rowNode = node1.Attributes;
+                    var rowNode = sheetNode.Attributes;
 
-                    foreach (var item in node1.ChildNodes)
+                    foreach (var item in sheetNode.ChildNodes)
                     {
                         var columnNode = ((XmlNode)item).Attributes;
                         foreach (ExportColumn col in sheets[0].Columns)
