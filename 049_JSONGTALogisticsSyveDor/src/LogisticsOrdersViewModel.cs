@@ -393,12 +393,12 @@ namespace JSON.GTA.Logistics.SyveDor
                         using (Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                         {
                             HSSFWorkbook hssfworkbook = new HSSFWorkbook(stream);
-                            ISheet sheet1 = hssfworkbook.GetSheetAt(0);
+                            ISheet sheet = hssfworkbook.GetSheetAt(0);
                             // Row 0 is skipped as a header. LastRowNum is the zero-based index of
                             // the last row, so the loop includes it.
-                            for (int i = 1; i <= sheet1.LastRowNum; i++)
+                            for (int i = 1; i <= sheet.LastRowNum; i++)
                             {
-                                IRow row = sheet1.GetRow(i);
+                                IRow row = sheet.GetRow(i);
                                 // A missing row or cell throws here. That row is then ignored, so
                                 // it never counts as a match.
                                 try
