@@ -548,15 +548,15 @@ namespace JSON.GTA.Logistics.SFHLExpressIBS
                                 var nodes = xmlNodeRespom[0];
                                 //查找node
                                 string No = string.Empty;
-                                foreach (XmlElement xmlNode1 in nodes.ChildNodes)
+                                foreach (XmlElement child in nodes.ChildNodes)
                                 {
                                     // Each child is checked through its next sibling, so the
                                     // mailNo value is found only when it follows some other
                                     // element. A mailNo that is the first child is never checked,
                                     // and the last child has no next sibling.
-                                    if (xmlNode1.NextSibling.Name == "mailNo")
+                                    if (child.NextSibling.Name == "mailNo")
                                     {
-                                        No = xmlNode1.NextSibling.InnerText;
+                                        No = child.NextSibling.InnerText;
                                         break;
                                     }
 
