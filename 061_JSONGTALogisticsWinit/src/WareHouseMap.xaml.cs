@@ -18,10 +18,10 @@ namespace JSON.GTA.Logistics.Winit
         /// replaced on each dialog opening.
         /// </summary>
         private static ViewModel _viewModel;
-        public WareHouseMap(ReadOnlyCollection<MyTypes> wareHouses1)
+        public WareHouseMap(ReadOnlyCollection<MyTypes> wareHouses)
         {
             InitializeComponent();
-            this.DataContext = _viewModel = new ViewModel(wareHouses1);
+            this.DataContext = _viewModel = new ViewModel(wareHouses);
         }
 
         private void OK_Click(object sender, RoutedEventArgs e)
@@ -88,9 +88,9 @@ namespace JSON.GTA.Logistics.Winit
                     _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
 
-            public ViewModel(ReadOnlyCollection<MyTypes> wareHouses1)
+            public ViewModel(ReadOnlyCollection<MyTypes> wareHouses)
             {
-                _wareHouses = wareHouses1;
+                _wareHouses = wareHouses;
             }
 
             public ReadOnlyCollection<MyTypes> WareHouses
