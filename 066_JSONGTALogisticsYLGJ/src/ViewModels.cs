@@ -413,11 +413,11 @@ namespace JSON.GTA.Logistics.YLGJ
                         {
                             // Only the first entry of barCodeList is read, matching the one order
                             // sent.
-                            JObject data2 = (JObject)json.Value<JArray>("barCodeList")[0];
+                            JObject barCodeEntry = (JObject)json.Value<JArray>("barCodeList")[0];
 
                             // The outer success flag covers the request; this inner flag covers
                             // the order itself. Each failure level stores its own msg.
-                            if (data2.Value<string>("success") == "True")
+                            if (barCodeEntry.Value<string>("success") == "True")
                             {
                                 // These totals start at 0. For example, products priced 3.5 and 2
                                 // with weights 0.1 and 0.2 give a price of 5.5 and a weight of
@@ -430,10 +430,10 @@ namespace JSON.GTA.Logistics.YLGJ
                                     ProductWeight += p.ProductWeight;
                                 }
 
-                                var trackCode = data2.Value<string>("trackCode");
+                                var trackCode = barCodeEntry.Value<string>("trackCode");
                                 // The key "prodcutName" is read exactly as spelled in the
                                 // response.
-                                var prodcutName = data2.Value<string>("prodcutName");
+                                var prodcutName = barCodeEntry.Value<string>("prodcutName");
 
                                 // Storing the tracking code on the source order is what carries
                                 // the result back to the caller.
@@ -446,7 +446,7 @@ namespace JSON.GTA.Logistics.YLGJ
                             }
                             else
                             {
-                                order.ErrorMessage = data2.Value<string>("msg");
+                                order.ErrorMessage = barCodeEntry.Value<string>("msg");
                             }
                         }
                         else
