@@ -15,14 +15,14 @@ namespace JSON.GTA.ERP.Common
         /// <summary>
         /// Math.Round defaults to round-half-to-even, so 2.345m gives 2.34 and 2.355m gives 2.36.
         /// </summary>
-        public static decimal ToAccurate(this decimal val, int num = 2)
+        public static decimal ToAccurate(this decimal val, int decimals = 2)
         {
-            return Math.Round(val, num);
+            return Math.Round(val, decimals);
         }
 
-        public static double ToAccurate(this double val, int num = 2)
+        public static double ToAccurate(this double val, int decimals = 2)
         {
-            return Math.Round(val, num);
+            return Math.Round(val, decimals);
         }
 
         public static decimal ToValue(this decimal? val)

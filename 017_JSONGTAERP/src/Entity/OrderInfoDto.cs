@@ -552,12 +552,12 @@ namespace JSON.GTA.ERP.Entity
                     // The deadline is compared against the current time after ConvertExt
                     // conversion. The cast below truncates toward zero, so 90.7 minutes left gives
                     // 90 and 0.5 minutes overdue gives 0.
-                    var ss = OnlineExpiriedTime.Value - ConvertExt.CnTimeToUsTimeConverter(DateTime.Now);
+                    var timeLeft = OnlineExpiriedTime.Value - ConvertExt.CnTimeToUsTimeConverter(DateTime.Now);
                     // Lazada and Shopee deadlines are compared against local DateTime.Now with no
                     // conversion.
                     if (PlatformType == JSON.GTA.ERP.Enum.PlatformType.Lazada || PlatformType == JSON.GTA.ERP.Enum.PlatformType.Shopee)
-                        ss = OnlineExpiriedTime.Value - DateTime.Now;
-                    return (int)ss.TotalMinutes;
+                        timeLeft = OnlineExpiriedTime.Value - DateTime.Now;
+                    return (int)timeLeft.TotalMinutes;
                 }
                 return null;
             }
@@ -669,24 +669,24 @@ namespace JSON.GTA.ERP.Entity
 
             // Product type only looks at lines whose OnlineOrderNo matches; the match is exact and
             // case-sensitive.
-            var tmp = detailList.FindAll(p => p.OnlineOrderNo == onlineOrderNo);
+            var orderLines = detailList.FindAll(p => p.OnlineOrderNo == onlineOrderNo);
 
             // An order with no matching lines falls back to Single, not to an error.
-            if (tmp.Count < 1)
+            if (orderLines.Count < 1)
                 return JSON.GTA.ERP.Enum.ProductStatus.Single;
             // Several rows that share one OnlineOrderDtlNo are treated as one product line split
             // up, not as Mutiple.
-            if (tmp.Count > 1)
+            if (orderLines.Count > 1)
             {
                 // Two or more distinct line numbers means the order holds different products.
-                if (tmp.GroupBy(p => p.OnlineOrderDtlNo).Count() > 1)
+                if (orderLines.GroupBy(p => p.OnlineOrderDtlNo).Count() > 1)
                 {
                     return JSON.GTA.ERP.Enum.ProductStatus.Mutiple;
                 }
             }
             // One product whose total quantity is above 1 (say, two rows of 1 with the same line
             // number, giving 2) becomes SingleManyQtd; a total of 1 or less stays Single.
-            if (tmp.Sum(p => p.Quantity) > 1)
+            if (orderLines.Sum(p => p.Quantity) > 1)
                 return JSON.GTA.ERP.Enum.ProductStatus.SingleManyQtd;
             return JSON.GTA.ERP.Enum.ProductStatus.Single;
         }

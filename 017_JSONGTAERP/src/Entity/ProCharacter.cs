@@ -124,8 +124,8 @@ namespace JSON.GTA.ERP.Entity
                 if (propertyInfo.CanRead && propertyInfo.CanWrite && System.Enum.TryParse(propertyInfo.Name, out e))
                 {
                     // Non-bool? properties give null from the as-cast and are ignored.
-                    bool? flag = propertyInfo.GetValue(this, null) as bool?;
-                    if (flag != null && flag.Value)
+                    bool? isSet = propertyInfo.GetValue(this, null) as bool?;
+                    if (isSet != null && isSet.Value)
                     {
                         pro |= e;
                     }
@@ -216,8 +216,8 @@ namespace JSON.GTA.ERP.Entity
                         {
                             // Every matching property is set, to false as well as true, so none
                             // stay null.
-                            var flag = (pc & e) == e;
-                            p.SetValue(productCharacterDto, flag, null);
+                            var isSet = (pc & e) == e;
+                            p.SetValue(productCharacterDto, isSet, null);
                         }
                     }
                 }
