@@ -244,7 +244,7 @@ namespace JSON.GTA.IM.BLL
         /// Products cached per ShopId; offset equal to the cached count asks for the next page.
         /// </summary>
         public Dictionary<int, List<ProductInfo>> productDict = new Dictionary<int, List<ProductInfo>>();
-        private readonly object obj = new object();
+        private readonly object productDictLock = new object();
         /// <summary>
         /// 获取商品信息
         /// </summary>
@@ -253,7 +253,7 @@ namespace JSON.GTA.IM.BLL
         /// <returns></returns>
         public List<ProductInfo> GetProductInfos(ImShopInfo shop, int offset)
         {
-            lock (obj)
+            lock (productDictLock)
             {
                 List<ProductInfo> list;
                 if (productDict.TryGetValue(shop.ShopId, out list))

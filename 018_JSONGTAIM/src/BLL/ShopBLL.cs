@@ -19,7 +19,7 @@ namespace JSON.GTA.IM.BLL
     {
         private static ShopBLL _shopBll = null;
 
-        private static object obj = new object();
+        private static object instanceLock = new object();
 
         private readonly LazadaApi _lazadaApi;
 
@@ -53,7 +53,7 @@ namespace JSON.GTA.IM.BLL
         {
             // The lock makes creation happen once even when several threads ask at the same time;
             // every caller shares this one instance and its shop list.
-            lock (obj)
+            lock (instanceLock)
             {
                 if (_shopBll == null)
                 {
@@ -321,12 +321,12 @@ namespace JSON.GTA.IM.BLL
         {
             // The list is reloaded only when the server reports success; on failure the displayed
             // list is left unchanged.
-            bool flag = ApiClient.GetImShopClient().DeleteShop(shopId, shopIdentity);
-            if (flag)
+            bool deleted = ApiClient.GetImShopClient().DeleteShop(shopId, shopIdentity);
+            if (deleted)
             {
                 GetShops();
             }
-            return flag;
+            return deleted;
         }
         /// <summary>
         /// 编辑店铺名称
@@ -336,12 +336,12 @@ namespace JSON.GTA.IM.BLL
         /// <returns></returns>
         public bool UpdateShopName(int shopId, string name)
         {
-            bool flag = ApiClient.GetImShopClient().UpdateShopName(shopId, name);
-            if (flag)
+            bool renamed = ApiClient.GetImShopClient().UpdateShopName(shopId, name);
+            if (renamed)
             {
                 GetShops();
             }
-            return flag;
+            return renamed;
         }
         /// <summary>
         /// Anything other than Shopee is looked up as Lazada.

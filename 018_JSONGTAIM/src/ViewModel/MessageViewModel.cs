@@ -666,9 +666,9 @@ namespace JSON.GTA.IM.ViewModel
         private bool setReadSession(SessionInfo session)
         {
             // The unread badge is recomputed after the call whether it returns true or false.
-            bool flag = _lazada.SetReadSession(session);
+            bool marked = _lazada.SetReadSession(session);
             UpdatePlatformUnReadCount();
-            return flag;
+            return marked;
         }
 
         /// <summary>
@@ -943,8 +943,8 @@ namespace JSON.GTA.IM.ViewModel
                         else
                         {
                             // A missing or non-bool result counts as a failure.
-                            bool flag = result.Result as bool? ?? false;
-                            if (flag)
+                            bool saved = result.Result as bool? ?? false;
+                            if (saved)
                             {
                                 MessageBoxHelper.ShowMessage("收藏成功");
                             }
@@ -999,8 +999,8 @@ namespace JSON.GTA.IM.ViewModel
             ThreadProxy.Execute<bool>(() =>
             {
                 var shop = ShopBLL.ShopInfos.FirstOrDefault(s => s.ShopId == message.ShopId);
-                bool flag = _lazada.MessageRecall(shop, message.MessageId, message.SessionId);
-                if (flag)
+                bool recalled = _lazada.MessageRecall(shop, message.MessageId, message.SessionId);
+                if (recalled)
                 {
                     // The status is set locally so the check in updateSession keeps a polled copy
                     // from overwriting it.
@@ -1017,7 +1017,7 @@ namespace JSON.GTA.IM.ViewModel
                         session.Messages = new ObservableCollection<MessageInfo>(session.Messages);
                     } 
                 }
-                return flag;
+                return recalled;
             }, result =>
             {
                 if (result.HasError)
@@ -1026,8 +1026,8 @@ namespace JSON.GTA.IM.ViewModel
                 }
                 else
                 {
-                    bool flag = result.Result as bool? ?? false;
-                    if (flag)
+                    bool recalled = result.Result as bool? ?? false;
+                    if (recalled)
                     {
                         MessageBoxHelper.ShowMessage("撤回成功！");
                     }
