@@ -87,28 +87,28 @@ namespace JSON.GTA.Jumia.API {
         #region 获取category
         private Entity.JumiaProductCategorie GetCategorie(string categorie, long parentId = 0) {
             JObject values = JObject.Parse(categorie);
-            Entity.JumiaProductCategorie temp = new Entity.JumiaProductCategorie();
-            temp.Name = values.Value<string>("Name");
-            temp.GlobalIdentifier = values.Value<string>("GlobalIdentifier");
-            temp.CategoryId = values.Value<long>("CategoryId");
-            temp.ParentId = parentId;
+            Entity.JumiaProductCategorie category = new Entity.JumiaProductCategorie();
+            category.Name = values.Value<string>("Name");
+            category.GlobalIdentifier = values.Value<string>("GlobalIdentifier");
+            category.CategoryId = values.Value<long>("CategoryId");
+            category.ParentId = parentId;
             // Same single-object-or-array rule one level down: a lone child is built inline here
             // and its own children recurse through GetChildrens, with ParentId set to this
             // category's id.
             if(!string.IsNullOrWhiteSpace(values["Children"]?.ToString()) && values["Children"]["Category"].GetType().Name == "JObject") {
-                temp.Children = new Entity.JumiaProductCategorie[1];
-                temp.Children[0] = new Entity.JumiaProductCategorie();
-                temp.Children[0].Name = values["Children"]?["Category"]?.Value<string>("Name");
-                temp.Children[0].GlobalIdentifier = values["Children"]?["Category"]?.Value<string>("GlobalIdentifier");
-                temp.Children[0].CategoryId = values["Children"]["Category"].Value<long>("CategoryId");
-                temp.Children[0].Children = string.IsNullOrWhiteSpace(values["Children"]?["Category"]?["Children"]?.ToString()) ? null: GetChildrens(values["Children"]?["Category"]?["Children"]?["Category"], temp.Children[0].CategoryId)?.ToArray();
-                temp.Children[0].ParentId = temp.CategoryId;
+                category.Children = new Entity.JumiaProductCategorie[1];
+                category.Children[0] = new Entity.JumiaProductCategorie();
+                category.Children[0].Name = values["Children"]?["Category"]?.Value<string>("Name");
+                category.Children[0].GlobalIdentifier = values["Children"]?["Category"]?.Value<string>("GlobalIdentifier");
+                category.Children[0].CategoryId = values["Children"]["Category"].Value<long>("CategoryId");
+                category.Children[0].Children = string.IsNullOrWhiteSpace(values["Children"]?["Category"]?["Children"]?.ToString()) ? null: GetChildrens(values["Children"]?["Category"]?["Children"]?["Category"], category.Children[0].CategoryId)?.ToArray();
+                category.Children[0].ParentId = category.CategoryId;
             } else {
                 // Several children, or none: an empty or missing Children node leaves Children
                 // null rather than an empty array.
-                temp.Children = string.IsNullOrWhiteSpace(values["Children"]?.ToString()) ? null : GetChildrens(values["Children"]?["Category"], temp.CategoryId)?.ToArray();
+                category.Children = string.IsNullOrWhiteSpace(values["Children"]?.ToString()) ? null : GetChildrens(values["Children"]?["Category"], category.CategoryId)?.ToArray();
             }
-            return temp;
+            return category;
         }
         #endregion
 
