@@ -562,7 +562,7 @@ namespace JSON.GTA.Jumia.BLL
             int offset = 0;
             int iRows = 0;
             List<Entity.JumiaProduct> result = new List<Jumia.Entity.JumiaProduct>();
-            int num = 0;
+            int pageCount = 0;
             do
             {
                 int loop = 0;
@@ -579,7 +579,7 @@ namespace JSON.GTA.Jumia.BLL
 
                         offset += PageSize;
                         iRows = list.Count;
-                        num++;
+                        pageCount++;
 
                         foreach (var item in list)
                         {
@@ -588,13 +588,13 @@ namespace JSON.GTA.Jumia.BLL
                                 // The same ProductId can come back on more than one page. Its
                                 // variants are added onto the first entry instead of creating a
                                 // second product, so each ProductId appears once in the result.
-                                var temp = result.IndexOf(c => c.ProductId == item.ProductId);
-                                if (temp != -1)
+                                var existingIndex = result.IndexOf(c => c.ProductId == item.ProductId);
+                                if (existingIndex != -1)
                                 {
                                     var latestVariants = new List<Jumia.Entity.JumiaProductVariant>();
-                                    latestVariants.AddRange(result[temp].ProductVariant);
+                                    latestVariants.AddRange(result[existingIndex].ProductVariant);
                                     latestVariants.AddRange(item.ProductVariant);
-                                    result[temp].ProductVariant = new System.Collections.ObjectModel.ReadOnlyCollection<Jumia.Entity.JumiaProductVariant>(latestVariants);
+                                    result[existingIndex].ProductVariant = new System.Collections.ObjectModel.ReadOnlyCollection<Jumia.Entity.JumiaProductVariant>(latestVariants);
                                 }
                                 else
                                 {
@@ -709,7 +709,7 @@ namespace JSON.GTA.Jumia.BLL
             int offset = 0;
             int iRows = 0;
             List<Entity.JumiaProduct> result = new List<Jumia.Entity.JumiaProduct>();
-            int num = 0;
+            int pageCount = 0;
             do
             {
                 int loop = 0;
@@ -723,19 +723,19 @@ namespace JSON.GTA.Jumia.BLL
 
                         offset += PageSize;
                         iRows = list.Count;
-                        num++;
+                        pageCount++;
 
                         foreach (var item in list)
                         {
                             if (item != null)
                             {
-                                var temp = result.IndexOf(c => c.ProductId == item.ProductId);
-                                if (temp != -1)
+                                var existingIndex = result.IndexOf(c => c.ProductId == item.ProductId);
+                                if (existingIndex != -1)
                                 {
                                     var latestVariants = new List<Jumia.Entity.JumiaProductVariant>();
-                                    latestVariants.AddRange(result[temp].ProductVariant);
+                                    latestVariants.AddRange(result[existingIndex].ProductVariant);
                                     latestVariants.AddRange(item.ProductVariant);
-                                    result[temp].ProductVariant = new System.Collections.ObjectModel.ReadOnlyCollection<Jumia.Entity.JumiaProductVariant>(latestVariants);
+                                    result[existingIndex].ProductVariant = new System.Collections.ObjectModel.ReadOnlyCollection<Jumia.Entity.JumiaProductVariant>(latestVariants);
                                 }
                                 else
                                 {
@@ -872,10 +872,10 @@ namespace JSON.GTA.Jumia.BLL
                     }
                     else
                     {
-                        var temp = _productDAL.GetOneProduct(p.ProLocalId);
-                        temp.OnlineStatus = product.OnlineStatus;
-                        _productDAL.UpdateProduct(temp);
-                        var s = Entity.JumiaProductSimply.ProductConverSimply(temp);
+                        var localProduct = _productDAL.GetOneProduct(p.ProLocalId);
+                        localProduct.OnlineStatus = product.OnlineStatus;
+                        _productDAL.UpdateProduct(localProduct);
+                        var s = Entity.JumiaProductSimply.ProductConverSimply(localProduct);
                         Datas.InsertOrReplaceForThread(s, (x, y) => x.ProLocalId == y.ProLocalId);
                     }
                 }
