@@ -191,13 +191,13 @@ namespace JSON.GTA.Jumia.DAL
         private void GetproductAttribute(DataTable productAttribute, JumiaProduct item)
         {
             DataRow[] drproductAttribute = productAttribute.Select("ProLocalId='" + item.ProLocalId + "'", "ProLocalId");
-            List<JumiaAttribute> temp = new List<JumiaAttribute>();
+            List<JumiaAttribute> attributes = new List<JumiaAttribute>();
             foreach (DataRow dr in drproductAttribute)
             {
-                temp.Add(GetproductAttribute(dr));
+                attributes.Add(GetproductAttribute(dr));
             }
             // An empty match gives an empty array, not null.
-            item.ProductAttrs = temp.ToArray();
+            item.ProductAttrs = attributes.ToArray();
         }
 
         /// <summary>
@@ -404,20 +404,20 @@ namespace JSON.GTA.Jumia.DAL
         {
             JumiaProduct product = new JumiaProduct();
             GetJmiaProudct(dr, product);
-            List<JumiaProductVariant> temp = new List<JumiaProductVariant>();
+            List<JumiaProductVariant> variants = new List<JumiaProductVariant>();
             // No per-product filtering is needed here, because the tables passed in were already
             // limited to one product id by the queries above.
-            foreach (DataRow var in productVariant.Rows)
+            foreach (DataRow variantRow in productVariant.Rows)
             {
-                temp.Add(GetProductVariant(var));
+                variants.Add(GetProductVariant(variantRow));
             }
-            product.ProductVariant = new System.Collections.ObjectModel.ReadOnlyCollection<JumiaProductVariant>(temp);
-            List<JumiaAttribute> tempppAttribute = new List<JumiaAttribute>();
-            foreach (DataRow aa in productAttribute.Rows)
+            product.ProductVariant = new System.Collections.ObjectModel.ReadOnlyCollection<JumiaProductVariant>(variants);
+            List<JumiaAttribute> attributes = new List<JumiaAttribute>();
+            foreach (DataRow attributeRow in productAttribute.Rows)
             {
-                tempppAttribute.Add(GetproductAttribute(aa));
+                attributes.Add(GetproductAttribute(attributeRow));
             }
-            product.ProductAttrs = tempppAttribute.ToArray();
+            product.ProductAttrs = attributes.ToArray();
             return product;
         }
 
@@ -437,78 +437,78 @@ namespace JSON.GTA.Jumia.DAL
 
         private JumiaProductVariant GetProductVariant(DataRow dr)
         {
-            JumiaProductVariant temp = new JumiaProductVariant();
+            JumiaProductVariant variant = new JumiaProductVariant();
             // The variant's own row id is read back here, but it is never written on save. SQLite
             // assigns it when a variant is re-inserted.
             if (dr["VariantLocalId"].ToString() != null && dr["VariantLocalId"].ToString() != "")
             {
-                temp.VariantLocalId = Convert.ToInt32(dr["VariantLocalId"].ToString());
+                variant.VariantLocalId = Convert.ToInt32(dr["VariantLocalId"].ToString());
             }
             if (dr["Variation"].ToString() != null && dr["Variation"].ToString() != "")
             {
-                temp.Variation = dr["Variation"].ToString();
+                variant.Variation = dr["Variation"].ToString();
             }
             if (dr["ShopSku"].ToString() != null && dr["ShopSku"].ToString() != "")
             {
-                temp.ShopSku = dr["ShopSku"].ToString();
+                variant.ShopSku = dr["ShopSku"].ToString();
             }
             if (dr["SellerSku"].ToString() != null && dr["SellerSku"].ToString() != "")
             {
-                temp.SellerSku = dr["SellerSku"].ToString();
+                variant.SellerSku = dr["SellerSku"].ToString();
             }
             if (dr["ISBNId"].ToString() != null && dr["ISBNId"].ToString() != "")
             {
-                temp.ISBNId = dr["ISBNId"].ToString();
+                variant.ISBNId = dr["ISBNId"].ToString();
             }
             if (dr["Price"].ToString() != null && dr["Price"].ToString() != "")
             {
-                temp.Price = Convert.ToDouble(dr["Price"].ToString());
+                variant.Price = Convert.ToDouble(dr["Price"].ToString());
             }
             if (dr["SalePrice"].ToString() != null && dr["SalePrice"].ToString() != "")
             {
-                temp.SalePrice = Convert.ToDouble(dr["SalePrice"].ToString());
+                variant.SalePrice = Convert.ToDouble(dr["SalePrice"].ToString());
             }
             if (dr["Quantity"].ToString() != null && dr["Quantity"].ToString() != "")
             {
-                temp.Quantity = Convert.ToInt32(dr["Quantity"].ToString());
+                variant.Quantity = Convert.ToInt32(dr["Quantity"].ToString());
             }
             if (dr["SaleStartDate"].ToString() != null && dr["SaleStartDate"].ToString() != "")
             {
-                temp.SaleStartDate = (DateTime)dr["SaleStartDate"];
+                variant.SaleStartDate = (DateTime)dr["SaleStartDate"];
             }
             if (dr["SaleEndDate"].ToString() != null && dr["SaleEndDate"].ToString() != "")
             {
-                temp.SaleEndDate = (DateTime)dr["SaleEndDate"];
+                variant.SaleEndDate = (DateTime)dr["SaleEndDate"];
             }
             if (dr["FobPrice"].ToString() != null && dr["FobPrice"].ToString() != "")
             {
-                temp.FobPrice = Convert.ToDouble(dr["FobPrice"].ToString());
+                variant.FobPrice = Convert.ToDouble(dr["FobPrice"].ToString());
             }
             if (dr["FobSalePrice"].ToString() != null && dr["FobSalePrice"].ToString() != "")
             {
-                temp.FobSalePrice = Convert.ToDouble(dr["FobSalePrice"].ToString());
+                variant.FobSalePrice = Convert.ToDouble(dr["FobSalePrice"].ToString());
             }
             if (dr["RealTimeStock"].ToString() != null && dr["RealTimeStock"].ToString() != "")
             {
-                temp.RealTimeStock = Convert.ToInt32(dr["RealTimeStock"].ToString());
+                variant.RealTimeStock = Convert.ToInt32(dr["RealTimeStock"].ToString());
             }
             if (dr["ReservedStock"].ToString() != null && dr["ReservedStock"].ToString() != "")
             {
-                temp.ReservedStock = Convert.ToInt32(dr["ReservedStock"].ToString());
+                variant.ReservedStock = Convert.ToInt32(dr["ReservedStock"].ToString());
             }
             if (dr["FulfillmentByNonSellable"].ToString() != null && dr["FulfillmentByNonSellable"].ToString() != "")
             {
-                temp.FulfillmentByNonSellable = Convert.ToInt32(dr["FulfillmentByNonSellable"].ToString());
+                variant.FulfillmentByNonSellable = Convert.ToInt32(dr["FulfillmentByNonSellable"].ToString());
             }
             if (dr["Available"].ToString() != null && dr["Available"].ToString() != "")
             {
-                temp.Available = Convert.ToInt32(dr["Available"].ToString());
+                variant.Available = Convert.ToInt32(dr["Available"].ToString());
             }
             if (dr["FulfillmentBySellable"].ToString() != null && dr["FulfillmentBySellable"].ToString() != "")
             {
-                temp.FulfillmentBySellable = Convert.ToInt32(dr["FulfillmentBySellable"].ToString());
+                variant.FulfillmentBySellable = Convert.ToInt32(dr["FulfillmentBySellable"].ToString());
             }
-            return temp;
+            return variant;
         }
 
         private void GetJmiaProudct(DataRow dr, JumiaProduct product)
@@ -614,14 +614,14 @@ namespace JSON.GTA.Jumia.DAL
             {
                 return null;
             }
-            List<JumiaProImage> temp = new List<JumiaProImage>();
+            List<JumiaProImage> imageList = new List<JumiaProImage>();
             // Each comma-separated piece becomes one image, and no trimming is done. "a,,b" yields
             // three images, the middle one empty.
             foreach (string item in images.Split(','))
             {
-                temp.Add(new JumiaProImage(item));
+                imageList.Add(new JumiaProImage(item));
             }
-            return temp.ToArray();
+            return imageList.ToArray();
         }
 
         /// <summary>
