@@ -130,19 +130,19 @@ namespace JSON.GTA.Lazada
             if (!string.IsNullOrEmpty(content))
             {
                 Uri uri;
-                string str;
+                string imageEntry;
 
                 string[] imgUrls = content.Split(new char[] { ',', ';', '，', '；' });
                 foreach (string imgItem in imgUrls)
                 {
                     if (!string.IsNullOrWhiteSpace(imgItem))
                     {
-                        str = imgItem.Trim();
+                        imageEntry = imgItem.Trim();
                         // An entry that is not an absolute URI after CompletionUri is treated as a
                         // file name relative to path and kept only if that file exists.
-                        if (!Uri.TryCreate(str.CompletionUri(), UriKind.Absolute, out uri))
+                        if (!Uri.TryCreate(imageEntry.CompletionUri(), UriKind.Absolute, out uri))
                         {
-                            string fileName = System.IO.Path.Combine(path, str);
+                            string fileName = System.IO.Path.Combine(path, imageEntry);
                             if (System.IO.File.Exists(fileName))
                             {
                                 paths.Add(fileName);
@@ -150,7 +150,7 @@ namespace JSON.GTA.Lazada
                         }
                         else
                         {
-                            paths.Add(str);
+                            paths.Add(imageEntry);
                         }
                     }
                 }

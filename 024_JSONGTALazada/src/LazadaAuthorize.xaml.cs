@@ -24,17 +24,17 @@ namespace JSON.GTA.Lazada
             ThreadProxy.Execute<string[]>(() =>
             {
                 return Loade();
-            }, (obj) =>
+            }, (result) =>
             {
                 // The progress bar is cleared before the error check so it also stops when the
                 // download fails.
                 IsShowProgressBar = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                _listBox.ItemsSource = obj.Result as string[];
+                _listBox.ItemsSource = result.Result as string[];
             }, null);
         }
         private string[] Loade()

@@ -160,10 +160,10 @@ namespace JSON.GTA.Lazada
                     // sites that produced no shop.
                     if(list.Count()!= ShopTypes.Length) {
                         List<string> noErrorList = new List<string>();
-                        foreach (string str in ShopTypes)
+                        foreach (string site in ShopTypes)
                         {
-                            if (list.FirstOrDefault(o => o.ShopSite.ToString() == str) == null){
-                                noErrorList.Add(str);
+                            if (list.FirstOrDefault(o => o.ShopSite.ToString() == site) == null){
+                                noErrorList.Add(site);
                             }
                         }
                         if (noErrorList.IsEmptyAndGreaterThanZero()){
@@ -341,18 +341,18 @@ namespace JSON.GTA.Lazada
         public List<CategoryMapClass> FindChildCategoryList(List<LazadaProductCategory> source, long parentId)
         {
             var roots = new List<CategoryMapClass>();
-            foreach (var item1 in source)
+            foreach (var sourceCategory in source)
             {
 
-                if (item1.ParentId == parentId)
+                if (sourceCategory.ParentId == parentId)
                 {
                     // Shows the Chinese name when present, e.g. "Phones" with "手机" becomes
                     // "Phones(手机)". CategoryName keeps the plain name.
-                    string category = item1.CategoryName;
-                    if (!string.IsNullOrWhiteSpace(item1.CategoryCnName))
-                        category = item1.CategoryName+ "("+item1.CategoryCnName+")";
-                    var item2 = new CategoryMapClass() { CategoryID = item1.CategoryId.ToString(), CategoryDisplayName = category, CategoryName = item1.CategoryName, Categorys = FindChildCategoryList(source, item1.CategoryId)?.ToList() };
-                    roots.Add(item2);
+                    string category = sourceCategory.CategoryName;
+                    if (!string.IsNullOrWhiteSpace(sourceCategory.CategoryCnName))
+                        category = sourceCategory.CategoryName+ "("+sourceCategory.CategoryCnName+")";
+                    var mappedCategory = new CategoryMapClass() { CategoryID = sourceCategory.CategoryId.ToString(), CategoryDisplayName = category, CategoryName = sourceCategory.CategoryName, Categorys = FindChildCategoryList(source, sourceCategory.CategoryId)?.ToList() };
+                    roots.Add(mappedCategory);
                 }
             }
             if (roots.Count()==0)

@@ -173,9 +173,9 @@ namespace JSON.GTA.Lazada.CustomControls
                     {
                         yield return t;
                     }
-                    foreach (var t2 in FindChildren<T>(child))
+                    foreach (var descendant in FindChildren<T>(child))
                     {
-                        yield return t2;
+                        yield return descendant;
                     }
                 }
             }
@@ -291,10 +291,10 @@ namespace JSON.GTA.Lazada.CustomControls
         private LazadaProImage[] SetSkuImage(LazadaProImage[] ImageUrls)
         {
             LazadaProImage[] tag = ImageUrls?.Where(s => !string.IsNullOrWhiteSpace(s?.ImageUri))?.ToArray();
-            int num = 1;
-            if (tag != null) num += tag.Length;
-            if (num > 8) num = 8;
-            LazadaProImage[] urls = new LazadaProImage[num];
+            int slotCount = 1;
+            if (tag != null) slotCount += tag.Length;
+            if (slotCount > 8) slotCount = 8;
+            LazadaProImage[] urls = new LazadaProImage[slotCount];
             if (tag != null && tag.Any())
             {
                 for (int i = 0; i < urls.Length; i++)
@@ -309,9 +309,9 @@ namespace JSON.GTA.Lazada.CustomControls
                     }
                 }
             }
-            else if (num == 1)
+            else if (slotCount == 1)
             {
-                // Reached only when there are no usable images, because num is then 1.
+                // Reached only when there are no usable images, because slotCount is then 1.
                 urls = new LazadaProImage[] { new LazadaProImage("") };
             }
             return urls;
@@ -466,20 +466,20 @@ namespace JSON.GTA.Lazada.CustomControls
         /// <summary>
         /// 批量添加水印完成，执行方法
         /// </summary>
-        /// <param name="obj"></param>
-        private void objCallbackMethod(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void objCallbackMethod(ThreadProxyCallbackResult result)
         {
             this._progressBar.IsShowProgress = false;
             this._progressBar.Message = "";
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                Specifications speciifcations = obj.Tag as Specifications;
+                Specifications speciifcations = result.Tag as Specifications;
                 var imgURls = speciifcations.ImageUrls.ToList();
-                foreach (var item in (obj.Result as Dictionary<string, string>))
+                foreach (var item in (result.Result as Dictionary<string, string>))
                 {
                     if (!string.IsNullOrWhiteSpace(item.Value) && speciifcations?.ImageUrls?.FirstOrDefault(o => o?.ImageUri == item.Key) != null)
                     {
@@ -805,9 +805,9 @@ namespace JSON.GTA.Lazada.CustomControls
             if (this.LazadaSkus.IsEmptyAndGreaterThanZero())
             {
                 List<EditImageInfoModel> editImageInfos = new List<EditImageInfoModel>();
-                foreach (var item1 in this.LazadaSkus)
+                foreach (var specification in this.LazadaSkus)
                 {
-                    foreach (var item in item1.ImageUrls)
+                    foreach (var item in specification.ImageUrls)
                     {
                         bool isSelect = false;
                         if (!editImageInfos.Contains(u => u.ImageUrl == item.ImageUri))
@@ -1183,17 +1183,17 @@ namespace JSON.GTA.Lazada.CustomControls
             {
                 _progressBar.IsShow = true;
                 _progressBar.Message = "正在加载图片....";
-                Action<ThreadProxyCallbackResult> callback = (ThreadProxyCallbackResult obj) =>
+                Action<ThreadProxyCallbackResult> callback = (ThreadProxyCallbackResult callbackResult) =>
                 {
                     _progressBar.IsShow = false;
                     _progressBar.Message = "";
-                    if (obj.HasError)
+                    if (callbackResult.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                     }
                     else
                     {
-                        var Images = obj.Result as List<UploadImageInfo>;
+                        var Images = callbackResult.Result as List<UploadImageInfo>;
                         Dictionary<LanguagesEnum, string[]> pairs = new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Where(o => o.IsSuccess).Select(o => o.LazadaUrl).ToArray() } };
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {

@@ -192,10 +192,10 @@ namespace JSON.GTA.Lazada.CustomControls
         /// <param name="skuAttributes">SkuAttributes</param>
         private void setSkuMapping(LazadaProduct product, ReadOnlyCollection<ProductAttrNameForSku> skuAttributes)
         {
-            var product2 = product.CaptureMappingInfo.SourceProductInfo;
+            var sourceProduct = product.CaptureMappingInfo.SourceProductInfo;
 
             //选择类属性要从序列中获取图片，否则如运动鞋首个sku无图片就会使得all sku无图片
-            var first = product2?.PriceSkuList?.Select(s => s.SkuPropertyList?.FirstOrDefault(p => !p.AttrValueImage.IsEmpty())).FirstOrDefault();
+            var first = sourceProduct?.PriceSkuList?.Select(s => s.SkuPropertyList?.FirstOrDefault(p => !p.AttrValueImage.IsEmpty())).FirstOrDefault();
             List<string> skuProperties = new List<string>();
             List<List<string>> parameters = new List<List<string>>();
             if (product.CaptureMappingInfo.SourceProductInfo.FilterSkuPropertys.IsEmptyAndGreaterThanZero())
@@ -254,10 +254,10 @@ namespace JSON.GTA.Lazada.CustomControls
                         // A value can itself hold comma-separated parts. Each part with an image
                         // replaces the array, so at most the last image found is kept for that
                         // value.
-                        foreach (var item3 in parameters[i][index].Split(','))
+                        foreach (var skuName in parameters[i][index].Split(','))
                         {
-                            skuNames.Add(item3);
-                            var imgs = product.CaptureMappingInfo?.SourceProductInfo?.PriceSkuList?.FirstOrDefault(o => o.SkuPropertyList?.Contains(p => p.PropertyValueName == item3) == true)?.SkuPropertyList?.FirstOrDefault(p => p.PropertyValueName == item3)?.AttrValueImage;
+                            skuNames.Add(skuName);
+                            var imgs = product.CaptureMappingInfo?.SourceProductInfo?.PriceSkuList?.FirstOrDefault(o => o.SkuPropertyList?.Contains(p => p.PropertyValueName == skuName) == true)?.SkuPropertyList?.FirstOrDefault(p => p.PropertyValueName == skuName)?.AttrValueImage;
                             if (!string.IsNullOrWhiteSpace(imgs) && !propertPrics.Contains(o => o.ImageUri == imgs))
                             {
                                 propertPrics = LazadaProImage.Create(new List<string>() { imgs });
@@ -315,18 +315,18 @@ namespace JSON.GTA.Lazada.CustomControls
                     }
 
                     ///默认采集数据
-                    double productPrice = product2.ProductPrice;
-                    double? activityPrice = product2.ActivityPrice;
+                    double productPrice = sourceProduct.ProductPrice;
+                    double? activityPrice = sourceProduct.ActivityPrice;
                     var sotreCode = string.Empty;
                     int stock = 999;//默认设置为999，不然提交数量为0曝光不了
 
-                    double packageLength = product2.PackageLength;
-                    double packageWidth = product2.PackageWidth;
-                    double packageHeigth = product2.PackageHeigth;
-                    double productWeight = product2.ProductWeight;
-                    if (product2.PriceSkuList.IsEmptyAndGreaterThanZero() && product2.PriceSkuList.Contains(i => i.SkuPropertyList.Count() == selectProductProperty.Count))
+                    double packageLength = sourceProduct.PackageLength;
+                    double packageWidth = sourceProduct.PackageWidth;
+                    double packageHeigth = sourceProduct.PackageHeigth;
+                    double productWeight = sourceProduct.ProductWeight;
+                    if (sourceProduct.PriceSkuList.IsEmptyAndGreaterThanZero() && sourceProduct.PriceSkuList.Contains(i => i.SkuPropertyList.Count() == selectProductProperty.Count))
                     {
-                        foreach (var skuPriceProperty in product2.PriceSkuList)
+                        foreach (var skuPriceProperty in sourceProduct.PriceSkuList)
                         {
                             bool hasAll = true;
                             foreach (var property in skuPriceProperty.SkuPropertyList)
@@ -342,11 +342,11 @@ namespace JSON.GTA.Lazada.CustomControls
                                 // A matching source SKU replaces the per-value images gathered
                                 // above with its own property images, without duplicates.
                                 imagesExtends.Clear();
-                                foreach (var item2 in skuPriceProperty.SkuPropertyList)
+                                foreach (var skuProperty in skuPriceProperty.SkuPropertyList)
                                 {
-                                    if (!string.IsNullOrWhiteSpace(item2.AttrValueImage) && imagesExtends.FirstOrDefault(o => o.ImageUri == item2.AttrValueImage) == null)
+                                    if (!string.IsNullOrWhiteSpace(skuProperty.AttrValueImage) && imagesExtends.FirstOrDefault(o => o.ImageUri == skuProperty.AttrValueImage) == null)
                                     {
-                                        imagesExtends.AddRange(LazadaProImage.Create(new List<string>() { item2.AttrValueImage }));
+                                        imagesExtends.AddRange(LazadaProImage.Create(new List<string>() { skuProperty.AttrValueImage }));
                                     }
                                 }
                                 productPrice = skuPriceProperty.Price;
@@ -406,13 +406,13 @@ namespace JSON.GTA.Lazada.CustomControls
                 product.SkuPrices = new ReadOnlyCollection<LazadaSkuPrice>(new LazadaSkuPrice[]
                     {
                         new LazadaSkuPrice {
-                        ProductHeight = product2.PackageHeigth,
-                        ProductWidth = product2.PackageWidth,
-                        ProductLength = product2.PackageLength,
-                        ProductWeight = product2.ProductWeight,
-                            Price = RateHelper.Current.GetRateConverPrice(product2.ProductPrice, "USD", AppContext.CurrentShop.ToCurrency(), false).ToRound(2),
+                        ProductHeight = sourceProduct.PackageHeigth,
+                        ProductWidth = sourceProduct.PackageWidth,
+                        ProductLength = sourceProduct.PackageLength,
+                        ProductWeight = sourceProduct.ProductWeight,
+                            Price = RateHelper.Current.GetRateConverPrice(sourceProduct.ProductPrice, "USD", AppContext.CurrentShop.ToCurrency(), false).ToRound(2),
                             ////初始化sku卖家代码为父SKU
-                            SellerSku = product2.ParentSku,
+                            SellerSku = sourceProduct.ParentSku,
                             Quantity=999
                 } });
             }
@@ -484,9 +484,9 @@ namespace JSON.GTA.Lazada.CustomControls
                     if (item.SelecedItems != null)
                     {
                         List<LazadaAttribute> subList = new List<LazadaAttribute>();
-                        foreach (var item2 in item.SelecedItems)
+                        foreach (var selectedValue in item.SelecedItems)
                         {
-                            subList.Add(new LazadaAttribute { AttrName = item.Name, Label = item.Label, AttrValue = item2 as string });
+                            subList.Add(new LazadaAttribute { AttrName = item.Name, Label = item.Label, AttrValue = selectedValue as string });
                         }
                         if (subList.Any())
                         {
@@ -622,14 +622,14 @@ namespace JSON.GTA.Lazada.CustomControls
                 // Copies only country, country name, price and special price. The result is null
                 // for null or empty input.
                 var list = new List<LazadaVenturesSkuPrice>();
-                foreach (var ve in lazadaVentures)
+                foreach (var venture in lazadaVentures)
                 {
                     list.Add(new LazadaVenturesSkuPrice()
                     {
-                        CountryCn = ve.CountryCn,
-                        CountryCode = ve.CountryCode,
-                        Price = ve.Price,
-                        SpecialPrice = ve.SpecialPrice
+                        CountryCn = venture.CountryCn,
+                        CountryCode = venture.CountryCode,
+                        Price = venture.Price,
+                        SpecialPrice = venture.SpecialPrice
                     });
                 }
                 return list.ToArray();

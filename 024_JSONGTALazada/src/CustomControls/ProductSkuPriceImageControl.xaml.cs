@@ -91,7 +91,7 @@ namespace JSON.GTA.Lazada.CustomControls
             // Marks the rebuild so OnImagesChanged returns without writing back while Images is
             // replaced.
             _isBinding = true;
-            List<LazadaProductImageInfo> temp = new List<LazadaProductImageInfo>();
+            List<LazadaProductImageInfo> imageInfos = new List<LazadaProductImageInfo>();
 
             if (SkuPricesInfo != null && SkuPricesInfo.Any())
             {
@@ -166,13 +166,13 @@ namespace JSON.GTA.Lazada.CustomControls
 
                     outItem.ColorThumbnail = item.ColorThumbnail?.ImageUri;
 
-                    temp.Add(outItem);
+                    imageInfos.Add(outItem);
                 }
             }
 
             // SetCurrentValue replaces the value without removing any binding set on Images by the
             // host.
-            SetCurrentValue(ImagesProperty, new System.Collections.ObjectModel.ReadOnlyCollection<LazadaProductImageInfo>(temp));
+            SetCurrentValue(ImagesProperty, new System.Collections.ObjectModel.ReadOnlyCollection<LazadaProductImageInfo>(imageInfos));
             _isBinding = false;
             UpdateVeiwColumns();
         }
@@ -188,7 +188,7 @@ namespace JSON.GTA.Lazada.CustomControls
                 // Columns are rebuilt from scratch: attribute columns first, then the thumbnail
                 // column when shown, then the eight image columns, then the actions.
                 this.gridView.Columns.Clear();
-                Dictionary<string, string> temp = new Dictionary<string, string>();
+                Dictionary<string, string> attrNames = new Dictionary<string, string>();
                 if (SkuPricesInfo != null && SkuPricesInfo.Any())
                 {
                     // Attribute headers come from the first variant only, with blank and duplicate
@@ -197,17 +197,17 @@ namespace JSON.GTA.Lazada.CustomControls
                     {
                         foreach (var item in SkuPricesInfo.FirstOrDefault()?.SkuAttributes)
                         {
-                            if (!string.IsNullOrWhiteSpace(item.AttrName) && !temp.Keys.Contains(item.AttrName))
+                            if (!string.IsNullOrWhiteSpace(item.AttrName) && !attrNames.Keys.Contains(item.AttrName))
                             {
-                                temp.Add(item.AttrName, item.AttrName);
+                                attrNames.Add(item.AttrName, item.AttrName);
                             }
                         }
                     }
                 }
 
-                string[] Title = new string[temp.Keys.Count];
+                string[] Title = new string[attrNames.Keys.Count];
                 int iIndex = 0;
-                foreach (var item in temp)
+                foreach (var item in attrNames)
                 {
                     Title[iIndex] = item.Key;
                     this.gridView.Columns.Add(
@@ -286,38 +286,38 @@ namespace JSON.GTA.Lazada.CustomControls
                     // Only filled slots are collected, in slot order, so cleared or deleted slots
                     // close up. For example, pictures in slots 1, 3 and 4 become ImageUrls of
                     // length 3.
-                    List<LazadaProImage> temp = new List<LazadaProImage>();
+                    List<LazadaProImage> skuImages = new List<LazadaProImage>();
                     if(item.Image1!=null && !string.IsNullOrWhiteSpace(item.Image1.ImageUri))
                     {
-                        temp.Add(item.Image1);
+                        skuImages.Add(item.Image1);
                     }
                     if (item.Image2 != null && !string.IsNullOrWhiteSpace(item.Image2.ImageUri))
                     {
-                        temp.Add(item.Image2);
+                        skuImages.Add(item.Image2);
                     }
                     if (item.Image3 != null && !string.IsNullOrWhiteSpace(item.Image3.ImageUri))
                     {
-                        temp.Add(item.Image3);
+                        skuImages.Add(item.Image3);
                     }
                     if (item.Image4 != null && !string.IsNullOrWhiteSpace(item.Image4.ImageUri))
                     {
-                        temp.Add(item.Image4);
+                        skuImages.Add(item.Image4);
                     }
                     if (item.Image5 != null && !string.IsNullOrWhiteSpace(item.Image5.ImageUri))
                     {
-                        temp.Add(item.Image5);
+                        skuImages.Add(item.Image5);
                     }
                     if (item.Image6 != null && !string.IsNullOrWhiteSpace(item.Image6.ImageUri))
                     {
-                        temp.Add(item.Image6);
+                        skuImages.Add(item.Image6);
                     }
                     if (item.Image7 != null && !string.IsNullOrWhiteSpace(item.Image7.ImageUri))
                     {
-                        temp.Add(item.Image7);
+                        skuImages.Add(item.Image7);
                     }
                     if (item.Image8 != null && !string.IsNullOrWhiteSpace(item.Image8.ImageUri))
                     {
-                        temp.Add(item.Image8);
+                        skuImages.Add(item.Image8);
                     }
                     // With more than one variant, each row must be matched back to its variant by
                     // attributes. With exactly one, that variant takes the row's pictures
@@ -341,14 +341,14 @@ namespace JSON.GTA.Lazada.CustomControls
                             sb.Append("," + item.AttrName3 + ":" + item.AttrValue3);
                         }
 
-                        var temp2 = SkuPricesInfo.FirstOrDefault(s => string.Join(",", s?.SkuAttributes?.Select(v => v?.AttrName + ":" + v?.AttrValue)) == sb.ToString());
+                        var matchingSku = SkuPricesInfo.FirstOrDefault(s => string.Join(",", s?.SkuAttributes?.Select(v => v?.AttrName + ":" + v?.AttrValue)) == sb.ToString());
                         // The lookup key is each attribute's "Name:Value" joined by commas, the
                         // same shape built above, e.g. "Color:Red,Size:M". A variant whose key
                         // matches nothing gets no write-back.
-                        if (temp2 != null)
+                        if (matchingSku != null)
                         {
-                            temp2.ColorThumbnail = item.ColorThumbnail == null ? null : new LazadaProImage(item.ColorThumbnail);
-                            temp2.ImageUrls = temp.ToArray();
+                            matchingSku.ColorThumbnail = item.ColorThumbnail == null ? null : new LazadaProImage(item.ColorThumbnail);
+                            matchingSku.ImageUrls = skuImages.ToArray();
                         }
                     }
                     else
@@ -358,7 +358,7 @@ namespace JSON.GTA.Lazada.CustomControls
                             // The single-variant case ignores attributes, so every row writes to
                             // variant 0 and the last row processed wins.
                             SkuPricesInfo[0].ColorThumbnail = item.ColorThumbnail == null ? null : new LazadaProImage(item.ColorThumbnail);
-                            SkuPricesInfo[0].ImageUrls = temp.ToArray();
+                            SkuPricesInfo[0].ImageUrls = skuImages.ToArray();
                         }
                     }
                 }

@@ -122,22 +122,22 @@ namespace JSON.GTA.Lazada.CustomControls
         /// Runs after the background load. If the category changed meanwhile, the progress bar is
         /// left showing for the newer load, and the stale result is discarded.
         /// </summary>
-        private void GetAttrsCallback(ThreadProxyCallbackResult obj)
+        private void GetAttrsCallback(ThreadProxyCallbackResult callbackResult)
         {
-            var categoryId = obj.Tag as long?;
+            var categoryId = callbackResult.Tag as long?;
             if (categoryId != CategoryId)
             {
                 return;
             }
             progressBar.IsShow = false;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
             // A null result is treated as an empty attribute list, so all derived properties are
             // reset rather than left from the previous category.
-            var result = (obj.Result as ProductAttr[]) ?? new ProductAttr[0];
+            var result = (callbackResult.Result as ProductAttr[]) ?? new ProductAttr[0];
 
             List<CaptureAttrMapping> captureAttrMappings = new List<CaptureAttrMapping>();
             // Source attribute choices are rebuilt on every load, with the default item first so

@@ -110,11 +110,11 @@ namespace JSON.GTA.Lazada.ViewModel
             }
         }
 
-        public void RemoveAllImage_Executeds(ProductImagesViewModel obj, ProductImageItem item)
+        public void RemoveAllImage_Executeds(ProductImagesViewModel viewModel, ProductImageItem item)
         {
-            var intdex = obj.Items.IndexOf(item);
-            var aa = obj.Items[intdex];
-            aa.Clear();
+            var intdex = viewModel.Items.IndexOf(item);
+            var storedItem = viewModel.Items[intdex];
+            storedItem.Clear();
         }
 
         /// <summary>
@@ -224,57 +224,57 @@ namespace JSON.GTA.Lazada.ViewModel
         /// <summary>
         /// 网上银行图片导入功能
         /// </summary>
-        private static void SelectOnlineBankImage_Executed(ProductImagesViewModel obj)
+        private static void SelectOnlineBankImage_Executed(ProductImagesViewModel viewModel)
         {
-            AddImages(obj, obj.OnSelectImages(SelectImageType.OnlineBank));
+            AddImages(viewModel, viewModel.OnSelectImages(SelectImageType.OnlineBank));
         }
 
         /// <summary>
         /// 单独首图水印添加
         /// </summary>
-        private static void FirstAddWatermark_Executed(ProductImagesViewModel obj)
+        private static void FirstAddWatermark_Executed(ProductImagesViewModel viewModel)
         {
-            if (IsSetting(obj))
+            if (IsSetting(viewModel))
             {
-                obj.ProgressMessage("正在添加水印");
-                obj.IsShowProgressBar(true);
+                viewModel.ProgressMessage("正在添加水印");
+                viewModel.IsShowProgressBar(true);
                 // Only the first slot with a non-blank URI is sent, as a one-element array.
-                ThreadProxy.Execute(AddWatermarkImages, new string[] { obj.Items.Where(o => !string.IsNullOrWhiteSpace(o?.Value?.ImageUri)).Select(o => o.Value.ImageUri).FirstOrDefault() },
-                      "PImg", obj.Product.ProductIdentity, obj.CurrentShop, obj.Product.GetMinPrice(), AddWatermarkCallbackMethod, obj);
+                ThreadProxy.Execute(AddWatermarkImages, new string[] { viewModel.Items.Where(o => !string.IsNullOrWhiteSpace(o?.Value?.ImageUri)).Select(o => o.Value.ImageUri).FirstOrDefault() },
+                      "PImg", viewModel.Product.ProductIdentity, viewModel.CurrentShop, viewModel.Product.GetMinPrice(), AddWatermarkCallbackMethod, viewModel);
             }
         }
 
         /// <summary>
         /// 全部图片添加水印
         /// </summary>
-        private static void AllAddWatermark_Executed(ProductImagesViewModel obj)
+        private static void AllAddWatermark_Executed(ProductImagesViewModel viewModel)
         {
-            if (IsSetting(obj))
+            if (IsSetting(viewModel))
             {
-                obj.ProgressMessage("正在添加水印");
-                obj.IsShowProgressBar(true);
-                ThreadProxy.Execute(AddWatermarkImages, obj.Items.Where(o => !string.IsNullOrWhiteSpace(o?.Value?.ImageUri)).Select(o => o.Value.ImageUri).ToArray(),
-                       "PImg", obj.Product.ProductIdentity, obj.CurrentShop, obj.Product.GetMinPrice(), AddWatermarkCallbackMethod, obj);
+                viewModel.ProgressMessage("正在添加水印");
+                viewModel.IsShowProgressBar(true);
+                ThreadProxy.Execute(AddWatermarkImages, viewModel.Items.Where(o => !string.IsNullOrWhiteSpace(o?.Value?.ImageUri)).Select(o => o.Value.ImageUri).ToArray(),
+                       "PImg", viewModel.Product.ProductIdentity, viewModel.CurrentShop, viewModel.Product.GetMinPrice(), AddWatermarkCallbackMethod, viewModel);
             }
         }
 
         /// <summary>
         /// 指定图片加水印
         /// </summary>
-        private static void SpecifiedAddWatermark_Executed(ProductImagesViewModel obj)
+        private static void SpecifiedAddWatermark_Executed(ProductImagesViewModel viewModel)
         {
-            if (IsSetting(obj))
+            if (IsSetting(viewModel))
             {
                 // Only slots with a non-blank URI are offered. The dialog's Datas, not the slots,
                 // decide which pictures get watermarked.
-                MainFigureAddWatermark watermark = new MainFigureAddWatermark(obj.Items.Where(i => !string.IsNullOrWhiteSpace(i?.Value?.ImageUri)).Select(o => o.Value.ImageUri).ToArray());
+                MainFigureAddWatermark watermark = new MainFigureAddWatermark(viewModel.Items.Where(i => !string.IsNullOrWhiteSpace(i?.Value?.ImageUri)).Select(o => o.Value.ImageUri).ToArray());
 
                 if (watermark.ShowDialog() == true)
                 {
-                    obj.ProgressMessage("正在添加水印");
-                    obj.IsShowProgressBar(true);
+                    viewModel.ProgressMessage("正在添加水印");
+                    viewModel.IsShowProgressBar(true);
                     ThreadProxy.Execute(AddWatermarkImages, watermark.Datas,
-                                   "PImg", obj.Product.ProductIdentity, obj.CurrentShop, obj.Product.GetMinPrice(), AddWatermarkCallbackMethod, obj);
+                                   "PImg", viewModel.Product.ProductIdentity, viewModel.CurrentShop, viewModel.Product.GetMinPrice(), AddWatermarkCallbackMethod, viewModel);
                 }
             }
         }
@@ -282,20 +282,20 @@ namespace JSON.GTA.Lazada.ViewModel
         /// <summary>
         /// 加水印回调方法
         /// </summary>
-        /// <param name="obj"></param>
-        private static void AddWatermarkCallbackMethod(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private static void AddWatermarkCallbackMethod(ThreadProxyCallbackResult result)
         {
-            var viewModel = obj.Tag as ProductImagesViewModel;
+            var viewModel = result.Tag as ProductImagesViewModel;
             viewModel.ProgressMessage("");
             viewModel.IsShowProgressBar(false);
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // A blank result leaves that slot's original picture in place. A non-blank result
             // replaces only the first slot whose URI equals the source key.
-            foreach (var item in obj.Result as Dictionary<String, String>)
+            foreach (var item in result.Result as Dictionary<String, String>)
             {
                 if (!string.IsNullOrWhiteSpace(item.Value))
                 {
@@ -336,18 +336,18 @@ namespace JSON.GTA.Lazada.ViewModel
         /// <summary>
         /// 是否检查是否设置水印
         /// </summary>
-        /// <param name="obj"></param>
+        /// <param name="viewModel"></param>
         /// <returns></returns>
-        private static bool IsSetting(ProductImagesViewModel obj)
+        private static bool IsSetting(ProductImagesViewModel viewModel)
         {
             // Runs before Setting is read, so the check below sees its outcome.
-            WatermarkSetting.CheckIsSetting(obj.CurrentShop, null);
-            if (ImageWaterMark.EnsureInstance(obj.CurrentShop).Setting == null)
+            WatermarkSetting.CheckIsSetting(viewModel.CurrentShop, null);
+            if (ImageWaterMark.EnsureInstance(viewModel.CurrentShop).Setting == null)
             {
                 MessageBoxHelper.ShowMessage("默认水印为空");
                 return false;
             }
-            if (obj.Items.Where(i => !string.IsNullOrWhiteSpace(i?.Value?.ImageUri)).IsEmptyAndGreaterThanZero() == false)
+            if (viewModel.Items.Where(i => !string.IsNullOrWhiteSpace(i?.Value?.ImageUri)).IsEmptyAndGreaterThanZero() == false)
             {
                 MessageBoxHelper.ShowMessage("主图为空");
                 return false;
@@ -367,13 +367,13 @@ namespace JSON.GTA.Lazada.ViewModel
         /// <summary>
         /// 移除所有图片
         /// </summary>
-        private static void RemoveAllImage_Executed(ProductImagesViewModel obj)
+        private static void RemoveAllImage_Executed(ProductImagesViewModel viewModel)
         {
             FunctionRecord.Current.Record(GtaFunctions.RemoveAllProductPic);
 
             if (MessageBoxHelper.Confirm("确定移除所有图片？"))
             {
-                foreach (var item in obj.Items)
+                foreach (var item in viewModel.Items)
                 {
                     // Only slots that are not empty are cleared.
                     if (!item.HasEmpty)
@@ -597,16 +597,16 @@ namespace JSON.GTA.Lazada.ViewModel
             {
                 viewModel.ProgressMessage("正在加载图片....");
                 viewModel.IsShowProgressBar(true);
-                ThreadProxy.Execute(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, new Action<ThreadProxyCallbackResult>(obj =>
+                ThreadProxy.Execute(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, new Action<ThreadProxyCallbackResult>(result =>
                 {
                     viewModel.ProgressMessage("");
                     viewModel.IsShowProgressBar(false);
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                         return;
                     }
-                    List<UploadImageInfo> Images = obj.Result as List<UploadImageInfo>;
+                    List<UploadImageInfo> Images = result.Result as List<UploadImageInfo>;
                     Dictionary<LanguagesEnum, String[]> keyValuePairs = new Dictionary<LanguagesEnum, String[]>();
                     // Only successful uploads are offered for translation, all under the Malay
                     // key.
@@ -629,9 +629,9 @@ namespace JSON.GTA.Lazada.ViewModel
             }
         }
         //编辑所有图片
-        private static void CompileAllImage_Executed(ProductImagesViewModel obj)
+        private static void CompileAllImage_Executed(ProductImagesViewModel viewModel)
         {
-            Products = obj.Product;
+            Products = viewModel.Product;
             if (Products.Images.IsEmptyAndGreaterThanZero())
             {
                 List<EditImageInfoModel> data = new List<EditImageInfoModel>();
@@ -677,15 +677,15 @@ namespace JSON.GTA.Lazada.ViewModel
         }
 
         //一键美图
-        private static void PrettyPicturesAllImage_Executed(ProductImagesViewModel obj)
+        private static void PrettyPicturesAllImage_Executed(ProductImagesViewModel viewModel)
         {
-            obj.ProgressMessage("正在加载图片....");
-            obj.IsShowProgressBar(true);
-            Products = obj.Product;
-            ThreadProxy.Execute(ProductImageItemsConvert, obj.Product.Images, obj.CurrentShop, new Action<ThreadProxyCallbackResult>(callbackMethod =>
+            viewModel.ProgressMessage("正在加载图片....");
+            viewModel.IsShowProgressBar(true);
+            Products = viewModel.Product;
+            ThreadProxy.Execute(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, new Action<ThreadProxyCallbackResult>(callbackMethod =>
             {
-                obj.ProgressMessage("");
-                obj.IsShowProgressBar(false);
+                viewModel.ProgressMessage("");
+                viewModel.IsShowProgressBar(false);
                 if (callbackMethod.HasError)
                 {
                     MessageBoxHelper.ShowMessage(callbackMethod.Error.Message);
@@ -700,7 +700,7 @@ namespace JSON.GTA.Lazada.ViewModel
                     ImageConvert(prettyPictures.Data, Images);
 
                 }
-            }), obj);
+            }), viewModel);
         }
 
         /// <summary>

@@ -102,7 +102,7 @@ namespace JSON.GTA.Lazada.ViewModel
                                     }
                                 }
                             }
-                            var result2 = _productBLL.SaveDrafBoxByShop(product, toShop);
+                            var saved = _productBLL.SaveDrafBoxByShop(product, toShop);
                             if (product.SkuPrices.IsEmptyAndGreaterThanZero())
                             {
                                 // Put back the original source-currency prices so each target shop
@@ -117,7 +117,7 @@ namespace JSON.GTA.Lazada.ViewModel
                                 }
                             }
  
-                            if (result2)
+                            if (saved)
                             {
                                 successCount++;
                                 // The same product saved to several target shops records only the

@@ -43,10 +43,10 @@ namespace JSON.GTA.Lazada.Views
             // last. Without the file the brand list stays empty.
             var brandPath = Path.Combine(OnlineShop.GetPlatformPath(ShopType.Lazada), string.Format(shop.ShopSite.ToString() + "LazadaBrand.txt"));
             if (File.Exists(brandPath)) {
-                var ss = File.ReadAllLines(brandPath)
+                var brandNames = File.ReadAllLines(brandPath)
                     ?.Where(w => !string.IsNullOrWhiteSpace(w))?.Distinct()?.OrderBy(o => o)?.ToList();
-                ss.Add("No Brand");
-                brands.ItemsSource = ss;
+                brandNames.Add("No Brand");
+                brands.ItemsSource = brandNames;
             }
         }
 

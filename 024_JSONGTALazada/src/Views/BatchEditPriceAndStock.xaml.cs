@@ -186,11 +186,11 @@ namespace JSON.GTA.Lazada.Views
                         // Attributes are paired by position, not by name. This assumes every SKU
                         // lists the same attributes in the same order as the first SKU. A shorter
                         // list throws here.
-                        var temp = product.SkuPrices.Select(s => s.SkuAttributes[i]?.AttrValue)?.Distinct();
+                        var attrValues = product.SkuPrices.Select(s => s.SkuAttributes[i]?.AttrValue)?.Distinct();
                         attrInfos.Add(new AttrInfo()
                         {
                             Name = attrName,
-                            Values = temp?.Select(s => new AttrValueInfo() { Value = s })?.ToList()
+                            Values = attrValues?.Select(s => new AttrValueInfo() { Value = s })?.ToList()
                         });
                     }
                     AttrInfos = attrInfos;

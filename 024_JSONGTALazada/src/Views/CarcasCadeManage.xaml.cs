@@ -198,27 +198,27 @@ namespace JSON.GTA.Lazada.Views
                 this.WaitMessage = "正在加载数据....";
                 // A null argument loads the top level under index 0. The same prop is passed as
                 // the callback's Tag, so the callback can tell a root load from a child load.
-                ThreadProxy.Execute(new Func<int, LazadaCascadeProp[]>(this.carcasCadeBLL.FindChildCategoryList), lazadaCascadeProp?.Index??0, obj =>
+                ThreadProxy.Execute(new Func<int, LazadaCascadeProp[]>(this.carcasCadeBLL.FindChildCategoryList), lazadaCascadeProp?.Index??0, result =>
                 {
                     this.IsWaiting = false;
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                     else
                     {
                         // With no Tag, the result becomes the first column's source. Otherwise it
                         // is attached to the parent as ChildCascadeProp, which the second and
                         // third columns bind to through SelectedItem.
-                        if (obj.Tag == null)
+                        if (result.Tag == null)
                         {
-                            this.DisplayDatas = obj.Result as LazadaCascadeProp[];
+                            this.DisplayDatas = result.Result as LazadaCascadeProp[];
 
                         }
                         else
                         {
-                            LazadaCascadeProp item = obj.Tag as LazadaCascadeProp;
-                            item.ChildCascadeProp = (obj.Result as LazadaCascadeProp[]);
+                            LazadaCascadeProp item = result.Tag as LazadaCascadeProp;
+                            item.ChildCascadeProp = (result.Result as LazadaCascadeProp[]);
                             foreach (LazadaCascadeProp tchildcascadeprop in item.ChildCascadeProp)
                             {
                                 // IndexOf relies on LazadaCascadeProp equality, because a selected
@@ -259,7 +259,7 @@ namespace JSON.GTA.Lazada.Views
 
             /// <summary>
             /// Throws instead of returning false, so ThreadProxy reports the message through
-            /// obj.HasError. Id 0 is sent for a new template, and the existing template's Id when
+            /// result.HasError. Id 0 is sent for a new template, and the existing template's Id when
             /// updating.
             /// </summary>
             internal bool Save()
@@ -295,12 +295,12 @@ namespace JSON.GTA.Lazada.Views
         {
             this.viewModel.IsWaiting = true;
             this.viewModel.WaitMessage = "正在保存数据....";
-            ThreadProxy.Execute(new Func<bool>(viewModel.Save), obj =>
+            ThreadProxy.Execute(new Func<bool>(viewModel.Save), result =>
             {
                 this.viewModel.IsWaiting = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
                 else
                 {
@@ -308,7 +308,7 @@ namespace JSON.GTA.Lazada.Views
                     // window open, so further templates can be saved from it.
                     if (this.viewModel.IsUpdate)
                     {
-                        if (obj.Result.ToBoolean() == true)
+                        if (result.Result.ToBoolean() == true)
                         {
                             MessageBoxHelper.ShowMessage("保存模板成功");
                             this.DialogResult = true;
@@ -316,7 +316,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                     else
                     {
-                        if (obj.Result.ToBoolean() == true)
+                        if (result.Result.ToBoolean() == true)
                         {
                             MessageBoxHelper.ShowMessage("保存成功");
                         }

@@ -315,11 +315,11 @@ namespace JSON.GTA.Lazada.Views
         /// <returns></returns>
         private bool ValidationThird()
         {
-            // list2 holds property names seen so far and list holds the duplicate messages. A name
+            // seenNames holds property names seen so far and list holds the duplicate messages. A name
             // chosen in two filters adds one message per extra occurrence; Distinct below
             // collapses them into one line each.
             List<string> list = new List<string>();
-            List<string> list2 = new List<string>();
+            List<string> seenNames = new List<string>();
             if (_viewModel.MatchPropertys.IsEmptyAndGreaterThanZero())
             {
                 foreach (MatchSkuPropertyData controlInfo in _viewModel.MatchPropertys)
@@ -332,9 +332,9 @@ namespace JSON.GTA.Lazada.Views
                         // Entries with no value name are skipped, so they never count as a
                         // duplicate.
                         if (item.PropertyValueName==null) continue;
-                        if (list2.FirstOrDefault(o => o == item.PropertyName) == null)
+                        if (seenNames.FirstOrDefault(o => o == item.PropertyName) == null)
                         {
-                            list2.Add(item.PropertyName);
+                            seenNames.Add(item.PropertyName);
                         }
                         else
                         {
@@ -426,15 +426,15 @@ namespace JSON.GTA.Lazada.Views
         {
             _viewModel.IsWaiting = true;
             _viewModel.WaitMessage = "正在处理组装数据...";
-            // The callback reads obj without a null check, unlike the other callbacks in this
+            // The callback reads result without a null check, unlike the other callbacks in this
             // class.
-            ThreadProxy.Execute(_viewModel.ThirdNext, (obj) =>
+            ThreadProxy.Execute(_viewModel.ThirdNext, (result) =>
             {
                 _viewModel.IsWaiting = false;
                 _viewModel.WaitMessage = "";
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
             });
         }

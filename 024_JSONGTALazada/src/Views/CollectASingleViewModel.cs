@@ -443,8 +443,8 @@ namespace JSON.GTA.Lazada.Views
             try
             {
                 this.PrductAttrs = _productCategoryBLL.GetAttrs(Category.CategoryId);
-                AttributeOption aa = new AttributeOption();
-                this.AttributeOptions = aa.Mapping(PrductAttrs.Where(o => o.AttributeType == AttributeTypeEnum.Product).ToArray());
+                AttributeOption optionMapper = new AttributeOption();
+                this.AttributeOptions = optionMapper.Mapping(PrductAttrs.Where(o => o.AttributeType == AttributeTypeEnum.Product).ToArray());
 
                 // Captured category properties are grouped by name with duplicate values dropped.
                 // Only the first value of each name is used to look up a stored mapping.
@@ -453,15 +453,15 @@ namespace JSON.GTA.Lazada.Views
                 {
                     foreach (LazadaAttribute att in AttributeList)
                     {
-                        List<string> temp;
-                        if (!optionsDictionary.TryGetValue(att.AttrName, out temp))
+                        List<string> optionValues;
+                        if (!optionsDictionary.TryGetValue(att.AttrName, out optionValues))
                         {
-                            temp = new List<string>();
-                            optionsDictionary.Add(att.AttrName, temp);
+                            optionValues = new List<string>();
+                            optionsDictionary.Add(att.AttrName, optionValues);
                         }
-                        if (!temp.Contains(att.AttrValue))
+                        if (!optionValues.Contains(att.AttrValue))
                         {
-                            temp.Add(att.AttrValue);
+                            optionValues.Add(att.AttrValue);
                         }
                     }
                 }
@@ -1054,12 +1054,12 @@ namespace JSON.GTA.Lazada.Views
         /// <summary>
         /// 主图的添加
         /// </summary>
-        /// <param name="obj"></param>
-        internal void SetMianImage(LazadaProImage[] obj)
+        /// <param name="newImages"></param>
+        internal void SetMianImage(LazadaProImage[] newImages)
         {
             try
             {
-                foreach(LazadaProImage img in obj)
+                foreach(LazadaProImage img in newImages)
                 {
                     if (!Images.Contains(m => m.ImageUri == img.ImageUri))
                     {

@@ -269,8 +269,7 @@ namespace JSON.GTA.Lazada.Views
         private void Del_Click(object sender, RoutedEventArgs e)
         {
             var link = sender as System.Windows.Documents.Hyperlink;
-            object obj = link.Tag;
-            FlexiComboProduct pro = obj as FlexiComboProduct;
+            FlexiComboProduct pro = link.Tag as FlexiComboProduct;
             if (pro != null && MessageBoxHelper.Confirm("确定删除选中的产品吗？") == true)
             {
                 _viewModel.IsWait = true;

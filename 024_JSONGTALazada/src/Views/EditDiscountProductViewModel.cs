@@ -82,14 +82,14 @@ namespace JSON.GTA.Lazada.Views
 
         public void DeleteProduct(params FlexiComboProduct[] products)
         {
-            foreach (FlexiComboProduct product2 in products)
+            foreach (FlexiComboProduct product in products)
             {
                 // Only SKUs already listed in the discount's ProductSkuIds are deleted on the
                 // server. Disabled or newly added SKUs of the product are only removed locally.
                 if (this.Discount.ProductSkuIds.IsEmptyAndGreaterThanZero<long>())
                 {
                     List<FlexiComboProductSku> list = new List<FlexiComboProductSku>();
-                    foreach (FlexiComboProductSku sku in product2.ProductSkus)
+                    foreach (FlexiComboProductSku sku in product.ProductSkus)
                     {
                         if (this.Discount.ProductSkuIds.Contains(sku.SkuId))
                         {
@@ -102,7 +102,7 @@ namespace JSON.GTA.Lazada.Views
                     }
                 }
                 // The row is removed locally even when no server delete happened or none applied.
-                this.Discount.Products.RemoveForThread<FlexiComboProduct>(product2);
+                this.Discount.Products.RemoveForThread<FlexiComboProduct>(product);
             }
         }
 
@@ -127,7 +127,7 @@ namespace JSON.GTA.Lazada.Views
             if (info.ProductSkuIds.IsEmptyAndGreaterThanZero<long>())
             {
                 List<FlexiComboProduct> infoProducts = new List<FlexiComboProduct>();
-                List<FlexiComboProductSku> list2 = new List<FlexiComboProductSku>();
+                List<FlexiComboProductSku> unmatchedSkus = new List<FlexiComboProductSku>();
                 foreach (long productSkuId in info.ProductSkuIds)
                 {
                     // A lookup that finds nothing means the SKU is not in the shop's loaded SKU
@@ -142,22 +142,22 @@ namespace JSON.GTA.Lazada.Views
                             // variants. Every variant except the current SKU starts disabled, and
                             // later SKUs of the same product re-enable themselves.
                             product = EditDiscountViewModel.setProduct(productBLL.Products.FirstOrDefault<LazadaProduct>(s => (s.ProductId == sku.ProductId)));
-                            foreach (FlexiComboProductSku sku3 in product.ProductSkus)
+                            foreach (FlexiComboProductSku variantSku in product.ProductSkus)
                             {
-                                if (sku3.SkuId != productSkuId)
+                                if (variantSku.SkuId != productSkuId)
                                 {
-                                    sku3.IsEnable = false;
+                                    variantSku.IsEnable = false;
                                 }
                             }
                             infoProducts.Add(product);
                         }
                         else
                         {
-                            foreach (FlexiComboProductSku sku4 in product.ProductSkus)
+                            foreach (FlexiComboProductSku variantSku in product.ProductSkus)
                             {
-                                if (sku4.SkuId == productSkuId)
+                                if (variantSku.SkuId == productSkuId)
                                 {
-                                    sku4.IsEnable = true;
+                                    variantSku.IsEnable = true;
                                     break;
                                 }
                             }
@@ -165,15 +165,15 @@ namespace JSON.GTA.Lazada.Views
                     }
                     else
                     {
-                        list2.Add(new FlexiComboProductSku {
+                        unmatchedSkus.Add(new FlexiComboProductSku {
                             SkuId = productSkuId
                         });
                     }
                 }
                 // At most one placeholder entry is added, and only when some id was unmatched.
-                if (list2.IsEmptyAndGreaterThanZero<FlexiComboProductSku>())
+                if (unmatchedSkus.IsEmptyAndGreaterThanZero<FlexiComboProductSku>())
                 {
-                    infoProducts.Add(new FlexiComboProduct { ProductSkus = new ObservableCollection<FlexiComboProductSku>(list2) });
+                    infoProducts.Add(new FlexiComboProduct { ProductSkus = new ObservableCollection<FlexiComboProductSku>(unmatchedSkus) });
                 }
                 // With no existing products the collection is replaced outright. Otherwise only
                 // products whose ProductId is not present yet are appended, so an existing entry
@@ -184,11 +184,11 @@ namespace JSON.GTA.Lazada.Views
                 }
                 else
                 {
-                    foreach (FlexiComboProduct product2 in infoProducts)
+                    foreach (FlexiComboProduct product in infoProducts)
                     {
-                        if (!info.Products.Contains<FlexiComboProduct>(s => (s.ProductId == product2.ProductId)))
+                        if (!info.Products.Contains<FlexiComboProduct>(s => (s.ProductId == product.ProductId)))
                         {
-                            info.Products.AddForThread<FlexiComboProduct>(product2);
+                            info.Products.AddForThread<FlexiComboProduct>(product);
                         }
                     }
                 }
@@ -204,69 +204,69 @@ namespace JSON.GTA.Lazada.Views
         private void setDetail(FlexiComboInfo info, string currency)
         {
             this.DisplayText = "<b>活动详情：</b>";
-            string str = currency;
+            string thresholdUnit = currency;
             // The threshold unit is the currency unless the criterion counts items.
             if (info.CriteriaType == CriteriaType.Quantity)
             {
-                str = "件";
+                thresholdUnit = "件";
             }
             string format = "<b>单笔订单满<font color='Red'>{0}</font>，优惠<font color='Red'>{1}</font>;</b>";
             FlexiComboType discountType = info.DiscountType;
             switch (discountType)
             {
                 case FlexiComboType.CashDiscount:
-                    foreach (CriteriaInfo info2 in info.Criterias)
+                    foreach (CriteriaInfo criteria in info.Criterias)
                     {
-                        this.DisplayText = this.DisplayText + string.Format(format, info2.CriteriaValue + str, info2.DiscountValue + currency);
+                        this.DisplayText = this.DisplayText + string.Format(format, criteria.CriteriaValue + thresholdUnit, criteria.DiscountValue + currency);
                     }
                     break;
 
                 case FlexiComboType.PercentageDiscount:
-                    foreach (CriteriaInfo info3 in info.Criterias)
+                    foreach (CriteriaInfo criteria in info.Criterias)
                     {
-                        this.DisplayText = this.DisplayText + string.Format(format, info3.CriteriaValue + str, info3.DiscountValue + "%");
+                        this.DisplayText = this.DisplayText + string.Format(format, criteria.CriteriaValue + thresholdUnit, criteria.DiscountValue + "%");
                     }
                     break;
 
                 case FlexiComboType.FreeGifts:
-                    foreach (CriteriaInfo info4 in info.Criterias)
+                    foreach (CriteriaInfo criteria in info.Criterias)
                     {
-                        this.DisplayText = this.DisplayText + string.Format(format, info4.CriteriaValue + str, "赠品");
+                        this.DisplayText = this.DisplayText + string.Format(format, criteria.CriteriaValue + thresholdUnit, "赠品");
                     }
                     break;
 
                 case FlexiComboType.FreeSample:
-                    foreach (CriteriaInfo info5 in info.Criterias)
+                    foreach (CriteriaInfo criteria in info.Criterias)
                     {
-                        this.DisplayText = this.DisplayText + string.Format(format, info5.CriteriaValue + str, "样品");
+                        this.DisplayText = this.DisplayText + string.Format(format, criteria.CriteriaValue + thresholdUnit, "样品");
                     }
                     break;
 
                 case FlexiComboType.PercentageAndSample:
-                    foreach (CriteriaInfo info6 in info.Criterias)
+                    foreach (CriteriaInfo criteria in info.Criterias)
                     {
-                        this.DisplayText = this.DisplayText + string.Format(format, info6.CriteriaValue + str, info6.DiscountValue + "%+样品");
+                        this.DisplayText = this.DisplayText + string.Format(format, criteria.CriteriaValue + thresholdUnit, criteria.DiscountValue + "%+样品");
                     }
                     break;
 
                 case FlexiComboType.CashAndGift:
-                    foreach (CriteriaInfo info7 in info.Criterias)
+                    foreach (CriteriaInfo criteria in info.Criterias)
                     {
-                        this.DisplayText = this.DisplayText + string.Format(format, info7.CriteriaValue + str, info7.DiscountValue + currency + "+赠品");
+                        this.DisplayText = this.DisplayText + string.Format(format, criteria.CriteriaValue + thresholdUnit, criteria.DiscountValue + currency + "+赠品");
                     }
                     break;
 
                 case FlexiComboType.PercentageAndGift:
-                    foreach (CriteriaInfo info8 in info.Criterias)
+                    foreach (CriteriaInfo criteria in info.Criterias)
                     {
-                        this.DisplayText = this.DisplayText + string.Format(format, info8.CriteriaValue + str, info8.DiscountValue + "%+赠品");
+                        this.DisplayText = this.DisplayText + string.Format(format, criteria.CriteriaValue + thresholdUnit, criteria.DiscountValue + "%+赠品");
                     }
                     break;
 
                 case FlexiComboType.CashAndSample:
-                    foreach (CriteriaInfo info9 in info.Criterias)
+                    foreach (CriteriaInfo criteria in info.Criterias)
                     {
-                        this.DisplayText = this.DisplayText + string.Format(format, info9.CriteriaValue + str, info9.DiscountValue + currency + "+样品");
+                        this.DisplayText = this.DisplayText + string.Format(format, criteria.CriteriaValue + thresholdUnit, criteria.DiscountValue + currency + "+样品");
                     }
                     break;
             }

@@ -1250,13 +1250,13 @@ namespace JSON.GTA.Lazada.Views
                     {
                         throw new Exception("图片为空");
                     }
-                }, (ThreadProxyCallbackResult obj) =>
+                }, (ThreadProxyCallbackResult result) =>
                 {
                     this._productBLL.IsWaiting = false;
                     this._productBLL.WaitMessage = "";
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                 });
             }
@@ -1340,13 +1340,13 @@ namespace JSON.GTA.Lazada.Views
                     {
                         throw new Exception("图片为空");
                     }
-                }, (ThreadProxyCallbackResult obj) =>
+                }, (ThreadProxyCallbackResult result) =>
                 {
                     this._productBLL.IsWaiting = false;
                     this._productBLL.WaitMessage = "";
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                 });
             }
@@ -1598,13 +1598,13 @@ namespace JSON.GTA.Lazada.Views
                             throw new Exception("已取消");
                         }
                     }
-                }, (ThreadProxyCallbackResult obj) =>
+                }, (ThreadProxyCallbackResult result) =>
                 {
                     this._productBLL.IsWaiting = false;
                     this._productBLL.WaitMessage = "";
-                    if (obj.HasError)
+                    if (result.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                 });
             }

@@ -40,10 +40,10 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
         /// </summary>
         public override void ResetArgument()
         {
-            var tmp = new FindProductVideo(_currentShop, _products);
-            tmp.VideoUrl = Argument.VideoUrl;
-            tmp.ThumbnailUrl = Argument.ThumbnailUrl;
-            Argument = tmp;
+            var newArgument = new FindProductVideo(_currentShop, _products);
+            newArgument.VideoUrl = Argument.VideoUrl;
+            newArgument.ThumbnailUrl = Argument.ThumbnailUrl;
+            Argument = newArgument;
         }
 
         protected override FindProductVideo GetArgumentDefault()

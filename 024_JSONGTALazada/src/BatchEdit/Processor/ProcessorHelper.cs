@@ -431,7 +431,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                 {
                     if (File.Exists(uri.LocalPath))
                     {
-                        string sp = GetNewFileName(imagePath, prefixName, Path.GetExtension(uri.LocalPath));
+                        string newFilePath = GetNewFileName(imagePath, prefixName, Path.GetExtension(uri.LocalPath));
                         // A case-insensitive prefix test: the source already lives under
                         // imagePath. Such a file is rewritten only when watermarking, or copied
                         // when its name does not yet start with prefixName; otherwise the source
@@ -444,14 +444,14 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                             {
                                 using (Watermarker wm = new Watermarker(uri.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                                 {
-                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), sp, 0);
+                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFilePath, 0);
                                 }
-                                return sp;
+                                return newFilePath;
                             }
                             else if (!string.IsNullOrWhiteSpace(prefixName) && Path.GetFileName(uri.LocalPath).IndexOf(prefixName, StringComparison.CurrentCultureIgnoreCase) != 0)
                             {
-                                File.Copy(uri.LocalPath, sp);
-                                return sp;
+                                File.Copy(uri.LocalPath, newFilePath);
+                                return newFilePath;
                             }
                         }
                         else
@@ -463,14 +463,14 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                             {
                                 using (Watermarker wm = new Watermarker(uri.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                                 {
-                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), sp, 0);
+                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFilePath, 0);
                                 }
                             }
                             else
                             {
-                                File.Copy(uri.LocalPath, sp);
+                                File.Copy(uri.LocalPath, newFilePath);
                             }
-                            return sp;
+                            return newFilePath;
                         }
                     }
                 }
@@ -478,19 +478,19 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                 {
                     try
                     {
-                        var sp = GetNewFileName(imagePath, prefixName, ".jpg");
+                        var newFilePath = GetNewFileName(imagePath, prefixName, ".jpg");
                         // Downloaded images are always stored as .jpg after conversion, whatever
                         // the source format.
-                        File.WriteAllBytes(sp, ImageUtility.DownloadImage(uri.OriginalString).ConvertToJPG());
+                        File.WriteAllBytes(newFilePath, ImageUtility.DownloadImage(uri.OriginalString).ConvertToJPG());
                         if (watermark.Setting != null && (isWatermark || watermark.AutoWatermark))
                         {
                             // A failed watermark leaves the plain downloaded JPG in place, and its
                             // path is still returned.
                             try
                             {
-                                using (Watermarker wm = new Watermarker(sp, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
+                                using (Watermarker wm = new Watermarker(newFilePath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                                 {
-                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), sp, 0);
+                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFilePath, 0);
                                 }
                             }
                             catch
@@ -498,7 +498,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
 
                             }
                         }
-                        return sp;
+                        return newFilePath;
                     }
                     catch
                     {
@@ -510,15 +510,15 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
         }
         private static string GetNewFileName(string imagePath, string prefixName, string extensionName)
         {
-            string sp;
+            string newFilePath;
             do
             {
                 // Builds prefix + 8 random characters + extension, e.g. "PImg2_" + "aB3dE9xQ" +
                 // ".jpg", retrying until the name is not in use.
-                sp = Path.Combine(imagePath, prefixName + StringUtility.BuildRandomString(8) + extensionName);
+                newFilePath = Path.Combine(imagePath, prefixName + StringUtility.BuildRandomString(8) + extensionName);
             }
-            while (File.Exists(sp));
-            return sp;
+            while (File.Exists(newFilePath));
+            return newFilePath;
         }
 
 
@@ -850,21 +850,21 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                 {
                     if (File.Exists(uri.LocalPath))
                     {
-                        string sp = GetNewFileName(imagePath, prefixName, Path.GetExtension(uri.LocalPath));
+                        string newFilePath = GetNewFileName(imagePath, prefixName, Path.GetExtension(uri.LocalPath));
                         if (uri.LocalPath.IndexOf(imagePath, StringComparison.CurrentCultureIgnoreCase) == 0)
                         {
                             if ((watermark.Setting != null) & isWatermark)
                             {
                                 using (Watermarker wm = new Watermarker(uri.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                                 {
-                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), sp, minPrice);
+                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFilePath, minPrice);
                                 }
-                                return sp;
+                                return newFilePath;
                             }
                             else if (!string.IsNullOrWhiteSpace(prefixName) && Path.GetFileName(uri.LocalPath).IndexOf(prefixName, StringComparison.CurrentCultureIgnoreCase) != 0)
                             {
-                                File.Copy(uri.LocalPath, sp);
-                                return sp;
+                                File.Copy(uri.LocalPath, newFilePath);
+                                return newFilePath;
                             }
                         }
                         else
@@ -873,14 +873,14 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                             {
                                 using (Watermarker wm = new Watermarker(uri.LocalPath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                                 {
-                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), sp, minPrice);
+                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFilePath, minPrice);
                                 }
                             }
                             else
                             {
-                                File.Copy(uri.LocalPath, sp);
+                                File.Copy(uri.LocalPath, newFilePath);
                             }
-                            return sp;
+                            return newFilePath;
                         }
                     }
                 }
@@ -888,15 +888,15 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                 {
                     try
                     {
-                        var sp = GetNewFileName(imagePath, prefixName, ".jpg");
-                        File.WriteAllBytes(sp, ImageUtility.DownloadImage(uri.OriginalString).ConvertToJPG());
+                        var newFilePath = GetNewFileName(imagePath, prefixName, ".jpg");
+                        File.WriteAllBytes(newFilePath, ImageUtility.DownloadImage(uri.OriginalString).ConvertToJPG());
                         if (watermark.Setting != null && (isWatermark || watermark.AutoWatermark))
                         {
                             try
                             {
-                                using (Watermarker wm = new Watermarker(sp, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
+                                using (Watermarker wm = new Watermarker(newFilePath, watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting()))
                                 {
-                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), sp, minPrice);
+                                    wm.DrawWatermark(watermark.GetWatermarkPromotion(), watermark.GetWatermarkSetting(), newFilePath, minPrice);
                                 }
                             }
                             catch
@@ -904,7 +904,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
 
                             }
                         }
-                        return sp;
+                        return newFilePath;
                     }
                     catch
                     {
@@ -916,13 +916,13 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
         }
         private static string GetNewFileName(string imagePath, string prefixName, string extensionName)
         {
-            string sp;
+            string newFilePath;
             do
             {
-                sp = Path.Combine(imagePath, prefixName + StringUtility.BuildRandomString(8) + extensionName);
+                newFilePath = Path.Combine(imagePath, prefixName + StringUtility.BuildRandomString(8) + extensionName);
             }
-            while (File.Exists(sp));
-            return sp;
+            while (File.Exists(newFilePath));
+            return newFilePath;
         }
 
 
