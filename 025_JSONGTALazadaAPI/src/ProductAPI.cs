@@ -778,18 +778,18 @@ namespace JSON.GTA.Lazada.API
             #endregion
 
             var attrs = new List<LazadaAttribute>();
-            foreach (var item1 in productDict)
+            foreach (var attribute in productDict)
             {
                 // Attribute values with commas are split into one LazadaAttribute per value. "a,b"
                 // yields two entries with the same name.
-                var attrValues = item1.Value?.ToString().Split(',');
+                var attrValues = attribute.Value?.ToString().Split(',');
                 if (attrValues != null && attrValues.Any())
                 {
                     foreach (var v in attrValues)
                     {
                         attrs.Add(new LazadaAttribute()
                         {
-                            AttrName = item1.Key,
+                            AttrName = attribute.Key,
                             AttrValue = v
                         });
                     }
@@ -1303,9 +1303,9 @@ namespace JSON.GTA.Lazada.API
             var venturesList = new List<string>();
             if (info.Ventures != null)
             {
-                foreach (var ven in info.Ventures)
+                foreach (var venture in info.Ventures)
                 {
-                    venturesList.Add(ven.ToString());
+                    venturesList.Add(venture.ToString());
                 }
                 // When ventures are given, MY is always added to the list.
                 venturesList.Add("MY");
