@@ -901,8 +901,8 @@ namespace JSON.GTA.Lazada.BLL
                 //修改内存集合
 
 
-                LazadaProductSimply item1 = LazadaProductSimply.ProductConverSimply(product);
-                Datas.InsertOrReplaceForThread(item1, (x, y) => x.ProLocalId == y.ProLocalId);
+                LazadaProductSimply productSimply = LazadaProductSimply.ProductConverSimply(product);
+                Datas.InsertOrReplaceForThread(productSimply, (x, y) => x.ProLocalId == y.ProLocalId);
 
                 retrieveProduct(product);
 
@@ -963,25 +963,25 @@ namespace JSON.GTA.Lazada.BLL
                     {
                         int left = 0;
 
-                        foreach (var temp in latestProduct.Images)
+                        foreach (var productImage in latestProduct.Images)
                         {
-                            if (!string.IsNullOrWhiteSpace(temp?.ImageUri))
+                            if (!string.IsNullOrWhiteSpace(productImage?.ImageUri))
                             {
-                                string aa = string.Empty;
+                                string savedPath = string.Empty;
                                 // The dictionary caches results by source URL for the whole batch,
                                 // so an image shared by several products is watermarked only once.
-                                if (!dic.TryGetValue(temp.ImageUri, out aa) || string.IsNullOrWhiteSpace(aa))
+                                if (!dic.TryGetValue(productImage.ImageUri, out savedPath) || string.IsNullOrWhiteSpace(savedPath))
                                 {
                                     // The counter advances only for newly saved images. Example:
                                     // the first new main image is named "PImg1_" followed by a
                                     // random suffix.
-                                    aa = SaveImage(temp.ImageUri, setting, productPath, $"PImg{left + 1}_", latestProduct.GetMinPrice());
+                                    savedPath = SaveImage(productImage.ImageUri, setting, productPath, $"PImg{left + 1}_", latestProduct.GetMinPrice());
 
                                     left++;
-                                    dic.Add(temp.ImageUri, aa);
+                                    dic.Add(productImage.ImageUri, savedPath);
                                 }
 
-                                temp.ImageUri = aa;
+                                productImage.ImageUri = savedPath;
                             }
                         }
                     }
@@ -999,17 +999,17 @@ namespace JSON.GTA.Lazada.BLL
                             {
                                 foreach (var skuImg in skuTemp.ImageUrls)
                                 {
-                                    string cc = string.Empty;
-                                    if (!dic.TryGetValue(skuImg.ImageUri, out cc) || string.IsNullOrWhiteSpace(cc))
+                                    string savedPath = string.Empty;
+                                    if (!dic.TryGetValue(skuImg.ImageUri, out savedPath) || string.IsNullOrWhiteSpace(savedPath))
                                     {
-                                        cc = SaveImage(skuImg.ImageUri, setting, productPath, $"SImg{isDx + 1}_",
+                                        savedPath = SaveImage(skuImg.ImageUri, setting, productPath, $"SImg{isDx + 1}_",
                                             latestProduct.GetMinPrice());
 
                                         isDx++;
-                                        dic.Add(skuImg.ImageUri, cc);
+                                        dic.Add(skuImg.ImageUri, savedPath);
                                     }
                                     skuImg.ImageUri =
-                                        cc;
+                                        savedPath;
                                 }
                             }
                         }
@@ -1162,11 +1162,11 @@ namespace JSON.GTA.Lazada.BLL
             }
             var images = new List<LazadaProImage>();
             var upImages = (ProductBLL.CreateInstance(CurrentShop)).UploadImage(productImageItems.Where(u => !String.IsNullOrWhiteSpace(u.ImageUri)).Select(o => o.ImageUri).ToArray());
-            foreach (var temp in upImages)
+            foreach (var uploaded in upImages)
             {
-                if (temp.IsSuccess)
+                if (uploaded.IsSuccess)
                 {
-                    images.Add(new LazadaProImage(temp.LazadaUrl));
+                    images.Add(new LazadaProImage(uploaded.LazadaUrl));
                 }
             }
             Dictionary<LanguagesEnum, string[]> ImagesLists = new
@@ -1225,15 +1225,15 @@ namespace JSON.GTA.Lazada.BLL
             if (productImageItems.IsEmptyAndGreaterThanZero())
             {
                 List<EditImageInfoModel> imagesList = new List<EditImageInfoModel>();
-                foreach (var temp in productImageItems)
+                foreach (var imageItem in productImageItems)
                 {
-                    if (!String.IsNullOrWhiteSpace(temp.ImageUri))
-                        imagesList.Add(new EditImageInfoModel(temp.ImageUri, false));
+                    if (!String.IsNullOrWhiteSpace(imageItem.ImageUri))
+                        imagesList.Add(new EditImageInfoModel(imageItem.ImageUri, false));
                 }
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    var tt = new BatchEditImage(imagesList, false);
-                    if (tt.ShowDialog() == true)
+                    var batchEdit = new BatchEditImage(imagesList, false);
+                    if (batchEdit.ShowDialog() == true)
                     {
                         int erCount = 1;
                         foreach (var itemPro in products)
@@ -1242,7 +1242,7 @@ namespace JSON.GTA.Lazada.BLL
                             if (itemPro.Images.IsEmptyAndGreaterThanZero())
                             {
                                 List<LazadaProImage> proImages = new List<LazadaProImage>(itemPro.Images);
-                                foreach (var item in tt.ImgResult)
+                                foreach (var item in batchEdit.ImgResult)
                                 {
                                     if (!String.IsNullOrWhiteSpace(item.Value))
                                     {
@@ -1292,11 +1292,11 @@ namespace JSON.GTA.Lazada.BLL
             {
                 var images = new List<LazadaProImage>();
                 var upImages = (ProductBLL.CreateInstance(CurrentShop)).UploadImage(productImageItems.Where(u => !String.IsNullOrWhiteSpace(u.ImageUri)).Select(o => o.ImageUri).ToArray());
-                foreach (var temp in upImages)
+                foreach (var uploaded in upImages)
                 {
-                    if (temp.IsSuccess)
+                    if (uploaded.IsSuccess)
                     {
-                        images.Add(new LazadaProImage(temp.LazadaUrl));
+                        images.Add(new LazadaProImage(uploaded.LazadaUrl));
                     }
                 }
                 List<ImagesData> Data = new List<ImagesData>();
@@ -1840,12 +1840,12 @@ namespace JSON.GTA.Lazada.BLL
             var dict = new Dictionary<long, IList<MemberMark>>();
 
             var newMarks = new MemberMark[marks.Length];
-            for (var num = 0; num < marks.Length; num++)
+            for (var i = 0; i < marks.Length; i++)
             {
                 // Marks are cloned and stamped with the current time. An existing mark with the
                 // same SeqId is replaced, so adding twice leaves one copy.
-                newMarks[num] = marks[num].Clone(false);
-                newMarks[num].MarkDateTime = DateTime.Now;
+                newMarks[i] = marks[i].Clone(false);
+                newMarks[i].MarkDateTime = DateTime.Now;
             }
 
             foreach (var item in products)
@@ -1855,7 +1855,7 @@ namespace JSON.GTA.Lazada.BLL
                     var list = new List<MemberMark>(item.Marks);
                     foreach (var mark in newMarks)
                     {
-                        var index = list.IndexOf(tmp => tmp.SeqId == mark.SeqId);
+                        var index = list.IndexOf(existing => existing.SeqId == mark.SeqId);
                         if (index == -1)
                         {
                             list.Add(mark);
@@ -1902,7 +1902,7 @@ namespace JSON.GTA.Lazada.BLL
                 if (item.Marks != null)
                 {
                     var list = new List<MemberMark>(item.Marks);
-                    if (list.RemoveAll(tmp => tmp.SeqId == mark.SeqId) > 0)
+                    if (list.RemoveAll(existing => existing.SeqId == mark.SeqId) > 0)
                     {
                         dict[item.ProLocalId] = list;
                     }
@@ -1960,7 +1960,7 @@ namespace JSON.GTA.Lazada.BLL
                     if (item.Marks != null)
                     {
                         var list = new List<MemberMark>(item.Marks);
-                        if (list.RemoveAll(tmp => tmp.SeqId == mark.SeqId) > 0)
+                        if (list.RemoveAll(existing => existing.SeqId == mark.SeqId) > 0)
                         {
                             dict[item.ProLocalId] = list;
                         }
@@ -1996,13 +1996,13 @@ namespace JSON.GTA.Lazada.BLL
                     var list = new List<MemberMark>(item.Marks);
                     // Only manual marks are removed locally. The server dictionary receives the
                     // product's marks that were removed.
-                    if (list.RemoveAll(tmp => tmp.MType == type) > 0)
+                    if (list.RemoveAll(existing => existing.MType == type) > 0)
                     {
                         dict[item.ProLocalId] = list;
                     }
                     //上传服务端时,需要标记
                     if (!marks.ContainsKey(item.ProductId??0))
-                        marks.Add(item.ProductId ?? 0, new List<MemberMark>(item.Marks.Where(tmp => tmp.MType == type)));
+                        marks.Add(item.ProductId ?? 0, new List<MemberMark>(item.Marks.Where(existing => existing.MType == type)));
                 }
             }
             if (_productDAL.SetMark(dict))
