@@ -26,8 +26,8 @@ namespace JSON.GTA.Lazada.Entity
             // always get a non-null object.
             try
             {
-                var obj = GenericSerializer.Deserialize<ShopSetting>(settingstring);
-                return obj == null ? new ShopSetting() : (JSON.GTA.Entity.IShopSetting)obj;
+                var setting = GenericSerializer.Deserialize<ShopSetting>(settingstring);
+                return setting == null ? new ShopSetting() : (JSON.GTA.Entity.IShopSetting)setting;
             }
             catch
             {
