@@ -91,10 +91,10 @@ namespace JSON.GTA.Logistics.BeiE
                         throw new Exception("账号信息不能为空!");
                     }
                     string sendData = this.CreateData(order, strs, order2);
-                    JObject obj = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(string.Format(Common.GetSubmitUri(this.Company), "createOrder"), "POST", Encoding.UTF8.GetBytes(sendData))));
-                    if (obj["statusCode"].Value<string>() == "success")
+                    JObject response = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(string.Format(Common.GetSubmitUri(this.Company), "createOrder"), "POST", Encoding.UTF8.GetBytes(sendData))));
+                    if (response["statusCode"].Value<string>() == "success")
                     {
-                        foreach (var item in obj["returnDatas"].Value<JArray>())
+                        foreach (var item in response["returnDatas"].Value<JArray>())
                         {
                             if (item.Value<string>("statusCode") == "success")
                             {
@@ -116,7 +116,7 @@ namespace JSON.GTA.Logistics.BeiE
                     }
                     else
                     {
-                        foreach (var item in obj["returnDatas"].Value<JArray>())
+                        foreach (var item in response["returnDatas"].Value<JArray>())
                         {
                             order.Source.Message += item.Value<string>("message");
                         }
@@ -254,13 +254,13 @@ namespace JSON.GTA.Logistics.BeiE
                     result = Encoding.UTF8.GetString(client.UploadData(string.Format(Common.GetSubmitUri(this.Company), "printOrderLabel"), Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(orderDatas))));
                     if (result != null)
                     {
-                        var obj = JObject.Parse(result);
-                        if (obj["statusCode"].Value<string>() == "success")
+                        var response = JObject.Parse(result);
+                        if (response["statusCode"].Value<string>() == "success")
                         {
-                            return client.DownloadData(obj["url"].Value<string>());
+                            return client.DownloadData(response["url"].Value<string>());
                         }
                         else
-                            throw new Exception(obj["message"].Value<string>());
+                            throw new Exception(response["message"].Value<string>());
                     }
                     else
                         throw new Exception("请求失败,稍后重试!");

@@ -66,10 +66,10 @@ namespace JSON.GTA.Logistics.BeiE
             using (var client = new WebClient())
             {
                 client.Headers.Add("Content-Type", "application/xml");
-                var obj = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(string.Format(Common.GetSubmitUri(Company), "printOrderLabel"), Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(datas)))));
-                if (obj["statusCode"].Value<string>() == "success")
-                    return obj["url"].Value<string>();
-                throw new System.Exception(obj["message"].Value<string>());
+                var response = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(string.Format(Common.GetSubmitUri(Company), "printOrderLabel"), Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(datas)))));
+                if (response["statusCode"].Value<string>() == "success")
+                    return response["url"].Value<string>();
+                throw new System.Exception(response["message"].Value<string>());
             }
         }
     }

@@ -28,10 +28,10 @@ namespace JSON.GTA.Logistics.BeiE
                 using (var client = new WebClient())
                 {
                     client.Headers.Add("Content-Type", "application/xml");
-                    var obj = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(string.Format(Common.GetSubmitUri(company), "searchOrderTracknumber"), Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(datas)))));
-                    foreach (var item in obj["returnDatas"].Value<JArray>())
+                    var response = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(string.Format(Common.GetSubmitUri(company), "searchOrderTracknumber"), Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(datas)))));
+                    foreach (var item in response["returnDatas"].Value<JArray>())
                     {
-                        if (obj["statusCode"].Value<string>() == "success" && item.Value<string>("statusCode") == "success")
+                        if (response["statusCode"].Value<string>() == "success" && item.Value<string>("statusCode") == "success")
                         {
                             value = item.Value<string>("trackNumber") + "," + item.Value<string>("corpBillid");
                             return true;

@@ -44,8 +44,8 @@ namespace JSON.GTA.Logistics.BeiE.Entity
             if (order.Products != null && order.Products.Count > 0)
             {
 
-                var array = new List<BOrderProduct>();
-                BOrderProduct temp;
+                var products = new List<BOrderProduct>();
+                BOrderProduct sameNameProduct;
                 foreach (var item in order.Products)
                 {
                     if (opinion)
@@ -53,26 +53,26 @@ namespace JSON.GTA.Logistics.BeiE.Entity
                         // Merging keys on TradeNameEn against PkgEnName, which the BOrderProduct
                         // constructor copies from the same field; two lines with a null name also
                         // match each other.
-                        if (this.TryGetValue(array, item.TradeNameEn, out temp))
+                        if (this.TryGetValue(products, item.TradeNameEn, out sameNameProduct))
                         {
                             // Only Num grows on a merge; weight, price and the other fields keep
                             // the values of the first line with that name.
-                            temp.Num += item.Quantity;
+                            sameNameProduct.Num += item.Quantity;
                         }
                         else
                         {
-                            array.Add(new BOrderProduct(item));
+                            products.Add(new BOrderProduct(item));
                         }
                     }
                     else
                     {
-                        array.Add(new BOrderProduct(item));
+                        products.Add(new BOrderProduct(item));
                     }
                 }
 
                 // OrderProduct may hold merged rows, but Reset computes the totals from
                 // Source.Products, so the totals cover every source line whether merged or not.
-                this.OrderProduct = new ObservableCollection<BOrderProduct>(array);
+                this.OrderProduct = new ObservableCollection<BOrderProduct>(products);
             }
 
             // Reset runs last because it copies OrderProduct into ProductList, and OrderProduct
