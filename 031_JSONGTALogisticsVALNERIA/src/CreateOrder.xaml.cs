@@ -127,9 +127,9 @@ namespace JSON.GTA.Logistics.VALNERIA
             }
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.Result.As<bool>()) RemoveSubmit();
+            if (result.Result.As<bool>()) RemoveSubmit();
         }
 
         private void RemoveSubmit()

@@ -37,12 +37,12 @@ namespace JSON.GTA.Logistics.VALNERIA
             ThreadProxy.Execute<string, bool>(this.GetBuildLable, this.GetPrintJsoData(), this.GetBuildLableCallback);
         }
 
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             this.IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
 

@@ -96,19 +96,19 @@ namespace JSON.GTA.Logistics.VALNERIA
             }
         }
 
-        private void QueryCallback(ThreadProxyCallbackResult obj)
+        private void QueryCallback(ThreadProxyCallbackResult result)
         {
             this.IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.listView.ItemsSource = null;
                 return;
             }
-            if (obj.Result != null)
+            if (result.Result != null)
             {
                 // A result of any other type, or a null one, leaves the existing rows in place.
-                this.listView.ItemsSource = obj.Result as ChannelDetails[];
+                this.listView.ItemsSource = result.Result as ChannelDetails[];
 
             }
         }
@@ -265,9 +265,9 @@ namespace JSON.GTA.Logistics.VALNERIA
                         if (ds.Value<string>("success").Equals("1"))
                         {
                             List<ChannelDetails> details = new List<ChannelDetails>();
-                            foreach (JToken xn in ds.Value<JArray>("data"))
+                            foreach (JToken channelData in ds.Value<JArray>("data"))
                             {
-                                details.Add(this.CreateChannelDetail(xn));
+                                details.Add(this.CreateChannelDetail(channelData));
                             }
                             return details.ToArray();
                         }
@@ -286,20 +286,20 @@ namespace JSON.GTA.Logistics.VALNERIA
                 // When no warehouse is selected, a null WarehouseId is serialised.
                 return JsonConvert.SerializeObject(new d<string>(Warehousechannel?.WarehouseId));
             }
-            private ChannelDetails CreateChannelDetail(JToken xn)
+            private ChannelDetails CreateChannelDetail(JToken channelData)
             {
                 try
                 {
                     return new ChannelDetails
                     {
-                        Cmid = xn.Value<string>("cm_id"),
-                        Imid = xn.Value<string>("im_id"),
-                        Totalivquantity = xn.Value<int>("total_iv_quantity"),
-                        Imcode = xn.Value<string>("im_code"),
-                        Imbarcode = xn.Value<string>("im_barcode"),
-                        Imname = xn.Value<string>("im_name"),
-                        Totalivavailablequantity = xn.Value<string>("total_iv_available_quantity"),
-                        Toatlivwaitquantity = xn.Value<string>("toatl_iv_wait_quantity")
+                        Cmid = channelData.Value<string>("cm_id"),
+                        Imid = channelData.Value<string>("im_id"),
+                        Totalivquantity = channelData.Value<int>("total_iv_quantity"),
+                        Imcode = channelData.Value<string>("im_code"),
+                        Imbarcode = channelData.Value<string>("im_barcode"),
+                        Imname = channelData.Value<string>("im_name"),
+                        Totalivavailablequantity = channelData.Value<string>("total_iv_available_quantity"),
+                        Toatlivwaitquantity = channelData.Value<string>("toatl_iv_wait_quantity")
                     };
                 }
                 catch (Exception ex)
