@@ -53,9 +53,9 @@ namespace JSON.GTA.Logistics.Calrevia
             }
         }
 
-        private void DefaultCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void DefaultCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }
@@ -543,12 +543,12 @@ namespace JSON.GTA.Logistics.Calrevia
 
         public static string GetConfigPath()
         {
-            string temp = System.IO.Path.Combine(JSON.GTA.AppUtility.ExecPath, "Logistics", "Config");
-            if (!Directory.Exists(temp))
+            string configPath = System.IO.Path.Combine(JSON.GTA.AppUtility.ExecPath, "Logistics", "Config");
+            if (!Directory.Exists(configPath))
             {
-                Directory.CreateDirectory(temp);
+                Directory.CreateDirectory(configPath);
             }
-            return temp;
+            return configPath;
         }
 
         public static void Save(bool isAdd, LogisticsCompany company, params string[] datas)
