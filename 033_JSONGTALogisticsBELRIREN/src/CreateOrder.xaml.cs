@@ -117,9 +117,9 @@ namespace JSON.GTA.Logistics.BELRIREN
             }
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.Result is true)
+            if (result.Result is true)
             {
                 RemoveSubmit();
             }
@@ -476,15 +476,15 @@ namespace JSON.GTA.Logistics.BELRIREN
             }
         }
 
-        private void DeleteCallback(ThreadProxyCallbackResult obj)
+        private void DeleteCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                _viewModels.Accounts.Remove((LogisticsAccount)obj.Result);
+                _viewModels.Accounts.Remove((LogisticsAccount)result.Result);
                 MessageBoxHelper.ShowMessage("删除成功");
             }
         }

@@ -75,11 +75,11 @@ namespace JSON.GTA.Logistics.BELRIREN
         /// Runs after Save. On error it shows the message and leaves the window open for another
         /// try.
         /// </summary>
-        private void loginCallback(ThreadProxyCallbackResult obj)
+        private void loginCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 IsShowProgressBar = false;
                 return;
             }

@@ -41,12 +41,12 @@ namespace JSON.GTA.Logistics.BELRIREN
             ThreadProxy.Execute<string, bool>(GetBuildLable, GetPrintJsoData(), GetBuildLableCallback);
         }
 
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             DialogResult = true;
@@ -66,8 +66,8 @@ namespace JSON.GTA.Logistics.BELRIREN
                     // ToTimestamp() is called twice, once for t and once inside the signature. If
                     // the millisecond changes between the calls, t and the signed value differ.
                     // The signature is the MD5 of AccountId + AccountPassword + timestamp.
-                    var str = System.Text.Encoding.UTF8.GetString(client.UploadData(string.Format("{0}/cs/api/getPrintPdf?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), defAccount.AccountId, GetMD5(System.Text.Encoding.UTF8.GetBytes(defAccount.AccountId + defAccount.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString()))), "post", System.Text.Encoding.UTF8.GetBytes(jsonData)));
-                    var json = JObject.Parse(str);
+                    var responseText = System.Text.Encoding.UTF8.GetString(client.UploadData(string.Format("{0}/cs/api/getPrintPdf?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), defAccount.AccountId, GetMD5(System.Text.Encoding.UTF8.GetBytes(defAccount.AccountId + defAccount.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString()))), "post", System.Text.Encoding.UTF8.GetBytes(jsonData)));
+                    var json = JObject.Parse(responseText);
                     if (json.Value<string>("code").Equals("200"))
                     {
                         // Only the first labelUrl in data is opened, so all chosen waybills are

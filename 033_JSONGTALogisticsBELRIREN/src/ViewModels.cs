@@ -116,12 +116,12 @@ namespace JSON.GTA.Logistics.BELRIREN
             }
             this.createOrder = createOrder;
             //处理数据格式
-            List<Order> temp = new List<Order>();
+            List<Order> orders = new List<Order>();
             foreach (var item in datas)
             {
-                temp.Add(new Order(item));
+                orders.Add(new Order(item));
             }
-            Orders = new ObservableCollection<Order>(temp);
+            Orders = new ObservableCollection<Order>(orders);
 
             // Channels are fetched on Loaded rather than in the constructor, so the wait indicator
             // is bound and the owner window is shown before the request starts.
@@ -304,20 +304,20 @@ namespace JSON.GTA.Logistics.BELRIREN
                 }
             }
         }
-        private void GetCallback(ThreadProxyCallbackResult obj)
+        private void GetCallback(ThreadProxyCallbackResult result)
         {
             IsWaiting = false;
             WaitMessage = string.Empty;
 
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            var temp = obj.Result as List<Channel>;
+            var channels = result.Result as List<Channel>;
             // Both properties share one collection instance, so any change made through one is
             // seen through the other.
-            OrderChannels = OrderChannelsT = new ObservableCollection<Channel>(temp);
+            OrderChannels = OrderChannelsT = new ObservableCollection<Channel>(channels);
             // Mapping has to run after OrderChannels is set, because it looks up channel names in
             // it.
             MappingWays();
@@ -344,16 +344,16 @@ namespace JSON.GTA.Logistics.BELRIREN
                 // ValidationLogin is checked first, so no request is sent without login details.
                 if (Helper.ValidationLogin(this))
                 {
-                    var str = string.Empty;
+                    var responseText = string.Empty;
                     using (WebClient client = new WebClient())
                     {
                         client.Headers["Content-type"] = "application/json";
                         // The query is signed with MD5(AccountId + AccountPassword + timestamp) of
                         // the selected Account. The timestamp is read twice, so t and the signed
                         // value can differ by a millisecond.
-                        str = System.Text.Encoding.UTF8.GetString(client.DownloadData(string.Format("{0}/cs/api/queryProduct?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), Account.AccountId, GetMD5(Encoding.UTF8.GetBytes(Account.AccountId + Account.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString())))));
+                        responseText = System.Text.Encoding.UTF8.GetString(client.DownloadData(string.Format("{0}/cs/api/queryProduct?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), Account.AccountId, GetMD5(Encoding.UTF8.GetBytes(Account.AccountId + Account.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString())))));
                     }
-                    var json = JObject.Parse(str);
+                    var json = JObject.Parse(responseText);
                     if (json.Value<string>("code").Equals("200"))
                     {
                         var list = new List<Channel>();
@@ -415,17 +415,17 @@ namespace JSON.GTA.Logistics.BELRIREN
                     var json = JsonDatas(order);
                     try
                     {
-                        var str = string.Empty;
+                        var responseText = string.Empty;
                         using (var w = new NewWebClient(10000))
                         {
                             w.Headers[HttpRequestHeader.ContentType] = "application/json";
-                            str = System.Text.Encoding.UTF8.GetString(w.UploadData(string.Format("{0}/cs/api/batchCreate?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), Account.AccountId, GetMD5(Encoding.UTF8.GetBytes(Account.AccountId + Account.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString()))), Encoding.UTF8.GetBytes(json)));
+                            responseText = System.Text.Encoding.UTF8.GetString(w.UploadData(string.Format("{0}/cs/api/batchCreate?t={1}&custCode={2}&sign={3}", Helper.GetSubUri(), BELRIRENLogistics.ToTimestamp(), Account.AccountId, GetMD5(Encoding.UTF8.GetBytes(Account.AccountId + Account.AccountPassword + BELRIRENLogistics.ToTimestamp().ToString()))), Encoding.UTF8.GetBytes(json)));
                         }
-                        var obj = JObject.Parse(str);
-                        if (obj["code"].Value<string>().Equals("200"))
+                        var response = JObject.Parse(responseText);
+                        if (response["code"].Value<string>().Equals("200"))
                         {
                             // One order is sent per request, so only data[0] is read.
-                            var jsonResult = obj.Value<JArray>("data")[0].Value<JObject>();
+                            var jsonResult = response.Value<JArray>("data")[0].Value<JObject>();
                             // The success flag is compared to the text "True", so only that exact
                             // spelling counts as success.
                             if (jsonResult.Value<string>("success") == "True")
@@ -455,7 +455,7 @@ namespace JSON.GTA.Logistics.BELRIREN
                         }
                         else
                         {
-                            order.ErrorMessage ="提交失败:"+ obj["msg"].Value<string>();
+                            order.ErrorMessage ="提交失败:"+ response["msg"].Value<string>();
                         }
                     }
                     catch (Exception ex)
@@ -504,7 +504,7 @@ namespace JSON.GTA.Logistics.BELRIREN
                 };
                 cargoItemsData.Add(data);
             }
-            var temp = new
+            var orderData = new
             {
                 customerOrderNumber = order.OrderNumber,
                 prodCode = order.OrderChannel.Code,
@@ -543,7 +543,7 @@ namespace JSON.GTA.Logistics.BELRIREN
                 senderMobile = address.ShippertMobile,
                 cargoItems = cargoItemsData
             };
-            jsonData.Add(temp);
+            jsonData.Add(orderData);
             // The body is a JSON array with one order, as batchCreate expects a list.
             var jsonString = JsonConvert.SerializeObject(jsonData);
             return jsonString;
