@@ -133,10 +133,10 @@ namespace JSON.GTA.Logistics.DHL
             }
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Result must be a bool; anything else throws on this cast.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }
@@ -415,29 +415,29 @@ namespace JSON.GTA.Logistics.DHL
         }
         private void PickupAddress_Click(object sender, RoutedEventArgs e)
         {
-            SendAddressInfo info2 = new SendAddressInfo();
+            SendAddressInfo pickupAddress = new SendAddressInfo();
             if (File.Exists(Helper.SaveUrl + "\\" + _company.ToString() + "PickupAddress.json"))
             {
-                info2 = Helper.ReadAddess("pickup");
+                pickupAddress = Helper.ReadAddess("pickup");
             }
             else
             {
-                info2 = null;
+                pickupAddress = null;
             }
-            AddressInfo.ShowDialog(info2, this, "填写提货地址", "pickup");
+            AddressInfo.ShowDialog(pickupAddress, this, "填写提货地址", "pickup");
         }
         private void ReturnAddress_Click(object sender, RoutedEventArgs e)
         {
-            SendAddressInfo info3 = new SendAddressInfo();
+            SendAddressInfo returnAddress = new SendAddressInfo();
             if (File.Exists(Helper.SaveUrl + "\\" + _company.ToString() + "ReturnAddress.json"))
             {
-                info3 = Helper.ReadAddess("return");
+                returnAddress = Helper.ReadAddess("return");
             }
             else
             {
-                info3 = null;
+                returnAddress = null;
             }
-            AddressInfo.ShowDialog(info3, this, "填写退货地址", "return");
+            AddressInfo.ShowDialog(returnAddress, this, "填写退货地址", "return");
         
         }
 

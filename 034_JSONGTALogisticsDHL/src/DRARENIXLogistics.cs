@@ -43,17 +43,17 @@ namespace JSON.GTA.Logistics.DHL
                         // The endpoint is the fixed URI from GetSubUri. UploadData sends a POST
                         // with the form body.
                         byte[] responseData = wc.UploadData(string.Format("{0}waybill/searchWaybill", Helper.GetSubUri()), Encoding.UTF8.GetBytes(postData));
-                        JObject obj = JObject.Parse(Encoding.UTF8.GetString(responseData));
+                        JObject response = JObject.Parse(Encoding.UTF8.GetString(responseData));
 
                         // A missing "status" or "data" field throws here, and the catch below
                         // rethrows it as a message-only exception.
-                        if (obj["status"].Value<string>().Equals("200"))
+                        if (response["status"].Value<string>().Equals("200"))
                         {
-                            var pa = obj["data"].Value<string>("code");
+                            var waybillCode = response["data"].Value<string>("code");
                             MessageBoxHelper.ShowMessage("获取成功");
-                            return new LogisticsResult2(pa, null, default(Double?), default(Double?), package.PostAccountId, null, null, null);
+                            return new LogisticsResult2(waybillCode, null, default(Double?), default(Double?), package.PostAccountId, null, null, null);
                         }
-                        throw new Exception(obj["msg"].Value<string>());
+                        throw new Exception(response["msg"].Value<string>());
                     }
                 }
                 // Also reached when credentials are absent, so the user is told to enter
@@ -74,33 +74,33 @@ namespace JSON.GTA.Logistics.DHL
         /// <summary>
         /// Maps status codes to display names; an unknown code comes back unchanged.
         /// </summary>
-        public string orderStatus(string str)
+        public string orderStatus(string status)
         {
-            switch (str)
+            switch (status)
             {
                 case "01":
-                    str = "制单";
+                    status = "制单";
                     break;
                 case "91":
-                    str = "已分仓";
+                    status = "已分仓";
                     break;
                 case "03":
-                    str = "审核";
+                    status = "审核";
                     break;
                 case "94":
-                    str = "发货中";
+                    status = "发货中";
                     break;
                 case "95":
-                    str = "已发货";
+                    status = "已发货";
                     break;
                 case "98":
-                    str = "关闭";
+                    status = "关闭";
                     break;
                 case "07":
-                    str = "作废";
+                    status = "作废";
                     break;
             }
-            return str;
+            return status;
         }
 
         /// <summary>

@@ -93,13 +93,13 @@ namespace JSON.GTA.Logistics.DHL
                 MessageBoxHelper.ShowMessage("客户daim不能为空！");
                 return;
             }
-            string tt = GetToten(txtApiKey.Text, txtPassWord.Text);
-            if (tt != null)
+            string token = GetToten(txtApiKey.Text, txtPassWord.Text);
+            if (token != null)
             {
                 // This order must match the indexes read elsewhere: PrintLabels reads 2 as the
                 // token, 3 as Soldto and 4 as Pickup. Saved values are trimmed, but the token
                 // request above used the untrimmed text.
-                LogisticsClientHelper.Save(Helper.Company, new string[] { this.txtApiKey.Text.Trim(), this.txtPassWord.Text.Trim(), tt.Trim(), this.SoldtoId.Text.Trim(), this.PickupId.Text.Trim(), this.ShipmentId.Text.Trim() });
+                LogisticsClientHelper.Save(Helper.Company, new string[] { this.txtApiKey.Text.Trim(), this.txtPassWord.Text.Trim(), token.Trim(), this.SoldtoId.Text.Trim(), this.PickupId.Text.Trim(), this.ShipmentId.Text.Trim() });
                 this.DialogResult = true;
             }
         }

@@ -56,15 +56,15 @@ namespace JSON.GTA.Logistics.DHL
         /// Errors thrown by GetBuildLable arrive here and are shown. The window stays open so the
         /// user can retry.
         /// </summary>
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             this.IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 this.DialogResult = true;
             }
