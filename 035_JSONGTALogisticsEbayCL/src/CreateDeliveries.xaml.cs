@@ -80,11 +80,11 @@ namespace JSON.GTA.Logistics.EbayCL
         /// An error keeps the dialog open with the progress bar cleared so the user can retry;
         /// success closes it with a true result.
         /// </summary>
-        void loginCallback(ThreadProxyCallbackResult obj)
+        void loginCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.IsShowProgressBar = false;
                 return;
             }

@@ -100,10 +100,10 @@ namespace JSON.GTA.Logistics.EbayCL
             {
                 // The submitted orders are copied into an array first, because removing items from
                 // the collection while enumerating it would throw.
-                var tmps = this._viewModels.Orders.Where(o => o.IsSubmitted).ToArray();
-                foreach (var tmp in tmps)
+                var submittedOrders = this._viewModels.Orders.Where(o => o.IsSubmitted).ToArray();
+                foreach (var submittedOrder in submittedOrders)
                 {
-                    this._viewModels.Orders.Remove(tmp);
+                    this._viewModels.Orders.Remove(submittedOrder);
                 }
 
                 // Once every order has been submitted and removed, setting DialogResult to true
@@ -351,14 +351,14 @@ namespace JSON.GTA.Logistics.EbayCL
                         // The new quantity is held at a minimum of 1. For example, with a quantity
                         // of 2, Subtract 5 gives -3, which is stored as 1, and Multiply 0 also
                         // gives 1.
-                        var tmp = Calc(product.Quantity, param, action);
-                        if (tmp < 1)
+                        var newQuantity = Calc(product.Quantity, param, action);
+                        if (newQuantity < 1)
                         {
                             product.Quantity = 1;
                         }
                         else
                         {
-                            product.Quantity = tmp;
+                            product.Quantity = newQuantity;
                         }
                     }
                 }

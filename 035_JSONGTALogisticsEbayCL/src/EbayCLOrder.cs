@@ -109,10 +109,10 @@ namespace JSON.GTA.Logistics.EbayCL
         /// </summary>
         protected virtual void OnPropertyChanged(string propertyName)
         {
-            var temp = _propertyChanged;
-            if (temp != null)
+            var handler = _propertyChanged;
+            if (handler != null)
             {
-                temp(this, new PropertyChangedEventArgs(propertyName));
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 
@@ -149,28 +149,28 @@ namespace JSON.GTA.Logistics.EbayCL
                 var ListOrderProduct = new List<OrderProduct>();
                 if (opinion)
                 {
-                    foreach (var sp in order.Products)
+                    foreach (var sourceProduct in order.Products)
                     {
-                        OrderProduct temp;
+                        OrderProduct sameNameProduct;
                         // Looks up the new product's TradeNameEn against each existing line's
                         // CustomsTitleEn, so the merge depends on OrderProduct copying one into
                         // the other. Example: quantities 2 and 3 under one name give a single line
                         // of 5.
-                        if (this.TryGetValue(ListOrderProduct, sp.TradeNameEn, out temp))
+                        if (this.TryGetValue(ListOrderProduct, sourceProduct.TradeNameEn, out sameNameProduct))
                         {
-                            temp.Quantity = temp.Quantity + sp.Quantity;
+                            sameNameProduct.Quantity = sameNameProduct.Quantity + sourceProduct.Quantity;
                         }
                         else
                         {
-                            ListOrderProduct.Add(new OrderProduct(sp));
+                            ListOrderProduct.Add(new OrderProduct(sourceProduct));
                         }
                     }
                 }
                 else
                 {
-                    foreach (var sp in order.Products)
+                    foreach (var sourceProduct in order.Products)
                     {
-                        ListOrderProduct.Add(new OrderProduct(sp));
+                        ListOrderProduct.Add(new OrderProduct(sourceProduct));
                     }
                 }
                 this.ContainProduct = new ObservableCollection<OrderProduct>(ListOrderProduct);

@@ -71,10 +71,10 @@ namespace JSON.GTA.Logistics.EbayCL
 
         public static bool ValidationLogin()
         {
-            string[] tmp = GetCusPas();
+            string[] credentials = GetCusPas();
             // Only the first three entries must be present. The token in [3] is not checked here,
             // and QueryParams reads it as it stands.
-            if (tmp != null && !string.IsNullOrWhiteSpace(tmp[0]) && !string.IsNullOrWhiteSpace(tmp[1]) && !string.IsNullOrWhiteSpace(tmp[2]))
+            if (credentials != null && !string.IsNullOrWhiteSpace(credentials[0]) && !string.IsNullOrWhiteSpace(credentials[1]) && !string.IsNullOrWhiteSpace(credentials[2]))
             {
                 return true;
             }
@@ -115,22 +115,22 @@ namespace JSON.GTA.Logistics.EbayCL
             dirs.Add("Host", Helper.Host);
             try
             {
-                JObject oo = JObject.Parse(Webclient(url, dirs, ""));
-                if (((string)oo["status"]["resultCode"]).Equals("200"))
+                JObject response = JObject.Parse(Webclient(url, dirs, ""));
+                if (((string)response["status"]["resultCode"]).Equals("200"))
                 {
                     // On result code "200", the untrimmed arguments are stored together with the
                     // token, in the position order that GetCusPas expects.
-                    LogisticsClientHelper.Save(JSON.GTA.Logistics.LogisticsCompany.EbayCL, new string[] { arg1, arg2, arg3, (string)oo["token"] });
+                    LogisticsClientHelper.Save(JSON.GTA.Logistics.LogisticsCompany.EbayCL, new string[] { arg1, arg2, arg3, (string)response["token"] });
                 }
                 else
                 {
                     // A known code is reported with its local text. Otherwise the message from the
                     // service is used.
-                    if (!string.IsNullOrWhiteSpace(GetError((string)oo["status"]["resultCode"])))
+                    if (!string.IsNullOrWhiteSpace(GetError((string)response["status"]["resultCode"])))
                     {
-                        throw new Exception(GetError((string)oo["status"]["resultCode"]));
+                        throw new Exception(GetError((string)response["status"]["resultCode"]));
                     }
-                    throw new Exception((string)oo["status"]["message"]);
+                    throw new Exception((string)response["status"]["message"]);
                 }
             }
             catch (Exception ex)

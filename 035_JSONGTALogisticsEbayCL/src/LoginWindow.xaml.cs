@@ -76,11 +76,11 @@ namespace JSON.GTA.Logistics.EbayCL
         /// <summary>
         /// An error leaves the window open for correction; success closes it as confirmed.
         /// </summary>
-        void loginCallback(ThreadProxyCallbackResult obj)
+        void loginCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.IsShowProgressBar = false;
                 return;
             }

@@ -71,13 +71,13 @@ namespace JSON.GTA.Logistics.EbayCL
                 try
                 {
                     var res = Helper.Webclient(Helper.Url + "GetLabelList", Helper.QueryParams(), postData);
-                    var obj = JObject.Parse(res);
+                    var response = JObject.Parse(res);
                     List<byte[]> buffArray = new List<byte[]>();
                     // The whole request must succeed, and then every item too; the first failed
                     // item aborts, so nothing is written unless all labels decode.
-                    if (obj["status"]["resultCode"].Value<string>().Equals("200"))
+                    if (response["status"]["resultCode"].Value<string>().Equals("200"))
                     {
-                        foreach (var item in obj["data"].Value<JArray>())
+                        foreach (var item in response["data"].Value<JArray>())
                         {
                             if (item["resultCode"].Value<string>().Equals("200"))
                                 buffArray.Add(Convert.FromBase64String(item["base64Str"].Value<string>()));
@@ -93,9 +93,9 @@ namespace JSON.GTA.Logistics.EbayCL
                         return true;
                     }
                     else
-                        throw new Exception(string.IsNullOrWhiteSpace(Helper.GetError(obj["status"]["resultCode"].Value<string>())) ?
-                                obj["status"]["message"].Value<string>() :
-                            Helper.GetError(obj["status"]["resultCode"].Value<string>()));
+                        throw new Exception(string.IsNullOrWhiteSpace(Helper.GetError(response["status"]["resultCode"].Value<string>())) ?
+                                response["status"]["message"].Value<string>() :
+                            Helper.GetError(response["status"]["resultCode"].Value<string>()));
 
                 }
                 catch (Exception ex)
@@ -127,9 +127,9 @@ namespace JSON.GTA.Logistics.EbayCL
                 }
             };
             
-            foreach (var str in Singns)
+            foreach (var trackingNumber in Singns)
             {
-                data.data.trackingNumberList.Add(str);
+                data.data.trackingNumberList.Add(trackingNumber);
             }
             return JsonConvert.SerializeObject(data);
         }

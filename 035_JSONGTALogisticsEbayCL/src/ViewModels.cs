@@ -125,13 +125,13 @@ namespace JSON.GTA.Logistics.EbayCL
             }
         }
 
-        private void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+        private void GetLogisticsWayCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
                 // A licensing failure offers a re-login. A successful login retries the load
                 // through this same callback; declining either prompt closes the dialog.
-                if (obj.Error is UnlicensedException)
+                if (result.Error is UnlicensedException)
                 {
                     if (MessageBoxHelper.Confirm("token或者user_key输入错误，是否重新输入？"))
                     {
@@ -162,11 +162,11 @@ namespace JSON.GTA.Logistics.EbayCL
                 }
                 else
                 {
-                    MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                    MessageBoxHelper.ShowDialogMessage(result.Error.Message, null);
                 }
                 return;
             }
-            var lgs = (MyTypes[])obj.Result;
+            var lgs = (MyTypes[])result.Result;
             // A null service list closes the dialog only if it is still open; otherwise nothing
             // further happens.
             if (lgs == null)
@@ -187,14 +187,14 @@ namespace JSON.GTA.Logistics.EbayCL
             }
         }
 
-        private void GetLocationCallback(ThreadProxyCallbackResult obj)
+        private void GetLocationCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                MessageBoxHelper.ShowDialogMessage(result.Error.Message, null);
                 return;
             }
-            var lgs = (MyTypes[])obj.Result;
+            var lgs = (MyTypes[])result.Result;
             // A null result here would make the collection constructor throw; GetDropoffSiteList
             // either returns an array or throws.
             DropoffSiteList = new ObservableCollection<MyTypes>(lgs);
@@ -234,17 +234,17 @@ namespace JSON.GTA.Logistics.EbayCL
             {
                 try
                 {
-                    JObject jobjs = JObject.Parse(Helper.GetInterfaceWay(InterfaceWay.GetDropoffSiteList));
-                    if (jobjs["status"]["resultCode"].Value<string>().Equals("200"))
+                    JObject response = JObject.Parse(Helper.GetInterfaceWay(InterfaceWay.GetDropoffSiteList));
+                    if (response["status"]["resultCode"].Value<string>().Equals("200"))
                     {
-                        JArray jarray = jobjs["data"]["dropoffSiteList"].Value<JArray>();
+                        JArray jarray = response["data"]["dropoffSiteList"].Value<JArray>();
                         List<MyTypes> list = new List<MyTypes>();
                         MyTypes type;
-                        foreach (var jobj in jarray)
+                        foreach (var dropoffSite in jarray)
                         {
                             type = new MyTypes();
-                            type.Name = jobj["name"].Value<string>();
-                            type.Value = jobj["dropoffSiteId"].Value<string>();
+                            type.Name = dropoffSite["name"].Value<string>();
+                            type.Value = dropoffSite["dropoffSiteId"].Value<string>();
                             list.Add(type);
                         }
                         return list.ToArray();
@@ -253,13 +253,13 @@ namespace JSON.GTA.Logistics.EbayCL
                     {
                         // Same error rule as the service list: a known message for the code wins
                         // over the service's own message.
-                        if (!string.IsNullOrWhiteSpace(Helper.GetError(jobjs["status"]["resultCode"].Value<string>())))
+                        if (!string.IsNullOrWhiteSpace(Helper.GetError(response["status"]["resultCode"].Value<string>())))
                         {
-                            throw new Exception(Helper.GetError(jobjs["status"]["resultCode"].Value<string>()));
+                            throw new Exception(Helper.GetError(response["status"]["resultCode"].Value<string>()));
                         }
                         else
                         {
-                            throw new Exception(jobjs["status"]["message"].Value<string>());
+                            throw new Exception(response["status"]["message"].Value<string>());
                         }
                     }
 
@@ -316,19 +316,19 @@ namespace JSON.GTA.Logistics.EbayCL
             {
                 if (Helper.ValidationLogin())
                 {
-                    JObject jobjs = JObject.Parse(Helper.GetInterfaceWay(InterfaceWay.GetServiceList));
-                    if (jobjs["status"]["resultCode"].Value<string>().Equals("200"))
+                    JObject response = JObject.Parse(Helper.GetInterfaceWay(InterfaceWay.GetServiceList));
+                    if (response["status"]["resultCode"].Value<string>().Equals("200"))
                     {
-                        JArray jarray = jobjs["data"]["serviceList"].Value<JArray>();
+                        JArray jarray = response["data"]["serviceList"].Value<JArray>();
                         List<MyTypes> list = new List<MyTypes>();
                         MyTypes type;
-                        foreach (var jobj in jarray)
+                        foreach (var service in jarray)
                         {
                             type = new MyTypes();
                             // Service names combine the Chinese and English names, e.g. "X(Y)",
                             // and MappingWays matches orders against this combined text.
-                            type.Name = string.Format("{0}({1})", jobj["nameZh"].Value<string>(), jobj["nameEn"].Value<string>());
-                            type.Value = jobj["serviceId"].Value<string>();
+                            type.Name = string.Format("{0}({1})", service["nameZh"].Value<string>(), service["nameEn"].Value<string>());
+                            type.Value = service["serviceId"].Value<string>();
                             list.Add(type);
                         }
                         return list.ToArray();
@@ -337,13 +337,13 @@ namespace JSON.GTA.Logistics.EbayCL
                     {
                         // A code with a known message throws that message; otherwise the service's
                         // own status message is used.
-                        if (!string.IsNullOrWhiteSpace(Helper.GetError(jobjs["status"]["resultCode"].Value<string>())))
+                        if (!string.IsNullOrWhiteSpace(Helper.GetError(response["status"]["resultCode"].Value<string>())))
                         {
-                            throw new Exception(Helper.GetError(jobjs["status"]["resultCode"].Value<string>()));
+                            throw new Exception(Helper.GetError(response["status"]["resultCode"].Value<string>()));
                         }
                         else
                         {
-                            throw new Exception(jobjs["status"]["message"].Value<string>());
+                            throw new Exception(response["status"]["message"].Value<string>());
                         }
                     }
                 }
@@ -422,11 +422,11 @@ namespace JSON.GTA.Logistics.EbayCL
                 JObject logParam = JObject.Parse(param);
                 logParam["userKey"] = "***";
                 Helper.LoggerInfo("AddPackage", "shopId:" + logParam.ToString(Formatting.None), JsonConvert.SerializeObject(result));
-                JObject jobjs = JObject.Parse(result);
-                if (jobjs["status"]["resultCode"].Value<string>().Equals("200"))
+                JObject response = JObject.Parse(result);
+                if (response["status"]["resultCode"].Value<string>().Equals("200"))
                 {
-                    string trackingNumber = jobjs["data"]["trackingNumber"].Value<string>();
-                    string packageId = jobjs["data"]["packageId"].Value<string>();
+                    string trackingNumber = response["data"]["trackingNumber"].Value<string>();
+                    string packageId = response["data"]["packageId"].Value<string>();
                     // The tracking number, the chosen service name and the package id are stored
                     // on the source order only when the result code is "200".
                     order.Source.NewLogistics = new LogisticsResult2(trackingNumber, order.ExpressTypeNew.Name, packageId: packageId);
@@ -436,15 +436,15 @@ namespace JSON.GTA.Logistics.EbayCL
                 }
                 else
                 {
-                    if (!string.IsNullOrWhiteSpace(Helper.GetError(jobjs["status"]["resultCode"].Value<string>())))
+                    if (!string.IsNullOrWhiteSpace(Helper.GetError(response["status"]["resultCode"].Value<string>())))
                     {
                         // When a known message exists for the code, it is prefixed to the
                         // service's own message.
-                        throw new Exception(Helper.GetError(jobjs["status"]["resultCode"].Value<string>()) + "：" + jobjs["status"]["message"].Value<string>());
+                        throw new Exception(Helper.GetError(response["status"]["resultCode"].Value<string>()) + "：" + response["status"]["message"].Value<string>());
                     }
                     else
                     {
-                        throw new Exception(jobjs["status"]["message"].Value<string>());
+                        throw new Exception(response["status"]["message"].Value<string>());
                     }
                 }
 
