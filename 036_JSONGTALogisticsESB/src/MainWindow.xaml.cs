@@ -105,21 +105,21 @@ namespace JSON.GTA.Logistics.ESB
                 ThreadProxy.Execute<List<ESBPostType>>(GetCurrency, GetLogisticsWayCallback, null);
             }
 
-            private void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+            private void GetLogisticsWayCallback(ThreadProxyCallbackResult result)
             {
                 IsWaiting = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
                     // Matching uses Contains, so any other error whose message includes this code
                     // is also reported as an empty account.
-                    if (obj.Error.Message.Contains("201803220000"))
+                    if (result.Error.Message.Contains("201803220000"))
                     {
                         MessageBoxHelper.ShowMessage("账号不能为空,请重新填写账号！");
                         return;
                     }
                     else
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                     return;
                 }
@@ -127,7 +127,7 @@ namespace JSON.GTA.Logistics.ESB
                    // PostTypeList stays null until this callback succeeds; MappingShippingWay
                    // tolerates a null target list, but PostType_Click and the row combo boxes see
                    // nothing before then.
-                   PostTypeList = new ReadOnlyCollection<ESBPostType>(obj.Result as List<ESBPostType>);
+                   PostTypeList = new ReadOnlyCollection<ESBPostType>(result.Result as List<ESBPostType>);
                     // Mapping runs only after the channel list exists, since the chosen names are
                     // looked up in PostTypeList.
                     MappingShippingWay();
@@ -337,11 +337,11 @@ namespace JSON.GTA.Logistics.ESB
                 }
             }
 
-            private void SubmitedCallback(ThreadProxyCallbackResult obj)
+            private void SubmitedCallback(ThreadProxyCallbackResult result)
             {
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    if (obj.Error is UnlicensedException)
+                    if (result.Error is UnlicensedException)
                     {
                         if (MessageBoxHelper.ConfirmYesNo("用户Id或密码有误，是否请重新输入？"))
                         {
@@ -349,20 +349,20 @@ namespace JSON.GTA.Logistics.ESB
                             {
                                 // After a successful login the same batch is sent again, including
                                 // rows that may have succeeded before the failure.
-                                SubmitSelect(obj.Tag as ESBOrder[]);
+                                SubmitSelect(result.Tag as ESBOrder[]);
                             }
                         }
                     }
                     else
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(result.Error.Message);
                     }
                     return;
                 }
 
                 // Result is true when at least one order in the batch was accepted; only then is
                 // removal of submitted rows offered.
-                if ((bool)obj.Result && MessageBoxHelper.ConfirmYesNo(JSON.GTA.Lang.IsRemoveSubmitted))
+                if ((bool)result.Result && MessageBoxHelper.ConfirmYesNo(JSON.GTA.Lang.IsRemoveSubmitted))
                 {
                     RemoveSubmited();
                 }
