@@ -51,14 +51,14 @@ namespace JSON.GTA.Logistics.Etg56 {
             }
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj) {
+        private void DefaultCallback(ThreadProxyCallbackResult result) {
             // Result is cast to bool once no error is reported, so Submit must return a bool for
             // both the single and the array overload.
-            if(obj.HasError) {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+            if(result.HasError) {
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            if((bool)obj.Result) {
+            if((bool)result.Result) {
                 RemoveSubmit();
             }
         }
@@ -318,13 +318,13 @@ namespace JSON.GTA.Logistics.Etg56 {
             }
         }
 
-        private void DeleteCallback(ThreadProxyCallbackResult obj) {
-            if(obj.HasError) {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+        private void DeleteCallback(ThreadProxyCallbackResult result) {
+            if(result.HasError) {
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }else {
                 // Removes the instance returned by Delete, so Delete must hand back the same
                 // account object it was given.
-                _viewModels.Accounts.Remove((LogisticsAccount)obj.Result);
+                _viewModels.Accounts.Remove((LogisticsAccount)result.Result);
                 MessageBoxHelper.ShowMessage("删除成功");
             }
         }

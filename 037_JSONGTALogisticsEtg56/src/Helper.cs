@@ -225,13 +225,13 @@ namespace JSON.GTA.Logistics.Etg56
             var path = GetConfigPath();
             if (File.Exists(path))
             {
-                var ss = new List<string>();
+                var lines = new List<string>();
                 for (int i = 0; i < datas.Length; i++)
                 {
-                    ss.Add(datas[i]);
+                    lines.Add(datas[i]);
                 }
 
-                File.WriteAllLines(path, ss);
+                File.WriteAllLines(path, lines);
             }
             else
             {

@@ -59,12 +59,12 @@ namespace JSON.GTA.Logistics.Etg56
             ThreadProxy.Execute(viewModels.Save, loginCallback, null);
         }
 
-        private void loginCallback(ThreadProxyCallbackResult obj)
+        private void loginCallback(ThreadProxyCallbackResult result)
         {
 
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.IsShowProgressBar = false;
             }
             else
