@@ -85,24 +85,24 @@ namespace JSON.GTA.Logistics.FourPXNew
             Utilities.ThreadProxy.Execute<string, string, string[]>(Helper.GetToken, _viewModel.Code, _viewModel.Name, AuthorizationCallback);
         }
 
-        private void AuthorizationCallback(Utilities.ThreadProxyCallbackResult obj)
+        private void AuthorizationCallback(Utilities.ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // The result must be exactly three strings: index 0 is stored as AccountId, 1 as
             // AccountPassword, 2 as Extend1. Any other shape closes nothing and shows nothing.
-            var temp = obj.Result as string[];
-            if (temp != null && temp.Length == 3)
+            var credentials = result.Result as string[];
+            if (credentials != null && credentials.Length == 3)
             {
                 #region  添加账户
                 // The same account is recognised by AccountPassword. The check runs before the add
                 // and edit branches, so editing an account also rejects a token that is already
                 // stored.
-                if (this.ViewModel.Accounts.IsEmptyAndGreaterThanZero() && this.ViewModel.Accounts.FirstOrDefault(o => o.AccountPassword == temp[1]) != null)
+                if (this.ViewModel.Accounts.IsEmptyAndGreaterThanZero() && this.ViewModel.Accounts.FirstOrDefault(o => o.AccountPassword == credentials[1]) != null)
                 {
                     MessageBoxHelper.ShowMessage("请勿授权相同账号");
                     return;
@@ -111,10 +111,10 @@ namespace JSON.GTA.Logistics.FourPXNew
                 {
                     var model = new LogisticsAccount()
                     {
-                        AccountPassword = temp[1],
-                        AccountId = temp[0],
+                        AccountPassword = credentials[1],
+                        AccountId = credentials[0],
                         LogistCompany = (int)Helper.Company,
-                        Extend1 = temp[2],
+                        Extend1 = credentials[2],
                         SeqId = Account.SeqId
                     };
                     // If the save fails, the account list is not reloaded, yet the success message
@@ -124,17 +124,17 @@ namespace JSON.GTA.Logistics.FourPXNew
                         // The account list is reloaded after saving, then the new or edited
                         // account is picked out by AccountPassword.
                         this.ViewModel.Accounts = Helper.GetAccounts();
-                        this.ViewModel.Account = this.ViewModel.Accounts.FirstOrDefault(o => o.AccountPassword == temp[1]);
+                        this.ViewModel.Account = this.ViewModel.Accounts.FirstOrDefault(o => o.AccountPassword == credentials[1]);
                     }
                     MessageBoxHelper.ShowMessage("编辑成功！");
                     DialogResult = true;
                     return;
 
                 }
-                if (Helper.SaveLogistiAccountClient(new LogisticsAccount() { AccountPassword = temp[1], AccountId = temp[0], LogistCompany = (int)Helper.Company, Extend1 = temp[2] }))
+                if (Helper.SaveLogistiAccountClient(new LogisticsAccount() { AccountPassword = credentials[1], AccountId = credentials[0], LogistCompany = (int)Helper.Company, Extend1 = credentials[2] }))
                 {
                     this.ViewModel.Accounts = Helper.GetAccounts();
-                    this.ViewModel.Account = this.ViewModel.Accounts.FirstOrDefault(o => o.AccountPassword == temp[1]);
+                    this.ViewModel.Account = this.ViewModel.Accounts.FirstOrDefault(o => o.AccountPassword == credentials[1]);
                 }
                 MessageBoxHelper.ShowMessage("授权成功！");
                 DialogResult = true;

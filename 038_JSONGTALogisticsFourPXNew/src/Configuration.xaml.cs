@@ -23,15 +23,15 @@ namespace JSON.GTA.Logistics.FourPXNew
             // reports the outcome.
             ThreadProxy.Execute<ConfigurationData, bool>(this._viewModel.save, this._viewModel._ConfigurationData, CallbackMethod, null);
         }
-        private void CallbackMethod(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void CallbackMethod(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                if (Convert.ToBoolean(obj.Result))
+                if (Convert.ToBoolean(result.Result))
                 {
                     MessageBoxHelper.ShowMessage("保存成功,重进提交界面生效");
                     // Helper.Content is refreshed only after a successful save, so a failed save

@@ -124,11 +124,11 @@ namespace JSON.GTA.Logistics.FourPXNew
             }
         }
 
-        private void SubmitCallback(ThreadProxyCallbackResult obj)
+        private void SubmitCallback(ThreadProxyCallbackResult result)
         {
             if (this.IsOpen())
             {
-                if ((bool)obj.Result)
+                if ((bool)result.Result)
                 {
                     removeSubmited();
                 }
@@ -535,14 +535,14 @@ namespace JSON.GTA.Logistics.FourPXNew
         private void DeclarePiecesSetAs_Click(object sender, RoutedEventArgs e)
         {
             string type = ((System.Windows.Controls.MenuItem)e.OriginalSource).Tag as string;
-            int num = 0;
-            if (InputDialog.ShowInputDialog(string.Format(Properties.Resources.DeclarePiecesTitleFormat, Converter(type)), ref num))
+            int amount = 0;
+            if (InputDialog.ShowInputDialog(string.Format(Properties.Resources.DeclarePiecesTitleFormat, Converter(type)), ref amount))
             {
                 foreach (Order order in _viewModel.Orders)
                 {
                     foreach (var item in order.OrderProduct)
                     {
-                        int v = Calc(item.Number, num, type);
+                        int v = Calc(item.Number, amount, type);
                         if (v < 1)
                         {
                             item.Number = 1;
@@ -559,14 +559,14 @@ namespace JSON.GTA.Logistics.FourPXNew
         private void DeclarePriceSetAs_Click(object sender, RoutedEventArgs e)
         {
             string type = ((System.Windows.Controls.MenuItem)e.OriginalSource).Tag as string;
-            double num = 0;
-            if (InputDialog.ShowInputDialog(string.Format(global::JSON.GTA.Logistics.FourPXNew.Properties.Resources.InputDeclarePriceCNYNew, Converter(type)), ref num))
+            double amount = 0;
+            if (InputDialog.ShowInputDialog(string.Format(global::JSON.GTA.Logistics.FourPXNew.Properties.Resources.InputDeclarePriceCNYNew, Converter(type)), ref amount))
             {
                 foreach (Order order in _viewModel.Orders)
                 {
                     foreach (var item in order.OrderProduct)
                     {
-                        item.DeclaredValue = Calc(item.DeclaredValue, num, type);
+                        item.DeclaredValue = Calc(item.DeclaredValue, amount, type);
                     }
                 }
             }

@@ -57,7 +57,7 @@ namespace JSON.GTA.Logistics.FourPXNew
         private void GetLable(string arg1, string arg2, bool arg3, bool arg4, bool arg5)
         {
             // Every order is fetched with the first account marked default. With none, the
-            // exception reaches GetLableCallback as obj.HasError.
+            // exception reaches GetLableCallback as result.HasError.
             LogisticsAccount Default = Helper.GetAccounts().FirstOrDefault(o => o.IsDefault);
             if (Default == null)
             {
@@ -71,11 +71,11 @@ namespace JSON.GTA.Logistics.FourPXNew
             if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => sfd.ShowDialog())) == true)
             {
                 var readPath = new List<string>();
-                foreach (var tt in str)
+                foreach (var orderNumber in str)
                 {
                     var contents = new
                     {
-                        order_sn = tt,
+                        order_sn = orderNumber,
                         lang_code = arg1,
                         label_type = "PDF",
                         size = arg2,
@@ -100,7 +100,7 @@ namespace JSON.GTA.Logistics.FourPXNew
                         {
                             reply.Add(item["error_code"].Value<string>() + "：" + item["error_msg"].Value<string>());
                         }
-                        MessageBoxHelper.ShowMessage("订单" + tt + "获取标签失败", string.Join("\r\n", reply));
+                        MessageBoxHelper.ShowMessage("订单" + orderNumber + "获取标签失败", string.Join("\r\n", reply));
                     }
                 }
 
@@ -117,16 +117,16 @@ namespace JSON.GTA.Logistics.FourPXNew
             }
         }
 
-        private void GetLableCallback(ThreadProxyCallbackResult obj)
+        private void GetLableCallback(ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
                 //获取失败
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 return;
             }
-            if (obj.Result != null)
+            if (result.Result != null)
             {
                 // The window closes with a true result only when there is no error and Result is
                 // non-null.

@@ -278,13 +278,13 @@ namespace JSON.GTA.Logistics.FourPXNew
             if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        private void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+        private void GetLogisticsWayCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
                 // A failed login offers re-entry and retries the load. Declining either prompt
                 // closes the dialog with false.
-                if (obj.Error is UnlicensedException)
+                if (result.Error is UnlicensedException)
                 {
                     if (MessageBoxHelper.ConfirmYesNo("用户名或者密码错误，是否重新输入？"))
                     {
@@ -310,12 +310,12 @@ namespace JSON.GTA.Logistics.FourPXNew
                 }
                 else
                 {
-                    MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                    MessageBoxHelper.ShowDialogMessage(result.Error.Message, null);
                 }
             }
             else
             {
-                var channels = (Channel[])obj.Result;
+                var channels = (Channel[])result.Result;
                 // A null channel array closes the dialog without any message.
                 if (channels == null)
                 {
