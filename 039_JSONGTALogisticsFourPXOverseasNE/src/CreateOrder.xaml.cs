@@ -86,10 +86,10 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             }
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Only a true result offers to remove the submitted rows.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }

@@ -55,12 +55,12 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             JSON.GTA.Utilities.ThreadProxy.Execute<string, bool>(GetBuildLable, GetPrintJsoData(), GetBuildLableCallback, null);
         }
 
-        private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                MessageBoxHelper.ShowDialogMessage(result.Error.Message, null);
             }
             else
             {

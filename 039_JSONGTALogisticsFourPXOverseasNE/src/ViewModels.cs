@@ -144,15 +144,15 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             return null;
         }
 
-        private void GetWareHousesCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void GetWareHousesCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
             IsWaiting = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 return;
             }
-            FourPXOverseasNEWWareHouse[] chs = (FourPXOverseasNEWWareHouse[])obj.Result;
+            FourPXOverseasNEWWareHouse[] chs = (FourPXOverseasNEWWareHouse[])result.Result;
             // Null here comes only from a failed login check, so the window closes with
             // DialogResult false if it is still open.
             if (chs == null)
@@ -220,17 +220,17 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             return null;
         }
 
-        private void GetLogisticsWayCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void GetLogisticsWayCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 // Unlike a warehouse error, a channel error closes the order window, because
                 // orders cannot be mapped without channels.
                 this.createOrder.DialogResult = false;
                 return;
             }
-            List<FourPXOverseasNEWChannel> ways = (List<FourPXOverseasNEWChannel>)obj.Result;
+            List<FourPXOverseasNEWChannel> ways = (List<FourPXOverseasNEWChannel>)result.Result;
             if (ways == null)
             {
                 if (this.createOrder.IsOpen())
@@ -349,9 +349,9 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             IsWaiting = true;
             // Submission runs on the calling thread; IsWaiting brackets it, but an exception from
             // submit is already caught, so the flag always resets.
-            bool flag = submit(order);
+            bool submitted = submit(order);
             IsWaiting = false;
-            return flag;
+            return submitted;
         }
 
         private bool submit(FourPXOverseasNEWOrder order)
@@ -504,14 +504,14 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         /// </summary>
         internal bool Submit(FourPXOverseasNEWOrder[] orders)
         {
-            bool flag = false;
+            bool submitted = false;
             IsWaiting = true;
             foreach (var item in orders)
             {
-                flag = submit(item);
+                submitted = submit(item);
             }
             IsWaiting = false;
-            return flag;
+            return submitted;
         }
         #endregion
     }

@@ -62,15 +62,15 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             JSON.GTA.Utilities.ThreadProxy.Execute(new Func<string, string[]>(Helper.GetToken), _viewModel.Code, (ros) => AuthorizationCallback(ros));
         }
 
-        private void AuthorizationCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void AuthorizationCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 return;
             }
-            string[] values = obj.Result as string[];
+            string[] values = result.Result as string[];
             // Any reply other than exactly two strings leaves the window open with no message.
             if (values != null && values.Length == 2)
             {
