@@ -187,8 +187,8 @@ namespace JSON.GTA.Logistics.QUATAVIA
                         // Strips key=number pairs from the message before translating it.
                         var keyValue = System.Text.RegularExpressions.Regex.Replace(valueStr, @"[a-zA-Z]+=[0-9]+", "");
                         ////////物流信息不足
-                        var ss = new TranslatorBLL().Translate(keyValue, false);
-                        errorStr += @"" + ss + "\r\n";
+                        var translatedMessage = new TranslatorBLL().Translate(keyValue, false);
+                        errorStr += @"" + translatedMessage + "\r\n";
                         throw new Exception(errorStr);
                     }
 

@@ -107,10 +107,10 @@ namespace JSON.GTA.Logistics.QUATAVIA
             #endregion
         }
 
-        void DefaultCallback(ThreadProxyCallbackResult obj)
+        void DefaultCallback(ThreadProxyCallbackResult result)
         {
 
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }
@@ -651,17 +651,17 @@ namespace JSON.GTA.Logistics.QUATAVIA
                 return null;
             }
 
-            void GetCitiesListCallback(ThreadProxyCallbackResult obj)
+            void GetCitiesListCallback(ThreadProxyCallbackResult result)
             {
 
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowDialogMessage(obj.Error.Message,null);
+                    MessageBoxHelper.ShowDialogMessage(result.Error.Message,null);
                     _owner.DialogResult = false;
                 }
                 else
                 {
-                    var ds = (List<QUATAVIABusiness>)obj.Result;
+                    var ds = (List<QUATAVIABusiness>)result.Result;
                     if (ds == null)
                     {
                         if (_owner.IsOpen())
@@ -895,10 +895,10 @@ namespace JSON.GTA.Logistics.QUATAVIA
                     if (string.IsNullOrWhiteSpace(error))
                     {
                         string[] datas = Helper.CusIdAndToken();
-                        string ss = string.Empty;
+                        string xmlData = string.Empty;
                         try
                         {
-                            ss = GetXmlDatas(order, datas);
+                            xmlData = GetXmlDatas(order, datas);
                         }
                         catch (Exception e)
                         {
@@ -914,7 +914,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
                                 client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
                                 #region 5.15
 
-                                msg = Encoding.UTF8.GetString(client.UploadData(Helper.SubmitUrl, "POST", Encoding.UTF8.GetBytes("xml_request=" + HttpUtility.UrlEncode(ss, Encoding.UTF8))));
+                                msg = Encoding.UTF8.GetString(client.UploadData(Helper.SubmitUrl, "POST", Encoding.UTF8.GetBytes("xml_request=" + HttpUtility.UrlEncode(xmlData, Encoding.UTF8))));
                                 #endregion
                             }
                             catch
@@ -1137,9 +1137,9 @@ namespace JSON.GTA.Logistics.QUATAVIA
                         JObject result = objs.Value<JObject>("result");
                         if (error.IsEmptyAndGreaterThanZero())
                         {
-                            foreach (var er in error)
+                            foreach (var errorItem in error)
                             {
-                                var message = CreateOrder.GetErrorMsg(er.Value<int>("code"));
+                                var message = CreateOrder.GetErrorMsg(errorItem.Value<int>("code"));
                                 throw new Exception(message);
                             }
                         }
