@@ -53,9 +53,9 @@ namespace JSON.GTA.Logistics.HualeiSystem
 
         #region 已提交代码
 
-        private void SubmitCallback(ThreadProxyCallbackResult obj)
+        private void SubmitCallback(ThreadProxyCallbackResult result)
         {
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 removeSubmited();
             }
@@ -369,14 +369,14 @@ namespace JSON.GTA.Logistics.HualeiSystem
         #region 配货信息
         private void Distribution_Click(object sender, RoutedEventArgs e)
         {
-            string str = null;
-            if (InputDialog.ShowInputDialog("统一设置配货信息：", ref str))
+            string message = null;
+            if (InputDialog.ShowInputDialog("统一设置配货信息：", ref message))
             {
                 foreach (var item in _viewModel.Orders)
                 {
                     foreach (var product in item.OrderProduct)
                     {
-                        product.ProductMessage = str;
+                        product.ProductMessage = message;
                     }
                 }
             }
@@ -685,16 +685,16 @@ namespace JSON.GTA.Logistics.HualeiSystem
             }
 
             public List<string> ShipperTaxnotypes { get; set; }
-            private void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+            private void GetLogisticsWayCallback(ThreadProxyCallbackResult callbackResult)
             {
-                if (obj.HasError)
+                if (callbackResult.HasError)
                 {
-                    MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowDialogMessage(callbackResult.Error.Message);
                     this._owner.DialogResult = false;
                     return;
                 }
 
-                var result = obj.Result as HualeiSystemChannel[];
+                var result = callbackResult.Result as HualeiSystemChannel[];
                 if (result == null)
                 {
                     _owner.DialogResult = false;
@@ -924,7 +924,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
                             {
                                 webclient.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded;";
                                 string content = string.Empty;
-                                JObject obj;
+                                JObject response;
                                 if (Helper.IsForecast)
                                 {
                                     content = Encoding.UTF8.GetString(webclient.UploadData(Helper.orderUrl, "POST", Encoding.UTF8.GetBytes("getTrackingNumber=2&param=" + HttpUtility.UrlEncode(Helper.GetRequestString(data)))));
@@ -941,16 +941,16 @@ namespace JSON.GTA.Logistics.HualeiSystem
                                         content = Encoding.UTF8.GetString(webclient.UploadData(Helper.orderUrl, "POST", Encoding.UTF8.GetBytes("param=" + HttpUtility.UrlEncode(Helper.GetRequestString(data)))));
                                     }
                                  }
-                                obj = Helper.GetResult(content);
-                                if (string.Compare(obj["ack"].ToString(), "true", true) == 0)
+                                response = Helper.GetResult(content);
+                                if (string.Compare(response["ack"].ToString(), "true", true) == 0)
                                 {
                                     //获取跟踪号
-                                    string trackingNumber = obj["tracking_number"].ToString();
+                                    string trackingNumber = response["tracking_number"].ToString();
                                     //收货人姓名
-                                    string customName = HttpUtility.UrlDecode(obj["post_customername"].ToString());
+                                    string customName = HttpUtility.UrlDecode(response["post_customername"].ToString());
                                     //退货地址
-                                    string returnAddress = HttpUtility.UrlDecode(obj["return_address"].ToString());
-                                    string orderId = obj["order_id"].Value<string>();
+                                    string returnAddress = HttpUtility.UrlDecode(response["return_address"].ToString());
+                                    string orderId = response["order_id"].Value<string>();
                                     double? totalAmount = 0.00;
                                     double? totalWeight = 0.0;
                                     foreach (var item in data.OrderProduct)
@@ -964,7 +964,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
                                     data.ErrorMessage = string.Empty;
                                     return ForecastOrder(data);
                                 }
-                                data.ErrorMessage = HttpUtility.UrlDecode(obj["message"].ToString());
+                                data.ErrorMessage = HttpUtility.UrlDecode(response["message"].ToString());
                             }
                         }
                         catch (Exception ex)

@@ -84,13 +84,13 @@ namespace JSON.GTA.Logistics.HualeiSystem
                     using (var wc = new WebClient())
                     {
                         wc.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                        var str = UTF8Encoding.UTF8.GetString(wc.UploadData(Helper.ServerUri + "/getOrderTrackingNumber.htm", "POST", Encoding.UTF8.GetBytes(param)));
+                        var responseText = UTF8Encoding.UTF8.GetString(wc.UploadData(Helper.ServerUri + "/getOrderTrackingNumber.htm", "POST", Encoding.UTF8.GetBytes(param)));
 
-                        var obj = JObject.Parse(str);
-                        if (!string.IsNullOrWhiteSpace(str))
+                        var response = JObject.Parse(responseText);
+                        if (!string.IsNullOrWhiteSpace(responseText))
                         {
-                            var no = obj["order_serveinvoicecode"].ToString();
-                            var order_id = obj["order_id"].ToString();
+                            var no = response["order_serveinvoicecode"].ToString();
+                            var order_id = response["order_id"].ToString();
 
 
                             if (string.IsNullOrWhiteSpace(no))
@@ -228,18 +228,18 @@ namespace JSON.GTA.Logistics.HualeiSystem
                             // The JSON payload is URL-encoded because it travels as a form field
                             // named param.
                             var invoices = HttpUtility.UrlEncode(Helper.GetRequestString(order));
-                            var s = UTF8Encoding.UTF8.GetString(wc.UploadData(Helper.orderUrl, "POST", Encoding.UTF8.GetBytes("getTrackingNumber=2&param=" + invoices)));
+                            var responseText = UTF8Encoding.UTF8.GetString(wc.UploadData(Helper.orderUrl, "POST", Encoding.UTF8.GetBytes("getTrackingNumber=2&param=" + invoices)));
 
-                            var obj = Helper.GetResult(s);
+                            var response = Helper.GetResult(responseText);
 
-                            if (string.Compare(obj["ack"].ToString(), "true", true) == 0)
+                            if (string.Compare(response["ack"].ToString(), "true", true) == 0)
                             {
-                                var no = obj["tracking_number"].ToString();
+                                var no = response["tracking_number"].ToString();
                                 // These text fields come back URL-encoded and are decoded before
                                 // storing.
-                                var pa_cn = HttpUtility.UrlDecode(obj["post_customername"].ToString());
-                                var re_ad = HttpUtility.UrlDecode(obj["return_address"].ToString());
-                                var order_id = obj["order_id"].Value<string>();
+                                var pa_cn = HttpUtility.UrlDecode(response["post_customername"].ToString());
+                                var re_ad = HttpUtility.UrlDecode(response["return_address"].ToString());
+                                var order_id = response["order_id"].Value<string>();
 
                                 order.Source.NewLogistics = new LogisticsResult2(no, order.Source.ThirdChannel.ChannelName, order.Weight, order.InvoiceAmount, order_id, pa_cn, null, re_ad);
 
@@ -257,7 +257,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
                             {
                                 // On failure, the carrier's decoded message is stored on the
                                 // source order for display.
-                                order.Source.Message = HttpUtility.UrlDecode(obj["message"].ToString());
+                                order.Source.Message = HttpUtility.UrlDecode(response["message"].ToString());
                             }
 
                         }

@@ -78,11 +78,11 @@ namespace JSON.GTA.Logistics.HualeiSystem
             Utilities.ThreadProxy.Execute<string, string, string>(login, userId.Text, userPassword.Password, keyid.Text, loginCallback);
         }
 
-        private void loginCallback(Utilities.ThreadProxyCallbackResult obj)
+        private void loginCallback(Utilities.ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.IsShowProgressBar = false;
                 return;
             }

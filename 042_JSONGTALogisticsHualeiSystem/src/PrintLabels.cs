@@ -36,17 +36,17 @@ namespace JSON.GTA.Logistics.HualeiSystem
             Utilities.ThreadProxy.Execute(GetPrintType,GetPrintTypeCallback);
         }
 
-        private void GetPrintTypeCallback(Utilities.ThreadProxyCallbackResult obj)
+        private void GetPrintTypeCallback(Utilities.ThreadProxyCallbackResult result)
         {
             // Without formats nothing can be printed, so a fetch error closes the window.
             this.IsShowProgressBar = false;
-            if(obj.HasError)
+            if(result.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                ControlLibrary.MessageBoxHelper.ShowDialogMessage(result.Error.Message, null);
                 this.Close();
                 return;
             }
-            labelSize.ItemsSource = obj.Result as List<PrintType>;
+            labelSize.ItemsSource = result.Result as List<PrintType>;
         }
 
         /// <summary>
@@ -64,21 +64,21 @@ namespace JSON.GTA.Logistics.HualeiSystem
                     var result = wc.UploadString(url, "");
                     JArray jarr = JArray.Parse(result);
                     List<PrintType> existList = new List<PrintType>();
-                    foreach (var a in jarr)
+                    foreach (var entry in jarr)
                     {
-                        JObject obj = (JObject)a;
+                        JObject printType = (JObject)entry;
                         int formatId = 0;
                         // A blank format_id becomes 0. A non-blank one must parse as an integer.
-                        if (!string.IsNullOrWhiteSpace(obj["format_id"].Value<string>()))
+                        if (!string.IsNullOrWhiteSpace(printType["format_id"].Value<string>()))
                         {
-                            formatId = obj["format_id"].Value<int>();
+                            formatId = printType["format_id"].Value<int>();
                         }
                         existList.Add(new PrintType()
                         {
                             FormatId = formatId,
-                            FormatName = obj["format_name"].Value<string>(),
-                            FormatPath = obj["format_path"].Value<string>(),
-                            PrintTypes = obj["print_type"].Value<string>(),
+                            FormatName = printType["format_name"].Value<string>(),
+                            FormatPath = printType["format_path"].Value<string>(),
+                            PrintTypes = printType["print_type"].Value<string>(),
                         });
                     }
                     return existList;
