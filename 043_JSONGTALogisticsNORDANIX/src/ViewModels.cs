@@ -554,17 +554,17 @@ namespace JSON.GTA.Logistics.NORDANIX
                 }
             }
         }
-        private void GetCallback(ThreadProxyCallbackResult obj)
+        private void GetCallback(ThreadProxyCallbackResult callbackResult)
         {
             this.IsWaiting = false;
             this.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
             }
             else
             {
-                var result = obj.Result as List<Channel>;
+                var result = callbackResult.Result as List<Channel>;
                 // Both properties end up pointing at the same collection instance, so a change
                 // made through one shows up in the other.
                 this.OrderChannels = this.OrderChannelsT = new ObservableCollection<Channel>(result);
@@ -697,7 +697,7 @@ namespace JSON.GTA.Logistics.NORDANIX
                             // 反序列化jSON字符串
                             if (createorder["result_code"].Value<String>().Equals("0"))
                             {
-                                JObject obj = createorder["body"].Value<JObject>();
+                                JObject responseBody = createorder["body"].Value<JObject>();
                                 #region 更新客户的物流单号
                                 // These are nullable, so one null price or weight makes the whole
                                 // sum null. As in JsonDatas, each line is multiplied by its
@@ -712,8 +712,8 @@ namespace JSON.GTA.Logistics.NORDANIX
                                 }
                                 // The refno returned by the courier is stored as the tracking
                                 // number, and orderId is stored in the first extended field.
-                                var referenceNo = obj["refno"].Value<String>();
-                                var orderId = obj["orderId"].Value<String>();
+                                var referenceNo = responseBody["refno"].Value<String>();
+                                var orderId = responseBody["orderId"].Value<String>();
                                 order.Source.NewLogistics = new LogisticsResult2(
                                      trackingNumber: referenceNo,
                                      shippingMethod: order.OrderChannel.Name,
