@@ -71,12 +71,12 @@ namespace JSON.GTA.Logistics.ImlYc
 
 		}
 
-		private void GetBuildLableCallback(ThreadProxyCallbackResult obj)
+		private void GetBuildLableCallback(ThreadProxyCallbackResult result)
 		{
 			this.IsShowProgressBar = false;
-			if (obj.HasError)
+			if (result.HasError)
 			{
-				MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+				MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                 return;
 			}
 

@@ -149,11 +149,11 @@ namespace JSON.GTA.Logistics.ImlYc
                         {
                             resultChannelsJobj = logisticsChannelsResultJobj["data"].Value<JArray>();
                         }
-                        foreach (JToken jobj in resultChannelsJobj)
+                        foreach (JToken channelData in resultChannelsJobj)
                         {
                             // Every entry must have cn_name, en_name and code, or reading it
                             // throws and the whole load fails.
-                            Channel lch = new Channel(jobj["cn_name"].Value<string>(), jobj["en_name"].Value<string>(), jobj["code"].Value<string>());
+                            Channel lch = new Channel(channelData["cn_name"].Value<string>(), channelData["en_name"].Value<string>(), channelData["code"].Value<string>());
                             lchs.Add(lch);
 
                         }
@@ -194,19 +194,19 @@ namespace JSON.GTA.Logistics.ImlYc
             }
         }
 
-        private void GetWareHousesCallback(ThreadProxyCallbackResult obj)
+        private void GetWareHousesCallback(ThreadProxyCallbackResult result)
         {
             // The waiting state is cleared before any message box, so an error is shown without
             // the overlay.
             IsWaiting = false;
             WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
-                List<Channel> channels = obj.Result as List<Channel>;
+                List<Channel> channels = result.Result as List<Channel>;
                 // This must be set before MappingWays, which reads it.
                 OrderChannels = new ObservableCollection<Channel>(channels);
                 MappingWays();               
@@ -221,9 +221,9 @@ namespace JSON.GTA.Logistics.ImlYc
         internal bool Submit(Order order)
         {
             IsWaiting = true;
-            bool flag = submit(order);
+            bool submitted = submit(order);
             IsWaiting = false;
-            return flag;
+            return submitted;
         }
 
         /// <summary>
