@@ -173,10 +173,10 @@ namespace JSON.GTA.Logistics.ZENMEREL
 
         #endregion
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Assumes Submit returns a bool; any other result type throws here.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }

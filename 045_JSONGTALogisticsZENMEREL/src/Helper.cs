@@ -42,13 +42,13 @@ namespace JSON.GTA.Logistics.ZENMEREL
         /// </summary>
         public static string UserMd5(string appId, string key, string date)
         {
-            string str1 = appId.Trim();
-            string str2 = key.Trim();
+            string trimmedAppId = appId.Trim();
+            string trimmedKey = key.Trim();
             string text = "";
-            byte[] array = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(str1 + date + str2 + date));
-            for (int i = 0; i < array.Length; i++)
+            byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(trimmedAppId + date + trimmedKey + date));
+            for (int i = 0; i < hash.Length; i++)
             {
-                text += array[i].ToString("x2");
+                text += hash[i].ToString("x2");
             }
             return text;
         }

@@ -89,11 +89,11 @@ namespace JSON.GTA.Logistics.ZENMEREL
         /// On error the dialog stays open so the user can correct the input. On success v is
         /// refreshed before the dialog closes.
         /// </summary>
-        private void loginCallback(ThreadProxyCallbackResult obj)
+        private void loginCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 IsShowProgressBar = false;
                 return;
             }

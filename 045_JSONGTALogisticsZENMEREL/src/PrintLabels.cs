@@ -41,12 +41,12 @@ namespace JSON.GTA.Logistics.ZENMEREL
             }
         }
 
-        private void GetBuildLableCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult obj)
+        private void GetBuildLableCallback(JSON.GTA.Utilities.ThreadProxyCallbackResult result)
         {
             this.IsShowProgressBar = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // The first label closes the window; a later callback finds it already closed.

@@ -274,17 +274,17 @@ namespace JSON.GTA.Logistics.ZENMEREL
             }
         }
 
-        private void GetCallback(Utilities.ThreadProxyCallbackResult obj)
+        private void GetCallback(Utilities.ThreadProxyCallbackResult callbackResult)
         {
             this.IsWaiting = false;
             this.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                JSON.GTA.ControlLibrary.MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
             }
             else
             {
-                List<Channel> result = obj.Result as List<Channel>;
+                List<Channel> result = callbackResult.Result as List<Channel>;
                 if (result == null)
                 {
                     // A null result closes the window with a false result.

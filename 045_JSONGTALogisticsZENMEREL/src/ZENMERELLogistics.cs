@@ -122,33 +122,33 @@ namespace JSON.GTA.Logistics.ZENMEREL
         /// Maps the carrier's two-digit status codes to display text. An unknown code is returned
         /// unchanged.
         /// </summary>
-        public string orderStatus(string str)
+        public string orderStatus(string status)
         {
-            switch (str)
+            switch (status)
             {
                 case "01":
-                    str = "制单";
+                    status = "制单";
                     break;
                 case "91":
-                    str = "已分仓";
+                    status = "已分仓";
                     break;
                 case "03":
-                    str = "审核";
+                    status = "审核";
                     break;
                 case "94":
-                    str = "发货中";
+                    status = "发货中";
                     break;
                 case "95":
-                    str = "已发货";
+                    status = "已发货";
                     break;
                 case "98":
-                    str = "关闭";
+                    status = "关闭";
                     break;
                 case "07":
-                    str = "作废";
+                    status = "作废";
                     break;
             }
-            return str;
+            return status;
         }
 
         /// <summary>
@@ -165,9 +165,9 @@ namespace JSON.GTA.Logistics.ZENMEREL
         public bool GetPrintLabels(LogisticsPackage[] packageList, ShopType type)
         {            
             var trackingNumberList = new List<string>();
-            foreach (LogisticsPackage temp in packageList)
+            foreach (LogisticsPackage package in packageList)
             {
-                trackingNumberList.Add(temp.TrackingNumber);
+                trackingNumberList.Add(package.TrackingNumber);
             }
             // Tracking numbers are passed in package order. A null TrackingNumber is passed on as
             // null.
