@@ -51,14 +51,14 @@ namespace JSON.GTA.Logistics.CydaTix
                 ThreadProxy.Execute<Order[], bool>(_viewModels.Submit, _viewModels.Orders.ToArray(), DefaultCallback);
         }
 
-        void DefaultCallback(ThreadProxyCallbackResult obj)
+        void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            if ((bool)obj.Result && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
+            if ((bool)result.Result && MessageBoxHelper.Confirm(Confirms.RemoveSubmitted))
             {
                 foreach (var item in _viewModels.Orders.Where(o => o.IsSubmitted).ToArray())
                     _viewModels.Orders.Remove(item);

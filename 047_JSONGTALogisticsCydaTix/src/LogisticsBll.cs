@@ -107,7 +107,7 @@ namespace JSON.GTA.Logistics.CydaTix
             // Matches any CJK unified ideograph; a user-supplied tracking number containing one is
             // rejected before any request.
             Regex regex = new Regex("[\\u4e00-\\u9fa5]"); 
-            bool flag = true;
+            bool requestNumber = true;
 
             // A tracking number already on the order is reused as the carrier number and the
             // number-request call is skipped.
@@ -119,24 +119,24 @@ namespace JSON.GTA.Logistics.CydaTix
                     return false;
                 }
 
-                flag = false;
+                requestNumber = false;
                 cNo = order.TrackingNumber;
             }
-            if (flag)
+            if (requestNumber)
             {
                 using (var client = new WebClient())
                 {
                     var datasPost = GetNoRequestDatas(datas, timestamp, order.EMSKIND.Name);
-                    JObject jobj;
+                    JObject numberResponse;
                     try
                     {
-                        jobj = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(appUrl, Encoding.UTF8.GetBytes(datasPost))));
+                        numberResponse = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(appUrl, Encoding.UTF8.GetBytes(datasPost))));
                         // ReturnValue 1 means a number was issued; 0 means the channel has no
                         // numbers available; other codes map through the shared error table.
-                        int result = jobj["ReturnValue"].Value<int>();
+                        int result = numberResponse["ReturnValue"].Value<int>();
                         if (result == 1)
                         {
-                            cNo = jobj["cNo"].Value<string>();
+                            cNo = numberResponse["cNo"].Value<string>();
                         }
                         else if (result == 0)
                         {
@@ -198,23 +198,23 @@ namespace JSON.GTA.Logistics.CydaTix
                         int val = result["OK"].Value<int>();
                         var errArr = result["ErrList"].Value<JArray>();
                         // An empty ErrList leaves the order untouched but still returns true.
-                        foreach (var jt in errArr)
+                        foreach (var entry in errArr)
                         {
                             if (val > 0)
                             {
-                                string num1 = "";
-                                string num2 = "";
+                                string primaryNumber = "";
+                                string secondaryNumber = "";
                                 // "Epcode" swaps which of cNum and cNo becomes the primary number
                                 // recorded on the order.
                                 if (oddNumberType == "Epcode")
                                 {
-                                    num1 = jt["cNum"].Value<string>();
-                                    num2 = jt["cNo"].Value<string>();
+                                    primaryNumber = entry["cNum"].Value<string>();
+                                    secondaryNumber = entry["cNo"].Value<string>();
                                 }
                                 else
                                 {
-                                    num1 = jt["cNo"].Value<string>();
-                                    num2 = jt["cNum"].Value<string>();
+                                    primaryNumber = entry["cNo"].Value<string>();
+                                    secondaryNumber = entry["cNum"].Value<string>();
                                 }
 
                                 double amount = 0;
@@ -227,9 +227,9 @@ namespace JSON.GTA.Logistics.CydaTix
                                     amount += item.DeclarePrice;
                                     weight += item.DeclareWeight * item.DeclareQuantity;
                                 }
-                                if (!string.IsNullOrWhiteSpace(num1))
+                                if (!string.IsNullOrWhiteSpace(primaryNumber))
                                 {
-                                    order.Source.NewLogistics = new LogisticsResult2(num1, order.EMSKIND.Name, amount, weight, num2, order.EMSKIND.Name);
+                                    order.Source.NewLogistics = new LogisticsResult2(primaryNumber, order.EMSKIND.Name, amount, weight, secondaryNumber, order.EMSKIND.Name);
                                 }
                                 else
                                 {
@@ -239,7 +239,7 @@ namespace JSON.GTA.Logistics.CydaTix
                             }
                             else
                             {
-                                order.ErrorMessage = jt["cMess"].Value<string>();
+                                order.ErrorMessage = entry["cMess"].Value<string>();
                                 return false;
                             }
                         }
@@ -383,9 +383,9 @@ namespace JSON.GTA.Logistics.CydaTix
             // Label templates are keyed by iID; a repeated iID makes Dictionary.Add throw.
             if (json["ReturnValue"].Value<string>() == "1")
             {
-                foreach (var jt in json["RecList"].Value<JArray>())
+                foreach (var template in json["RecList"].Value<JArray>())
                 {
-                    JObject job = (JObject)jt;
+                    JObject job = (JObject)template;
                     dic.Add(job["iID"].Value<string>(), job["cName"].Value<string>());
                 }
             }
@@ -449,8 +449,8 @@ namespace JSON.GTA.Logistics.CydaTix
             json.Append("\"MD5\":\"" + md5 + "\",");
             json.Append("\"iTable\":1,");
             json.Append("\"iNoType\":1,");
-            var str = HttpUtility.UrlEncodeUnicode(printValue).Replace("%", "\\");
-            json.Append("\"cModelName\":\""+ str + "\",");
+            var encodedModelName = HttpUtility.UrlEncodeUnicode(printValue).Replace("%", "\\");
+            json.Append("\"cModelName\":\""+ encodedModelName + "\",");
             json.Append("\"aNo\":[");
             foreach (string cNo in trackLists)
             {

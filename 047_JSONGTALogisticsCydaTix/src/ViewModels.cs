@@ -126,13 +126,13 @@ namespace JSON.GTA.Logistics.CydaTix
         }
 
 
-        private void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+        private void GetLogisticsWayCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
                 // A licence failure offers to re-enter the account and reload; declining either
                 // prompt closes the window with DialogResult false.
-                if (obj.Error is UnlicensedException)
+                if (result.Error is UnlicensedException)
                 {
                     if (MessageBoxHelper.Confirm("你输入的客户Id或授权码不正确，是否重新输入？"))
                     {
@@ -154,13 +154,13 @@ namespace JSON.GTA.Logistics.CydaTix
                 }
                 else
                 {
-                    MessageBoxHelper.ShowDialogMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowDialogMessage(result.Error.Message);
                     if (this._owner.IsOpen()) this._owner.DialogResult = false;
                 }
             }
             else
             {
-                var datas = obj.Result as List<MyType>;
+                var datas = result.Result as List<MyType>;
                 // Null means the login check failed or no domain returned a channel, so the window
                 // closes.
                 if (datas == null)
