@@ -24,19 +24,19 @@ namespace JSON.GTA.IM.Converter
                     List<string> names = new List<string>();
                     foreach (var item in status)
                     {
-                        names.Add(DisplayHelper.GetDisplayName((Enum)item));
+                        names.Add(DisplayHelper.GetDisplayName(item));
                     }
                     // Several statuses are joined with the Chinese enumeration comma for display.
                     return string.Join("、", names);
                 }
                 else if (value is OrderStatus)
                 {
-                    return DisplayHelper.GetDisplayName((Enum)(OrderStatus)value);
+                    return DisplayHelper.GetDisplayName((OrderStatus)value);
                 }
                 else if (value is string)
                 {
                     // A string that does not parse falls back to OrderStatus.none.
-                    return DisplayHelper.GetDisplayName((Enum)((string)value).ToEmun<OrderStatus>(OrderStatus.none));
+                    return DisplayHelper.GetDisplayName(((string)value).ToEmun<OrderStatus>(OrderStatus.none));
                 }
             }
             // Null and any other type give null.

@@ -943,8 +943,7 @@ namespace JSON.GTA.IM.ViewModel
                         else
                         {
                             // A missing or non-bool result counts as a failure.
-                            bool saved = result.Result as bool? ?? false;
-                            if (saved)
+                            if (result.Result as bool? ?? false)
                             {
                                 MessageBoxHelper.ShowMessage("收藏成功");
                             }
@@ -1026,8 +1025,7 @@ namespace JSON.GTA.IM.ViewModel
                 }
                 else
                 {
-                    bool recalled = result.Result as bool? ?? false;
-                    if (recalled)
+                    if (result.Result as bool? ?? false)
                     {
                         MessageBoxHelper.ShowMessage("撤回成功！");
                     }
