@@ -102,9 +102,7 @@ namespace JSON.GTA.Jumia.API
                         var ip = item.Value<string>("IP");
                         if (!string.IsNullOrWhiteSpace(ip))
                         {
-                            var checkip = ip.Split(new char[] { ',' }).Contains(new System.Predicate<string>((x) => x == sip));
-
-                            if (checkip)
+                            if (ip.Split(new char[] { ',' }).Contains(new System.Predicate<string>((x) => x == sip)))
                             {
                                 OcsUrl = "http://" + item.Value<string>("DomainUrl");
                                 OssbucketName = item.Value<string>("Name");
