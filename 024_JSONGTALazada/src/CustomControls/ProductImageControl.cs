@@ -632,9 +632,9 @@ namespace JSON.GTA.Lazada.CustomControls
                     // gives ["Red","Navy"].
                     var items = AttributeName.SelecedItems.OfType<string>().ToArray();
                     items[items.IndexOf(specifications.OldValue)] = specifications.Value;
-                    ((ProductAttr)AttributeName).ValueChanged -= _selectOnlineBankImage;
+                    AttributeName.ValueChanged -= _selectOnlineBankImage;
                     AttributeName.SelecedItems = items;
-                    ((ProductAttr)AttributeName).ValueChanged += _selectOnlineBankImage;
+                    AttributeName.ValueChanged += _selectOnlineBankImage;
                     // Every price row whose attribute of this name still holds the old value is
                     // moved to the new value. Without this, ImageUrlsConvert below would match no
                     // rows.

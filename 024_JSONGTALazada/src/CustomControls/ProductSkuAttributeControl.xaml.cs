@@ -146,7 +146,7 @@ namespace JSON.GTA.Lazada.CustomControls
 
         private void OnSkuAttributesChanged(ReadOnlyCollection<ProductAttrNameForSku> newValue, ReadOnlyCollection<ProductAttrNameForSku> oldValue)
         {
-            cmbSKU2.ItemsSource = cmbSKU1.ItemsSource = (IEnumerable)newValue;
+            cmbSKU2.ItemsSource = cmbSKU1.ItemsSource = newValue;
             if (newValue?.IsEmptyAndGreaterThanZero() == true)
             {
                 // SKUs are generated from the captured source only when mapping info exists and

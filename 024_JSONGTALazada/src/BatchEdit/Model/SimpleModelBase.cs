@@ -20,7 +20,7 @@ namespace JSON.GTA.Lazada.BatchEdit.Model
         /// </summary>
         protected override T Process(T value, IProcessor processor, object argument)
         {
-            return (T)processor.Process((object)value, argument);
+            return (T)processor.Process(value, argument);
         }
     }
 }
