@@ -137,8 +137,7 @@ namespace JSON.GTA.Lazada.BLL
                     try
                     {
                         Guid id;
-                        bool f = Guid.TryParse(Path.GetFileNameWithoutExtension(file), out id);
-                        if (!f)
+                        if (!Guid.TryParse(Path.GetFileNameWithoutExtension(file), out id))
                             continue;
                         var productTemplateInfo = SerializeHelper.Deserialize<ProductTemplate>(file, SerializeType.Xml);
                         // The ID comes from the file name, not the XML content, so a renamed file
@@ -180,8 +179,7 @@ namespace JSON.GTA.Lazada.BLL
                     // name, so renaming an existing one onto a taken name is allowed.
                     if (data.ID == Guid.Empty)
                     {
-                        bool exist = BasisItems.Contains(s => s.FileName.Equals(data.FileName));
-                        if (exist)
+                        if (BasisItems.Contains(s => s.FileName.Equals(data.FileName)))
                         {
                             UserInterfaceFactory.Message.ShowMessage($"模板名称[{data.FileName}]重复！，请修改");
                             return false;

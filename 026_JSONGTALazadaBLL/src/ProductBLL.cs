@@ -2057,7 +2057,7 @@ namespace JSON.GTA.Lazada.BLL
                             if (
                                 !ApiClient.GetProductClient()
                                     .AddOrUpdateProductMark(CurrentShop.ShopId, p.ProductId.GetValueOrDefault(),
-                                        mark.Select(s => (int)s.SeqId).ToList()))
+                                        mark.Select(s => s.SeqId).ToList()))
                             {
                                 failureProducts.Add(p.ProductId.GetValueOrDefault());
                             }
@@ -2088,7 +2088,7 @@ namespace JSON.GTA.Lazada.BLL
                 var failurePros = new List<long>();
                 foreach (var idList in marks)
                 {
-                    var deleteMarks = idList.Value.Select(s => (int)s.SeqId).ToList();
+                    var deleteMarks = idList.Value.Select(s => s.SeqId).ToList();
 
                     // Entries keyed 0, meaning unpublished products, are never sent to the server.
                     if (idList.Key != 0)
@@ -2100,7 +2100,7 @@ namespace JSON.GTA.Lazada.BLL
                                 if (
                                 !ApiClient.GetProductClient()
                                     .DeleteProductMark(CurrentShop.ShopId, idList.Key,
-                                        idList.Value.Select(s => (int)s.SeqId).ToList()))
+                                        idList.Value.Select(s => s.SeqId).ToList()))
                                 {
                                     failurePros.Add(idList.Key);
                                 }
