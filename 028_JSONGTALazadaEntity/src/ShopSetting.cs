@@ -27,7 +27,7 @@ namespace JSON.GTA.Lazada.Entity
             try
             {
                 var setting = GenericSerializer.Deserialize<ShopSetting>(settingstring);
-                return setting == null ? new ShopSetting() : (JSON.GTA.Entity.IShopSetting)setting;
+                return setting == null ? new ShopSetting() : setting;
             }
             catch
             {
