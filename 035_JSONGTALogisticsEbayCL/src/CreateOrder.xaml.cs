@@ -83,12 +83,11 @@ namespace JSON.GTA.Logistics.EbayCL
             return false;
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            // obj.Result must be the bool returned by one of the Submit overloads. Any other value
-            // would make this cast throw.
-            var result = (bool)obj.Result;
-            if (result)
+            // result.Result must be the bool returned by one of the Submit overloads. Any other
+            // value would make this cast throw.
+            if ((bool)result.Result)
             {
                 this.RemoveSubmit();
             }

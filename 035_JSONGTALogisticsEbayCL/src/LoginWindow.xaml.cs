@@ -24,7 +24,7 @@ namespace JSON.GTA.Logistics.EbayCL
                 return dialog.ShowDialog() == true;
             }
             else
-                return (Boolean)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+                return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
         }
 
         public LoginWindow()

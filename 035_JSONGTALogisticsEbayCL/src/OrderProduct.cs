@@ -49,7 +49,7 @@ namespace JSON.GTA.Logistics.EbayCL
             // Declared weight is multiplied by 1000, e.g. 0.25 becomes 250; a missing weight
             // becomes 0.
             this.Weight = product.DeclareWeight.HasValue? (double)product.DeclareWeight.Value * 1000:0;
-            this.Quantity = (int)product.Quantity;
+            this.Quantity = product.Quantity;
             this.CustomsTitleCn = product.TradeNameCn;
             this.CustomsTitleEn = product.TradeNameEn;
             // Every item starts as "0", the first entry of LiBatteryTypes.

@@ -66,7 +66,7 @@ namespace JSON.GTA.Logistics.EbayCL
             dlg.RestoreDirectory = true;
             // The default name is the carrier name plus a 12-hour clock timestamp.
             dlg.FileName = LogisticsCompany.Pass.ToString() + DateTime.Now.ToString("yyyyMMddhhmmss");
-            if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => dlg.ShowDialog())) == true)
+            if (Dispatcher.Invoke(new Func<bool?>(() => dlg.ShowDialog())) == true)
             {
                 try
                 {
