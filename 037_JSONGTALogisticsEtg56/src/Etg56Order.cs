@@ -111,7 +111,7 @@ namespace JSON.GTA.Logistics.Etg56
             Apdestination = Source.Receiver.Country?.Code;
             if (this.Source.Products != null && this.Source.Products.Count > 0)
             {
-                this.ContainProduct = new ObservableCollection<OrderProduct>(this.Source.Products.Select<LogisticsProduct2, OrderProduct>((Func<LogisticsProduct2, OrderProduct>)(p => new OrderProduct(p))).ToArray<OrderProduct>());
+                this.ContainProduct = new ObservableCollection<OrderProduct>(this.Source.Products.Select<LogisticsProduct2, OrderProduct>(p => new OrderProduct(p)).ToArray<OrderProduct>());
             }
             var tax = SettingBLL.CreateInstance().GetTax(Source.CurrentShop.ShopId);
             switch (Source.AlreadyTaxedType)
