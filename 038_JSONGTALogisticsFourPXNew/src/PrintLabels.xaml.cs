@@ -68,7 +68,7 @@ namespace JSON.GTA.Logistics.FourPXNew
             // The courier value is quoted so it is written as literal text, followed by a
             // yyyyMMdd_HHmmss timestamp.
             sfd.FileName = DateTime.Now.ToString("'" + LogisticsCompany.FourPX + "'yyyyMMdd_HHmmss");
-            if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => sfd.ShowDialog())) == true)
+            if (Dispatcher.Invoke(new Func<bool?>(() => sfd.ShowDialog())) == true)
             {
                 var readPath = new List<string>();
                 foreach (var orderNumber in str)

@@ -74,7 +74,7 @@ namespace JSON.GTA.Logistics.FourPXNew
             // number and the 4PX number is tracking.
             Orderno = "2";
 
-            ((FrameworkElement)owner).Loaded += owner_Loaded;
+            owner.Loaded += owner_Loaded;
             // The codes "0", "1" and "2" must match the branches in submit.
             Ordernos = new List<Channel> { new Channel("0", "4PX跟踪号"), new Channel("1", "直发委托单号"), new Channel("2", "物流渠道号码") };
             SelectedItem = Orders.FirstOrDefault();
