@@ -30,7 +30,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             {
                 return new WishAuthorization().ShowDialog() == true;
             }
-            return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(WishAuthorization.ShowWindow));
+            return Application.Current.Dispatcher.Invoke(new Func<bool>(WishAuthorization.ShowWindow));
         }
 
         private void OpenCodePage_Click(object sender, RoutedEventArgs e)
