@@ -62,7 +62,7 @@ namespace JSON.GTA.Logistics.QUATAVIA
 
             // Called from a worker thread, the window is created on the UI thread instead. Invoke
             // blocks until the dialog closes, then returns its result.
-            return (bool)Application.Current.Dispatcher.Invoke((Func<bool>)(ShowWindow));
+            return Application.Current.Dispatcher.Invoke((Func<bool>)(ShowWindow));
         }
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
