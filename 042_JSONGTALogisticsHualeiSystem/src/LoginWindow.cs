@@ -133,7 +133,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
             {
                 return new LoginWindow().ShowDialog() == true;
             }
-            return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(Login));
+            return Application.Current.Dispatcher.Invoke(new Func<bool>(Login));
         }
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
