@@ -45,7 +45,7 @@ namespace JSON.GTA.Logistics.NORDANIX
         {
             if (Application.Current.IsUIThread())
                 return new LoginWindow().ShowDialog() == true;
-            return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+            return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
         }
     }
 }
