@@ -47,7 +47,7 @@ namespace JSON.GTA.Logistics.ImlYc
             }
             else
             {
-                return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+                return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
             }
         }
 
