@@ -397,8 +397,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
             var logisticsConfigPathCorr = Path.Combine(logisticsConfigDir, Helper.Company.ToString() + "SkuCorresponding.txt");
             var contentText = string.Empty;
 
-            var exist = File.Exists(logisticsConfigPathCorr);
-            if (exist)
+            if (File.Exists(logisticsConfigPathCorr))
             {
                 //读取出来配置的Sku对应关系
                 contentText = File.ReadAllText(logisticsConfigPathCorr);

@@ -46,7 +46,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
         private void OK_Click(object sender, RoutedEventArgs e)
         {
             // The checks run in field order, and only the first empty field is reported each time.
-            if ((object)viewModels.Account == null || string.IsNullOrWhiteSpace(viewModels.Account?.AccountId))
+            if (viewModels.Account == null || string.IsNullOrWhiteSpace(viewModels.Account?.AccountId))
             {
                 MessageBoxHelper.ShowMessage("appId不能为空！");
                 return;
