@@ -188,10 +188,10 @@ namespace JSON.GTA.IM.ViewModel
             var sessions = _lazada.GetLocalMessage();
             Datas = new ObservableCollection<SessionInfo>(sessions);
 
-            var sessions2 = _lazada.GetMessage();
-            if (sessions2.IsEmptyAndGreaterThanZero())
+            var serverSessions = _lazada.GetMessage();
+            if (serverSessions.IsEmptyAndGreaterThanZero())
             {
-                updateSession(sessions2);
+                updateSession(serverSessions);
             }
 
             // Choosing the first session also triggers read marking and the product and order
