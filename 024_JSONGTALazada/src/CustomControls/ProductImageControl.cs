@@ -355,7 +355,7 @@ namespace JSON.GTA.Lazada.CustomControls
                 {
                     _progressBar.IsShowProgress = true;
                     _progressBar.Message = "正在添加水印";
-                    Action<ThreadProxyCallbackResult> callbackMethod = objCallbackMethod;
+                    Action<ThreadProxyCallbackResult> callbackMethod = AddWatermarkCallback;
                     // Only the first real image of the row is watermarked. The product's minimum
                     // price is passed to the watermark.
                     ThreadProxy.Execute(AddWatermarkImages, new string[] { ImageUrl.FirstOrDefault().ImageUri }, this.Product.GetMinPrice(), callbackMethod, speciifcations);
@@ -381,7 +381,7 @@ namespace JSON.GTA.Lazada.CustomControls
                 {
                     _progressBar.IsShowProgress = true;
                     _progressBar.Message = "正在添加水印";
-                    Action<ThreadProxyCallbackResult> callbackMethod = objCallbackMethod;
+                    Action<ThreadProxyCallbackResult> callbackMethod = AddWatermarkCallback;
                     // Every non-blank image of the row is watermarked in one job.
                     ThreadProxy.Execute(AddWatermarkImages, ImageUrl.Select(o => o.ImageUri).ToArray(), this.Product.GetMinPrice(), callbackMethod, speciifcations);
                 }
@@ -426,7 +426,7 @@ namespace JSON.GTA.Lazada.CustomControls
                     {
                         _progressBar.IsShowProgress = true;
                         _progressBar.Message = "正在添加水印";
-                        Action<ThreadProxyCallbackResult> callbackMethod = objCallbackMethod;
+                        Action<ThreadProxyCallbackResult> callbackMethod = AddWatermarkCallback;
                         // Only the images picked in the dialog are sent. A cancelled dialog does
                         // nothing.
                         ThreadProxy.Execute(AddWatermarkImages, AddWatermark.Datas, this.Product.GetMinPrice(), callbackMethod, speciifcations);
@@ -467,7 +467,7 @@ namespace JSON.GTA.Lazada.CustomControls
         /// 批量添加水印完成，执行方法
         /// </summary>
         /// <param name="result"></param>
-        private void objCallbackMethod(ThreadProxyCallbackResult result)
+        private void AddWatermarkCallback(ThreadProxyCallbackResult result)
         {
             this._progressBar.IsShowProgress = false;
             this._progressBar.Message = "";

@@ -80,18 +80,18 @@ namespace JSON.GTA.Lazada.Views
                 return;
             }
   
-            var tempO = sender.Sender as GTA.API.Contract.MarkItem;
-            if (tempO != null)
+            var markItem = sender.Sender as GTA.API.Contract.MarkItem;
+            if (markItem != null)
             {
                 // A Mark item carries the MemberMark in Value and takes the direct-mark path. Add,
                 // Remove, RemoveAll and AddMark take the MarkItem overload.
-                if (tempO.Type == GTA.API.Contract.MarkItemType.Mark)
+                if (markItem.Type == GTA.API.Contract.MarkItemType.Mark)
                 {
-                    this.OnMark(tempO.Value);
+                    this.OnMark(markItem.Value);
                 }
                 else
                 {
-                    this.OnMark(tempO);
+                    this.OnMark(markItem);
                 }
             }            
         }
@@ -857,8 +857,8 @@ namespace JSON.GTA.Lazada.Views
         {
             // The clicked menu element's Tag carries the MarkItem, which is then routed the same
             // way as the key hook.
-            var tempO = (e.OriginalSource as FrameworkElement).Tag as MarkItem;
-            OnMark(tempO);
+            var markItem = (e.OriginalSource as FrameworkElement).Tag as MarkItem;
+            OnMark(markItem);
         }
         private void OnMark(MemberMark mark)
         {
