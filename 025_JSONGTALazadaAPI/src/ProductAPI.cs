@@ -426,7 +426,7 @@ namespace JSON.GTA.Lazada.API
                 var response = APIHelper.GetLazadaApi(shop).GetCategoryTree();
                 // The two brand responses are fetched but not used in building the tree.
                 var brandResponse = APIHelper.GetLazadaApi(shop).GetBrands(0, 200);
-                var brandResponse1 = APIHelper.GetLazadaApi(shop).GetBrandByPages(0, 200, "en_US");
+                var pagedBrandResponse = APIHelper.GetLazadaApi(shop).GetBrandByPages(0, 200, "en_US");
                 APIHelper.LoggerInfo("GetCategoryTree", $"shop:{shop}",
                     JsonConvert.SerializeObject(response));
                 if (response?.data != null && response.data.Any())
