@@ -544,8 +544,8 @@ namespace JSON.GTA.Lazada.BLL
             var failureIdList = new List<long>();
             var successIdList = new List<long>();
 
-            var failureIdList1 = new List<long>();
-            var successIdList1 = new List<long>();
+            var refetchFailureIdList = new List<long>();
+            var refetchSuccessIdList = new List<long>();
 
             var successCount = 0;
             var filter = "all";
@@ -601,17 +601,17 @@ namespace JSON.GTA.Lazada.BLL
             // Products with the chosen status that neither download pass returned are fetched one
             // by one. The lists are passed in success, failure order, which differs from the
             // parameter names. Both kinds of id are excluded either way.
-            UpdateStatusProductId(status, successIdList, failureIdList, failureIdList1, successIdList1);
+            UpdateStatusProductId(status, successIdList, failureIdList, refetchFailureIdList, refetchSuccessIdList);
 
             task.Message = string.Format("产品同步完成...成功数量：{0} 失败数量：{1}{2} 更新数量:{3}", successCount, failureIdList.Count,
-                   failureMsg, failureIdList1.Count + successIdList1.Count);
+                   failureMsg, refetchFailureIdList.Count + refetchSuccessIdList.Count);
 
             JSON.GTA.Utilities.ThreadProxy.Execute(SelectRepeatProducts);
 
         }
 
         private void UpdateStatusProductId(ProductOnlineStatus status, List<long> failureIdList, List<long> successIdList,
-            List<long> failureIdList1, List<long> successIdList1)
+            List<long> refetchFailureIdList, List<long> refetchSuccessIdList)
         {
             // With status Empty nothing is refetched.
             if (status != ProductOnlineStatus.Empty)
@@ -627,7 +627,7 @@ namespace JSON.GTA.Lazada.BLL
                             {
                                 var proInfo = _productAPI.GetProductItem(CurrentShop, (long)item, "");
                                 SaveOrUpdateLocalProduct(proInfo, true, false);
-                                successIdList1.Add((long)item);
+                                refetchSuccessIdList.Add((long)item);
                             }
                             catch (Exception e)
                             {
@@ -642,7 +642,7 @@ namespace JSON.GTA.Lazada.BLL
                                         Datas.RemoveForThread(delPor);
                                     }
                                 }
-                                failureIdList1.Add((long)item);
+                                refetchFailureIdList.Add((long)item);
                             }
                         }
                     }
@@ -993,11 +993,11 @@ namespace JSON.GTA.Lazada.BLL
                     if (latestProduct.SkuPrices != null)
                     {
                         int isDx = 0;
-                        foreach (var skuTemp in latestProduct.SkuPrices)
+                        foreach (var skuPrice in latestProduct.SkuPrices)
                         {
-                            if (skuTemp.ImageUrls.IsEmptyAndGreaterThanZero())
+                            if (skuPrice.ImageUrls.IsEmptyAndGreaterThanZero())
                             {
-                                foreach (var skuImg in skuTemp.ImageUrls)
+                                foreach (var skuImg in skuPrice.ImageUrls)
                                 {
                                     string savedPath = string.Empty;
                                     if (!dic.TryGetValue(skuImg.ImageUri, out savedPath) || string.IsNullOrWhiteSpace(savedPath))
@@ -1574,14 +1574,14 @@ namespace JSON.GTA.Lazada.BLL
                                         i.Label == colorImage.Label &&
                                         i.AttrValue == colorImage.AttrValue) != null);
                                 JSON.GTA.Lazada.Entity.LazadaSkuPrice maxPricedSku = null;
-                                foreach (var tempSku in sameColorSkus)
+                                foreach (var sameColorSku in sameColorSkus)
                                 {
-                                    if (tempSku.ImageUrls != null)
+                                    if (sameColorSku.ImageUrls != null)
                                     {
-                                        if (tempSku.ImageUrls.Where(s => !LinqExtension.IsEmpty(s.ImageUri)).
+                                        if (sameColorSku.ImageUrls.Where(s => !LinqExtension.IsEmpty(s.ImageUri)).
                                             IsEmptyAndGreaterThanZero())
                                         {
-                                            maxPricedSku = tempSku;
+                                            maxPricedSku = sameColorSku;
                                             break;
                                         }
                                     }
@@ -1589,11 +1589,11 @@ namespace JSON.GTA.Lazada.BLL
 
                                 if (maxPricedSku != null)
                                 {
-                                    foreach (var tempSku in sameColorSkus)
+                                    foreach (var sameColorSku in sameColorSkus)
                                     {
                                         // All SKUs in the group share the same array instance
                                         // after this assignment.
-                                        tempSku.ImageUrls = maxPricedSku.ImageUrls;
+                                        sameColorSku.ImageUrls = maxPricedSku.ImageUrls;
                                     }
                                 }
                             }
