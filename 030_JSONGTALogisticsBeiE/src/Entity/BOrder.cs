@@ -204,10 +204,10 @@ namespace JSON.GTA.Logistics.BeiE.Entity
         {
             // The handler is copied to a local first so that a concurrent unsubscribe cannot null
             // it between the check and the call.
-            var event1 = this._propertyChanged;
-            if (event1 != null)
+            var handler = this._propertyChanged;
+            if (handler != null)
             {
-                event1(this, new PropertyChangedEventArgs(propertyName));
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 
@@ -1001,10 +1001,10 @@ namespace JSON.GTA.Logistics.BeiE.Entity
 
         protected virtual void OnPropertyChanged(string propertyName)
         {
-            var event1 = this._propertyChanged;
-            if (event1 != null)
+            var handler = this._propertyChanged;
+            if (handler != null)
             {
-                event1(this, new PropertyChangedEventArgs(propertyName));
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 
