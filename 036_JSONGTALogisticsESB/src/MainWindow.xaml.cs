@@ -447,14 +447,14 @@ namespace JSON.GTA.Logistics.ESB
                             }
                             else
                             {
-                              var error1= create.Value<string>("msg");
-                                if (string.IsNullOrWhiteSpace(error1))
+                              var errorMessage= create.Value<string>("msg");
+                                if (string.IsNullOrWhiteSpace(errorMessage))
                                 {
                                     // When "msg" is empty the error list from "err_arr" is joined
                                     // with commas instead.
-                                    error1 = String.Join("," ,create.Value<JArray>("err_arr"));
+                                    errorMessage = String.Join("," ,create.Value<JArray>("err_arr"));
                                 }
-                                item.ErrorMessage = error1;
+                                item.ErrorMessage = errorMessage;
                                 return false;
                             }
                         }                          
