@@ -70,11 +70,11 @@ namespace JSON.GTA.Logistics.ZENMEREL
 
         public ViewModels(CreateOrder createOrder, ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
         {
-            var ts2 = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            var sinceEpoch = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // Milliseconds since the Unix epoch, taken once at construction. Every request from
             // this view model sends this same timestamp, and each appToken is derived from it
             // together with the account id and password.
-            currenttimemillis = ((long)ts2.TotalMilliseconds).ToString();
+            currenttimemillis = ((long)sinceEpoch.TotalMilliseconds).ToString();
 
 
             this.Source = datas;
