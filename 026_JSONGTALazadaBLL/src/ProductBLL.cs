@@ -3255,7 +3255,7 @@ namespace JSON.GTA.Lazada.BLL
                     var message = "";
                     for (var index = 0; index < images.Length; index++)
                     {
-                        if (images[index] != null && !AliDiagnosis.ImageVerify(images[index].ImageUri, ref message, (ShopType)1, 0))
+                        if (images[index] != null && !AliDiagnosis.ImageVerify(images[index].ImageUri, ref message, ShopType.Alliexpress, 0))
                         {
                             if (!string.IsNullOrEmpty(message))
                             {
@@ -3293,7 +3293,7 @@ namespace JSON.GTA.Lazada.BLL
                         var message = "";
                         for (var index = 0; index < skuImages.Count; index++)
                         {
-                            if (skuImages[index] != null && !AliDiagnosis.ImageVerify(skuImages[index].ImageUri, ref message, (ShopType)1, 1))
+                            if (skuImages[index] != null && !AliDiagnosis.ImageVerify(skuImages[index].ImageUri, ref message, ShopType.Alliexpress, 1))
                             {
                                 if (!string.IsNullOrEmpty(message))
                                 {
