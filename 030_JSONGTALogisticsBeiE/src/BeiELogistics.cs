@@ -85,12 +85,12 @@ namespace JSON.GTA.Logistics.BeiE
                 {
                     order.Source.Message = string.Empty;
                     client.Headers.Add("Content-Type", "application/xml");
-                    var strs = Common.GetAccount(this.Company);
-                    if (strs == null)
+                    var account = Common.GetAccount(this.Company);
+                    if (account == null)
                     {
                         throw new Exception("账号信息不能为空!");
                     }
-                    string sendData = this.CreateData(order, strs, order2);
+                    string sendData = this.CreateData(order, account, order2);
                     JObject response = JObject.Parse(Encoding.UTF8.GetString(client.UploadData(string.Format(Common.GetSubmitUri(this.Company), "createOrder"), "POST", Encoding.UTF8.GetBytes(sendData))));
                     if (response["statusCode"].Value<string>() == "success")
                     {
@@ -134,14 +134,14 @@ namespace JSON.GTA.Logistics.BeiE
 
 
 
-        private string CreateData(BOrder order, string[] strs, LogisticsOrder2 order2)
+        private string CreateData(BOrder order, string[] account, LogisticsOrder2 order2)
         {
             var orderDatas = new
             {
                 Verify = new
                 {
-                    LoginName = strs[0],
-                    Password = strs[1]
+                    LoginName = account[0],
+                    Password = account[1]
                 },
                 OperationType = 1,
                 OrderDatas = new ArrayList()
@@ -218,8 +218,8 @@ namespace JSON.GTA.Logistics.BeiE
 
         public bool ValidationLogin()
         {
-            string[] strs = Common.GetAccount(Company);
-            if (strs == null || strs.Length < 2 || string.IsNullOrWhiteSpace(strs[0]) || string.IsNullOrWhiteSpace(strs[1]))
+            string[] account = Common.GetAccount(Company);
+            if (account == null || account.Length < 2 || string.IsNullOrWhiteSpace(account[0]) || string.IsNullOrWhiteSpace(account[1]))
             {
                 return false;
             }
@@ -228,13 +228,13 @@ namespace JSON.GTA.Logistics.BeiE
 
         public byte[] GetPdfLabel(LogisticsPacket package, ShopType type)
         {
-            var strs = Common.GetAccount(this.Company);
+            var account = Common.GetAccount(this.Company);
             var orderDatas = new
             {
                 Verify = new
                 {
-                    LoginName = strs[0],
-                    Password = strs[1]
+                    LoginName = account[0],
+                    Password = account[1]
                 },
                 CorpBillidDatas = new ArrayList(),
                 PrintType = "1",

@@ -41,16 +41,16 @@ namespace JSON.GTA.Logistics.BeiE
         /// <returns></returns>
         public static bool CheckAccount(LogisticsCompany company = default(LogisticsCompany))
         {
-            string[] strs = null;
+            string[] account = null;
             if (company != default(LogisticsCompany))
             {
-                strs = GetAccount(company);
+                account = GetAccount(company);
             }
             else
             {
-                strs = GetAccount();
+                account = GetAccount();
             }
-            if (strs != null && strs.Length >= 2)
+            if (account != null && account.Length >= 2)
             {
                 return true;
             }

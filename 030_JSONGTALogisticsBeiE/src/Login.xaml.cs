@@ -13,11 +13,11 @@ namespace JSON.GTA.Logistics.BeiE
         public Login()
         {
             InitializeComponent();
-            var strs = Common.GetAccount();
-            if (strs != null)
+            var account = Common.GetAccount();
+            if (account != null)
             {
-                accountId.Text = strs[0];
-                password.Text = strs[1];
+                accountId.Text = account[0];
+                password.Text = account[1];
             }
         }
         private void OK_Click(object sender, RoutedEventArgs e)

@@ -55,10 +55,10 @@ namespace JSON.GTA.Logistics.BeiE
 
         private string GetLabelUrl()
         {
-            var strs = Common.GetAccount(Company);
+            var account = Common.GetAccount(Company);
             var datas = new
             {
-                Verify = new { LoginName = strs[0], Password = strs[1] },
+                Verify = new { LoginName = account[0], Password = account[1] },
                 CorpBillidDatas = new ArrayList(Ids.Select(id => new { CorpBillid = id.Split(',')[0] }).ToArray()),
                 PrintType = "1",
                 NeedUrl = "label"

@@ -16,11 +16,11 @@ namespace JSON.GTA.Logistics.BeiE
         /// Returns true with "trackNumber,corpBillid" in value, or false with the carrier's reason in value.
         /// orderId is the stored PostAccountId ("corpBillid,1,channel"): its first part is sent.
         /// </summary>
-        public static bool GetTrackNumber(string orderId, out string value, LogisticsCompany company, string[] strs)
+        public static bool GetTrackNumber(string orderId, out string value, LogisticsCompany company, string[] account)
         {
             var datas = new
             {
-                Verify = new { LoginName = strs[0], Password = strs[1] },
+                Verify = new { LoginName = account[0], Password = account[1] },
                 CorpBillidDatas = new ArrayList { new { CorpBillid = orderId.Split(',')[0] } }
             };
             try
