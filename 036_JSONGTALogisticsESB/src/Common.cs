@@ -25,11 +25,11 @@ namespace JSON.GTA.Logistics.ESB
         /// </summary>
         public bool GetAccount()
         {
-            var strs = LogisticsClientHelper.Read(LogisticsCompany.ESB);
-            if (strs == null || strs.Length < 2 || string.IsNullOrWhiteSpace(strs[0]) || string.IsNullOrWhiteSpace(strs[1]))
+            var account = LogisticsClientHelper.Read(LogisticsCompany.ESB);
+            if (account == null || account.Length < 2 || string.IsNullOrWhiteSpace(account[0]) || string.IsNullOrWhiteSpace(account[1]))
                 return false;
-            AccountId = strs[0];
-            Token = strs[1];
+            AccountId = account[0];
+            Token = account[1];
             return true;
         }
 
