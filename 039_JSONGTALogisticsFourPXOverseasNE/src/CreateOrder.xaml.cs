@@ -313,18 +313,18 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             {
                 foreach (FourPXOverseasNEWOrder item in _viewModels.Orders)
                 {
-                    foreach (OrderProduct o in item.ContainProduct)
+                    foreach (OrderProduct product in item.ContainProduct)
                     {
-                        var t = Calc(o.Quantity, value, type);
+                        var newQuantity = Calc(product.Quantity, value, type);
                         // A quantity is never left below 1, e.g. 3 minus 5 becomes 1 and dividing
                         // by a larger value becomes 1.
-                        if (t < 1)
+                        if (newQuantity < 1)
                         {
-                            o.Quantity = 1;
+                            product.Quantity = 1;
                         }
                         else
                         {
-                            o.Quantity = t;
+                            product.Quantity = newQuantity;
                         }
                     }
                 }
@@ -339,21 +339,21 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 Directory.CreateDirectory(dir);
             }
             // One mapping file per logistics company, named after the Company value.
-            var p = Path.Combine(dir, Helper.Company.ToString() + "SkuCorresponding.txt");
+            var mappingPath = Path.Combine(dir, Helper.Company.ToString() + "SkuCorresponding.txt");
             var contens = string.Empty;
-            if (File.Exists(p))
+            if (File.Exists(mappingPath))
             {
-                contens = File.ReadAllText(p);
+                contens = File.ReadAllText(mappingPath);
             }
             var dialog = new BatchModifying(contens);
             if (dialog.ShowDialog() == true)
             {
-                var t = dialog.contentText;
+                var lines = dialog.contentText;
                 // An empty result leaves the existing file untouched, so the mapping cannot be
                 // cleared from here.
-                if (t != null && t != null && t.Length > 0)
+                if (lines != null && lines != null && lines.Length > 0)
                 {
-                    File.WriteAllLines(p, t);
+                    File.WriteAllLines(mappingPath, lines);
                 }
             }
         }
@@ -362,19 +362,19 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         {
             // OriginalSource is the generated child item whose Tag carries the chosen Code; it
             // applies to every row, including ones already submitted.
-            var o = (MenuItem)e.OriginalSource;
+            var menuItem = (MenuItem)e.OriginalSource;
             foreach (FourPXOverseasNEWOrder item in _viewModels.Orders)
             {
-                item.ConsignmentType = o.Tag.ToString();
+                item.ConsignmentType = menuItem.Tag.ToString();
             }
         }
 
         private void StockQualitys_Click(object sender, RoutedEventArgs e)
         {
-            var o = (MenuItem)e.OriginalSource;
+            var menuItem = (MenuItem)e.OriginalSource;
             foreach (FourPXOverseasNEWOrder item in _viewModels.Orders)
             {
-                item.StockQuality = o.Tag.ToString();
+                item.StockQuality = menuItem.Tag.ToString();
             }
         }
 
@@ -591,15 +591,15 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         {
             // The input is trimmed before hashing, so leading or trailing spaces in the signed
             // text, including a secret that ends in a space, do not reach the hash.
-            string cl = str.Trim();
-            string pwd = "";
-            var byt = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(cl));
-            for (int i = 0; i < byt.Length; i++)
+            string trimmed = str.Trim();
+            string hex = "";
+            var hash = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(trimmed));
+            for (int i = 0; i < hash.Length; i++)
             {
                 // Lowercase two-digit hex per byte, giving a 32-character string.
-                pwd = pwd + byt[i].ToString("x2");
+                hex = hex + hash[i].ToString("x2");
             }
-            return pwd;
+            return hex;
         }
 
         public static string GetErrorMessage(Newtonsoft.Json.Linq.JObject jo)
