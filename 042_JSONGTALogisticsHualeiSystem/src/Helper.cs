@@ -161,7 +161,7 @@ namespace JSON.GTA.Logistics.HualeiSystem
         public static string GetRequestString(HualeiSystemOrder order)
         {
             var cus = new CusIdAndToken();
-            var d = cus.CusIdToken;
+            var credentials = cus.CusIdToken;
 
             var data = new HualeiOrderForJson();
             data.consignee_address = order.BuyerAddress;
@@ -192,10 +192,10 @@ namespace JSON.GTA.Logistics.HualeiSystem
 
             // The stored login holds at least three parts; part 0 is the user id and part 1 the
             // customer id.
-            if (d != null && d.Length >= 3)
+            if (credentials != null && credentials.Length >= 3)
             {
-                data.customer_id = d[1];
-                data.customer_userid = d[0];
+                data.customer_id = credentials[1];
+                data.customer_userid = credentials[0];
             }
             else
             {
@@ -289,8 +289,8 @@ namespace JSON.GTA.Logistics.HualeiSystem
         public static bool Verification()
         {
             var cus = new CusIdAndToken();
-            var d = cus.CusIdToken;
-            if (d != null && d.Length >= 3)
+            var credentials = cus.CusIdToken;
+            if (credentials != null && credentials.Length >= 3)
                 return true;
             else
                 return LoginWindow.Login();
