@@ -49,23 +49,23 @@ namespace JSON.GTA.Lazada.CustomControls
         {
             // ReadOnlyCollection cannot be edited, so removal works on a copy that then replaces
             // the whole collection.
-            List<LazadaSkuPrice> lsp = new List<LazadaSkuPrice>(SkuPrices);
+            List<LazadaSkuPrice> skuPricesCopy = new List<LazadaSkuPrice>(SkuPrices);
             LazadaSkuPrice tagObj = (sender as ImageButton).Tag as LazadaSkuPrice;
             // At least one variant must always remain; deleting the last one is refused.
-            if (lsp.Count() > 1)
+            if (skuPricesCopy.Count() > 1)
             {
-                string q = "确定删除(";
-                string s = "|";
+                string promptPrefix = "确定删除(";
+                string separator = "|";
                 // The prompt lists the variant's attributes as "name：value" joined by "|", e.g.
                 // "颜色：红|尺寸：M".
-                if (MessageBoxHelper.ConfirmYesNo(q + string.Join(s, tagObj?.SkuAttributes?.Select(x => x?.AttrName + "：" + x?.AttrValue)) + ")规格？删除后若需要重新添加请重新选择规格！"))
+                if (MessageBoxHelper.ConfirmYesNo(promptPrefix + string.Join(separator, tagObj?.SkuAttributes?.Select(x => x?.AttrName + "：" + x?.AttrValue)) + ")规格？删除后若需要重新添加请重新选择规格！"))
                 {
-                    lsp.Remove(tagObj);
+                    skuPricesCopy.Remove(tagObj);
                     // A new collection instance is assigned because ReadOnlyCollection raises no
                     // change notifications, so the list only refreshes on replacement.
                     // SetCurrentValue keeps any binding on SkuPrices in place, where SetValue
                     // would replace it.
-                    this.SetCurrentValue(SkuPricesProperty, new System.Collections.ObjectModel.ReadOnlyCollection<LazadaSkuPrice>(lsp));
+                    this.SetCurrentValue(SkuPricesProperty, new System.Collections.ObjectModel.ReadOnlyCollection<LazadaSkuPrice>(skuPricesCopy));
                 }
 
             }

@@ -349,10 +349,10 @@ namespace JSON.GTA.Lazada.Views
         private void AddPro_Click(object sender, RoutedEventArgs e)
         {
             var view = new SelectProducts(_shop);
-            var b = view.ShowDialog();
+            var confirmed = view.ShowDialog();
             // Products are added only when the picker dialog returns true. Cancel or close adds
             // nothing.
-            if (b == true)
+            if (confirmed == true)
             {
                 _viewModel.IsWait = true;
                 _viewModel.WaitMessage = "正在添加产品，请稍后...";
