@@ -1770,15 +1770,15 @@ namespace JSON.GTA.Lazada.BLL
         {
             if (productInfos != null && productInfos.Any())
             {
-                int s = 0, f = 0, successCount = 0;
+                int processedCount = 0, failureCount = 0, successCount = 0;
                 List<long> markFailurePros = new List<long>();
                 foreach (var proInfo in productInfos)
                 {
                     try
                     {
                         task.CheckIsPause();
-                        task.Message = string.Format("正在同步第 {0}/{1} 个产品的标记…", s + 1, productInfos.Count);
-                        s++;
+                        task.Message = string.Format("正在同步第 {0}/{1} 个产品的标记…", processedCount + 1, productInfos.Count);
+                        processedCount++;
 
                         ProductMark marks = ApiClient.GetProductClient()
                             .SelectProductMark(CurrentShop.ShopId, proInfo.ProductId ?? 0);
@@ -1811,14 +1811,14 @@ namespace JSON.GTA.Lazada.BLL
                     }
                     catch (Exception ex)
                     {
-                        f++;
+                        failureCount++;
                         markFailurePros.Add(proInfo.ProductId ?? 0);
                     }
                 }
 
-                if (f > 0)
+                if (failureCount > 0)
                 {
-                    task.Message = string.Format("成功同步【{0}】个产品的标记，失败:{1},产品Id如下:{2}", successCount, f,
+                    task.Message = string.Format("成功同步【{0}】个产品的标记，失败:{1},产品Id如下:{2}", successCount, failureCount,
                         string.Join(",", markFailurePros));
                 }
                 else
