@@ -852,16 +852,16 @@ namespace JSON.GTA.IM.ViewModel
         /// </summary>
         public static readonly RelayCommand Relay = new RelayCommand(RelayExecuted, RelayCanExecuted);
         
-        private static bool RelayCanExecuted(object obj)
+        private static bool RelayCanExecuted(object parameter)
         {
             return true;
         }
 
-        private static void RelayExecuted(object obj)
+        private static void RelayExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageContent msg = obj as MessageContent;
+                MessageContent msg = parameter as MessageContent;
                 MessageViewModel viewModel = msg.OwnerViewModel as MessageViewModel;
                 if (viewModel != null)
                 {
@@ -873,16 +873,16 @@ namespace JSON.GTA.IM.ViewModel
 
         public static readonly RelayCommand Copy = new RelayCommand(CopyExecuted, CopyCanExecuted);
 
-        private static bool CopyCanExecuted(object obj)
+        private static bool CopyCanExecuted(object parameter)
         {
             return true;
         }
 
-        private static void CopyExecuted(object obj)
+        private static void CopyExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageForContent content = obj as MessageForContent;
+                MessageForContent content = parameter as MessageForContent;
                 ClipboardUtility.SetText(content.Txt);
             }
         }
@@ -890,16 +890,16 @@ namespace JSON.GTA.IM.ViewModel
 
         public static readonly RelayCommand Favorites = new RelayCommand(FavoritesExecuted, FavoritesCanExecuted);
        
-        private static bool FavoritesCanExecuted(object obj)
+        private static bool FavoritesCanExecuted(object parameter)
         {
             return true;
         }
 
-        private static void FavoritesExecuted(object obj)
+        private static void FavoritesExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageContent msg = obj as MessageContent;
+                MessageContent msg = parameter as MessageContent;
 
                 MessageViewModel viewModel = msg.OwnerViewModel as MessageViewModel;
                 if (viewModel != null)
@@ -960,11 +960,11 @@ namespace JSON.GTA.IM.ViewModel
 
         public static readonly RelayCommand Recall = new RelayCommand(RecallExecuted, RecallCanExecuted);
        
-        private static bool RecallCanExecuted(object obj)
+        private static bool RecallCanExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageContent model = obj as MessageContent;
+                MessageContent model = parameter as MessageContent;
                 // Only messages sent by the seller can be recalled.
                 if (model != null && model.SendType == AccountType.seller)//暂只考虑Lazada平台并且是卖家发送的消息才可以撤回
                 {
@@ -979,11 +979,11 @@ namespace JSON.GTA.IM.ViewModel
             return false;
         }
 
-        private static void RecallExecuted(object obj)
+        private static void RecallExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageContent message = obj as MessageContent;
+                MessageContent message = parameter as MessageContent;
 
                 MessageViewModel viewModel = message.OwnerViewModel as MessageViewModel;
                 if (viewModel != null)
