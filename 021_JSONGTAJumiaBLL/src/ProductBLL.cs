@@ -1054,8 +1054,7 @@ namespace JSON.GTA.Jumia.BLL
         {
             try
             {
-                Entity.JumiaProduct result = _productDAL.GetOneProduct(localId);
-                return result;
+                return _productDAL.GetOneProduct(localId);
             }
             catch (Exception ex)
             {
