@@ -313,8 +313,7 @@ namespace JSON.GTA.Lazada
             //获取产品列表
             var products = DALFactory.EnsureInstance.CreateProductDAL(shop).GetAllProducts();
             Parallel.ForEach(products, n => { n.ShopId = (int)shop.ShopId; });
-            IPlatformProduct[]  all= products;
-            return all;
+            return products;
           
         }
 
