@@ -504,8 +504,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 // The access token is appended after the signature and is not part of the signed
                 // text, so moving it into the query above would change the signature.
                 var resultstr = request.UploadData($"{GetSubUri()}?{query}&sign={sign}&access_token={cus[0]}", Encoding.UTF8.GetBytes(content));
-                var result = Encoding.UTF8.GetString(resultstr);
-                return result;
+                return Encoding.UTF8.GetString(resultstr);
             }
         }
         public static string[] GetToken(string code)
