@@ -653,8 +653,7 @@ namespace JSON.GTA.Logistics.NORDANIX
             {
                 cid = cid
             };
-            var rJson = JsonConvert.SerializeObject(model);
-            return rJson;
+            return JsonConvert.SerializeObject(model);
         }
         #region  单个订单下单
         /// <param name="order">转换后的订单类</param>
@@ -819,8 +818,7 @@ namespace JSON.GTA.Logistics.NORDANIX
                 ccCharge = order.InsuranceValue,
                 ccChargeCur = order.Currency
             };
-            var rJson = JsonConvert.SerializeObject(rjson);
-            return rJson;
+            return JsonConvert.SerializeObject(rjson);
         }
         #endregion
 
