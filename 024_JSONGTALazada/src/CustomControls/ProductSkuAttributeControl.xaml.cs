@@ -222,9 +222,9 @@ namespace JSON.GTA.Lazada.CustomControls
                 }
                 if (skus.IsEmptyAndGreaterThanZero())
                 {
-                    var by = CaptureBLL.ProductPropertyConvert(skus.ToArray());
-                    skuProperties.Add(by.Key);
-                    parameters.Add(by.Value);
+                    var converted = CaptureBLL.ProductPropertyConvert(skus.ToArray());
+                    skuProperties.Add(converted.Key);
+                    parameters.Add(converted.Value);
                 }
             }
             if (parameters.IsEmptyAndGreaterThanZero())
