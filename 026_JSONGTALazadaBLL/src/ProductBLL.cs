@@ -1033,22 +1033,22 @@ namespace JSON.GTA.Lazada.BLL
                                 if (!string.IsNullOrWhiteSpace(imageUrl))
                                 {
                                     desN++;
-                                    string ee =
+                                    string watermarkedUrl =
                                         string.Empty;
 
-                                    string dd = imageUrl;
+                                    string sourceUrl = imageUrl;
 
-                                    if (dic.TryGetValue(imageUrl, out ee) && !String.IsNullOrEmpty(ee))
+                                    if (dic.TryGetValue(imageUrl, out watermarkedUrl) && !String.IsNullOrEmpty(watermarkedUrl))
                                     {
-                                        imageUrl = ee;
+                                        imageUrl = watermarkedUrl;
                                     }
                                     else
                                     {
                                         // The counter has already been incremented, so the first
                                         // description image gets the prefix "DImg2_".
-                                        imageUrl = this.SaveImage(dd, setting, saveDesPath,
+                                        imageUrl = this.SaveImage(sourceUrl, setting, saveDesPath,
                                             $"DImg{desN + 1}_", latestProduct.GetMinPrice());
-                                        dic.Add(dd, imageUrl);
+                                        dic.Add(sourceUrl, imageUrl);
                                     }
 
                                     node.SetAttributeValue("src",
@@ -1079,21 +1079,21 @@ namespace JSON.GTA.Lazada.BLL
                                 {
                                     desN++;
 
-                                    string ee = string.Empty;
+                                    string watermarkedUrl = string.Empty;
 
-                                    string dd = imageUrl;
+                                    string sourceUrl = imageUrl;
 
-                                    if (dic.TryGetValue(imageUrl, out ee) && !String.IsNullOrEmpty(ee))
+                                    if (dic.TryGetValue(imageUrl, out watermarkedUrl) && !String.IsNullOrEmpty(watermarkedUrl))
                                     {
-                                        imageUrl = ee;
+                                        imageUrl = watermarkedUrl;
                                     }
                                     else
                                     {
                                         imageUrl =
-                                            this.SaveImage(dd, setting, shortDes,
+                                            this.SaveImage(sourceUrl, setting, shortDes,
                                                 $"SDImg{desN + 1}_", latestProduct.GetMinPrice());
 
-                                        dic.Add(dd, imageUrl);
+                                        dic.Add(sourceUrl, imageUrl);
                                     }
 
                                     node.SetAttributeValue("src", HttpUtility.HtmlEncode(imageUrl));
