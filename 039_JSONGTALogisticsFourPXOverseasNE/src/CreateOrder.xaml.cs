@@ -515,10 +515,10 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 var querystr = string.Format("client_id={0}&client_secret={1}&grant_type=authorization_code&code={2}&redirect_uri={3}", AppKey, AppSecret, code, GTAUrl);
                 request.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
                 var result = request.UploadData(Url, "post", Encoding.UTF8.GetBytes(querystr));
-                var resos = Encoding.UTF8.GetString(result);
-                var jo = Newtonsoft.Json.Linq.JObject.Parse(resos);
-                string access_token = jo["access_token"].Value<string>();
-                string refresh_token = jo["refresh_token"].Value<string>();
+                var responseText = Encoding.UTF8.GetString(result);
+                var tokenResponse = Newtonsoft.Json.Linq.JObject.Parse(responseText);
+                string access_token = tokenResponse["access_token"].Value<string>();
+                string refresh_token = tokenResponse["refresh_token"].Value<string>();
                 string[] reInfo = { access_token, refresh_token };
 
                 return reInfo;
@@ -538,10 +538,10 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                     var querystr = string.Format("client_id={0}&client_secret={1}&grant_type=refresh_token&refresh_token={2}&redirect_uri={3}", AppKey, AppSecret, Refresh, GTAUrl);
                     request.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
                     var result = request.UploadData(Url, "post", Encoding.UTF8.GetBytes(querystr));
-                    var resos = Encoding.UTF8.GetString(result);
-                    var jo = Newtonsoft.Json.Linq.JObject.Parse(resos);
-                    string access_token = jo["access_token"].Value<string>();
-                    string refresh_token = jo["refresh_token"].Value<string>();
+                    var responseText = Encoding.UTF8.GetString(result);
+                    var tokenResponse = Newtonsoft.Json.Linq.JObject.Parse(responseText);
+                    string access_token = tokenResponse["access_token"].Value<string>();
+                    string refresh_token = tokenResponse["refresh_token"].Value<string>();
                     string[] reInfo = { access_token, refresh_token };
                     // Saved under FourPXOverseasNEW while reads go through Company, so the two
                     // only meet when Company holds that value.
