@@ -783,7 +783,7 @@ namespace JSON.GTA.Logistics.NORDANIX
                 arr_l.Add(rpro);
             }
 
-            var rjson = new
+            var orderRequest = new
             {
                 platformType = "QQZS",
                 referenceno = order.OrderNumber,
@@ -818,7 +818,7 @@ namespace JSON.GTA.Logistics.NORDANIX
                 ccCharge = order.InsuranceValue,
                 ccChargeCur = order.Currency
             };
-            return JsonConvert.SerializeObject(rjson);
+            return JsonConvert.SerializeObject(orderRequest);
         }
         #endregion
 
