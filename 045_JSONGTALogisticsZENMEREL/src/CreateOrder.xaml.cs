@@ -365,13 +365,13 @@ namespace JSON.GTA.Logistics.ZENMEREL
                 {
                     foreach (var product in order.ContainProduct)
                     {
-                        var pp = Calc(product.ProductQuantity, value, tag);
+                        var newQuantity = Calc(product.ProductQuantity, value, tag);
                         // The quantity is clamped to at least 1, e.g. 2 minus 5 gives 1 rather
                         // than -3.
-                        if (pp < 1)
+                        if (newQuantity < 1)
                             product.ProductQuantity = 1;
                         else
-                            product.ProductQuantity = pp;
+                            product.ProductQuantity = newQuantity;
 
                     }
                 }
