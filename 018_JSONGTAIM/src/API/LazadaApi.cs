@@ -266,15 +266,15 @@ namespace JSON.GTA.IM.API
                     // missing.
                     var attr = JsonConvert.DeserializeObject<Dictionary<string, string>>(attrs);
                     model.Name = attr.Keys.Contains("name") ? attr["name"] : string.Empty;
-                    var arr = JArray.Parse(skus);
+                    var skuArray = JArray.Parse(skus);
                     model.Skus = new List<string>();
-                    foreach (var sku in arr)
+                    foreach (var sku in skuArray)
                     {
                         model.Skus.Add(sku.Value<string>("SellerSku"));
                     }
                     // Price and quantity come from the first SKU only.
-                    model.Price = arr.FirstOrDefault().Value<double>("price");
-                    model.Quantity = arr.FirstOrDefault().Value<int>("quantity");
+                    model.Price = skuArray.FirstOrDefault().Value<double>("price");
+                    model.Quantity = skuArray.FirstOrDefault().Value<int>("quantity");
                     model.Curreny = CurrenyConverter(shop.ShopSite);
                     // When the product has no top-level image, the first non-blank image of the
                     // first SKU is used; any failure there is ignored and the image stays empty.
@@ -282,7 +282,7 @@ namespace JSON.GTA.IM.API
                     {
                         try
                         {
-                            var picJarr = arr.FirstOrDefault().Value<JArray>("Images").Where(t => !string.IsNullOrWhiteSpace(t.ToString()));
+                            var picJarr = skuArray.FirstOrDefault().Value<JArray>("Images").Where(t => !string.IsNullOrWhiteSpace(t.ToString()));
                             if (string.IsNullOrWhiteSpace(model.ImageUrl) && picJarr != null && picJarr.Any())
                             {
                                 model.ImageUrl = picJarr.FirstOrDefault().ToString();
