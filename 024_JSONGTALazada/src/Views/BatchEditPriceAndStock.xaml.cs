@@ -455,9 +455,9 @@ namespace JSON.GTA.Lazada.Views
                         var info = AttrInfos.FirstOrDefault(i => i.Name == skuProperty.AttrName);
                         if (info != null)
                         {
-                            var arr = info.Values.Where(c => c.IsSelected).ToArray();
+                            var selectedValues = info.Values.Where(c => c.IsSelected).ToArray();
                             //部分值未选中改变时
-                            if (arr.Length == 0 || arr.Contains(v => v.Value == skuProperty.AttrValue)) continue;
+                            if (selectedValues.Length == 0 || selectedValues.Contains(v => v.Value == skuProperty.AttrValue)) continue;
                         }
                         // Reached when the variant has an attribute name missing from AttrInfos,
                         // or a value that is not checked. One failed attribute excludes the whole
