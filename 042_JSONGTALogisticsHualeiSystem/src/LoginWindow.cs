@@ -36,14 +36,14 @@ namespace JSON.GTA.Logistics.HualeiSystem
             // name, [3] password, and an optional [4] key. Fewer than four entries prefill
             // nothing.
             CusIdAndToken cit = new CusIdAndToken();
-            var arr = cit.CusIdToken;
-            if (arr != null && arr.Length >= 4)
+            var credentials = cit.CusIdToken;
+            if (credentials != null && credentials.Length >= 4)
             {
-                userId.Text = arr[2];
-                userPassword.Password = arr[3];
-                if (arr.Length >= 5)
+                userId.Text = credentials[2];
+                userPassword.Password = credentials[3];
+                if (credentials.Length >= 5)
                 {
-                    keyid.Text = arr[4];
+                    keyid.Text = credentials[4];
                 }
             }
 
