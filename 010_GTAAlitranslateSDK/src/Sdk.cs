@@ -28,39 +28,38 @@ namespace GTA.Alitranslate.SDK
             string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(request);
             // As for the translate calls, this path has no leading slash, so url must end with "/".
             string strURL = url+ "api/Token/Login";
-            System.Net.HttpWebRequest request2;
-            request2 = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
-            request2.Method = "POST";
-            request2.ContentType = "application/json;charset=UTF-8";
+            System.Net.HttpWebRequest webRequest;
+            webRequest = (System.Net.HttpWebRequest)WebRequest.Create(strURL);
+            webRequest.Method = "POST";
+            webRequest.ContentType = "application/json;charset=UTF-8";
             string paraUrlCoded = JsonString;
             byte[] payload;
             payload = System.Text.Encoding.UTF8.GetBytes(paraUrlCoded);
             // ContentLength is the UTF-8 byte count, not the character count; for "é" the string
             // length is 1 but two bytes are sent.
-            request2.ContentLength = payload.Length;
-            Stream writer = request2.GetRequestStream();
+            webRequest.ContentLength = payload.Length;
+            Stream writer = webRequest.GetRequestStream();
             writer.Write(payload, 0, payload.Length);
             writer.Close();
             System.Net.HttpWebResponse response;
             // GetResponse throws WebException on a 4xx or 5xx status, so only success bodies reach
             // the parser below.
-            response = (System.Net.HttpWebResponse)request2.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            response = (System.Net.HttpWebResponse)webRequest.GetResponse();
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
             // Reading line by line appends "\r\n" after every line, so the text always ends with a
             // line break; the JSON parsers used here ignore that trailing whitespace.
-            while ((StrDate = Reader.ReadLine()) != null)
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
             Reader.Close();
             response.Close();
             var result = Newtonsoft.Json.Linq.JObject.Parse(strValue);
-            var Token = result["Token"].ToString();
-            return Token;
+            return result["Token"].ToString();
         }
 
         /// <summary>
@@ -69,34 +68,33 @@ namespace GTA.Alitranslate.SDK
         /// </summary>
         public string Translate<T>(T data, string url,string token,string version)
         {
-            T request = data;
-            string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(request);
-             System.Net.HttpWebRequest request2;
-            request2 = (System.Net.HttpWebRequest)WebRequest.Create(url);
+            string JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(data);
+             System.Net.HttpWebRequest webRequest;
+            webRequest = (System.Net.HttpWebRequest)WebRequest.Create(url);
 
-            request2.Method = "POST";
-            request2.ContentType = "application/json;charset=UTF-8";
+            webRequest.Method = "POST";
+            webRequest.ContentType = "application/json;charset=UTF-8";
             // Headers.Add throws if token or version is null, so callers must pass non-null
             // strings.
-            request2.Headers.Add("auth",token);
-            request2.Headers.Add("version", version);
+            webRequest.Headers.Add("auth",token);
+            webRequest.Headers.Add("version", version);
             string paraUrlCoded = JsonString;
             byte[] payload;
             payload = System.Text.Encoding.UTF8.GetBytes(paraUrlCoded);
-            request2.ContentLength = payload.Length;
-            Stream writer = request2.GetRequestStream();
+            webRequest.ContentLength = payload.Length;
+            Stream writer = webRequest.GetRequestStream();
             writer.Write(payload, 0, payload.Length);
             writer.Close();
             System.Net.HttpWebResponse response;
-            response = (System.Net.HttpWebResponse)request2.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            response = (System.Net.HttpWebResponse)webRequest.GetResponse();
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
             Reader.Close();
             response.Close();
@@ -125,14 +123,14 @@ namespace GTA.Alitranslate.SDK
             writer.Close();
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
             Reader.Close();
             response.Close();
@@ -152,22 +150,21 @@ namespace GTA.Alitranslate.SDK
             request.Headers.Add("auth", token);
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
             Reader.Close();
             response.Close();
             // JavaScriptSerializer rather than Newtonsoft is used here; its errors propagate
             // instead of yielding null.
-            JavaScriptSerializer obj = new JavaScriptSerializer();
-            UserDepositModel rm = obj.Deserialize<UserDepositModel>(strValue);
-            return rm;
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
+            return serializer.Deserialize<UserDepositModel>(strValue);
         }
         /// <summary>
         /// 获取总金额
@@ -185,20 +182,20 @@ namespace GTA.Alitranslate.SDK
             request.Headers.Add("auth", token);
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
-            JavaScriptSerializer obj = new JavaScriptSerializer();
-            var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
+            var details = serializer.Deserialize<List<SummaryModel>>(strValue);
             Reader.Close();
             response.Close();
-            return rm;
+            return details;
         }
         /// <summary>
         /// 根据当前月获取金额明细
@@ -216,20 +213,20 @@ namespace GTA.Alitranslate.SDK
             request.Headers.Add("auth", token);
             System.Net.HttpWebResponse response;
             response = (System.Net.HttpWebResponse)request.GetResponse();
-            System.IO.Stream s;
-            s = response.GetResponseStream();
-            string StrDate = "";
+            System.IO.Stream responseStream;
+            responseStream = response.GetResponseStream();
+            string line = "";
             string strValue = "";
-            StreamReader Reader = new StreamReader(s, Encoding.UTF8);
-            while ((StrDate = Reader.ReadLine()) != null)
+            StreamReader Reader = new StreamReader(responseStream, Encoding.UTF8);
+            while ((line = Reader.ReadLine()) != null)
             {
-                strValue += StrDate + "\r\n";
+                strValue += line + "\r\n";
             }
-            JavaScriptSerializer obj = new JavaScriptSerializer();
-            var rm = obj.Deserialize<List<SummaryModel>>(strValue);
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
+            var details = serializer.Deserialize<List<SummaryModel>>(strValue);
             Reader.Close();
             response.Close();
-            return rm;
+            return details;
         }
     }
 

@@ -15,43 +15,41 @@ namespace GTA.Collect.SDK
         /// </summary>
         public static string Post<T>(T data, string url,string token=null,string userName=null)
         {
-            var sendData = data;
-            string jsonStr = JsonConvert.SerializeObject(sendData);
+            string jsonStr = JsonConvert.SerializeObject(data);
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = "POST";
             request.ContentType = "application/json;charset=UTF-8";
             // TokenClient.GetToken posts with no token, so no GtaToken header is sent for it.
             if (token != null)
                 request.Headers.Add("GtaToken", token);
-            string strSend = jsonStr;
-            byte[] bs = Encoding.UTF8.GetBytes(strSend);
+            byte[] payload = Encoding.UTF8.GetBytes(jsonStr);
             // ContentLength counts UTF-8 bytes, not characters: "中" is one char but three bytes.
-            request.ContentLength = bs.Length;       
+            request.ContentLength = payload.Length;       
             using (Stream reqStream = request.GetRequestStream())
             {
-                reqStream.Write(bs, 0, bs.Length);
+                reqStream.Write(payload, 0, payload.Length);
                 reqStream.Close();
             }
             // GetResponse throws WebException on a non-success HTTP status, before any envelope is
             // read.
             HttpWebResponse myResponse = (HttpWebResponse)request.GetResponse();
             Stream ReceiveStream = myResponse.GetResponseStream();
-            string strResult = "";
+            string line = "";
             string jsonString = "";
             StreamReader sr = new StreamReader(ReceiveStream, Encoding.UTF8);
-            while ((strResult = sr.ReadLine()) != null)
+            while ((line = sr.ReadLine()) != null)
             {
-                jsonString = jsonString + strResult + "\r\n";
+                jsonString = jsonString + line + "\r\n";
             }
-            JObject data1 = JObject.Parse(jsonString);
-            if (data1.Value<bool>("IsSuccess"))
+            JObject envelope = JObject.Parse(jsonString);
+            if (envelope.Value<bool>("IsSuccess"))
             {
                 // Data must be present whenever IsSuccess is true.
-                return data1.Value<JToken>("Data").ToString();
+                return envelope.Value<JToken>("Data").ToString();
             }
             else
             {
-                throw new Exception(data1.Value<string>("ErrorMessage"));
+                throw new Exception(envelope.Value<string>("ErrorMessage"));
             }
         }
     }

@@ -162,8 +162,7 @@ namespace JSON.GTA
                         functionRecord.RecordTime = item.RecordTime;
                         data.Add(functionRecord);
                     }
-                    var success = ApiClient.GetMemberClient().UploadFunctionRecords(data.ToArray());
-                    return success;
+                    return ApiClient.GetMemberClient().UploadFunctionRecords(data.ToArray());
                 }
                 catch
                 {
@@ -268,12 +267,12 @@ namespace JSON.GTA
                 con.Open();
                 try
                 {
-                    String str = "select * from GtaFunctionRecord;";
+                    String sql = "select * from GtaFunctionRecord;";
 
                     using (SQLiteCommand cmd = con.CreateCommand())
                     {
                         List<GtaFuncationRecord> listFunctionRecord = new List<GtaFuncationRecord>();
-                        using (var ds = GetDataSet(str, cmd, null, CommandType.Text))
+                        using (var ds = GetDataSet(sql, cmd, null, CommandType.Text))
                         {
                             using (var table = ds.Tables[0])
                             {

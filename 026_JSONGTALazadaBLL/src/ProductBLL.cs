@@ -544,8 +544,8 @@ namespace JSON.GTA.Lazada.BLL
             var failureIdList = new List<long>();
             var successIdList = new List<long>();
 
-            var failureIdList1 = new List<long>();
-            var successIdList1 = new List<long>();
+            var refetchFailureIdList = new List<long>();
+            var refetchSuccessIdList = new List<long>();
 
             var successCount = 0;
             var filter = "all";
@@ -601,17 +601,17 @@ namespace JSON.GTA.Lazada.BLL
             // Products with the chosen status that neither download pass returned are fetched one
             // by one. The lists are passed in success, failure order, which differs from the
             // parameter names. Both kinds of id are excluded either way.
-            UpdateStatusProductId(status, successIdList, failureIdList, failureIdList1, successIdList1);
+            UpdateStatusProductId(status, successIdList, failureIdList, refetchFailureIdList, refetchSuccessIdList);
 
             task.Message = string.Format("产品同步完成...成功数量：{0} 失败数量：{1}{2} 更新数量:{3}", successCount, failureIdList.Count,
-                   failureMsg, failureIdList1.Count + successIdList1.Count);
+                   failureMsg, refetchFailureIdList.Count + refetchSuccessIdList.Count);
 
             JSON.GTA.Utilities.ThreadProxy.Execute(SelectRepeatProducts);
 
         }
 
         private void UpdateStatusProductId(ProductOnlineStatus status, List<long> failureIdList, List<long> successIdList,
-            List<long> failureIdList1, List<long> successIdList1)
+            List<long> refetchFailureIdList, List<long> refetchSuccessIdList)
         {
             // With status Empty nothing is refetched.
             if (status != ProductOnlineStatus.Empty)
@@ -627,7 +627,7 @@ namespace JSON.GTA.Lazada.BLL
                             {
                                 var proInfo = _productAPI.GetProductItem(CurrentShop, (long)item, "");
                                 SaveOrUpdateLocalProduct(proInfo, true, false);
-                                successIdList1.Add((long)item);
+                                refetchSuccessIdList.Add((long)item);
                             }
                             catch (Exception e)
                             {
@@ -642,7 +642,7 @@ namespace JSON.GTA.Lazada.BLL
                                         Datas.RemoveForThread(delPor);
                                     }
                                 }
-                                failureIdList1.Add((long)item);
+                                refetchFailureIdList.Add((long)item);
                             }
                         }
                     }
@@ -901,8 +901,8 @@ namespace JSON.GTA.Lazada.BLL
                 //修改内存集合
 
 
-                LazadaProductSimply item1 = LazadaProductSimply.ProductConverSimply(product);
-                Datas.InsertOrReplaceForThread(item1, (x, y) => x.ProLocalId == y.ProLocalId);
+                LazadaProductSimply productSimply = LazadaProductSimply.ProductConverSimply(product);
+                Datas.InsertOrReplaceForThread(productSimply, (x, y) => x.ProLocalId == y.ProLocalId);
 
                 retrieveProduct(product);
 
@@ -963,25 +963,25 @@ namespace JSON.GTA.Lazada.BLL
                     {
                         int left = 0;
 
-                        foreach (var temp in latestProduct.Images)
+                        foreach (var productImage in latestProduct.Images)
                         {
-                            if (!string.IsNullOrWhiteSpace(temp?.ImageUri))
+                            if (!string.IsNullOrWhiteSpace(productImage?.ImageUri))
                             {
-                                string aa = string.Empty;
+                                string savedPath = string.Empty;
                                 // The dictionary caches results by source URL for the whole batch,
                                 // so an image shared by several products is watermarked only once.
-                                if (!dic.TryGetValue(temp.ImageUri, out aa) || string.IsNullOrWhiteSpace(aa))
+                                if (!dic.TryGetValue(productImage.ImageUri, out savedPath) || string.IsNullOrWhiteSpace(savedPath))
                                 {
                                     // The counter advances only for newly saved images. Example:
                                     // the first new main image is named "PImg1_" followed by a
                                     // random suffix.
-                                    aa = SaveImage(temp.ImageUri, setting, productPath, $"PImg{left + 1}_", latestProduct.GetMinPrice());
+                                    savedPath = SaveImage(productImage.ImageUri, setting, productPath, $"PImg{left + 1}_", latestProduct.GetMinPrice());
 
                                     left++;
-                                    dic.Add(temp.ImageUri, aa);
+                                    dic.Add(productImage.ImageUri, savedPath);
                                 }
 
-                                temp.ImageUri = aa;
+                                productImage.ImageUri = savedPath;
                             }
                         }
                     }
@@ -993,23 +993,23 @@ namespace JSON.GTA.Lazada.BLL
                     if (latestProduct.SkuPrices != null)
                     {
                         int isDx = 0;
-                        foreach (var skuTemp in latestProduct.SkuPrices)
+                        foreach (var skuPrice in latestProduct.SkuPrices)
                         {
-                            if (skuTemp.ImageUrls.IsEmptyAndGreaterThanZero())
+                            if (skuPrice.ImageUrls.IsEmptyAndGreaterThanZero())
                             {
-                                foreach (var skuImg in skuTemp.ImageUrls)
+                                foreach (var skuImg in skuPrice.ImageUrls)
                                 {
-                                    string cc = string.Empty;
-                                    if (!dic.TryGetValue(skuImg.ImageUri, out cc) || string.IsNullOrWhiteSpace(cc))
+                                    string savedPath = string.Empty;
+                                    if (!dic.TryGetValue(skuImg.ImageUri, out savedPath) || string.IsNullOrWhiteSpace(savedPath))
                                     {
-                                        cc = SaveImage(skuImg.ImageUri, setting, productPath, $"SImg{isDx + 1}_",
+                                        savedPath = SaveImage(skuImg.ImageUri, setting, productPath, $"SImg{isDx + 1}_",
                                             latestProduct.GetMinPrice());
 
                                         isDx++;
-                                        dic.Add(skuImg.ImageUri, cc);
+                                        dic.Add(skuImg.ImageUri, savedPath);
                                     }
                                     skuImg.ImageUri =
-                                        cc;
+                                        savedPath;
                                 }
                             }
                         }
@@ -1033,22 +1033,22 @@ namespace JSON.GTA.Lazada.BLL
                                 if (!string.IsNullOrWhiteSpace(imageUrl))
                                 {
                                     desN++;
-                                    string ee =
+                                    string watermarkedUrl =
                                         string.Empty;
 
-                                    string dd = imageUrl;
+                                    string sourceUrl = imageUrl;
 
-                                    if (dic.TryGetValue(imageUrl, out ee) && !String.IsNullOrEmpty(ee))
+                                    if (dic.TryGetValue(imageUrl, out watermarkedUrl) && !String.IsNullOrEmpty(watermarkedUrl))
                                     {
-                                        imageUrl = ee;
+                                        imageUrl = watermarkedUrl;
                                     }
                                     else
                                     {
                                         // The counter has already been incremented, so the first
                                         // description image gets the prefix "DImg2_".
-                                        imageUrl = this.SaveImage(dd, setting, saveDesPath,
+                                        imageUrl = this.SaveImage(sourceUrl, setting, saveDesPath,
                                             $"DImg{desN + 1}_", latestProduct.GetMinPrice());
-                                        dic.Add(dd, imageUrl);
+                                        dic.Add(sourceUrl, imageUrl);
                                     }
 
                                     node.SetAttributeValue("src",
@@ -1079,21 +1079,21 @@ namespace JSON.GTA.Lazada.BLL
                                 {
                                     desN++;
 
-                                    string ee = string.Empty;
+                                    string watermarkedUrl = string.Empty;
 
-                                    string dd = imageUrl;
+                                    string sourceUrl = imageUrl;
 
-                                    if (dic.TryGetValue(imageUrl, out ee) && !String.IsNullOrEmpty(ee))
+                                    if (dic.TryGetValue(imageUrl, out watermarkedUrl) && !String.IsNullOrEmpty(watermarkedUrl))
                                     {
-                                        imageUrl = ee;
+                                        imageUrl = watermarkedUrl;
                                     }
                                     else
                                     {
                                         imageUrl =
-                                            this.SaveImage(dd, setting, shortDes,
+                                            this.SaveImage(sourceUrl, setting, shortDes,
                                                 $"SDImg{desN + 1}_", latestProduct.GetMinPrice());
 
-                                        dic.Add(dd, imageUrl);
+                                        dic.Add(sourceUrl, imageUrl);
                                     }
 
                                     node.SetAttributeValue("src", HttpUtility.HtmlEncode(imageUrl));
@@ -1162,11 +1162,11 @@ namespace JSON.GTA.Lazada.BLL
             }
             var images = new List<LazadaProImage>();
             var upImages = (ProductBLL.CreateInstance(CurrentShop)).UploadImage(productImageItems.Where(u => !String.IsNullOrWhiteSpace(u.ImageUri)).Select(o => o.ImageUri).ToArray());
-            foreach (var temp in upImages)
+            foreach (var uploaded in upImages)
             {
-                if (temp.IsSuccess)
+                if (uploaded.IsSuccess)
                 {
-                    images.Add(new LazadaProImage(temp.LazadaUrl));
+                    images.Add(new LazadaProImage(uploaded.LazadaUrl));
                 }
             }
             Dictionary<LanguagesEnum, string[]> ImagesLists = new
@@ -1225,15 +1225,15 @@ namespace JSON.GTA.Lazada.BLL
             if (productImageItems.IsEmptyAndGreaterThanZero())
             {
                 List<EditImageInfoModel> imagesList = new List<EditImageInfoModel>();
-                foreach (var temp in productImageItems)
+                foreach (var imageItem in productImageItems)
                 {
-                    if (!String.IsNullOrWhiteSpace(temp.ImageUri))
-                        imagesList.Add(new EditImageInfoModel(temp.ImageUri, false));
+                    if (!String.IsNullOrWhiteSpace(imageItem.ImageUri))
+                        imagesList.Add(new EditImageInfoModel(imageItem.ImageUri, false));
                 }
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    var tt = new BatchEditImage(imagesList, false);
-                    if (tt.ShowDialog() == true)
+                    var batchEdit = new BatchEditImage(imagesList, false);
+                    if (batchEdit.ShowDialog() == true)
                     {
                         int erCount = 1;
                         foreach (var itemPro in products)
@@ -1242,7 +1242,7 @@ namespace JSON.GTA.Lazada.BLL
                             if (itemPro.Images.IsEmptyAndGreaterThanZero())
                             {
                                 List<LazadaProImage> proImages = new List<LazadaProImage>(itemPro.Images);
-                                foreach (var item in tt.ImgResult)
+                                foreach (var item in batchEdit.ImgResult)
                                 {
                                     if (!String.IsNullOrWhiteSpace(item.Value))
                                     {
@@ -1292,11 +1292,11 @@ namespace JSON.GTA.Lazada.BLL
             {
                 var images = new List<LazadaProImage>();
                 var upImages = (ProductBLL.CreateInstance(CurrentShop)).UploadImage(productImageItems.Where(u => !String.IsNullOrWhiteSpace(u.ImageUri)).Select(o => o.ImageUri).ToArray());
-                foreach (var temp in upImages)
+                foreach (var uploaded in upImages)
                 {
-                    if (temp.IsSuccess)
+                    if (uploaded.IsSuccess)
                     {
-                        images.Add(new LazadaProImage(temp.LazadaUrl));
+                        images.Add(new LazadaProImage(uploaded.LazadaUrl));
                     }
                 }
                 List<ImagesData> Data = new List<ImagesData>();
@@ -1574,14 +1574,14 @@ namespace JSON.GTA.Lazada.BLL
                                         i.Label == colorImage.Label &&
                                         i.AttrValue == colorImage.AttrValue) != null);
                                 JSON.GTA.Lazada.Entity.LazadaSkuPrice maxPricedSku = null;
-                                foreach (var tempSku in sameColorSkus)
+                                foreach (var sameColorSku in sameColorSkus)
                                 {
-                                    if (tempSku.ImageUrls != null)
+                                    if (sameColorSku.ImageUrls != null)
                                     {
-                                        if (tempSku.ImageUrls.Where(s => !LinqExtension.IsEmpty(s.ImageUri)).
+                                        if (sameColorSku.ImageUrls.Where(s => !LinqExtension.IsEmpty(s.ImageUri)).
                                             IsEmptyAndGreaterThanZero())
                                         {
-                                            maxPricedSku = tempSku;
+                                            maxPricedSku = sameColorSku;
                                             break;
                                         }
                                     }
@@ -1589,11 +1589,11 @@ namespace JSON.GTA.Lazada.BLL
 
                                 if (maxPricedSku != null)
                                 {
-                                    foreach (var tempSku in sameColorSkus)
+                                    foreach (var sameColorSku in sameColorSkus)
                                     {
                                         // All SKUs in the group share the same array instance
                                         // after this assignment.
-                                        tempSku.ImageUrls = maxPricedSku.ImageUrls;
+                                        sameColorSku.ImageUrls = maxPricedSku.ImageUrls;
                                     }
                                 }
                             }
@@ -1770,15 +1770,15 @@ namespace JSON.GTA.Lazada.BLL
         {
             if (productInfos != null && productInfos.Any())
             {
-                int s = 0, f = 0, successCount = 0;
+                int processedCount = 0, failureCount = 0, successCount = 0;
                 List<long> markFailurePros = new List<long>();
                 foreach (var proInfo in productInfos)
                 {
                     try
                     {
                         task.CheckIsPause();
-                        task.Message = string.Format("正在同步第 {0}/{1} 个产品的标记…", s + 1, productInfos.Count);
-                        s++;
+                        task.Message = string.Format("正在同步第 {0}/{1} 个产品的标记…", processedCount + 1, productInfos.Count);
+                        processedCount++;
 
                         ProductMark marks = ApiClient.GetProductClient()
                             .SelectProductMark(CurrentShop.ShopId, proInfo.ProductId ?? 0);
@@ -1811,14 +1811,14 @@ namespace JSON.GTA.Lazada.BLL
                     }
                     catch (Exception ex)
                     {
-                        f++;
+                        failureCount++;
                         markFailurePros.Add(proInfo.ProductId ?? 0);
                     }
                 }
 
-                if (f > 0)
+                if (failureCount > 0)
                 {
-                    task.Message = string.Format("成功同步【{0}】个产品的标记，失败:{1},产品Id如下:{2}", successCount, f,
+                    task.Message = string.Format("成功同步【{0}】个产品的标记，失败:{1},产品Id如下:{2}", successCount, failureCount,
                         string.Join(",", markFailurePros));
                 }
                 else
@@ -1840,12 +1840,12 @@ namespace JSON.GTA.Lazada.BLL
             var dict = new Dictionary<long, IList<MemberMark>>();
 
             var newMarks = new MemberMark[marks.Length];
-            for (var num = 0; num < marks.Length; num++)
+            for (var i = 0; i < marks.Length; i++)
             {
                 // Marks are cloned and stamped with the current time. An existing mark with the
                 // same SeqId is replaced, so adding twice leaves one copy.
-                newMarks[num] = marks[num].Clone(false);
-                newMarks[num].MarkDateTime = DateTime.Now;
+                newMarks[i] = marks[i].Clone(false);
+                newMarks[i].MarkDateTime = DateTime.Now;
             }
 
             foreach (var item in products)
@@ -1855,7 +1855,7 @@ namespace JSON.GTA.Lazada.BLL
                     var list = new List<MemberMark>(item.Marks);
                     foreach (var mark in newMarks)
                     {
-                        var index = list.IndexOf(tmp => tmp.SeqId == mark.SeqId);
+                        var index = list.IndexOf(existing => existing.SeqId == mark.SeqId);
                         if (index == -1)
                         {
                             list.Add(mark);
@@ -1902,7 +1902,7 @@ namespace JSON.GTA.Lazada.BLL
                 if (item.Marks != null)
                 {
                     var list = new List<MemberMark>(item.Marks);
-                    if (list.RemoveAll(tmp => tmp.SeqId == mark.SeqId) > 0)
+                    if (list.RemoveAll(existing => existing.SeqId == mark.SeqId) > 0)
                     {
                         dict[item.ProLocalId] = list;
                     }
@@ -1960,7 +1960,7 @@ namespace JSON.GTA.Lazada.BLL
                     if (item.Marks != null)
                     {
                         var list = new List<MemberMark>(item.Marks);
-                        if (list.RemoveAll(tmp => tmp.SeqId == mark.SeqId) > 0)
+                        if (list.RemoveAll(existing => existing.SeqId == mark.SeqId) > 0)
                         {
                             dict[item.ProLocalId] = list;
                         }
@@ -1996,13 +1996,13 @@ namespace JSON.GTA.Lazada.BLL
                     var list = new List<MemberMark>(item.Marks);
                     // Only manual marks are removed locally. The server dictionary receives the
                     // product's marks that were removed.
-                    if (list.RemoveAll(tmp => tmp.MType == type) > 0)
+                    if (list.RemoveAll(existing => existing.MType == type) > 0)
                     {
                         dict[item.ProLocalId] = list;
                     }
                     //上传服务端时,需要标记
                     if (!marks.ContainsKey(item.ProductId??0))
-                        marks.Add(item.ProductId ?? 0, new List<MemberMark>(item.Marks.Where(tmp => tmp.MType == type)));
+                        marks.Add(item.ProductId ?? 0, new List<MemberMark>(item.Marks.Where(existing => existing.MType == type)));
                 }
             }
             if (_productDAL.SetMark(dict))
@@ -2057,7 +2057,7 @@ namespace JSON.GTA.Lazada.BLL
                             if (
                                 !ApiClient.GetProductClient()
                                     .AddOrUpdateProductMark(CurrentShop.ShopId, p.ProductId.GetValueOrDefault(),
-                                        mark.Select(s => (int)s.SeqId).ToList()))
+                                        mark.Select(s => s.SeqId).ToList()))
                             {
                                 failureProducts.Add(p.ProductId.GetValueOrDefault());
                             }
@@ -2088,7 +2088,7 @@ namespace JSON.GTA.Lazada.BLL
                 var failurePros = new List<long>();
                 foreach (var idList in marks)
                 {
-                    var deleteMarks = idList.Value.Select(s => (int)s.SeqId).ToList();
+                    var deleteMarks = idList.Value.Select(s => s.SeqId).ToList();
 
                     // Entries keyed 0, meaning unpublished products, are never sent to the server.
                     if (idList.Key != 0)
@@ -2100,7 +2100,7 @@ namespace JSON.GTA.Lazada.BLL
                                 if (
                                 !ApiClient.GetProductClient()
                                     .DeleteProductMark(CurrentShop.ShopId, idList.Key,
-                                        idList.Value.Select(s => (int)s.SeqId).ToList()))
+                                        idList.Value.Select(s => s.SeqId).ToList()))
                                 {
                                     failurePros.Add(idList.Key);
                                 }
@@ -3255,7 +3255,7 @@ namespace JSON.GTA.Lazada.BLL
                     var message = "";
                     for (var index = 0; index < images.Length; index++)
                     {
-                        if (images[index] != null && !AliDiagnosis.ImageVerify(images[index].ImageUri, ref message, (ShopType)1, 0))
+                        if (images[index] != null && !AliDiagnosis.ImageVerify(images[index].ImageUri, ref message, ShopType.Alliexpress, 0))
                         {
                             if (!string.IsNullOrEmpty(message))
                             {
@@ -3293,7 +3293,7 @@ namespace JSON.GTA.Lazada.BLL
                         var message = "";
                         for (var index = 0; index < skuImages.Count; index++)
                         {
-                            if (skuImages[index] != null && !AliDiagnosis.ImageVerify(skuImages[index].ImageUri, ref message, (ShopType)1, 1))
+                            if (skuImages[index] != null && !AliDiagnosis.ImageVerify(skuImages[index].ImageUri, ref message, ShopType.Alliexpress, 1))
                             {
                                 if (!string.IsNullOrEmpty(message))
                                 {

@@ -86,10 +86,10 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             }
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Only a true result offers to remove the submitted rows.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }
@@ -313,18 +313,18 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
             {
                 foreach (FourPXOverseasNEWOrder item in _viewModels.Orders)
                 {
-                    foreach (OrderProduct o in item.ContainProduct)
+                    foreach (OrderProduct product in item.ContainProduct)
                     {
-                        var t = Calc(o.Quantity, value, type);
+                        var newQuantity = Calc(product.Quantity, value, type);
                         // A quantity is never left below 1, e.g. 3 minus 5 becomes 1 and dividing
                         // by a larger value becomes 1.
-                        if (t < 1)
+                        if (newQuantity < 1)
                         {
-                            o.Quantity = 1;
+                            product.Quantity = 1;
                         }
                         else
                         {
-                            o.Quantity = t;
+                            product.Quantity = newQuantity;
                         }
                     }
                 }
@@ -339,21 +339,21 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 Directory.CreateDirectory(dir);
             }
             // One mapping file per logistics company, named after the Company value.
-            var p = Path.Combine(dir, Helper.Company.ToString() + "SkuCorresponding.txt");
+            var mappingPath = Path.Combine(dir, Helper.Company.ToString() + "SkuCorresponding.txt");
             var contens = string.Empty;
-            if (File.Exists(p))
+            if (File.Exists(mappingPath))
             {
-                contens = File.ReadAllText(p);
+                contens = File.ReadAllText(mappingPath);
             }
             var dialog = new BatchModifying(contens);
             if (dialog.ShowDialog() == true)
             {
-                var t = dialog.contentText;
+                var lines = dialog.contentText;
                 // An empty result leaves the existing file untouched, so the mapping cannot be
                 // cleared from here.
-                if (t != null && t != null && t.Length > 0)
+                if (lines != null && lines != null && lines.Length > 0)
                 {
-                    File.WriteAllLines(p, t);
+                    File.WriteAllLines(mappingPath, lines);
                 }
             }
         }
@@ -362,19 +362,19 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         {
             // OriginalSource is the generated child item whose Tag carries the chosen Code; it
             // applies to every row, including ones already submitted.
-            var o = (MenuItem)e.OriginalSource;
+            var menuItem = (MenuItem)e.OriginalSource;
             foreach (FourPXOverseasNEWOrder item in _viewModels.Orders)
             {
-                item.ConsignmentType = o.Tag.ToString();
+                item.ConsignmentType = menuItem.Tag.ToString();
             }
         }
 
         private void StockQualitys_Click(object sender, RoutedEventArgs e)
         {
-            var o = (MenuItem)e.OriginalSource;
+            var menuItem = (MenuItem)e.OriginalSource;
             foreach (FourPXOverseasNEWOrder item in _viewModels.Orders)
             {
-                item.StockQuality = o.Tag.ToString();
+                item.StockQuality = menuItem.Tag.ToString();
             }
         }
 
@@ -504,8 +504,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 // The access token is appended after the signature and is not part of the signed
                 // text, so moving it into the query above would change the signature.
                 var resultstr = request.UploadData($"{GetSubUri()}?{query}&sign={sign}&access_token={cus[0]}", Encoding.UTF8.GetBytes(content));
-                var result = Encoding.UTF8.GetString(resultstr);
-                return result;
+                return Encoding.UTF8.GetString(resultstr);
             }
         }
         public static string[] GetToken(string code)
@@ -516,10 +515,10 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 var querystr = string.Format("client_id={0}&client_secret={1}&grant_type=authorization_code&code={2}&redirect_uri={3}", AppKey, AppSecret, code, GTAUrl);
                 request.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
                 var result = request.UploadData(Url, "post", Encoding.UTF8.GetBytes(querystr));
-                var resos = Encoding.UTF8.GetString(result);
-                var jo = Newtonsoft.Json.Linq.JObject.Parse(resos);
-                string access_token = jo["access_token"].Value<string>();
-                string refresh_token = jo["refresh_token"].Value<string>();
+                var responseText = Encoding.UTF8.GetString(result);
+                var tokenResponse = Newtonsoft.Json.Linq.JObject.Parse(responseText);
+                string access_token = tokenResponse["access_token"].Value<string>();
+                string refresh_token = tokenResponse["refresh_token"].Value<string>();
                 string[] reInfo = { access_token, refresh_token };
 
                 return reInfo;
@@ -539,10 +538,10 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                     var querystr = string.Format("client_id={0}&client_secret={1}&grant_type=refresh_token&refresh_token={2}&redirect_uri={3}", AppKey, AppSecret, Refresh, GTAUrl);
                     request.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
                     var result = request.UploadData(Url, "post", Encoding.UTF8.GetBytes(querystr));
-                    var resos = Encoding.UTF8.GetString(result);
-                    var jo = Newtonsoft.Json.Linq.JObject.Parse(resos);
-                    string access_token = jo["access_token"].Value<string>();
-                    string refresh_token = jo["refresh_token"].Value<string>();
+                    var responseText = Encoding.UTF8.GetString(result);
+                    var tokenResponse = Newtonsoft.Json.Linq.JObject.Parse(responseText);
+                    string access_token = tokenResponse["access_token"].Value<string>();
+                    string refresh_token = tokenResponse["refresh_token"].Value<string>();
                     string[] reInfo = { access_token, refresh_token };
                     // Saved under FourPXOverseasNEW while reads go through Company, so the two
                     // only meet when Company holds that value.
@@ -591,15 +590,15 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
         {
             // The input is trimmed before hashing, so leading or trailing spaces in the signed
             // text, including a secret that ends in a space, do not reach the hash.
-            string cl = str.Trim();
-            string pwd = "";
-            var byt = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(cl));
-            for (int i = 0; i < byt.Length; i++)
+            string trimmed = str.Trim();
+            string hex = "";
+            var hash = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(trimmed));
+            for (int i = 0; i < hash.Length; i++)
             {
                 // Lowercase two-digit hex per byte, giving a 32-character string.
-                pwd = pwd + byt[i].ToString("x2");
+                hex = hex + hash[i].ToString("x2");
             }
-            return pwd;
+            return hex;
         }
 
         public static string GetErrorMessage(Newtonsoft.Json.Linq.JObject jo)

@@ -173,10 +173,10 @@ namespace JSON.GTA.Logistics.ZENMEREL
 
         #endregion
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
             // Assumes Submit returns a bool; any other result type throws here.
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }
@@ -365,13 +365,13 @@ namespace JSON.GTA.Logistics.ZENMEREL
                 {
                     foreach (var product in order.ContainProduct)
                     {
-                        var pp = Calc(product.ProductQuantity, value, tag);
+                        var newQuantity = Calc(product.ProductQuantity, value, tag);
                         // The quantity is clamped to at least 1, e.g. 2 minus 5 gives 1 rather
                         // than -3.
-                        if (pp < 1)
+                        if (newQuantity < 1)
                             product.ProductQuantity = 1;
                         else
-                            product.ProductQuantity = pp;
+                            product.ProductQuantity = newQuantity;
 
                     }
                 }
@@ -397,8 +397,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
             var logisticsConfigPathCorr = Path.Combine(logisticsConfigDir, Helper.Company.ToString() + "SkuCorresponding.txt");
             var contentText = string.Empty;
 
-            var exist = File.Exists(logisticsConfigPathCorr);
-            if (exist)
+            if (File.Exists(logisticsConfigPathCorr))
             {
                 //读取出来配置的Sku对应关系
                 contentText = File.ReadAllText(logisticsConfigPathCorr);

@@ -46,7 +46,7 @@ namespace JSON.GTA.Logistics.ZENMEREL
         private void OK_Click(object sender, RoutedEventArgs e)
         {
             // The checks run in field order, and only the first empty field is reported each time.
-            if ((object)viewModels.Account == null || string.IsNullOrWhiteSpace(viewModels.Account?.AccountId))
+            if (viewModels.Account == null || string.IsNullOrWhiteSpace(viewModels.Account?.AccountId))
             {
                 MessageBoxHelper.ShowMessage("appId不能为空！");
                 return;
@@ -89,11 +89,11 @@ namespace JSON.GTA.Logistics.ZENMEREL
         /// On error the dialog stays open so the user can correct the input. On success v is
         /// refreshed before the dialog closes.
         /// </summary>
-        private void loginCallback(ThreadProxyCallbackResult obj)
+        private void loginCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 IsShowProgressBar = false;
                 return;
             }

@@ -209,16 +209,16 @@ namespace JSON.GTA.Logistics.SyveDor
         }
 
 
-        void GetLogisticsWayCallback(ThreadProxyCallbackResult obj)
+        void GetLogisticsWayCallback(ThreadProxyCallbackResult callbackResult)
         {
             this.IsWaiting = false;
             this.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
-            var channels = (List<LogisticsChannelLDO>)obj.Result;
+            var channels = (List<LogisticsChannelLDO>)callbackResult.Result;
             // No channels, whether from a failed login or an empty reply, closes the dialog with a
             // false result.
             if (channels == null || channels.Count < 1)
@@ -393,12 +393,12 @@ namespace JSON.GTA.Logistics.SyveDor
                         using (Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                         {
                             HSSFWorkbook hssfworkbook = new HSSFWorkbook(stream);
-                            ISheet sheet1 = hssfworkbook.GetSheetAt(0);
+                            ISheet sheet = hssfworkbook.GetSheetAt(0);
                             // Row 0 is skipped as a header. LastRowNum is the zero-based index of
                             // the last row, so the loop includes it.
-                            for (int i = 1; i <= sheet1.LastRowNum; i++)
+                            for (int i = 1; i <= sheet.LastRowNum; i++)
                             {
-                                IRow row = sheet1.GetRow(i);
+                                IRow row = sheet.GetRow(i);
                                 // A missing row or cell throws here. That row is then ignored, so
                                 // it never counts as a match.
                                 try

@@ -137,8 +137,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                     Owner = this
                 };
 
-                var finmrResult = window.ShowDialog();
-                if (finmrResult == true) {
+                if (window.ShowDialog() == true) {
                     foreach (var order in this._viewModel.OrderList) {
                         foreach (var item in order.ProductList) {
                             item.PkgCnName = window.Executed(item.PkgCnName);
@@ -164,8 +163,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                     Owner = this
                 };
 
-                var finmrResult = window.ShowDialog();
-                if (finmrResult == true) {
+                if (window.ShowDialog() == true) {
                     foreach (var order in this._viewModel.OrderList) {
                         foreach (var item in order.ProductList) {
                             item.PkgEnName = window.Executed(item.PkgEnName);
@@ -337,8 +335,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 FindAndReplace window = new FindAndReplace() {
                     Owner = this
                 };
-                var finmrResult = window.ShowDialog();
-                if (finmrResult == true) {
+                if (window.ShowDialog() == true) {
                     foreach (var order in this._viewModel.OrderList) {
                         foreach (var item in order.ProductList) {
                             item.ItemCode = window.Executed(item.ItemCode);
@@ -365,8 +362,8 @@ namespace JSON.GTA.Logistics.BelbeDex {
         }
 
         private void DeclarePeihuo_Click(object sender, RoutedEventArgs e) {
-            MenuItem menud = e.OriginalSource as MenuItem;
-            if (menud.Tag.ToString() == "Replace") {
+            MenuItem menuItem = e.OriginalSource as MenuItem;
+            if (menuItem.Tag.ToString() == "Replace") {
                 string text = string.Empty;
                 if (InputDialog.ShowInputDialog("统一设置配货信息：", ref text)) {
                     foreach (var item in _viewModel.OrderList) {
@@ -375,13 +372,13 @@ namespace JSON.GTA.Logistics.BelbeDex {
                         }
                     }
                 }
-            } else if (menud.Tag.ToString() == "Sku") {
+            } else if (menuItem.Tag.ToString() == "Sku") {
                 foreach (var item in _viewModel.OrderList) {
                     foreach (var newitem in item.ProductList) {
                         newitem.Distribution = newitem.ItemCode;
                     }
                 }
-            } else if (menud.Tag.ToString() == "Property") {
+            } else if (menuItem.Tag.ToString() == "Property") {
                 foreach (var item in _viewModel.OrderList) {
                     foreach (var newitem in item.ProductList) {
                         newitem.Distribution = newitem.Property;
@@ -391,8 +388,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 FindAndReplace window = new FindAndReplace() {
                     Owner = this
                 };
-                var finmrResult = window.ShowDialog();
-                if (finmrResult == true) {
+                if (window.ShowDialog() == true) {
                     foreach (var order in this._viewModel.OrderList) {
                         foreach (var item in order.ProductList) {
                             item.Distribution = window.Executed(item.Distribution);
@@ -404,10 +400,10 @@ namespace JSON.GTA.Logistics.BelbeDex {
         }
 
         private void TotalWeightSetAs_Click(object sender, RoutedEventArgs e) {
-            double text = 0;
-            if (InputDialog.ShowInputDialog("统一设置总重量为：", ref text)) {
+            double weight = 0;
+            if (InputDialog.ShowInputDialog("统一设置总重量为：", ref weight)) {
                 foreach (var item in _viewModel.OrderList) {
-                    item.TotalWeight = text;
+                    item.TotalWeight = weight;
                 }
             }
         }
@@ -535,16 +531,16 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 }, GetLogisticsWayCallback, null);
             }
 
-            private void GetLogisticsWayCallback(ThreadProxyCallbackResult obj) {
+            private void GetLogisticsWayCallback(ThreadProxyCallbackResult result) {
                 this.IsWaiting = false;
-                if (obj.HasError) {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                if (result.HasError) {
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
                 // ComboBoxes and the channel menu bind to PostTypeList, so it has to be replaced
                 // before MappingShippingWay runs, because mapping looks up channel names in this
                 // list.
-                this.PostTypeList = new ReadOnlyCollection<SXPostType>(obj.Result as List<SXPostType>);
+                this.PostTypeList = new ReadOnlyCollection<SXPostType>(result.Result as List<SXPostType>);
                 MappingShippingWay();
                 // Customs codes are matched only after the channels have loaded successfully, and
                 // only when the saved setting is on.
@@ -787,24 +783,24 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 }
             }
 
-            private void SubmitedCallback(ThreadProxyCallbackResult obj) {
-                if (obj.HasError) {
+            private void SubmitedCallback(ThreadProxyCallbackResult callbackResult) {
+                if (callbackResult.HasError) {
                     // When the error is an UnlicensedException, the user can log in again and the
                     // same batch is resubmitted. Answering no, or cancelling the login, simply
                     // ends the callback without any further message.
-                    if (obj.Error is UnlicensedException) {
+                    if (callbackResult.Error is UnlicensedException) {
                         if (MessageBoxHelper.ConfirmYesNo("用户Id或密码有误，是否请重新输入？", null) && Login.ShowDialog(this._owner)) {
-                            SubmitSelect(obj.Tag as SXOrder[]);
+                            SubmitSelect(callbackResult.Tag as SXOrder[]);
                             return;
                         }
                     } else {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                         return;
                     }
                 } else {
                     // The result is cast to bool, so the worker must return a bool. The prompt
                     // only appears when at least one order in the batch was accepted.
-                    if ((bool)obj.Result && MessageBoxHelper.ConfirmYesNo(Lang.IsRemoveSubmitted)) {//申报提交完毕，是否移除已提交的项目？
+                    if ((bool)callbackResult.Result && MessageBoxHelper.ConfirmYesNo(Lang.IsRemoveSubmitted)) {//申报提交完毕，是否移除已提交的项目？
                         RemoveSubmited();
                     }
                 }

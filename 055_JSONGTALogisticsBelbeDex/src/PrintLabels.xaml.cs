@@ -86,18 +86,18 @@ namespace JSON.GTA.Logistics.BelbeDex
         /// Runs when the background request ends; the window closes only when a link came back and
         /// was opened.
         /// </summary>
-        private void GetLableCallback(Utilities.ThreadProxyCallbackResult obj)
+        private void GetLableCallback(Utilities.ThreadProxyCallbackResult callbackResult)
         {
             IsShowProgressBar = false;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                MessageBoxHelper.ShowDialogMessage(obj.Error.Message, null);
+                MessageBoxHelper.ShowDialogMessage(callbackResult.Error.Message, null);
             }
             else
             {
-                if (obj.Result != null)
+                if (callbackResult.Result != null)
                 {
-                    string result = obj.Result.ToString();
+                    string result = callbackResult.Result.ToString();
                     Uri uri;
                     if (Uri.TryCreate(result, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                     {
@@ -127,15 +127,15 @@ namespace JSON.GTA.Logistics.BelbeDex
         {
             // The submit address holds a {0} placeholder that takes the method name.
             string url = Common.GetSubmitUri(company);
-            ArrayList dd = new ArrayList();
+            ArrayList orders = new ArrayList();
             foreach (string orderid in orderIds)
             {
                 var order = new { orderid = orderid };
-                dd.Add(order);
+                orders.Add(order);
             }
             // strs holds the partner id at index 0 and the check word at index 1, so it needs at
             // least two items.
-            var printLable = new { type = "1", authinfo = new { partnerid = strs[0], checkword = strs[1] }, logisticsOrderInfo = dd, labelSize = labelSzie, printContent = content };
+            var printLable = new { type = "1", authinfo = new { partnerid = strs[0], checkword = strs[1] }, logisticsOrderInfo = orders, labelSize = labelSzie, printContent = content };
             using (WebClient wc = new WebClient())
             {
                 try
@@ -145,14 +145,14 @@ namespace JSON.GTA.Logistics.BelbeDex
                     wc.Headers["SOAPAction"] = string.Empty;
                     wc.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
                     byte[] returnByte = wc.UploadData(string.Format(url, "printOrderLabel"), Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(printLable)));
-                    var objs = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(returnByte));
-                    if (objs["statusCode"].Value<string>() == "success")
+                    var response = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(returnByte));
+                    if (response["statusCode"].Value<string>() == "success")
                     {
                         // The returned link carries "%json%" in place of each "&", so it is put
                         // back before use.
-                        string filePath = objs["url"].Value<string>().Replace("%json%", "&");
-                        string message = objs["message"].Value<string>();
-                        string notExistsCorpbillid = objs["notExistsCorpbillid"].Value<string>();
+                        string filePath = response["url"].Value<string>().Replace("%json%", "&");
+                        string message = response["message"].Value<string>();
+                        string notExistsCorpbillid = response["notExistsCorpbillid"].Value<string>();
                         // A non-empty message means some orders were not found; that text is
                         // returned in place of a link and the callback shows it as a message.
                         if (string.IsNullOrWhiteSpace(message))
@@ -175,7 +175,7 @@ namespace JSON.GTA.Logistics.BelbeDex
                     }
                     else
                     {
-                        throw new Exception(objs["message"].Value<string>());
+                        throw new Exception(response["message"].Value<string>());
                     }
                 }
                 catch (Exception)

@@ -141,16 +141,16 @@ namespace JSON.GTA.Logistics.STGJ
                 }
             }
         }
-        void GetCallback(ThreadProxyCallbackResult obj)
+        void GetCallback(ThreadProxyCallbackResult result)
         {
             this.IsWaiting = false;
             this.WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            var channels = obj.Result as List<Channel>;
+            var channels = result.Result as List<Channel>;
             // Both collections share one instance, so a change through either one is seen through
             // the other.
             this.OrderChannels = this.OrderChannelsT = new ObservableCollection<Channel>(channels);
@@ -337,22 +337,22 @@ namespace JSON.GTA.Logistics.STGJ
 
 
         /// <summary>
-        /// The flag holds only the last order's result, so earlier failures are hidden by a later
+        /// Returns only the last order's result, so earlier failures are hidden by a later
         /// success.
         /// </summary>
         internal bool Submit(Order[] orders)
         {
 
-            bool flag = false;
+            bool submitted = false;
             this.IsWaiting = true;
             foreach (var order in orders)
             {
-                flag = submit(order);
+                submitted = submit(order);
 
             }
 
             this.IsWaiting = false;
-            return flag;
+            return submitted;
         }
         #endregion
 

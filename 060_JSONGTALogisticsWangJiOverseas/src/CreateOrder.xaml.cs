@@ -60,9 +60,9 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         /// Result is unboxed as bool, so Submit must always yield a bool; a false result leaves the
         /// list unchanged.
         /// </summary>
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult callbackResult)
         {
-            var result = (bool)obj.Result;
+            var result = (bool)callbackResult.Result;
 
             if (result)
             {
@@ -291,16 +291,16 @@ namespace JSON.GTA.Logistics.WangJiOverseas
                 {
                     foreach (var product in order.ContainProduct)
                     {
-                        var num = Calc(product.Count, value, type);
+                        var count = Calc(product.Count, value, type);
                         // Piece counts are clamped to at least 1, so subtracting or dividing never
                         // leaves a zero or negative count.
-                        if (num < 1)
+                        if (count < 1)
                         {
                             product.Count = 1;
                         }
                         else
                         {
-                            product.Count = num;
+                            product.Count = count;
                         }
                     }
                 }
@@ -313,14 +313,14 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         /// </summary>
         private void Template_Click(object sender, RoutedEventArgs e)
         {
-            MenuItem mtm = (MenuItem)e.OriginalSource;
-            var temp = mtm.DataContext as PartitionTemplate;
+            MenuItem menuItem = (MenuItem)e.OriginalSource;
+            var template = menuItem.DataContext as PartitionTemplate;
 
-            if (temp != null)
+            if (template != null)
             {
                 foreach (var item in _viewModels.Orders)
                 {
-                    item.PartitionTemplate = _viewModels.PartitionTemplates.First(t => t.CnName == temp.CnName);
+                    item.PartitionTemplate = _viewModels.PartitionTemplates.First(t => t.CnName == template.CnName);
                 }
             }
         }
@@ -331,8 +331,8 @@ namespace JSON.GTA.Logistics.WangJiOverseas
         /// </summary>
         private void Insure_Click(object sender, RoutedEventArgs e)
         {
-            MenuItem mtm = (MenuItem)e.OriginalSource;
-            var insure = mtm.DataContext as MyTypes;
+            MenuItem menuItem = (MenuItem)e.OriginalSource;
+            var insure = menuItem.DataContext as MyTypes;
 
             if (insure != null)
             {

@@ -130,16 +130,16 @@ namespace JSON.GTA.Logistics.Winit
             }
         }
 
-        private void GetWareHousesCallback(ThreadProxyCallbackResult obj)
+        private void GetWareHousesCallback(ThreadProxyCallbackResult callbackResult)
         {
             IsWaiting = false;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
 
-            var result = obj.Result as List<MyTypes>;
+            var result = callbackResult.Result as List<MyTypes>;
             Warehouses = new ReadOnlyCollection<MyTypes>(result);
 
             // A cancelled dialog returns null; assigning it still triggers the channel fetch
@@ -204,15 +204,15 @@ namespace JSON.GTA.Logistics.Winit
                 }
             }
         }
-        private void GetChannelsCallback(ThreadProxyCallbackResult obj)
+        private void GetChannelsCallback(ThreadProxyCallbackResult callbackResult)
         {
             this.IsWaiting = false;
-            if (obj.HasError)
+            if (callbackResult.HasError)
             {
-                ControlLibrary.MessageBoxHelper.ShowMessage(obj.Error.Message);
+                ControlLibrary.MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 return;
             }
-            var result = obj.Result as List<MyTypes>;
+            var result = callbackResult.Result as List<MyTypes>;
             Channels = new ReadOnlyCollection<MyTypes>(result);
             MappingWays();
         }
@@ -411,7 +411,7 @@ namespace JSON.GTA.Logistics.Winit
 
             // Field values must match the constants in GetSign exactly, or the server will reject
             // the signature.
-            var obj = new
+            var request = new
             {
                 action = method,
                 app_key = auths[0],
@@ -424,7 +424,7 @@ namespace JSON.GTA.Logistics.Winit
                 timestamp = timestramp,
                 version = "1.0"
             };
-            return JsonConvert.SerializeObject(obj);
+            return JsonConvert.SerializeObject(request);
         }
 
         /// <summary>
@@ -466,7 +466,7 @@ namespace JSON.GTA.Logistics.Winit
 
                 }
 
-                var obj = new
+                var product = new
                 {
                     productSku = item.SkuCode,
                     amount = item.DeclareQuantity,
@@ -476,7 +476,7 @@ namespace JSON.GTA.Logistics.Winit
 
                 };
 
-                list.Add(obj);
+                list.Add(product);
 
             }
             var data = new

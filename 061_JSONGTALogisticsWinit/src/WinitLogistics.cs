@@ -66,8 +66,7 @@ namespace JSON.GTA.Logistics.Winit
                                 // An empty tracking number means the carrier has not assigned one
                                 // yet, so the caller is told to retry later.
                                 if (number == "") { throw new Exception("正在分配，请稍后重试"); }
-                                var result = new LogisticsResult2(number, null, default(double?), default(double?), package.PostAccountId, null, null, null, package.ActualCarrier);
-                                return result;
+                                return new LogisticsResult2(number, null, default(double?), default(double?), package.PostAccountId, null, null, null, package.ActualCarrier);
                             }
                         }
                         else
@@ -94,7 +93,7 @@ namespace JSON.GTA.Logistics.Winit
             var timestramp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             var sign = GetSign(data, method, timestramp, auths);
 
-            var obj = new
+            var request = new
             {
                 action = method,
                 app_key = auths[0],
@@ -107,7 +106,7 @@ namespace JSON.GTA.Logistics.Winit
                 timestamp = timestramp,
                 version = "1.0"
             };
-            return JsonConvert.SerializeObject(obj);
+            return JsonConvert.SerializeObject(request);
         }
 
         private string GetSign(object data, string method, string timestamp, string[] auths)
@@ -157,8 +156,7 @@ namespace JSON.GTA.Logistics.Winit
                 // With no packages nothing is opened and false is returned.
                 if (pkids.Count >= 1)
                 {
-                    var result = new PrintLabels(pkids.ToArray()).ShowDialog();
-                    return result == true;
+                    return new PrintLabels(pkids.ToArray()).ShowDialog() == true;
                 }
             }
             return false;

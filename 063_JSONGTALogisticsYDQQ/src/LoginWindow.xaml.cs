@@ -56,11 +56,11 @@ namespace JSON.GTA.Logistics.YDQQ
             ThreadProxy.Execute<string, string>(login, userId.Text.Trim(), userPassword.Password.Trim(), loginCallback, null); ;
         }
 
-        void loginCallback(ThreadProxyCallbackResult obj)
+        void loginCallback(ThreadProxyCallbackResult result)
         {
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 this.IsShowProgressBar = false;
             }
             else
@@ -140,19 +140,19 @@ namespace JSON.GTA.Logistics.YDQQ
                     else
                     {
                         //当前账户
-                        var tmp = acc.FirstOrDefault(p => p.AccountName == v.Account.AccountName && p.AccountPwd == v.Account.AccountPwd);
-                        acc.Remove(tmp);
+                        var current = acc.FirstOrDefault(p => p.AccountName == v.Account.AccountName && p.AccountPwd == v.Account.AccountPwd);
+                        acc.Remove(current);
                         bool anyOpen = acc.Any(a => a.IsOpen);
-                        List<string> lst = new List<string>();
+                        List<string> lines = new List<string>();
                         for (int i = 0; i < acc.Count; i++)
                         {
-                            lst.Add(acc[i].AccountName);
-                            lst.Add(acc[i].AccountPwd);
-                            lst.Add(acc[i].AccountToken);
-                            lst.Add((acc[i].IsOpen || (i == 0 && !anyOpen)).ToString());
+                            lines.Add(acc[i].AccountName);
+                            lines.Add(acc[i].AccountPwd);
+                            lines.Add(acc[i].AccountToken);
+                            lines.Add((acc[i].IsOpen || (i == 0 && !anyOpen)).ToString());
                         }
                         Helper.DeleteFile();
-                        Helper.WriteAccounts(LogisticsCompany.YDQQ, true, lst.ToArray());
+                        Helper.WriteAccounts(LogisticsCompany.YDQQ, true, lines.ToArray());
                         this.Close();
                         v.Accounts = new System.Collections.ObjectModel.ObservableCollection<YWType>(acc);
                         v.Account = v.Accounts[0];

@@ -174,16 +174,16 @@ namespace JSON.GTA.Logistics.TELBEDEX
                 jsonclient.Headers["Content-Type"] = "application/json";
                 string url = string.Format(Helper.FourPXSeasUri, accToken) + "/delivery_city?name=" + cityRu;
                 // Nothing here catches: a network or JSON error ends GetPlaceId for all cities and
-                // reaches GetPalceIdCallback as obj.HasError.
+                // reaches GetPalceIdCallback as result.HasError.
                 string str = Encoding.UTF8.GetString(jsonclient.DownloadData(url));
                 if (str != null)
                 {
-                    var obj = JObject.Parse(str);
+                    var response = JObject.Parse(str);
                     // A response without success is treated like an empty one: null, so the city
                     // is left out.
-                    if (obj.Value<bool>("success"))
+                    if (response.Value<bool>("success"))
                     {
-                        var datas = obj.Value<JArray>("data");
+                        var datas = response.Value<JArray>("data");
                         if (datas == null || datas.Count < 1)
                         {
                             return null;
@@ -209,17 +209,17 @@ namespace JSON.GTA.Logistics.TELBEDEX
                             }
                             foreach (var value in values.Children())
                             {
-                                string tmpVal = ApiHelper.ToValue(value, null);
-                                if (string.IsNullOrWhiteSpace(tmpVal))
+                                string placeText = ApiHelper.ToValue(value, null);
+                                if (string.IsNullOrWhiteSpace(placeText))
                                 {
                                     continue;
                                 }
                                 try
                                 {
                                     //配送点详细信息
-                                    JObject json = JObject.Parse(tmpVal.Substring(tmpVal.IndexOf("{")));
-                                    Place tmp = new Place();
-                                    tmp.DeliveryId = json.Value<int>("delivery_id");
+                                    JObject json = JObject.Parse(placeText.Substring(placeText.IndexOf("{")));
+                                    Place place = new Place();
+                                    place.DeliveryId = json.Value<int>("delivery_id");
                                     string dataString = json.Value<string>("delivery_date");
                                     if (!string.IsNullOrWhiteSpace(dataString))
                                     {
@@ -232,15 +232,15 @@ namespace JSON.GTA.Logistics.TELBEDEX
                                             // string it rejects throws, and the catch below drops
                                             // this place.
                                             dataString = string.Format("{0}.{1}.{2}", Dates[1], Dates[0], Dates[2]);
-                                            tmp.DeliveryDate = DateTime.Parse(dataString, CultureInfo.InvariantCulture);
+                                            place.DeliveryDate = DateTime.Parse(dataString, CultureInfo.InvariantCulture);
                                         }
                                     }
-                                    tmp.PlaceID = json.Value<int>("place_id");
-                                    tmp.PlaceName = json.Value<string>("name");
-                                    tmp.Address = json.Value<string>("address");
-                                    tmp.Schedule = json.Value<string>("schedule");
-                                    tmp.CityId = cityid;
-                                    listdelivery.Add(tmp);
+                                    place.PlaceID = json.Value<int>("place_id");
+                                    place.PlaceName = json.Value<string>("name");
+                                    place.Address = json.Value<string>("address");
+                                    place.Schedule = json.Value<string>("schedule");
+                                    place.CityId = cityid;
+                                    listdelivery.Add(place);
                                 }
                                 catch
                                 {
@@ -259,18 +259,18 @@ namespace JSON.GTA.Logistics.TELBEDEX
         /// <summary>
         /// 获取地区城市地区等级列表回调
         /// </summary>
-        /// <param name="obj"></param>
-        private void GetPalceIdCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void GetPalceIdCallback(ThreadProxyCallbackResult result)
         {
             // Cleared before the error check so the wait overlay also closes on failure.
             IsWaitting = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
             // Replaces the shared place table on every load; MappingWays reads only this table.
-            Helper.PlaceDic = obj.Result as Dictionary<string, List<Place>>;
+            Helper.PlaceDic = result.Result as Dictionary<string, List<Place>>;
             MappingWays();
         }
 
@@ -316,34 +316,34 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     }
                     foreach (var order in Items)
                     {
-                        string tmpRuCNCity = string.Empty;
+                        string cityKey = string.Empty;
                         switch (order.State.ToUpper())
                         {
 
                             case "MOSCOW":
-                                tmpRuCNCity = order.State.ToUpper();
+                                cityKey = order.State.ToUpper();
                                 // For the three federal cities the order's City is overwritten
                                 // with its State, so later display and submission use the state
                                 // name.
                                 order.City = order.State;
                                 break;
                             case "SAINT PETERSBURG":
-                                tmpRuCNCity = order.State.ToUpper();
+                                cityKey = order.State.ToUpper();
                                 order.City = order.State;
                                 break;
                             case "SEVASTOPOL":
-                                tmpRuCNCity = order.State.ToUpper();
+                                cityKey = order.State.ToUpper();
                                 order.City = order.State;
                                 break;
                             default:
-                                tmpRuCNCity = order.City.ToUpper();
+                                cityKey = order.City.ToUpper();
                                 break;
                         }
 
                         // Requires order.Method to be set; a null throws and ends the mapping
                         // through the catch below.
                         List<Place> orderPlaces;
-                        if (!Helper.PlaceDic.TryGetValue(tmpRuCNCity, out orderPlaces))
+                        if (!Helper.PlaceDic.TryGetValue(cityKey, out orderPlaces))
                         {
                             continue;
                         }
@@ -438,11 +438,11 @@ namespace JSON.GTA.Logistics.TELBEDEX
                         order.ErrorMessage = order.Error;
                         return false;
                     }
-                    foreach (var temp in order.DeclareInvoices)
+                    foreach (var invoice in order.DeclareInvoices)
                     {
-                        if (!string.IsNullOrWhiteSpace(temp.Error))
+                        if (!string.IsNullOrWhiteSpace(invoice.Error))
                         {
-                            order.ErrorMessage = temp.Error;
+                            order.ErrorMessage = invoice.Error;
                             return false;
                         }
                     }
@@ -466,11 +466,11 @@ namespace JSON.GTA.Logistics.TELBEDEX
                         }
                         if (result != null)
                         {
-                            JObject obj = JObject.Parse(result);
-                            if (obj.Value<bool>("success"))
+                            JObject response = JObject.Parse(result);
+                            if (response.Value<bool>("success"))
                             {
-                                string orderId = obj.Value<string>("order_id");
-                                string docId = obj.Value<string>("doc_id");
+                                string orderId = response.Value<string>("order_id");
+                                string docId = response.Value<string>("doc_id");
                                 // Sum of Price times Quantity of each declaration line: lines priced
                                 // 100 and 50 with quantities 2 and 1 give 250.
                                 double? totalMoney = 0;
@@ -486,18 +486,18 @@ namespace JSON.GTA.Logistics.TELBEDEX
                             }
                             else
                             {
-                                int code = obj.Value<int>("code");
-                                string tmpStr = "";
+                                int code = response.Value<int>("code");
+                                string message = "";
                                 // For code 106 the response's object field is put before the
                                 // comment text.
                                 if (code == 106)
                                 {
-                                    tmpStr += obj.Value<object>("object");
+                                    message += response.Value<object>("object");
                                 }
-                                tmpStr += obj.Value<string>("comment");
+                                message += response.Value<string>("comment");
                                 // Carrier comments are Russian; the user sees them in Simplified
                                 // Chinese.
-                                order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.ru, LanguagesEnum.zh, null);
+                                order.ErrorMessage = new TranslatorBLL().Translate(message, LanguagesEnum.ru, LanguagesEnum.zh, null);
                             }
                         }
                     }
@@ -529,22 +529,22 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     if (result != null)
                     {
                         //返回数据格式化
-                        JObject obj = JObject.Parse(result);
-                        if (obj.Value<bool>("success"))
+                        JObject response = JObject.Parse(result);
+                        if (response.Value<bool>("success"))
                         {
-                            string docId = obj.Value<string>("doc_id");
+                            string docId = response.Value<string>("doc_id");
                             return true;
                         }
                         else
                         {
-                            int code = obj.Value<int>("code");
-                            string tmpStr = "";
+                            int code = response.Value<int>("code");
+                            string message = "";
                             if (code == 106)
                             {
-                                tmpStr += obj.Value<object>("object");
+                                message += response.Value<object>("object");
                             }
-                            tmpStr += obj.Value<string>("comment");
-                            order.ErrorMessage = new TranslatorBLL().Translate(tmpStr, LanguagesEnum.ru, LanguagesEnum.zh, null);
+                            message += response.Value<string>("comment");
+                            order.ErrorMessage = new TranslatorBLL().Translate(message, LanguagesEnum.ru, LanguagesEnum.zh, null);
                         }
                     }
                     return false;
@@ -577,7 +577,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
             {
                 // For Price 10, Nds 2, Quantity 3: unit_cost_amount_six 12, line_price 30,
                 // line_price_amount_six 36, nds_amount_six_price 6.
-                var tmp = new
+                var item = new
                 {
                     item_id = c.ItemId,
                     name = c.Name,
@@ -592,7 +592,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     country_of_origin = c.Comment,//生产国家
                     description = c.Comment,//商品备注
                 };
-                root.items.Add(tmp);
+                root.items.Add(item);
             }
             return JsonConvert.SerializeObject(root);
         }
@@ -619,10 +619,10 @@ namespace JSON.GTA.Logistics.TELBEDEX
             }
             else
             {
-                string tmpname = order.FullName;
-                fatherName = tmpname;
-                lastName = tmpname;
-                firstName = tmpname;
+                string fullName = order.FullName;
+                fatherName = fullName;
+                lastName = fullName;
+                firstName = fullName;
             }
             var root = new
             {
@@ -657,7 +657,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
             };
             foreach (var c in order.DeclareInvoices)
             {
-                var tmp = new
+                var item = new
                 {
                     item_id = c.ItemId,
                     name = c.Name,
@@ -667,7 +667,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     park_comment = "",
                     quantity = c.Quantity,                                          //数量
                 };
-                root.items.Add(tmp);
+                root.items.Add(item);
             }
             return JsonConvert.SerializeObject(root);
         }
@@ -685,10 +685,10 @@ namespace JSON.GTA.Logistics.TELBEDEX
             }
             else
             {
-                string tmpname = order.FullName;
-                fatherName = tmpname;
-                lastName = tmpname;
-                firstName = tmpname;
+                string fullName = order.FullName;
+                fatherName = fullName;
+                lastName = fullName;
+                firstName = fullName;
             }
             // The same string is sent as timestamp and hashed into api_key, so both carry the same
             // second.
@@ -734,7 +734,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
             };
             foreach (var c in order.DeclareInvoices)
             {
-                var tmp = new
+                var item = new
                 {
                     item_id = c.ItemId,
                     name = c.Name,
@@ -744,7 +744,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                     park_comment = "",
                     quantity = c.Quantity,                                          //数量
                 };
-                root.items.Add(tmp);
+                root.items.Add(item);
             }
             return JsonConvert.SerializeObject(root);
         }

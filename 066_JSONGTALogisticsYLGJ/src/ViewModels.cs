@@ -300,18 +300,18 @@ namespace JSON.GTA.Logistics.YLGJ
         }
 
         //第二步页面获取渠道回调
-        private void GetCallback(ThreadProxyCallbackResult obj)
+        private void GetCallback(ThreadProxyCallbackResult result)
         {
             // The wait state is cleared before the error check, so the window is usable again even
             // when the fetch failed.
             IsWaiting = false;
             WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            List<Channel> list = obj.Result as List<Channel>;
+            List<Channel> list = result.Result as List<Channel>;
             // Both properties refer to the same collection instance, so a change made through one
             // is visible through the other.
             OrderChannels = OrderChannelsT = new ObservableCollection<Channel>(list);
@@ -408,16 +408,16 @@ namespace JSON.GTA.Logistics.YLGJ
                             http.Headers["token"] = Account.AccountPassword;
                             responseString = System.Text.Encoding.UTF8.GetString(http.UploadData(string.Format("{0}{1}", Helper.GetSubUri(), "createOrder"), System.Text.Encoding.UTF8.GetBytes(string.Format("{0}{1}{2}", "{\"orders\":", data, "}"))));
                         }
-                        var obj = JObject.Parse(responseString);
-                        if (obj["success"].Value<string>().Equals("True"))
+                        var json = JObject.Parse(responseString);
+                        if (json["success"].Value<string>().Equals("True"))
                         {
                             // Only the first entry of barCodeList is read, matching the one order
                             // sent.
-                            JObject data2 = (JObject)((JObject)obj.Value<JArray>("barCodeList")[0]);
+                            JObject barCodeEntry = (JObject)json.Value<JArray>("barCodeList")[0];
 
                             // The outer success flag covers the request; this inner flag covers
                             // the order itself. Each failure level stores its own msg.
-                            if (data2.Value<string>("success") == "True")
+                            if (barCodeEntry.Value<string>("success") == "True")
                             {
                                 // These totals start at 0. For example, products priced 3.5 and 2
                                 // with weights 0.1 and 0.2 give a price of 5.5 and a weight of
@@ -430,10 +430,10 @@ namespace JSON.GTA.Logistics.YLGJ
                                     ProductWeight += p.ProductWeight;
                                 }
 
-                                var trackCode = data2.Value<string>("trackCode");
+                                var trackCode = barCodeEntry.Value<string>("trackCode");
                                 // The key "prodcutName" is read exactly as spelled in the
                                 // response.
-                                var prodcutName = data2.Value<string>("prodcutName");
+                                var prodcutName = barCodeEntry.Value<string>("prodcutName");
 
                                 // Storing the tracking code on the source order is what carries
                                 // the result back to the caller.
@@ -446,12 +446,12 @@ namespace JSON.GTA.Logistics.YLGJ
                             }
                             else
                             {
-                                order.ErrorMessage = data2.Value<string>("msg");
+                                order.ErrorMessage = barCodeEntry.Value<string>("msg");
                             }
                         }
                         else
                         {
-                            order.ErrorMessage = obj["msg"].Value<string>();
+                            order.ErrorMessage = json["msg"].Value<string>();
                         }
                     }
                     catch (Exception ex)

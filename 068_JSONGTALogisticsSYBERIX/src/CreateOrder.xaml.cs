@@ -121,9 +121,9 @@ namespace JSON.GTA.Logistics.SYBERIX
             ThreadProxy.Execute<Order[], bool>(_viewModels.Submit, orders, DefaultCallback, null);
         }
 
-        private void DefaultCallback(ThreadProxyCallbackResult obj)
+        private void DefaultCallback(ThreadProxyCallbackResult result)
         {
-            if ((bool)obj.Result)
+            if ((bool)result.Result)
             {
                 RemoveSubmit();
             }
@@ -247,20 +247,20 @@ namespace JSON.GTA.Logistics.SYBERIX
             }
             else
             {
-                FindAndReplace obj = new FindAndReplace();
-                obj.Owner = this;
-                if (obj.ShowDialog() == true)
+                FindAndReplace window = new FindAndReplace();
+                window.Owner = this;
+                if (window.ShowDialog() == true)
                 {
                     foreach (Order item in _viewModels.Orders)
                     {
                         foreach (OrderProduct child in item.ContainProduct)
                         {
-                            child.MerchantCode = obj.Executed(child.MerchantCode);
+                            child.MerchantCode = window.Executed(child.MerchantCode);
                         }
                     }
                 }
                 
-                obj = null;
+                window = null;
             }
         }
 

@@ -244,7 +244,7 @@ namespace JSON.GTA.Logistics.SYBERIX
         private List<WarehouseChannel> AccessToLogisticsChannels()
         {
             // Both lists are fixed in code and are returned only when the login check passes.
-            // Otherwise the exception reaches the callback as obj.Error and is shown to the user.
+            // Otherwise the exception reaches the callback as result.Error and is shown to the user.
             try
             {
                 if (Helper.ValidationLogin())
@@ -318,19 +318,19 @@ namespace JSON.GTA.Logistics.SYBERIX
         /// <summary>
         ///  线程回调
         /// </summary>
-        /// <param name="obj"></param>
-        private void GetWareHousesCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void GetWareHousesCallback(ThreadProxyCallbackResult result)
         {
             IsWaiting = false;
             WaitMessage = string.Empty;
             // Warehouses failed, so the channel fetch is never started and the channel lists stay
             // null.
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            var list = obj.Result as List<WarehouseChannel>;
+            var list = result.Result as List<WarehouseChannel>;
             this.WarehouseChannels = new ObservableCollection<WarehouseChannel>(list);
 
             // Choosing the warehouse here runs the Warehousechannel setter, but OrderChannelsT is
@@ -346,17 +346,17 @@ namespace JSON.GTA.Logistics.SYBERIX
         /// <summary>
         /// 线程回调
         /// </summary>
-        /// <param name="obj"></param>
-        private void GetCallback(ThreadProxyCallbackResult obj)
+        /// <param name="result"></param>
+        private void GetCallback(ThreadProxyCallbackResult result)
         {
             IsWaiting = false;
             WaitMessage = string.Empty;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            var list = obj.Result as List<Channel>;
+            var list = result.Result as List<Channel>;
             // Both properties start out pointing to the same collection. OrderChannels is then
             // replaced with the warehouse's subset when a warehouse is selected.
             this.OrderChannels = this.OrderChannelsT = new ObservableCollection<Channel>(list);
@@ -488,11 +488,11 @@ namespace JSON.GTA.Logistics.SYBERIX
                                     s = System.Text.Encoding.UTF8.GetString(webClient.UploadData(string.Format("{0}api/rto-do", Helper.GetSubUri()), "post", System.Text.Encoding.UTF8.GetBytes(json)));
 
                                 }
-                                var obj = JObject.Parse(s);
+                                var response = JObject.Parse(s);
                                 // A ret of "0" means success; in that case data carries the
                                 // identifier stored as PostAccountId and later used to fetch
                                 // labels and tracking numbers.
-                                if (obj["ret"].Value<string>().ToString() == "0")
+                                if (response["ret"].Value<string>().ToString() == "0")
                                 {
                                     // The price total adds ProductPrice once per product line
                                     // without multiplying by quantity; the weight is multiplied
@@ -504,7 +504,7 @@ namespace JSON.GTA.Logistics.SYBERIX
                                         freight = freight + item.ProductPrice;
                                         weight = weight + item.ProductWeight * item.ProductQuantity;
                                     }
-                                    var PostAccountId = obj["data"].Value<string>();
+                                    var PostAccountId = response["data"].Value<string>();
 
                                     order.Source.NewLogistics = new LogisticsResult2(null, order.OrderChannel.Name, freight, weight, PostAccountId, null, null, null);
                                     order.IsSubmitted = true;
@@ -516,13 +516,13 @@ namespace JSON.GTA.Logistics.SYBERIX
                                     var msg = string.Empty;
                                     // The err_arr items are concatenated with no separator and
                                     // appended after msg.
-                                    var array = obj.Value<JArray>("err_arr");
-                                    if (array != null)
-                                        foreach (var item in array)
+                                    var errors = response.Value<JArray>("err_arr");
+                                    if (errors != null)
+                                        foreach (var item in errors)
                                         {
                                             msg = msg + item?.ToString();
                                         }
-                                    order.ErrorMessage = string.Format("{0}:{1}", obj["msg"].Value<string>(), msg);
+                                    order.ErrorMessage = string.Format("{0}:{1}", response["msg"].Value<string>(), msg);
                                 }
                             }
                             catch (Exception e)

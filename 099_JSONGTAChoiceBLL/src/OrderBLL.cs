@@ -871,10 +871,10 @@ namespace JSON.GTA.Choice.BLL
                     {
                         // Products are matched by ProductId. Each incoming product is expected to
                         // already exist on the stored order.
-                        var item2 = oldValue.OrderProducts.FirstOrDefault(s => s.ProductId == item.ProductId);
-                        item2.ReceivedDefectiveQty = item.ReceivedDefectiveQty;
-                        item2.ReceivedNormalQty = item.ReceivedNormalQty;
-                        item2.ChoiceSkuProducts = item.ChoiceSkuProducts;
+                        var storedProduct = oldValue.OrderProducts.FirstOrDefault(s => s.ProductId == item.ProductId);
+                        storedProduct.ReceivedDefectiveQty = item.ReceivedDefectiveQty;
+                        storedProduct.ReceivedNormalQty = item.ReceivedNormalQty;
+                        storedProduct.ChoiceSkuProducts = item.ChoiceSkuProducts;
                     }
                     this._orderDAL.UpdateOrder(oldValue);
                     findOrder = oldValue;
@@ -942,8 +942,7 @@ namespace JSON.GTA.Choice.BLL
             {
                 try
                 {
-                    bool re = this._orderApi.ConfirmPurchaseOrder(item.CurrentShop, item.PurchaseOrderNo, true);
-                    if (re)
+                    if (this._orderApi.ConfirmPurchaseOrder(item.CurrentShop, item.PurchaseOrderNo, true))
                     {
                         // After a successful confirm the state is set locally to match
                         // PlaceOrder_Succ rather than read back. Only the local state is written
@@ -1102,18 +1101,18 @@ namespace JSON.GTA.Choice.BLL
             {
                 if (item.Marks != null)
                 {
-                    var rr = new List<MemberMark>(item.Marks);
+                    var orderMarks = new List<MemberMark>(item.Marks);
                     foreach (var mark in list)
                     {
                         // A mark with the same SeqId replaces the existing one, so a mark is never
                         // duplicated on an order.
-                        var idx = rr.IndexOf(tmp => tmp.SeqId == mark.SeqId);
+                        var idx = orderMarks.IndexOf(tmp => tmp.SeqId == mark.SeqId);
                         if (idx == -1)
-                            rr.Add(mark);
+                            orderMarks.Add(mark);
                         else
-                            rr[idx] = mark;
+                            orderMarks[idx] = mark;
                     }
-                    dict[item.LocalId] = rr;
+                    dict[item.LocalId] = orderMarks;
                 }
                 else
                 {
@@ -1254,19 +1253,19 @@ namespace JSON.GTA.Choice.BLL
                 return true;
             }
 
-            bool re = true;
+            bool allSaved = true;
 
             // Orders are processed per shop, and each shop gets its own store call.
             var groups = from o in orders
                          group o by o.CurrentShop into x
                          select new { Key = x.Key, Value = x.ToArray() };
 
-            var dict2 = groups.ToDictionary(x => x.Key, x => x.Value);
+            var ordersByShop = groups.ToDictionary(x => x.Key, x => x.Value);
 
-            foreach (var item2 in dict2)
+            foreach (var shopOrders in ordersByShop)
             {
                 var dict = new Dictionary<int, IList<MemberMark>>();
-                foreach (var item in item2.Value)
+                foreach (var item in shopOrders.Value)
                 {
                     if (item.Marks != null)
                     {
@@ -1290,7 +1289,7 @@ namespace JSON.GTA.Choice.BLL
                 // The mark is removed only when every order in the shop already had it.
                 if (dict.Keys.Count == 0)
                 {
-                    foreach (var item in item2.Value)
+                    foreach (var item in shopOrders.Value)
                     {
                         if (item.Marks != null)
                         {
@@ -1306,17 +1305,17 @@ namespace JSON.GTA.Choice.BLL
 
                 if (_orderDAL.SetMark(dict))
                 {
-                    UpdateMemoryDatas(item2.Value, dict);
+                    UpdateMemoryDatas(shopOrders.Value, dict);
                 }
-                else if (re)
+                else if (allSaved)
                 {
                     // A failing shop makes the result false, but the remaining shops are still
                     // processed.
-                    re = false;
+                    allSaved = false;
                 }
             }
 
-            return re;
+            return allSaved;
 
         }
 

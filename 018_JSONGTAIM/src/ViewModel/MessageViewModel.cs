@@ -188,10 +188,10 @@ namespace JSON.GTA.IM.ViewModel
             var sessions = _lazada.GetLocalMessage();
             Datas = new ObservableCollection<SessionInfo>(sessions);
 
-            var sessions2 = _lazada.GetMessage();
-            if (sessions2.IsEmptyAndGreaterThanZero())
+            var serverSessions = _lazada.GetMessage();
+            if (serverSessions.IsEmptyAndGreaterThanZero())
             {
-                updateSession(sessions2);
+                updateSession(serverSessions);
             }
 
             // Choosing the first session also triggers read marking and the product and order
@@ -666,9 +666,9 @@ namespace JSON.GTA.IM.ViewModel
         private bool setReadSession(SessionInfo session)
         {
             // The unread badge is recomputed after the call whether it returns true or false.
-            bool flag = _lazada.SetReadSession(session);
+            bool marked = _lazada.SetReadSession(session);
             UpdatePlatformUnReadCount();
-            return flag;
+            return marked;
         }
 
         /// <summary>
@@ -852,16 +852,16 @@ namespace JSON.GTA.IM.ViewModel
         /// </summary>
         public static readonly RelayCommand Relay = new RelayCommand(RelayExecuted, RelayCanExecuted);
         
-        private static bool RelayCanExecuted(object obj)
+        private static bool RelayCanExecuted(object parameter)
         {
             return true;
         }
 
-        private static void RelayExecuted(object obj)
+        private static void RelayExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageContent msg = obj as MessageContent;
+                MessageContent msg = parameter as MessageContent;
                 MessageViewModel viewModel = msg.OwnerViewModel as MessageViewModel;
                 if (viewModel != null)
                 {
@@ -873,16 +873,16 @@ namespace JSON.GTA.IM.ViewModel
 
         public static readonly RelayCommand Copy = new RelayCommand(CopyExecuted, CopyCanExecuted);
 
-        private static bool CopyCanExecuted(object obj)
+        private static bool CopyCanExecuted(object parameter)
         {
             return true;
         }
 
-        private static void CopyExecuted(object obj)
+        private static void CopyExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageForContent content = obj as MessageForContent;
+                MessageForContent content = parameter as MessageForContent;
                 ClipboardUtility.SetText(content.Txt);
             }
         }
@@ -890,16 +890,16 @@ namespace JSON.GTA.IM.ViewModel
 
         public static readonly RelayCommand Favorites = new RelayCommand(FavoritesExecuted, FavoritesCanExecuted);
        
-        private static bool FavoritesCanExecuted(object obj)
+        private static bool FavoritesCanExecuted(object parameter)
         {
             return true;
         }
 
-        private static void FavoritesExecuted(object obj)
+        private static void FavoritesExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageContent msg = obj as MessageContent;
+                MessageContent msg = parameter as MessageContent;
 
                 MessageViewModel viewModel = msg.OwnerViewModel as MessageViewModel;
                 if (viewModel != null)
@@ -943,8 +943,7 @@ namespace JSON.GTA.IM.ViewModel
                         else
                         {
                             // A missing or non-bool result counts as a failure.
-                            bool flag = result.Result as bool? ?? false;
-                            if (flag)
+                            if (result.Result as bool? ?? false)
                             {
                                 MessageBoxHelper.ShowMessage("收藏成功");
                             }
@@ -961,11 +960,11 @@ namespace JSON.GTA.IM.ViewModel
 
         public static readonly RelayCommand Recall = new RelayCommand(RecallExecuted, RecallCanExecuted);
        
-        private static bool RecallCanExecuted(object obj)
+        private static bool RecallCanExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageContent model = obj as MessageContent;
+                MessageContent model = parameter as MessageContent;
                 // Only messages sent by the seller can be recalled.
                 if (model != null && model.SendType == AccountType.seller)//暂只考虑Lazada平台并且是卖家发送的消息才可以撤回
                 {
@@ -980,11 +979,11 @@ namespace JSON.GTA.IM.ViewModel
             return false;
         }
 
-        private static void RecallExecuted(object obj)
+        private static void RecallExecuted(object parameter)
         {
-            if (obj != null)
+            if (parameter != null)
             {
-                MessageContent message = obj as MessageContent;
+                MessageContent message = parameter as MessageContent;
 
                 MessageViewModel viewModel = message.OwnerViewModel as MessageViewModel;
                 if (viewModel != null)
@@ -999,8 +998,8 @@ namespace JSON.GTA.IM.ViewModel
             ThreadProxy.Execute<bool>(() =>
             {
                 var shop = ShopBLL.ShopInfos.FirstOrDefault(s => s.ShopId == message.ShopId);
-                bool flag = _lazada.MessageRecall(shop, message.MessageId, message.SessionId);
-                if (flag)
+                bool recalled = _lazada.MessageRecall(shop, message.MessageId, message.SessionId);
+                if (recalled)
                 {
                     // The status is set locally so the check in updateSession keeps a polled copy
                     // from overwriting it.
@@ -1017,7 +1016,7 @@ namespace JSON.GTA.IM.ViewModel
                         session.Messages = new ObservableCollection<MessageInfo>(session.Messages);
                     } 
                 }
-                return flag;
+                return recalled;
             }, result =>
             {
                 if (result.HasError)
@@ -1026,8 +1025,7 @@ namespace JSON.GTA.IM.ViewModel
                 }
                 else
                 {
-                    bool flag = result.Result as bool? ?? false;
-                    if (flag)
+                    if (result.Result as bool? ?? false)
                     {
                         MessageBoxHelper.ShowMessage("撤回成功！");
                     }

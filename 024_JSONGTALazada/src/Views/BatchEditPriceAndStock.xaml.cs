@@ -186,11 +186,11 @@ namespace JSON.GTA.Lazada.Views
                         // Attributes are paired by position, not by name. This assumes every SKU
                         // lists the same attributes in the same order as the first SKU. A shorter
                         // list throws here.
-                        var temp = product.SkuPrices.Select(s => s.SkuAttributes[i]?.AttrValue)?.Distinct();
+                        var attrValues = product.SkuPrices.Select(s => s.SkuAttributes[i]?.AttrValue)?.Distinct();
                         attrInfos.Add(new AttrInfo()
                         {
                             Name = attrName,
-                            Values = temp?.Select(s => new AttrValueInfo() { Value = s })?.ToList()
+                            Values = attrValues?.Select(s => new AttrValueInfo() { Value = s })?.ToList()
                         });
                     }
                     AttrInfos = attrInfos;
@@ -455,9 +455,9 @@ namespace JSON.GTA.Lazada.Views
                         var info = AttrInfos.FirstOrDefault(i => i.Name == skuProperty.AttrName);
                         if (info != null)
                         {
-                            var arr = info.Values.Where(c => c.IsSelected).ToArray();
+                            var selectedValues = info.Values.Where(c => c.IsSelected).ToArray();
                             //部分值未选中改变时
-                            if (arr.Length == 0 || arr.Contains(v => v.Value == skuProperty.AttrValue)) continue;
+                            if (selectedValues.Length == 0 || selectedValues.Contains(v => v.Value == skuProperty.AttrValue)) continue;
                         }
                         // Reached when the variant has an attribute name missing from AttrInfos,
                         // or a value that is not checked. One failed attribute excludes the whole

@@ -269,8 +269,7 @@ namespace JSON.GTA.Lazada.Views
         private void Del_Click(object sender, RoutedEventArgs e)
         {
             var link = sender as System.Windows.Documents.Hyperlink;
-            object obj = link.Tag;
-            FlexiComboProduct pro = obj as FlexiComboProduct;
+            FlexiComboProduct pro = link.Tag as FlexiComboProduct;
             if (pro != null && MessageBoxHelper.Confirm("确定删除选中的产品吗？") == true)
             {
                 _viewModel.IsWait = true;
@@ -350,10 +349,10 @@ namespace JSON.GTA.Lazada.Views
         private void AddPro_Click(object sender, RoutedEventArgs e)
         {
             var view = new SelectProducts(_shop);
-            var b = view.ShowDialog();
+            var confirmed = view.ShowDialog();
             // Products are added only when the picker dialog returns true. Cancel or close adds
             // nothing.
-            if (b == true)
+            if (confirmed == true)
             {
                 _viewModel.IsWait = true;
                 _viewModel.WaitMessage = "正在添加产品，请稍后...";

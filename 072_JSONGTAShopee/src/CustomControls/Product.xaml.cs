@@ -344,9 +344,9 @@ namespace JSON.GTA.Shopee.CustomControls
         //点击添加图片
         private void AddImage_Click(object sender, RoutedEventArgs e)
         {
-            object[] objs = ((Hyperlink)sender).Tag as object[];
-            var dataSource = objs[0] as ProductImageModel[];
-            var ImageArr = objs[1] as string[];
+            object[] tagValues = ((Hyperlink)sender).Tag as object[];
+            var dataSource = tagValues[0] as ProductImageModel[];
+            var ImageArr = tagValues[1] as string[];
             var NumOfImg = 9;
             if (AppContext.CurrentShop.ShopSite == ShopSite.TH || AppContext.CurrentShop.ShopSite == ShopSite.MY)
             {
@@ -392,9 +392,9 @@ namespace JSON.GTA.Shopee.CustomControls
         //点击变种添加图片
         private void AddImage2_Click(object sender, RoutedEventArgs e)
         {
-            object[] objs = ((Hyperlink)sender).Tag as object[];
-            var dataSource = objs[0] as IEnumerable<VariationValue>;
-            var ImageArr = objs[1] as string[];
+            object[] tagValues = ((Hyperlink)sender).Tag as object[];
+            var dataSource = tagValues[0] as IEnumerable<VariationValue>;
+            var ImageArr = tagValues[1] as string[];
             // Values with no custom image get an empty ShopeeProImage as a placeholder, so they
             // can be filled by the loop below; that placeholder is what gets written back when
             // nothing fills it.
@@ -583,8 +583,7 @@ namespace JSON.GTA.Shopee.CustomControls
             // and the same 9 or 20 limit as AddImage_Click; local loopback URIs are stored as
             // plain paths instead of URIs.
             SelectImageHelper.SelectOnlineImages(out IEnumerable<Uri> imageUris, allowsMultiple: false);
-            ProductImageModel[] objs = _viewModel.Product.BindingPictureControl;
-            var dataSource = objs;
+            var dataSource = _viewModel.Product.BindingPictureControl;
             var ImageArr = new List<ProductImageModel>();
             if (dataSource != null)
             {
@@ -798,12 +797,12 @@ namespace JSON.GTA.Shopee.CustomControls
                     break;
             }
         }
-        void AddWatermarkCallbackMethod(ThreadProxyCallbackResult obj)
+        void AddWatermarkCallbackMethod(ThreadProxyCallbackResult result)
         {
             _viewModel.IsWaiting = false;
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
             {
@@ -1126,7 +1125,7 @@ namespace JSON.GTA.Shopee.CustomControls
                         {
                             var Images = callbackMethod.Result as Dictionary<string, string>;
                             Application.Current.Dispatcher.Invoke(new Action(()=> {
-                                var w1 = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
+                                var window = new SelectTranslateImages(new Dictionary<LanguagesEnum, string[]> { { LanguagesEnum.en, Images.Values.Select(o => o).ToArray() } }, ShopType.MelroDex, data =>
                                 {
                                     //当前产品；翻译规格图，要是没有翻译图片，就不换
                                     //修改图片
@@ -1141,7 +1140,7 @@ namespace JSON.GTA.Shopee.CustomControls
                                         }
                                     }
                                 });
-                                if (w1.ShowDialog() == true)
+                                if (window.ShowDialog() == true)
                                 {
                                     MessageBoxHelper.ShowMessage("翻译完成");
                                     AppContext.ReadData();

@@ -83,7 +83,7 @@ namespace JSON.GTA.Shopify.Views
 		/// selection changes in between; callers that need a count and the array read it more than
 		/// once.
 		/// </summary>
-		ShopifyProductSimply[] GetSeletctProducts => ((IEnumerable)productsControls.OwnerListView.SelectedItems).Cast<ShopifyProductSimply>().ToArray();
+		ShopifyProductSimply[] GetSeletctProducts => productsControls.OwnerListView.SelectedItems.Cast<ShopifyProductSimply>().ToArray();
 
 		private void DownloadProducts_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
@@ -128,18 +128,18 @@ namespace JSON.GTA.Shopify.Views
 				// line breaks yield no blank ids. Non-numeric, zero or negative entries are
 				// skipped without notice; the error message appears only when nothing valid is
 				// left.
-				string[] array = text.Split(new char[]
+				string[] lines = text.Split(new char[]
 				{
 					'\r',
 					'\n'
 				}, StringSplitOptions.RemoveEmptyEntries);
 				List<long> list = new List<long>();
-				foreach (string s in array)
+				foreach (string line in lines)
 				{
-					long num;
-					if (long.TryParse(s, out num) && num > 0L)
+					long productId;
+					if (long.TryParse(line, out productId) && productId > 0L)
 					{
-						list.Add(num);
+						list.Add(productId);
 					}
 				}
 				if (list.Count > 0)
@@ -174,7 +174,7 @@ namespace JSON.GTA.Shopify.Views
 			var r = ApiVersionManageUtil.ConfirmBeforeTask(AppContext.CurrentShop, TaskType.BatchAddProduct);
 			if (!r)
 				return;
-			if (this.CheckIsSelect() && MessageBoxHelper.ConfirmYesNo(string.Format("确定发布选中的{0}个产品？", ((IEnumerable<ShopifyProductSimply>)GetSeletctProducts).Count<ShopifyProductSimply>())))
+			if (this.CheckIsSelect() && MessageBoxHelper.ConfirmYesNo(string.Format("确定发布选中的{0}个产品？", GetSeletctProducts.Count<ShopifyProductSimply>())))
 			{
 				JSON.GTA.Tasks.TaskEngine.AddTask(new JSON.GTA.Tasks.GTATask(string.Format("{0}批量发布{1}个产品", this._productBLL.CurrentShop.Nickname, GetSeletctProducts.Length), new System.Action<JSON.GTA.Shopify.Entity.ShopifyProductSimply[], JSON.GTA.Tasks.GTATask>(this._productBLL.ReleaseProductBatch), true, true, new object[]
 				{

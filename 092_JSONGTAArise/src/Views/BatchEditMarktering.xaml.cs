@@ -159,7 +159,7 @@ namespace JSON.GTA.Arise.Views
             {
                 _viewModel.MarketImages.FirstOrDefault(u => u.ImageType == MarketImageType.SquareCard).Url = absoluteUri;
             }
-            else if (ImageType == "1" && (double)img.Width / (double)img.Height == 0.75 && img.Width >= 750)
+            else if (ImageType == "1" && (double)img.Width / img.Height == 0.75 && img.Width >= 750)
             {
                 _viewModel.MarketImages.FirstOrDefault(u => u.ImageType == MarketImageType.RectangWithProducts).Url = absoluteUri;
             }
@@ -218,7 +218,7 @@ namespace JSON.GTA.Arise.Views
             if (string.IsNullOrWhiteSpace(_viewModel.Error))
             {
                 // These required-image checks apply only in Update mode. Remove needs no image.
-                if((int)_viewModel.SelectUpdateType == 0 && _viewModel.Rectangle)
+                if(_viewModel.SelectUpdateType == UpdateType.Update && _viewModel.Rectangle)
                 {
                     if (_viewModel.MarketImages == null 
                         || string.IsNullOrWhiteSpace(_viewModel?.MarketImages?[0]?.Url))
@@ -227,7 +227,7 @@ namespace JSON.GTA.Arise.Views
                         return;
                     }
                 }
-                if ((int)_viewModel.SelectUpdateType == 0 && _viewModel.Square)
+                if (_viewModel.SelectUpdateType == UpdateType.Update && _viewModel.Square)
                 {
                     if (_viewModel.MarketImages == null 
                         || string.IsNullOrWhiteSpace(_viewModel?.MarketImages?[1]?.Url))
@@ -252,15 +252,15 @@ namespace JSON.GTA.Arise.Views
             }
         }
         
-        private void CallbackMethod(Utilities.ThreadProxyCallbackResult obj)
+        private void CallbackMethod(Utilities.ThreadProxyCallbackResult result)
         {
             _viewModel.IsWaiting = false;
             _viewModel.WaitMessage = "";
             // On error the dialog stays open so the user can retry. Only success sets
             // DialogResult, which closes the window.
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error);
+                MessageBoxHelper.ShowMessage(result.Error);
 
                 return;
             }

@@ -458,11 +458,11 @@ namespace JSON.GTA.Arise.Views
             }
 
             DirectoryInfo TheFolder = new DirectoryInfo(fileInfo);
-            var f = TheFolder.GetFiles("*.xml", SearchOption.TopDirectoryOnly);
+            var files = TheFolder.GetFiles("*.xml", SearchOption.TopDirectoryOnly);
             // The collection is rebuilt from disk on each call, so templates added or deleted by
             // the template dialogs appear after the next refresh.
             _productBLL.ExportSheet = new ObservableCollection<ExcelTemplateInfo>();
-            foreach (FileInfo NextFile in f)
+            foreach (FileInfo NextFile in files)
             {
                 // The menu header is the file name without ".xml"; ExportExcel2_Click appends
                 // ".xml" to the header to find the file again. Example: "Shoes.xml" is listed as
@@ -531,13 +531,13 @@ namespace JSON.GTA.Arise.Views
                 doc.XmlResolver = null;
                 doc.Load(name);
                 XmlNodeList nodeList = doc.GetElementsByTagName("Sheet");
-                foreach (XmlNode ss in nodeList)
+                foreach (XmlNode sheetNode in nodeList)
                 {
-                    XmlAttributeCollection item = ss.Attributes;
+                    XmlAttributeCollection item = sheetNode.Attributes;
 
-                    foreach (var s in ss.ChildNodes)
+                    foreach (var columnNode in sheetNode.ChildNodes)
                     {
-                        XmlAttributeCollection node = ((XmlNode)s).Attributes;
+                        XmlAttributeCollection node = ((XmlNode)columnNode).Attributes;
                         foreach (var t in sheet.Columns)
                         {
                             // Every attribute is read by position, not by name. The order is: 0
@@ -1263,17 +1263,17 @@ namespace JSON.GTA.Arise.Views
             }
         }
 
-        private void BatchSKUCallback(ThreadProxyCallbackResult obj)
+        private void BatchSKUCallback(ThreadProxyCallbackResult result)
         {
             // The progress bar is hidden before the error check, so it never stays visible after a
             // failure.
             ProgressBarHelper.SetIsShowProgressBar(false, Window.GetWindow(this));
-            if (obj.HasError)
+            if (result.HasError)
             {
-                MessageBoxHelper.ShowMessage(obj.Error.Message);
+                MessageBoxHelper.ShowMessage(result.Error.Message);
                 return;
             }
-            new BatchSKUSub(_productBLL.CurrentShop, (AriseProduct[])obj.Result) { Owner = Window.GetWindow(this) }.ShowDialog();
+            new BatchSKUSub(_productBLL.CurrentShop, (AriseProduct[])result.Result) { Owner = Window.GetWindow(this) }.ShowDialog();
         }
         #endregion 批量SKU采集
 

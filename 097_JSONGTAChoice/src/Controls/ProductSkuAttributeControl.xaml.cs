@@ -490,9 +490,7 @@ namespace JSON.GTA.Choice.Controls
                 else
                 {
                     var added = new JSON.GTA.ControlLibrary.NewAddImages(GetProductImages, _currentShop, 1, type, false);
-                    bool? nullable = added.ShowDialog();
-                    bool value = true;
-                    if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                    if (added.ShowDialog() == true)
                     {
                         result = added.ImageUrls.FirstOrDefault();
                         return result;
@@ -870,19 +868,17 @@ namespace JSON.GTA.Choice.Controls
             var tag = editor.Tag as AliProductAttribute2ForSku;
             if (tag != null)
             {
-                List<string> ss = new List<string>();
+                List<string> customValues = new List<string>();
                 List<string> name = new List<string>();
                 var i = 0;
                 foreach (AliProductSkuProperty item in SkuPropertyList.Where(s => s.AttrId == tag.Id))
                 {
-                    ss.Add(item.CustomAttrValue);
+                    customValues.Add(item.CustomAttrValue);
                     name.Add(item.GetAttrValueNameCn());
                     i++;
                 }
-                BatchUpdate bt = new BatchUpdate(name, ss, false);
-                bool? nullable = bt.ShowDialog();
-                bool value = true;
-                if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                BatchUpdate bt = new BatchUpdate(name, customValues, false);
+                if (bt.ShowDialog() == true)
                 {
                     var contents = bt.ContentText;
                     var k = 0;
@@ -944,9 +940,7 @@ namespace JSON.GTA.Choice.Controls
             if (imagelist.IsEmptyAndGreaterThanZero())
             {
                 var win = new SelectTranslateImages(dict, ShopType.Ali);
-                bool? nullable = win.ShowDialog();
-                bool value = true;
-                if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                if (win.ShowDialog() == true)
                 {
                     // Only main-type results are applied. Every property or extra image holding
                     // the original URL is replaced with the translated one.
@@ -1227,9 +1221,7 @@ namespace JSON.GTA.Choice.Controls
                 }
             }
             var win = new JSON.GTA.ControlLibrary.BatchEditImage(imageList, false, null);
-            bool? nullable = win.ShowDialog();
-            bool value = true;
-            if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+            if (win.ShowDialog() == true)
             {
                 foreach (KeyValuePair<string, string> item in win.ImgResult)
                 {
@@ -1270,16 +1262,16 @@ namespace JSON.GTA.Choice.Controls
             OnIsShowProgressBar(true);
             // Runs on a worker thread. The callback clears progress and then applies the new image
             // or shows the error.
-            ThreadProxy.Execute(AddWatermark, skuProperty, this.Product, _currentShop, delegate (ThreadProxyCallbackResult obj)
+            ThreadProxy.Execute(AddWatermark, skuProperty, this.Product, _currentShop, delegate (ThreadProxyCallbackResult result)
             {
                 OnProgressMessage("");
                 OnIsShowProgressBar(false);
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage("添加水印失败", obj.Error.Message);
+                    MessageBoxHelper.ShowMessage("添加水印失败", result.Error.Message);
                     return;
                 }
-                skuProperty.CustomImage = AliProductImage.Create(obj.Result.ToString());
+                skuProperty.CustomImage = AliProductImage.Create(result.Result.ToString());
                 MessageBoxHelper.ShowMessage("添加水印成功");
             });
         }
@@ -1306,16 +1298,16 @@ namespace JSON.GTA.Choice.Controls
         {
             OnProgressMessage("正在添加水印");
             OnIsShowProgressBar(true);
-            ThreadProxy.Execute(AddWatermarks, this.Product, _currentShop, IsColourAtla, delegate (ThreadProxyCallbackResult obj)
+            ThreadProxy.Execute(AddWatermarks, this.Product, _currentShop, IsColourAtla, delegate (ThreadProxyCallbackResult result)
             {
                 OnProgressMessage("");
                 OnIsShowProgressBar(false);
-                if (obj.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
-                this.Product.SkuPropertyList = new ReadOnlyCollection<AliProductSkuProperty>(obj.Result as AliProductSkuProperty[]);
+                this.Product.SkuPropertyList = new ReadOnlyCollection<AliProductSkuProperty>(result.Result as AliProductSkuProperty[]);
                 MessageBoxHelper.ShowMessage("添加水印成功");
             });
         }
@@ -1410,8 +1402,8 @@ namespace JSON.GTA.Choice.Controls
             var alias = (sender as Hyperlink).Tag.ToString();
             var skuAttribute = SkuAttributes.FirstOrDefault(o => o.DisplayName == alias);
             var count = 0;
-            var ss = SkuAttributes.AsEnumerable().Where(o => o.DisplayName != alias);
-            foreach (var item in ss)
+            var otherAttributes = SkuAttributes.AsEnumerable().Where(o => o.DisplayName != alias);
+            foreach (var item in otherAttributes)
             {
                 count = (item.SelectedCount == 0 ? 1 : item.SelectedCount) * (count == 0 ? 1 : count);
             }
@@ -1470,9 +1462,9 @@ namespace JSON.GTA.Choice.Controls
                         {
                             value = value.Where(o => o.Id != t.Id).ToList();
                         }
-                        foreach (var temp in value)
+                        foreach (var attrValue in value)
                         {
-                            temp.IsEnabled = false;
+                            attrValue.IsEnabled = false;
                         }
                     }
                 }
@@ -1485,9 +1477,9 @@ namespace JSON.GTA.Choice.Controls
             {
                 foreach (var item in SkuAttributes)
                 {
-                    foreach (var temp in item.Values)
+                    foreach (var attrValue in item.Values)
                     {
-                        temp.IsEnabled = true;
+                        attrValue.IsEnabled = true;
                     }
                 }
                 UpdateSukAttribute();
@@ -1745,9 +1737,7 @@ namespace JSON.GTA.Choice.Controls
             if (imageList.IsEmptyAndGreaterThanZero())
             {
                 var win = new PrettyPictures(imageList.ToArray());
-                bool? nullable = win.ShowDialog();
-                bool value = true;
-                if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                if (win.ShowDialog() == true)
                 {
                     foreach (var item in win.Data)
                     {
@@ -1809,9 +1799,7 @@ namespace JSON.GTA.Choice.Controls
                 }
                 var win = new CaptureSkuMappingWindow(datas.ToArray(), this.Product.CaptureMappingInfo);
 
-                bool? nullable = win.ShowDialog();
-                bool value = true;
-                if (nullable.GetValueOrDefault() == value & nullable.HasValue)
+                if (win.ShowDialog() == true)
                 {
                     var captureValues = new List<CaptureValues>();
                     foreach (var item in win.Datas)

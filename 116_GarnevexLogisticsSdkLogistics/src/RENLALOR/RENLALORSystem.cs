@@ -110,14 +110,14 @@ namespace Garnevex.Logistics.Sdk.Logistics.RENLALOR
                 {
                     // Only the first element of "data" is read; an empty array throws and ends up
                     // in the catch.
-                    var obj = JsonObj["data"].Value<JArray>()[0];
-                    var jsondata = obj.Value<string>("transportNo");
+                    var entry = JsonObj["data"].Value<JArray>()[0];
+                    var transportNo = entry.Value<string>("transportNo");
                     // A blank transportNo means no tracking number exists yet. The order status is
                     // returned as the error text so the caller can tell that it should retry
                     // later.
-                    if (string.IsNullOrWhiteSpace(jsondata))
+                    if (string.IsNullOrWhiteSpace(transportNo))
                     {
-                        var status = obj.Value<string>("orderStatus");
+                        var status = entry.Value<string>("orderStatus");
                         // Codes not listed here pass through unchanged, so the message then shows
                         // the raw code.
                         switch (status)
@@ -171,7 +171,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.RENLALOR
                     return new ResponseRefreshResult(CompanyInfo.Code, data.ChannelCode)
                     {
                         RefreshNo =data.RefreshNo,
-                        TrackingNo =jsondata,
+                        TrackingNo =transportNo,
                         IsSuccess=true,
                     };
                 }
@@ -268,16 +268,16 @@ namespace Garnevex.Logistics.Sdk.Logistics.RENLALOR
             var returnList = new List<JsonChannel>();
             // The response is parsed as a bare JSON array; an error object or an exception from
             // the HTTP call is not caught here and reaches the caller.
-            foreach (var token2 in JArray.Parse(httpresult))
+            foreach (var channel in JArray.Parse(httpresult))
             {                
-                var channelName = token2.Value<string>("Name");
+                var channelName = channel.Value<string>("Name");
                 //将仓库对应渠道查询，关联查询出渠道，并以此作为仓库渠道名，匹配不到的通过编码匹配出来的显示
-                var wareHouse = wareHouseChannelsList.FirstOrDefault(p => p.Code == token2.Value<string>("warehouseId"));
+                var wareHouse = wareHouseChannelsList.FirstOrDefault(p => p.Code == channel.Value<string>("warehouseId"));
                 if (!string.IsNullOrWhiteSpace(wareHouse?.Title))
                     channelName = channelName + "(" + wareHouse.Title + ")";
                 returnList.Add(new JsonChannel()
                 {
-                    Code = token2.Value<string>("Code"),
+                    Code = channel.Value<string>("Code"),
                     Title = channelName
                 });
             }

@@ -117,22 +117,22 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <summary>
         /// 加载属性完成
         /// </summary>
-        /// <param name="obj">回调函数参数</param>
-        private void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        /// <param name="callbackResult">回调函数参数</param>
+        private void EndLoadAttribute(ThreadProxyCallbackResult callbackResult)
         {
             // Drops a result from an earlier category when the user has switched again before the
             // load finished; only the latest request updates the list.
-            if ((long)obj.Tag == this.SelectedCategoryId)
+            if ((long)callbackResult.Tag == this.SelectedCategoryId)
             {
                 this.IsLoadAttributeList = false;
-                if (obj.HasError)
+                if (callbackResult.HasError)
                 {
                     this.BrandList = null;
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(callbackResult.Error.Message);
                 }
-                else if ((obj.Result as List<ProductBrandModel>) != null)
+                else if ((callbackResult.Result as List<ProductBrandModel>) != null)
                 {
-                    this.BrandList = (obj.Result as List<ProductBrandModel>).ToArray();
+                    this.BrandList = (callbackResult.Result as List<ProductBrandModel>).ToArray();
                 }
                 else
                 {
@@ -253,11 +253,11 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         /// <param name="Data">字符串</param>
         public override void DeserializeObject(string Data)
         {
-            JObject obj = JObject.Parse(Data);
+            JObject json = JObject.Parse(Data);
             // Setting the category starts a brand load; when the list arrives the restored brand
             // is kept only if its BrandId is in it.
-            this.SelectedCategoryId = obj.Value<long>("SelectedCategoryId");
-            string brandJson = obj.Value<string>("SelectBrand");
+            this.SelectedCategoryId = json.Value<long>("SelectedCategoryId");
+            string brandJson = json.Value<string>("SelectBrand");
             this.SelectBrand = JsonConvert.DeserializeObject<ProductBrandModel>(brandJson);
         }
     }

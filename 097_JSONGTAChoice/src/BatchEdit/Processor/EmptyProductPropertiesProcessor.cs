@@ -143,24 +143,24 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             }
         }
 
-        private void EndLoadAttribute(ThreadProxyCallbackResult obj)
+        private void EndLoadAttribute(ThreadProxyCallbackResult result)
         {
             // If the category changed while this load was running, the result is for an old
             // category and is dropped; the busy flag stays as the newer load set it.
-            var id = (long)obj.Tag;
+            var id = (long)result.Tag;
             if (id == this.SelectedCategoryId)
             {
                 IsLoadAttributeList = false;
-                if (obj.HasError)
+                if (result.HasError)
                 {
                     AttributeList = null;
-                    MessageBoxHelper.ShowMessage(obj.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                 }
-                else if (obj.Result is AliProductAttribute2[])
+                else if (result.Result is AliProductAttribute2[])
                 {
                     // SKU attributes are filtered out, so only plain product attributes can be
                     // chosen for removal.
-                    AttributeList = new ReadOnlyCollection<AliProductAttribute2>((obj.Result as AliProductAttribute2[]).Where(attr => !(attr is AliProductAttribute2ForSku))
+                    AttributeList = new ReadOnlyCollection<AliProductAttribute2>((result.Result as AliProductAttribute2[]).Where(attr => !(attr is AliProductAttribute2ForSku))
                         .ToArray());
                 }
                 else
@@ -284,7 +284,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 {
                     string name = string.Empty;
 
-                    List<string> data2 = new List<string>();
+                    List<string> attrValues = new List<string>();
                     foreach (AliProductProperty prop in arr)
                     {
                         if (string.IsNullOrEmpty(name))
@@ -305,15 +305,15 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                             // attribute value uses its raw AttrValue text.
                             if (!prop.AttributeValue.IsOther)
                             {
-                                data2.Add(prop.AttributeValue.ToString());
+                                attrValues.Add(prop.AttributeValue.ToString());
                             }
                         }
                         else
                         {
-                            data2.Add(prop.AttrValue);
+                            attrValues.Add(prop.AttrValue);
                         }
                     }
-                    data.Add(name + split + string.Join(",", data2));
+                    data.Add(name + split + string.Join(",", attrValues));
                 }
                 return string.Join("; ", data);
             }

@@ -366,15 +366,15 @@ namespace JSON.GTA.Choice.Views.CarCascade
 
             public void AddCarCascade_Click()
             {
-                ThreadProxy.Execute<bool, List<CarmodelFindbytecidsDataSourceList>>(AddCarCascadeClick, false, obj =>
+                ThreadProxy.Execute<bool, List<CarmodelFindbytecidsDataSourceList>>(AddCarCascadeClick, false, addResult =>
                 {
-                    if (obj.HasError)
+                    if (addResult.HasError)
                     {
-                        MessageBoxHelper.ShowMessage(obj.Error.Message);
+                        MessageBoxHelper.ShowMessage(addResult.Error.Message);
                         return;
                     }
 
-                    var result = obj.Result as List<CarmodelFindbytecidsDataSourceList>;
+                    var result = addResult.Result as List<CarmodelFindbytecidsDataSourceList>;
                     if (result.IsEmptyAndGreaterThanZero())
                     {
                         SelectModelDatas.AddRange(result);
@@ -385,12 +385,12 @@ namespace JSON.GTA.Choice.Views.CarCascade
                         // Convert rebuilds every column from SelectModelDatas. It marks every
                         // entry selected again, including ones the user had unticked before adding
                         // more.
-                        ThreadProxy.Execute(Convert, (obj1) =>
+                        ThreadProxy.Execute(Convert, (convertResult) =>
                         {
                             IsWaiting = false;
-                            if (obj1.HasError)
+                            if (convertResult.HasError)
                             {
-                                MessageBoxHelper.ShowMessage(obj1.Error.Message);
+                                MessageBoxHelper.ShowMessage(convertResult.Error.Message);
                             }
                         });
                     }
@@ -449,12 +449,12 @@ namespace JSON.GTA.Choice.Views.CarCascade
                     SelectModelDatas = selectModelDatas;
 
                     IsWaiting = true;
-                    ThreadProxy.Execute(Convert, (obj) =>
+                    ThreadProxy.Execute(Convert, (result) =>
                     {
                         IsWaiting = false;
-                        if (obj.HasError)
+                        if (result.HasError)
                         {
-                            MessageBoxHelper.ShowMessage(obj.Error.Message);
+                            MessageBoxHelper.ShowMessage(result.Error.Message);
                         }
                     });
                 }
@@ -696,8 +696,8 @@ namespace JSON.GTA.Choice.Views.CarCascade
         {
             if (viewModel.YearNavigations.IsEmptyAndGreaterThanZero())
             {
-                var cc = new CarCascadePublishProduct(viewModel.IsDelete, viewModel.AliProductItems, viewModel.YearNavigations, viewModel.Shop);
-                cc.ShowDialog();
+                var publishWindow = new CarCascadePublishProduct(viewModel.IsDelete, viewModel.AliProductItems, viewModel.YearNavigations, viewModel.Shop);
+                publishWindow.ShowDialog();
             }
             else
             {
@@ -731,12 +731,12 @@ namespace JSON.GTA.Choice.Views.CarCascade
 
                     // Saving runs off the UI thread while the wait overlay covers the window. The
                     // callback clears it before reporting the outcome.
-                    ThreadProxy.Execute(viewModel.SaveTemplate, viewModel.SelectModelDatas.Where(i => i.IsSelected).ToArray(), templateName, obj1 =>
+                    ThreadProxy.Execute(viewModel.SaveTemplate, viewModel.SelectModelDatas.Where(i => i.IsSelected).ToArray(), templateName, result =>
                     {
                         viewModel.IsWaiting = false;
-                        if (obj1.HasError)
+                        if (result.HasError)
                         {
-                            MessageBoxHelper.ShowMessage(obj1.Error.Message);
+                            MessageBoxHelper.ShowMessage(result.Error.Message);
                         }
                         else
                         {

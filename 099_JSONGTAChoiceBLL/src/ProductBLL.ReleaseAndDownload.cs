@@ -188,8 +188,7 @@ namespace JSON.GTA.Choice.BLL
         public bool ReleaseProduct(ChoiceProductInfo Value)
         {
             // Passing a null task means the image upload step gets no task to report progress to.
-            var result = releaseProduct(Value, null);
-            return result;
+            return releaseProduct(Value, null);
         }
 
         /// <summary>
@@ -373,12 +372,12 @@ namespace JSON.GTA.Choice.BLL
                     {
                         task.Message = $"第1/2步，正在获取“{os.GetDisplayName()}”状态下的产品……";
                     }
-                    var temp = _productAPI.ProductList(i, out recordCount, ProductBLL.PageSize, os, detailsEntities: errors);
+                    var pageProducts = _productAPI.ProductList(i, out recordCount, ProductBLL.PageSize, os, detailsEntities: errors);
 
 
-                    if (temp.Any())
+                    if (pageProducts.Any())
                     {
-                        foreach (var item in temp)
+                        foreach (var item in pageProducts)
                         {
                             // A product already returned under an earlier status in this run gets
                             // that status OR-ed in, so one listed under several states ends with
@@ -534,8 +533,7 @@ namespace JSON.GTA.Choice.BLL
             {
                 // A marketing image list that contains any entry that is null or has an empty Url
                 // fails validation. An empty list passes.
-                var result = info.MarketImageList.Contains(o => string.IsNullOrWhiteSpace(o?.Url));
-                if (result)
+                if (info.MarketImageList.Contains(o => string.IsNullOrWhiteSpace(o?.Url)))
                 {
                     errors.Add("营销图片不能为空");
                 }

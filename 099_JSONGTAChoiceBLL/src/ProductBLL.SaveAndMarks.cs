@@ -127,8 +127,8 @@ namespace JSON.GTA.Choice.BLL
                         // below finds the existing entry.
                         product.ProLocalId = existsProduct.ProLocalId;
                         //更新后更新当前内容
-                        var item2 = ChoiceProductSimply.ProductConverSimply(product);
-                        Datas.InsertOrReplaceForThread(item2, (x, y) => { return x.ProLocalId == y.ProLocalId; });
+                        var productSimply = ChoiceProductSimply.ProductConverSimply(product);
+                        Datas.InsertOrReplaceForThread(productSimply, (x, y) => { return x.ProLocalId == y.ProLocalId; });
                         return true;
                     }
 
@@ -502,8 +502,7 @@ namespace JSON.GTA.Choice.BLL
                             // A failure on one product is recorded and the loop continues with the
                             // rest.
                             var client = ApiClient.GetProductClient();
-                            var ra = client.AddOrUpdateProductMark(CurrentShop.ShopId, item.ProductId.GetValueOrDefault(), mark.Select(s => s.SeqId).ToList());
-                            if (!ra)
+                            if (!client.AddOrUpdateProductMark(CurrentShop.ShopId, item.ProductId.GetValueOrDefault(), mark.Select(s => s.SeqId).ToList()))
                             {
                                 errorList.Add(item.ProductId.GetValueOrDefault());
                             }
@@ -541,8 +540,7 @@ namespace JSON.GTA.Choice.BLL
                         try
                         {
                             var client = ApiClient.GetProductClient();
-                            var ra = client.DeleteProductMark(CurrentShop.ShopId, item.Key, item.Value.Select(t => t.SeqId).ToList());
-                            if (!ra)
+                            if (!client.DeleteProductMark(CurrentShop.ShopId, item.Key, item.Value.Select(t => t.SeqId).ToList()))
                             {
                                 errorList.Add(item.Key);
                             }
