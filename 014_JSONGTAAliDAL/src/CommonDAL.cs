@@ -16,7 +16,7 @@ namespace JSON.GTA.Ali.DAL
         /// <summary>
         /// Guards DBLock so that two callers cannot create separate events for the same shop.
         /// </summary>
-        public static Object obj = new Object();
+        public static Object DBLockGuard = new Object();
 
         /// <summary>
         /// 替换字符
@@ -52,7 +52,7 @@ namespace JSON.GTA.Ali.DAL
         /// <returns></returns>
         public static AutoResetEvent GetCurrentDBLock(string shopName)
         {
-            lock (obj)
+            lock (DBLockGuard)
             {
                 if (!DBLock.ContainsKey(shopName))
                 {

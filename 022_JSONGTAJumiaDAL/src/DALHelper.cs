@@ -11,7 +11,7 @@ namespace JSON.GTA.Jumia.DAL
     /// </summary>
     public class DALHelper
     {
-        public static object obj = new object();
+        public static object DBLockGuard = new object();
         /// <summary>
         /// 并发锁
         /// </summary>
@@ -23,7 +23,7 @@ namespace JSON.GTA.Jumia.DAL
         {
             // Guards the dictionary itself, so concurrent first calls for one shop still get the
             // same event object.
-            lock (obj)
+            lock (DBLockGuard)
             {
                 if (!DBLock.ContainsKey(shopName))
                 {

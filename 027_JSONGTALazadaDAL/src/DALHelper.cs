@@ -9,7 +9,7 @@ namespace JSON.GTA.Lazada.DAL
 {
     public class DALHelper
     {
-        public static object obj = new object();
+        public static object DBLockGuard = new object();
         public static Dictionary<string, AutoResetEvent> DBLock = new Dictionary<string, AutoResetEvent>();
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace JSON.GTA.Lazada.DAL
         {
             // The dictionary is not thread safe, so the check and add must happen under the shared
             // lock.
-            lock(obj)
+            lock(DBLockGuard)
             {
                 if (!DBLock.ContainsKey(shopName))
                 {

@@ -7,7 +7,7 @@ namespace JSON.GTA.Shopee.DAL
 {
     public class DALHelper
     {
-        public static object obj = new object();
+        public static object DBLockGuard = new object();
         public static Dictionary<string, AutoResetEvent> DBLock = new Dictionary<string, AutoResetEvent>();
         /// <summary>
         /// Returns one AutoResetEvent per shop name, created signalled so the first WaitOne passes
@@ -17,7 +17,7 @@ namespace JSON.GTA.Shopee.DAL
         {
             // Guards the shared dictionary, since Dictionary is not safe for concurrent Add and
             // lookup.
-            lock (obj)
+            lock (DBLockGuard)
             {
                 if (!DBLock.ContainsKey(shopName))
                 {

@@ -9,14 +9,14 @@ namespace JSON.GTA.Arise.DAL
     /// </summary>
     public class DALHelper
     {
-        public static object obj = new object();
+        public static object DBLockGuard = new object();
         public static Dictionary<long, AutoResetEvent> DBLock = new Dictionary<long, AutoResetEvent>();
 
         public static AutoResetEvent GetCurrentDBLock(long shopId)
         {
             // The check and the Add run under one lock, so two callers asking for the same new
             // shop id always get the same event.
-            lock (obj)
+            lock (DBLockGuard)
             {
                 if (!DBLock.ContainsKey(shopId))
                 {

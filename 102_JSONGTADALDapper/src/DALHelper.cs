@@ -8,7 +8,7 @@ namespace JSON.GTA.DAL.Dapper
         /// <summary>
         /// 锁对象
         /// </summary>
-        public static object obj = new object();
+        public static object DBLockGuard = new object();
 
         /// <summary>
         /// 连接字符串的锁
@@ -32,7 +32,7 @@ namespace JSON.GTA.DAL.Dapper
         {
             // Both this method and the other lookup can run on many threads at once, and
             // Dictionary is not thread-safe, so the check and the add must happen under one lock.
-            lock (obj)
+            lock (DBLockGuard)
             {
                 if (!DBLock.ContainsKey(shopId))
                 {
