@@ -84,7 +84,7 @@ namespace JSON.GTA.Logistics.VALNERIA
         private string GetPrintJsoData()
         {
             string[] account = Helper.GetCusPas();
-            b<ArrayList> data = new b<ArrayList>(new ArrayList());
+            LabelRequest<ArrayList> data = new LabelRequest<ArrayList>(new ArrayList());
             foreach (string id in this.Ids)
                 data.code.Add(id);
             // The ids are serialised as JSON and Base64-encoded into a form field, together with

@@ -284,7 +284,7 @@ namespace JSON.GTA.Logistics.VALNERIA
             private string BuildPriceData()
             {
                 // When no warehouse is selected, a null WarehouseId is serialised.
-                return JsonConvert.SerializeObject(new d<string>(Warehousechannel?.WarehouseId));
+                return JsonConvert.SerializeObject(new StockQuery<string>(Warehousechannel?.WarehouseId));
             }
             private ChannelDetails CreateChannelDetail(JToken channelData)
             {

@@ -5,9 +5,9 @@ namespace JSON.GTA.Logistics.VALNERIA
     /// <summary>
     /// The label request's data: the waybill codes, {"code":[...]}.
     /// </summary>
-    internal class b<T>
+    internal class LabelRequest<T>
     {
-        public b(T code)
+        public LabelRequest(T code)
         {
             this.code = code;
         }
@@ -19,9 +19,9 @@ namespace JSON.GTA.Logistics.VALNERIA
     /// The stock query's paramsJson, a single field holding the warehouse id; its name is in no file, so the
     /// query is refused.
     /// </summary>
-    internal class d<T>
+    internal class StockQuery<T>
     {
-        public d(T warehouseId)
+        public StockQuery(T warehouseId)
         {
             throw new NotSupportedException("库存查询(GetStockInfo)参数中仓库字段的名称不在任何文件中，无法查询库存");
         }
