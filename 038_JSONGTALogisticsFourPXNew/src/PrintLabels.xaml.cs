@@ -32,13 +32,13 @@ namespace JSON.GTA.Logistics.FourPXNew
             new KeyValuePair<string, string>("一体化标签（Integrated label）", "IL"),
             new KeyValuePair<string, string>("标签与报关分开（Separate label)", "SL")
         };
-        public string[] str;
+        public string[] orderNumbers;
         public PrintLabels(string[] numbers)
         {
-            // Null and empty both throw, so str always holds at least one order number once the
+            // Null and empty both throw, so orderNumbers always holds at least one order number once the
             // window exists.
             if (numbers == null || numbers.Length == 0) { throw new ArgumentNullException("numbers"); }
-            str = numbers;
+            orderNumbers = numbers;
             InitializeComponent();
             labelSize.ItemsSource = PrintType;
             labelSize.SelectedIndex = 0;
@@ -71,7 +71,7 @@ namespace JSON.GTA.Logistics.FourPXNew
             if (Dispatcher.Invoke(new Func<bool?>(() => sfd.ShowDialog())) == true)
             {
                 var readPath = new List<string>();
-                foreach (var orderNumber in str)
+                foreach (var orderNumber in orderNumbers)
                 {
                     var contents = new
                     {
@@ -105,7 +105,7 @@ namespace JSON.GTA.Logistics.FourPXNew
                 }
 
                 var savePath = sfd.FileName;
-                // Labels are merged in the order of str, leaving out the orders that failed.
+                // Labels are merged in the order of orderNumbers, leaving out the orders that failed.
                 LogisticsClientHelper.JointPdfs(readPath, savePath);
                 if (!string.IsNullOrWhiteSpace(savePath))
                 {
