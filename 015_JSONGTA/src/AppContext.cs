@@ -27,7 +27,7 @@ namespace JSON.GTA
     public class AppContext : ILogicalThreadAffinative
     {
         public static AsyncOperation asyncOperation = null;
-        static ObservableCollection<OnlineShop> _associatedShops1 = new ObservableCollection<OnlineShop>();
+        static ObservableCollection<OnlineShop> _topLevelShops = new ObservableCollection<OnlineShop>();
         public static int WishLocalParentId = 100000000;
 
         static AppContext()
@@ -51,14 +51,14 @@ namespace JSON.GTA
             AssociatedShops.CollectionChanged += CollectionChanged;
         }
 
-        public static ObservableCollection<OnlineShop> AssociatedShops1
+        public static ObservableCollection<OnlineShop> TopLevelShops
         {
-            get { return _associatedShops1; }
+            get { return _topLevelShops; }
             set { }
         }
         private static void CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            AssociatedShops1.Clear();
+            TopLevelShops.Clear();
             if (AssociatedShops.IsEmptyAndGreaterThanZero())
             {
                 var NoAuthor = AssociatedShops.FirstOrDefaultForThread(s => s.ShopId == WishLocalParentId);
@@ -80,7 +80,7 @@ namespace JSON.GTA
                         }
                         else
                         {
-                            AssociatedShops1.Add(associatedShop);
+                            TopLevelShops.Add(associatedShop);
                         }
                     }
                     else
@@ -94,7 +94,7 @@ namespace JSON.GTA
                 }
                 if (NoAuthor != null)
                 {
-                    AssociatedShops1.AddForThread(NoAuthor);
+                    TopLevelShops.AddForThread(NoAuthor);
                 }
             }
         }

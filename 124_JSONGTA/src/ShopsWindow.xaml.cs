@@ -33,7 +33,7 @@ namespace JSON.GTA
         private void ListShops()
         {
             shops.Items.Clear();
-            foreach (var platform in AppContext.AssociatedShops1.GroupBy(s => s.ShopType))
+            foreach (var platform in AppContext.TopLevelShops.GroupBy(s => s.ShopType))
             {
                 var item = new TreeViewItem { Header = platform.Key.ToString(), IsExpanded = true };
                 foreach (var shop in platform)

@@ -43,7 +43,7 @@ namespace Enterprise.Tests.Start
                 Assert.Equal("{\"MemberId\":124}", server.Requests[2].Body);
                 Assert.Equal(124, AppContext.AccountId);
                 Assert.Equal("right", AppContext.LocalAccount.AccountPassword);
-                var parent = AppContext.AssociatedShops1.Single(s => s.ShopIdentity == "S-1");
+                var parent = AppContext.TopLevelShops.Single(s => s.ShopIdentity == "S-1");
                 Assert.Equal("S-2", parent.ChildShops.Single().ShopIdentity);
                 // The purchase check stays as the server answered it.
                 Assert.False(AppContext.CheckUpShopIsPurchase("S-1"));
