@@ -158,7 +158,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
             s = s.Replace("   ", " ");
             byte[] buffer = new byte[s.Length / 2];
             for (int i = 0; i < s.Length; i += 2)
-                buffer[i / 2] = (byte)Convert.ToByte(s.Substring(i, 2), 16);
+                buffer[i / 2] = Convert.ToByte(s.Substring(i, 2), 16);
             return buffer;
         }
         /// <summary>

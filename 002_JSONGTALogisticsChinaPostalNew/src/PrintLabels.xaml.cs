@@ -77,7 +77,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                     FileName = DateTime.Now.ToString(string.Format("'{0}'yyyyMMdd_HHmmss", Helper.Company))
                 };
 
-                if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => dialog.ShowDialog())) == true)
+                if (Dispatcher.Invoke(new Func<bool?>(() => dialog.ShowDialog())) == true)
                 {
                     var list = new List<Byte[]>();
                     var errorMessageList = new List<string>();
