@@ -38,7 +38,7 @@ namespace JSON.GTA.Logistics.Imlb2c
             if (Application.Current.IsUIThread())
                 return new LoginWindow().ShowDialog() == true;
             else
-                return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+                return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
         }
 
         private void OK_Click(object sender, RoutedEventArgs e)
