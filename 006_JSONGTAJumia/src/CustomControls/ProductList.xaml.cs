@@ -157,7 +157,7 @@ namespace JSON.GTA.Jumia.CustomControls
                         }
                         if (current is FrameworkContentElement)
                         {
-                            current = (current as FrameworkContentElement).Parent as DependencyObject;
+                            current = (current as FrameworkContentElement).Parent;
                         }
                         else
                         {
