@@ -285,7 +285,7 @@ namespace JSON.GTA.Lazada.ViewModel
                             {
                                 if (mapping.CaptureAttrMappings.IsEmptyAndGreaterThanZero())
                                 {
-                                    var attrMapping = mapping.CaptureAttrMappings?.FirstOrDefault(t => t.TargeAttrName == attribute.Name || t.TargeAttrName == attribute.Label || ((long?)t.TargeAttrId == attribute.Id));
+                                    var attrMapping = mapping.CaptureAttrMappings?.FirstOrDefault(t => t.TargeAttrName == attribute.Name || t.TargeAttrName == attribute.Label || (t.TargeAttrId == attribute.Id));
  
                                     #region 属性参数
                                     if (attrMapping != null)
