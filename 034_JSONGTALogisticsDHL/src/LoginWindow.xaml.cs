@@ -58,7 +58,7 @@ namespace JSON.GTA.Logistics.DHL
             {
                 // On a non-UI thread the call is sent to the UI dispatcher. There it re-enters
                 // this method on the UI thread and its result is passed back.
-                return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(LoginWindow.ShowWindow));
+                return Application.Current.Dispatcher.Invoke(new Func<bool>(LoginWindow.ShowWindow));
             }
         }
 

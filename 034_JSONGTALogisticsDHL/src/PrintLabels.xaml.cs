@@ -110,7 +110,7 @@ namespace JSON.GTA.Logistics.DHL
                             // The default file name is "DHL_" followed by the current time to the
                             // second, so repeated saves suggest different names.
                             saveFileDialog1.FileName = DateTime.Now.ToString("'DHL_'yyyyMMdd_HHmmss");
-                            if ((bool?)this.Dispatcher.Invoke(new Func<bool?>(() => saveFileDialog1.ShowDialog())) == true)
+                            if (this.Dispatcher.Invoke(new Func<bool?>(() => saveFileDialog1.ShowDialog())) == true)
                             {
                                 File.WriteAllBytes(saveFileDialog1.FileName, b);
                                 saved = true;
