@@ -36,7 +36,7 @@ namespace JSON.GTA.Logistics.OneWorld
         {
             if (Application.Current.IsUIThread())
                 return new LoginWindow().ShowDialog() == true;
-            return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+            return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
         }
     }
 }
