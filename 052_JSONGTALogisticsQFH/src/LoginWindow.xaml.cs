@@ -30,7 +30,7 @@ namespace JSON.GTA.Logistics.QFH
             }
             else
             {
-                return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(LoginWindow.ShowWindow));
+                return Application.Current.Dispatcher.Invoke(new Func<bool>(LoginWindow.ShowWindow));
             }
         }
         private void OK_Click(object sender, RoutedEventArgs e)
