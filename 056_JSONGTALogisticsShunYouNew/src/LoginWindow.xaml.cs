@@ -41,7 +41,7 @@ namespace JSON.GTA.Logistics.ShunYouNew
             }
             else
             {
-                return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+                return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
             }
         }
 
