@@ -38,7 +38,7 @@ namespace JSON.GTA.Logistics.STGJ
             }
             else
             {
-                return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+                return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
             }
         }
 

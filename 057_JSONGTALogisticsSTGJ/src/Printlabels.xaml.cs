@@ -68,7 +68,7 @@ namespace JSON.GTA.Logistics.STGJ
                     FileName = DateTime.Now.ToString(string.Format("'{0}'yyyyMMdd_HHmmss", Helper.Company))
                 };
                 
-                var result = (bool?)this.Dispatcher.Invoke(new Func<bool?>(() => sfd.ShowDialog()));
+                var result = this.Dispatcher.Invoke(new Func<bool?>(() => sfd.ShowDialog()));
 
 
                 if (result == true)
