@@ -40,7 +40,7 @@ namespace JSON.GTA.Logistics.TELVEZO
             }
             else
             {
-                return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+                return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
             }
         }
 

@@ -107,7 +107,7 @@ namespace JSON.GTA.Logistics.TELVEZO
                            dialog.FileName = DateTime.Now.ToString("'TELVEZO_'yyyyMMdd_HHmmss");
 
                            // The save dialog opens on the UI thread through the Dispatcher.
-                           if ((bool?)this.Dispatcher.Invoke(new Func<bool?>(() => dialog.ShowDialog())) == true)
+                           if (this.Dispatcher.Invoke(new Func<bool?>(() => dialog.ShowDialog())) == true)
                            {
                                // SaveFile
                                File.WriteAllBytes(dialog.FileName, Label);
