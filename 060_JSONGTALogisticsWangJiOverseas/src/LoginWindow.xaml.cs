@@ -44,7 +44,7 @@ namespace JSON.GTA.Logistics.WangJiOverseas
                 return new LoginWindow().ShowDialog() == true;
             }
 
-            return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+            return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
         }
 
         private void Canecl_Click(object sender, RoutedEventArgs e)
