@@ -37,7 +37,7 @@ namespace JSON.GTA.Logistics.Winit
         {
             if (Application.Current.IsUIThread())
                 return new LoginWindow().ShowDialog() == true;
-            return (bool)Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
+            return Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
         }
     }
 }
