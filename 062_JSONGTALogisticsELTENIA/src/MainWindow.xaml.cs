@@ -47,7 +47,7 @@ namespace JSON.GTA.Logistics.ELTENIA
             {
                 var w = new MainWindow(datas, type, company);
 
-                return (bool)(w.ShowDialog() == true);
+                return w.ShowDialog() == true;
             }
             else
             {
