@@ -108,7 +108,7 @@ namespace JSON.GTA.Logistics.YLGJ
                                 saveFileDialog.FilterIndex = 0;
                                 saveFileDialog.FileName = DateTime.Now.ToString("'YL_'yyyyMMdd_HHmmss");
 
-                                if ((bool?)this.Dispatcher.Invoke(new Func<bool?>(() => saveFileDialog.ShowDialog())) == true)
+                                if (this.Dispatcher.Invoke(new Func<bool?>(() => saveFileDialog.ShowDialog())) == true)
                                 {
                                     if (pdfByte.Length > 0)
                                     {
