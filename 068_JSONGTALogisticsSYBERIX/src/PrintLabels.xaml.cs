@@ -94,7 +94,7 @@ namespace JSON.GTA.Logistics.SYBERIX
                         FilterIndex = 0,
                         FileName = DateTime.Now.ToString(string.Format("'{0}'yyyyMMdd_HHmmss", Helper.Company))
                     };
-                    if ((bool?)Dispatcher.Invoke(new Func<bool?>(() => dlg.ShowDialog())) == true)
+                    if (Dispatcher.Invoke(new Func<bool?>(() => dlg.ShowDialog())) == true)
                     {
                         List<byte[]> bytesList = new List<byte[]>();
                         var data = jobject["data"].Value<JObject>();
