@@ -835,11 +835,11 @@ namespace JSON.GTA.Shopee.CustomControls
                 Stream st = resp.GetResponseStream();
                 Stream so = new FileStream(path, FileMode.Create);
                 byte[] by = new byte[1024];
-                int osize = st.Read(by, 0, (int)by.Length);
+                int osize = st.Read(by, 0, by.Length);
                 while (osize > 0)
                 {
                     so.Write(by, 0, osize);
-                    osize = st.Read(by, 0, (int)by.Length);
+                    osize = st.Read(by, 0, by.Length);
 
                 }
                 st.Close();

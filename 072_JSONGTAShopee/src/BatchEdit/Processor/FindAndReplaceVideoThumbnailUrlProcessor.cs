@@ -33,7 +33,7 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
         {
             // Returns "无效的参数" when the argument is null; otherwise the argument's own Error, which
             // is empty when FindText is set.
-            return (argument as Info)?.Error ?? "无效的参数";
+            return argument?.Error ?? "无效的参数";
         }
 
         protected override string Process(string value, Info argument)
