@@ -28,7 +28,7 @@ namespace JSON.GTA.Choice.Controls
                                              new PropertyMetadata(null, ViewModelPropertyChanged));
         public Object ViewModel
         {
-            get { return (Object)GetValue(ViewModelProperty); }
+            get { return GetValue(ViewModelProperty); }
             set { SetValue(ViewModelProperty, value); }
         }
 

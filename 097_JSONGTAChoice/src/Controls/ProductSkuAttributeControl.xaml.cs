@@ -514,7 +514,7 @@ namespace JSON.GTA.Choice.Controls
             }
             else
             {
-                return (string[])Application.Current.Dispatcher.Invoke(new Func<string[]>(GetProductImages));
+                return Application.Current.Dispatcher.Invoke(new Func<string[]>(GetProductImages));
             }
         }
 

@@ -362,7 +362,7 @@ namespace JSON.GTA.Choice.Views
                 else
                 {
                     
-                    result.Title = ((PlatFormType)captureProduct.CaptureUrlType).GetDisplayName();
+                    result.Title = captureProduct.CaptureUrlType.GetDisplayName();
                 }
                 resourceList[0] = result;
                 aliProduct.SourceList = resourceList;

@@ -59,7 +59,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                     {
                         // A new list is built with the text first, so the input list is not
                         // reordered.
-                        var span = (new ProductDetailNew[] { new ProductDetailNewForHtml { Contents = argument } }).ToList() as List<ProductDetailNew>;
+                        var span = (new ProductDetailNew[] { new ProductDetailNewForHtml { Contents = argument } }).ToList();
                         span.AddRange(value);
                         return span;
                     }

@@ -63,7 +63,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         }
         protected override SkuPropertyInfo Process(SkuPropertyInfo value, ProductSkuPropertyImageAttributeArgument argument)
         {
-            var arg = argument as ProductSkuPropertyImageAttributeArgument;
+            var arg = argument;
             if (arg != null)
             {
                 if (value.SkuPropertyList != null)
