@@ -61,7 +61,7 @@ namespace JSON.GTA.Choice.BLL
                 var attr2ForCustomPic = ProductCategoryBLL.GetProductAttributes(productInfo.CategoryId, false, true).Where(i => i is AliProductAttribute2ForSku && (i as AliProductAttribute2ForSku).CustomPic);
                 // The list is a copy, so replacing selectedSku below leaves productInfo untouched.
                 // It is null when SkuPropertyList is null.
-                var selectedSku = productInfo.SkuPropertyList?.ToList() as List<AliProductSkuProperty>;
+                var selectedSku = productInfo.SkuPropertyList?.ToList();
                 // The list is rebuilt only when the product has SKU properties and the category
                 // has custom-picture attributes. In that case it keeps only properties of those
                 // attributes, ordered by attribute and then by the category's value order. A value
