@@ -176,7 +176,7 @@ namespace JSON.GTA.TikTok
             {
                 AccessToken = tokenInfo.AccessToken,
                 RefreshToken = tokenInfo.RefreshToken,
-                ExpirationDate = ((long)tokenInfo.AccessTokenExpireIn).ToDateTime(),
+                ExpirationDate = tokenInfo.AccessTokenExpireIn.ToDateTime(),
                 Nickname = tokenInfo.SellerName,
                 ShopSite = tikTokShopInfos.FirstOrDefault().Region.ToEmun<ShopSite>(ShopSite.US),
                 Currency = GetShopCurrency(tikTokShopInfos.FirstOrDefault().Region.ToEmun<ShopSite>(ShopSite.US))
@@ -261,7 +261,7 @@ namespace JSON.GTA.TikTok
             {
                 AccessToken = tokenInfo.AccessToken,
                 RefreshToken = tokenInfo.RefreshToken,
-                ExpirationDate = ((long)tokenInfo.AccessTokenExpireIn).ToDateTime(),
+                ExpirationDate = tokenInfo.AccessTokenExpireIn.ToDateTime(),
                 Nickname = tokenInfo.SellerName,
                 ShopSite = tikTokShopInfos.FirstOrDefault().Region.ToEmun<ShopSite>(ShopSite.US),
                 Currency = GetShopCurrency(tikTokShopInfos.FirstOrDefault().Region.ToEmun<ShopSite>(ShopSite.US))

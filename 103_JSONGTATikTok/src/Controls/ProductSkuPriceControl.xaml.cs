@@ -104,7 +104,7 @@ namespace JSON.GTA.TikTok.Controls
 
         public object ProductSkusByGroups
         {
-            get { return (object)GetValue(ProductSkusByGroupsProperty); }
+            get { return GetValue(ProductSkusByGroupsProperty); }
             set { SetValue(ProductSkusByGroupsProperty, value); }
         }
 
