@@ -371,11 +371,11 @@ namespace JSON.GTA.TikTok.BLL
                 // With statuses given, the task name lists them; otherwise it names a full sync.
                 if (onlineStatus.IsEmptyAndGreaterThanZero())
                 {
-                    taskName = string.Format(Lang.SyncProductByState, ((OnlineShop)CurrentShop).ToString(), string.Join(",", onlineStatus.Select(o => o.GetDescription())));
+                    taskName = string.Format(Lang.SyncProductByState, CurrentShop.ToString(), string.Join(",", onlineStatus.Select(o => o.GetDescription())));
                 }
                 else
                 {
-                    taskName = string.Format(Lang.SyncAllProducts, ((OnlineShop)CurrentShop).ToString());
+                    taskName = string.Format(Lang.SyncAllProducts, CurrentShop.ToString());
                 }
 
                 GTATask task = new GTATask(taskName, (Action<bool, TikTokOnlineStatus[], GTATask>)this.downloadALL, true, true, isCover, onlineStatus);
