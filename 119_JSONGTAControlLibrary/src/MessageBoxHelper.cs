@@ -121,7 +121,7 @@ namespace JSON.GTA.ControlLibrary
             var app = Application.Current;
             if (app == null || app.Dispatcher.CheckAccess())
                 return show();
-            return (string)app.Dispatcher.Invoke(show);
+            return app.Dispatcher.Invoke(show);
         }
     }
 }
