@@ -798,7 +798,7 @@ namespace JSON.GTA.Choice.Controls
             MouseWheelEventArgs eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             eventArg.RoutedEvent = MouseWheelEvent;
             eventArg.Source = sender;
-            scrollViewer.RaiseEvent((RoutedEventArgs)eventArg);
+            scrollViewer.RaiseEvent(eventArg);
         }
 
 

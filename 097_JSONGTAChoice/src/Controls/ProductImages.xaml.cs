@@ -210,7 +210,7 @@ namespace JSON.GTA.Choice.Controls
                         // The dragged item's DataContext is the payload; ListBoxItem_Drop reads it
                         // back as a ProductImageItem, and a payload of any other type is ignored
                         // there.
-                        DragDrop.DoDragDrop(border, ((FrameworkElement)border).DataContext, DragDropEffects.Move);
+                        DragDrop.DoDragDrop(border, border.DataContext, DragDropEffects.Move);
                     }
                 }
             }

@@ -728,7 +728,7 @@ namespace JSON.GTA.Choice.Controls
                 var dragImage = (FrameworkElement)(e.Data.GetData(typeof(Image)) as Image);
                 var df = dragImage.Tag as AliProductSkuProperty;
                 var dfImage = dragImage.DataContext as AliProductImage;
-                skuProperty = ((FrameworkElement)(sender as Image)).Tag as AliProductSkuProperty;
+                skuProperty = (sender as Image).Tag as AliProductSkuProperty;
                 var sourceImage = skuProperty.CustomImage;
                 var skuImages = df.SkuImages.ToList();
                 var index = SkuImageIndex(skuImages, dfImage);

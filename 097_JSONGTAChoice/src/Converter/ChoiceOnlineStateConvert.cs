@@ -25,7 +25,7 @@ namespace JSON.GTA.Choice.Converter
                 foreach (var pdName in pdNames)
                 {
                     // Each name is converted twice, once for the mask and once for the comparison.
-                    if ((OnlineState & ConvertExt.ToEmun<ChoiceOnlineState>((object)pdName)) == ConvertExt.ToEmun<ChoiceOnlineState>((object)pdName))
+                    if ((OnlineState & ConvertExt.ToEmun<ChoiceOnlineState>(pdName)) == ConvertExt.ToEmun<ChoiceOnlineState>(pdName))
                     {
                         return true;
                     }

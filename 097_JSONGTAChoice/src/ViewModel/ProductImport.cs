@@ -196,7 +196,7 @@ namespace JSON.GTA.Choice.ViewModel
                                        .CreateInstance(OnlineShop)
                                        .EnsureLocalLatest(productShopProduct, false);
                     else
-                        ((JSON.GTA.Choice.DAL.IProductDAL)new JSON.GTA.Choice.DAL.Impl.ProductDAL(OnlineShop)).SaveProduct(productShopProduct);
+                        new JSON.GTA.Choice.DAL.Impl.ProductDAL(OnlineShop).SaveProduct(productShopProduct);
 
                     if (anyUpdate)
                     {
@@ -606,14 +606,14 @@ namespace JSON.GTA.Choice.ViewModel
                     var sourceValue = sourceValues.ElementAt(i);
                     // A target value is matched by any of its names. A value already used in this
                     // call is skipped, so two source values never share one target value.
-                    var skuValue = ((Ali.Entity.AliProductAttribute2WithChildren)skuAttr).Values.FirstOrDefault(s =>
+                    var skuValue = skuAttr.Values.FirstOrDefault(s =>
                         (s.Names.ToString() == sourceValue.PropertyValueName || s.Names.NameCn == sourceValue.PropertyValueName || s.Names.NameEn == sourceValue.PropertyValueName)
                             && !mappingValues.Contains(f => f?.TargeAttrValueName == s.Names.ToString()));
                     // When the attribute allows custom names, an unmatched source value takes the
                     // first unused target value and keeps its own text as CustomAttrValue.
                     if (skuValue == null && skuAttr.CustomizedName)
                     {
-                        skuValue = ((Ali.Entity.AliProductAttribute2WithChildren)skuAttr).Values
+                        skuValue = skuAttr.Values
                              .FirstOrDefault(s => !mappingValues.Contains(f => f?.TargeAttrValueName == s.Names.ToString()));
                     }
                     if (skuValue != null)

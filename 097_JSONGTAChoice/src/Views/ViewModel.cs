@@ -437,10 +437,8 @@ namespace JSON.GTA.Choice.Views
                 bool priceCanConvert = double.TryParse(item.Price, out price);
                 int stock;
                 bool stockCanConvert = int.TryParse(item.Stock, out stock);
-                // The cast assumes SelectAttrInfo.Attr is an AliProductAttribute2. Any other
-                // runtime type throws InvalidCastException.
                 foreach (var sku in this.Product.SkuPriceList.Where(s => s.SkuPropertyList.Contains(
-                    k => k.AttrId == ((AliProductAttribute2)this.SelectAttrInfo.Attr).Id
+                    k => k.AttrId == this.SelectAttrInfo.Attr.Id
                         && k.AttrValue.Id == item.SkuProperty.AttrValueId)))
                 {
                     if (priceCanConvert)

@@ -55,7 +55,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 // A unit-based input with an empty number keeps the product's own number. The
                 // stored text is split on one space, so "12 cm" gives "12". Any other shape leaves
                 // the value blank.
-                if (attribute != null && string.IsNullOrWhiteSpace(attribute.Value) && ((AliProductAttribute2WithUnit)attribute).SelectedUnit != null)
+                if (attribute != null && string.IsNullOrWhiteSpace(attribute.Value) && attribute.SelectedUnit != null)
                 {
                     var prop = value.ProductProperties?.FirstOrDefault(t => t.AttrId == attribute.Id);
                     if (prop != null && !string.IsNullOrWhiteSpace(prop.AttrValue))
