@@ -50,7 +50,7 @@ namespace JSON.GTA.ControlLibrary.MelroDex
     {
         private readonly Action<List<PicturesOfWhiteEntity>> _callback;
 
-        public SelectPicturesOfWhite(string[] images, Action<List<PicturesOfWhiteEntity>> callback) : base((IEnumerable<string>)images)
+        public SelectPicturesOfWhite(string[] images, Action<List<PicturesOfWhiteEntity>> callback) : base(images)
         {
             _callback = callback;
         }
