@@ -29,7 +29,6 @@ namespace JSON.GTA.Ali.DAL
             lock (currentShop)
             {
 
-                MemberMark[] marks = markArray;
                 string where = string.Format(" where ID={0}", aliOrder.ID);
 
                 string sqlOrder = "SELECT  person.LOGINID,person.FIRSTNAME,person.LASTNAME,person.COUNTRY,person.EMAIL,person.GroupId,person.BlackListCount,person.AccountLevel,info.* FROM ALI_ORDER_INFO info LEFT JOIN ali_buyer_personinfo person on info.BUYER_LOGINID == person.LOGINID " + where;
@@ -46,7 +45,7 @@ namespace JSON.GTA.Ali.DAL
                                 // and the catch below reports the error and rethrows it. From here
                                 // on the code uses the instance returned by getEntity, not the one
                                 // passed in.
-                                aliOrder = getEntity(currentShop, orderDT.Rows[0], aliOrder, marks);
+                                aliOrder = getEntity(currentShop, orderDT.Rows[0], aliOrder, markArray);
                             }
                         }
                     }

@@ -247,18 +247,16 @@ namespace JSON.GTA.Ali.DAL
                 {
                     markId = Convert.ToInt32(mark);
                 }
-                // The parsed id is copied into a local so the lambdas below capture a fixed value.
-                var fixedMarkId = markId;
                 MemberMark entityMark;
                 // Online marks are matched on SeqId and local marks on LocalSeqId. Both kinds
                 // share the same numeric token format.
                 if (isOnline)
                 {
-                    entityMark = marks.FirstOrDefault(s => s.SeqId == fixedMarkId);
+                    entityMark = marks.FirstOrDefault(s => s.SeqId == markId);
                 }
                 else
                 {
-                    entityMark = marks.FirstOrDefault(s => s.LocalSeqId == fixedMarkId);
+                    entityMark = marks.FirstOrDefault(s => s.LocalSeqId == markId);
                 }
 
                 if (entityMark != null)

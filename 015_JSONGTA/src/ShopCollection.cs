@@ -57,7 +57,6 @@ namespace JSON.GTA
             }
             set
             {
-                var shop = this.Contain(userType, username);
             }
         }
 

@@ -562,7 +562,6 @@ namespace JSON.GTA.Jumia.BLL
             int offset = 0;
             int iRows = 0;
             List<Entity.JumiaProduct> result = new List<Jumia.Entity.JumiaProduct>();
-            int pageCount = 0;
             do
             {
                 int loop = 0;
@@ -579,7 +578,6 @@ namespace JSON.GTA.Jumia.BLL
 
                         offset += PageSize;
                         iRows = list.Count;
-                        pageCount++;
 
                         foreach (var item in list)
                         {
@@ -709,7 +707,6 @@ namespace JSON.GTA.Jumia.BLL
             int offset = 0;
             int iRows = 0;
             List<Entity.JumiaProduct> result = new List<Jumia.Entity.JumiaProduct>();
-            int pageCount = 0;
             do
             {
                 int loop = 0;
@@ -723,7 +720,6 @@ namespace JSON.GTA.Jumia.BLL
 
                         offset += PageSize;
                         iRows = list.Count;
-                        pageCount++;
 
                         foreach (var item in list)
                         {

@@ -144,10 +144,9 @@ namespace JSON.GTA.Utilities
         private static string Reverse(string str)
         {
             string reversed = string.Empty;
-            string input = str;
-            for (int i = 0; i < input.Length; i++)
+            for (int i = 0; i < str.Length; i++)
             {
-                reversed = input[i] + reversed;
+                reversed = str[i] + reversed;
             }
             return reversed;
         }

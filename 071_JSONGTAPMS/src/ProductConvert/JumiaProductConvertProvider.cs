@@ -162,9 +162,8 @@ namespace JSON.GTA.PMS.ProductConvert
 			// segment.
 			IEnumerable<string> sellerSkus = (productVariants != null ? productVariants.Select<JumiaProductVariant, string>((JumiaProductVariant t) => t.SellerSku) : null);
 			pMSProduct.Sku = (sellerSkus != null ? string.Join(";", sellerSkus) : null);
-			ReadOnlyCollection<JumiaProductVariant> productVariants1 = jumiaProduct.ProductVariant;
 			// Stock is the total over all variants, so quantities 3 and 4 give 7.
-			int? totalStock = (productVariants1 != null ? new int?(productVariants1.Sum<JumiaProductVariant>((JumiaProductVariant t) => t.Quantity)) : null);
+			int? totalStock = (productVariants != null ? new int?(productVariants.Sum<JumiaProductVariant>((JumiaProductVariant t) => t.Quantity)) : null);
 			pMSProduct.Stock = totalStock;
 			pMSProduct.Subject = jumiaProduct.Subject;
 			pMSProduct.OnlineProductId = jumiaProduct.ProductId;

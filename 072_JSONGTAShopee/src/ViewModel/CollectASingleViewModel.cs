@@ -1233,8 +1233,7 @@ namespace JSON.GTA.Shopee.ViewModel
                     // Holds the USD variation prices in order so they can be written back by index
                     // after this shop's save.
                     List<Double> usdPrices = new List<double>();
-                    var usdPrice = 0.0;
-                    usdPrice = ShopeeProductConvert.Price;
+                    var usdPrice = ShopeeProductConvert.Price;
                     ShopeeProductConvert.Price = RateHelper.Current.GetRateConverPrice(ShopeeProductConvert.Price, "USD", item.ToCurrency(), false).ToRound(2);
                     if (ShopeeProductConvert.Variations.IsEmptyAndGreaterThanZero())
                     {

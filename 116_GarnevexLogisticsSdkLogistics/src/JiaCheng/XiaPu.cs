@@ -58,7 +58,6 @@ namespace Garnevex.Logistics.Sdk.Logistics.JiaCheng
                     if (entry.Value<string>("Status") == "success")
                     {
                         string trackingNo = entry.Value<string>("TrackingNo");
-                        string parcelId = entry.Value<string>("ParcelId");
                         var orderId = entry.Value<string>("OrderId");
                         // The carrier's OrderId is kept as both the refresh number and the print
                         // number, because later tracking-number and label calls look the order up

@@ -63,22 +63,21 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
         }
         protected override SkuPropertyInfo Process(SkuPropertyInfo value, ProductSkuPropertyImageAttributeArgument argument)
         {
-            var arg = argument;
-            if (arg != null)
+            if (argument != null)
             {
                 if (value.SkuPropertyList != null)
                 {
                     // Products from other categories are left unchanged, since attribute ids are
                     // specific to a category.
-                    if (value.CategoryId == arg.SelectedCategoryId)
+                    if (value.CategoryId == argument.SelectedCategoryId)
                     {
                         foreach (var item in value.SkuPropertyList)
                         {
                             // Assumes an attribute and value are selected; the image is set only
                             // on properties matching both ids.
-                            if (item.AttrId == arg.SelectedAttribute.Id && item.AttrValueId == arg.SelectedSkuAttribute.Id)
+                            if (item.AttrId == argument.SelectedAttribute.Id && item.AttrValueId == argument.SelectedSkuAttribute.Id)
                             {
-                                item.CustomImage = AliProductImage.Create(arg.SkuImageVal);
+                                item.CustomImage = AliProductImage.Create(argument.SkuImageVal);
                             }
                         }
                     }

@@ -43,8 +43,7 @@ namespace Garnevex.Logistics.Sdk.Common.Common
             var md5 = new MD5CryptoServiceProvider();
             var hash = md5.ComputeHash(bytes);
             var retString = new StringBuilder();
-            var hashLength = hash.Length;
-            for (var i = 0; i < hashLength; i++)
+            for (var i = 0; i < hash.Length; i++)
                 retString.Append(hash[i].ToString("x").PadLeft(2, '0'));
 
             return retString.ToString();
