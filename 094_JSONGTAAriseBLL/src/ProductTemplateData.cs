@@ -191,35 +191,10 @@ namespace JSON.GTA.Arise.BLL
             {
                 // The volume is null if length, width or height is missing. For example, 10 × 20 ×
                 // 30 gives 6000, which is passed to ConvertExt.ToRound with 2 decimal places.
-                double? area;
-                double? volume;
-                double? left = this.PackageLength;
-                double? right = this.PackageWidth;
-                if ((left.HasValue && right.HasValue))
-                {
-                    area = new double?(left.GetValueOrDefault() * right.GetValueOrDefault());
-                }
-                else
-                {
-                    volume = null;
-                    area = volume;
-                }
-                left = area;
-                right = this.PackageHeight;
-                if ((left.HasValue && right.HasValue))
-                {
-                    volume = new double?(left.GetValueOrDefault() * right.GetValueOrDefault());
-                }
-                else
-                {
-                    volume = null;
-                    area = volume;
-                    volume = area;
-                }
+                double? volume = this.PackageLength * this.PackageWidth * this.PackageHeight;
                 if (!volume.HasValue)
                 {
-                    right = null;
-                    return right;
+                    return null;
                 }
                 return new double?(ConvertExt.ToRound(volume.GetValueOrDefault(), 2));
             }

@@ -102,14 +102,13 @@ namespace JSON.GTA.Entity.LogisticsTracking
 
         /// <summary>
         /// True when no RelyDays is set, or when more than RelyDays days have passed; e.g. RelyDays
-        /// 5 matches only 6 or more days. The null fallback inside is never used.
+        /// 5 matches only 6 or more days.
         /// </summary>
         public bool IsMatch(int intervalDays)
         {
             if (RelyDays != null)
             {
-                var relyDays = RelyDays == null ? 0 : (int?)RelyDays;
-                return relyDays < intervalDays;
+                return RelyDays < intervalDays;
             }
             return true;
         }

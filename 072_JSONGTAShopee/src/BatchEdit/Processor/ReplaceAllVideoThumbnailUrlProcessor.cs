@@ -67,8 +67,7 @@ namespace JSON.GTA.Shopee.BatchEdit.Processor
                 // Cancelling the dialog clears the argument instead of keeping the old value.
                 if (window.ShowDialog() == true)
                 {
-                    JSON.GTA.Entity.VideoInfo images = v.videos;
-                    this.Argument = images.ThumbnailUrl;
+                    this.Argument = v.videos.ThumbnailUrl;
                 }
                 else
                 {

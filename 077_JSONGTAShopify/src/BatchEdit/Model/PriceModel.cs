@@ -43,9 +43,8 @@ namespace JSON.GTA.Shopify.BatchEdit.Model
                 {
                     if (parts[1][lastIndex] == '0')
                     {
-                        int previousIndex = lastIndex - 1;
-                        lastIndex = previousIndex;
-                        if (!(previousIndex >= 0))
+                        lastIndex--;
+                        if (lastIndex < 0)
                             break;
                     }
                     else
