@@ -682,17 +682,17 @@ namespace JSON.GTA.Lazada.ViewModel
             viewModel.ProgressMessage("正在加载图片....");
             viewModel.IsShowProgressBar(true);
             Products = viewModel.Product;
-            ThreadProxy.Execute(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, new Action<ThreadProxyCallbackResult>(callbackMethod =>
+            ThreadProxy.Execute(ProductImageItemsConvert, viewModel.Product.Images, viewModel.CurrentShop, new Action<ThreadProxyCallbackResult>(result =>
             {
                 viewModel.ProgressMessage("");
                 viewModel.IsShowProgressBar(false);
-                if (callbackMethod.HasError)
+                if (result.HasError)
                 {
-                    MessageBoxHelper.ShowMessage(callbackMethod.Error.Message);
+                    MessageBoxHelper.ShowMessage(result.Error.Message);
                     return;
                 }
 
-                List<UploadImageInfo> Images = callbackMethod.Result as List<UploadImageInfo>;
+                List<UploadImageInfo> Images = result.Result as List<UploadImageInfo>;
 
                 PrettyPictures prettyPictures = new PrettyPictures(Images.Select(o => o.LazadaUrl).ToArray());
                 if (prettyPictures.ShowDialog() == true)

@@ -98,9 +98,9 @@ namespace JSON.GTA.Shopee.Views
             }
         }
         #endregion
-        public GenerateSkuViewModel(ReadOnlyCollection<ShopeeVariation> variations, ReadOnlyCollection<ShopeeVariationAttr> variationAttrs, string Text)
+        public GenerateSkuViewModel(ReadOnlyCollection<ShopeeVariation> variations, ReadOnlyCollection<ShopeeVariationAttr> variationAttrs, string mainSkuCode)
         {
-            this.mainSkuCode = Text;
+            this.mainSkuCode = mainSkuCode;
             this.variations = variations;
             this.variationAttrs = variationAttrs;
             conversionMyClass(variationAttrs);

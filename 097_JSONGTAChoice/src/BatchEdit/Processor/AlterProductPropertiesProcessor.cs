@@ -51,7 +51,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             if (argument != null && value.CategoryId == argument.SelectedCategoryId)
             {
                 var attribute = argument.SelectedAttribute as AliProductAttribute2ForInput;
-                var blankValue = attribute?.Value;
+                var originalValue = attribute?.Value;
                 // A unit-based input with an empty number keeps the product's own number. The
                 // stored text is split on one space, so "12 cm" gives "12". Any other shape leaves
                 // the value blank.
@@ -73,7 +73,7 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 var newproperties = argument.SelectedAttribute.Read();
                 if (attribute != null)
                 {
-                    attribute.Value = blankValue;
+                    attribute.Value = originalValue;
                 }
                 var ps = new List<AliProductProperty>();
                 if (value.ProductProperties != null)
