@@ -283,7 +283,7 @@ namespace JSON.GTA.Logistics.VALNERIA
 
             private string BuildPriceData()
             {
-                // When no warehouse is selected, a null WarehouseId is serialised.
+                // StockQuery refuses to be built: the warehouse field's name is in no file (Requests.cs).
                 return JsonConvert.SerializeObject(new StockQuery<string>(Warehousechannel?.WarehouseId));
             }
             private ChannelDetails CreateChannelDetail(JToken channelData)

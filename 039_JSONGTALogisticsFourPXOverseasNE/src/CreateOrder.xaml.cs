@@ -351,7 +351,7 @@ namespace JSON.GTA.Logistics.FourPXOverseasNEW
                 var lines = dialog.contentText;
                 // An empty result leaves the existing file untouched, so the mapping cannot be
                 // cleared from here.
-                if (lines != null && lines != null && lines.Length > 0)
+                if (lines != null && lines.Length > 0)
                 {
                     File.WriteAllLines(mappingPath, lines);
                 }

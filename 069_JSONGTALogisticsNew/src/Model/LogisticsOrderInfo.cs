@@ -190,7 +190,7 @@ namespace JSON.GTA.LogisticsNew.Model
         {
             if (value > 0)
             {
-                // Only services whose enabled manager entry has LogisticsCompany 99 get insurance,
+                // Only services whose enabled manager entry has LogisticsCompany LogisticAPIType.Warehouse get insurance,
                 // undeliverable handling and destruction worked out; for any other service, or for
                 // a value of zero or less, these fields keep what they held before.
                 var current = LogisticsBLL.CreateInstance().EnableLogistcsManagers.FirstOrDefaultForThread(s => s.SeqId == value);

@@ -1190,7 +1190,7 @@ namespace JSON.GTA.Shopee.Views
                 ThreadProxy.Execute<ShopeeProductSimply[], JSON.GTA.API.Contract.MemberMark, object[]>((_items, _mark) =>
                 {
                     var dicResult = _productBLL.ModifyMark(_items, _mark);
-                    return new object[] { dicResult, _items }; ;
+                    return new object[] { dicResult, _items };
 
                 }, GetSeletctProducts, mark, UpdateMarksCallback);
             }

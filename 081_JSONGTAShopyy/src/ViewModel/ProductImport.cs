@@ -96,7 +96,7 @@ namespace JSON.GTA.Shopyy.ViewModel
                         // New rows are taken to be the last products.Length entries of Datas, in
                         // the same order as the input. Example: 10 rows and 3 imported map inputs
                         // 0..2 to rows 7..9.
-                        var source_index = count - products.Length + i; ;
+                        var source_index = count - products.Length + i;
                         // Pairs are made only when the dialog added exactly one row per input.
                         if (count - countBefore == products.Length)
                         {

@@ -365,7 +365,7 @@ namespace JSON.GTA.Arise.Controls
         private void UpdateVeiwColumns(bool isRefresh)
         {
             // ErrorMessageColumn is removed first so it never sits in the grid twice; it is
-            // re-inserted below at index 4 only for the SendFail view, or at the end with fewer
+            // re-inserted below at index 4 only for the PublicFail view, or at the end with fewer
             // columns present.
             gridView.Columns.Remove(ErrorMessageColumn);
             // A saved column layout is kept on a plain View change; only an explicit refresh or

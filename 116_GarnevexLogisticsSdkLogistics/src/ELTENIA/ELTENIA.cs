@@ -116,9 +116,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.ELTENIA
                     var datrr = wc.UploadData(_companyInfo.Service.QueryUri, "POST", Encoding.UTF8.GetBytes(JsonData));
                     var data = Encoding.UTF8.GetString(datrr);
                     var reply = JObject.Parse(data);
-                    // The reply has already been parsed above, so an empty reply throws there
-                    // before this check runs. A missing data or trackNo throws as well, and the
-                    // catch reports it with the 【异常】 prefix.
+                    // A missing data or trackNo throws, and the catch reports it with the 【异常】
+                    // prefix.
                     string trackingNo = reply["data"]["trackNo"].ToString();
                     if (!string.IsNullOrWhiteSpace(trackingNo))
                     {

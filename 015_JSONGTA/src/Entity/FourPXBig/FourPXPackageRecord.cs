@@ -48,7 +48,7 @@ namespace JSON.GTA.Entity.FourPXBig
 
         private int _number;
         /// <summary>
-        /// Backed by _number. Raises change notification under the name "Number".
+        /// Raises change notification under the name "Number".
         /// </summary>
         public int Number
         {
