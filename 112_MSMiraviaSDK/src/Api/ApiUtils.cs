@@ -34,10 +34,8 @@ namespace MS.Miravia.SDK.Api
             // The signature is computed with SHA-256 over the request parameters.
             _client.SetSignMethod("sha256");
 
-            _iopRequest = new IopRequest(apiMethodName);
-            // Asks the gateway for the simplified response shape. SetApiMethodName also
-            // reapplies this flag.
-            _iopRequest.SetSimplify("true");
+            // Starts the request, asking the gateway for the simplified response shape.
+            SetApiMethodName(apiMethodName);
             _accessToken = accessToken;
         }
 
