@@ -387,10 +387,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.ESB
 
                 // Each number in the entry's PrintNos is added on its own, so order_num serializes
                 // as a flat array.
-                foreach (var printNo in t.PrintNos)
-                {
-                    jsons.order_num.Add(printNo);
-                }
+                jsons.order_num.AddRange(t.PrintNos);
 
             });
 
