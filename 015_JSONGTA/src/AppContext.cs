@@ -162,7 +162,7 @@ namespace JSON.GTA
         {
             get
             {
-                return "http://plugin.example/plugin/collect.html?account=" + AccountName + "&sign=" + AccountPassword;
+                return "https://plugin.example/plugin/collect.html?account=" + HttpUtility.UrlEncode(AccountName) + "&sign=" + HttpUtility.UrlEncode(AccountPassword);
             }
         }
 

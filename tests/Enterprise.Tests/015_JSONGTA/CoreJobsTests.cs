@@ -177,6 +177,18 @@ namespace Enterprise.Tests.JSONGTA
         }
 
         [Fact]
+        public void CaptureUrl_KeepsTheAccountAndSignWholeOverHttps()
+        {
+            JSON.GTA.AppContext.SetAccount(new JSON.GTA.API.Contract.MemberInfo { Id = 7, Account = "a&b c", Password = "p&w=1 x" }, null, new JSON.GTA.Entity.OnlineShop[0]);
+
+            var url = new Uri(JSON.GTA.AppContext.CaptureUrl);
+            var query = System.Web.HttpUtility.ParseQueryString(url.Query);
+            Assert.Equal("https", url.Scheme);
+            Assert.Equal("a&b c", query["account"]);
+            Assert.Equal("p&w=1 x", query["sign"]);
+        }
+
+        [Fact]
         public void WatermarkDefault_SignsTheRequestWithTheAccountAndReadsTheSetting()
         {
             SignIn();
