@@ -425,7 +425,7 @@ namespace JSON.GTA.WatermarkTemplate
                 string apiUrl = ConfigurationManager.AppSettings["watermarkTemplateApi"];
                 if (String.IsNullOrWhiteSpace(apiUrl))
                 {
-                     return "http://watermark-api.example";
+                     return "https://watermark-api.example";
                 }
                 return apiUrl;
             }
