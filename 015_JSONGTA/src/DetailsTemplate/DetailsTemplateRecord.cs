@@ -792,7 +792,7 @@ namespace JSON.GTA.DetailsTemplate
         /// </summary>
         public override string ConvertHtml()
         {
-            return string.Format(@"<img class=""detail-desc-decorate-image"" src=""{0}"" style=""margin-bottom:20px;width:950px;""  />", "http://images.example/Data/Images/DetailsTemplateDefaultSpecificationsFigure.png");
+            return string.Format(@"<img class=""detail-desc-decorate-image"" src=""{0}"" style=""margin-bottom:20px;width:950px;""  />", "http://images.example/Data/Images/DetailsTemplateDefaultMasterImage.png");
         }
 
         public override string ToString()
@@ -943,7 +943,7 @@ namespace JSON.GTA.DetailsTemplate
         }
 
         /// <summary>
-        /// The same fixed image as TemplateMasterImage renders here.
+        /// Always renders the fixed specifications-figure placeholder image at 950px width.
         /// </summary>
         public override string ConvertHtml()
         {
