@@ -713,10 +713,10 @@ namespace JSON.GTA.Distributor
             }
             var json = JsonConvert.SerializeObject(new
             {
-                access_token = "access_token",
+                access_token = AppContext.ProductToken.Access_token,
                 _aop_timestamp = DateTime.Now.Ticks.ToString(),
                 ProductId = model.ProductId,
-                userName = AppContext.ProductToken.Access_token,
+                userName = AppContext.ProductToken.DRPUserName,
                 specification = spec,
                 ShopIdentity = AppContext.CurrentShop.ShopIdentity,
                 PlatformType = model.PlatformType,

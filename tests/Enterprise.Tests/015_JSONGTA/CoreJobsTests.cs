@@ -288,5 +288,32 @@ namespace Enterprise.Tests.JSONGTA
                 JSON.GTA.AppContext.ClerProductToken();
             }
         }
+
+        [Fact]
+        public void DrpAddProduct_SendsTheTokenAsTokenAndTheDrpUserName()
+        {
+            var settings = Path.Combine(JSON.GTA.AppUtility.SettingsPath, "DRPAPI.txt");
+            File.WriteAllText(settings, "http://127.0.0.1:18015\r\nhttp://127.0.0.1:18015");
+            JSON.GTA.AppContext.SetProductToken(new JSON.GTA.Entity.Distributor { Access_token = "tok", Refresh_token = "r", DRPUserName = "drp" });
+            var shop = JSON.GTA.AppContext.CurrentShop;
+            JSON.GTA.AppContext.CurrentShop = new JSON.GTA.Entity.OnlineShop { ShopId = 15, ShopIdentity = "s15" };
+            try
+            {
+                using (var server = new LocalServer(18015, "{\"Success\":true}"))
+                {
+                    Assert.True(new JSON.GTA.Distributor.FindProducts().AddDistributorProduct(new JSON.GTA.Entity.DRPProductModel { ProductId = "p1" }));
+
+                    var body = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
+                    Assert.Equal("tok", (string)body["access_token"]);
+                    Assert.Equal("drp", (string)body["userName"]);
+                }
+            }
+            finally
+            {
+                File.Delete(settings);
+                JSON.GTA.AppContext.ClerProductToken();
+                JSON.GTA.AppContext.CurrentShop = shop;
+            }
+        }
     }
 }
