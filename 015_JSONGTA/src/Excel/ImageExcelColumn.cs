@@ -9,9 +9,9 @@ namespace JSON.GTA.Excel
         /// </summary>
         [ExportColumn(ExcelColumnType.Image, Title = "图片", Width = 100, Height = 100)]
         ImageURI = 10,
-        [ExportColumn(ExcelColumnType.String, Title = "图片名称")]
-        ImageLinking = 20,
         [ExportColumn(ExcelColumnType.String, Title = "图片链接")]
+        ImageLinking = 20,
+        [ExportColumn(ExcelColumnType.String, Title = "图片名称")]
         ImageName = 30,
     }
 }

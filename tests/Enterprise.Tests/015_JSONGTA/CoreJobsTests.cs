@@ -58,6 +58,14 @@ namespace Enterprise.Tests.JSONGTA
         }
 
         [Fact]
+        public void ImageSheetColumns_HeadTheLinkAndTheNameByWhatTheyHold()
+        {
+            var columns = ExportColumn.CreateItems(ImageExcelColumn.ImageLinking, ImageExcelColumn.ImageName);
+
+            Assert.Equal(new[] { "图片链接", "图片名称" }, columns.Select(c => c.Title).ToArray());
+        }
+
+        [Fact]
         public void ExcelImport_ReadsRowsAfterABlankRow()
         {
             var workbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
