@@ -841,7 +841,7 @@ namespace JSON.GTA
         /// 导入区域调价excel数据
         /// </summary>
         [Description("导入区域调价excel数据")]
-        AE_Product_ToLeadRegionalPricing = 11132,
+        AE_Product_ToLeadRegionalPricing = 11153,
 
         /// <summary>
         /// 从云服务器下载产品锁定标记 

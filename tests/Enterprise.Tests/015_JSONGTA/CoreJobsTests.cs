@@ -100,6 +100,13 @@ namespace Enterprise.Tests.JSONGTA
         }
 
         [Fact]
+        public void RegionalPricingImportAndExport_KeepTheirOwnLabels()
+        {
+            Assert.Equal("导入区域调价excel数据", JSON.GTA.DisplayHelper.GetDescription(JSON.GTA.GtaFunctions.AE_Product_ToLeadRegionalPricing));
+            Assert.Equal("导出区域调价excel数据", JSON.GTA.DisplayHelper.GetDescription(JSON.GTA.GtaFunctions.AE_Product_ExportRegionalPricing));
+        }
+
+        [Fact]
         public void ShopIdentitySeedPath_CanBeWrittenInAFreshFolder()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
