@@ -147,15 +147,18 @@ namespace JSON.GTA.Ali.API
             request.TopUserKey = topUserKey;
             request.order_code = handoverContentCode;
             var parameters = request;
-            // The loop has no retry limit. It returns only once the response reports subbag codes,
-            // or when HandleError throws.
+            int retryCount = 0;
+            // The loop returns only once the response reports subbag codes, or when HandleError
+            // throws.
             while (true)
             {
                 var response = ApiHelper.GetCNApi(CurrentShop).CainiaoHandoverContentSubbagAdd(parameters);
                 // This error means the batch is not yet usable. The call waits 2 seconds and
-                // retries without logging or checking for errors.
-                if (response.Code == "15" && response.SubMessage == "批次包裹不存在或不能在包裹状态揽收后在追加大包")
+                // retries without logging, at most 5 times; after that the error goes on to
+                // HandleError, which throws it.
+                if (response.Code == "15" && response.SubMessage == "批次包裹不存在或不能在包裹状态揽收后在追加大包" && retryCount < 5)
                 {
+                    retryCount++;
                     Thread.Sleep(2000);
                     continue;
                 }
