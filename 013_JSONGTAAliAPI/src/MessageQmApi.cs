@@ -112,7 +112,9 @@ namespace JSON.GTA.Ali.API
                     OnlyUnDealed = isUnDeale,
                     OnlyUnReaded = isUnReader,
                     PageSize = 100,
-                    Rank = firstRank
+                    Rank = firstRank,
+                    StartTime = startTime?.ToUnixTimeSeconds(),
+                    EndTime = endTime?.ToUnixTimeSeconds()
                 }
             };
             var response = ApiHelper.GetQmApi(currentShop).MessageVersiontwoQuerymsgrelationlist(request);

@@ -51,6 +51,8 @@ namespace QimenCloud.Api.scene6h9hgk3463.Request
             public bool? OnlyUnDealed { get; set; }
             public bool? OnlyUnReaded { get; set; }
             public string Rank { get; set; }
+            public long? StartTime { get; set; }
+            public long? EndTime { get; set; }
         }
     }
 

@@ -174,5 +174,20 @@ namespace Enterprise.Tests.AliApi
                 Assert.Equal("8100", relation.OrderId);
             }
         }
+
+        [Fact]
+        public void The_buyer_message_list_sends_its_time_window()
+        {
+            var shop = NewShop("cn-messages-window");
+            SignIn(new ShopInfo { Identity = shop.ShopIdentity, IsPurchase = true });
+            using (var gateway = new LocalServer(18013, r => LocalServer.Json(@"{""aliexpress_message_versiontwo_querymsgrelationlist_response"":{""result"":{""relation_list"":[]}}}")))
+            {
+                MessageQmApi.Current.QueryMsgRelationList(shop, 1, null, null, null, new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2024, 5, 2, 0, 0, 0, DateTimeKind.Utc));
+
+                var query = gateway.Requests.Single().Form["query"];
+                Assert.Contains("\"start_time\":1714521600000", query);
+                Assert.Contains("\"end_time\":1714608000000", query);
+            }
+        }
     }
 }
