@@ -65,11 +65,14 @@ namespace JSON.GTA.Ali.DAL
             SQLiteConnection connection;
             // One open connection is kept per ShopId and handed back on every later call. Callers
             // must not dispose it; DisposeConnection closes them all.
-            if (!shopConnection.TryGetValue(shop.ShopId, out connection))
+            lock (shopConnection)
             {
-                connection = new SQLiteConnection(shop.OrderConnectionString);
-                connection.Open();
-                shopConnection.Add(shop.ShopId, connection);
+                if (!shopConnection.TryGetValue(shop.ShopId, out connection))
+                {
+                    connection = new SQLiteConnection(shop.OrderConnectionString);
+                    connection.Open();
+                    shopConnection.Add(shop.ShopId, connection);
+                }
             }
             return connection;
         }
@@ -79,12 +82,15 @@ namespace JSON.GTA.Ali.DAL
         /// </summary> 
         public void DisposeConnection()
         {
-            foreach (KeyValuePair<long, SQLiteConnection> con in shopConnection)
+            lock (shopConnection)
             {
-                con.Value.Close();
+                foreach (KeyValuePair<long, SQLiteConnection> con in shopConnection)
+                {
+                    con.Value.Close();
+                }
+                // After the clear, the next CreateConnection opens a fresh connection for each shop.
+                shopConnection.Clear();
             }
-            // After the clear, the next CreateConnection opens a fresh connection for each shop.
-            shopConnection.Clear();
         }
 
         #endregion

@@ -65,6 +65,21 @@ namespace Enterprise.Tests.AliDal
         }
 
         [Fact]
+        public void Two_threads_asking_at_once_for_a_shops_connection_get_the_same_one()
+        {
+            MSOrderDAL.Current.AddOrder(_shop, NewOrder(8007, 71));
+            for (int round = 0; round < 20; round++)
+            {
+                MSOrderDAL.Current.DisposeConnection();
+                var start = new System.Threading.Barrier(2);
+                var asks = Enumerable.Range(0, 2).Select(i => System.Threading.Tasks.Task.Run(() => { start.SignalAndWait(); return MSOrderDAL.Current.CreateConnection(_shop); })).ToArray();
+
+                System.Threading.Tasks.Task.WaitAll(asks);
+                Assert.Same(asks[0].Result, asks[1].Result);
+            }
+        }
+
+        [Fact]
         public void A_package_split_moves_its_product_to_a_new_package()
         {
             MSOrderDAL.Current.AddOrder(_shop, NewOrder(8002, 21, 22));
