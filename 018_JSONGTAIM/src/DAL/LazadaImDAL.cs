@@ -50,9 +50,9 @@ namespace JSON.GTA.IM.DAL
                     try
                     {
                         // REPLACE deletes the old row and inserts a new one. Any column left out
-                        // of this list, such as SessionRank, goes back to its default, so a resync
-                        // clears a rank that was saved earlier.
-                        string sql = "REPLACE into LazadaSession(sessionId,shopId,unreadCount,toPosition,selfPosition,siteId,content,title,headUrl,lastMessageId,lastMessageTime,buyerId,tags) values(@sessionId,@shopId,@unreadCount,@toPosition,@selfPosition,@siteId,@content,@title,@headUrl,@lastMessageId,@lastMessageTime,@buyerId,@tags)";
+                        // of this list goes back to its default, so SessionRank is read from the
+                        // old row first, and a resync keeps a rank that was saved earlier.
+                        string sql = "REPLACE into LazadaSession(sessionId,shopId,unreadCount,toPosition,selfPosition,siteId,content,title,headUrl,lastMessageId,lastMessageTime,buyerId,tags,SessionRank) values(@sessionId,@shopId,@unreadCount,@toPosition,@selfPosition,@siteId,@content,@title,@headUrl,@lastMessageId,@lastMessageTime,@buyerId,@tags,(select SessionRank from LazadaSession where sessionId=@sessionId))";
                         foreach (Model.SessionInfo s in sessions)
                         {
                             using (SQLiteCommand command = new SQLiteCommand(sql, transaction.Connection, transaction))

@@ -159,6 +159,9 @@ namespace Enterprise.Tests.ChatCentre
             var message = read.Messages.Single();
             Assert.Equal("hello", ((MessageForContent)message.Content).Txt);
             Assert.Equal(AccountType.buyer, message.FromAccountType);
+            Assert.True(dal.SaveMsgRank("s1", 4, MsgRank.Red));
+            Assert.True(dal.SaveSession(new[] { session }.ToList()));
+            Assert.Equal(MsgRank.Red, dal.GetSessionInfos(new[] { 4 }.ToList()).Single().SessionRank);
             Assert.Empty(dal.GetSessionInfos(new[] { 5 }.ToList()));
             var max = dal.GetMaxID().Single();
             Assert.Equal(ShopType.Lazada, max.PlatformType);
