@@ -157,8 +157,8 @@ namespace JSON.GTA.Lazada.API
         {
             try
             {
-                var login = GetShopInfo(shop.AccessToken);
-                if (login != null && !string.IsNullOrWhiteSpace(login.AccessToken))
+                var seller = new Ms.Lazada.Sdk.API.Shop.LazadaSeller(shop.AccessToken, shop.ShopIdentity.Substring(0, shop.ShopIdentity.IndexOf('_')).ToEmun<Ms.Lazada.CountryEnum>(Ms.Lazada.CountryEnum.MY)).GetSeller();
+                if (seller != null && seller.IsSuccess)
                     return true;
                 else
                     return setToken(shop);

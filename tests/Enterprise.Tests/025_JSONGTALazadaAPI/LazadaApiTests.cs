@@ -48,6 +48,19 @@ namespace Enterprise.Tests.LazadaAPI
         }
 
         [Fact]
+        public void CheckToken_WithAValidAccessToken_AsksForTheSellerWithThatToken()
+        {
+            using (var server = new LocalServer(18087, "{\"code\":\"0\",\"data\":{\"name_company\":\"Lamp Co\"}}"))
+            {
+                Assert.True(new LoginAPI().CheckTokenIsExpiration(Shop(3)));
+
+                var request = server.Received();
+                Assert.Equal("/rest/seller/get", request.Path);
+                Assert.Equal("tok", request.Query["access_token"]);
+            }
+        }
+
+        [Fact]
         public void CreateGlobalProduct_RefusedWithAPlainTextDetail_ReportsThatDetail()
         {
             const string json = "{\"code\":\"201\",\"message\":\"Failed\",\"detail\":[\"Brand is required\"]}";
