@@ -59,6 +59,27 @@ namespace Enterprise.Tests.LazadaPlugin
         }
 
         [Fact]
+        public void BatchEdit_FindAndReplaceVideo_ChangesOnlyProductsWithThePickedLink()
+        {
+            var shop = new OnlineShop(1, ShopType.Lazada, "MY_1") { ShopSite = ShopSite.MY };
+            var picked = new LazadaProduct { ProductIdentity = "p1", VideoUrl = "https://v/a.mp4", ThumbnailUrl = "https://v/a.jpg" };
+            var other = new LazadaProduct { ProductIdentity = "p2", VideoUrl = "https://v/b.mp4", ThumbnailUrl = "https://v/b.jpg" };
+            var products = new[] { picked, other }.Select(LazadaProductSimply.ProductConverSimply).ToArray();
+            var edit = Edit(Model("VideoModel", shop, products), "查找替换", a =>
+            {
+                a.GetType().GetProperty("ItemType").SetValue(a, "https://v/a.mp4");
+                a.GetType().GetProperty("VideoUrl").SetValue(a, "https://v/c.mp4");
+                a.GetType().GetProperty("ThumbnailUrl").SetValue(a, "https://v/c.jpg");
+            });
+
+            edit.Process(picked);
+            edit.Process(other);
+
+            Assert.Equal(new[] { "https://v/c.mp4", "https://v/c.jpg" }, new[] { picked.VideoUrl, picked.ThumbnailUrl });
+            Assert.Equal(new[] { "https://v/b.mp4", "https://v/b.jpg" }, new[] { other.VideoUrl, other.ThumbnailUrl });
+        }
+
+        [Fact]
         public void ExcelImport_ReadsRowsAfterABlankRow()
         {
             var helperType = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Lazada.DataPacketHelper");

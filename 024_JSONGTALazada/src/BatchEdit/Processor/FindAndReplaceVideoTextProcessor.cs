@@ -52,12 +52,13 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
         }
 
         /// <summary>
-        /// Only products whose current video link is not blank are changed, so this step never adds
-        /// a video to a product that has none. Link and thumbnail are replaced together.
+        /// Only products whose current video link is not blank and equals the link picked in ItemType
+        /// are changed, so this step never adds a video to a product that has none. Link and
+        /// thumbnail are replaced together.
         /// </summary>
         protected override ProductVideoInfo Process(ProductVideoInfo value, FindProductVideo argument)
         {
-            if (argument != null && !string.IsNullOrWhiteSpace(value.Info.VideoUrl))
+            if (argument != null && !string.IsNullOrWhiteSpace(value.Info.VideoUrl) && value.Info.VideoUrl == argument.ItemType)
             {
                 value.Info.VideoUrl = argument.VideoUrl;
                 value.Info.ThumbnailUrl = argument.ThumbnailUrl;
