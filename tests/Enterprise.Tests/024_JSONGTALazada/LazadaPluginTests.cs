@@ -80,6 +80,20 @@ namespace Enterprise.Tests.LazadaPlugin
         }
 
         [Fact]
+        public void MainImages_RemoveExtraImages_KeepsEveryProductOfTheValue()
+        {
+            var processor = Model("MainImageModel", new OnlineShop(1, ShopType.Lazada, "MY_1")).Processors.First(p => p.Title == "移除多余图片");
+            var argument = processor.GetArgument();
+            argument.GetType().GetProperty("Postion").SetValue(argument, 2);
+            var images = new[] { "https://img/1.jpg", "https://img/2.jpg", "https://img/3.jpg" };
+
+            var result = (Dictionary<string, string[]>)processor.Process(new Dictionary<string, string[]> { { "p1", images }, { "p2", images } }, argument);
+
+            Assert.Equal(new[] { "p1", "p2" }, result.Keys);
+            Assert.All(result.Values, v => Assert.Equal(images.Take(2), v));
+        }
+
+        [Fact]
         public void ExcelImport_ReadsRowsAfterABlankRow()
         {
             var helperType = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Lazada.DataPacketHelper");

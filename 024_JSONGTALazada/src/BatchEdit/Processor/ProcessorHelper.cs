@@ -360,17 +360,10 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
 
                 list.Add(action.Key, pllist.ToArray());
 
-                // This return sits inside the loop, so only the first dictionary entry is
-                // processed and returned; any further products in values are dropped from the
-                // result.
-                return list;
-
             //上面和下面的判断处理了值重复叠加的问题  
             }
 
-            // Reached only when values is empty; the input dictionary itself is then returned
-            // rather than a new one.
-            return values;
+            return list;
         }
 
 
