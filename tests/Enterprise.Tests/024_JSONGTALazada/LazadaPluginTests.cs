@@ -94,6 +94,26 @@ namespace Enterprise.Tests.LazadaPlugin
         }
 
         [Fact]
+        public void SkuImages_RemoveImageAtPosition_CountsTheSkusImagesNotTheSkus()
+        {
+            var sku = new LazadaSkuPrice
+            {
+                SkuAttributes = new ReadOnlyCollection<LazadaAttribute>(new[] { new LazadaAttribute { AttrName = "color_family", Label = "Color", AttrValue = "Red" } }),
+                ImageUrls = new[] { "https://img/1.jpg", "https://img/2.jpg", "https://img/3.jpg" }.Select(u => new LazadaProImage(u)).ToArray(),
+            };
+            var product = new LazadaProduct { ProductIdentity = "p1", SkuPrices = new ReadOnlyCollection<LazadaSkuPrice>(new[] { sku }) };
+            var edit = Edit(Model("SkuImageModel", new OnlineShop(1, ShopType.Lazada, "MY_1")), "移除指定图片", a =>
+            {
+                a.GetType().GetProperty("SelectColor").SetValue(a, "Red");
+                a.GetType().GetProperty("Postion").SetValue(a, 2);
+            });
+
+            edit.Process(product);
+
+            Assert.Equal(new[] { "https://img/1.jpg", "https://img/3.jpg" }, product.SkuPrices[0].ImageUrls.Select(i => i.ImageUri));
+        }
+
+        [Fact]
         public void ExcelImport_ReadsRowsAfterABlankRow()
         {
             var helperType = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Lazada.DataPacketHelper");

@@ -394,9 +394,9 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
 
             list.AddRange(price.ImageUrls);
             var pllist = price.ImageUrls.ToList();
-            // The position is checked against value.Length, the number of SKUs, not the number of
-            // images; when a SKU has fewer images than Postion, list[argument.Postion - 1] throws.
-            if (argument.Postion > 0 && value.Length >= argument.Postion)
+            // The position is checked against this SKU's image count; a SKU with fewer images than
+            // Postion is left as it is.
+            if (argument.Postion > 0 && list.Count >= argument.Postion)
             {
                 pllist.Remove(list[argument.Postion - 1]);
             }
@@ -816,9 +816,9 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
 
             list.AddRange(price.ImageUrls);
             var pllist = price.ImageUrls.ToList();
-            // The bound is the SKU count (value.Length), not the image count, so a SKU with fewer
-            // images than Postion throws on the indexer below.
-            if (argument.Postion > 0 && value.Length >= argument.Postion)
+            // The bound is this SKU's image count, so a SKU with fewer images than Postion is left
+            // as it is.
+            if (argument.Postion > 0 && list.Count >= argument.Postion)
             {
                 // Removes by reference equality of LazadaProImage unless that type overrides
                 // Equals; the item comes from a copy of the same array, so the same instance is
