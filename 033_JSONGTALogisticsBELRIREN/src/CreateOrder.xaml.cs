@@ -400,13 +400,13 @@ namespace JSON.GTA.Logistics.BELRIREN
         {
             double text = 0;
 
-            if (InputDialog.ShowInputDialog(Properties.Resources.DeclareEnNameSetAsTitle, ref text))
+            if (InputDialog.ShowInputDialog("统一将申报价值设置为：", ref text))
             {
                 foreach (var item in _viewModels.Orders)
                 {
                     foreach (var product in item.ContainProduct)
                     {
-                        product.ProductWeight = text;
+                        product.ProductPrice = text;
                     }
                 }
             }

@@ -389,13 +389,13 @@ namespace JSON.GTA.Logistics.RENLALOR
         private void PricePiecesSetAs_Click(object sender, RoutedEventArgs e)
         {
             var value = 0d;
-            if (InputDialog.ShowInputDialog(Properties.Resources.DeclareEnNameSetAsTitle, ref value))
+            if (InputDialog.ShowInputDialog("统一将申报价值设置为：", ref value))
             {
                 foreach (var item in this._viewModels.Orders)
                 {
                     foreach (var product in item.ContainProduct)
                     {
-                        product.ProductWeight = value;
+                        product.ProductPrice = value;
                     }
                 }
             }

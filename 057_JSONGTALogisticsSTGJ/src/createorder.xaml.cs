@@ -427,13 +427,13 @@ namespace JSON.GTA.Logistics.STGJ
         {
             var value = 0.0;
 
-            if (InputDialog.ShowInputDialog(Properties.Resources.DeclareEnNameSetAsTitle, ref value))
+            if (InputDialog.ShowInputDialog("统一将申报价值设置为：", ref value))
             {
                 foreach (var order in _viewModels.Orders)
                 {
                     foreach (var product in order.ContainProduct)
                     {
-                        product.ProductWeight = value;
+                        product.ProductPrice = value;
                     }
                 }
             }
