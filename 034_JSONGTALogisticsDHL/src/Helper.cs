@@ -91,10 +91,12 @@ namespace JSON.GTA.Logistics.DHL
                 return host;
             }
 
-                          // The IsSandBox result is discarded, so without DHL:Host the sandbox base URI is
-                          // returned.
-                          LogisticsHelper.IsSandBox();
-                          return "https://sandbox.dhlecommerce.asia/";
+            if (LogisticsHelper.IsSandBox())
+            {
+                return "https://sandbox.dhlecommerce.asia/";
+            }
+
+            return "https://api.dhlecommerce.dhl.com/";
         }
     }
 }
