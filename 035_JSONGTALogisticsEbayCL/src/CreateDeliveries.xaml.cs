@@ -41,7 +41,7 @@ namespace JSON.GTA.Logistics.EbayCL
             InitializeComponent();
             // One entry per order, taken from its old logistics record, in input order; these IDs
             // are sent as the package list to confirm handover.
-            PackageID = datas.Select(o => o.OldLogistics.PostAccountId).ToList();
+            PackageID = datas.Select(o => o.OldLogistics.PackageId).ToList();
            
         }
 
