@@ -117,14 +117,19 @@ namespace JSON.GTA.Logistics.FourPXNew
                         Extend1 = credentials[2],
                         SeqId = Account.SeqId
                     };
-                    // If the save fails, the account list is not reloaded, yet the success message
-                    // still shows and the dialog closes.
+                    // If the save fails, the account list is not reloaded, a failure message shows
+                    // and the dialog stays open.
                     if (Helper.SaveLogistiAccountClient(model))
                     {
                         // The account list is reloaded after saving, then the new or edited
                         // account is picked out by AccountPassword.
                         this.ViewModel.Accounts = Helper.GetAccounts();
                         this.ViewModel.Account = this.ViewModel.Accounts.FirstOrDefault(o => o.AccountPassword == credentials[1]);
+                    }
+                    else
+                    {
+                        MessageBoxHelper.ShowMessage("编辑失败！");
+                        return;
                     }
                     MessageBoxHelper.ShowMessage("编辑成功！");
                     DialogResult = true;
@@ -135,6 +140,11 @@ namespace JSON.GTA.Logistics.FourPXNew
                 {
                     this.ViewModel.Accounts = Helper.GetAccounts();
                     this.ViewModel.Account = this.ViewModel.Accounts.FirstOrDefault(o => o.AccountPassword == credentials[1]);
+                }
+                else
+                {
+                    MessageBoxHelper.ShowMessage("授权失败！");
+                    return;
                 }
                 MessageBoxHelper.ShowMessage("授权成功！");
                 DialogResult = true;
