@@ -261,10 +261,7 @@ namespace JSON.GTA.Logistics.FourPXNew
             System.Windows.Controls.MenuItem contorl = (System.Windows.Controls.MenuItem)e.OriginalSource;
             foreach (Order order in _viewModel.Orders)
             {
-                if (!string.IsNullOrWhiteSpace(order.Receiver.Mobile))
-                {
-                    order.Channel = this._viewModel.ShowChannels.FirstOrDefault(o => o.Code == contorl.Tag.ToString());
-                }
+                order.Channel = this._viewModel.ShowChannels.FirstOrDefault(o => o.Code == contorl.Tag.ToString());
             }
         }
 
