@@ -58,6 +58,14 @@ namespace Enterprise.Tests.JSONGTA
         }
 
         [Fact]
+        public void ImageSheetColumns_HeadTheLinkAndTheNameByWhatTheyHold()
+        {
+            var columns = ExportColumn.CreateItems(ImageExcelColumn.ImageLinking, ImageExcelColumn.ImageName);
+
+            Assert.Equal(new[] { "图片链接", "图片名称" }, columns.Select(c => c.Title).ToArray());
+        }
+
+        [Fact]
         public void ExcelImport_ReadsRowsAfterABlankRow()
         {
             var workbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
@@ -89,6 +97,13 @@ namespace Enterprise.Tests.JSONGTA
         public void ErrorMessageResources_AreFoundByName()
         {
             Assert.False(string.IsNullOrEmpty(JSON.GTA.Exceptions.ResourceHelper.CreateResourceHelperInstance().GetResourceStringByName("InvalidSite")));
+        }
+
+        [Fact]
+        public void RegionalPricingImportAndExport_KeepTheirOwnLabels()
+        {
+            Assert.Equal("导入区域调价excel数据", JSON.GTA.DisplayHelper.GetDescription(JSON.GTA.GtaFunctions.AE_Product_ToLeadRegionalPricing));
+            Assert.Equal("导出区域调价excel数据", JSON.GTA.DisplayHelper.GetDescription(JSON.GTA.GtaFunctions.AE_Product_ExportRegionalPricing));
         }
 
         [Fact]
@@ -174,6 +189,18 @@ namespace Enterprise.Tests.JSONGTA
         private static void SignIn()
         {
             JSON.GTA.AppContext.SetAccount(new JSON.GTA.API.Contract.MemberInfo { Id = 7, Account = "seller", Password = "pw" }, null, new JSON.GTA.Entity.OnlineShop[0]);
+        }
+
+        [Fact]
+        public void CaptureUrl_KeepsTheAccountAndSignWholeOverHttps()
+        {
+            JSON.GTA.AppContext.SetAccount(new JSON.GTA.API.Contract.MemberInfo { Id = 7, Account = "a&b c", Password = "p&w=1 x" }, null, new JSON.GTA.Entity.OnlineShop[0]);
+
+            var url = new Uri(JSON.GTA.AppContext.CaptureUrl);
+            var query = System.Web.HttpUtility.ParseQueryString(url.Query);
+            Assert.Equal("https", url.Scheme);
+            Assert.Equal("a&b c", query["account"]);
+            Assert.Equal("p&w=1 x", query["sign"]);
         }
 
         [Fact]
@@ -274,6 +301,33 @@ namespace Enterprise.Tests.JSONGTA
             {
                 File.Delete(settings);
                 JSON.GTA.AppContext.ClerProductToken();
+            }
+        }
+
+        [Fact]
+        public void DrpAddProduct_SendsTheTokenAsTokenAndTheDrpUserName()
+        {
+            var settings = Path.Combine(JSON.GTA.AppUtility.SettingsPath, "DRPAPI.txt");
+            File.WriteAllText(settings, "http://127.0.0.1:18015\r\nhttp://127.0.0.1:18015");
+            JSON.GTA.AppContext.SetProductToken(new JSON.GTA.Entity.Distributor { Access_token = "tok", Refresh_token = "r", DRPUserName = "drp" });
+            var shop = JSON.GTA.AppContext.CurrentShop;
+            JSON.GTA.AppContext.CurrentShop = new JSON.GTA.Entity.OnlineShop { ShopId = 15, ShopIdentity = "s15" };
+            try
+            {
+                using (var server = new LocalServer(18015, "{\"Success\":true}"))
+                {
+                    Assert.True(new JSON.GTA.Distributor.FindProducts().AddDistributorProduct(new JSON.GTA.Entity.DRPProductModel { ProductId = "p1" }));
+
+                    var body = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
+                    Assert.Equal("tok", (string)body["access_token"]);
+                    Assert.Equal("drp", (string)body["userName"]);
+                }
+            }
+            finally
+            {
+                File.Delete(settings);
+                JSON.GTA.AppContext.ClerProductToken();
+                JSON.GTA.AppContext.CurrentShop = shop;
             }
         }
     }

@@ -59,6 +59,61 @@ namespace Enterprise.Tests.LazadaPlugin
         }
 
         [Fact]
+        public void BatchEdit_FindAndReplaceVideo_ChangesOnlyProductsWithThePickedLink()
+        {
+            var shop = new OnlineShop(1, ShopType.Lazada, "MY_1") { ShopSite = ShopSite.MY };
+            var picked = new LazadaProduct { ProductIdentity = "p1", VideoUrl = "https://v/a.mp4", ThumbnailUrl = "https://v/a.jpg" };
+            var other = new LazadaProduct { ProductIdentity = "p2", VideoUrl = "https://v/b.mp4", ThumbnailUrl = "https://v/b.jpg" };
+            var products = new[] { picked, other }.Select(LazadaProductSimply.ProductConverSimply).ToArray();
+            var edit = Edit(Model("VideoModel", shop, products), "查找替换", a =>
+            {
+                a.GetType().GetProperty("ItemType").SetValue(a, "https://v/a.mp4");
+                a.GetType().GetProperty("VideoUrl").SetValue(a, "https://v/c.mp4");
+                a.GetType().GetProperty("ThumbnailUrl").SetValue(a, "https://v/c.jpg");
+            });
+
+            edit.Process(picked);
+            edit.Process(other);
+
+            Assert.Equal(new[] { "https://v/c.mp4", "https://v/c.jpg" }, new[] { picked.VideoUrl, picked.ThumbnailUrl });
+            Assert.Equal(new[] { "https://v/b.mp4", "https://v/b.jpg" }, new[] { other.VideoUrl, other.ThumbnailUrl });
+        }
+
+        [Fact]
+        public void MainImages_RemoveExtraImages_KeepsEveryProductOfTheValue()
+        {
+            var processor = Model("MainImageModel", new OnlineShop(1, ShopType.Lazada, "MY_1")).Processors.First(p => p.Title == "移除多余图片");
+            var argument = processor.GetArgument();
+            argument.GetType().GetProperty("Postion").SetValue(argument, 2);
+            var images = new[] { "https://img/1.jpg", "https://img/2.jpg", "https://img/3.jpg" };
+
+            var result = (Dictionary<string, string[]>)processor.Process(new Dictionary<string, string[]> { { "p1", images }, { "p2", images } }, argument);
+
+            Assert.Equal(new[] { "p1", "p2" }, result.Keys);
+            Assert.All(result.Values, v => Assert.Equal(images.Take(2), v));
+        }
+
+        [Fact]
+        public void SkuImages_RemoveImageAtPosition_CountsTheSkusImagesNotTheSkus()
+        {
+            var sku = new LazadaSkuPrice
+            {
+                SkuAttributes = new ReadOnlyCollection<LazadaAttribute>(new[] { new LazadaAttribute { AttrName = "color_family", Label = "Color", AttrValue = "Red" } }),
+                ImageUrls = new[] { "https://img/1.jpg", "https://img/2.jpg", "https://img/3.jpg" }.Select(u => new LazadaProImage(u)).ToArray(),
+            };
+            var product = new LazadaProduct { ProductIdentity = "p1", SkuPrices = new ReadOnlyCollection<LazadaSkuPrice>(new[] { sku }) };
+            var edit = Edit(Model("SkuImageModel", new OnlineShop(1, ShopType.Lazada, "MY_1")), "移除指定图片", a =>
+            {
+                a.GetType().GetProperty("SelectColor").SetValue(a, "Red");
+                a.GetType().GetProperty("Postion").SetValue(a, 2);
+            });
+
+            edit.Process(product);
+
+            Assert.Equal(new[] { "https://img/1.jpg", "https://img/3.jpg" }, product.SkuPrices[0].ImageUrls.Select(i => i.ImageUri));
+        }
+
+        [Fact]
         public void ExcelImport_ReadsRowsAfterABlankRow()
         {
             var helperType = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Lazada.DataPacketHelper");
