@@ -612,16 +612,17 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 // takes the channel whose Name equals the mapped result, or null if no channel has
                 // that name.
                 var shippingWays = this.OrderList.Select(o => o.Source.OldLogistics.ShippingWay).Distinct().ToArray();
-                // Before the channels have loaded this is null, and the mapping helper receives no
-                // channel names.
-                var shippingChannels = this.PostTypeList?.Select(o => o.Name).ToArray();
+                // Before the channels have loaded, or when loading failed, there is nothing to map
+                // onto, and the saved mapping is left as it is.
+                if (this.PostTypeList == null) {
+                    return;
+                }
+                var shippingChannels = this.PostTypeList.Select(o => o.Name).ToArray();
                 var mappingResults = new LogisticsHelper().Mapping(this._shopType, this._company, shippingWays, shippingChannels, true);
                 if (mappingResults != null) {
                     foreach (var item in OrderList) {
                         string type;
                         if (mappingResults.TryGetValue(item.Source.OldLogistics.ShippingWay, out type)) {
-                            // PostTypeList is read without a null check; this line is reached
-                            // whenever the mapping helper returns a result.
                             item.PostType = PostTypeList.FirstOrDefault(o => o.Name == type);
                         }
                     }
