@@ -610,8 +610,8 @@ namespace JSON.GTA.Logistics.BelbeDex {
             public void MappingShippingWay() {
                 // Only the distinct shop shipping methods are sent for mapping. Each order then
                 // takes the channel whose Name equals the mapped result, or null if no channel has
-                // that name.
-                var shippingWays = this.OrderList.Select(o => o.Source.OldLogistics.ShippingWay).Distinct().ToArray();
+                // that name. An order without a shipping method (none recorded) is not mapped.
+                var shippingWays = this.OrderList.Select(o => o.Source.OldLogistics.ShippingWay).Where(w => w != null).Distinct().ToArray();
                 // Before the channels have loaded, or when loading failed, there is nothing to map
                 // onto, and the saved mapping is left as it is.
                 if (this.PostTypeList == null) {
@@ -622,7 +622,7 @@ namespace JSON.GTA.Logistics.BelbeDex {
                 if (mappingResults != null) {
                     foreach (var item in OrderList) {
                         string type;
-                        if (mappingResults.TryGetValue(item.Source.OldLogistics.ShippingWay, out type)) {
+                        if (item.Source.OldLogistics.ShippingWay != null && mappingResults.TryGetValue(item.Source.OldLogistics.ShippingWay, out type)) {
                             item.PostType = PostTypeList.FirstOrDefault(o => o.Name == type);
                         }
                     }
