@@ -28,9 +28,9 @@ namespace JSON.GTA.Logistics.BelbeDex
                     if (returnInfo != null)
                     {
                         var jsonObject = JObject.Parse(returnInfo);
-                        // returnDatas is read before statusCode is checked, so a reply without
-                        // that field fails even when the status is not success.
-                        var returnDatas = jsonObject["returnDatas"].Value<JArray>();
+                        // returnDatas is read before statusCode is checked; a failure reply may
+                        // leave it out.
+                        var returnDatas = jsonObject["returnDatas"]?.Value<JArray>();
                         if (jsonObject["statusCode"].Value<string>() == "success")
                         {
                             // Only the first entry is looked at, since both branches return.

@@ -28,5 +28,18 @@ namespace Enterprise.Tests.BelbeDex
                 Assert.Equal("C-55", (string)sent["logisticsOrderInfo"][0]["orderid"]);
             }
         }
+
+        [Fact]
+        public void QueryLogisticsInfo_ReportsAFailureReplyWithoutEntriesAsAFailure()
+        {
+            LogisticsClientHelper.Save(LogisticsCompany.BelbeDex, new[] { "partner-55", "check-55" });
+            var carrier = new BelbeDexLogistics(LogisticsCompany.BelbeDex);
+            using (new LocalServer(18055, "{\"statusCode\":\"failure\",\"message\":\"bad account\"}"))
+            {
+                var error = Assert.Throws<Exception>(() => carrier.QueryLogisticsInfo(new LogisticsPackage { PostAccountId = "C-55" }, ShopType.Lazada));
+
+                Assert.Equal("获取失败", error.Message);
+            }
+        }
     }
 }
