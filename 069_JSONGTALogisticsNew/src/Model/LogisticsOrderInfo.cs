@@ -914,17 +914,16 @@ namespace JSON.GTA.LogisticsNew.Model
 
         /// <summary>
         /// Estimate is the insurance premium in CNY, rounded half away from zero to 2 decimals.
-        /// With no RiskRate and no upgrade, it is left unchanged.
+        /// With no RiskRate, it is left unchanged.
         /// </summary>
         private void calculate()
         {
             int weight = 100;
             //同意风助手
-            if ((IsTheReverse) && (IsAgreeUpgradeReverseParcelInsure))
+            if ((IsTheReverse) && (IsAgreeUpgradeReverseParcelInsure) && RiskRate != null)
             {
                 // In the upgrade case, Rate plus Kickback is used as a percentage. For example,
-                // 100 USD at 1.5 + 0.5 gives 2 USD, which is then converted to CNY. RiskRate is
-                // not null-checked on this path.
+                // 100 USD at 1.5 + 0.5 gives 2 USD, which is then converted to CNY.
                 Estimate = Convert.ToDouble(Math.Round(RateHelper.Current.GetRateConverPrice((double)(Convert.ToDecimal(this.Insurance) * ((RiskRate.Rate + RiskRate.Kickback) / 100)), "USD", "CNY", false), 2, MidpointRounding.AwayFromZero));
             }
             else if (RiskRate != null)

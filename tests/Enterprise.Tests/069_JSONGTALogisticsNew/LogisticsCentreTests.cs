@@ -298,5 +298,17 @@ namespace Enterprise.Tests.LogisticsNew
             Assert.Contains("(3)", page);
             Assert.Contains("(Total: 7)", page);
         }
+
+        [Fact]
+        public void TickingTheUpgradeOfAReverseOrderWithoutARiskRateInsuresItAndLeavesItsEstimate()
+        {
+            var order = new LogisticsOrderInfo(null, null, null, OrderMarkType.None) { IsTheReverse = true, Estimate = 3 };
+
+            order.IsAgreeUpgradeReverseParcelInsure = true;
+
+            Assert.True(order.IsInsure);
+            Assert.Equal(3, order.Estimate);
+        }
+
     }
 }
