@@ -97,9 +97,9 @@ namespace JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt
             {
                 foreach (var sitem in LstValue.PackageRecords)
                 {
-                    // Shops are de-duplicated by ShopId, keeping the first instance met; a record
-                    // whose parcel has no CurrentShop would throw here.
-                    if (list.FirstOrDefault(o => o.ShopId == sitem.CurrentShop.ShopId) == null)
+                    // Shops are de-duplicated by ShopId, keeping the first instance met; a parcel
+                    // without a CurrentShop adds none.
+                    if (sitem.CurrentShop != null && list.FirstOrDefault(o => o.ShopId == sitem.CurrentShop.ShopId) == null)
                     {
                         list.Add(sitem.CurrentShop);
                     }

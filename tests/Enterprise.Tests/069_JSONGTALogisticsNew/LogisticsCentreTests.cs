@@ -310,5 +310,24 @@ namespace Enterprise.Tests.LogisticsNew
             Assert.Equal(3, order.Estimate);
         }
 
+        [Fact]
+        public void TheReceiptsWindowListsTheShopsOfTheParcels_AParcelWithoutAShopAddsNone()
+        {
+            Directory.CreateDirectory(_dir);
+            File.WriteAllText(Path.Combine(_dir, "FourPXReceipts.json"),
+                "[{\"BagCollectNo\":\"BAG1\",\"PackageRecords\":[{\"PackagerID\":\"P1\"},{\"PackagerID\":\"P2\",\"CurrentShop\":{\"ShopId\":7}}]}]");
+            JSON.GTA.DAL.FourPXBig.DataFolder = _dir;
+            try
+            {
+                var window = new JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt.ReceiptRecordManageViewModels();
+                _main.Next()();
+
+                Assert.Equal(new long[] { 7 }, window.CurrentShops.Select(s => s.ShopId));
+            }
+            finally
+            {
+                JSON.GTA.DAL.FourPXBig.DataFolder = null;
+            }
+        }
     }
 }
