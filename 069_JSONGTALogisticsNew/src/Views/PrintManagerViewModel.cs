@@ -357,7 +357,12 @@ namespace JSON.GTA.LogisticsNew.Views
         /// </summary>
         private static void SaveMerged(IEnumerable<PrintManagerModel> successdatas)
         {
-            // The save dialog is shown from the worker thread.
+            // Print runs on a worker thread; the dialogs are shown on the UI thread.
+            if (!System.Windows.Application.Current.IsUIThread())
+            {
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action<IEnumerable<PrintManagerModel>>(SaveMerged), successdatas);
+                return;
+            }
             var dialog = new SaveFileDialog
             {
                 Filter = "PDF文件|*.pdf",
