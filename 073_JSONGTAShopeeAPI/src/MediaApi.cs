@@ -243,9 +243,8 @@ namespace JSON.GTA.Shopee.API
                         model.VideoUploadId = upLoadID;
                         //获取视频
                         var _index = 0;
-                        // The loop has no attempt limit, because _index is never compared. It
-                        // waits 15 s before each check and only ends on FAILED, which throws, or
-                        // when video_info is present.
+                        // It waits 15 s before each check and ends on FAILED, which throws, when
+                        // video_info is present, or after 40 checks (10 minutes), which throws.
                         while (true)
                         {
                             Thread.Sleep(15000);
@@ -276,7 +275,10 @@ namespace JSON.GTA.Shopee.API
                                     break;
                                 }
                             }
-                            _index++;
+                            if (++_index >= 40)
+                            {
+                                throw new AliApiException(ShopType.ShopeeV2, "UploadVideo", "获取视频失败", "视频处理超时");
+                            }
                         }
                     }
                     else
