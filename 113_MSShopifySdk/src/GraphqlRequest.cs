@@ -16,9 +16,9 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         public static string Request(string url,string accessToken, string data = null)
         {
-            // This loop has no attempt limit: timeouts, DNS failures and 429 responses are retried
-            // for as long as they keep happening.
-            while (true)
+            // At most three attempts: timeouts, DNS failures and 429 responses are retried twice;
+            // a third timeout or DNS failure propagates, a third 429 body is returned.
+            for (int index = 0; index < 3; index++)
             {
                
                 try
@@ -41,8 +41,8 @@ namespace MS.Shopify.Sdk
                 catch (WebException e)
                 {
                     // These two statuses have no response body, so the only choice is to wait and
-                    // try again.
-                    if (e.Status == WebExceptionStatus.Timeout || e.Status == WebExceptionStatus.NameResolutionFailure)//请求超时重试
+                    // try again, or give up after the third attempt.
+                    if (index < 2 && (e.Status == WebExceptionStatus.Timeout || e.Status == WebExceptionStatus.NameResolutionFailure))//请求超时重试
                     {
                         Thread.Sleep(1500);
                         continue;
@@ -51,7 +51,7 @@ namespace MS.Shopify.Sdk
                     {
                         var response = e.Response as HttpWebResponse;
                         //限制了每秒只能请求2次
-                        if (response != null && response.StatusCode == (HttpStatusCode)429 )
+                        if (index < 2 && response != null && response.StatusCode == (HttpStatusCode)429 )
                         {
                             response.Close();
                             Thread.Sleep(500);
@@ -73,7 +73,7 @@ namespace MS.Shopify.Sdk
                 }
 
             }
-
+            throw new Exception("三次尝试请求Shopify失败，请稍后再试。");
 
         }
     }

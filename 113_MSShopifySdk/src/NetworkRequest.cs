@@ -74,9 +74,10 @@ namespace MS.Shopify.Sdk
         /// <returns></returns>
         private static string Request(string url,string accessToken, MethodType type, string data = null)
         {
-            // This loop has no attempt limit, the same as GraphqlRequest: timeouts, DNS failures
-            // and 429 responses are retried with no end.
-            while (true)
+            // At most three attempts, the same as GraphqlRequest: timeouts, DNS failures and 429
+            // responses are retried twice; a third timeout or DNS failure propagates, a third 429
+            // body is returned.
+            for (int index = 0; index < 3; index++)
             {
                 
                 try
@@ -126,7 +127,7 @@ namespace MS.Shopify.Sdk
                 }
                 catch (WebException e)
                 {
-                    if (e.Status == WebExceptionStatus.Timeout || e.Status == WebExceptionStatus.NameResolutionFailure)//请求超时重试
+                    if (index < 2 && (e.Status == WebExceptionStatus.Timeout || e.Status == WebExceptionStatus.NameResolutionFailure))//请求超时重试
                     {
                         Thread.Sleep(1500);
                         continue;
@@ -136,7 +137,7 @@ namespace MS.Shopify.Sdk
 
                         var response = e.Response as HttpWebResponse;
                         //限制了每秒只能请求2次
-                        if (response != null && response.StatusCode == (HttpStatusCode)429 )
+                        if (index < 2 && response != null && response.StatusCode == (HttpStatusCode)429 )
                         {
                             response.Close();
                             Thread.Sleep(500);
@@ -159,6 +160,7 @@ namespace MS.Shopify.Sdk
                 }
                 
             }
+            throw new Exception("三次尝试请求Shopify失败，请稍后再试。");
         }
 
         #endregion

@@ -153,5 +153,19 @@ namespace Enterprise.Tests.ShopifySdk
                 Assert.Equal("123", order.value);
             }
         }
+
+        [Fact]
+        public void A_store_that_keeps_answering_429_is_asked_three_times_and_the_call_returns()
+        {
+            using (var server = new LocalServer(Port, r => LocalServer.Json("{\"errors\":\"Exceeded 2 calls per second\"}", 429)))
+            {
+                var graphql = System.Threading.Tasks.Task.Run(() => new GraphqlOrder("shop.example", "tok-6").GetLocalizationExtensionsValue(new long[] { 21 }));
+                Assert.True(graphql.Wait(20000));
+                Assert.Empty(graphql.Result);
+                var rest = System.Threading.Tasks.Task.Run(() => new ShopifyOrder("shop.example", "tok-6").GetOrder(21));
+                Assert.True(rest.Wait(20000));
+                Assert.Equal(6, server.Requests.Count);
+            }
+        }
     }
 }
