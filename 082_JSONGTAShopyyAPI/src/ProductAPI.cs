@@ -408,7 +408,7 @@ namespace JSON.GTA.Shopyy.API
                             IsInstock = t.is_instock == "1",
                             CreateTime = ApiHelper.GetDateTime(t.create_time),
                             UpdateTime = ApiHelper.GetDateTime(t.update_time),
-                            SkuId = t.store_id,
+                            SkuId = t.id,
                             SkuBarcode = t.barcode,
                             SkuCode = t.sku_code,
                             SkuCodeno = t.codeno,

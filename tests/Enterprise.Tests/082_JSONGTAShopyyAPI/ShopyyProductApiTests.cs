@@ -116,6 +116,17 @@ namespace Enterprise.Tests.ShopyyAPI
         }
 
         [Fact]
+        public void Listed_skus_carry_their_own_ids_not_the_store_id()
+        {
+            using (new LocalServer(Port, "{\"code\":0,\"data\":[{\"id\":51,\"store_id\":1,\"codeno\":\"C-7-R\",\"status\":\"1\"},{\"id\":52,\"store_id\":1,\"codeno\":\"C-7-B\",\"status\":\"1\"}]}"))
+            {
+                var skus = ProductAPI.Current.GetSkuList(Shop(), new ShopyySkuList { goods_codeno = "C-7" });
+
+                Assert.Equal(new long[] { 51, 52 }, skus.Select(s => s.SkuId));
+            }
+        }
+
+        [Fact]
         public void A_refused_product_reports_the_shop_message_in_chinese()
         {
             using (new LocalServer(Port, "{\"code\":1,\"msg\":[{\"codeno\":\"C-1\",\"msg\":\"codeno_already_exists\"}]}"))
