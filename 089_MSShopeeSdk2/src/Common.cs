@@ -7,8 +7,8 @@ using System.Text;
 namespace MS.Shopee.Sdk2
 {
     /// <summary>
-    /// Helpers of the ShopeeToolBase family: signed URLs from the shared static partner, shop and
-    /// token state, Unix time, JSON and MD5.
+    /// Helpers of the ShopeeToolBase family: signed URLs from the shared static partner state and
+    /// the calling thread's shop and token state, Unix time, JSON and MD5.
     /// </summary>
     public static class Common
     {

@@ -4,19 +4,22 @@ using System.Configuration;
 namespace MS.Shopee.Sdk2
 {
     /// <summary>
-    /// Holds shop, merchant and token state in static fields shared by every instance in the
-    /// process.
+    /// Holds shop, merchant and token state in static fields of the calling thread: the values
+    /// of the instance last built on that thread.
     /// </summary>
     public class ShopeeToolBase
     {
-        public static long _shopId { get; set; }
+        [ThreadStatic]
+        public static long _shopId;
 
         /// <summary>
         /// 主商家id
         /// </summary>
-        public static long _merchantId { get; set; }
+        [ThreadStatic]
+        public static long _merchantId;
 
-        public static string _accessToken { get; set; }
+        [ThreadStatic]
+        public static string _accessToken;
         public static string _apiUrl = !string.IsNullOrWhiteSpace(ConfigurationManager.AppSettings["ShopeeOpenPlatformUrl"]) ? ConfigurationManager.AppSettings["ShopeeOpenPlatformUrl"] : "https://openplatform.shopee.cn";
         public static int _partnerId = 0;
         public static string _key = "YOUR_LIVE_PARTNER_KEY";

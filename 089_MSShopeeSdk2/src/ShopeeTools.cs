@@ -11,7 +11,7 @@ namespace MS.Shopee.Sdk2
     public class ShopeeTools : ShopeeToolBase
     {
         /// <summary>
-        /// Always passes merchant id 0 to the base, which resets the shared merchant id.
+        /// Always passes merchant id 0 to the base, which resets this thread's merchant id.
         /// </summary>
         public ShopeeTools(long shopId = 0, string accessToken = "", bool isChat = false) : base(shopId, accessToken, 0, isChat)
         {
@@ -68,8 +68,8 @@ namespace MS.Shopee.Sdk2
             string path = "/api/v2/auth/access_token/get";
             // Starts as a bare object so either anonymous shape can be assigned below.
             object dic = new object();
-            // A positive merchant id refreshes at merchant level; otherwise the shared static shop
-            // id is used.
+            // A positive merchant id refreshes at merchant level; otherwise this thread's static
+            // shop id is used.
             if (merchant_id > 0)
             {
                 dic = new
@@ -138,7 +138,7 @@ namespace MS.Shopee.Sdk2
         /// <returns></returns>
         public GetAccessTokenResponse GetAccessToken(string code)
         {
-            // Exchanges a code for a shop token, using the shop id held in shared static state.
+            // Exchanges a code for a shop token, using this thread's static shop id.
             string path = "/api/v2/auth/token/get";
             var dic = new
             {

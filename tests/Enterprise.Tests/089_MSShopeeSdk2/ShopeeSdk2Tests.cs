@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -264,6 +265,22 @@ namespace Enterprise.Tests.MSShopeeSdk2
             Serve("{\"error\":\"logistics.package_can_not_print\",\"message\":\"not ready\"}", () => res = logistics.DownloadShippingDocument(request));
             Assert.False(res.IsSuccess);
             Assert.Equal("logistics.package_can_not_print", res.error);
+        }
+
+        [Fact]
+        public void Tools_built_for_two_shops_on_two_threads_each_call_with_their_own_shop_and_token()
+        {
+            using (var server = new LocalServer(18089, r => LocalServer.Json("{\"shop_name\":\"S\"}")))
+            {
+                var built = new System.Threading.Barrier(2);
+                var threads = new[] { new System.Threading.Thread(() => { var tools = new ShopeeTools(9001, "tok-a"); built.SignalAndWait(); tools.GetShopInfo(); }),
+                    new System.Threading.Thread(() => { var tools = new ShopeeTools(9002, "tok-b"); built.SignalAndWait(); tools.GetShopInfo(); }) };
+                Array.ForEach(threads, t => t.Start());
+                Array.ForEach(threads, t => t.Join());
+
+                var sent = server.Requests.Select(r => r.Query["shop_id"] + ":" + r.Query["access_token"]).OrderBy(s => s);
+                Assert.Equal(new[] { "9001:tok-a", "9002:tok-b" }, sent);
+            }
         }
     }
 }
