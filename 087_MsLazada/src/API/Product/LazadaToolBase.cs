@@ -10,10 +10,9 @@ namespace Ms.Lazada.API.Product
     {
         #region 参数配置
         /// <summary>
-        /// Static, so every construction overwrites it: building an instance for another country
-        /// changes the endpoint for all live instances.
+        /// The endpoint of this instance's country, set by the constructor.
         /// </summary>
-        public static string _apiUrl { get; set; }
+        public string _apiUrl { get; set; }
         /// <summary>
         /// {0} takes the redirect URI and {1} the client id; force_auth=true is part of the fixed
         /// template.
@@ -56,7 +55,7 @@ namespace Ms.Lazada.API.Product
                 _appkey = "YOUR_IM_APP_KEY";
                 _appSecret = "YOUR_IM_APP_SECRET";
             }
-            // This sets the shared static endpoint on every construction.
+            // This sets this instance's own endpoint.
             _apiUrl = GetApiUrl(countryCode);
         }
 
