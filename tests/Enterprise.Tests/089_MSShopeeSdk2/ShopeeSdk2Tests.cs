@@ -268,6 +268,17 @@ namespace Enterprise.Tests.MSShopeeSdk2
         }
 
         [Fact]
+        public void Chat_next_page_takes_the_nanosecond_cursor_of_the_last_page()
+        {
+            var page = Newtonsoft.Json.JsonConvert.DeserializeObject<MS.Shopee.Sdk2.ResponseModel.Chat.GetConversationListResponseModel>(
+                "{\"page_result\":{\"more\":true,\"next_cursor\":{\"next_message_time_nano\":\"1700000000123456789\"}}}");
+            var next = Newtonsoft.Json.JsonConvert.DeserializeObject<MS.Shopee.Sdk2.RequestModel.Chat.GetConversationListRequestModel>(
+                "{\"direction\":\"older\",\"next_timestamp_nano\":" + page.page_result.next_cursor.next_message_time_nano + "}");
+
+            Assert.Equal(1700000000123456789, next.next_timestamp_nano);
+        }
+
+        [Fact]
         public void Tools_built_for_two_shops_on_two_threads_each_call_with_their_own_shop_and_token()
         {
             using (var server = new LocalServer(18089, r => LocalServer.Json("{\"shop_name\":\"S\"}")))

@@ -8,9 +8,9 @@ namespace MS.Shopee.Sdk2.RequestModel.Chat
         public string direction { get; set; }
         public string type { get; set; }
         /// <summary>
-        /// Paging mark in nanoseconds, held in an int.
+        /// Paging mark in nanoseconds, the page result's next_message_time_nano.
         /// </summary>
-        public int next_timestamp_nano { get; set; }
+        public long next_timestamp_nano { get; set; }
         public int page_size { get; set; }
     }
 }
