@@ -568,8 +568,7 @@ namespace JSON.GTA.Shopify.API
                                 if (result?.image != null)
                                 {
                                     // Each image's address is replaced in place by the service's
-                                    // hosted src. CreateProduct then sends these hosted addresses
-                                    // in its own request.
+                                    // hosted src.
                                     info.Images[i].ImageUrl = result.image.src;
                                 }
                             }
@@ -811,16 +810,13 @@ namespace JSON.GTA.Shopify.API
                 List<ImageInfo> imgs = new List<ImageInfo>();
                 if (info.Images != null && info.Images.Any())
                 {
-                    // Images are uploaded against info.ProductId before the product request is
-                    // built. The image list sent with the product therefore uses the addresses
-                    // these uploads write back.
-                    ProductAndVariantImage(info, shopInfo);
+                    // The product does not exist yet, so its images go with the product request:
+                    // a local file or an image held elsewhere as an attachment, a shop-hosted
+                    // address as it is.
                     foreach (var image in info.Images)
                     {
-                        imgs.Add(new ImageInfo
-                        {
-                            src = image.ImageUrl
-                        });
+                        var imageContext = ApiHelper.GetImageBy(image.ImageUrl);
+                        imgs.Add(imageContext != image.ImageUrl ? new ImageInfo { attachment = imageContext } : new ImageInfo { src = image.ImageUrl });
                     }
                 }
                 #endregion

@@ -59,6 +59,23 @@ namespace Enterprise.Tests.ShopifyAPI
         }
 
         [Fact]
+        public void A_new_product_sends_its_local_main_image_with_the_product_and_uploads_nothing_before()
+        {
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shopify-78-main.jpg");
+            System.IO.File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+            using (var server = new LocalServer(Port, r => LocalServer.Json(r.Path == "/Api/Member/SearchAuthrzeInfo" ? Member
+                : "{\"product\":{\"id\":5,\"images\":[{\"id\":1,\"src\":\"http://img.example/a.jpg\"}],\"variants\":[]}}")))
+            {
+                var id = ProductAPI.Current.CreateProduct(new ShopifyProduct { Subject = "Mug", Images = new[] { new ShopifyImage(file) } }, Shop());
+
+                Assert.Equal(5, id);
+                var create = server.Requests.Single(r => r.Path != "/Api/Member/SearchAuthrzeInfo");
+                Assert.EndsWith("/products.json", create.Path);
+                Assert.Equal("AQID", (string)Newtonsoft.Json.Linq.JObject.Parse(create.Body)["product"]["images"][0]["attachment"]);
+            }
+        }
+
+        [Fact]
         public void An_errors_answer_and_an_unauthorised_shop_stop_the_call()
         {
             using (var server = new LocalServer(Port, r =>
