@@ -221,7 +221,7 @@ namespace JSON.GTA.Arise.Views
                 if(_viewModel.SelectUpdateType == UpdateType.Update && _viewModel.Rectangle)
                 {
                     if (_viewModel.MarketImages == null 
-                        || string.IsNullOrWhiteSpace(_viewModel?.MarketImages?[0]?.Url))
+                        || string.IsNullOrWhiteSpace(_viewModel?.MarketImages?[1]?.Url))
                     {
                         MessageBoxHelper.ShowMessage("请添加长图！");
                         return;
@@ -230,7 +230,7 @@ namespace JSON.GTA.Arise.Views
                 if (_viewModel.SelectUpdateType == UpdateType.Update && _viewModel.Square)
                 {
                     if (_viewModel.MarketImages == null 
-                        || string.IsNullOrWhiteSpace(_viewModel?.MarketImages?[1]?.Url))
+                        || string.IsNullOrWhiteSpace(_viewModel?.MarketImages?[0]?.Url))
                     {
                         MessageBoxHelper.ShowMessage("请添加方图！");
                         return;
@@ -446,22 +446,22 @@ namespace JSON.GTA.Arise.Views
                 {
                     if (Square)
                     {
-                        aliMarketingImgs[1].Url = MarketImages[1].Url;
+                        aliMarketingImgs[0].Url = MarketImages[0].Url;
                     }
                     if (Rectangle)
                     {
-                        aliMarketingImgs[0].Url = MarketImages[0].Url;
+                        aliMarketingImgs[1].Url = MarketImages[1].Url;
                     }
                 }
                 else
                 {
                     if (Square)
                     {
-                        aliMarketingImgs[1].Url = null;
+                        aliMarketingImgs[0].Url = null;
                     }
                     if (Rectangle)
                     {
-                        aliMarketingImgs[0].Url = null;
+                        aliMarketingImgs[1].Url = null;
                     }
                 }
                 _productBLL.UpdateBatchMarktering(item.ProLocalId, item.ProductIdentity, item.MinPrice, aliMarketingImgs.ToArray());

@@ -164,6 +164,29 @@ namespace Enterprise.Tests.AriseJobs
         }
 
         [Fact]
+        public void Marketing_image_batch_edit_with_only_the_square_ticked_stores_the_square_image()
+        {
+            using (new LocalServer(18015, r => (200, "[]")))
+            {
+                LoadedBLL();
+                var product = new AriseProduct { Subject = "kettle", Images = AriseProductImage.Create(new[] { "http://img.example/kettle.jpg" }) };
+                Assert.True(new ProductDAL(_shop).SaveProduct(product));
+                var type = typeof(IModel).Assembly.GetType("JSON.GTA.Arise.Views.EditMarktering");
+                var edit = Activator.CreateInstance(type, new object[] { new[] { new AriseProductSimply { ProLocalId = product.ProLocalId } }, _shop });
+                type.GetProperty("Rectangle").SetValue(edit, false);
+                var images = (ReadOnlyCollection<AriseMarketImageInfo>)type.GetProperty("MarketImages").GetValue(edit);
+                images[0].Url = "http://img.example/square.jpg";
+                images[1].Url = "http://img.example/long.jpg";
+
+                type.GetMethod("UpdateMarktering").Invoke(edit, null);
+
+                var stored = new ProductDAL(_shop).GetOneProduct(product.ProLocalId, null).MarketImageList;
+                Assert.Equal("http://img.example/square.jpg", stored.Single(m => m.ImageType == MarketImageType.square).Url);
+                Assert.Null(stored.Single(m => m.ImageType == MarketImageType.rectangular).Url);
+            }
+        }
+
+        [Fact]
         public void Loading_the_hs_code_setting_keeps_the_stored_codes()
         {
             var stored = "{\"SelectHsCodeManner\":\"常用\",\"CommonHsCode\":{\"501\":[{\"HsCode\":\"7323930000\"}]}}";
