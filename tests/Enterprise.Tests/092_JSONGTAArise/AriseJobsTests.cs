@@ -12,6 +12,7 @@ using JSON.GTA.Arise.BatchEdit.Model;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.DAL;
 using JSON.GTA.Arise.Entity;
+using JSON.GTA.BatchEditBase;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Tasks;
@@ -184,6 +185,22 @@ namespace Enterprise.Tests.AriseJobs
                 Assert.Equal("http://img.example/square.jpg", stored.Single(m => m.ImageType == MarketImageType.square).Url);
                 Assert.Null(stored.Single(m => m.ImageType == MarketImageType.rectangular).Url);
             }
+        }
+
+        private IProcessor ImagesProcessor(string edit)
+        {
+            var kind = typeof(IModel).Assembly.GetType("JSON.GTA.Arise.BatchEdit.ProductImageBatchEdit");
+            return (IProcessor)Activator.CreateInstance(typeof(IModel).Assembly.GetType("JSON.GTA.Arise.BatchEdit.Processor.SimpleImagesProcessor"), _shop, Enum.Parse(kind, edit));
+        }
+
+        [Fact]
+        public void Watermarking_image_position_zero_leaves_the_images_as_they_are()
+        {
+            var product = new AriseProduct { Images = AriseProductImage.Create(new[] { "a.jpg" }) };
+
+            var edited = (AriseProduct)ImagesProcessor("Watermarking").Process(product, 0);
+
+            Assert.Equal(new[] { "a.jpg" }, edited.Images.Select(i => i.ImageUri));
         }
 
         [Fact]

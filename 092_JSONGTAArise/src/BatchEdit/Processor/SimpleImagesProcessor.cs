@@ -70,8 +70,8 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
                     ImageList.Remove(OldImages[argument - 1]);
                 OldImages = ImageList.ToArray();
             }
-            // Watermark mode with argument 0 passes this check and would index -1.
-            if (_editType == ProductImageBatchEdit.Watermarking && argument <= OldImages.Length)
+            // Watermark mode with argument 0 marks no image.
+            if (_editType == ProductImageBatchEdit.Watermarking && argument > 0 && argument <= OldImages.Length)
             {
                 string coverImageUri = OldImages[argument - 1];
 
