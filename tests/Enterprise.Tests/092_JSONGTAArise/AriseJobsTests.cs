@@ -194,6 +194,16 @@ namespace Enterprise.Tests.AriseJobs
         }
 
         [Fact]
+        public void Removing_the_image_at_a_position_removes_that_one_when_its_link_repeats()
+        {
+            var product = new AriseProduct { Images = AriseProductImage.Create(new[] { "a.jpg", "b.jpg", "a.jpg" }) };
+
+            var edited = (AriseProduct)ImagesProcessor("RemoveAppointImages").Process(product, 3);
+
+            Assert.Equal(new[] { "a.jpg", "b.jpg" }, edited.Images.Select(i => i.ImageUri));
+        }
+
+        [Fact]
         public void Watermarking_image_position_zero_leaves_the_images_as_they_are()
         {
             var product = new AriseProduct { Images = AriseProductImage.Create(new[] { "a.jpg" }) };

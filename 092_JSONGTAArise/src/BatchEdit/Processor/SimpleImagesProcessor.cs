@@ -67,7 +67,7 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
             {
                 var ImageList = OldImages.ToList();
                 if (argument > 0 && OldImages.Length >= argument)
-                    ImageList.Remove(OldImages[argument - 1]);
+                    ImageList.RemoveAt(argument - 1);
                 OldImages = ImageList.ToArray();
             }
             // Watermark mode with argument 0 marks no image.
