@@ -116,13 +116,11 @@ namespace JSON.GTA.Arise.ViewModel
             {
                 if (this._product != value)
                 {
-                    // The field assignment runs on a thread-pool thread through BeginInvoke, and
-                    // the "Product" change notification is raised in the completion callback, so
-                    // it also arrives off the caller's thread and only after the assignment has
-                    // finished.
+                    // The field is set at once, so the caller reads the new product right after;
+                    // only the "Product" change notification is raised on a thread-pool thread.
+                    _product = value;
                     new Action(() =>
                     {
-                        _product = value;
                     }).BeginInvoke((result) =>
                     {
                         OnPropertyChanged("Product");
@@ -827,7 +825,7 @@ namespace JSON.GTA.Arise.ViewModel
             product.ProductStatus = null;
             product.ProductIdentity = null;
             product.LocalState = ProductLocalStatus.None;
-            // Assigned through the property, so the asynchronous set and notification above apply.
+            // Assigned through the property, so the asynchronous notification above applies.
             Product = product;
         }
         #endregion

@@ -12,6 +12,7 @@ using JSON.GTA.Arise.BatchEdit.Model;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.DAL;
 using JSON.GTA.Arise.Entity;
+using JSON.GTA.Arise.ViewModel;
 using JSON.GTA.BatchEditBase;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
@@ -211,6 +212,18 @@ namespace Enterprise.Tests.AriseJobs
             var edited = (AriseProduct)ImagesProcessor("Watermarking").Process(product, 0);
 
             Assert.Equal(new[] { "a.jpg" }, edited.Images.Select(i => i.ImageUri));
+        }
+
+        [Fact]
+        public void Product_editor_holds_each_product_it_is_given_at_once()
+        {
+            var viewModel = new ProductViewModel(false, _shop);
+
+            foreach (var product in Enumerable.Range(0, 20).Select(i => new AriseProduct { Subject = "kettle " + i }))
+            {
+                viewModel.Product = product;
+                Assert.Same(product, viewModel.Product);
+            }
         }
 
         [Fact]
