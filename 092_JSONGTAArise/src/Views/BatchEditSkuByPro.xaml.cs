@@ -40,27 +40,42 @@ namespace JSON.GTA.Arise.Views
 
         #region 关闭提醒
         /// <summary>
-        /// Closing is never cancelled. The import starts here while the window is already closing,
-        /// and its callback sets DialogResult afterwards.
+        /// Set once the import has run, so the close that DialogResult starts, or the next close
+        /// after a failed import, goes through.
+        /// </summary>
+        private bool _imported;
+
+        /// <summary>
+        /// A close before the import has run is cancelled and runs the import, once; its callback
+        /// sets DialogResult, which closes the window.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
+            if (_imported)
+                return;
+            e.Cancel = true;
+            if (_viewModel.IsWaiting)
+                return;
             _viewModel.IsWaiting = true;
             ThreadProxy.Execute(_viewModel.ImportMainSku, ImpotrSkuCallBack);
         }
 
         /// <summary>
-        /// When the import fails, the error message is shown and DialogResult stays unset.
+        /// When the import fails, the error message is shown, DialogResult stays unset and the
+        /// window stays open until the next close.
         /// </summary>
         private void ImpotrSkuCallBack(ThreadProxyCallbackResult result)
         {
             _viewModel.IsWaiting = false;
+            _imported = true;
             if (result.HasError)
             {
                 MessageBoxHelper.ShowMessage(result.Error.Message);
             }
             else
+            {
                 this.DialogResult = true;
+            }
         }
         #endregion
 
