@@ -148,6 +148,19 @@ namespace Enterprise.Tests.ChoiceJobs
         }
 
         [Fact]
+        public void Clearing_the_video_cover_address_keeps_the_video()
+        {
+            var clear = (JSON.GTA.BatchEditBase.IProcessor)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Processor.ClearMediaProcessor"), new object[] { true });
+            var product = new ChoiceProductInfo { VideoInfos = new[] { new ChoiceProductVideoInfo { MediaId = 7, VideoUrl = "http://video.test/mug.mp4", PosterUrl = "http://img.test/mug.jpg" } } };
+
+            clear.Process(product, "");
+
+            Assert.Equal("http://video.test/mug.mp4", product.VideoInfos.Single().VideoUrl);
+            Assert.Equal(7, product.VideoInfos.Single().MediaId);
+            Assert.Null(product.VideoInfos.Single().PosterUrl);
+        }
+
+        [Fact]
         public void Capture_import_keeps_a_captured_product_with_its_category_promotion_price_and_package()
         {
             using (new LocalServer(18015, r => (200, "[]")))

@@ -4,8 +4,8 @@ using JSON.GTA.Choice.Entity;
 namespace JSON.GTA.Choice.BatchEdit.Processor
 {
     /// <summary>
-    /// Replaces all video data on a product. The same processor serves both titles, chosen by
-    /// isMultiline.
+    /// Replaces all video data on a product, or with isMultiline clears only the cover image address
+    /// of each video. The same processor serves both titles, chosen by isMultiline.
     /// </summary>
     class ClearMediaProcessor : ProcessorBase<ChoiceProductInfo, string>
     {
@@ -37,6 +37,12 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
 
         protected override ChoiceProductInfo Process(ChoiceProductInfo value, string argument)
         {
+            if (isMultiline)
+            {
+                if (value.VideoInfos.IsEmptyAndGreaterThanZero())
+                    foreach (var video in value.VideoInfos) video.PosterUrl = null;
+                return value;
+            }
             // This leaves one blank video entry rather than an empty array, so code reading
             // VideoInfos[0] still finds an element.
             value.VideoInfos = new ChoiceProductVideoInfo[] { new ChoiceProductVideoInfo() };
