@@ -122,10 +122,10 @@ namespace JSON.GTA.Choice.BLL
                         var oldpp = _productDAL.GetOneProduct(existsProduct.ProLocalId,MarkBLL.Instance.Items.ToArray());
                         oldpp.OnlineState = product.OnlineState;
                         _productDAL.UpdateProduct(oldpp);
-                        SaveMappingFile(CurrentShop, product);
-                        // The local id is assigned after the update so that the in-memory replace
-                        // below finds the existing entry.
+                        // The local id is assigned before the mapping file is kept or deleted, so
+                        // that both it and the in-memory replace below key on the existing entry.
                         product.ProLocalId = existsProduct.ProLocalId;
+                        SaveMappingFile(CurrentShop, product);
                         //更新后更新当前内容
                         var productSimply = ChoiceProductSimply.ProductConverSimply(product);
                         Datas.InsertOrReplaceForThread(productSimply, (x, y) => { return x.ProLocalId == y.ProLocalId; });

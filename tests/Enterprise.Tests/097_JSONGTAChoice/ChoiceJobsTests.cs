@@ -148,6 +148,23 @@ namespace Enterprise.Tests.ChoiceJobs
         }
 
         [Fact]
+        public void A_download_saved_without_cover_clears_the_mapping_of_the_product_it_matches_by_id()
+        {
+            using (new LocalServer(18015, r => (200, "[]")))
+            {
+                var bll = LoadedBLL();
+                var stored = Saved(bll, "lamp", 701);
+                JSON.GTA.BLL.CaptureMappingFileBLL.SaveMappingFile(_shop, stored.ProLocalId, new MappingModel());
+
+                var downloaded = new ChoiceProductInfo { Subject = "lamp", CategoryId = 200001, ProductId = 701, SkuPriceList = stored.SkuPriceList };
+                Assert.True(bll.EnsureLocalLatest(downloaded, false, false));
+
+                Assert.Equal(stored.ProLocalId, downloaded.ProLocalId);
+                Assert.Null(JSON.GTA.BLL.CaptureMappingFileBLL.GetMappingModel(_shop, stored.ProLocalId));
+            }
+        }
+
+        [Fact]
         public void Clearing_the_video_cover_address_keeps_the_video()
         {
             var clear = (JSON.GTA.BatchEditBase.IProcessor)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Processor.ClearMediaProcessor"), new object[] { true });
