@@ -37,13 +37,16 @@ namespace SpeechLib {
     }
 
     /// <summary>
-    /// Dispatch IDs and marshalling attributes must match the COM type, because calls bind through
-    /// them.
+    /// Dispatch IDs and marshalling attributes must match the COM type. Calls bind through the
+    /// dual interface's vtable, so the _VtblGap members hold the slots of the members not declared,
+    /// one slot each.
     /// </summary>
     [ComImport()]
     [TypeIdentifier()]
     [Guid("269316D8-57BD-11D2-9EEE-00C04F797396")]
     public interface ISpeechVoice  {
+        
+        void _VtblGap1_1();
         
         [DispId(2)]
         SpObjectToken Voice {
@@ -58,6 +61,11 @@ namespace SpeechLib {
             set;
         }
         
+        void _VtblGap2_1();
+        void _VtblGap3_1();
+        void _VtblGap4_1();
+        void _VtblGap5_1();
+        
         [DispId(5)]
         int Rate {
             [MethodImpl(MethodImplOptions.InternalCall)]
@@ -69,10 +77,27 @@ namespace SpeechLib {
             set;
         }
         
+        void _VtblGap6_1();
+        void _VtblGap7_1();
+        void _VtblGap8_1();
+        void _VtblGap9_1();
+        void _VtblGap10_1();
+        void _VtblGap11_1();
+        void _VtblGap12_1();
+        void _VtblGap13_1();
+        void _VtblGap14_1();
+        void _VtblGap15_1();
+        void _VtblGap16_1();
+        void _VtblGap17_1();
+        
         [DispId(12)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         int Speak([In] [MarshalAs(UnmanagedType.BStr)] string Text, [In] SpeechVoiceSpeakFlags Flags = SpeechVoiceSpeakFlags.SVSFDefault);
 
+        void _VtblGap18_1();
+        void _VtblGap19_1();
+        void _VtblGap20_1();
+        void _VtblGap21_1();
         
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(17)]

@@ -178,6 +178,15 @@ namespace Enterprise.Tests.ChoiceJobs
         }
 
         [Fact]
+        public void The_receipt_voice_calls_reach_the_speech_voices_own_vtable_slots()
+        {
+            // After IUnknown and IDispatch (slots 0-6), SAPI's voice interface holds Voice at 8, Rate at 14,
+            // Speak at 28 and GetVoices at 33.
+            Func<string, int> slot = name => System.Runtime.InteropServices.Marshal.GetComSlotForMethodInfo(typeof(BatchEditHelper).Assembly.GetType("SpeechLib.ISpeechVoice").GetMethod(name));
+            Assert.Equal(new[] { 8, 14, 28, 33 }, new[] { slot("get_Voice"), slot("get_Rate"), slot("Speak"), slot("GetVoices") });
+        }
+
+        [Fact]
         public void Capture_import_keeps_a_captured_product_with_its_category_promotion_price_and_package()
         {
             using (new LocalServer(18015, r => (200, "[]")))
