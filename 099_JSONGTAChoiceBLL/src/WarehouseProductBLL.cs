@@ -626,19 +626,19 @@ namespace JSON.GTA.Choice.BLL
         /// <param name="newValue"></param>
         private void SaveOrUpdateWarehouseProduct(ChoiceWarehouseProduct newValue)
         {
-            // Lookup happens before the lock is taken. The in-memory collection is checked first,
-            // then the database.
-            var existValue = FindNotMergeOrder(newValue.ScitemId);
-            if (existValue == null)
-            {
-                existValue = warehouseDal.GetProduct(newValue.ScitemId);
-            }
-
             // The AutoResetEvent starts signalled and lets one thread at a time through the save
             // section. This matters because Download runs QueryDetail on three workers at once.
             _synsAutoResetEvent.WaitOne();
             try
             {
+                // Lookup happens inside the lock, so no other worker changes Datas while it is
+                // walked. The in-memory collection is checked first, then the database.
+                var existValue = FindNotMergeOrder(newValue.ScitemId);
+                if (existValue == null)
+                {
+                    existValue = warehouseDal.GetProduct(newValue.ScitemId);
+                }
+
                 ChoiceWarehouseProduct mWarehouseProduct;
                 if (existValue == null)
                 {
