@@ -178,6 +178,18 @@ namespace Enterprise.Tests.ChoiceJobs
         }
 
         [Fact]
+        public void Removing_the_image_at_a_position_removes_that_one_when_its_link_repeats()
+        {
+            var kind = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.ProductImageBatchEdit");
+            var remove = (JSON.GTA.BatchEditBase.IProcessor)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Processor.SimpleImagesProcessor"), _shop, Enum.Parse(kind, "RemoveAppointImages"));
+            var product = new ChoiceProductInfo { Images = AliProductImage.Create(new[] { "a.jpg", "b.jpg", "a.jpg" }) };
+
+            remove.Process(product, 3);
+
+            Assert.Equal(new[] { "a.jpg", "b.jpg" }, product.Images.Select(i => i.ImageUri));
+        }
+
+        [Fact]
         public void The_receipt_voice_calls_reach_the_speech_voices_own_vtable_slots()
         {
             // After IUnknown and IDispatch (slots 0-6), SAPI's voice interface holds Voice at 8, Rate at 14,

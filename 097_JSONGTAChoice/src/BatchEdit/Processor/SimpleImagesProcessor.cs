@@ -75,9 +75,8 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
                 var l = images.ToList();
                 if (argument > 0 && images.Length >= argument)
                 {
-                    // Remove drops the first matching URL, so when a URL is duplicated, an earlier
-                    // copy may go instead of the one at this position.
-                    l.Remove(images[argument - 1]);
+                    // The image at this position goes, also when its URL is repeated.
+                    l.RemoveAt(argument - 1);
                 }
                 images = l.ToArray();
             }
