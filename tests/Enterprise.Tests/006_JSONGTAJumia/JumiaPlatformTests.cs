@@ -98,6 +98,15 @@ namespace Enterprise.Tests.Jumia
         }
 
         [Fact]
+        public void Removing_the_image_at_a_position_removes_that_one_when_its_link_repeats()
+        {
+            var kind = typeof(IModel).Assembly.GetType("JSON.GTA.Jumia.BatchEdit.ProductImageBatchEdit");
+            var remove = (JSON.GTA.BatchEditBase.IProcessor)Activator.CreateInstance(typeof(IModel).Assembly.GetType("JSON.GTA.Jumia.BatchEdit.Processor.SimpleImagesProcessor"), _shop, Enum.Parse(kind, "RemoveAppointImages"));
+
+            Assert.Equal(new[] { "a.jpg", "b.jpg" }, (string[])remove.Process(new[] { "a.jpg", "b.jpg", "a.jpg" }, 3));
+        }
+
+        [Fact]
         public void Products_moved_from_another_shop_become_drafts_of_the_target_shop()
         {
             using (new LocalServer(18015, r => (200, "{\"IsSuccess\":true,\"Data\":{}}")))

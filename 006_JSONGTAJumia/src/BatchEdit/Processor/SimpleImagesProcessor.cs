@@ -57,10 +57,10 @@ namespace JSON.GTA.Jumia.BatchEdit.Processor
             if (_editType == ProductImageBatchEdit.RemoveAppointImages)
             {
                 var images = value.ToList();
-                // Removes the image at the 1-based position, so 2 drops the second. Remove takes
-                // the first equal string, so with duplicate URIs an earlier copy goes.
+                // Removes the image at the 1-based position, so 2 drops the second, also when its
+                // URI is repeated.
                 if (argument > 0 && value.Length >= argument)
-                    images.Remove(value[argument - 1]);
+                    images.RemoveAt(argument - 1);
                 return images.ToArray();
             }
             return value;
