@@ -298,5 +298,36 @@ namespace Enterprise.Tests.LogisticsNew
             Assert.Contains("(3)", page);
             Assert.Contains("(Total: 7)", page);
         }
+
+        [Fact]
+        public void TickingTheUpgradeOfAReverseOrderWithoutARiskRateInsuresItAndLeavesItsEstimate()
+        {
+            var order = new LogisticsOrderInfo(null, null, null, OrderMarkType.None) { IsTheReverse = true, Estimate = 3 };
+
+            order.IsAgreeUpgradeReverseParcelInsure = true;
+
+            Assert.True(order.IsInsure);
+            Assert.Equal(3, order.Estimate);
+        }
+
+        [Fact]
+        public void TheReceiptsWindowListsTheShopsOfTheParcels_AParcelWithoutAShopAddsNone()
+        {
+            Directory.CreateDirectory(_dir);
+            File.WriteAllText(Path.Combine(_dir, "FourPXReceipts.json"),
+                "[{\"BagCollectNo\":\"BAG1\",\"PackageRecords\":[{\"PackagerID\":\"P1\"},{\"PackagerID\":\"P2\",\"CurrentShop\":{\"ShopId\":7}}]}]");
+            JSON.GTA.DAL.FourPXBig.DataFolder = _dir;
+            try
+            {
+                var window = new JSON.GTA.LogisticsNew._4PXCaiNiaoReceipt.ReceiptRecordManageViewModels();
+                _main.Next()();
+
+                Assert.Equal(new long[] { 7 }, window.CurrentShops.Select(s => s.ShopId));
+            }
+            finally
+            {
+                JSON.GTA.DAL.FourPXBig.DataFolder = null;
+            }
+        }
     }
 }

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -264,6 +265,33 @@ namespace Enterprise.Tests.MSShopeeSdk2
             Serve("{\"error\":\"logistics.package_can_not_print\",\"message\":\"not ready\"}", () => res = logistics.DownloadShippingDocument(request));
             Assert.False(res.IsSuccess);
             Assert.Equal("logistics.package_can_not_print", res.error);
+        }
+
+        [Fact]
+        public void Chat_next_page_takes_the_nanosecond_cursor_of_the_last_page()
+        {
+            var page = Newtonsoft.Json.JsonConvert.DeserializeObject<MS.Shopee.Sdk2.ResponseModel.Chat.GetConversationListResponseModel>(
+                "{\"page_result\":{\"more\":true,\"next_cursor\":{\"next_message_time_nano\":\"1700000000123456789\"}}}");
+            var next = Newtonsoft.Json.JsonConvert.DeserializeObject<MS.Shopee.Sdk2.RequestModel.Chat.GetConversationListRequestModel>(
+                "{\"direction\":\"older\",\"next_timestamp_nano\":" + page.page_result.next_cursor.next_message_time_nano + "}");
+
+            Assert.Equal(1700000000123456789, next.next_timestamp_nano);
+        }
+
+        [Fact]
+        public void Tools_built_for_two_shops_on_two_threads_each_call_with_their_own_shop_and_token()
+        {
+            using (var server = new LocalServer(18089, r => LocalServer.Json("{\"shop_name\":\"S\"}")))
+            {
+                var built = new System.Threading.Barrier(2);
+                var threads = new[] { new System.Threading.Thread(() => { var tools = new ShopeeTools(9001, "tok-a"); built.SignalAndWait(); tools.GetShopInfo(); }),
+                    new System.Threading.Thread(() => { var tools = new ShopeeTools(9002, "tok-b"); built.SignalAndWait(); tools.GetShopInfo(); }) };
+                Array.ForEach(threads, t => t.Start());
+                Array.ForEach(threads, t => t.Join());
+
+                var sent = server.Requests.Select(r => r.Query["shop_id"] + ":" + r.Query["access_token"]).OrderBy(s => s);
+                Assert.Equal(new[] { "9001:tok-a", "9002:tok-b" }, sent);
+            }
         }
     }
 }

@@ -12,6 +12,8 @@ using JSON.GTA.Arise.BatchEdit.Model;
 using JSON.GTA.Arise.BLL;
 using JSON.GTA.Arise.DAL;
 using JSON.GTA.Arise.Entity;
+using JSON.GTA.Arise.ViewModel;
+using JSON.GTA.BatchEditBase;
 using JSON.GTA.BLL;
 using JSON.GTA.Entity;
 using JSON.GTA.Tasks;
@@ -161,6 +163,67 @@ namespace Enterprise.Tests.AriseJobs
             Assert.True(processor.HasError);
             argument.GetType().GetProperty("HsCode").SetValue(argument, new ProductHsCodeInfo { HsCode = "7323930000" });
             Assert.False(processor.HasError);
+        }
+
+        [Fact]
+        public void Marketing_image_batch_edit_with_only_the_square_ticked_stores_the_square_image()
+        {
+            using (new LocalServer(18015, r => (200, "[]")))
+            {
+                LoadedBLL();
+                var product = new AriseProduct { Subject = "kettle", Images = AriseProductImage.Create(new[] { "http://img.example/kettle.jpg" }) };
+                Assert.True(new ProductDAL(_shop).SaveProduct(product));
+                var type = typeof(IModel).Assembly.GetType("JSON.GTA.Arise.Views.EditMarktering");
+                var edit = Activator.CreateInstance(type, new object[] { new[] { new AriseProductSimply { ProLocalId = product.ProLocalId } }, _shop });
+                type.GetProperty("Rectangle").SetValue(edit, false);
+                var images = (ReadOnlyCollection<AriseMarketImageInfo>)type.GetProperty("MarketImages").GetValue(edit);
+                images[0].Url = "http://img.example/square.jpg";
+                images[1].Url = "http://img.example/long.jpg";
+
+                type.GetMethod("UpdateMarktering").Invoke(edit, null);
+
+                var stored = new ProductDAL(_shop).GetOneProduct(product.ProLocalId, null).MarketImageList;
+                Assert.Equal("http://img.example/square.jpg", stored.Single(m => m.ImageType == MarketImageType.square).Url);
+                Assert.Null(stored.Single(m => m.ImageType == MarketImageType.rectangular).Url);
+            }
+        }
+
+        private IProcessor ImagesProcessor(string edit)
+        {
+            var kind = typeof(IModel).Assembly.GetType("JSON.GTA.Arise.BatchEdit.ProductImageBatchEdit");
+            return (IProcessor)Activator.CreateInstance(typeof(IModel).Assembly.GetType("JSON.GTA.Arise.BatchEdit.Processor.SimpleImagesProcessor"), _shop, Enum.Parse(kind, edit));
+        }
+
+        [Fact]
+        public void Removing_the_image_at_a_position_removes_that_one_when_its_link_repeats()
+        {
+            var product = new AriseProduct { Images = AriseProductImage.Create(new[] { "a.jpg", "b.jpg", "a.jpg" }) };
+
+            var edited = (AriseProduct)ImagesProcessor("RemoveAppointImages").Process(product, 3);
+
+            Assert.Equal(new[] { "a.jpg", "b.jpg" }, edited.Images.Select(i => i.ImageUri));
+        }
+
+        [Fact]
+        public void Watermarking_image_position_zero_leaves_the_images_as_they_are()
+        {
+            var product = new AriseProduct { Images = AriseProductImage.Create(new[] { "a.jpg" }) };
+
+            var edited = (AriseProduct)ImagesProcessor("Watermarking").Process(product, 0);
+
+            Assert.Equal(new[] { "a.jpg" }, edited.Images.Select(i => i.ImageUri));
+        }
+
+        [Fact]
+        public void Product_editor_holds_each_product_it_is_given_at_once()
+        {
+            var viewModel = new ProductViewModel(false, _shop);
+
+            foreach (var product in Enumerable.Range(0, 20).Select(i => new AriseProduct { Subject = "kettle " + i }))
+            {
+                viewModel.Product = product;
+                Assert.Same(product, viewModel.Product);
+            }
         }
 
         [Fact]

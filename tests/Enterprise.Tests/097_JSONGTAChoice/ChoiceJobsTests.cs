@@ -148,6 +148,57 @@ namespace Enterprise.Tests.ChoiceJobs
         }
 
         [Fact]
+        public void A_download_saved_without_cover_clears_the_mapping_of_the_product_it_matches_by_id()
+        {
+            using (new LocalServer(18015, r => (200, "[]")))
+            {
+                var bll = LoadedBLL();
+                var stored = Saved(bll, "lamp", 701);
+                JSON.GTA.BLL.CaptureMappingFileBLL.SaveMappingFile(_shop, stored.ProLocalId, new MappingModel());
+
+                var downloaded = new ChoiceProductInfo { Subject = "lamp", CategoryId = 200001, ProductId = 701, SkuPriceList = stored.SkuPriceList };
+                Assert.True(bll.EnsureLocalLatest(downloaded, false, false));
+
+                Assert.Equal(stored.ProLocalId, downloaded.ProLocalId);
+                Assert.Null(JSON.GTA.BLL.CaptureMappingFileBLL.GetMappingModel(_shop, stored.ProLocalId));
+            }
+        }
+
+        [Fact]
+        public void Clearing_the_video_cover_address_keeps_the_video()
+        {
+            var clear = (JSON.GTA.BatchEditBase.IProcessor)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Processor.ClearMediaProcessor"), new object[] { true });
+            var product = new ChoiceProductInfo { VideoInfos = new[] { new ChoiceProductVideoInfo { MediaId = 7, VideoUrl = "http://video.test/mug.mp4", PosterUrl = "http://img.test/mug.jpg" } } };
+
+            clear.Process(product, "");
+
+            Assert.Equal("http://video.test/mug.mp4", product.VideoInfos.Single().VideoUrl);
+            Assert.Equal(7, product.VideoInfos.Single().MediaId);
+            Assert.Null(product.VideoInfos.Single().PosterUrl);
+        }
+
+        [Fact]
+        public void Removing_the_image_at_a_position_removes_that_one_when_its_link_repeats()
+        {
+            var kind = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.ProductImageBatchEdit");
+            var remove = (JSON.GTA.BatchEditBase.IProcessor)Activator.CreateInstance(typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Processor.SimpleImagesProcessor"), _shop, Enum.Parse(kind, "RemoveAppointImages"));
+            var product = new ChoiceProductInfo { Images = AliProductImage.Create(new[] { "a.jpg", "b.jpg", "a.jpg" }) };
+
+            remove.Process(product, 3);
+
+            Assert.Equal(new[] { "a.jpg", "b.jpg" }, product.Images.Select(i => i.ImageUri));
+        }
+
+        [Fact]
+        public void The_receipt_voice_calls_reach_the_speech_voices_own_vtable_slots()
+        {
+            // After IUnknown and IDispatch (slots 0-6), SAPI's voice interface holds Voice at 8, Rate at 14,
+            // Speak at 28 and GetVoices at 33.
+            Func<string, int> slot = name => System.Runtime.InteropServices.Marshal.GetComSlotForMethodInfo(typeof(BatchEditHelper).Assembly.GetType("SpeechLib.ISpeechVoice").GetMethod(name));
+            Assert.Equal(new[] { 8, 14, 28, 33 }, new[] { slot("get_Voice"), slot("get_Rate"), slot("Speak"), slot("GetVoices") });
+        }
+
+        [Fact]
         public void Capture_import_keeps_a_captured_product_with_its_category_promotion_price_and_package()
         {
             using (new LocalServer(18015, r => (200, "[]")))

@@ -67,11 +67,11 @@ namespace JSON.GTA.Arise.BatchEdit.Processor
             {
                 var ImageList = OldImages.ToList();
                 if (argument > 0 && OldImages.Length >= argument)
-                    ImageList.Remove(OldImages[argument - 1]);
+                    ImageList.RemoveAt(argument - 1);
                 OldImages = ImageList.ToArray();
             }
-            // Watermark mode with argument 0 passes this check and would index -1.
-            if (_editType == ProductImageBatchEdit.Watermarking && argument <= OldImages.Length)
+            // Watermark mode with argument 0 marks no image.
+            if (_editType == ProductImageBatchEdit.Watermarking && argument > 0 && argument <= OldImages.Length)
             {
                 string coverImageUri = OldImages[argument - 1];
 
