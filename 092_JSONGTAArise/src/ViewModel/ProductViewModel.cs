@@ -119,12 +119,7 @@ namespace JSON.GTA.Arise.ViewModel
                     // The field is set at once, so the caller reads the new product right after;
                     // only the "Product" change notification is raised on a thread-pool thread.
                     _product = value;
-                    new Action(() =>
-                    {
-                    }).BeginInvoke((result) =>
-                    {
-                        OnPropertyChanged("Product");
-                    }, null);
+                    System.Threading.ThreadPool.QueueUserWorkItem(state => OnPropertyChanged("Product"));
                 }
             }
         }
