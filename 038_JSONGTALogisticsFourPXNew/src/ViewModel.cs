@@ -617,6 +617,13 @@ namespace JSON.GTA.Logistics.FourPXNew
                             order.ErrorMessage = Helper.GerError(response, order);
                         }
                     }
+                    catch (WebException ex) when (ex.Response == null)
+                    {
+                        // A timeout or a refused connection brings no response; the exception's
+                        // own message is shown.
+                        order.ErrorMessage = Helper.GerError(ex.Message, order);
+                        MessageBoxHelper.ShowMessage(order.ErrorMessage);
+                    }
                     catch (WebException ex)
                     {
                         // For HTTP error statuses, the body still carries JSON with
