@@ -185,14 +185,20 @@ namespace JSON.GTA.LogisticsNew.BLL
                             {
                                 throw new Exception("云打印获取打印机列表失败，请检查菜鸟打印组件是否启动正常！");
                             }
-                            // This polls every 100 ms. It returns only once the socket has filled
-                            // PrintByteData for this instance id.
+                            // This polls every 100 ms. It returns once the socket has filled
+                            // PrintByteData for this instance id; after 300 checks (30 seconds)
+                            // without it, no label is returned.
+                            var checks = 0;
                             while (true)
                             {
 
                                 if (printSocket.PrintResult[instanseid].PrintByteData != null)
                                 {
                                     return printSocket.PrintResult[instanseid].PrintByteData;
+                                }
+                                else if (++checks > 300)
+                                {
+                                    break;
                                 }
                                 else
                                 {
@@ -224,10 +230,11 @@ namespace JSON.GTA.LogisticsNew.BLL
                 printSocket.GetPrinters();
             }
             // This waits in 1-second steps until the socket reports that the getPrinters reply has
-            // arrived.
+            // arrived, or for 30 checks, after which the socket's error is thrown.
+            var checks = 0;
             while (true)
             {
-                if (printSocket.getPrintersStatus)
+                if (printSocket.getPrintersStatus || ++checks > 30)
                 {
                     break;
                 }
