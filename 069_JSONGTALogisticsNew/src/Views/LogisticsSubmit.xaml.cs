@@ -574,8 +574,7 @@ namespace JSON.GTA.LogisticsNew.Views
 
                 if (wlbDomesticLogistics != null)
                 {
-                    // Id -1 also writes the company Id onto each order. For any other choice only
-                    // the code changes, and DomesticLogisticsCompanyId keeps its previous value.
+                    // Every choice writes both the company Id and the code onto each order.
                     if (wlbDomesticLogistics.Id == -1)
                     {
                         foreach (var item in this.SelectDatas)
@@ -588,6 +587,7 @@ namespace JSON.GTA.LogisticsNew.Views
 
                     foreach (var item in this.SelectDatas)
                     {
+                        item.DomesticLogisticsCompanyId = wlbDomesticLogistics.Id;
                         item.DomesticLogisticsCompany = wlbDomesticLogistics.Code;
                     }
                 }
