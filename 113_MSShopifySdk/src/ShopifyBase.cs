@@ -16,9 +16,10 @@ namespace MS.Shopify.Sdk
         public static Dictionary<long, string> dics = new Dictionary<long, string>();
 
         /// <summary>
-        /// StoreDomain and AccessToken are static, so every instance and thread shares the shop set
-        /// last.
+        /// StoreDomain and AccessToken are per thread: the static request helpers read the shop the
+        /// last instance on the same thread set.
         /// </summary>
+        [ThreadStatic]
         public static string StoreDomain;
 
         public static string ApiKey = "YOUR_API_KEY";
@@ -27,6 +28,7 @@ namespace MS.Shopify.Sdk
 
         public static string RedirectUri = !string.IsNullOrWhiteSpace(ConfigurationManager.AppSettings["ShopifyUrl"]) ? ConfigurationManager.AppSettings["ShopifyUrl"] : "http://www.shop-portal.example/Login/apilogin.aspx";
 
+        [ThreadStatic]
         public static string AccessToken;
 
         public static string StoreDomainUrl
@@ -40,7 +42,7 @@ namespace MS.Shopify.Sdk
         public static string ApiVersion = "2023-04";
 
         /// <summary>
-        /// This constructor overwrites the shared static domain and token for all callers.
+        /// This constructor sets the domain and token for the calls made on this thread.
         /// </summary>
         public ShopifyBase(string storeDomain, string accessToken = null)
         {

@@ -167,5 +167,19 @@ namespace Enterprise.Tests.ShopifySdk
                 Assert.Equal(6, server.Requests.Count);
             }
         }
+
+        [Fact]
+        public void A_tool_made_on_another_thread_for_another_shop_leaves_this_threads_shop_as_it_is()
+        {
+            using (var server = new LocalServer(Port, r => LocalServer.Json("{\"product\":{\"id\":5,\"title\":\"Mug\"}}")))
+            {
+                var tools = new ShopifyTools("mug.example", "tok-a");
+                System.Threading.Tasks.Task.Run(() => new ShopifyTools("cup.example", "tok-b")).Wait();
+                tools.GetSingleProduct(5);
+
+                Assert.Equal("tok-a", server.Requests[0].Headers["X-Shopify-Access-Token"]);
+                Assert.Equal("mug.example", ShopifyBase.StoreDomain);
+            }
+        }
     }
 }
