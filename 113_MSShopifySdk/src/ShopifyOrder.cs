@@ -47,7 +47,7 @@ namespace MS.Shopify.Sdk
                 }
 
                 // If no filter is set, the URL ends in a bare "?", which is still a valid request.
-                var list = JsonConvert.DeserializeObject<PullOrderResponseDto>(NetworkRequest.Get(resultStr.Replace("?&", "?"), _accessToken));
+                var list = Get<PullOrderResponseDto>(resultStr.Replace("?&", "?"));
                 //获取商品SKU图片
                 if (list != null && list.orders != null)
                 {

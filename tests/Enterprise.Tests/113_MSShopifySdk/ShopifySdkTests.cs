@@ -181,5 +181,27 @@ namespace Enterprise.Tests.ShopifySdk
                 Assert.Equal("mug.example", ShopifyBase.StoreDomain);
             }
         }
+
+        [Fact]
+        public void Order_list_with_a_next_page_is_read_with_its_link_and_each_line_gets_its_product_image()
+        {
+            using (var server = new LocalServer(Port, r =>
+            {
+                if (r.Path.EndsWith("/products/7.json"))
+                    return LocalServer.Json("{\"product\":{\"id\":7,\"image\":{\"src\":\"a.jpg\"}}}");
+                var reply = LocalServer.Json("{\"orders\":[{\"id\":1001,\"line_items\":[{\"id\":1,\"product_id\":7,\"variant_id\":72}]}]}");
+                reply.Headers["Link"] = "<http://127.0.0.1:18113/orders-2.json>; rel=\"next\"";
+                return reply;
+            }))
+            {
+                var res = new ShopifyOrder("shop.example", "tok-7").GetOrderList(new PullOrderRequestModel { limit = 50, status = "any" });
+
+                Assert.Equal("limit=50&status=any", server.Requests[0].QueryString);
+                Assert.Equal(1001, res.orders[0].id);
+                Assert.Equal("a.jpg", res.orders[0].line_items[0].productImageurl);
+                Assert.True(res.IsNext);
+                Assert.Equal("http://127.0.0.1:18113/orders-2.json", res.OrderUrl);
+            }
+        }
     }
 }
