@@ -70,6 +70,8 @@ namespace MS.Shopify.Sdk
             }
             else
             {
+                StoreDomain = null;
+                AccessToken = null;
                 var url = SaveShopInfoUrl + "/Api/Member/SearchAuthrzeInfo";
                 var parms = JsonConvert.SerializeObject(new { enterpriseId = id, platformType = "Shopify" });
                 var resultStr = HttpHelper.HttpPost(url, parms);
@@ -79,8 +81,8 @@ namespace MS.Shopify.Sdk
                     var result = JsonConvert.DeserializeObject<ShopInfoDAL>(resultStr);
                     if (result != null)
                     {
-                        // If no token comes back, nothing is cached and the earlier static domain
-                        // and token stay in place.
+                        // If no token comes back, nothing is cached and the domain and token stay
+                        // empty, so no earlier shop's are used.
                         if (result.Data?.AccessToken != null)
                         {
                             var data = JsonConvert.DeserializeObject<ShopifyShopDAL>(result.Data?.AccessToken);

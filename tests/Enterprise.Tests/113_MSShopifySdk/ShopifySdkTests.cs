@@ -203,5 +203,22 @@ namespace Enterprise.Tests.ShopifySdk
                 Assert.Equal("http://127.0.0.1:18113/orders-2.json", res.OrderUrl);
             }
         }
+
+        [Fact]
+        public void A_shop_id_the_member_service_has_no_token_for_does_not_take_the_previous_shops_token()
+        {
+            using (var server = new LocalServer(Port, r => r.Path == "/Api/Member/SearchAuthrzeInfo"
+                ? LocalServer.Json(r.Body.Contains("424243") ? "{\"Status\":false,\"Data\":null}" : "{\"Status\":true,\"Data\":{\"AccessToken\":\"{\\\"DomainUrl\\\":\\\"mug.example\\\",\\\"Token\\\":\\\"tok-8\\\"}\"}}")
+                : LocalServer.Json("{\"product\":{\"id\":5,\"title\":\"Mug\"}}")))
+            {
+                new ShopifyTools(424241L).GetSingleProduct(5);
+                Assert.Equal("tok-8", server.Requests[1].Headers["X-Shopify-Access-Token"]);
+
+                new ShopifyTools(424243L).GetSingleProduct(5);
+
+                Assert.Equal("/Api/Member/SearchAuthrzeInfo", server.Requests[2].Path);
+                Assert.NotEqual("tok-8", server.Requests[3].Headers["X-Shopify-Access-Token"]);
+            }
+        }
     }
 }
