@@ -142,5 +142,20 @@ namespace Enterprise.Tests.TikTokSdk
                 Assert.Equal("Picked up", (string)JArray.Parse(info.Data.TrackingInfoList)[0]["tracking_info"][0]["description"]);
             }
         }
+
+        [Fact]
+        public void Package_shipping_info_is_asked_with_the_full_package_id()
+        {
+            using (var server = new LocalServer(Port, r => LocalServer.Json("{\"code\":0,\"data\":{\"tracking_info_list\":[]}}")))
+            {
+                var info = new RenvaTec.TikTok.Sdk.Standard.FulFillmentAPI("shop-9", "at-4").GetPackageShippingInfo("1152921504606846977");
+
+                var get = server.Requests[0];
+                Assert.Equal("/api/fulfillment/shipping_info", get.Path);
+                Assert.Equal("1152921504606846977", HttpUtility.ParseQueryString(get.QueryString)["package_id"]);
+                AssertSigned(get, "shop-9", "at-4");
+                Assert.Empty(info.Data.TrackingInfoList);
+            }
+        }
     }
 }

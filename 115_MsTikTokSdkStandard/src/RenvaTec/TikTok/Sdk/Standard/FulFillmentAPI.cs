@@ -41,7 +41,7 @@ namespace RenvaTec.TikTok.Sdk.Standard
         /// <summary>
         /// 3.14 查询包裹配送方式
         /// </summary>
-        public BaseResponseModel<GetPackageShippingInfoRes> GetPackageShippingInfo(int package_id) {
+        public BaseResponseModel<GetPackageShippingInfoRes> GetPackageShippingInfo(string package_id) {
             // The anonymous object's property name becomes the query key, so it must stay
             // "package_id" and not be renamed to C# style.
             return HttpGet<dynamic, GetPackageShippingInfoRes>("/api/fulfillment/shipping_info", new { package_id = package_id });
@@ -60,8 +60,8 @@ namespace RenvaTec.TikTok.Sdk.Standard
         /// 2.8 查询包裹详情
         /// </summary>
         public BaseResponseModel<GetPackagDetailRes> GetPackageDetail(string package_id) {
-            // The package id is taken as a string here, though GetPackageShippingInfo takes an
-            // int; both go out as the same query key.
+            // The package id is taken as a string here, as in GetPackageShippingInfo; both go out
+            // as the same query key.
             return HttpGet<dynamic, GetPackagDetailRes>("/api/fulfillment/detail", new { package_id = package_id });
         }
     }
