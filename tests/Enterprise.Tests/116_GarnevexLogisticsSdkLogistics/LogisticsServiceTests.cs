@@ -519,5 +519,34 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             // every provider is reached through a carrier file
             Assert.Empty(providers.Where(t => !found.Contains(t)).Select(t => t.Name));
         }
+
+        [Fact]
+        public void ShopeePickupIsArrangedAtTheReturnedPickupAddressAndItsFirstTimeSlot()
+        {
+            var shipped = false;
+            using (var server = new LocalServer(18088, r =>
+            {
+                if (r.Path == "/v2/Logistics/GetTrackingNumber")
+                    return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true,\"response\":{\"tracking_number\":\"" + (shipped ? "TN5" : "") + "\"}}}");
+                if (r.Path == "/v2/Logistics/GetShippingParameter")
+                    return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true,\"response\":{\"info_needed\":{\"pickup\":[\"address_id\",\"pickup_time_id\"]},\"pickup\":{\"address_list\":["
+                        + "{\"address_id\":11,\"address_flag\":[\"return_address\"],\"time_slot_list\":[{\"pickup_time_id\":\"slot-0\"}]},"
+                        + "{\"address_id\":12,\"address_flag\":[\"default_address\",\"pickup_address\"],\"time_slot_list\":[{\"date\":1700000000,\"pickup_time_id\":\"slot-1\"},{\"date\":1700086400,\"pickup_time_id\":\"slot-2\"}]}]}}}}");
+                shipped = true;
+                return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true}}");
+            }))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = LogisticsCompanyEnum.Shopee, AuthInfo = new List<ConfigInfo>() });
+
+                var result = service.SubMit(new RequestSubData { ChannelCode = "CH1", CompanyCode = LogisticsCompanyEnum.Shopee, ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { OnlineOrderNo = "O5", Token = "T5", ShopIdentity = "S5" } });
+
+                var pickup = Newtonsoft.Json.Linq.JObject.Parse(server.Requests.Single(r => r.Path == "/v2/Logistics/ShipOrder").Body)["pickup"];
+                Assert.Equal(12, (int)pickup["address_id"]);
+                Assert.Equal("slot-1", (string)pickup["pickup_time_id"]);
+                Assert.True(result.IsSuccess, result.ErrorMessages);
+                Assert.Equal("TN5", result.TrackingNo);
+            }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Garnevex.Logistics.Sdk.Common;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Exceptions;
@@ -76,13 +77,15 @@ namespace Garnevex.Logistics.Sdk.Logistics.Shopee.V2
                 //情况2：pickup字段在返回中出现，说明卖家需选择上门揽件服务。
                 else if (parameterResult.Data.response.info_needed.pickup != null)
                 {
-                    // Pickup is sent with address 0 and an empty time slot rather than a choice
-                    // taken from the returned address list.
+                    // Pickup is sent with the returned pickup address (else the first returned
+                    // address) and that address's first time slot.
+                    var addresses = parameterResult.Data.response.pickup?.address_list;
+                    var address = addresses?.FirstOrDefault(a => a.address_flag?.Contains("pickup_address") == true) ?? addresses?.FirstOrDefault();
                     shipOrderRequest.pickup =
                         new Pickup
                         {
-                            address_id = 0,
-                            pickup_time_id = string.Empty,
+                            address_id = address?.address_id ?? 0,
+                            pickup_time_id = address?.time_slot_list?.FirstOrDefault()?.pickup_time_id ?? string.Empty,
                             tracking_number = ""
                         };
                 }
