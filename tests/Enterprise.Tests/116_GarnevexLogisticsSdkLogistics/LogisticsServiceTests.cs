@@ -548,5 +548,16 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("TN5", result.TrackingNo);
             }
         }
+
+        [Fact]
+        public void TikTokPackageDetailTellsAFrozenPackageFromAnUnfrozenOne()
+        {
+            var frozen = Newtonsoft.Json.JsonConvert.DeserializeObject<Garnevex.Logistics.Sdk.Logistics.TikTok.Response.GetPackagDetailRes>("{\"package_id\":\"P1\",\"package_freeze_status\":1}");
+            var unfrozen = Newtonsoft.Json.JsonConvert.DeserializeObject<Garnevex.Logistics.Sdk.Logistics.TikTok.Response.GetPackagDetailRes>("{\"package_id\":\"P2\",\"package_freeze_status\":2}");
+
+            Assert.Equal(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.FREEZE, frozen.package_freeze_status);
+            Assert.NotEqual(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.UNFREEZE, frozen.package_freeze_status);
+            Assert.Equal(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.UNFREEZE, unfrozen.package_freeze_status);
+        }
     }
 }

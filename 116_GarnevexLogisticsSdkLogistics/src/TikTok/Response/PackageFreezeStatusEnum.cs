@@ -17,6 +17,6 @@ namespace Garnevex.Logistics.Sdk.Logistics.TikTok.Response
         /// 解冻
         /// </summary>
         [Description("解冻")]
-        UNFREEZE = 1
+        UNFREEZE = 2
     }
 }
