@@ -150,9 +150,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.ShunYouNew
                     {
                         var orderNo = each.Value<string>("orderNo");
                         var trackingNumber = each.Value<string>("trackingNumber");
-                        // The tracking number from the reply is discarded. The carrier order
-                        // number is always used here, whatever OrderNoType says.
-                        trackingNumber = orderNo;
+                        // As on submit, a blank or "1" OrderNoType gives the carrier order number
+                        // as tracking number; any other value keeps the reply's tracking number.
+                        var orderNoType = requestRefreshData.ConfigInfo == null ? null : CompanyInfoConfig.TryGetValue(requestRefreshData.ConfigInfo, "OrderNoType");
+                        if (string.IsNullOrWhiteSpace(orderNoType) || orderNoType == "1")
+                            trackingNumber = orderNo;
                         responseRefreshLogisticsResult.TrackingNo = trackingNumber;
                         responseRefreshLogisticsResult.RefreshNo = orderNo;
                         responseRefreshLogisticsResult.PrintNo = orderNo;

@@ -32,6 +32,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("振华", "http://振华.example/", "http://127.0.0.1:19500/"),
                 ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771"),
                 ("HualeiWMS", "http://hualeiwms.example/", "http://127.0.0.1:18772/"),
+                ("ShunYouNew", "https://api.sypost.com/", "http://127.0.0.1:18826/"),
                 ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/"),
                 ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/"),
                 ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801") })
@@ -558,6 +559,30 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             Assert.Equal(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.FREEZE, frozen.package_freeze_status);
             Assert.NotEqual(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.UNFREEZE, frozen.package_freeze_status);
             Assert.Equal(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.UNFREEZE, unfrozen.package_freeze_status);
+        }
+
+        [Fact]
+        public void ShunYouNewRefreshFollowsTheOrderNumberSetting()
+        {
+            using (var server = new LocalServer(18826, r => (200, "{\"ack\":\"success\",\"data\":{\"resultList\":[{\"orderNo\":\"SY1\",\"trackingNumber\":\"LX1\"}]}}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.ShunYouNew,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "UserToken", ConfigValue = "U2" }, new ConfigInfo { Identity = "DeveloperToken", ConfigValue = "D2" } }
+                });
+
+                var tracking = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.ShunYouNew, RefreshNo = "SY1",
+                    ConfigInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "OrderNoType", ConfigValue = "2" } } });
+                Assert.Equal("/logistics/getPackagesTrackingNumber", server.Received().Path);
+                Assert.True(tracking.IsSuccess);
+                Assert.Equal("LX1", tracking.TrackingNo);
+                Assert.Equal("SY1", tracking.RefreshNo);
+
+                var carrierNo = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.ShunYouNew, RefreshNo = "SY1", ConfigInfo = new List<ConfigInfo>() });
+                Assert.True(carrierNo.IsSuccess);
+                Assert.Equal("SY1", carrierNo.TrackingNo);
+            }
         }
     }
 }
