@@ -27,9 +27,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.CDEKSystem
         #region 公共方法
 
         /// <summary>
-        /// Shared static state: the submit and print calls read Service.SubmitUri from it and
-        /// GetJsonData reads Code from it, so it must be set before any call and is not per
-        /// request.
+        /// Shared static state: the submit call reads Service.SubmitUri from it, the print call
+        /// Service.PrintUri, and GetJsonData reads Code from it, so it must be set before any
+        /// call and is not per request.
         /// </summary>
         public static ILogisticsCompanyInfo CompanyInfo;
 
@@ -188,7 +188,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.CDEKSystem
 
             var headdata = new RequestHeadData { ContentType = "application/x-www-form-urlencoded" };
 
-            var result = Encoding.UTF8.GetString(RequestLogisticsInfo.HttpWebClient(CompanyInfo.Service.SubmitUri, headdata, para));
+            var result = Encoding.UTF8.GetString(RequestLogisticsInfo.HttpWebClient(CompanyInfo.Service.PrintUri, headdata, para));
 
             CompanyInfoHelper.LogAsyncObjData(data, para, result);
 

@@ -584,5 +584,36 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("SY1", carrierNo.TrackingNo);
             }
         }
+
+        [Fact]
+        public void CdekLabelIsAskedOfThePrintAddress()
+        {
+            using (var server = new LocalServer(18861, r => (200, r.Path == "/cdek/print"
+                ? "{\"result\":\"1\",\"data\":{\"label_url_info\":{\"logistics_label\":\"http://label/{0}\"}}}"
+                : "<response><Order Msg=\"no order\" /></response>")))
+            {
+                Garnevex.Logistics.Sdk.Logistics.CDEKSystem.CDEKSystemHelper.CompanyInfo = new LogisticsCompanyInfo
+                {
+                    Code = LogisticsCompanyEnum.CDEK_PL,
+                    Service = new JsonCompanyService { SubmitUri = "http://127.0.0.1:18861/cdek/submit", PrintUri = "http://127.0.0.1:18861/cdek/print" }
+                };
+                var auth = new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.CDEK_PL,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "Account", ConfigValue = "A2" }, new ConfigInfo { Identity = "SecureKey", ConfigValue = "K2" } }
+                };
+
+                var label = Garnevex.Logistics.Sdk.Logistics.CDEKSystem.CDEKSystemHelper.GetPrintResult(auth, new RequestPrintData
+                {
+                    CompanyCode = LogisticsCompanyEnum.CDEK_PL,
+                    PrintDatas = new List<PrintModel> { new PrintModel { PrintNos = new List<string> { "D2" } } }
+                });
+
+                Assert.Equal("/cdek/print", server.Received().Path);
+                Assert.Contains("DispatchNumber=\"D2\"", server.Requests[0].Form["xml_request"]);
+                Assert.True(label.IsSuccess);
+                Assert.Equal("http://label/D2", label.Url);
+            }
+        }
     }
 }
