@@ -180,7 +180,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.Kingexmis
                 WayCode = requestSubLogisticsData.ChannelCode,
                 DecAmount = orderInfo.TotalDeclarePrice,
                 DecCurrency = currency,
-                Departure = orderInfo.GetCountryCode(),
+                // The sender's country; without a sender address the destination country is sent, as before.
+                Departure = orderInfo.SenderAddress?.CountryCode ?? orderInfo.GetCountryCode(),
                 Destination = orderInfo.GetCountryCode(),
                 DestCity = orderInfo.City,
                 DestState = orderInfo.Province,

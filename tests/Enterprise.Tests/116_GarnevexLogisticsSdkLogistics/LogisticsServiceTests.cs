@@ -35,7 +35,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("ShunYouNew", "https://api.sypost.com/", "http://127.0.0.1:18826/"),
                 ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/"),
                 ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/"),
-                ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801") })
+                ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801"),
+                ("Kingexmis", "http://kingexmis.example/", "http://127.0.0.1:18863/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -613,6 +614,36 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Contains("DispatchNumber=\"D2\"", server.Requests[0].Form["xml_request"]);
                 Assert.True(label.IsSuccess);
                 Assert.Equal("http://label/D2", label.Url);
+            }
+        }
+
+        [Fact]
+        public void KingexmisSubmitSendsTheSendersCountryAsDeparture()
+        {
+            using (var server = new LocalServer(18863, r => (200, "{\"msg\":\"OK\",\"result\":\"KX1\"}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.Kingexmis,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "UserName", ConfigValue = "U1" }, new ConfigInfo { Identity = "AccountToken", ConfigValue = "T1" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.Kingexmis,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "US", SenderAddress = new AddressInfo { CountryCode = "CN" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+                });
+
+                var body = server.Received().Body;
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(body.Substring(body.IndexOf("ReqBody=") + "ReqBody=".Length));
+                Assert.Equal("/order/create", server.Requests[0].Path);
+                Assert.Equal("CN", (string)sent["Departure"]);
+                Assert.Equal("US", (string)sent["Destination"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("KX1", result.TrackingNo);
             }
         }
     }
