@@ -88,9 +88,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.Ruston
             {
                 strSbXml.Append("<shipperTelephone>" + XmlText(requestSubLogisticsData.OrderInfo.SenderAddress.Tel) + "</shipperTelephone>");
             }
-            // stateOrProvince is filled from the sender's province, not from the order's consignee
-            // fields.
-            strSbXml.Append("<stateOrProvince>" + XmlText(requestSubLogisticsData.OrderInfo.SenderAddress.Province) + "</stateOrProvince>");
+            // stateOrProvince is the consignee's province, like city and street.
+            strSbXml.Append("<stateOrProvince>" + XmlText(requestSubLogisticsData.OrderInfo.Province) + "</stateOrProvince>");
             strSbXml.Append("<street>" + XmlText(requestSubLogisticsData.OrderInfo.Address) + "</street>");
             strSbXml.Append("</arg1></createAndPreAlertOrderService></s:Body></s:Envelope>");
             return strSbXml.ToString();

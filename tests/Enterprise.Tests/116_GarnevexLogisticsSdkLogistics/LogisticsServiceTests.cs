@@ -36,7 +36,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/"),
                 ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/"),
                 ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801"),
-                ("Kingexmis", "http://kingexmis.example/", "http://127.0.0.1:18863/") })
+                ("Kingexmis", "http://kingexmis.example/", "http://127.0.0.1:18863/"),
+                ("Ruston", "http://ruston.example/", "http://127.0.0.1:18864/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -644,6 +645,35 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("US", (string)sent["Destination"]);
                 Assert.True(result.IsSuccess);
                 Assert.Equal("KX1", result.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void RustonSubmitSendsTheConsigneesProvince()
+        {
+            using (var server = new LocalServer(18864, r => (200, "<response><ack>Success</ack><trackingNumber>RU1</trackingNumber><referenceNumber>P1</referenceNumber></response>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.Ruston,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountToken", ConfigValue = "T1" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.Ruston,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "RU", City = "Kazan", Province = "Tatarstan", SenderAddress = new AddressInfo { Province = "Guangdong", City = "Shenzhen" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+                });
+
+                var body = server.Received().Body;
+                Assert.Equal("/order/create", server.Requests[0].Path);
+                Assert.Contains("<stateOrProvince>Tatarstan</stateOrProvince>", body);
+                Assert.Contains("<shipperStateOrProvince>Guangdong</shipperStateOrProvince>", body);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("RU1", result.TrackingNo);
             }
         }
     }
