@@ -157,7 +157,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.DMWL
                     weight = (double)orderDetai.DeclareWeight / 1000,
                     currencyCode = "USD",
                     hsCode = orderDetai.HsCode,
-                    originCountry = orderDetai.ImageUrl,
+                    originCountry = orderDetai.Origin,
                 };
                 declareItemList.Add(declareItems);
                 skuItemList.Add(itemList);

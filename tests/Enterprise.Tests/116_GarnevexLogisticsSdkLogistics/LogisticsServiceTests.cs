@@ -36,6 +36,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/"),
                 ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/"),
                 ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801"),
+                ("DMWL", "http://dmwl.example/", "http://127.0.0.1:18862/"),
                 ("Kingexmis", "http://kingexmis.example/", "http://127.0.0.1:18863/"),
                 ("Ruston", "http://ruston.example/", "http://127.0.0.1:18864/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
@@ -615,6 +616,32 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Contains("DispatchNumber=\"D2\"", server.Requests[0].Form["xml_request"]);
                 Assert.True(label.IsSuccess);
                 Assert.Equal("http://label/D2", label.Url);
+            }
+        }
+
+        [Fact]
+        public void DmwlSubmitDeclaresEachItemsOriginCountry()
+        {
+            using (var server = new LocalServer(18862, r => (200, "{\"success\":true,\"data\":{\"trackingNo\":\"DM1\",\"shipmentId\":\"SH1\"}}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.DMWL,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "appKey", ConfigValue = "K1" }, new ConfigInfo { Identity = "appSecret", ConfigValue = "S1" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.DMWL,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1, Origin = "CN", ImageUrl = "http://img/S1.jpg" } } }
+                });
+
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
+                Assert.Equal("CN", (string)sent["skuItems"][0]["originCountry"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("DM1", result.TrackingNo);
             }
         }
 
