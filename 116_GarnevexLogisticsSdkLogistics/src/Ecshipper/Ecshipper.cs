@@ -42,7 +42,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.Ecshipper
                     wc.Headers["APIToken"] = AccountToken;
                     wc.Headers.Add("User-Agent", "Fiddler");
                     wc.Headers.Add("Content-Type", "text/xml");
-                    var param = EcshipperHelper.GetPostData(requestSubLogisticsData);
+                    var param = EcshipperHelper.GetPostData(requestSubLogisticsData, customerId);
                     // Counts upload attempts: failures on attempts 1 to 3 are retried at once with
                     // no delay, and the fourth failure ends the call with a fixed error. Four
                     // POSTs in all.

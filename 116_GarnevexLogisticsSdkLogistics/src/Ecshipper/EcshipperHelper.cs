@@ -22,7 +22,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.Ecshipper
         /// Builds the Orders/Order body for create-or-update. It is written as UTF-8 without a BOM
         /// and read back as a string, so the text holds no BOM character.
         /// </summary>
-        public static string GetPostData(IRequestSubData requestSubLogisticsData)
+        public static string GetPostData(IRequestSubData requestSubLogisticsData, string sellerAccountName)
         {
             MemoryStream xmlmemoryStream = new MemoryStream();
             XmlWriterSettings xset = new XmlWriterSettings();
@@ -33,8 +33,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.Ecshipper
                 xmlWriter.WriteStartElement("Orders");
                 xmlWriter.WriteStartElement("Order");
 
-                // Fixed seller account name; it does not come from the request.
-                xmlWriter.WriteElementString("SellerAccountName", "sampleseller");
+                // The account's customer id, as configured.
+                xmlWriter.WriteElementString("SellerAccountName", sellerAccountName);
                 xmlWriter.WriteElementString("OrderId", requestSubLogisticsData.OrderInfo.PackageNumber);
                 xmlWriter.WriteElementString("ReceiverName", requestSubLogisticsData.OrderInfo.Contact);
                 xmlWriter.WriteElementString("AddressLine1", requestSubLogisticsData.OrderInfo.Address1);

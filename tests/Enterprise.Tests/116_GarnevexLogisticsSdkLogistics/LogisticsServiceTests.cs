@@ -646,6 +646,21 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
         }
 
         [Fact]
+        public void EcshipperOrderCarriesTheAccountsCustomerId()
+        {
+            var xml = Garnevex.Logistics.Sdk.Logistics.Ecshipper.EcshipperHelper.GetPostData(new RequestSubData
+            {
+                ChannelCode = "CH1",
+                CompanyCode = LogisticsCompanyEnum.Ecshipper,
+                ConfigInfo = new List<ConfigInfo>(),
+                OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+            }, "C5");
+
+            Assert.Contains("<SellerAccountName>C5</SellerAccountName>", xml);
+            Assert.Contains("<OrderId>P1</OrderId>", xml);
+        }
+
+        [Fact]
         public void KingexmisSubmitSendsTheSendersCountryAsDeparture()
         {
             using (var server = new LocalServer(18863, r => (200, "{\"msg\":\"OK\",\"result\":\"KX1\"}")))
