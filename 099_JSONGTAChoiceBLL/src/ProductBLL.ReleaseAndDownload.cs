@@ -70,15 +70,14 @@ namespace JSON.GTA.Choice.BLL
 
                     ProductCategoryBLL.UpdateCarCascade(item);
                     // Size chart and stock failures are caught inside these methods and appended
-                    // to ErrorMessage, so publishing still counts as a success.
+                    // to ErrorMessage, so publishing still counts as a success. An earlier message
+                    // is cleared first, so only this release's failures are kept.
+                    item.ErrorMessage = string.Empty;
                     this.UpdateSizeChartId(item);
                     this.UpdateInventor(item);
 
                     DeleteProductLocalImage(item);
 
-                    // This resets ErrorMessage after the size chart and stock updates, so any
-                    // failure text they appended is dropped.
-                    item.ErrorMessage = string.Empty;
                     item.OnlineState = ChoiceOnlineState.PENDING_APPROVAL;
                     item.LocalState = ChoiceLocalState.产品;
                 }

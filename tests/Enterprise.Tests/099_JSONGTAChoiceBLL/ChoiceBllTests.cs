@@ -106,6 +106,44 @@ namespace Enterprise.Tests.ChoiceBll
         }
 
         [Fact]
+        public void Publishing_keeps_the_size_chart_failure_on_the_published_product()
+        {
+            var picture = Path.Combine(Directory.CreateDirectory(_shop.GetShopDBPath(true)).FullName, "sneakers.jpg");
+            File.WriteAllBytes(picture, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10, 0x4A, 0x46, 0x49, 0x46, 0, 1, 0xFF, 0xD9 });
+            // the size chart gateway is down when the product goes out
+            using (new LocalServer(18013, r => (500, "busy")))
+            using (new LocalServer(18015, r => (200, "[]")))
+            using (Gateway((method, r) => method == "aliexpress.choice.product.post" ? "{\"code\":\"0\",\"product_id\":602}"
+                : "{\"code\":\"0\",\"result\":{\"success\":true,\"url\":\"https://ae01.alicdn.com/kf/sneakers.jpg\"}}"))
+            {
+                var bll = ProductBLL.CreateInstance(_shop);
+                for (int i = 0; i < 200 && bll.IsWaiting; i++) System.Threading.Thread.Sleep(50);
+                var sku = new ChoiceProductSkuPrice(new System.Collections.Generic.List<AliProductSkuProperty>()) { SkuCode = "S-1", SupplyPrice = 9.5, PackagWeight = 0.5, PackageLength = 10, PackageWidth = 10, PackageHeight = 20 };
+                var product = new ChoiceProductInfo
+                {
+                    Subject = "Sneakers",
+                    CategoryId = 200001,
+                    LocaleType = Locale.en_MY,
+                    SizeChartId = 71,
+                    Images = AliProductImage.Create(new[] { picture }),
+                    SkuPriceList = new System.Collections.ObjectModel.ReadOnlyCollection<ChoiceProductSkuPrice>(new[] { sku }),
+                    DetailSourceList = new System.Collections.ObjectModel.ReadOnlyCollection<DeTailLocale>(new[]
+                    {
+                        new DeTailLocale { LocaleType = Locale.en_MY, WebDetail = new System.Collections.Generic.List<ProductDetailNew> { new ProductDetailNewForHtml { Contents = "<p>Light sole</p>" } } }
+                    }),
+                    ErrorMessage = "old message"
+                };
+                Assert.True(bll.EnsureLocalLatest(product));
+
+                Assert.True(bll.ReleaseProduct(product), product.ErrorMessage);
+
+                Assert.Equal(602, product.ProductId);
+                Assert.StartsWith("发布产品成功，尺码模板更新失败", product.ErrorMessage);
+                Assert.Equal(product.ErrorMessage, new ProductDAL(_shop).GetAllProducts().Single().ErrorMessage);
+            }
+        }
+
+        [Fact]
         public void Size_charts_of_a_category_are_read_with_the_default_one_marked()
         {
             const string answer = "{\"aliexpress_postproduct_getsizechartinfobycategoryi_response\":{\"result\":{\"sizechart_dto_list\":["
