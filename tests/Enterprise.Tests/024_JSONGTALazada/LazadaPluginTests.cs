@@ -94,6 +94,18 @@ namespace Enterprise.Tests.LazadaPlugin
         }
 
         [Fact]
+        public void MainImages_RemoveImageAtPosition_RemovesThatOneWhenItsLinkRepeats()
+        {
+            var processor = Model("MainImageModel", new OnlineShop(1, ShopType.Lazada, "MY_1")).Processors.First(p => p.Title == "移除指定图片");
+            var argument = processor.GetArgument();
+            argument.GetType().GetProperty("Postion").SetValue(argument, 3);
+
+            var result = (Dictionary<string, string[]>)processor.Process(new Dictionary<string, string[]> { { "p1", new[] { "https://img/1.jpg", "https://img/2.jpg", "https://img/1.jpg" } } }, argument);
+
+            Assert.Equal(new[] { "https://img/1.jpg", "https://img/2.jpg" }, result["p1"]);
+        }
+
+        [Fact]
         public void SkuImages_RemoveImageAtPosition_CountsTheSkusImagesNotTheSkus()
         {
             var sku = new LazadaSkuPrice

@@ -312,10 +312,8 @@ namespace JSON.GTA.Lazada.BatchEdit.Processor
                     // Postion 6 nothing changes. A product with no images is skipped.
                     if (argument.Postion > 0 && pllist.Count >= argument.Postion)
                     {
-                        // List.Remove deletes the first element equal to that string, so if the
-                        // same URL appears earlier in the list, that earlier copy is removed
-                        // instead of the one at Postion.
-                        pllist.Remove(action.Value[argument.Postion - 1]);
+                        // The image at Postion goes, also when its URL is repeated.
+                        pllist.RemoveAt(argument.Postion - 1);
                     }
                 }
                 if (this._editType == ProductImageBatchEdit.RemoveImages)
