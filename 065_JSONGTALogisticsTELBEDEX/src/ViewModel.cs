@@ -629,7 +629,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                 general = new
                 {
                     item_id = order.OrderNo,                                             //订单号，必填，订单不能相同
-                    shipping_method_delivery_group = 1,                                   //配送组     1.快递   2.自提   3.邮政
+                    shipping_method_delivery_group = order.Method.Name == "自提" ? 2 : order.Method.Name == "俄罗斯邮政" ? 3 : 1,   //配送组     1.快递   2.自提   3.邮政
                     fact_payment = order.Pay,                                            //付款方式 1.现金 2.预付
                     delivery_date = order.OrderCityClass.DeliveryDate.ToString("dd.MM.yyyy"),        //配送日期
                     supplier_fee = 0,
@@ -698,7 +698,7 @@ namespace JSON.GTA.Logistics.TELBEDEX
                 general = new
                 {
                     item_id = order.OrderNo,                                             //订单号，必填，订单不能相同
-                    shipping_method_delivery_group = 1,                                   //配送组     1.快递   2.自提   3.邮政
+                    shipping_method_delivery_group = order.Method.Name == "自提" ? 2 : order.Method.Name == "俄罗斯邮政" ? 3 : 1,   //配送组     1.快递   2.自提   3.邮政
                     fact_payment = order.Pay,                                            //付款方式 1.现金 2.预付
                     delivery_date = order.OrderCityClass.DeliveryDate.ToString("dd.MM.yyyy"),        //配送日期
                     supplier_fee = 0,
