@@ -167,5 +167,58 @@ namespace Enterprise.Tests.ShopifySdk
                 Assert.Equal(6, server.Requests.Count);
             }
         }
+
+        [Fact]
+        public void A_tool_made_on_another_thread_for_another_shop_leaves_this_threads_shop_as_it_is()
+        {
+            using (var server = new LocalServer(Port, r => LocalServer.Json("{\"product\":{\"id\":5,\"title\":\"Mug\"}}")))
+            {
+                var tools = new ShopifyTools("mug.example", "tok-a");
+                System.Threading.Tasks.Task.Run(() => new ShopifyTools("cup.example", "tok-b")).Wait();
+                tools.GetSingleProduct(5);
+
+                Assert.Equal("tok-a", server.Requests[0].Headers["X-Shopify-Access-Token"]);
+                Assert.Equal("mug.example", ShopifyBase.StoreDomain);
+            }
+        }
+
+        [Fact]
+        public void Order_list_with_a_next_page_is_read_with_its_link_and_each_line_gets_its_product_image()
+        {
+            using (var server = new LocalServer(Port, r =>
+            {
+                if (r.Path.EndsWith("/products/7.json"))
+                    return LocalServer.Json("{\"product\":{\"id\":7,\"image\":{\"src\":\"a.jpg\"}}}");
+                var reply = LocalServer.Json("{\"orders\":[{\"id\":1001,\"line_items\":[{\"id\":1,\"product_id\":7,\"variant_id\":72}]}]}");
+                reply.Headers["Link"] = "<http://127.0.0.1:18113/orders-2.json>; rel=\"next\"";
+                return reply;
+            }))
+            {
+                var res = new ShopifyOrder("shop.example", "tok-7").GetOrderList(new PullOrderRequestModel { limit = 50, status = "any" });
+
+                Assert.Equal("limit=50&status=any", server.Requests[0].QueryString);
+                Assert.Equal(1001, res.orders[0].id);
+                Assert.Equal("a.jpg", res.orders[0].line_items[0].productImageurl);
+                Assert.True(res.IsNext);
+                Assert.Equal("http://127.0.0.1:18113/orders-2.json", res.OrderUrl);
+            }
+        }
+
+        [Fact]
+        public void A_shop_id_the_member_service_has_no_token_for_does_not_take_the_previous_shops_token()
+        {
+            using (var server = new LocalServer(Port, r => r.Path == "/Api/Member/SearchAuthrzeInfo"
+                ? LocalServer.Json(r.Body.Contains("424243") ? "{\"Status\":false,\"Data\":null}" : "{\"Status\":true,\"Data\":{\"AccessToken\":\"{\\\"DomainUrl\\\":\\\"mug.example\\\",\\\"Token\\\":\\\"tok-8\\\"}\"}}")
+                : LocalServer.Json("{\"product\":{\"id\":5,\"title\":\"Mug\"}}")))
+            {
+                new ShopifyTools(424241L).GetSingleProduct(5);
+                Assert.Equal("tok-8", server.Requests[1].Headers["X-Shopify-Access-Token"]);
+
+                new ShopifyTools(424243L).GetSingleProduct(5);
+
+                Assert.Equal("/Api/Member/SearchAuthrzeInfo", server.Requests[2].Path);
+                Assert.NotEqual("tok-8", server.Requests[3].Headers["X-Shopify-Access-Token"]);
+            }
+        }
     }
 }

@@ -32,9 +32,13 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("振华", "http://振华.example/", "http://127.0.0.1:19500/"),
                 ("JiaCheng", "http://jiacheng.example", "http://127.0.0.1:18771"),
                 ("HualeiWMS", "http://hualeiwms.example/", "http://127.0.0.1:18772/"),
+                ("ShunYouNew", "https://api.sypost.com/", "http://127.0.0.1:18826/"),
                 ("STGJ", "https://gns.api.stosolution.com/", "http://127.0.0.1:18781/"),
                 ("TLWL", "http://tlwl.example/", "http://127.0.0.1:18791/"),
-                ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801") })
+                ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801"),
+                ("DMWL", "http://dmwl.example/", "http://127.0.0.1:18862/"),
+                ("Kingexmis", "http://kingexmis.example/", "http://127.0.0.1:18863/"),
+                ("Ruston", "http://ruston.example/", "http://127.0.0.1:18864/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
@@ -518,6 +522,201 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
             }
             // every provider is reached through a carrier file
             Assert.Empty(providers.Where(t => !found.Contains(t)).Select(t => t.Name));
+        }
+
+        [Fact]
+        public void ShopeePickupIsArrangedAtTheReturnedPickupAddressAndItsFirstTimeSlot()
+        {
+            var shipped = false;
+            using (var server = new LocalServer(18088, r =>
+            {
+                if (r.Path == "/v2/Logistics/GetTrackingNumber")
+                    return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true,\"response\":{\"tracking_number\":\"" + (shipped ? "TN5" : "") + "\"}}}");
+                if (r.Path == "/v2/Logistics/GetShippingParameter")
+                    return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true,\"response\":{\"info_needed\":{\"pickup\":[\"address_id\",\"pickup_time_id\"]},\"pickup\":{\"address_list\":["
+                        + "{\"address_id\":11,\"address_flag\":[\"return_address\"],\"time_slot_list\":[{\"pickup_time_id\":\"slot-0\"}]},"
+                        + "{\"address_id\":12,\"address_flag\":[\"default_address\",\"pickup_address\"],\"time_slot_list\":[{\"date\":1700000000,\"pickup_time_id\":\"slot-1\"},{\"date\":1700086400,\"pickup_time_id\":\"slot-2\"}]}]}}}}");
+                shipped = true;
+                return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true}}");
+            }))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = LogisticsCompanyEnum.Shopee, AuthInfo = new List<ConfigInfo>() });
+
+                var result = service.SubMit(new RequestSubData { ChannelCode = "CH1", CompanyCode = LogisticsCompanyEnum.Shopee, ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { OnlineOrderNo = "O5", Token = "T5", ShopIdentity = "S5" } });
+
+                var pickup = Newtonsoft.Json.Linq.JObject.Parse(server.Requests.Single(r => r.Path == "/v2/Logistics/ShipOrder").Body)["pickup"];
+                Assert.Equal(12, (int)pickup["address_id"]);
+                Assert.Equal("slot-1", (string)pickup["pickup_time_id"]);
+                Assert.True(result.IsSuccess, result.ErrorMessages);
+                Assert.Equal("TN5", result.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void TikTokPackageDetailTellsAFrozenPackageFromAnUnfrozenOne()
+        {
+            var frozen = Newtonsoft.Json.JsonConvert.DeserializeObject<Garnevex.Logistics.Sdk.Logistics.TikTok.Response.GetPackagDetailRes>("{\"package_id\":\"P1\",\"package_freeze_status\":1}");
+            var unfrozen = Newtonsoft.Json.JsonConvert.DeserializeObject<Garnevex.Logistics.Sdk.Logistics.TikTok.Response.GetPackagDetailRes>("{\"package_id\":\"P2\",\"package_freeze_status\":2}");
+
+            Assert.Equal(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.FREEZE, frozen.package_freeze_status);
+            Assert.NotEqual(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.UNFREEZE, frozen.package_freeze_status);
+            Assert.Equal(Garnevex.Logistics.Sdk.Logistics.TikTok.Response.PackageFreezeStatusEnum.UNFREEZE, unfrozen.package_freeze_status);
+        }
+
+        [Fact]
+        public void ShunYouNewRefreshFollowsTheOrderNumberSetting()
+        {
+            using (var server = new LocalServer(18826, r => (200, "{\"ack\":\"success\",\"data\":{\"resultList\":[{\"orderNo\":\"SY1\",\"trackingNumber\":\"LX1\"}]}}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.ShunYouNew,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "UserToken", ConfigValue = "U2" }, new ConfigInfo { Identity = "DeveloperToken", ConfigValue = "D2" } }
+                });
+
+                var tracking = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.ShunYouNew, RefreshNo = "SY1",
+                    ConfigInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "OrderNoType", ConfigValue = "2" } } });
+                Assert.Equal("/logistics/getPackagesTrackingNumber", server.Received().Path);
+                Assert.True(tracking.IsSuccess);
+                Assert.Equal("LX1", tracking.TrackingNo);
+                Assert.Equal("SY1", tracking.RefreshNo);
+
+                var carrierNo = service.RefreshLogisticsNo(new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.ShunYouNew, RefreshNo = "SY1", ConfigInfo = new List<ConfigInfo>() });
+                Assert.True(carrierNo.IsSuccess);
+                Assert.Equal("SY1", carrierNo.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void CdekLabelIsAskedOfThePrintAddress()
+        {
+            using (var server = new LocalServer(18861, r => (200, r.Path == "/cdek/print"
+                ? "{\"result\":\"1\",\"data\":{\"label_url_info\":{\"logistics_label\":\"http://label/{0}\"}}}"
+                : "<response><Order Msg=\"no order\" /></response>")))
+            {
+                Garnevex.Logistics.Sdk.Logistics.CDEKSystem.CDEKSystemHelper.CompanyInfo = new LogisticsCompanyInfo
+                {
+                    Code = LogisticsCompanyEnum.CDEK_PL,
+                    Service = new JsonCompanyService { SubmitUri = "http://127.0.0.1:18861/cdek/submit", PrintUri = "http://127.0.0.1:18861/cdek/print" }
+                };
+                var auth = new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.CDEK_PL,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "Account", ConfigValue = "A2" }, new ConfigInfo { Identity = "SecureKey", ConfigValue = "K2" } }
+                };
+
+                var label = Garnevex.Logistics.Sdk.Logistics.CDEKSystem.CDEKSystemHelper.GetPrintResult(auth, new RequestPrintData
+                {
+                    CompanyCode = LogisticsCompanyEnum.CDEK_PL,
+                    PrintDatas = new List<PrintModel> { new PrintModel { PrintNos = new List<string> { "D2" } } }
+                });
+
+                Assert.Equal("/cdek/print", server.Received().Path);
+                Assert.Contains("DispatchNumber=\"D2\"", server.Requests[0].Form["xml_request"]);
+                Assert.True(label.IsSuccess);
+                Assert.Equal("http://label/D2", label.Url);
+            }
+        }
+
+        [Fact]
+        public void DmwlSubmitDeclaresEachItemsOriginCountry()
+        {
+            using (var server = new LocalServer(18862, r => (200, "{\"success\":true,\"data\":{\"trackingNo\":\"DM1\",\"shipmentId\":\"SH1\"}}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.DMWL,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "appKey", ConfigValue = "K1" }, new ConfigInfo { Identity = "appSecret", ConfigValue = "S1" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.DMWL,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1, Origin = "CN", ImageUrl = "http://img/S1.jpg" } } }
+                });
+
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(server.Received().Body);
+                Assert.Equal("CN", (string)sent["skuItems"][0]["originCountry"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("DM1", result.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void EcshipperOrderCarriesTheAccountsCustomerId()
+        {
+            var xml = Garnevex.Logistics.Sdk.Logistics.Ecshipper.EcshipperHelper.GetPostData(new RequestSubData
+            {
+                ChannelCode = "CH1",
+                CompanyCode = LogisticsCompanyEnum.Ecshipper,
+                ConfigInfo = new List<ConfigInfo>(),
+                OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "US", OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+            }, "C5");
+
+            Assert.Contains("<SellerAccountName>C5</SellerAccountName>", xml);
+            Assert.Contains("<OrderId>P1</OrderId>", xml);
+        }
+
+        [Fact]
+        public void KingexmisSubmitSendsTheSendersCountryAsDeparture()
+        {
+            using (var server = new LocalServer(18863, r => (200, "{\"msg\":\"OK\",\"result\":\"KX1\"}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.Kingexmis,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "UserName", ConfigValue = "U1" }, new ConfigInfo { Identity = "AccountToken", ConfigValue = "T1" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.Kingexmis,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "US", SenderAddress = new AddressInfo { CountryCode = "CN" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+                });
+
+                var body = server.Received().Body;
+                var sent = Newtonsoft.Json.Linq.JObject.Parse(body.Substring(body.IndexOf("ReqBody=") + "ReqBody=".Length));
+                Assert.Equal("/order/create", server.Requests[0].Path);
+                Assert.Equal("CN", (string)sent["Departure"]);
+                Assert.Equal("US", (string)sent["Destination"]);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("KX1", result.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void RustonSubmitSendsTheConsigneesProvince()
+        {
+            using (var server = new LocalServer(18864, r => (200, "<response><ack>Success</ack><trackingNumber>RU1</trackingNumber><referenceNumber>P1</referenceNumber></response>")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.Ruston,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountToken", ConfigValue = "T1" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.Ruston,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "RU", City = "Kazan", Province = "Tatarstan", SenderAddress = new AddressInfo { Province = "Guangdong", City = "Shenzhen" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+                });
+
+                var body = server.Received().Body;
+                Assert.Equal("/order/create", server.Requests[0].Path);
+                Assert.Contains("<stateOrProvince>Tatarstan</stateOrProvince>", body);
+                Assert.Contains("<shipperStateOrProvince>Guangdong</shipperStateOrProvince>", body);
+                Assert.True(result.IsSuccess);
+                Assert.Equal("RU1", result.TrackingNo);
+            }
         }
     }
 }
