@@ -62,7 +62,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.ShunYouNew
                         var data = jobj["data"].Value<JObject>()["resultList"].Value<JArray>();
                         // Reads the OrderNoType setting. When it is "1" or blank, the carrier's
                         // own order number replaces the tracking number.
-                        var UseSyOrderNo = ShunYouNewHelper.UseSyOrderNo(requestSubLogisticsData);
+                        var UseSyOrderNo = ShunYouNewHelper.UseSyOrderNo(requestSubLogisticsData.ConfigInfo);
                         // Only the first result is looked at. The loop returns on its first pass,
                         // whether it succeeded or failed.
                         foreach (var each in data)
@@ -150,10 +150,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.ShunYouNew
                     {
                         var orderNo = each.Value<string>("orderNo");
                         var trackingNumber = each.Value<string>("trackingNumber");
-                        // As on submit, a blank or "1" OrderNoType gives the carrier order number
-                        // as tracking number; any other value keeps the reply's tracking number.
-                        var orderNoType = requestRefreshData.ConfigInfo == null ? null : CompanyInfoConfig.TryGetValue(requestRefreshData.ConfigInfo, "OrderNoType");
-                        if (string.IsNullOrWhiteSpace(orderNoType) || orderNoType == "1")
+                        // As on submit, the OrderNoType setting decides whether the carrier order
+                        // number stands as tracking number; with no settings it does.
+                        if (requestRefreshData.ConfigInfo == null || ShunYouNewHelper.UseSyOrderNo(requestRefreshData.ConfigInfo))
                             trackingNumber = orderNo;
                         responseRefreshLogisticsResult.TrackingNo = trackingNumber;
                         responseRefreshLogisticsResult.RefreshNo = orderNo;

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Garnevex.Logistics.Sdk.Common.Common;
 using Garnevex.Logistics.Sdk.Properties;
 
@@ -83,12 +84,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.ShunYouNew
         /// <summary>
         /// 要不要使用 顺友的订单号
         /// </summary>
-        /// <param name="requestSubLogisticsData"></param>
+        /// <param name="configInfo">the submit's settings, which refresh is also given</param>
         /// <returns></returns>
-        public static bool UseSyOrderNo(this IRequestSubData requestSubLogisticsData)
+        public static bool UseSyOrderNo(List<ConfigInfo> configInfo)
         {
             // A missing or blank OrderNoType counts as "1". Any other value turns this off.
-            var orderNoType = CompanyInfoConfig.TryGetValue(requestSubLogisticsData.ConfigInfo, "OrderNoType");
+            var orderNoType = CompanyInfoConfig.TryGetValue(configInfo, "OrderNoType");
             if (string.IsNullOrWhiteSpace(orderNoType))
                 orderNoType = "1";
             return orderNoType == "1";
