@@ -427,13 +427,13 @@ namespace JSON.GTA.LogisticsNew.ViewModel
             {
                 this.AddressInfo.Province = SelectProvinces.NameCn;
                 this.AddressInfo.City = SelectCity.NameCn;
-                this.AddressInfo.County = SelectCounty.NameCn;
+                this.AddressInfo.County = SelectCounty?.NameCn;
             }
             else
             {
                 this.AddressInfo.Province = SelectProvinces.NameEn;
                 this.AddressInfo.City = SelectCity.NameEn;
-                this.AddressInfo.County = SelectCounty.NameEn;
+                this.AddressInfo.County = SelectCounty?.NameEn;
             }
             // The result of the business layer is returned as it is.
             return this.LogisticsBLL.SaveOrUpdateAddress(this.AddressInfo);

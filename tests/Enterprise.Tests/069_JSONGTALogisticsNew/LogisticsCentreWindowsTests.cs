@@ -114,16 +114,7 @@ namespace Enterprise.Tests.LogisticsNew
         [Fact]
         public void AChinaSenderAddressPickedFromTheShippedRegionsIsRefusedWithoutItsStreet_ThenSavedAndReopenedWithItsPicks()
         {
-            // The address window loads its regions, and each pick the next level's, in the background.
-            void Wait(Func<bool> loaded) => Assert.True(System.Threading.SpinWait.SpinUntil(loaded, 30000));
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Logistics", "Regions.json"), Path.Combine(_dir, "Regions.json"));
-            var window = new AddressEditViewModel(null);
-            Wait(() => window.Provinces != null);
-            window.SelectCountry = window.Countrys.Single(c => c.Code == "CN");
-            window.SelectProvinces = window.Provinces.Single(p => p.NameCn == "广东省");
-            Wait(() => window.Citys != null);
-            window.SelectCity = window.Citys.Single(c => c.NameCn == "深圳市");
-            Wait(() => window.Countys != null);
+            var window = AddressWindowPickedToShenzhen();
             window.SelectCounty = window.Countys.Single(c => c.NameCn == "南山区");
             var address = window.AddressInfo;
             address.Name = "Li Lei";
@@ -170,6 +161,38 @@ namespace Enterprise.Tests.LogisticsNew
             var read = new XSSFWorkbook(file).GetSheetAt(0);
             Assert.Equal(new[] { "交接单号", bag.BagCollectNo }, Enumerable.Range(0, 2).Select(r => read.GetRow(r).GetCell(1).StringCellValue));
             Assert.Equal(new[] { "包裹号", "P1", "P2" }, Enumerable.Range(3, 3).Select(r => read.GetRow(r).GetCell(0).StringCellValue));
+        }
+
+        [Fact]
+        public void ASenderAddressWithoutADistrictPickedIsSavedWithoutOne()
+        {
+            var window = AddressWindowPickedToShenzhen();
+            var address = window.AddressInfo;
+            address.Name = "Li Lei";
+            address.Zip = "518057";
+            address.Tel = "0755-26000000";
+            address.Street = "科技园南区 1 号";
+            Assert.Empty(address.Error);
+            Assert.True(window.Save());
+
+            var saved = _bll.AddressList.Single();
+            Assert.Equal(new[] { "广东省", "深圳市", null }, new[] { saved.Province, saved.City, saved.County });
+        }
+
+        // The address window loads its regions, and each pick the next level's, in the background.
+        private static void Wait(Func<bool> loaded) => Assert.True(System.Threading.SpinWait.SpinUntil(loaded, 30000));
+
+        private AddressEditViewModel AddressWindowPickedToShenzhen()
+        {
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Logistics", "Regions.json"), Path.Combine(_dir, "Regions.json"));
+            var window = new AddressEditViewModel(null);
+            Wait(() => window.Provinces != null);
+            window.SelectCountry = window.Countrys.Single(c => c.Code == "CN");
+            window.SelectProvinces = window.Provinces.Single(p => p.NameCn == "广东省");
+            Wait(() => window.Citys != null);
+            window.SelectCity = window.Citys.Single(c => c.NameCn == "深圳市");
+            Wait(() => window.Countys != null);
+            return window;
         }
     }
 }
