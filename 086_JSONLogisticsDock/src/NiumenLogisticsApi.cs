@@ -458,9 +458,11 @@ namespace JSON.LogisticsDock
 
                     if (header.GetValues("Content-Type")[0] == "application/pdf" || header.GetValues("Content-Type")[0] == "application/pdf;charset=UTF-8")
                     {
-                        // A PDF body is decoded as UTF-8 text here, so the string returned is the
-                        // raw PDF content and not a link.
-                        return Encoding.UTF8.GetString(result);
+                        // A PDF body is kept as a file in the temp folder, whose path is returned in
+                        // place of a link.
+                        var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+                        File.WriteAllBytes(file, result);
+                        return file;
                     }
 
                     var reply = JObject.Parse(Encoding.UTF8.GetString(result));

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using JSON.LogisticsDock;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -132,6 +135,32 @@ namespace Enterprise.Tests.JSONLogisticsDock
                 var request = server.Received(3);
                 var body = JObject.Parse(request.Body);
                 Assert.Equal("C1|K1", (string)body["iCID"] + "|" + (string)body["SKey"]);
+            }
+        }
+
+        [Fact]
+        public void PrintLabel_KeepsAPdfAnswerAsAFileAndReturnsItsPath()
+        {
+            // LocalServer adds a charset to every content type, so the PDF is served here as is.
+            var pdf = new byte[] { 0x25, 0x50, 0x44, 0x46, 0x0A, 0xE2, 0xE3, 0xCF, 0xD3, 0x00, 0xFF };
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add($"http://127.0.0.1:{Port}/");
+                listener.Start();
+                var answers = Task.Run(() =>
+                {
+                    foreach (var (type, body) in new[] { ("application/json", Encoding.UTF8.GetBytes(Time)), ("application/pdf", pdf) })
+                    {
+                        var context = listener.GetContext();
+                        context.Response.ContentType = type;
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                });
+                var label = Api.PrintLabel(Account, new PrintParameterLDO { Label = "10x10" }, new List<string> { "LP001" });
+                answers.Wait();
+                Assert.Equal(pdf, File.ReadAllBytes(label));
+                File.Delete(label);
             }
         }
     }
