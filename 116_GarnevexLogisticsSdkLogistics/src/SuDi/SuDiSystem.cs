@@ -41,11 +41,11 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
                 // The order JSON is built first and then wrapped, either as form fields or as a
                 // SOAP envelope, depending on the company.
                 string xmldata = GetSubmitData(AuthInfo, CreateData(data.ChannelCode, data.OrderInfo, data.ConfigInfo), data.CompanyCode);
-                // Every ampersand is blanked out, in credentials too (the order JSON writes its own
-                // as escapes). For the form-encoded SuDiJFK body an ampersand inside a value would
-                // otherwise start a new parameter, and in the SOAP body a bare ampersand is not
-                // well-formed XML.
-                xmldata = xmldata.Replace("&", " ");
+                // In the SOAP body every ampersand is blanked out, in credentials too (the order
+                // JSON writes its own as escapes), as a bare ampersand is not well-formed XML. The
+                // SuDiJFK form body encodes its values instead, so its ampersands are separators.
+                if (data.CompanyCode != LogisticsCompanyEnum.SuDiJFK)
+                    xmldata = xmldata.Replace("&", " ");
 
                 // SuDiJFK answers with bare JSON to a form post; the other companies answer with a
                 // SOAP envelope whose ServiceEntranceResult element holds the JSON.
@@ -159,12 +159,12 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
         {
             if (company == LogisticsCompanyEnum.SuDiJFK)
             {
-                // Values are concatenated without URL encoding; the ampersands have already been
-                // removed by the caller, but other reserved characters pass through as they are.
-                return "appToken=" + AuthInfo.AuthInfo.TryGetValue("AccountId")
-                    + "&appKey=" + AuthInfo.AuthInfo.TryGetValue("AccountPwd")
-                    + "&serviceMethod=createorder&identify=" + AuthInfo.AuthInfo.TryGetValue("Identify")
-                    + "&paramsJson=" + jsondata;
+                // Each value is form-encoded, so a plus, percent or ampersand in it reaches the
+                // server as it is.
+                return "appToken=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("AccountId"))
+                    + "&appKey=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("AccountPwd"))
+                    + "&serviceMethod=createorder&identify=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("Identify"))
+                    + "&paramsJson=" + WebUtility.UrlEncode(jsondata);
             }
             else
             {
@@ -462,10 +462,10 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
         {
             if (company == LogisticsCompanyEnum.SuDiJFK)
             {
-                return "appToken=" + AuthInfo.AuthInfo.TryGetValue("AccountId")
-                + "&appKey=" + AuthInfo.AuthInfo.TryGetValue("AccountPwd")
-                + "&serviceMethod=" + serviceMethod + "&identify=" + AuthInfo.AuthInfo.TryGetValue("Identify")
-                + "&paramsJson=" + json;
+                return "appToken=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("AccountId"))
+                + "&appKey=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("AccountPwd"))
+                + "&serviceMethod=" + serviceMethod + "&identify=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("Identify"))
+                + "&paramsJson=" + WebUtility.UrlEncode(json);
             }
             else
             {

@@ -41,7 +41,7 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("Ruston", "http://ruston.example/", "http://127.0.0.1:18864/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
-                "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
+                "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\",\"SubmitUri\":\"" + Host + "sudi/submit\"}}");
         }
 
         private static LogisticsService CreateService()
@@ -716,6 +716,38 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Contains("<shipperStateOrProvince>Guangdong</shipperStateOrProvince>", body);
                 Assert.True(result.IsSuccess);
                 Assert.Equal("RU1", result.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void SuDiJfkSubmitPostsEachFormValueAsItIs()
+        {
+            using (var server = new LocalServer(18116, r => (200, "{\"success\":\"1\",\"data\":{\"shipping_method_no\":\"TN8\",\"refrence_no\":\"R8\"}}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.SuDiJFK,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A1" }, new ConfigInfo { Identity = "AccountPwd", ConfigValue = "K+1%25" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.SuDiJFK,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P8", CountryCode = "US", Contact = "Ann", Phone = "+8613800000000", Address1 = "5% Rd & Co", SenderAddress = new AddressInfo { Name = "Li" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+                });
+
+                var form = server.Received().Form;
+                Assert.Equal("/sudi/submit", server.Requests[0].Path);
+                Assert.Equal("A1", form["appToken"]);
+                Assert.Equal("K+1%25", form["appKey"]);
+                var receiver = Newtonsoft.Json.Linq.JObject.Parse(form["paramsJson"])["receiver"];
+                Assert.Equal("+8613800000000", (string)receiver["mobile"]);
+                Assert.Equal("5% Rd & Co ", (string)receiver["street"]);
+                Assert.True(result.IsSuccess, result.ErrorMessages);
+                Assert.Equal("TN8", result.TrackingNo);
             }
         }
     }
