@@ -277,8 +277,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
                         ContentType = "text/xml; charset=utf-8",
                         SoapAction = "http://tempuri.org/ServiceEntrance"
                     };
-                    // This always uses SOAP, even for SuDiJFK, and there is no success check; a
-                    // failure reply without data throws a NullReferenceException.
+                    // This always uses SOAP, even for SuDiJFK; a reply marked failed (success "0")
+                    // or one that cannot be read is reported as a failure.
                     result = Encoding.UTF8.GetString(RequestLogisticsInfo.HttpWebClient(CompanyInfo.Service.QueryUri, config1, NumberData(AuthInfo, data.RefreshNo)));
 
                     CompanyInfoHelper.LogAsyncObjData(data, data.RefreshNo, result);
@@ -298,6 +298,14 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
                         };
                     }
                     var responseJson = JObject.Parse(serivceResult);
+                    if ((string)responseJson["success"] == "0")
+                    {
+                        return new ResponseRefreshResult(data.CompanyCode, data.ChannelCode)
+                        {
+                            IsSuccess = false,
+                            ErrorMessages = responseJson.Value<string>("cnmessage") + "/" + (string)responseJson["enmessage"]
+                        };
+                    }
                     var rest = (JObject)responseJson["data"];
                     string trackingNumber = (string)rest["shipping_method_no"];
                     string cargoCode = (string)rest["refrence_no"];
@@ -311,7 +319,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
                     };
                 }
             }
-            catch (WebException ex)
+            catch (Exception ex)
             {
                 return new ResponseRefreshResult(data.CompanyCode, data.ChannelCode)
                 {

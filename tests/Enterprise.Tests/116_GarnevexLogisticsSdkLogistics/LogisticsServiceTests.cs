@@ -750,5 +750,29 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("TN8", result.TrackingNo);
             }
         }
+
+        [Fact]
+        public void SuDiRefreshReportsAFailedOrUnreadableReplyAsAFailure()
+        {
+            var answers = new Queue<string>(new[] { "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><ServiceEntranceResponse><ServiceEntranceResult>"
+                + "{\"success\":\"0\",\"cnmessage\":\"订单不存在\",\"enmessage\":\"no such order\",\"data\":{\"shipping_method_no\":\"\",\"refrence_no\":\"\"}}"
+                + "</ServiceEntranceResult></ServiceEntranceResponse></s:Body></s:Envelope>", "Service Unavailable" });
+            using (var server = new LocalServer(18116, r => (200, answers.Dequeue())))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.SuDiJFK,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A1" }, new ConfigInfo { Identity = "AccountPwd", ConfigValue = "K1" } }
+                });
+                var request = new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.SuDiJFK, RefreshNo = "P9" };
+
+                var failed = service.RefreshLogisticsNo(request);
+                Assert.False(failed.IsSuccess);
+                Assert.Equal("订单不存在/no such order", failed.ErrorMessages);
+
+                var unreadable = service.RefreshLogisticsNo(request);
+                Assert.False(unreadable.IsSuccess);
+            }
+        }
     }
 }
