@@ -220,8 +220,8 @@ namespace Garnevex.Logistics.Sdk.Logistics.NORDANIX
         private static string ConvertString(Dictionary<string, string> dict)
         {
             // Parameters are joined key=value by & in key order, unescaped; for example {coid:5,
-            // a:1} gives "a=1&coid=5". The same string is the signed text and the POST body, so
-            // they always agree.
+            // a:1} gives "a=1&coid=5". This is the signed text; the POST body is the same string
+            // with each value form-encoded, which the server decodes back to the signed values.
             return string.Join("&", dict.OrderBy(p => p.Key).Select(d => d.Key + "=" + d.Value));
         }
 
@@ -265,7 +265,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.NORDANIX
             var sign = GetSign(timestamp, dict);
             // The body is built from the same dictionary that was signed, so any parameter added
             // after signing would break verification.
-            var body = ConvertString(dict);
+            var body = ConvertString(dict.ToDictionary(d => d.Key, d => WebUtility.UrlEncode(d.Value)));
             string retJson = null;
             using (var webClient = new WebClient())
             {

@@ -38,7 +38,8 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801"),
                 ("DMWL", "http://dmwl.example/", "http://127.0.0.1:18862/"),
                 ("Kingexmis", "http://kingexmis.example/", "http://127.0.0.1:18863/"),
-                ("Ruston", "http://ruston.example/", "http://127.0.0.1:18864/") })
+                ("Ruston", "http://ruston.example/", "http://127.0.0.1:18864/"),
+                ("NORDANIX", "http://nordanix.example/", "http://127.0.0.1:18865/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
                 "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\",\"SubmitUri\":\"" + Host + "sudi/submit\"}}");
@@ -772,6 +773,41 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
 
                 var unreadable = service.RefreshLogisticsNo(request);
                 Assert.False(unreadable.IsSuccess);
+            }
+        }
+
+        [Fact]
+        public void NordanixOrderIsFormEncodedAndSignedOverTheValuesTheServerReads()
+        {
+            using (var server = new LocalServer(18865, r => (200, r.Path == "/token"
+                ? "{\"body\":{\"ack\":true,\"coid\":\"C1\",\"token\":\"TK\"}}"
+                : "{\"result_code\":\"0\",\"body\":{\"refno\":\"RN1\",\"orderId\":\"O1\"}}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.NORDANIX,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "appKey", ConfigValue = "K1" }, new ConfigInfo { Identity = "appSecret", ConfigValue = "S1" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.NORDANIX,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "DE", Contact = "Ann", Phone = "+49 30 1234", Address1 = "A&B Str. 5%", SenderAddress = new AddressInfo { Name = "Li" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+                });
+
+                var sent = server.Requests.Single(r => r.Path == "/order/create");
+                var body1 = sent.Form["body1"];
+                var order = Newtonsoft.Json.Linq.JObject.Parse(body1);
+                Assert.Equal("A&B Str. 5%", (string)order["street"]);
+                Assert.Equal("+49 30 1234", (string)order["phone"]);
+                var token = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(sent.Headers["token"].Replace("-", "a").Replace("#", "c").Replace("^", "x").Replace("$", "M"))));
+                var signed = "body1=" + body1 + "&nonce=slnkda&timestamp=" + (string)token["timestamp"] + "&token=TK&version=1.0";
+                Assert.Equal((Convert.ToBase64String(Encoding.UTF8.GetBytes(signed)) + "S1").StringToMD5(Encoding.UTF8).ToUpper(), sent.Headers["sign"]);
+                Assert.True(result.IsSuccess, result.ErrorMessages);
+                Assert.Equal("RN1", result.TrackingNo);
             }
         }
     }
