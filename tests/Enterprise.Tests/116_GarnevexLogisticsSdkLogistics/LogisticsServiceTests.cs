@@ -810,5 +810,33 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Equal("RN1", result.TrackingNo);
             }
         }
+
+        [Fact]
+        public void ShopeeDropOffIsArrangedAtTheReturnedBranchInTheSendersName()
+        {
+            var shipped = false;
+            using (var server = new LocalServer(18088, r =>
+            {
+                if (r.Path == "/v2/Logistics/GetTrackingNumber")
+                    return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true,\"response\":{\"tracking_number\":\"" + (shipped ? "TN6" : "") + "\"}}}");
+                if (r.Path == "/v2/Logistics/GetShippingParameter")
+                    return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true,\"response\":{\"info_needed\":{\"dropoff\":[\"branch_id\",\"sender_real_name\"]},"
+                        + "\"dropoff\":{\"branch_list\":[{\"branch_id\":21,\"city\":\"Taipei\"},{\"branch_id\":22,\"city\":\"Taichung\"}]}}}}");
+                shipped = true;
+                return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true}}");
+            }))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = LogisticsCompanyEnum.Shopee, AuthInfo = new List<ConfigInfo>() });
+
+                var result = service.SubMit(new RequestSubData { ChannelCode = "CH1", CompanyCode = LogisticsCompanyEnum.Shopee, ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { OnlineOrderNo = "O6", Token = "T6", ShopIdentity = "S6", SenderAddress = new AddressInfo { Name = "Li Wei" } } });
+
+                var dropoff = Newtonsoft.Json.Linq.JObject.Parse(server.Requests.Single(r => r.Path == "/v2/Logistics/ShipOrder").Body)["dropoff"];
+                Assert.Equal(21, (int)dropoff["branch_id"]);
+                Assert.Equal("Li Wei", (string)dropoff["sender_real_name"]);
+                Assert.True(result.IsSuccess, result.ErrorMessages);
+                Assert.Equal("TN6", result.TrackingNo);
+            }
+        }
     }
 }

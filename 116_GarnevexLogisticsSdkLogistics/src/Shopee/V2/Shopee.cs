@@ -64,13 +64,14 @@ namespace Garnevex.Logistics.Sdk.Logistics.Shopee.V2
                 //情况1：dropoff字段在返回中出现，说明卖家需选择自送服务；
                 if (parameterResult.Data.response.info_needed.dropoff != null)
                 {
-                    // Drop-off wins when both options are offered; branch 0 and empty strings are
-                    // sent as the placeholder values.
+                    // Drop-off wins when both options are offered; it is sent with the first
+                    // returned branch and the order's sender name (branch 0 and an empty name where
+                    // the reply or the order has none).
                     shipOrderRequest.dropoff =
                         new Dropoff
                         {
-                            branch_id = 0,
-                            sender_real_name = string.Empty,
+                            branch_id = parameterResult.Data.response.dropoff?.branch_list?.FirstOrDefault()?.branch_id ?? 0,
+                            sender_real_name = requestSubLogisticsData.OrderInfo.SenderAddress?.Name ?? string.Empty,
                             tracking_number = ""
                         };
                 }
