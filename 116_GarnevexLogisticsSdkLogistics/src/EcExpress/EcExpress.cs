@@ -134,7 +134,7 @@ namespace Garnevex.Logistics.Sdk.Logistics.EcExpress
                 {
                     var dom = new XmlDocument();
                     string dataforbase64 = HttpUtility.UrlEncode(printno);
-                    string data = EcExpressHelper.Getmd5(dataforbase64 + account + appKey);
+                    string data = EcExpressHelper.Getmd5(dataforbase64 + AccountToken + appKey);
                     var sendData = string.Format("data={0}&token={1}&loginName={2}&ciphertext={3}",
                                                   dataforbase64,
                                                   AccountToken,
