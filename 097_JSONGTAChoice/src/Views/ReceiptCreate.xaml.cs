@@ -212,9 +212,9 @@ namespace JSON.GTA.Choice.Views
         {
             if (listView.CheckIsSelected())
             {
-                // Receipts that already succeeded are dropped, so none is created twice at the
-                // logistics service.
-                var records = listView.GetSelectedItems<ChoicePickupOrder>().Where(r => r.Status != SubmitStatus.Submitted).ToArray();
+                // Receipts that already succeeded, printed or not, are dropped, so none is created
+                // twice at the logistics service.
+                var records = listView.GetSelectedItems<ChoicePickupOrder>().Where(r => r.Status != SubmitStatus.Submitted && r.Status != SubmitStatus.Printed).ToArray();
                 if (records.Length > 0)
                 {
                     if (MessageBoxHelper.Confirm($"确定提交选中 {records.Length} 笔未提交的揽收单？"))
@@ -1046,7 +1046,7 @@ namespace JSON.GTA.Choice.Views
                 {
                     index++;
                     WaitMessage = $"正在提交第 {index}/{records.Length} 笔揽收单...";
-                    if (item.Status != SubmitStatus.Submitted)
+                    if (item.Status != SubmitStatus.Submitted && item.Status != SubmitStatus.Printed)
                     {
                         // A non-empty Error means the receipt is invalid before any call is made;
                         // it is marked Error and not sent.
