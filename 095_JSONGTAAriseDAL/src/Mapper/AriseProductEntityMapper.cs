@@ -88,7 +88,7 @@ namespace JSON.GTA.Arise.DAL.Mapper
                     if (item.ProductPropertys.IsEmptyAndGreaterThanZero() && item.ProductPropertys.IndexOf(i => i.AttrName?.ToLower()?.Contains("color") == true) >= 0)
                     {
                         var productPros = new List<AriseProductProperty>();
-                        productPros.Add(item.ProductPropertys.FirstOrDefault(i => i.AttrName.ToLower().Contains("color")));
+                        productPros.Add(item.ProductPropertys.FirstOrDefault(i => i.AttrName?.ToLower()?.Contains("color") == true));
                         foreach (var pro in item.ProductPropertys)
                         {
                             // Contains compares references here, so the colour entry already added

@@ -61,5 +61,28 @@ namespace Enterprise.Tests.AriseDal
             Assert.True(dal.DeleteProduct(product.ProLocalId));
             Assert.Null(dal.GetOneProduct(product.ProLocalId, null));
         }
+
+        [Fact]
+        public void A_sku_with_an_unnamed_attribute_before_its_colour_reads_back_with_the_colour_first()
+        {
+            var product = new AriseProduct
+            {
+                Subject = "Cup",
+                ProductSkuInfos = new ReadOnlyCollection<AriseProductSkuInfo>(new[]
+                {
+                    new AriseProductSkuInfo { SkuCode = "C1", ProductPropertys = new ReadOnlyCollection<AriseProductProperty>(new[]
+                    {
+                        new AriseProductProperty { AttrNameId = 5, AttrValue = "Large" },
+                        new AriseProductProperty { AttrNameId = 14, AttrName = "Color", AttrValue = "Red" },
+                    }) },
+                }),
+            };
+            var dal = new ProductDAL(_shop);
+            Assert.True(dal.SaveProduct(product));
+
+            var read = dal.GetOneProduct(product.ProLocalId, null);
+
+            Assert.Equal(new[] { "Red", "Large" }, read.ProductSkuInfos.Single().ProductPropertys.Select(p => p.AttrValue));
+        }
     }
 }
