@@ -465,5 +465,20 @@ namespace Enterprise.Tests.ChoiceJobs
             Assert.Null(model.SelectedItem3);
             Assert.Null(model.SelectedItem4);
         }
+
+        [Fact]
+        public void A_title_of_only_spaces_is_left_as_it_is_by_first_letter_to_upper()
+        {
+            var subjectModel = typeof(BatchEditHelper).Assembly.GetType("JSON.GTA.Choice.BatchEdit.Model.Subject");
+            var title = (JSON.GTA.Choice.BatchEdit.Model.IModel)Activator.CreateInstance(subjectModel, true);
+            ((List<Locale>)subjectModel.GetProperty("LocaleTypes").GetValue(title)).Add(Locale.Default);
+            // 首字母大写
+            title.SelectedProcessorIndex = title.Processors.ToList().FindIndex(p => p.Title == "第一个字母大写");
+            var product = new ChoiceProductInfo { SubjectList = ChoiceProductInfo.SetSubject(null, "  ", Locale.Default) };
+
+            new ActionItem(title).Process(product);
+
+            Assert.Equal("  ", product.SubjectList.Single(s => s.Locale == Locale.Default).Subject);
+        }
     }
 }

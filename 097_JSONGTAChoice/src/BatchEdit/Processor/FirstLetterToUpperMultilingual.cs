@@ -85,7 +85,11 @@ namespace JSON.GTA.Choice.BatchEdit.Processor
             else
             {
                 // Used for FirstToUpper and also FirstToLower, so FirstToLower upper-cases the
-                // first letter too. An empty or all-white-space value throws in Substring.
+                // first letter too. An empty or all-white-space value is left as it is.
+                if (string.IsNullOrWhiteSpace(value))
+                {
+                    return value;
+                }
                 return (value.TrimStart(new char[0])).Substring(0, 1).ToUpper()
                     + (value.TrimStart(new char[0])).Remove(0, 1);
             }
