@@ -54,8 +54,8 @@ namespace MS.Shopify.Sdk
                 if (vals != null && vals.Length == 2)
                 {
                     var resValue = JsonConvert.DeserializeObject<TResponse>(vals[0]);
-                    // The paging link is read only for order list responses; other types take the
-                    // same split but fall through to deserializing the whole raw string.
+                    // The paging link is read only for order list responses; other types are
+                    // returned from the body alone.
                     if (resValue.GetType().Name == "PullOrderResponseDto")
                     {
                         // Link header parts are split by comma; the part containing "next" looks
@@ -70,8 +70,8 @@ namespace MS.Shopify.Sdk
 
                         // When no next link exists OrderUrl and IsNext keep their defaults, which
                         // marks the last page.
-                        return resValue;
                     }
+                    return resValue;
                 }
             }
 

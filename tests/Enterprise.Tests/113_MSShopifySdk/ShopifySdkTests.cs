@@ -220,5 +220,22 @@ namespace Enterprise.Tests.ShopifySdk
                 Assert.NotEqual("tok-8", server.Requests[3].Headers["X-Shopify-Access-Token"]);
             }
         }
+
+        [Fact]
+        public void Product_images_of_an_order_page_are_read_when_the_answer_carries_a_link_header()
+        {
+            using (var server = new LocalServer(Port, r =>
+            {
+                var reply = LocalServer.Json("{\"products\":[{\"id\":7,\"image\":{\"src\":\"a.jpg\"}},{\"id\":8,\"image\":{\"src\":\"b.jpg\"}}]}");
+                reply.Headers["Link"] = "<http://127.0.0.1:18113/products-2.json>; rel=\"next\"";
+                return reply;
+            }))
+            {
+                var res = new ShopifyOrderNew("shop.example", "tok-9").GetProductImageList(7, 8);
+
+                Assert.Equal("ids=7,8&fields=id,image", server.Requests[0].QueryString);
+                Assert.Equal(new[] { "a.jpg", "b.jpg" }, res.products.Select(p => p.image.src));
+            }
+        }
     }
 }
