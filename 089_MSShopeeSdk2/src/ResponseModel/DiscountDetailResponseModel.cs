@@ -16,7 +16,7 @@ namespace MS.Shopee.Sdk2.ResponseModel
         public bool more { get; set; }
     }
     /// <summary>
-    /// One discounted item. item_original_price is an int, while promotion prices are doubles.
+    /// One discounted item. Its original and promotion prices are doubles.
     /// </summary>
     public class Itemlist
     {
@@ -25,7 +25,7 @@ namespace MS.Shopee.Sdk2.ResponseModel
         public List<string> model_list { get; set; }
         public long item_id { get; set; }
         public int purchase_limit { get; set; }
-        public int item_original_price { get; set; }
+        public double item_original_price { get; set; }
         public int normal_stock { get; set; }
         public double item_inflated_price_of_original_price { get; set; }
         public double item_inflated_price_of_promotion_price { get; set; }

@@ -293,5 +293,18 @@ namespace Enterprise.Tests.MSShopeeSdk2
                 Assert.Equal(new[] { "9001:tok-a", "9002:tok-b" }, sent);
             }
         }
+
+        [Fact]
+        public void Marketing_DiscountDetailReadsFractionalOriginalPrices()
+        {
+            var product = new MS.Shopee.Sdk2.ERP.ShopeeProduct(7004, "tok-4");
+            MS.Shopee.Sdk2.ResponseModel.BaseResponseModel<MS.Shopee.Sdk2.ResponseModel.DiscountDetailResponseModel> res = null;
+            var seen = Serve("{\"error\":\"\",\"message\":\"\",\"response\":{\"discount_id\":555,\"item_list\":[{\"item_id\":11,\"item_original_price\":19.9,\"item_promotion_price\":15.5}],\"more\":false}}",
+                () => res = product.GetDiscountDetail(555, 0, 50));
+
+            Assert.Equal("/api/v2/discount/get_discount", seen.Path);
+            Assert.Equal("555", seen.Query["discount_id"]);
+            Assert.Equal(19.9, res.response.item_list[0].item_original_price);
+        }
     }
 }
