@@ -182,13 +182,14 @@ namespace JSON.GTA.TikTok
                 Currency = GetShopCurrency(tikTokShopInfos.FirstOrDefault().Region.ToEmun<ShopSite>(ShopSite.US))
             };
             // An existing shop is re-bound only when the newly authorized shop id matches the shop
-            // being logged in. In that case its tokens and currency are refreshed in place, but
-            // its nickname, site and expiration date are left unchanged.
+            // being logged in. In that case its tokens, their expiration date and currency are
+            // refreshed in place, but its nickname and site are left unchanged.
             if (currentShop.ShopIdentity == loginEventArgs.Shop.ShopIdentity)
             {
                 loginEventArgs.Shop.Authrized = true;
                 loginEventArgs.Shop.AccessToken = currentShop.AccessToken;
                 loginEventArgs.Shop.RefreshToken = currentShop.RefreshToken;
+                loginEventArgs.Shop.ExpirationDate = currentShop.ExpirationDate;
                 loginEventArgs.Shop.Currency = currentShop.Currency;
                 loginEventArgs.Result = true;
 
