@@ -22,7 +22,7 @@ namespace MS.Shopee.Sdk2.ResponseModel
     {
         public double item_promotion_price { get; set; }
         public string item_name { get; set; }
-        public List<string> model_list { get; set; }
+        public List<Discount.GetDiscountResponse.Model_List> model_list { get; set; }
         public long item_id { get; set; }
         public int purchase_limit { get; set; }
         public double item_original_price { get; set; }

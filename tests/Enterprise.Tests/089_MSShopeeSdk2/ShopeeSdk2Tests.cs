@@ -306,5 +306,18 @@ namespace Enterprise.Tests.MSShopeeSdk2
             Assert.Equal("555", seen.Query["discount_id"]);
             Assert.Equal(19.9, res.response.item_list[0].item_original_price);
         }
+
+        [Fact]
+        public void Marketing_DiscountDetailReadsTheModelsOfAnItem()
+        {
+            var product = new MS.Shopee.Sdk2.ERP.ShopeeProduct(7004, "tok-4");
+            MS.Shopee.Sdk2.ResponseModel.BaseResponseModel<MS.Shopee.Sdk2.ResponseModel.DiscountDetailResponseModel> res = null;
+            Serve("{\"error\":\"\",\"message\":\"\",\"response\":{\"discount_id\":555,\"item_list\":[{\"item_id\":11,\"model_list\":[{\"model_id\":111,\"model_name\":\"Red\",\"model_original_price\":20,\"model_promotion_price\":16}]}],\"more\":false}}",
+                () => res = product.GetDiscountDetail(555, 0, 50));
+
+            var model = Assert.Single(res.response.item_list[0].model_list);
+            Assert.Equal(111, model.model_id);
+            Assert.Equal(16, model.model_promotion_price);
+        }
     }
 }
