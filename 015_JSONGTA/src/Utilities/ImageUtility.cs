@@ -419,13 +419,12 @@ namespace JSON.GTA.Utilities
 
             BitmapImage tBitmapImage = ImageUtility.ByteArrayToBitmapImage(datas);
             System.Windows.Int32Rect tInt32Rect = new System.Windows.Int32Rect(fromR.X, fromR.Y, fromR.Width, fromR.Height);
-            // Bytes per row of the cropped area. The result is written out as Bgr32, so the crop
-            // is copied with the decoded format's bit depth and the two have to match for the
-            // colours and stride to line up.
+            // Bytes per row of the cropped area. The crop is copied and written out in the decoded
+            // format (and palette), so the colours and stride line up whatever its bit depth.
             int tStride = tBitmapImage.Format.BitsPerPixel * tInt32Rect.Width / 8;
             byte[] tByte = new byte[tInt32Rect.Height * tStride];
             tBitmapImage.CopyPixels(tInt32Rect, tByte, tStride, 0);
-            SaveImageToFile(BitmapSource.Create(fromR.Width, fromR.Height, 0, 0, System.Windows.Media.PixelFormats.Bgr32, null, tByte, tStride), fileSaveUrl);
+            SaveImageToFile(BitmapSource.Create(fromR.Width, fromR.Height, 0, 0, tBitmapImage.Format, tBitmapImage.Palette, tByte, tStride), fileSaveUrl);
             img.Dispose();
         }
         private static void SaveImageToFile(BitmapSource image, string filePath)
