@@ -543,8 +543,8 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                 datas.Add(pdata);
                 lineIndex++;
             }
-            // Business type "0". packNumber and orderPrice both carry the scaled weight, and
-            // totalPrice carries the summed price.
+            // Business type "0". packNumber carries the scaled weight, and orderPrice and
+            // totalPrice carry the summed price.
             var change = new
             {
                 orderCreateDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
@@ -554,7 +554,7 @@ namespace JSON.GTA.Logistics.ChinaPostalNew
                 orderSn = order.OrderNumber,
                 businessCode = order.OrderChannel.ChannelCode,
                 packNumber = weight,
-                orderPrice = weight,
+                orderPrice = OrderRPice,
                 totalPrice = OrderRPice,
                 printDatatype = "2",
                 printVersion = "1",
