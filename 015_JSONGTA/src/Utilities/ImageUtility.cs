@@ -572,10 +572,11 @@ namespace JSON.GTA.Utilities
                 {
 
                     // If the saved file is larger than size kilobytes, the method retries once at
-                    // quality 90 and scale 1 on the same stream. That second call re-reads
+                    // quality 90 and scale 1 on the same stream, with no size limit, so the
+                    // retry's file is kept whatever its size. That second call re-reads
                     // imgStream, so the stream must still be readable from the start, and it
                     // writes to a fresh cache file.
-                    return GetThumImage(imgStream, 90, 1, size, ref outputFile);
+                    return GetThumImage(imgStream, 90, 1, int.MaxValue, ref outputFile);
                 }
                 else
                 {
