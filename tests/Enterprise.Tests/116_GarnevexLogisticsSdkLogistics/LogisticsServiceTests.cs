@@ -38,10 +38,11 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 ("WishMail", "http://wishmail.example", "http://127.0.0.1:18801"),
                 ("DMWL", "http://dmwl.example/", "http://127.0.0.1:18862/"),
                 ("Kingexmis", "http://kingexmis.example/", "http://127.0.0.1:18863/"),
-                ("Ruston", "http://ruston.example/", "http://127.0.0.1:18864/") })
+                ("Ruston", "http://ruston.example/", "http://127.0.0.1:18864/"),
+                ("NORDANIX", "http://nordanix.example/", "http://127.0.0.1:18865/") })
                 File.WriteAllText(Path.Combine(dir, code + ".json"), File.ReadAllText(Path.Combine(dir, code + ".json")).Replace(host, local));
             File.WriteAllText(Path.Combine(dir, "SuDiJFK.json"),
-                "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\"}}");
+                "{\"Code\":\"SuDiJFK\",\"System\":\"SuDi\",\"IsEnabled\":true,\"Channels\":[],\"Service\":{\"QueryUri\":\"" + Host + "sudi/query\",\"SubmitUri\":\"" + Host + "sudi/submit\"}}");
         }
 
         private static LogisticsService CreateService()
@@ -716,6 +717,125 @@ namespace Enterprise.Tests.GarnevexLogisticsSdkLogistics
                 Assert.Contains("<shipperStateOrProvince>Guangdong</shipperStateOrProvince>", body);
                 Assert.True(result.IsSuccess);
                 Assert.Equal("RU1", result.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void SuDiJfkSubmitPostsEachFormValueAsItIs()
+        {
+            using (var server = new LocalServer(18116, r => (200, "{\"success\":\"1\",\"data\":{\"shipping_method_no\":\"TN8\",\"refrence_no\":\"R8\"}}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.SuDiJFK,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A1" }, new ConfigInfo { Identity = "AccountPwd", ConfigValue = "K+1%25" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.SuDiJFK,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P8", CountryCode = "US", Contact = "Ann", Phone = "+8613800000000", Address1 = "5% Rd & Co", SenderAddress = new AddressInfo { Name = "Li" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+                });
+
+                var form = server.Received().Form;
+                Assert.Equal("/sudi/submit", server.Requests[0].Path);
+                Assert.Equal("A1", form["appToken"]);
+                Assert.Equal("K+1%25", form["appKey"]);
+                var receiver = Newtonsoft.Json.Linq.JObject.Parse(form["paramsJson"])["receiver"];
+                Assert.Equal("+8613800000000", (string)receiver["mobile"]);
+                Assert.Equal("5% Rd & Co ", (string)receiver["street"]);
+                Assert.True(result.IsSuccess, result.ErrorMessages);
+                Assert.Equal("TN8", result.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void SuDiRefreshReportsAFailedOrUnreadableReplyAsAFailure()
+        {
+            var answers = new Queue<string>(new[] { "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><ServiceEntranceResponse><ServiceEntranceResult>"
+                + "{\"success\":\"0\",\"cnmessage\":\"订单不存在\",\"enmessage\":\"no such order\",\"data\":{\"shipping_method_no\":\"\",\"refrence_no\":\"\"}}"
+                + "</ServiceEntranceResult></ServiceEntranceResponse></s:Body></s:Envelope>", "Service Unavailable" });
+            using (var server = new LocalServer(18116, r => (200, answers.Dequeue())))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.SuDiJFK,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "AccountId", ConfigValue = "A1" }, new ConfigInfo { Identity = "AccountPwd", ConfigValue = "K1" } }
+                });
+                var request = new RequestRefreshData { CompanyCode = LogisticsCompanyEnum.SuDiJFK, RefreshNo = "P9" };
+
+                var failed = service.RefreshLogisticsNo(request);
+                Assert.False(failed.IsSuccess);
+                Assert.Equal("订单不存在/no such order", failed.ErrorMessages);
+
+                var unreadable = service.RefreshLogisticsNo(request);
+                Assert.False(unreadable.IsSuccess);
+            }
+        }
+
+        [Fact]
+        public void NordanixOrderIsFormEncodedAndSignedOverTheValuesTheServerReads()
+        {
+            using (var server = new LocalServer(18865, r => (200, r.Path == "/token"
+                ? "{\"body\":{\"ack\":true,\"coid\":\"C1\",\"token\":\"TK\"}}"
+                : "{\"result_code\":\"0\",\"body\":{\"refno\":\"RN1\",\"orderId\":\"O1\"}}")))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo
+                {
+                    LogisticsCompany = LogisticsCompanyEnum.NORDANIX,
+                    AuthInfo = new List<ConfigInfo> { new ConfigInfo { Identity = "appKey", ConfigValue = "K1" }, new ConfigInfo { Identity = "appSecret", ConfigValue = "S1" } }
+                });
+
+                var result = service.SubMit(new RequestSubData
+                {
+                    ChannelCode = "CH1",
+                    CompanyCode = LogisticsCompanyEnum.NORDANIX,
+                    ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { PackageNumber = "P1", CountryCode = "DE", Contact = "Ann", Phone = "+49 30 1234", Address1 = "A&B Str. 5%", SenderAddress = new AddressInfo { Name = "Li" },
+                        OrderDetails = new List<OrderDetailInfo> { new OrderDetailInfo { SkuCode = "S1", Quantity = 1 } } }
+                });
+
+                var sent = server.Requests.Single(r => r.Path == "/order/create");
+                var body1 = sent.Form["body1"];
+                var order = Newtonsoft.Json.Linq.JObject.Parse(body1);
+                Assert.Equal("A&B Str. 5%", (string)order["street"]);
+                Assert.Equal("+49 30 1234", (string)order["phone"]);
+                var token = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(sent.Headers["token"].Replace("-", "a").Replace("#", "c").Replace("^", "x").Replace("$", "M"))));
+                var signed = "body1=" + body1 + "&nonce=slnkda&timestamp=" + (string)token["timestamp"] + "&token=TK&version=1.0";
+                Assert.Equal((Convert.ToBase64String(Encoding.UTF8.GetBytes(signed)) + "S1").StringToMD5(Encoding.UTF8).ToUpper(), sent.Headers["sign"]);
+                Assert.True(result.IsSuccess, result.ErrorMessages);
+                Assert.Equal("RN1", result.TrackingNo);
+            }
+        }
+
+        [Fact]
+        public void ShopeeDropOffIsArrangedAtTheReturnedBranchInTheSendersName()
+        {
+            var shipped = false;
+            using (var server = new LocalServer(18088, r =>
+            {
+                if (r.Path == "/v2/Logistics/GetTrackingNumber")
+                    return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true,\"response\":{\"tracking_number\":\"" + (shipped ? "TN6" : "") + "\"}}}");
+                if (r.Path == "/v2/Logistics/GetShippingParameter")
+                    return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true,\"response\":{\"info_needed\":{\"dropoff\":[\"branch_id\",\"sender_real_name\"]},"
+                        + "\"dropoff\":{\"branch_list\":[{\"branch_id\":21,\"city\":\"Taipei\"},{\"branch_id\":22,\"city\":\"Taichung\"}]}}}}");
+                shipped = true;
+                return (200, "{\"Status\":true,\"Data\":{\"IsSuccess\":true}}");
+            }))
+            {
+                var service = new LogisticsService(new LogisticsAuthInfo { LogisticsCompany = LogisticsCompanyEnum.Shopee, AuthInfo = new List<ConfigInfo>() });
+
+                var result = service.SubMit(new RequestSubData { ChannelCode = "CH1", CompanyCode = LogisticsCompanyEnum.Shopee, ConfigInfo = new List<ConfigInfo>(),
+                    OrderInfo = new OrderInfo { OnlineOrderNo = "O6", Token = "T6", ShopIdentity = "S6", SenderAddress = new AddressInfo { Name = "Li Wei" } } });
+
+                var dropoff = Newtonsoft.Json.Linq.JObject.Parse(server.Requests.Single(r => r.Path == "/v2/Logistics/ShipOrder").Body)["dropoff"];
+                Assert.Equal(21, (int)dropoff["branch_id"]);
+                Assert.Equal("Li Wei", (string)dropoff["sender_real_name"]);
+                Assert.True(result.IsSuccess, result.ErrorMessages);
+                Assert.Equal("TN6", result.TrackingNo);
             }
         }
     }
