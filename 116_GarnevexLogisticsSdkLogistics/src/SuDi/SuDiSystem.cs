@@ -159,12 +159,9 @@ namespace Garnevex.Logistics.Sdk.Logistics.SuDi
         {
             if (company == LogisticsCompanyEnum.SuDiJFK)
             {
-                // Each value is form-encoded, so a plus, percent or ampersand in it reaches the
-                // server as it is.
-                return "appToken=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("AccountId"))
-                    + "&appKey=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("AccountPwd"))
-                    + "&serviceMethod=createorder&identify=" + WebUtility.UrlEncode(AuthInfo.AuthInfo.TryGetValue("Identify"))
-                    + "&paramsJson=" + WebUtility.UrlEncode(jsondata);
+                // The form body of the other SuDiJFK calls, each value form-encoded, so a plus,
+                // percent or ampersand in it reaches the server as it is.
+                return GetXmlData(AuthInfo, "createorder", jsondata, company);
             }
             else
             {
